@@ -1,0 +1,34 @@
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using AndroidSystem.Bill;
+using FentaRix;
+using XH_Bill;
+using FentaRix.Logic;
+using XH_Login.SoftSystem;
+
+namespace AndroidSystem.Inventory
+{
+    /// <summary>
+    /// Registers the offline stock count screen; the logic is in XH_Bill.
+    /// </summary>
+    [Activity(Label = "离线盘点")]
+    public class OffLine_Inventory_Activity:XH_Bill.OffLine_Inventory_Activity
+    {
+        
+        
+    }
+
+    /// <summary>
+    /// Goods entry for offline counts. It inherits the local offline count activity, not a
+    /// goods-specific base.
+    /// </summary>
+    [Activity(Label = "离线盘点录入")]
+    public class OffLine_Inventory_Goods_Activity : AndroidSystem.Inventory.OffLine_Inventory_Activity
+    {
+        
+    }
+}

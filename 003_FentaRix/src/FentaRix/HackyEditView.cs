@@ -1,0 +1,36 @@
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+
+namespace FentaRix
+{
+    public class HackyEditView : EditText
+    {
+        public HackyEditView(Context context)
+               : base(context)
+        {
+        }
+
+        /// <summary>
+        /// When there is no selection (either end is negative), a touch selects from index 1 to the
+        /// end of the text. This throws if the text is empty.
+        /// </summary>
+        public override bool DispatchTouchEvent(MotionEvent e)
+        {
+            int start = this.SelectionStart;
+            int end = this.SelectionEnd;
+            if (start < 0 || end < 0)
+            {
+                SetSelection(1, this.Text.Length);
+            }
+            else
+            {
+                MotionEventActions action = e.ActionMasked;
+            }
+            return base.DispatchTouchEvent(e);
+        }
+    }
+}
