@@ -10,7 +10,6 @@ using Android.Widget;
 using FentaRix;
 using static FentaRix.Global_Variables;
 using XH_Login;
-using AndroidSystem.Frm;
 using Bill_FZ = MelriVia;
 using Bill_SN = XH_Bill_SN ;
 using Bill = XH_Bill;

@@ -12,7 +12,7 @@ using Java.Lang;
 using System.Data;
 using System.Data.SqlClient;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using System.Runtime.CompilerServices;
 using System.Timers;
 using System.Threading;

@@ -8,7 +8,6 @@ using Android.Widget;
 using System;
 using System.Linq;
 using static FentaRix.Global_Variables;
-using JavaBadgeViewLib;
 
 namespace XH_Bill
 {

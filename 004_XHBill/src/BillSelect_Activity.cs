@@ -8,7 +8,7 @@ using System.Data;
 using System.Threading;
 using System.Collections.Generic;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using System.Data.SqlClient;
 
 namespace XH_Bill

@@ -17,8 +17,7 @@ using System.Data.SqlClient;
 using FentaRix;
 using CommonVariable = FentaRix.Global_Variables.CommonVariable;
 using FunctionSet = FentaRix.Global_Variables.FunctionSet;
-using StringHelpers;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 namespace XH_Bill
 {
     [Activity(Label = "商品明细-单号:")]

@@ -13,20 +13,18 @@ using Android.Views.InputMethods;
 using Android.Webkit;
 using Android.Widget;
 using System.Data;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
-using FentaRix.Web_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using Android.Graphics;
 using Com.Readystatesoftware.Viewbadger;
 using FentaRix;
 using System.Net.Sockets;
-using FentaRix.SqliteHelper;
 using Android.Content.PM;
 
 namespace XH_Bill
 {
     [Activity(Label = "单据管理", Icon = "@drawable/Bill")]
-    public class Bill_Activity : Activity
+    public partial class Bill_Activity : Activity
     {
         #region 生成M表自定义控件列表
 

@@ -4,8 +4,8 @@ using System.Runtime.CompilerServices;
 using System.Data.SqlClient;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 using Android.App;
 using Android.OS;

@@ -6,8 +6,8 @@ using System.Data;
 using Android.Content.PM;
 using System;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using Mono.Data.Sqlite;
 
 namespace XH_Bill

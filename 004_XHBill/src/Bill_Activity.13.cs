@@ -14,7 +14,7 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Runtime.CompilerServices;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill
 {

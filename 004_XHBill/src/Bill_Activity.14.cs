@@ -3,7 +3,7 @@ using System.Data;
 using Android.App;
 using Android.Content;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill
 {

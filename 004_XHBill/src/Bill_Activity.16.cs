@@ -10,9 +10,9 @@ using Android.Views;
 using Android.Graphics;
 using Android.Views.InputMethods;
 
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

@@ -5,7 +5,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using System.Runtime.CompilerServices;
 using Android.Text;
 

@@ -16,11 +16,10 @@ using Android.Graphics;
 using Android.Text.Style;
 using Android.Text;
 using AlertDialog = Android.Support.V7.App.AlertDialog;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Android.Support.V7.App;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using Com.Tyorikan.Voicerecordingvisualizer;
-using JavaBadgeView;
 using Android.Text.Method;
 using FentaRix;
 namespace XH_Bill

@@ -7,12 +7,10 @@ using Android.Widget;
 using static FentaRix.Global_Variables;
 using Android.Graphics;
 using FentaRix;
-using FentaRix.SQLite;
 using Mono.Data.Sqlite;
 using Android.Webkit;
 using Android.Util;
 using Android.Net;
-using FentaRix.Foundation;
 using static Android.Provider.ContactsContract.CommonDataKinds;
 using static Android.Renderscripts.ScriptGroup;
 

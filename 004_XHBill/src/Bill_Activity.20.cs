@@ -11,7 +11,7 @@ using Android.Widget;
 using Java.Text;
 using Android.Views.InputMethods;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill {
     //单据管理界面

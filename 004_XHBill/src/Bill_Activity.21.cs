@@ -9,10 +9,9 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using JavaBadgeView;
 
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

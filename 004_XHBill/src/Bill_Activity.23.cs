@@ -9,14 +9,14 @@ using Android.Views;
 using Android.Widget;
 using System.Data;
 using Mono.Data.Sqlite;
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 
 
 namespace XH_Bill
 {
     [Activity(Label = "单据管理", Icon = "@drawable/Bill")]
-    public class Bill_Activity : Activity
+    public partial class Bill_Activity : Activity
     {
         /// <summary>
         /// 商品数量

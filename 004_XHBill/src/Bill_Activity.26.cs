@@ -8,13 +8,10 @@ using Android.Runtime;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using XH_Messagebox;
-using XH_Controls;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Android.Hardware;
-using FentaRix.Struct_Class;
-using FentaRix.Class_Library;
+using static FentaRix.Struct_Class;
 using System.Data;
 using Android.Graphics;
 using Android.Media;
@@ -24,11 +21,9 @@ using Android.Bluetooth;
 using Android.Net;
 using Badge = Com.Readystatesoftware.Viewbadger.BadgeView;
 using Java.IO;
-using FentaRix.Interface;
 using Android.Database;
 using Android.Webkit;
 using Android.Net.Wifi;
-using QUAVABEX_Android;
 
 namespace XH_Bill
 {

@@ -1,13 +1,12 @@
 using System;
 using System.Data;
-using FentaRix.Database;
 using System.Text;
 using Android.App;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using Android.Content;
 using Android.Provider;
 using Android.Net;

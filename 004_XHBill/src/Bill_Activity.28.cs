@@ -13,7 +13,7 @@ using Android.Content.PM;
 using Android.Text.Method;
 using Android.Media;
 using Android.Text;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Java.Interop;
 
 using Android.Graphics;

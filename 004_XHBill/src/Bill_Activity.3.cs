@@ -15,9 +15,8 @@ using Android.Graphics.Drawables;
 using System.Runtime.CompilerServices;
 using System.Data.SqlClient;
 using Android.Media;
-using JavaBadgeView;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using GridViewType = FentaRix.GridViewType;
 
 namespace XH_Bill

@@ -11,15 +11,11 @@ using Android.Views.Animations;
 using Android.Webkit;
 using Android.Widget;
 
-using JavaBadge;
 
-using XH_Bill.Class;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Main;
-using FentaRix.SQLite_DataBase;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

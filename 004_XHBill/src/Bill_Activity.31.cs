@@ -16,12 +16,10 @@ using System.Security.Cryptography;
 using Android;
 using Android.Support.V4.App;
 using FentaRix;
-using FentaRix.Struct_Class;
-using XH_Bill.YearBill;
+using static FentaRix.Struct_Class;
 using Java.Interop;
 using Android.Content.Res;
 using Android.Text;
-using FentaRix.Scan;
 using Android.Graphics.Drawables;
 
 namespace XH_Bill

@@ -8,8 +8,8 @@ namespace XH_Bill
     using System.Data;
     using System.Runtime.InteropServices;
     using System.Runtime.CompilerServices;
-    using FentaRix.Global_Variables;
-    using FentaRix.Struct_Class;
+    using static FentaRix.Global_Variables;
+    using static FentaRix.Struct_Class;
     using FentaRix;
 
     [Android.App.Activity(Label="单据管理", Icon="@drawable/Bill")]

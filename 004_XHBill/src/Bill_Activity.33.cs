@@ -24,26 +24,10 @@ using System.IO.Ports;
 ////////////////////////**********************************************/
 //******************自定义*******************
 using FentaRix;
-using FentaRix.Global_Variables;
-using XH_Device;
-using XH_Library;
-using XH_Library.Library;
-using XH_Report.Report_DataTable;
-using XH_Report;
-using XH_Device.DeviceClass;
-using XH_Controls;
-using XH_Controls.DataGridViewClass;
-using XH_Scan_Code;
-using XH_Resources;
-using XH_Infrastructure;
-using XH_Infrastructure.Model;
-using XH_Infrastructure.BLL;
-using XH_Infrastructure.IBLL;
-using XH_Infrastructure.DALFactory;
-using XH_Presentation_Logic;
+using static FentaRix.Global_Variables;
 using com.android.view;
 using static System.Net.WebRequestMethods;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 using Android.Provider;
 //******************自定义*******************

@@ -18,11 +18,9 @@ using Android.Widget;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using XH_Bill.Preset_Goods;
 using Android.Text.Format;
-using FentaRix.Login;
-using FentaRix.XH_Color;
 
 namespace XH_Bill
 {

@@ -13,9 +13,8 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
-using JavaBadgeView;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

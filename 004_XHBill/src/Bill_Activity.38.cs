@@ -11,7 +11,7 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

@@ -9,8 +9,7 @@ using Android.Widget;
 using System.Collections.Generic;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using AndroidJavaBadgeView;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill
 {

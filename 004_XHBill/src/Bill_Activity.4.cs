@@ -12,7 +12,7 @@ using Android.Widget;
 using Android.Provider;
 using System.Data;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 
 namespace XH_Bill

@@ -18,7 +18,7 @@ using Android.Widget;
 using Android.Graphics;
 
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

@@ -12,7 +12,6 @@ using Android.Speech;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using JavaBadgeView;
 using Mono.Data.Sqlite;
 using FentaRix;
 

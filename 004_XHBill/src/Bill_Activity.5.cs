@@ -13,8 +13,7 @@ using System.Linq;
 using System.IO;
 using Android.Content.Res;
 using Java.IO;
-using FentaRix.Global_Variables;
-using JavaBadgeView;
+using static FentaRix.Global_Variables;
 namespace XH_Bill
 {
     public partial class Bill_Activity:Activity

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 
-using JavaBadgeView;
 
 using Android.App;
 using Android.Net;
@@ -23,7 +22,7 @@ using Android.Views.InputMethods;
 
 using FentaRix;
 using static FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

@@ -10,8 +10,8 @@ using Android.Runtime;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

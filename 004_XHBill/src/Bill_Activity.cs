@@ -8,8 +8,8 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

@@ -14,8 +14,6 @@ using Android.Telephony;
 
 using System.Data;
 using FentaRix;
-using FentaRix.DataBaseClass;
-using FentaRix.PrinterClass;
 using Mono.Data.Sqlite;
 
 namespace XH_Bill

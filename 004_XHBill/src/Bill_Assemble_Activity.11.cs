@@ -17,14 +17,8 @@ using Android.Net;
 
 using XH_Bill;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
-using XH_Data;
-using XH_Function_Control;
-using XH_GetWebData_XML;
-using XH_Class;
-using XH_Dialog;
-using XH_Controls;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using Java.IO;
 using Android.Locations;
 

@@ -1,19 +1,16 @@
 using XH_Bill;
 using Android.App;
 using System.Data;
-using XH_Class;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Content;
 using Android.Runtime;
 using Android.Widget;
 using Android.OS;
-using JavaBadgeView;
 using DialogHelper = FentaRix.DialogHelper;
 using System;
-using XH_Function;
 
 namespace XH_Bill
 {

@@ -33,8 +33,8 @@ using Android.Locations;
 using Android.Text;
 using Android.Util;
 using FentaRix;
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 
 
 namespace XH_Bill

@@ -10,7 +10,7 @@ namespace XH_Bill
     using Android.Views.InputMethods;
     using Android.Widget;
     using FentaRix;
-    using FentaRix.Struct_Class;
+    using static FentaRix.Struct_Class;
 
     public partial class Bill_Assemble_Activity : Activity
     {

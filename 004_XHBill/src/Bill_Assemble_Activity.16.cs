@@ -10,14 +10,10 @@ using Android.Views;
 using Android.Widget;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Database;
-using FentaRix.Bill_Design;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
-using JavaBadgeView;
 using Environment = Android.OS.Environment;
-using FentaRix.Class;
 
 namespace XH_Bill
 {

@@ -9,7 +9,7 @@ using Android.Views;
 using Android.Widget;
 using System.Data;
 using System.Runtime.CompilerServices;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 
 namespace XH_Bill

@@ -8,14 +8,12 @@ using Android.Views.InputMethods;
 using Android.Graphics;
 using System.Data;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
-using FentaRix._Api;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using Java.Lang;
 using static FentaRix.Global_Variables.FunctionSet;
 using Android.Views.Animations;
 using Java.Util.Concurrent;
-using JavaBadgeView;
 using Android.Graphics.Drawables;
 
 namespace XH_Bill

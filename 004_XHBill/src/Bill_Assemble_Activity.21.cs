@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Database.Sqlite;
 using Android.Views.InputMethods;
 using Android.Widget;
-using DataCollection;
 using System;
 using System.Collections.Generic;
 using System.Data;

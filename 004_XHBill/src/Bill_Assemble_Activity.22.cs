@@ -14,8 +14,7 @@ using Android.Support.V4.App;
 using Android.Support.V4.Content;
 using Android.Widget;
 
-using FentaRix.Class;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {
@@ -23,7 +22,7 @@ namespace XH_Bill
     /// 产品组装界面
     /// </summary>
     [Activity(Label = "单据管理",Icon = "@drawable/Bill")]
-    public class Bill_Assemble_Activity:Activity
+    public partial class Bill_Assemble_Activity:Activity
     {
         #region 变量
 

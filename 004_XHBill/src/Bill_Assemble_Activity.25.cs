@@ -25,8 +25,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Threading.Tasks;
 using FentaRix;
-using FentaRix.Global_Variables;
-using XH_Bill.Datas;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill
 {

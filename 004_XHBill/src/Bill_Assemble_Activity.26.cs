@@ -20,9 +20,8 @@ using Android.Media;
 
 
 using FentaRix;
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
-using JavaBadgeView;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill
 {

@@ -6,7 +6,7 @@ using Android.Views;
 using Android.Widget;
 using System;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill
 {

@@ -8,9 +8,9 @@ using Android.Views;
 using Android.Views.InputMethods;
 using System.Data;
 using System.Data;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

@@ -1,7 +1,7 @@
 using Android.App;
 using Android.OS;
 using Android.Widget;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using System;
 using System.Data;
 using System.Collections.Generic;

@@ -19,8 +19,7 @@ using Android.Support.V4.App;
 using Android.Support.V4.Widget;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Database;
+using static FentaRix.Global_Variables;
 using Com.Nineoldandroids.View;
 
 namespace XH_Bill

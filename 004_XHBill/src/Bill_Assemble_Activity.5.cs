@@ -8,14 +8,9 @@ using System.Data;
 using System;
 using Android.Graphics;
 using Android.Views.Animations;
-using FentaRix.Adapter;
-using FentaRix.Camera;
-using FentaRix.Data;
 using Android.Runtime;
-using FentaRix.utils;
 using Android.Util;
 using Android.Graphics.Drawables;
-using FentaRix.Cls;
 
 
 namespace XH_Bill

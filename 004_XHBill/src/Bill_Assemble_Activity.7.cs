@@ -8,9 +8,9 @@ using Android.Content;
 using Android.OS;
 using FentaRix;
 using Android.Text;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using System.Data;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 
 namespace XH_Bill

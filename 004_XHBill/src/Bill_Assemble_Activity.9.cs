@@ -12,11 +12,8 @@ using Android.Text;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using FentaRix.Global_Variables;
-using FentaRix.Reprot_From;
+using static FentaRix.Global_Variables;
 using FentaRix;
-using FentaRix.Reprot.Reprot_From;
-using JavaBadgeView;
 using Android.Media;
 using Java.Util;
 using Android.Provider;
@@ -25,8 +22,7 @@ using System.Timers;
 using System.Data.Common;
 using Android.Graphics.Drawables;
 using Android.Webkit;
-using FentaRix.Struct_Class;
-using FentaRix.xue_adapter;
+using static FentaRix.Struct_Class;
 using Action = System.Action;
 
 

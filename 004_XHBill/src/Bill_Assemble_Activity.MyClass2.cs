@@ -12,17 +12,10 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 
-using XH_Class;
-using XH_Controls;
-using XH_SystemSetting.ThisClass;
-using XH_Functions.ClassFamily;
-using XH_Bill.ClassFamily;
-using XH_Bill.ClassFamily.odering;
-using XH_Set.User.ClassFamily;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using eMlAynQCPv3KvOqdFS;
 
 namespace XH_Bill

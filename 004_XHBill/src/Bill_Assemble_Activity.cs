@@ -18,7 +18,7 @@ using Android.Media;
 using Android.Provider;
 
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 using Global_Variables = FentaRix.Global_Variables;
 using Button = Android.Widget.Button;

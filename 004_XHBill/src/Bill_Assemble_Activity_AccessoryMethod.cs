@@ -4,14 +4,12 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.OS;
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 using Android.Content;
 using Android.Views.InputMethods;
-using FentaRix.User_Control_Class;
 using FentaRix;
 using System.Data;
-using FentaRix.Class_File;
 using Android.Locations;
 
 namespace XH_Bill

@@ -10,7 +10,7 @@ using Android.Widget;
 using FentaRix;
 using Xamarin.Android.JavaBadgeView;
 using Android.Graphics;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill
 {

@@ -3,11 +3,11 @@ using Android.App;
 using Android.OS;
 using Android.Content;
 using Android.Views;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using System.Data.SqlClient;
 using System.Data;
 using System.Data.Common;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

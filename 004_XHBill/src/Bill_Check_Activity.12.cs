@@ -9,10 +9,8 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Global_Variables.Document;
+using static FentaRix.Global_Variables;
 using Mono.Data.Sqlite;
-using FentaRix.Global_Variables.Document.GetClassTable;
 
 namespace XH_Bill
 {

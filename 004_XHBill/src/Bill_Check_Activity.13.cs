@@ -10,9 +10,8 @@ namespace XH_Bill
     using Android.Runtime;
     using Android.Views;
     using Android.Widget;
-    using JavaBadgeView;
     using FentaRix;
-    using FentaRix.Global_Variables;
+    using static FentaRix.Global_Variables;
 
     /// <summary>
     /// 单据引用 

@@ -9,8 +9,8 @@ using Android.Views;
 using Android.Widget;
 
 using FentaRix;
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill
 {

@@ -10,8 +10,7 @@ using Android.OS;
 using Android.Database;
 using FentaRix;
 using static FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
-using FentaRix.Printer_XPRT350;
+using static FentaRix.Struct_Class;
 using System.Timers;
 
 

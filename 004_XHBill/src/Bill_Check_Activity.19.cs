@@ -23,10 +23,9 @@ using Android.Text.Method;
 using Android.Content.PM; 
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
-using JavaBadgeView;
 
 
 namespace XH_Bill

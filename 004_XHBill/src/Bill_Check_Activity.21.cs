@@ -7,7 +7,7 @@ using FentaRix;
 using static FentaRix.Global_Variables;
 using static FentaRix.Global_Variables.FunctionSet;
 using static FentaRix.Global_Variables.CommonVariable;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

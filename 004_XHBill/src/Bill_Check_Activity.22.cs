@@ -10,7 +10,7 @@ using Android.Views;
 using Android.App;
 using Android.OS;
 using static FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

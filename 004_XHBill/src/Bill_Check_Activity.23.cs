@@ -7,15 +7,15 @@ using Android.Widget;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill {
     /// <summary>
     /// 验查单的扫描
     /// </summary>
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]
-    public class Bill_Check_Activity : Activity {
+    public partial class Bill_Check_Activity : Activity {
         /// <summary>
         /// 数量控件
         /// </summary>

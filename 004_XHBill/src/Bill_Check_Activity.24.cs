@@ -10,9 +10,8 @@ using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Model;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using static FentaRix.FDataEncrypt;
 
 namespace XH_Bill

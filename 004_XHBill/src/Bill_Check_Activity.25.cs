@@ -5,16 +5,13 @@ using Android.Graphics;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using JavaBadgeView;
 using Mono.Data.Sqlite;
 using System;
 using System.Data;
 using System.Runtime.CompilerServices;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Global_Variables.Net;
-using FentaRix.Global_Variables.Refresh_Class;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using AlertDialog = Android.App.AlertDialog;
 
 namespace XH_Bill

@@ -15,8 +15,6 @@ using Android.Views.InputMethods;
 using Android.Text;
 using Android.Graphics;
 using XH_Bill;
-using XH_Bill_Standard;
-using XH_Bill_DiySql;
 using FentaRix;
 using Android.Content.PM;
 using Android.Graphics.Drawables;

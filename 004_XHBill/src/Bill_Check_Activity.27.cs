@@ -7,10 +7,8 @@ namespace XH_Bill
     using Android.OS;
     using Android.Views.InputMethods;
     using FentaRix;
-    using FentaRix.Global_Variables;
-    using FentaRix.Struct_Class;
-    using FentaRix.Database;
-    using FentaRix.Server;
+    using static FentaRix.Global_Variables;
+    using static FentaRix.Struct_Class;
     using System;
     using System.Data;
 

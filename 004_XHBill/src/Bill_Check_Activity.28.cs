@@ -18,13 +18,7 @@ using Android.Views.InputMethods;
 using Android.Widget;
 
 using FentaRix;
-using FentaRix.Interface;
-using FentaRix.Menu;
-using FentaRix.Menu_View;
-using FentaRix.Search_View;
-using FentaRix.Server_Connect;
-using FentaRix.Struct_Class;
-using FentaRix.WebServer;
+using static FentaRix.Struct_Class;
 
 
 namespace XH_Bill

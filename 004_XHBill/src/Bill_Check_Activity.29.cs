@@ -18,13 +18,8 @@ using System.Data;
 using Java.IO;
 using Xamarin.Android.Net;
 using Android.Graphics;
-using FentaRix.IO;
-using FentaRix.Forms;
-using FentaRix.Functions;
-using FentaRix.Values;
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
-using FentaRix.Controls;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 
 
 namespace XH_Bill

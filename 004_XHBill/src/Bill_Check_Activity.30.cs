@@ -1,9 +1,8 @@
 using System;
 using Android.App;
-using FentaRix.Robot;
 using Android.Widget;
 using Android.OS;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using Android.Content;
 using Android.Views;
 

@@ -24,14 +24,10 @@ using Javax.Security.Auth;
 using Android.Provider;
 
 
-using FentaRix.Global_Variables;
-using FentaRix.Class_Custom;
+using static FentaRix.Global_Variables;
 using System.Diagnostics;
 using System.Data;
-using FentaRix.Models;
 using FentaRix;
-using FentaRix.Class_Function;
-using XH_NewVision2020.Class_Custom;
 
 namespace XH_Bill
 {

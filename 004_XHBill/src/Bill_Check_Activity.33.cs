@@ -10,7 +10,7 @@ using Android.Widget;
 using Android.OS;
 using System.Threading.Tasks;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Android.Graphics;
 using Android.Net.Wifi;
 using Android.Media;

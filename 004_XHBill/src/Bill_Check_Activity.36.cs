@@ -7,8 +7,8 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using System.Collections.Generic;
 using XH_Bill;
 

@@ -15,24 +15,10 @@ using Java.Text;
 using Android.Database;
 using Java.Lang;
 
-using FentaRix.Data_Access;
-using FentaRix.Global_Variables;
-using FentaRix.Data_MoneyChange;
+using static FentaRix.Global_Variables;
 using FentaRix;
-using FentaRix.Data_Value_Class;
-using FentaRix.Struct_Class;
-using FentaRix.SoftKeyboard;
+using static FentaRix.Struct_Class;
 
-using Bill_Class;
-using Bill_Class.Bill_Check_Class;
-using Bill_Class.Bill_Check_GoodsSelect_Class;
-using Bill_Class.Bill_Check_GoodsList_Class;
-using Bill_Class.Bill_Check_EditGoods_Class;
-using Bill_Class.Bill_Check_BarcodeSearch_Class;
-using Bill_Class.Bill_Total_Class;
-using Bill_Class.Bill_Check_Operation_Class;
-using Bill_Class.Bill_Check_SqlBaseClass;
-using Bill_Class.Bill_Check_Stock_Class;
 using Chen.Keypad;
 
 namespace XH_Bill

@@ -9,15 +9,11 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using Android.Content;
 using System.Drawing;
 using Android.Content.PM;
-using XH_Bill.CommonBusiness;
-using JavaBadgeView;
 using System.Diagnostics;
-using XH_Bill.Class;
-using XH_Bill.Class.Business;
 using static FentaRix.Global_Variables;
 namespace XH_Bill
 {

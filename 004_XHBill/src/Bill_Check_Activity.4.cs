@@ -6,7 +6,7 @@ using Android.Views;
 using Android.Widget;
 using System.Collections.Generic;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 #region XH_Bill

@@ -23,24 +23,16 @@ using Java.Util;
 using Java.IO;
 using Java.Net;
 
-using FentaRix.AndroidSupportUI;
-using FentaRix.BaseAdapter;
-using FentaRix.Controls;
-using FentaRix.BaseMath;
 
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
-using FentaRix.Bluetooth;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 using Resource = FentaRix.Resource;
 using MD5 = FentaRix.BaseMath.MD5;
-using FentaRix.BaseClass;
 using Android.Webkit;
 using System.Data.Common;
 
-using FentaRix.UpdataClass;
 using Java;
-using JavaBadgeViewWrapper;
 
 namespace XH_Bill
 {

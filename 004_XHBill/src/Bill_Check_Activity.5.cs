@@ -3,8 +3,6 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Graphics;
 using Android.Widget;
-using FentaRix.Ctrl;
-using FentaRix.Exceptions;
 using System;
 using Android.Content;
 using Android.Content.Res;
@@ -14,8 +12,7 @@ using System.Data;
 using System.Runtime.CompilerServices;
 
 using Android.Views.InputMethods;
-using FentaRix.DAL;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Mono.Data.Sqlite;
 using FentaRix;
 

@@ -8,9 +8,9 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 
 namespace XH_Bill

@@ -13,7 +13,7 @@ using Android.Graphics;
 using System.Data;   //创建 dataTable
 
 using FentaRix;     //导入自定义函数库
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 
 namespace XH_Bill

@@ -10,7 +10,6 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using System.Data;
 using Java.Util;
-using JavaBadgeView;
 using FentaRix;
 
 namespace XH_Bill

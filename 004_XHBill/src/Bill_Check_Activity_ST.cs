@@ -5,8 +5,8 @@ namespace XH_Bill
     using System.Data;
     using Android.App;
     using Android.Widget;
-    using FentaRix.Global_Variables;
-    using FentaRix.Struct_Class;
+    using static FentaRix.Global_Variables;
+    using static FentaRix.Struct_Class;
     using XH_Bill;
 
     public partial class Bill_Check_Activity : Activity

@@ -13,7 +13,7 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill
 {

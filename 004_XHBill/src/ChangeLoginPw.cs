@@ -11,7 +11,7 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Text.Method;
 
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 namespace XH_Bill
 {
     // 修改登录密码

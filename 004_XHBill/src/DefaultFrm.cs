@@ -11,8 +11,7 @@ using Android.Views;
 using Android.Widget;
 using Android.Database;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Class;
+using static FentaRix.Global_Variables;
 using Android.Graphics;
 using Android.Views.InputMethods;
 

@@ -4,7 +4,7 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Mono.Data.Sqlite;
 using Android.Widget;
 using System.Text.RegularExpressions;

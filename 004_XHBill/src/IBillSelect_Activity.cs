@@ -4,7 +4,6 @@ namespace XH_Bill
     using System;
     using System.Collections.Generic;
     using FentaRix;
-    using XH_Communal;
 
     /// <summary>
     /// 选择订单的扩展类

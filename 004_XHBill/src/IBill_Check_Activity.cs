@@ -9,9 +9,6 @@ namespace XH_Bill
     using System.Data;
     using System.Data.SqlClient;
     using FentaRix;
-    using XH_Communal;
-    using XH_Data;
-    using XH_Data.Server;
     using CtrlMessage = FentaRix.Struct_Class.CtrlMessage;
 
     /// <summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Mono.Data.Sqlite;
 using System.Data.SqlClient;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using Android.Runtime;
 using Android.App;
 using Android.Content;

@@ -8,7 +8,7 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using FentaRix;
 using System.Data;
 

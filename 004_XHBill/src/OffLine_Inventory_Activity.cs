@@ -9,7 +9,7 @@ using Android.Database;
 using System.Data;
 using System.Collections.Generic;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Android.Util;
 using Android.Database.Sqlite;
 using Android.Views;

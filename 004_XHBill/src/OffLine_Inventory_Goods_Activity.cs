@@ -10,8 +10,8 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using System.Data;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using FentaRix;
 using Android.Views.InputMethods;
 

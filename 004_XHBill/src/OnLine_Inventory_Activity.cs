@@ -12,14 +12,13 @@ using System.Data;
 using System.Collections.Generic;
 using Android.Database.Sqlite;
 using Android.Database;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using FentaRix;
 using Android.Text;
 using Java.IO;
-using XH_Bill.Operation_Code;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

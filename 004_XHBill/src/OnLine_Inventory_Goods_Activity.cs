@@ -10,8 +10,8 @@ using System.Collections.Generic;
 using Android.Text;
 using Android.App;
 using Android.Views.InputMethods;
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 using System.Threading;
 
 namespace XH_Bill

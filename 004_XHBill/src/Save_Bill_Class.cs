@@ -4,7 +4,7 @@ using System.Linq;
 using Android.Content;
 using System.Data;
 using System.Data.SqlClient;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using FentaRix;
 using Mono.Data.Sqlite;
 using Android.App;

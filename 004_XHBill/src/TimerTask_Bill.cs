@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Net.Wifi;
 using Android.OS;
 using Android.Widget;
-using JavaBadgeViewLib;
 using Java.Util;
 using FentaRix;
 using static FentaRix.Global_Variables;

@@ -10,9 +10,7 @@ using Android.Views;
 using Android.Widget;
 
 using FentaRix;
-using FentaRix.Class_Language;
-using FentaRix.View_XML;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {

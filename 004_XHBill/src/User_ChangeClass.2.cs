@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Content;
-using XH_Class;
 using Android.OS;
 using Android.Provider;
 using Android.Graphics;

@@ -12,12 +12,9 @@ using Android.Widget;
 using Java.Util;
 using Mono.Data.Sqlite;
 using FentaRix;
-using FentaRix.Endpoint;
-using FentaRix.Global_Variables;
-using FentaRix.pubClass;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using XH_Bill;
-using XH_Controls;
 using static XH_Bill.Bill_Class;
 using static XH_Bill.Do_Function;
 

@@ -14,14 +14,10 @@ using FentaRix;
 
 using System.Data.OleDb;
 using Android.Graphics;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using Android.Net;
 using Mono.Data.Sqlite;
-using UICtrl;
-using Object_Halper;
-using SQLServerService;
 using Java.Net;
-using XH_Bill.Adapter;
 
 #endregion
 

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Android.Content;
-using FentaRix.Interface;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using Android.Graphics;
 using Android.Widget;
-using FentaRix.CusCom;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Android.Content.Res;
 
 namespace XH_Bill

@@ -9,7 +9,7 @@ using System.Data.SqlClient;
 
 namespace XH_Bill
 {
-    public class User_ChangeClass
+    public partial class User_ChangeClass
     {
         /// <summary>
         /// This holds the customer plug-in. It is null until Set_I_User_Change succeeds, and every

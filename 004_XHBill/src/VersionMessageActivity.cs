@@ -5,11 +5,8 @@ using Android.Views;
 using Android.Widget;
 using System.Data;
 using Android.Graphics;
-using FentaRix.Business_Logic;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using System.IO;
-using FentaRix.BusStruct_Class;
-using FentaRix.Language;
 
 namespace XH_Bill
 {

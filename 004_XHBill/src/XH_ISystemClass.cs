@@ -11,14 +11,11 @@ using Android.Database;
 using Android.Content;
 
 using FentaRix;
-using FentaRix.Class_Language;
-using FentaRix.Struct_Class;
-using FentaRix.View_XML;
+using static FentaRix.Struct_Class;
 
 using IOPath = System.IO.Path;
 using System.IO;
 using Mono.Data.Sqlite;
-using FentaRix.Model_Class;
 
 namespace XH_Bill
 {

@@ -13,7 +13,7 @@ namespace MelriVia
     using System.Data;
     using System.Text;
     using FentaRix;
-    using FentaRix.Global_Variables;
+    using static FentaRix.Global_Variables;
 
     [Activity(Label="添加尺码明细")]
     public class Add_GoodsSize_Activity : Activity

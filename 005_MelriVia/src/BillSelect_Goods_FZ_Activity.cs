@@ -8,7 +8,7 @@ using Android.Views;
 using Android.Widget;
 using XH_Bill;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using static FentaRix.Global_Variables;
 
 

@@ -9,8 +9,7 @@ using System;
 using System.Data;
 using System.Linq;
 using FentaRix;
-using FentaRix.CustomDialog;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace MelriVia
 {

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 
-using Ss;
-using SS_LIS_Classes;
 using System.Collections.Generic;
 
 using Android.App;
@@ -17,12 +15,9 @@ using Android.Text.Method;
 
 using XH_Bill;
 using FentaRix;
-using FentaRix.Bill;
 using Java.Lang;
 
-using XH_Classes.Global_Variables;
-using FentaRix.Global_Variables;
-using XH_Classes;
+using static FentaRix.Global_Variables;
 
 namespace MelriVia
 {

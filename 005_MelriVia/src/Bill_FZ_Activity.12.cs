@@ -13,8 +13,8 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 namespace MelriVia

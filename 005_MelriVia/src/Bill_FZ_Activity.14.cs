@@ -2,7 +2,7 @@ using System.Data;
 using Android.App;
 using Android.OS;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using XH_Bill;
 
 namespace MelriVia

@@ -11,11 +11,8 @@ using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
 
-using FentaRix.Database;
-using FentaRix.Global_Variables;
-using FentaRix.Select_Layout;
-using FentaRix.Struct_Class;
-using FentaRix.Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 namespace MelriVia

@@ -8,15 +8,13 @@ using Android.Views.InputMethods;
 using System.Data;
 using Android.Provider;
 using Android.Media;
-using FentaRix.Protocol;
-using FentaRix.LocalData;
 using Android.Util;
 using System.Runtime.CompilerServices;
 
 using FentaRix;
 using Android.Graphics;
 using Android.Database;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 
 namespace MelriVia

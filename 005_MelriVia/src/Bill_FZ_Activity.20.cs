@@ -18,7 +18,7 @@ using Android.Content.PM;
 using Android.Runtime;
 
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using static FentaRix.Global_Variables;
 using XH_Bill;
 

@@ -6,9 +6,9 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using System.Data;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using XH_Bill;
 namespace MelriVia
 {

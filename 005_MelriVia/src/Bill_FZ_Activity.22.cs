@@ -6,7 +6,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using FentaRix;
 using XH_Bill;
 using System.Data;

@@ -7,10 +7,8 @@ using Android.Views;//调用安卓视图类
 using Android.Widget;//调用安卓控件类
 
 using FentaRix;//调用项目里的自定义类
-using XH_Bill.Bill_Window;
-using FentaRix.Messge;
 using System.Data;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;

@@ -9,7 +9,7 @@ using System;
 using System.Data;
 using System.Linq;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 using MelriVia;
 using static FentaRix.Global_Variables;

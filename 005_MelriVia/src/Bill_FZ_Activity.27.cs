@@ -12,13 +12,10 @@ using Android.Database;
 using Android.Webkit;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using FentaRix.Global_Variables;
-using FentaRix.MsgManage_ZBar;
-using FentaRix.UI_Controls;
+using static FentaRix.Global_Variables;
 using Android.Content.Res;
 using System.Data;
-using FentaRix.DataAccess;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using FentaRix;
 using XH_Bill;
 

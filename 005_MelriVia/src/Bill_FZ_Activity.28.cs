@@ -9,13 +9,9 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using FentaRix;
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
-using FentaRix.Ctrl_Supplier;
-using FentaRix.Ctrl_ImageLib;
-using FentaRix.Ctrl_SizeColor;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 using XH_Bill;
-using XH_Bill.BillGlobal;
 
 namespace MelriVia
 {

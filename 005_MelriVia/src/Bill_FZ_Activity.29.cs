@@ -5,19 +5,8 @@ using Android.OS;
 using Android.Runtime;
 using Android.Widget;
 using Com.Mirevo.Update;
-using FentaRix.CustomControl;
-using FentaRix.Import;
-using FentaRix.Phone;
-using FentaRix.Speech;
-using FentaRix.Struct_Class;
-using FentaRix.SQLite;
-using FentaRix.Verify;
+using static FentaRix.Struct_Class;
 using XH_Bill;
-using XH_Bill.CustomControl;
-using XH_Bill.Entity;
-using XH_Bill.Verify;
-using XH_Bill.Statement.FZ_Imitate;
-using XH_Bill.Non_Standard_Control;
 
 namespace MelriVia
 {

@@ -16,15 +16,8 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using FentaRix;
-using FentaRix.Database;
 using static FentaRix.Global_Variables;
-using FentaRix.Import_Language;
-using FentaRix.Import_Print;
-using FentaRix.Import_Printer;
-using FentaRix.Import_Class;
-using FentaRix.Select;
-using FentaRix.Set_PDA;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 using XH_Bill.User_ChangeClass;
 

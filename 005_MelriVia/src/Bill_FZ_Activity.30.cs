@@ -15,7 +15,7 @@ using Android.Widget;
 using Android.Support.V4;
 
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Android.Content.PM;
 using Android.Support.V4.App;
 using Android.Views.InputMethods;

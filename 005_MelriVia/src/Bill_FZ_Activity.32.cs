@@ -17,9 +17,8 @@ using Android.Net;
 using Android.Content.PM;
 using Android.Text;
 using Android.Text.Style;
-using FentaRix.CommonForm;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using FentaRix;
 using XH_Bill;
 

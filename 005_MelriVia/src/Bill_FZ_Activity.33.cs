@@ -4,8 +4,8 @@ using System.Runtime.CompilerServices;
 using Android.App;
 using Android.Content;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 namespace MelriVia

@@ -14,13 +14,8 @@ using Android.Views.InputMethods;
 using Android.Media;
 
 using FentaRix;
-using FentaRix.CusCtrl;
-using FentaRix.Global_Variables;
-using FentaRix.Globa_Attribute;
-using FentaRix.GetDB;
-using FentaRix.Struct_Class;
-using FentaRix.exCode;
-using FentaRix.SpecialInterface;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 using XH_Bill;
 

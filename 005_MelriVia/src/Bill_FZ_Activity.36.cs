@@ -20,7 +20,7 @@ using Android.App;
 using Android.Provider;
 using Android.Media;
 using Mono.Data.Sqlite;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using FentaRix;
 using XH_Bill;
 

@@ -8,7 +8,7 @@ using Android.Views.InputMethods;
 using Android.Widget;
 
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using XH_Bill;
 
 

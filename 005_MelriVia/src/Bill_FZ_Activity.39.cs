@@ -8,7 +8,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Text.Method;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using FentaRix;
 using System.Data.SqlClient;
 using System.Data;

@@ -10,7 +10,7 @@ using Android.Widget;
 
 using XH_Bill;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using System.Runtime.CompilerServices;
 
 using Android.Content.PM;

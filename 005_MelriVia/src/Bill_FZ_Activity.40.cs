@@ -9,15 +9,11 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using FentaRix;
 using XH_Bill;
-using FentaRix.GridView;
-using FentaRix.ListView;
 using static Android.App.ActivityManager;
 using static Android.Text.InputTypes;
 using static Android.Views.View;
 using System.Security.Cryptography;
-using FentaRix.Global_Variables;
-using FentaRix.Module_Upgrade;
-using FentaRix.MyThread;
+using static FentaRix.Global_Variables;
 
 namespace MelriVia
 {

@@ -20,7 +20,6 @@ using Thread = System.Threading.Thread;
 using FentaRix;
 using System.Timers;
 using Android.Media;
-using FentaRix.Web_References.WebReference;
 
 namespace MelriVia
 {

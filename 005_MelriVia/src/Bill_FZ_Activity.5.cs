@@ -24,7 +24,7 @@ using Android.Webkit;
 using Android.Hardware;
 
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace MelriVia  //MelriVia
 {

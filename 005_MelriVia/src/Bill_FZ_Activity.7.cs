@@ -10,10 +10,8 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Webkit;
-using FentaRix.Data_Class;
 using FentaRix;
-using FentaRix.Pages.Bill;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 
 namespace MelriVia

@@ -15,7 +15,7 @@ using Android.Speech;
 using Android.Graphics;
 using Android.Media;
 using Android.Text;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using XH_Bill;
 
 namespace MelriVia

@@ -11,7 +11,7 @@ using Android.Runtime;
 using Android.Text.Style;
 using Android.Text.Method;
 using Android.App;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using FentaRix;
 using Android.Graphics;
 using XH_Bill;

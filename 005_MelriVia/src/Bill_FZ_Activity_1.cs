@@ -15,11 +15,8 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using FentaRix;
-using FentaRix.Callback;
-using FentaRix.Query;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using XH_Bill;
-using XH_Bill.MasterControl;
 
 namespace MelriVia
 {

@@ -9,7 +9,6 @@ using Android.Widget;
 using System.Diagnostics;
 using CommonVariable = FentaRix.Global_Variables.CommonVariable;
 using System.Data;
-using XH_BillClass;
 using FentaRix;
 
 namespace MelriVia

@@ -16,9 +16,8 @@ using Android.Widget;
 using Android.Util;
 
 using FentaRix;
-using FentaRix.User_Class;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 namespace MelriVia

@@ -11,7 +11,6 @@ using FentaRix;
 using static FentaRix.Global_Variables;
 using Mono.Data.Sqlite;
 using XH_Bill;
-using AtyPro;
 namespace MelriVia
 {
     public partial class Bill_FZ_Check_Activity : Activity

@@ -17,10 +17,7 @@ using Android.Graphics;
 using Android.Media;
 
 using FentaRix;
-using FentaRix.Database;
-using FentaRix.Global;
-using FentaRix.Threads;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using FentaRix.功能类_NoUII;
 
 using Android.Runtime;

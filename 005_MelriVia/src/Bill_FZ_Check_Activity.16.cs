@@ -3,8 +3,8 @@ using System.Runtime.CompilerServices;
 using Android.App;
 using Android.Views;
 using Android.Widget;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 namespace MelriVia
 {

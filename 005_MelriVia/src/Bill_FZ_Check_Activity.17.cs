@@ -22,11 +22,8 @@ using Android.Graphics.Drawables;
 using Java.Net;
 using Java.IO;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
-using FentaRix.Class_SQLite;
-using FentaRix.EventHanderClass;
-using FentaRix.Others_Page;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using Java.Lang;
 
 

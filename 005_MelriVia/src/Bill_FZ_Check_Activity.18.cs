@@ -18,15 +18,10 @@ using Android.Widget;
 using System.Data;
 using System.Runtime.CompilerServices;
 
-using XH_Bill.Warehouse_NoReport;
-using XH_Bill.Warehouse_Class;
-using XH_Bill.ERP_Report_NoInterface;
-using XH_Bill.Report_Class;
 
 using FentaRix;
-using FentaRix.Struct_Class;
-using FentaRix.Struct_Class.View_XML;
-using FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 
 using XH_Bill;
 using MelriVia;

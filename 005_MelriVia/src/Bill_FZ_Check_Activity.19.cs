@@ -11,8 +11,8 @@ using Android.Views;
 using Android.Widget;
 using Android.Preferences;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 namespace MelriVia

@@ -15,7 +15,7 @@ using Android.Media;
 using System.Net.Sockets;
 using Android.Bluetooth;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace MelriVia
 {

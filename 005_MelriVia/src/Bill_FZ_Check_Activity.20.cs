@@ -9,10 +9,9 @@ using Android.Widget;
 using Android.OS;
 using Android.Database;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using XH_Bill;
-using XH_Bill.Model;
 using Android.Views.InputMethods;
 namespace MelriVia
 {

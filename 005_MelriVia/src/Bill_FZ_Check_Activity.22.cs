@@ -13,17 +13,11 @@ using System.Linq;
 using System.Data;
 using Java.Sql;
 using Android.Media;
-using FentaRix.Databases;
-using FentaRix.Global_Variables;
-using FentaRix.CtrlClass;
-using FentaRix.Check;
-using FentaRix.Stock;
+using static FentaRix.Global_Variables;
 using System.Timers;
 using Android.Provider;
 using Android.Views.InputMethods;
-using FentaRix.Report;
-using FentaRix.Struct_Class;
-using XH_Bill.Bill;
+using static FentaRix.Struct_Class;
 namespace MelriVia
 {
     /// <summary>

@@ -9,7 +9,7 @@ using Android.Widget;
 using System.Data;
 using FentaRix;
 using static FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace MelriVia
 {

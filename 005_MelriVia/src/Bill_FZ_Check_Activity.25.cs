@@ -9,7 +9,7 @@ namespace MelriVia
     using System.Data;
     using System.Runtime.CompilerServices;
     using FentaRix;
-    using FentaRix.Struct_Class;
+    using static FentaRix.Struct_Class;
     using XH_Bill;
 
     public partial class Bill_FZ_Check_Activity : Activity

@@ -14,9 +14,8 @@ using Android.Widget;
 using Android.Webkit;
 using Android.Media;
 
-using FentaRix.Global_Variables;
-using FentaRix.Bill_Class;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 namespace MelriVia

@@ -14,12 +14,8 @@ using Android.Database.Sqlite;
 using Android.Support.V4.Widget;
 using System.Data;
 using Android.Views.InputMethods;
-using FentaRix.Global_Classes;
-using FentaRix.Global_Variables;
-using FentaRix.Data_Dictionary;
-using FentaRix.Data_Dictionary.Threads;
-using FentaRix.EventArgs_Class;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 namespace MelriVia
 {

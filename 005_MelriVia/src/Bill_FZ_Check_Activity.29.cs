@@ -12,12 +12,10 @@ using Android.Widget;
 using System.Data;
 using System.Data.SqlClient;
 using FentaRix;
-using FentaRix.CustomControl;
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 using Android.Graphics;
 using XH_Bill;
-using FentaRix.FunctionSet.RFID;
 #endregion
 
 namespace MelriVia

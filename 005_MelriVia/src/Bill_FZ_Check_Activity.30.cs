@@ -14,13 +14,8 @@ using Android.Content.PM;
 using Android.Runtime;
 
 using XH_Bill;
-using XH_Code;
-using XH_Files;
-using XH_Folder;
-using XH_Library;
 using FentaRix;
-using FentaRix.Dialog;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 using static XH_Rpt.Bill_Report_Set;
 using static XH_Rpt.Bill_Report_Message;

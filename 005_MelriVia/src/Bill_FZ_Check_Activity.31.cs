@@ -11,16 +11,7 @@ using Android.Database;
 using Android.Views.InputMethods;
 
 using FentaRix;
-using FentaRix.Class;
-using FentaRix.Public_Class;
-using XH_Class.Maticsoft.BLL;
-using XH_Class.Maticsoft.Model;
-using FentaRix.Struct_Class;
-using FentaRix.Controls.XH_BluePrint.XH_Code;
-using FentaRix.Controls.XH_Bluetooth.XH_Code.Struct_Class;
-using XH_Functions.XH_Code;
-using FentaRix.Controls.XH_LocalSerialPort.XH_Code.Struct_Class;
-using FentaRix.Controls.XH_USB_Print.XH_Code.Struct_Class;
+using static FentaRix.Struct_Class;
 
 using XH_Bill;
 

@@ -17,8 +17,7 @@ using Android.Graphics.Drawables;
 
 //引用当地类库
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Custom_Controls;
+using static FentaRix.Global_Variables;
 
 using XH_Bill;
 

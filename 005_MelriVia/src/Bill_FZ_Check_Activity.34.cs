@@ -2,7 +2,7 @@ using System;
 using System.Data.SqlClient;
 using XH_Bill;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using static FentaRix.Global_Variables;
 
 using Android.App;

@@ -9,7 +9,7 @@ using Android.OS;
 using Android.Graphics;
 using Android.Views.InputMethods;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 

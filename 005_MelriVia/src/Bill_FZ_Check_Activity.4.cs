@@ -8,8 +8,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Android.Runtime;
-using FentaRix.Global_Variables;
-using FentaRix.Global_Variables.pubModel;
+using static FentaRix.Global_Variables;
 
 namespace MelriVia
 {

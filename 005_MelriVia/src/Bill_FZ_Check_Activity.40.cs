@@ -7,7 +7,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using XH_Bill;
 
 namespace MelriVia

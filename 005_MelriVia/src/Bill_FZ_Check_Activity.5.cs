@@ -9,7 +9,7 @@ using Android.Views;
 using Android.Widget;
 
 using Java.Lang;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace MelriVia
 {

@@ -14,9 +14,8 @@ using Android.Views;
 using Android.Widget;
 using Android.Database.Sqlite;
 
-using XH_Class;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace MelriVia
 {

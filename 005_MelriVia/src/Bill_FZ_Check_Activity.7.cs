@@ -14,10 +14,8 @@ using Android.Widget;
 
 using XH_Bill;
 using FentaRix;
-using XH_Database;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
-using FentaRix.SD;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 namespace MelriVia
 {

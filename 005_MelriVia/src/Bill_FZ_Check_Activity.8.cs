@@ -7,9 +7,8 @@ using Android.Content;
 using Android.OS;
 using Android.Widget;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
-using FentaRix.Thread_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 namespace MelriVia

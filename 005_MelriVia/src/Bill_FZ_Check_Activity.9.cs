@@ -13,8 +13,8 @@ using Android.Widget;
 using Android.Graphics;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 using XH_Bill;
 

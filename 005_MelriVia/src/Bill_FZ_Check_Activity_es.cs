@@ -25,10 +25,7 @@ using Android.Util;
 using Android.Media;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Global_Variables.Disconnected;
-using FentaRix.Global_Variables.SQLite;
-using FentaRix.Global_Variables.SqlServer;
+using static FentaRix.Global_Variables;
 
 using XH_Bill;
 

@@ -18,7 +18,7 @@ namespace MelriVia
 	using System.IO;
 	using Mono.Data.Sqlite;
 	using FentaRix;
-	using FentaRix.Global_Variables;
+	using static FentaRix.Global_Variables;
 	using Math = System.Math;
 	using Exception = System.Exception;
 

@@ -6,12 +6,7 @@ using Android.Graphics;
 using Android.OS;
 
 using FentaRix;
-using FentaRix.Struct_Class;
-using XH_Class;
-using XH_Class.Helper;
-using XH_Activity_Method;
-using XH_Bill_XSCK;
-using XH_View;
+using static FentaRix.Struct_Class;
 
 namespace MelriVia
 {

@@ -2,7 +2,7 @@ using System.Data;
 using System.Collections.Generic;
 
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace MelriVia
 {

@@ -9,7 +9,7 @@ using Android.Views;
 using Android.Widget;
 using Android.Graphics;//颜色字体类相关
 using FentaRix;
-using FentaRix.Global_Variables;//公共函数相关
+using static FentaRix.Global_Variables;//公共函数相关
 using System.Threading.Tasks;//异步
 
 namespace MelriVia

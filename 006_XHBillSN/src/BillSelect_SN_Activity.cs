@@ -12,10 +12,6 @@ using Android.Webkit;
 using Android.Widget;
 
 using System.Data;
-using XH_Bill.BLL;
-using XH_Bill.DAL;
-using XH_Bill.Model;
-using FentaRix.DAL;
 using XH_Bill_SN;
 using XH_Bill;
 using Android.Util;

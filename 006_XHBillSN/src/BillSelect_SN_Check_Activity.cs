@@ -11,11 +11,7 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using XH_Bill;
-using XH_Bill.BLL;
-using XH_Bill.DAL;
-using XH_Bill.Model;
 using FentaRix;
-using FentaRix.DAL;
 using static FentaRix.Global_Variables;
 
 

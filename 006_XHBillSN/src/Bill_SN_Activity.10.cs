@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using Android.App;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Licensing.Core;
 
 namespace XH_Bill_SN

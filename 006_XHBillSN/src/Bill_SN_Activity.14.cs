@@ -1,5 +1,5 @@
 using System;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Android.App;
 using Android.OS;
 using System.Data;
@@ -14,8 +14,6 @@ using Android.Hardware;
 using Android.Media;
 using android = Android;
 using java = Java;
-using FentaRix.Scan_Activity_Class;
-using FentaRix.MyControl;
 using System.Data.SqlClient;
 
 namespace XH_Bill_SN

@@ -11,7 +11,7 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using FentaRix ; 
-using FentaRix.Global_Variables  ; 
+using static FentaRix.Global_Variables; 
 
 namespace XH_Bill_SN
 {

@@ -7,16 +7,10 @@ using Android.Widget;
 using Android.Graphics;
 using System;
 using FentaRix;
-using ZYSql;
-using FentaRix.DataSorts;
 using System.Data;
-using XH_Bill_SN.Resources;
 using Mono.Data.Sqlite;
 using Android.Webkit;
-using FentaRix.HardWare;
-using FentaRix.UIControl;
-using FentaRix.Ps_Yp;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using Licensing.Core;
 
 namespace XH_Bill_SN

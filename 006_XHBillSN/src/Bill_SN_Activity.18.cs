@@ -11,12 +11,8 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using FentaRix;
-using FentaRix.User_Class;
-using FentaRix.Struct_Class;
-using XH_Bill.Struct_Class;
-using FentaRix.User_Widget;
-using FentaRix.Global_Variables;
-using FentaRix.CustomControl_Class;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill_SN
 {

@@ -12,9 +12,8 @@ namespace XH_Bill_SN
     using Android.Widget;
     using Xamarin.Android;
     using FentaRix;
-    using FentaRix.DataControl;
-    using FentaRix.Global_Variables;
-    using FentaRix.Struct_Class;
+    using static FentaRix.Global_Variables;
+    using static FentaRix.Struct_Class;
 
     public partial class Bill_SN_Activity : Activity
     {

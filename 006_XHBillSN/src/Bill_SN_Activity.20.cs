@@ -11,9 +11,8 @@ using Android.Views;
 using Android.Widget;
 using Android.Media;
 
-using FentaRix.Global_Variables;
-using FentaRix.Component;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 using Mono.Data.Sqlite;

@@ -10,10 +10,8 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using Android.Database;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Sqlite;
-using FentaRix.Struct_Class;
-using FentaRix.ZXing;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 

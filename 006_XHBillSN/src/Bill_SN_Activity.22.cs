@@ -16,7 +16,7 @@ using System.Data;
 using Licensing.Core;
 
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using XH_Bill;
 
 namespace XH_Bill_SN

@@ -4,7 +4,7 @@ using System;
 using System.Data;
 using System.Runtime.CompilerServices;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill_SN
 {

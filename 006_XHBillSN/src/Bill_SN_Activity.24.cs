@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using Android.Content;
 
 namespace XH_Bill_SN
@@ -16,7 +16,7 @@ namespace XH_Bill_SN
 	/// 序列号模式 单据界面
 	/// </summary>
 	[Activity(Label = "单据管理", Icon = "@drawable/Bill")]
-	public class Bill_SN_Activity : Activity
+	public partial class Bill_SN_Activity : Activity
 	{
 		/// <summary>
 		/// 单据接口

@@ -6,8 +6,8 @@ using Android.App;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 using XH_Bill;
 
 namespace XH_Bill_SN

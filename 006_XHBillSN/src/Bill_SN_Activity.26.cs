@@ -13,7 +13,7 @@ using System.Data;
 using System.Threading.Tasks;
 using Licensing.Core;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using static FentaRix.Global_Variables;
 #endregion
 

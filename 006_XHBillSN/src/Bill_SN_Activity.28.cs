@@ -2,11 +2,8 @@ using System;
 using System.Data;
 using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
-using FentaRix.Lable;
-using FentaRix.Device;
 using FentaRix;
-using FentaRix.Functional_Class;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -28,9 +25,7 @@ using Android.Speech.Tts;
 using Java.Lang;
 using Java.Util;
 using Android.Util;
-using FentaRix.Misc;
-using FentaRix.Struct_Class;
-using FentaRix.DatePicker;
+using static FentaRix.Struct_Class;
 namespace XH_Bill_SN
 {
     public partial class Bill_SN_Activity : Activity

@@ -35,10 +35,8 @@ using Mono.Data.Sqlite;
 
 using XH_Bill;
 using FentaRix;
-using FentaRix.Server_Class;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using static FentaRix.Global_Variables;
-using FentaRix.IOMessage;
 using Licensing.Core;
 
 namespace XH_Bill_SN

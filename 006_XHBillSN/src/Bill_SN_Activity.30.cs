@@ -12,21 +12,10 @@ using System.Data.SqlClient;
 
 using FentaRix;
 
-using FentaRix.Settings;
-using FentaRix.Printer_Control;
-using FentaRix.Scan_Barcode;
-using FentaRix.B_SoftKeyBoard;
-using FentaRix.CameraView;
-using FentaRix.Web_Service;
-using FentaRix.Data_SQLite;
-using FentaRix.Android_UI;
 using XH_Bill;
 
-using FentaRix.Data_Provider;
-using FentaRix.Model;
 
-using FentaRix.Credentialing;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 using Licensing.Core;
 

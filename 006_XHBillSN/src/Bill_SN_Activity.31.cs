@@ -5,23 +5,13 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using FentaRix.Database;
 using XH_Bill;
-using FentaRix.Class;
 using Android.Graphics;
 using Android.Views.InputMethods;
-using FentaRix.Bill;
-using XH_Bill.Class;
 using Android.Media;
 using Newtonsoft.Json;
 using FentaRix;
-using FentaRix.Struct_Class;
-using FentaRix.Min;
-using XH_Bill.Struct_Class;
-using FentaRix.Controls;
-using XH_My_Control;
-using FentaRix.Messages;
-using FentaRix.Zebra;
+using static FentaRix.Struct_Class;
 using System.Runtime.CompilerServices;
 
 

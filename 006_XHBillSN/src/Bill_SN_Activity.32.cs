@@ -15,9 +15,8 @@ using Android.Views.InputMethods;
 using Android.Provider;
 
 
-using FentaRix.Struct_Class;    //控件信息
-using FentaRix.Global_Variables;    //公共变量 FunctionSet
-using FentaRix.Controls_Helper;
+using static FentaRix.Struct_Class;    //控件信息
+using static FentaRix.Global_Variables;    //公共变量 FunctionSet
 using XH_Bill;
 
 namespace XH_Bill_SN

@@ -8,8 +8,8 @@ using System;
 
 using XH_Bill;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using Android.Net.Wifi;
 using Android.OS;
 

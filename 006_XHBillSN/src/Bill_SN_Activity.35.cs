@@ -12,14 +12,11 @@ using Android.Widget;
 using System.Data;
 using System.Runtime.CompilerServices;
 
-using XH_DB;
-using XH_DB.Model;
 
 using XH_Bill;
 using FentaRix;
-using FentaRix.Class_Conversion;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 
 // 命名空间

@@ -11,8 +11,8 @@ using Android.Widget;
 using Android.OS;
 using FentaRix;
 using XH_Bill;
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 
 
 namespace XH_Bill_SN

@@ -1,8 +1,6 @@
 using FentaRix;
-using FentaRix.Class;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
-using XH_Bill.Setting;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using Android.App;
 using Android.Content;
 using Android.OS;

@@ -14,8 +14,8 @@ using Android.Graphics;
 using Licensing.Core;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 using XH_Bill;
 

@@ -17,9 +17,8 @@ using System.Data.SqlClient;
 using Mono.Data.Sqlite;
 
 using FentaRix;
-using FentaRix.CSS_Element;
 using XH_Bill;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using Licensing.Core;
 
 namespace XH_Bill_SN

@@ -11,7 +11,7 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using XH_Bill;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Licensing.Core;
 
 namespace XH_Bill_SN

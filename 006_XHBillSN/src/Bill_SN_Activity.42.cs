@@ -12,9 +12,7 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using Licensing.Core;
 using FentaRix;
-using FentaRix.Class;
-using FentaRix.Ctrl_Class;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 namespace XH_Bill_SN
 {

@@ -8,7 +8,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Licensing.Core;
 
 namespace XH_Bill_SN

@@ -6,7 +6,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using XH_Bill;
 using Licensing.Core;
 

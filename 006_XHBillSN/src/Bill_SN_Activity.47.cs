@@ -13,9 +13,8 @@ using Application = Android.App.Application;
 using System.Linq;
 using System.Data.SqlClient;
 
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
-using FentaRix.Translate_Scanner_Data;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using FentaRix;
 using XH_Bill;
 

@@ -4,7 +4,7 @@ using Android.Views;
 using Android.Widget;
 using System;
 using System.Data;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Licensing.Core;
 
 namespace XH_Bill_SN

@@ -16,7 +16,6 @@ using FentaRix;
 using FentaRix.数据库操作;
 using FentaRix.通讯部分;
 using XH_Bill;
-using XH_Bill.Common;
 
 namespace XH_Bill_SN
 {

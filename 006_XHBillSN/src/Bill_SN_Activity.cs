@@ -14,7 +14,7 @@ using Android.Views.Animations;
 using Android.Widget;
 using System.Data;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill_SN
 {

@@ -28,9 +28,8 @@ using Java.Text;
 using Licensing.Core;
 
 using FentaRix;
-using FentaRix.Database;
 using static FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 

@@ -15,7 +15,7 @@ using Console = System.Console;
 using Android.Database.Sqlite;
 using Android.Database;
 using Mono.Data.Sqlite;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill_SN
 {

@@ -16,8 +16,8 @@ using Android.Text.Style;
 using Android.Webkit;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill_SN
 {

@@ -11,7 +11,7 @@ using System.Data.SqlClient;
 using Mono.Data.Sqlite;
 using Android.Util;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 namespace XH_Bill_SN

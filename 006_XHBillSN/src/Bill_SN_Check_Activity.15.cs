@@ -13,7 +13,7 @@ using System.Data;
 using Mono.Data.Sqlite;
 
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill_SN
 {

@@ -7,8 +7,7 @@ namespace XH_Bill_SN
     using Android.OS;
     using Android.Views;
     using FentaRix;
-    using FentaRix.Controls;
-    using FentaRix.Global_Variables;
+    using static FentaRix.Global_Variables;
     using XH_Bill;
 
     public partial class Bill_SN_Check_Activity : Activity

@@ -16,14 +16,11 @@ using Android.Graphics.Drawables;
 using Android.Media;
 using System.Data;
 
-using XH_Class;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Database;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
-using XH_Documents;
 
 namespace XH_Bill_SN
 {

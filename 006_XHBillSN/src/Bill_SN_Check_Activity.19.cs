@@ -12,8 +12,8 @@ using Android.Database;
 
 using System.Data;
 using FentaRix;
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 
 using XH_Bill;
 

@@ -14,10 +14,7 @@ using Android.Views;
 using Android.Widget;
 
 using FentaRix;
-using FentaRix.Input;
-using FentaRix.Input.Control;
-using FentaRix.Input.Interface;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill_SN
 {

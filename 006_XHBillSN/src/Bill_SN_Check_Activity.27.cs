@@ -17,7 +17,7 @@ using Android.Widget;
 using FentaRix;
 using XH_Bill;
 using static XH_Bill.User_ChangeClass;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill_SN
 {

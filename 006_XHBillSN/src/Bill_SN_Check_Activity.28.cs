@@ -10,11 +10,9 @@ using Android.OS;
 using System.Data;
 
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 using XH_Bill;
-using XH_Bill.Global_Variables;
-using XH_Bill.Global_Variables.Gloable_Class;
 
 
 namespace XH_Bill_SN

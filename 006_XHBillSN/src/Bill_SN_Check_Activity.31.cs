@@ -4,8 +4,8 @@ using Android.OS;
 using System.Collections.Generic;
 using System;
 using System.Data;
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 using System.Runtime.CompilerServices;
 using Android.Content;
 using Licensing.Core;
@@ -16,7 +16,7 @@ namespace XH_Bill_SN
     /// 引用验单生成
     /// </summary>
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]
-    public class Bill_SN_Check_Activity : Activity
+    public partial class Bill_SN_Check_Activity : Activity
     {
         IBill_SN_Check_Activity billCheckHandler;
         public List<CtrlMessage> M_CtrlList;

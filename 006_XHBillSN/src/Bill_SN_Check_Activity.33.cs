@@ -12,12 +12,10 @@ namespace XH_Bill_SN
 	using Android.Widget;
 	using Android.OS;
 	using FentaRix;
-	using FentaRix.Database;
-	using FentaRix.Global_Variables;
+	using static FentaRix.Global_Variables;
 	using XH_Bill;
-	using FentaRix.Struct_Class;
+	using static FentaRix.Struct_Class;
 	using Android.Views.InputMethods;
-	using FentaRix.Scanning;
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]
     public partial class Bill_SN_Check_Activity : Activity
     {

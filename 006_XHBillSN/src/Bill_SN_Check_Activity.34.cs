@@ -8,10 +8,7 @@ using Android.Widget;
 using Android.Content;
 
 using FentaRix;
-using FentaRix.Class;
-using FentaRix.Bill;
-using FentaRix.Struct_Class;
-using FentaRix.Bill_CreateControl;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 namespace XH_Bill_SN

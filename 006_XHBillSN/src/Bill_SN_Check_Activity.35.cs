@@ -17,7 +17,6 @@ using static FentaRix.Struct_Class;
 using static FentaRix.Global_Variables.CommonVariable;
 using Android.Content.Res;
 using XH_Bill;
-using FentaRix.Method.CommonMethod;
 using static FentaRix.Method.SoundMethod;
 using static XH_Bill_SN.Bill_SN_Check;
 using static XH_Bill.Bill_SN_LB_Function;
@@ -31,7 +30,7 @@ namespace XH_Bill_SN
     /// 验单页面
     /// </summary>
     [Activity(Label = "验单引用",Icon ="@drawable/CheckBill")]
-    public class Bill_SN_Check_Activity : Activity
+    public partial class Bill_SN_Check_Activity : Activity
     {
         /// <summary>
         /// 将焦点移到指定控件并按机型显示或隐藏键盘

@@ -12,11 +12,8 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using Licensing.Core;
-using FentaRix.Global_Variables;
-using FentaRix.Server_Hardware;
-using FentaRix.Server_Hardware.ZXing.Client.Android;
-using FentaRix.Struct_Class;
-using FentaRix.Window;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill_SN
 {

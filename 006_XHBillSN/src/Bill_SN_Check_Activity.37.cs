@@ -5,11 +5,8 @@ using Android.Database;
 using Android.OS;
 using Android.Widget;
 using Android.Views;
-using FentaRix.Server;
-using FentaRix.Tools;
 using XH_Bill;
 using Android.Runtime;
-using XH_Bill.BarcodeAnalysis;
 namespace XH_Bill_SN
 {
     public partial class Bill_SN_Check_Activity : Activity

@@ -15,8 +15,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using XH_Bill;
 using FentaRix;
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 namespace XH_Bill_SN
 {
     /// <summary>

@@ -8,7 +8,7 @@ using Android.Text.Method;
 using Android.Views;
 using Android.Widget;
 using System;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using System.Data.Common;
 using Java.Util;
 using Android.Content.PM;
@@ -20,7 +20,6 @@ using Android;
 
 using System.Runtime.CompilerServices;
 using Mono.Data.Sqlite;
-using FentaRix.Setting_Activity;
 using Licensing.Core;
 
 namespace XH_Bill_SN

@@ -10,8 +10,8 @@ using Android.OS;
 using Android.Views.InputMethods;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using Licensing.Core;
 
 namespace XH_Bill_SN

@@ -10,8 +10,8 @@ using Android.Views;
 using Android.Widget;
 using Android.Graphics;
 
-using FentaRix.Struct_Class;
-using FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 
 using XH_Bill;
 using Licensing.Core;

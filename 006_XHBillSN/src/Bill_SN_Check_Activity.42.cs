@@ -10,7 +10,7 @@ using System.Data;
 using System.Threading.Tasks;
 using System.Timers;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill_SN
 {

@@ -13,9 +13,8 @@ using System.Data.SqlClient;
 using Android.Graphics;
 using Android.Media;
 
-using FentaRix.Controls;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using XH_Bill;
 
 

@@ -21,10 +21,7 @@ using Microsoft.Win32.SafeHandles;
 
 using XH_Bill;
 using FentaRix;
-using FentaRix.Bluetooth_Printer;
-using FentaRix.Bill;
-using FentaRix.FunctionSet;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 using Licensing.Core;
 

@@ -6,7 +6,7 @@ using System;
 
 using System.Data;
 
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 using Licensing.Core;
 

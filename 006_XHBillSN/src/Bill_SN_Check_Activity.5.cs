@@ -15,8 +15,7 @@ using Android.Media;
 using Java.Lang;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.SQLite_DataBase;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill_SN
 {

@@ -6,8 +6,8 @@ using Android.Views.InputMethods;
 using Android.Widget;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 using Licensing.Core;

@@ -8,7 +8,7 @@ using Android.Views;
 using Android.Widget;
 using Android.OS;
 
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Licensing.Core;
 
 namespace XH_Bill_SN

@@ -18,9 +18,7 @@ using Mono.Data.Sqlite;
 
 using XH_Bill;
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.SqliteTable_Model;
-using FentaRix.Class_Model;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill_SN
 {

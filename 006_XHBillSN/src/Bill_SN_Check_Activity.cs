@@ -31,23 +31,7 @@ using Android.Text.Format;
 
 
 using FentaRix;
-using FentaRix.Data;
-using FentaRix.BillServer;
-using FentaRix.CustomMsgBox;
-using FentaRix.Database;
-using FentaRix.Interface;
-using FentaRix.PosPrint;
-using FentaRix.SelectTable;
-using FentaRix.Stock;
-using FentaRix.Stock.Check;
-using FentaRix.Stock.Move;
-using FentaRix.Stock.Pile;
-using FentaRix.Stock.Take;
-using FentaRix.Tools;
-using FentaRix.Vip;
-using FentaRix.XYSQL;
-using FentaRix.Struct_Class;
-using FentaRix.Device;
+using static FentaRix.Struct_Class;
 
 
 namespace XH_Bill_SN

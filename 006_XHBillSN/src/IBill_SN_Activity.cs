@@ -9,11 +9,7 @@ using Android.Widget;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using FentaRix.Adapter;
-using FentaRix.Basis;
-using FentaRix.Class_f;
-using FentaRix.Data;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Bill_SN
 {

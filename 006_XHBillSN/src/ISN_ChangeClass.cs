@@ -13,18 +13,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using FentaRix;
-using FentaRix.Adapter;
-using FentaRix.Basis;
-using FentaRix.Base_Code;
-using FentaRix.Class_f;
-using FentaRix.Data;
-using FentaRix.DataSet_Class;
-using FentaRix.Download_Data;
-using FentaRix.Pub;
-using FentaRix.SQLCore;
-using FentaRix.Struct_Class;
-using FentaRix.Util.DataSet;
-using FentaRix.Util.Files;
+using static FentaRix.Struct_Class;
 
 
 namespace XH_Bill_SN

@@ -10,8 +10,8 @@ using Android.Views;
 using Android.Widget;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 using System.Data.SqlClient;
 

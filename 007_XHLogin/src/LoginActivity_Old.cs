@@ -13,7 +13,7 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using Mono.Data.Sqlite;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using System.Collections.Generic;
 using XH_Bill;
 

@@ -11,7 +11,7 @@ using Android.Database;
 using Android.App;
 using System.Net.NetworkInformation;
 using Android.OS;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Android.Content;
 using Android.Util;
 using System.Net.Sockets;

@@ -14,7 +14,6 @@ using System.Runtime.CompilerServices;
 using FentaRix;
 using static FentaRix.Global_Variables;
 using XH_Bill;
-using XH_Bill.bl;
 using XH_Message;
 using static XH_Login.Login_Frm5;
 

@@ -11,7 +11,7 @@ using Android.Widget;
 using Android.Views.Animations;
 using System.Data;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Android.Appwidget;
 using Android.Support.V4.Content;
 using System.Diagnostics;
@@ -21,9 +21,7 @@ using Android.App.Usage;
 using Android.Content.Res;
 using Android.Views;
 using XH_Bill;
-using TR.Bill_Search;
 using Android.Util;
-using FentaRix.Activity;
 
 namespace XH_Login
 {

@@ -17,7 +17,6 @@ using Android.Webkit;
 using Android.Widget;
 using FentaRix;
 using static FentaRix.Global_Variables;
-using FentaRix.Properties;
 using XH_Bill;
 using XH_Message;
 using MelriVia;

@@ -4,14 +4,13 @@ using System.Runtime.CompilerServices;
 using Android.Content;
 using Android.Net;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Android.Provider;
 using System.Timers;
 
 using Android.Graphics.Drawables;
 using System.Diagnostics;
 using Android.Support.V4.App;
-using FentaRix.Common;
 
 using Android.Database.Sqlite;
 

@@ -14,12 +14,7 @@ using Android.Runtime;
 using Android.Text.Method;
 using Android.Views;
 using Android.Widget;
-using FentaRix.ExternalModule.BlueTooth;
-using FentaRix.ExternalModule.Timer;
-using FentaRix.Global_Variables;
-using FentaRix.LocalModule.HTTP;
-using FentaRix.LocalModule.SqlAccess;
-using FentaRix.Message.MessageI;
+using static FentaRix.Global_Variables;
 using Global_Variables = FentaRix.Global_Variables;
 
 namespace XH_Login

@@ -17,11 +17,11 @@ using Android.Widget;
 using System.Data;
 
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using System.Threading.Tasks;
 
 using XH_Bill;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace XH_Message
 {

@@ -15,7 +15,7 @@ using Android.Views;
 using Android.Widget;
 
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 

@@ -1,5 +1,5 @@
 namespace XH_Message {
-	using FentaRix.Global_Variables;
+	using static FentaRix.Global_Variables;
 	using System;
 	using System.Collections.Generic;
 	using System.IO;
@@ -21,7 +21,7 @@ namespace XH_Message {
 	using System.Data;
 	using XH_Bill;
 	using FentaRix;
-	using FentaRix.Struct_Class;
+	using static FentaRix.Struct_Class;
 	[Activity(Label = "新增信息")]
 	public partial class Message_ADD_Activity : Activity {
 		#region 当前变量

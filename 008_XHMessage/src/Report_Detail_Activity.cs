@@ -11,7 +11,7 @@ using Android.OS;
 using Android.Util;
 using Mono.Data.Sqlite;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace XH_Message
 {

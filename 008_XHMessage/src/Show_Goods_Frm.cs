@@ -13,9 +13,8 @@ using Android.Widget;
 using System.Data;
 using System.Threading;
 using XH_Bill;
-using XH_CsLanguage;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 
 namespace XH_Message

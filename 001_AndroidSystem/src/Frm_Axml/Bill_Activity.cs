@@ -16,10 +16,8 @@ using AndroidSystem.SoftCode;
 
 using System.Data.SqlClient;
 using Mono.Data.Sqlite;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
-using AndroidSystem.Frm_Axml_SN;
-using AndroidSystem.Frm_Axml_FZ;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 namespace AndroidSystem.Frm_Axml
 {
      [Activity(Label = "单据管理", Icon = ("@drawable/Bill"))]

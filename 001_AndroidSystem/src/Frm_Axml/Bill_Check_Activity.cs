@@ -9,12 +9,11 @@ using Android.Views;
 using Android.Widget;
 using Android.OS;
 using XH_Bill;
-using FentaRix.Struct_Class;
-using FentaRix.User_Control;
+using static FentaRix.Struct_Class;
 using AndroidSystem.SoftCode;
 using Mono.Data.Sqlite;
 using System.Data.SqlClient;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace AndroidSystem.Frm_Axml
 {

@@ -15,7 +15,6 @@ using System.Data.Common;
 using Mono.Data.Sqlite;
 
 using XH_Login;
-using XH_Bill.Bill_Class;
 
 namespace AndroidSystem.Frm_Axml
 {

@@ -15,7 +15,6 @@ using AndroidSystem.SoftCode;
 using AndroidSystem.Frm_Axml;
 using System.Runtime.InteropServices;
 
-using XH_Bill.Bill_Class;
 using AndroidSystem.Type;
 using XH_Bill;
 

@@ -4,11 +4,8 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using AndroidSystem.Bill;
 using FentaRix;
 using XH_Bill;
-using FentaRix.Logic;
-using XH_Login.SoftSystem;
 
 namespace AndroidSystem.Inventory
 {

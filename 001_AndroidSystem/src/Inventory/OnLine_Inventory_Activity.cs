@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using XH_Login.SoftSystem;
 using FentaRix;
 
 namespace AndroidSystem.Inventory

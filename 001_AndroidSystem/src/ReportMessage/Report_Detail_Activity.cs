@@ -10,15 +10,12 @@ using Android.Views;
 using Android.Widget;
 
 using Mono.Data.Sqlite;
-using SqliteDatatable;
 using View=Android.Views.View;
 using Point=Android.Graphics.Point;
 using Android.Telephony;
 
 using FentaRix;
-using FentaRix.Logic;
 using sqldb=FentaRix.SqlData.SQLDB;  //这种写法避免了与mono.data中的SqliteDatatable.Sqldatabase冲突
-using XH_Login.SoftSystem;
 
 namespace AndroidSystem.ReportMessage
 {

@@ -11,9 +11,7 @@ using Android.Views;
 using Android.Widget;
 
 using FentaRix;
-using FentaRix.Logic;
 using sqldb=FentaRix.SqlData.SQLDB;  //这种写法避免了与mono.data中的SqliteDatatable.Sqldatabase冲突
-using XH_Login.SoftSystem;
 using System.Data;
 using XH_Message;
 using AndroidSystem.SoftCode;

@@ -10,13 +10,7 @@ using Android.Views;
 using Android.Widget;
 
 using FentaRix;
-using FentaRix.Logic;
 using sqldb=FentaRix.SqlData.SQLDB;  //这种写法避免了与mono.data中的SqliteDatatable.Sqldatabase冲突
-using XH_Login.SoftSystem;
-using AndroidSystem.SoftClass;
-using XH_Class;
-using FentaRix.Tools;
-using XH_Message.SoftCode;
 
 namespace AndroidSystem.SelectMessage
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using FentaRix;
 
 using System.Data;

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 using System.Data;
 

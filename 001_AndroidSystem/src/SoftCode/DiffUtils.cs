@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using FentaRix;
 
 using System.Data.SqlClient;

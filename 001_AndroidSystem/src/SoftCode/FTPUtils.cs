@@ -1,4 +1,3 @@
-using AndroidSystem.FentaRix;
 using System.Collections.Generic;
 using XH_Login;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
-using FentaRix.Global_Variables;
-using XH_Bill.Global_Utils;
+using static FentaRix.Global_Variables;
 using System.Text.RegularExpressions;
 using Android.Content;
 

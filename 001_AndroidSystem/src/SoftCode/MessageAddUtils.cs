@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Globalization;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 namespace AndroidSystem.SoftCode
 {

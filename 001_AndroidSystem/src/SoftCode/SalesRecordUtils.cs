@@ -8,7 +8,7 @@ using Android.Content;
 
 using XH_Login;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 using XH_Bill;
 

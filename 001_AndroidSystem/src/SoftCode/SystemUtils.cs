@@ -1,6 +1,6 @@
 using Android.Content;
 using System;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using System.Data;
 
 namespace AndroidSystem.SoftCode

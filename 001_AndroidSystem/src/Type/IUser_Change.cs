@@ -6,7 +6,7 @@ using Android.OS;
 using Android.Widget;
 using AndroidSystem.SoftCode;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using XH_Bill;
 
 namespace AndroidSystem.Type

@@ -2,12 +2,8 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using FentaRix.Struct_Class;
-using FentaRix.GoodsInfoGlobal_Variables;
-using FentaRix.Global_Variables;
-using FentaRix.Sql_Help;
-using FentaRix.Frm;
-using FentaRix.Bll;
+using static FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
 
 using Android.Widget;
 using Android.Graphics;
@@ -19,11 +15,8 @@ using static Android.Widget.TextView;
 using static Android.Views.View;
 using AndroidSystem.Frm_Axml;
 using FentaRix;
-using XH_Bill.Prints;
 using static XH_Bill.Prints.PrintBill;
-using XH_Bill.BaseDLL;
 using static XH_Bill.Prints.Print_Method;
-using XH_Bill.BilleEntity;
 using AndroidSystem.SoftCode;
 #endregion
 namespace AndroidSystem.Type_FZ

@@ -7,7 +7,7 @@ using MelriVia;
 using FentaRix;
 using Android.Content;
 using System.Data.SqlClient;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 
 namespace AndroidSystem.Type_FZ
 {

@@ -15,8 +15,7 @@ using Android.Widget;
 using AndroidSystem.Frm_Axml;
 using Mono.Data.Sqlite;
 using FentaRix;
-using FentaRix.DataBase;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 using XH_Bill_SN;
 
 namespace AndroidSystem.Type_SN

@@ -6,7 +6,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace FentaRix
 {

@@ -21,7 +21,7 @@ namespace FentaRix
     using System.Threading;
     using System.Timers;
     using System.Runtime.CompilerServices;
-    using Global_Variables;
+    using static FentaRix.Global_Variables;
 
     public partial class BluetoothChat
     {

@@ -12,7 +12,6 @@ using Java.Util;
 using Java.Text;
 using Java.Math;
 using FentaRix;
-using FentaRix.Classs;
 
 namespace FentaRix
 {

@@ -8,7 +8,6 @@ using Android.Graphics;
 using Android.OS;
 using Android.Util;
 using Android.Widget;
-using FentaRix.Class;
 
 namespace FentaRix
 {

@@ -10,7 +10,6 @@ using Android.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Thread = System.Threading.Thread;
-using FentaRix.Sqlite_DataBase;
 using System.Runtime.CompilerServices;
 
 namespace FentaRix

@@ -12,7 +12,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using Global_Variables;
+using static FentaRix.Global_Variables;
 using Java.IO;
 using Microsoft;
 using Mono.Data.Sqlite;

@@ -14,7 +14,6 @@ using Android.Locations;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using FentaRix.XH_FunctionClass;
 using Exception = System.Exception;
 
 namespace FentaRix;

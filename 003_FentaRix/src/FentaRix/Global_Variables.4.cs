@@ -22,7 +22,7 @@ using Android.OS;
 using Android.Provider;
 using Android.Widget;
 using System.Runtime.CompilerServices;
-using Struct_Class;
+using static FentaRix.Struct_Class;
 using Android.Telecom;
 
 namespace FentaRix

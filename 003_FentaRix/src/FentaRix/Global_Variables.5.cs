@@ -22,12 +22,10 @@ using Android.Preferences;
 using Android.Views;
 using Android.Widget;
 using Android.Graphics;
-using JavaBadgeView;
 using Newtonsoft.Json.Linq;
 using Android.Content.Res;
 using Android.Speech;
 using Android.Graphics.Drawables;
-using FentaRix.ISClass;
 using Android.Bluetooth;
 using Java.Util.Zip;
 

@@ -32,7 +32,6 @@ using Newtonsoft.Json;
 using ZXing.Mobile;
 using ZXing;
 
-using FentaRix.Class;
 
 namespace FentaRix
 {

@@ -20,11 +20,10 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using ZXing;
 using ZXing.Mobile;
-using Global_Variables;
+using static FentaRix.Global_Variables;
 using Android.Content.PM;
 using Java.Lang;
 using Java.IO;
-using Static_Class;
 
 namespace FentaRix
 {

@@ -14,7 +14,7 @@ using Android.Support.V7;
 using Android.Support.Design;
 using Android.Widget;
 using Android.Views;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using FentaRix;
 
 namespace LandeRio

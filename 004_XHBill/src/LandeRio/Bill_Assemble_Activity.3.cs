@@ -8,7 +8,7 @@ using System;
 using System.Linq;
 using FentaRix;
 using System.Data;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using Android.Bluetooth;
 using System.Data.SqlClient;
 

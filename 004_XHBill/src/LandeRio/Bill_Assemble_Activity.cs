@@ -8,10 +8,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using FentaRix;
-using FentaRix.Control;
-using FentaRix.DataGridView_ColumnStyle;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 
 namespace LandeRio
 {

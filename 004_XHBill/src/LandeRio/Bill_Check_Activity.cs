@@ -14,7 +14,7 @@ using System.Data;
 using Android.Net;
 
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace LandeRio
 {

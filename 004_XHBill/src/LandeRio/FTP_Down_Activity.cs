@@ -13,7 +13,7 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 namespace LandeRio
 {
     /// <summary>

@@ -20,7 +20,7 @@ using ListView = Android.Widget.ListView;
 using TextView = Android.Widget.TextView;
 using Thread = System.Threading.Thread;
 using FentaRix;
-using FentaRix.Struct_Class;
+using static FentaRix.Struct_Class;
 namespace LandeRio
 {
     [Activity(Label = "查询选择", Icon = "@drawable/Select")]

@@ -6,7 +6,7 @@ using Android.OS;
 using Android.Widget;
 using Android.Runtime;
 using Android.Views;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using System.Data.SqlClient;
 using System.Data;
 using Android.Text.Method;

@@ -13,7 +13,7 @@ using Android.Content;
 
 
 using FentaRix;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 
 

@@ -15,8 +15,8 @@ using Android.Graphics;
 using static System.Convert;
 
 using FentaRix;
-using FentaRix.Global_Variables;
-using FentaRix.Struct_Class;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
 using static FentaRix.Global_Variables.CommonVariable;
 
 namespace XH_Bill.Preset_Goods

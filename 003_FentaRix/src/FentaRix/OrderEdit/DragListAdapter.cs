@@ -5,7 +5,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using FentaRix.Setting;
 using Android.Graphics;
 using System.Collections.Generic;
 using Android.Media;

@@ -11,8 +11,6 @@ using Android.Widget;
 using Java.Lang;
 using Java.IO;
 using Newtonsoft.Json;
-using XH_Platform.Model;
-using XH_Platform.Utils;
 using static XH_Platform.Utils.ErrorInfo;
 
 namespace FentaRix.Version_Update

@@ -11,7 +11,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Threading;
-using Global_Variables;
+using static FentaRix.Global_Variables;
 
 //版本升级画面
 

@@ -19,7 +19,7 @@ using Java.IO;
 using ZXing.Mobile;
 using ZXing;
 using System.Resources;
-using Global_Variables;
+using static FentaRix.Global_Variables;
 using System.Runtime.InteropServices;
 using Android.Net.Wifi;
 using Android.Provider;

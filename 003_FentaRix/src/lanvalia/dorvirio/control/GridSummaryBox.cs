@@ -14,7 +14,7 @@ using lanvalia.dorvirio.util;
 
 using System;
 
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace lanvalia.dorvirio.control
 {

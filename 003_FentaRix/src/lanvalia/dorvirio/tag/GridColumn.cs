@@ -4,7 +4,6 @@ using Android.Graphics;
 using Android.Content.Res;
 using Android.Database;
 
-using lanvalia.dorvirio.god;
 using lanvalia.dorvirio.define;
 using lanvalia.dorvirio.@base;
 using lanvalia.dorvirio.util;

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 
-using lanvalia.dorvirio.god;
 using lanvalia.dorvirio.control;
-using lanvalia.dorvirio.layout;
 using lanvalia.dorvirio.@base;
 using lanvalia.dorvirio.define;
-using lanvalia.dorvirio.print;
 using lanvalia.dorvirio.util;
 
 using Android.Content.Res;

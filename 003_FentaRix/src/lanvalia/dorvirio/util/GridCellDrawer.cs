@@ -7,8 +7,6 @@ using lanvalia.dorvirio.define;
 using lanvalia.dorvirio.control;
 using System.IO;
 using lanvalia.dorvirio.@base;
-using lanvalia.dorvirio.notebook;
-using lanvalia.dorvirio.preview;
 using ZXing.Common;
 using Android.Widget;
 using Android.Content;

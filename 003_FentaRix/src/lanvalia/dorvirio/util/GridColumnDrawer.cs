@@ -3,7 +3,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using lanvalia.dorvirio.@base;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 using lanvalia.dorvirio.tag;
 using lanvalia.dorvirio.define;
 using Newtonsoft.Json.Linq;

@@ -6,13 +6,12 @@ using Android.Content;
 using Android.Graphics;
 using com.garvinor.io;
 using System.IO;
-using lanvalia.dorvirio.bitmap2;
 using lanvalia.dorvirio.tag;
 using lanvalia.dorvirio.control;
 using lanvalia.dorvirio.bitmap;
 using lanvalia.dorvirio.@base;
 using Newtonsoft.Json.Linq;
-using FentaRix.Global_Variables;
+using static FentaRix.Global_Variables;
 
 namespace lanvalia.dorvirio.util
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using lanvalia.dorvirio.tag;
 
-using lanvalia.dorvirio.god;
 using lanvalia.dorvirio.@base;
 using lanvalia.dorvirio.control;
 using lanvalia.dorvirio.define;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using Android.Content;
-using lanvalia.dorvirio.god;
 using lanvalia.dorvirio.@base;
 
 namespace lanvalia.dorvirio.util

@@ -5,8 +5,6 @@ using Android.Database;
 using Android.Graphics;
 using Android.Content.Res;
 
-using lanvalia.dorvirio.god;
-using lanvalia.dorvirio.print;
 using lanvalia.dorvirio.@base;
 using lanvalia.dorvirio.tag;
 using lanvalia.dorvirio.define;
