@@ -1,0 +1,168 @@
+// The stand-in phone's system side: settings, the activity stack, the UI thread, broadcasts, dialogs and
+// toasts. The console program in stubs/AndroidHost and the tests drive the app through this class.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Android.Content;
+using Android.OS;
+
+namespace Android.App
+{
+    public static partial class Host
+    {
+        /// <summary>The stand-in's external storage and app files (ANDROID_DATA_DIR, default ./data).</summary>
+        public static string DataDir { get; set; } = Path.GetFullPath(Environment.GetEnvironmentVariable("ANDROID_DATA_DIR") ?? "data");
+        public static string FilesDir => Path.Combine(DataDir, "files");
+        public static string PackageName { get; set; } = "AndroidSystem.AndroidSystem";
+        /// <summary>The app's resources folder (layout/*.axml, values/*.xml).</summary>
+        public static string ResourcesDir { get; set; }
+        public static Assembly AppAssembly { get; private set; }
+        /// <summary>The app's resource class (AndroidSystem.Resource); layouts and ids are looked up there.</summary>
+        public static Type ResourceClass { get; private set; }
+        public static Context ApplicationContext { get; private set; } = new HostContext();
+        public static Android.Content.Res.Resources Resources { get; } = new Android.Content.Res.Resources();
+        public static Android.Views.IWindowManager WindowManager { get; } = new Android.Views.HostWindowManager();
+
+        static readonly object gate = new object();
+        static readonly List<Activity> stack = new List<Activity>();
+        static readonly List<(Context owner, BroadcastReceiver receiver, IntentFilter filter)> receivers = new();
+        public static readonly List<Dialog> Dialogs = new List<Dialog>();
+        public static readonly List<string> Toasts = new List<string>();
+        public static readonly List<Exception> Crashes = new List<Exception>();
+        public static bool Killed { get; private set; }
+
+        /// <summary>Loads the app assembly: its resource class and its resources folder beside it.</summary>
+        public static void Load(Assembly app)
+        {
+            AppAssembly = app;
+            ResourceClass = app.GetType("AndroidSystem.Resource");
+            ResourcesDir ??= Path.Combine(Path.GetDirectoryName(app.Location), "Resources");
+            Directory.CreateDirectory(DataDir);
+            Directory.CreateDirectory(FilesDir);
+            Looper.UncaughtException += e => { lock (gate) Crashes.Add(e); };
+            Android.OS.Process.Killed += () => Killed = true;
+        }
+
+        public static Type MainLauncher() => AppAssembly.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+
+        public static Activity Current { get { lock (gate) return stack.LastOrDefault(a => !a.IsFinishing); } }
+        public static IReadOnlyList<Activity> Stack { get { lock (gate) return stack.ToList(); } }
+
+        public static void RunOnUiThread(Action action) => Looper.MainLooper.Post(action);
+
+        /// <summary>Starts an activity as `am start` does, with the given extras.</summary>
+        public static void Start(Type type, Bundle extras = null)
+        {
+            var intent = new Intent(ApplicationContext, type);
+            if (extras != null) intent.PutExtras(extras);
+            StartActivity(null, intent, -1);
+        }
+
+        internal static void StartActivity(Context from, Intent intent, int requestCode)
+        {
+            var type = intent.ComponentType ?? throw new ActivityNotFoundException("No activity for " + intent.Action);
+            Looper.MainLooper.Post(() =>
+            {
+                var previous = Current;
+                var activity = (Activity)Activator.CreateInstance(type);
+                activity.Intent = intent;
+                activity.RequestCode = requestCode;
+                activity.Caller = from as Activity;
+                lock (gate) stack.Add(activity);
+                previous?.PerformPause();
+                activity.PerformCreate(null);
+                if (activity.IsFinishing) return;
+                activity.PerformStart();
+                activity.PerformResume();
+                previous?.PerformStop();
+            });
+        }
+
+        internal static void Finish(Activity activity)
+        {
+            if (activity.IsFinishing) return;
+            activity.IsFinishing = true;
+            Looper.MainLooper.Post(() =>
+            {
+                bool wasTop = false;
+                lock (gate)
+                {
+                    wasTop = stack.LastOrDefault() == activity;
+                    stack.Remove(activity);
+                }
+                lock (gate) Dialogs.RemoveAll(d => d.Context == activity);
+                activity.PerformPause();
+                activity.PerformStop();
+                activity.PerformDestroy();
+                activity.IsDestroyed = true;
+                var back = Current;
+                if (activity.RequestCode >= 0 && activity.Caller != null && !activity.Caller.IsFinishing)
+                    activity.Caller.PerformActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
+                if (wasTop && back != null) back.PerformResume();
+            });
+        }
+
+        internal static void RegisterReceiver(Context owner, BroadcastReceiver receiver, IntentFilter filter)
+        {
+            lock (gate) receivers.Add((owner, receiver, filter));
+        }
+
+        internal static void UnregisterReceiver(BroadcastReceiver receiver)
+        {
+            lock (gate)
+            {
+                if (receivers.RemoveAll(r => r.receiver == receiver) == 0)
+                    throw new Java.Lang.IllegalArgumentException("Receiver not registered: " + receiver);
+            }
+        }
+
+        /// <summary>Delivers a broadcast to the app's own receivers. Nothing else on this stand-in phone
+        /// answers: in particular no licence or companion app is installed.</summary>
+        internal static void SendBroadcast(Context from, Intent intent)
+        {
+            List<(Context owner, BroadcastReceiver receiver, IntentFilter filter)> targets;
+            lock (gate) targets = receivers.Where(r => r.filter.Actions.Contains(intent.Action)).ToList();
+            foreach (var t in targets)
+                Looper.MainLooper.Post(() => t.receiver.OnReceive(t.owner, intent));
+        }
+
+        public static void ShowToast(string text) { lock (gate) Toasts.Add(text); }
+        internal static void ShowDialog(Dialog d) { lock (gate) { Dialogs.Remove(d); Dialogs.Add(d); } }
+        internal static void DismissDialog(Dialog d) { lock (gate) Dialogs.Remove(d); }
+        public static IReadOnlyList<Dialog> OpenDialogs { get { lock (gate) return Dialogs.ToList(); } }
+
+        internal static Java.Lang.Object GetSystemService(Context context, string name) => name switch
+        {
+            Context.LayoutInflaterService => Android.Views.LayoutInflater.From(context),
+            Context.WindowService => (Java.Lang.Object)WindowManager,
+            _ => SystemServices.TryGetValue(name, out var make) ? make(context) : null,
+        };
+
+        /// <summary>Other system services, added by the areas of the stand-in that provide them.</summary>
+        public static readonly Dictionary<string, Func<Context, Java.Lang.Object>> SystemServices = new();
+
+        internal static string GetString(int resId) => Android.Views.LayoutInflater.ResourceName("String", resId) is string n ? Values.String(n) : null;
+
+        /// <summary>Waits until the UI thread has had nothing to do for a short while.</summary>
+        public static void WaitIdle(int quietMillis = 150, int timeoutMillis = 10000)
+        {
+            var until = DateTime.UtcNow.AddMilliseconds(timeoutMillis);
+            var quietSince = DateTime.UtcNow;
+            while (DateTime.UtcNow < until)
+            {
+                if (!Looper.MainLooper.IsIdle) quietSince = DateTime.UtcNow;
+                else if ((DateTime.UtcNow - quietSince).TotalMilliseconds >= quietMillis) return;
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        sealed class HostContext : ContextWrapper { }
+    }
+
+    public partial class ActivityNotFoundException : Java.Lang.Exception
+    {
+        public ActivityNotFoundException(string message) : base(message) { }
+    }
+}

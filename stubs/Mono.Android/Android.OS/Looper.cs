@@ -1,0 +1,115 @@
+// Stand-in for Android's main thread: one UI thread that runs posted work in order (Looper, Handler).
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+
+namespace Android.OS
+{
+    public partial class Looper : Java.Lang.Object
+    {
+        static readonly Lazy<Looper> main = new Lazy<Looper>(() => new Looper());
+        readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+        readonly System.Threading.Thread thread;
+        int busy;
+
+        Looper()
+        {
+            thread = new System.Threading.Thread(RunLoop) { IsBackground = true, Name = "main" };
+            thread.Start();
+        }
+
+        public static Looper MainLooper => main.Value;
+        public static Looper MyLooper() => main.IsValueCreated && main.Value.IsCurrentThread ? main.Value : null;
+        public static void Prepare() { }
+        public static void Loop() { }
+        public bool IsCurrentThread => System.Threading.Thread.CurrentThread == thread;
+        public Java.Lang.Thread Thread => new Java.Lang.Thread();
+
+        /// <summary>Errors that escaped the app's own handlers, as Android would crash with them.</summary>
+        public static event Action<Exception> UncaughtException;
+
+        void RunLoop()
+        {
+            foreach (var work in queue.GetConsumingEnumerable())
+            {
+                try { work(); }
+                catch (Exception e) { UncaughtException?.Invoke(e); }
+                finally { Interlocked.Decrement(ref busy); }
+            }
+        }
+
+        internal void Post(Action work)
+        {
+            Interlocked.Increment(ref busy);
+            queue.Add(work);
+        }
+
+        /// <summary>Runs the work on the UI thread and waits for it (the host's commands come in this way).</summary>
+        public void Invoke(Action work)
+        {
+            if (IsCurrentThread) { work(); return; }
+            Exception error = null;
+            using var done = new ManualResetEventSlim();
+            Post(() => { try { work(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+            done.Wait();
+            if (error != null) throw new AggregateException(error);
+        }
+
+        /// <summary>True while nothing is queued or running on the UI thread.</summary>
+        public bool IsIdle => Volatile.Read(ref busy) == 0;
+    }
+
+    public partial class Handler : Java.Lang.Object
+    {
+        public Handler() { }
+        public Handler(Looper looper) { }
+        public Handler(Action<Message> handler) { this.handler = handler; }
+        readonly Action<Message> handler;
+
+        public bool Post(Action action) { Looper.MainLooper.Post(action); return true; }
+        public bool Post(Java.Lang.IRunnable r) { Looper.MainLooper.Post(r.Run); return true; }
+        public bool PostDelayed(Action action, long delayMillis)
+        {
+            System.Threading.Tasks.Task.Delay((int)delayMillis).ContinueWith(_ => Looper.MainLooper.Post(action));
+            return true;
+        }
+        public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis) => PostDelayed(r.Run, delayMillis);
+        public virtual void HandleMessage(Message msg) => handler?.Invoke(msg);
+        public bool SendMessage(Message msg) { msg.Target = this; Looper.MainLooper.Post(() => HandleMessage(msg)); return true; }
+        public bool SendEmptyMessage(int what) => SendMessage(new Message { What = what });
+        public bool SendMessageDelayed(Message msg, long delayMillis)
+        {
+            msg.Target = this;
+            System.Threading.Tasks.Task.Delay((int)delayMillis).ContinueWith(_ => Looper.MainLooper.Post(() => HandleMessage(msg)));
+            return true;
+        }
+        public bool SendEmptyMessageDelayed(int what, long delayMillis) => SendMessageDelayed(new Message { What = what }, delayMillis);
+        public Message ObtainMessage() => new Message { Target = this };
+        public Message ObtainMessage(int what) => new Message { What = what, Target = this };
+        public Message ObtainMessage(int what, Java.Lang.Object obj) => new Message { What = what, Obj = obj, Target = this };
+        public void RemoveCallbacks(Action action) { }
+        public void RemoveCallbacksAndMessages(Java.Lang.Object token) { }
+        public void RemoveMessages(int what) { }
+    }
+
+    public partial class Message : Java.Lang.Object
+    {
+        public int What { get; set; }
+        public int Arg1 { get; set; }
+        public int Arg2 { get; set; }
+        public Java.Lang.Object Obj { get; set; }
+        public Handler Target { get; set; }
+        Bundle data;
+        public Bundle Data { get => data ??= new Bundle(); set => data = value; }
+        public static Message Obtain() => new Message();
+        public void SendToTarget() => Target?.SendMessage(this);
+    }
+
+    public static partial class Process
+    {
+        /// <summary>Ending the process: the host ends its run, since there is no other process here.</summary>
+        public static event Action Killed;
+        public static int MyPid() => Environment.ProcessId;
+        public static void KillProcess(int pid) => Killed?.Invoke();
+    }
+}
