@@ -12,7 +12,7 @@ namespace AndroidSystem
 		{
 		}
 		
-		public class Attribute
+		public partial class Attribute
 		{
 			
 			static Attribute()
@@ -25,7 +25,7 @@ namespace AndroidSystem
 			}
 		}
 		
-		public class Color
+		public partial class Color
 		{
 			
 			// aapt resource value: 0x7f050099
@@ -503,7 +503,7 @@ namespace AndroidSystem
 			}
 		}
 		
-		public class Drawable
+		public partial class Drawable
 		{
 			
 			// aapt resource value: 0x7f020000
