@@ -5,11 +5,14 @@ using Android.Views;
 
 namespace Android.App
 {
-    public partial class Dialog : Java.Lang.Object
+    public partial class Dialog : Java.Lang.Object, IDialogInterface
     {
         public Dialog(Context context) { Context = context; }
         public Dialog(Context context, int themeResId) { Context = context; }
+        protected Dialog(Context context, bool cancelable, EventHandler cancelHandler) { Context = context; Cancelable = cancelable; if (cancelHandler != null) CancelEvent += cancelHandler; }
         public Context Context { get; }
+        /// <summary>The activity the dialog was made for (Android's owner activity).</summary>
+        public Activity OwnerActivity { get => Context as Activity; set { } }
         Window window;
         public Window Window => window ??= new Window(Context);
         public bool IsShowing { get; private set; }
@@ -19,13 +22,23 @@ namespace Android.App
         public event EventHandler DismissEvent;
         public event EventHandler CancelEvent;
         public event EventHandler ShowEvent;
+        public event EventHandler<DialogKeyEventArgs> KeyPress;
 
         protected virtual void OnCreate(Android.OS.Bundle savedInstanceState) { }
+        protected virtual void OnStart() { }
+        protected virtual void OnStop() { }
         bool created;
-        public virtual void Show()
+        /// <summary>Creates the dialog's views (OnCreate) once, as Android does before the first Show.</summary>
+        public void Create()
         {
             if (!created) { created = true; OnCreate(null); }
+        }
+        public virtual void Show()
+        {
+            Create();
+            if (IsShowing) return;
             IsShowing = true;
+            OnStart();
             Host.ShowDialog(this);
             ShowEvent?.Invoke(this, EventArgs.Empty);
         }
@@ -34,6 +47,7 @@ namespace Android.App
             if (!IsShowing) return;
             IsShowing = false;
             Host.DismissDialog(this);
+            OnStop();
             DismissEvent?.Invoke(this, EventArgs.Empty);
         }
         public virtual void Cancel()
@@ -45,16 +59,33 @@ namespace Android.App
         public void SetCancelable(bool flag) => Cancelable = flag;
         public void SetCanceledOnTouchOutside(bool cancel) { }
         public virtual void SetTitle(string title) => Title = title;
+        public virtual void SetTitle(int titleId) => Title = Context?.GetString(titleId);
         public virtual void SetContentView(int layoutResID) => Window.SetContentView(layoutResID);
         public virtual void SetContentView(View view) => Window.SetContentView(view);
-        public View FindViewById(int id) => Window.FindViewById(id);
+        public virtual void SetContentView(View view, ViewGroup.LayoutParams p) => Window.SetContentView(view);
+        public View FindViewById(int id) { Create(); return Window.FindViewById(id); }
         public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
         public bool RequestWindowFeature(int featureId) => true;
+        public void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) { if (listener != null) DismissEvent += (s, e) => listener.OnDismiss(this); }
+        public void SetOnCancelListener(IDialogInterfaceOnCancelListener listener) { if (listener != null) CancelEvent += (s, e) => listener.OnCancel(this); }
+        public void SetOnKeyListener(IDialogInterfaceOnKeyListener listener) { if (listener != null) KeyPress += (s, e) => e.Handled = listener.OnKey(this, e.KeyCode, e.Event); }
         public virtual void OnBackPressed() { if (Cancelable) Cancel(); }
         public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e)
         {
             if (keyCode == Keycode.Back) { OnBackPressed(); return true; }
             return false;
+        }
+        public virtual bool OnKeyUp(Keycode keyCode, KeyEvent e) => false;
+        /// <summary>A key pressed while the dialog is on top: its key listeners first, then OnKeyDown/OnKeyUp.</summary>
+        public virtual bool DispatchKeyEvent(KeyEvent e)
+        {
+            if (KeyPress != null)
+            {
+                var args = new DialogKeyEventArgs(false, e.KeyCode, e);
+                KeyPress(this, args);
+                if (args.Handled) return true;
+            }
+            return e.Action == KeyEventActions.Down ? OnKeyDown(e.KeyCode, e) : OnKeyUp(e.KeyCode, e);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Android.App
     public static partial class Host
     {
         /// <summary>The stand-in's external storage and app files (ANDROID_DATA_DIR, default ./data).</summary>
-        public static string DataDir { get; set; } = Path.GetFullPath(Environment.GetEnvironmentVariable("ANDROID_DATA_DIR") ?? "data");
+        public static string DataDir { get; set; } = Path.GetFullPath(System.Environment.GetEnvironmentVariable("ANDROID_DATA_DIR") ?? "data");
         public static string FilesDir => Path.Combine(DataDir, "files");
         public static string PackageName { get; set; } = "AndroidSystem.AndroidSystem";
         /// <summary>The app's resources folder (layout/*.axml, values/*.xml).</summary>
@@ -32,6 +32,9 @@ namespace Android.App
         public static readonly List<string> Toasts = new List<string>();
         public static readonly List<Exception> Crashes = new List<Exception>();
         public static bool Killed { get; private set; }
+        /// <summary>The stand-in phone has no network: a socket connection fails unless this says that a
+        /// stand-in server answers at the host and port (set by the host program or a test).</summary>
+        public static Func<string, int, bool> Reachable { get; set; }
 
         /// <summary>Loads the app assembly: its resource class and its resources folder beside it.</summary>
         public static void Load(Assembly app)
@@ -137,6 +140,9 @@ namespace Android.App
         {
             Context.LayoutInflaterService => Android.Views.LayoutInflater.From(context),
             Context.WindowService => (Java.Lang.Object)WindowManager,
+            Context.PowerService => new PowerManager(),
+            Context.VibratorService => new Vibrator(),
+            Context.ActivityService => new ActivityManager(),
             _ => SystemServices.TryGetValue(name, out var make) ? make(context) : null,
         };
 

@@ -109,7 +109,7 @@ namespace Android.OS
     {
         /// <summary>Ending the process: the host ends its run, since there is no other process here.</summary>
         public static event Action Killed;
-        public static int MyPid() => Environment.ProcessId;
+        public static int MyPid() => System.Environment.ProcessId;
         public static void KillProcess(int pid) => Killed?.Invoke();
     }
 }

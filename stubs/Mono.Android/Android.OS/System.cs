@@ -1,0 +1,79 @@
+// Stand-in for Android.OS system parts: external storage, build values, clock, and the power and vibrator
+// services. The services are plain no-op stand-ins (a console host has no screen to keep on, nothing to vibrate).
+using System;
+using Android.App;
+
+namespace Android.OS
+{
+    public static partial class Environment
+    {
+        /// <summary>The stand-in's external storage: Host.DataDir (ANDROID_DATA_DIR, default ./data).</summary>
+        public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(Host.DataDir);
+        public const string MediaMounted = "mounted";
+        public static string ExternalStorageState => MediaMounted;
+    }
+
+    /// <summary>The stand-in phone's build values: they name the stand-in, not a real device.</summary>
+    public static partial class Build
+    {
+        public const string Model = "AndroidHost";
+        public const string Manufacturer = "AndroidSystem stand-in";
+        public const string Brand = "stand-in";
+        public const string Device = "androidhost";
+        public const string Product = "androidhost";
+        public static partial class VERSION
+        {
+            public static BuildVersionCodes SdkInt => BuildVersionCodes.Kitkat;
+            public const string Release = "4.4";
+        }
+    }
+
+    public enum BuildVersionCodes
+    {
+        Base = 1, Gingerbread = 9, Honeycomb = 11, IceCreamSandwich = 14, JellyBean = 16, JellyBeanMr1 = 17, JellyBeanMr2 = 18,
+        Kitkat = 19, Lollipop = 21, M = 23, N = 24, O = 26, P = 28, Q = 29, R = 30,
+    }
+
+    public static partial class SystemClock
+    {
+        public static void Sleep(long ms) => System.Threading.Thread.Sleep((int)ms);
+        public static long ElapsedRealtime() => System.Environment.TickCount64;
+        public static long UptimeMillis() => System.Environment.TickCount64;
+    }
+
+    [Flags]
+    public enum WakeLockFlags { Partial = 1, ScreenDim = 6, ScreenBright = 10, Full = 26, AcquireCausesWakeup = 0x10000000, OnAfterRelease = 0x20000000 }
+
+    public partial class PowerManager : Java.Lang.Object
+    {
+        public WakeLock NewWakeLock(WakeLockFlags levelAndFlags, string tag) => new WakeLock(tag);
+        public bool IsScreenOn => true;
+
+        public partial class WakeLock : Java.Lang.Object
+        {
+            internal WakeLock(string tag) { Tag = tag; }
+            public string Tag { get; }
+            int count;
+            bool counted = true;
+            public bool IsHeld => count > 0;
+            public void Acquire() => count++;
+            public void Acquire(long timeout) => count++;
+            public void Release() { if (count > 0) count = counted ? count - 1 : 0; }
+            public void SetReferenceCounted(bool value) => counted = value;
+        }
+    }
+
+    public partial class Vibrator : Java.Lang.Object
+    {
+        public bool HasVibrator => false;
+        public void Vibrate(long milliseconds) { }
+        public void Vibrate(long[] pattern, int repeat) { }
+        public void Cancel() { }
+    }
+}
+
+namespace Android.OS.Storage
+{
+    /// <summary>Stand-in for the storage namespace, which the app names but does not call.</summary>
+    internal static class NamespaceAnchor { }
+}

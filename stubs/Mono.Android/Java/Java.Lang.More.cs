@@ -1,0 +1,224 @@
+// Stand-in for more of Java.Lang: boxed values (String, Integer, Boolean), StringBuffer, Math, exceptions,
+// threads and Runtime.exec, written from the app's calls.
+using System;
+using System.Text;
+using Android.Runtime;
+
+namespace Java.Lang
+{
+    public partial class Object
+    {
+        /// <summary>The object behind a handle: on this stand-in there are no Java peers, so nothing is behind one.</summary>
+        public static T GetObject<T>(IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject => null;
+        public static T GetObject<T>(IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject => null;
+        protected void SetHandle(IntPtr value, JniHandleOwnership transfer) => Handle = value;
+        protected virtual IntPtr ThresholdClass => IntPtr.Zero;
+        protected virtual Type ThresholdType => GetType();
+        public virtual string ToString_() => ToString();
+
+        /// <summary>Boxed values, as Xamarin boxes .NET values into Java objects.</summary>
+        public static implicit operator Object(int value) => new Integer(value);
+        public static implicit operator Object(bool value) => new Boolean(value);
+        public static implicit operator Object(string value) => value == null ? null : new String(value);
+        public static implicit operator Object(long value) => new Value<long>(value);
+        public static implicit operator Object(double value) => new Value<double>(value);
+        public static implicit operator Object(float value) => new Value<float>(value);
+        public static explicit operator int(Object value) => value is Integer i ? i.IntValue() : ((Value<int>)value).Item;
+        public static explicit operator bool(Object value) => ((Boolean)value).BooleanValue();
+        public static explicit operator string(Object value) => value?.ToString();
+        public static explicit operator long(Object value) => value is Integer i ? i.IntValue() : ((Value<long>)value).Item;
+        public static explicit operator double(Object value) => ((Value<double>)value).Item;
+    }
+
+    /// <summary>A boxed .NET value (Java's Long, Double, Float).</summary>
+    public sealed partial class Value<T> : Object
+    {
+        public Value(T item) { Item = item; }
+        public T Item { get; }
+        public override string ToString() => Item.ToString();
+        public override bool Equals(object obj) => obj is Value<T> v && Equals(v.Item, Item);
+        public override int GetHashCode() => Item.GetHashCode();
+    }
+
+    public partial interface ICharSequence : IJavaObject
+    {
+        int Length();
+        char CharAt(int index);
+    }
+
+    public sealed partial class String : Object, ICharSequence
+    {
+        readonly string value;
+        public String() { value = ""; }
+        public String(string value) { this.value = value ?? throw new NullPointerException(); }
+        public String(String other) { value = other.value; }
+        public String(byte[] data) { value = Encoding.UTF8.GetString(data); }
+        public String(byte[] data, string charsetName) { value = Charsets.Get(charsetName).GetString(data); }
+        public int Length() => value.Length;
+        public char CharAt(int index) => value[index];
+        public byte[] GetBytes() => Encoding.UTF8.GetBytes(value);
+        public byte[] GetBytes(string charsetName) => Charsets.Get(charsetName).GetBytes(value);
+        public String Trim() => new String(value.Trim());
+        public override string ToString() => value;
+        public override bool Equals(object obj) => obj is String s && s.value == value;
+        public override int GetHashCode() => value.GetHashCode();
+        public static implicit operator string(String s) => s?.value;
+    }
+
+    /// <summary>Java charset names to .NET encodings (GBK and the other code pages come from CodePagesEncodingProvider).</summary>
+    internal static class Charsets
+    {
+        static Charsets() { Encoding.RegisterProvider(CodePagesEncodingProvider.Instance); }
+        public static Encoding Get(string name)
+        {
+            try { return Encoding.GetEncoding(name); }
+            catch (ArgumentException) { throw new Java.IO.UnsupportedEncodingException(name); }
+        }
+    }
+
+    public sealed partial class Integer : Object
+    {
+        readonly int value;
+        public Integer(int value) { this.value = value; }
+        public int IntValue() => value;
+        public static Integer ValueOf(int i) => new Integer(i);
+        public static int ParseInt(string s) => int.TryParse(s, out var v) ? v : throw new NumberFormatException("Invalid int: \"" + s + "\"");
+        public override string ToString() => value.ToString();
+        public override bool Equals(object obj) => obj is Integer i && i.value == value;
+        public override int GetHashCode() => value;
+        public static explicit operator Integer(int value) => new Integer(value);
+        public static explicit operator int(Integer value) => value.value;
+    }
+
+    public sealed partial class Boolean : Object
+    {
+        readonly bool value;
+        public Boolean(bool value) { this.value = value; }
+        public static readonly Boolean True = new Boolean(true);
+        public static readonly Boolean False = new Boolean(false);
+        public bool BooleanValue() => value;
+        public override string ToString() => value ? "true" : "false";
+        public override bool Equals(object obj) => obj is Boolean b && b.value == value;
+        public override int GetHashCode() => value ? 1231 : 1237;
+        public static implicit operator bool(Boolean b) => b.value;
+    }
+
+    public sealed partial class StringBuffer : Object, ICharSequence
+    {
+        readonly StringBuilder sb = new StringBuilder();
+        public StringBuffer() { }
+        public StringBuffer(string s) { sb.Append(s); }
+        public StringBuffer Append(string s) { lock (sb) sb.Append(s ?? "null"); return this; }
+        public StringBuffer Append(char c) { lock (sb) sb.Append(c); return this; }
+        public StringBuffer Append(int i) { lock (sb) sb.Append(i); return this; }
+        public int Length() { lock (sb) return sb.Length; }
+        public char CharAt(int index) { lock (sb) return sb[index]; }
+        public void SetLength(int length) { lock (sb) sb.Length = length; }
+        public override string ToString() { lock (sb) return sb.ToString(); }
+    }
+
+    public static partial class Math
+    {
+        public static double Ceil(double d) => System.Math.Ceiling(d);
+        public static double Floor(double d) => System.Math.Floor(d);
+    }
+
+    public partial class Thread : Object
+    {
+        readonly IRunnable runnable;
+        System.Threading.Thread thread;
+        public Thread() { }
+        public Thread(IRunnable runnable) { this.runnable = runnable; }
+        public Thread(Action action) { runnable = new Runnable(action); }
+        public virtual void Run() => runnable?.Run();
+        public void Start()
+        {
+            if (thread != null) throw new IllegalThreadStateException();
+            thread = new System.Threading.Thread(() =>
+            {
+                try { Run(); }
+                catch (System.Exception e) { Android.OS.Looper.MainLooper.Post(() => throw new RuntimeException("Uncaught exception in thread", e)); }
+            }) { IsBackground = true };
+            thread.Start();
+        }
+        public void Join() => thread?.Join();
+        public bool IsAlive => thread?.IsAlive == true;
+        public void Interrupt() => thread?.Interrupt();
+        public static Thread CurrentThread() => new Thread();
+    }
+
+    /// <summary>Java's Runtime: the stand-in phone has no programs to run, so Exec fails as it does for a
+    /// program that is not there.</summary>
+    public partial class Runtime : Object
+    {
+        static readonly Runtime runtime = new Runtime();
+        public static Runtime GetRuntime() => runtime;
+        public Process Exec(string[] progArray) => throw new Java.IO.IOException("Cannot run program \"" + progArray[0] + "\": error=2, No such file or directory");
+        public Process Exec(string prog) => Exec(prog.Split(' '));
+        public long TotalMemory() => GC.GetTotalMemory(false);
+        public long FreeMemory() => System.Math.Max(0, GC.GetGCMemoryInfo().TotalAvailableMemoryBytes - GC.GetTotalMemory(false));
+        public long MaxMemory() => GC.GetGCMemoryInfo().TotalAvailableMemoryBytes;
+        public void Gc() => GC.Collect();
+    }
+
+    public abstract partial class Process : Object
+    {
+        public abstract System.IO.Stream InputStream { get; }
+        public abstract int WaitFor();
+        public abstract void Destroy();
+    }
+
+    public partial class Exception
+    {
+        public void PrintStackTrace() => Console.Error.WriteLine(ToString());
+    }
+
+    public partial class RuntimeException : Exception
+    {
+        public RuntimeException() { }
+        public RuntimeException(string message) : base(message) { }
+        public RuntimeException(string message, System.Exception inner) : base(message, inner) { }
+    }
+
+    public partial class IllegalStateException : RuntimeException
+    {
+        public IllegalStateException() { }
+        public IllegalStateException(string message) : base(message) { }
+    }
+
+    public partial class IllegalThreadStateException : IllegalArgumentException
+    {
+        public IllegalThreadStateException() { }
+    }
+
+    public partial class NullPointerException : RuntimeException
+    {
+        public NullPointerException() { }
+        public NullPointerException(string message) : base(message) { }
+    }
+
+    public partial class NumberFormatException : IllegalArgumentException
+    {
+        public NumberFormatException(string message) : base(message) { }
+    }
+
+    public partial class InterruptedException : Exception
+    {
+        public InterruptedException() { }
+    }
+}
+
+namespace Java.Lang.Reflect
+{
+    /// <summary>Stand-in for Java reflection, which the app names but does not call.</summary>
+    internal static class NamespaceAnchor { }
+}
+
+namespace Android.Runtime
+{
+    public static partial class Extensions
+    {
+        /// <summary>Xamarin's cast between Java types: here the objects are .NET objects, so it is a plain cast.</summary>
+        public static TResult JavaCast<TResult>(this IJavaObject instance) where TResult : class, IJavaObject => (TResult)instance;
+    }
+}

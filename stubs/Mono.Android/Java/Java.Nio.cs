@@ -1,0 +1,49 @@
+// Stand-in for Java.Nio.ByteBuffer: a byte array with a position and a limit, big-endian as Java's.
+using System;
+
+namespace Java.Nio
+{
+    public partial class ByteBuffer : Java.Lang.Object
+    {
+        readonly byte[] data;
+        int position, limit;
+        ByteBuffer(byte[] data) { this.data = data; limit = data.Length; }
+        public static ByteBuffer Allocate(int capacity) => new ByteBuffer(new byte[capacity]);
+        public static ByteBuffer Wrap(byte[] array) => new ByteBuffer(array);
+
+        public int Capacity() => data.Length;
+        public int Position() => position;
+        public ByteBuffer Position(int newPosition) { position = newPosition; return this; }
+        public int Limit() => limit;
+        public int Remaining() => limit - position;
+        public bool HasRemaining => position < limit;
+        public byte[] Array() => data;
+        public ByteBuffer Clear() { position = 0; limit = data.Length; return this; }
+        public ByteBuffer Flip() { limit = position; position = 0; return this; }
+        public ByteBuffer Rewind() { position = 0; return this; }
+
+        void Need(int n) { if (position + n > limit) throw new BufferOverflowException(); }
+        public ByteBuffer Put(byte b) { Need(1); data[position++] = b; return this; }
+        public ByteBuffer Put(int index, byte b) { data[index] = b; return this; }
+        public ByteBuffer Put(byte[] src) => Put(src, 0, src.Length);
+        public ByteBuffer Put(byte[] src, int offset, int length) { Need(length); System.Array.Copy(src, offset, data, position, length); position += length; return this; }
+        public ByteBuffer PutShort(short value) { Need(2); data[position++] = (byte)(value >> 8); data[position++] = (byte)value; return this; }
+        public ByteBuffer PutInt(int value) { Need(4); for (int s = 24; s >= 0; s -= 8) data[position++] = (byte)(value >> s); return this; }
+
+        public byte Get() { if (position >= limit) throw new BufferUnderflowException(); return data[position++]; }
+        public byte Get(int index) => data[index];
+        public ByteBuffer Get(byte[] dst) => Get(dst, 0, dst.Length);
+        public ByteBuffer Get(byte[] dst, int offset, int length)
+        {
+            if (position + length > limit) throw new BufferUnderflowException();
+            System.Array.Copy(data, position, dst, offset, length);
+            position += length;
+            return this;
+        }
+    }
+
+    public partial class BufferOverflowException : Java.Lang.RuntimeException { }
+    public partial class BufferUnderflowException : Java.Lang.RuntimeException { }
+}
+
+namespace Java.Nio.Channels { internal static class NamespaceAnchor { } }
