@@ -99,6 +99,7 @@ namespace Android.App
         public virtual void Finish() => Host.Finish(this);
         public void OverridePendingTransition(int enterAnim, int exitAnim) { }
         public void ShowDialog(int id) { }
+        public void SetProgressBarIndeterminateVisibility(bool visible) { }
     }
 
 }

@@ -23,6 +23,10 @@ namespace Java.Lang
         public static implicit operator Object(long value) => new Value<long>(value);
         public static implicit operator Object(double value) => new Value<double>(value);
         public static implicit operator Object(float value) => new Value<float>(value);
+        public static implicit operator Object(string[] value) => value == null ? null : new Value<string[]>(value);
+        public static implicit operator Object(byte[] value) => value == null ? null : new Value<byte[]>(value);
+        public static explicit operator string[](Object value) => ((Value<string[]>)value)?.Item;
+        public static explicit operator byte[](Object value) => ((Value<byte[]>)value)?.Item;
         public static explicit operator int(Object value) => value is Integer i ? i.IntValue() : ((Value<int>)value).Item;
         public static explicit operator bool(Object value) => ((Boolean)value).BooleanValue();
         public static explicit operator string(Object value) => value?.ToString();
@@ -54,6 +58,7 @@ namespace Java.Lang
         public String(String other) { value = other.value; }
         public String(byte[] data) { value = Encoding.UTF8.GetString(data); }
         public String(byte[] data, string charsetName) { value = Charsets.Get(charsetName).GetString(data); }
+        public String(byte[] data, int offset, int byteCount) { value = Encoding.UTF8.GetString(data, offset, byteCount); }
         public int Length() => value.Length;
         public char CharAt(int index) => value[index];
         public byte[] GetBytes() => Encoding.UTF8.GetBytes(value);
