@@ -64,7 +64,12 @@ namespace Android.App
             return false;
         }
         public virtual bool OnKeyUp([GeneratedEnum] Keycode keyCode, KeyEvent e) => false;
-        public virtual bool DispatchKeyEvent(KeyEvent e) => e.Action == KeyEventActions.Down ? OnKeyDown(e.KeyCode, e) : OnKeyUp(e.KeyCode, e);
+        /// <summary>A key goes first to the focused view (its key listeners), then to the activity's OnKeyDown/OnKeyUp.</summary>
+        public virtual bool DispatchKeyEvent(KeyEvent e)
+        {
+            if (CurrentFocus is View focused && focused.DispatchKeyEvent(e)) return true;
+            return e.Action == KeyEventActions.Down ? OnKeyDown(e.KeyCode, e) : OnKeyUp(e.KeyCode, e);
+        }
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
         public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
@@ -73,13 +78,37 @@ namespace Android.App
         public virtual bool OnTouchEvent(MotionEvent e) => false;
         public virtual MenuInflater MenuInflater => new MenuInflater(this);
 
+        internal bool Resumed, Stopped;
         internal void PerformCreate(Bundle b) => OnCreate(b);
         internal void PerformStart() => OnStart();
-        internal void PerformResume() => OnResume();
-        internal void PerformPause() => OnPause();
-        internal void PerformStop() => OnStop();
+        internal void PerformRestart() { if (Stopped) { Stopped = false; OnRestart(); } }
+        internal void PerformResume() { if (Resumed) return; Resumed = true; OnResume(); }
+        internal void PerformPause() { if (!Resumed) return; Resumed = false; OnPause(); }
+        internal void PerformStop() { if (Stopped) return; Stopped = true; OnStop(); }
         internal void PerformDestroy() => OnDestroy();
+        internal void PerformNewIntent(Intent intent) => OnNewIntent(intent);
         internal void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
+
+        /// <summary>The view that has the focus in the activity's window (null if none).</summary>
+        public View CurrentFocus => Find(Window.DecorView, v => v.IsFocused && v.Visibility == ViewStates.Visible);
+
+        internal static View Find(View root, Func<View, bool> match)
+        {
+            if (root == null || root.Visibility == ViewStates.Gone) return null;
+            if (match(root)) return root;
+            if (root is ViewGroup g)
+                for (int i = 0; i < g.ChildCount; i++)
+                    if (Find(g.GetChildAt(i), match) is View found) return found;
+            return null;
+        }
+
+        /// <summary>Android gives the focus to the first field that takes it when an activity comes up.</summary>
+        internal void FocusFirstField()
+        {
+            if (CurrentFocus != null) return;
+            var field = Find(Window.DecorView, v => v is Android.Widget.EditText && v.Enabled && v.Focusable && v.Visibility == ViewStates.Visible);
+            field?.RequestFocus();
+        }
 
         public virtual void SetContentView(int layoutResID) => Window.SetContentView(LayoutInflater.Inflate(layoutResID, null));
         public virtual void SetContentView(View view) => Window.SetContentView(view);

@@ -36,6 +36,7 @@ namespace Android.App
         /// stand-in server answers at the host and port (set by the host program or a test).</summary>
         public static Func<string, int, bool> Reachable { get; set; }
 
+        static bool loaded;
         /// <summary>Loads the app assembly: its resource class and its resources folder beside it.</summary>
         public static void Load(Assembly app)
         {
@@ -44,11 +45,52 @@ namespace Android.App
             ResourcesDir ??= Path.Combine(Path.GetDirectoryName(app.Location), "Resources");
             Directory.CreateDirectory(DataDir);
             Directory.CreateDirectory(FilesDir);
+            if (loaded) return;
+            loaded = true;
             Looper.UncaughtException += e => { lock (gate) Crashes.Add(e); };
             Android.OS.Process.Killed += () => Killed = true;
         }
 
-        public static Type MainLauncher() => AppAssembly.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+        /// <summary>The app's activity classes; the MainLauncher one is what the launcher starts.</summary>
+        public static IEnumerable<Type> ActivityTypes()
+        {
+            Type[] types;
+            try { types = AppAssembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+            return types.Where(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract);
+        }
+
+        public static Type MainLauncher() => ActivityTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+
+        /// <summary>An activity class of the app by its full name (or its plain name if that is unique).</summary>
+        public static Type ActivityType(string name)
+        {
+            var all = ActivityTypes().ToList();
+            return all.FirstOrDefault(t => t.FullName == name)
+                ?? (all.Count(t => t.Name == name) == 1 ? all.First(t => t.Name == name) : null);
+        }
+
+        /// <summary>Ends every activity and forgets dialogs, toasts, crashes and the kill, for a fresh start
+        /// (tests that start several runs in one process).</summary>
+        public static void Reset()
+        {
+            Looper.MainLooper.Invoke(() =>
+            {
+                List<Activity> all;
+                lock (gate) { all = stack.ToList(); stack.Clear(); Dialogs.Clear(); receivers.Clear(); }
+                for (int i = all.Count - 1; i >= 0; i--)
+                {
+                    var a = all[i];
+                    a.IsFinishing = true;
+                    try { a.PerformPause(); a.PerformStop(); a.PerformDestroy(); } catch (Exception e) { lock (gate) Crashes.Add(e); }
+                    a.IsDestroyed = true;
+                }
+            });
+            WaitIdle();
+            lock (gate) { Toasts.Clear(); Crashes.Clear(); }
+            Killed = false;
+            Looper.MainLooper.Revive();
+        }
 
         public static Activity Current { get { lock (gate) return stack.LastOrDefault(a => !a.IsFinishing); } }
         public static IReadOnlyList<Activity> Stack { get { lock (gate) return stack.ToList(); } }
@@ -65,10 +107,40 @@ namespace Android.App
 
         internal static void StartActivity(Context from, Intent intent, int requestCode)
         {
-            var type = intent.ComponentType ?? throw new ActivityNotFoundException("No activity for " + intent.Action);
+            var type = intent.ComponentType ?? throw new ActivityNotFoundException("No Activity found to handle " + (intent.Action ?? "intent") + (intent.Type != null ? " type=" + intent.Type : ""));
             Looper.MainLooper.Post(() =>
             {
                 var previous = Current;
+                if ((intent.Flags & ActivityFlags.ClearTop) != 0)
+                {
+                    Activity existing;
+                    lock (gate) existing = stack.LastOrDefault(a => a.GetType() == type && !a.IsFinishing);
+                    if (existing != null)
+                    {
+                        List<Activity> above;
+                        lock (gate) above = stack.Skip(stack.IndexOf(existing) + 1).Where(a => !a.IsFinishing).ToList();
+                        foreach (var a in above) { a.IsFinishing = true; lock (gate) { stack.Remove(a); Dialogs.RemoveAll(d => d.Context == a); } }
+                        if ((intent.Flags & ActivityFlags.SingleTop) != 0)
+                        {
+                            foreach (var a in above) { a.PerformPause(); a.PerformStop(); a.PerformDestroy(); a.IsDestroyed = true; }
+                            existing.Intent = intent;
+                            existing.PerformNewIntent(intent);
+                            if (above.Count > 0) { existing.PerformRestart(); existing.PerformStart(); existing.PerformResume(); }
+                            return;
+                        }
+                        existing.IsFinishing = true;
+                        lock (gate) { stack.Remove(existing); Dialogs.RemoveAll(d => d.Context == existing); }
+                        above.Insert(0, existing);
+                        foreach (var a in above) { a.PerformPause(); a.PerformStop(); a.PerformDestroy(); a.IsDestroyed = true; }
+                        previous = null;
+                    }
+                }
+                else if ((intent.Flags & ActivityFlags.SingleTop) != 0 && previous != null && previous.GetType() == type)
+                {
+                    previous.Intent = intent;
+                    previous.PerformNewIntent(intent);
+                    return;
+                }
                 var activity = (Activity)Activator.CreateInstance(type);
                 activity.Intent = intent;
                 activity.RequestCode = requestCode;
@@ -79,6 +151,7 @@ namespace Android.App
                 if (activity.IsFinishing) return;
                 activity.PerformStart();
                 activity.PerformResume();
+                activity.FocusFirstField();
                 previous?.PerformStop();
             });
         }
@@ -94,16 +167,19 @@ namespace Android.App
                 {
                     wasTop = stack.LastOrDefault() == activity;
                     stack.Remove(activity);
+                    Dialogs.RemoveAll(d => d.Context == activity);
                 }
-                lock (gate) Dialogs.RemoveAll(d => d.Context == activity);
-                activity.PerformPause();
+                // Android's order: the finishing activity pauses, the one below comes back (restart, start,
+                // its result, resume), then the finishing one stops and is destroyed.
+                if (activity.Resumed) activity.PerformPause();
+                var back = wasTop ? Current : null;
+                if (back != null) { back.PerformRestart(); back.PerformStart(); }
+                if (activity.RequestCode >= 0 && activity.Caller != null && !activity.Caller.IsFinishing)
+                    activity.Caller.PerformActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
+                if (back != null) back.PerformResume();
                 activity.PerformStop();
                 activity.PerformDestroy();
                 activity.IsDestroyed = true;
-                var back = Current;
-                if (activity.RequestCode >= 0 && activity.Caller != null && !activity.Caller.IsFinishing)
-                    activity.Caller.PerformActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
-                if (wasTop && back != null) back.PerformResume();
             });
         }
 

@@ -8,7 +8,8 @@ namespace Android.OS
     public partial class Looper : Java.Lang.Object
     {
         static readonly Lazy<Looper> main = new Lazy<Looper>(() => new Looper());
-        readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+        readonly BlockingCollection<(Action work, bool always)> queue = new BlockingCollection<(Action, bool)>();
+        volatile bool dead;
         readonly System.Threading.Thread thread;
         int busy;
 
@@ -30,19 +31,24 @@ namespace Android.OS
 
         void RunLoop()
         {
-            foreach (var work in queue.GetConsumingEnumerable())
+            foreach (var (work, always) in queue.GetConsumingEnumerable())
             {
-                try { work(); }
+                try { if (always || !dead) work(); }
                 catch (Exception e) { UncaughtException?.Invoke(e); }
                 finally { Interlocked.Decrement(ref busy); }
             }
         }
 
-        internal void Post(Action work)
+        internal void Post(Action work) => Post(work, false);
+        void Post(Action work, bool always)
         {
             Interlocked.Increment(ref busy);
-            queue.Add(work);
+            queue.Add((work, always));
         }
+
+        /// <summary>After the process is killed the app's posted work no longer runs (the host's still does).</summary>
+        internal void Kill() => dead = true;
+        internal void Revive() => dead = false;
 
         /// <summary>Runs the work on the UI thread and waits for it (the host's commands come in this way).</summary>
         public void Invoke(Action work)
@@ -50,7 +56,7 @@ namespace Android.OS
             if (IsCurrentThread) { work(); return; }
             Exception error = null;
             using var done = new ManualResetEventSlim();
-            Post(() => { try { work(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+            Post(() => { try { work(); } catch (Exception e) { error = e; } finally { done.Set(); } }, true);
             done.Wait();
             if (error != null) throw new AggregateException(error);
         }
@@ -110,6 +116,6 @@ namespace Android.OS
         /// <summary>Ending the process: the host ends its run, since there is no other process here.</summary>
         public static event Action Killed;
         public static int MyPid() => System.Environment.ProcessId;
-        public static void KillProcess(int pid) => Killed?.Invoke();
+        public static void KillProcess(int pid) { Looper.MainLooper.Kill(); Killed?.Invoke(); }
     }
 }
