@@ -227,17 +227,26 @@ namespace Android.App
 
         internal static string GetString(int resId) => Android.Views.LayoutInflater.ResourceName("String", resId) is string n ? Values.String(n) : null;
 
-        /// <summary>Waits until the UI thread has had nothing to do for a short while.</summary>
-        public static void WaitIdle(int quietMillis = 150, int timeoutMillis = 10000)
+        static int background;
+        /// <summary>Work of the app's that runs off the UI thread and will come back to it (AsyncTask, Java
+        /// threads, short delayed posts): WaitIdle waits for it too.</summary>
+        internal static void BackgroundStarted() => System.Threading.Interlocked.Increment(ref background);
+        internal static void BackgroundEnded() => System.Threading.Interlocked.Decrement(ref background);
+        public static bool IsIdle => Looper.MainLooper.IsIdle && System.Threading.Volatile.Read(ref background) <= 0;
+
+        /// <summary>Waits until the UI thread has had nothing to do, and the app's background work counted above
+        /// has ended, for a short while (quietMillis); gives up after timeoutMillis. True if it became idle.</summary>
+        public static bool WaitIdle(int quietMillis = 150, int timeoutMillis = 10000)
         {
             var until = DateTime.UtcNow.AddMilliseconds(timeoutMillis);
             var quietSince = DateTime.UtcNow;
             while (DateTime.UtcNow < until)
             {
-                if (!Looper.MainLooper.IsIdle) quietSince = DateTime.UtcNow;
-                else if ((DateTime.UtcNow - quietSince).TotalMilliseconds >= quietMillis) return;
+                if (!IsIdle) quietSince = DateTime.UtcNow;
+                else if ((DateTime.UtcNow - quietSince).TotalMilliseconds >= quietMillis) return true;
                 System.Threading.Thread.Sleep(10);
             }
+            return false;
         }
 
         sealed class HostContext : ContextWrapper { }

@@ -34,15 +34,21 @@ namespace Android.OS
             if (Status != AsyncTaskStatus.Pending) throw new Java.Lang.IllegalStateException("Cannot execute task: the task is already running or has been executed.");
             Status = AsyncTaskStatus.Running;
             OnPreExecute();
+            Android.App.Host.BackgroundStarted();
             work = Task.Run(() =>
             {
                 TResult result = default;
                 try { result = RunInBackground(@params); }
-                catch (Exception e) { Looper.MainLooper.Post(() => throw new Java.Lang.RuntimeException("An error occurred while executing doInBackground()", e)); throw; }
+                catch (Exception e)
+                {
+                    Looper.MainLooper.Post(() => throw new Java.Lang.RuntimeException("An error occurred while executing doInBackground()", e));
+                    Android.App.Host.BackgroundEnded();
+                    throw;
+                }
                 Looper.MainLooper.Post(() =>
                 {
-                    if (cancelled) OnCancelled(result); else OnPostExecute(result);
-                    Status = AsyncTaskStatus.Finished;
+                    try { if (cancelled) OnCancelled(result); else OnPostExecute(result); }
+                    finally { Status = AsyncTaskStatus.Finished; Android.App.Host.BackgroundEnded(); }
                 });
                 return result;
             });

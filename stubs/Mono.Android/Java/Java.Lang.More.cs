@@ -139,10 +139,12 @@ namespace Java.Lang
         public void Start()
         {
             if (thread != null) throw new IllegalThreadStateException();
+            Android.App.Host.BackgroundStarted();
             thread = new System.Threading.Thread(() =>
             {
                 try { Run(); }
                 catch (System.Exception e) { Android.OS.Looper.MainLooper.Post(() => throw new RuntimeException("Uncaught exception in thread", e)); }
+                finally { Android.App.Host.BackgroundEnded(); }
             }) { IsBackground = true };
             thread.Start();
         }
