@@ -1,0 +1,461 @@
+// The stand-in phone: loads the app, starts an activity as `am start` does, shows the screen as text and
+// carries out a user's commands (tap, type, pick, back, key, menu, scan). The console program and the tests
+// use it.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+
+namespace AndroidHost
+{
+    public sealed class Phone
+    {
+        /// <summary>How long a command waits for its target to come on screen.</summary>
+        public static int TargetTimeoutMillis { get; set; } = 10000;
+
+        int toastsSeen, crashesSeen;
+
+        /// <summary>True when the run is over: the app killed its process, crashed, or has no activity left.</summary>
+        public bool Ended => Host.Killed || Crashed || (started && Host.Current == null && Host.IsIdle);
+        public bool Crashed { get; private set; }
+        bool started;
+
+        /// <summary>Loads the app assembly (AndroidSystem) into the stand-in host, with the SQLite library that the
+        /// app imports as "libsqlite.so" resolved to the e_sqlite3 library that the SQLite package ships.</summary>
+        public static Assembly LoadApp()
+        {
+            lock (typeof(Phone))
+            {
+                if (Host.AppAssembly != null) return Host.AppAssembly;
+                var app = Assembly.Load("AndroidSystem");
+                NativeLibrary.SetDllImportResolver(app, ResolveNative);
+                Host.Load(app);
+                return app;
+            }
+        }
+
+        static IntPtr ResolveNative(string name, Assembly assembly, DllImportSearchPath? path)
+        {
+            if (name != "libsqlite.so") return IntPtr.Zero;
+            if (NativeLibrary.TryLoad("e_sqlite3", typeof(Phone).Assembly, DllImportSearchPath.AssemblyDirectory | DllImportSearchPath.ApplicationDirectory, out var handle)) return handle;
+            return NativeLibrary.TryLoad("e_sqlite3", typeof(Phone).Assembly, null, out handle) ? handle : IntPtr.Zero;
+        }
+
+        /// <summary>Starts an activity (null: the app's MainLauncher activity) with string extras, as
+        /// `am start -n ... --es key value` does, and waits until the app is idle.</summary>
+        public void Start(string activity = null, IDictionary<string, string> extras = null)
+        {
+            LoadApp();
+            var type = activity == null ? Host.MainLauncher() : Host.ActivityType(activity);
+            if (type == null) throw new ArgumentException(activity == null ? "The app has no MainLauncher activity" : "No activity class " + activity);
+            Bundle bundle = null;
+            if (extras != null && extras.Count > 0)
+            {
+                bundle = new Bundle();
+                foreach (var kv in extras) bundle.PutString(kv.Key, kv.Value);
+            }
+            crashesSeen = Host.Crashes.Count;
+            toastsSeen = Host.Toasts.Count;
+            Host.Start(type, bundle);
+            started = true;
+            Host.WaitIdle();
+        }
+
+        /// <summary>The current screen as text: the activity and its views, open dialogs on top, new toasts, and a
+        /// crash or the end of the process if that happened.</summary>
+        public string Screen()
+        {
+            var sb = new StringBuilder();
+            Looper.MainLooper.Invoke(() => Print(sb));
+            List<string> toasts;
+            lock (Host.Toasts) toasts = Host.Toasts.Skip(toastsSeen).ToList();
+            toastsSeen += toasts.Count;
+            foreach (var t in toasts) sb.Append("toast: ").AppendLine(Quote(t));
+            CheckCrashes(sb);
+            if (Host.Killed) sb.AppendLine("process killed");
+            else if (started && Host.Current == null) sb.AppendLine("no activity left");
+            return sb.ToString();
+        }
+
+        void CheckCrashes(StringBuilder sb)
+        {
+            List<Exception> crashes;
+            lock (Host.Crashes) crashes = Host.Crashes.Skip(crashesSeen).ToList();
+            crashesSeen += crashes.Count;
+            foreach (var e in crashes)
+            {
+                Crashed = true;
+                var inner = e;
+                while ((inner is TargetInvocationException || inner is AggregateException) && inner.InnerException != null) inner = inner.InnerException;
+                sb.Append("CRASH: ").Append(inner.GetType().FullName).Append(": ").AppendLine(inner.Message);
+                foreach (var line in (inner.StackTrace ?? "").Split('\n').Take(8)) sb.Append("    ").AppendLine(line.Trim());
+            }
+        }
+
+        void Print(StringBuilder sb)
+        {
+            var activity = Host.Current;
+            if (activity != null)
+            {
+                var type = activity.GetType();
+                sb.Append("== ").Append(type.FullName);
+                if (!string.IsNullOrEmpty(activity.Title)) sb.Append(' ').Append(Quote(activity.Title));
+                sb.AppendLine();
+                PrintViews(sb, activity.Window.DecorView, "  ");
+            }
+            foreach (var d in Host.OpenDialogs)
+            {
+                sb.Append("== dialog");
+                if (!string.IsNullOrEmpty(d.Title)) sb.Append(' ').Append(Quote(d.Title));
+                sb.AppendLine();
+                if (d is AlertDialog a)
+                {
+                    if (!string.IsNullOrEmpty(a.Message)) sb.Append("  message: ").AppendLine(Quote(a.Message));
+                    if (d is ProgressDialog p && !p.Indeterminate && p.Progress > 0) sb.Append("  progress: ").Append(p.Progress).Append('/').Append(p.Max).AppendLine();
+                    if (a.Items != null)
+                        for (int i = 0; i < a.Items.Count; i++)
+                        {
+                            sb.Append("  item ").Append(i).Append(": ").Append(Quote(a.Items[i]));
+                            if (a.ItemChoice == AlertDialog.ChoiceMode.Single && a.CheckedItem == i) sb.Append(" [checked]");
+                            if (a.ItemChoice == AlertDialog.ChoiceMode.Multiple && a.CheckedItems != null && a.CheckedItems[i]) sb.Append(" [checked]");
+                            sb.AppendLine();
+                        }
+                    PrintViews(sb, a.CustomView, "  ");
+                    var buttons = a.Buttons;
+                    if (buttons.Count > 0) sb.Append("  buttons: ").AppendLine(string.Join(" ", buttons.Select(b => "[" + b.Text + "]")));
+                }
+                PrintViews(sb, d.Window.DecorView, "  ");
+            }
+        }
+
+        static readonly Dictionary<int, string> idNames = new Dictionary<int, string>();
+        /// <summary>A view id's name in the app's Resource.Id ("" for none).</summary>
+        public static string IdName(int id)
+        {
+            if (id == -1 || id == 0) return "";
+            lock (idNames)
+            {
+                if (!idNames.TryGetValue(id, out var name))
+                    idNames[id] = name = LayoutInflater.ResourceName("Id", id) ?? "#" + id;
+                return name;
+            }
+        }
+
+        static void PrintViews(StringBuilder sb, View view, string indent)
+        {
+            if (view == null || view.Visibility == ViewStates.Gone) return;
+            string id = IdName(view.Id);
+            bool rows = view is AdapterView;
+            if (id != "" || view is TextView || view is ImageView || view is ProgressBar || rows)
+            {
+                if (!(view is ViewGroup) || id != "" || rows)
+                    sb.Append(indent).AppendLine(Describe(view, id));
+            }
+            if (!(view is ViewGroup g)) return;
+            if (rows)
+            {
+                for (int i = 0; i < g.ChildCount; i++)
+                {
+                    var row = g.GetChildAt(i);
+                    if (row == null || row.Visibility == ViewStates.Gone) continue;
+                    var texts = new List<string>();
+                    RowTexts(row, texts);
+                    sb.Append(indent).Append("  row ").Append(i).Append(": ").AppendLine(string.Join(" | ", texts));
+                }
+                return;
+            }
+            for (int i = 0; i < g.ChildCount; i++) PrintViews(sb, g.GetChildAt(i), indent);
+        }
+
+        static string Describe(View view, string id)
+        {
+            var sb = new StringBuilder();
+            if (id != "") sb.Append('#').Append(id).Append(' ');
+            sb.Append(view.GetType().Name);
+            if (view is TextView tv)
+            {
+                if (!string.IsNullOrEmpty(tv.Text) || view is EditText) sb.Append(' ').Append(Quote(tv.Text));
+                if (string.IsNullOrEmpty(tv.Text) && !string.IsNullOrEmpty(tv.Hint)) sb.Append(" hint=").Append(Quote(tv.Hint));
+            }
+            if (view is ProgressBar pb) sb.Append(' ').Append(pb.Progress).Append('/').Append(pb.Max);
+            if (view is AdapterView av) sb.Append(" (").Append(av.Count).Append(" rows)");
+            if (view is CompoundButton cb && cb.Checked) sb.Append(" [checked]");
+            if (!view.Enabled) sb.Append(" [disabled]");
+            if (view.Visibility == ViewStates.Invisible) sb.Append(" [invisible]");
+            if (view.IsFocused) sb.Append(" [focused]");
+            return sb.ToString();
+        }
+
+        static void RowTexts(View view, List<string> texts)
+        {
+            if (view == null || view.Visibility == ViewStates.Gone) return;
+            if (view is CompoundButton cb) texts.Add((cb.Checked ? "[x] " : "[ ] ") + cb.Text);
+            else if (view is TextView tv && !string.IsNullOrEmpty(tv.Text)) texts.Add(tv.Text);
+            if (view is ViewGroup g)
+                for (int i = 0; i < g.ChildCount; i++) RowTexts(g.GetChildAt(i), texts);
+        }
+
+        static string Quote(string s) => "\"" + (s ?? "").Replace("\r", "").Replace("\n", "\\n") + "\"";
+
+        // ---- commands ----
+
+        /// <summary>Carries out one command line and returns what the phone shows afterwards (a message first if
+        /// the command failed). Commands: tap, type, pick, back, key, menu, scan, screen, wait.</summary>
+        public string Do(string line)
+        {
+            line = (line ?? "").Trim();
+            if (line.Length == 0 || line.StartsWith("#")) return "";
+            int sp = line.IndexOf(' ');
+            string cmd = sp < 0 ? line : line.Substring(0, sp);
+            string arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+            string message;
+            try
+            {
+                message = cmd.ToLowerInvariant() switch
+                {
+                    "tap" => Tap(arg),
+                    "type" => Type(arg),
+                    "pick" => Pick(arg),
+                    "back" => Key(Keycode.Back),
+                    "key" => Enum.TryParse<Keycode>(arg, true, out var k) ? Key(k) : "unknown key: " + arg,
+                    "menu" => Menu(arg),
+                    "scan" => Scan(arg),
+                    "screen" => null,
+                    "wait" => Wait(arg),
+                    _ => "unknown command: " + cmd,
+                };
+            }
+            catch (AggregateException e) when (e.InnerException != null)
+            {
+                message = "error: " + e.InnerException.Message;
+            }
+            Host.WaitIdle();
+            var screen = Screen();
+            return message == null ? screen : message + System.Environment.NewLine + screen;
+        }
+
+        /// <summary>Reads commands until the end of the input or the end of the run, writing the screen after the
+        /// start and after each command.</summary>
+        public void Run(TextReader input, TextWriter output)
+        {
+            output.Write(Screen());
+            output.Flush();
+            string line;
+            while (!Ended && (line = input.ReadLine()) != null)
+            {
+                if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+                output.WriteLine("> " + line.Trim());
+                output.Write(Do(line));
+                output.Flush();
+            }
+        }
+
+        static string Wait(string arg)
+        {
+            if (!int.TryParse(arg, NumberStyles.Integer, CultureInfo.InvariantCulture, out int ms)) return "wait needs milliseconds";
+            Thread.Sleep(ms);
+            return null;
+        }
+
+        /// <summary>Runs a user action on the UI thread, as a touch or key is delivered there; an exception the app
+        /// does not catch crashes it, as on Android.</summary>
+        static void Act(Action action) => Host.RunOnUiThread(action);
+
+        /// <summary>Looks for a target on the screen until it is there (up to TargetTimeoutMillis).</summary>
+        static T WaitFor<T>(Func<T> find) where T : class
+        {
+            var until = DateTime.UtcNow.AddMilliseconds(TargetTimeoutMillis);
+            while (true)
+            {
+                T found = null;
+                Looper.MainLooper.Invoke(() => found = find());
+                if (found != null || DateTime.UtcNow >= until) return found;
+                Host.WaitIdle(100, 1000);
+                Thread.Sleep(100);
+            }
+        }
+
+        static Dialog TopDialog() => Host.OpenDialogs.LastOrDefault();
+
+        /// <summary>The views the user can reach now: the top dialog's if one is open (dialogs are modal), else the
+        /// current activity's.</summary>
+        static IEnumerable<View> Roots()
+        {
+            var d = TopDialog();
+            if (d != null)
+            {
+                if (d is AlertDialog a && a.CustomView != null) yield return a.CustomView;
+                if (d.Window.DecorView != null) yield return d.Window.DecorView;
+                yield break;
+            }
+            if (Host.Current?.Window.DecorView is View root) yield return root;
+        }
+
+        static IEnumerable<View> All(View v)
+        {
+            if (v == null || v.Visibility != ViewStates.Visible) yield break;
+            yield return v;
+            if (v is ViewGroup g)
+                for (int i = 0; i < g.ChildCount; i++)
+                    foreach (var c in All(g.GetChildAt(i))) yield return c;
+        }
+
+        static View FindView(string target, Func<View, bool> filter = null)
+        {
+            var views = Roots().SelectMany(All).Where(v => filter == null || filter(v)).ToList();
+            return views.FirstOrDefault(v => IdName(v.Id) == target)
+                ?? views.FirstOrDefault(v => v is TextView t && t.Text?.Trim() == target)
+                ?? views.FirstOrDefault(v => v is TextView t && string.IsNullOrEmpty(t.Text) && t.Hint?.Trim() == target);
+        }
+
+        string Tap(string target)
+        {
+            if (target == "") return "tap needs a target";
+            object hit = WaitFor<object>(() =>
+            {
+                if (TopDialog() is AlertDialog a)
+                {
+                    var b = a.Buttons.FirstOrDefault(x => x.Text?.Trim() == target);
+                    if (b != null) return b;
+                    if (a.Items != null && a.Items.Any(x => x?.Trim() == target)) return (object)a.Items.IndexOf(a.Items.First(x => x?.Trim() == target));
+                }
+                return FindView(target);
+            });
+            switch (hit)
+            {
+                case null: return "not on screen: " + target;
+                case AlertDialog.DialogButton b:
+                    var dialog = (AlertDialog)TopDialog();
+                    Act(() => dialog.ClickButton(b.Which));
+                    return null;
+                case int item:
+                    var list = (AlertDialog)TopDialog();
+                    Act(() => list.ClickItem(item));
+                    return null;
+                case View v:
+                    if (!v.Enabled) return "disabled: " + target;
+                    Act(() =>
+                    {
+                        if (v is EditText) Focus(v);
+                        v.PerformClick();
+                    });
+                    return null;
+            }
+            return null;
+        }
+
+        /// <summary>Gives a view the focus, taking it from the view that had it in the same window.</summary>
+        static void Focus(View v)
+        {
+            if (v.IsFocused) return;
+            foreach (var other in All(v.RootView).Where(x => x.IsFocused && x != v).ToList()) other.ClearFocus();
+            v.RequestFocus();
+        }
+
+        string Type(string arg)
+        {
+            int sp = arg.IndexOf(' ');
+            if (sp < 0) return "type needs a field and a text";
+            string target = arg.Substring(0, sp), text = arg.Substring(sp + 1);
+            var view = WaitFor(() => FindView(target, v => v is EditText) ?? FindView(target, v => v is TextView));
+            if (view == null) return "not on screen: " + target;
+            if (!view.Enabled) return "disabled: " + target;
+            Act(() =>
+            {
+                Focus(view);
+                ((TextView)view).Text = text;
+            });
+            return null;
+        }
+
+        string Pick(string arg)
+        {
+            var parts = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            // A list in the top dialog: `pick <row>`.
+            if (parts.Length == 1 && int.TryParse(parts[0], out int item))
+            {
+                var a = WaitFor(() => TopDialog() is AlertDialog d && d.Items != null && item < d.Items.Count ? d : null);
+                if (a == null) return "no list in a dialog with row " + item;
+                Act(() => a.ClickItem(item));
+                return null;
+            }
+            if (parts.Length != 2 || !int.TryParse(parts[1], out int row)) return "pick needs a list and a row number";
+            var list = WaitFor(() => FindView(parts[0], v => v is AdapterView) is AdapterView av && av.Count > row ? av : null);
+            if (list == null) return "no list " + parts[0] + " with row " + row;
+            if (!list.Enabled) return "disabled: " + parts[0];
+            Act(() =>
+            {
+                if (list is AbsSpinner) list.SetSelection(row);
+                else list.PerformItemClick(row);
+            });
+            return null;
+        }
+
+        static string Key(Keycode code)
+        {
+            Act(() => Press(code));
+            return null;
+        }
+
+        /// <summary>A key pressed and released: to the top dialog if one is open, else to the current activity
+        /// (which hands it to the focused view first).</summary>
+        static void Press(Keycode code)
+        {
+            var down = new KeyEvent(KeyEventActions.Down, code);
+            var up = new KeyEvent(KeyEventActions.Up, code);
+            if (TopDialog() is Dialog d) { d.DispatchKeyEvent(down); d.DispatchKeyEvent(up); return; }
+            var a = Host.Current;
+            if (a == null) return;
+            a.DispatchKeyEvent(down);
+            if (!a.IsFinishing) a.DispatchKeyEvent(up);
+        }
+
+        string Menu(string title)
+        {
+            var activity = Host.Current;
+            if (activity == null) return "no activity";
+            HostMenu menu = null;
+            Looper.MainLooper.Invoke(() =>
+            {
+                var m = new HostMenu();
+                if (activity.OnCreateOptionsMenu(m) && activity.OnPrepareOptionsMenu(m)) menu = m;
+            });
+            var items = menu?.Items.Where(i => i.IsVisible).ToList() ?? new List<HostMenuItem>();
+            if (title == "")
+                return items.Count == 0 ? "menu: (none)" : "menu: " + string.Join(" ", items.Select(i => "[" + i.TitleFormatted + "]" + (i.IsEnabled ? "" : "(disabled)")));
+            var item = items.FirstOrDefault(i => i.TitleFormatted?.Trim() == title);
+            if (item == null) return "no menu item: " + title;
+            if (!item.IsEnabled) return "disabled: " + title;
+            Act(() => activity.OnMenuItemSelected(0, item));
+            return null;
+        }
+
+        /// <summary>A barcode scanner in keyboard mode: the code is typed into the focused field, then Enter.</summary>
+        string Scan(string code)
+        {
+            if (code == "") return "scan needs a code";
+            var field = WaitFor(() =>
+                Roots().SelectMany(All).FirstOrDefault(v => v is EditText && v.IsFocused && v.Enabled)
+                ?? Roots().SelectMany(All).FirstOrDefault(v => v is EditText && v.Enabled));
+            if (field == null) return "no field to scan into";
+            Act(() =>
+            {
+                Focus(field);
+                var t = (EditText)field;
+                t.Text = (t.Text ?? "") + code;
+                Press(Keycode.Enter);
+            });
+            return null;
+        }
+    }
+}
