@@ -19,9 +19,14 @@ namespace Android.Views
         public virtual ViewStates Visibility { get; set; } = ViewStates.Visible;
         public virtual bool Enabled { get; set; } = true;
         public virtual bool Focusable { get; set; } = true;
+        public virtual bool FocusableInTouchMode { get; set; } = true;
         public virtual bool Clickable { get; set; } = true;
+        public virtual bool LongClickable { get; set; } = true;
         public virtual bool Selected { get; set; }
+        public virtual bool Pressed { get; set; }
         public virtual bool IsFocused { get; internal set; }
+        /// <summary>True when this view or one of its children has the focus.</summary>
+        public virtual bool HasFocus => FindFocus() != null;
         public Java.Lang.Object Tag { get; set; }
         public IViewParent Parent { get; internal set; }
         public virtual ViewGroup.LayoutParams LayoutParameters { get; set; }
@@ -32,71 +37,244 @@ namespace Android.Views
         public event EventHandler<FocusChangeEventArgs> FocusChange;
         public event EventHandler<TouchEventArgs> Touch;
 
+        IOnClickListener clickListener;
+        IOnLongClickListener longClickListener;
+        IOnKeyListener keyListener;
+        IOnFocusChangeListener focusListener;
+        IOnTouchListener touchListener;
+        public void SetOnClickListener(IOnClickListener l) => clickListener = l;
+        public void SetOnLongClickListener(IOnLongClickListener l) => longClickListener = l;
+        public void SetOnKeyListener(IOnKeyListener l) => keyListener = l;
+        public void SetOnFocusChangeListener(IOnFocusChangeListener l) => focusListener = l;
+        public void SetOnTouchListener(IOnTouchListener l) => touchListener = l;
+
         public virtual View FindViewById(int id) => Id == id ? this : null;
         public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
         public View RootView { get { View v = this; while (v.Parent is View p) v = p; return v; } }
 
+        /// <summary>The view in this subtree that has the focus, or null.</summary>
+        public virtual View FindFocus() => IsFocused ? this : null;
+
         public virtual bool PerformClick()
         {
             if (!Enabled) return false;
-            if (Click == null) return false;
-            Click(this, EventArgs.Empty);
+            if (Click == null && clickListener == null) return false;
+            clickListener?.OnClick(this);
+            Click?.Invoke(this, EventArgs.Empty);
+            return true;
+        }
+        /// <summary>Calls the click handlers directly, as Android's callOnClick.</summary>
+        public bool CallOnClick()
+        {
+            if (Click == null && clickListener == null) return false;
+            clickListener?.OnClick(this);
+            Click?.Invoke(this, EventArgs.Empty);
             return true;
         }
         public virtual bool PerformLongClick()
         {
-            if (LongClick == null) return false;
-            var e = new LongClickEventArgs(true);
-            LongClick(this, e);
-            return e.Handled;
+            if (!Enabled) return false;
+            bool handled = false;
+            if (longClickListener != null) handled = longClickListener.OnLongClick(this);
+            if (LongClick != null)
+            {
+                var e = new LongClickEventArgs(true);
+                LongClick(this, e);
+                handled |= e.Handled;
+            }
+            return handled;
         }
         public virtual bool RequestFocus()
         {
+            if (!Focusable || Visibility != ViewStates.Visible) return false;
+            if (IsFocused) return true;
+            var old = RootView.FindFocus();
+            old?.ClearFocus();
             IsFocused = true;
-            FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
+            OnFocusChanged(true);
             return true;
         }
+        public bool RequestFocusFromTouch() => RequestFocus();
         public virtual void ClearFocus()
         {
             if (!IsFocused) return;
             IsFocused = false;
-            FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
+            OnFocusChanged(false);
         }
-        /// <summary>A key pressed while this view has the focus: its KeyPress handlers first, as Android's
-        /// OnKeyListener.</summary>
+        void OnFocusChanged(bool hasFocus)
+        {
+            focusListener?.OnFocusChange(this, hasFocus);
+            FocusChange?.Invoke(this, new FocusChangeEventArgs(hasFocus));
+        }
+        /// <summary>A key pressed while this view has the focus: its key listener and KeyPress handlers first,
+        /// as Android's OnKeyListener, then the view's own OnKeyDown/OnKeyUp.</summary>
         public virtual bool DispatchKeyEvent(KeyEvent e)
         {
-            if (KeyPress != null)
+            if (Enabled)
             {
-                var args = new KeyEventArgs(true, e.KeyCode, e);
-                KeyPress(this, args);
-                return args.Handled;
+                bool handled = false;
+                if (keyListener != null) handled = keyListener.OnKey(this, e.KeyCode, e);
+                if (!handled && KeyPress != null)
+                {
+                    var args = new KeyEventArgs(true, e.KeyCode, e);
+                    KeyPress(this, args);
+                    handled = args.Handled;
+                }
+                if (handled) return true;
             }
-            return false;
+            return e.Action == KeyEventActions.Down ? OnKeyDown(e.KeyCode, e) : OnKeyUp(e.KeyCode, e);
         }
         public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e) => false;
+        public virtual bool OnKeyUp(Keycode keyCode, KeyEvent e) => false;
+        public virtual bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (touchListener != null && Enabled && touchListener.OnTouch(this, e)) return true;
+            if (Touch != null)
+            {
+                var args = new TouchEventArgs(true, e);
+                Touch(this, args);
+                if (args.Handled) return true;
+            }
+            return OnTouchEvent(e);
+        }
         public virtual bool OnTouchEvent(MotionEvent e) => false;
         protected virtual void OnDraw(Android.Graphics.Canvas canvas) { }
+        protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
+        protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) { }
+        protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { }
         public void Invalidate() { }
         public void PostInvalidate() { }
-        public void SetBackgroundColor(Android.Graphics.Color color) { }
-        public virtual void SetBackgroundResource(int resid) { }
-        public void SetPadding(int left, int top, int right, int bottom) { }
+        public void RequestLayout() { }
+        public void BringToFront() { }
+
+        /// <summary>Backgrounds are not drawn here; the view keeps what it was given.</summary>
+        public Android.Graphics.Drawables.Drawable Background { get; set; }
+        public int BackgroundResource { get; private set; }
+        public Android.Graphics.Color? BackgroundColor { get; private set; }
+        public void SetBackgroundColor(Android.Graphics.Color color) => BackgroundColor = color;
+        public virtual void SetBackgroundResource(int resid) => BackgroundResource = resid;
+        public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d) => Background = d;
+
+        public int PaddingLeft { get; private set; }
+        public int PaddingTop { get; private set; }
+        public int PaddingRight { get; private set; }
+        public int PaddingBottom { get; private set; }
+        public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
+        public int MinimumHeight { get; private set; }
+        public int MinimumWidth { get; private set; }
+        public void SetMinimumHeight(int h) => MinimumHeight = h;
+        public void SetMinimumWidth(int w) => MinimumWidth = w;
+
         public bool Post(Action action) { Android.App.Host.RunOnUiThread(action); return true; }
+        public bool PostDelayed(Action action, long delayMillis)
+        {
+            System.Threading.Tasks.Task.Delay((int)delayMillis).ContinueWith(_ => Android.App.Host.RunOnUiThread(action));
+            return true;
+        }
+
+        /// <summary>Nothing is laid out on the stand-in screen: sizes are what the app set (0 otherwise).</summary>
         public virtual int Width { get; set; }
         public virtual int Height { get; set; }
+        public int MeasuredWidth => Width;
+        public int MeasuredHeight => Height;
+        public int Left { get; set; }
+        public int Top { get; set; }
+        public int Right => Left + Width;
+        public int Bottom => Top + Height;
+        public float GetX() => Left;
+        public float GetY() => Top;
+        public void Measure(int widthMeasureSpec, int heightMeasureSpec) { }
+        public void GetLocationOnScreen(int[] location) { location[0] = Left; location[1] = Top; }
+        public void GetLocationInWindow(int[] location) { location[0] = Left; location[1] = Top; }
+        public int ScrollX { get; private set; }
+        public int ScrollY { get; private set; }
+        public virtual void ScrollTo(int x, int y) { ScrollX = x; ScrollY = y; }
+        public virtual void ScrollBy(int x, int y) => ScrollTo(ScrollX + x, ScrollY + y);
+
+        public bool DrawingCacheEnabled { get; set; }
+        public Android.Graphics.Color DrawingCacheBackgroundColor { get; set; }
+        public bool WillNotCacheDrawing { get; private set; }
+        public void SetWillNotCacheDrawing(bool willNotCacheDrawing) => WillNotCacheDrawing = willNotCacheDrawing;
+        public void BuildDrawingCache() { }
+        public void DestroyDrawingCache() { }
+        /// <summary>Views are not drawn here, so there is no picture of them.</summary>
+        public Android.Graphics.Bitmap DrawingCache => null;
+
+        public Android.Views.Animations.Animation Animation { get; private set; }
+        /// <summary>Animations are not played: the animation ends at once.</summary>
+        public void StartAnimation(Android.Views.Animations.Animation animation)
+        {
+            Animation = animation;
+            animation?.Run();
+        }
+        public void ClearAnimation() => Animation = null;
+
+        /// <summary>The window this view is attached to, for the input method manager.</summary>
+        public Android.OS.IBinder WindowToken => new WindowTokenBinder(RootView);
+        sealed class WindowTokenBinder : Java.Lang.Object, Android.OS.IBinder
+        {
+            public WindowTokenBinder(View root) { Root = root; }
+            public View Root { get; }
+        }
+
+        public partial class LongClickEventArgs : EventArgs
+        {
+            public LongClickEventArgs(bool handled) { Handled = handled; }
+            public bool Handled { get; set; }
+        }
+        public partial class KeyEventArgs : EventArgs
+        {
+            public KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e) { Handled = handled; KeyCode = keyCode; Event = e; }
+            public bool Handled { get; set; }
+            public Keycode KeyCode { get; }
+            public KeyEvent Event { get; }
+        }
+        public partial class FocusChangeEventArgs : EventArgs
+        {
+            public FocusChangeEventArgs(bool hasFocus) { HasFocus = hasFocus; }
+            public bool HasFocus { get; }
+        }
+        public partial class TouchEventArgs : EventArgs
+        {
+            public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; }
+            public bool Handled { get; set; }
+            public MotionEvent Event { get; }
+        }
+
+        public partial interface IOnClickListener : Android.Runtime.IJavaObject { void OnClick(View v); }
+        public partial interface IOnLongClickListener : Android.Runtime.IJavaObject { bool OnLongClick(View v); }
+        public partial interface IOnKeyListener : Android.Runtime.IJavaObject { bool OnKey(View v, Keycode keyCode, KeyEvent e); }
+        public partial interface IOnFocusChangeListener : Android.Runtime.IJavaObject { void OnFocusChange(View v, bool hasFocus); }
+        public partial interface IOnTouchListener : Android.Runtime.IJavaObject { bool OnTouch(View v, MotionEvent e); }
+
+        public static partial class MeasureSpec
+        {
+            public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & 0x3FFFFFFF) | (int)mode;
+            public static int GetSize(int measureSpec) => measureSpec & 0x3FFFFFFF;
+        }
     }
 
-    public partial interface IViewParent { }
+    public enum MeasureSpecMode { Unspecified = 0, Exactly = 0x40000000, AtMost = unchecked((int)0x80000000) }
+
+    public partial interface IViewParent : Android.Runtime.IJavaObject
+    {
+        IViewParent Parent { get; }
+        void RequestDisallowInterceptTouchEvent(bool disallowIntercept);
+    }
 
     public partial class ViewGroup : View, IViewParent
     {
         public ViewGroup(Context context) : base(context) { }
         public ViewGroup(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
+        public ViewGroup(Context context, Android.Util.IAttributeSet attrs, int defStyle) : base(context) { }
         readonly List<View> children = new List<View>();
 
-        public int ChildCount => children.Count;
-        public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
+        /// <summary>Views that make their children late (adapter views build their rows) do it here.</summary>
+        protected virtual void EnsureChildren() { }
+        public int ChildCount { get { EnsureChildren(); return children.Count; } }
+        public View GetChildAt(int index) { EnsureChildren(); return index >= 0 && index < children.Count ? children[index] : null; }
+        protected int ChildCountRaw => children.Count;
+        protected View GetChildAtRaw(int index) => children[index];
         public virtual void AddView(View child) => AddView(child, -1);
         public virtual void AddView(View child, int index)
         {
@@ -106,18 +284,37 @@ namespace Android.Views
         }
         public virtual void AddView(View child, LayoutParams p) { child.LayoutParameters = p; AddView(child, -1); }
         public virtual void AddView(View child, int index, LayoutParams p) { child.LayoutParameters = p; AddView(child, index); }
-        public virtual void AddView(View child, int width, int height) => AddView(child, -1);
+        public virtual void AddView(View child, int width, int height) { child.LayoutParameters = new LayoutParams(width, height); AddView(child, -1); }
         public virtual void RemoveView(View child) { if (children.Remove(child)) child.Parent = null; }
         public virtual void RemoveViewAt(int index) { if (index >= 0 && index < children.Count) RemoveView(children[index]); }
         public virtual void RemoveAllViews() { foreach (var c in children.ToArray()) RemoveView(c); }
-        public int IndexOfChild(View child) => children.IndexOf(child);
+        public void RemoveViews(int start, int count) { for (int i = 0; i < count; i++) RemoveViewAt(start); }
+        public int IndexOfChild(View child) { EnsureChildren(); return children.IndexOf(child); }
+        public bool DisallowInterceptTouchEvent { get; private set; }
+        public virtual void RequestDisallowInterceptTouchEvent(bool disallowIntercept) => DisallowInterceptTouchEvent = disallowIntercept;
+        public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
+        public DescendantFocusability DescendantFocusability { get; set; }
+        IViewParent IViewParent.Parent => Parent;
 
         public override View FindViewById(int id)
         {
             if (Id == id) return this;
+            EnsureChildren();
             foreach (var c in children)
             {
                 var found = c.FindViewById(id);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        public override View FindFocus()
+        {
+            if (IsFocused) return this;
+            EnsureChildren();
+            foreach (var c in children)
+            {
+                var found = c.FindFocus();
                 if (found != null) return found;
             }
             return null;
@@ -144,37 +341,29 @@ namespace Android.Views
         }
     }
 
-    public partial class LongClickEventArgs : EventArgs
-    {
-        public LongClickEventArgs(bool handled) { Handled = handled; }
-        public bool Handled { get; set; }
-    }
-    public partial class KeyEventArgs : EventArgs
-    {
-        public KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e) { Handled = handled; KeyCode = keyCode; Event = e; }
-        public bool Handled { get; set; }
-        public Keycode KeyCode { get; }
-        public KeyEvent Event { get; }
-    }
-    public partial class FocusChangeEventArgs : EventArgs
-    {
-        public FocusChangeEventArgs(bool hasFocus) { HasFocus = hasFocus; }
-        public bool HasFocus { get; }
-    }
-    public partial class TouchEventArgs : EventArgs
-    {
-        public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; }
-        public bool Handled { get; set; }
-        public MotionEvent Event { get; }
-    }
+    public enum DescendantFocusability { BeforeDescendants = 0x20000, AfterDescendants = 0x40000, BlockDescendants = 0x60000 }
 
     public partial class MotionEvent : Java.Lang.Object
     {
         public MotionEventActions Action { get; set; }
+        public MotionEventActions ActionMasked => Action;
         public float GetX() => X;
         public float GetY() => Y;
         public float X { get; set; }
         public float Y { get; set; }
+        public float RawX => X;
+        public float RawY => Y;
+        /// <summary>The host sends single touches: no earlier points are kept.</summary>
+        public int HistorySize => 0;
+        public float GetHistoricalX(int pos) => X;
+        public float GetHistoricalY(int pos) => Y;
+        public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState)
+            => new MotionEvent { Action = action, X = x, Y = y };
     }
-    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
+    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3, Outside = 4 }
+}
+
+namespace Android.Views
+{
+    public enum FocusSearchDirection { Backward = 1, Forward = 2, Left = 17, Up = 33, Right = 66, Down = 130 }
 }

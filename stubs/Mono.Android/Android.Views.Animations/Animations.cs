@@ -1,0 +1,88 @@
+// Stand-in for Android.Views.Animations: nothing moves on the stand-in screen, so an animation that is
+// started is over at once (AnimationStart, then AnimationEnd unless it repeats for ever).
+using System;
+using Android.Content;
+
+namespace Android.Views.Animations
+{
+    public enum Dimension { Absolute = 0, RelativeToSelf = 1, RelativeToParent = 2 }
+
+    public abstract partial class Animation : Java.Lang.Object
+    {
+        public const int Infinite = -1;
+        public long Duration { get; set; }
+        public long StartOffset { get; set; }
+        public int RepeatCount { get; set; }
+        public bool FillAfter { get; set; }
+        public bool FillBefore { get; set; } = true;
+        public IInterpolator Interpolator { get; set; }
+        public bool HasStarted { get; private set; }
+        public bool HasEnded { get; private set; }
+        public void SetInterpolator(Context context, int resID) { }
+        public void SetInterpolator(IInterpolator i) => Interpolator = i;
+
+        public event EventHandler<AnimationStartEventArgs> AnimationStart;
+        public event EventHandler<AnimationEndEventArgs> AnimationEnd;
+        public event EventHandler<AnimationRepeatEventArgs> AnimationRepeat;
+        IAnimationListener listener;
+        public void SetAnimationListener(IAnimationListener l) => listener = l;
+        public void Cancel() { if (HasStarted && !HasEnded) End(); }
+
+        internal void Run()
+        {
+            HasStarted = true; HasEnded = false;
+            listener?.OnAnimationStart(this);
+            AnimationStart?.Invoke(this, new AnimationStartEventArgs(this));
+            if (RepeatCount != Infinite) End();
+        }
+        void End()
+        {
+            HasEnded = true;
+            listener?.OnAnimationEnd(this);
+            AnimationEnd?.Invoke(this, new AnimationEndEventArgs(this));
+        }
+
+        public partial interface IAnimationListener : Android.Runtime.IJavaObject
+        {
+            void OnAnimationEnd(Animation animation);
+            void OnAnimationRepeat(Animation animation);
+            void OnAnimationStart(Animation animation);
+        }
+    }
+
+    public partial class AnimationStartEventArgs : EventArgs { public AnimationStartEventArgs(Animation a) { Animation = a; } public Animation Animation { get; } }
+    public partial class AnimationEndEventArgs : EventArgs { public AnimationEndEventArgs(Animation a) { Animation = a; } public Animation Animation { get; } }
+    public partial class AnimationRepeatEventArgs : EventArgs { public AnimationRepeatEventArgs(Animation a) { Animation = a; } public Animation Animation { get; } }
+
+    public partial interface IInterpolator : Android.Runtime.IJavaObject { }
+
+    public partial class TranslateAnimation : Animation
+    {
+        public TranslateAnimation(float fromXDelta, float toXDelta, float fromYDelta, float toYDelta) { }
+        public TranslateAnimation(Dimension fromXType, float fromXValue, Dimension toXType, float toXValue,
+            Dimension fromYType, float fromYValue, Dimension toYType, float toYValue) { }
+    }
+
+    public partial class RotateAnimation : Animation
+    {
+        public RotateAnimation(float fromDegrees, float toDegrees) { }
+        public RotateAnimation(float fromDegrees, float toDegrees, float pivotX, float pivotY) { }
+        public RotateAnimation(float fromDegrees, float toDegrees, Dimension pivotXType, float pivotXValue, Dimension pivotYType, float pivotYValue) { }
+    }
+
+    public partial class AlphaAnimation : Animation
+    {
+        public AlphaAnimation(float fromAlpha, float toAlpha) { }
+    }
+
+    public partial class ScaleAnimation : Animation
+    {
+        public ScaleAnimation(float fromX, float toX, float fromY, float toY) { }
+    }
+}
+
+namespace Android.Animation
+{
+    /// <summary>Property animations: not played on the stand-in screen.</summary>
+    public abstract partial class Animator : Java.Lang.Object { }
+}

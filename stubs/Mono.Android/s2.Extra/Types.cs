@@ -1,0 +1,17 @@
+// Stand-in shells of types that the view stand-ins name and that belong to other parts of the stand-in
+// (Android.Graphics, Android.Graphics.Drawables: s3; Android.OS: s1). Their members live with their owners.
+namespace Android.Graphics
+{
+    public partial class Bitmap : Java.Lang.Object { }
+}
+
+namespace Android.Graphics.Drawables
+{
+    public partial class Drawable : Java.Lang.Object { }
+}
+
+namespace Android.OS
+{
+    /// <summary>A handle on a window or a service (here: the window a view is in).</summary>
+    public partial interface IBinder : Android.Runtime.IJavaObject { }
+}
