@@ -12,7 +12,7 @@ namespace Android.Views
         Comma = 55, Period = 56, Tab = 61, Space = 62, Enter = 66, Del = 67, Minus = 69, Menu = 82, Search = 84,
         PageUp = 92, PageDown = 93, Escape = 111, ForwardDel = 112,
         F1 = 131, F2 = 132, F3 = 133, F4 = 134, F5 = 135, F6 = 136, F7 = 137, F8 = 138, F9 = 139, F10 = 140, F11 = 141, F12 = 142,
-        NumpadEnter = 160,
+        NumpadSubtract = 156, NumpadEnter = 160,
     }
 
     public enum KeyEventActions { Down = 0, Up = 1, Multiple = 2 }

@@ -35,26 +35,80 @@ namespace Android.Views
             if (e.Name.LocalName == "include")
             {
                 var layout = (string)e.Attribute("layout");
-                return Inflate(ResourceId("Layout", layout.Substring(layout.IndexOf('/') + 1)), null, false);
+                var included = Inflate(ResourceId("Layout", layout.Substring(layout.IndexOf('/') + 1)), null, false);
+                var includeId = (string)e.Attribute(AndroidNs + "id");
+                if (includeId != null) included.Id = IdOf(includeId);
+                return included;
             }
-            var view = Create(e.Name.LocalName);
-            var id = (string)e.Attribute(AndroidNs + "id");
-            if (id != null) view.Id = ResourceId("Id", id.Substring(id.IndexOf('/') + 1));
-            var visibility = (string)e.Attribute(AndroidNs + "visibility");
+            var tag = e.Name.LocalName == "view" ? (string)e.Attribute("class") ?? "View" : e.Name.LocalName;
+            var view = Create(tag);
+            string A(string name) => (string)e.Attribute(AndroidNs + name);
+            var id = A("id");
+            if (id != null) view.Id = IdOf(id);
+            var visibility = A("visibility");
             if (visibility == "gone") view.Visibility = ViewStates.Gone;
             else if (visibility == "invisible") view.Visibility = ViewStates.Invisible;
-            if ((string)e.Attribute(AndroidNs + "enabled") == "false") view.Enabled = false;
+            if (A("enabled") == "false") view.Enabled = false;
+            if (A("focusable") == "false") view.Focusable = false;
+            if (A("focusableInTouchMode") == "false") view.FocusableInTouchMode = false;
+            if (A("clickable") == "false") view.Clickable = false;
             if (view is TextView tv)
             {
-                var text = (string)e.Attribute(AndroidNs + "text");
+                var text = A("text");
                 if (text != null) tv.Text = Values.Resolve(text);
-                var hint = (string)e.Attribute(AndroidNs + "hint");
+                var hint = A("hint");
                 if (hint != null) tv.Hint = Values.Resolve(hint);
+                var maxLength = A("maxLength");
+                if (maxLength != null && int.TryParse(maxLength, out var ml)) tv.MaxLength = ml;
+                if (A("singleLine") == "true") tv.SetSingleLine(true);
+                if (A("password") == "true") tv.TransformationMethod = Android.Text.Method.PasswordTransformationMethod.Instance;
+                var inputType = A("inputType");
+                if (inputType != null) tv.InputType = InputTypeOf(inputType);
+                if (A("cursorVisible") == "false") tv.SetCursorVisible(false);
+                if (A("selectAllOnFocus") == "true") tv.SetSelectAllOnFocus(true);
             }
-            if (view is CompoundButton cb && (string)e.Attribute(AndroidNs + "checked") == "true") cb.Checked = true;
+            if (view is CompoundButton cb && A("checked") == "true") cb.Checked = true;
+            if (view is LinearLayout ll && A("orientation") == "vertical") ll.Orientation = Orientation.Vertical;
             if (view is ViewGroup group)
                 foreach (var child in e.Elements()) group.AddView(Build(child));
             return view;
+        }
+
+        /// <summary>The id of "@+id/x" or "@id/x" in the app's resources, or of "@android:id/x" in the platform's.</summary>
+        static int IdOf(string reference)
+        {
+            var name = reference.Substring(reference.IndexOf('/') + 1);
+            if (reference.StartsWith("@android:"))
+            {
+                var f = typeof(Android.Resource.Id).GetFields().FirstOrDefault(x => string.Equals(x.Name, name.Replace("_", ""), StringComparison.OrdinalIgnoreCase));
+                return f == null ? -1 : (int)f.GetValue(null);
+            }
+            return ResourceId("Id", name);
+        }
+
+        static readonly Dictionary<string, Android.Text.InputTypes> inputTypes = new Dictionary<string, Android.Text.InputTypes>
+        {
+            ["none"] = Android.Text.InputTypes.Null,
+            ["text"] = Android.Text.InputTypes.ClassText,
+            ["textPassword"] = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationPassword,
+            ["textVisiblePassword"] = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationVisiblePassword,
+            ["textMultiLine"] = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagMultiLine,
+            ["textCapCharacters"] = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagCapCharacters,
+            ["number"] = Android.Text.InputTypes.ClassNumber,
+            ["numberDecimal"] = Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagDecimal,
+            ["numberSigned"] = Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagSigned,
+            ["numberPassword"] = Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberVariationPassword,
+            ["phone"] = Android.Text.InputTypes.ClassPhone,
+            ["datetime"] = Android.Text.InputTypes.ClassDatetime,
+            ["date"] = Android.Text.InputTypes.ClassDatetime | Android.Text.InputTypes.DatetimeVariationDate,
+            ["time"] = Android.Text.InputTypes.ClassDatetime | Android.Text.InputTypes.DatetimeVariationTime,
+        };
+        static Android.Text.InputTypes InputTypeOf(string value)
+        {
+            Android.Text.InputTypes t = 0;
+            foreach (var part in value.Split('|'))
+                if (inputTypes.TryGetValue(part.Trim(), out var v)) t |= v;
+            return t;
         }
 
         View Create(string tag)
@@ -64,11 +118,19 @@ namespace Android.Views
                 type = Host.AppAssembly?.GetType(tag) ?? typeof(View).Assembly.GetType(tag);
             else
                 type = typeof(View).Assembly.GetType("Android.Widget." + tag) ?? typeof(View).Assembly.GetType("Android.Views." + tag);
-            if (type == null) return new LinearLayout(Context);
-            var ctor = type.GetConstructor(new[] { typeof(Context) });
+            if (type == null || type.IsAbstract) return new LinearLayout(Context);
+            var ctor = type.GetConstructor(new[] { typeof(Context), typeof(Android.Util.IAttributeSet) });
+            if (ctor != null) return (View)ctor.Invoke(new object[] { Context, null });
+            ctor = type.GetConstructor(new[] { typeof(Context) });
             if (ctor != null) return (View)ctor.Invoke(new object[] { Context });
-            ctor = type.GetConstructor(new[] { typeof(Context), typeof(Android.Util.IAttributeSet) });
-            return (View)ctor.Invoke(new object[] { Context, null });
+            // A view of the app whose constructor takes the context and optional arguments.
+            ctor = type.GetConstructors().FirstOrDefault(c =>
+            {
+                var ps = c.GetParameters();
+                return ps.Length > 0 && ps[0].ParameterType.IsAssignableFrom(Context.GetType()) && ps.Skip(1).All(x => x.HasDefaultValue);
+            }) ?? throw new InvalidOperationException("No constructor (Context) for view " + tag);
+            var args = ctor.GetParameters().Select((x, i) => i == 0 ? (object)Context : x.DefaultValue).ToArray();
+            return (View)ctor.Invoke(args);
         }
 
         /// <summary>The field name of a resource id in the app's resource class (kind: Id, Layout, String, ...).</summary>
@@ -91,8 +153,17 @@ namespace Android.Views
             {
                 if (!cache.TryGetValue(kind, out var fields))
                 {
-                    var nested = Host.ResourceClass?.GetNestedType(kind);
-                    fields = nested == null ? Array.Empty<FieldInfo>() : nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)).ToArray();
+                    // AndroidSystem.Resource first; then 006's own designer (XH_Bill_SN.Resource), whose ids and layouts
+                    // have the same values and which adds drawables and colours of its own.
+                    var list = new List<FieldInfo>();
+                    foreach (var cls in new[] { Host.ResourceClass, Host.AppAssembly?.GetType("XH_Bill_SN.Resource") })
+                    {
+                        var nested = cls?.GetNestedType(kind);
+                        if (nested == null) continue;
+                        foreach (var f in nested.GetFields(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy))
+                            if (f.FieldType == typeof(int) && !list.Any(x => x.Name == f.Name)) list.Add(f);
+                    }
+                    fields = list.ToArray();
                     cache[kind] = fields;
                 }
                 return fields;

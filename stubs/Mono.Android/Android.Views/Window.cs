@@ -16,6 +16,7 @@ namespace Android.Views
         public virtual void SetContentView(View view) => DecorView = view;
         public virtual void SetContentView(int layoutResID) => DecorView = LayoutInflater.From(Context).Inflate(layoutResID, null);
         public View FindViewById(int id) => DecorView?.FindViewById(id);
+        public View PeekDecorView() => DecorView;
         public void SetSoftInputMode(SoftInput mode) { }
         public void AddFlags(WindowManagerFlags flags) { }
         public void ClearFlags(WindowManagerFlags flags) { }
@@ -27,7 +28,7 @@ namespace Android.Views
     }
 
     [System.Flags]
-    public enum WindowManagerFlags { KeepScreenOn = 0x80, Fullscreen = 0x400, DimBehind = 2, TranslucentStatus = 0x4000000 }
+    public enum WindowManagerFlags { KeepScreenOn = 0x80, Fullscreen = 0x400, DimBehind = 2, TranslucentStatus = 0x4000000, ShowWhenLocked = 0x80000, TurnScreenOn = 0x200000 }
 
     [System.Flags]
     public enum GravityFlags { NoGravity = 0, Left = 3, Top = 48, Right = 5, Bottom = 80, CenterVertical = 16, CenterHorizontal = 1, Center = 17, Start = 0x800003, End = 0x800005, FillHorizontal = 7 }

@@ -10,6 +10,11 @@ namespace Android
             public const int title = Title;
             public const int Text1 = 0x01020014;
             public const int Text2 = 0x01020015;
+            public const int Tabcontent = 0x01020011;
+            public const int Tabhost = 0x01020012;
+            public const int Tabs = 0x01020013;
+            public const int List = 0x0102000a;
+            public const int Empty = 0x01020004;
         }
         public partial class String
         {

@@ -1,5 +1,5 @@
 // Stand-in shells of types that the view stand-ins name and that belong to other parts of the stand-in
-// (Android.Graphics, Android.Graphics.Drawables: s3; Android.OS: s1). Their members live with their owners.
+// (Android.Graphics, Android.Graphics.Drawables: s3; Android.OS, Android.Content: s1). Their members live with their owners.
 namespace Android.Graphics
 {
     public partial class Bitmap : Java.Lang.Object { }
@@ -8,6 +8,12 @@ namespace Android.Graphics
 namespace Android.Graphics.Drawables
 {
     public partial class Drawable : Java.Lang.Object { }
+}
+
+namespace Android.Content
+{
+    /// <summary>Data carried by a drag.</summary>
+    public partial class ClipData : Java.Lang.Object { }
 }
 
 namespace Android.OS
