@@ -13,6 +13,8 @@ namespace Android.Views
         public View(Context context) { Context = context; }
         public View(Context context, Android.Util.IAttributeSet attrs) : this(context) { }
         public View(Context context, Android.Util.IAttributeSet attrs, int defStyle) : this(context) { }
+        /// <summary>For bindings made over a Java peer: there are no peers here, so the view belongs to the application.</summary>
+        protected View(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : this(Android.App.Host.ApplicationContext) { Handle = javaReference; }
 
         public Context Context { get; }
         public virtual int Id { get; set; } = -1;
@@ -193,8 +195,15 @@ namespace Android.Views
 
         public bool DrawingCacheEnabled { get; set; }
         public Android.Graphics.Color DrawingCacheBackgroundColor { get; set; }
-        public bool WillNotCacheDrawing { get; private set; }
-        public void SetWillNotCacheDrawing(bool willNotCacheDrawing) => WillNotCacheDrawing = willNotCacheDrawing;
+        bool willNotCacheDrawing;
+        public bool WillNotCacheDrawing() => willNotCacheDrawing;
+        public void SetWillNotCacheDrawing(bool willNotCacheDrawing) => this.willNotCacheDrawing = willNotCacheDrawing;
+        public int ScrollBarSize { get; set; }
+        public bool IsScrollContainer { get; set; }
+        public ScrollbarStyles ScrollBarStyle { get; set; }
+        /// <summary>Nothing is laid out on the stand-in screen, so views do not change place.</summary>
+        public event EventHandler<LayoutChangeEventArgs> LayoutChange;
+        internal void OnLayoutChange() => LayoutChange?.Invoke(this, new LayoutChangeEventArgs(Left, Top, Right, Bottom, Left, Top, Right, Bottom));
         public void BuildDrawingCache() { }
         public void DestroyDrawingCache() { }
         /// <summary>Views are not drawn here, so there is no picture of them.</summary>
@@ -217,6 +226,13 @@ namespace Android.Views
             public View Root { get; }
         }
 
+        public partial class LayoutChangeEventArgs : EventArgs
+        {
+            public LayoutChangeEventArgs(int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom)
+            { Left = left; Top = top; Right = right; Bottom = bottom; OldLeft = oldLeft; OldTop = oldTop; OldRight = oldRight; OldBottom = oldBottom; }
+            public int Left { get; } public int Top { get; } public int Right { get; } public int Bottom { get; }
+            public int OldLeft { get; } public int OldTop { get; } public int OldRight { get; } public int OldBottom { get; }
+        }
         public partial class LongClickEventArgs : EventArgs
         {
             public LongClickEventArgs(bool handled) { Handled = handled; }
@@ -254,6 +270,7 @@ namespace Android.Views
         }
     }
 
+    public enum ScrollbarStyles { InsideOverlay = 0, InsideInset = 0x1000000, OutsideOverlay = 0x2000000, OutsideInset = 0x3000000 }
     public enum MeasureSpecMode { Unspecified = 0, Exactly = 0x40000000, AtMost = unchecked((int)0x80000000) }
 
     public partial interface IViewParent : Android.Runtime.IJavaObject

@@ -289,7 +289,7 @@ namespace Android.Widget
 
         public partial class ItemClickEventArgs : EventArgs
         {
-            public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
+            public ItemClickEventArgs(AdapterView parent, View view, int position, long id = 0) { Parent = parent; View = view; Position = position; Id = id; }
             public AdapterView Parent { get; }
             public View View { get; }
             public int Position { get; }

@@ -10,6 +10,7 @@ namespace Android.Widget
         public TextView(Context context) : base(context) { }
         public TextView(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         public TextView(Context context, Android.Util.IAttributeSet attrs, int defStyle) : base(context) { }
+        protected TextView(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
         string text = "";
         /// <summary>The text; setting it fires BeforeTextChanged, TextChanged and AfterTextChanged as Android's
         /// text watchers get them (whole text replaced).</summary>
