@@ -21,7 +21,10 @@ namespace Android.Views
         public virtual ViewStates Visibility { get; set; } = ViewStates.Visible;
         public virtual bool Enabled { get; set; } = true;
         public virtual bool Focusable { get; set; } = true;
-        public virtual bool FocusableInTouchMode { get; set; } = true;
+        bool? focusableInTouchMode;
+        /// <summary>Whether a tap gives the view the focus (fields and lists do; buttons do not).</summary>
+        public virtual bool FocusableInTouchMode { get => focusableInTouchMode ?? TakesFocusOnTap; set => focusableInTouchMode = value; }
+        protected virtual bool TakesFocusOnTap => false;
         public virtual bool Clickable { get; set; } = true;
         public virtual bool LongClickable { get; set; } = true;
         public virtual bool Selected { get; set; }
@@ -64,6 +67,13 @@ namespace Android.Views
             clickListener?.OnClick(this);
             Click?.Invoke(this, EventArgs.Empty);
             return true;
+        }
+        /// <summary>What a finger tap does: the focus to a view that takes it on touch, then the click.</summary>
+        public virtual bool PerformTap()
+        {
+            if (!Enabled || Visibility != ViewStates.Visible) return false;
+            if (Focusable && FocusableInTouchMode) RequestFocus();
+            return PerformClick();
         }
         /// <summary>Calls the click handlers directly, as Android's callOnClick.</summary>
         public bool CallOnClick()
@@ -310,6 +320,8 @@ namespace Android.Views
         public bool DisallowInterceptTouchEvent { get; private set; }
         public virtual void RequestDisallowInterceptTouchEvent(bool disallowIntercept) => DisallowInterceptTouchEvent = disallowIntercept;
         public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
+        /// <summary>A child asks for the focus for a view inside it: that view gets it.</summary>
+        public virtual void RequestChildFocus(View child, View focused) => focused?.RequestFocus();
         public DescendantFocusability DescendantFocusability { get; set; }
         IViewParent IViewParent.Parent => Parent;
 

@@ -155,6 +155,7 @@ namespace Android.Widget
         public AdapterView(Context context, Android.Util.IAttributeSet attrs) : this(context) { }
         public AdapterView(Context context, Android.Util.IAttributeSet attrs, int defStyle) : this(context) { }
 
+        protected override bool TakesFocusOnTap => true;
         IAdapter rawAdapter;
         readonly Observer observer;
         bool rowsDirty;

@@ -32,6 +32,8 @@ namespace Android.Widget
         }
         protected virtual void OnTextChanged(string text, int start, int lengthBefore, int lengthAfter) { }
         public string TextFormatted { get => Text; set => Text = value; }
+        /// <summary>The text as the screen shows it (password fields as dots).</summary>
+        public string DisplayText => TransformationMethod?.GetTransformation(Text, this) ?? Text;
         public Android.Text.IEditable EditableText => new Android.Text.Editable(this);
         public string Hint { get; set; }
         public event EventHandler<Android.Text.TextChangedEventArgs> TextChanged;
@@ -126,6 +128,7 @@ namespace Android.Widget
         public EditText(Context context) : base(context) { }
         public EditText(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         public EditText(Context context, Android.Util.IAttributeSet attrs, int defStyle) : base(context) { }
+        protected override bool TakesFocusOnTap => true;
         public int SelectionStart { get; private set; }
         public int SelectionEnd { get; private set; }
         public void SetSelection(int index) { SelectionStart = index; SelectionEnd = index; }
