@@ -115,7 +115,9 @@ namespace Android.Views
         {
             Type type = null;
             if (tag.Contains('.'))
-                type = Host.AppAssembly?.GetType(tag) ?? typeof(View).Assembly.GetType(tag);
+                type = Host.AppAssembly?.GetType(tag) ?? typeof(View).Assembly.GetType(tag)
+                    // nested classes, and Java-style lower-case package names
+                    ?? Host.AppAssembly?.GetTypes().FirstOrDefault(t => string.Equals(t.FullName?.Replace('+', '.'), tag, StringComparison.OrdinalIgnoreCase));
             else
                 type = typeof(View).Assembly.GetType("Android.Widget." + tag) ?? typeof(View).Assembly.GetType("Android.Views." + tag);
             if (type == null || type.IsAbstract) return new LinearLayout(Context);

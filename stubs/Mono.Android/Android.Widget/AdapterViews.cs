@@ -451,17 +451,30 @@ namespace Android.Widget
         public AbsSpinner(Context context) : base(context) { }
         public AbsSpinner(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         protected override bool SelectsFirstItem => true;
-        /// <summary>A spinner tells its listeners of the first item once it has an adapter, after the current
-        /// work on the UI thread, as Android does at its first layout.</summary>
-        protected override void OnAdapterSet()
+        /// <summary>A spinner tells its listeners of a new selection after the current work on the UI thread (at
+        /// its next layout, as Android does), once for the position it then has; so also of the first item once
+        /// it has an adapter.</summary>
+        int reportedPosition = InvalidPosition;
+        bool checkPosted;
+        void PostSelectionCheck()
         {
-            if (selectedPosition != InvalidPosition) Android.App.Host.RunOnUiThread(FireSelection);
+            if (checkPosted) return;
+            checkPosted = true;
+            Android.App.Host.RunOnUiThread(() =>
+            {
+                checkPosted = false;
+                if (selectedPosition == reportedPosition) return;
+                reportedPosition = selectedPosition;
+                FireSelection();
+            });
         }
+        protected override void OnAdapterSet() => PostSelectionCheck();
+        protected override void OnDataChanged() => PostSelectionCheck();
         public override void SetSelection(int position)
         {
-            if (position < 0 || position >= Count || position == selectedPosition) return;
+            if (position < 0 || position >= Count) return;
             selectedPosition = position;
-            FireSelection();
+            PostSelectionCheck();
         }
         public void SetSelection(int position, bool animate) => SetSelection(position);
     }
