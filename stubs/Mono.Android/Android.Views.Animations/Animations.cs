@@ -23,7 +23,6 @@ namespace Android.Views.Animations
 
         public event EventHandler<AnimationStartEventArgs> AnimationStart;
         public event EventHandler<AnimationEndEventArgs> AnimationEnd;
-        public event EventHandler<AnimationRepeatEventArgs> AnimationRepeat;
         IAnimationListener listener;
         public void SetAnimationListener(IAnimationListener l) => listener = l;
         public void Cancel() { if (HasStarted && !HasEnded) End(); }
@@ -52,7 +51,6 @@ namespace Android.Views.Animations
 
     public partial class AnimationStartEventArgs : EventArgs { public AnimationStartEventArgs(Animation a) { Animation = a; } public Animation Animation { get; } }
     public partial class AnimationEndEventArgs : EventArgs { public AnimationEndEventArgs(Animation a) { Animation = a; } public Animation Animation { get; } }
-    public partial class AnimationRepeatEventArgs : EventArgs { public AnimationRepeatEventArgs(Animation a) { Animation = a; } public Animation Animation { get; } }
 
     public partial interface IInterpolator : Android.Runtime.IJavaObject { }
 

@@ -296,7 +296,8 @@ namespace Android.Views
         public ViewGroup(Context context, Android.Util.IAttributeSet attrs, int defStyle) : base(context) { }
         readonly List<View> children = new List<View>();
 
-        /// <summary>Views that make their children late (adapter views build their rows) do it here.</summary>
+        /// <summary>Views that make their children late (adapter views build their rows) do it here, when the children
+        /// are asked for by position; FindViewById sees only the children already made, as on Android before layout.</summary>
         protected virtual void EnsureChildren() { }
         public int ChildCount { get { EnsureChildren(); return children.Count; } }
         public View GetChildAt(int index) { EnsureChildren(); return index >= 0 && index < children.Count ? children[index] : null; }
@@ -328,7 +329,6 @@ namespace Android.Views
         public override View FindViewById(int id)
         {
             if (Id == id) return this;
-            EnsureChildren();
             foreach (var c in children)
             {
                 var found = c.FindViewById(id);
@@ -340,7 +340,6 @@ namespace Android.Views
         public override View FindFocus()
         {
             if (IsFocused) return this;
-            EnsureChildren();
             foreach (var c in children)
             {
                 var found = c.FindFocus();

@@ -353,7 +353,6 @@ namespace Android.Widget
         IOnScrollListener scrollListener;
         public void SetOnScrollListener(IOnScrollListener l) { scrollListener = l; TellScroll(); }
         public event EventHandler<ScrollEventArgs> Scroll;
-        public event EventHandler<ScrollStateChangedEventArgs> ScrollStateChanged;
         /// <summary>Every row is on the stand-in screen, so the list is always scrolled to its top.</summary>
         void TellScroll()
         {
@@ -398,12 +397,6 @@ namespace Android.Widget
             public int FirstVisibleItem { get; }
             public int VisibleItemCount { get; }
             public int TotalItemCount { get; }
-        }
-        public partial class ScrollStateChangedEventArgs : EventArgs
-        {
-            public ScrollStateChangedEventArgs(AbsListView view, ScrollState scrollState) { View = view; ScrollState = scrollState; }
-            public AbsListView View { get; }
-            public ScrollState ScrollState { get; }
         }
         public new partial class LayoutParams : ViewGroup.LayoutParams
         {
