@@ -67,6 +67,5 @@ namespace Android.Text
     {
         public static bool IsEmpty(string str) => string.IsNullOrEmpty(str);
         public static string Join(string delimiter, IEnumerable<object> tokens) => string.Join(delimiter, tokens);
-        public enum TruncateAt { Start = 0, Middle = 1, End = 2, Marquee = 3 }
     }
 }

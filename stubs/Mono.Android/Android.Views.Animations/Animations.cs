@@ -14,12 +14,9 @@ namespace Android.Views.Animations
         public long StartOffset { get; set; }
         public int RepeatCount { get; set; }
         public bool FillAfter { get; set; }
-        public bool FillBefore { get; set; } = true;
-        public IInterpolator Interpolator { get; set; }
         public bool HasStarted { get; private set; }
         public bool HasEnded { get; private set; }
         public void SetInterpolator(Context context, int resID) { }
-        public void SetInterpolator(IInterpolator i) => Interpolator = i;
 
         public event EventHandler<AnimationStartEventArgs> AnimationStart;
         public event EventHandler<AnimationEndEventArgs> AnimationEnd;
@@ -52,31 +49,19 @@ namespace Android.Views.Animations
     public partial class AnimationStartEventArgs : EventArgs { public AnimationStartEventArgs(Animation a) { Animation = a; } public Animation Animation { get; } }
     public partial class AnimationEndEventArgs : EventArgs { public AnimationEndEventArgs(Animation a) { Animation = a; } public Animation Animation { get; } }
 
-    public partial interface IInterpolator : Android.Runtime.IJavaObject { }
 
     public partial class TranslateAnimation : Animation
     {
-        public TranslateAnimation(float fromXDelta, float toXDelta, float fromYDelta, float toYDelta) { }
         public TranslateAnimation(Dimension fromXType, float fromXValue, Dimension toXType, float toXValue,
             Dimension fromYType, float fromYValue, Dimension toYType, float toYValue) { }
     }
 
     public partial class RotateAnimation : Animation
     {
-        public RotateAnimation(float fromDegrees, float toDegrees) { }
         public RotateAnimation(float fromDegrees, float toDegrees, float pivotX, float pivotY) { }
-        public RotateAnimation(float fromDegrees, float toDegrees, Dimension pivotXType, float pivotXValue, Dimension pivotYType, float pivotYValue) { }
     }
 
-    public partial class AlphaAnimation : Animation
-    {
-        public AlphaAnimation(float fromAlpha, float toAlpha) { }
-    }
 
-    public partial class ScaleAnimation : Animation
-    {
-        public ScaleAnimation(float fromX, float toX, float fromY, float toY) { }
-    }
 }
 
 namespace Android.Animation

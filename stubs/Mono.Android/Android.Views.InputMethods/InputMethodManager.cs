@@ -6,8 +6,6 @@ namespace Android.Views.InputMethods
     public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2, Forced = 2 }
     [System.Flags]
     public enum ShowFlags { None = 0, Implicit = 1, Forced = 2 }
-    [System.Flags]
-    public enum ShowSoftInputFlags { None = 0, Implicit = 1, Forced = 2 }
 
     public enum ImeAction { Unspecified = 0, None = 1, Go = 2, Search = 3, Send = 4, Next = 5, Done = 6, Previous = 7 }
 
@@ -15,7 +13,6 @@ namespace Android.Views.InputMethods
     {
         /// <summary>Whether the soft keyboard is showing.</summary>
         public static bool KeyboardShown { get; private set; }
-        public bool IsActive => KeyboardShown;
         public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags)
         {
             bool was = KeyboardShown;
@@ -27,6 +24,5 @@ namespace Android.Views.InputMethods
         public bool ShowSoftInput(View view, int flags) => ShowSoftInput(view, (ShowFlags)flags);
         public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) => KeyboardShown = !KeyboardShown;
         public void ToggleSoftInput(int showFlags, int hideFlags) => KeyboardShown = !KeyboardShown;
-        public void ShowSoftInputFromInputMethod(Android.OS.IBinder token, ShowFlags flags) => KeyboardShown = true;
     }
 }

@@ -14,17 +14,13 @@ namespace Android.Views
         IMenuItem FindItem(int id);
         int Size();
         IMenuItem GetItem(int index);
-        void RemoveItem(int id);
         void Clear();
-        bool HasVisibleItems { get; }
-        void SetGroupVisible(int group, bool visible);
     }
 
     public partial interface ISubMenu : IMenu
     {
         IMenuItem Item { get; }
         ISubMenu SetIcon(int iconRes);
-        ISubMenu SetHeaderTitle(string title);
     }
 
     public partial interface IMenuItem : Android.Runtime.IJavaObject
@@ -37,10 +33,7 @@ namespace Android.Views
         IMenuItem SetVisible(bool visible);
         IMenuItem SetEnabled(bool enabled);
         IMenuItem SetIcon(int iconRes);
-        IMenuItem SetCheckable(bool checkable);
         IMenuItem SetChecked(bool isChecked);
-        IMenuItem SetShowAsActionFlags(ShowAsAction actionEnum);
-        void SetShowAsAction(ShowAsAction actionEnum);
         bool IsVisible { get; }
         bool IsEnabled { get; }
         bool IsChecked { get; }
@@ -48,8 +41,6 @@ namespace Android.Views
         ISubMenu SubMenu { get; }
     }
 
-    [System.Flags]
-    public enum ShowAsAction { Never = 0, IfRoom = 1, Always = 2, WithText = 4, CollapseActionView = 8 }
 
     public partial class HostMenu : Java.Lang.Object, IMenu
     {
@@ -85,19 +76,14 @@ namespace Android.Views
         }
         public int Size() => Items.Count;
         public IMenuItem GetItem(int index) => Items[index];
-        public void RemoveItem(int id) => Items.RemoveAll(i => i.ItemId == id);
         public void Clear() => Items.Clear();
-        public bool HasVisibleItems => Items.Exists(i => i.IsVisible);
-        public void SetGroupVisible(int group, bool visible) { foreach (var i in Items) if (i.GroupId == group) i.SetVisible(visible); }
     }
 
     public partial class HostSubMenu : HostMenu, ISubMenu
     {
         public HostSubMenu(HostMenuItem item) { Item = item; }
         public IMenuItem Item { get; }
-        public string HeaderTitle { get; private set; }
         public ISubMenu SetIcon(int iconRes) { Item.SetIcon(iconRes); return this; }
-        public ISubMenu SetHeaderTitle(string title) { HeaderTitle = title; return this; }
     }
 
     public partial class HostMenuItem : Java.Lang.Object, IMenuItem
@@ -111,7 +97,6 @@ namespace Android.Views
         public int IconResource { get; private set; }
         public bool IsVisible { get; private set; } = true;
         public bool IsEnabled { get; private set; } = true;
-        public bool IsCheckable { get; private set; }
         public bool IsChecked { get; private set; }
         public bool HasSubMenu => SubMenu != null;
         public ISubMenu SubMenu { get; internal set; }
@@ -119,10 +104,7 @@ namespace Android.Views
         public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
         public IMenuItem SetEnabled(bool enabled) { IsEnabled = enabled; return this; }
         public IMenuItem SetIcon(int iconRes) { IconResource = iconRes; return this; }
-        public IMenuItem SetCheckable(bool checkable) { IsCheckable = checkable; return this; }
         public IMenuItem SetChecked(bool isChecked) { IsChecked = isChecked; return this; }
-        public IMenuItem SetShowAsActionFlags(ShowAsAction actionEnum) => this;
-        public void SetShowAsAction(ShowAsAction actionEnum) { }
     }
 
     /// <summary>Menu resources are not kept here (no menu/*.xml in the app); the menu stays as the code builds it.</summary>

@@ -26,7 +26,6 @@ namespace Android.Views
         public virtual bool FocusableInTouchMode { get => focusableInTouchMode ?? TakesFocusOnTap; set => focusableInTouchMode = value; }
         protected virtual bool TakesFocusOnTap => false;
         public virtual bool Clickable { get; set; } = true;
-        public virtual bool LongClickable { get; set; } = true;
         public virtual bool Selected { get; set; }
         public virtual bool Pressed { get; set; }
         public virtual bool IsFocused { get; internal set; }
@@ -173,9 +172,7 @@ namespace Android.Views
         public int PaddingBottom { get; private set; }
         public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
         public int MinimumHeight { get; private set; }
-        public int MinimumWidth { get; private set; }
         public void SetMinimumHeight(int h) => MinimumHeight = h;
-        public void SetMinimumWidth(int w) => MinimumWidth = w;
 
         public bool Post(Action action) { Android.App.Host.RunOnUiThread(action); return true; }
         public bool PostDelayed(Action action, long delayMillis)
@@ -197,11 +194,9 @@ namespace Android.Views
         public float GetY() => Top;
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) { }
         public void GetLocationOnScreen(int[] location) { location[0] = Left; location[1] = Top; }
-        public void GetLocationInWindow(int[] location) { location[0] = Left; location[1] = Top; }
         public int ScrollX { get; private set; }
         public int ScrollY { get; private set; }
         public virtual void ScrollTo(int x, int y) { ScrollX = x; ScrollY = y; }
-        public virtual void ScrollBy(int x, int y) => ScrollTo(ScrollX + x, ScrollY + y);
 
         public bool DrawingCacheEnabled { get; set; }
         public Android.Graphics.Color DrawingCacheBackgroundColor { get; set; }
@@ -226,7 +221,6 @@ namespace Android.Views
             Animation = animation;
             animation?.Run();
         }
-        public void ClearAnimation() => Animation = null;
 
         /// <summary>The window this view is attached to, for the input method manager.</summary>
         public Android.OS.IBinder WindowToken => new WindowTokenBinder(RootView);
@@ -273,15 +267,9 @@ namespace Android.Views
         public partial interface IOnFocusChangeListener : Android.Runtime.IJavaObject { void OnFocusChange(View v, bool hasFocus); }
         public partial interface IOnTouchListener : Android.Runtime.IJavaObject { bool OnTouch(View v, MotionEvent e); }
 
-        public static partial class MeasureSpec
-        {
-            public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & 0x3FFFFFFF) | (int)mode;
-            public static int GetSize(int measureSpec) => measureSpec & 0x3FFFFFFF;
-        }
     }
 
     public enum ScrollbarStyles { InsideOverlay = 0, InsideInset = 0x1000000, OutsideOverlay = 0x2000000, OutsideInset = 0x3000000 }
-    public enum MeasureSpecMode { Unspecified = 0, Exactly = 0x40000000, AtMost = unchecked((int)0x80000000) }
 
     public partial interface IViewParent : Android.Runtime.IJavaObject
     {
@@ -316,14 +304,12 @@ namespace Android.Views
         public virtual void RemoveView(View child) { if (children.Remove(child)) child.Parent = null; }
         public virtual void RemoveViewAt(int index) { if (index >= 0 && index < children.Count) RemoveView(children[index]); }
         public virtual void RemoveAllViews() { foreach (var c in children.ToArray()) RemoveView(c); }
-        public void RemoveViews(int start, int count) { for (int i = 0; i < count; i++) RemoveViewAt(start); }
         public int IndexOfChild(View child) { EnsureChildren(); return children.IndexOf(child); }
         public bool DisallowInterceptTouchEvent { get; private set; }
         public virtual void RequestDisallowInterceptTouchEvent(bool disallowIntercept) => DisallowInterceptTouchEvent = disallowIntercept;
         public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
         /// <summary>A child asks for the focus for a view inside it: that view gets it.</summary>
         public virtual void RequestChildFocus(View child, View focused) => focused?.RequestFocus();
-        public DescendantFocusability DescendantFocusability { get; set; }
         IViewParent IViewParent.Parent => Parent;
 
         public override View FindViewById(int id)
@@ -369,7 +355,6 @@ namespace Android.Views
         }
     }
 
-    public enum DescendantFocusability { BeforeDescendants = 0x20000, AfterDescendants = 0x40000, BlockDescendants = 0x60000 }
 
     public partial class MotionEvent : Java.Lang.Object
     {
@@ -379,8 +364,6 @@ namespace Android.Views
         public float GetY() => Y;
         public float X { get; set; }
         public float Y { get; set; }
-        public float RawX => X;
-        public float RawY => Y;
         /// <summary>The host sends single touches: no earlier points are kept.</summary>
         public int HistorySize => 0;
         public float GetHistoricalX(int pos) => X;
@@ -389,9 +372,4 @@ namespace Android.Views
             => new MotionEvent { Action = action, X = x, Y = y };
     }
     public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3, Outside = 4 }
-}
-
-namespace Android.Views
-{
-    public enum FocusSearchDirection { Backward = 1, Forward = 2, Left = 17, Up = 33, Right = 66, Down = 130 }
 }

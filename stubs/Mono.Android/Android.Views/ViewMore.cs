@@ -9,8 +9,6 @@ namespace Android.Views
         /// <summary>Builds a view from a layout file, as LayoutInflater does.</summary>
         public static View Inflate(Context context, int resource, ViewGroup root) => LayoutInflater.From(context).Inflate(resource, root);
 
-        public ViewTreeObserver ViewTreeObserver { get; } = new ViewTreeObserver();
-
         /// <summary>Drag and drop: there is no pointer on the stand-in screen to drag with, so a drag starts and
         /// nothing is dropped.</summary>
         public bool StartDrag(Android.Content.ClipData data, DragShadowBuilder shadowBuilder, Java.Lang.Object myLocalState, int flags) => true;
@@ -18,8 +16,7 @@ namespace Android.Views
 
         public partial class DragShadowBuilder : Java.Lang.Object
         {
-            public DragShadowBuilder() { }
-            public DragShadowBuilder(View view) { View = view; }
+                public DragShadowBuilder(View view) { View = view; }
             public View View { get; }
             public virtual void OnProvideShadowMetrics(Android.Graphics.Point shadowSize, Android.Graphics.Point shadowTouchPoint) { }
             public virtual void OnDrawShadow(Android.Graphics.Canvas canvas) { }
@@ -35,8 +32,6 @@ namespace Android.Views
         public float Y { get; set; }
         public float GetX() => X;
         public float GetY() => Y;
-        public Java.Lang.Object LocalState { get; set; }
-        public bool Result { get; set; }
     }
 
     /// <summary>Gestures from touches: the host sends single taps only, which are no fling or scroll.</summary>
@@ -57,17 +52,9 @@ namespace Android.Views
         }
     }
 
-    /// <summary>Layout notifications: nothing is laid out here, so they do not come.</summary>
+    /// <summary>Layout notifications: the app names the type only (using static).</summary>
     public partial class ViewTreeObserver : Java.Lang.Object
     {
-        public bool IsAlive => true;
-        public event EventHandler GlobalLayout;
-        public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener l) { }
-        public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener l) { }
-        public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener l) { }
-        internal void DispatchGlobalLayout() => GlobalLayout?.Invoke(this, EventArgs.Empty);
-
-        public partial interface IOnGlobalLayoutListener : Android.Runtime.IJavaObject { void OnGlobalLayout(); }
     }
 
     /// <summary>Key names the app compares key codes with (the values are Android's key codes).</summary>
@@ -76,18 +63,16 @@ namespace Android.Views
 
 namespace Android.Text.Style
 {
-    /// <summary>Text colour over a span of text (colours are not shown on the stand-in screen).</summary>
+    /// <summary>Text spans: the app names the namespace only.</summary>
     public partial class ForegroundColorSpan : Java.Lang.Object
     {
-        public ForegroundColorSpan(Android.Graphics.Color color) { ForegroundColor = color; }
-        public Android.Graphics.Color ForegroundColor { get; }
     }
 }
 
 namespace Android.Text.Format
 {
+    /// <summary>Date helpers: the app names the namespace only.</summary>
     public static partial class DateUtils
     {
-        public static bool IsToday(long when) => DateTimeOffset.FromUnixTimeMilliseconds(when).LocalDateTime.Date == DateTime.Today;
     }
 }

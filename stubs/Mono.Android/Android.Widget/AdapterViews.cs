@@ -89,7 +89,6 @@ namespace Android.Widget
         protected readonly Context context;
         readonly int resource;
         readonly int textViewResourceId;
-        int dropDownResource;
         internal readonly List<object> items;
         public ArrayAdapter(Context context, int resource) : this(context, resource, 0, new List<object>()) { }
         public ArrayAdapter(Context context, int resource, int textViewResourceId) : this(context, resource, textViewResourceId, new List<object>()) { }
@@ -100,7 +99,6 @@ namespace Android.Widget
             this.context = context;
             this.resource = resource;
             this.textViewResourceId = textViewResourceId;
-            dropDownResource = resource;
             items = objects;
         }
         public Context Context => context;
@@ -108,10 +106,9 @@ namespace Android.Widget
         public override int Count => items.Count;
         public override Java.Lang.Object GetItem(int position) => AdapterItem.Wrap(items[position]);
         public override long GetItemId(int position) => position;
-        public void SetDropDownViewResource(int resource) => dropDownResource = resource;
         protected void Changed() { if (NotifyOnChange) NotifyDataSetChanged(); }
         public override View GetView(int position, View convertView, ViewGroup parent) => RowView(position, convertView, parent, resource);
-        public override View GetDropDownView(int position, View convertView, ViewGroup parent) => RowView(position, convertView, parent, dropDownResource);
+        public override View GetDropDownView(int position, View convertView, ViewGroup parent) => RowView(position, convertView, parent, resource);
 
         View RowView(int position, View convertView, ViewGroup parent, int layout)
         {
@@ -140,11 +137,9 @@ namespace Android.Widget
         public ArrayAdapter(Context context, int resource, int textViewResourceId, IList<T> objects) : base(context, resource, textViewResourceId, (System.Collections.IList)objects.ToList()) { }
         public new T GetItem(int position) => (T)items[position];
         public void Add(T item) { items.Add(item); Changed(); }
-        public void AddAll(ICollection<T> collection) { foreach (var i in collection) items.Add(i); Changed(); }
         public void Insert(T item, int index) { items.Insert(index, item); Changed(); }
         public void Remove(T item) { items.Remove(item); Changed(); }
         public void Clear() { items.Clear(); Changed(); }
-        public int GetPosition(T item) => items.IndexOf(item);
     }
 
     public abstract partial class AdapterView : ViewGroup
@@ -180,22 +175,13 @@ namespace Android.Widget
 
         public int Count => rawAdapter?.Count ?? 0;
         public int FirstVisiblePosition => 0;
-        public int LastVisiblePosition => Count - 1;
-        public View EmptyView { get; set; }
         public Java.Lang.Object GetItemAtPosition(int position) => position < 0 || rawAdapter == null || position >= rawAdapter.Count ? null : rawAdapter.GetItem(position);
         public long GetItemIdAtPosition(int position) => position < 0 || rawAdapter == null || position >= rawAdapter.Count ? InvalidRowId : rawAdapter.GetItemId(position);
-        public int GetPositionForView(View view)
-        {
-            for (View v = view; v != null; v = v.Parent as View)
-                if (v.Parent == this) return IndexOfChild(v);
-            return InvalidPosition;
-        }
 
         internal int selectedPosition = InvalidPosition;
         public virtual int SelectedItemPosition => selectedPosition;
         public virtual long SelectedItemId => GetItemIdAtPosition(selectedPosition);
         public virtual Java.Lang.Object SelectedItem => GetItemAtPosition(selectedPosition);
-        public virtual View SelectedView => selectedPosition < 0 ? null : GetChildAt(selectedPosition);
         public virtual void SetSelection(int position)
         {
             if (position < 0 || position >= Count) return;
@@ -342,7 +328,6 @@ namespace Android.Widget
     }
 
     public enum ScrollState { Idle = 0, TouchScroll = 1, Fling = 2 }
-    public enum ChoiceMode { None = 0, Single = 1, Multiple = 2 }
 
     public abstract partial class AbsListView : AdapterView<IListAdapter>
     {
@@ -363,26 +348,11 @@ namespace Android.Widget
         protected override void OnRowsBuilt() => TellScroll();
 
         public int DividerHeight { get; set; }
-        public Android.Graphics.Drawables.Drawable Divider { get; set; }
         public int SelectorResource { get; private set; }
         public void SetSelector(int resID) => SelectorResource = resID;
         public void SetSelector(Android.Graphics.Drawables.Drawable sel) { }
-        public Android.Graphics.Color CacheColorHint { get; set; }
-        public bool FastScrollEnabled { get; set; }
-        public bool ScrollingCacheEnabled { get; set; }
-        public ChoiceMode ChoiceMode { get; set; }
-        readonly HashSet<int> checkedPositions = new HashSet<int>();
-        public void SetItemChecked(int position, bool value)
-        {
-            if (ChoiceMode == ChoiceMode.Single && value) checkedPositions.Clear();
-            if (value) checkedPositions.Add(position); else checkedPositions.Remove(position);
-        }
-        public bool IsItemChecked(int position) => checkedPositions.Contains(position);
-        public int CheckedItemPosition => ChoiceMode == ChoiceMode.Single && checkedPositions.Count > 0 ? checkedPositions.First() : InvalidPosition;
-        public void ClearChoices() => checkedPositions.Clear();
         public void SmoothScrollToPosition(int position) { }
         public void SetSelectionFromTop(int position, int y) => SetSelection(position);
-        public void InvalidateViews() => RawAdapter?.GetType();
 
         public partial interface IOnScrollListener : Android.Runtime.IJavaObject
         {
@@ -412,16 +382,10 @@ namespace Android.Widget
         public ListView(Context context, Android.Util.IAttributeSet attrs, int defStyle) : base(context) { }
         public bool ItemsCanFocus { get; set; }
         readonly List<View> headers = new List<View>();
-        readonly List<View> footers = new List<View>();
         public int HeaderViewsCount => headers.Count;
-        public int FooterViewsCount => footers.Count;
         public IReadOnlyList<View> HeaderViews => headers;
-        public IReadOnlyList<View> FooterViews => footers;
         public void AddHeaderView(View v) => headers.Add(v);
         public void AddHeaderView(View v, Java.Lang.Object data, bool isSelectable) => headers.Add(v);
-        public void AddFooterView(View v) => footers.Add(v);
-        public bool RemoveHeaderView(View v) => headers.Remove(v);
-        public bool RemoveFooterView(View v) => footers.Remove(v);
     }
 
     public partial class GridView : AbsListView
@@ -429,15 +393,9 @@ namespace Android.Widget
         public GridView(Context context) : base(context) { }
         public GridView(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         public GridView(Context context, Android.Util.IAttributeSet attrs, int defStyle) : base(context) { }
-        public int NumColumns { get; private set; } = 1;
-        public void SetNumColumns(int numColumns) => NumColumns = numColumns;
-        public void SetHorizontalSpacing(int spacing) { }
-        public void SetVerticalSpacing(int spacing) { }
         public void SetColumnWidth(int width) { }
-        public StretchMode StretchMode { get; set; }
     }
 
-    public enum StretchMode { NoStretch = 0, StretchSpacing = 1, StretchColumnWidth = 2, StretchSpacingUniform = 3 }
 
     public abstract partial class AbsSpinner : AdapterView<ISpinnerAdapter>
     {
@@ -477,7 +435,6 @@ namespace Android.Widget
         public Spinner(Context context) : base(context) { }
         public Spinner(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         public string Prompt { get; set; }
-        public void SetPromptId(int promptId) => Prompt = Context?.GetString(promptId);
         /// <summary>A row of the drop-down picked (as the host picks one): it becomes the selection.</summary>
         public override bool PerformItemClick(View view, int position, long id)
         {

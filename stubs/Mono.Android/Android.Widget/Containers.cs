@@ -20,7 +20,6 @@ namespace Android.Widget
         public TabWidget TabWidget { get; private set; }
         public FrameLayout TabContentView { get; private set; }
         public int CurrentTab { get; private set; } = -1;
-        public string CurrentTabTag => CurrentTab >= 0 ? tabs[CurrentTab].Tag : null;
         public View CurrentView => CurrentTab >= 0 ? tabs[CurrentTab].ContentView : null;
         public event EventHandler<TabChangeEventArgs> TabChanged;
         IOnTabChangeListener tabChangeListener;
@@ -75,13 +74,6 @@ namespace Android.Widget
             tabChangeListener?.OnTabChanged(tabs[index].Tag);
             TabChanged?.Invoke(this, new TabChangeEventArgs(tabs[index].Tag));
         }
-        public void SetCurrentTabByTag(string tag) => SetCurrentTab(tabs.FindIndex(t => t.Tag == tag));
-        public void ClearAllTabs()
-        {
-            tabs.Clear();
-            TabWidget?.RemoveAllViews();
-            CurrentTab = -1;
-        }
         public virtual void OnTouchModeChanged(bool isInTouchMode) { }
 
         public partial class TabSpec : Java.Lang.Object
@@ -116,11 +108,7 @@ namespace Android.Widget
         public TabWidget(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         internal TabHost Host;
         public int SelectedTab { get; internal set; }
-        public int TabCount => ChildCount;
-        public View GetChildTabViewAt(int index) => GetChildAt(index);
         public void SetCurrentTab(int index) => Host?.SetCurrentTab(index);
-        public bool StripEnabled { get; set; }
-        public void SetDividerDrawable(int resId) { }
     }
 
     public partial class TableLayout : LinearLayout
@@ -128,10 +116,7 @@ namespace Android.Widget
         public TableLayout(Context context) : base(context) { Orientation = Orientation.Vertical; }
         public TableLayout(Context context, Android.Util.IAttributeSet attrs) : base(context) { Orientation = Orientation.Vertical; }
         public bool StretchAllColumns { get; set; }
-        public bool ShrinkAllColumns { get; set; }
         public void SetColumnStretchable(int columnIndex, bool isStretchable) { }
-        public void SetColumnShrinkable(int columnIndex, bool isShrinkable) { }
-        public void SetColumnCollapsed(int columnIndex, bool isCollapsed) { }
 
         public new partial class LayoutParams : LinearLayout.LayoutParams
         {
@@ -146,8 +131,6 @@ namespace Android.Widget
     {
         public TableRow(Context context) : base(context) { }
         public TableRow(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
-        public View GetVirtualChildAt(int i) => GetChildAt(i);
-        public int VirtualChildCount => ChildCount;
 
         public new partial class LayoutParams : LinearLayout.LayoutParams
         {
@@ -157,7 +140,6 @@ namespace Android.Widget
             public LayoutParams(int width, int height, float weight) : base(width, height, weight) { }
             public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
             public int Column { get; set; } = -1;
-            public int Span { get; set; } = 1;
         }
     }
 
@@ -168,36 +150,12 @@ namespace Android.Widget
         public DatePicker(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         DateTime date = DateTime.Today;
         public bool CalendarViewShown { get; set; } = true;
-        public bool SpinnersShown { get; set; } = true;
         public int Year => date.Year;
         /// <summary>0-based, as Java's.</summary>
         public int Month => date.Month - 1;
         public int DayOfMonth => date.Day;
         public DateTime DateTime { get => date; set => UpdateDate(value.Year, value.Month - 1, value.Day); }
-        public event EventHandler<DateChangedEventArgs> DateChanged;
-        public void UpdateDate(int year, int month, int dayOfMonth)
-        {
-            var d = new DateTime(year, month + 1, dayOfMonth);
-            if (d == date) return;
-            date = d;
-            DateChanged?.Invoke(this, new DateChangedEventArgs(this, year, month, dayOfMonth));
-        }
-        public void Init(int year, int monthOfYear, int dayOfMonth, IOnDateChangedListener onDateChangedListener) => date = new DateTime(year, monthOfYear + 1, dayOfMonth);
-        public long MinDate { get; set; }
-        public long MaxDate { get; set; }
-
-        public partial class DateChangedEventArgs : EventArgs
-        {
-            public DateChangedEventArgs(DatePicker view, int year, int monthOfYear, int dayOfMonth) { View = view; Year = year; MonthOfYear = monthOfYear; DayOfMonth = dayOfMonth; }
-            public DatePicker View { get; }
-            public int Year { get; }
-            public int MonthOfYear { get; }
-            public int DayOfMonth { get; }
-        }
-        public partial interface IOnDateChangedListener : Android.Runtime.IJavaObject
-        {
-            void OnDateChanged(DatePicker view, int year, int monthOfYear, int dayOfMonth);
-        }
+        public void UpdateDate(int year, int month, int dayOfMonth) => date = new DateTime(year, month + 1, dayOfMonth);
     }
 
     /// <summary>Pop-up menu anchored at a view: items with titles; picking one fires MenuItemClick.</summary>
@@ -253,40 +211,8 @@ namespace Android.Widget
         public partial interface IOnMenuItemClickListener : Android.Runtime.IJavaObject { bool OnMenuItemClick(IMenuItem item); }
     }
 
-    /// <summary>A floating window of views over the screen.</summary>
+    /// <summary>A floating window of views: the app names the type only (a using alias).</summary>
     public partial class PopupWindow : Java.Lang.Object
     {
-        public PopupWindow() { }
-        public PopupWindow(Context context) { }
-        public PopupWindow(View contentView) { ContentView = contentView; }
-        public PopupWindow(View contentView, int width, int height) { ContentView = contentView; Width = width; Height = height; }
-        public PopupWindow(View contentView, int width, int height, bool focusable) : this(contentView, width, height) { Focusable = focusable; }
-        public PopupWindow(int width, int height) { Width = width; Height = height; }
-        public View ContentView { get; set; }
-        public int Width { get; set; }
-        public int Height { get; set; }
-        public bool Focusable { get; set; }
-        public bool OutsideTouchable { get; set; }
-        public bool Touchable { get; set; } = true;
-        public int AnimationStyle { get; set; }
-        public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable background) { }
-        public bool IsShowing { get; private set; }
-        public View Anchor { get; private set; }
-        /// <summary>Open pop-up windows, for the host to show.</summary>
-        public static readonly List<PopupWindow> Open = new List<PopupWindow>();
-        public void ShowAsDropDown(View anchor) { Anchor = anchor; Show(); }
-        public void ShowAsDropDown(View anchor, int xoff, int yoff) { Anchor = anchor; Show(); }
-        public void ShowAtLocation(View parent, GravityFlags gravity, int x, int y) { Anchor = parent; Show(); }
-        void Show() { IsShowing = true; lock (Open) { Open.Remove(this); Open.Add(this); } }
-        public void Update() { }
-        public void Update(int width, int height) { Width = width; Height = height; }
-        public event EventHandler DismissEvent;
-        public void Dismiss()
-        {
-            if (!IsShowing) return;
-            IsShowing = false;
-            lock (Open) Open.Remove(this);
-            DismissEvent?.Invoke(this, EventArgs.Empty);
-        }
     }
 }

@@ -31,10 +31,8 @@ namespace Android.Widget
             }
         }
         protected virtual void OnTextChanged(string text, int start, int lengthBefore, int lengthAfter) { }
-        public string TextFormatted { get => Text; set => Text = value; }
         /// <summary>The text as the screen shows it (password fields as dots).</summary>
         public string DisplayText => TransformationMethod?.GetTransformation(Text, this) ?? Text;
-        public Android.Text.IEditable EditableText => new Android.Text.Editable(this);
         public string Hint { get; set; }
         public event EventHandler<Android.Text.TextChangedEventArgs> TextChanged;
         public event EventHandler<Android.Text.TextChangedEventArgs> BeforeTextChanged;
@@ -42,7 +40,6 @@ namespace Android.Widget
         public void SetText(string value, BufferType type) => Text = value;
         public void SetText(int resId) => Text = Context?.GetString(resId) ?? "";
         public void SetText(char[] chars, int start, int len) => Text = new string(chars, start, len);
-        public void SetHint(int resId) => Hint = Context?.GetString(resId);
 
         public Android.Graphics.Color? TextColor { get; private set; }
         public void SetTextColor(Android.Graphics.Color color) => TextColor = color;
@@ -64,19 +61,14 @@ namespace Android.Widget
         public void SetSingleLine() => SingleLine = true;
         public void SetSingleLine(bool singleLine) => SingleLine = singleLine;
         public void SetLines(int lines) { }
-        public void SetMaxLines(int maxLines) { }
-        public void SetMinLines(int minLines) { }
         public bool SelectAllOnFocus { get; private set; }
         public void SetSelectAllOnFocus(bool selectAllOnFocus) => SelectAllOnFocus = selectAllOnFocus;
         public void SetTextIsSelectable(bool selectable) { }
         public bool ShowSoftInputOnFocus { get; set; } = true;
         public void SetMinHeight(int minHeight) => SetMinimumHeight(minHeight);
         public void SetMaxHeight(int maxHeight) { }
-        public void SetMinWidth(int minWidth) => SetMinimumWidth(minWidth);
-        public void SetMaxWidth(int maxWidth) { }
         public void SetWidth(int pixels) => Width = pixels;
         public void SetHeight(int pixels) => Height = pixels;
-        public void SetEms(int ems) { }
         /// <summary>Longest text the field keeps (0: no limit), from android:maxLength.</summary>
         public int MaxLength { get; set; }
 
@@ -148,9 +140,6 @@ namespace Android.Widget
         public AutoCompleteTextView(Context context) : base(context) { }
         public AutoCompleteTextView(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         public IListAdapter Adapter { get; set; }
-        public int Threshold { get; set; } = 2;
-        public void ShowDropDown() { }
-        public void DismissDropDown() { }
         public event EventHandler<AdapterView.ItemClickEventArgs> ItemClick;
         /// <summary>A row of the drop-down picked: the row's text goes into the field, then ItemClick.</summary>
         public void PerformItemClick(View view, int position, long id)
@@ -223,8 +212,6 @@ namespace Android.Widget
     {
         public ToggleButton(Context context) : base(context) { }
         public ToggleButton(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
-        public string TextOn { get; set; }
-        public string TextOff { get; set; }
     }
 
     public partial class Switch : CompoundButton
@@ -248,10 +235,8 @@ namespace Android.Widget
         public void SetImageBitmap(Android.Graphics.Bitmap bm) { ImageBitmap = bm; ImageResource = 0; }
         public void SetImageDrawable(Android.Graphics.Drawables.Drawable d) { Drawable = d; ImageResource = 0; }
         ScaleType scaleType = ScaleType.FitCenter;
+        public ScaleType CurrentScaleType => scaleType;
         public void SetScaleType(ScaleType type) => scaleType = type;
-        public ScaleType GetScaleType() => scaleType;
-        public bool AdjustViewBounds { get; set; }
-        public void SetAdjustViewBounds(bool adjust) => AdjustViewBounds = adjust;
 
         /// <summary>How a picture fits the view (a Java enum, so a class with one instance per value).</summary>
         public sealed partial class ScaleType : Java.Lang.Object
@@ -259,14 +244,7 @@ namespace Android.Widget
             ScaleType(string name) { Name = name; }
             public string Name { get; }
             public override string ToString() => Name;
-            public static readonly ScaleType Center = new ScaleType("CENTER");
-            public static readonly ScaleType CenterCrop = new ScaleType("CENTER_CROP");
-            public static readonly ScaleType CenterInside = new ScaleType("CENTER_INSIDE");
             public static readonly ScaleType FitCenter = new ScaleType("FIT_CENTER");
-            public static readonly ScaleType FitEnd = new ScaleType("FIT_END");
-            public static readonly ScaleType FitStart = new ScaleType("FIT_START");
-            public static readonly ScaleType FitXy = new ScaleType("FIT_XY");
-            public static readonly ScaleType Matrix = new ScaleType("MATRIX");
         }
     }
 
@@ -298,8 +276,6 @@ namespace Android.Widget
         public GravityFlags Gravity { get; private set; }
         public void SetGravity(GravityFlags gravity) => Gravity = gravity;
         public void SetHorizontalGravity(GravityFlags gravity) => Gravity = gravity;
-        public void SetVerticalGravity(GravityFlags gravity) => Gravity = gravity;
-        public float WeightSum { get; set; }
 
         public new partial class LayoutParams : ViewGroup.MarginLayoutParams
         {
@@ -338,20 +314,9 @@ namespace Android.Widget
         {
             public LayoutParams(int width, int height) : base(width, height) { }
             public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
-            /// <summary>Placement rules (verb, anchor id); kept, not laid out.</summary>
-            public readonly System.Collections.Generic.Dictionary<LayoutRules, int> Rules = new System.Collections.Generic.Dictionary<LayoutRules, int>();
-            public void AddRule(LayoutRules verb) => Rules[verb] = -1;
-            public void AddRule(LayoutRules verb, int anchor) => Rules[verb] = anchor;
-            public void RemoveRule(LayoutRules verb) => Rules.Remove(verb);
         }
     }
 
-    public enum LayoutRules
-    {
-        LeftOf = 0, RightOf = 1, Above = 2, Below = 3, AlignBaseline = 4, AlignLeft = 5, AlignTop = 6, AlignRight = 7,
-        AlignBottom = 8, AlignParentLeft = 9, AlignParentTop = 10, AlignParentRight = 11, AlignParentBottom = 12,
-        CenterInParent = 13, CenterHorizontal = 14, CenterVertical = 15,
-    }
 
     public partial class ScrollView : FrameLayout
     {
@@ -360,8 +325,6 @@ namespace Android.Widget
         public ScrollView(Context context, Android.Util.IAttributeSet attrs, int defStyle) : base(context) { }
         public override void ScrollTo(int x, int y) { int ox = ScrollX, oy = ScrollY; base.ScrollTo(x, y); OnScrollChanged(x, y, ox, oy); }
         protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt) { }
-        public bool FullScroll(FocusSearchDirection direction) => true;
-        public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
     }
 
     public partial class HorizontalScrollView : FrameLayout
@@ -371,8 +334,6 @@ namespace Android.Widget
         public HorizontalScrollView(Context context, Android.Util.IAttributeSet attrs, int defStyle) : base(context) { }
         public override void ScrollTo(int x, int y) { int ox = ScrollX, oy = ScrollY; base.ScrollTo(x, y); OnScrollChanged(x, y, ox, oy); }
         protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt) { }
-        public bool FullScroll(FocusSearchDirection direction) => true;
-        public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
     }
 
     public partial class RadioButton : CompoundButton
