@@ -217,7 +217,6 @@ namespace Android.App
             Context.LayoutInflaterService => Android.Views.LayoutInflater.From(context),
             Context.WindowService => (Java.Lang.Object)WindowManager,
             Context.PowerService => new PowerManager(),
-            Context.VibratorService => new Vibrator(),
             Context.ActivityService => new ActivityManager(),
             _ => SystemServices.TryGetValue(name, out var make) ? make(context) : null,
         };

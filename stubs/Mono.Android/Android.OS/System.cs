@@ -1,5 +1,5 @@
-// Stand-in for Android.OS system parts: external storage, build values, clock, and the power and vibrator
-// services. The services are plain no-op stand-ins (a console host has no screen to keep on, nothing to vibrate).
+// Stand-in for Android.OS system parts: external storage, build values, clock, and the power service, a plain
+// no-op stand-in (a console host has no screen to keep on). The vibrator is s3's (s3.Extra/Vibrator.cs).
 using System;
 using Android.App;
 
@@ -63,13 +63,6 @@ namespace Android.OS
         }
     }
 
-    public partial class Vibrator : Java.Lang.Object
-    {
-        public bool HasVibrator => false;
-        public void Vibrate(long milliseconds) { }
-        public void Vibrate(long[] pattern, int repeat) { }
-        public void Cancel() { }
-    }
 }
 
 namespace Android.OS.Storage

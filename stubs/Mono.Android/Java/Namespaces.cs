@@ -11,3 +11,4 @@ namespace Javax.Security.Auth { internal static class NamespaceAnchor { } }
 namespace Javax.Crypto { internal static class NamespaceAnchor { } }
 namespace Org.W3c.Dom { internal static class NamespaceAnchor { } }
 namespace Org.Json { internal static class NamespaceAnchor { } }
+namespace Android.Preferences { internal static class NamespaceAnchor { } }
