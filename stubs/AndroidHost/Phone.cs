@@ -184,7 +184,7 @@ namespace AndroidHost
             sb.Append(view.GetType().Name);
             if (view is TextView tv)
             {
-                if (!string.IsNullOrEmpty(tv.Text) || view is EditText) sb.Append(' ').Append(Quote(tv.Text));
+                if (!string.IsNullOrEmpty(tv.Text) || view is EditText) sb.Append(' ').Append(Quote(tv.DisplayText));
                 if (string.IsNullOrEmpty(tv.Text) && !string.IsNullOrEmpty(tv.Hint)) sb.Append(" hint=").Append(Quote(tv.Hint));
             }
             if (view is ProgressBar pb) sb.Append(' ').Append(pb.Progress).Append('/').Append(pb.Max);
@@ -200,7 +200,7 @@ namespace AndroidHost
         {
             if (view == null || view.Visibility == ViewStates.Gone) return;
             if (view is CompoundButton cb) texts.Add((cb.Checked ? "[x] " : "[ ] ") + cb.Text);
-            else if (view is TextView tv && !string.IsNullOrEmpty(tv.Text)) texts.Add(tv.Text);
+            else if (view is TextView tv && !string.IsNullOrEmpty(tv.Text)) texts.Add(tv.DisplayText);
             if (view is ViewGroup g)
                 for (int i = 0; i < g.ChildCount; i++) RowTexts(g.GetChildAt(i), texts);
         }
@@ -344,23 +344,14 @@ namespace AndroidHost
                     return null;
                 case View v:
                     if (!v.Enabled) return "disabled: " + target;
-                    Act(() =>
-                    {
-                        if (v is EditText) Focus(v);
-                        v.PerformClick();
-                    });
+                    Act(() => v.PerformTap());
                     return null;
             }
             return null;
         }
 
-        /// <summary>Gives a view the focus, taking it from the view that had it in the same window.</summary>
-        static void Focus(View v)
-        {
-            if (v.IsFocused) return;
-            foreach (var other in All(v.RootView).Where(x => x.IsFocused && x != v).ToList()) other.ClearFocus();
-            v.RequestFocus();
-        }
+        /// <summary>Gives a view the focus (the view that had it in the same window loses it).</summary>
+        static void Focus(View v) => v.RequestFocus();
 
         string Type(string arg)
         {
@@ -432,8 +423,10 @@ namespace AndroidHost
             });
             var items = menu?.Items.Where(i => i.IsVisible).ToList() ?? new List<HostMenuItem>();
             if (title == "")
-                return items.Count == 0 ? "menu: (none)" : "menu: " + string.Join(" ", items.Select(i => "[" + i.TitleFormatted + "]" + (i.IsEnabled ? "" : "(disabled)")));
-            var item = items.FirstOrDefault(i => i.TitleFormatted?.Trim() == title);
+                return items.Count == 0 ? "menu: (none)" : "menu: " + string.Join(" ", items.Select(i => "[" + i.TitleFormatted + "]" + (i.IsEnabled ? "" : "(disabled)") + (i.HasSubMenu ? "(" + string.Join(" ", ((HostMenu)i.SubMenu).Items.Where(x => x.IsVisible).Select(x => "[" + x.TitleFormatted + "]")) + ")" : "")));
+            // An item of a sub-menu is picked by its own title (Android shows the sub-menu when its item is picked).
+            var all = items.Concat(items.Where(i => i.HasSubMenu).SelectMany(i => ((HostMenu)i.SubMenu).Items.Where(x => x.IsVisible))).ToList();
+            var item = all.FirstOrDefault(i => i.TitleFormatted?.Trim() == title);
             if (item == null) return "no menu item: " + title;
             if (!item.IsEnabled) return "disabled: " + title;
             Act(() => activity.OnMenuItemSelected(0, item));
