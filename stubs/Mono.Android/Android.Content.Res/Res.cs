@@ -30,6 +30,20 @@ namespace Android.Content.Res
                 return m;
             }
         }
+        /// <summary>A drawable resource: pictures are blank placeholders on this phone; the id must be the app's.</summary>
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id)
+        {
+            if (Android.Views.LayoutInflater.ResourceName("Drawable", id) == null) throw new NotFoundException("Resource ID #0x" + id.ToString("x"));
+            return new ResourceDrawable(id);
+        }
+
+        /// <summary>A blank placeholder for a drawable resource.</summary>
+        sealed class ResourceDrawable : Android.Graphics.Drawables.Drawable
+        {
+            public ResourceDrawable(int id) { ResourceId = id; }
+            public int ResourceId { get; }
+        }
+
         /// <summary>A file of res/raw (Resources/raw/NAME.*).</summary>
         public AssetFileDescriptor OpenRawResourceFd(int id)
         {
