@@ -122,15 +122,7 @@ namespace AndroidHost
                 {
                     if (!string.IsNullOrEmpty(a.Message)) sb.Append("  message: ").AppendLine(Quote(a.Message));
                     if (d is ProgressDialog p && !p.Indeterminate && p.Progress > 0) sb.Append("  progress: ").Append(p.Progress).Append('/').Append(p.Max).AppendLine();
-                    if (a.Items != null)
-                        for (int i = 0; i < a.Items.Count; i++)
-                        {
-                            sb.Append("  item ").Append(i).Append(": ").Append(Quote(a.Items[i]));
-                            if (a.ItemChoice == AlertDialog.ChoiceMode.Single && a.CheckedItem == i) sb.Append(" [checked]");
-                            if (a.ItemChoice == AlertDialog.ChoiceMode.Multiple && a.CheckedItems != null && a.CheckedItems[i]) sb.Append(" [checked]");
-                            sb.AppendLine();
-                        }
-                    PrintViews(sb, a.CustomView, "  ");
+                    PrintViews(sb, a.ListView, "  ");
                     var buttons = a.Buttons;
                     if (buttons.Count > 0) sb.Append("  buttons: ").AppendLine(string.Join(" ", buttons.Select(b => "[" + b.Text + "]")));
                 }
@@ -294,7 +286,7 @@ namespace AndroidHost
             var d = TopDialog();
             if (d != null)
             {
-                if (d is AlertDialog a && a.CustomView != null) yield return a.CustomView;
+                if (d is AlertDialog a && a.ListView != null) yield return a.ListView;
                 if (d.Window.DecorView != null) yield return d.Window.DecorView;
                 yield break;
             }
@@ -327,7 +319,6 @@ namespace AndroidHost
                 {
                     var b = a.Buttons.FirstOrDefault(x => x.Text?.Trim() == target);
                     if (b != null) return b;
-                    if (a.Items != null && a.Items.Any(x => x?.Trim() == target)) return (object)a.Items.IndexOf(a.Items.First(x => x?.Trim() == target));
                 }
                 return FindView(target);
             });
@@ -338,13 +329,20 @@ namespace AndroidHost
                     var dialog = (AlertDialog)TopDialog();
                     Act(() => dialog.ClickButton(b.Which));
                     return null;
-                case int item:
-                    var list = (AlertDialog)TopDialog();
-                    Act(() => list.ClickItem(item));
-                    return null;
                 case View v:
                     if (!v.Enabled) return "disabled: " + target;
-                    Act(() => v.PerformTap());
+                    Act(() =>
+                    {
+                        // A tap on a list row that the row's views do not take is the list's item click.
+                        if (v.PerformTap()) return;
+                        for (View child = v; child?.Parent is View parent; child = parent)
+                            if (parent is AdapterView list)
+                            {
+                                int position = list.IndexOfChild(child);
+                                if (position >= 0) list.PerformItemClick(position);
+                                return;
+                            }
+                    });
                     return null;
             }
             return null;
@@ -375,9 +373,9 @@ namespace AndroidHost
             // A list in the top dialog: `pick <row>`.
             if (parts.Length == 1 && int.TryParse(parts[0], out int item))
             {
-                var a = WaitFor(() => TopDialog() is AlertDialog d && d.Items != null && item < d.Items.Count ? d : null);
-                if (a == null) return "no list in a dialog with row " + item;
-                Act(() => a.ClickItem(item));
+                var dialogList = WaitFor(() => TopDialog() is AlertDialog d && d.ListView != null && item < d.ListView.Count ? d.ListView : null);
+                if (dialogList == null) return "no list in a dialog with row " + item;
+                Act(() => dialogList.PerformItemClick(item));
                 return null;
             }
             if (parts.Length != 2 || !int.TryParse(parts[1], out int row)) return "pick needs a list and a row number";
