@@ -16,11 +16,8 @@ namespace Android.App
         public string Theme { get; set; }
         public string Name { get; set; }
         public Android.Content.PM.ScreenOrientation ScreenOrientation { get; set; }
-        public Android.Content.PM.ConfigChanges ConfigurationChanges { get; set; }
-        public Android.Views.SoftInput WindowSoftInputMode { get; set; }
         public Android.Content.PM.LaunchMode LaunchMode { get; set; }
         public bool NoHistory { get; set; }
-        public bool Exported { get; set; }
     }
 
     public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }

@@ -8,21 +8,8 @@ namespace Android.App
 {
     public partial class Application : ContextWrapper
     {
-        public Application() { }
-        public Application(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) { }
         /// <summary>The app's context (Android's Application.Context).</summary>
         public static Context Context => Host.ApplicationContext;
-        public virtual void OnCreate() { }
-        public virtual void OnTerminate() { }
-    }
-
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly)]
-    public sealed partial class ApplicationAttribute : Attribute
-    {
-        public string Label { get; set; }
-        public string Icon { get; set; }
-        public string Theme { get; set; }
-        public bool Debuggable { get; set; }
     }
 
     /// <summary>An intent to be sent later by someone else. Nothing else on the stand-in phone sends it.</summary>
@@ -31,8 +18,7 @@ namespace Android.App
         PendingIntent(Intent intent) { Intent = intent; }
         public Intent Intent { get; }
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(intent);
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(intent);
-        public void Send() => Host.SendBroadcast(Host.ApplicationContext, Intent);
+        internal void Send() => Host.SendBroadcast(Host.ApplicationContext, Intent);
     }
 
     [Flags]
@@ -49,48 +35,15 @@ namespace Android.App
 
     public partial class Fragment : Java.Lang.Object
     {
-        public Activity Activity { get; internal set; }
-        public Context Context => Activity;
-        public View View { get; internal set; }
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
-        public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual void OnResume() { }
-        public virtual void OnPause() { }
-        public virtual void OnDestroy() { }
     }
 
-    /// <summary>A fragment shown as a dialog: Show makes a Dialog whose content is the fragment's view.</summary>
+    /// <summary>A fragment shown as a dialog (the app declares one and never shows it).</summary>
     public partial class DialogFragment : Fragment
     {
-        public Dialog Dialog { get; private set; }
-        public bool Cancelable { get; set; } = true;
+        public Dialog Dialog { get; internal set; }
         public void SetStyle(DialogFragmentStyle style, int theme) { }
-        public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity);
-        public void Show(FragmentManager manager, string tag)
-        {
-            Activity = manager.Activity;
-            OnCreate(null);
-            Dialog = OnCreateDialog(null);
-            Dialog.SetCancelable(Cancelable);
-            var container = new Android.Widget.FrameLayout(Activity);
-            View = OnCreateView(LayoutInflater.From(Activity), container, null);
-            Dialog.SetContentView(View ?? container);
-            Dialog.Show();
-            OnResume();
-        }
-        public void Dismiss() { Dialog?.Dismiss(); OnPause(); OnDestroy(); }
-    }
-
-    public partial class FragmentManager : Java.Lang.Object
-    {
-        internal FragmentManager(Activity activity) { Activity = activity; }
-        internal Activity Activity { get; }
-    }
-
-    public partial class Activity
-    {
-        FragmentManager fragments;
-        public FragmentManager FragmentManager => fragments ??= new FragmentManager(this);
     }
 }
 

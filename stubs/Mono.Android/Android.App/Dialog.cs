@@ -57,7 +57,6 @@ namespace Android.App
         }
         public void Hide() => Dismiss();
         public void SetCancelable(bool flag) => Cancelable = flag;
-        public void SetCanceledOnTouchOutside(bool cancel) { }
         public virtual void SetTitle(string title) => Title = title;
         public virtual void SetTitle(int titleId) => Title = Context?.GetString(titleId);
         public virtual void SetContentView(int layoutResID) => Window.SetContentView(layoutResID);

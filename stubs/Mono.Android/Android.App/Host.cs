@@ -143,6 +143,8 @@ namespace Android.App
                 }
                 var activity = (Activity)Activator.CreateInstance(type);
                 activity.Intent = intent;
+                // The title starts as the activity's label, as Android's.
+                activity.Title ??= type.GetCustomAttribute<ActivityAttribute>()?.Label;
                 activity.RequestCode = requestCode;
                 activity.Caller = from as Activity;
                 lock (gate) stack.Add(activity);

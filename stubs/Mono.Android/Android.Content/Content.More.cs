@@ -18,11 +18,8 @@ namespace Android.Content
     public partial class Intent
     {
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
-        public const string ActionSend = "android.intent.action.SEND";
         public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string CategoryOpenable = "android.intent.category.OPENABLE";
-        public const string CategoryDefault = "android.intent.category.DEFAULT";
-        public const string ExtraStream = "android.intent.extra.STREAM";
         public const string ExtraIntent = "android.intent.extra.INTENT";
         public const string ExtraTitle = "android.intent.extra.TITLE";
 
@@ -30,10 +27,8 @@ namespace Android.Content
         public string Type { get; set; }
         public ComponentName Component { get; private set; }
         readonly List<string> categories = new List<string>();
-        public ICollection<string> Categories => categories;
 
         public Intent SetType(string type) { Type = type; Data = null; return this; }
-        public Intent SetData(Android.Net.Uri data) { Data = data; Type = null; return this; }
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent AddCategory(string category) { categories.Add(category); return this; }
         /// <summary>A component of this app names its activity class; any other app's is not on this phone.</summary>
@@ -72,12 +67,6 @@ namespace Android.Content
     {
         internal static readonly ContentResolver Instance = new ContentResolver();
         public Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) => null;
-        public System.IO.Stream OpenInputStream(Android.Net.Uri uri)
-        {
-            var path = uri.Path;
-            if (uri.ToString().StartsWith("file://") && System.IO.File.Exists(path)) return System.IO.File.OpenRead(path);
-            throw new Java.IO.FileNotFoundException("No content provider: " + uri);
-        }
     }
 }
 
@@ -94,25 +83,11 @@ namespace Android.Content.PM
         /// <summary>Package information read from an APK file: this phone cannot read APKs, so none (Android's
         /// answer for a file it cannot parse).</summary>
         public PackageInfo GetPackageArchiveInfo(string archiveFilePath, PackageInfoFlags flags) => null;
-        public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
-        {
-            if (packageName != Host.PackageName) throw new NameNotFoundException(packageName);
-            var v = Host.AppAssembly?.GetName().Version;
-            return new PackageInfo { PackageName = packageName, VersionName = v == null ? "1.0" : v.ToString(), VersionCode = v == null ? 1 : v.Major };
-        }
-
-        public partial class NameNotFoundException : Java.Lang.Exception
-        {
-            public NameNotFoundException(string name) : base(name) { }
-        }
     }
 
     public partial class PackageInfo : Java.Lang.Object
     {
         public string PackageName { get; set; }
-        public string VersionName { get; set; }
-        public int VersionCode { get; set; }
-        public ApplicationInfo ApplicationInfo { get; set; }
     }
 
     public partial class ResolveInfo : Java.Lang.Object

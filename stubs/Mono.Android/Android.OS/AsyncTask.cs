@@ -15,7 +15,6 @@ namespace Android.OS
         Task<TResult> work;
         public bool IsCancelled => cancelled;
         public AsyncTaskStatus Status { get; private set; } = AsyncTaskStatus.Pending;
-        public AsyncTaskStatus GetStatus() => Status;
 
         protected abstract TResult RunInBackground(params TParams[] @params);
         protected virtual void OnPreExecute() { }

@@ -9,18 +9,13 @@ namespace Android.OS
     {
         /// <summary>The stand-in's external storage: Host.DataDir (ANDROID_DATA_DIR, default ./data).</summary>
         public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(Host.DataDir);
-        public const string MediaMounted = "mounted";
-        public static string ExternalStorageState => MediaMounted;
     }
 
     /// <summary>The stand-in phone's build values: they name the stand-in, not a real device.</summary>
     public static partial class Build
     {
         public const string Model = "AndroidHost";
-        public const string Manufacturer = "AndroidSystem stand-in";
-        public const string Brand = "stand-in";
         public const string Device = "androidhost";
-        public const string Product = "androidhost";
         public static partial class VERSION
         {
             public static BuildVersionCodes SdkInt => BuildVersionCodes.Kitkat;
@@ -37,8 +32,6 @@ namespace Android.OS
     public static partial class SystemClock
     {
         public static void Sleep(long ms) => System.Threading.Thread.Sleep((int)ms);
-        public static long ElapsedRealtime() => System.Environment.TickCount64;
-        public static long UptimeMillis() => System.Environment.TickCount64;
     }
 
     [Flags]
@@ -47,7 +40,6 @@ namespace Android.OS
     public partial class PowerManager : Java.Lang.Object
     {
         public WakeLock NewWakeLock(WakeLockFlags levelAndFlags, string tag) => new WakeLock(tag);
-        public bool IsScreenOn => true;
 
         public partial class WakeLock : Java.Lang.Object
         {
@@ -55,7 +47,6 @@ namespace Android.OS
             public string Tag { get; }
             int count;
             bool counted = true;
-            public bool IsHeld => count > 0;
             public void Acquire() => count++;
             public void Acquire(long timeout) => count++;
             public void Release() { if (count > 0) count = counted ? count - 1 : 0; }

@@ -8,7 +8,6 @@ namespace Java.IO
     public partial class File : Java.Lang.Object
     {
         public static readonly string Separator = "/";
-        public static readonly char SeparatorChar = '/';
         public File(string path) { Path = path; }
         public File(string parent, string child) { Path = System.IO.Path.Combine(parent, child); }
         public File(File parent, string child) : this(parent.Path, child) { }
@@ -27,7 +26,6 @@ namespace Java.IO
             System.IO.Directory.CreateDirectory(Path);
             return true;
         }
-        public bool Mkdir() => Mkdirs();
         /// <summary>Creates the file if it is not there (Java: true if it was created); the folder must exist.</summary>
         public bool CreateNewFile()
         {
@@ -49,18 +47,7 @@ namespace Java.IO
         }
         public File[] ListFiles() => IsDirectory ? System.IO.Directory.GetFileSystemEntries(Path).OrderBy(x => x).Select(x => new File(x)).ToArray() : null;
         public string[] List() => IsDirectory ? System.IO.Directory.GetFileSystemEntries(Path).Select(System.IO.Path.GetFileName).OrderBy(x => x).ToArray() : null;
-        public bool RenameTo(File dest)
-        {
-            try
-            {
-                if (System.IO.Directory.Exists(Path)) System.IO.Directory.Move(Path, dest.Path);
-                else System.IO.File.Move(Path, dest.Path, true);
-                return true;
-            }
-            catch (System.IO.IOException) { return false; }
-        }
         public long Length() => System.IO.File.Exists(Path) ? new System.IO.FileInfo(Path).Length : 0;
-        public long LastModified() => Exists() ? new DateTimeOffset(System.IO.File.GetLastWriteTimeUtc(Path)).ToUnixTimeMilliseconds() : 0;
         public override string ToString() => Path;
     }
 

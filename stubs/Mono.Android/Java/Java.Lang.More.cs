@@ -14,7 +14,6 @@ namespace Java.Lang
         protected void SetHandle(IntPtr value, JniHandleOwnership transfer) => Handle = value;
         protected virtual IntPtr ThresholdClass => IntPtr.Zero;
         protected virtual Type ThresholdType => GetType();
-        public virtual string ToString_() => ToString();
 
         /// <summary>Boxed values, as Xamarin boxes .NET values into Java objects.</summary>
         public static implicit operator Object(int value) => new Integer(value);
@@ -28,7 +27,7 @@ namespace Java.Lang
         public static explicit operator string[](Object value) => ((Value<string[]>)value)?.Item;
         public static explicit operator byte[](Object value) => ((Value<byte[]>)value)?.Item;
         public static explicit operator int(Object value) => value is Integer i ? i.IntValue() : ((Value<int>)value).Item;
-        public static explicit operator bool(Object value) => ((Boolean)value).BooleanValue();
+        public static explicit operator bool(Object value) => ((Boolean)value).value;
         public static explicit operator string(Object value) => value?.ToString();
         public static explicit operator long(Object value) => value is Integer i ? i.IntValue() : ((Value<long>)value).Item;
         public static explicit operator double(Object value) => ((Value<double>)value).Item;
@@ -87,7 +86,6 @@ namespace Java.Lang
         public Integer(int value) { this.value = value; }
         public int IntValue() => value;
         public static Integer ValueOf(int i) => new Integer(i);
-        public static int ParseInt(string s) => int.TryParse(s, out var v) ? v : throw new NumberFormatException("Invalid int: \"" + s + "\"");
         public override string ToString() => value.ToString();
         public override bool Equals(object obj) => obj is Integer i && i.value == value;
         public override int GetHashCode() => value;
@@ -97,11 +95,10 @@ namespace Java.Lang
 
     public sealed partial class Boolean : Object
     {
-        readonly bool value;
+        internal readonly bool value;
         public Boolean(bool value) { this.value = value; }
         public static readonly Boolean True = new Boolean(true);
         public static readonly Boolean False = new Boolean(false);
-        public bool BooleanValue() => value;
         public override string ToString() => value ? "true" : "false";
         public override bool Equals(object obj) => obj is Boolean b && b.value == value;
         public override int GetHashCode() => value ? 1231 : 1237;
@@ -118,14 +115,12 @@ namespace Java.Lang
         public StringBuffer Append(int i) { lock (sb) sb.Append(i); return this; }
         public int Length() { lock (sb) return sb.Length; }
         public char CharAt(int index) { lock (sb) return sb[index]; }
-        public void SetLength(int length) { lock (sb) sb.Length = length; }
         public override string ToString() { lock (sb) return sb.ToString(); }
     }
 
     public static partial class Math
     {
         public static double Ceil(double d) => System.Math.Ceiling(d);
-        public static double Floor(double d) => System.Math.Floor(d);
     }
 
     public partial class Thread : Object
@@ -149,8 +144,6 @@ namespace Java.Lang
             thread.Start();
         }
         public void Join() => thread?.Join();
-        public bool IsAlive => thread?.IsAlive == true;
-        public void Interrupt() => thread?.Interrupt();
         public static Thread CurrentThread() => new Thread();
     }
 
@@ -162,17 +155,12 @@ namespace Java.Lang
         public static Runtime GetRuntime() => runtime;
         public Process Exec(string[] progArray) => throw new Java.IO.IOException("Cannot run program \"" + progArray[0] + "\": error=2, No such file or directory");
         public Process Exec(string prog) => Exec(prog.Split(' '));
-        public long TotalMemory() => GC.GetTotalMemory(false);
-        public long FreeMemory() => System.Math.Max(0, GC.GetGCMemoryInfo().TotalAvailableMemoryBytes - GC.GetTotalMemory(false));
-        public long MaxMemory() => GC.GetGCMemoryInfo().TotalAvailableMemoryBytes;
-        public void Gc() => GC.Collect();
     }
 
     public abstract partial class Process : Object
     {
         public abstract System.IO.Stream InputStream { get; }
         public abstract int WaitFor();
-        public abstract void Destroy();
     }
 
     public partial class Exception

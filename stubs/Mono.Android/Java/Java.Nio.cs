@@ -16,11 +16,8 @@ namespace Java.Nio
         public ByteBuffer Position(int newPosition) { position = newPosition; return this; }
         public int Limit() => limit;
         public int Remaining() => limit - position;
-        public bool HasRemaining => position < limit;
         public byte[] Array() => data;
         public ByteBuffer Clear() { position = 0; limit = data.Length; return this; }
-        public ByteBuffer Flip() { limit = position; position = 0; return this; }
-        public ByteBuffer Rewind() { position = 0; return this; }
 
         void Need(int n) { if (position + n > limit) throw new BufferOverflowException(); }
         public ByteBuffer Put(byte b) { Need(1); data[position++] = b; return this; }

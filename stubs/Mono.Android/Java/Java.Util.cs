@@ -90,7 +90,6 @@ namespace Java.Util
 
         public void Schedule(TimerTask task, long delay) => Add(task, delay, -1);
         public void Schedule(TimerTask task, long delay, long period) => Add(task, delay, period);
-        public void ScheduleAtFixedRate(TimerTask task, long delay, long period) => Add(task, delay, period);
 
         void Add(TimerTask task, long delay, long period)
         {
@@ -127,11 +126,6 @@ namespace Java.Util
                 tasks.Clear();
             }
         }
-
-        public int Purge()
-        {
-            lock (gate) return tasks.RemoveAll(t => t.Cancelled);
-        }
     }
 
     public abstract partial class TimerTask : Java.Lang.Object, Java.Lang.IRunnable
@@ -167,7 +161,6 @@ namespace Java.Util.Zip
         public string Name { get; }
         public int Size() => archive.Entries.Count;
         public Java.Util.IEnumeration Entries() => new Java.Util.ListIterator(archive.Entries.Select(e => (Java.Lang.Object)new ZipEntry(e)).ToList());
-        public ZipEntry GetEntry(string name) => archive.GetEntry(name) is { } e ? new ZipEntry(e) : null;
         public System.IO.Stream GetInputStream(ZipEntry entry) => entry.Entry.Open();
         public void Close() => archive.Dispose();
     }
@@ -178,7 +171,6 @@ namespace Java.Util.Zip
         internal ZipEntry(System.IO.Compression.ZipArchiveEntry entry) { Entry = entry; }
         public string Name => Entry.FullName;
         public long Size => Entry.Length;
-        public long CompressedSize => Entry.CompressedLength;
         public bool IsDirectory => Entry.FullName.EndsWith("/");
         public override string ToString() => Name;
     }
