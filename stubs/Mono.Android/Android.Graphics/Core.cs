@@ -37,6 +37,4 @@ namespace Android.Graphics
         public static Color Gray => new Color(unchecked((int)0xFF888888));
         public static Color Transparent => new Color(0);
     }
-
-    public partial class Canvas : Java.Lang.Object { }
 }
