@@ -3,6 +3,9 @@ namespace Android.Util
 {
     public partial interface IAttributeSet : Android.Runtime.IJavaObject { }
 
+    /// <summary>Units of TypedValue.ApplyDimension and TextView.SetTextSize (Fraction units share the values 0 and 1).</summary>
+    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2, Pt = 3, In = 4, Mm = 5, Fraction = 0, FractionParent = 1, Shift = 0, Mask = 15 }
+
     public enum DisplayMetricsDensity { Low = 120, Medium = 160, High = 240, Xhigh = 320 }
 
     public partial class DisplayMetrics : Java.Lang.Object

@@ -161,21 +161,3 @@ namespace Android.Text
         public string Text { get; }
     }
 }
-
-namespace Android.Util
-{
-    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2, Pt = 3 }
-}
-
-namespace Android.Net
-{
-    public partial class Uri : Java.Lang.Object
-    {
-        readonly string value;
-        Uri(string value) { this.value = value; }
-        public static Uri Parse(string uriString) => new Uri(uriString);
-        public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
-        public string Path => value.StartsWith("file://") ? value.Substring(7) : value;
-        public override string ToString() => value;
-    }
-}

@@ -1,0 +1,15 @@
+// Namespaces of the Android API that the app names only in using directives (no type of theirs is
+// called): each needs to exist for those usings to compile, so each holds one internal marker.
+namespace Android.Bluetooth.LE { static class NamespaceMarker { } }
+namespace Android.Speech { static class NamespaceMarker { } }
+namespace Android.Speech.Tts { static class NamespaceMarker { } }
+namespace Android.Print { static class NamespaceMarker { } }
+namespace Android.Renderscripts { static class NamespaceMarker { } }
+namespace Android.Nfc { static class NamespaceMarker { } }
+namespace Android.Opengl { static class NamespaceMarker { } }
+namespace Android.Graphics.Pdf { static class NamespaceMarker { } }
+namespace Android.Graphics.Drawables.Shapes { static class NamespaceMarker { } }
+namespace Android.Media.Projection { static class NamespaceMarker { } }
+namespace Android.Icu.Util { static class NamespaceMarker { } }
+namespace Android.Icu.Number { static class NamespaceMarker { } }
+namespace Android.Net.Http { static class NamespaceMarker { } }
