@@ -7,6 +7,7 @@ namespace Android.Graphics
         public Point(int x, int y) { X = x; Y = y; }
         public int X { get; set; }
         public int Y { get; set; }
+        public void Set(int x, int y) { X = x; Y = y; }
     }
 
     public partial struct Color
@@ -36,5 +37,8 @@ namespace Android.Graphics
         public static Color Blue => new Color(unchecked((int)0xFF0000FF));
         public static Color Gray => new Color(unchecked((int)0xFF888888));
         public static Color Transparent => new Color(0);
+        public static Color Yellow => new Color(unchecked((int)0xFFFFFF00));
+        public static Color Cyan => new Color(unchecked((int)0xFF00FFFF));
+        public static Color Violet => new Color(unchecked((int)0xFFEE82EE));
     }
 }

@@ -13,3 +13,23 @@ namespace Android.Media.Projection { static class NamespaceMarker { } }
 namespace Android.Icu.Util { static class NamespaceMarker { } }
 namespace Android.Icu.Number { static class NamespaceMarker { } }
 namespace Android.Net.Http { static class NamespaceMarker { } }
+namespace Android.Telecom { static class NamespaceMarker { } }
+
+// Classes that the app names only in `using static` directives or a using alias (no member is used).
+namespace Android.Renderscripts
+{
+    public partial class Sampler : Java.Lang.Object { Sampler() { } }
+    public sealed partial class ScriptGroup : Java.Lang.Object { ScriptGroup() { } }
+}
+
+namespace Android.Media
+{
+    public partial class AudioRecord : Java.Lang.Object { AudioRecord() { } }
+    public abstract partial class Image : Java.Lang.Object { Image() { } }
+    public partial class CamcorderProfile : Java.Lang.Object { CamcorderProfile() { } }
+}
+
+namespace Android.Media.Midi
+{
+    public abstract partial class MidiDeviceService : Java.Lang.Object { MidiDeviceService() { } }
+}
