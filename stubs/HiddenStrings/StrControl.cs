@@ -57,6 +57,7 @@ public static class BrushCount_Code
     public const int BrushCount_ExecuteScalar_Code59824 = 59824;
     public const int BrushCount_ExecuteScalar_Code59836 = 59836;
     public const int BrushCount_ExecuteScalar_Code59860 = 59860;
+    public const int BrushCount_ExecuteNonQuery_Code84980 = 84980;
     public const int BrushCount_ExecuteScalar_Code85038 = 85038;
     public const int BrushCount_ExecuteScalar_Code85090 = 85090;
     public const int BrushCount_ExecuteScalar_Code85108 = 85108;
