@@ -35,6 +35,15 @@ namespace Mono.Data.Sqlite
         // SQLite's threading mode. The library here is built serialized, so there is nothing to change.
         public static void SetConfig(SQLiteConfig config) { }
 
+        // Creates an empty database file (the file is replaced if it exists).
+        public static void CreateFile(string databaseFileName)
+        {
+            System.IO.File.WriteAllBytes(databaseFileName, new byte[0]);
+        }
+
+        // Connections are not pooled here, so there is nothing to clear.
+        public static void ClearAllPools() { }
+
         internal Microsoft.Data.Sqlite.SqliteConnection Inner
         {
             get
