@@ -87,10 +87,15 @@ namespace Mono.Data.Sqlite
 
         public override int ExecuteNonQuery()
         {
-            using (var inner = CreateInner())
+            if (_connection == null)
+                throw new InvalidOperationException("No connection associated with this command");
+            lock (_connection.Sync)
             {
-                try { return inner.ExecuteNonQuery(); }
-                catch (Microsoft.Data.Sqlite.SqliteException ex) { throw SqliteException.From(ex); }
+                using (var inner = CreateInner())
+                {
+                    try { return inner.ExecuteNonQuery(); }
+                    catch (Microsoft.Data.Sqlite.SqliteException ex) { throw SqliteException.From(ex); }
+                }
             }
         }
 
@@ -107,6 +112,14 @@ namespace Mono.Data.Sqlite
         public new SqliteDataReader ExecuteReader() => ExecuteReader(CommandBehavior.Default);
 
         public new SqliteDataReader ExecuteReader(CommandBehavior behavior)
+        {
+            if (_connection == null)
+                throw new InvalidOperationException("No connection associated with this command");
+            lock (_connection.Sync)
+                return ExecuteReaderLocked(behavior);
+        }
+
+        private SqliteDataReader ExecuteReaderLocked(CommandBehavior behavior)
         {
             var inner = CreateInner();
             try

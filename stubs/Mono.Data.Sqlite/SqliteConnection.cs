@@ -25,6 +25,10 @@ namespace Mono.Data.Sqlite
         // The transaction now open on this connection; commands run in it whether or not they name it, as in Mono.
         internal SqliteTransaction ActiveTransaction;
 
+        // The app shares one connection between threads (SetConfig(Serialized)); each call into SQLite is taken
+        // in turn under this lock, as SQLite's serialized mode does.
+        internal readonly object Sync = new object();
+
         public SqliteConnection() { }
 
         public SqliteConnection(string connectionString)
@@ -112,7 +116,8 @@ namespace Mono.Data.Sqlite
                 throw new InvalidOperationException("A transaction is already open on this connection");
             try
             {
-                ActiveTransaction = new SqliteTransaction(this, Inner.BeginTransaction(isolationLevel), isolationLevel);
+                lock (Sync)
+                    ActiveTransaction = new SqliteTransaction(this, Inner.BeginTransaction(isolationLevel), isolationLevel);
             }
             catch (Microsoft.Data.Sqlite.SqliteException ex)
             {

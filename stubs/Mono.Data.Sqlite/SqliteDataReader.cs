@@ -102,14 +102,18 @@ namespace Mono.Data.Sqlite
                 _firstRowPending = false;
                 return _firstRowExists;
             }
-            return Wrap(() => _inner.Read());
+            lock (_connection.Sync)
+                return Wrap(() => _inner.Read());
         }
 
         public override bool NextResult()
         {
-            bool more = Wrap(() => _inner.NextResult());
-            if (more) StartResult();
-            return more;
+            lock (_connection.Sync)
+            {
+                bool more = Wrap(() => _inner.NextResult());
+                if (more) StartResult();
+                return more;
+            }
         }
 
         public override int FieldCount => _inner.FieldCount;
@@ -224,8 +228,11 @@ namespace Mono.Data.Sqlite
         public override void Close()
         {
             if (_inner == null) return;
-            _inner.Dispose();
-            _innerCommand?.Dispose();
+            lock (_connection.Sync)
+            {
+                _inner.Dispose();
+                _innerCommand?.Dispose();
+            }
             _innerCommand = null;
             if ((_behavior & CommandBehavior.CloseConnection) != 0)
                 _connection?.Close();

@@ -24,7 +24,7 @@ namespace Mono.Data.Sqlite
         public override void Commit()
         {
             Check();
-            try { Inner.Commit(); }
+            try { lock (_connection.Sync) Inner.Commit(); }
             catch (Microsoft.Data.Sqlite.SqliteException ex) { throw SqliteException.From(ex); }
             finally { End(); }
         }
@@ -32,7 +32,7 @@ namespace Mono.Data.Sqlite
         public override void Rollback()
         {
             Check();
-            try { Inner.Rollback(); }
+            try { lock (_connection.Sync) Inner.Rollback(); }
             catch (Microsoft.Data.Sqlite.SqliteException ex) { throw SqliteException.From(ex); }
             finally { End(); }
         }
