@@ -117,6 +117,8 @@ namespace System.Data.SqlClient
             var t = Tokenize(sql);
             // TOP n: the limit to add where the select at each depth ends.
             var limits = new Dictionary<int, string>();
+            // Variables declared with a value, put in place where they are read.
+            var variables = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             int depth = 0;
             for (int i = 0; i < t.Count; i++)
             {
@@ -125,6 +127,29 @@ namespace System.Data.SqlClient
                 bool call = nx < t.Count && t[nx].IsSym("(");
                 // N'text' (Unicode literals): SQLite's text is Unicode already.
                 if (k.Kind == K.Word && (k.Text == "N" || k.Text == "n") && i + 1 < t.Count && t[i + 1].Kind == K.Str) { t.RemoveAt(i); i--; continue; }
+                // DECLARE @v type = value; ... @v ...: SQLite has no variables, so the value is put where @v is read
+                // ("insert ... ;declare @v int = @@IDENTITY;Select @v as MainID" in Save_Bill_FZ_Class).
+                if (k.IsWord("DECLARE") && depth == 0)
+                {
+                    int v = NextSolid(t, i + 1);
+                    int eq = v;
+                    while (eq < t.Count && !t[eq].IsSym("=") && !t[eq].IsSym(";")) eq++;
+                    if (v < t.Count && t[v].Kind == K.Var && eq < t.Count && t[eq].IsSym("="))
+                    {
+                        int end = eq + 1, d = 0;
+                        for (; end < t.Count; end++)
+                        {
+                            if (t[end].IsSym("(")) d++;
+                            else if (t[end].IsSym(")")) d--;
+                            else if (d == 0 && t[end].IsSym(";")) break;
+                        }
+                        variables[t[v].Text] = "(" + Rewrite(Join(t, eq + 1, end)) + ")";
+                        t.RemoveRange(i, Math.Min(end + 1, t.Count) - i);
+                        i--;
+                        continue;
+                    }
+                }
+                if (k.Kind == K.Var && variables.TryGetValue(k.Text, out string inlined)) { Replace(t, i, i, inlined); continue; }
                 // [dbo].Table and dbo.Table ("Create Table [dbo].[XH_Andriod_Print]" in Global_Variables.5): one schema here.
                 if ((k.IsWord("dbo") || (k.Kind == K.Ident && k.Text.Equals("[dbo]", StringComparison.OrdinalIgnoreCase))) && i + 1 < t.Count && t[i + 1].IsSym("."))
                 { t.RemoveRange(i, 2); i--; continue; }
