@@ -3,7 +3,8 @@
 // variable; default "sqlserver" under the current folder), which Open() creates if it is missing. The statements
 // run on it through Microsoft.Data.Sqlite, with the few T-SQL rewrites in TSql.cs.
 // There is no network and no fixed address: Data Source, User ID, Password and the other keys of the connection
-// string are accepted and ignored. A catalog that is not named is "master".
+// string are accepted and ignored. A catalog that is not named is "master"; an empty connection string cannot be
+// opened, as with SqlClient.
 using System;
 using System.Data;
 using System.Data.Common;
@@ -100,6 +101,8 @@ namespace System.Data.SqlClient
         {
             if (State == ConnectionState.Open)
                 throw new InvalidOperationException("The connection was not closed. The connection's current state is open.");
+            if (_connectionString.Trim().Length == 0)
+                throw new InvalidOperationException("The ConnectionString property has not been initialized.");
             try
             {
                 Directory.CreateDirectory(DatabaseFolder);

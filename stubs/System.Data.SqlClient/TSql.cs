@@ -105,10 +105,16 @@ namespace System.Data.SqlClient
             return args;
         }
 
-        private static void Replace(List<Tok> t, int from, int to, string text)
+        private static void Replace(List<Tok> t, int from, int to, string text, K kind = K.Word)
         {
             t.RemoveRange(from, to - from + 1);
-            t.Insert(from, new Tok(K.Word, text));
+            t.Insert(from, new Tok(kind, text));
+        }
+
+        private static bool IsTextType(string type)
+        {
+            string n = type.Replace("[", "").Replace("]", "").Trim().ToUpperInvariant();
+            return n.StartsWith("VARCHAR") || n.StartsWith("NVARCHAR") || n.StartsWith("CHAR") || n.StartsWith("NCHAR") || n.StartsWith("TEXT") || n.StartsWith("NTEXT");
         }
 
         // Rewrites one statement's T-SQL expressions for SQLite.
@@ -162,6 +168,13 @@ namespace System.Data.SqlClient
                 if (call && k.IsWord("ISNULL")) { Replace(t, i, i, "IFNULL"); continue; }
                 if (call && k.IsWord("LEN")) { Replace(t, i, i, "LENGTH"); continue; }
                 if (call && k.IsWord("SUBSTRING")) { Replace(t, i, i, "SUBSTR"); continue; }
+                // SPACE(n) (the error-log table's default: CONVERT(.., 102) + SPACE(1) + CONVERT(.., 108)).
+                if (call && k.IsWord("SPACE"))
+                {
+                    int close = Closing(t, nx);
+                    Replace(t, i, close, "printf('%*s'," + string.Join(",", Arguments(t, nx, close)) + ",'')", K.Str);
+                    continue;
+                }
                 // GETDATE() ("select getdate()" for the server's time at login and in bill saving).
                 if (call && k.IsWord("GETDATE")) { Replace(t, i, Closing(t, nx), "datetime('now','localtime')"); continue; }
                 // NEWID() (new keys in DataDown and the upload centre).
@@ -192,18 +205,25 @@ namespace System.Data.SqlClient
                     var a = Arguments(t, nx, close);
                     if (a.Count >= 2)
                     {
+                        // (the approval updates in 004: convert(varchar,oper_date,102) + ' ' + convert(varchar,getdate(),108)).
                         string style = a.Count > 2 ? a[2] : "";
-                        string text;
+                        string format;
                         switch (style)
                         {
-                            case "23": text = "date(" + a[1] + ")"; break;
-                            case "120": text = "strftime('%Y-%m-%d %H:%M:%S'," + a[1] + ")"; break;
-                            case "121": text = "strftime('%Y-%m-%d %H:%M:%f'," + a[1] + ")"; break;
-                            case "112": text = "strftime('%Y%m%d'," + a[1] + ")"; break;
-                            case "108": text = "strftime('%H:%M:%S'," + a[1] + ")"; break;
-                            default: text = "CAST(" + a[1] + " AS " + a[0] + ")"; break;
+                            case "23": format = "%Y-%m-%d"; break;
+                            case "20": case "120": format = "%Y-%m-%d %H:%M:%S"; break;
+                            case "21": case "121": format = "%Y-%m-%d %H:%M:%f"; break;
+                            case "102": format = "%Y.%m.%d"; break;
+                            case "111": format = "%Y/%m/%d"; break;
+                            case "112": format = "%Y%m%d"; break;
+                            case "8": case "108": format = "%H:%M:%S"; break;
+                            default: format = null; break;
                         }
-                        Replace(t, i, close, text);
+                        string type = RawArguments(t, nx, close)[0];
+                        if (format != null && IsTextType(type))
+                            Replace(t, i, close, "strftime('" + format + "'," + a[1] + ")", K.Str);
+                        else
+                            Replace(t, i, close, "CAST(" + a[1] + " AS " + type + ")", IsTextType(type) ? K.Str : K.Word);
                         continue;
                     }
                 }
@@ -235,12 +255,6 @@ namespace System.Data.SqlClient
                         i = type;
                         continue;
                     }
-                }
-                // 'text' + value: T-SQL joins strings with +, SQLite with || (log lines in UpdateUtils: '机器号：' + @android_no).
-                if (k.IsSym("+"))
-                {
-                    int p = PrevSolid(t, i - 1);
-                    if ((p >= 0 && t[p].Kind == K.Str) || (nx < t.Count && t[nx].Kind == K.Str)) { t[i] = new Tok(K.Sym, "||"); continue; }
                 }
                 // SELECT [DISTINCT] TOP n / TOP (n): LIMIT n where that select ends.
                 if (k.IsWord("TOP"))
@@ -285,6 +299,14 @@ namespace System.Data.SqlClient
                     limits.Remove(0);
                     i++;
                 }
+            }
+            // 'text' + value: T-SQL joins strings with +, SQLite with || (log lines in UpdateUtils: '机器号：' + @android_no;
+            // text made by CONVERT and SPACE above).
+            for (int i = 0; i < t.Count; i++)
+            {
+                if (!t[i].IsSym("+")) continue;
+                int p = PrevSolid(t, i - 1), nx = NextSolid(t, i + 1);
+                if ((p >= 0 && t[p].Kind == K.Str) || (nx < t.Count && t[nx].Kind == K.Str)) t[i] = new Tok(K.Sym, "||");
             }
             var sb = new StringBuilder();
             foreach (var k in t) sb.Append(k.Text);
