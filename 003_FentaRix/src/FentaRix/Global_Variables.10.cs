@@ -282,7 +282,7 @@ public partial class Global_Variables
 
 			internal void gv()
 			{
-				Global_Variables.FunctionSet.yBpPL16E9F((Activity)(object)context, filepath);
+				Global_Variables.FunctionSet.StartSendingFile((Activity)(object)context, filepath);
 			}
 		}
 

@@ -472,7 +472,7 @@ namespace FentaRix
                     //新增日期格式處理
                     if (IsDiff == true)
                     {
-                        SelectSqlStr = Difference.Transformation(SelectSqlStr);
+                        SelectSqlStr = AndroidSystem.SoftCode.Difference.Transformation(SelectSqlStr);
                     }
 
 
@@ -593,7 +593,7 @@ namespace FentaRix
 
                     if (IsDiff == true)
                     {
-                        SelectSqlStr = Difference.Transformation(SelectSqlStr);
+                        SelectSqlStr = AndroidSystem.SoftCode.Difference.Transformation(SelectSqlStr);
                     }
 
 
@@ -704,7 +704,7 @@ namespace FentaRix
 
                     if (IsDiff == true)
                     {
-                        SelectSqlStr = Difference.Transformation(SelectSqlStr);
+                        SelectSqlStr = AndroidSystem.SoftCode.Difference.Transformation(SelectSqlStr);
                     }
 
 

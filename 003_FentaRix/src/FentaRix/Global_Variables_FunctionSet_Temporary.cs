@@ -111,7 +111,7 @@ namespace FentaRix
                 {
                     // Removes only the rows whose PDA_RowNum equals Number in the table named by
                     // the same TableName + TableName2 pair used when saving.
-                    Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(context, Global_Variables.ConnectionType.NULL, "Delete From " + TableName + TableName2 + " Where " + Global_Variables.CommonVariable.PDA_RowNum + "=" + Number.ToString(), false, 60, false, true);
+                    Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(context, ConnectionType.NULL, "Delete From " + TableName + TableName2 + " Where " + Global_Variables.CommonVariable.PDA_RowNum + "=" + Number.ToString(), false, 60, false, true);
                 }
                 catch (Exception ex)
                 {
@@ -152,20 +152,20 @@ namespace FentaRix
                     // the narrower filter with an empty-string value.
                     if (SizeID == "" && SizeID_ColumnName == "" && ColorID == "" && ColorID_ColumnName == "")
                     {
-                        Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(context, Global_Variables.ConnectionType.NULL,
+                        Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(context, ConnectionType.NULL,
                                 "Delete From " + TableName + " Where " + GoodsID_ColumnName + "='" + GoodsIDValue + "' "
                                 , false, 60, false, true);
                     }
                     else if (SizeID == "" && SizeID_ColumnName == "")
                     {
-                        Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(context, Global_Variables.ConnectionType.NULL,
+                        Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(context, ConnectionType.NULL,
                                 "Delete From " + TableName + " Where " + GoodsID_ColumnName + "='" + GoodsIDValue + "' And " +
                                 ColorID_ColumnName + "='" + ColorIDValue + "'"
                                 , false, 60, false, true);
                     }
                     else
                     {
-                        Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(context, Global_Variables.ConnectionType.NULL,
+                        Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(context, ConnectionType.NULL,
                                 "Delete From " + TableName + " Where " + GoodsID_ColumnName + "='" + GoodsIDValue + "' And " +
                                 ColorID_ColumnName + "='" + ColorIDValue + "' And " +
                                 SizeID_ColumnName + "='" + SizeIDValue + "'"

@@ -47,7 +47,7 @@ namespace lanvalia.dorvirio.tag
             Font = null;
 			
             // Owned cells are disposed here, so the caller must not dispose them a second time.
-            if (!CList.LndCG8jv15(CellList))
+            if (!CList.isNullOrEmptyContentCells(CellList))
             {
                 foreach (GridColumnContentCell i in CellList)
                 {
@@ -68,7 +68,7 @@ namespace lanvalia.dorvirio.tag
         /// </summary>
         public virtual GridColumnContentCell findCellByName(String s)
         {
-            if (mDisposed || CList.LndCG8jv15(CellList) || CString.isNullOrEmpty(s))
+            if (mDisposed || CList.isNullOrEmptyContentCells(CellList) || CString.isNullOrEmpty(s))
             {
                 return null;
             }
@@ -110,7 +110,7 @@ namespace lanvalia.dorvirio.tag
                 // stay here after the list is cleaned up.
                 base.ListItem = value;
 			
-                if (!mDisposed && value != null && !CList.pLRCLaMecU(value.ItemList))
+                if (!mDisposed && value != null && !CList.isNullOrEmptyItems(value.ItemList))
                 {
                     if (value.ListType == GridItemType.ColumnContentCell)
                     {

@@ -47,7 +47,7 @@ namespace lanvalia.dorvirio.tag
             this.Column = null;
             // Each owned control is disposed before the list is cleared, so a control must not be
             // shared with another cell.
-            if (!CList.BJECT4Qqpv(this.ControlList))
+            if (!CList.isNullOrEmptyControlItems(this.ControlList))
             {
                 foreach (var control in this.ControlList)
                 {
@@ -78,7 +78,7 @@ namespace lanvalia.dorvirio.tag
                 base.ListItem = value;
                 // Controls are appended, not replaced, so passing two control lists gives the cell
                 // both sets in order; lists of any other type are stored on the base only.
-                if (!this.disposed && (value != null) && !CList.pLRCLaMecU(value.ItemList) &&
+                if (!this.disposed && (value != null) && !CList.isNullOrEmptyItems(value.ItemList) &&
                     (value.ListType == GridItemType.Control) && (this.ControlList != null))
                 {
                     foreach (var item in value.ItemList)

@@ -112,7 +112,7 @@ namespace lanvalia.dorvirio.tag
                 base.ListItem = value;
                 // Only footer lists are taken in; nothing in this class ever fills the header
                 // list.
-                if (!this.disposed && (value != null) && !CList.pLRCLaMecU(value.ItemList) &&
+                if (!this.disposed && (value != null) && !CList.isNullOrEmptyItems(value.ItemList) &&
                     (value.ListType == GridItemType.GroupFooter) && (this.GroupFooterList != null))
                 {
                     foreach (var item in value.ItemList)

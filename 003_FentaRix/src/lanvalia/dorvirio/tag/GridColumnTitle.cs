@@ -40,7 +40,7 @@ namespace lanvalia.dorvirio.tag
                 this.Font.dispose();
             }
             this.Font = null;
-            if (!CList.yHACyIt3dI(this.CellList))
+            if (!CList.isNullOrEmptyTitleCells(this.CellList))
             {
                 foreach (var cell in this.CellList)
                 {
@@ -58,7 +58,7 @@ namespace lanvalia.dorvirio.tag
         /// </summary>
         public virtual GridColumnTitleCell findCellByName(string s)
         {
-            if (this.disposed || CList.yHACyIt3dI(this.CellList) || CString.isNullOrEmpty(s))
+            if (this.disposed || CList.isNullOrEmptyTitleCells(this.CellList) || CString.isNullOrEmpty(s))
             {
                 return null;
             }
@@ -98,7 +98,7 @@ namespace lanvalia.dorvirio.tag
                 base.ListItem = value;
                 // Cells are appended in the order the list gives them, which is the order the
                 // search above walks.
-                if (!this.disposed && (value != null) && !CList.pLRCLaMecU(value.ItemList) &&
+                if (!this.disposed && (value != null) && !CList.isNullOrEmptyItems(value.ItemList) &&
                     (value.ListType == GridItemType.ColumnTitleCell) && (this.CellList != null))
                 {
                     foreach (var item in value.ItemList)

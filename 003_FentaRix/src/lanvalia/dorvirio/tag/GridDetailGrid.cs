@@ -74,7 +74,7 @@ namespace lanvalia.dorvirio.tag
                 this.RecordSet.dispose();
             }
             this.RecordSet = null;
-            if (!CList.MvWC1ZvVf5(this.ColumnList))
+            if (!CList.isNullOrEmptyColumns(this.ColumnList))
             {
                 foreach (var column in this.ColumnList)
                 {
@@ -128,7 +128,7 @@ namespace lanvalia.dorvirio.tag
                 base.ListItem = value;
                 // Columns from every column list are appended in order, so column order follows
                 // the layout.
-                if (!this.disposed && (value != null) && !CList.pLRCLaMecU(value.ItemList) &&
+                if (!this.disposed && (value != null) && !CList.isNullOrEmptyItems(value.ItemList) &&
                     (value.ListType == GridItemType.Column) && (this.ColumnList != null))
                 {
                     foreach (var item in value.ItemList)

@@ -33,7 +33,7 @@ namespace lanvalia.dorvirio.tag
             }
             // Controls are disposed along with the footer, so a control must belong to this footer
             // alone.
-            if (!CList.BJECT4Qqpv(this.ControlList))
+            if (!CList.isNullOrEmptyControlItems(this.ControlList))
             {
                 foreach (var control in this.ControlList)
                 {

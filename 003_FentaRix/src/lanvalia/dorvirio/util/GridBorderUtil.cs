@@ -15,7 +15,7 @@ namespace lanvalia.dorvirio.util
 		/// </summary>
 		public static void draw(Android.Graphics.Canvas canvas, Android.Graphics.RectF rectF, List<GridBorderStyle> list, float n)
 		{
-			if (canvas != null && rectF != null && !CList.dHACXJ1LkB(list) && n != 0f)
+			if (canvas != null && rectF != null && !CList.isNullOrEmptyBorderStyles(list) && n != 0f)
 			{
 				Android.Graphics.Paint defaultPaint = GridDrawUtil.getDefaultPaint(null);
 				if (list.Contains(GridBorderStyle.DrawLeft))

@@ -139,8 +139,8 @@ namespace lanvalia.dorvirio.util
         public virtual void draw(List<int> DataRow_HightNumber, bool IsDrawingLine, int start_Index, int End_Index, int PageNumber, bool PriceTagPrinting)
 		{
 			if (_disposed || _Report == null || _Report.Printer == null || _Report.DetailGrid == null
-				|| CList.isEmpty(_Report.DetailGrid.ColumnList) || _Report.DetailGrid.RecordSet == null
-				|| _Report.DetailGrid.ColumnContent == null || CList.isEmpty(_Report.DetailGrid.ColumnContent.CellList))
+				|| CList.isNullOrEmpty(_Report.DetailGrid.ColumnList) || _Report.DetailGrid.RecordSet == null
+				|| _Report.DetailGrid.ColumnContent == null || CList.isNullOrEmpty(_Report.DetailGrid.ColumnContent.CellList))
 			{
 				return;
 			}
@@ -598,7 +598,7 @@ namespace lanvalia.dorvirio.util
                                 // A cell is drawn as a barcode only when its single control's type
                                 // name contains GridBarcode. Any exception while building it is
                                 // swallowed, and that cell's text is then drawn instead.
-                                if (CellDataList != null && !lanvalia.dorvirio.@base.CList.isEmpty(CellDataList.ControlList))
+                                if (CellDataList != null && !lanvalia.dorvirio.@base.CList.isNullOrEmpty(CellDataList.ControlList))
                                 {
                                     //バーコードの描画
                                     if (CellDataList.ControlList.Count == 1 && CellDataList.ControlList[0].ToString().Contains("lanvalia.dorvirio.control.GridBarcode"))
@@ -798,7 +798,7 @@ namespace lanvalia.dorvirio.util
             {
                 GridColumnContentCell _CellDataList = _Report.DetailGrid.ColumnContent.findCellByName(gridColumn.Name);
 
-                if (_CellDataList != null && !lanvalia.dorvirio.@base.CList.isEmpty(_CellDataList.ControlList) && _CellDataList.ControlList.Count == 1)
+                if (_CellDataList != null && !lanvalia.dorvirio.@base.CList.isNullOrEmpty(_CellDataList.ControlList) && _CellDataList.ControlList.Count == 1)
                 {
 
 
@@ -1134,7 +1134,7 @@ namespace lanvalia.dorvirio.util
 			foreach (GridColumn item in columnList) {
                 bool NobindControl = false;
 				GridColumnContentCell _CellDataList = _Report.DetailGrid.ColumnContent.findCellByName(item.Name);
-				if (_CellDataList != null && !lanvalia.dorvirio.@base.CList.isEmpty(_CellDataList.ControlList)) {
+				if (_CellDataList != null && !lanvalia.dorvirio.@base.CList.isNullOrEmpty(_CellDataList.ControlList)) {
                     // Once a cell has any controls, the controls draw it; the plain DataField text
                     // path is used only for cells without controls. Such cells do not advance the
                     // column box, so the text draws at the previous column's position.
@@ -1205,7 +1205,7 @@ namespace lanvalia.dorvirio.util
             foreach (GridColumn item in columnList)
             {
                 GridColumnContentCell cellDataList = _Report.DetailGrid.ColumnContent.findCellByName(item.Name);
-                if (cellDataList != null && !lanvalia.dorvirio.@base.CList.isEmpty(cellDataList.ControlList))
+                if (cellDataList != null && !lanvalia.dorvirio.@base.CList.isNullOrEmpty(cellDataList.ControlList))
                 {
                     float width = GridDrawUtil.toPixel(item.Width, DPI);
                     rectF.Left = rectF.Right;

@@ -165,7 +165,7 @@ namespace lanvalia.dorvirio.util
             {
                 return;
             }
-            if (mReport == null || mReport.DetailGrid == null || CList.IsEmpty(mReport.DetailGrid.ColumnList) || mReport.DetailGrid.ColumnTitle == null || CList.IsEmpty(mReport.DetailGrid.ColumnTitle.CellList))
+            if (mReport == null || mReport.DetailGrid == null || CList.isNullOrEmpty(mReport.DetailGrid.ColumnList) || mReport.DetailGrid.ColumnTitle == null || CList.isNullOrEmpty(mReport.DetailGrid.ColumnTitle.CellList))
             {
                 return;
             }

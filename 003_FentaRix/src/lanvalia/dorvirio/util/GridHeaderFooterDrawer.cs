@@ -146,9 +146,9 @@ while (enumerator.MoveNext()) {
     /// </summary>
     public virtual void draw(Boolean b, int PageIndex, int PageNum, int stateIndex, int EndIndex) {
         // With no sections, the report-level header and footer lists are used.
-        if (this.mDisposed || CList.GNNCbGI2hA(this.mReport.SectionList) == true) {
+        if (this.mDisposed || CList.isNullOrEmptySections(this.mReport.SectionList) == true) {
             if (b == true) {
-                if (CList.MQKC76mMYb(this.mReport.ReportHeaderList) == false) {
+                if (CList.isNullOrEmptyHeaders(this.mReport.ReportHeaderList) == false) {
                     for (int i = 0; i < this.mReport.ReportHeaderList.Count; i++) {
                         GridReportHeader gridReportHeader = this.mReport.ReportHeaderList[i];
                         this.drawControlList(gridReportHeader.ControlList, le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(426) + i + le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(576) + PageIndex, gridReportHeader.Height, PageIndex, PageNum, stateIndex, EndIndex);
@@ -156,7 +156,7 @@ while (enumerator.MoveNext()) {
                     // Headers are drawn, so footers are not considered.
                     return;
                 }
-            } else if (CList.rNlCtlRvRM(this.mReport.ReportFooterList) == false) {
+            } else if (CList.isNullOrEmptyFooters(this.mReport.ReportFooterList) == false) {
                 for (int j = 0; j < this.mReport.ReportFooterList.Count; j++) {
                     GridReportFooter gridReportFooter = this.mReport.ReportFooterList[j];
                     this.drawControlList(gridReportFooter.ControlList, le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(442) + j + le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(576) + PageIndex, gridReportFooter.Height, PageIndex, PageNum, stateIndex, EndIndex);
@@ -167,14 +167,14 @@ while (enumerator.MoveNext()) {
         // Only the first section's headers and footers are drawn.
         GridSection gridSection = this.mReport.SectionList[0];
         if (b == true) {
-            if (CList.MQKC76mMYb(gridSection.HeaderList) == false) {
+            if (CList.isNullOrEmptyHeaders(gridSection.HeaderList) == false) {
                 for (int k = 0; k < gridSection.HeaderList.Count; k++) {
                     GridReportHeader gridReportHeader2 = gridSection.HeaderList[k];
 
                     this.drawControlList(gridReportHeader2.ControlList, le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(426) + k + le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(576) + PageIndex, gridReportHeader2.Height, PageIndex, PageNum, stateIndex, EndIndex);
                 }
             }
-        } else if (CList.rNlCtlRvRM(gridSection.FooterList) == false) {
+        } else if (CList.isNullOrEmptyFooters(gridSection.FooterList) == false) {
             for (int l = 0; l < gridSection.FooterList.Count; l++) {
                 GridReportFooter gridReportFooter2 = gridSection.FooterList[l];
                 this.drawControlList(gridReportFooter2.ControlList, le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(442) + l + le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(576) + PageIndex, gridReportFooter2.Height, PageIndex, PageNum, stateIndex, EndIndex);
