@@ -1,11 +1,9 @@
 using System;
-using Android.Support.V7.App;
-using Android.Support.V4.App;
 using System.Data;
 
 namespace FentaRix
 {
-    public partial class BluetoothChat : Android.Support.V7.App.AppCompatActivity
+    public partial class BluetoothChat
     {
         /// <summary>
         /// XT4131A專用_列印

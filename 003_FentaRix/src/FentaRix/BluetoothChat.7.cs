@@ -941,12 +941,5 @@ namespace FentaRix
                 return false;
             }
         }
-
-        private static string EscapeSqlText(string value)
-        {
-            // Single quotes are doubled so that template names and attributes can be placed inside
-            // quoted SQLite string literals. A null value becomes an empty literal.
-            return value == null ? "" : value.Replace("'", "''");
-        }
     }
 }

@@ -94,8 +94,6 @@ namespace FentaRix
             }
         }
 
-        public Context content;
-
         #region //1D二维条码
         /**
          * @Title: ZICOX_DrawCode1D
