@@ -15,7 +15,6 @@ using Android.Graphics.Drawables;
 
 using Android.Hardware;
 using Android.Opengl;
-using GoogleMapLocation;
 using Android.Database;
 using Android.Provider;
 using Android.Net;
@@ -627,7 +626,7 @@ namespace FentaRix
 
                                 // Each page is saved under its own index, so later pages do not
                                 // overwrite earlier ones.
-                                SaveBitmapFile(myBitmap, "E_AllPrint" + f1.ToString(), "");
+                                lanvalia.dorvirio.util.GridColumnDrawer.SaveBitmapFile(myBitmap, "E_AllPrint" + f1.ToString(), "");
 
                                 // The 1-second pause between pages gives the printer time to take
                                 // in the previous image.
@@ -924,7 +923,7 @@ namespace FentaRix
 
                             BluetoothChat.POS_PrintPicture(context, 39, Print_Width, myBitmap);
 
-                            SaveBitmapFile(myBitmap, "DataAllPrint", "");
+                            lanvalia.dorvirio.util.GridColumnDrawer.SaveBitmapFile(myBitmap, "DataAllPrint", "");
                         }
                         else
                         {
@@ -1177,7 +1176,7 @@ namespace FentaRix
                             // There is one image and one print, so no pause is needed afterwards.
                             BluetoothChat.POS_PrintPicture(context, 39, Print_Width, myBitmap);
 
-                            SaveBitmapFile(myBitmap, "DataAllPrint", "");
+                            lanvalia.dorvirio.util.GridColumnDrawer.SaveBitmapFile(myBitmap, "DataAllPrint", "");
                         }
 
                         // True means every image was sent and saved without an exception being

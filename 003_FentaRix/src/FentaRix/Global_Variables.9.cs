@@ -30,7 +30,7 @@ namespace FentaRix
             {
                 //字符串替换
                 [MethodImpl(MethodImplOptions.NoInlining)]
-                private static string ReplaceTemplateField(bool isHead, int pageIndex, int pageCount, string field, DataTable fieldTable, DataTable
+                private static string Bluetooth_DataSet(bool isHead, int pageIndex, int pageCount, string field, DataTable fieldTable, DataTable
                     headTable, DataTable detailTable, int rowIndex)
                 {
                     // Any exception below is swallowed and the field value reached so far is
