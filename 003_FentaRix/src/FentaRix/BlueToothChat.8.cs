@@ -150,7 +150,7 @@ namespace FentaRix
             try
             {
                 // A null nIBS2RKVVG ends the print with no message to the user.
-                if (this.nIBS2RKVVG == null)
+                if (this.bluetoothAdapter == null)
                 {
                     return false;
                 }

@@ -156,7 +156,7 @@ namespace FentaRix
 
                 // Runs only after every copy has been sent. Any exception in the loop skips it and
                 // shows the error message instead.
-                oolSsGDVeF?.Invoke(null, null);
+                Print_AfterRun?.Invoke(null, null);
                 Global_Variables.FunctionSet.MessgeError(null, null, "The print is complete", "", "Done", false);
             }
             catch
