@@ -49,7 +49,7 @@ namespace FentaRix
                 {
                     // Legacy scheme: the inner helper runs first, then the outer one with argument
                     // 3; Decrypt must undo them in the opposite order.
-                    return PWVS3XJKSr(b8ISjc5l3b(ColumnValue), 3); //加密
+                    return ApplySubstitution(DesEncrypt(ColumnValue), 3); //加密
                 }
             }
         }
@@ -87,7 +87,7 @@ namespace FentaRix
                 }
                 else
                 {
-                    return h2uS8kCdCO(TIgSfMlXhj(ColumnValue, 3));
+                    return DesDecrypt(RemoveSubstitution(ColumnValue, 3));
                 }
             }
 

@@ -58,7 +58,7 @@ namespace FentaRix
                         }
                         else
                         {
-                            Data.Rows[i - 1][list[j - 1]] = PWVS3XJKSr(b8ISjc5l3b(str), (Convert.ToInt32(Data.Rows[i - 1][le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(10188)]) + j) % 9);
+                            Data.Rows[i - 1][list[j - 1]] = ApplySubstitution(DesEncrypt(str), (Convert.ToInt32(Data.Rows[i - 1][le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(10188)]) + j) % 9);
                         }
                     }
                 }
@@ -108,7 +108,7 @@ namespace FentaRix
                     }
                     else
                     {
-                        Dr[list[i - 1]] = PWVS3XJKSr(b8ISjc5l3b(str), (Convert.ToInt32(Dr[le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(10188)]) + i) % 9);
+                        Dr[list[i - 1]] = ApplySubstitution(DesEncrypt(str), (Convert.ToInt32(Dr[le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(10188)]) + i) % 9);
                     }
                 }
             }
@@ -158,7 +158,7 @@ namespace FentaRix
                         }
                         else
                         {
-                            Data.Rows[i - 1][Strs[j - 1]] = DesDecrypt(TIgSfMlXhj(decValue, (Convert.ToInt32(Data.Rows[i - 1][le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(10188)]) + j) % 9));
+                            Data.Rows[i - 1][Strs[j - 1]] = DesDecrypt(RemoveSubstitution(decValue, (Convert.ToInt32(Data.Rows[i - 1][le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(10188)]) + j) % 9));
                         }
                     }
                 }
@@ -208,7 +208,7 @@ namespace FentaRix
                     }
                     else
                     {
-                        Dr[Strs[i - 1]] = DesDecrypt(TIgSfMlXhj(decValue, (Convert.ToInt32(Dr[le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(10188)]) + i) % 9));
+                        Dr[Strs[i - 1]] = DesDecrypt(RemoveSubstitution(decValue, (Convert.ToInt32(Dr[le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(10188)]) + i) % 9));
                     }
                 }
             }
