@@ -18,7 +18,7 @@ using FentaRix;
 using FunctionSet = FentaRix.Global_Variables.FunctionSet;
 
 
-namespace LandeRio
+namespace XH_Bill
 {
     public partial class Bill_Activity : Activity
     {

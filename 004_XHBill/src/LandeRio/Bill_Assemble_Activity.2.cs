@@ -17,7 +17,7 @@ using Android.Views;
 using static FentaRix.Global_Variables;
 using FentaRix;
 
-namespace LandeRio
+namespace XH_Bill
 {
     public partial class Bill_Assemble_Activity : Activity
     {

@@ -12,7 +12,7 @@ using static FentaRix.Global_Variables;
 using Android.Bluetooth;
 using System.Data.SqlClient;
 
-namespace LandeRio
+namespace XH_Bill
 {
     public partial class Bill_Assemble_Activity : Activity
     {

@@ -6,7 +6,7 @@ using Android.Content;
 using Android.Widget;
 using Android.Runtime;
 using System.Threading.Tasks;
-namespace LandeRio
+namespace XH_Bill
 {
     /// <summary>
     /// 装配工单的界面,只是使用同两个表,不使用界面,

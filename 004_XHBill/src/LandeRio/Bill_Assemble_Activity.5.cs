@@ -9,7 +9,7 @@ using Android.Views.InputMethods;
 using Android.Widget;
 
 
-namespace LandeRio
+namespace XH_Bill
 {
 	[Activity(Label = "单据管理", Icon = "@drawable/Bill")]
 	public partial class Bill_Assemble_Activity : Activity

@@ -11,7 +11,7 @@ using FentaRix;
 using static FentaRix.Global_Variables;
 using static FentaRix.Struct_Class;
 
-namespace LandeRio
+namespace XH_Bill
 {
     public partial class Bill_Assemble_Activity : Activity
     {

@@ -12,7 +12,7 @@ using Java.Lang;
 using System;
 using System.Data;
 
-namespace LandeRio
+namespace XH_Bill
 {
     /// <summary>
     /// 验单引用

@@ -16,7 +16,7 @@ using Android.Net;
 using FentaRix;
 using static FentaRix.Global_Variables;
 
-namespace LandeRio
+namespace XH_Bill
 {
     public partial class Bill_Check_Activity : Activity
     {

@@ -14,7 +14,7 @@ using Android.Views;
 using Android.Widget;
 using FentaRix;
 using static FentaRix.Global_Variables;
-namespace LandeRio
+namespace XH_Bill
 {
     /// <summary>
     /// FTP下载

@@ -40,7 +40,7 @@ using Java.Lang;
 using FentaRix;
 using static FentaRix.Global_Variables;
 
-namespace LandeRio
+namespace XH_Bill
 {
     /// <summary>
     /// Row adapter for the product list and also its own scroll listener: rows load images only

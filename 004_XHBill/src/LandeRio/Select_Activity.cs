@@ -21,7 +21,7 @@ using TextView = Android.Widget.TextView;
 using Thread = System.Threading.Thread;
 using FentaRix;
 using static FentaRix.Struct_Class;
-namespace LandeRio
+namespace XH_Bill
 {
     [Activity(Label = "查询选择", Icon = "@drawable/Select")]
     public class Select_Activity : Activity

@@ -15,7 +15,7 @@ using Android.Views.InputMethods;
 using Android.Graphics.Drawables;
 using FentaRix;
 using Com.Daldavex.Widget;
-namespace LandeRio
+namespace XH_Bill
 {
 	[Activity(Label = "查询选择", Icon = "@drawable/Select")]
 	public class Select_Image_Activity : Activity

@@ -15,7 +15,7 @@ using Mono.Data.Sqlite;
 using FentaRix;
 using Android.Views.InputMethods;
 
-namespace LandeRio
+namespace XH_Bill
 {
     [Activity(Label = "数据库参数")]
     public class ServerSet_Activity : Activity
