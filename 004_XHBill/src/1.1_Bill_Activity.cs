@@ -19,7 +19,9 @@ using System.Threading;
 
 namespace XH_Bill
 {
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Activity.cs
     [Activity(Label = "单据管理", Icon = "@drawable/Bill")]
+#endif
     public partial class Bill_Activity : Activity
     {
 
@@ -147,7 +149,9 @@ namespace XH_Bill
         {
             Print();
         }
+#if REPEATED_MEMBER // declared in Bill_Activity.cs
         bool IsCheck_IsPDA;
+#endif
 
         /// <summary>
         /// Prints the current bill, passing Select_SeedID both as the record key and as NewOrder.

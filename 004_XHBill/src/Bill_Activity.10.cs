@@ -23,7 +23,9 @@ using Android.Content.PM;
 
 namespace XH_Bill
 {
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Activity.cs
     [Activity(Label = "单据管理", Icon = "@drawable/Bill")]
+#endif
     public partial class Bill_Activity : Activity
     {
         #region 生成M表自定义控件列表

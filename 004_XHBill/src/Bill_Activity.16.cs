@@ -16,7 +16,9 @@ using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Activity.cs
     [Activity(Label = "单据管理", Icon = "@drawable/Bill")]
+#endif
     public partial class Bill_Activity : Activity
     {
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -14,10 +14,13 @@ namespace XH_Bill
     /// <summary>
     /// 单据管理
     /// </summary>
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Activity.cs
     [Activity(Label = "单据管理", Icon = "@drawable/Bill")]
+#endif
     public partial class Bill_Activity : Activity
     {
         #region--录入界面控件.....
+#if REPEATED_MEMBER // declared in Bill_Activity.cs
         protected CtrlMessage Ctrl_D_AllocationPrice;
         protected CtrlMessage Ctrl_D_OriginalPrice;
         protected CtrlMessage Ctrl_D_CostPrice;
@@ -61,6 +64,7 @@ namespace XH_Bill
         protected CtrlMessage Ctrl_D_Obj3;
         protected CtrlMessage Ctrl_D_Obj4;
         protected CtrlMessage Ctrl_D_Obj5;
+#endif
         #endregion
 
         #region--设置录入界面控件--

@@ -15,9 +15,12 @@ using static FentaRix.Global_Variables;
 
 namespace XH_Bill
 {
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Activity.cs
     [Activity(Label = "单据管理", Icon = "@drawable/Bill")]
+#endif
     public partial class Bill_Activity : Activity
     {
+#if REPEATED_MEMBER // declared in Bill_Activity.cs
         /// <summary>
         /// 商品数量
         /// </summary>
@@ -31,6 +34,7 @@ namespace XH_Bill
         /// 扫码输入
         /// </summary>
         protected CheckBox Check_Barcode;
+#endif
         /// <summary>
         /// 设置字段值
         /// </summary>
@@ -281,11 +285,13 @@ namespace XH_Bill
                 }
             }
         }
+#if REPEATED_MEMBER // declared in Bill_Activity.34.cs
         protected List<CtrlMessage> M_CtrlList;
         protected List<CtrlMessage> D_CtrlList;
         protected string BillName;
         protected string Bill_TypeID;
         public DataTable D_DataTable;
+#endif
 
         /// <summary>
         /// 是否匹配商品

@@ -24,7 +24,9 @@ using Java.Util.Jar;
 
 namespace XH_Bill
 {
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Activity.cs
    [Activity(Label = "单据管理", Icon = "@drawable/Bill")]
+#endif
     public partial class Bill_Activity : Activity
     {
         #region 绑定

@@ -12,9 +12,12 @@ namespace XH_Bill
     using static FentaRix.Struct_Class;
     using FentaRix;
 
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Activity.cs
     [Android.App.Activity(Label="单据管理", Icon="@drawable/Bill")]
+#endif
     public partial class Bill_Activity : Activity
     {
+#if REPEATED_MEMBER // declared in Bill_Activity.cs and Bill_Activity.34.cs
         protected FentaRix.Struct_Class.CtrlMessage Ctrl_Bill_Client;
         protected FentaRix.Struct_Class.CtrlMessage Ctrl_D_BarCode;
         public Android.Net.Wifi.WifiManager.WifiLock mWifiLock;
@@ -39,6 +42,7 @@ namespace XH_Bill
         protected System.Data.DataRow D_SqlRow;
         public System.Data.DataTable M_DataTable;
         public System.Data.DataTable D_DataTable;
+#endif
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Create_DataTable()

@@ -18,7 +18,9 @@ using Mono.Data.Sqlite;
 
 namespace XH_Bill
 {
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Assemble_Activity.cs
     [Activity(Label = "单据管理", Icon = "@drawable/Bill")]
+#endif
     public partial class Bill_Assemble_Activity : Activity
     {
         private void Save_Bill(Activity e)

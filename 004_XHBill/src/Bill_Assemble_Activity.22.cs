@@ -21,11 +21,14 @@ namespace XH_Bill
     /// <summary>
     /// 产品组装界面
     /// </summary>
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Assemble_Activity.cs
     [Activity(Label = "单据管理",Icon = "@drawable/Bill")]
+#endif
     public partial class Bill_Assemble_Activity:Activity
     {
         #region 变量
 
+#if REPEATED_MEMBER // declared in Bill_Assemble_Activity.cs and Bill_Assemble_Activity.26.cs
         // 单别编号
         protected CtrlMessage Ctrl_Bill_Stock;
         // 单位名
@@ -49,6 +52,7 @@ namespace XH_Bill
         protected string D_GoodsID_ColumnName;
         // 换算率单元格名
         protected string URate_ColumnName;
+#endif
 
         #endregion
 

@@ -14,9 +14,11 @@ using static FentaRix.Struct_Class;
 
 namespace XH_Bill
 {
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Assemble_Activity.cs
     [Activity(
       Label = "单据管理",
       Icon = "@drawable/Bill")]
+#endif
     public partial class Bill_Assemble_Activity : Activity
     {
         #region===长按删除行数据三个方法,还是包装性质的
@@ -333,6 +335,7 @@ namespace XH_Bill
         #endregion
 
         #region  ============主控件事件实际逻辑，需保留旧的兼容==============
+#if REPEATED_MEMBER // SaveComplete(params object[]) in LandeRio/Bill_Assemble_Activity.3.cs is the fuller version
         /// <summary>
         /// 对话型窗口，单据保存完成后的回报，如果自由发挥可以屏蔽，替代类里面有处理，这样做就是为了兼容旧程序版本
         /// 保存完成后直接切换到主控件行，弹出打印选项框，关闭页面！
@@ -396,6 +399,7 @@ namespace XH_Bill
                 Mydialog.Show();
             }
         }
+#endif
         #endregion
 
         #region==== 事件触发方式,不确定是否后台运行,暂时采用UI触发模式=====
@@ -408,6 +412,7 @@ namespace XH_Bill
                      Auto_Bill_Class.Auto_UpdateBill(context, true);
                  });
         }
+#if REPEATED_MEMBER // Print_Bill_PC in LandeRio/Bill_Assemble_Activity.3.cs is the fuller version
         /// <summary>
         ///打印事件
         /// </summary>
@@ -427,6 +432,7 @@ namespace XH_Bill
                 return;
             }
         }
+#endif
         #endregion
 
         #region  电脑端保存

@@ -21,7 +21,9 @@ using Color = Android.Graphics.Color;
 
 namespace XH_Bill
 {
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Assemble_Activity.cs
     [Activity(Label = "单据管理", Icon = "@drawable/Bill")]
+#endif
     public partial class Bill_Assemble_Activity : Android.App.Activity
     {
         #region 定义变量
@@ -33,7 +35,9 @@ namespace XH_Bill
         private bool CT_Auto_Row;
 
         #region 左菜单
+#if REPEATED_MEMBER // declared in Bill_Assemble_Activity.cs
         protected EditText EText_Barcode;
+#endif
 
         private TextView TView_LeftMenu_Name;
         /// <summary>
@@ -47,15 +51,19 @@ namespace XH_Bill
         /// </summary>
         private string BillNumber;
          
+#if REPEATED_MEMBER // declared in Bill_Assemble_Activity.26.cs
         protected string BillName;
         /// <summary>
         /// 设置右菜单高度
         /// </summary>
         public int Right_Menu_Ctrl_Height;
+#endif
 
         #region 右菜单变量
 
+#if REPEATED_MEMBER // declared in Bill_Assemble_Activity.26.cs
         public List<object> Right_Menu_CtrlList;
+#endif
 
         #endregion
 

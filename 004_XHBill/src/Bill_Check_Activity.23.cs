@@ -14,8 +14,11 @@ namespace XH_Bill {
     /// <summary>
     /// 验查单的扫描
     /// </summary>
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Check_Activity.cs
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]
+#endif
     public partial class Bill_Check_Activity : Activity {
+#if REPEATED_MEMBER // declared in Bill_Check_Activity.cs and Bill_Check_Activity.33.cs
         /// <summary>
         /// 数量控件
         /// </summary>
@@ -32,8 +35,10 @@ namespace XH_Bill {
         /// 源单据名称
         /// </summary>
         protected string Source_BillName = "";
+#endif
 
         #region 继承父类验单的变量及函数
+#if REPEATED_MEMBER // declared in Bill_Check_Activity.33.cs
         /// <summary>
         /// 存储主表控件信息列表
         /// </summary>
@@ -54,6 +59,7 @@ namespace XH_Bill {
 
         public DataTable D_DataTable_Source;
         public DataTable D_DataTable;
+#endif
 
         /// <summary>
         /// 返回经过累加的商品数据

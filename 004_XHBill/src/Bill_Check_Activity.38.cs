@@ -17,7 +17,9 @@ using System.Diagnostics;
 using static FentaRix.Global_Variables;
 namespace XH_Bill
 {
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Check_Activity.cs
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]
+#endif
     public partial class Bill_Check_Activity : Activity
     {
         /// <summary>
@@ -243,6 +245,7 @@ namespace XH_Bill
                 FunctionSet.MessgeError(this, er, "", "拆单不发起", this.BillName + "");
             }
         }
+#if REPEATED_MEMBER // Left_Menu_Set() in Bill_Check_Activity.9.cs is the one the screen's flow uses (XML BillSet menu, Left_Menu_Button_Add/Left_Btn_Click, as in Bill_Activity.4.cs)
         /// <summary>
         /// 加载本地菜单
         /// </summary>
@@ -453,6 +456,7 @@ namespace XH_Bill
             }
             (Menu_Add_ListView3.Adapter as ListCheckAdapter).NotifyDataSetChanged();
         }
+#endif
         /// <summary>
         /// 打印
         /// </summary>

@@ -13,7 +13,9 @@ using FentaRix;
 
 namespace XH_Bill
 {
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Check_Activity.cs
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]
+#endif
     public partial class Bill_Check_Activity : Activity
     {
         #region 主方法

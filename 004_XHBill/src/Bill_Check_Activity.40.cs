@@ -36,8 +36,10 @@ using Java;
 
 namespace XH_Bill
 {
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Check_Activity.cs
     [Activity(Label = "验单引用",
            Icon = "@drawable/CheckBill")]
+#endif
     public partial class Bill_Check_Activity : Activity
     {
         private sealed partial class ct

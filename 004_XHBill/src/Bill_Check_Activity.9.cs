@@ -18,22 +18,28 @@ using static FentaRix.Global_Variables;
 
 namespace XH_Bill
 {
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Check_Activity.cs
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]  //设置图片路径
+#endif
      public partial class Bill_Check_Activity : Activity
     {
         private IBill_Check_Activity m_bill_check_activity;  // 定义单据 接口变量
 
         private bool CheckBarcodeValue = false;
         private bool CheckScan = false;
+#if REPEATED_MEMBER // declared in Bill_Check_Activity.cs
         protected EditText EText_Barcode;  // barcode
         protected TextView D_TextView1;  //仓库等提示
+#endif
 
         //保存面板声明
         private LinearLayout Left_Menu_Ctrl_View;
         private string IDValue;
+#if REPEATED_MEMBER // declared in Bill_Check_Activity.33.cs
         public string BillName;
         public int Right_Menu_Ctrl_Height;
         public List<object> Right_Menu_CtrlList;
+#endif
 
         private DataSet dstr_Tables;
 

@@ -11,7 +11,9 @@ using Android.Widget;
 
 namespace XH_Bill
 {
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Assemble_Activity.cs
 	[Activity(Label = "单据管理", Icon = "@drawable/Bill")]
+#endif
 	public partial class Bill_Assemble_Activity : Activity
 	{
 		#region //扫描后的界面处理

@@ -17,7 +17,9 @@ namespace XH_Bill
     /// <summary>
     /// 验单引用
     /// </summary>
+#if REPEATED_MEMBER // repeat of the [Activity] on Bill_Check_Activity.cs
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]
+#endif
     public partial class Bill_Check_Activity : Activity
     {
         /// <summary>
