@@ -12,7 +12,9 @@ using FentaRix;
 namespace XH_Bill
 {
     // 版本状态（同步中、退出中等情况下不能按“返回”键）
+#if REPEATED_MEMBER // DiffStat is defined in DiffStat.cs (None, Error, Success, Exit: the values the code uses)
     enum DiffStat { Loading, Exit }
+#endif
 
     /// <summary>
     /// “版本差异处理”页面类
