@@ -1,0 +1,199 @@
+// Resource ids that 004_XHBill (helper p004) uses and no designer class held; values from the range 0x7f0f2000..
+namespace AndroidSystem
+{
+	public partial class Resource
+	{
+		public partial class Drawable
+		{
+			public const int Btn_FixBack = 0x7f0f2000;
+			public const int Ctrl_Frame = 0x7f0f2001;
+			public const int DelEntry = 0x7f0f2002;
+			public const int HandEntry = 0x7f0f2003;
+			public const int SelectEntry = 0x7f0f2004;
+			public const int info = 0x7f0f2005;
+		}
+		public partial class Id
+		{
+			public const int Btn_Enter = 0x7f0f2006;
+			public const int Edit_Barcode = 0x7f0f2007;
+			public const int Erorr_Btn_Off = 0x7f0f2008;
+			public const int ListView_Barcode = 0x7f0f2009;
+			public const int Reprint = 0x7f0f200a;
+			public const int TextView_Titile = 0x7f0f200b;
+			public const int Titlt_Content = 0x7f0f200c;
+			public const int button1 = 0x7f0f200d;
+			public const int button2 = 0x7f0f200e;
+			public const int txtInfo = 0x7f0f200f;
+		}
+		public partial class Layout
+		{
+			public const int CustomToastLayout = 0x7f0f2010;
+			public const int Dialog_Titile_Barcode_Query = 0x7f0f2011;
+			public const int Dialog_Titile_Barcode_Query_Content = 0x7f0f2012;
+			public const int ListDrawable = 0x7f0f2013;
+		}
+		public partial class String
+		{
+			public const int Activity_Frm_SeetingNetWork_CE = 0x7f0f2014;
+			public const int AlertDialog_Description = 0x7f0f2015;
+			public const int AlertDialog_FK_DTable = 0x7f0f2016;
+			public const int AlertDialog_FTP_Cannot_FTP = 0x7f0f2017;
+			public const int AlertDialog_FTP_Check_Zip = 0x7f0f2018;
+			public const int AlertDialog_FTP_Coming_Down = 0x7f0f2019;
+			public const int AlertDialog_FTP_DTable_Count = 0x7f0f201a;
+			public const int AlertDialog_FTP_DTable_Count1 = 0x7f0f201b;
+			public const int AlertDialog_FTP_DTable_Tips = 0x7f0f201c;
+			public const int AlertDialog_FTP_Default = 0x7f0f201d;
+			public const int AlertDialog_FTP_Down1 = 0x7f0f201e;
+			public const int AlertDialog_FTP_Down2 = 0x7f0f201f;
+			public const int AlertDialog_FTP_Error_Down = 0x7f0f2020;
+			public const int AlertDialog_FTP_IsChange = 0x7f0f2021;
+			public const int AlertDialog_FTP_Pro = 0x7f0f2022;
+			public const int AlertDialog_FTP_Zip_Title = 0x7f0f2023;
+			public const int AlertDialog_FTP_Zip_UNZIP = 0x7f0f2024;
+			public const int AlertDialog_FTP_unZipping = 0x7f0f2025;
+			public const int AlertDialog_FTP_unZipping_List = 0x7f0f2026;
+			public const int AlertDialog_NameTable = 0x7f0f2027;
+			public const int AlertDialog_RelationTable = 0x7f0f2028;
+			public const int AlertDialog_StateTable = 0x7f0f2029;
+			public const int AlertDialog_TIP = 0x7f0f202a;
+			public const int AlertDialog_Wait_Nodata = 0x7f0f202b;
+			public const int Auto_Thread_Message_100 = 0x7f0f202c;
+			public const int Auto_Thread_Message_101 = 0x7f0f202d;
+			public const int Auto_Thread_Message_102 = 0x7f0f202e;
+			public const int Auto_Thread_Message_103 = 0x7f0f202f;
+			public const int Auto_Thread_Message_104 = 0x7f0f2030;
+			public const int Auto_Thread_Message_105 = 0x7f0f2031;
+			public const int Auto_Thread_Message_115 = 0x7f0f2032;
+			public const int BillName = 0x7f0f2033;
+			public const int BillXMLID = 0x7f0f2034;
+			public const int Bill_35Message = 0x7f0f2035;
+			public const int Bill_43Message = 0x7f0f2036;
+			public const int Bill_44Message = 0x7f0f2037;
+			public const int Bill_57Message = 0x7f0f2038;
+			public const int Bill_Assemble_Activity100 = 0x7f0f2039;
+			public const int Bill_Assemble_Activity110 = 0x7f0f203a;
+			public const int Bill_Assemble_Activity120 = 0x7f0f203b;
+			public const int Bill_Assemble_Activity130 = 0x7f0f203c;
+			public const int Bill_Assemble_Activity140 = 0x7f0f203d;
+			public const int Bill_Assemble_Activity150 = 0x7f0f203e;
+			public const int Bill_Assemble_Activity160 = 0x7f0f203f;
+			public const int Bill_Assemble_Activity170 = 0x7f0f2040;
+			public const int Bill_Assemble_Activity180 = 0x7f0f2041;
+			public const int Bill_Check_Text_ErrorIs = 0x7f0f2042;
+			public const int Bill_Check_Text_FastBarcode_OK = 0x7f0f2043;
+			public const int Bill_Check_Text_FastBarcode_Title = 0x7f0f2044;
+			public const int Bill_Check_Text_IsCheckAll = 0x7f0f2045;
+			public const int Bill_Check_Text_KnowIt = 0x7f0f2046;
+			public const int Bill_Comm_RefreshData = 0x7f0f2047;
+			public const int Bill_Prompt_1 = 0x7f0f2048;
+			public const int Btn_Cancel = 0x7f0f2049;
+			public const int Btn_Login = 0x7f0f204a;
+			public const int Btn_Modif = 0x7f0f204b;
+			public const int Btn_OK = 0x7f0f204c;
+			public const int CE_Activity_FTP_Down_Error_CE = 0x7f0f204d;
+			public const int Cancel = 0x7f0f204e;
+			public const int ComBox_CtrlIndex = 0x7f0f204f;
+			public const int DealInformation = 0x7f0f2050;
+			public const int Edit_ImgField = 0x7f0f2051;
+			public const int FTP_Down_Up_1 = 0x7f0f2052;
+			public const int Function_PromptMessage = 0x7f0f2053;
+			public const int Global_ButtonTextCancel = 0x7f0f2054;
+			public const int Global_MSGTitle = 0x7f0f2055;
+			public const int Information = 0x7f0f2056;
+			public const int IsBill = 0x7f0f2057;
+			public const int IsImage = 0x7f0f2058;
+			public const int IsMCtrl = 0x7f0f2059;
+			public const int LP = 0x7f0f205a;
+			public const int List_CustomColumn = 0x7f0f205b;
+			public const int MainActivity_Text_Warning = 0x7f0f205c;
+			public const int Message_Dialog_Title = 0x7f0f205d;
+			public const int OpenIsMatch = 0x7f0f205e;
+			public const int OpenIsMatchHeadID = 0x7f0f205f;
+			public const int RP = 0x7f0f2060;
+			public const int Record_PrintTitle = 0x7f0f2061;
+			public const int ReturnID = 0x7f0f2062;
+			public const int ShowCheckBox = 0x7f0f2063;
+			public const int ShowField = 0x7f0f2064;
+			public const int ShowText = 0x7f0f2065;
+			public const int Text_Exit = 0x7f0f2066;
+			public const int Text_No = 0x7f0f2067;
+			public const int Text_Yes = 0x7f0f2068;
+			public const int Title = 0x7f0f2069;
+			public const int URate_ColumnName = 0x7f0f206a;
+			public const int URate_UnitID = 0x7f0f206b;
+			public const int URate_UnitName = 0x7f0f206c;
+			public const int XhActivity_Pnd_AlertDialog_Error_Path = 0x7f0f206d;
+			public const int XhActivity_Public_AlertDialog_Error = 0x7f0f206e;
+			public const int alias = 0x7f0f206f;
+			public const int cancel = 0x7f0f2070;
+			public const int chooseall = 0x7f0f2071;
+			public const int dialog_OK = 0x7f0f2072;
+			public const int dialog_cancel = 0x7f0f2073;
+			public const int dialog_title = 0x7f0f2074;
+			public const int field = 0x7f0f2075;
+			public const int gtval = 0x7f0f2076;
+			public const int printer = 0x7f0f2077;
+			public const int ret_t_Field = 0x7f0f2078;
+			public const int ret_t_Text = 0x7f0f2079;
+			public const int ret_t_str = 0x7f0f207a;
+			public const int share_Bill_Mange = 0x7f0f207b;
+			public const int share_Mang = 0x7f0f207c;
+			public const int str = 0x7f0f207d;
+			public const int str100 = 0x7f0f207e;
+			public const int str101 = 0x7f0f207f;
+			public const int str102 = 0x7f0f2080;
+			public const int str103 = 0x7f0f2081;
+			public const int str104 = 0x7f0f2082;
+			public const int str105 = 0x7f0f2083;
+			public const int str106 = 0x7f0f2084;
+			public const int str107 = 0x7f0f2085;
+			public const int str108 = 0x7f0f2086;
+			public const int str109 = 0x7f0f2087;
+			public const int str11 = 0x7f0f2088;
+			public const int str110 = 0x7f0f2089;
+			public const int str111 = 0x7f0f208a;
+			public const int str112 = 0x7f0f208b;
+			public const int str113 = 0x7f0f208c;
+			public const int str114 = 0x7f0f208d;
+			public const int str115 = 0x7f0f208e;
+			public const int str17 = 0x7f0f208f;
+			public const int str26 = 0x7f0f2090;
+			public const int str29 = 0x7f0f2091;
+			public const int str3 = 0x7f0f2092;
+			public const int str39 = 0x7f0f2093;
+			public const int str55 = 0x7f0f2094;
+			public const int str56 = 0x7f0f2095;
+			public const int str57 = 0x7f0f2096;
+			public const int str58 = 0x7f0f2097;
+			public const int str6 = 0x7f0f2098;
+			public const int str64 = 0x7f0f2099;
+			public const int str65 = 0x7f0f209a;
+			public const int str66 = 0x7f0f209b;
+			public const int str70 = 0x7f0f209c;
+			public const int str75 = 0x7f0f209d;
+			public const int str77 = 0x7f0f209e;
+			public const int str78 = 0x7f0f209f;
+			public const int str8 = 0x7f0f20a0;
+			public const int str80 = 0x7f0f20a1;
+			public const int str81 = 0x7f0f20a2;
+			public const int str82 = 0x7f0f20a3;
+			public const int str83 = 0x7f0f20a4;
+			public const int str84 = 0x7f0f20a5;
+			public const int str85 = 0x7f0f20a6;
+			public const int str86 = 0x7f0f20a7;
+			public const int str87 = 0x7f0f20a8;
+			public const int str88 = 0x7f0f20a9;
+			public const int str89 = 0x7f0f20aa;
+			public const int str90 = 0x7f0f20ab;
+			public const int str91 = 0x7f0f20ac;
+			public const int str94 = 0x7f0f20ad;
+			public const int str95 = 0x7f0f20ae;
+			public const int str96 = 0x7f0f20af;
+			public const int str97 = 0x7f0f20b0;
+			public const int str98 = 0x7f0f20b1;
+			public const int str99 = 0x7f0f20b2;
+			public const int text = 0x7f0f20b3;
+		}
+	}
+}
