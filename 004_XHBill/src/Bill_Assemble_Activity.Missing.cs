@@ -1,13 +1,67 @@
+using System.Collections.Generic;
+using System.Data;
 using Android.App;
+using Android.Views;
+using Android.Widget;
+using FentaRix;
 
 namespace XH_Bill
 {
     // Members of Bill_Assemble_Activity that the code uses under a name no file declares, worked out from their callers.
+    // Where Bill_Assemble_Activity.cs declares the same view under a plain name (same layout id, same use), the other
+    // name refers to that field (ref-returning property, so that ref arguments and assignments reach it).
     public partial class Bill_Assemble_Activity : Activity
     {
         /// <summary>
         /// 单据扩展接口 (the hook object kept in Edit_Bill2, set in OnCreate when the subclass implements IBill2_Activity)
         /// </summary>
         private IBill2_Activity p1MGuH9p5u { get { return Edit_Bill2; } }
+
+        /// <summary>侧滑容器 (Resource.Id.BillContainer)</summary>
+        private ref BillContainer cyUGPZVuWH => ref Bill_Container;
+        /// <summary>右 设置菜单 (Resource.Id.Bill_Right_Set)</summary>
+        private ref LinearLayout zDHG0mK9Iv => ref Right_Menu_Layout;
+        /// <summary>单据标题 (Resource.Id.BillCheck_Title_TextView)</summary>
+        private ref TextView L8GGDvNPXU => ref Title_TextView;
+        /// <summary>选择商品 分组按钮 (Resource.Id.BillCheck_D_Btn)</summary>
+        private ref ImageButton BFXGCjc24H => ref btnBarcode;
+
+        /// <summary>页签名称 (OnCreate_Before may rename the two tabs)</summary>
+        private string qVAGWeXLMt = "";
+        private string JErGT5m0Kh = "";
+        /// <summary>左侧菜单 (XML menu)</summary>
+        private DataSet nAPGZCujx8;
+        /// <summary>当前扫描的条码</summary>
+        private string CTsGmMLqKa = "";
+        /// <summary>条码查询字段 and the scan-mode flags of the settings menu</summary>
+        private string JlCGKVPf0K = "";
+        private bool GLcGva73pH = false;
+        private bool FHYGOd7EiI = false;
+        /// <summary>价格计算进行中 (stops the recursive call)</summary>
+        private bool HmSGBRtC4F = false;
+        /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>
+        private bool gDjGodcubE = false;
+        /// <summary>单头/单身 "IgInsertOnly" settings</summary>
+        protected bool G0GGf2xjEU = false;
+        protected bool woFGMOoal8 = false;
+        /// <summary>保存进行中</summary>
+        private bool ofjG15BASG = false;
+        /// <summary>单身/单头 关联字段 lists and the upper-cased detail columns from them</summary>
+        private string jhtGRyyXxC = "";
+        private string VxfGgqN4PC = "";
+        private List<string> vN6G4djIoF = new List<string>();
+        /// <summary>单据状态字段 (M_SqlRow "UId_Columns")</summary>
+        private string dklGtnjiAI = "";
+        /// <summary>账存库存 label</summary>
+        private TextView oexGVAmna1;
+        /// <summary>单身 下拉/文本按钮 选择按钮 (set while building the detail controls)</summary>
+        private Button YZkGdHgSVb;
+        private Button J7PGLV8lHf;
+        /// <summary>单身控件区 (moved between the two detail tabs)</summary>
+        private LinearLayout QgQG8Fn8k9;
+        /// <summary>Reference view whose margins are subtracted from the control widths</summary>
+        private View SSmGYlerxt;
+        /// <summary>圆整方式 value shown in the settings</summary>
+        private string Tc7GiqdDyR = "";
     }
 }

@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.Data;
 using Android.App;
 using Android.Content;
+using Android.Widget;
+using FentaRix;
 
 namespace XH_Bill
 {
@@ -11,6 +14,50 @@ namespace XH_Bill
         /// 定义单据 接口变量 (set in OnCreate when the subclass implements IBill_Check_Activity; kept in m_bill_check_activity)
         /// </summary>
         private IBill_Check_Activity jMy97ydtnL { get { return m_bill_check_activity; } set { m_bill_check_activity = value; } }
+
+        /// <summary>Refer: the hook object (AddGoodsList_Last), the same as m_bill_check_activity</summary>
+        private IBill_Check_Activity Refer { get { return m_bill_check_activity; } }
+
+        // Views that OnCreate (Bill_Check_Activity.2.cs) looks up under these names; Bill_Check_Activity.cs declares
+        // them under plain names in the same order (container, title, left/right buttons, right/left set layouts,
+        // detail content layout).
+        private ref BillContainer ASCpWy3oWT => ref billContainer;
+        private ref BillContainer Slide_Layout => ref billContainer;
+        private ref TextView rXvp9p9xie => ref titleTextView;
+        private ref Button vKjppK67yn => ref button1;
+        private ref Button o7ppwRYrE4 => ref button2;
+        private ref LinearLayout cibpTBPunb => ref layout1;
+        private ref LinearLayout mlupuOkhII => ref layout2;
+        private ref LinearLayout O4MpROOafU => ref layout3;
+        /// <summary>选择商品 分组按钮 (Resource.Id.BillCheck_D_Btn)</summary>
+        private ImageButton t5opGxYTWq;
+        /// <summary>单身 下拉/文本按钮 选择按钮 (set by Set_D_Ctrl_Edit)</summary>
+        private Button d9GpeQDwh0;
+        private Button dlWpvpEg0t;
+        /// <summary>引用 / 返回 buttons of the reference mode</summary>
+        private Button btnChecking;
+        private Button Btn_Check_Remove;
+
+        /// <summary>当前扫描的条码</summary>
+        private string pKYpKuvBkB = "";
+        /// <summary>条码查询字段 and its display name</summary>
+        private string mgB9XL20IN = "";
+        private string hHk9zmxH3s = "";
+        /// <summary>扫描条码模式 / 条码规则 / 字体设置 flags of the settings menu</summary>
+        private bool fNh9a6ldwm = false;
+        private bool JLspUUTWI4 = false;
+        private bool sGtffmU71A = false;
+        private bool aftptSHcsv = false;
+        /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>
+        private bool aWRpfaR8cH = false;
+        /// <summary>布局只初始化一次 (0: not yet)</summary>
+        private int YJ3pQnFjCj = 0;
+        /// <summary>验单菜单 (XML) read by the left menu</summary>
+        private DataSet hQdpgee1jj;
+        /// <summary>待加入的商品行 (moved into D_DataTable one at a time)</summary>
+        private List<object> xJ9p4U0Lo2 = new List<object>();
+        /// <summary>拆单 rows cut from the source list</summary>
+        private List<DataRow> D_DataTable_Source_CutList = new List<DataRow>();
 
         /// <summary>
         /// Hidden-string accessor used by the nested helper classes (the table is not in the project).
