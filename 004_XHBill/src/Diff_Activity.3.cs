@@ -49,7 +49,7 @@ namespace XH_Bill
 
                         // PBar is copied before the lambda below, so the UI callback gets this
                         // bill's value and not a later one.
-                        int PBar = diffData.ProgressBar;
+                        ProgressBar PBar = diffData.ProgressBar;
                         // IsLoad marks bills already loaded, so a rerun over the same list does
                         // not fetch them again.
                         if (!diffData.IsLoad)
@@ -199,7 +199,7 @@ namespace XH_Bill
                 {
                     if (!Threadflag) { return; }
                     FentaRix.DiffData diffData = DiffDataList[i];
-                    int PBar = diffData.ProgressBar;
+                    ProgressBar PBar = diffData.ProgressBar;
                     // Errors are caught per bill: the bill is marked Error and the loop goes on to
                     // the next bill. A "qx" cancel instead returns out of the whole method.
                     try
