@@ -18,6 +18,7 @@ namespace XH_Bill_SN
 	[Activity(Label = "单据管理", Icon = "@drawable/Bill")]
 	public partial class Bill_SN_Activity : Activity
 	{
+#if REPEATED_MEMBER // declared again in Bill_SN_Activity.cs / .36.cs (kept there)
 		/// <summary>
 		/// 单据接口
 		/// </summary>
@@ -101,6 +102,7 @@ namespace XH_Bill_SN
 		/// </summary>
 		public List<string[]> FormulaList;
 
+#endif
 		/// <summary>
 		/// 更新商品列表中已有的商品行
 		/// </summary>

@@ -18,11 +18,13 @@ namespace XH_Bill_SN
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]
     public partial class Bill_SN_Check_Activity : Activity
     {
+#if REPEATED_MEMBER // declared again in Bill_SN_Check_Activity.cs / .40.cs (kept there)
         IBill_SN_Check_Activity billCheckHandler;
         public List<CtrlMessage> M_CtrlList;
         public List<CtrlMessage> D_CtrlList;
         public string BillName;
         bool IsDiscountEnabled = false;
+#endif
         // 根据数据行为控件赋值
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void FillControls(DataRow e)

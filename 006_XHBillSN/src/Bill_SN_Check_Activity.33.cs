@@ -19,6 +19,7 @@ namespace XH_Bill_SN
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]
     public partial class Bill_SN_Check_Activity : Activity
     {
+#if REPEATED_MEMBER // declared again in Bill_SN_Check_Activity.cs / .40.cs (kept there)
         IBill_SN_Check_Activity billCheckHandler = null;
         protected CtrlMessage Ctrl_D_BatchNo_ProductDate;
         protected CtrlMessage Ctrl_D_BatchNo_ValidDate;
@@ -38,6 +39,7 @@ namespace XH_Bill_SN
         /// </summary>
         protected string D_Qty_ColumnName = null;
         int SelectedRowIndex = 0;
+#endif
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void Price_ItemSelected(object sender, Android.Widget.AdapterView.ItemClickEventArgs e)
         {

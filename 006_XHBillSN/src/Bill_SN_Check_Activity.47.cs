@@ -415,7 +415,7 @@ namespace XH_Bill_SN
             }
         }
 
-        private sealed class ActivityScope
+        private sealed partial class ActivityScope
         {
             public Button Btn_Sn_BarCodeAdd;
             public string[] SN_CSS;

@@ -26,6 +26,7 @@ namespace XH_Bill_SN
     public partial class Bill_SN_Check_Activity : Activity
     {
         #region 全局变量
+#if REPEATED_MEMBER // declared again in Bill_SN_Check_Activity.cs / .40.cs (kept there)
         protected string CheckerColumnName = "";
         private IBill_SN_Check_Activity billCheckHandler = null;
 
@@ -78,6 +79,7 @@ namespace XH_Bill_SN
         protected DataTable M_DataTable = null;
 
         protected string M_Main_ID = "";
+#endif
 
         #endregion
 
