@@ -3,7 +3,7 @@
 namespace XH_Bill_SN
 {
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
-	public class Resource
+	public partial class Resource
 	{
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		static Resource()
@@ -201,7 +201,7 @@ namespace XH_Bill_SN
 			}
 		}
 		
-		public class Drawable
+		public partial class Drawable
 		{
 			public static int AAA = 2130837504;
 			public static int action_menu = 2130837505;
@@ -492,7 +492,7 @@ namespace XH_Bill_SN
 			}
 		}
 		
-		public class Id
+		public partial class Id
 		{
 			public static int Add_SN_Button_BarCodeAdd = 2131165199;
 			public static int Add_SN_Button_In_Create = 2131165196;
@@ -1635,7 +1635,7 @@ namespace XH_Bill_SN
 			}
 		}
 		
-		public class Layout
+		public partial class Layout
 		{
 			public static int Add_SN_List = 2130903040;
 			public static int Add_SN_List_Check = 2130903041;
@@ -1751,7 +1751,7 @@ namespace XH_Bill_SN
 			}
 		}
 		
-		public class String
+		public partial class String
 		{
 			public static int ApplicationName = 2130968577;
 			public static int Hello = 2130968576;
@@ -1783,7 +1783,7 @@ namespace XH_Bill_SN
 			}
 		}
 		
-		public class Style
+		public partial class Style
 		{
 			public static int MyDialog = 2131099648;
 			
