@@ -26,13 +26,18 @@ namespace MelriVia
         }
     }
 
-    /// <summary>Suffixes of the per-bill "after save" settings (BillName + suffix, value "是").</summary>
+    /// <summary>
+    /// Suffixes of the per-bill "after save" settings (BillName + suffix, value "是"), as the plain bill
+    /// screen reads them (004 Bill_Activity.13.cs): ask before auditing / audit, then the direct PC
+    /// print and the direct Bluetooth print. The FZ code uses ctlsfz_zhxs for all three "ask first"
+    /// settings; it keeps the first of them.
+    /// </summary>
     internal static class Controls
     {
-        public const string ctlsfz_zhxs = "ctlsfz_zhxs";
-        public const string ctlsfz_hxqr = "ctlsfz_hxqr";
-        public const string ctlsfz_pcdy = "ctlsfz_pcdy";
-        public const string ctlsfz_ytdy = "ctlsfz_ytdy";
+        public const string ctlsfz_zhxs = "_IsCheck_Dialog";
+        public const string ctlsfz_hxqr = "_IsCheck";
+        public const string ctlsfz_pcdy = "_IsPrint_Direct";
+        public const string ctlsfz_ytdy = "_IsBluetooth_Direct";
     }
 
     /// <summary>
