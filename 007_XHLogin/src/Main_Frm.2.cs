@@ -214,7 +214,7 @@ namespace XH_Login
                         {
                         }
                     }
-                    else if (animal.LabText == this.JdgHclo55a && FentaRix.Global_Variables.IMain != null)
+                    else if (animal.LabText == this.ExtraMenuItem10 && FentaRix.Global_Variables.IMain != null)
                     {
                         try
                         {

@@ -82,7 +82,7 @@ namespace XH_Login
                             {
                                 // The result flag is cleared before validating, so a rejected
                                 // input leaves it false and the dialog stays open.
-                                Pay_Dialog.IsEDITTEXT_RESULT = false;
+                                Pay_Dialog.IsColse = false;
                                 double money = 0;
                                 // The amount must parse and be strictly positive; "0", "-5" or
                                 // "abc" are rejected.
@@ -99,7 +99,7 @@ namespace XH_Login
                                     Toast.MakeText(this, "请输入正确的收款码", ToastLength.Short).Show();
                                     return;
                                 }
-                                Pay_Dialog.IsEDITTEXT_RESULT = true;
+                                Pay_Dialog.IsColse = true;
                                 Pay_Dialog.Dismiss();
                             });
                             Pay_Dialog.SetButton1("取消", (e, i) => {

@@ -72,7 +72,7 @@ namespace AndroidSystem.Frm_Axml
         void IStartActivity.GoTo_LoginActivity(Context context)
         {
             // Finishing stops Back from returning to this start screen.
-            StartActivity(typeof(AndroidSystem.Frm_Axml.Login_Activity));
+            StartActivity(typeof(AndroidSystem.Login_Activity));
             Finish();
         }
         void IStartActivity.LoginActivity_Before(Context context)
