@@ -9,7 +9,7 @@ namespace XH_Login
         /// </summary>
         protected string ComputerName_Android
         {
-            get { return "Android_" + Global_Variables.CommonVariable.Android_Number; }
+            get { return Global_Variables.CommonVariable.Android_Number; }
         }
     }
 }
