@@ -15,7 +15,6 @@ using FentaRix;
 using static FentaRix.Global_Variables;
 using XH_Bill;
 using XH_Message;
-using static XH_Login.Login_Frm5;
 
 namespace XH_Login
 {

@@ -25,7 +25,7 @@ namespace XH_Login
     /// <summary>
     /// 之前的主界面
     /// </summary>
-    public partial class Main_Frm:Activity
+    public partial class Main_Frm:Android.App.Activity
     {
 
         /// <summary>

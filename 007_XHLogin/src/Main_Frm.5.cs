@@ -25,7 +25,7 @@ using Android.Util;
 
 namespace XH_Login
 {
-    public partial class Main_Frm : Activity
+    public partial class Main_Frm : Android.App.Activity
     {
         /// <summary>
         /// Handles a click on either half of the two-part title bar. GridView1.Tag holds the title

@@ -15,7 +15,6 @@ using Point=Android.Graphics.Point;
 using Android.Telephony;
 
 using FentaRix;
-using sqldb=FentaRix.SqlData.SQLDB;  //这种写法避免了与mono.data中的SqliteDatatable.Sqldatabase冲突
 
 namespace AndroidSystem.ReportMessage
 {

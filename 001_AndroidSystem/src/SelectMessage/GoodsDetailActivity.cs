@@ -11,7 +11,6 @@ using Android.Views;
 using Android.Widget;
 
 using FentaRix;
-using sqldb=FentaRix.SqlData.SQLDB;  //这种写法避免了与mono.data中的SqliteDatatable.Sqldatabase冲突
 using System.Data;
 using XH_Message;
 using AndroidSystem.SoftCode;

@@ -10,7 +10,6 @@ using Android.Views;
 using Android.Widget;
 
 using FentaRix;
-using sqldb=FentaRix.SqlData.SQLDB;  //这种写法避免了与mono.data中的SqliteDatatable.Sqldatabase冲突
 
 namespace AndroidSystem.SelectMessage
 {

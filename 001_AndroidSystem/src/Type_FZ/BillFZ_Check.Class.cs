@@ -15,8 +15,6 @@ using static Android.Widget.TextView;
 using static Android.Views.View;
 using AndroidSystem.Frm_Axml;
 using FentaRix;
-using static XH_Bill.Prints.PrintBill;
-using static XH_Bill.Prints.Print_Method;
 using AndroidSystem.SoftCode;
 #endregion
 namespace AndroidSystem.Type_FZ
