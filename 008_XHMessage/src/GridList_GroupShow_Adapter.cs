@@ -45,10 +45,10 @@ namespace XH_Message
         }
 
         /// <summary>
-        /// 添加一组：组名即数据表名（点击时按表名区分组），组标题显示组名（去掉“数据源”）；
+        /// 添加一组：组标题显示 GroupTitle，组按数据表名区分（表没有名称时以标题为名）；
         /// 每行的名称取 LabColumnName 列，值取 ValueColumnName 列，数值按 Float_Num 位小数显示（-1 不处理）
         /// </summary>
-        public void Add_Group(DataTable SourceTable, string GroupName, string LabColumnName, string ValueColumnName, int Float_Num)
+        public void Add_Group(DataTable SourceTable, string GroupTitle, string LabColumnName, string ValueColumnName, int Float_Num)
         {
             if (SourceTable == null)
             {
@@ -56,14 +56,23 @@ namespace XH_Message
             }
             if (string.IsNullOrEmpty(SourceTable.TableName))
             {
-                SourceTable.TableName = GroupName;
+                SourceTable.TableName = GroupTitle;
             }
-            Items.Add(new GridList_GroupShowType(true, (GroupName ?? "").Replace("数据源", ""), SourceTable));
+            Items.Add(new GridList_GroupShowType(true, GroupTitle, SourceTable));
             foreach (DataRow row in SourceTable.Rows)
             {
                 string Lab = SourceTable.Columns.Contains(LabColumnName) ? row[LabColumnName].ToString() : "";
                 Items.Add(new GridList_GroupShowType(Lab, ValueColumnName, row, Float_Num));
             }
+        }
+
+        /// <summary>
+        /// 删除数据表名为 TableName 的组（标题与各行）
+        /// </summary>
+        public void Del_Group(string TableName)
+        {
+            Items.RemoveAll(item => (item.SourceTable != null && item.SourceTable.TableName == TableName)
+                || (item.SourceRow != null && item.SourceRow.Table.TableName == TableName));
         }
 
         public override int Count
