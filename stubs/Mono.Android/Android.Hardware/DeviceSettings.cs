@@ -25,7 +25,7 @@ namespace Android.Hardware
             services[Context.LocationService] = c => Android.Locations.LocationManager.Instance;
             services[Context.ConnectivityService] = c => Android.Net.ConnectivityManager.Instance;
             services[Context.WifiService] = c => Android.Net.Wifi.WifiManager.Instance;
-            services[Context.VibratorService] = c => Android.OS.Vibrator.Instance;
+            services[Context.VibratorService] = c => new Android.OS.Vibrator();
             services[Context.AudioService] = c => Android.Media.AudioManager.Instance;
             services[Context.UsbService] = c => Android.Hardware.Usb.UsbManager.Instance;
             services[Context.BluetoothService] = c => Android.Bluetooth.BluetoothManager.Instance;
