@@ -34,7 +34,7 @@ namespace XH_Bill
             // outer catch, which shows one error dialog and returns without opening a picker.
             try
             {
-                CommonCtrl _Ctrl = null;
+                Struct_Class.CtrlMessage _Ctrl = null;
                 // The sender must be an EditText whose Tag holds the control index as text; any
                 // other sender or tag makes the cast or the parse throw, and the outer catch
                 // handles it.

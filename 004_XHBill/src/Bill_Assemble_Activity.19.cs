@@ -54,7 +54,7 @@ namespace XH_Bill
             ComBox_CtrlIndex = -1;
             try
             {
-                CtrlAndDataTableObject _Ctrl = null;
+                Struct_Class.CtrlMessage _Ctrl = null;
 
                 EditText tempEditText = (EditText)sender;
 

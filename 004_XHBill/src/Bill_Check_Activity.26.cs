@@ -36,7 +36,7 @@ namespace XH_Bill
             this.ComBox_CtrlIndex = -1;
             try
             {
-                XH_Ctrl Item = null;
+                Struct_Class.CtrlMessage Item = null;
                 EditText Text1 = (EditText)sender;
                 // The tag encodes both the list and the position. Zero or above is an index into
                 // M_CtrlList. A negative tag is mapped into D_CtrlList further down.
