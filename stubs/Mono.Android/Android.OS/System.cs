@@ -1,5 +1,5 @@
 // Stand-in for Android.OS system parts: external storage, build values, clock, and the power service, a plain
-// no-op stand-in (a console host has no screen to keep on). The vibrator is s3's (s3.Extra/Vibrator.cs).
+// no-op stand-in (a console host has no screen to keep on). The vibrator does nothing either.
 using System;
 using Android.App;
 
@@ -54,6 +54,11 @@ namespace Android.OS
         }
     }
 
+    /// <summary>The vibrator service (registered by Android.Hardware.DeviceSettings): no motor here, so it does nothing.</summary>
+    public partial class Vibrator : Java.Lang.Object
+    {
+        public void Vibrate(long[] pattern, int repeat) { }
+    }
 }
 
 namespace Android.OS.Storage
