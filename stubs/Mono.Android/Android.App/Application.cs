@@ -6,11 +6,19 @@ using Android.Views;
 
 namespace Android.App
 {
+    /// <summary>The app's process-wide object: Host makes the app's [Application] class (if it has one) when it
+    /// loads the app and calls its OnCreate on the UI thread, before any activity, as Android does.</summary>
     public partial class Application : ContextWrapper
     {
+        public Application() { }
+        public Application(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) { }
         /// <summary>The app's context (Android's Application.Context).</summary>
         public static Context Context => Host.ApplicationContext;
+        public virtual void OnCreate() { }
     }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed partial class ApplicationAttribute : Attribute { }
 
     /// <summary>An intent to be sent later by someone else. Nothing else on the stand-in phone sends it.</summary>
     public partial class PendingIntent : Java.Lang.Object

@@ -49,15 +49,26 @@ namespace Android.App
             loaded = true;
             Looper.UncaughtException += e => { lock (gate) Crashes.Add(e); };
             Android.OS.Process.Killed += () => Killed = true;
+            var appType = Types().FirstOrDefault(t => typeof(Application).IsAssignableFrom(t) && t.GetCustomAttribute<ApplicationAttribute>() != null);
+            if (appType != null)
+                Looper.MainLooper.Post(() =>
+                {
+                    var application = (Application)Activator.CreateInstance(appType, IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer);
+                    ApplicationContext = application;
+                    application.OnCreate();
+                });
+        }
+
+        static Type[] Types()
+        {
+            try { return AppAssembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
         }
 
         /// <summary>The app's activity classes; the MainLauncher one is what the launcher starts.</summary>
         public static IEnumerable<Type> ActivityTypes()
         {
-            Type[] types;
-            try { types = AppAssembly.GetTypes(); }
-            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-            return types.Where(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract);
+            return Types().Where(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract);
         }
 
         public static Type MainLauncher() => ActivityTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
