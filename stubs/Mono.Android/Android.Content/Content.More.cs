@@ -53,6 +53,9 @@ namespace Android.Content
         public Intent PutExtra(string name, Intent value) { Ensure().Put(name, value); return this; }
     }
 
+    /// <summary>A set of column values for a content provider; the app only names it in its list helpers.</summary>
+    public partial class ContentValues : Java.Lang.Object { }
+
     public partial class ComponentName : Java.Lang.Object
     {
         public ComponentName(string pkg, string cls) { PackageName = pkg; ClassName = cls; }

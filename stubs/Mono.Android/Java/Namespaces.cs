@@ -1,6 +1,5 @@
-// Stand-in for Java and Javax namespaces that the app's files name in using directives but whose types
-// they do not call: each holds only an internal anchor so that the namespace exists.
-namespace Java.Io { internal static class NamespaceAnchor { } }
+// Stand-in for Android, Java, Javax and Xamarin namespaces of Mono.Android that the app's files name in using
+// directives but whose types they do not call: each holds only an internal anchor so that the namespace exists.
 namespace Java.Sql { internal static class NamespaceAnchor { } }
 namespace Java.Math { internal static class NamespaceAnchor { } }
 namespace Java.Security { internal static class NamespaceAnchor { } }
@@ -12,3 +11,7 @@ namespace Javax.Crypto { internal static class NamespaceAnchor { } }
 namespace Org.W3c.Dom { internal static class NamespaceAnchor { } }
 namespace Org.Json { internal static class NamespaceAnchor { } }
 namespace Android.Preferences { internal static class NamespaceAnchor { } }
+namespace Android.Annotation { internal static class NamespaceAnchor { } }
+namespace Xamarin { internal static class NamespaceAnchor { } }
+namespace Xamarin.Android { internal static class NamespaceAnchor { } }
+namespace Xamarin.Android.Net { internal static class NamespaceAnchor { } }
