@@ -13,6 +13,8 @@ namespace Android.Content
         public virtual ContentResolver ContentResolver => ContentResolver.Instance;
         public virtual PM.PackageManager PackageManager => PM.PackageManager.Instance;
         public virtual Res.AssetManager Assets => Res.AssetManager.Instance;
+        /// <summary>Starting with options (animations and the like): the options change nothing here.</summary>
+        public virtual void StartActivity(Intent intent, Bundle options) => StartActivity(intent);
     }
 
     public partial class Intent

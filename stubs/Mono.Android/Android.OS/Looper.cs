@@ -115,6 +115,7 @@ namespace Android.OS
         public Message ObtainMessage() => new Message { Target = this };
         public Message ObtainMessage(int what) => new Message { What = what, Target = this };
         public Message ObtainMessage(int what, Java.Lang.Object obj) => new Message { What = what, Obj = obj, Target = this };
+        public Message ObtainMessage(int what, int arg1, int arg2, Java.Lang.Object obj) => new Message { What = what, Arg1 = arg1, Arg2 = arg2, Obj = obj, Target = this };
         void Remove(Func<Pending, bool> match)
         {
             lock (pending)

@@ -37,6 +37,7 @@ namespace Android.Runtime
         public static IntPtr CallNonvirtualObjectMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod) => IntPtr.Zero;
         public static IntPtr ToLocalJniHandle(IJavaObject value) => IntPtr.Zero;
         public static T[] GetArray<T>(IntPtr array_ptr) => null;
+        public static Array GetArray(IntPtr array_ptr, JniHandleOwnership transfer, Type element_type) => null;
         public static IntPtr NewArray<T>(T[] array) => IntPtr.Zero;
         public static void DeleteLocalRef(IntPtr jobject) { }
     }
