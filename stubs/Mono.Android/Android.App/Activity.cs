@@ -134,6 +134,8 @@ namespace Android.Views
 {
     public partial class ContextThemeWrapper : Android.Content.ContextWrapper
     {
+        public ContextThemeWrapper() { }
+        public ContextThemeWrapper(Android.Content.Context baseContext, int themeResId) : base(baseContext) { }
         public virtual void SetTheme(int resid) { }
     }
 }
