@@ -64,8 +64,11 @@ namespace AndroidHost
                 bundle = new Bundle();
                 foreach (var kv in extras) bundle.PutString(kv.Key, kv.Value);
             }
-            crashesSeen = Host.Crashes.Count;
-            toastsSeen = Host.Toasts.Count;
+            // A new start on a phone that has run before (tests) begins from nothing, as after a reboot.
+            if (Host.Stack.Count > 0 || Host.Killed || Host.Crashes.Count > 0 || Host.OpenDialogs.Count > 0 || Host.Toasts.Count > 0) Host.Reset();
+            crashesSeen = 0;
+            toastsSeen = 0;
+            Crashed = false;
             Host.Start(type, bundle);
             started = true;
             Host.WaitIdle();
@@ -76,9 +79,13 @@ namespace AndroidHost
         public string Screen()
         {
             var sb = new StringBuilder();
-            Looper.MainLooper.Invoke(() => Print(sb));
-            List<string> toasts;
-            lock (Host.Toasts) toasts = Host.Toasts.Skip(toastsSeen).ToList();
+            List<string> toasts = null;
+            // Read on the UI thread, where the app shows its dialogs and toasts.
+            Looper.MainLooper.Invoke(() =>
+            {
+                Print(sb);
+                toasts = Host.Toasts.Skip(toastsSeen).ToList();
+            });
             toastsSeen += toasts.Count;
             foreach (var t in toasts) sb.Append("toast: ").AppendLine(Quote(t));
             CheckCrashes(sb);
@@ -89,8 +96,8 @@ namespace AndroidHost
 
         void CheckCrashes(StringBuilder sb)
         {
-            List<Exception> crashes;
-            lock (Host.Crashes) crashes = Host.Crashes.Skip(crashesSeen).ToList();
+            List<Exception> crashes = null;
+            Looper.MainLooper.Invoke(() => crashes = Host.Crashes.Skip(crashesSeen).ToList());
             crashesSeen += crashes.Count;
             foreach (var e in crashes)
             {

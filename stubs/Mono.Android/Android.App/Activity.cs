@@ -115,8 +115,12 @@ namespace Android.App
         public bool RequestWindowFeature(WindowFeatures feature) => true;
         public void SetTitle(int resId) => Title = GetString(resId);
 
-        public void RunOnUiThread(Action action) => Host.RunOnUiThread(action);
-        public void RunOnUiThread(Java.Lang.IRunnable action) => Host.RunOnUiThread(action.Run);
+        /// <summary>Runs the action now when called on the UI thread, else posts it there, as Android's.</summary>
+        public void RunOnUiThread(Action action)
+        {
+            if (Looper.MainLooper.IsCurrentThread) action(); else Host.RunOnUiThread(action);
+        }
+        public void RunOnUiThread(Java.Lang.IRunnable action) => RunOnUiThread(action.Run);
 
         public virtual void StartActivityForResult(Intent intent, int requestCode) => Host.StartActivity(this, intent, requestCode);
         public virtual void StartActivityForResult(Type type, int requestCode) => StartActivityForResult(new Intent(this, type), requestCode);
