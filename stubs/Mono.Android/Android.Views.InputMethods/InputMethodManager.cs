@@ -11,6 +11,12 @@ namespace Android.Views.InputMethods
 
     public partial class InputMethodManager : Java.Lang.Object
     {
+        /// <summary>GetSystemService(Context.InputMethodService) hands out the manager.</summary>
+#pragma warning disable CA2255 // the stand-in registers its service when it loads
+        [System.Runtime.CompilerServices.ModuleInitializer]
+#pragma warning restore CA2255
+        internal static void Register() => Android.App.Host.SystemServices[Android.Content.Context.InputMethodService] = context => new InputMethodManager();
+
         /// <summary>Whether the soft keyboard is showing.</summary>
         public static bool KeyboardShown { get; private set; }
         public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags)

@@ -158,6 +158,18 @@ namespace Android.Widget
         public void UpdateDate(int year, int month, int dayOfMonth) => date = new DateTime(year, month + 1, dayOfMonth);
     }
 
+    /// <summary>A time chooser: keeps the chosen hour and minute (now at first).</summary>
+    public partial class TimePicker : FrameLayout
+    {
+        public TimePicker(Context context) : base(context) { var now = DateTime.Now; CurrentHour = (Java.Lang.Integer)now.Hour; CurrentMinute = (Java.Lang.Integer)now.Minute; }
+        public TimePicker(Context context, Android.Util.IAttributeSet attrs) : this(context) { }
+        public Java.Lang.Integer CurrentHour { get; set; }
+        public Java.Lang.Integer CurrentMinute { get; set; }
+        public bool Is24HourView { get; private set; }
+        public void SetIs24HourView(Java.Lang.Boolean is24HourView) => Is24HourView = is24HourView;
+        public void SetIs24HourView(bool is24HourView) => Is24HourView = is24HourView;
+    }
+
     /// <summary>Pop-up menu anchored at a view: items with titles; picking one fires MenuItemClick.</summary>
     public partial class PopupMenu : Java.Lang.Object
     {
