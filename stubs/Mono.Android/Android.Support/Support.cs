@@ -9,6 +9,12 @@ namespace Android.Support.V7.App
     {
         public AppCompatActivity() { }
     }
+
+    /// <summary>The app-compat alert dialog: Android's own here.</summary>
+    public partial class AlertDialog : Android.App.AlertDialog
+    {
+        protected AlertDialog(Context context) : base(context) { }
+    }
 }
 
 namespace Android.Support.V7.Widget

@@ -18,6 +18,8 @@ namespace Android.Views
         public View FindViewById(int id) => DecorView?.FindViewById(id);
         public View PeekDecorView() => DecorView;
         public void SetSoftInputMode(SoftInput mode) { }
+        /// <summary>Window backgrounds are not drawn here.</summary>
+        public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable drawable) { }
         public void AddFlags(WindowManagerFlags flags) { }
         public void ClearFlags(WindowManagerFlags flags) { }
         public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) { }

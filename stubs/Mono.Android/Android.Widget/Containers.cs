@@ -19,7 +19,8 @@ namespace Android.Widget
         public IReadOnlyList<TabSpec> Tabs => tabs;
         public TabWidget TabWidget { get; private set; }
         public FrameLayout TabContentView { get; private set; }
-        public int CurrentTab { get; private set; } = -1;
+        int currentTab = -1;
+        public int CurrentTab { get => currentTab; set => SetCurrentTab(value); }
         public View CurrentView => CurrentTab >= 0 ? tabs[CurrentTab].ContentView : null;
         public event EventHandler<TabChangeEventArgs> TabChanged;
         IOnTabChangeListener tabChangeListener;
@@ -31,7 +32,6 @@ namespace Android.Widget
         {
             TabWidget = FindViewById(Android.Resource.Id.Tabs) as TabWidget;
             if (TabWidget == null) { TabWidget = new TabWidget(Context) { Id = Android.Resource.Id.Tabs }; AddView(TabWidget); }
-            TabWidget.Host = this;
             TabContentView = FindViewById(Android.Resource.Id.Tabcontent) as FrameLayout;
             if (TabContentView == null) { TabContentView = new FrameLayout(Context) { Id = Android.Resource.Id.Tabcontent }; AddView(TabContentView); }
         }
@@ -49,7 +49,7 @@ namespace Android.Widget
                 indicator = layout;
             }
             int index = tabs.Count;
-            indicator.Click += (s, e) => CurrentTab_Set(index);
+            indicator.Click += (s, e) => SetCurrentTab(index);
             TabWidget.AddView(indicator);
             if (spec.ContentId != 0) spec.ContentView = FindViewById(spec.ContentId);
             else if (spec.ContentFactory != null)
@@ -59,16 +59,14 @@ namespace Android.Widget
             }
             tabs.Add(spec);
             if (spec.ContentView != null) spec.ContentView.Visibility = ViewStates.Gone;
-            if (CurrentTab == -1) SetCurrentTab(0);
+            if (currentTab == -1) SetCurrentTab(0);
         }
-
-        void CurrentTab_Set(int index) => SetCurrentTab(index);
 
         public void SetCurrentTab(int index)
         {
-            if (index < 0 || index >= tabs.Count || index == CurrentTab) return;
-            if (CurrentTab >= 0 && tabs[CurrentTab].ContentView != null) tabs[CurrentTab].ContentView.Visibility = ViewStates.Gone;
-            CurrentTab = index;
+            if (index < 0 || index >= tabs.Count || index == currentTab) return;
+            if (currentTab >= 0 && tabs[currentTab].ContentView != null) tabs[currentTab].ContentView.Visibility = ViewStates.Gone;
+            currentTab = index;
             if (tabs[index].ContentView != null) tabs[index].ContentView.Visibility = ViewStates.Visible;
             TabWidget.SelectedTab = index;
             tabChangeListener?.OnTabChanged(tabs[index].Tag);
@@ -106,9 +104,7 @@ namespace Android.Widget
     {
         public TabWidget(Context context) : base(context) { }
         public TabWidget(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
-        internal TabHost Host;
         public int SelectedTab { get; internal set; }
-        public void SetCurrentTab(int index) => Host?.SetCurrentTab(index);
     }
 
     public partial class TableLayout : LinearLayout
