@@ -25,12 +25,56 @@ namespace Android.Views
             string name = ResourceName("Layout", resource) ?? throw new InvalidOperationException("No layout with id " + resource);
             string path = Path.Combine(Host.ResourcesDir ?? "", "layout", name + ".axml");
             if (!File.Exists(path)) throw new FileNotFoundException("Layout file missing: " + path);
-            var view = Build(XDocument.Load(path).Root);
+            var view = Build(XDocument.Load(path).Root, root);
             if (root != null && attachToRoot) { root.AddView(view); return root; }
             return view;
         }
 
-        View Build(XElement e)
+        /// <summary>Builds the view of an element; with the parent it goes in, it gets the parent's kind of layout
+        /// parameters from layout_width, layout_height, layout_weight and the margins, as Android's do.</summary>
+        View Build(XElement e, ViewGroup parent)
+        {
+            var view = BuildView(e);
+            if (parent != null) view.LayoutParameters = LayoutParamsFor(parent, e);
+            return view;
+        }
+
+        static ViewGroup.LayoutParams LayoutParamsFor(ViewGroup parent, XElement e)
+        {
+            string A(string name) => (string)e.Attribute(AndroidNs + name);
+            int w = Dimension(A("layout_width")), h = Dimension(A("layout_height"));
+            ViewGroup.LayoutParams p;
+            if (parent is TableRow) p = new TableRow.LayoutParams(w, h);
+            else if (parent is TableLayout) p = new TableLayout.LayoutParams(w, h);
+            else if (parent is LinearLayout) p = new LinearLayout.LayoutParams(w, h);
+            else if (parent is RelativeLayout) p = new RelativeLayout.LayoutParams(w, h);
+            else if (parent is AbsListView) return new AbsListView.LayoutParams(w, h);
+            else if (parent is FrameLayout) p = new FrameLayout.LayoutParams(w, h);
+            else return new ViewGroup.LayoutParams(w, h);
+            if (p is LinearLayout.LayoutParams lp && float.TryParse(A("layout_weight"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var weight)) lp.Weight = weight;
+            if (p is ViewGroup.MarginLayoutParams m)
+            {
+                int all = Dimension(A("layout_margin"));
+                m.SetMargins(A("layout_marginLeft") != null ? Dimension(A("layout_marginLeft")) : all, A("layout_marginTop") != null ? Dimension(A("layout_marginTop")) : all,
+                    A("layout_marginRight") != null ? Dimension(A("layout_marginRight")) : all, A("layout_marginBottom") != null ? Dimension(A("layout_marginBottom")) : all);
+            }
+            return p;
+        }
+
+        /// <summary>A size in pixels of the stand-in screen (240 dpi: 1dp = 1.5px); match_parent -1, wrap_content -2.</summary>
+        static int Dimension(string value)
+        {
+            if (string.IsNullOrEmpty(value)) return 0;
+            if (value == "match_parent" || value == "fill_parent") return ViewGroup.LayoutParams.MatchParent;
+            if (value == "wrap_content") return ViewGroup.LayoutParams.WrapContent;
+            var m = System.Text.RegularExpressions.Regex.Match(value, @"^(-?[0-9.]+)(dp|dip|sp|px|pt)?$");
+            if (!m.Success) return 0;
+            float n = float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+            float scale = m.Groups[2].Value switch { "px" => 1f, "pt" => Display.Dpi / 72f, _ => Display.Dpi / 160f };
+            return (int)(n * scale + 0.5f);
+        }
+
+        View BuildView(XElement e)
         {
             if (e.Name.LocalName == "include")
             {
@@ -69,8 +113,9 @@ namespace Android.Views
             }
             if (view is CompoundButton cb && A("checked") == "true") cb.Checked = true;
             if (view is LinearLayout ll && A("orientation") == "vertical") ll.Orientation = Orientation.Vertical;
+            if (view is ProgressBar pb && int.TryParse(A("max"), out var max)) pb.Max = max;
             if (view is ViewGroup group)
-                foreach (var child in e.Elements()) group.AddView(Build(child));
+                foreach (var child in e.Elements()) group.AddView(Build(child, group));
             return view;
         }
 
