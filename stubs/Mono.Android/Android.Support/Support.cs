@@ -1,6 +1,5 @@
-// Stand-in for the Android Support libraries (app-compat and compat helpers) that the app names: the
-// app-compat activity is a plain activity here; the other namespaces are named by the app's using directives only, so
-// their types are empty.
+// Stand-in for the Android Support libraries (app-compat) that the app names: the app-compat activity and
+// alert dialog are Android's own here.
 using Android.Content;
 
 namespace Android.Support.V7.App
@@ -10,55 +9,21 @@ namespace Android.Support.V7.App
         public AppCompatActivity() { }
     }
 
-    /// <summary>The app-compat alert dialog: Android's own here.</summary>
+    /// <summary>The app-compat alert dialog (named in a using alias only).</summary>
     public partial class AlertDialog : Android.App.AlertDialog
     {
         protected AlertDialog(Context context) : base(context) { }
     }
 }
 
-namespace Android.Support.V7.Widget
-{
-    public partial class AppCompatTextView : Android.Widget.TextView
-    {
-        public AppCompatTextView(Context context) : base(context) { }
-        public AppCompatTextView(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs) { }
-    }
-}
-
-namespace Android.Support.V4.App
-{
-    public static partial class ActivityCompat
-    {
-    }
-}
-
-namespace Android.Support.V4.Content
-{
-    public static partial class ContextCompat
-    {
-    }
-}
-
-namespace Android.Support.V4.View
-{
-    public static partial class ViewCompat
-    {
-    }
-}
-
-namespace Android.Support.V4.Widget
-{
-    public static partial class TextViewCompat
-    {
-    }
-}
-
-namespace Android.Support.Design.Widget
-{
-    public partial class TextInputLayout : Android.Widget.LinearLayout
-    {
-        public TextInputLayout(Context context) : base(context) { }
-        public TextInputLayout(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs) { }
-    }
-}
+// Namespaces of the support libraries and of Android.Text and Android.Widget that the app names only in using
+// directives (no type of theirs is called): each holds one internal marker so that those usings compile.
+namespace Android.Support.V7.Widget { static class NamespaceMarker { } }
+namespace Android.Support.V4.App { static class NamespaceMarker { } }
+namespace Android.Support.V4.Content { static class NamespaceMarker { } }
+namespace Android.Support.V4.View { static class NamespaceMarker { } }
+namespace Android.Support.V4.Widget { static class NamespaceMarker { } }
+namespace Android.Support.Design { static class NamespaceMarker { } }
+namespace Android.Text.Style { static class NamespaceMarker { } }
+namespace Android.Text.Format { static class NamespaceMarker { } }
+namespace Android.Widget.Adapters { static class NamespaceMarker { } }

@@ -58,21 +58,5 @@ namespace Android.Views
     }
 
     /// <summary>Key names the app compares key codes with (the values are Android's key codes).</summary>
-    public enum Keys { Enter = Keycode.Enter, Back = Keycode.Back, Tab = Keycode.Tab, Del = Keycode.Del }
-}
-
-namespace Android.Text.Style
-{
-    /// <summary>Text spans: the app names the namespace only.</summary>
-    public partial class ForegroundColorSpan : Java.Lang.Object
-    {
-    }
-}
-
-namespace Android.Text.Format
-{
-    /// <summary>Date helpers: the app names the namespace only.</summary>
-    public static partial class DateUtils
-    {
-    }
+    public enum Keys { Enter = Keycode.Enter }
 }

@@ -1,15 +1,5 @@
 // Stand-in shells of types that the view stand-ins name and that belong to other parts of the stand-in
-// (Android.Graphics, Android.Graphics.Drawables: s3; Android.OS, Android.Content: s1). Their members live with their owners.
-namespace Android.Graphics
-{
-    public partial class Bitmap : Java.Lang.Object { }
-}
-
-namespace Android.Graphics.Drawables
-{
-    public partial class Drawable : Java.Lang.Object { }
-}
-
+// (Android.OS, Android.Content: s1). Their members live with their owners.
 namespace Android.Content
 {
     /// <summary>Data carried by a drag.</summary>
