@@ -295,12 +295,21 @@ namespace Android.Views
         public virtual void AddView(View child, int index)
         {
             if (child.Parent is ViewGroup old) old.RemoveView(child);
+            if (child.LayoutParameters == null) child.LayoutParameters = GenerateDefaultLayoutParams();
             if (index < 0 || index > children.Count) children.Add(child); else children.Insert(index, child);
             child.Parent = this;
         }
         public virtual void AddView(View child, LayoutParams p) { child.LayoutParameters = p; AddView(child, -1); }
         public virtual void AddView(View child, int index, LayoutParams p) { child.LayoutParameters = p; AddView(child, index); }
-        public virtual void AddView(View child, int width, int height) { child.LayoutParameters = new LayoutParams(width, height); AddView(child, -1); }
+        public virtual void AddView(View child, int width, int height)
+        {
+            var p = GenerateDefaultLayoutParams();
+            p.Width = width; p.Height = height;
+            child.LayoutParameters = p;
+            AddView(child, -1);
+        }
+        /// <summary>The layout parameters a child added without any gets (each kind of layout has its own).</summary>
+        protected virtual LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
         public virtual void RemoveView(View child) { if (children.Remove(child)) child.Parent = null; }
         public virtual void RemoveViewAt(int index) { if (index >= 0 && index < children.Count) RemoveView(children[index]); }
         public virtual void RemoveAllViews() { foreach (var c in children.ToArray()) RemoveView(c); }

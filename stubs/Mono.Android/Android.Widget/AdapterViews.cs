@@ -346,6 +346,7 @@ namespace Android.Widget
             Scroll?.Invoke(this, new ScrollEventArgs(this, 0, n, n));
         }
         protected override void OnRowsBuilt() => TellScroll();
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
 
         public int DividerHeight { get; set; }
         public int SelectorResource { get; private set; }

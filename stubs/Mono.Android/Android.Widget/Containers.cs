@@ -111,6 +111,7 @@ namespace Android.Widget
     {
         public TableLayout(Context context) : base(context) { Orientation = Orientation.Vertical; }
         public TableLayout(Context context, Android.Util.IAttributeSet attrs) : base(context) { Orientation = Orientation.Vertical; }
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams();
         public bool StretchAllColumns { get; set; }
         public void SetColumnStretchable(int columnIndex, bool isStretchable) { }
 
@@ -127,6 +128,7 @@ namespace Android.Widget
     {
         public TableRow(Context context) : base(context) { }
         public TableRow(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
 
         public new partial class LayoutParams : LinearLayout.LayoutParams
         {

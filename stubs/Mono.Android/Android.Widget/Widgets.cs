@@ -273,6 +273,8 @@ namespace Android.Widget
         public LinearLayout(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         public LinearLayout(Context context, Android.Util.IAttributeSet attrs, int defStyle) : base(context) { }
         public Orientation Orientation { get; set; }
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => Orientation == Orientation.Vertical
+            ? new LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent) : new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
         public GravityFlags Gravity { get; private set; }
         public void SetGravity(GravityFlags gravity) => Gravity = gravity;
         public void SetHorizontalGravity(GravityFlags gravity) => Gravity = gravity;
@@ -294,6 +296,7 @@ namespace Android.Widget
         public FrameLayout(Context context) : base(context) { }
         public FrameLayout(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         public FrameLayout(Context context, Android.Util.IAttributeSet attrs, int defStyle) : base(context) { }
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(LayoutParams.MatchParent, LayoutParams.MatchParent);
 
         public new partial class LayoutParams : ViewGroup.MarginLayoutParams
         {
@@ -309,6 +312,7 @@ namespace Android.Widget
         public RelativeLayout(Context context) : base(context) { }
         public RelativeLayout(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         public RelativeLayout(Context context, Android.Util.IAttributeSet attrs, int defStyle) : base(context) { }
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
 
         public new partial class LayoutParams : ViewGroup.MarginLayoutParams
         {
