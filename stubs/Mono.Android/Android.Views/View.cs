@@ -161,9 +161,9 @@ namespace Android.Views
         /// <summary>Backgrounds are not drawn here; the view keeps what it was given.</summary>
         public Android.Graphics.Drawables.Drawable Background { get; set; }
         public int BackgroundResource { get; private set; }
-        public Android.Graphics.Color? BackgroundColor { get; private set; }
-        public void SetBackgroundColor(Android.Graphics.Color color) => BackgroundColor = color;
-        public virtual void SetBackgroundResource(int resid) => BackgroundResource = resid;
+        public void SetBackgroundColor(Android.Graphics.Color color) => Background = new Android.Graphics.Drawables.ColorDrawable(color);
+        /// <summary>A resource background is a blank placeholder drawable here.</summary>
+        public virtual void SetBackgroundResource(int resid) { BackgroundResource = resid; Background = resid == 0 ? null : new Android.Graphics.Drawables.ColorDrawable(); }
         public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d) => Background = d;
 
         public int PaddingLeft { get; private set; }
