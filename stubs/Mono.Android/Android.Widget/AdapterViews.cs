@@ -83,18 +83,18 @@ namespace Android.Widget
         public override Java.Lang.Object GetItem(int position) => AdapterItem.Wrap(this[position]);
     }
 
-    /// <summary>Rows of text: each item's ToString() in the text view of the given row layout.</summary>
+    /// <summary>Rows of text: each item's ToString() in the text view of the given row layout. A list given to it
+    /// is kept (not copied), so changes to it show after NotifyDataSetChanged, as on Android.</summary>
     public partial class ArrayAdapter : BaseAdapter
     {
         protected readonly Context context;
         readonly int resource;
         readonly int textViewResourceId;
-        internal readonly List<object> items;
+        internal readonly System.Collections.IList items;
         public ArrayAdapter(Context context, int resource) : this(context, resource, 0, new List<object>()) { }
         public ArrayAdapter(Context context, int resource, int textViewResourceId) : this(context, resource, textViewResourceId, new List<object>()) { }
-        public ArrayAdapter(Context context, int resource, System.Collections.IList objects) : this(context, resource, 0, objects.Cast<object>().ToList()) { }
-        public ArrayAdapter(Context context, int resource, int textViewResourceId, System.Collections.IList objects) : this(context, resource, textViewResourceId, objects.Cast<object>().ToList()) { }
-        ArrayAdapter(Context context, int resource, int textViewResourceId, List<object> objects)
+        public ArrayAdapter(Context context, int resource, System.Collections.IList objects) : this(context, resource, 0, objects) { }
+        public ArrayAdapter(Context context, int resource, int textViewResourceId, System.Collections.IList objects)
         {
             this.context = context;
             this.resource = resource;
@@ -107,19 +107,17 @@ namespace Android.Widget
         public override Java.Lang.Object GetItem(int position) => AdapterItem.Wrap(items[position]);
         public override long GetItemId(int position) => position;
         protected void Changed() { if (NotifyOnChange) NotifyDataSetChanged(); }
-        public override View GetView(int position, View convertView, ViewGroup parent) => RowView(position, convertView, parent, resource);
-        public override View GetDropDownView(int position, View convertView, ViewGroup parent) => RowView(position, convertView, parent, resource);
 
-        View RowView(int position, View convertView, ViewGroup parent, int layout)
+        public override View GetView(int position, View convertView, ViewGroup parent)
         {
             View view = convertView;
             if (view == null)
             {
-                if (layout == Android.Resource.Layout.SimpleListItem1 || layout == Android.Resource.Layout.SimpleSpinnerItem
-                    || layout == Android.Resource.Layout.SimpleSpinnerDropDownItem)
+                if (resource == Android.Resource.Layout.SimpleListItem1 || resource == Android.Resource.Layout.SimpleSpinnerItem
+                    || resource == Android.Resource.Layout.SimpleSpinnerDropDownItem)
                     view = new TextView(context) { Id = Android.Resource.Id.Text1 };
                 else
-                    view = LayoutInflater.From(context).Inflate(layout, parent, false);
+                    view = LayoutInflater.From(context).Inflate(resource, parent, false);
             }
             var text = textViewResourceId == 0 ? view as TextView : view.FindViewById(textViewResourceId) as TextView;
             if (text == null) throw new InvalidOperationException("ArrayAdapter requires the resource ID to be a TextView");
@@ -130,11 +128,12 @@ namespace Android.Widget
 
     public partial class ArrayAdapter<T> : ArrayAdapter
     {
-        public ArrayAdapter(Context context, int resource) : base(context, resource) { }
-        public ArrayAdapter(Context context, int resource, int textViewResourceId) : base(context, resource, textViewResourceId) { }
-        public ArrayAdapter(Context context, int resource, IList<T> objects) : base(context, resource, (System.Collections.IList)objects.ToList()) { }
-        public ArrayAdapter(Context context, int resource, T[] objects) : base(context, resource, (System.Collections.IList)objects.ToList()) { }
-        public ArrayAdapter(Context context, int resource, int textViewResourceId, IList<T> objects) : base(context, resource, textViewResourceId, (System.Collections.IList)objects.ToList()) { }
+        public ArrayAdapter(Context context, int resource) : base(context, resource, 0, new List<T>()) { }
+        public ArrayAdapter(Context context, int resource, int textViewResourceId) : base(context, resource, textViewResourceId, new List<T>()) { }
+        public ArrayAdapter(Context context, int resource, IList<T> objects) : base(context, resource, 0, AsList(objects)) { }
+        public ArrayAdapter(Context context, int resource, T[] objects) : base(context, resource, 0, new List<T>(objects)) { }
+        public ArrayAdapter(Context context, int resource, int textViewResourceId, IList<T> objects) : base(context, resource, textViewResourceId, AsList(objects)) { }
+        static System.Collections.IList AsList(IList<T> objects) => objects as System.Collections.IList ?? new List<T>(objects);
         public new T GetItem(int position) => (T)items[position];
         public void Add(T item) { items.Add(item); Changed(); }
         public void Insert(T item, int index) { items.Insert(index, item); Changed(); }
