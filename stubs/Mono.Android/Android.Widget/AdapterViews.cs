@@ -443,13 +443,3 @@ namespace Android.Widget
         }
     }
 }
-
-namespace Android.Database
-{
-    /// <summary>Told when an adapter's data changes.</summary>
-    public abstract partial class DataSetObserver : Java.Lang.Object
-    {
-        public virtual void OnChanged() { }
-        public virtual void OnInvalidated() { }
-    }
-}
