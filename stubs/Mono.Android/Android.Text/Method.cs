@@ -20,6 +20,4 @@ namespace Android.Text.Method
         public static HideReturnsTransformationMethod Instance { get; } = new HideReturnsTransformationMethod();
         public string GetTransformation(string source, Android.Views.View view) => (source ?? "").Replace('\n', ' ').Replace('\r', ' ');
     }
-
-    public partial interface IKeyListener : Android.Runtime.IJavaObject { }
 }

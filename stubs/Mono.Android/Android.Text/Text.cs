@@ -1,6 +1,5 @@
-// Stand-in for Android.Text: input types, the text-change event data, editable text and text helpers.
+// Stand-in for Android.Text: input types, the text-change event data and editable text.
 using System;
-using System.Collections.Generic;
 
 namespace Android.Text
 {
@@ -40,32 +39,14 @@ namespace Android.Text
     public partial interface IEditable : Android.Runtime.IJavaObject
     {
         int Length();
-        char CharAt(int index);
-        IEditable Append(string text);
-        IEditable Insert(int where, string text);
-        IEditable Delete(int start, int end);
-        IEditable Replace(int start, int end, string text);
-        void Clear();
     }
 
-    /// <summary>A text view's text as an IEditable: changes go to the view (so its events fire).</summary>
+    /// <summary>A text view's text as an IEditable.</summary>
     public partial class Editable : Java.Lang.Object, IEditable
     {
         readonly Android.Widget.TextView view;
         public Editable(Android.Widget.TextView view) { this.view = view; }
         public int Length() => view.Text.Length;
-        public char CharAt(int index) => view.Text[index];
-        public IEditable Append(string text) { view.Text += text; return this; }
-        public IEditable Insert(int where, string text) { view.Text = view.Text.Insert(where, text); return this; }
-        public IEditable Delete(int start, int end) { view.Text = view.Text.Remove(start, end - start); return this; }
-        public IEditable Replace(int start, int end, string text) { view.Text = view.Text.Remove(start, end - start).Insert(start, text); return this; }
-        public void Clear() => view.Text = "";
         public override string ToString() => view.Text;
-    }
-
-    public static partial class TextUtils
-    {
-        public static bool IsEmpty(string str) => string.IsNullOrEmpty(str);
-        public static string Join(string delimiter, IEnumerable<object> tokens) => string.Join(delimiter, tokens);
     }
 }

@@ -25,12 +25,10 @@ namespace Android.Widget
                 if (old == now) { text = now; return; }
                 BeforeTextChanged?.Invoke(this, new Android.Text.TextChangedEventArgs(old, 0, old.Length, now.Length));
                 text = now;
-                OnTextChanged(now, 0, old.Length, now.Length);
                 TextChanged?.Invoke(this, new Android.Text.TextChangedEventArgs(now, 0, old.Length, now.Length));
                 AfterTextChanged?.Invoke(this, new Android.Text.AfterTextChangedEventArgs(new Android.Text.Editable(this)));
             }
         }
-        protected virtual void OnTextChanged(string text, int start, int lengthBefore, int lengthAfter) { }
         /// <summary>The text as the screen shows it (password fields as dots).</summary>
         public string DisplayText => TransformationMethod?.GetTransformation(Text, this) ?? Text;
         public string Hint { get; set; }
@@ -39,7 +37,6 @@ namespace Android.Widget
         public event EventHandler<Android.Text.AfterTextChangedEventArgs> AfterTextChanged;
         public void SetText(string value, BufferType type) => Text = value;
         public void SetText(int resId) => Text = Context?.GetString(resId) ?? "";
-        public void SetText(char[] chars, int start, int len) => Text = new string(chars, start, len);
 
         public Android.Graphics.Color? TextColor { get; private set; }
         public void SetTextColor(Android.Graphics.Color color) => TextColor = color;
@@ -54,7 +51,6 @@ namespace Android.Widget
         /// <summary>What the soft keyboard would offer; Null makes the field take no typing from the keyboard.</summary>
         public virtual Android.Text.InputTypes InputType { get; set; } = Android.Text.InputTypes.ClassText;
         public Android.Text.Method.ITransformationMethod TransformationMethod { get; set; }
-        public Android.Text.Method.IKeyListener KeyListener { get; set; }
         public bool IsCursorVisible { get; private set; } = true;
         public void SetCursorVisible(bool visible) => IsCursorVisible = visible;
         public bool SingleLine { get; private set; }
