@@ -3,7 +3,6 @@
 // A socket to any device connects, and every byte written to its OutputStream is appended to the file
 // <data folder>/printer/<device name>.bin, so a try can check what was sent; its InputStream never
 // yields a byte (a read waits until the socket is closed).
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -13,24 +12,13 @@ using Android.Content;
 
 namespace Android.Bluetooth
 {
-    public enum State { Off = 10, TurningOn = 11, On = 12, TurningOff = 13, Connecting = 1, Connected = 2, Disconnected = 0, Disconnecting = 3 }
-
     public enum Bond { None = 10, Bonding = 11, Bonded = 12 }
-
-    public enum ScanMode { None = 20, Connectable = 21, ConnectableDiscoverable = 23 }
 
     public sealed partial class BluetoothAdapter : Java.Lang.Object
     {
-        public const string ActionDiscoveryStarted = "android.bluetooth.adapter.action.DISCOVERY_STARTED";
         public const string ActionDiscoveryFinished = "android.bluetooth.adapter.action.DISCOVERY_FINISHED";
-        public const string ActionStateChanged = "android.bluetooth.adapter.action.STATE_CHANGED";
-        public const string ActionRequestEnable = "android.bluetooth.adapter.action.REQUEST_ENABLE";
-        public const string ActionRequestDiscoverable = "android.bluetooth.adapter.action.REQUEST_DISCOVERABLE";
-        public const string ExtraState = "android.bluetooth.adapter.extra.STATE";
-        public const string ExtraPreviousState = "android.bluetooth.adapter.extra.PREVIOUS_STATE";
 
-        static readonly Lazy<BluetoothAdapter> instance = new Lazy<BluetoothAdapter>(() => new BluetoothAdapter());
-        readonly object gate = new object();
+        static readonly System.Lazy<BluetoothAdapter> instance = new System.Lazy<BluetoothAdapter>(() => new BluetoothAdapter());
         readonly List<BluetoothDevice> bonded = new List<BluetoothDevice>();
         volatile bool enabled = true;
 
@@ -45,41 +33,19 @@ namespace Android.Bluetooth
         /// <summary>The phone's adapter. This stand-in phone always has one.</summary>
         public static BluetoothAdapter DefaultAdapter => instance.Value;
 
-        public string Name => "AndroidHost";
-        public string Address => "02:00:00:00:00:00";
         public bool IsEnabled => enabled;
-        public State State => enabled ? State.On : State.Off;
         public bool IsDiscovering { get; private set; }
-        public ScanMode ScanMode => enabled ? ScanMode.Connectable : ScanMode.None;
-
-        public bool Enable() { SetEnabled(true); return true; }
-        public bool Disable() { SetEnabled(false); return true; }
-
-        void SetEnabled(bool on)
-        {
-            if (enabled == on) return;
-            var previous = State;
-            enabled = on;
-            if (!on) IsDiscovering = false;
-            var intent = new Intent(ActionStateChanged);
-            intent.PutExtra(ExtraState, (int)State);
-            intent.PutExtra(ExtraPreviousState, (int)previous);
-            Host.ApplicationContext.SendBroadcast(intent);
-        }
+        public bool Enable() { enabled = true; return true; }
+        public bool Disable() { enabled = false; IsDiscovering = false; return true; }
 
         /// <summary>The paired devices (none while the adapter is off, as on Android).</summary>
-        public ICollection<BluetoothDevice> BondedDevices
-        {
-            get { lock (gate) return enabled ? bonded.ToList() : new List<BluetoothDevice>(); }
-        }
-
-        public static bool CheckBluetoothAddress(string address) =>
-            address != null && System.Text.RegularExpressions.Regex.IsMatch(address, "^([0-9A-F]{2}:){5}[0-9A-F]{2}$");
+        public ICollection<BluetoothDevice> BondedDevices => enabled ? bonded.ToList() : new List<BluetoothDevice>();
 
         public BluetoothDevice GetRemoteDevice(string address)
         {
-            if (!CheckBluetoothAddress(address)) throw new Java.Lang.IllegalArgumentException(address + " is not a valid Bluetooth address");
-            lock (gate) return bonded.FirstOrDefault(d => d.Address == address) ?? new BluetoothDevice(null, address, Bond.None);
+            if (address == null || !System.Text.RegularExpressions.Regex.IsMatch(address, "^([0-9A-F]{2}:){5}[0-9A-F]{2}$"))
+                throw new Java.Lang.IllegalArgumentException(address + " is not a valid Bluetooth address");
+            return bonded.FirstOrDefault(d => d.Address == address) ?? new BluetoothDevice(null, address, Bond.None);
         }
 
         /// <summary>Starts a scan that finds the printer: ACTION_FOUND for it, then DISCOVERY_FINISHED,
@@ -89,13 +55,11 @@ namespace Android.Bluetooth
             if (!enabled) return false;
             IsDiscovering = true;
             var app = Host.ApplicationContext;
-            app.SendBroadcast(new Intent(ActionDiscoveryStarted));
             foreach (var device in BondedDevices)
             {
                 var found = new Intent(BluetoothDevice.ActionFound);
                 var extras = new Android.OS.Bundle();
                 extras.Put(BluetoothDevice.ExtraDevice, device);
-                extras.Put(BluetoothDevice.ExtraName, device.Name);
                 found.PutExtras(extras);
                 app.SendBroadcast(found);
             }
@@ -107,22 +71,10 @@ namespace Android.Bluetooth
         public bool CancelDiscovery() { IsDiscovering = false; return enabled; }
     }
 
-    public sealed partial class BluetoothManager : Java.Lang.Object
-    {
-        internal static readonly BluetoothManager Instance = new BluetoothManager();
-        BluetoothManager() { }
-        public BluetoothAdapter Adapter => BluetoothAdapter.DefaultAdapter;
-    }
-
     public sealed partial class BluetoothDevice : Java.Lang.Object
     {
         public const string ActionFound = "android.bluetooth.device.action.FOUND";
-        public const string ActionBondStateChanged = "android.bluetooth.device.action.BOND_STATE_CHANGED";
-        public const string ActionAclConnected = "android.bluetooth.device.action.ACL_CONNECTED";
-        public const string ActionAclDisconnected = "android.bluetooth.device.action.ACL_DISCONNECTED";
         public const string ExtraDevice = "android.bluetooth.device.extra.DEVICE";
-        public const string ExtraName = "android.bluetooth.device.extra.NAME";
-        public const string ExtraBondState = "android.bluetooth.device.extra.BOND_STATE";
 
         internal BluetoothDevice(string name, string address, Bond bond) { Name = name; Address = address; BondState = bond; }
 
@@ -131,10 +83,10 @@ namespace Android.Bluetooth
         public Bond BondState { get; }
 
         public BluetoothSocket CreateRfcommSocketToServiceRecord(Java.Util.UUID uuid) => new BluetoothSocket(this);
-        public BluetoothSocket CreateInsecureRfcommSocketToServiceRecord(Java.Util.UUID uuid) => new BluetoothSocket(this);
 
-        /// <summary>The file that the stand-in printer behind this device writes what it receives to.</summary>
-        public string PrinterFile
+        /// <summary>The file that the stand-in printer behind this device writes what it receives to:
+        /// &lt;data folder&gt;/printer/&lt;name, or address with '-' for ':'&gt;.bin.</summary>
+        internal string PrinterFile
         {
             get
             {
@@ -143,20 +95,16 @@ namespace Android.Bluetooth
                 return Path.Combine(Host.DataDir, "printer", name + ".bin");
             }
         }
-
-        public override bool Equals(object obj) => obj is BluetoothDevice d && d.Address == Address;
-        public override int GetHashCode() => Address.GetHashCode();
-        public override string ToString() => Address;
     }
 
     public sealed partial class BluetoothSocket : Java.Lang.Object
     {
         readonly ManualResetEventSlim closed = new ManualResetEventSlim(false);
+        readonly BluetoothDevice device;
         Stream output, input;
 
-        internal BluetoothSocket(BluetoothDevice device) { RemoteDevice = device; }
+        internal BluetoothSocket(BluetoothDevice device) { this.device = device; }
 
-        public BluetoothDevice RemoteDevice { get; }
         public bool IsConnected { get; private set; }
 
         /// <summary>Connects to the stand-in printer; fails while the adapter is off or after Close.</summary>
@@ -176,8 +124,6 @@ namespace Android.Bluetooth
             closed.Set();
         }
 
-        protected override void Dispose(bool disposing) { if (disposing) Close(); base.Dispose(disposing); }
-
         void CheckConnected()
         {
             if (!IsConnected) throw new IOException(closed.IsSet ? "socket closed" : "socket not connected");
@@ -192,16 +138,16 @@ namespace Android.Bluetooth
             public override bool CanRead => false;
             public override bool CanSeek => false;
             public override bool CanWrite => true;
-            public override long Length => throw new NotSupportedException();
-            public override long Position { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
+            public override long Length => throw new System.NotSupportedException();
+            public override long Position { get => throw new System.NotSupportedException(); set => throw new System.NotSupportedException(); }
             public override void Flush() { }
-            public override int Read(byte[] buffer, int offset, int count) => throw new NotSupportedException();
-            public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
-            public override void SetLength(long value) => throw new NotSupportedException();
+            public override int Read(byte[] buffer, int offset, int count) => throw new System.NotSupportedException();
+            public override long Seek(long offset, SeekOrigin origin) => throw new System.NotSupportedException();
+            public override void SetLength(long value) => throw new System.NotSupportedException();
             public override void Write(byte[] buffer, int offset, int count)
             {
                 socket.CheckConnected();
-                var file = socket.RemoteDevice.PrinterFile;
+                var file = socket.device.PrinterFile;
                 lock (fileGate)
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(file));
@@ -219,8 +165,8 @@ namespace Android.Bluetooth
             public override bool CanRead => true;
             public override bool CanSeek => false;
             public override bool CanWrite => false;
-            public override long Length => throw new NotSupportedException();
-            public override long Position { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
+            public override long Length => throw new System.NotSupportedException();
+            public override long Position { get => throw new System.NotSupportedException(); set => throw new System.NotSupportedException(); }
             public override void Flush() { }
             public override int Read(byte[] buffer, int offset, int count)
             {
@@ -228,9 +174,9 @@ namespace Android.Bluetooth
                 socket.closed.Wait();
                 throw new IOException("socket closed");
             }
-            public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
-            public override void SetLength(long value) => throw new NotSupportedException();
-            public override void Write(byte[] buffer, int offset, int count) => throw new NotSupportedException();
+            public override long Seek(long offset, SeekOrigin origin) => throw new System.NotSupportedException();
+            public override void SetLength(long value) => throw new System.NotSupportedException();
+            public override void Write(byte[] buffer, int offset, int count) => throw new System.NotSupportedException();
         }
     }
 }

@@ -22,12 +22,9 @@ namespace Android.Graphics
 
         public int Width { get; }
         public int Height { get; }
-        public bool IsMutable { get; private set; }
-        public bool IsRecycled { get; private set; }
-        public bool HasAlpha => config != Config.Rgb565;
-        public int Density { get; set; } = 160;
-        public int RowBytes => Width * config.BytesPerPixel;
-        public int ByteCount => RowBytes * Height;
+        internal bool IsMutable { get; private set; }
+        bool IsRecycled { get; set; }
+        public int ByteCount => Width * config.BytesPerPixel * Height;
         public Config GetConfig() => config;
 
         public void Recycle() => IsRecycled = true;
@@ -41,19 +38,10 @@ namespace Android.Graphics
         internal int Store(int argb)
         {
             if (config == Config.Alpha8) return argb & unchecked((int)0xFF000000);
-            if (config == Config.Rgb565) return argb | unchecked((int)0xFF000000);
             return argb;
         }
 
         public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(width, height, config);
-
-        public static Bitmap CreateBitmap(int[] colors, int width, int height, Config config)
-        {
-            var b = new Bitmap(width, height, config);
-            for (int i = 0; i < b.Pixels.Length; i++) b.Pixels[i] = b.Store(colors[i]);
-            b.IsMutable = false;
-            return b;
-        }
 
         public static Bitmap CreateBitmap(Bitmap source) => CreateBitmap(source, 0, 0, source.Width, source.Height);
 
@@ -93,20 +81,6 @@ namespace Android.Graphics
             return result;
         }
 
-        public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter)
-        {
-            src.CheckAlive();
-            if (dstWidth == src.Width && dstHeight == src.Height) return src;
-            var b = new Bitmap(dstWidth, dstHeight, src.config);
-            for (int r = 0; r < dstHeight; r++)
-            {
-                int sy = Math.Min(src.Height - 1, (int)((long)r * src.Height / dstHeight));
-                for (int c = 0; c < dstWidth; c++)
-                    b.Pixels[r * dstWidth + c] = src.Pixels[sy * src.Width + Math.Min(src.Width - 1, (int)((long)c * src.Width / dstWidth))];
-            }
-            return b;
-        }
-
         public Bitmap Copy(Config config, bool isMutable)
         {
             CheckAlive();
@@ -138,18 +112,9 @@ namespace Android.Graphics
                 Array.Copy(Pixels, (y + r) * Width + x, pixels, offset + r * stride, width);
         }
 
-        public void SetPixels(int[] pixels, int offset, int stride, int x, int y, int width, int height)
+        internal void SetPixels(int[] pixels)
         {
-            CheckAlive();
-            for (int r = 0; r < height; r++)
-                for (int c = 0; c < width; c++)
-                    Pixels[(y + r) * Width + x + c] = Store(pixels[offset + r * stride + c]);
-        }
-
-        public void EraseColor(Color color)
-        {
-            int v = Store(color.ToArgb);
-            for (int i = 0; i < Pixels.Length; i++) Pixels[i] = v;
+            for (int i = 0; i < Pixels.Length; i++) Pixels[i] = Store(pixels[i]);
         }
 
         /// <summary>Writes the pixels as a PNG image (whatever the format asked for: only PNG is encoded here).</summary>
@@ -166,10 +131,7 @@ namespace Android.Graphics
             readonly string name;
             internal int BytesPerPixel { get; }
             public static readonly Config Alpha8 = new Config("ALPHA_8", 1);
-            public static readonly Config Rgb565 = new Config("RGB_565", 2);
-            public static readonly Config Argb4444 = new Config("ARGB_4444", 2);
             public static readonly Config Argb8888 = new Config("ARGB_8888", 4);
-            public string Name() => name;
             public override string ToString() => name;
         }
 
@@ -179,7 +141,6 @@ namespace Android.Graphics
             readonly string name;
             public static readonly CompressFormat Png = new CompressFormat("PNG");
             public static readonly CompressFormat Jpeg = new CompressFormat("JPEG");
-            public static readonly CompressFormat Webp = new CompressFormat("WEBP");
             public override string ToString() => name;
         }
     }

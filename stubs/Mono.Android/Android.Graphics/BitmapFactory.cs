@@ -11,22 +11,12 @@ namespace Android.Graphics
     {
         /// <summary>Size of a placeholder for a drawable resource (there is no art here).</summary>
         const int ResourcePlaceholderSize = 48;
-
         public partial class Options : Java.Lang.Object
         {
             public bool InJustDecodeBounds { get; set; }
             public int InSampleSize { get; set; }
-            public Bitmap.Config InPreferredConfig { get; set; } = Bitmap.Config.Argb8888;
-            public bool InPurgeable { get; set; }
-            public bool InInputShareable { get; set; }
-            public bool InDither { get; set; }
-            public bool InMutable { get; set; }
-            public bool InScaled { get; set; } = true;
-            public int InDensity { get; set; }
-            public int InTargetDensity { get; set; }
             public int OutWidth { get; set; }
             public int OutHeight { get; set; }
-            public string OutMimeType { get; set; }
         }
 
         public static Bitmap DecodeFile(string pathName) => DecodeFile(pathName, null);
@@ -38,30 +28,12 @@ namespace Android.Graphics
             return Decode(data, opts);
         }
 
-        public static Bitmap DecodeByteArray(byte[] data, int offset, int length) => DecodeByteArray(data, offset, length, null);
-        public static Bitmap DecodeByteArray(byte[] data, int offset, int length, Options opts)
+        public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
         {
             if (data == null) return null;
             var copy = new byte[length];
             Array.Copy(data, offset, copy, 0, length);
-            return Decode(copy, opts);
-        }
-
-        public static Bitmap DecodeStream(Stream stream) => DecodeStream(stream, null, null);
-        public static Bitmap DecodeStream(Stream stream, Rect outPadding, Options opts)
-        {
-            if (stream == null) return null;
-            var ms = new MemoryStream();
-            stream.CopyTo(ms);
-            return Decode(ms.ToArray(), opts);
-        }
-
-        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id) => DecodeResource(res, id, null);
-        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id, Options opts)
-        {
-            if (opts != null) { opts.OutWidth = opts.OutHeight = ResourcePlaceholderSize; opts.OutMimeType = "image/png"; }
-            if (opts?.InJustDecodeBounds == true) return null;
-            return Bitmap.CreateBitmap(ResourcePlaceholderSize, ResourcePlaceholderSize, opts?.InPreferredConfig ?? Bitmap.Config.Argb8888);
+            return Decode(copy, null);
         }
 
         static Bitmap Decode(byte[] data, Options opts)
@@ -69,12 +41,17 @@ namespace Android.Graphics
             if (!PngCodec.ReadSize(data, out int width, out int height, out string mime)) return null;
             int sample = opts == null || opts.InSampleSize <= 1 ? 1 : opts.InSampleSize;
             int w = Math.Max(1, width / sample), h = Math.Max(1, height / sample);
-            if (opts != null) { opts.OutWidth = w; opts.OutHeight = h; opts.OutMimeType = mime; }
+            if (opts != null) { opts.OutWidth = w; opts.OutHeight = h; }
             if (opts?.InJustDecodeBounds == true) return null;
-            var config = opts?.InPreferredConfig ?? Bitmap.Config.Argb8888;
-            var full = mime == "image/png" ? PngCodec.Read(data, config) : null;
-            if (full == null) return Bitmap.CreateBitmap(w, h, config);
-            return sample == 1 ? full : Bitmap.CreateScaledBitmap(full, w, h, false);
+            var full = mime == "image/png" ? PngCodec.Read(data) : null;
+            if (full == null) return Bitmap.CreateBitmap(w, h, Bitmap.Config.Argb8888);
+            if (sample == 1) return full;
+            // subsampled: every sample-th pixel
+            var small = Bitmap.CreateBitmap(w, h, Bitmap.Config.Argb8888);
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                    small.Pixels[y * w + x] = full.Pixels[Math.Min(height - 1, y * sample) * width + Math.Min(width - 1, x * sample)];
+            return small;
         }
     }
 
@@ -184,7 +161,7 @@ namespace Android.Graphics
         }
 
         /// <summary>Decodes an 8-bit, non-interlaced PNG; null for other kinds.</summary>
-        public static Bitmap Read(byte[] d, Bitmap.Config config)
+        public static Bitmap Read(byte[] d)
         {
             try
             {
@@ -251,8 +228,8 @@ namespace Android.Graphics
                     }
                     (prev, line) = (line, prev);
                 }
-                var bmp = Bitmap.CreateBitmap(width, height, config);
-                bmp.SetPixels(colors, 0, width, 0, 0, width, height);
+                var bmp = Bitmap.CreateBitmap(width, height, Bitmap.Config.Argb8888);
+                bmp.SetPixels(colors);
                 return bmp;
             }
             catch (Exception) { return null; }

@@ -17,6 +17,8 @@ namespace Android.Hardware
         }
 
 #pragma warning disable CA2255 // registering the services when the stand-in assembly loads is what is wanted here
+        static readonly Android.OS.Vibrator vibrator = new Android.OS.Vibrator();
+
         [ModuleInitializer]
         internal static void RegisterServices()
         {
@@ -25,10 +27,8 @@ namespace Android.Hardware
             services[Context.LocationService] = c => Android.Locations.LocationManager.Instance;
             services[Context.ConnectivityService] = c => Android.Net.ConnectivityManager.Instance;
             services[Context.WifiService] = c => Android.Net.Wifi.WifiManager.Instance;
-            services[Context.VibratorService] = c => Android.OS.Vibrator.Instance;
-            services[Context.AudioService] = c => Android.Media.AudioManager.Instance;
+            services[Context.VibratorService] = c => vibrator;
             services[Context.UsbService] = c => Android.Hardware.Usb.UsbManager.Instance;
-            services[Context.BluetoothService] = c => Android.Bluetooth.BluetoothManager.Instance;
         }
     }
 }

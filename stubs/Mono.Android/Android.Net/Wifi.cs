@@ -7,27 +7,21 @@ using System.Net.Sockets;
 
 namespace Android.Net.Wifi
 {
-    public enum WifiMode { Full = 1, ScanOnly = 2, FullHighPerf = 3 }
-
-    public enum WifiState { Disabling = 0, Disabled = 1, Enabling = 2, Enabled = 3, Unknown = 4 }
-
     public partial class WifiManager : Java.Lang.Object
     {
         internal static readonly WifiManager Instance = new WifiManager();
         WifiManager() { }
 
         public bool IsWifiEnabled { get; private set; } = true;
-        public WifiState WifiState => IsWifiEnabled ? WifiState.Enabled : WifiState.Disabled;
         public bool SetWifiEnabled(bool enabled) { IsWifiEnabled = enabled; return true; }
         public WifiInfo ConnectionInfo => new WifiInfo(IsWifiEnabled);
 
         public WifiLock CreateWifiLock(string tag) => new WifiLock(tag);
-        public WifiLock CreateWifiLock(WifiMode lockType, string tag) => new WifiLock(tag);
 
         public partial class WifiLock : Java.Lang.Object
         {
-            internal WifiLock(string tag) { Tag = tag; }
-            internal string Tag { get; }
+            internal WifiLock(string tag) { this.tag = tag; }
+            readonly string tag;
             bool counted = true;
             int count;
             public void SetReferenceCounted(bool refCounted) => counted = refCounted;
@@ -36,11 +30,10 @@ namespace Android.Net.Wifi
             {
                 lock (this)
                 {
-                    if (counted && count == 0) throw new Java.Lang.Exception("WifiLock under-locked " + Tag);
+                    if (counted && count == 0) throw new Java.Lang.Exception("WifiLock under-locked " + tag);
                     count = counted ? count - 1 : 0;
                 }
             }
-            public bool IsHeld { get { lock (this) return count > 0; } }
         }
     }
 
@@ -48,10 +41,7 @@ namespace Android.Net.Wifi
     {
         internal WifiInfo(bool connected)
         {
-            if (!connected) return;
-            SSID = "\"AndroidHost\"";
-            BSSID = "02:00:00:00:00:00";
-            var ip = HostAddress();
+            var ip = connected ? HostAddress() : null;
             // Android gives the address as an int in network byte order read little-endian
             IpAddress = ip == null ? 0 : System.BitConverter.ToInt32(ip.GetAddressBytes(), 0);
         }
@@ -70,11 +60,6 @@ namespace Android.Net.Wifi
         }
 
         public int IpAddress { get; }
-        public string SSID { get; } = "<unknown ssid>";
-        public string BSSID { get; }
-        public string MacAddress => "02:00:00:00:00:00";
-        public int Rssi => -50;
-        public int LinkSpeed => 72;
     }
 }
 

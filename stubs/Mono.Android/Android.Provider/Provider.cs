@@ -8,18 +8,11 @@ namespace Android.Provider
     {
         Settings() { }
         public const string ActionLocationSourceSettings = "android.settings.LOCATION_SOURCE_SETTINGS";
-        public const string ActionWifiSettings = "android.settings.WIFI_SETTINGS";
-        public const string ActionSettings = "android.settings.SETTINGS";
-        public const string ActionBluetoothSettings = "android.settings.BLUETOOTH_SETTINGS";
     }
 
     public sealed partial class MediaStore : Java.Lang.Object
     {
         MediaStore() { }
-        public const string Authority = "media";
-        public const string ActionImageCapture = "android.media.action.IMAGE_CAPTURE";
-        public const string ExtraOutput = "output";
-
         static Android.Net.Uri Content(string volume, string kind) => Android.Net.Uri.Parse("content://media/" + volume + "/" + kind + "/media");
 
         public sealed partial class Images : Java.Lang.Object
@@ -27,7 +20,6 @@ namespace Android.Provider
             public sealed partial class Media : Java.Lang.Object
             {
                 public static Android.Net.Uri ExternalContentUri => Content("external", "images");
-                public static Android.Net.Uri InternalContentUri => Content("internal", "images");
             }
         }
 
@@ -36,7 +28,6 @@ namespace Android.Provider
             public sealed partial class Media : Java.Lang.Object
             {
                 public static Android.Net.Uri ExternalContentUri => Content("external", "video");
-                public static Android.Net.Uri InternalContentUri => Content("internal", "video");
             }
         }
 
@@ -45,7 +36,6 @@ namespace Android.Provider
             public sealed partial class Media : Java.Lang.Object
             {
                 public static Android.Net.Uri ExternalContentUri => Content("external", "audio");
-                public static Android.Net.Uri InternalContentUri => Content("internal", "audio");
             }
         }
     }
@@ -74,7 +64,6 @@ namespace Android.Provider
     public sealed partial class ContactsContract : Java.Lang.Object
     {
         ContactsContract() { }
-        public const string Authority = "com.android.contacts";
 
         /// <summary>The app names this class in a using static only.</summary>
         public sealed partial class CommonDataKinds : Java.Lang.Object
