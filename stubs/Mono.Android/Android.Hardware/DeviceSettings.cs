@@ -17,8 +17,6 @@ namespace Android.Hardware
         }
 
 #pragma warning disable CA2255 // registering the services when the stand-in assembly loads is what is wanted here
-        static readonly Android.OS.Vibrator vibrator = new Android.OS.Vibrator();
-
         [ModuleInitializer]
         internal static void RegisterServices()
         {
@@ -27,7 +25,7 @@ namespace Android.Hardware
             services[Context.LocationService] = c => Android.Locations.LocationManager.Instance;
             services[Context.ConnectivityService] = c => Android.Net.ConnectivityManager.Instance;
             services[Context.WifiService] = c => Android.Net.Wifi.WifiManager.Instance;
-            services[Context.VibratorService] = c => vibrator;
+            services[Context.VibratorService] = c => new Android.OS.Vibrator();
             services[Context.UsbService] = c => Android.Hardware.Usb.UsbManager.Instance;
         }
     }

@@ -407,3 +407,4 @@ namespace Android.Widget
 
     public enum ToastLength { Short = 0, Long = 1 }
 }
+
