@@ -117,6 +117,34 @@ namespace Android.Graphics
             for (int i = 0; i < Pixels.Length; i++) Pixels[i] = Store(pixels[i]);
         }
 
+        /// <summary>Copies the pixels out as Android lays them in memory: Alpha8 one byte (alpha) per pixel,
+        /// Argb8888 four bytes in R, G, B, A order. (Android takes any Buffer; ByteBuffer is the one kind here.)</summary>
+        public void CopyPixelsToBuffer(Java.Nio.ByteBuffer dst)
+        {
+            CheckAlive();
+            var bytes = new byte[ByteCount];
+            int n = 0;
+            foreach (int p in Pixels)
+            {
+                if (config == Config.Alpha8) bytes[n++] = (byte)(p >> 24);
+                else { bytes[n++] = (byte)(p >> 16); bytes[n++] = (byte)(p >> 8); bytes[n++] = (byte)p; bytes[n++] = (byte)(p >> 24); }
+            }
+            dst.Put(bytes);
+        }
+
+        /// <summary>Fills the pixels from the buffer, laid out as CopyPixelsToBuffer writes them.</summary>
+        public void CopyPixelsFromBuffer(Java.Nio.ByteBuffer src)
+        {
+            CheckAlive();
+            var bytes = new byte[ByteCount];
+            src.Get(bytes);
+            for (int i = 0, n = 0; i < Pixels.Length; i++)
+            {
+                if (config == Config.Alpha8) Pixels[i] = bytes[n++] << 24;
+                else { Pixels[i] = (bytes[n + 3] << 24) | (bytes[n] << 16) | (bytes[n + 1] << 8) | bytes[n + 2]; n += 4; }
+            }
+        }
+
         /// <summary>Writes the pixels as a PNG image (whatever the format asked for: only PNG is encoded here).</summary>
         public bool Compress(CompressFormat format, int quality, Stream stream)
         {

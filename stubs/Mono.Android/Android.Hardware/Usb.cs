@@ -22,6 +22,7 @@ namespace Android.Hardware.Usb
         /// <summary>No devices are attached.</summary>
         public IDictionary<string, UsbDevice> DeviceList => new Dictionary<string, UsbDevice>();
         public UsbDeviceConnection OpenDevice(UsbDevice device) => null;
+        public void RequestPermission(UsbDevice device, PendingIntent pi) { }
     }
 
     public partial class UsbDevice : Java.Lang.Object

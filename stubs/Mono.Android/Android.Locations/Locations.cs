@@ -76,6 +76,12 @@ namespace Android.Locations
     {
         internal GpsStatus() { }
         public int MaxSatellites => 255;
+        public Java.Util.IIterable Satellites => new NoSatellites();
+
+        sealed class NoSatellites : Java.Lang.Object, Java.Util.IIterable
+        {
+            public Java.Util.IIterator Iterator() => new Java.Util.ListIterator(new System.Collections.Generic.List<Java.Lang.Object>());
+        }
 
         public partial interface IListener : Android.Runtime.IJavaObject, IDisposable
         {
