@@ -11,6 +11,7 @@ namespace Android.Graphics
     {
         /// <summary>Size of a placeholder for a drawable resource (there is no art here).</summary>
         const int ResourcePlaceholderSize = 48;
+
         public partial class Options : Java.Lang.Object
         {
             public bool InJustDecodeBounds { get; set; }
@@ -36,13 +37,17 @@ namespace Android.Graphics
             return Decode(copy, null);
         }
 
+        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id) =>
+            Bitmap.CreateBitmap(ResourcePlaceholderSize, ResourcePlaceholderSize, Bitmap.Config.Argb8888);
+
         static Bitmap Decode(byte[] data, Options opts)
         {
             if (!PngCodec.ReadSize(data, out int width, out int height, out string mime)) return null;
+            // Bounds only: the image's own size, before any subsampling (as Android documents it).
+            if (opts?.InJustDecodeBounds == true) { opts.OutWidth = width; opts.OutHeight = height; return null; }
             int sample = opts == null || opts.InSampleSize <= 1 ? 1 : opts.InSampleSize;
             int w = Math.Max(1, width / sample), h = Math.Max(1, height / sample);
             if (opts != null) { opts.OutWidth = w; opts.OutHeight = h; }
-            if (opts?.InJustDecodeBounds == true) return null;
             var full = mime == "image/png" ? PngCodec.Read(data) : null;
             if (full == null) return Bitmap.CreateBitmap(w, h, Bitmap.Config.Argb8888);
             if (sample == 1) return full;
