@@ -23,6 +23,7 @@ namespace Mono.Data.Sqlite
         private readonly CommandBehavior _behavior;
         private bool _firstRowPending;
         private bool _firstRowExists;
+        private bool _closed;
         private Type[] _types;
         private bool[] _declared;
 
@@ -119,7 +120,7 @@ namespace Mono.Data.Sqlite
         public override int FieldCount => _inner.FieldCount;
         public override int VisibleFieldCount => _inner.FieldCount;
         public override bool HasRows => _firstRowExists || _inner.HasRows;
-        public override bool IsClosed => _inner == null || _inner.IsClosed;
+        public override bool IsClosed => _closed || _inner.IsClosed;
         public override int RecordsAffected => _inner.RecordsAffected;
         public override int Depth => 0;
 
@@ -227,7 +228,8 @@ namespace Mono.Data.Sqlite
 
         public override void Close()
         {
-            if (_inner == null) return;
+            if (_closed) return;
+            _closed = true;
             lock (_connection.Sync)
             {
                 _inner.Dispose();

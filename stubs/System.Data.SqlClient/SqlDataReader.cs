@@ -19,6 +19,7 @@ namespace System.Data.SqlClient
         private readonly SqlConnection _connection;
         private readonly CommandBehavior _behavior;
         private bool _firstRowPending, _firstRowExists;
+        private bool _closed;
         private Type[] _types;
         private bool[] _declared;
 
@@ -100,7 +101,7 @@ namespace System.Data.SqlClient
 
         public override int FieldCount => _inner.FieldCount;
         public override bool HasRows => _firstRowExists || _inner.HasRows;
-        public override bool IsClosed => _inner == null || _inner.IsClosed;
+        public override bool IsClosed => _closed || _inner.IsClosed;
         public override int RecordsAffected => _inner.RecordsAffected;
         public override int Depth => 0;
         public override object this[int ordinal] => GetValue(ordinal);
@@ -201,7 +202,8 @@ namespace System.Data.SqlClient
 
         public override void Close()
         {
-            if (_inner == null) return;
+            if (_closed) return;
+            _closed = true;
             _inner.Dispose();
             _innerCommand?.Dispose();
             _innerCommand = null;
