@@ -65,7 +65,7 @@ namespace FentaRix
 
 
                     // 整理SQL語法
-                    SelectSqlStr = SetSql(SelectSqlStr);
+                    SelectSqlStr = Re_SqlCharacter_PDA(SelectSqlStr);
 
                     if (SqlServer_Conn.State == ConnectionState.Closed)
                         SqlServer_Conn.Open();
@@ -112,7 +112,7 @@ namespace FentaRix
                         try
                         {
                             // 整理SQL語法
-                            SelectSqlStr = SetSql(SelectSqlStr);
+                            SelectSqlStr = Re_SqlCharacter_PDA(SelectSqlStr);
 
 
                             SqlCommand command = new SqlCommand(SelectSqlStr, SqlServer_Conn);
@@ -185,7 +185,7 @@ namespace FentaRix
                     }
 
                     // 整理SQL語法
-                    SelectSqlStr = SetSql(SelectSqlStr);
+                    SelectSqlStr = Re_SqlCharacter_PDA(SelectSqlStr);
 
                     if (SqlServer_Conn.State == ConnectionState.Closed)
                         SqlServer_Conn.Open();
@@ -214,7 +214,7 @@ namespace FentaRix
                         try
                         {
                             // 整理SQL語法
-                            SelectSqlStr = SetSql(SelectSqlStr);
+                            SelectSqlStr = Re_SqlCharacter_PDA(SelectSqlStr);
 
 
                             SqlCommand command = new SqlCommand(SelectSqlStr, SqlServer_Conn);

@@ -303,7 +303,7 @@ public partial class Global_Variables
 		}
 	}
 
-	public class CommonVariable
+	public partial class CommonVariable
 	{
 		public static int Android_ScreenWidth;
 
