@@ -15,7 +15,6 @@ using FentaRix;
 using static FentaRix.Global_Variables;
 using XH_Bill;
 using XH_Message;
-using static XH_Login.Login_Frm5;
 
 namespace XH_Login
 {
@@ -214,7 +213,7 @@ namespace XH_Login
                         {
                         }
                     }
-                    else if (animal.LabText == this.JdgHclo55a && FentaRix.Global_Variables.IMain != null)
+                    else if (animal.LabText == this.ExtraMenuItem10 && FentaRix.Global_Variables.IMain != null)
                     {
                         try
                         {
