@@ -383,7 +383,7 @@ namespace FentaRix
             /// the trimmed column name. There is no try block, so exceptions reach the caller.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public static void SetSqliteParameters(Mono.Data.Sqlite.SqliteCommand SqliteComm, string _ColumnName, string _DataType, object _Value, string BillName, bool IsInterface = false)
+            public static void SetSqliteParameters(Mono.Data.Sqlite.SqliteCommand SqliteComm, string _ColumnName, string _DataType, object _Value, string BillName = "", bool IsInterface = false)
             {
                 // Upper-casing makes the type checks case-insensitive. The "strGUID" test
                 // therefore matches as "STRGUID".

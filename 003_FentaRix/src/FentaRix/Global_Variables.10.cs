@@ -264,7 +264,7 @@ public partial class Global_Variables
 					// Only the result of the last copy decides whether the error is shown.
 					if (!flag)
 					{
-						Global_Variables.FunctionSet.MessgeError(context, null, LocalizationHelper.CurrentCulture.Getloc_Value(8032), "", "", MessgeBoxisShow: true);
+						Global_Variables.FunctionSet.MessgeError(context, null, LocalizationHelper.CurrentCulture.Getloc_Value(8032), "", "", IsShow: true);
 					}
 				}
 				catch

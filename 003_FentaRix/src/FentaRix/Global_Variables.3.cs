@@ -150,7 +150,7 @@ namespace FentaRix
             /// there is a message, independent of IsShow. All failures are swallowed.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public static void MessgeError(Context context, Exception ex1, string ErrorStr, string _Title, string BillName, bool IsShow)
+            public static void MessgeError(Context context, Exception ex1, string ErrorStr = "", string _Title = "", string BillName = "", bool IsShow = true)
             {
                 try
                 {

@@ -818,7 +818,7 @@ namespace FentaRix
                         //針對打印選中列訊息，只顯示在M_Table
                         Global_Variables.ISystemClass.Set_Select_D_Table(context, CommonVariable.System_IsPDA, BillName
                            , ref M_Table, ref D_Table
-                           , ref _FocueCtrlList, ref _ChangeCtrlList, false);
+                           , ref _FocueCtrlList, ref _ChangeCtrlList, false, "");
 
 
                     }

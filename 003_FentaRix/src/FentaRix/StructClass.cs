@@ -45,7 +45,8 @@ namespace FentaRix
         SqliteConnPrint,
         SqliteConnInfo,
         Error_Log,
-        SqliteConnXMLBK
+        SqliteConnXMLBK,
+        SqliteConnWrite
     }
 
     [global::System.Serializable]

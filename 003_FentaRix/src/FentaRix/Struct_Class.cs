@@ -10,7 +10,7 @@ namespace FentaRix
     /// <summary>
     /// 结构体
     /// </summary>
-    public class Struct_Class
+    public partial class Struct_Class
     {
         /// <summary>
         /// ftp上传的 印条码图片
@@ -55,7 +55,7 @@ namespace FentaRix
         /// <summary>
         /// 链接数据库
         /// </summary>
-        public struct Sql_Message
+        public partial struct Sql_Message
         {
             public string Sql_IP;
             public string Sql_Port;

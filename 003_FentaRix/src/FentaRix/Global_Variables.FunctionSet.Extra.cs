@@ -1,0 +1,56 @@
+using System;
+using Android.Content;
+
+namespace FentaRix
+{
+    public partial class Global_Variables
+    {
+        public partial class FunctionSet
+        {
+            /// <summary>MessgeError without a bill name.</summary>
+            public static void MessgeError(Context context, Exception ex1, string ErrorStr, string _Title, bool IsShow)
+            {
+                MessgeError(context, ex1, ErrorStr, _Title, "", IsShow);
+            }
+
+            /// <summary>
+            /// 等待元件: shows the shared waiting dialog (CommonVariable.Show_WaitDialog) with the
+            /// message. Its cancel button sets Show_WaitDialog_IsCancel. Call on the UI thread.
+            /// </summary>
+            public static void Show_WaitDialogMsg(Context context, string message)
+            {
+                if (CommonVariable.Show_WaitDialog != null)
+                {
+                    CommonVariable.Show_WaitDialog.SetMessage(message);
+                    return;
+                }
+                CommonVariable.Show_WaitDialog_IsCancel = false;
+                User_ProgressBarDialog dialog = new User_ProgressBarDialog(context, Resource.Style.MyDialog, "取消", message);
+                dialog.SetButton("取消", (s, e) =>
+                {
+                    CommonVariable.Show_WaitDialog_IsCancel = true;
+                    CommonVariable.Show_WaitDialog = null;
+                });
+                CommonVariable.Show_WaitDialog = dialog;
+                dialog.Show();
+            }
+
+            /// <summary>開啟畫面動畫: the screen fades in as it opens (call before base.OnCreate).</summary>
+            public static void SetStartActivityAnimation(Android.App.Activity activity)
+            {
+                activity.OverridePendingTransition(Android.Resource.Animation.FadeIn, Android.Resource.Animation.FadeOut);
+            }
+
+            /// <summary>Closes the shared waiting dialog, if one is shown. Call on the UI thread.</summary>
+            public static void Hide_WaitDialogMsg()
+            {
+                User_ProgressBarDialog dialog = CommonVariable.Show_WaitDialog;
+                CommonVariable.Show_WaitDialog = null;
+                if (dialog != null)
+                {
+                    dialog.Dismiss();
+                }
+            }
+        }
+    }
+}
