@@ -178,7 +178,7 @@ namespace FentaRix
             }
 
             OrderEditAdapter adapter = new OrderEditAdapter(this, items, m_UseSetTitle);
-            adapter.ItemClick(new OrderEditItemClickHander(this.OnOrderEditItemClick));
+            adapter.ItemClick += new OrderEditItemClickHander(this.OnOrderEditItemClick);
             list.Adapter = adapter;
         }
 

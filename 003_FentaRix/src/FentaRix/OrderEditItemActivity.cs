@@ -313,12 +313,12 @@ namespace FentaRix
                     try
                     {
                         cmd.Parameters.Clear();
-                        string Commands = GlobalVariable.get_str(26722) + _TableName + GlobalVariable.get_str(26782) + XmlID.Trim() + GlobalVariable.get_str(25708) + ControlID + GlobalVariable.get_str(25732) + Environment.NewLine;
+                        string Commands = GlobalVariable.get_str(26722) + _TableName + GlobalVariable.get_str(26782) + XmlID.Trim() + GlobalVariable.get_str(25708) + ControlID + GlobalVariable.get_str(25732) + System.Environment.NewLine;
                         //控件更新
-                        Commands += GlobalVariable.get_str(26818) + _TableName + GlobalVariable.get_str(26836) + XmlID.Trim() + GlobalVariable.get_str(25708) + ControlID + GlobalVariable.get_str(1044) + Environment.NewLine;
-                        Commands += GlobalVariable.get_str(25850) + Environment.NewLine;
+                        Commands += GlobalVariable.get_str(26818) + _TableName + GlobalVariable.get_str(26836) + XmlID.Trim() + GlobalVariable.get_str(25708) + ControlID + GlobalVariable.get_str(1044) + System.Environment.NewLine;
+                        Commands += GlobalVariable.get_str(25850) + System.Environment.NewLine;
 
-                        Commands += GlobalVariable.get_str(27072) + _TableName + GlobalVariable.get_str(27100) + ControlID + GlobalVariable.get_str(25976) + XmlID.Trim() + GlobalVariable.get_str(27240) + Environment.NewLine;
+                        Commands += GlobalVariable.get_str(27072) + _TableName + GlobalVariable.get_str(27100) + ControlID + GlobalVariable.get_str(25976) + XmlID.Trim() + GlobalVariable.get_str(27240) + System.Environment.NewLine;
                         cmd.CommandText = Commands;
 
                         cmd.Parameters.AddWithValue(GlobalVariable.get_str(27348), Items[0][GlobalVariable.get_str(25322)]);

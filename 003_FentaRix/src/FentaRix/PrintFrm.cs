@@ -125,7 +125,7 @@ namespace FentaRix
                 Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.SqliteConnInfo, "打印匹配表建立.txt", false, 60, false, true);
                 // The query is built from a file name. The same name must match what
                 // Sqlite_ExecuteFill resolves.
-                sql_PrintFrm = "打印匹配表查询.txt" + Environment.NewLine;
+                sql_PrintFrm = "打印匹配表查询.txt" + System.Environment.NewLine;
                 _Data_PrintFrm = Global_Variables.FunctionSet.Sqlite_ExecuteFill(this, ConnectionType.SqliteConnInfo, sql_PrintFrm, true, "", 60, false, true);
                 // With no stored row, every field keeps its layout default except the ones given
                 // fallbacks after this block.

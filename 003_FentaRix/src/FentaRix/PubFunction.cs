@@ -17,7 +17,7 @@ using ZXing.Mobile;
 
 namespace FentaRix
 {
-    public class PubFunction
+    public partial class PubFunction
     {
         /// <summary>
         /// 通用類別集中放置處

@@ -224,7 +224,7 @@ namespace FentaRix
                     }
                     LayoutValue.AddView(Buttons[i]);
                     Buttons[i].LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
-                    Buttons[i].LayoutParameters.Height = global::Global_Variables.FunctionSet.GetAndroid_Height(70);
+                    Buttons[i].LayoutParameters.Height = global::FentaRix.Global_Variables.FunctionSet.GetAndroid_Height(70);
                     // The added buttons use the message colour and size, not the button text
                     // settings; those apply only to the close button.
                     Buttons[i].SetTextColor(MsgColor);
@@ -237,7 +237,7 @@ namespace FentaRix
             try
             {               
                 // Width is 400 units scaled by GetAndroid_Width; height wraps the content.
-                ViewGroup.LayoutParams BodyParams = new ViewGroup.LayoutParams(global::Global_Variables.FunctionSet.GetAndroid_Width(400), ViewGroup.LayoutParams.WrapContent);
+                ViewGroup.LayoutParams BodyParams = new ViewGroup.LayoutParams(global::FentaRix.Global_Variables.FunctionSet.GetAndroid_Width(400), ViewGroup.LayoutParams.WrapContent);
                 base.SetContentView(View_Body, BodyParams);
             }
             catch { }
