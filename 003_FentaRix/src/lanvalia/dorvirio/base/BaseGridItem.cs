@@ -38,6 +38,7 @@ namespace lanvalia.dorvirio.@base
 		/// </summary>
 		public virtual GridItemList ListItem
 		{
+			get { return null; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {}
 		}
