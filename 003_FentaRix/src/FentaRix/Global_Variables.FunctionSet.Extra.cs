@@ -7,6 +7,19 @@ namespace FentaRix
     {
         public partial class FunctionSet
         {
+            /// <summary>
+            /// 圖片打印內容 (GetImageBitmap): paper width in mm (58 gives a 384-dot page, any other
+            /// value 576), page height in dots, and the texts, barcodes and lines to draw.
+            /// </summary>
+            public class Print_BitMapSet
+            {
+                public int _w;
+
+                public int _h;
+
+                public System.Collections.Generic.List<Print_BitMap_Struct> ValueList = new System.Collections.Generic.List<Print_BitMap_Struct>();
+            }
+
             /// <summary>MessgeError without a bill name.</summary>
             public static void MessgeError(Context context, Exception ex1, string ErrorStr, string _Title, bool IsShow)
             {
