@@ -16,7 +16,6 @@ using Newtonsoft.Json;
 using Android.Net;
 
 using Android.Media;
-using ZXing.Mobile;
 
 namespace FentaRix
 {

@@ -29,7 +29,6 @@ using Java.Text;
 
 using Newtonsoft.Json;
 
-using ZXing.Mobile;
 using ZXing;
 
 

@@ -19,7 +19,6 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using ZXing;
-using ZXing.Mobile;
 using static FentaRix.Global_Variables;
 using Android.Content.PM;
 using Java.Lang;

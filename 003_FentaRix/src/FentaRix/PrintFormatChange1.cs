@@ -10,7 +10,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using System.Data.SqlClient;
-using ZXing.Mobile;
 using ZXing;
 
 namespace FentaRix

@@ -13,7 +13,6 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
-using ZXing.Mobile;
 
 namespace FentaRix
 {

@@ -16,7 +16,6 @@ using Android.Content.PM;
 using System.IO;
 
 using Java.IO;
-using ZXing.Mobile;
 using ZXing;
 using System.Resources;
 using static FentaRix.Global_Variables;
