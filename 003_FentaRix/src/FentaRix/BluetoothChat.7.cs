@@ -32,7 +32,6 @@ namespace FentaRix
     using Java.IO;
     using Java.Lang;
     using Android.Util;
-    using ZXing.Mobile;
 
     public partial class BluetoothChat
     {
