@@ -13,11 +13,10 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
-using ZXing.Mobile;
 
 namespace FentaRix
 {
-    public class PubFunction
+    public partial class PubFunction
     {
         /// <summary>
         /// 通用類別集中放置處
