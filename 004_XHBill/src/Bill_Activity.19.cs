@@ -8,6 +8,7 @@ using Java.Lang;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using Activity = Android.App.Activity;
 using System.Linq;
 using static Android.Views.View;
 using System.Data;

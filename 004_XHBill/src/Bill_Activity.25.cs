@@ -6,6 +6,7 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using Mono.Data.Sqlite;
 using System;
+using Environment = System.Environment;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;

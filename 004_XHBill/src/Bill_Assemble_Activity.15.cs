@@ -1,6 +1,7 @@
 namespace XH_Bill
 {
     using System;
+    using Environment = System.Environment;
     using System.Data;
     using System.Runtime.CompilerServices;
 

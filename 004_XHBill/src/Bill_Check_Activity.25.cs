@@ -7,6 +7,7 @@ using Android.Views;
 using Android.Widget;
 using Mono.Data.Sqlite;
 using System;
+using Environment = System.Environment;
 using System.Data;
 using System.Runtime.CompilerServices;
 using FentaRix;

@@ -1,7 +1,9 @@
 using System;
+using Environment = System.Environment;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
+using Activity = Android.App.Activity;
 using System.Runtime.CompilerServices;
 using Android.App;
 using Android.Content;

@@ -26,6 +26,7 @@ using Android.Provider;
 
 using static FentaRix.Global_Variables;
 using System.Diagnostics;
+using Activity = Android.App.Activity;
 using System.Data;
 using FentaRix;
 

@@ -14,6 +14,7 @@ using Android.Content;
 using System.Drawing;
 using Android.Content.PM;
 using System.Diagnostics;
+using Activity = Android.App.Activity;
 using static FentaRix.Global_Variables;
 namespace XH_Bill
 {

@@ -2,6 +2,7 @@ using System;
 using System.CodeDom.Compiler;
 using System.Data;
 using System.Diagnostics;
+using Activity = Android.App.Activity;
 using System.Runtime.CompilerServices;
 using Android.App;
 using Android.Content;
