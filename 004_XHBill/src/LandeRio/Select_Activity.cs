@@ -1147,11 +1147,11 @@ namespace XH_Bill
                 {
                     try
                     {
-                        if (Find_CtrlList[selectdataandindex].CtrlName.Text.Trim() != "")
+                        if (((EditText)Find_CtrlList[selectdataandindex].CtrlName).Text.Trim() != "")
                         {
                             // Doubling the quotes keeps the typed text inside the SQL string
                             // literal. For example, O'Neil becomes 'O''Neil'.
-                            string FindText = Find_CtrlList[selectdataandindex].CtrlName.Text.Trim().Replace("'", "''");
+                            string FindText = ((EditText)Find_CtrlList[selectdataandindex].CtrlName).Text.Trim().Replace("'", "''");
                             string StrLike = "";
                             // The mode sets the LIKE pattern. For x: Weak is '%x%', Exactly is
                             // 'x', Strong is 'x%' (starts with) and SetUp is '%x' (ends with).
