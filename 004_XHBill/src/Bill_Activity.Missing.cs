@@ -65,5 +65,15 @@ namespace XH_Bill
         private View rlTWTypfcV;
         /// <summary>Reference view whose margins are subtracted from the control widths</summary>
         private View xQLwEd9Jc8;
+
+        private sealed partial class gn
+        {
+            /// <summary>The combo-box closure: the screen and the control whose items are listed.</summary>
+            public go ant;
+            /// <summary>查找框, result list and the dialog that holds them</summary>
+            public EditText Dialog_Text;
+            public ListView Dialog_ListView;
+            public User_Dialog ShowList;
+        }
     }
 }

@@ -4,6 +4,7 @@ using Android.App;
 using Android.Content;
 using Android.Widget;
 using FentaRix;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill
 {
@@ -58,6 +59,16 @@ namespace XH_Bill
         private List<object> xJ9p4U0Lo2 = new List<object>();
         /// <summary>拆单 rows cut from the source list</summary>
         private List<DataRow> D_DataTable_Source_CutList = new List<DataRow>();
+
+        /// <summary>The date/time field that the EditText1_* handlers (Bill_Check_Activity.43.cs) set, and its control.</summary>
+        private EditText EditText1;
+        private Struct_Class.CtrlMessage _Ctrl;
+
+        /// <summary>报错 on this screen (FunctionSet.MessgeError with this activity as the context).</summary>
+        private void MessgeError(System.Exception ex, string Message, string Title, string BillName, bool IsShow)
+        {
+            FunctionSet.MessgeError(this, ex, Message, Title, BillName, IsShow);
+        }
 
         /// <summary>
         /// Hidden-string accessor used by the nested helper classes (the table is not in the project).
