@@ -60,6 +60,17 @@ namespace XH_Bill
         /// <summary>拆单 rows cut from the source list</summary>
         private List<DataRow> D_DataTable_Source_CutList = new List<DataRow>();
 
+        // 批量验单 (Bill_Check_Activity.39.cs): the bill IDs to check, the counts and the failed IDs of the run, the
+        // last error text, and the bill printed afterwards.
+        private string[] M_IDList = new string[0];
+        private List<string> Error_M_IDList = new List<string>();
+        private int SuccessNum = 0;
+        private int ExistNum = 0;
+        private int Total = 0;
+        private string Error_Str = "";
+        private bool IsShowMessage = true;
+        private string PrintID = "";
+
         /// <summary>The date/time field that the EditText1_* handlers (Bill_Check_Activity.43.cs) set, and its control.</summary>
         private EditText EditText1;
         private Struct_Class.CtrlMessage _Ctrl;
