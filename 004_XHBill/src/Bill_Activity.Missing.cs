@@ -34,6 +34,13 @@ namespace XH_Bill
         /// <summary>条码扫描确认 计时</summary>
         private ref DateTime we1WQAMutm => ref Click_CompareWhen;
 
+        /// <summary>当前单据 ID that the print steps of 1.1_Bill_Activity.cs use: the open bill's main ID.</summary>
+        private ref string Select_SeedID => ref M_Main_ID;
+        /// <summary>The screen as the context of the print steps.</summary>
+        private Android.Content.Context context { get { return this; } }
+        /// <summary>打印机选择 dialog</summary>
+        private User_Dialog ShowList_P;
+
         /// <summary>条码查询字段 (the goods column a scan is looked up by) and its display name</summary>
         protected string Barcode_Char = "";
         protected string Barcode_Char_Name = "";

@@ -47,7 +47,6 @@ namespace XH_Bill
         /// <summary>扫描条码模式 / 条码规则 / 字体设置 flags of the settings menu</summary>
         private bool fNh9a6ldwm = false;
         private bool JLspUUTWI4 = false;
-        private bool sGtffmU71A = false;
         private bool aftptSHcsv = false;
         /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>
         private bool aWRpfaR8cH = false;
@@ -85,6 +84,18 @@ namespace XH_Bill
         /// Hidden-string accessor used by the nested helper classes (the table is not in the project).
         /// </summary>
         private static string MyStr(int offset) { return HiddenStrings.HiddenStringTable.Get(offset); }
+
+        public partial class SelectGoods_Int_Task
+        {
+            /// <summary>等待框 shown while the task runs (isWaitCtrl)</summary>
+            private ref bool sGtffmU71A => ref isWaitCtrl;
+
+            /// <summary>等待框 cancel button: asks the task to stop (IsConnClose)</summary>
+            private void p7vfOOowUl(object sender, System.EventArgs e)
+            {
+                IsConnClose(sender, e);
+            }
+        }
 
         private sealed partial class dm
         {
