@@ -18,7 +18,7 @@ namespace XH_Bill
     /// <summary>
     /// All state is static and shared by the receiver, the timer task and the document pass.
     /// </summary>
-    public class Auto_Bill_Class
+    public partial class Auto_Bill_Class
     {
         /// <summary>
         /// When set, colour/size or serial-number saving goes through this implementation; when
