@@ -24,6 +24,7 @@ namespace AndroidSystem
 			public const int button1 = 0x7f0f200d;
 			public const int button2 = 0x7f0f200e;
 			public const int txtInfo = 0x7f0f200f;
+			public const int ItemTextView = 0x7f0f20b4;
 		}
 		public partial class Layout
 		{
@@ -194,6 +195,23 @@ namespace AndroidSystem
 			public const int str98 = 0x7f0f20b1;
 			public const int str99 = 0x7f0f20b2;
 			public const int text = 0x7f0f20b3;
+			public const int BillCheck_Message1 = 0x7f0f20b5;
+			public const int BillCheck_Message2 = 0x7f0f20b6;
+			public const int BillMessage_8 = 0x7f0f20b7;
+			public const int BillMessage_9 = 0x7f0f20b8;
+			public const int Bill_OffLine = 0x7f0f20b9;
+			public const int Bill_OnLine = 0x7f0f20ba;
+			public const int Bill_PrintCount = 0x7f0f20bb;
+			public const int Bill_PrintNotClient = 0x7f0f20bc;
+			public const int Bill_PrintNotData = 0x7f0f20bd;
+			public const int Bill_SwitchExIP = 0x7f0f20be;
+			public const int Function_SwitchError = 0x7f0f20bf;
+			public const int Function_Wait = 0x7f0f20c0;
+			public const int System_Message_10 = 0x7f0f20c1;
+			public const int System_Message_9 = 0x7f0f20c2;
+			public const int Thread_Abort2 = 0x7f0f20c3;
+			public const int Thread_No = 0x7f0f20c4;
+			public const int Thread_Yes = 0x7f0f20c5;
 		}
 	}
 }
