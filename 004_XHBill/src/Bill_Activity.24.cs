@@ -65,7 +65,7 @@ namespace XH_Bill
                         {
                             NewCtrlMessage.Ctrl_SelectDataRow = Struct_SelectData.Select_DataRow;
                             #region 检测SQL返回值引用与赋值情况
-                            if(CommonVariable.IsDebugState){
+                            if(FentaRix.Global_Variables.IsDebugState){
                            try
                            {
                                // Save_DefaultText holds "IDColumn,TextColumn"; both names must

@@ -157,7 +157,7 @@ namespace XH_Bill
                     else
                         Title = BillName + "【在线单据】";
 
-                    if (CommonVariable.Is_DataGridView)
+                    if (FentaRix.Global_Variables.Is_DataGridView)
                         GridView1.Set_SourceDataTable(D_DataTable, false, "");
                     else
                     {
@@ -211,7 +211,7 @@ namespace XH_Bill
                             FunctionSet.Temporary_Sqlite_New_Save(context, D_TableName_CE, Convert.ToInt32(tr[CommonVariable.PDA_RowNum]), tr, "");
                     }
 
-                    if (CommonVariable.Is_DataGridView)
+                    if (FentaRix.Global_Variables.Is_DataGridView)
                         GridView1.Set_SourceDataTable(D_DataTable, false, "");
                     else
                     {

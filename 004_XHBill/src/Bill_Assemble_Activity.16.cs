@@ -110,13 +110,13 @@ namespace XH_Bill
             {
                 // The null check on the quantity control runs only in debug state; otherwise a
                 // null control fails on the next line and ends in the outer catch.
-                if (CommonVariable.IsDebugState && Ctrl_D_GoodsNumber == null) throw new Exception("控件不可以为null对象");
+                if (FentaRix.Global_Variables.IsDebugState && Ctrl_D_GoodsNumber == null) throw new Exception("控件不可以为null对象");
                 string _QTY = Ctrl_D_GoodsNumber.ShowText;
                 // A blank quantity counts as 0, so the row's quantity stays the same while price,
                 // discount, tax and formulas are still refreshed.
                 if (string.IsNullOrWhiteSpace(_QTY)) _QTY = "0";
 
-                if (CommonVariable.IsDebugState)
+                if (FentaRix.Global_Variables.IsDebugState)
                 {
                     if (System.String.IsNullOrWhiteSpace(D_Qty_ColumnName)) throw new Exception("数量字段不可以为空");
                     if (!UpdateRow.Table.Columns.Contains(D_Qty_ColumnName)) throw new Exception("字段" + D_Qty_ColumnName + "不在表中");
@@ -170,7 +170,7 @@ namespace XH_Bill
                     {
                         if (D_Price_ColumnName != "")
                         {
-                            if (CommonVariable.IsDebugState)
+                            if (FentaRix.Global_Variables.IsDebugState)
                             {
                                 if (!UpdateRow.Table.Columns.Contains(D_Price_ColumnName)) throw new Exception("字段" + D_Price_ColumnName + "不在表中");
                             }

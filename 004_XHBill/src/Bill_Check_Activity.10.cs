@@ -31,7 +31,7 @@ namespace XH_Bill
                 // sender must be a Button; any other sender throws here into the outer catch.
                 Button btn = (Button)sender;
 
-                DataRow Row = CommonVariable.FunctionSet.Open_Bill(btn.Text.Trim());
+                DataRow Row = FentaRix.Global_Variables.FunctionSet.Open_Bill(btn.Text.Trim());
 
                 // A null row skips this check. A found row stops here when its 电话 column is empty,
                 // and a DBNull value also counts as empty because DBNull.ToString() returns an
@@ -94,7 +94,7 @@ namespace XH_Bill
                                 }
                                 else
                                 {
-                                    CommonVariable.FunctionSet.MessgeError(this, null, "查无资料,请重试");
+                                    FentaRix.Global_Variables.FunctionSet.MessgeError(this, null, "查无资料,请重试");
                                 }
                             }
                             catch { }
@@ -104,10 +104,10 @@ namespace XH_Bill
                             {
                                 // Opened only through IMain; when IMain is null this button does
                                 // nothing.
-                                if (CommonVariable.IMain != null)
+                                if (FentaRix.Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    CommonVariable.IMain.GoTo_GoodsMessage(this, bundle);
+                                    FentaRix.Global_Variables.IMain.GoTo_GoodsMessage(this, bundle);
                                 }
                             }
                             catch { }
@@ -119,10 +119,10 @@ namespace XH_Bill
                                 // whether it opened the screen, and false falls back to starting
                                 // the local activity with the same bundle. With no IMain the local
                                 // activity starts directly.
-                                if (CommonVariable.IMain != null)
+                                if (FentaRix.Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    bool open = CommonVariable.IMain.GoTo_PrintFrm(this, bundle);
+                                    bool open = FentaRix.Global_Variables.IMain.GoTo_PrintFrm(this, bundle);
                                     if (!open)
                                     {
                                         Intent intent = new Intent(this, typeof(PrintFrm));
@@ -143,10 +143,10 @@ namespace XH_Bill
                         case "打印格式":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (FentaRix.Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    bool open = CommonVariable.IMain.GoTo_PrintFormat(this, bundle);
+                                    bool open = FentaRix.Global_Variables.IMain.GoTo_PrintFormat(this, bundle);
                                     if (!open)
                                     {
                                         Intent intent = new Intent(this, typeof(PrintFormat));
@@ -167,10 +167,10 @@ namespace XH_Bill
                         case "打印报结":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (FentaRix.Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    bool open = CommonVariable.IMain.GoTo_DefaultFrm(this, bundle);
+                                    bool open = FentaRix.Global_Variables.IMain.GoTo_DefaultFrm(this, bundle);
                                     if (!open)
                                     {
                                         Intent intent = new Intent(this, typeof(DefaultFrm));
@@ -191,11 +191,11 @@ namespace XH_Bill
                         case "数据传输":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (FentaRix.Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
                                     bundle.PutString("类型", "数据");
-                                    bool open = CommonVariable.IMain.GoTo_Data_Down(this, bundle);
+                                    bool open = FentaRix.Global_Variables.IMain.GoTo_Data_Down(this, bundle);
                                     if (!open)
                                     {
                                         // The fallback builds a new bundle with the same 类型 value
@@ -221,10 +221,10 @@ namespace XH_Bill
                         case "照片获取":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (FentaRix.Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    bool open = CommonVariable.IMain.GoTo_OpenImage(this, bundle);
+                                    bool open = FentaRix.Global_Variables.IMain.GoTo_OpenImage(this, bundle);
                                     if (!open)
                                     {
                                         Intent intent = new Intent(this, typeof(OpenImage_Activity));
@@ -245,10 +245,10 @@ namespace XH_Bill
                         case "中心单据":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (FentaRix.Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    bool open = CommonVariable.IMain.GoTo_Bill_UpLoad_Center(this, bundle);
+                                    bool open = FentaRix.Global_Variables.IMain.GoTo_Bill_UpLoad_Center(this, bundle);
                                     if (!open)
                                     {
                                         Intent intent = new Intent(this, typeof(Bill_UpLoad_Center_Activity));
@@ -272,10 +272,10 @@ namespace XH_Bill
                         case "蓝牙设置":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (FentaRix.Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    bool open = CommonVariable.IMain.GoTo_BlueTooth(this, bundle);
+                                    bool open = FentaRix.Global_Variables.IMain.GoTo_BlueTooth(this, bundle);
                                     if (!open)
                                     {
                                         Intent intent = new Intent(this, typeof(BlueToothActivity));
@@ -297,10 +297,10 @@ namespace XH_Bill
                             try
                             {
                                 // No fallback here; when IMain is null this button does nothing.
-                                if (CommonVariable.IMain != null)
+                                if (FentaRix.Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    CommonVariable.IMain.GoTo_SetBarCode(this, bundle);
+                                    FentaRix.Global_Variables.IMain.GoTo_SetBarCode(this, bundle);
                                 }
                             }
                             catch
@@ -312,10 +312,10 @@ namespace XH_Bill
                             {
                                 // The local fallback runs only when IMain exists and declines;
                                 // with IMain null nothing opens.
-                                if (CommonVariable.IMain != null)
+                                if (FentaRix.Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    bool open = CommonVariable.IMain.GoTo_CollectPriceTag(this, bundle);
+                                    bool open = FentaRix.Global_Variables.IMain.GoTo_CollectPriceTag(this, bundle);
                                     if (!open)
                                     {
                                         Intent intent = new Intent(this, typeof(CollectPriceTag));
@@ -329,10 +329,10 @@ namespace XH_Bill
                         case "GPS设置":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (FentaRix.Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    bool open = CommonVariable.IMain.GoTo_GPS(this, bundle);
+                                    bool open = FentaRix.Global_Variables.IMain.GoTo_GPS(this, bundle);
                                     if (!open)
                                     {
                                         Intent intent = new Intent(this, typeof(GPS_Activity));
@@ -353,10 +353,10 @@ namespace XH_Bill
                         case "条码规则":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (FentaRix.Global_Variables.IMain != null)
                                 {
                                     Bundle bundle2 = new Bundle();
-                                    bool open = CommonVariable.IMain.GoTo_BarCodeRule(this, bundle2);
+                                    bool open = FentaRix.Global_Variables.IMain.GoTo_BarCodeRule(this, bundle2);
                                     if (!open)
                                     {
                                         // The fallback gets a new empty bundle, not bundle2 that
@@ -408,7 +408,7 @@ namespace XH_Bill
                 {
                     // This route needs IMain even though the call goes through User_ChangeClass;
                     // with IMain null the tap does nothing.
-                    if (CommonVariable.IMain != null)
+                    if (FentaRix.Global_Variables.IMain != null)
                     {
                         //把当前单据的类型存入bundle中，供生单界面使用
                         Bundle bundle = new Bundle();

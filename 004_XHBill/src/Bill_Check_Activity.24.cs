@@ -60,7 +60,7 @@ namespace XH_Bill
                             ctrl.Ctrl_SelectDataRow = Struct_SelectData.Select_DataRow;
                             #region 设置值
                             //判断DataRow存不存在对应查询列
-                            if (CommonVariable.IsDebugState)
+                            if (FentaRix.Global_Variables.IsDebugState)
                             {
                                 try
                                 {
@@ -289,7 +289,7 @@ namespace XH_Bill
                         #region 获取单据SQL
                         string HeadSelectSQL = data.GetStringExtra("HeadSelectSQL");
                         string BodySelectSQL = data.GetStringExtra("BodySelectSQL");
-                        if (CommonVariable.IsDebugState)
+                        if (FentaRix.Global_Variables.IsDebugState)
                         {
                             if (string.IsNullOrWhiteSpace(HeadSelectSQL))
                             {
@@ -508,7 +508,7 @@ namespace XH_Bill
                         #endregion
 
                         #region 加载列表
-                        if (CommonVariable.Is_DataGridView)
+                        if (FentaRix.Global_Variables.Is_DataGridView)
                         {
                             GridView1.Set_SourceDataTable(D_DataTable, false, "", 0, 0, 0, "", "");
                             GridView1_Old.Set_SourceDataTable(D_DataTable_Source, false, "", 0, 0, 0, "", "");
@@ -579,7 +579,7 @@ namespace XH_Bill
                             dr[i] = D_SqlRow[i];
                         }
                         Encrypt(dr, IsNewSqlite_PWType);
-                        FunctionSet.Sqlite_UpdateDataRow(this, CommonVariable.DataBaseConnection.SqliteConnXML, dr, "EntrustModuleBody", "ID=" + Bill_XMLID);
+                        FunctionSet.Sqlite_UpdateDataRow(this, FentaRix.Global_Variables.DataBaseConnection.SqliteConnXML, dr, "EntrustModuleBody", "ID=" + Bill_XMLID);
 
                         #region 去除指定列
                         try

@@ -751,7 +751,7 @@ namespace XH_Bill
                     // the normal save. The colour/size and SN paths only run when the activity
                     // implements IBill_UpLoad_Center_Activity. Otherwise reValue stays empty and
                     // the bill is neither sent nor counted.
-                    if (CommonVariable.Is_ColorSize)
+                    if (FentaRix.Global_Variables.Is_ColorSize)
                     {
                         if (IClassIn != null)
                         {
@@ -761,7 +761,7 @@ namespace XH_Bill
                                 MainIsEnable, DetailIsEnable, false, DateColumn, false);
                         }
                     }
-                    else if (CommonVariable.Is_OpenSN)
+                    else if (FentaRix.Global_Variables.Is_OpenSN)
                     {
                         if (IClassIn != null)
                         {
@@ -798,13 +798,13 @@ namespace XH_Bill
                         try
                         {
                             var ErrInfo = "";
-                            if (CommonVariable.Is_ColorSize)
+                            if (FentaRix.Global_Variables.Is_ColorSize)
                             {
                                 User_ChangeClass.ManualUpdateAfter(i, BillType, MDCode, BillTitle, DetailTitle,
                                     BarcodeColumn, BarcodeDataType, reValue[0], reValue[1], DetailKeyColumn,
                                     BillClassNo, BDCode, ref ErrInfo, ManualUpdateType.ManualType_FZColor, false);
                             }
-                            else if (CommonVariable.Is_OpenSN)
+                            else if (FentaRix.Global_Variables.Is_OpenSN)
                             {
                                 User_ChangeClass.ManualUpdateAfter(i, BillType, MDCode, BillTitle, DetailTitle,
                                     BarcodeColumn, BarcodeDataType, reValue[0], reValue[1], DetailKeyColumn,
@@ -884,7 +884,7 @@ namespace XH_Bill
                     SureDel++;
                     var BarcodeData = ViewAdapter[j].SourceRow[ViewAdapter[j].Object1.ToString()].ToString();
                     //删除从表数据--服装
-                    if (CommonVariable.Is_ColorSize)
+                    if (FentaRix.Global_Variables.Is_ColorSize)
                     {
                         if (IClassIn != null)
                         {
@@ -892,7 +892,7 @@ namespace XH_Bill
                                 ViewAdapter[j].Object4.ToString(), BarcodeData, ViewAdapter[j].Object6.ToString());
                         }
                     }
-                    else if (CommonVariable.Is_OpenSN)
+                    else if (FentaRix.Global_Variables.Is_OpenSN)
                     {
                         if (IClassIn != null)
                         {

@@ -1521,11 +1521,11 @@ namespace XH_Bill
                 // the settings are saved.
                 if (Edit_DataGridType.Text == Resources.System.DataGridView_Str)
                 {
-                    CommonVariable.Is_DataGridView = true;
+                    FentaRix.Global_Variables.Is_DataGridView = true;
                 }
                 else
                 {
-                    CommonVariable.Is_DataGridView = false;
+                    FentaRix.Global_Variables.Is_DataGridView = false;
                 }
 
             }
