@@ -26,6 +26,8 @@ namespace XH_Bill
         /// <summary>选择商品 分组按钮 (Resource.Id.BillCheck_D_Btn)</summary>
         private ref ImageButton BFXGCjc24H => ref btnBarcode;
 
+        /// <summary>序列号 controls of the detail (null unless the bill's layout has serial-number fields)</summary>
+        protected Struct_Class.CtrlMessage Ctrl_D_SeriesNo, Ctrl_D_SeriesNo_ProductDate, Ctrl_D_SeriesNo_ValidDate;
         /// <summary>页签名称 (OnCreate_Before may rename the two tabs)</summary>
         private string qVAGWeXLMt = "";
         private string JErGT5m0Kh = "";
