@@ -4,6 +4,7 @@ using Android.App;
 using Android.Content;
 using Android.Widget;
 using FentaRix;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill
 {
@@ -46,7 +47,6 @@ namespace XH_Bill
         /// <summary>扫描条码模式 / 条码规则 / 字体设置 flags of the settings menu</summary>
         private bool fNh9a6ldwm = false;
         private bool JLspUUTWI4 = false;
-        private bool sGtffmU71A = false;
         private bool aftptSHcsv = false;
         /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>
         private bool aWRpfaR8cH = false;
@@ -59,10 +59,43 @@ namespace XH_Bill
         /// <summary>拆单 rows cut from the source list</summary>
         private List<DataRow> D_DataTable_Source_CutList = new List<DataRow>();
 
+        // 批量验单 (Bill_Check_Activity.39.cs): the bill IDs to check, the counts and the failed IDs of the run, the
+        // last error text, and the bill printed afterwards.
+        private string[] M_IDList = new string[0];
+        private List<string> Error_M_IDList = new List<string>();
+        private int SuccessNum = 0;
+        private int ExistNum = 0;
+        private int Total = 0;
+        private string Error_Str = "";
+        private bool IsShowMessage = true;
+        private string PrintID = "";
+
+        /// <summary>The date/time field that the EditText1_* handlers (Bill_Check_Activity.43.cs) set, and its control.</summary>
+        private EditText EditText1;
+        private Struct_Class.CtrlMessage _Ctrl;
+
+        /// <summary>报错 on this screen (FunctionSet.MessgeError with this activity as the context).</summary>
+        private void MessgeError(System.Exception ex, string Message, string Title, string BillName, bool IsShow)
+        {
+            FunctionSet.MessgeError(this, ex, Message, Title, BillName, IsShow);
+        }
+
         /// <summary>
         /// Hidden-string accessor used by the nested helper classes (the table is not in the project).
         /// </summary>
         private static string MyStr(int offset) { return HiddenStrings.HiddenStringTable.Get(offset); }
+
+        public partial class SelectGoods_Int_Task
+        {
+            /// <summary>等待框 shown while the task runs (isWaitCtrl)</summary>
+            private ref bool sGtffmU71A => ref isWaitCtrl;
+
+            /// <summary>等待框 cancel button: asks the task to stop (IsConnClose)</summary>
+            private void p7vfOOowUl(object sender, System.EventArgs e)
+            {
+                IsConnClose(sender, e);
+            }
+        }
 
         private sealed partial class dm
         {
