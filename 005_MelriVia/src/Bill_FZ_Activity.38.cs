@@ -515,7 +515,7 @@ namespace MelriVia
             internal void ShowPrinterSelect()
             {
                 PrinterSelection selection = new PrinterSelection();
-                selection.lk = this;
+                selection.Owner = this;
                 // 打印副本数
                 selection.ListSelect = FunctionSet.Get_Printer_Select();
                 selection.PC_Number_List = "";
@@ -542,7 +542,7 @@ namespace MelriVia
                     dialog3.SetTitle(LookupStrings.StringLookup.NG7y7jFGA9(984));
                     dialog3.SetMessage(LookupStrings.StringLookup.NG7y7jFGA9(14644));
                     dialog3.SetButton1(LookupStrings.StringLookup.NG7y7jFGA9(1578), DialogHandlers.PlaceholderSlot12 ?? (DialogHandlers.PlaceholderSlot12 = new EventHandler(DialogHandlers.Instance.OnPlaceholder12)));
-                    dialog3.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(1572), new EventHandler(selection.ll));
+                    dialog3.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(1572), new EventHandler(selection.SendSelectedPrint));
 
                     dialog3.Show();
                     return;
@@ -553,11 +553,11 @@ namespace MelriVia
                 #region 小票机列表
 
                 PrinterListDialog listDialog = new PrinterListDialog();
-                listDialog.lm = selection;
+                listDialog.Owner = selection;
                 listDialog.ShowList_P = new User_Dialog(Owner.Owner, Resource.Style.MyDialog);
                 listDialog.ShowList_P.SetTitle(LookupStrings.StringLookup.NG7y7jFGA9(18874));
                 // The multiselect list starts from the saved selection in ListSelect.
-                listDialog.ShowList_P.SetListView_Multiselect(CommonVariable.PrintNumberList, listDialog.lm.ListSelect, new EventHandler(listDialog.ln));
+                listDialog.ShowList_P.SetListView_Multiselect(CommonVariable.PrintNumberList, listDialog.Owner.ListSelect, new EventHandler(listDialog.SendListSelectedPrint));
 
                 listDialog.ShowList_P.SetButton1(LookupStrings.StringLookup.NG7y7jFGA9(1010), DialogHandlers.PlaceholderSlot13 ?? (DialogHandlers.PlaceholderSlot13 = new EventHandler(DialogHandlers.Instance.OnPlaceholder13)));
                 listDialog.ShowList_P.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(2678), DialogHandlers.PlaceholderSlot14 ?? (DialogHandlers.PlaceholderSlot14 = new EventHandler(DialogHandlers.Instance.OnPlaceholder14)));
@@ -572,7 +572,7 @@ namespace MelriVia
                 dialog1.SetTitle(Android.Resource.String.DialogAlertTitle);
                 dialog1.SetMessage(LookupStrings.StringLookup.NG7y7jFGA9(18892));
                 dialog1.SetButton1(LookupStrings.StringLookup.NG7y7jFGA9(1010), DialogHandlers.PlaceholderSlot15 ?? (DialogHandlers.PlaceholderSlot15 = new EventHandler(DialogHandlers.Instance.OnPlaceholder15)));
-                dialog1.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(2678), CancelHandler ?? (CancelHandler = new EventHandler(lj)));
+                dialog1.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(2678), CancelHandler ?? (CancelHandler = new EventHandler(PrintBill)));
 
                 dialog1.Show();
             }
