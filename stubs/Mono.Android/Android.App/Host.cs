@@ -13,7 +13,7 @@ namespace Android.App
     public static partial class Host
     {
         /// <summary>The stand-in's external storage and app files (ANDROID_DATA_DIR, default ./data).</summary>
-        public static string DataDir { get; set; } = Path.GetFullPath(Environment.GetEnvironmentVariable("ANDROID_DATA_DIR") ?? "data");
+        public static string DataDir { get; set; } = Path.GetFullPath(System.Environment.GetEnvironmentVariable("ANDROID_DATA_DIR") ?? "data");
         public static string FilesDir => Path.Combine(DataDir, "files");
         public static string PackageName { get; set; } = "AndroidSystem.AndroidSystem";
         /// <summary>The app's resources folder (layout/*.axml, values/*.xml).</summary>
@@ -32,7 +32,11 @@ namespace Android.App
         public static readonly List<string> Toasts = new List<string>();
         public static readonly List<Exception> Crashes = new List<Exception>();
         public static bool Killed { get; private set; }
+        /// <summary>The stand-in phone has no network: a socket connection fails unless this says that a
+        /// stand-in server answers at the host and port (set by the host program or a test).</summary>
+        public static Func<string, int, bool> Reachable { get; set; }
 
+        static bool loaded;
         /// <summary>Loads the app assembly: its resource class and its resources folder beside it.</summary>
         public static void Load(Assembly app)
         {
@@ -41,11 +45,52 @@ namespace Android.App
             ResourcesDir ??= Path.Combine(Path.GetDirectoryName(app.Location), "Resources");
             Directory.CreateDirectory(DataDir);
             Directory.CreateDirectory(FilesDir);
+            if (loaded) return;
+            loaded = true;
             Looper.UncaughtException += e => { lock (gate) Crashes.Add(e); };
             Android.OS.Process.Killed += () => Killed = true;
         }
 
-        public static Type MainLauncher() => AppAssembly.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+        /// <summary>The app's activity classes; the MainLauncher one is what the launcher starts.</summary>
+        public static IEnumerable<Type> ActivityTypes()
+        {
+            Type[] types;
+            try { types = AppAssembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+            return types.Where(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract);
+        }
+
+        public static Type MainLauncher() => ActivityTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+
+        /// <summary>An activity class of the app by its full name (or its plain name if that is unique).</summary>
+        public static Type ActivityType(string name)
+        {
+            var all = ActivityTypes().ToList();
+            return all.FirstOrDefault(t => t.FullName == name)
+                ?? (all.Count(t => t.Name == name) == 1 ? all.First(t => t.Name == name) : null);
+        }
+
+        /// <summary>Ends every activity and forgets dialogs, toasts, crashes and the kill, for a fresh start
+        /// (tests that start several runs in one process).</summary>
+        public static void Reset()
+        {
+            Looper.MainLooper.Invoke(() =>
+            {
+                List<Activity> all;
+                lock (gate) { all = stack.ToList(); stack.Clear(); Dialogs.Clear(); receivers.Clear(); }
+                for (int i = all.Count - 1; i >= 0; i--)
+                {
+                    var a = all[i];
+                    a.IsFinishing = true;
+                    try { a.PerformPause(); a.PerformStop(); a.PerformDestroy(); } catch (Exception e) { lock (gate) Crashes.Add(e); }
+                    a.IsDestroyed = true;
+                }
+            });
+            WaitIdle();
+            lock (gate) { Toasts.Clear(); Crashes.Clear(); }
+            Killed = false;
+            Looper.MainLooper.Revive();
+        }
 
         public static Activity Current { get { lock (gate) return stack.LastOrDefault(a => !a.IsFinishing); } }
         public static IReadOnlyList<Activity> Stack { get { lock (gate) return stack.ToList(); } }
@@ -62,10 +107,40 @@ namespace Android.App
 
         internal static void StartActivity(Context from, Intent intent, int requestCode)
         {
-            var type = intent.ComponentType ?? throw new ActivityNotFoundException("No activity for " + intent.Action);
+            var type = intent.ComponentType ?? throw new ActivityNotFoundException("No Activity found to handle " + (intent.Action ?? "intent") + (intent.Type != null ? " type=" + intent.Type : ""));
             Looper.MainLooper.Post(() =>
             {
                 var previous = Current;
+                if ((intent.Flags & ActivityFlags.ClearTop) != 0)
+                {
+                    Activity existing;
+                    lock (gate) existing = stack.LastOrDefault(a => a.GetType() == type && !a.IsFinishing);
+                    if (existing != null)
+                    {
+                        List<Activity> above;
+                        lock (gate) above = stack.Skip(stack.IndexOf(existing) + 1).Where(a => !a.IsFinishing).ToList();
+                        foreach (var a in above) { a.IsFinishing = true; lock (gate) { stack.Remove(a); Dialogs.RemoveAll(d => d.Context == a); } }
+                        if ((intent.Flags & ActivityFlags.SingleTop) != 0)
+                        {
+                            foreach (var a in above) { a.PerformPause(); a.PerformStop(); a.PerformDestroy(); a.IsDestroyed = true; }
+                            existing.Intent = intent;
+                            existing.PerformNewIntent(intent);
+                            if (above.Count > 0) { existing.PerformRestart(); existing.PerformStart(); existing.PerformResume(); }
+                            return;
+                        }
+                        existing.IsFinishing = true;
+                        lock (gate) { stack.Remove(existing); Dialogs.RemoveAll(d => d.Context == existing); }
+                        above.Insert(0, existing);
+                        foreach (var a in above) { a.PerformPause(); a.PerformStop(); a.PerformDestroy(); a.IsDestroyed = true; }
+                        previous = null;
+                    }
+                }
+                else if ((intent.Flags & ActivityFlags.SingleTop) != 0 && previous != null && previous.GetType() == type)
+                {
+                    previous.Intent = intent;
+                    previous.PerformNewIntent(intent);
+                    return;
+                }
                 var activity = (Activity)Activator.CreateInstance(type);
                 activity.Intent = intent;
                 activity.RequestCode = requestCode;
@@ -76,6 +151,7 @@ namespace Android.App
                 if (activity.IsFinishing) return;
                 activity.PerformStart();
                 activity.PerformResume();
+                activity.FocusFirstField();
                 previous?.PerformStop();
             });
         }
@@ -91,16 +167,19 @@ namespace Android.App
                 {
                     wasTop = stack.LastOrDefault() == activity;
                     stack.Remove(activity);
+                    Dialogs.RemoveAll(d => d.Context == activity);
                 }
-                lock (gate) Dialogs.RemoveAll(d => d.Context == activity);
-                activity.PerformPause();
+                // Android's order: the finishing activity pauses, the one below comes back (restart, start,
+                // its result, resume), then the finishing one stops and is destroyed.
+                if (activity.Resumed) activity.PerformPause();
+                var back = wasTop ? Current : null;
+                if (back != null) { back.PerformRestart(); back.PerformStart(); }
+                if (activity.RequestCode >= 0 && activity.Caller != null && !activity.Caller.IsFinishing)
+                    activity.Caller.PerformActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
+                if (back != null) back.PerformResume();
                 activity.PerformStop();
                 activity.PerformDestroy();
                 activity.IsDestroyed = true;
-                var back = Current;
-                if (activity.RequestCode >= 0 && activity.Caller != null && !activity.Caller.IsFinishing)
-                    activity.Caller.PerformActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
-                if (wasTop && back != null) back.PerformResume();
             });
         }
 
@@ -137,6 +216,9 @@ namespace Android.App
         {
             Context.LayoutInflaterService => Android.Views.LayoutInflater.From(context),
             Context.WindowService => (Java.Lang.Object)WindowManager,
+            Context.PowerService => new PowerManager(),
+            Context.VibratorService => new Vibrator(),
+            Context.ActivityService => new ActivityManager(),
             _ => SystemServices.TryGetValue(name, out var make) ? make(context) : null,
         };
 
@@ -145,17 +227,26 @@ namespace Android.App
 
         internal static string GetString(int resId) => Android.Views.LayoutInflater.ResourceName("String", resId) is string n ? Values.String(n) : null;
 
-        /// <summary>Waits until the UI thread has had nothing to do for a short while.</summary>
-        public static void WaitIdle(int quietMillis = 150, int timeoutMillis = 10000)
+        static int background;
+        /// <summary>Work of the app's that runs off the UI thread and will come back to it (AsyncTask, Java
+        /// threads, short delayed posts): WaitIdle waits for it too.</summary>
+        internal static void BackgroundStarted() => System.Threading.Interlocked.Increment(ref background);
+        internal static void BackgroundEnded() => System.Threading.Interlocked.Decrement(ref background);
+        public static bool IsIdle => Looper.MainLooper.IsIdle && System.Threading.Volatile.Read(ref background) <= 0;
+
+        /// <summary>Waits until the UI thread has had nothing to do, and the app's background work counted above
+        /// has ended, for a short while (quietMillis); gives up after timeoutMillis. True if it became idle.</summary>
+        public static bool WaitIdle(int quietMillis = 150, int timeoutMillis = 10000)
         {
             var until = DateTime.UtcNow.AddMilliseconds(timeoutMillis);
             var quietSince = DateTime.UtcNow;
             while (DateTime.UtcNow < until)
             {
-                if (!Looper.MainLooper.IsIdle) quietSince = DateTime.UtcNow;
-                else if ((DateTime.UtcNow - quietSince).TotalMilliseconds >= quietMillis) return;
+                if (!IsIdle) quietSince = DateTime.UtcNow;
+                else if ((DateTime.UtcNow - quietSince).TotalMilliseconds >= quietMillis) return true;
                 System.Threading.Thread.Sleep(10);
             }
+            return false;
         }
 
         sealed class HostContext : ContextWrapper { }
