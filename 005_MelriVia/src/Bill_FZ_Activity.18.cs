@@ -17,7 +17,9 @@ using Android.Hardware;
 namespace MelriVia
 {
     //------ 活动注解所需参数
+#if REPEATED_MEMBER // the [Activity] attribute is kept on the class's main file
     [Activity(Label = "单据管理", Icon = "@drawable/Bill")]
+#endif
     public partial class Bill_FZ_Activity : Activity
     {
         public bool SelectText_KeyUpEvent(View v, KeyEvent e)

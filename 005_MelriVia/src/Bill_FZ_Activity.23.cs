@@ -11,6 +11,7 @@ using System.Data;
 using static FentaRix.Struct_Class;
 using XH_Bill;
 using System.Diagnostics;
+using Activity = Android.App.Activity;
 using System.Runtime.CompilerServices;
 
 namespace MelriVia

@@ -7,6 +7,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using System.Diagnostics;
+using Activity = Android.App.Activity;
 using CommonVariable = FentaRix.Global_Variables.CommonVariable;
 using System.Data;
 using FentaRix;

@@ -24,7 +24,9 @@ using Android.Runtime;
 
 namespace MelriVia
 {
+#if REPEATED_MEMBER // the [Activity] attribute is kept on the class's main file
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]
+#endif
     public partial class Bill_FZ_Check_Activity : Android.App.Activity
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

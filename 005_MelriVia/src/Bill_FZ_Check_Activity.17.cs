@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
+using Activity = Android.App.Activity;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;

@@ -15,7 +15,9 @@ namespace XH_Bill_SN
 	/// <summary>
 	/// 序列号模式 单据界面
 	/// </summary>
+#if REPEATED_MEMBER // the [Activity] attribute is kept on the class's main file
 	[Activity(Label = "单据管理", Icon = "@drawable/Bill")]
+#endif
 	public partial class Bill_SN_Activity : Activity
 	{
 #if REPEATED_MEMBER // declared again in Bill_SN_Activity.cs / .36.cs (kept there)

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
+using Activity = Android.App.Activity;
 
 using Android.App;
 using Android.Content;

@@ -20,7 +20,9 @@ using Licensing.Core;
 
 namespace XH_Bill_SN
 {
+#if REPEATED_MEMBER // the [Activity] attribute is kept on the class's main file
     [Activity(Label = "单据管理", Icon = "@drawable/Bill")]    
+#endif
     public partial class Bill_SN_Activity : Activity
     {
 

@@ -15,7 +15,9 @@ namespace XH_Bill_SN
     /// <summary>
     /// 引用验单生成
     /// </summary>
+#if REPEATED_MEMBER // the [Activity] attribute is kept on the class's main file
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]
+#endif
     public partial class Bill_SN_Check_Activity : Activity
     {
 #if REPEATED_MEMBER // declared again in Bill_SN_Check_Activity.cs / .40.cs (kept there)

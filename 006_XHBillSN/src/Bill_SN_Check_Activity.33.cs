@@ -16,7 +16,9 @@ namespace XH_Bill_SN
 	using XH_Bill;
 	using static FentaRix.Struct_Class;
 	using Android.Views.InputMethods;
+#if REPEATED_MEMBER // the [Activity] attribute is kept on the class's main file
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]
+#endif
     public partial class Bill_SN_Check_Activity : Activity
     {
 #if REPEATED_MEMBER // declared again in Bill_SN_Check_Activity.cs / .40.cs (kept there)

@@ -29,7 +29,9 @@ namespace XH_Bill_SN
     /// <summary>
     /// 验单页面
     /// </summary>
+#if REPEATED_MEMBER // the [Activity] attribute is kept on the class's main file
     [Activity(Label = "验单引用",Icon ="@drawable/CheckBill")]
+#endif
     public partial class Bill_SN_Check_Activity : Activity
     {
         /// <summary>

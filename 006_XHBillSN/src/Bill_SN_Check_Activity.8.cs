@@ -22,7 +22,9 @@ using static FentaRix.Global_Variables;
 
 namespace XH_Bill_SN
 {
+#if REPEATED_MEMBER // the [Activity] attribute is kept on the class's main file
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]
+#endif
     public partial class Bill_SN_Check_Activity : Activity
     {
         #region 全局变量
