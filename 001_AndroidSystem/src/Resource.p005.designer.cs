@@ -49,8 +49,6 @@ namespace AndroidSystem
 			public const int User_Dialog_RemoveBtn = 0x7f0f3021;
 			public const int User_Dialog_Title = 0x7f0f3022;
 			public const int bill_tool_sum = 0x7f0f3023;
-			public const int button1 = 0x7f0f3024;
-			public const int button2 = 0x7f0f3025;
 			public const int button3 = 0x7f0f3026;
 			public const int editText1 = 0x7f0f3027;
 		}
@@ -70,7 +68,6 @@ namespace AndroidSystem
 		}
 		public partial class String
 		{
-			public const int Cancel = 0x7f0f3030;
 			public const int Codeerr = 0x7f0f3031;
 			public const int Device_Main_128 = 0x7f0f3032;
 			public const int Device_Main_520 = 0x7f0f3033;
@@ -98,7 +95,6 @@ namespace AndroidSystem
 		}
 		public partial class Style
 		{
-			public const int MyDialogStyle = 0x7f0f3049;
 			public const int MyDialog_Float_BR = 0x7f0f304a;
 			public const int MyHButtonStyle = 0x7f0f304b;
 		}
