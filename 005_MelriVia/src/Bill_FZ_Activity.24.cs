@@ -6,6 +6,7 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using System;
+using Environment = System.Environment;
 using System.Data;
 using System.Linq;
 using FentaRix;

@@ -1,4 +1,5 @@
 using System;
+using Environment = System.Environment;
 using System.Data;
 using FentaRix;
 using static FentaRix.Global_Variables;

@@ -6,6 +6,7 @@ namespace MelriVia
     using Android.Views;
     using Android.Widget;
     using System;
+    using Environment = System.Environment;
     using System.Data;
     using System.Runtime.CompilerServices;
     using FentaRix;

@@ -1,4 +1,5 @@
 using System;
+using Environment = System.Environment;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Android.App;

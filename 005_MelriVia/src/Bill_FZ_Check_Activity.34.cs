@@ -1,4 +1,5 @@
 using System;
+using Environment = System.Environment;
 using System.Data.SqlClient;
 using XH_Bill;
 using FentaRix;

@@ -3,6 +3,7 @@ using Android.Widget;
 using Android.Database;
 using Android.OS;
 using System;
+using Environment = System.Environment;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;

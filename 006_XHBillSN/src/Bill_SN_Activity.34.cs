@@ -5,6 +5,7 @@ using Android.Content;
 using System.Data;
 using System.Runtime.CompilerServices;
 using System;
+using Environment = System.Environment;
 
 using XH_Bill;
 using FentaRix;

@@ -3,6 +3,7 @@ using Android.Widget;
 using Android.OS;
 using System.Collections.Generic;
 using System;
+using Environment = System.Environment;
 using System.Data;
 using static FentaRix.Struct_Class;
 using static FentaRix.Global_Variables;
