@@ -514,7 +514,7 @@ namespace MelriVia
 
                     progressDialog.SetTitle("系统提示");
                     progressDialog.SetMessage("正在获取信息中。。。");
-                    progressDialog.SetButton("取消", new EventHandler(d7nx8VajmM));
+                    progressDialog.SetButton("取消", new EventHandler(ClearThreadFlag));
                     
                     progressDialog.SetCancelable(false);
                     progressDialog.Show();
@@ -559,7 +559,7 @@ namespace MelriVia
 
                 progressDialog.SetTitle("系统提示");
                 progressDialog.SetMessage("正在获取信息中。。。");
-                progressDialog.SetButton("取消", new EventHandler(QURxL7pmKg));
+                progressDialog.SetButton("取消", new EventHandler(ClearThreadFlagOnClose));
 
                 progressDialog.SetCancelable(false);
                 progressDialog.Show();
@@ -649,11 +649,11 @@ namespace MelriVia
 
                                 progressDialog.SetTitle("系统提示");
                                 progressDialog.SetMessage("正在获取信息中。。。");
-                                progressDialog.SetButton("取消", new EventHandler(Tvhx4AoHZB));
+                                progressDialog.SetButton("取消", new EventHandler(ClearThreadFlagOnCancel));
 
                                 progressDialog.SetCancelable(false);
                                 progressDialog.Show();
-                                Task.Factory.StartNew<string>(new Func<string>(NWWxXOdEb5));
+                                Task.Factory.StartNew<string>(new Func<string>(GetGoodsSelectMessage));
                             }
                             else if (Msg != "")
                             {
@@ -668,11 +668,11 @@ namespace MelriVia
 
                             progressDialog.SetTitle("系统提示");
                             progressDialog.SetMessage("正在获取信息中。。。");
-                            progressDialog.SetButton("取消", new EventHandler(MZHxi04LyG));
+                            progressDialog.SetButton("取消", new EventHandler(ClearThreadFlagOnDismiss));
 
                             progressDialog.SetCancelable(false);
                             progressDialog.Show();
-                            Task.Factory.StartNew<string>(new Func<string>(SB9xqoRM9b));
+                            Task.Factory.StartNew<string>(new Func<string>(GetGoodsSelectMessageForBarcode));
                         }
                     }
                 }

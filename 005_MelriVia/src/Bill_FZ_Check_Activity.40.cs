@@ -496,12 +496,12 @@ namespace MelriVia
             internal void ShowPrinterSelection()
             {
                 PrinterSelectState state = new PrinterSelectState();
-                state.um = this;
+                state.PrintState = this;
                 bool[] printerSelect = FunctionSet.Get_Printer_Select();
                 state.PC_Number_List = "";
                 state.ShowList_P = new User_Dialog(Parent.Owner, Resource.Style.MyDialog);
                 state.ShowList_P.SetTitle(LookupStrings.StringLookup.NG7y7jFGA9(18874));
-                state.ShowList_P.SetListView_Multiselect(CommonVariable.PrintNumberList, printerSelect, new EventHandler(state.un));
+                state.ShowList_P.SetListView_Multiselect(CommonVariable.PrintNumberList, printerSelect, new EventHandler(state.OnConfirmSelection));
                 state.ShowList_P.SetButton1(LookupStrings.StringLookup.NG7y7jFGA9(1010), ButtonHandlers.ActionHandler13 ?? (ButtonHandlers.ActionHandler13 = new EventHandler(ButtonHandlers.Instance.OnAction13)));
                 state.ShowList_P.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(2678), ButtonHandlers.ActionHandler14 ?? (ButtonHandlers.ActionHandler14 = new EventHandler(ButtonHandlers.Instance.OnAction14)));
                 ((Dialog)state.ShowList_P).Show();

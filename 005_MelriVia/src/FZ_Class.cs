@@ -22,7 +22,7 @@ namespace MelriVia
 	using Math = System.Math;
 	using Exception = System.Exception;
 
-	public class FZ_Class
+	public partial class FZ_Class
 	{
 		/// <summary>
 		/// Modal numeric keypad. The caller reads the confirmed value from EditNumber inside the

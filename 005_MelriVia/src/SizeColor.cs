@@ -16,7 +16,7 @@ using Color = Android.Graphics.Color;
 
 namespace MelriVia
 {
-    public class SizeColor_Class
+    public partial class SizeColor_Class
     {
         public Spinner Color_Ctrl;             //控件 颜色控件
         public Spinner Size_Ctrl;                //控件 尺码控件

@@ -173,14 +173,14 @@ namespace XH_Bill_SN
 					barCodeMessage = null;
 					if (EText_Barcode.Text.Trim() != "")
 					{
-						kKfitM15mQ = EText_Barcode.Text.Trim();
+						currentBarcode = EText_Barcode.Text.Trim();
 
 						//仅存在条码
 						if (User_Privilege.IsBarCodeOnly)
 						{
 							// Duplicates are rejected only in barcode-only mode; otherwise the
 							// same barcode can be scanned again.
-							if (E65sznNaod.Contains(kKfitM15mQ))
+							if (scannedBarcodes.Contains(currentBarcode))
 							{
 								FentaRix.Global_Variables.FunctionSet.MessgeError(this, null, "存在重复条码", "", "", true);
 								EText_Barcode.SetSelectAllOnFocus(true);

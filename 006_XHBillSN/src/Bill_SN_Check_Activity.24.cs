@@ -182,7 +182,7 @@ namespace XH_Bill_SN
                             Clear_D_CtrlListText_Value();
                             Clear_D_CtrlListText_UI();
 
-                            kKfitM15mQ = "";
+                            currentBarcode = "";
 
                             GoodsNumTextView.Text = D_DataTable.Rows.Count.ToString() + "行 " +
                                        GoodsSumValue(D_Qty_ColumnName, "数量") + "个 " +
@@ -326,12 +326,12 @@ namespace XH_Bill_SN
                     // duplicates, before the current code is cleared.
                     if (Bill_SN_Check_Activity.User_Privilege.IsBarCodeOnly)
                     {
-                        if (!E65sznNaod.Contains(kKfitM15mQ))
+                        if (!scannedBarcodes.Contains(currentBarcode))
                         {
-                            E65sznNaod.Add(kKfitM15mQ);
+                            scannedBarcodes.Add(currentBarcode);
                         }
                     }
-                    kKfitM15mQ = "";
+                    currentBarcode = "";
 
                     if (SelectRow != null)
                     {

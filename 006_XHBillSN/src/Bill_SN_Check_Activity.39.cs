@@ -604,7 +604,7 @@ namespace XH_Bill_SN
                 //--设置ListBarcode事件（快扫列表）
                 Btn_Enter.Click += (sender1, e1) =>
                 {
-                    Barcode_Component_Send(this, Edit_Barcode, ref kKfitM15mQ);
+                    Barcode_Component_Send(this, Edit_Barcode, ref currentBarcode);
                 };
 
                 //--对扫描到的条码进行判断
@@ -686,12 +686,12 @@ namespace XH_Bill_SN
                         ((Activity)context).RunOnUiThread(RemoveFirstBarcodeItem);
 
                         ErrorBarcode = "";
-                        kKfitM15mQ = CurBarCode;
+                        currentBarcode = CurBarCode;
 
                         //必须进制存在单据的时候执行----判断
                         if (User_Privilege.IsBarCodeOnly)
                         {
-                            if (E65sznNaod.Contains(CurBarCode))
+                            if (scannedBarcodes.Contains(CurBarCode))
                             {
                                 ErrorBarcode = "条码[" + CurBarCode + "]已存在!";
                             }
@@ -721,7 +721,7 @@ namespace XH_Bill_SN
                         {
                             ((Activity)context).RunOnUiThread(() =>
                             {
-                                ((ComboxItemAdapter)List_Error.Adapter).ListItem.Add(new ComBoxItemData(kKfitM15mQ, ErrorBarcode));
+                                ((ComboxItemAdapter)List_Error.Adapter).ListItem.Add(new ComBoxItemData(currentBarcode, ErrorBarcode));
                                 ((ComboxItemAdapter)List_Error.Adapter).NotifyDataSetChanged();
                             });
 

@@ -429,9 +429,9 @@ namespace XH_Bill_SN
         {
             Clear_D_CtrlListText_Value(false);
             Clear_D_CtrlListText_UI(false);
-            // kKfitM15mQ is emptied before the totals are rebuilt, as in the other two summary
+            // currentBarcode is emptied before the totals are rebuilt, as in the other two summary
             // refresh handlers.
-            kKfitM15mQ = "";
+            currentBarcode = "";
             // The summary is the detail row count, then the quantity total, then a total keyed by
             // the master column named by a stored string, joined by a stored separator. For
             // example, 3 rows totalling 12 render as "3", separator, "12", separator, then the
@@ -444,7 +444,7 @@ namespace XH_Bill_SN
         {
             Clear_D_CtrlListText_Value(false);
             Clear_D_CtrlListText_UI(false);
-            kKfitM15mQ = "";
+            currentBarcode = "";
             GoodsNumTextView.Text = D_DataTable.Rows.Count.ToString() + ResourceStrings.ReadStoredString(2798) + GoodsSumValue(D_Qty_ColumnName, "数量")
                 + ResourceStrings.ReadStoredString(2798) + GoodsSumValue(M_SqlRow[ResourceStrings.ReadStoredString(1132)].ToString(), "单据号");
         }
@@ -453,7 +453,7 @@ namespace XH_Bill_SN
         {
             Clear_D_CtrlListText_Value(false);
             Clear_D_CtrlListText_UI(false);
-            kKfitM15mQ = "";
+            currentBarcode = "";
             GoodsNumTextView.Text = D_DataTable.Rows.Count.ToString() + ResourceStrings.ReadStoredString(2798) + GoodsSumValue(D_Qty_ColumnName, "数量")
                 + ResourceStrings.ReadStoredString(2798) + GoodsSumValue(M_SqlRow[ResourceStrings.ReadStoredString(1132)].ToString(), "单据号");
         }

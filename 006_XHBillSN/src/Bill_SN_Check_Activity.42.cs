@@ -124,7 +124,7 @@ namespace XH_Bill_SN
 
 
                 // Cleared only after the totals are written; any exception above skips this reset.
-                kKfitM15mQ = "";
+                currentBarcode = "";
             }
             catch { }
         }

@@ -9,11 +9,16 @@ namespace XH_Bill_SN
     /// </summary>
     public partial class Bill_SN_Check_Activity : Activity
     {
-        /// <summary>The barcode of the current scan (set by the scan handlers, cleared after each line).</summary>
-        protected string kKfitM15mQ = "";
+        /// <summary>The barcode of the current scan (set by the scan handlers, cleared after each line).
+        /// Some halves named it kKfitM15mQ; they now use this name (.49.cs names it so).</summary>
+        protected string currentBarcode = "";
 
-        /// <summary>Barcodes already reported as errors, so each is listed once.</summary>
-        protected List<string> E65sznNaod = new List<string>();
+        /// <summary>Barcodes already recorded in barcode-only mode, so each is taken once
+        /// (E65sznNaod in some halves).</summary>
+        protected List<string> scannedBarcodes = new List<string>();
+
+        /// <summary>Set when the next refresh should force the soft keyboard open (.49.cs).</summary>
+        protected bool showKeyboardOnRefresh = false;
 
         /// <summary>Relation column list of the header, from User_ChangeClass.Check_Get_Relation_Column_List_M.</summary>
         protected string gTuscHQBUd = "";
