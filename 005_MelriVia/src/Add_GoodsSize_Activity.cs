@@ -33,7 +33,7 @@ namespace MelriVia
         protected override void OnCreate(Bundle bundle)
         {
             // The dialog helper is shown before the layout is built.
-            DialogHelpers.DialogHelper.ShowDialog(this);
+            LoginDialogs.DialogHelper.ShowDialog(this);
             base.OnCreate(bundle);
             try
             {

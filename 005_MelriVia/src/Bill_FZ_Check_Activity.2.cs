@@ -31,7 +31,7 @@ namespace MelriVia
         {
             // The dialog is shown before base.OnCreate and before the content view is set. The
             // screen is therefore covered while the layout and data load.
-            DialogHelpers.DialogHelper.ShowDialog(this); base.OnCreate(bundle);
+            LoginDialogs.DialogHelper.ShowDialog(this); base.OnCreate(bundle);
             // Create your application here
             RequestWindowFeature(WindowFeatures.NoTitle);
             // RequestWindowFeature must run before SetContentView, or Android throws. Keep these

@@ -324,7 +324,7 @@ namespace MelriVia
 
                             // The returned row is the one written to the local backup below. The
                             // backup is saved only after the row exists in GoodsSize_Table.
-                            DataRow dr = XH_Bill.SizeColor_ChangeClass.GoodsSiseTable_AddRow(Form,Form.BillName ,Goods_SelectRow,
+                            DataRow dr = SizeColor_ChangeClass.GoodsSiseTable_AddRow(Form,Form.BillName ,Goods_SelectRow,
                                 Convert.ToInt32(Goods_SelectRow[FentaRix.Global_Variables.CommonVariable.PDA_RowNum]),
                                 ref Form.SizeColor_Privilege.GoodsSize_Table, StockID,
                                 Goods_SelectRow[Form.D_GoodsID_ColumnName].ToString(), ColorLists.Rows[Row][LookupStrings.StringLookup.NG7y7jFGA9(11322)].ToString(), SizeLists.Rows[Col][LookupStrings.StringLookup.NG7y7jFGA9(11362)].ToString(),

@@ -20,7 +20,7 @@ namespace XH_Bill_SN
     {
         protected override void OnCreate(Bundle bundle)
         {
-            ActivityHooks.DialogHelper.ShowDialog(this);
+            LoginDialogs.DialogHelper.ShowDialog(this);
             base.OnCreate(bundle);
             // Android only accepts a window feature request before content is set, so this must
             // stay ahead of SetContentView.
