@@ -19,7 +19,7 @@ namespace XH_Bill_SN
     /// an implementation changes what the screen does by overwriting those values rather than by
     /// returning them.
     /// </summary>
-    public interface IBill_SN_Activity
+    public partial interface IBill_SN_Activity
     {
         /// <summary>
         /// SN处理 - Is单产品单序列号
