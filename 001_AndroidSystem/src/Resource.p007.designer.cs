@@ -39,8 +39,6 @@ namespace AndroidSystem {
 			
 			public const int CustomDialog = 0x7f0f4400;
 			
-			public const int MyDialogStyle = 0x7f0f4401;
-			
 			public const int Style_Dialog_Alert = 0x7f0f4402;
 		}
 	}
