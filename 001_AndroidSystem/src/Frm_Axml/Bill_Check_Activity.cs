@@ -559,7 +559,7 @@ namespace AndroidSystem.Frm_Axml
                     DataTable Table = null;
                     if (AddRow.Table.Columns.Contains("sale_price") && Ctrl_D_UnitName != null)
                     {
-                        s_sql = @"select  item_sale_price from t_item_unit " + Environment.NewLine;
+                        s_sql = @"select  item_sale_price from t_item_unit " + System.Environment.NewLine;
                         s_sql += "where unit_type='" + SqlText(Ctrl_D_UnitName.ReturnID) + "' and rtrim(item_no)='" + SqlText(AddRow["item_no"].ToString().Trim()) + "'";
                         Table = FunctionSet.ExecuteFill(context, s_sql);
                         if (Table != null && Table.Rows.Count > 0)
@@ -590,7 +590,7 @@ namespace AndroidSystem.Frm_Axml
                     DataTable Table = null;
                     if (UpdateRow.Table.Columns.Contains("sale_price") && Ctrl_D_UnitName != null)
                     {
-                        s_sql = @"select  item_sale_price from t_item_unit " + Environment.NewLine;
+                        s_sql = @"select  item_sale_price from t_item_unit " + System.Environment.NewLine;
                         s_sql += "where unit_type='" + SqlText(Ctrl_D_UnitName.ReturnID) + "' and rtrim(item_no)='" + SqlText(UpdateRow["item_no"].ToString().Trim()) + "'";
                         Table = FunctionSet.ExecuteFill(context, s_sql);
                         if (Table != null && Table.Rows.Count > 0)

@@ -36,7 +36,7 @@ namespace AndroidSystem.SoftCode
                 // read back as UTF-8.
                 byte[] db = System.Text.Encoding.GetEncoding("gb2312").GetBytes(StrValue);
                 IntPtr ss = Encryptcode(db, db.Length);
-                string s = AndroidSystem.FentaRix.FDataEncrypt.StringFromNativeUtf8(ss);
+                string s = FentaRix.FDataEncrypt.StringFromNativeUtf8(ss);
                 // The native library allocates the result, so it is released here only after it
                 // has been copied into a managed string.
                 FreeNewMemory(ss);

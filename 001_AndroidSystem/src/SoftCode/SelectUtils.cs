@@ -145,11 +145,11 @@ namespace AndroidSystem.SoftCode
                         MaxCode = Convert.ToInt32(SqlComm2.ExecuteScalar());
 
                         Select_POSBillNo = "select max(sheet_value) sheet_value from (";
-                        Select_POSBillNo = Select_POSBillNo + Environment.NewLine + " select cast(Replace(max([" + Bill_NumberColumn + "]),'" + SheetType + SheetType_Sub + SheetDate + "','') as int)+1 sheet_value from [" + _TableName + "] where [" + Bill_NumberColumn + "] like '" + SheetType + SheetType_Sub + SheetDate + "".PadLeft(SheetCode, '_') + "'";
-                        Select_POSBillNo = Select_POSBillNo + Environment.NewLine + " union";
-                        Select_POSBillNo = Select_POSBillNo + Environment.NewLine + " select " + MaxCode + " sheet_value";
+                        Select_POSBillNo = Select_POSBillNo + System.Environment.NewLine + " select cast(Replace(max([" + Bill_NumberColumn + "]),'" + SheetType + SheetType_Sub + SheetDate + "','') as int)+1 sheet_value from [" + _TableName + "] where [" + Bill_NumberColumn + "] like '" + SheetType + SheetType_Sub + SheetDate + "".PadLeft(SheetCode, '_') + "'";
+                        Select_POSBillNo = Select_POSBillNo + System.Environment.NewLine + " union";
+                        Select_POSBillNo = Select_POSBillNo + System.Environment.NewLine + " select " + MaxCode + " sheet_value";
 
-                        Select_POSBillNo = Select_POSBillNo + Environment.NewLine + ")SBJB";
+                        Select_POSBillNo = Select_POSBillNo + System.Environment.NewLine + ")SBJB";
                         SqlComm2.CommandText = Select_POSBillNo;
                         MaxCode = Convert.ToInt32(SqlComm2.ExecuteScalar());
 
@@ -158,9 +158,9 @@ namespace AndroidSystem.SoftCode
                         if (IsAdd)
                         {
                             Select_POSBillNo = " if (select count(*) from t_sys_module_flow where module_code='" + SheetType + "' and sheet_date='" + SheetDate + "')=0 ";
-                            Select_POSBillNo += Environment.NewLine + " Insert Into t_sys_module_flow (module_code,sheet_date,sheet_value) values('" + SheetType + "','" + SheetDate + "',0) ";
-                            Select_POSBillNo += Environment.NewLine + " else ";
-                            Select_POSBillNo += Environment.NewLine + " update t_sys_module_flow set sheet_value=sheet_value where module_code='" + SheetType + "' and sheet_date='" + SheetDate + "' ";
+                            Select_POSBillNo += System.Environment.NewLine + " Insert Into t_sys_module_flow (module_code,sheet_date,sheet_value) values('" + SheetType + "','" + SheetDate + "',0) ";
+                            Select_POSBillNo += System.Environment.NewLine + " else ";
+                            Select_POSBillNo += System.Environment.NewLine + " update t_sys_module_flow set sheet_value=sheet_value where module_code='" + SheetType + "' and sheet_date='" + SheetDate + "' ";
                             SqlComm2.CommandText = Select_POSBillNo;
                             SqlComm2.ExecuteNonQuery();
                         }
@@ -703,7 +703,7 @@ namespace AndroidSystem.SoftCode
                             strSQL = "select count (*) from view_pf_total where cust_no ='" + SqlText(Client.ReturnID) + "' and item_no ='" + SqlText(SelectRow["goodid"].ToString()) + "'";
                             if (FunctionSet.ExecuteScalar(context, strSQL).ToString() == "0")
                             {
-                                throw new Exception("客户【" + Client.ShowText + "】未购买过" + Environment.NewLine + "商品【" + SelectRow["goodname"].ToString() + "】" + Environment.NewLine + "不能进行退货！");
+                                throw new Exception("客户【" + Client.ShowText + "】未购买过" + System.Environment.NewLine + "商品【" + SelectRow["goodname"].ToString() + "】" + System.Environment.NewLine + "不能进行退货！");
                             }
                         }
                     }
