@@ -377,7 +377,7 @@ namespace AndroidSystem.Frm_Axml
                                 UnitRate = "1";
                             }
                             string ShowPrice = Ctrl_D_Price.ShowText;
-                            SelectUtils.PriceFollow(context, ref Ctrl_D_Price.ComBoxDataTable, BillName, M_TableName, M_TableName_CE, D_TableName, D_TableName_CE, Bill_TypeID, Ctrl_Supplier_Client, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), Ctrl_D_UnitName.ReturnID, Ctrl_D_UnitName.ShowText, Convert.ToDouble(UnitRate), Ctrl_Stock);
+                            SelectUtils.PriceFollow(context, ref Ctrl_D_Price.ComBoxDataTable, BillName, M_TableName, M_TableName_CE, D_TableName, D_TableName_CE, Bill_TypeID, Ctrl_Supplier_Client, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), Ctrl_D_UnitName.ReturnID, Ctrl_D_UnitName.ShowText, Convert.ToDouble(UnitRate), Ctrl_Stock, false);
                             SelectUtils.ReadPrice(context, BillName, Ctrl_Supplier_Client, Ctrl_Bill_PricePlan, "", ref Ctrl_D_Price, ref Ctrl_Stock, ref Ctrl_D_Discount);
                             string ShowDPrice = Ctrl_D_Price.ShowText;
                             if (string.IsNullOrWhiteSpace(ShowDPrice))
