@@ -101,7 +101,7 @@ namespace XH_Message
         protected override void OnCreate(Bundle bundle)
         {
 
-            Global_Xamarin_XH.SetLanguage_Xamarin(this); //设置语言重写
+            PubFunction.Set_Language(this); //设置语言重写
 
             base.OnCreate(bundle);
 

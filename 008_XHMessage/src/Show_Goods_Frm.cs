@@ -118,7 +118,7 @@ namespace XH_Message
 
         protected override void OnCreate(Bundle bundle)
         {
-            Global_Xamarin_XH.SetLanguage_Xamarin(this);
+            PubFunction.Set_Language(this);
             base.OnCreate(bundle);
             RequestWindowFeature(WindowFeatures.NoTitle);                   //设置没有头
             SetContentView(Resource.Layout.Show_Goods_Frm);
