@@ -180,7 +180,7 @@ namespace XH_Login
             {
                 BackgroundTaskHost host = new BackgroundTaskHost();
                 host.Owner = this;
-                host._Task = new Generic_Int_Task(this, true);
+                host._Task = new Generic_Int_Task(this, true, false);
                 host._Task.IsWaitShow = true;
                 host._Task.Event_RunInBackground += new EventHandler(host.LoadSettings);
                 host._Task.Event_PostExecute_Event += new EventHandler(host.OnTaskCompleted);
