@@ -163,7 +163,7 @@ namespace Android.Views
         public int BackgroundResource { get; private set; }
         public void SetBackgroundColor(Android.Graphics.Color color) => Background = new Android.Graphics.Drawables.ColorDrawable(color);
         /// <summary>A resource background is a blank placeholder drawable here.</summary>
-        public virtual void SetBackgroundResource(int resid) { BackgroundResource = resid; Background = resid == 0 ? null : new Android.Graphics.Drawables.ColorDrawable(); }
+        public virtual void SetBackgroundResource(int resid) { BackgroundResource = resid; Background = resid == 0 ? null : new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.Transparent); }
         public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d) => Background = d;
 
         public int PaddingLeft { get; private set; }
