@@ -31,6 +31,7 @@ namespace Android.Graphics.Drawables
 
     public partial class ColorDrawable : Drawable
     {
+        public ColorDrawable() { }
         public ColorDrawable(Color color) { this.color = color; }
         readonly Color color;
     }
