@@ -81,6 +81,21 @@ namespace Android.Graphics
             return result;
         }
 
+        /// <summary>Scales to the given size (nearest pixel; no filtering here).</summary>
+        public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter)
+        {
+            src.CheckAlive();
+            if (dstWidth == src.Width && dstHeight == src.Height) return src;
+            var b = new Bitmap(dstWidth, dstHeight, src.config);
+            for (int r = 0; r < dstHeight; r++)
+            {
+                int sy = Math.Min(src.Height - 1, (int)((long)r * src.Height / dstHeight));
+                for (int c = 0; c < dstWidth; c++)
+                    b.Pixels[r * dstWidth + c] = src.Pixels[sy * src.Width + Math.Min(src.Width - 1, (int)((long)c * src.Width / dstWidth))];
+            }
+            return b;
+        }
+
         public Bitmap Copy(Config config, bool isMutable)
         {
             CheckAlive();
