@@ -14,6 +14,9 @@ namespace Android.Icu.Util { static class NamespaceMarker { } }
 namespace Android.Icu.Number { static class NamespaceMarker { } }
 namespace Android.Net.Http { static class NamespaceMarker { } }
 namespace Android.Telecom { static class NamespaceMarker { } }
+namespace Android.Accounts { static class NamespaceMarker { } }
+namespace Android.Appwidget { static class NamespaceMarker { } }
+namespace Android.Service.Wallpapers { static class NamespaceMarker { } }
 
 // Classes that the app names only in `using static` directives or a using alias (no member is used).
 namespace Android.Renderscripts
