@@ -13,6 +13,8 @@ namespace Android.Content
         public virtual ContentResolver ContentResolver => ContentResolver.Instance;
         public virtual PM.PackageManager PackageManager => PM.PackageManager.Instance;
         public virtual Res.AssetManager Assets => Res.AssetManager.Instance;
+        /// <summary>Starting with options (animations and the like): the options change nothing here.</summary>
+        public virtual void StartActivity(Intent intent, Bundle options) => StartActivity(intent);
     }
 
     public partial class Intent
@@ -52,6 +54,9 @@ namespace Android.Content
         }
         public Intent PutExtra(string name, Intent value) { Ensure().Put(name, value); return this; }
     }
+
+    /// <summary>A set of column values for a content provider; the app only names it in its list helpers.</summary>
+    public partial class ContentValues : Java.Lang.Object { }
 
     public partial class ComponentName : Java.Lang.Object
     {
