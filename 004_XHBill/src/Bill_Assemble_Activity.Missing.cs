@@ -65,5 +65,25 @@ namespace XH_Bill
         private View SSmGYlerxt;
         /// <summary>圆整方式 value shown in the settings</summary>
         private string Tc7GiqdDyR = "";
+    
+
+        /// <summary>显示等待框 (等待：正在处理单据数据……) while the saved bill is checked and printed.</summary>
+        private void Show_progressDialog()
+        {
+            UShowDialog = new User_ProgressBarDialog(this, FentaRix.Resource.Style.MyDialog, GetString(FentaRix.Resource.String.Function_Wait), GetString(FentaRix.Resource.String.System_Message_10));
+            UShowDialog.IsShowBtn = false;
+            UShowDialog.Show();
+        }
+
+        /// <summary>关闭等待框 (Dismiss_UShowDialog_Safe)</summary>
+        private void Close_progressDialog()
+        {
+            Dismiss_UShowDialog_Safe();
+        }
+
+        private void CloseLoadDialog()
+        {
+            Dismiss_UShowDialog_Safe();
+        }
     }
 }
