@@ -82,5 +82,46 @@ namespace XH_Bill
             public ListView Dialog_ListView;
             public User_Dialog ShowList;
         }
+    
+
+        /// <summary>查询功能取消功能: cancelling the goods query drops the selected row and the loaded tables
+        /// (as the colour/size bill screen does).</summary>
+        private void Goods_SelectMessageCancel(params object[] sender)
+        {
+            try
+            {
+                this.SelectRow = null;
+                if (Goods_Select_DataSet != null)
+                {
+                    Goods_Select_DataSet.Dispose();
+                }
+            }
+            catch (System.Exception ex)
+            {
+                FentaRix.Global_Variables.FunctionSet.MessgeError(this, ex, "", "XH_Function_Class", this.BillName ?? "", true);
+            }
+        }
+
+        /// <summary>单头/单身 标签按钮: open or close the left / right menu (LeftMenu_Click / RightMenu_Click).</summary>
+        private void btn_LayoutLeft_Click(object sender, System.EventArgs e)
+        {
+            LeftMenu_Click(sender, e);
+        }
+
+        private void btn_LayoutRight_Click(object sender, System.EventArgs e)
+        {
+            RightMenu_Click(sender, e);
+        }
+
+        /// <summary>结束制单 confirmed: the screen closes.</summary>
+        private void ConfirmExit_Click(object sender, System.EventArgs e)
+        {
+            Finish();
+        }
+
+        /// <summary>结束制单 cancelled: the dialog closes itself and the bill stays open.</summary>
+        private void CancelExit_Click(object sender, System.EventArgs e)
+        {
+        }
     }
 }

@@ -85,5 +85,35 @@ namespace XH_Bill
         {
             Dismiss_UShowDialog_Safe();
         }
+    
+
+        /// <summary>查询功能取消功能: cancelling the goods query drops the selected row and the loaded tables
+        /// (as the colour/size bill screen does).</summary>
+        private void Goods_SelectMessageCancel(params object[] sender)
+        {
+            try
+            {
+                this.SelectRow = null;
+                if (Goods_Select_DataSet != null)
+                {
+                    Goods_Select_DataSet.Dispose();
+                }
+            }
+            catch (System.Exception ex)
+            {
+                FentaRix.Global_Variables.FunctionSet.MessgeError(this, ex, "", "XH_Function_Class", this.BillName ?? "", true);
+            }
+        }
+
+        /// <summary>标题栏 左/右 buttons: open or close the left / right menu (BillMenu_IsOpened / RightBillMenu_IsOpened).</summary>
+        private void BillCheck_BtnLeft_Onclick(object sender, System.EventArgs e)
+        {
+            BillMenu_IsOpened(sender, e);
+        }
+
+        private void BillCheck_BtnRight_Onclick(object sender, System.EventArgs e)
+        {
+            RightBillMenu_IsOpened(sender, e);
+        }
     }
 }

@@ -115,5 +115,41 @@ namespace XH_Bill
             public bool IsClearGoodsCtrl;
             public bool IsReSetD_LayOut;
         }
+    
+
+        /// <summary>查询功能取消功能: cancelling the goods query drops the selected row and the loaded tables
+        /// (as the colour/size bill screen does).</summary>
+        private void Goods_SelectMessageCancel(params object[] sender)
+        {
+            try
+            {
+                this.SelectRow = null;
+                if (Goods_Select_DataSet != null)
+                {
+                    Goods_Select_DataSet.Dispose();
+                }
+            }
+            catch (System.Exception ex)
+            {
+                FentaRix.Global_Variables.FunctionSet.MessgeError(this, ex, "", "XH_Function_Class", this.BillName ?? "", true);
+            }
+        }
+
+        /// <summary>Cancel of the goods query started by SelectGoods_Int_Task.</summary>
+        private void Cancel_Click(params object[] sender)
+        {
+            Goods_SelectMessageCancel(sender);
+        }
+
+        /// <summary>标题栏 左/右 buttons: open or close the left / right menu (Mainmenu_Click / Bill_Check_Activity_Click).</summary>
+        private void BtnLeft_Click(object sender, System.EventArgs e)
+        {
+            Mainmenu_Click(sender, e);
+        }
+
+        private void BtnRight_Click(object sender, System.EventArgs e)
+        {
+            Bill_Check_Activity_Click(sender, e);
+        }
     }
 }
