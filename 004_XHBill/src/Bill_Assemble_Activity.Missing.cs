@@ -65,5 +65,55 @@ namespace XH_Bill
         private View SSmGYlerxt;
         /// <summary>圆整方式 value shown in the settings</summary>
         private string Tc7GiqdDyR = "";
+    
+
+        /// <summary>显示等待框 (等待：正在处理单据数据……) while the saved bill is checked and printed.</summary>
+        private void Show_progressDialog()
+        {
+            UShowDialog = new User_ProgressBarDialog(this, FentaRix.Resource.Style.MyDialog, GetString(FentaRix.Resource.String.Function_Wait), GetString(FentaRix.Resource.String.System_Message_10));
+            UShowDialog.IsShowBtn = false;
+            UShowDialog.Show();
+        }
+
+        /// <summary>关闭等待框 (Dismiss_UShowDialog_Safe)</summary>
+        private void Close_progressDialog()
+        {
+            Dismiss_UShowDialog_Safe();
+        }
+
+        private void CloseLoadDialog()
+        {
+            Dismiss_UShowDialog_Safe();
+        }
+    
+
+        /// <summary>查询功能取消功能: cancelling the goods query drops the selected row and the loaded tables
+        /// (as the colour/size bill screen does).</summary>
+        private void Goods_SelectMessageCancel(params object[] sender)
+        {
+            try
+            {
+                this.SelectRow = null;
+                if (Goods_Select_DataSet != null)
+                {
+                    Goods_Select_DataSet.Dispose();
+                }
+            }
+            catch (System.Exception ex)
+            {
+                FentaRix.Global_Variables.FunctionSet.MessgeError(this, ex, "", "XH_Function_Class", this.BillName ?? "", true);
+            }
+        }
+
+        /// <summary>标题栏 左/右 buttons: open or close the left / right menu (BillMenu_IsOpened / RightBillMenu_IsOpened).</summary>
+        private void BillCheck_BtnLeft_Onclick(object sender, System.EventArgs e)
+        {
+            BillMenu_IsOpened(sender, e);
+        }
+
+        private void BillCheck_BtnRight_Onclick(object sender, System.EventArgs e)
+        {
+            RightBillMenu_IsOpened(sender, e);
+        }
     }
 }
