@@ -38,6 +38,9 @@ namespace XH_Bill_SN
         /// <summary>Local table of the bill's temporary settings rows.</summary>
         protected string XHD_BillTemporaryTable_Name = "XHD_BillTemporaryTable";
 
+        /// <summary>Progress bar of the save (stays null when the layout has none; the save steps catch that).</summary>
+        protected ProgressBar UProgressBar;
+
         /// <summary>A string resource in the current language (the layout strings of the screen).</summary>
         internal string GetLang(int ResId)
         {
