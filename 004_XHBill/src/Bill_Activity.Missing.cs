@@ -34,6 +34,13 @@ namespace XH_Bill
         /// <summary>条码扫描确认 计时</summary>
         private ref DateTime we1WQAMutm => ref Click_CompareWhen;
 
+        /// <summary>当前单据 ID that the print steps of 1.1_Bill_Activity.cs use: the open bill's main ID.</summary>
+        private ref string Select_SeedID => ref M_Main_ID;
+        /// <summary>The screen as the context of the print steps.</summary>
+        private Android.Content.Context context { get { return this; } }
+        /// <summary>打印机选择 dialog</summary>
+        private User_Dialog ShowList_P;
+
         /// <summary>条码查询字段 (the goods column a scan is looked up by) and its display name</summary>
         protected string Barcode_Char = "";
         protected string Barcode_Char_Name = "";
@@ -65,5 +72,56 @@ namespace XH_Bill
         private View rlTWTypfcV;
         /// <summary>Reference view whose margins are subtracted from the control widths</summary>
         private View xQLwEd9Jc8;
+
+        private sealed partial class gn
+        {
+            /// <summary>The combo-box closure: the screen and the control whose items are listed.</summary>
+            public go ant;
+            /// <summary>查找框, result list and the dialog that holds them</summary>
+            public EditText Dialog_Text;
+            public ListView Dialog_ListView;
+            public User_Dialog ShowList;
+        }
+    
+
+        /// <summary>查询功能取消功能: cancelling the goods query drops the selected row and the loaded tables
+        /// (as the colour/size bill screen does).</summary>
+        private void Goods_SelectMessageCancel(params object[] sender)
+        {
+            try
+            {
+                this.SelectRow = null;
+                if (Goods_Select_DataSet != null)
+                {
+                    Goods_Select_DataSet.Dispose();
+                }
+            }
+            catch (System.Exception ex)
+            {
+                FentaRix.Global_Variables.FunctionSet.MessgeError(this, ex, "", "XH_Function_Class", this.BillName ?? "", true);
+            }
+        }
+
+        /// <summary>单头/单身 标签按钮: open or close the left / right menu (LeftMenu_Click / RightMenu_Click).</summary>
+        private void btn_LayoutLeft_Click(object sender, System.EventArgs e)
+        {
+            LeftMenu_Click(sender, e);
+        }
+
+        private void btn_LayoutRight_Click(object sender, System.EventArgs e)
+        {
+            RightMenu_Click(sender, e);
+        }
+
+        /// <summary>结束制单 confirmed: the screen closes.</summary>
+        private void ConfirmExit_Click(object sender, System.EventArgs e)
+        {
+            Finish();
+        }
+
+        /// <summary>结束制单 cancelled: the dialog closes itself and the bill stays open.</summary>
+        private void CancelExit_Click(object sender, System.EventArgs e)
+        {
+        }
     }
 }

@@ -4,6 +4,7 @@ using Android.App;
 using Android.Content;
 using Android.Widget;
 using FentaRix;
+using static FentaRix.Global_Variables;
 
 namespace XH_Bill
 {
@@ -46,7 +47,6 @@ namespace XH_Bill
         /// <summary>扫描条码模式 / 条码规则 / 字体设置 flags of the settings menu</summary>
         private bool fNh9a6ldwm = false;
         private bool JLspUUTWI4 = false;
-        private bool sGtffmU71A = false;
         private bool aftptSHcsv = false;
         /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>
         private bool aWRpfaR8cH = false;
@@ -59,10 +59,43 @@ namespace XH_Bill
         /// <summary>拆单 rows cut from the source list</summary>
         private List<DataRow> D_DataTable_Source_CutList = new List<DataRow>();
 
+        // 批量验单 (Bill_Check_Activity.39.cs): the bill IDs to check, the counts and the failed IDs of the run, the
+        // last error text, and the bill printed afterwards.
+        private string[] M_IDList = new string[0];
+        private List<string> Error_M_IDList = new List<string>();
+        private int SuccessNum = 0;
+        private int ExistNum = 0;
+        private int Total = 0;
+        private string Error_Str = "";
+        private bool IsShowMessage = true;
+        private string PrintID = "";
+
+        /// <summary>The date/time field that the EditText1_* handlers (Bill_Check_Activity.43.cs) set, and its control.</summary>
+        private EditText EditText1;
+        private Struct_Class.CtrlMessage _Ctrl;
+
+        /// <summary>报错 on this screen (FunctionSet.MessgeError with this activity as the context).</summary>
+        private void MessgeError(System.Exception ex, string Message, string Title, string BillName, bool IsShow)
+        {
+            FunctionSet.MessgeError(this, ex, Message, Title, BillName, IsShow);
+        }
+
         /// <summary>
         /// Hidden-string accessor used by the nested helper classes (the table is not in the project).
         /// </summary>
         private static string MyStr(int offset) { return HiddenStrings.HiddenStringTable.Get(offset); }
+
+        public partial class SelectGoods_Int_Task
+        {
+            /// <summary>等待框 shown while the task runs (isWaitCtrl)</summary>
+            private ref bool sGtffmU71A => ref isWaitCtrl;
+
+            /// <summary>等待框 cancel button: asks the task to stop (IsConnClose)</summary>
+            private void p7vfOOowUl(object sender, System.EventArgs e)
+            {
+                IsConnClose(sender, e);
+            }
+        }
 
         private sealed partial class dm
         {
@@ -81,6 +114,42 @@ namespace XH_Bill
             public DataRow GoodsRow;
             public bool IsClearGoodsCtrl;
             public bool IsReSetD_LayOut;
+        }
+    
+
+        /// <summary>查询功能取消功能: cancelling the goods query drops the selected row and the loaded tables
+        /// (as the colour/size bill screen does).</summary>
+        private void Goods_SelectMessageCancel(params object[] sender)
+        {
+            try
+            {
+                this.SelectRow = null;
+                if (Goods_Select_DataSet != null)
+                {
+                    Goods_Select_DataSet.Dispose();
+                }
+            }
+            catch (System.Exception ex)
+            {
+                FentaRix.Global_Variables.FunctionSet.MessgeError(this, ex, "", "XH_Function_Class", this.BillName ?? "", true);
+            }
+        }
+
+        /// <summary>Cancel of the goods query started by SelectGoods_Int_Task.</summary>
+        private void Cancel_Click(params object[] sender)
+        {
+            Goods_SelectMessageCancel(sender);
+        }
+
+        /// <summary>标题栏 左/右 buttons: open or close the left / right menu (Mainmenu_Click / Bill_Check_Activity_Click).</summary>
+        private void BtnLeft_Click(object sender, System.EventArgs e)
+        {
+            Mainmenu_Click(sender, e);
+        }
+
+        private void BtnRight_Click(object sender, System.EventArgs e)
+        {
+            Bill_Check_Activity_Click(sender, e);
         }
     }
 }

@@ -161,9 +161,9 @@ namespace Android.Views
         /// <summary>Backgrounds are not drawn here; the view keeps what it was given.</summary>
         public Android.Graphics.Drawables.Drawable Background { get; set; }
         public int BackgroundResource { get; private set; }
-        public Android.Graphics.Color? BackgroundColor { get; private set; }
-        public void SetBackgroundColor(Android.Graphics.Color color) => BackgroundColor = color;
-        public virtual void SetBackgroundResource(int resid) => BackgroundResource = resid;
+        public void SetBackgroundColor(Android.Graphics.Color color) => Background = new Android.Graphics.Drawables.ColorDrawable(color);
+        /// <summary>A resource background is a blank placeholder drawable here.</summary>
+        public virtual void SetBackgroundResource(int resid) { BackgroundResource = resid; Background = resid == 0 ? null : new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.Transparent); }
         public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d) => Background = d;
 
         public int PaddingLeft { get; private set; }
@@ -295,12 +295,21 @@ namespace Android.Views
         public virtual void AddView(View child, int index)
         {
             if (child.Parent is ViewGroup old) old.RemoveView(child);
+            if (child.LayoutParameters == null) child.LayoutParameters = GenerateDefaultLayoutParams();
             if (index < 0 || index > children.Count) children.Add(child); else children.Insert(index, child);
             child.Parent = this;
         }
         public virtual void AddView(View child, LayoutParams p) { child.LayoutParameters = p; AddView(child, -1); }
         public virtual void AddView(View child, int index, LayoutParams p) { child.LayoutParameters = p; AddView(child, index); }
-        public virtual void AddView(View child, int width, int height) { child.LayoutParameters = new LayoutParams(width, height); AddView(child, -1); }
+        public virtual void AddView(View child, int width, int height)
+        {
+            var p = GenerateDefaultLayoutParams();
+            p.Width = width; p.Height = height;
+            child.LayoutParameters = p;
+            AddView(child, -1);
+        }
+        /// <summary>The layout parameters a child added without any gets (each kind of layout has its own).</summary>
+        protected virtual LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
         public virtual void RemoveView(View child) { if (children.Remove(child)) child.Parent = null; }
         public virtual void RemoveViewAt(int index) { if (index >= 0 && index < children.Count) RemoveView(children[index]); }
         public virtual void RemoveAllViews() { foreach (var c in children.ToArray()) RemoveView(c); }
