@@ -12,6 +12,9 @@ namespace Android.Content.Res
     public partial class Resources
     {
         public string GetText(int id) => GetString(id);
+        /// <summary>The phone's configuration (its locale); an update changes nothing else here.</summary>
+        public Configuration Configuration { get; } = new Configuration();
+        public void UpdateConfiguration(Configuration config, Android.Util.DisplayMetrics metrics) { }
         public string GetString(int id, params object[] formatArgs) => string.Format(GetString(id) ?? "", formatArgs);
         /// <summary>A colour from values/*.xml (`<color name="x">#RRGGBB</color>`); Android throws for an unknown id.</summary>
         public Android.Graphics.Color GetColor(int id)
@@ -58,6 +61,11 @@ namespace Android.Content.Res
         {
             public NotFoundException(string message) : base(message) { }
         }
+    }
+
+    public partial class Configuration : Java.Lang.Object
+    {
+        public Java.Util.Locale Locale { get; set; } = Java.Util.Locale.Default;
     }
 
     /// <summary>The app's assets (the Assets folder beside Resources).</summary>

@@ -88,11 +88,23 @@ namespace Android.Content.PM
         /// <summary>Package information read from an APK file: this phone cannot read APKs, so none (Android's
         /// answer for a file it cannot parse).</summary>
         public PackageInfo GetPackageArchiveInfo(string archiveFilePath, PackageInfoFlags flags) => null;
+        /// <summary>Only this app is installed; its version is the app assembly's (there is no manifest here).</summary>
+        public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
+        {
+            if (packageName != Host.PackageName) throw new NameNotFoundException(packageName);
+            return new PackageInfo { PackageName = packageName, VersionName = Host.AppAssembly?.GetName().Version?.ToString() };
+        }
+
+        public partial class NameNotFoundException : Java.Lang.Exception
+        {
+            public NameNotFoundException(string name) : base(name) { }
+        }
     }
 
     public partial class PackageInfo : Java.Lang.Object
     {
         public string PackageName { get; set; }
+        public string VersionName { get; set; }
     }
 
     public partial class ResolveInfo : Java.Lang.Object

@@ -71,6 +71,15 @@ namespace Java.Util
         public ulong ToUInt64(IFormatProvider provider) => throw NoCast();
     }
 
+    /// <summary>A language and region; the phone's default is the host's current culture.</summary>
+    public partial class Locale : Java.Lang.Object
+    {
+        readonly System.Globalization.CultureInfo culture;
+        Locale(System.Globalization.CultureInfo culture) { this.culture = culture; }
+        public static Locale Default => new Locale(System.Globalization.CultureInfo.CurrentCulture);
+        public override string ToString() => culture.Name.Replace('-', '_');
+    }
+
     public static partial class Arrays
     {
         public static void Fill(int[] a, int value) => Array.Fill(a, value);
