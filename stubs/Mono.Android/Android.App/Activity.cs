@@ -13,7 +13,6 @@ namespace Android.App
         public string Label { get; set; }
         public bool MainLauncher { get; set; }
         public string Icon { get; set; }
-        public string Theme { get; set; }
         public string Name { get; set; }
         public Android.Content.PM.ScreenOrientation ScreenOrientation { get; set; }
         public Android.Content.PM.LaunchMode LaunchMode { get; set; }
@@ -140,6 +139,5 @@ namespace Android.Views
     {
         public ContextThemeWrapper() { }
         public ContextThemeWrapper(Android.Content.Context baseContext, int themeResId) : base(baseContext) { }
-        public virtual void SetTheme(int resid) { }
     }
 }

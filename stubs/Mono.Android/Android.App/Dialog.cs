@@ -21,7 +21,6 @@ namespace Android.App
 
         public event EventHandler DismissEvent;
         public event EventHandler CancelEvent;
-        public event EventHandler ShowEvent;
         public event EventHandler<DialogKeyEventArgs> KeyPress;
 
         protected virtual void OnCreate(Android.OS.Bundle savedInstanceState) { }
@@ -40,7 +39,6 @@ namespace Android.App
             IsShowing = true;
             OnStart();
             Host.ShowDialog(this);
-            ShowEvent?.Invoke(this, EventArgs.Empty);
         }
         public virtual void Dismiss()
         {
@@ -65,8 +63,6 @@ namespace Android.App
         public View FindViewById(int id) { Create(); return Window.FindViewById(id); }
         public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
         public bool RequestWindowFeature(int featureId) => true;
-        public void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) { if (listener != null) DismissEvent += (s, e) => listener.OnDismiss(this); }
-        public void SetOnCancelListener(IDialogInterfaceOnCancelListener listener) { if (listener != null) CancelEvent += (s, e) => listener.OnCancel(this); }
         public void SetOnKeyListener(IDialogInterfaceOnKeyListener listener) { if (listener != null) KeyPress += (s, e) => e.Handled = listener.OnKey(this, e.KeyCode, e.Event); }
         public virtual void OnBackPressed() { if (Cancelable) Cancel(); }
         public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e)

@@ -240,8 +240,8 @@ namespace Android.App
         internal static string GetString(int resId) => Android.Views.LayoutInflater.ResourceName("String", resId) is string n ? Values.String(n) : null;
 
         static int background;
-        /// <summary>Work of the app's that runs off the UI thread and will come back to it (AsyncTask, Java
-        /// threads, short delayed posts): WaitIdle waits for it too.</summary>
+        /// <summary>Work of the app's that runs off the UI thread and will come back to it (AsyncTask):
+        /// WaitIdle waits for it too.</summary>
         internal static void BackgroundStarted() => System.Threading.Interlocked.Increment(ref background);
         internal static void BackgroundEnded() => System.Threading.Interlocked.Decrement(ref background);
         public static bool IsIdle => Looper.MainLooper.IsIdle && System.Threading.Volatile.Read(ref background) <= 0;

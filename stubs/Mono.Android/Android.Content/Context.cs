@@ -21,15 +21,11 @@ namespace Android.Content
         public const string ActivityService = "activity";
         public const string BluetoothService = "bluetooth";
         public const string UsbService = "usb";
-        public const string ClipboardService = "clipboard";
-        public const string NotificationService = "notification";
-        public const string AlarmService = "alarm";
 
         public virtual string PackageName => Host.PackageName;
         public virtual Context ApplicationContext => Host.ApplicationContext;
         public virtual Java.IO.File FilesDir => new Java.IO.File(Host.FilesDir);
         public virtual Java.IO.File CacheDir => new Java.IO.File(System.IO.Path.Combine(Host.FilesDir, "cache"));
-        public virtual Java.IO.File GetExternalFilesDir(string type) => new Java.IO.File(Host.DataDir);
 
         public virtual Java.Lang.Object GetSystemService(string name) => Host.GetSystemService(this, name);
 
@@ -58,8 +54,6 @@ namespace Android.Content
     public partial class Intent : Java.Lang.Object
     {
         public const string ActionView = "android.intent.action.VIEW";
-        public const string ActionMain = "android.intent.action.MAIN";
-        public const string CategoryLauncher = "android.intent.category.LAUNCHER";
 
         public Intent() { }
         public Intent(string action) { Action = action; }
@@ -81,7 +75,6 @@ namespace Android.Content
         public Intent SetClass(Context context, Type type) { ComponentType = type; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public bool HasExtra(string name) => extras != null && extras.ContainsKey(name);
 
         public Intent PutExtra(string name, string value) { Ensure().Put(name, value); return this; }
         public Intent PutExtra(string name, int value) { Ensure().Put(name, value); return this; }
@@ -93,18 +86,11 @@ namespace Android.Content
         public Intent PutExtra(string name, string[] value) { Ensure().Put(name, value); return this; }
         public Intent PutExtra(string name, Bundle value) { Ensure().Put(name, value); return this; }
         public Intent PutExtras(Bundle extras) { Ensure().PutAll(extras); return this; }
-        public Intent PutStringArrayListExtra(string name, IList<string> value) { Ensure().Put(name, value); return this; }
 
         public string GetStringExtra(string name) => extras?.GetString(name);
         public int GetIntExtra(string name, int defaultValue) => extras == null ? defaultValue : extras.GetInt(name, defaultValue);
-        public long GetLongExtra(string name, long defaultValue) => extras == null ? defaultValue : extras.GetLong(name, defaultValue);
         public bool GetBooleanExtra(string name, bool defaultValue) => extras == null ? defaultValue : extras.GetBoolean(name, defaultValue);
-        public double GetDoubleExtra(string name, double defaultValue) => extras?.Get(name) is double d ? d : defaultValue;
-        public float GetFloatExtra(string name, float defaultValue) => extras?.Get(name) is float f ? f : defaultValue;
-        public byte[] GetByteArrayExtra(string name) => extras?.GetByteArray(name);
         public string[] GetStringArrayExtra(string name) => extras?.GetStringArray(name);
-        public IList<string> GetStringArrayListExtra(string name) => extras?.GetStringArrayList(name);
-        public Bundle GetBundleExtra(string name) => extras?.GetBundle(name);
     }
 
     [Flags]
@@ -125,7 +111,6 @@ namespace Android.Content
         public IntentFilter() { }
         public IntentFilter(string action) { AddAction(action); }
         public void AddAction(string action) => Actions.Add(action);
-        public int Priority { get; set; }
     }
 
     public abstract partial class BroadcastReceiver : Java.Lang.Object

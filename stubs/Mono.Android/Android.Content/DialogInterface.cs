@@ -14,24 +14,9 @@ namespace Android.Content
         void OnClick(IDialogInterface dialog, int which);
     }
 
-    public partial interface IDialogInterfaceOnCancelListener : Android.Runtime.IJavaObject
-    {
-        void OnCancel(IDialogInterface dialog);
-    }
-
-    public partial interface IDialogInterfaceOnDismissListener : Android.Runtime.IJavaObject
-    {
-        void OnDismiss(IDialogInterface dialog);
-    }
-
     public partial interface IDialogInterfaceOnKeyListener : Android.Runtime.IJavaObject
     {
         bool OnKey(IDialogInterface dialog, Android.Views.Keycode keyCode, Android.Views.KeyEvent e);
-    }
-
-    public partial interface IDialogInterfaceOnMultiChoiceClickListener : Android.Runtime.IJavaObject
-    {
-        void OnClick(IDialogInterface dialog, int which, bool isChecked);
     }
 
     /// <summary>A dialog button or list row was clicked: Which is the button (DialogButtonType) or the row.</summary>
@@ -39,13 +24,6 @@ namespace Android.Content
     {
         public DialogClickEventArgs(int which) { Which = which; }
         public int Which { get; }
-    }
-
-    public partial class DialogMultiChoiceClickEventArgs : EventArgs
-    {
-        public DialogMultiChoiceClickEventArgs(int which, bool isChecked) { Which = which; IsChecked = isChecked; }
-        public int Which { get; }
-        public bool IsChecked { get; }
     }
 
     public partial class DialogKeyEventArgs : EventArgs

@@ -11,7 +11,6 @@ namespace Android.OS
         public Bundle(Bundle other) { if (other != null) foreach (var kv in other.Values) Values[kv.Key] = kv.Value; }
 
         public bool ContainsKey(string key) => key != null && Values.ContainsKey(key);
-        public ICollection<string> KeySet() => Values.Keys;
         public void Remove(string key) => Values.Remove(key);
         public bool IsEmpty => Values.Count == 0;
         public int Size() => Values.Count;
@@ -21,14 +20,7 @@ namespace Android.OS
 
         public void PutString(string key, string value) => Put(key, value);
         public void PutInt(string key, int value) => Put(key, value);
-        public void PutLong(string key, long value) => Put(key, value);
         public void PutBoolean(string key, bool value) => Put(key, value);
-        public void PutDouble(string key, double value) => Put(key, value);
-        public void PutFloat(string key, float value) => Put(key, value);
-        public void PutByteArray(string key, byte[] value) => Put(key, value);
-        public void PutStringArray(string key, string[] value) => Put(key, value);
-        public void PutStringArrayList(string key, IList<string> value) => Put(key, value);
-        public void PutBundle(string key, Bundle value) => Put(key, value);
         public void PutAll(Bundle other) { if (other != null) foreach (var kv in other.Values) Values[kv.Key] = kv.Value; }
 
         public string GetString(string key) => Get(key)?.ToString();

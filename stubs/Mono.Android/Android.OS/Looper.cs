@@ -69,64 +69,13 @@ namespace Android.OS
     {
         public Handler() { }
         public Handler(Looper looper) { }
-        public Handler(Action<Message> handler) { this.handler = handler; }
-        readonly Action<Message> handler;
 
-        /// <summary>Work posted and not yet run: its callback (or message) and whether it was removed.</summary>
-        sealed class Pending { public Delegate Callback; public Message Msg; public volatile bool Removed; }
-        readonly System.Collections.Generic.List<Pending> pending = new System.Collections.Generic.List<Pending>();
-
-        bool Enqueue(Delegate callback, Message msg, Action run, long delayMillis)
-        {
-            var p = new Pending { Callback = callback, Msg = msg };
-            lock (pending) pending.Add(p);
-            void Run()
-            {
-                lock (pending) pending.Remove(p);
-                if (!p.Removed) run();
-            }
-            if (delayMillis <= 0) { Looper.MainLooper.Post(Run); return true; }
-            // Delays up to ShortDelayMillis count as the app's pending work for Host.WaitIdle.
-            bool counted = delayMillis <= ShortDelayMillis;
-            if (counted) Android.App.Host.BackgroundStarted();
-            System.Threading.Tasks.Task.Delay((int)System.Math.Min(int.MaxValue, delayMillis)).ContinueWith(_ =>
-            {
-                Looper.MainLooper.Post(Run);
-                if (counted) Android.App.Host.BackgroundEnded();
-            });
-            return true;
-        }
-        const long ShortDelayMillis = 3000;
-
-        public bool Post(Action action) => Enqueue(action, null, action, 0);
-        public bool Post(Java.Lang.IRunnable r) => Enqueue(null, null, r.Run, 0) && Tag(r);
-        public bool PostDelayed(Action action, long delayMillis) => Enqueue(action, null, action, delayMillis);
-        public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis) => Enqueue(null, null, r.Run, delayMillis) && Tag(r);
-        bool Tag(Java.Lang.IRunnable r) { lock (pending) pending[pending.Count - 1].Msg = new Message { Obj = r as Java.Lang.Object }; return true; }
-        public virtual void HandleMessage(Message msg) => handler?.Invoke(msg);
-        public bool SendMessage(Message msg) => SendMessageDelayed(msg, 0);
-        public bool SendEmptyMessage(int what) => SendMessage(new Message { What = what });
-        public bool SendMessageDelayed(Message msg, long delayMillis)
-        {
-            msg.Target = this;
-            return Enqueue(null, msg, () => HandleMessage(msg), delayMillis);
-        }
-        public bool SendEmptyMessageDelayed(int what, long delayMillis) => SendMessageDelayed(new Message { What = what }, delayMillis);
-        public Message ObtainMessage() => new Message { Target = this };
+        public bool Post(Action action) { Looper.MainLooper.Post(action); return true; }
+        public virtual void HandleMessage(Message msg) { }
+        public bool SendMessage(Message msg) { msg.Target = this; Looper.MainLooper.Post(() => HandleMessage(msg)); return true; }
         public Message ObtainMessage(int what) => new Message { What = what, Target = this };
-        public Message ObtainMessage(int what, Java.Lang.Object obj) => new Message { What = what, Obj = obj, Target = this };
+        public Message ObtainMessage(int what, int arg1, int arg2) => new Message { What = what, Arg1 = arg1, Arg2 = arg2, Target = this };
         public Message ObtainMessage(int what, int arg1, int arg2, Java.Lang.Object obj) => new Message { What = what, Arg1 = arg1, Arg2 = arg2, Obj = obj, Target = this };
-        void Remove(Func<Pending, bool> match)
-        {
-            lock (pending)
-                foreach (var p in pending.ToArray())
-                    if (match(p)) { p.Removed = true; pending.Remove(p); }
-        }
-        public void RemoveCallbacks(Action action) => Remove(p => p.Callback != null && p.Callback.Equals(action));
-        public void RemoveCallbacks(Java.Lang.IRunnable r) => Remove(p => p.Msg != null && p.Msg.Target == null && ReferenceEquals(p.Msg.Obj, r));
-        public void RemoveCallbacksAndMessages(Java.Lang.Object token) => Remove(p => token == null || (p.Msg != null && ReferenceEquals(p.Msg.Obj, token)));
-        public void RemoveMessages(int what) => Remove(p => p.Msg != null && p.Msg.Target == this && p.Msg.What == what);
-        public bool HasMessages(int what) { lock (pending) return pending.Exists(p => p.Msg != null && p.Msg.Target == this && p.Msg.What == what && !p.Removed); }
     }
 
     public partial class Message : Java.Lang.Object
@@ -138,7 +87,6 @@ namespace Android.OS
         public Handler Target { get; set; }
         Bundle data;
         public Bundle Data { get => data ??= new Bundle(); set => data = value; }
-        public static Message Obtain() => new Message();
         public void SendToTarget() => Target?.SendMessage(this);
     }
 

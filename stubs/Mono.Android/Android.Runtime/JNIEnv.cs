@@ -39,7 +39,6 @@ namespace Android.Runtime
         public static T[] GetArray<T>(IntPtr array_ptr) => null;
         public static Array GetArray(IntPtr array_ptr, JniHandleOwnership transfer, Type element_type) => null;
         public static IntPtr NewArray<T>(T[] array) => IntPtr.Zero;
-        public static void DeleteLocalRef(IntPtr jobject) { }
     }
 
     public static partial class TypeManager

@@ -20,7 +20,6 @@ namespace Android.Runtime
         public RegisterAttribute(string name, string signature, string connector) { Name = name; }
         public string Name { get; }
         public bool DoNotGenerateAcw { get; set; }
-        public int ApiSince { get; set; }
     }
 
     /// <summary>Resource ids are fixed in the designer classes here, so there is nothing to update.</summary>

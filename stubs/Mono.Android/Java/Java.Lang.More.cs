@@ -1,5 +1,5 @@
 // Stand-in for more of Java.Lang: boxed values (String, Integer, Boolean), StringBuffer, Math, exceptions,
-// threads and Runtime.exec, written from the app's calls.
+// and Runtime.exec, written from the app's calls.
 using System;
 using System.Text;
 using Android.Runtime;
@@ -43,13 +43,7 @@ namespace Java.Lang
         public override int GetHashCode() => Item.GetHashCode();
     }
 
-    public partial interface ICharSequence : IJavaObject
-    {
-        int Length();
-        char CharAt(int index);
-    }
-
-    public sealed partial class String : Object, ICharSequence
+    public sealed partial class String : Object
     {
         readonly string value;
         public String() { value = ""; }
@@ -59,7 +53,6 @@ namespace Java.Lang
         public String(byte[] data, string charsetName) { value = Charsets.Get(charsetName).GetString(data); }
         public String(byte[] data, int offset, int byteCount) { value = Encoding.UTF8.GetString(data, offset, byteCount); }
         public int Length() => value.Length;
-        public char CharAt(int index) => value[index];
         public byte[] GetBytes() => Encoding.UTF8.GetBytes(value);
         public byte[] GetBytes(string charsetName) => Charsets.Get(charsetName).GetBytes(value);
         public String Trim() => new String(value.Trim());
@@ -105,7 +98,7 @@ namespace Java.Lang
         public static implicit operator bool(Boolean b) => b.value;
     }
 
-    public sealed partial class StringBuffer : Object, ICharSequence
+    public sealed partial class StringBuffer : Object
     {
         readonly StringBuilder sb = new StringBuilder();
         public StringBuffer() { }
@@ -114,37 +107,12 @@ namespace Java.Lang
         public StringBuffer Append(char c) { lock (sb) sb.Append(c); return this; }
         public StringBuffer Append(int i) { lock (sb) sb.Append(i); return this; }
         public int Length() { lock (sb) return sb.Length; }
-        public char CharAt(int index) { lock (sb) return sb[index]; }
         public override string ToString() { lock (sb) return sb.ToString(); }
     }
 
     public static partial class Math
     {
         public static double Ceil(double d) => System.Math.Ceiling(d);
-    }
-
-    public partial class Thread : Object
-    {
-        readonly IRunnable runnable;
-        System.Threading.Thread thread;
-        public Thread() { }
-        public Thread(IRunnable runnable) { this.runnable = runnable; }
-        public Thread(Action action) { runnable = new Runnable(action); }
-        public virtual void Run() => runnable?.Run();
-        public void Start()
-        {
-            if (thread != null) throw new IllegalThreadStateException();
-            Android.App.Host.BackgroundStarted();
-            thread = new System.Threading.Thread(() =>
-            {
-                try { Run(); }
-                catch (System.Exception e) { Android.OS.Looper.MainLooper.Post(() => throw new RuntimeException("Uncaught exception in thread", e)); }
-                finally { Android.App.Host.BackgroundEnded(); }
-            }) { IsBackground = true };
-            thread.Start();
-        }
-        public void Join() => thread?.Join();
-        public static Thread CurrentThread() => new Thread();
     }
 
     /// <summary>Java's Runtime: the stand-in phone has no programs to run, so Exec fails as it does for a
@@ -181,26 +149,12 @@ namespace Java.Lang
         public IllegalStateException(string message) : base(message) { }
     }
 
-    public partial class IllegalThreadStateException : IllegalArgumentException
-    {
-        public IllegalThreadStateException() { }
-    }
-
     public partial class NullPointerException : RuntimeException
     {
         public NullPointerException() { }
         public NullPointerException(string message) : base(message) { }
     }
 
-    public partial class NumberFormatException : IllegalArgumentException
-    {
-        public NumberFormatException(string message) : base(message) { }
-    }
-
-    public partial class InterruptedException : Exception
-    {
-        public InterruptedException() { }
-    }
 }
 
 namespace Java.Lang.Reflect

@@ -54,7 +54,6 @@ namespace Java.Text
 
     public partial class ParseException : Java.Lang.Exception
     {
-        public ParseException(string message, int errorOffset) : base(message) { ErrorOffset = errorOffset; }
-        public int ErrorOffset { get; }
+        public ParseException(string message, int errorOffset) : base(message) { }
     }
 }
