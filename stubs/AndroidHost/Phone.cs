@@ -22,6 +22,8 @@ namespace AndroidHost
     {
         /// <summary>How long a command waits for its target to come on screen.</summary>
         public static int TargetTimeoutMillis { get; set; } = 10000;
+        /// <summary>How long the host waits for the app's UI thread to answer before it reports it as not responding.</summary>
+        public static int UiTimeoutMillis { get; set; } = 20000;
 
         int toastsSeen, crashesSeen;
 
@@ -81,11 +83,14 @@ namespace AndroidHost
             var sb = new StringBuilder();
             List<string> toasts = null;
             // Read on the UI thread, where the app shows its dialogs and toasts.
-            Looper.MainLooper.Invoke(() =>
+            var screen = new StringBuilder();
+            if (!Looper.MainLooper.TryInvoke(() =>
             {
-                Print(sb);
+                Print(screen);
                 toasts = Host.Toasts.Skip(toastsSeen).ToList();
-            });
+            }, UiTimeoutMillis))
+                return "the app is not responding (its UI thread is busy)" + System.Environment.NewLine;
+            sb.Append(screen);
             toastsSeen += toasts.Count;
             foreach (var t in toasts) sb.Append("toast: ").AppendLine(Quote(t));
             CheckCrashes(sb);
@@ -97,7 +102,7 @@ namespace AndroidHost
         void CheckCrashes(StringBuilder sb)
         {
             List<Exception> crashes = null;
-            Looper.MainLooper.Invoke(() => crashes = Host.Crashes.Skip(crashesSeen).ToList());
+            if (!Looper.MainLooper.TryInvoke(() => crashes = Host.Crashes.Skip(crashesSeen).ToList(), UiTimeoutMillis)) return;
             crashesSeen += crashes.Count;
             foreach (var e in crashes)
             {
@@ -277,7 +282,7 @@ namespace AndroidHost
             while (true)
             {
                 T found = null;
-                Looper.MainLooper.Invoke(() => found = find());
+                if (!Looper.MainLooper.TryInvoke(() => found = find(), UiTimeoutMillis)) return null;
                 if (found != null || DateTime.UtcNow >= until) return found;
                 Host.WaitIdle(100, 1000);
                 Thread.Sleep(100);
@@ -421,11 +426,12 @@ namespace AndroidHost
             var activity = Host.Current;
             if (activity == null) return "no activity";
             HostMenu menu = null;
-            Looper.MainLooper.Invoke(() =>
+            if (!Looper.MainLooper.TryInvoke(() =>
             {
                 var m = new HostMenu();
                 if (activity.OnCreateOptionsMenu(m) && activity.OnPrepareOptionsMenu(m)) menu = m;
-            });
+            }, UiTimeoutMillis))
+                return "the app is not responding (its UI thread is busy)";
             var items = menu?.Items.Where(i => i.IsVisible).ToList() ?? new List<HostMenuItem>();
             if (title == "")
                 return items.Count == 0 ? "menu: (none)" : "menu: " + string.Join(" ", items.Select(i => "[" + i.TitleFormatted + "]" + (i.IsEnabled ? "" : "(disabled)") + (i.HasSubMenu ? "(" + string.Join(" ", ((HostMenu)i.SubMenu).Items.Where(x => x.IsVisible).Select(x => "[" + x.TitleFormatted + "]")) + ")" : "")));

@@ -61,6 +61,20 @@ namespace Android.OS
             if (error != null) throw new AggregateException(error);
         }
 
+        /// <summary>As Invoke, but gives up after timeoutMillis (the app keeps the UI thread busy, as in an
+        /// Android "not responding"); false then, and the work still runs when the UI thread gets to it.</summary>
+        public bool TryInvoke(Action work, int timeoutMillis)
+        {
+            if (IsCurrentThread) { work(); return true; }
+            Exception error = null;
+            var done = new ManualResetEventSlim();
+            Post(() => { try { work(); } catch (Exception e) { error = e; } finally { done.Set(); } }, true);
+            if (!done.Wait(timeoutMillis)) return false;
+            done.Dispose();
+            if (error != null) throw new AggregateException(error);
+            return true;
+        }
+
         /// <summary>True while nothing is queued or running on the UI thread.</summary>
         public bool IsIdle => Volatile.Read(ref busy) == 0;
     }
