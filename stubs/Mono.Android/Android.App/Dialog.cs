@@ -71,7 +71,8 @@ namespace Android.App
             return false;
         }
         public virtual bool OnKeyUp(Keycode keyCode, KeyEvent e) => false;
-        /// <summary>A key pressed while the dialog is on top: its key listeners first, then OnKeyDown/OnKeyUp.</summary>
+        /// <summary>A key pressed while the dialog is on top: its key listeners first, then the focused view in
+        /// its window, then OnKeyDown/OnKeyUp, as Android's.</summary>
         public virtual bool DispatchKeyEvent(KeyEvent e)
         {
             if (KeyPress != null)
@@ -80,6 +81,7 @@ namespace Android.App
                 KeyPress(this, args);
                 if (args.Handled) return true;
             }
+            if (Activity.Find(Window.DecorView, v => v.IsFocused && v.Visibility == ViewStates.Visible) is View focused && focused.DispatchKeyEvent(e)) return true;
             return e.Action == KeyEventActions.Down ? OnKeyDown(e.KeyCode, e) : OnKeyUp(e.KeyCode, e);
         }
     }
