@@ -66,12 +66,19 @@ namespace AndroidHost
                 bundle = new Bundle();
                 foreach (var kv in extras) bundle.PutString(kv.Key, kv.Value);
             }
+            Start(type, bundle);
+        }
+
+        /// <summary>Starts an activity class with extras of any kind (for tests), and waits until the app is idle.</summary>
+        public void Start(Type activity, Bundle extras)
+        {
+            LoadApp();
             // A new start on a phone that has run before (tests) begins from nothing, as after a reboot.
             if (Host.Stack.Count > 0 || Host.Killed || Host.Crashes.Count > 0 || Host.OpenDialogs.Count > 0 || Host.Toasts.Count > 0) Host.Reset();
             crashesSeen = 0;
             toastsSeen = 0;
             Crashed = false;
-            Host.Start(type, bundle);
+            Host.Start(activity, extras);
             started = true;
             Host.WaitIdle();
         }
