@@ -5,6 +5,8 @@
 // Settings (environment variables, defaults under the current folder):
 //   ANDROID_DATA_DIR  the phone's external storage and the app's files (default ./data)
 //   SQLSERVER_DIR     the SQL Server stand-in's database files (default ./sqlserver; read by stubs/System.Data.SqlClient)
+//   ANDROID_REACHABLE addresses the phone's network reaches (host:port or host, comma-separated; default none: no
+//                     network), e.g. the app's SQL server address, so that the app's reachability check passes
 using System;
 using System.Collections.Generic;
 

@@ -33,8 +33,22 @@ namespace Android.App
         public static readonly List<Exception> Crashes = new List<Exception>();
         public static bool Killed { get; private set; }
         /// <summary>The stand-in phone has no network: a socket connection fails unless this says that a
-        /// stand-in server answers at the host and port (set by the host program or a test).</summary>
-        public static Func<string, int, bool> Reachable { get; set; }
+        /// stand-in server answers at the host and port. By default the addresses in the setting ANDROID_REACHABLE
+        /// answer (comma-separated host:port, or a host for any port; unset: none), for the app's check that its
+        /// SQL server (the SqlClient stand-in) can be reached; a test may set its own.</summary>
+        public static Func<string, int, bool> Reachable { get; set; } = ReachableFromSetting(System.Environment.GetEnvironmentVariable("ANDROID_REACHABLE"));
+
+        static Func<string, int, bool> ReachableFromSetting(string setting)
+        {
+            var entries = (setting ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+            if (entries.Length == 0) return null;
+            return (host, port) => entries.Any(e =>
+            {
+                int colon = e.LastIndexOf(':');
+                return colon < 0 ? string.Equals(e, host, StringComparison.OrdinalIgnoreCase)
+                    : string.Equals(e.Substring(0, colon), host, StringComparison.OrdinalIgnoreCase) && e.Substring(colon + 1) == port.ToString();
+            });
+        }
 
         static bool loaded;
         /// <summary>Loads the app assembly: its resource class and its resources folder beside it.</summary>
