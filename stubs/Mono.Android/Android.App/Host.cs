@@ -35,7 +35,8 @@ namespace Android.App
         /// <summary>The stand-in phone has no network: a socket connection fails unless this says that a
         /// stand-in server answers at the host and port. By default the addresses in the setting ANDROID_REACHABLE
         /// answer (comma-separated host:port, or a host for any port; unset: none), for the app's check that its
-        /// SQL server (the SqlClient stand-in) can be reached; a test may set its own.</summary>
+        /// SQL server (the SqlClient stand-in) can be reached; a test may set its own. Port -1: the host answers
+        /// a ping.</summary>
         public static Func<string, int, bool> Reachable { get; set; } = ReachableFromSetting(System.Environment.GetEnvironmentVariable("ANDROID_REACHABLE"));
 
         static Func<string, int, bool> ReachableFromSetting(string setting)
@@ -45,8 +46,9 @@ namespace Android.App
             return (host, port) => entries.Any(e =>
             {
                 int colon = e.LastIndexOf(':');
+                // Port -1 asks for the host itself (ping).
                 return colon < 0 ? string.Equals(e, host, StringComparison.OrdinalIgnoreCase)
-                    : string.Equals(e.Substring(0, colon), host, StringComparison.OrdinalIgnoreCase) && e.Substring(colon + 1) == port.ToString();
+                    : string.Equals(e.Substring(0, colon), host, StringComparison.OrdinalIgnoreCase) && (port == -1 || e.Substring(colon + 1) == port.ToString());
             });
         }
 

@@ -115,20 +115,27 @@ namespace Java.Lang
         public static double Ceil(double d) => System.Math.Ceiling(d);
     }
 
-    /// <summary>Java's Runtime: the stand-in phone has no programs to run, so Exec fails as it does for a
-    /// program that is not there.</summary>
+    /// <summary>Java's Runtime. The only program the app runs is ping: on the stand-in phone's network a host
+    /// answers if Host.Reachable says so (exit 0), else ping fails (exit 1); there are no other programs.</summary>
     public partial class Runtime : Object
     {
         static readonly Runtime runtime = new Runtime();
         public static Runtime GetRuntime() => runtime;
-        public Process Exec(string[] progArray) => throw new Java.IO.IOException("Cannot run program \"" + progArray[0] + "\": error=2, No such file or directory");
-        public Process Exec(string prog) => Exec(prog.Split(' '));
+        public Process Exec(string[] progArray)
+        {
+            if (progArray.Length == 2 && progArray[0] == "ping")
+                return new Process(Android.App.Host.Reachable?.Invoke(progArray[1], -1) == true ? 0 : 1);
+            throw new Java.IO.IOException("Cannot run program \"" + progArray[0] + "\": error=2, No such file or directory");
+        }
     }
 
-    public abstract partial class Process : Object
+    /// <summary>A program that has run: its exit code; it printed nothing.</summary>
+    public partial class Process : Object
     {
-        public abstract System.IO.Stream InputStream { get; }
-        public abstract int WaitFor();
+        readonly int exitCode;
+        internal Process(int exitCode) { this.exitCode = exitCode; }
+        public System.IO.Stream InputStream { get; } = new System.IO.MemoryStream();
+        public int WaitFor() => exitCode;
     }
 
     public partial class Exception
