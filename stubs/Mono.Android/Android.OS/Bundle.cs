@@ -23,8 +23,9 @@ namespace Android.OS
         public void PutBoolean(string key, bool value) => Put(key, value);
         public void PutAll(Bundle other) { if (other != null) foreach (var kv in other.Values) Values[kv.Key] = kv.Value; }
 
-        public string GetString(string key) => Get(key)?.ToString();
-        public string GetString(string key, string defaultValue) => Get(key)?.ToString() ?? defaultValue;
+        // A value of another kind is not a string: Android answers null (or the default) for it.
+        public string GetString(string key) => Get(key) as string;
+        public string GetString(string key, string defaultValue) => Get(key) as string ?? defaultValue;
         public int GetInt(string key) => GetOr(key, 0);
         public int GetInt(string key, int defaultValue) => GetOr(key, defaultValue);
         public long GetLong(string key) => GetOr(key, 0L);
