@@ -3,8 +3,8 @@ namespace Android.Util
 {
     public partial interface IAttributeSet : Android.Runtime.IJavaObject { }
 
-    /// <summary>Units of TypedValue.ApplyDimension and TextView.SetTextSize (Fraction units share the values 0 and 1).</summary>
-    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2, Pt = 3, In = 4, Mm = 5, Fraction = 0, FractionParent = 1, Shift = 0, Mask = 15 }
+    /// <summary>Units of TextView.SetTextSize (Fraction shares the value 0 with Px).</summary>
+    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2, Pt = 3, Fraction = 0 }
 
     public enum DisplayMetricsDensity { Low = 120, Medium = 160, High = 240, Xhigh = 320 }
 
