@@ -20,6 +20,26 @@ namespace FentaRix
                 public System.Collections.Generic.List<Print_BitMap_Struct> ValueList = new System.Collections.Generic.List<Print_BitMap_Struct>();
             }
 
+            /// <summary>
+            /// Runs the statements in order on one SQLite connection, each as
+            /// Sqlite_ExecuteNonQuery(context, ConnType, sql, IsShowError, 60, IsProgress, IsDiff)
+            /// would, and returns the total of the rows they changed (failed statements count 0).
+            /// BillName is not used.
+            /// </summary>
+            public static int Sqlite_ExecuteNonQuery(Context context, ConnectionType ConnType, string[] SqlList, bool IsShowError, bool IsDiff, bool IsProgress, string BillName)
+            {
+                int total = 0;
+                foreach (string sql in SqlList)
+                {
+                    int rows = Sqlite_ExecuteNonQuery(context, ConnType, sql, IsShowError, 60, IsProgress, IsDiff);
+                    if (rows > 0)
+                    {
+                        total += rows;
+                    }
+                }
+                return total;
+            }
+
             /// <summary>MessgeError without a bill name.</summary>
             public static void MessgeError(Context context, Exception ex1, string ErrorStr, string _Title, bool IsShow)
             {
