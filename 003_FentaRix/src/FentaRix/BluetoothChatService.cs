@@ -42,7 +42,7 @@ namespace FentaRix
             {
                 state = newState;
             }
-            handler.ObtainMessage(BluetoothChat.MESSAGE_STATE_CHANGE, newState, -1).SendToTarget();
+            handler.ObtainMessage(BluetoothChat.MESSAGE_STATE_CHANGE, newState, -1, null).SendToTarget();
         }
 
         public int GetState()

@@ -34,7 +34,7 @@ namespace lanvalia.dorvirio.bitmap
 			{
 				return;
 			}
-			bitmap.CopyPixelsToBuffer((Buffer)(mBuffer = ByteBuffer.Allocate(bitmap.ByteCount)));
+			bitmap.CopyPixelsToBuffer((Java.Nio.Buffer)(mBuffer = ByteBuffer.Allocate(bitmap.ByteCount)));
 			mWidth = bitmap.Width;
 			mHeight = bitmap.Height;
 		}
@@ -45,11 +45,11 @@ namespace lanvalia.dorvirio.bitmap
 			mDisposed = false;
 			mWidth = gridBitmapInfo.Width;
 			mHeight = gridBitmapInfo.Height;
-			((Buffer)(mBuffer = ByteBuffer.Allocate(mWidth * mHeight))).Position(0);
+			((Java.Nio.Buffer)(mBuffer = ByteBuffer.Allocate(mWidth * mHeight))).Position(0);
 			// The file must hold at least Width*Height bytes in row order; a longer file overflows
 			// the buffer.
 			mBuffer.Put(FileUtil.readFile(gridBitmapInfo.FilePath));
-			((Buffer)mBuffer).Position(0);
+			((Java.Nio.Buffer)mBuffer).Position(0);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -159,7 +159,7 @@ namespace lanvalia.dorvirio.bitmap
 		public override byte[] nextBlock()
 		{
 			// The buffer is done when the position reaches capacity minus one.
-			if (mDisposed || mBuffer == null || ((Buffer)mBuffer).Position() >= ((Buffer)mBuffer).Capacity() - 1)
+			if (mDisposed || mBuffer == null || ((Java.Nio.Buffer)mBuffer).Position() >= ((Java.Nio.Buffer)mBuffer).Capacity() - 1)
 			{
 				return null;
 			}
@@ -206,7 +206,7 @@ namespace lanvalia.dorvirio.bitmap
 			}
 			mBlockWidthCounter = 0;
 			mBlockHeightCounter = 0;
-			((Buffer)mBuffer).Position(0);
+			((Java.Nio.Buffer)mBuffer).Position(0);
 		}
 	}
 }

@@ -155,7 +155,7 @@ namespace lanvalia.dorvirio.bitmap
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override byte[] nextBlock()
 		{
-			if (mDisposed || mBuffer == null || ((Buffer)mBuffer).Position() >= ((Buffer)mBuffer).Capacity() - 1)
+			if (mDisposed || mBuffer == null || ((Java.Nio.Buffer)mBuffer).Position() >= ((Java.Nio.Buffer)mBuffer).Capacity() - 1)
 			{
 				return null;
 			}
@@ -198,8 +198,8 @@ namespace lanvalia.dorvirio.bitmap
 			byte[] src3 = new byte[]{26,93,0};
 			byteBuffer.Put(src3);
 			mBlockCounter++;
-			byte[] result = new byte[((Buffer)byteBuffer).Capacity()];
-			((Buffer)byteBuffer).Position(0);
+			byte[] result = new byte[((Java.Nio.Buffer)byteBuffer).Capacity()];
+			((Java.Nio.Buffer)byteBuffer).Position(0);
 			byteBuffer.Get(result);
 			return result;
 		}
@@ -225,7 +225,7 @@ namespace lanvalia.dorvirio.bitmap
 			{
 				return;
 			}
-			((Buffer)mBuffer).Position(0);
+			((Java.Nio.Buffer)mBuffer).Position(0);
 			mBlockCounter = 0;
 		}
 	}
