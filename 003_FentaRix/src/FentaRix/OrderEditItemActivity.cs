@@ -60,7 +60,7 @@ namespace FentaRix
                 //按键
                 var btnSave = FindViewById<Button>(Resource.Id.New_OrderEditItemFrmBtnSave);
                 _MasterControlLayout = FindViewById<LinearLayout>(Resource.Id.New_OrderEditItemFrmMain);
-                ((View)_MasterControlLayout.Parent).SetBackgroundColor(Color.White);
+                ((Android.Views.View)_MasterControlLayout.Parent).SetBackgroundColor(Color.White);
                 btnSave.Click += OnClicked_btnSave;
                 setControlData(_MasterControlLayout);
             }
