@@ -11,7 +11,6 @@ using Android.Widget;
 using Java.Lang;
 using Java.IO;
 using Newtonsoft.Json;
-using static XH_Platform.Utils.ErrorInfo;
 
 namespace FentaRix.Version_Update
 {
