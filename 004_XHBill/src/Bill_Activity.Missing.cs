@@ -123,5 +123,18 @@ namespace XH_Bill
         private void CancelExit_Click(object sender, System.EventArgs e)
         {
         }
+    
+
+        /// <summary>连续扫描 check box: opens the fast-barcode entry when ticked (FastBarcode_Open_Dialog).</summary>
+        private void Check_Barcode_Click(object sender, System.EventArgs e)
+        {
+            FastBarcode_Open_Dialog(sender, e);
+        }
+
+        /// <summary>查询单据 button: opens the bill query (Goto_BillDetail, BillSelect_Activity).</summary>
+        private void Bill_Btn_Select_Click(object sender, System.EventArgs e)
+        {
+            Goto_BillDetail(sender, e);
+        }
     }
 }

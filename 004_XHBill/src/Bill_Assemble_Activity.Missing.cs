@@ -115,5 +115,24 @@ namespace XH_Bill
         {
             RightBillMenu_IsOpened(sender, e);
         }
+    
+
+        /// <summary>轨迹条码 check box (Check_Barcode_Track).</summary>
+        private void Check_Barcode_Click(object sender, System.EventArgs e)
+        {
+            Check_Barcode_Track(sender, e);
+        }
+
+        /// <summary>查询单据 button: opens the bill query (Imagebtn_BillSelect_Click, BillSelect_Activity).</summary>
+        private void Bill_Btn_Select_Click(object sender, System.EventArgs e)
+        {
+            Imagebtn_BillSelect_Click(sender, e);
+        }
+
+        /// <summary>新单 button (btn_Main_Bill_Add_Click).</summary>
+        private void Bill_Btn_New_Click(object sender, System.EventArgs e)
+        {
+            btn_Main_Bill_Add_Click(sender, e);
+        }
     }
 }

@@ -151,5 +151,18 @@ namespace XH_Bill
         {
             Bill_Check_Activity_Click(sender, e);
         }
+    
+
+        /// <summary>保存 button (Btn_Save_Click).</summary>
+        private void Save_Btn_Click(object sender, System.EventArgs e)
+        {
+            Btn_Save_Click(sender, e);
+        }
+
+        /// <summary>查询单据 button: opens the bill query (Btn_SelectBill_Click, BillSelect_Activity).</summary>
+        private void Select_Btn_Click(object sender, System.EventArgs e)
+        {
+            Btn_SelectBill_Click(sender, e);
+        }
     }
 }
