@@ -24,7 +24,7 @@ namespace XH_Bill
     /// the handler throws, each hook falls back to a default: it leaves ref values as the handler
     /// last left them and returns the input value or false.
     /// </summary>
-    public class XH_ISystemClass : ISystem
+    public partial class XH_ISystemClass : ISystem
     {
         /// <summary>
         /// Static, so the handler is shared by all instances. Each new instance replaces it for

@@ -1,0 +1,17 @@
+using Android.Content;
+using FentaRix;
+
+namespace XH_Bill
+{
+    // Members of XH_ISystemClass that ISystem requires and no file declares.
+    public partial class XH_ISystemClass : ISystem
+    {
+        /// <summary>
+        /// ISystem.SetAndroidVersion: I_User_Change has no hook for it, so there is nothing to pass on and the
+        /// default (no change) applies. The start screen sets the version through IStartActivity.
+        /// </summary>
+        public void SetAndroidVersion(Context context)
+        {
+        }
+    }
+}
