@@ -9,6 +9,11 @@ namespace XH_Bill
         private static I_User_Change tJ2eL4ufRw { get { return i_User_Change; } }
 
         /// <summary>
+        /// 图标 hook asked by GetImageIndex when no table gives an icon: the same customer handler (I_User_Change.GetImageIndex).
+        /// </summary>
+        private static I_User_Change ImageIndexProvider { get { return i_User_Change; } }
+
+        /// <summary>
         /// SQL 参数前缀: FunctionSet.SetSqliteParameters names each parameter "@" + column, and the bill save steps
         /// look the parameters up again as Bracket + column.
         /// </summary>
