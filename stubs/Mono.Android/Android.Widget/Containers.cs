@@ -19,7 +19,8 @@ namespace Android.Widget
         public IReadOnlyList<TabSpec> Tabs => tabs;
         public TabWidget TabWidget { get; private set; }
         public FrameLayout TabContentView { get; private set; }
-        public int CurrentTab { get; private set; } = -1;
+        int currentTab = -1;
+        public int CurrentTab { get => currentTab; set => SetCurrentTab(value); }
         public View CurrentView => CurrentTab >= 0 ? tabs[CurrentTab].ContentView : null;
         public event EventHandler<TabChangeEventArgs> TabChanged;
         IOnTabChangeListener tabChangeListener;
@@ -31,7 +32,6 @@ namespace Android.Widget
         {
             TabWidget = FindViewById(Android.Resource.Id.Tabs) as TabWidget;
             if (TabWidget == null) { TabWidget = new TabWidget(Context) { Id = Android.Resource.Id.Tabs }; AddView(TabWidget); }
-            TabWidget.Host = this;
             TabContentView = FindViewById(Android.Resource.Id.Tabcontent) as FrameLayout;
             if (TabContentView == null) { TabContentView = new FrameLayout(Context) { Id = Android.Resource.Id.Tabcontent }; AddView(TabContentView); }
         }
@@ -49,7 +49,7 @@ namespace Android.Widget
                 indicator = layout;
             }
             int index = tabs.Count;
-            indicator.Click += (s, e) => CurrentTab_Set(index);
+            indicator.Click += (s, e) => SetCurrentTab(index);
             TabWidget.AddView(indicator);
             if (spec.ContentId != 0) spec.ContentView = FindViewById(spec.ContentId);
             else if (spec.ContentFactory != null)
@@ -59,16 +59,14 @@ namespace Android.Widget
             }
             tabs.Add(spec);
             if (spec.ContentView != null) spec.ContentView.Visibility = ViewStates.Gone;
-            if (CurrentTab == -1) SetCurrentTab(0);
+            if (currentTab == -1) SetCurrentTab(0);
         }
-
-        void CurrentTab_Set(int index) => SetCurrentTab(index);
 
         public void SetCurrentTab(int index)
         {
-            if (index < 0 || index >= tabs.Count || index == CurrentTab) return;
-            if (CurrentTab >= 0 && tabs[CurrentTab].ContentView != null) tabs[CurrentTab].ContentView.Visibility = ViewStates.Gone;
-            CurrentTab = index;
+            if (index < 0 || index >= tabs.Count || index == currentTab) return;
+            if (currentTab >= 0 && tabs[currentTab].ContentView != null) tabs[currentTab].ContentView.Visibility = ViewStates.Gone;
+            currentTab = index;
             if (tabs[index].ContentView != null) tabs[index].ContentView.Visibility = ViewStates.Visible;
             TabWidget.SelectedTab = index;
             tabChangeListener?.OnTabChanged(tabs[index].Tag);
@@ -106,15 +104,14 @@ namespace Android.Widget
     {
         public TabWidget(Context context) : base(context) { }
         public TabWidget(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
-        internal TabHost Host;
         public int SelectedTab { get; internal set; }
-        public void SetCurrentTab(int index) => Host?.SetCurrentTab(index);
     }
 
     public partial class TableLayout : LinearLayout
     {
         public TableLayout(Context context) : base(context) { Orientation = Orientation.Vertical; }
         public TableLayout(Context context, Android.Util.IAttributeSet attrs) : base(context) { Orientation = Orientation.Vertical; }
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams();
         public bool StretchAllColumns { get; set; }
         public void SetColumnStretchable(int columnIndex, bool isStretchable) { }
 
@@ -131,6 +128,7 @@ namespace Android.Widget
     {
         public TableRow(Context context) : base(context) { }
         public TableRow(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
 
         public new partial class LayoutParams : LinearLayout.LayoutParams
         {
@@ -156,6 +154,18 @@ namespace Android.Widget
         public int DayOfMonth => date.Day;
         public DateTime DateTime { get => date; set => UpdateDate(value.Year, value.Month - 1, value.Day); }
         public void UpdateDate(int year, int month, int dayOfMonth) => date = new DateTime(year, month + 1, dayOfMonth);
+    }
+
+    /// <summary>A time chooser: keeps the chosen hour and minute (now at first).</summary>
+    public partial class TimePicker : FrameLayout
+    {
+        public TimePicker(Context context) : base(context) { var now = DateTime.Now; CurrentHour = (Java.Lang.Integer)now.Hour; CurrentMinute = (Java.Lang.Integer)now.Minute; }
+        public TimePicker(Context context, Android.Util.IAttributeSet attrs) : this(context) { }
+        public Java.Lang.Integer CurrentHour { get; set; }
+        public Java.Lang.Integer CurrentMinute { get; set; }
+        public bool Is24HourView { get; private set; }
+        public void SetIs24HourView(Java.Lang.Boolean is24HourView) => Is24HourView = is24HourView;
+        public void SetIs24HourView(bool is24HourView) => Is24HourView = is24HourView;
     }
 
     /// <summary>Pop-up menu anchored at a view: items with titles; picking one fires MenuItemClick.</summary>
