@@ -16,7 +16,7 @@ namespace XH_Bill
     /// 定制特殊的业务逻辑。
     /// 注意使用该方法继承，需要什么POST数据或是提示什么错误，请联系专业人士
     /// </summary>
-    public interface IBill_Activity
+    public partial interface IBill_Activity
     {
         /// <summary>
         /// 当打开单据时，是否增加自已的设定按钮
