@@ -73,6 +73,9 @@ namespace XH_Bill
         /// <summary>The date/time field that the EditText1_* handlers (Bill_Check_Activity.43.cs) set, and its control.</summary>
         private EditText EditText1;
         private Struct_Class.CtrlMessage _Ctrl;
+        /// <summary>查找框 and result list of the pick dialog that ComBoxMyItemsFindEventHandler filters.</summary>
+        private EditText Dialog_Text;
+        private ListView Dialog_ListView;
 
         /// <summary>报错 on this screen (FunctionSet.MessgeError with this activity as the context).</summary>
         private void MessgeError(System.Exception ex, string Message, string Title, string BillName, bool IsShow)
