@@ -28,7 +28,6 @@ using static Android.Hardware.Camera;
 using Toast = Android.Widget.Toast;
 using Android.Widget.Adapters;
 using Javax.Xml.Parsers;
-using static XH_Bill.Dialog.Dialog_Activity_Goods_Search_More;
 using System.Security.Cryptography;
 using static FentaRix.Struct_Class;
 using Java.Io;

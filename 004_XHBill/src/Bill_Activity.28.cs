@@ -19,7 +19,6 @@ using Java.Interop;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Graphics.Drawables.Shapes;
-using Android.Graphics.Drawables.Shapes.Constructs;
 using Java.Util.Jar;
 
 namespace XH_Bill
