@@ -4,7 +4,7 @@ using FentaRix;
 namespace XH_Bill
 {
     // Members of XH_ISystemClass that ISystem requires and no file declares.
-    public partial class XH_ISystemClass : ISystem
+    public partial class XH_ISystemClass
     {
         /// <summary>
         /// ISystem.SetAndroidVersion: I_User_Change has no hook for it, so there is nothing to pass on and the
