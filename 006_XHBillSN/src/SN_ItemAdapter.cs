@@ -23,7 +23,7 @@ namespace XH_Bill_SN
     /// tick box with the serial text and a delete icon; entries linked to another document cannot
     /// be ticked or deleted.
     /// </summary>
-    public class SN_ItemAdapter : BaseAdapter<ComBoxItemData>
+    public partial class SN_ItemAdapter : BaseAdapter<ComBoxItemData>
     {
 
         /// <summary>
