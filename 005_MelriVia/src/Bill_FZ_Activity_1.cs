@@ -108,6 +108,7 @@ namespace MelriVia
                     catch
                     {
                     }
+                    return false;
                 };
                 ((View)edit_Barcode).SetOnKeyListener(editTextKeyListener);
                 User_Dialog Dialog_Fast_Barcode = new User_Dialog(this, Resource.Style.MyDialog);

@@ -580,6 +580,7 @@ namespace MelriVia
                         if (!CommonVariable.System_IsPDA)
                             Edit_Barcode.SetSelection(0, Edit_Barcode.Text.Length);
                     }
+                    return false;
                 };
                 Edit_Barcode.SetOnKeyListener(edOnKeyListener);
 

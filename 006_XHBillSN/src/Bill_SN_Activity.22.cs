@@ -219,6 +219,7 @@ namespace XH_Bill_SN
                                 }
                             }
                         }
+                        return false;
                     });
                     Edit_Sn_BarCode.SetOnKeyListener(KeyEvent_1);
 

@@ -288,6 +288,7 @@ namespace XH_Bill_SN
                                 Btn_Enter.PerformClick();
                             }
                         }
+                        return false;
                     };
                     Fast_Barcode_EditText1.SetOnKeyListener(mEditTextKeyListener);
 

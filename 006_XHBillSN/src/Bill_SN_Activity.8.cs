@@ -76,6 +76,7 @@ namespace XH_Bill_SN
                 Edit_Sn_BarCodeKeyListener.KeyUpEvent += new KeyEventHander(delegate(View v, KeyEvent k)
                 {
                    
+                    return false;
                 });
                 Edit_Sn_BarCode.SetOnKeyListener(Edit_Sn_BarCodeKeyListener);
 

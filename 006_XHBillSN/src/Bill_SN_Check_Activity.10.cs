@@ -200,6 +200,7 @@ namespace XH_Bill_SN
                 EditTextKeyListener Edit_KeyUpListener_Binding = new EditTextKeyListener();
                 Edit_KeyUpListener_Binding.KeyUpEvent += (send, e) =>
                 {
+                    return false;
                 };
                 Edit_Sn_BarCode.SetOnKeyListener(Edit_KeyUpListener_Binding);
                 // The manual-entry panels start hidden. The button toggles all three together and
@@ -393,6 +394,7 @@ namespace XH_Bill_SN
                 EditTextKeyListener Edit_KeyUpListener_Binding = new EditTextKeyListener();
                 Edit_KeyUpListener_Binding.KeyUpEvent += (send, e) =>
                 {
+                    return false;
                 };
                 Edit_Sn_BarCode.SetOnKeyListener(Edit_KeyUpListener_Binding);
                 // In the order dialog the manual-entry panels stay hidden, and the barcode table

@@ -611,6 +611,7 @@ namespace XH_Bill_SN
                 EditTextKeyListener EKey = new EditTextKeyListener();
                 EKey.KeyUpEvent += (objSender, objE) =>
                 {
+                    return false;
                 };
                 Edit_Barcode.SetOnKeyListener(EKey);
 
