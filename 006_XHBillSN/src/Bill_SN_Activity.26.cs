@@ -167,7 +167,7 @@ namespace XH_Bill_SN
                             }
                             #endregion
                             //获取当前控件，并赋值
-                            TextView myMyEditText = g_CtrlMessage.CtrlName;
+                            TextView myMyEditText = (TextView)g_CtrlMessage.CtrlName;
                             // The text is compared before it is assigned, so that setting the same
                             // text does not raise TextChanged again and re-enter
                             // ComBox_TextChanged.

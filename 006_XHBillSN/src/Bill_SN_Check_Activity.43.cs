@@ -714,7 +714,7 @@ namespace XH_Bill_SN
                 //-------------推出验货----------------end
 
                 // 显示数据的表
-                Sn_Item = new SN_ItemAdapter(this, new List<string>());
+                Sn_Item = new SN_ItemAdapter(this, new List<ComBoxItemData>());
                 LView_SN.Adapter = Sn_Item;
 
                 //刷新
@@ -722,7 +722,7 @@ namespace XH_Bill_SN
                 {
                     // Refresh replaces the adapter and lists only the entries in SNSelectstr.
                     // Empty pieces from doubled or trailing commas are skipped.
-                    Sn_Item = new SN_ItemAdapter(this, new List<string>());
+                    Sn_Item = new SN_ItemAdapter(this, new List<ComBoxItemData>());
                     LView_SN.Adapter = Sn_Item;
 
                     // 先分析SNSelectstr 字符集
