@@ -122,15 +122,7 @@ namespace AndroidHost
                 {
                     if (!string.IsNullOrEmpty(a.Message)) sb.Append("  message: ").AppendLine(Quote(a.Message));
                     if (d is ProgressDialog p && !p.Indeterminate && p.Progress > 0) sb.Append("  progress: ").Append(p.Progress).Append('/').Append(p.Max).AppendLine();
-                    if (a.Items != null)
-                        for (int i = 0; i < a.Items.Count; i++)
-                        {
-                            sb.Append("  item ").Append(i).Append(": ").Append(Quote(a.Items[i]));
-                            if (a.ItemChoice == AlertDialog.ChoiceMode.Single && a.CheckedItem == i) sb.Append(" [checked]");
-                            if (a.ItemChoice == AlertDialog.ChoiceMode.Multiple && a.CheckedItems != null && a.CheckedItems[i]) sb.Append(" [checked]");
-                            sb.AppendLine();
-                        }
-                    PrintViews(sb, a.CustomView, "  ");
+                    PrintViews(sb, a.ListView, "  ");
                     var buttons = a.Buttons;
                     if (buttons.Count > 0) sb.Append("  buttons: ").AppendLine(string.Join(" ", buttons.Select(b => "[" + b.Text + "]")));
                 }
@@ -184,7 +176,7 @@ namespace AndroidHost
             sb.Append(view.GetType().Name);
             if (view is TextView tv)
             {
-                if (!string.IsNullOrEmpty(tv.Text) || view is EditText) sb.Append(' ').Append(Quote(tv.Text));
+                if (!string.IsNullOrEmpty(tv.Text) || view is EditText) sb.Append(' ').Append(Quote(tv.DisplayText));
                 if (string.IsNullOrEmpty(tv.Text) && !string.IsNullOrEmpty(tv.Hint)) sb.Append(" hint=").Append(Quote(tv.Hint));
             }
             if (view is ProgressBar pb) sb.Append(' ').Append(pb.Progress).Append('/').Append(pb.Max);
@@ -200,7 +192,7 @@ namespace AndroidHost
         {
             if (view == null || view.Visibility == ViewStates.Gone) return;
             if (view is CompoundButton cb) texts.Add((cb.Checked ? "[x] " : "[ ] ") + cb.Text);
-            else if (view is TextView tv && !string.IsNullOrEmpty(tv.Text)) texts.Add(tv.Text);
+            else if (view is TextView tv && !string.IsNullOrEmpty(tv.Text)) texts.Add(tv.DisplayText);
             if (view is ViewGroup g)
                 for (int i = 0; i < g.ChildCount; i++) RowTexts(g.GetChildAt(i), texts);
         }
@@ -294,7 +286,7 @@ namespace AndroidHost
             var d = TopDialog();
             if (d != null)
             {
-                if (d is AlertDialog a && a.CustomView != null) yield return a.CustomView;
+                if (d is AlertDialog a && a.ListView != null) yield return a.ListView;
                 if (d.Window.DecorView != null) yield return d.Window.DecorView;
                 yield break;
             }
@@ -327,7 +319,6 @@ namespace AndroidHost
                 {
                     var b = a.Buttons.FirstOrDefault(x => x.Text?.Trim() == target);
                     if (b != null) return b;
-                    if (a.Items != null && a.Items.Any(x => x?.Trim() == target)) return (object)a.Items.IndexOf(a.Items.First(x => x?.Trim() == target));
                 }
                 return FindView(target);
             });
@@ -338,29 +329,27 @@ namespace AndroidHost
                     var dialog = (AlertDialog)TopDialog();
                     Act(() => dialog.ClickButton(b.Which));
                     return null;
-                case int item:
-                    var list = (AlertDialog)TopDialog();
-                    Act(() => list.ClickItem(item));
-                    return null;
                 case View v:
                     if (!v.Enabled) return "disabled: " + target;
                     Act(() =>
                     {
-                        if (v is EditText) Focus(v);
-                        v.PerformClick();
+                        // A tap on a list row that the row's views do not take is the list's item click.
+                        if (v.PerformTap()) return;
+                        for (View child = v; child?.Parent is View parent; child = parent)
+                            if (parent is AdapterView list)
+                            {
+                                int position = list.IndexOfChild(child);
+                                if (position >= 0) list.PerformItemClick(position);
+                                return;
+                            }
                     });
                     return null;
             }
             return null;
         }
 
-        /// <summary>Gives a view the focus, taking it from the view that had it in the same window.</summary>
-        static void Focus(View v)
-        {
-            if (v.IsFocused) return;
-            foreach (var other in All(v.RootView).Where(x => x.IsFocused && x != v).ToList()) other.ClearFocus();
-            v.RequestFocus();
-        }
+        /// <summary>Gives a view the focus (the view that had it in the same window loses it).</summary>
+        static void Focus(View v) => v.RequestFocus();
 
         string Type(string arg)
         {
@@ -384,9 +373,9 @@ namespace AndroidHost
             // A list in the top dialog: `pick <row>`.
             if (parts.Length == 1 && int.TryParse(parts[0], out int item))
             {
-                var a = WaitFor(() => TopDialog() is AlertDialog d && d.Items != null && item < d.Items.Count ? d : null);
-                if (a == null) return "no list in a dialog with row " + item;
-                Act(() => a.ClickItem(item));
+                var dialogList = WaitFor(() => TopDialog() is AlertDialog d && d.ListView != null && item < d.ListView.Count ? d.ListView : null);
+                if (dialogList == null) return "no list in a dialog with row " + item;
+                Act(() => dialogList.PerformItemClick(item));
                 return null;
             }
             if (parts.Length != 2 || !int.TryParse(parts[1], out int row)) return "pick needs a list and a row number";
@@ -432,8 +421,10 @@ namespace AndroidHost
             });
             var items = menu?.Items.Where(i => i.IsVisible).ToList() ?? new List<HostMenuItem>();
             if (title == "")
-                return items.Count == 0 ? "menu: (none)" : "menu: " + string.Join(" ", items.Select(i => "[" + i.TitleFormatted + "]" + (i.IsEnabled ? "" : "(disabled)")));
-            var item = items.FirstOrDefault(i => i.TitleFormatted?.Trim() == title);
+                return items.Count == 0 ? "menu: (none)" : "menu: " + string.Join(" ", items.Select(i => "[" + i.TitleFormatted + "]" + (i.IsEnabled ? "" : "(disabled)") + (i.HasSubMenu ? "(" + string.Join(" ", ((HostMenu)i.SubMenu).Items.Where(x => x.IsVisible).Select(x => "[" + x.TitleFormatted + "]")) + ")" : "")));
+            // An item of a sub-menu is picked by its own title (Android shows the sub-menu when its item is picked).
+            var all = items.Concat(items.Where(i => i.HasSubMenu).SelectMany(i => ((HostMenu)i.SubMenu).Items.Where(x => x.IsVisible))).ToList();
+            var item = all.FirstOrDefault(i => i.TitleFormatted?.Trim() == title);
             if (item == null) return "no menu item: " + title;
             if (!item.IsEnabled) return "disabled: " + title;
             Act(() => activity.OnMenuItemSelected(0, item));
