@@ -232,7 +232,7 @@ namespace MelriVia
                         N_btn_del.Click += (sender, e) =>
                         {
 
-                            NewCtrl.CtrlName.Text = "";
+                            ((Android.Widget.TextView)NewCtrl.CtrlName).Text = "";
                             NewCtrl.ReturnID = "";
 
                         };
@@ -342,16 +342,16 @@ namespace MelriVia
                                 // to a ReturnID, and only for a non U_Button row. It calls the key
                                 // handler directly with null event args, so that handler must
                                 // accept null.
-                                if (NewCtrl.CtrlName.Text.Trim() != "" && NewCtrl.ReturnID == "" && (!NewCtrl.Is_U_Button))
+                                if (((Android.Widget.TextView)NewCtrl.CtrlName).Text.Trim() != "" && NewCtrl.ReturnID == "" && (!NewCtrl.Is_U_Button))
                                 {
                                     // This reads the read-only flag of Ctrl_Bill_Number, which is
                                     // set only when an Android_Explain row was built, not the flag
                                     // of the row being confirmed.
                                     if (Convert.ToBoolean(Ctrl_Bill_Number.Ctrl_DataRow["只读"]))
                                     {
-                                        NewCtrl.CtrlName.SetCursorVisible(false);
-                                        NewCtrl.CtrlName.InputType = Android.Text.InputTypes.Null;
-                                        NewCtrl.CtrlName.Click += Btn_Check_SelectClick;
+                                        ((Android.Widget.TextView)NewCtrl.CtrlName).SetCursorVisible(false);
+                                        ((Android.Widget.TextView)NewCtrl.CtrlName).InputType = Android.Text.InputTypes.Null;
+                                        ((Android.Widget.TextView)NewCtrl.CtrlName).Click += Btn_Check_SelectClick;
 
 
                                         NewCtrl.IsReadOnly = true;
@@ -364,7 +364,7 @@ namespace MelriVia
                                     {
                                         ((TextView)NewCtrl.CtrlName).TextChanged += ComBox_TextChanged;
 
-                                        if (NewCtrl.CtrlName.Text.Trim() != "")
+                                        if (((Android.Widget.TextView)NewCtrl.CtrlName).Text.Trim() != "")
                                         {
 
 

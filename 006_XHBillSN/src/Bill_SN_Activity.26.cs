@@ -542,10 +542,10 @@ namespace XH_Bill_SN
                                 M_CtrlList[i].ShowText =
                                     Convert.ToDateTime(ObjDataTime)
                                         .ToString("yyyy-MM-dd HH:mm:ss");
-                                if (M_CtrlList[i].CtrlName.Text !=
+                                if (((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text !=
                                     M_CtrlList[i].ShowText)
                                 {
-                                    M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
+                                    ((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
                                 }
                             }
                         }
@@ -572,9 +572,9 @@ namespace XH_Bill_SN
                                 .Ctrl_DataRow["NoTextBoxField"].ToString()].ToString();
                             M_CtrlList[i].ShowText = objRow[M_CtrlList[i]
                                 .Ctrl_DataRow["NoName_NoTextBoxField"].ToString()].ToString();
-                            if (M_CtrlList[i].CtrlName.Text != M_CtrlList[i].ShowText)
+                            if (((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text != M_CtrlList[i].ShowText)
                             {
-                                M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
+                                ((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
                             }
                         }
                         catch
@@ -606,10 +606,10 @@ namespace XH_Bill_SN
                                             M_CtrlList[i]
                                                 .Ctrl_DataRow["NoTextBoxField"]
                                                 .ToString()].ToString());
-                                if (M_CtrlList[i].CtrlName.Text !=
+                                if (((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text !=
                                     M_CtrlList[i].ShowText)
                                 {
-                                    M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
+                                    ((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
                                 }
                             }
                             else
@@ -617,10 +617,10 @@ namespace XH_Bill_SN
                                 M_CtrlList[i].ShowText = objRow[
                                     M_CtrlList[i].Ctrl_DataRow["NoTextBoxField"].ToString()]
                                     .ToString();
-                                if (M_CtrlList[i].CtrlName.Text !=
+                                if (((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text !=
                                     M_CtrlList[i].ShowText)
                                 {
-                                    M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
+                                    ((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
                                 }
                             }
                         }

@@ -558,7 +558,7 @@ namespace XH_Bill_SN
                         {
                             ((TextView)Ctrl_Bill_Number.CtrlName).Text = XH_Bill.User_ChangeClass.NewOrderNo(this, BillName, Bill_TypeID, M_BillNo_ColumnName, M_TableName, M_TableName_CE, null);
                             Ctrl_Bill_Number.ShowText = ((TextView)Ctrl_Bill_Number.CtrlName).Text;
-                            (Ctrl_Bill_Number.CtrlName).Selected = true;
+                            ((Android.Widget.TextView)Ctrl_Bill_Number.CtrlName).Selected = true;
                         }
                         if (Ctrl_Bill_DateTime != null)
                         {
@@ -603,7 +603,7 @@ namespace XH_Bill_SN
                             if (Ctrl_Bill_Number != null)
                             {
                                 Ctrl_Bill_Number.ShowText = XH_Bill.User_ChangeClass.NewOrderNo(this, BillName, Bill_TypeID, M_BillNo_ColumnName, M_TableName, M_TableName_CE, null);
-                                (Ctrl_Bill_Number.CtrlName).Selected = true;
+                                ((Android.Widget.TextView)Ctrl_Bill_Number.CtrlName).Selected = true;
                                 if (((TextView)Ctrl_Bill_Number.CtrlName).Text != Ctrl_Bill_Number.ShowText)
                                 {
                                     ((TextView)Ctrl_Bill_Number.CtrlName).Text = Ctrl_Bill_Number.ShowText;

@@ -319,9 +319,9 @@ namespace XH_Bill_SN
                         CurrCtrl.ShowText = ShowList.InputEdit.Text;
                     }
                 }
-                if (CurrCtrl.CtrlName.Text != CurrCtrl.ShowText)
+                if (((Android.Widget.TextView)CurrCtrl.CtrlName).Text != CurrCtrl.ShowText)
                 {
-                    CurrCtrl.CtrlName.Text = CurrCtrl.ShowText;
+                    ((Android.Widget.TextView)CurrCtrl.CtrlName).Text = CurrCtrl.ShowText;
                 }
 
                 ShowList.Dismiss();
