@@ -356,7 +356,7 @@ namespace MelriVia
 
                                         NewCtrl.IsReadOnly = true;
                                     }
-                                    SelectText_KeyUpEvent(NewCtrl.CtrlName, null);
+                                    SelectText_KeyUpEvent((Android.Views.View)NewCtrl.CtrlName, null);
                                 }
                                 else
                                 {
