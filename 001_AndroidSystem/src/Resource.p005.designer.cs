@@ -97,6 +97,7 @@ namespace AndroidSystem
 		{
 			public const int MyDialog_Float_BR = 0x7f0f304a;
 			public const int MyHButtonStyle = 0x7f0f304b;
+			public const int MyDialogStyle = 0x7f0f304c;
 		}
 	}
 }
