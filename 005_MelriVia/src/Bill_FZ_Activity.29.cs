@@ -4,7 +4,6 @@ using Android.Content;
 using Android.OS;
 using Android.Runtime;
 using Android.Widget;
-using Com.Mirevo.Update;
 using static FentaRix.Struct_Class;
 using XH_Bill;
 

@@ -19,7 +19,7 @@ using FentaRix;
 using static FentaRix.Global_Variables;
 using static FentaRix.Struct_Class;
 using XH_Bill;
-using XH_Bill.User_ChangeClass;
+using static XH_Bill.User_ChangeClass;
 
 
 

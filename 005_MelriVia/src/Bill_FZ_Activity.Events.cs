@@ -20,7 +20,6 @@ using System.Timers;
 using Android.Database;
 using Android.Database.Sqlite;
 using Android.Graphics;
-using static FentaRix.Class.CustomGifView;
 using Android.Content.Res;
 using FentaRix;
 

@@ -18,7 +18,6 @@ using Android.Media;
 
 using FentaRix;
 using static FentaRix.Struct_Class;
-using FentaRix.功能类_NoUII;
 
 using Android.Runtime;
 

@@ -14,9 +14,6 @@ using static FentaRix.Struct_Class;
 using System.Data.SqlClient;
 using XH_Bill;
 using Mono.Data.Sqlite;
-using XH_Bill.读取参数;
-using FentaRix.控件扩展;
-using XH_Bill.单据资料控制;
 
 namespace MelriVia
 {

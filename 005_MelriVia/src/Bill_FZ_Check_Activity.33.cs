@@ -2,7 +2,6 @@ using System;
 using System.Data;
 
 using Android.Text;
-using Android.Os;
 using Android.App;
 using Android.Util;
 using Android.Views;

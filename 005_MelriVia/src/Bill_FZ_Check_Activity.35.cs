@@ -13,8 +13,6 @@ using static FentaRix.Struct_Class;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.Views.InputMethods;
-using static FentaRix.Login_Activity;
-using static XH_Bill.Bill.Bill_SizeColor;
 using static FentaRix.ComboxItemAdapter;
 
 namespace MelriVia

@@ -10,7 +10,7 @@ using Android.OS;
 using FentaRix;
 using System.Data;
 using FunctionSet = FentaRix.Global_Variables.FunctionSet;
-using FZ_Class;
+using static MelriVia.FZ_Class;
 
 namespace MelriVia
 {

@@ -14,7 +14,6 @@ using Android.Widget;
 using FentaRix;
 using static FentaRix.Global_Variables;
 using static FentaRix.Struct_Class;
-using static FentaRix.MutiSelect;
 using Color = Android.Graphics.Color;
 using Exception = System.Exception;
 using File = Java.IO.File;

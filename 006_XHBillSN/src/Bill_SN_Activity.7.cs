@@ -13,8 +13,6 @@ using Android.Content.Res;
 using Android.Graphics;
 
 using FentaRix;
-using FentaRix.数据库操作;
-using FentaRix.通讯部分;
 using XH_Bill;
 
 namespace XH_Bill_SN

@@ -29,8 +29,8 @@ namespace XH_Bill_SN
         /// <summary>Obj5 of a quantity/price control that marks whole-number input.</summary>
         protected const string ValueMode_Int = "Int";
 
-        /// <summary>Header column of the bill amount (the SN copy of GoodsSumValue's column).</summary>
-        protected string M_Amount_ColumnName = "";
+        /// <summary>Column of the header SQL row (M_SqlRow) that names the bill's amount column (read by the nested helpers too).</summary>
+        protected const string M_Amount_ColumnName = "M_Amount_Column";
 
         /// <summary>The SN table name that means the serials are kept in the bill's own body table.</summary>
         protected string BillBodyTableName = "";

@@ -17,10 +17,6 @@ using static FentaRix.Struct_Class;
 using static FentaRix.Global_Variables.CommonVariable;
 using Android.Content.Res;
 using XH_Bill;
-using static FentaRix.Method.SoundMethod;
-using static XH_Bill_SN.Bill_SN_Check;
-using static XH_Bill.Bill_SN_LB_Function;
-using static XH_Bill.Bill_Debug;
 using Android.Provider;
 using Android.Webkit;
 
