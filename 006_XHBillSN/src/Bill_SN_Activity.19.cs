@@ -89,7 +89,7 @@ namespace XH_Bill_SN
                                 this.UShowDialog.Show();
                                 // The task is not awaited, so this method returns true at once
                                 // while the lookup runs.
-                                Task.Factory.StartNew<string>(new Func<string>(this.LoadBarcodeSelectResult));
+                                Task.Factory.StartNew<string>(new Func<string>(this.GetBarcodeSelectResult));
                             }
                             else if (str != "")
                             {

@@ -49,7 +49,7 @@ namespace XH_Bill_SN
                         Builder.SetTitle(Android.Resource.String.DialogAlertTitle);
                         Builder.SetMessage("查询其它单据？");
 
-                        Builder.SetButton2("确定", ResetSqlServerConnection);
+                        Builder.SetButton2("确定", ButtonHandlers.Instance.ResetSqlServerConnection);
                         Builder.SetButton1("取消", (S, E) => { return; });
                         Builder.Show();
                     }

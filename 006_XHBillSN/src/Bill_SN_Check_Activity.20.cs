@@ -135,7 +135,7 @@ namespace XH_Bill_SN
 				IsGridReady = true;
 				progressDialog.SetTitle("提示");
 				progressDialog.SetMessage("正在查找数据，请稍等...");
-				progressDialog.SetButton("取消", new EventHandler(ResetScanFlagOnGoodsCancel));
+				progressDialog.SetButton("取消", new EventHandler(ResetScanFlagOnCancel));
 				progressDialog.SetCancelable(false);
 				progressDialog.Show();
 				Task.Factory.StartNew<string>(new Func<string>(closure.GetNoBarcodeSelectMessage));
