@@ -23,7 +23,7 @@ namespace MelriVia
         /// Every field is static, so a value set here is shared by all instances of this screen and
         /// persists across them until changed again.
         /// </summary>
-        protected class User_Privilege
+        protected partial class User_Privilege
         {
             public static bool IsBarCodeOnly = false;
             public static bool IsBarCodes_Select = false;
