@@ -28,7 +28,20 @@ namespace AndroidHost
         int toastsSeen, crashesSeen;
 
         /// <summary>True when the run is over: the app killed its process, crashed, or has no activity left.</summary>
-        public bool Ended => Host.Killed || Crashed || (started && Host.Current == null && Host.IsIdle);
+        public bool Ended => Host.Killed || Crashed || (started && NoActivityLeft());
+
+        /// <summary>No activity, and none comes within a short while (the app's own background work may still start
+        /// one, as when a start screen finishes before the next screen's start comes through).</summary>
+        static bool NoActivityLeft()
+        {
+            var until = DateTime.UtcNow.AddMilliseconds(2000);
+            while (Host.Current == null)
+            {
+                if (DateTime.UtcNow >= until && Host.IsIdle) return true;
+                Thread.Sleep(50);
+            }
+            return false;
+        }
         public bool Crashed { get; private set; }
         bool started;
 
@@ -88,6 +101,8 @@ namespace AndroidHost
         public string Screen()
         {
             var sb = new StringBuilder();
+            // Between two screens there may be no activity for a moment: wait a little for the next one.
+            bool none = started && Host.Current == null && NoActivityLeft();
             List<string> toasts = null;
             // Read on the UI thread, where the app shows its dialogs and toasts.
             var screen = new StringBuilder();
@@ -102,7 +117,7 @@ namespace AndroidHost
             foreach (var t in toasts) sb.Append("toast: ").AppendLine(Quote(t));
             CheckCrashes(sb);
             if (Host.Killed) sb.AppendLine("process killed");
-            else if (started && Host.Current == null) sb.AppendLine("no activity left");
+            else if (none && Host.Current == null) sb.AppendLine("no activity left");
             return sb.ToString();
         }
 
