@@ -133,8 +133,9 @@ namespace Android.Graphics
         }
 
         /// <summary>Copies the pixels out as Android lays them in memory: Alpha8 one byte (alpha) per pixel,
-        /// Argb8888 four bytes in R, G, B, A order. (Android takes any Buffer; ByteBuffer is the one kind here.)</summary>
-        public void CopyPixelsToBuffer(Java.Nio.ByteBuffer dst)
+        /// Argb8888 four bytes in R, G, B, A order. Android takes a Java.Nio.Buffer; the parameter is the common
+        /// base here so that a ByteBuffer passed as a Buffer or as itself both fit; ByteBuffer is the one kind.</summary>
+        public void CopyPixelsToBuffer(Java.Lang.Object dst)
         {
             CheckAlive();
             var bytes = new byte[ByteCount];
@@ -144,15 +145,15 @@ namespace Android.Graphics
                 if (config == Config.Alpha8) bytes[n++] = (byte)(p >> 24);
                 else { bytes[n++] = (byte)(p >> 16); bytes[n++] = (byte)(p >> 8); bytes[n++] = (byte)p; bytes[n++] = (byte)(p >> 24); }
             }
-            dst.Put(bytes);
+            ((Java.Nio.ByteBuffer)dst).Put(bytes);
         }
 
         /// <summary>Fills the pixels from the buffer, laid out as CopyPixelsToBuffer writes them.</summary>
-        public void CopyPixelsFromBuffer(Java.Nio.ByteBuffer src)
+        public void CopyPixelsFromBuffer(Java.Lang.Object src)
         {
             CheckAlive();
             var bytes = new byte[ByteCount];
-            src.Get(bytes);
+            ((Java.Nio.ByteBuffer)src).Get(bytes);
             for (int i = 0, n = 0; i < Pixels.Length; i++)
             {
                 if (config == Config.Alpha8) Pixels[i] = bytes[n++] << 24;
