@@ -6,7 +6,7 @@ using Android.Widget;
 
 namespace FentaRix
 {
-    public class User_ProgressBarDialog : Dialog
+    public partial class User_ProgressBarDialog : Dialog
     {
         private Context _context;
         private TextView _messageView;
