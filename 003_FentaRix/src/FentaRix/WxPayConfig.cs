@@ -13,13 +13,13 @@ namespace FentaRix
 
         public static string KEY = "";
 
-        /// <summary>Agent (service-provider) company id; empty when the merchant pays directly.</summary>
+        /// <summary>Agent company id (Bill_FZ_Check_Activity passes whether it is empty).</summary>
         public static string Agent_Company_ID = "";
 
-        /// <summary>Set by a bill screen before a payment; false when no full payment is needed.</summary>
+        /// <summary>Reset by the bill screen (Bill_Activity) before a payment.</summary>
         public static bool NeedHolePay = false;
 
-        /// <summary>State text of the last payment, cleared before a new one.</summary>
+        /// <summary>Cleared by the bill screen (Bill_Activity) before a payment.</summary>
         public static string WeChatPayState = "";
     }
 }
