@@ -13,8 +13,6 @@ using static FentaRix.Struct_Class;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.Views.InputMethods;
-using static FentaRix.Login_Activity;
-using static XH_Bill.Bill.Bill_SizeColor;
 using static FentaRix.ComboxItemAdapter;
 
 namespace MelriVia
@@ -580,6 +578,7 @@ namespace MelriVia
                         if (!CommonVariable.System_IsPDA)
                             Edit_Barcode.SetSelection(0, Edit_Barcode.Text.Length);
                     }
+                    return false;
                 };
                 Edit_Barcode.SetOnKeyListener(edOnKeyListener);
 

@@ -17,10 +17,6 @@ using static FentaRix.Struct_Class;
 using static FentaRix.Global_Variables.CommonVariable;
 using Android.Content.Res;
 using XH_Bill;
-using static FentaRix.Method.SoundMethod;
-using static XH_Bill_SN.Bill_SN_Check;
-using static XH_Bill.Bill_SN_LB_Function;
-using static XH_Bill.Bill_Debug;
 using Android.Provider;
 using Android.Webkit;
 
@@ -45,13 +41,13 @@ namespace XH_Bill_SN
         {
             // Does nothing when the control is null or its input type is InputTypes.Null, so
             // read-only fields never take focus or raise the keyboard.
-            if (CurrentCtrl != null && CurrentCtrl.CtrlName.InputType != InputTypes.Null)
+            if (CurrentCtrl != null && ((Android.Widget.TextView)CurrentCtrl.CtrlName).InputType != InputTypes.Null)
             {
                 // Both focusable flags are set before RequestFocus, because a view that cannot
                 // take focus ignores the request.
-                CurrentCtrl.CtrlName.Focusable = true;
-                CurrentCtrl.CtrlName.FocusableInTouchMode = true;
-                CurrentCtrl.CtrlName.RequestFocus();
+                ((Android.Widget.TextView)CurrentCtrl.CtrlName).Focusable = true;
+                ((Android.Widget.TextView)CurrentCtrl.CtrlName).FocusableInTouchMode = true;
+                ((Android.Widget.TextView)CurrentCtrl.CtrlName).RequestFocus();
                 //显示出键盘
                 InputMethodManager inputManager = (InputMethodManager)GetSystemService(Context.InputMethodService);                
                 if (IsShowPrint == true)
@@ -67,7 +63,7 @@ namespace XH_Bill_SN
                     }
                     else
                     {
-                        inputManager.HideSoftInputFromWindow(CurrentCtrl.CtrlName.WindowToken, 0);
+                        inputManager.HideSoftInputFromWindow(((Android.Widget.TextView)CurrentCtrl.CtrlName).WindowToken, 0);
                     }
                 }
                 else

@@ -13,7 +13,6 @@ namespace Android.App
         public string Label { get; set; }
         public bool MainLauncher { get; set; }
         public string Icon { get; set; }
-        public string Theme { get; set; }
         public string Name { get; set; }
         public Android.Content.PM.ScreenOrientation ScreenOrientation { get; set; }
         public Android.Content.PM.LaunchMode LaunchMode { get; set; }
@@ -115,8 +114,12 @@ namespace Android.App
         public bool RequestWindowFeature(WindowFeatures feature) => true;
         public void SetTitle(int resId) => Title = GetString(resId);
 
-        public void RunOnUiThread(Action action) => Host.RunOnUiThread(action);
-        public void RunOnUiThread(Java.Lang.IRunnable action) => Host.RunOnUiThread(action.Run);
+        /// <summary>Runs the action now when called on the UI thread, else posts it there, as Android's.</summary>
+        public void RunOnUiThread(Action action)
+        {
+            if (Looper.MainLooper.IsCurrentThread) action(); else Host.RunOnUiThread(action);
+        }
+        public void RunOnUiThread(Java.Lang.IRunnable action) => RunOnUiThread(action.Run);
 
         public virtual void StartActivityForResult(Intent intent, int requestCode) => Host.StartActivity(this, intent, requestCode);
         public virtual void StartActivityForResult(Type type, int requestCode) => StartActivityForResult(new Intent(this, type), requestCode);
@@ -134,6 +137,7 @@ namespace Android.Views
 {
     public partial class ContextThemeWrapper : Android.Content.ContextWrapper
     {
-        public virtual void SetTheme(int resid) { }
+        public ContextThemeWrapper() { }
+        public ContextThemeWrapper(Android.Content.Context baseContext, int themeResId) : base(baseContext) { }
     }
 }
