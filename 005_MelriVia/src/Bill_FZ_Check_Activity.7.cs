@@ -109,10 +109,10 @@ namespace MelriVia
                             {
                                 // With no IMain this button does nothing, because it has no
                                 // fallback page.
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    CommonVariable.IMain.GoTo_GoodsMessage(this, bundle);
+                                    Global_Variables.IMain.GoTo_GoodsMessage(this, bundle);
                                 }
                             }
                             catch { }
@@ -126,10 +126,10 @@ namespace MelriVia
                                 // IMain gets the first chance to open the page. When it returns
                                 // false, or when there is no IMain, this screen opens its own
                                 // default activity with an empty bundle.
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    if (!CommonVariable.IMain.GoTo_PrintFrm(this, bundle))
+                                    if (!Global_Variables.IMain.GoTo_PrintFrm(this, bundle))
                                     {
                                         Intent intent = new Intent(this, typeof(PrintFrm));
                                         intent.PutExtras(bundle);
@@ -152,10 +152,10 @@ namespace MelriVia
                         case "单据打印":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    if (!CommonVariable.IMain.GoTo_PrintFormat(this, bundle))
+                                    if (!Global_Variables.IMain.GoTo_PrintFormat(this, bundle))
                                     {
                                         Intent intent = new Intent(this, typeof(PrintFormat));
                                         intent.PutExtras(bundle);
@@ -178,10 +178,10 @@ namespace MelriVia
                         case "单据属性":       //弹出此按钮指定的属性页
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    if (!CommonVariable.IMain.GoTo_DefaultFrm(this, bundle))
+                                    if (!Global_Variables.IMain.GoTo_DefaultFrm(this, bundle))
                                     {
                                         Intent intent = new Intent(this, typeof(DefaultFrm));
                                         intent.PutExtras(bundle);
@@ -204,13 +204,13 @@ namespace MelriVia
                         case "主数据":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
                                     // The form text "主数据" has to reach DataDown on both paths, so
                                     // each path builds a bundle that carries it.
                                     bundle.PutString(Struct_Class.fpara_FormText, "主数据");                 //创建要打开的窗体所要传入的参数
-                                    if (!CommonVariable.IMain.GoTo_Data_Down(this, bundle))
+                                    if (!Global_Variables.IMain.GoTo_Data_Down(this, bundle))
                                     {
                                         Bundle bundle_ = new Bundle();
                                         bundle_.PutString(Struct_Class.fpara_FormText, "主数据");                 //创建要打开的窗体所要传入的参数
@@ -242,11 +242,11 @@ namespace MelriVia
                         case "拍照上传":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
 
-                                    if (!CommonVariable.IMain.GoTo_OpenImage(this, bundle))
+                                    if (!Global_Variables.IMain.GoTo_OpenImage(this, bundle))
                                     {
                                         Intent intent = new Intent(this, typeof(OpenImage_Activity));
                                         intent.PutExtras(bundle);
@@ -270,12 +270,12 @@ namespace MelriVia
                         case "上传中心":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
                                     // The bundle goes in twice: once as intent extras and once as
                                     // the activity options argument.
-                                    if (!CommonVariable.IMain.GoTo_Bill_UpLoad_Center(this,bundle))
+                                    if (!Global_Variables.IMain.GoTo_Bill_UpLoad_Center(this,bundle))
                                     {
                                         Intent intent = new Intent(this, typeof(Bill_FZ_UpLoad_Center_Activity));
                                         intent.PutExtras(bundle);
@@ -299,10 +299,10 @@ namespace MelriVia
                         case "蓝牙设置":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    if (!CommonVariable.IMain.GoTo_BlueTooth(this,bundle))
+                                    if (!Global_Variables.IMain.GoTo_BlueTooth(this,bundle))
                                     {
                                         Intent intent = new Intent(this, typeof(BlueToothActivity));
                                         intent.PutExtras(bundle);
@@ -327,10 +327,10 @@ namespace MelriVia
                             {
                                 // Barcode setup opens only through IMain. There is no default
                                 // activity when IMain is null.
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    CommonVariable.IMain.GoTo_SetBarCode(this, bundle);
+                                    Global_Variables.IMain.GoTo_SetBarCode(this, bundle);
                                 }
                             }
                             catch { }
@@ -345,11 +345,11 @@ namespace MelriVia
                             {
                                 // Price-tag collection also has a fallback only when IMain exists
                                 // and declines. With no IMain the click does nothing.
-                                if (CommonVariable.IMain !=null)
+                                if (Global_Variables.IMain !=null)
                                 {
                                     Bundle bundle = new Bundle();
 
-                                    if (!CommonVariable.IMain.GoTo_CollectPriceTag(this, bundle))
+                                    if (!Global_Variables.IMain.GoTo_CollectPriceTag(this, bundle))
                                     {
                                         Intent intent = new Intent(this, typeof(CollectPriceTag));
                                         intent.PutExtras(bundle);
@@ -369,10 +369,10 @@ namespace MelriVia
                         case "地图":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
-                                    if (!CommonVariable.IMain.GoTo_GPS(this, bundle))
+                                    if (!Global_Variables.IMain.GoTo_GPS(this, bundle))
                                     {
                                         Intent intent = new Intent(this, typeof(GPS_Activity));
                                         intent.PutExtras(bundle);
@@ -397,12 +397,12 @@ namespace MelriVia
                         case "条码解析":
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
                                     // When IMain declines, a fresh empty bundle is used, not the
                                     // one passed to IMain.
-                                    if (!CommonVariable.IMain.GoTo_BarCodeRule(this, bundle))
+                                    if (!Global_Variables.IMain.GoTo_BarCodeRule(this, bundle))
                                     {
                                         Bundle bundle_ = new Bundle();
                                         Intent intent = new Intent(this, typeof(FentaRix.BarCodeRuleActivity));
@@ -470,7 +470,7 @@ namespace MelriVia
                     if (moduleType == "TextView")           //呼叫的方法 TextView
                     {
                         #region 增加客户
-                        if (CommonVariable.IMain != null)
+                        if (Global_Variables.IMain != null)
                         {
                             Bundle bundle = new Bundle();
                             bundle.PutString(Struct_Class.fpara_GridName, sender_button.Text.Trim());

@@ -96,10 +96,10 @@ namespace XH_Bill_SN
                         case "针对商品标签": //针对商品标签
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle b = new Bundle();
-                                    CommonVariable.IMain.GoTo_GoodsMessage(this, b);
+                                    Global_Variables.IMain.GoTo_GoodsMessage(this, b);
                                 }
                             }
                             catch { }
@@ -107,13 +107,13 @@ namespace XH_Bill_SN
                         case "商品标签打印": //标签打印
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle bundle = new Bundle();
                                     // Each GoTo_* call on IMain returns false when it did not
                                     // handle the request. Only then is the default activity
                                     // started here, with the same bundle.
-                                    if (!CommonVariable.IMain.GoTo_PrintFrm(this, bundle))
+                                    if (!Global_Variables.IMain.GoTo_PrintFrm(this, bundle))
                                     {
                                         Intent intent = new Intent(this, typeof(FentaRix.PrintFrm));
                                         intent.PutExtras(bundle);
@@ -135,10 +135,10 @@ namespace XH_Bill_SN
                         case "打印格式": //打印格式
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle PrintBundle = new Bundle();
-                                    if (!CommonVariable.IMain.GoTo_PrintFormat(this, PrintBundle))
+                                    if (!Global_Variables.IMain.GoTo_PrintFormat(this, PrintBundle))
                                     {
                                         Intent intent = new Intent(this, typeof(FentaRix.PrintFormat));
                                         intent.PutExtras(PrintBundle);
@@ -158,10 +158,10 @@ namespace XH_Bill_SN
                         case "基础设置": //基础设置
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle Default_Bundle = new Bundle();
-                                    if (!CommonVariable.IMain.GoTo_DefaultFrm(this, Default_Bundle))
+                                    if (!Global_Variables.IMain.GoTo_DefaultFrm(this, Default_Bundle))
                                     {
                                         Intent intent = new Intent(this, typeof(XH_Bill.DefaultFrm));
                                         intent.PutExtras(Default_Bundle);
@@ -181,7 +181,7 @@ namespace XH_Bill_SN
                         case "出库标签码下载": //标签下载
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle b = new Bundle();
 
@@ -189,7 +189,7 @@ namespace XH_Bill_SN
                                     // The hook receives a bundle carrying DataDownload_BillName.
                                     // The fallback builds a fresh bundle with the same key and
                                     // value, so DataDown sees the same name on either path.
-                                    if (!CommonVariable.IMain.GoTo_Data_Down(this, b))
+                                    if (!Global_Variables.IMain.GoTo_Data_Down(this, b))
                                     {
                                         Bundle bundle = new Bundle();
                                         bundle.PutString("DataDownload_BillName", "标签码下载");
@@ -213,10 +213,10 @@ namespace XH_Bill_SN
                         case "已经上传单据中心": //单据中心
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle Bill_UpLoad_Bundle = new Bundle();
-                                    if (!CommonVariable.IMain.GoTo_OpenImage(this, Bill_UpLoad_Bundle))
+                                    if (!Global_Variables.IMain.GoTo_OpenImage(this, Bill_UpLoad_Bundle))
                                     {
                                         Intent intent = new Intent(this, typeof(FentaRix.OpenImage_Activity));
                                         intent.PutExtras(Bill_UpLoad_Bundle);
@@ -236,10 +236,10 @@ namespace XH_Bill_SN
                         case "单据中心": //单据中心
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle Bill_UpLoad_Bundle = new Bundle();
-                                    if (!CommonVariable.IMain.GoTo_Bill_UpLoad_Center(this, Bill_UpLoad_Bundle))
+                                    if (!Global_Variables.IMain.GoTo_Bill_UpLoad_Center(this, Bill_UpLoad_Bundle))
                                     {
                                         Intent intent = new Intent(this, typeof(XH_Bill.Bill_UpLoad_Center_Activity));
                                         intent.PutExtras(Bill_UpLoad_Bundle);
@@ -261,10 +261,10 @@ namespace XH_Bill_SN
                         case "蓝牙打印机": //蓝牙打印机
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle BlueTooth_Bundle = new Bundle();
-                                    if (!CommonVariable.IMain.GoTo_BlueTooth(this, BlueTooth_Bundle))
+                                    if (!Global_Variables.IMain.GoTo_BlueTooth(this, BlueTooth_Bundle))
                                     {
                                         Intent intent = new Intent(this, typeof(FentaRix.BlueToothActivity));
                                         intent.PutExtras(BlueTooth_Bundle);
@@ -284,13 +284,13 @@ namespace XH_Bill_SN
                         case "条码管理": //条码管理
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle barCodeManager = new Bundle();
                                     // The result of GoTo_SetBarCode is ignored and there is no
                                     // fallback activity. Without IMain this menu item does
                                     // nothing.
-                                    CommonVariable.IMain.GoTo_SetBarCode(this, barCodeManager);
+                                    Global_Variables.IMain.GoTo_SetBarCode(this, barCodeManager);
                                 }
                             }
                             catch { }
@@ -298,12 +298,12 @@ namespace XH_Bill_SN
                         case "价签采集": //单标签采集
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle priceTags = new Bundle();
                                     // Price tag collection has a fallback only when IMain exists.
                                     // With IMain null nothing opens.
-                                    if (!CommonVariable.IMain.GoTo_CollectPriceTag(this, priceTags))
+                                    if (!Global_Variables.IMain.GoTo_CollectPriceTag(this, priceTags))
                                     {
                                         Intent intent = new Intent(this, typeof(XH_Bill.CollectPriceTag));
                                         intent.PutExtras(priceTags);
@@ -316,10 +316,10 @@ namespace XH_Bill_SN
                         case "GPS信息": //GPS信息
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle GPS = new Bundle();
-                                    if (!CommonVariable.IMain.GoTo_GPS(this, GPS))
+                                    if (!Global_Variables.IMain.GoTo_GPS(this, GPS))
                                     {
                                         Intent intent = new Intent(this, typeof(FentaRix.GPS_Activity));
                                         intent.PutExtras(GPS);
@@ -339,10 +339,10 @@ namespace XH_Bill_SN
                         case "条码规则": //条码规则
                             try
                             {
-                                if (CommonVariable.IMain != null)
+                                if (Global_Variables.IMain != null)
                                 {
                                     Bundle BarCodeRule_Bundle = new Bundle();
-                                    if (!CommonVariable.IMain.GoTo_BarCodeRule(this, BarCodeRule_Bundle))
+                                    if (!Global_Variables.IMain.GoTo_BarCodeRule(this, BarCodeRule_Bundle))
                                     {
                                         // The fallback sends a new empty bundle, not
                                         // BarCodeRule_Bundle that was given to the hook.
@@ -395,7 +395,7 @@ namespace XH_Bill_SN
                 {
                     // Custom entry bills open only when IMain is set. The button text is passed
                     // both as Finish_Message and as the bill name.
-                    if (CommonVariable.IMain != null)
+                    if (Global_Variables.IMain != null)
                     {
                         Bundle bundle = new Bundle();
                         bundle.PutString("Finish_Message", ((TextView)left_Button).Text.Trim());
