@@ -69,7 +69,7 @@ namespace XH_Bill_SN
                             // An empty or whitespace-only entry, including a bare CR/LF left by a
                             // scanner, never triggers the Enter path.
                             if (N_Edit.Text.Replace("\r\n", "").Trim().Length == 0) return;
-                            if (CommSys.bIs_PDA)
+                            if (Global_Variables.CommonVariable.System_IsPDA)
                             {
                                 // The scan button replays an Enter key-up through the PDA key
                                 // monitor, so a tap and a hardware Enter follow the same path. The
@@ -143,7 +143,7 @@ namespace XH_Bill_SN
                         {
                             if (N_Edit.Text.Replace("\r\n", "").Trim().Length == 0) return;
 
-                            if (CommSys.bIs_PDA && DRow["CtrlType"].ToString().ToUpper() == "Select_Text".ToUpper() &&
+                            if (Global_Variables.CommonVariable.System_IsPDA && DRow["CtrlType"].ToString().ToUpper() == "Select_Text".ToUpper() &&
                                 DRow["CtrlName"].ToString().ToUpper() == "D_GoodsNumber".ToUpper())
                             {
                                 // Only a Select_Text goods-number field on a PDA triggers the
