@@ -589,7 +589,7 @@ namespace XH_Message {
 
 
 					try {
-						D_CtrlList[CtrlOnly + 1].CtrlName.SelectAll();
+						((EditText)D_CtrlList[CtrlOnly + 1].CtrlName).SelectAll();
 						D_CtrlList[CtrlOnly + 1].CtrlName.Focusable = true;
 						D_CtrlList[CtrlOnly + 1].CtrlName.FocusableInTouchMode = true;
 						D_CtrlList[CtrlOnly + 1].CtrlName.RequestFocus();

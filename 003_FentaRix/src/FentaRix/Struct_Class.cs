@@ -273,7 +273,7 @@ namespace FentaRix
         /// <summary>
         /// 输入框名称变量
         /// </summary>
-        public class CtrlMessage
+        public partial class CtrlMessage
         {
             /// <summary>
             /// 完成按钮
@@ -293,7 +293,7 @@ namespace FentaRix
             /// <summary>
             /// 输入框控件
             /// </summary>
-            public object CtrlName;
+            public Android.Widget.TextView CtrlName;
 
             /// <summary>
             /// 输入框控件类型
