@@ -10,6 +10,7 @@ using Java.Lang;
 
 namespace FentaRix.OrderEdit
 {
+#if REPEATED_MEMBER // repeat of OrderEditAdapter in OrderEditAdapter.cs, whose ItemClick the screen uses
     /// <summary>
     /// Shows each editable item with a drag handle and an arrow icon whose taps are raised through
     /// ClickItemRed.
@@ -163,6 +164,7 @@ namespace FentaRix.OrderEdit
         }
 
     }
+#endif
 
     /// <summary>
     /// Data for one form field row; IsLock keeps it fixed during reordering.
