@@ -146,6 +146,7 @@ namespace AndroidHost
                 if (!string.IsNullOrEmpty(activity.Title)) sb.Append(' ').Append(Quote(activity.Title));
                 sb.AppendLine();
                 PrintViews(sb, activity.Window.DecorView, "  ");
+                if (Host.OptionsMenuOf == activity) sb.Append("== ").AppendLine(MenuLine(BuildMenu(activity)));
             }
             foreach (var d in Host.OpenDialogs)
             {
@@ -347,6 +348,14 @@ namespace AndroidHost
         string Tap(string target)
         {
             if (target == "") return "tap needs a target";
+            // An open options menu takes the tap: an item of it is picked, anything else closes it.
+            if (Host.OptionsMenuOf is Activity owner && owner == Host.Current)
+            {
+                HostMenu menu = null;
+                if (!Looper.MainLooper.TryInvoke(() => menu = BuildMenu(owner), UiTimeoutMillis)) return "the app is not responding (its UI thread is busy)";
+                if (MenuItem(menu, target) != null) return PickMenuItem(owner, menu, target);
+                Act(() => owner.CloseOptionsMenu());
+            }
             object hit = WaitFor<object>(() =>
             {
                 if (TopDialog() is AlertDialog a)
@@ -439,10 +448,35 @@ namespace AndroidHost
             if (TopDialog() is Dialog d) { d.DispatchKeyEvent(down); d.DispatchKeyEvent(up); return; }
             var a = Host.Current;
             if (a == null) return;
+            if (Host.OptionsMenuOf == a && code == Keycode.Back) { a.CloseOptionsMenu(); return; }
             a.DispatchKeyEvent(down);
             if (!a.IsFinishing) a.DispatchKeyEvent(up);
         }
 
+        /// <summary>The activity's options menu as Android builds it (OnCreateOptionsMenu, OnPrepareOptionsMenu);
+        /// null if it shows none. Call on the UI thread.</summary>
+        static HostMenu BuildMenu(Activity activity)
+        {
+            var m = new HostMenu();
+            return activity.OnCreateOptionsMenu(m) && activity.OnPrepareOptionsMenu(m) ? m : null;
+        }
+
+        static string MenuLine(HostMenu menu)
+        {
+            var items = menu?.Items.Where(i => i.IsVisible).ToList() ?? new List<HostMenuItem>();
+            return items.Count == 0 ? "menu: (none)" : "menu: " + string.Join(" ", items.Select(i => "[" + i.TitleFormatted + "]" + (i.IsEnabled ? "" : "(disabled)") + (i.HasSubMenu ? "(" + string.Join(" ", ((HostMenu)i.SubMenu).Items.Where(x => x.IsVisible).Select(x => "[" + x.TitleFormatted + "]")) + ")" : "")));
+        }
+
+        /// <summary>A visible item of the menu by its title, a sub-menu's item included (Android shows the sub-menu
+        /// when its item is picked).</summary>
+        static HostMenuItem MenuItem(HostMenu menu, string title)
+        {
+            var items = menu?.Items.Where(i => i.IsVisible).ToList() ?? new List<HostMenuItem>();
+            var all = items.Concat(items.Where(i => i.HasSubMenu).SelectMany(i => ((HostMenu)i.SubMenu).Items.Where(x => x.IsVisible)));
+            return all.FirstOrDefault(i => i.TitleFormatted?.Trim() == title);
+        }
+
+        /// <summary>`menu` opens the options menu, as the Menu key does; `menu <title>` picks an item of it.</summary>
         string Menu(string title)
         {
             var activity = Host.Current;
@@ -450,19 +484,24 @@ namespace AndroidHost
             HostMenu menu = null;
             if (!Looper.MainLooper.TryInvoke(() =>
             {
-                var m = new HostMenu();
-                if (activity.OnCreateOptionsMenu(m) && activity.OnPrepareOptionsMenu(m)) menu = m;
+                menu = BuildMenu(activity);
+                if (title == "" && menu != null) activity.OpenOptionsMenu();
             }, UiTimeoutMillis))
                 return "the app is not responding (its UI thread is busy)";
-            var items = menu?.Items.Where(i => i.IsVisible).ToList() ?? new List<HostMenuItem>();
-            if (title == "")
-                return items.Count == 0 ? "menu: (none)" : "menu: " + string.Join(" ", items.Select(i => "[" + i.TitleFormatted + "]" + (i.IsEnabled ? "" : "(disabled)") + (i.HasSubMenu ? "(" + string.Join(" ", ((HostMenu)i.SubMenu).Items.Where(x => x.IsVisible).Select(x => "[" + x.TitleFormatted + "]")) + ")" : "")));
-            // An item of a sub-menu is picked by its own title (Android shows the sub-menu when its item is picked).
-            var all = items.Concat(items.Where(i => i.HasSubMenu).SelectMany(i => ((HostMenu)i.SubMenu).Items.Where(x => x.IsVisible))).ToList();
-            var item = all.FirstOrDefault(i => i.TitleFormatted?.Trim() == title);
+            if (title == "") return menu == null ? "menu: (none)" : null;
+            return PickMenuItem(activity, menu, title);
+        }
+
+        static string PickMenuItem(Activity activity, HostMenu menu, string title)
+        {
+            var item = MenuItem(menu, title);
             if (item == null) return "no menu item: " + title;
             if (!item.IsEnabled) return "disabled: " + title;
-            Act(() => activity.OnMenuItemSelected(0, item));
+            Act(() =>
+            {
+                activity.CloseOptionsMenu();
+                activity.OnMenuItemSelected(0, item);
+            });
             return null;
         }
 

@@ -129,6 +129,9 @@ namespace Android.App
         public void OverridePendingTransition(int enterAnim, int exitAnim) { }
         public void ShowDialog(int id) { }
         public void SetProgressBarIndeterminateVisibility(bool visible) { }
+        /// <summary>Shows the options menu (as the Menu key does); the host lists it and picks from it.</summary>
+        public void OpenOptionsMenu() => Host.OptionsMenuOf = this;
+        public void CloseOptionsMenu() { if (Host.OptionsMenuOf == this) Host.OptionsMenuOf = null; }
     }
 
 }

@@ -105,6 +105,7 @@ namespace Android.App
             {
                 List<Activity> all;
                 lock (gate) { all = stack.ToList(); stack.Clear(); Dialogs.Clear(); receivers.Clear(); }
+                OptionsMenuOf = null;
                 for (int i = all.Count - 1; i >= 0; i--)
                 {
                     var a = all[i];
@@ -239,6 +240,8 @@ namespace Android.App
         public static void ShowToast(string text) { lock (gate) Toasts.Add(text); }
         internal static void ShowDialog(Dialog d) { lock (gate) { Dialogs.Remove(d); Dialogs.Add(d); } }
         internal static void DismissDialog(Dialog d) { lock (gate) Dialogs.Remove(d); }
+        /// <summary>The activity whose options menu is showing (Activity.OpenOptionsMenu), null if none.</summary>
+        public static Activity OptionsMenuOf { get; internal set; }
         public static IReadOnlyList<Dialog> OpenDialogs { get { lock (gate) return Dialogs.ToList(); } }
 
         internal static Java.Lang.Object GetSystemService(Context context, string name) => name switch

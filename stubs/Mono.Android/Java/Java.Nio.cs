@@ -1,23 +1,28 @@
-// Stand-in for Java.Nio.ByteBuffer: a byte array with a position and a limit, big-endian as Java's.
+// Stand-in for Java.Nio buffers: a ByteBuffer is a byte array with a position and a limit, big-endian as Java's.
 using System;
 
 namespace Java.Nio
 {
-    public partial class ByteBuffer : Java.Lang.Object
+    public abstract partial class Buffer : Java.Lang.Object
+    {
+        internal int position, limit;
+        internal abstract int Size { get; }
+        public int Capacity() => Size;
+        public int Position() => position;
+        public Buffer Position(int newPosition) { position = newPosition; return this; }
+        public int Limit() => limit;
+        public int Remaining() => limit - position;
+        public Buffer Clear() { position = 0; limit = Size; return this; }
+    }
+
+    public partial class ByteBuffer : Buffer
     {
         readonly byte[] data;
-        int position, limit;
         ByteBuffer(byte[] data) { this.data = data; limit = data.Length; }
         public static ByteBuffer Allocate(int capacity) => new ByteBuffer(new byte[capacity]);
         public static ByteBuffer Wrap(byte[] array) => new ByteBuffer(array);
-
-        public int Capacity() => data.Length;
-        public int Position() => position;
-        public ByteBuffer Position(int newPosition) { position = newPosition; return this; }
-        public int Limit() => limit;
-        public int Remaining() => limit - position;
+        internal override int Size => data.Length;
         public byte[] Array() => data;
-        public ByteBuffer Clear() { position = 0; limit = data.Length; return this; }
 
         void Need(int n) { if (position + n > limit) throw new BufferOverflowException(); }
         public ByteBuffer Put(byte b) { Need(1); data[position++] = b; return this; }
