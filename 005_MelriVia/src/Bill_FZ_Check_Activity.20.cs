@@ -99,7 +99,7 @@ namespace MelriVia
 
                 // These configuration checks run only in debug state. Otherwise, missing fields
                 // show up later as empty strings or index errors inside the outer catch.
-                if (CommonVariable.IsDebugState)
+                if (Global_Variables.IsDebugState)
                 {
                     try
                     {

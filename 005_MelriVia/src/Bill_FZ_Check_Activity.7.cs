@@ -30,7 +30,7 @@ namespace MelriVia
             {
                 Button sender_button = (Button)sender;
 
-                System.Data.DataRow BillRow = CommonVariable.FunctionSet.Open_Bill(sender_button.Text.Trim());            //获得该单据行信息
+                System.Data.DataRow BillRow = FunctionSet.Open_Bill(sender_button.Text.Trim());            //获得该单据行信息
                 // A bill whose close field is empty blocks every menu button. When Open_Bill finds
                 // no bill for the button text, the button still goes on.
                 if ((BillRow != null) && BillRow[Struct_Class.bfield_isclose].ToString()== "")                   //如果验过
@@ -95,7 +95,7 @@ namespace MelriVia
                                 }
                                 else
                                 {
-                                    CommonVariable.FunctionSet.MessgeError(this, null, "有原料！不能删除！！", "", "", true);
+                                    FunctionSet.MessgeError(this, null, "有原料！不能删除！！", "", "", true);
                                 }
 
                             }
@@ -446,12 +446,12 @@ namespace MelriVia
                                         {
                                             // Only the login user "admin" gets past this check.
                                             // Any other user sees an error.
-                                            if (CommonVariable.FunctionSet.ReadLoginSetValue(this, "登陆用户", "").ToString() == "admin")
+                                            if (FunctionSet.ReadLoginSetValue(this, "登陆用户", "").ToString() == "admin")
                                             {
                                             }
                                             else
                                             {
-                                                CommonVariable.FunctionSet.MessgeError(this, null, "admin 不是当前登录帐户！", "", "", true);
+                                                FunctionSet.MessgeError(this, null, "admin 不是当前登录帐户！", "", "", true);
                                             }
                                         }
                                         catch { }
@@ -548,7 +548,7 @@ namespace MelriVia
             }
             catch (Exception ex)
             {
-                CommonVariable.FunctionSet.MessgeError(this, ex, "","双击商品 ListView的行", BillName??"", true);
+                FunctionSet.MessgeError(this, ex, "","双击商品 ListView的行", BillName??"", true);
             }
         }
 
@@ -584,7 +584,7 @@ namespace MelriVia
 
                 // The saved setting is keyed by the bill name, so each bill type keeps its own
                 // size-check switch.
-                string AccurateCheck = CommonVariable.FunctionSet.ReadLoginSetValue(this, BillName + Struct_Class.csAccurateCheck, "").ToString();        //是否尺码强控
+                string AccurateCheck = FunctionSet.ReadLoginSetValue(this, BillName + Struct_Class.csAccurateCheck, "").ToString();        //是否尺码强控
                 try
                 {
                     // With no order sizes or colours to compare against, the strict size check is
@@ -662,7 +662,7 @@ namespace MelriVia
                         // The 25-column width is fixed only for the sales-size barcode type. Any
                         // other type sets it to 0, and the width is then chosen from the number of
                         // sizes.
-                        if (CommonVariable.FunctionSet.ReadLoginSetValue(this, Struct_Class.fpara_Barcode_Type, "") != "销售资料尺码条码")
+                        if (FunctionSet.ReadLoginSetValue(this, Struct_Class.fpara_Barcode_Type, "") != "销售资料尺码条码")
                         {
                             SizeColor_Class.MaxColCounns = 0;                                       //如果不是用尺码条码，尺码是预设的，不用剔除空尺码，尺码表用全尺码表
                         }
@@ -778,7 +778,7 @@ namespace MelriVia
                 RunOnUiThread(() =>
                 {
                     CommonVariable.System_IsDialogState = false;
-                    CommonVariable.FunctionSet.MessgeError(this, ex, "", "读单-显示要审核的商品的数据", BillName ??"", true);
+                    FunctionSet.MessgeError(this, ex, "", "读单-显示要审核的商品的数据", BillName ??"", true);
                     progressDialog.Close();
                 });
             }
