@@ -1,0 +1,268 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.Views.InputMethods;
+
+namespace FentaRix
+{
+    /// <summary>
+    /// FunctionSet members that the other parts (004-008) call under these names. Most hand on to
+    /// the 003 method that does the same thing (waiting dialog, message dialog, login settings,
+    /// text files); keyed strings that no file holds go to the hidden string table.
+    /// </summary>
+    public partial class Global_Variables
+    {
+        public partial class FunctionSet
+        {
+            /// <summary>
+            /// 查询字串表：(模块, 画面, 编号) 取得 SQL 片段或提示文字。表不在项目中。
+            /// </summary>
+            public static string GetQuery(string ModuleName, string ClassName, string Number)
+            {
+                return HiddenStrings.HiddenStringTable.Get(ModuleName + "." + ClassName + "." + Number);
+            }
+
+            /// <summary>
+            /// 多语言字串（以名称取）。表不在项目中。
+            /// </summary>
+            public static string GetLanguageInfomation(string Name)
+            {
+                return HiddenStrings.HiddenStringTable.Get(Name);
+            }
+
+            /// <summary>
+            /// 按钮文字组（dialog_btn / dialog_local）。表不在项目中。
+            /// </summary>
+            public static string[] dialog_btn = HiddenNames("dialog_btn", 5);
+
+            public static string[] dialog_local = HiddenNames("dialog_local", 3);
+
+            private static string[] HiddenNames(string Name, int Count)
+            {
+                string[] Names = new string[Count];
+                for (int i = 0; i < Count; i++)
+                {
+                    Names[i] = HiddenStrings.HiddenStringTable.Get(Name + "[" + i + "]");
+                }
+                return Names;
+            }
+
+            /// <summary>
+            /// 取资源字串
+            /// </summary>
+            public static string GetStringXML(Context context, int ResID)
+            {
+                return context.GetString(ResID);
+            }
+
+            /// <summary>
+            /// 写入登录设置值（即 SaveLoginSetValue）
+            /// </summary>
+            public static void WriteLoginSetValue(Context context, string SetName, string Value)
+            {
+                SaveLoginSetValue(context, SetName, Value);
+            }
+
+            /// <summary>
+            /// 写入文本文件（即 CreateTxt）
+            /// </summary>
+            public static void WriteFileTxt(Context context, string FileName, string Value)
+            {
+                CreateTxt(context, FileName, Value);
+            }
+
+            /// <summary>
+            /// 程序存储目录
+            /// </summary>
+            public static string GetSaveFolder()
+            {
+                return CommonVariable.CE_FileAddress_Path;
+            }
+
+            /// <summary>
+            /// 等待元件的显示与关闭（即 Show_WaitDialogMsg / Hide_WaitDialogMsg）
+            /// </summary>
+            public static void ShowProcessDialog(Context context, string Message)
+            {
+                Show_WaitDialogMsg(context, Message);
+            }
+
+            public static void ShowMyProgressDialog(Context context, string Message)
+            {
+                Show_WaitDialogMsg(context, Message);
+            }
+
+            public static void CloseProcessDialog()
+            {
+                Hide_WaitDialogMsg();
+            }
+
+            public static void CloseProcessDialog(Context context)
+            {
+                Hide_WaitDialogMsg();
+            }
+
+            public static void CancelMyProgressDialog()
+            {
+                Hide_WaitDialogMsg();
+            }
+
+            public static void kProgressHUD_Dismiss(Context context)
+            {
+                Hide_WaitDialogMsg();
+            }
+
+            /// <summary>
+            /// 提示对话框（即 MessgeError 不带异常）
+            /// </summary>
+            public static void MessageBox(Context context, string Message, string Title = "")
+            {
+                MessgeError(context, null, Message, Title, "", true);
+            }
+
+            public static void Message(Context context, string Title, string Message)
+            {
+                MessgeError(context, null, Message, Title, "", true);
+            }
+
+            public static void MyDialog2(Context context, string Title, string Message)
+            {
+                MessgeError(context, null, Message, Title, "", true);
+            }
+
+            public static void ShowMessages(Context context, string Message)
+            {
+                MessgeError(context, null, Message, "", "", true);
+            }
+
+            public static void Show_Tip(Context context, string Title, string Message, bool btn_No = false)
+            {
+                MessgeError(context, null, Message, Title, "", true);
+            }
+
+            public static void Message_Error_NoException(Context context, string BillName, string Message)
+            {
+                MessgeError(context, null, Message, "", BillName, true);
+            }
+
+            /// <summary>
+            /// 错误提示对话框：按“确定”后执行 OnClose
+            /// </summary>
+            public static void Message_Error_NoException(Context context, string BillName, string Message, bool IsCancelable, Action OnClose)
+            {
+                User_Dialog dialog = new User_Dialog(context);
+                dialog.SetTitle(BillName);
+                dialog.SetMessage(Message);
+                dialog.SetCancelable(IsCancelable);
+                dialog.SetButton1("确定", (s, e) =>
+                {
+                    if (OnClose != null)
+                    {
+                        OnClose();
+                    }
+                });
+                dialog.Show();
+            }
+
+            /// <summary>
+            /// 确认对话框：只有“确定”，按下后执行 handler，不退出画面
+            /// </summary>
+            public static void Message_Confirm_No_Exit(Context context, string Message, bool IsShow, EventHandler handler)
+            {
+                if (!IsShow)
+                {
+                    return;
+                }
+                User_Dialog dialog = new User_Dialog(context);
+                dialog.SetMessage(Message);
+                dialog.SetButton1("确定", handler);
+                dialog.Show();
+            }
+
+            /// <summary>
+            /// 在界面线程执行，出错不中断
+            /// </summary>
+            public static void Run_UISafe(Activity activity, Action action)
+            {
+                activity.RunOnUiThread(() =>
+                {
+                    try
+                    {
+                        action();
+                    }
+                    catch (Exception ex)
+                    {
+                        MessgeError(activity, ex, "", "", "", false);
+                    }
+                });
+            }
+
+            /// <summary>
+            /// 打开软键盘
+            /// </summary>
+            public static void OpenSoftKeyboard(Context context)
+            {
+                InputMethodManager imm = (InputMethodManager)context.GetSystemService(Context.InputMethodService);
+                imm.ToggleSoftInput(ShowFlags.Forced, HideSoftInputFlags.ImplicitOnly);
+            }
+
+            /// <summary>
+            /// dp 换算为像素
+            /// </summary>
+            public static int DipToPx(Context context, int Dip)
+            {
+                float Density = CommonVariable.Android_ScreenDensity > 0 ? CommonVariable.Android_ScreenDensity : 1f;
+                return (int)(Dip * Density + 0.5f);
+            }
+
+            public static int StringToDpi(Context context, int Dip)
+            {
+                return DipToPx(context, Dip);
+            }
+
+            public static int StringToPixels(Context context, int Dip)
+            {
+                return DipToPx(context, Dip);
+            }
+
+            /// <summary>
+            /// 字串转日期
+            /// </summary>
+            public static DateTime ConvertToDateTime(string Value)
+            {
+                return Convert.ToDateTime(Value);
+            }
+
+            /// <summary>
+            /// 数值按小数位数格式化为金额字串
+            /// </summary>
+            public static string DecmailToMoneyString(string Value, string DecPoint)
+            {
+                int Digits;
+                if (!int.TryParse(DecPoint, out Digits) || Digits < 0)
+                {
+                    Digits = 2;
+                }
+                decimal Number;
+                if (!decimal.TryParse(Value, out Number))
+                {
+                    return Value;
+                }
+                return Number.ToString("F" + Digits);
+            }
+
+            /// <summary>
+            /// 空字串视为 "0"
+            /// </summary>
+            public static string NullToStringReturnZore(string Value)
+            {
+                return string.IsNullOrEmpty(Value) ? "0" : Value;
+            }
+
+            /// <summary>
+            /// 当前打印机（IP:端口）
+            /// </summary>
+            public static string Printer_IP_Port_S = "";
+        }
+    }
+}
