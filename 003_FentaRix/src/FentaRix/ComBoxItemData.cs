@@ -6,7 +6,7 @@ namespace FentaRix
     /// One drop-down entry. ItemText is shown, and the other members carry caller data that the
     /// adapter never reads.
     /// </summary>
-    public class ComBoxItemData
+    public partial class ComBoxItemData
     {
         string itemText;
         public string ItemText

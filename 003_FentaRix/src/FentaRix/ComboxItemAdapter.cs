@@ -8,7 +8,7 @@ namespace FentaRix
     /// <summary>
     /// Drop-down adapter for ComBoxItemData. Each entry shows its ItemText with a bullet prefix.
     /// </summary>
-    public class ComboxItemAdapter : BaseAdapter<ComBoxItemData>
+    public partial class ComboxItemAdapter : BaseAdapter<ComBoxItemData>
     {
         Context context;
         public List<ComBoxItemData> ListItem = null;

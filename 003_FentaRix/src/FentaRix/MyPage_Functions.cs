@@ -58,7 +58,7 @@ namespace FentaRix
     /// <summary>
     /// Shows one row per entry. Rows can tick an entry or act as a coloured heading.
     /// </summary>
-    public class ListCheckAdapter : BaseAdapter<ListCheckData>
+    public partial class ListCheckAdapter : BaseAdapter<ListCheckData>
     {
         private Activity con;
         public List<ListCheckData> ListCheck;
