@@ -342,7 +342,7 @@ namespace MelriVia
                     {
                         FentaRix.User_Dialog ShowList_P = new FentaRix.User_Dialog(this, Resource.Style.MyDialog);
                         ShowList_P.SetTitle("选择蓝牙打印机");
-                        ShowList_P.SetListView_Multiselect(FentaRix.Global_Variables.CommonVariable.PrintNumberList, ListSelect,
+                        ShowList_P.SetListView_Multiselect(FentaRix.Global_Variables.CommonVariable.PrintNumberList, ListSelect.ToArray(),
                             delegate(object senders, EventArgs es)
                             {
                                 // The list is rebuilt from scratch on every change, giving

@@ -19,7 +19,7 @@ namespace FentaRix
     /// <summary>
     /// 自定义的弹出框
     /// </summary>
-    public class User_Dialog : Android.App.Dialog
+    public partial class User_Dialog : Android.App.Dialog
     {
         #region 全局变量
 
