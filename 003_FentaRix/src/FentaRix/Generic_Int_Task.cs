@@ -9,7 +9,7 @@ namespace FentaRix
     /// Runs each string parameter through Event_RunInBackground on a worker thread and reports
     /// progress as (index, total); the int result is 1 on success and 0 when stopped or failed.
     /// </summary>
-    public class Generic_Int_Task : Android.OS.AsyncTask<string, int, int>
+    public partial class Generic_Int_Task : Android.OS.AsyncTask<string, int, int>
     {
         // *************************************************************************************
         // 建構式

@@ -2,7 +2,7 @@ using System.Data;
 
 namespace FentaRix
 {
-    public class SN_Class
+    public partial class SN_Class
     {
         public string SelectSql_IsSN_Column = "";//物料表是否有SN列。
         public string SN_SelectSql = ""; //查询串码语句

@@ -68,7 +68,7 @@ namespace FentaRix
         DB_UserData = SqliteConn, User = SqliteConn, UserDataBase = SqliteConn, Other = SqliteConn, Disk = SqliteConn, CrazyDatabase = SqliteConn, Selrenor_Android = SqliteConn, Service = SqliteConn, Query = SqliteConn, Position = SqliteConn,
         Base = SqliteConn, BillDownload = SqliteConn, Bill_Sqlite_Connection = SqliteConn, ConnectionType_DataBase_Sqlite_LianSuo = SqliteConn, DataConnection_SaveDB = SqliteConn, DataBaseFile_BillCache = SqliteConn, Android_User_Bill = SqliteConn,
         Type_AllDatabaseType = SqliteConn, SQLSERVER_PDA = SqliteConn, SqlServerConnection = SqliteConn, OleDbConnection = SqliteConn, DB_XHM7 = SqliteConn, Sqlite_SupperDb = SqliteConn, UploadType = SqliteConn, NotConnection_ExecuteNonQuery = SqliteConn,
-        System = SqliteConn, Login_Verify = SqliteConn,
+        System = SqliteConn, Login_Verify = SqliteConn, MySqlite = SqliteConn, SqliteAccountBook = SqliteConn,
         // Names for "no store given" (NULL, which the Sqlite_* methods route to SqliteConn as well).
         None = NULL, Not_Need = NULL, 未定义 = NULL, 留空 = NULL, Is_NULL = NULL, NoWait = NULL, NO_OK = NULL,
         // Names for the local XML/message store (SqliteConnXML: XH_PDAMessage, XH_PDAMenu, XML_Message, the Txs_Bill_* field lists).
