@@ -31,6 +31,14 @@ namespace FentaRix
             }
 
             /// <summary>
+            /// 以名称取字串（如 "Msg_Title"）。表不在项目中。
+            /// </summary>
+            public static string GetString(Context context, string Name)
+            {
+                return HiddenStrings.HiddenStringTable.Get(Name);
+            }
+
+            /// <summary>
             /// 按钮文字组（dialog_btn / dialog_local）。表不在项目中。
             /// </summary>
             public static string[] dialog_btn = HiddenNames("dialog_btn", 5);
@@ -231,6 +239,22 @@ namespace FentaRix
             public static DateTime ConvertToDateTime(string Value)
             {
                 return Convert.ToDateTime(Value);
+            }
+
+            /// <summary>
+            /// 取得字段的日期时间值
+            /// </summary>
+            public static DateTime GetCurr_DateTime(string DataType, string Value)
+            {
+                return Convert.ToDateTime(Value);
+            }
+
+            /// <summary>
+            /// 工作记录：写入本机错误日志（不显示）
+            /// </summary>
+            public static void Update_WorkRecord(string Title, string BillName, string Record)
+            {
+                MessgeError(null, null, Record, Title, BillName, false);
             }
 
             /// <summary>
