@@ -18,7 +18,7 @@ namespace FentaRix
 	/// the rows on screen once scrolling stops. Every row is rebuilt from scratch in GetView;
 	/// nothing is kept from the recycled view except its inflated shell.
 	/// </summary>
-	public class GridViewAdapter : BaseAdapter<GridViewType>, AbsListView.IOnScrollListener
+	public partial class GridViewAdapter : BaseAdapter<GridViewType>, AbsListView.IOnScrollListener
 	{
 		Activity context;
 		// 所有数据
