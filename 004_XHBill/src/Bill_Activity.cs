@@ -495,7 +495,7 @@ namespace XH_Bill
                 Bill_Btn_Select.Click += new System.EventHandler(Bill_Btn_Select_Click);
                 Bill_Btn_New.Click += new EventHandler(Bill_Btn_New_New);
                 //保存单据按钮
-                Bill_Btn_Save.Click += new EventHandler(Bill_Btn_Save_Click);
+                Bill_Btn_Save.Click += new EventHandler(Save_M_Sure);
 
                 ////快捷选择按钮
                 D_ImageBtn1 = FindViewById<ImageButton>(Resource.Id.Bill_D_Btn);

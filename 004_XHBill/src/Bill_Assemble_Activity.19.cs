@@ -388,6 +388,8 @@ namespace XH_Bill
                     // title reads as one line ending in a single colon.
                     User_Dialog.SetTitle("请选择" + _Ctrl.Ctrl_DataRow[_Ctrl.M_ColumnName].ToString().Trim().Replace("&#10;", "").Replace(":", "") + ":");
                     User_Dialog.SetMessageView(_View);
+                    _MyOnClick.Ctrl = _Ctrl;
+                    _MyOnClick.Dialog = User_Dialog;
 
 
                     User_Dialog.SetButton1("取消", (senders, es) =>

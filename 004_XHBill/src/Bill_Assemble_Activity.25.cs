@@ -409,12 +409,13 @@ namespace XH_Bill
                     }
                 };
                 EditTextKeyListener mKeyListener = new EditTextKeyListener();
-                mKeyListener.KeyUpEvent += delegate (object keysender, KeyEventHanderArgs keye)
+                mKeyListener.KeyUpEvent += delegate (View keysender, KeyEvent keye)
                 {
                     if ((Keys)keye.KeyCode == Keys.Enter)
                     {
                         Btn_Enter.PerformClick();
                     }
+                    return false;
                 };
                 EText_Barcode.SetOnKeyListener(mKeyListener);
                 //-----

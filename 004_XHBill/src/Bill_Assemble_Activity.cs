@@ -237,7 +237,7 @@ namespace XH_Bill
                 Check_Barcode.Click += Check_Barcode_Click;
                 Bill_Btn_Select.Click += Bill_Btn_Select_Click;
                 Bill_Btn_New.Click += Bill_Btn_New_Click;
-                Bill_Btn_Save.Click += Bill_Btn_Save_Click;
+                Bill_Btn_Save.Click += BaseLinkCheck_Click;
 
                 EText_Barcode = FindViewById<EditText>(Resource.Id.BillCheck_D_BarCode);
                 btnBarcode = FindViewById<ImageButton>(Resource.Id.BillCheck_D_Btn);

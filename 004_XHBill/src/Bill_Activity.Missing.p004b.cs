@@ -1,0 +1,117 @@
+using System;
+using Android.App;
+using Android.Content;
+using FentaRix;
+using static FentaRix.Global_Variables;
+
+namespace XH_Bill
+{
+    public partial class Bill_Activity : Activity
+    {
+        /// <summary>
+        /// Buttons of the prompts that SaveComplete (Bill_Activity.13.cs) shows after a save; the code
+        /// names the prompt and the pressed button tells yes from no:
+        /// 0 approval prompt ("是": approve the bill with User_ChangeClass.Bill_Check, as the direct
+        ///   "_IsCheck" path does, taking a returned bill number as the one to print; either button then
+        ///   prints as Print_Bill_Confirm does, PC receipt and device receipt);
+        /// 8 PC print prompt ("打印": print through the PC as the direct PC path does);
+        /// 15 Bluetooth print prompt ("打印": Bluetooth receipt of the bill).
+        /// Prompts 8 and 15 are given no bill number; they print the bill on screen (M_Main_ID), as the
+        /// device print paths of SaveComplete do. "取消" does nothing more than close the prompt.
+        /// </summary>
+        private class DialogListener : Java.Lang.Object, IDialogInterfaceOnClickListener
+        {
+            private readonly int Code;
+            private readonly Bill_Activity Activity;
+            private readonly Context Context;
+            private string PrintID;
+            private readonly string NewOrder;
+
+            public DialogListener(int code, Bill_Activity activity)
+                : this(code, activity, activity, activity.M_Main_ID, "")
+            {
+            }
+
+            public DialogListener(int code, Bill_Activity activity, Context context, string printID, string newOrder)
+            {
+                Code = code;
+                Activity = activity;
+                Context = context ?? activity;
+                PrintID = printID ?? "";
+                NewOrder = newOrder ?? "";
+            }
+
+            public void OnClick(IDialogInterface dialog, int which)
+            {
+                bool yes = which == (int)DialogButtonType.Positive;
+                try
+                {
+                    switch (Code)
+                    {
+                        case 0:
+                            if (yes)
+                            {
+                                string NewPrintID = "";
+                                User_ChangeClass.Bill_Check(Context, Activity.BillName, Activity.M_TableName, Activity.D_TableName, Activity.Bill_TypeID, PrintID, true, ref NewPrintID);
+                                if (NewPrintID != "")
+                                {
+                                    PrintID = NewPrintID;
+                                }
+                            }
+                            string SeedID = FunctionSet.SetSqliteValue(PrintID, Activity.M_ID_ColumnType);
+                            Activity.Print_Bill_PC(Context, true, SeedID, NewOrder);
+                            Activity.Print_Bill_PDA(Context, true, PrintID, NewOrder);
+                            break;
+                        case 8:
+                            if (yes)
+                            {
+                                string PcSeedID = FunctionSet.SetSqliteValue(PrintID, Activity.M_ID_ColumnType);
+                                bool IsDefaultPrint = true;
+                                User_ChangeClass.Andriod_To_PC_Print_IsDef(Activity, Activity.BillName, Activity.M_ID_ColumnName, PcSeedID, Activity.D_M_ID_ColumnName, PcSeedID, Activity.Bill_XMLID, NewOrder, ref IsDefaultPrint);
+                                if (IsDefaultPrint)
+                                {
+                                    FunctionSet.Andriod_To_PC_Print(Context, Activity.BillName, Activity.M_ID_ColumnName, PcSeedID, Activity.D_M_ID_ColumnName, PcSeedID, Activity.Bill_XMLID, NewOrder, false);
+                                }
+                            }
+                            break;
+                        case 15:
+                            if (yes)
+                            {
+                                Activity.Bluetooth_Bill_Print(Context, FunctionSet.SetSqliteValue(PrintID, Activity.M_ID_ColumnType), PrintID);
+                            }
+                            break;
+                    }
+                }
+                catch (Exception Error)
+                {
+                    FunctionSet.MessgeError(Context, Error, "", "打印失败!", Activity.BillName, true);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The toast that shows a custom view while a combo list is filtered (Bill_Activity.25.cs). The two
+    /// switches say whether showing it again restarts its display time and re-applies its gravity;
+    /// the screen turns both off.
+    /// </summary>
+    public class teness_Toast : Android.Widget.Toast
+    {
+        public bool ResetTime = true;
+        public bool ResetGravity = true;
+
+        public teness_Toast(Context context) : base(context)
+        {
+        }
+
+        public void SetResetTime(bool reset)
+        {
+            ResetTime = reset;
+        }
+
+        public void SetResetGravity(bool reset)
+        {
+            ResetGravity = reset;
+        }
+    }
+}
