@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using Android.App;
 using Android.Content;
 using FentaRix;
@@ -8,6 +9,61 @@ namespace XH_Bill
 {
     public partial class Bill_Activity : Activity
     {
+        /// <summary>
+        /// Refreshes the goods-count line after a long-click change or delete of a goods row
+        /// (GoodsRowRemover, Bill_Activity.38.cs): the same step as Update_Goods_Count, which nothing
+        /// else calls.
+        /// </summary>
+        private void aeipBcfUMt()
+        {
+            Update_Goods_Count();
+        }
+
+        /// <summary>
+        /// Reloads the detail view after a row was added or deleted (Bill_Activity.7.cs): the list
+        /// adapter and the count line, as UI_RefashCount does.
+        /// </summary>
+        private void ReLoad_D()
+        {
+            UI_RefashCount();
+        }
+
+        /// <summary>
+        /// Shows the customer's sales record found by SalesRecord_Thread (Bill_Activity.32.cs): the
+        /// dialog built by the compiler closure SalesRecordClosure (Bill_Activity.42.cs), whose fields
+        /// are this call's arguments.
+        /// </summary>
+        private void SalesRecord_Show(DataTable Sale_Table, bool IsGoCtrl)
+        {
+            SalesRecordClosure closure = new SalesRecordClosure();
+            closure.Sale_Table = Sale_Table;
+            closure.IsGoCtrl = IsGoCtrl;
+            closure.activity = this;
+            closure.ShowSalesRecordDialog();
+        }
+
+        /// <summary>End of the sales-record look-up: closes the activity's wait dialog if one is open.</summary>
+        private void SalesRecord_Finish()
+        {
+            try
+            {
+                if (UShowDialog != null)
+                {
+                    UShowDialog.Dismiss();
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>The sales-record look-up failed: closes the wait dialog and reports the error.</summary>
+        private void SalesRecord_Error(Exception ex)
+        {
+            SalesRecord_Finish();
+            FunctionSet.MessgeError(this, ex, "", "", BillName ?? "", true);
+        }
+
         /// <summary>
         /// Buttons of the prompts that SaveComplete (Bill_Activity.13.cs) shows after a save; the code
         /// names the prompt and the pressed button tells yes from no:
