@@ -250,6 +250,7 @@ namespace XH_Bill
         #endregion
 
         #region===主控件的控件事件,3种事件模式
+#if REPEATED_MEMBER // kept: Bill_Assemble_Activity.24.cs (the one the FocusChange registrations in .9/.12 compile against; this copy reads a row's locals)
         /// <summary>
         /// Only the focused field shows its buttons; its width shrinks by the widths of the visible
         /// buttons so the row still fits the screen width.
@@ -298,6 +299,7 @@ namespace XH_Bill
             }
             catch { }
         }
+#endif
 
         void SelectText_chick(object sender, EventArgs e)
         {

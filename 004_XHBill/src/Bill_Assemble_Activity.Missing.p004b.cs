@@ -14,6 +14,29 @@ namespace XH_Bill
         /// </summary>
         private static string GetStringByXID(string xid) => HiddenStrings.HiddenStringTable.Get(xid);
 
+        // Quantity-total row and multi-entry barcode state of Fill_Ctrl_D (Bill_Assemble_Activity.11.cs).
+        /// <summary>数量统计 row: its text box and its two buttons.</summary>
+        protected EditText N_Edit_Number;
+        protected Button btn_Number, Btn_Number_Select;
+        /// <summary>多条录入 (per-bill login setting "1") and the single/multi entry hints read from CtrlDMaxHint.</summary>
+        private bool _isCanMul = false;
+        private string _CtrlDMinHint = "", _CtrlDMaxHint = "";
+        /// <summary>Text put before the multi-entry hint of the barcode box.</summary>
+        private string CtrlHintText = "";
+        /// <summary>Line under the barcode box that shows the multi-entry hint (no view of the layout is bound to it).</summary>
+        private TextView tvMultiInputHint;
+
+        /// <summary>
+        /// Columns of a detail settings row that the goods match of Bill_Assemble_Activity.16.cs reads by
+        /// .Name: the detail column the field fills, the "find goods by this field" flag and the tolerance.
+        /// No other file names these columns; each name is its own.
+        /// </summary>
+        private static class d_columnname { public const string Name = "d_columnname"; }
+        private static class d_findgoodsbool { public const string Name = "d_findgoodsbool"; }
+        private static class m_surplus { public const string Name = "m_surplus"; }
+        private static class h_formula { public const string Name = "h_formula"; }
+        private static class h_name { public const string Name = "h_name"; }
+
         /// <summary>
         /// One detail field being built by Fill_Ctrl_D (Bill_Assemble_Activity.11.cs): the holder of its
         /// CtrlMessage, as Bill_Activity's nested CtrlList_D is for the same method there.
