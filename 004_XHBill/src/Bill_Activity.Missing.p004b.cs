@@ -9,6 +9,9 @@ namespace XH_Bill
 {
     public partial class Bill_Activity : Activity
     {
+        /// <summary>单据扩展接口 as Bill_Activity.41.cs names it (iBillActivity, the IBill_Activity hook).</summary>
+        private IBill_Activity Select_Bill_Interface { get { return iBillActivity; } }
+
         /// <summary>
         /// Refreshes the goods-count line after a long-click change or delete of a goods row
         /// (GoodsRowRemover, Bill_Activity.38.cs): the same step as Update_Goods_Count, which nothing

@@ -5,6 +5,25 @@ namespace XH_Bill
 {
     public partial class Bill_Check_Activity : Activity
     {
+        // Columns of the detail control settings rows that Fill_Ctrl_D reads (Bill_Check_Activity.15.cs).
+        // The same method names most of them as literals elsewhere: the rows are selected by
+        // "OrderNameID_1" and "DSK_Difference_D" from the values read through Ctrl_ID and Ctrl_SortID,
+        // a pair stays together by "ZX_DZAction" (then read through Ctrl_BillIsShow), the column read
+        // through Ctrl_DataColumnName is written and compared as "DSK_DataColumnName", and the one
+        // through Ctrl_Action as "Action". The hint and data-type columns are named nowhere else.
+        private const string Ctrl_ID = "OrderNameID_1";
+        private const string Ctrl_SortID = "DSK_Difference_D";
+        private const string Ctrl_BillIsShow = "ZX_DZAction";
+        private const string Ctrl_DataColumnName = "DSK_DataColumnName";
+        private const string Ctrl_Action = "Action";
+        private const string Ctrl_Hint = "Ctrl_Hint";
+        private const string Ctrl_DataType = "Ctrl_DataType";
+
+        /// <summary>明细单据打印: print bill name and title from the barcode field's setting "A/B", and whether printing deletes the lines.</summary>
+        private string str_BillName_Print = "";
+        private string str_BillTitleName_Print = "";
+        private bool isDeleteAfterPrint = false;
+
         /// <summary>
         /// The compiler's holder of this class's capture-free button handlers (Bill_Check_Activity.35.cs
         /// and .40.cs): xt is its one instance, yo/yp the cached delegates, zm..zr the handler bodies.
