@@ -25,6 +25,41 @@ namespace XH_Bill
         private bool isDeleteAfterPrint = false;
 
         /// <summary>
+        /// 重新布局从表 (Bill_Check_Activity.19.cs, after goods were added): the detail entry panel is
+        /// rebuilt as the screen does after loading a bill (Bill_Check_Activity.4.cs): control list
+        /// cleared, then Fill_Ctrl_D into D_Layout.
+        /// </summary>
+        private void ResetD_LayOut()
+        {
+            D_CtrlList.Clear();
+            Fill_Ctrl_D(ref D_Layout, false);
+        }
+
+        /// <summary>
+        /// Resets the goods entry after a goods-row change was refused, confirmed or handed to its
+        /// dialog (Bill_Check_Activity.37.cs): the detail entry fields are cleared as after an add and
+        /// the barcode box takes the focus (the steps Clear_D_CtrlListText_UI and EText_Barcode.RequestFocus
+        /// that the screen uses for this elsewhere).
+        /// </summary>
+        private void Reset_Goods_Input()
+        {
+            try
+            {
+                Clear_D_CtrlListText_UI(false, 0);
+                EText_Barcode.RequestFocus();
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>The same step as Bill_Check_Activity.41.cs names it on the screen object.</summary>
+        internal void Set_D_LayOut()
+        {
+            ResetD_LayOut();
+        }
+
+        /// <summary>
         /// The compiler's holder of this class's capture-free button handlers (Bill_Check_Activity.35.cs
         /// and .40.cs): xt is its one instance, yo/yp the cached delegates, zm..zr the handler bodies.
         /// Each is the button of a dialog that only closes it (the image preview's close button, the
