@@ -42,6 +42,7 @@ namespace XH_Bill
 #endif
     public partial class Bill_Check_Activity : Activity
     {
+#if REPEATED_MEMBER // kept: PrintNumberSelection.PrintNumbers_Click below (the same handler, on the object the print flow creates; nothing creates ct)
         private sealed partial class ct
         {
             /// <summary>
@@ -94,6 +95,7 @@ namespace XH_Bill
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Shows an exception raised during a bill operation, after first trying to close the
