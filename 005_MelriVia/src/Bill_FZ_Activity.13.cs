@@ -434,9 +434,13 @@ namespace MelriVia
                     {
                         Ac.RunOnUiThread(() =>
                               {
-                                UShowDialog.SubmitMessage_Sc("≤›ll&True",
-                                    Save_Bill_FZ_Class.SaveComplete);
-                                  Alert.GetAlert(this,"ª“—Åhl&True",BillData_Column.Trim()+"╖╧&ù£∏ÚâméÙ˙ÕwÙË_˝\0\0",()=>{},"±\b#/3)-)”83±Áœ_˝\0\0");
+                                // As in the sibling copy (004 Bill_Activity.12.cs), the PDA save ends by closing the
+                                // progress dialog and the screen.
+                                if (UShowDialog != null)
+                                {
+                                    UShowDialog.CloseDialog();
+                                }
+                                Finish();
                               });
                     }
                     else {
@@ -462,7 +466,7 @@ namespace MelriVia
                         {
                             Ac.RunOnUiThread(() =>
                             {
-                                UShowDialog.SetMessage("´·÷’˙∞Âπ˘â");
+                                UShowDialog.SetMessage("已完成...");
                             });
                             Save_Bill_FZ_Class.Save_Order_UpData(UShowDialog, Ac, Bill_XMLID,BillName, Bill_TypeID,
                                 Bill_TypeID_Type, M_BillNo_ColumnName, M_TableName, D_TableName, M_TableName_CE,
@@ -478,9 +482,13 @@ namespace MelriVia
                         {
                             Ac.RunOnUiThread(() =>
                             {
-                                UShowDialog.SubmitMessage_Sc("∫C&msg_skip_li_title_snake",
-                                   Save_Bill_FZ_Class.SaveComplete);
-                                Alert.GetAlert(this,"[zl_∂",BillData_Column.Trim()+"_⁄_∫C&msg_skip_li_∂_Ñ◊ÅA_…je\0\0",()=>{},"sbl&Facture[i]&msg_skip_li_∂_…je\0\0");
+                                // As in the sibling copy (004 Bill_Activity.12.cs), the PDA save ends by closing the
+                                // progress dialog and the screen.
+                                if (UShowDialog != null)
+                                {
+                                    UShowDialog.CloseDialog();
+                                }
+                                Finish();
                             });
                         }
                     }
@@ -489,9 +497,11 @@ namespace MelriVia
                 {
                     Ac.RunOnUiThread(() =>
                     {
-                        Bill_Class.UserShowDialog_SubmitMessage(UShowDialog, URL_XML.Xml_MessagePath, er.Message,
-                            "≥o≥£&≥µ", BillData_Column);
-                        Alert.GetAlert(this, "≥éµ", BillData_Column + "≥–&≥Ø± ߥ¢Õ", () => { }, er.Message);
+                        if (UShowDialog != null)
+                        {
+                            UShowDialog.CloseDialog();
+                        }
+                        Global_Variables.FunctionSet.MessgeError(this, er, "保存失败", "", BillName, true);
                     });
                 }
 
@@ -501,9 +511,11 @@ namespace MelriVia
             {
                 Ac.RunOnUiThread(() =>
                 {
-                    Bill_Class.UserShowDialog_SubmitMessage(UShowDialog, URL_XML.Xml_MessagePath, er.Message,
-                        "≥Ú≥∂" + "&L«ï« „Ù", BillData_Column);
-                    Alert.GetAlert(this, "˘Ùô˛Sò˛g≈", BillData_Column + "˘±$≤Åô˛_q˛&L«ï« „Ù", () => { }, "√–π˘⁄¡Áød˛ä÷˘ÙÚÏI˛π˘||Œ[⁄µπ˘$≤ƒc˛");
+                    if (UShowDialog != null)
+                    {
+                        UShowDialog.CloseDialog();
+                    }
+                    Global_Variables.FunctionSet.MessgeError(this, er, "保存失败", "", BillName, true);
                 });
             }
         }
