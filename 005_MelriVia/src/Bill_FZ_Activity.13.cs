@@ -427,7 +427,7 @@ namespace MelriVia
                     // The command is disposed before the upload path, so Save_Order_UpData does
                     // not share it.
                     Parameters_Source.Dispose();
-                    Global_Variables.FunctionSet.Record_Create_BillNumber(Ac.PackageName, BillName);
+                    Global_Variables.FunctionSet.Record_Create_BillNumber(Ac.PackageName, BillName, false);
                     // A PDA device only confirms the local save. Other devices go on to attempt
                     // the server upload.
                     if (Global_Variables.CommonVariable.System_IsPDA)

@@ -723,7 +723,7 @@ namespace MelriVia
         {
             // The totals are updated through the UI thread because this can be called from the
             // background add path.
-            RunOnUiThread(ShowSumValue);
+            RunOnUiThread(UpdateGoodsCountWithPrice);
         }
 
         /// <summary>
