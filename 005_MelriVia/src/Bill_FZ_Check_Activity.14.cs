@@ -78,7 +78,7 @@ namespace MelriVia
                                 // shows the service bar. The printing block below is then skipped.
                                 UserBillCheckResult = true;
                                 IsShowMessage = false;
-                                RunOnUiThread(delegate { ServiceDialogBarShow(); });
+                                RunOnUiThread(delegate { ServiceDialogBarShow(context, PrintID, SeedID, NewOrder); });
                             }
                             //人工审核
                             else if (Highway.FunctionSet.ReadLoginSetValue(context, BillName + "_Check_IsManual", "").ToString() == "true")
@@ -120,7 +120,7 @@ namespace MelriVia
                             if (Highway.FunctionSet.ReadLoginSetValue(context, BillName + "_Print_IsAuto", "").ToString() == "true")
                             {
                                 IsShowMessage = false;
-                                RunOnUiThread(delegate { ServicePrintDialogBarShow(); });
+                                RunOnUiThread(delegate { ServicePrintDialogBarShow(context, SeedID, NewOrder); });
                             }
                             //主动打印
                             else if (Highway.FunctionSet.ReadLoginSetValue(context, BillName + "_Print_IsManual", "").ToString() == "true")
@@ -152,7 +152,7 @@ namespace MelriVia
                             if (Highway.FunctionSet.ReadLoginSetValue(context, BillName + "_BluePrint_IsAuto", "").ToString() == "true")
                             {
                                 IsShowMessage = false;
-                                RunOnUiThread(delegate { ServicePrintDialogBarShow(); });
+                                RunOnUiThread(delegate { ServiceBluePrintDialogBarShow(context, PrintID, NewOrder); });
                             }
                             //主动蓝牙打印
                             else if (Highway.FunctionSet.ReadLoginSetValue(context, BillName + "_BluePrint_IsManual", "").ToString() == "true")
@@ -272,7 +272,7 @@ namespace MelriVia
                         if (Highway.FunctionSet.ReadLoginSetValue(context, BillName + "_Print_IsAuto", "").ToString() == "true")
                         {
                             IsShowMessage = false;
-                            RunOnUiThread(delegate { ServicePrintDialogBarShow(); });
+                            RunOnUiThread(delegate { ServicePrintDialogBarShow(context, SeedID, NewOrder); });
                         }
                         //主动打印
                         else if (Highway.FunctionSet.ReadLoginSetValue(context, BillName + "_Print_IsManual", "").ToString() == "true")
@@ -312,7 +312,7 @@ namespace MelriVia
                     if (Highway.FunctionSet.ReadLoginSetValue(context, BillName + "_BluePrint_IsAuto", "").ToString() == "true")
                     {
                         IsShowMessage = false;
-                        RunOnUiThread(delegate { ServicePrintDialogBarShow(); });
+                        RunOnUiThread(delegate { ServiceBluePrintDialogBarShow(context, PrintID, NewOrder); });
                     }
                     //主动蓝牙打印
                     else if (Highway.FunctionSet.ReadLoginSetValue(context, BillName + "_BluePrint_IsManual", "").ToString() == "true")

@@ -55,7 +55,7 @@ namespace MelriVia
 
 
                 barcodeButton.Click += new EventHandler(Left_Btn_Click);
-                printButton.Click += new EventHandler(Right_Btn_Click);
+                printButton.Click += new EventHandler(Item_AddBill_Click);
 
                 detailLayout = FindViewById<LinearLayout>(Resource.Id.Bill_Right_Set);
 
@@ -250,7 +250,7 @@ namespace MelriVia
                     GridView1.SetDataGroidColumn(L_ShowColumn);
                     GridView1_Old.SetDataGroidColumn(L_ShowColumn);
 
-                    GridView1.ChangedColumnList_Event += new EventHandler(DataGrid_ChangedColumnList_Event);//监控点击小按钮事件
+                    GridView1.ChangedColumnList_Event += new EventHandler(SavePrice);//监控点击小按钮事件
                     // The row handlers are attached only when the grid exposes a ListView. Without
                     // it, clicks on either grid do nothing.
                     if (!(GridView1.DataGrid_ListView == null))

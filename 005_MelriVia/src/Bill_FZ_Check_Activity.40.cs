@@ -516,7 +516,7 @@ namespace MelriVia
                 dialog.SetTitle(17039380);
                 dialog.SetMessage(LookupStrings.StringLookup.NG7y7jFGA9(18892));
                 dialog.SetButton1(LookupStrings.StringLookup.NG7y7jFGA9(1010), ButtonHandlers.ActionHandler15 ?? (ButtonHandlers.ActionHandler15 = new EventHandler(ButtonHandlers.Instance.OnAction15)));
-                dialog.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(2678), CloseHandler ?? (CloseHandler = new EventHandler(ul)));
+                dialog.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(2678), CloseHandler ?? (CloseHandler = new EventHandler(OnPrintBill)));
                 ((Dialog)dialog).Show();
             }
         }

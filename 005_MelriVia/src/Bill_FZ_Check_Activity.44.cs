@@ -44,7 +44,7 @@ namespace MelriVia
                         XH_Bill.User_ChangeClass.Set_Select_D_Table_Detail(_task.context, Owner.IsCheck_IsPDA, Owner.BillName, ref Owner.M_DataTable, ref Owner.D_DataTable_Source, ref Owner.SizeColor_DataTable_Source, ref Owner.M_CtrlList, ref Owner.D_CtrlList, true);
                         // Assumes the header table has at least one row; an empty result throws
                         // here and is reported by the outer catch.
-                        Owner.LoadMainRow(Owner.M_DataTable.Rows[0]);
+                        Owner.FillControls(Owner.M_DataTable.Rows[0]);
 
                         string indexColumn = StringTable.StringLookup.GetString(15942);
                         string sourceQtyColumn = StringTable.StringLookup.GetString(15074);

@@ -226,7 +226,7 @@ namespace MelriVia
                     // IsChange is set before the fill so the detail controls load in edit mode for
                     // the chosen row.
                     this.IsChange = true;
-                    Fill_GoodsDetail_Ctrl(D_DataTable.Rows[e.Position], false);
+                    FillDetailControls(D_DataTable.Rows[e.Position]);
 
                     //调用：根据 选中记录的款号，来改变 当前款式的输入框的编辑状态
                     if (checkHandler != null)
@@ -258,7 +258,7 @@ namespace MelriVia
                 //13、清空各单据拆分出来的Ctrl控件文本框,并填充
                 Clear_D_CtrlListText_Value(true);
                 Clear_D_CtrlListText_UI(true);
-                Fill_GoodsDetail_Ctrl(D_DataTable.Rows[e.Position]);
+                FillDetailControls(D_DataTable.Rows[e.Position]);
             }
             catch (Exception ex)
             {
@@ -292,7 +292,7 @@ namespace MelriVia
                     {
                         // Accepting runs the check on the existing bill and leaves the screen
                         // open.
-                        MenuTool_BrushUp_Bill_CheckCheckTime_Old();
+                        LoadBillData2();
                         ad1.Dispose();
                     });
                     ad1.SetCancelable(false);
@@ -413,7 +413,7 @@ namespace MelriVia
                 catch { }
 
                 //17、先显示主表，再显示明细（有些自定义将“明细ID”的值，赋值给主表某字段）
-                Fill_Master_Message(M_DataTable.Rows[0]);
+                FillControls(M_DataTable.Rows[0]);
 
                 //18、设置新开单单号与开单日期
                 if (M_Main_ID == "")
