@@ -190,7 +190,7 @@ namespace XH_Bill_SN
 
 
                 #region 按鈕連接事件
-                Check_Barcode.Click += new EventHandler(Check_Barcode_Click);
+                Check_Barcode.Click += new EventHandler(Check_Barcode_CheckedChange);
                 Bill_Btn_Select.Click += new EventHandler(OnSelectBillClick);
                 Bill_Btn_New.Click += new EventHandler(OnNewBillClick);
                 Bill_Btn_Save.Click += new EventHandler(OnSaveClick);

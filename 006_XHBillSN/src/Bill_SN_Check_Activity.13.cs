@@ -233,7 +233,7 @@ namespace XH_Bill_SN
                         EditTextKeyListener mEditNoKeyListener = new EditTextKeyListener();
                         // ComBox fields use their own key-up handler. Plain editable fields below
                         // use SelectText_KeyUpEvent instead.
-                        mEditNoKeyListener.KeyUpEvent += new KeyEventHander(BE_DZFJ_F1TUMRHHNO_KeyUpEvent);
+                        mEditNoKeyListener.KeyUpEvent += new KeyEventHander(EditText_KeyUpEvent);
                         N_Edit.SetOnKeyListener(mEditNoKeyListener);
                     }
                     else if (M_CtrlRows[CtrlRows_i]["107"].ToString().ToUpper() == CommonVariable.Android_Ctrl_Type.Selection.ToUpper() ||
