@@ -415,7 +415,7 @@ namespace XH_Bill_SN
                                 }
                                 catch { }
 
-                                UIsClear_Edt();
+                                StartNewOrder();
                                 if (M_Main_ID != "" && UShowDialog.IsBillCopy)
                                     Bill_Copy();
                                 UProgressBar.Visibility = ViewStates.Gone;
@@ -454,7 +454,7 @@ namespace XH_Bill_SN
                             RunOnUiThread(() =>
                             {
                                 new UAlertDialog(this).DialogShow("提示", "单据已保存在本机，待网络畅通后，将自动上传单据!", UShowDialog.MessageTime);
-                                UIsClear_Edt();
+                                StartNewOrder();
                                 if (M_Main_ID != "" && UShowDialog.IsBillCopy)
                                     Bill_Copy();
                                 UProgressBar.Visibility = ViewStates.Gone;

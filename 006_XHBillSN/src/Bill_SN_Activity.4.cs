@@ -355,7 +355,7 @@ namespace XH_Bill_SN
                         // The confirm button only triggers the normal save. The second button has
                         // an empty handler, so it does nothing beyond what User_Dialog itself
                         // does.
-                        Cmd_Save_Click();
+                        OnSaveClick(sender_cmd, e_cmd);
                     });
                     Pay_Dialog.SetButton2(ResourceStrings.ReadStoredString(1466), (sender_cmd, e_cmd) =>
                     {
