@@ -25,8 +25,8 @@ namespace XH_Bill_SN
         //加载单据
         private void LoadBill()
         {
-            Generic_Int_Task _task = new Generic_Int_Task((_SimpleDelegate)null, "", "", null);
-            _task._BeginWork += delegate (object e, EventArgs i)
+            Generic_Int_Task _task = new Generic_Int_Task(this, true, false, "");
+            _task.Event_RunInBackground += delegate (object e, EventArgs i)
             {
                 // On the device (IsCheck_IsPDA) the bill is read from the local Sqlite copy;
                 // otherwise it is queried from the server.
@@ -107,7 +107,7 @@ namespace XH_Bill_SN
                         SN_Privilege.SN_Table.Columns.Add(CommonVariable.PDA_RowNum, typeof(int));
                 }               
             };
-            _task._EndWork += (object e, EventArgs i) =>
+            _task.Event_PostExecute_Event += (object e, EventArgs args) =>
                 {
                     // An empty ErrorStr means the background step finished without error; anything
                     // else is shown as a read error.
@@ -315,7 +315,7 @@ namespace XH_Bill_SN
                     }
 
                 };
-            _task.Begin();
+            _task.Execute();
 
         }
 
