@@ -6,6 +6,8 @@ using Android.Content;
 
 namespace Android.Views
 {
+    public enum LayerType { None = 0, Software = 1, Hardware = 2 }
+
     public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
 
     public partial class View : Java.Lang.Object
@@ -154,6 +156,10 @@ namespace Android.Views
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) { }
         protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { }
         public void Invalidate() { }
+        public void Invalidate(int left, int top, int right, int bottom) { }
+        /// <summary>Nothing is drawn on the stand-in screen, so the layer type is only kept.</summary>
+        public LayerType LayerType { get; private set; }
+        public void SetLayerType(LayerType layerType, Android.Graphics.Paint paint) => LayerType = layerType;
         public void PostInvalidate() { }
         public void RequestLayout() { }
         public void BringToFront() { }

@@ -334,6 +334,9 @@ namespace Android.Widget
         public AbsListView(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         public AbsListView(Context context, Android.Util.IAttributeSet attrs, int defStyle) : base(context) { }
 
+        /// <summary>The stand-in screen has no row geometry, so no point falls on a row.</summary>
+        public int PointToPosition(int x, int y) => AdapterView.InvalidPosition;
+
         IOnScrollListener scrollListener;
         public void SetOnScrollListener(IOnScrollListener l) { scrollListener = l; TellScroll(); }
         public event EventHandler<ScrollEventArgs> Scroll;

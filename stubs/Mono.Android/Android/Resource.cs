@@ -31,6 +31,8 @@ namespace Android
         }
         public partial class Animation
         {
+            public const int FadeIn = 0x010a0000;
+            public const int FadeOut = 0x010a0001;
             public const int AccelerateInterpolator = 0x010a0005;
             public const int LinearInterpolator = 0x010a0006;
         }
