@@ -126,3 +126,11 @@ namespace Android.Content.Res
         public string GetString(int id) => Host.GetString(id);
     }
 }
+
+namespace Android.Content
+{
+    public static partial class ContentUris
+    {
+        public static Android.Net.Uri WithAppendedId(Android.Net.Uri contentUri, long id) => Android.Net.Uri.Parse(contentUri.ToString().TrimEnd('/') + "/" + id);
+    }
+}

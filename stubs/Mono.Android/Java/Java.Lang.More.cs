@@ -82,7 +82,7 @@ namespace Java.Lang
         public override string ToString() => value.ToString();
         public override bool Equals(object obj) => obj is Integer i && i.value == value;
         public override int GetHashCode() => value;
-        public static explicit operator Integer(int value) => new Integer(value);
+        public static implicit operator Integer(int value) => new Integer(value);
         public static explicit operator int(Integer value) => value.value;
     }
 

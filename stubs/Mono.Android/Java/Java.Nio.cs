@@ -32,8 +32,8 @@ namespace Java.Nio
         public ByteBuffer PutShort(short value) { Need(2); data[position++] = (byte)(value >> 8); data[position++] = (byte)value; return this; }
         public ByteBuffer PutInt(int value) { Need(4); for (int s = 24; s >= 0; s -= 8) data[position++] = (byte)(value >> s); return this; }
 
-        public byte Get() { if (position >= limit) throw new BufferUnderflowException(); return data[position++]; }
-        public byte Get(int index) => data[index];
+        public sbyte Get() { if (position >= limit) throw new BufferUnderflowException(); return (sbyte)data[position++]; }
+        public sbyte Get(int index) => (sbyte)data[index];
         public ByteBuffer Get(byte[] dst) => Get(dst, 0, dst.Length);
         public ByteBuffer Get(byte[] dst, int offset, int length)
         {

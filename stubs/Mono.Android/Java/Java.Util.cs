@@ -84,6 +84,7 @@ namespace Java.Util
     {
         public static void Fill(int[] a, int value) => Array.Fill(a, value);
         public static void Fill(byte[] a, byte value) => Array.Fill(a, value);
+        public static void Fill(byte[] a, sbyte value) => Array.Fill(a, (byte)value);
         public static void Fill(sbyte[] a, sbyte value) => Array.Fill(a, value);
     }
 
