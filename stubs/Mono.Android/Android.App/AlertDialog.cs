@@ -55,6 +55,7 @@ namespace Android.App
         [OverloadResolutionPriority(1)]
         public void SetButton3(string text, EventHandler<DialogClickEventArgs> handler) => Put(DialogButtonType.Neutral, text, handler, null);
         public void SetButton3(string text, EventHandler handler) => Put(DialogButtonType.Neutral, text, null, handler);
+        public void SetButton(string text, IDialogInterfaceOnClickListener listener) => Put(DialogButtonType.Positive, text, (s, e) => listener.OnClick(this, e.Which), null);
 
         internal void Put(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler, EventHandler plain)
             => buttons[which] = new DialogButton { Which = which, Text = text, Handler = handler, PlainHandler = plain };
