@@ -133,9 +133,8 @@ namespace Android.Graphics
         }
 
         /// <summary>Copies the pixels out as Android lays them in memory: Alpha8 one byte (alpha) per pixel,
-        /// Argb8888 four bytes in R, G, B, A order. Android takes a Java.Nio.Buffer; the parameter is the common
-        /// base here so that a ByteBuffer passed as a Buffer or as itself both fit; ByteBuffer is the one kind.</summary>
-        public void CopyPixelsToBuffer(Java.Lang.Object dst)
+        /// Argb8888 four bytes in R, G, B, A order. (ByteBuffer is the one kind of buffer here.)</summary>
+        public void CopyPixelsToBuffer(Java.Nio.Buffer dst)
         {
             CheckAlive();
             var bytes = new byte[ByteCount];
@@ -149,7 +148,7 @@ namespace Android.Graphics
         }
 
         /// <summary>Fills the pixels from the buffer, laid out as CopyPixelsToBuffer writes them.</summary>
-        public void CopyPixelsFromBuffer(Java.Lang.Object src)
+        public void CopyPixelsFromBuffer(Java.Nio.Buffer src)
         {
             CheckAlive();
             var bytes = new byte[ByteCount];
