@@ -117,7 +117,7 @@ namespace Android.Graphics
             CheckAlive();
             if (!IsMutable) throw new InvalidOperationException("Bitmap is immutable");
             if (x < 0 || y < 0 || x >= Width || y >= Height) throw new Java.Lang.IllegalArgumentException("x and y must be inside the bitmap");
-            Pixels[y * Width + x] = Store(color.ToArgb);
+            Pixels[y * Width + x] = Store(color.ToArgb());
         }
 
         public void GetPixels(int[] pixels, int offset, int stride, int x, int y, int width, int height)

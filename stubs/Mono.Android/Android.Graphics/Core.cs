@@ -12,15 +12,16 @@ namespace Android.Graphics
 
     public partial struct Color
     {
-        public Color(int argb) { ToArgb = argb; }
+        readonly int argb;
+        public Color(int argb) { this.argb = argb; }
         public Color(byte r, byte g, byte b) : this(r, g, b, 255) { }
-        public Color(byte r, byte g, byte b, byte a) { ToArgb = (a << 24) | (r << 16) | (g << 8) | b; }
-        public int ToArgb { get; }
-        public byte A => (byte)(ToArgb >> 24);
-        public byte R => (byte)(ToArgb >> 16);
-        public byte G => (byte)(ToArgb >> 8);
-        public byte B => (byte)ToArgb;
-        public static implicit operator int(Color c) => c.ToArgb;
+        public Color(byte r, byte g, byte b, byte a) { argb = (a << 24) | (r << 16) | (g << 8) | b; }
+        public int ToArgb() => argb;
+        public byte A => (byte)(argb >> 24);
+        public byte R => (byte)(argb >> 16);
+        public byte G => (byte)(argb >> 8);
+        public byte B => (byte)argb;
+        public static implicit operator int(Color c) => c.argb;
         public static Color Argb(int a, int r, int g, int b) => new Color((byte)r, (byte)g, (byte)b, (byte)a);
         public static Color Rgb(int r, int g, int b) => new Color((byte)r, (byte)g, (byte)b);
         public static Color ParseColor(string s)
