@@ -276,6 +276,22 @@ namespace FentaRix
             }
 
             /// <summary>
+            /// 按小数位数取整后去掉末尾的 0
+            /// </summary>
+            public static string DecmailToString(string Value, string DecPoint)
+            {
+                return DecmailToString(DecmailToMoneyString(Value, DecPoint));
+            }
+
+            /// <summary>
+            /// 记录制单数量（保存，不是取消）
+            /// </summary>
+            public static void Record_Create_BillNumber(string PName, string BillName)
+            {
+                Record_Create_BillNumber(PName, BillName, false);
+            }
+
+            /// <summary>
             /// 空字串视为 "0"
             /// </summary>
             public static string NullToStringReturnZore(string Value)
