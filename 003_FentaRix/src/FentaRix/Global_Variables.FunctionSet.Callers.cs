@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.Views.InputMethods;
@@ -118,6 +119,53 @@ namespace FentaRix
             public static void kProgressHUD_Dismiss(Context context)
             {
                 Hide_WaitDialogMsg();
+            }
+
+            /// <summary>
+            /// 显示等待元件，在后台线程执行 Work(Arg)，结束后关闭等待元件；出错时提示
+            /// </summary>
+            public static void Progress_Sqlite(Context context, bool IsCancelable, string Title, string Message, ParameterizedThreadStart Work, object Arg)
+            {
+                Show_WaitDialogMsg(context, Message);
+                if (CommonVariable.Show_WaitDialog != null)
+                {
+                    CommonVariable.Show_WaitDialog.SetTitle(Title);
+                    CommonVariable.Show_WaitDialog.SetCancelable(IsCancelable);
+                }
+                Thread WorkThread = new Thread(() =>
+                {
+                    try
+                    {
+                        Work(Arg);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessgeError(context, ex, "", Title, "", true);
+                    }
+                    finally
+                    {
+                        ((Activity)context).RunOnUiThread(() => Hide_WaitDialogMsg());
+                    }
+                });
+                WorkThread.Start();
+            }
+
+            public static void Progress_SqlServer(Context context, bool IsCancelable, string Title, string Message, ParameterizedThreadStart Work, object Arg)
+            {
+                Progress_Sqlite(context, IsCancelable, Title, Message, Work, Arg);
+            }
+
+            /// <summary>
+            /// 写入设置值（表 TableName；未连接服务器时 SaveLoginSetValue 写入“数据源”表），读回相同则成功
+            /// </summary>
+            public static bool WriteAppSetting(string SetName, string Value, string TableName)
+            {
+                SaveLoginSetValue(null, SetName, Value, true, TableName);
+                if (Struct_SqlMessage.Sql_IP == "" && Struct_SqlMessage.Sql_DataBase == "")
+                {
+                    TableName = "数据源";
+                }
+                return ReadLoginSetValue(null, SetName, TableName) == Value;
             }
 
             /// <summary>
