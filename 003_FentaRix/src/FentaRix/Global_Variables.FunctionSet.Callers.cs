@@ -176,6 +176,18 @@ namespace FentaRix
                 MessgeError(context, null, Message, Title, "", true);
             }
 
+            /// <summary>
+            /// 提示框：标题、内容与一个按钮
+            /// </summary>
+            public static void Messge(Context context, string Message, string Title, string ButtonText, MessgeType Type)
+            {
+                User_Dialog dialog = new User_Dialog(context);
+                dialog.SetTitle(Title);
+                dialog.SetMessage(Message);
+                dialog.SetButton1(ButtonText);
+                dialog.Show();
+            }
+
             public static void Message(Context context, string Title, string Message)
             {
                 MessgeError(context, null, Message, Title, "", true);
