@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.Views.InputMethods;
@@ -121,11 +122,70 @@ namespace FentaRix
             }
 
             /// <summary>
+            /// 显示等待元件，在后台线程执行 Work(Arg)，结束后关闭等待元件；出错时提示
+            /// </summary>
+            public static void Progress_Sqlite(Context context, bool IsCancelable, string Title, string Message, ParameterizedThreadStart Work, object Arg)
+            {
+                Show_WaitDialogMsg(context, Message);
+                if (CommonVariable.Show_WaitDialog != null)
+                {
+                    CommonVariable.Show_WaitDialog.SetTitle(Title);
+                    CommonVariable.Show_WaitDialog.SetCancelable(IsCancelable);
+                }
+                Thread WorkThread = new Thread(() =>
+                {
+                    try
+                    {
+                        Work(Arg);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessgeError(context, ex, "", Title, "", true);
+                    }
+                    finally
+                    {
+                        ((Activity)context).RunOnUiThread(() => Hide_WaitDialogMsg());
+                    }
+                });
+                WorkThread.Start();
+            }
+
+            public static void Progress_SqlServer(Context context, bool IsCancelable, string Title, string Message, ParameterizedThreadStart Work, object Arg)
+            {
+                Progress_Sqlite(context, IsCancelable, Title, Message, Work, Arg);
+            }
+
+            /// <summary>
+            /// 写入设置值（表 TableName；未连接服务器时 SaveLoginSetValue 写入“数据源”表），读回相同则成功
+            /// </summary>
+            public static bool WriteAppSetting(string SetName, string Value, string TableName)
+            {
+                SaveLoginSetValue(null, SetName, Value, true, TableName);
+                if (Struct_SqlMessage.Sql_IP == "" && Struct_SqlMessage.Sql_DataBase == "")
+                {
+                    TableName = "数据源";
+                }
+                return ReadLoginSetValue(null, SetName, TableName) == Value;
+            }
+
+            /// <summary>
             /// 提示对话框（即 MessgeError 不带异常）
             /// </summary>
             public static void MessageBox(Context context, string Message, string Title = "")
             {
                 MessgeError(context, null, Message, Title, "", true);
+            }
+
+            /// <summary>
+            /// 提示框：标题、内容与一个按钮
+            /// </summary>
+            public static void Messge(Context context, string Message, string Title, string ButtonText, MessgeType Type)
+            {
+                User_Dialog dialog = new User_Dialog(context);
+                dialog.SetTitle(Title);
+                dialog.SetMessage(Message);
+                dialog.SetButton1(ButtonText);
+                dialog.Show();
             }
 
             public static void Message(Context context, string Title, string Message)
@@ -273,6 +333,22 @@ namespace FentaRix
                     return Value;
                 }
                 return Number.ToString("F" + Digits);
+            }
+
+            /// <summary>
+            /// 按小数位数取整后去掉末尾的 0
+            /// </summary>
+            public static string DecmailToString(string Value, string DecPoint)
+            {
+                return DecmailToString(DecmailToMoneyString(Value, DecPoint));
+            }
+
+            /// <summary>
+            /// 记录制单数量（保存，不是取消）
+            /// </summary>
+            public static void Record_Create_BillNumber(string PName, string BillName)
+            {
+                Record_Create_BillNumber(PName, BillName, false);
             }
 
             /// <summary>
