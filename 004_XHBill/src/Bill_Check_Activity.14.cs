@@ -131,7 +131,7 @@ namespace XH_Bill
                         }
                         catch (Exception e)
                         {
-                            MessgeError(context, e, "", "操作无效，请重新进入。", BillName);
+                            Global_Variables.FunctionSet.MessgeError(context, e, "", "操作无效，请重新进入。", BillName);
                         }
                         #endregion
                     }
@@ -212,7 +212,7 @@ namespace XH_Bill
                 }
                 catch (Exception e)
                 {
-                    MessgeError(context, e, "", "操作无效，请重新进入。", BillName);
+                    Global_Variables.FunctionSet.MessgeError(context, e, "", "操作无效，请重新进入。", BillName);
                 }
             }
         }
@@ -277,7 +277,7 @@ namespace XH_Bill
             {
                 RunOnUiThread(() => { M_LoadDataRead.IsLoading = false; });
 
-                RunOnUiThread(() => { MessgeError(context, e, ""); });
+                RunOnUiThread(() => { Global_Variables.FunctionSet.MessgeError(context, e, ""); });
 
             }
             #endregion

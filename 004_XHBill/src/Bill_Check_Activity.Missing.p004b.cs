@@ -1,5 +1,6 @@
 using System;
 using Android.App;
+using Android.Widget;
 
 namespace XH_Bill
 {
@@ -51,6 +52,20 @@ namespace XH_Bill
             catch
             {
             }
+        }
+
+        /// <summary>
+        /// Ends the screen after a finished print or operation (Bill_Check_Activity.14.cs): the message
+        /// ("…,2秒后退出") is shown, and the screen closes two seconds later, as it says.
+        /// </summary>
+        private void ActivityClose_Success(string message)
+        {
+            Toast.MakeText(this, message, ToastLength.Short).Show();
+            new System.Threading.Thread(() =>
+            {
+                System.Threading.Thread.Sleep(2000);
+                RunOnUiThread(() => { Finish(); });
+            }).Start();
         }
 
         /// <summary>The same step as Bill_Check_Activity.41.cs names it on the screen object.</summary>
