@@ -1,5 +1,6 @@
 using System;
 using Android.App;
+using Android.Views;
 using Android.Widget;
 
 namespace XH_Bill
@@ -66,6 +67,23 @@ namespace XH_Bill
                 System.Threading.Thread.Sleep(2000);
                 RunOnUiThread(() => { Finish(); });
             }).Start();
+        }
+
+        /// <summary>Key listener of the detail text fields (Bill_Check_Activity_1.cs): the screen's EditKeyUpEvent.</summary>
+        private bool EditText_KeyUpEvent(View v, KeyEvent e)
+        {
+            return EditKeyUpEvent(v, e);
+        }
+
+        /// <summary>
+        /// The field's enter button imitating an Enter key-up (Bill_Check_Activity_1.cs passes the
+        /// screen, the Enter key code and -1): EditKeyUpEvent with no key event, which it reads as
+        /// Enter, for the field that has the focus.
+        /// </summary>
+        private bool EditText_KeyUpEvent(object sender, int keyCode, int repeat)
+        {
+            View v = sender as View ?? CurrentFocus;
+            return EditKeyUpEvent(v, null);
         }
 
         /// <summary>The same step as Bill_Check_Activity.41.cs names it on the screen object.</summary>
