@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using Android.App;
 using Android.Content;
+using Android.Widget;
 using FentaRix;
 using static FentaRix.Global_Variables;
 
@@ -9,6 +10,9 @@ namespace XH_Bill
 {
     public partial class Bill_Activity : Activity
     {
+        /// <summary>核对数量 row (Bill_Activity.15.cs Fill_Ctrl_D): its 完成核对 and 选择产品 buttons.</summary>
+        protected Button Button_Check_EnterValue, Button_Check_SelectValue;
+
         /// <summary>单据扩展接口 as Bill_Activity.41.cs names it (iBillActivity, the IBill_Activity hook).</summary>
         private IBill_Activity Select_Bill_Interface { get { return iBillActivity; } }
 
