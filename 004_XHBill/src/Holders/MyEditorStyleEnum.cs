@@ -1,0 +1,17 @@
+namespace XH_Bill
+{
+    /// <summary>
+    /// Editor kinds that Bill_Activity.25.cs compares with a view's ControlStyleTag field. No file sets
+    /// that field or numbers the kinds, so they are numbered in order.
+    /// </summary>
+    internal enum MyEditorStyleEnum
+    {
+        Text,
+        Lab,
+        EditText,
+        Spinner,
+        CheckBox,
+        Switch,
+        AutoCompleteTextView
+    }
+}
