@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using Android.App;
 using Android.Widget;
 using FentaRix;
@@ -13,6 +14,19 @@ namespace XH_Bill
         /// the app's hidden string table, which is not in the project; it reads the marker of that key.
         /// </summary>
         private static string GetStringByXID(string xid) => HiddenStrings.HiddenStringTable.Get(xid);
+
+        /// <summary>单据扩展接口 as Bill_Assemble_Activity.10.cs names it (Edit_Bill2, the IBill2_Activity hook).</summary>
+        private IBill2_Activity ClassActivity { get { return Edit_Bill2; } }
+
+        /// <summary>
+        /// Loads a detail line into the entry fields for editing (Bill_Assemble_Activity.6.cs, after the
+        /// line's goods were looked up into SelectRow): the step Fill_D_Ctrl (Bill_Assemble_Activity.23.cs)
+        /// does, which fills each detail field from the line and nothing else calls.
+        /// </summary>
+        private void ChangeDetailToEdit_Fill(DataRow row)
+        {
+            Fill_D_Ctrl(row);
+        }
 
         // Quantity-total row and multi-entry barcode state of Fill_Ctrl_D (Bill_Assemble_Activity.11.cs).
         /// <summary>数量统计 row: its text box and its two buttons.</summary>
