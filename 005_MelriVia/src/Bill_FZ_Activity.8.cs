@@ -409,7 +409,7 @@ namespace MelriVia
                     Ib.SetButton2("取 消", new EventHandler(SaveBeforeCheckAfter_Save));
                     Ib.SetButton1("确 认", (se, ie) =>
                     {
-                        IfSaveToBillMain_And_ColorSizeHistory();
+                        StopAutoUpdateAndShowDialog(se, ie);
                     });
                     Ib.Show();
                 }//(服务器直接保存单据)
@@ -456,7 +456,7 @@ namespace MelriVia
                         Ib.SetButton2("取 消", new EventHandler(SaveBeforeCheck_After_Save));
                         Ib.SetButton1("确 认", (se, ie) =>
                         {
-                            IfSaveToService();
+                            ShowProgressAndRunJob(se, ie);
                         });
                         Ib.Show();
                     }

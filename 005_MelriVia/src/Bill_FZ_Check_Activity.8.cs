@@ -147,7 +147,7 @@ namespace MelriVia
 
 					User_Dialog dialog = new User_Dialog(this, Resource.Style.MyDialog);
 					dialog.SetMessage(CommonVariable.LangValue46); //是否确定保存单据！
-					dialog.SetButton2(CommonVariable.LangValue40, OnSaveNewBillConfirm); //取消
+					dialog.SetButton2(CommonVariable.LangValue40, AutoUpdate_Click); //取消
 					// This button only clears the shared dialog flag so that the next save attempt
 					// can open a new confirmation.
 					dialog.SetButton1(CommonVariable.LangValue39, (a, e) => { CommonVariable.System_IsDialogState = false; });
@@ -197,7 +197,7 @@ namespace MelriVia
 
 						User_Dialog dialog = new User_Dialog(this, Resource.Style.MyDialog);
 						dialog.SetMessage(CommonVariable.LangValue48); //是否确定修改单据！
-						dialog.SetButton2(CommonVariable.LangValue40, OnSaveChangedBillConfirm); //取消
+						dialog.SetButton2(CommonVariable.LangValue40, StartBackgroundCheck); //取消
 						dialog.SetButton1(CommonVariable.LangValue39, (a, e) => { CommonVariable.System_IsDialogState = false; });
 						dialog.Show();
 					}
@@ -287,7 +287,7 @@ namespace MelriVia
 				IsThreadGO = true;
 				progressDialog.SetTitle(CommonVariable.LangValue49); //请等待...
 				progressDialog.SetMessage(CommonVariable.LangValue50); //正在获取商品 颜色/尺码 数量表...
-				progressDialog.SetButton(CommonVariable.LangValue39, OnProgressDialogButton); //确定
+				progressDialog.SetButton(CommonVariable.LangValue39, StopThread_Click); //确定
 				// The progress dialog cannot be dismissed by back or outside taps. Its button is
 				// the only way to leave it while loading.
 				progressDialog.SetCancelable(false);
