@@ -207,7 +207,7 @@ namespace MelriVia
 
                         //刷新附表数据
                         Fill_Adapter_DataTable(null, "Single", true);
-                        Set_Message_NumsAndPay();
+                        UpdateGoodsCountText();
                         Clear_D_CtrlListText_UI(true, 2);
                         Clear_D_CtrlListText_Value(true, 2);
                     }
@@ -254,7 +254,7 @@ namespace MelriVia
                     // may then change which detail controls can be edited, based on the goods and
                     // the row.
                     IsReadOnlyMode = true;
-                    Refresh_D_UI(D_DataTable.Rows[e.Position]);
+                    FillDetailControls(D_DataTable.Rows[e.Position]);
 
                     if (billExtension != null)
                         billExtension.Change_GoosDetail_CtrlIsEdit(this, BillName, ref D_CtrlList, SelectRow, D_DataTable.Rows[e.Position]);
@@ -572,7 +572,7 @@ namespace MelriVia
                     FentaRix.Global_Variables.CommonVariable.System_IsDialogState = true;
                     FentaRix.User_Dialog Ib = new FentaRix.User_Dialog(this, Resource.Style.MyDialog);
                     Ib.SetMessage("是否放弃正在开发单据,需要开单吗？");
-                    Ib.SetButton1("确 认", new EventHandler(UpdateNewPosition));
+                    Ib.SetButton1("确 认", delegate { OnNewOrderRequested(); });
                     Ib.SetButton2("取 消", new EventHandler(NewPosition_CancelClick));
                     Ib.Show();
                 }
