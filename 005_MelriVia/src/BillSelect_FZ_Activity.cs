@@ -238,7 +238,7 @@ namespace MelriVia
             bool billDataBl = true;
             // billDataBl starts true and is passed by ref. The check can set it to false, which
             // cancels the upload.
-            User_ChangeClass.Save_Bill_Android_After_IsUpdate(context, BillName, Bill_XMLID, "", "", null, null, true, ref billDataBl);
+            User_ChangeClass.Save_Bill_Android_After_IsUpdate(context, BillName, Bill_XMLID, "", "", null, null, true, ref billDataBl, false);
 
             if (billDataBl == true)
             {

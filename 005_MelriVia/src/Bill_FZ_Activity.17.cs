@@ -91,7 +91,7 @@ namespace MelriVia
                     {
                         btn_enter.Click += (s, e) =>
                         {
-                            ShowGoodsInfo_ButClick(1, N_Edit.Text.Trim(), s, e);
+                            DispatchEnterKey(N_Edit, null);
                         };
                         NewCtrl.Ctrl_Button_Enter = btn_enter;
                     }
@@ -154,7 +154,7 @@ namespace MelriVia
                 {
                     btn_enter.Click += (s, e) =>
                         {
-                            ShowGoodsInfo_ButClick(1, N_Edit.Text.Trim(), s, e);
+                            DispatchEnterKey(N_Edit, null);
                         };
                     NewCtrl.Ctrl_Button_Enter = btn_enter;
                 }

@@ -1140,7 +1140,7 @@ namespace MelriVia
                         {
                             // The single-line path adds the current control values without a grid
                             // but opens the same follow-up screen.
-                            returnMessgae = AddGoodsList(context);
+                            returnMessgae = AddGoodsList(context, null);
                             if (returnMessgae != "")
                             {
                                 ((Activity)context).RunOnUiThread(delegate {

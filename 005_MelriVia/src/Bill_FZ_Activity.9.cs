@@ -324,7 +324,7 @@ namespace MelriVia
 				// the user, so the method never throws to its caller.
 				try
 				{
-					User_ChangeClass.Bill_New_After_Judge(this, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList);
+					User_ChangeClass.Bill_New_After_Judge(this, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList, false);
 				}
 				catch (Exception ex)
 				{

@@ -75,5 +75,12 @@ namespace MelriVia
         {
             OpenBillSelect(sender, e);
         }
+
+        /// <summary>A step of the barcode look-up failed (.19.cs): the user is told which step and
+        /// which scanned text.</summary>
+        private void UI_RunExcep(string Step, string Value)
+        {
+            Global_Variables.FunctionSet.MessgeError(this, null, Step + "失败：" + Value, "", BillName ?? "", true);
+        }
     }
 }

@@ -364,7 +364,7 @@ namespace MelriVia
                                     // When scanner mode is checked, stock is re-read only if the
                                     // bill's rule allows it. Stock comes from the header warehouse
                                     // only when the line has no warehouse control.
-                                    if (!Check_Barcode.Checked || User_ChangeClass.IsReadStockNum(BillName))//选中扫描枪时，由规则判断是否重新读取库存
+                                    if (!Check_Barcode.Checked || User_ChangeClass.IsReadStockNum(BillName, true))//选中扫描枪时，由规则判断是否重新读取库存
                                     {
                                         if (Ctrl_D_Stock == null && Ctrl_Bill_Stock != null) //只有表身没选择仓库，自动从表头带出库存数量
                                         {

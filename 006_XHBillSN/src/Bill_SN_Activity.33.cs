@@ -342,7 +342,7 @@ namespace XH_Bill_SN
                                 if (_ctrl.ComBoxDataTable == null)
                                 {
                                     // SelectRow is passed here after its table was disposed above.
-                                    string _SQL_Text = XH_Bill.User_ChangeClass.Bill_Select_Before_Judge(this, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList, ref _ctrl, _ctrl.Ctrl_DataRow["TableNameAlias"].ToString(), SelectRow: SelectRow);
+                                    string _SQL_Text = XH_Bill.User_ChangeClass.Bill_Select_Before_Judge(this, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList, ref _ctrl, _ctrl.Ctrl_DataRow["TableNameAlias"].ToString(), false, SelectRow: SelectRow);
                                     _ctrl.ComBoxDataTable = FentaRix.Global_Variables.FunctionSet.ExecuteFill(this, _SQL_Text);
                                     if (_ctrl.ColumnType == "BTStore" && FentaRix.Global_Variables.CommonVariable.Store_Jurisdiction.Count > 0)
                                     {

@@ -97,7 +97,7 @@ namespace XH_Bill_SN
                 try
                 {
                     //单据保存前预先处理人与本地不一致的情况
-                    User_ChangeClass.Change_MTable_Before(context, ref sqlcmd, BillName, M_TableName, Bill_TypeID, M_Main_ID, M_DataTable);
+                    User_ChangeClass.Change_MTable_Before(context, ref sqlcmd, BillName, M_TableName, Bill_TypeID, M_Main_ID, M_DataTable, null);
 
                     #region =====保存主表=====
                     string M_IdString = $"Update {M_TableName} Set ";
