@@ -73,7 +73,7 @@ namespace XH_Bill_SN
 
                     Image_ImageView.Tag = "";
                     Image_ImageView.SetScaleType(ImageView.ScaleType.FitCenter);
-                    Image_ImageView.Click += Image_ImageView_Click;
+                    Image_ImageView.Click += ShowGoodsImage;
                 }
 
                 List<string> Row = new List<string>();

@@ -159,7 +159,7 @@ namespace XH_Bill_SN
 				gTuscHQBUd = User_ChangeClass.Check_Get_Relation_Column_List_M ( BillName ) ;
 
 				Bill_Btn_Select.Click += OpenBillSelector ;
-				Bill_Btn_New.Click += ExecutionBillNew_Click ;
+				Bill_Btn_New.Click += SelectSourceBill ;
 				Bill_Btn_Save.Click += CheckAndSaveBill ;
 
 				EText_Barcode = FindViewById<EditText> ( Resource.Id.BillCheck_D_BarCode ) ;
