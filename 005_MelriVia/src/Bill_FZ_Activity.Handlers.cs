@@ -82,5 +82,11 @@ namespace MelriVia
         {
             Global_Variables.FunctionSet.MessgeError(this, null, Step + "失败：" + Value, "", BillName ?? "", true);
         }
+
+        /// <summary>What SaleRowCursor (.42.cs) points into: the sale upload of Save_Sale (.43.cs),
+        /// whose rows it walks by RowIndex. No member of it is read.</summary>
+        private sealed class SaleState
+        {
+        }
     }
 }
