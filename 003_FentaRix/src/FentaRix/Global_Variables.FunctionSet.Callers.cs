@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Threading;
 using Android.App;
 using Android.Content;
@@ -62,6 +63,22 @@ namespace FentaRix
             public static string GetStringXML(Context context, int ResID)
             {
                 return context.GetString(ResID);
+            }
+
+            /// <summary>
+            /// 执行 SQL（即 ExecuteFill：PDA 上走本机 SQLite，否则走 SQL Server）
+            /// </summary>
+            public static DataTable ExecuteSql(Context context, string SqlStr, object IsPDA)
+            {
+                return ExecuteFill(context, SqlStr, IsPDA);
+            }
+
+            /// <summary>
+            /// 设定画面语言（即 PubFunction.Set_Language，在 base.OnCreate 之前调用）
+            /// </summary>
+            public static void MakeLanguage(Activity activity)
+            {
+                PubFunction.Set_Language(activity);
             }
 
             /// <summary>

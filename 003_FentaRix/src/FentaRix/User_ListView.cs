@@ -15,7 +15,7 @@ namespace FentaRix
     /// List meant to sit inside a ScrollView; while a touch is on a list taller than its viewport,
     /// it stops the parent ScrollView from taking over the scroll.
     /// </summary>
-    public class User_ListView : ListView
+    public partial class User_ListView : ListView
     {
         public ScrollView ParentScroll { get; set; } = null;
         public string GoodsID_ColumnName;
