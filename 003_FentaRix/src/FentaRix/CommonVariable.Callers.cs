@@ -89,9 +89,13 @@ public partial class Global_Variables
 		public static string Print_PC_PrintNumberList = "";
 
 		/// <summary>
-		/// 打印份数
+		/// 打印份数（即 Struct_Print_Data.Print_Number 打印联数）
 		/// </summary>
-		public static int PrintAmount = 1;
+		public static int PrintAmount
+		{
+			get { return Global_Variables.Struct_Print_Data.Print_Number; }
+			set { Global_Variables.Struct_Print_Data.Print_Number = value; }
+		}
 
 		public static bool Is_DataGridView;
 
