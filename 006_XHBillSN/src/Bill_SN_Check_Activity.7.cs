@@ -8,6 +8,7 @@ using Android.Views;
 using Android.Widget;
 using Android.OS;
 
+using FentaRix;
 using static FentaRix.Global_Variables;
 using Licensing.Core;
 
