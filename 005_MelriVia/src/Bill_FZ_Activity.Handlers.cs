@@ -88,5 +88,11 @@ namespace MelriVia
         private sealed class SaleState
         {
         }
+
+        /// <summary>Posted before each sales-record line is copied (.33.cs). The sibling copy of
+        /// this loop (004 Bill_Activity.33.cs) posts an empty action at the same place.</summary>
+        private void Set_IsEdit_Value(bool IsEdit)
+        {
+        }
     }
 }

@@ -13,7 +13,6 @@ using Android.Widget;
 using Android.Views.Animations;
 using Android.Views.InputMethods;
 using Android.Database;
-using Android.Database.SQLite;
 using Android.Provider;
 using Android.Text;
 using Android.Text.Style;
