@@ -37,7 +37,7 @@ namespace MelriVia
 
 			try
 			{
-				XHApplication _Ctrl;
+				FentaRix.Struct_Class.CtrlMessage _Ctrl;
 				EditText ClickedText = (EditText)sender;
 				int KeyID;
 				KeyID = Convert.ToInt16(ClickedText.Tag);

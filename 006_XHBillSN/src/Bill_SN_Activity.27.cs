@@ -39,7 +39,7 @@ namespace XH_Bill_SN
                 InputMethodManager inputMgr = (InputMethodManager)this.GetSystemService(Activity.InputMethodService);
                 inputMgr.HideSoftInputFromWindow(editText1.WindowToken, HideSoftInputFlags.None);
                 inputMgr.Dispose();
-                BillCtrl _Ctrl;
+                FentaRix.Struct_Class.CtrlMessage _Ctrl;
                 if (i >= 0)
                 {
                     _Ctrl = M_CtrlList[i];
