@@ -233,7 +233,7 @@ namespace XH_Bill_SN
                     {
                         RunOnUiThread(() =>
                       {
-                          ((BaseProgressDialog)this.Dialog).Refresh((i * 100) / DTable.Rows.Count, "正在新建[" + (i + 1) + "]行");
+                          progressDialog.SetMessage("正在新建[" + (i + 1) + "]行");
                       });
 
                         // Parameters are cleared for each detail row because the command still
@@ -487,7 +487,7 @@ namespace XH_Bill_SN
                         {
                             if (IsShowMessage)
                             {
-                                CommonVariable.ShowMessageDialog("绣II", "新滔崧_", StrLib.Title_SuccessIcon);
+                                Toast.MakeText(this, "单据保存成功!", ToastLength.Short).Show();
                             }
                         });
                     }
@@ -536,7 +536,7 @@ namespace XH_Bill_SN
                 {
                     RunOnUiThread(AutoUpdateBills);
 
-                    RunOnUiThread(() => CommonVariable.ShowMessageDialog(ex.Message + StrLib.PublishLog, "新滔崧恃常", StrLib.Title_ErrorIcon));
+                    RunOnUiThread(() => FunctionSet.MessgeError(this, ex, "", "", BillName ?? "", true));
                 }
             }
             catch (Exception ex)
@@ -545,7 +545,7 @@ namespace XH_Bill_SN
 
                 RunOnUiThread(() =>
                 {
-                    CommonVariable.ShowMessageDialog(ex.Message + StrLib.PublishLog, "新滔崧恃常", StrLib.Title_ErrorIcon);
+                    FunctionSet.MessgeError(this, ex, "", "", BillName ?? "", true);
                 });
             }
         }

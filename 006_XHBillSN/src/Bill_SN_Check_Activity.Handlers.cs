@@ -66,5 +66,15 @@ namespace XH_Bill_SN
         {
             Global_Variables.FunctionSet.MessgeError(this, null, "暂时未实现此功能", "", "", true);
         }
+
+        /// <summary>Posted just before the saved bill is uploaded (.15.cs). The sibling copy of this
+        /// save (004 Bill_Activity.12.cs) says "已完成..." in the wait dialog at the same point.</summary>
+        private void PrepareUpload()
+        {
+            if (progressDialog != null)
+            {
+                progressDialog.SetMessage("已完成...");
+            }
+        }
     }
 }
