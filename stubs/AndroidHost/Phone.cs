@@ -173,9 +173,16 @@ namespace AndroidHost
             lock (idNames)
             {
                 if (!idNames.TryGetValue(id, out var name))
-                    idNames[id] = name = LayoutInflater.ResourceName("Id", id) ?? "#" + id;
+                    idNames[id] = name = LayoutInflater.ResourceName("Id", id) ?? PlatformIdName(id) ?? id.ToString(CultureInfo.InvariantCulture);
                 return name;
             }
+        }
+
+        /// <summary>An id of Android's own (Android.Resource.Id), as "android:name".</summary>
+        static string PlatformIdName(int id)
+        {
+            var field = typeof(Android.Resource.Id).GetFields(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(f => f.FieldType == typeof(int) && (int)f.GetValue(null) == id);
+            return field == null ? null : "android:" + field.Name;
         }
 
         static void PrintViews(StringBuilder sb, View view, string indent)
