@@ -204,7 +204,7 @@ namespace AndroidHost
                     if (row == null || row.Visibility == ViewStates.Gone) continue;
                     var texts = new List<string>();
                     RowTexts(row, texts);
-                    sb.Append(indent).Append("  row ").Append(i).Append(": ").AppendLine(string.Join(" | ", texts));
+                    sb.Append(indent).Append("  row ").Append(i).Append(": ").AppendLine(string.Join(" | ", texts).Replace("\r", "").Replace("\n", "\\n"));
                 }
                 return;
             }
