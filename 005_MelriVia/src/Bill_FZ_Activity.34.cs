@@ -143,7 +143,7 @@ namespace MelriVia
                     }
                     // Passed by ref, so this call may replace the header table, the line table or
                     // the control lists. The code below uses whatever it leaves behind.
-                    XH_Bill.User_ChangeClass.Set_Select_M_Table(this, false, BillName, ref M_DataTable, ref D_DataTable, ref M_CtrlList, ref D_CtrlList);
+                    XH_Bill.User_ChangeClass.Set_Select_M_Table(this, false, BillName, ref M_DataTable, ref D_DataTable, ref M_CtrlList, ref D_CtrlList, false);
                 }
 
 

@@ -96,7 +96,7 @@ namespace XH_Bill_SN
                                                 // 没有数据源
                                                 if (ctrlmessage.ComBoxDataTable == null) {
                                                     // 查询获取数据源
-                                                    string Sql = User_ChangeClass.Bill_Select_Before_Judge(context, this.BillName, this.Bill_TypeID, ref this.M_CtrlList, ref this.D_CtrlList, ref ctrlmessage, ctrlmessage.Ctrl_DataRow["F_SourceList"].ToString());
+                                                    string Sql = User_ChangeClass.Bill_Select_Before_Judge(context, this.BillName, this.Bill_TypeID, ref this.M_CtrlList, ref this.D_CtrlList, ref ctrlmessage, ctrlmessage.Ctrl_DataRow["F_SourceList"].ToString(), false);
                                                     // The source is queried only when the entry has no
                                                     // data table yet.
                                                     ctrlmessage.ComBoxDataTable = FunctionSet.ExecuteFill(null, Sql);

@@ -45,7 +45,7 @@ namespace XH_Bill_SN
                     string sqlmian = "";
                     // A custom select statement may be supplied for this bill; null or empty falls
                     // back to the SelectSql of the header definition row.
-                    string sql = User_ChangeClass.Bill_Select_SqlStr(_task.context, false, BillName, "", M_SqlRow["SelectSql"].ToString().Trim(), "", true, null, ref sqlmian);
+                    string sql = User_ChangeClass.Bill_Select_SqlStr(_task.context, false, BillName, "", M_SqlRow["SelectSql"].ToString().Trim(), "", true, null, ref sqlmian, true);
                     if (sql == null)
                         sql = "";
                     if (sql == "")
