@@ -490,7 +490,7 @@ namespace XH_Bill_SN
                     {
                         // The local backup is keyed by PDA_RowNum, and backup failures are ignored
                         // so they never block adding the line.
-                        Global_Variables.FunctionSet.Temporary_Sqlite_Check_Save(this, D_TableName_CE, Convert.ToInt32(AddRow[Global_Variables.CommonVariable.PDA_RowNum]), AddRow);
+                        Global_Variables.FunctionSet.Temporary_Sqlite_Check_Save(this, D_TableName_CE, Convert.ToInt32(AddRow[Global_Variables.CommonVariable.PDA_RowNum]), AddRow, "_BackUp_Check");
                     }
                 }
                 catch { }
@@ -508,12 +508,12 @@ namespace XH_Bill_SN
                             //保存到数据库中
                             Global_Variables.FunctionSet.Temporary_Sqlite_Check_Delete(this,
                                                                                        D_TableName_CE, 
-                                                                                       Convert.ToInt32(Old_GoodsRow[Global_Variables.CommonVariable.PDA_RowNum]));
+                                                                                       Convert.ToInt32(Old_GoodsRow[Global_Variables.CommonVariable.PDA_RowNum]), "_BackUp_Check");
 
                             Global_Variables.FunctionSet.Temporary_Sqlite_Check_Save(this, 
                                                                                      D_TableName_CE, 
                                                                                      Convert.ToInt32(Old_GoodsRow[Global_Variables.CommonVariable.PDA_RowNum]), 
-                                                                                     Old_GoodsRow);
+                                                                                     Old_GoodsRow, "_BackUp_Check");
                         }
                     }
                     catch { }
