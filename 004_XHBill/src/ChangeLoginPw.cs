@@ -9,6 +9,7 @@ using Xamarin;
 using Java;
 using Android.Views;
 using Android.Views.InputMethods;
+using Com.Umeng.Analytics;
 using Android.Text.Method;
 
 using static FentaRix.Global_Variables;

@@ -21,7 +21,7 @@ using FentaRix;
 using CommonVariable = FentaRix.Global_Variables.CommonVariable;
 using FunctionSet = FentaRix.Global_Variables.FunctionSet;
 using DataBaseConnection = FentaRix.Global_Variables.DataBaseConnection;
-using Struct_SqlMessage = FentaRix.Global_Variables.Struct_SqlMessage;
+using static FentaRix.Global_Variables;
 namespace XH_Bill
 {
     [Activity(Label = "离线数据下载", Icon = "@drawable/DataUpDown")]

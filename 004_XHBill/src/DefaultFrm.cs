@@ -257,9 +257,9 @@ namespace XH_Bill
                     Tri.TextSize = FunctionSet.TextSize_PX_TO_DB(Tri.TextSize) + CommonVariable.System_TextSize;
 
                     User_Dialog ShowList = new User_Dialog(this, Resource.Style.MyDialog);
-                    ShowList.SetTitle(Resources.UI_User.Dialog_PartnersSelect_Title);
+                    ShowList.SetTitle(XH_Bill.Resources.UI_User.Dialog_PartnersSelect_Title);
                     ShowList.SetMessageView(view);
-                    ShowList.SetButton1(Resources.System.DialogButton_Back, delegate
+                    ShowList.SetButton1(XH_Bill.Resources.System.DialogButton_Back, delegate
                     {
                         supplier.Text = "";
                         supplier.Tag = "";
@@ -315,7 +315,7 @@ namespace XH_Bill
                                 if (SupplierDT.Rows.Count == 0)
                                 {
                                     ListView.Adapter = null;
-                                    Toast.MakeText(this, Resources.UI_User.Message_NoFind, ToastLength.Short).Show();
+                                    Toast.MakeText(this, XH_Bill.Resources.UI_User.Message_NoFind, ToastLength.Short).Show();
                                 }
                             }
 
@@ -360,9 +360,9 @@ namespace XH_Bill
                     Tri.TextSize = FunctionSet.TextSize_PX_TO_DB(Tri.TextSize) + CommonVariable.System_TextSize;
 
                     User_Dialog ShowList = new User_Dialog(this, Resource.Style.MyDialog);
-                    ShowList.SetTitle(Resources.System.My_Customer);
+                    ShowList.SetTitle(XH_Bill.Resources.System.My_Customer);
                     ShowList.SetMessageView(view);
-                    ShowList.SetButton1(Resources.System.DialogButton_Back, delegate
+                    ShowList.SetButton1(XH_Bill.Resources.System.DialogButton_Back, delegate
                     {
                         client.Text = "";
                         client.Tag = "";
@@ -410,7 +410,7 @@ namespace XH_Bill
                                 if (ClientDT.Rows.Count == 0)
                                 {
                                     ListView.Adapter = null;
-                                    Toast.MakeText(this, Resources.UI_User.Message_NoFind, ToastLength.Short).Show();
+                                    Toast.MakeText(this, XH_Bill.Resources.UI_User.Message_NoFind, ToastLength.Short).Show();
                                 }
                             }
 
@@ -456,10 +456,10 @@ namespace XH_Bill
                             return;
                         }
                         User_Dialog ShowList = new User_Dialog(this, Resource.Style.MyDialog);
-                        ShowList.SetTitle(Resources.System.My_Employee);
+                        ShowList.SetTitle(XH_Bill.Resources.System.My_Employee);
                         ShowList.SetListView_CheckBox(salesmanArray, salesman_ListSelected);
-                        ShowList.SetButton1(Resources.System.DialogButton_OK, delegate {});
-                        ShowList.SetButton2(Resources.System.DialogButton_Back, delegate
+                        ShowList.SetButton1(XH_Bill.Resources.System.DialogButton_OK, delegate {});
+                        ShowList.SetButton2(XH_Bill.Resources.System.DialogButton_Back, delegate
                         {
                             salesman.Text = "";
                             salesman.Tag = "";
@@ -542,11 +542,11 @@ namespace XH_Bill
                             return;
                         }
                         User_Dialog ShowList = new User_Dialog(this, Resource.Style.MyDialog);
-                        ShowList.SetTitle(Resources.UI_User.Basedata_Store);
+                        ShowList.SetTitle(XH_Bill.Resources.UI_User.Basedata_Store);
                         ShowList.SetListView_CheckBox(storeArray, store_ListSelected);
 
-                        ShowList.SetButton1(Resources.System.DialogButton_OK, delegate {});
-                        ShowList.SetButton2(Resources.System.DialogButton_Back, delegate
+                        ShowList.SetButton1(XH_Bill.Resources.System.DialogButton_OK, delegate {});
+                        ShowList.SetButton2(XH_Bill.Resources.System.DialogButton_Back, delegate
                         {
                             store.Text = "";
                             store.Tag = "";
@@ -581,7 +581,7 @@ namespace XH_Bill
                     imm.HideSoftInputFromWindow(cursor.WindowToken, HideSoftInputFlags.None);
                     imm.Dispose();
                     User_Dialog ShowList = new User_Dialog(this, Resource.Style.MyDialog);
-                    ShowList.SetTitle(Resources.System.My_Cursor);
+                    ShowList.SetTitle(XH_Bill.Resources.System.My_Cursor);
                     ShowList.SetListView_CheckBox(cursorArray, cursor_ListSelected);
                     ShowList.Show();
                     #endregion
@@ -589,7 +589,7 @@ namespace XH_Bill
 
                 Edit_DataGridType.SetCursorVisible(false);
                 Edit_DataGridType.InputType = Android.Text.InputTypes.Null;      //禁止输入
-                tempstring_DataGrid = new string[] { Resources.System.ListView_Str, Resources.System.DataGridView_Str };
+                tempstring_DataGrid = new string[] { XH_Bill.Resources.System.ListView_Str, XH_Bill.Resources.System.DataGridView_Str };
                 Edit_DataGridType.Click += delegate
                 {
                     #region 关闭软件盘
@@ -602,7 +602,7 @@ namespace XH_Bill
 
                     #region 实例化构件
                     User_Dialog ShowList = new User_Dialog(this, Resource.Style.MyDialog);
-                    ShowList.SetTitle(Resources.System.Title_DataGridView_Type);
+                    ShowList.SetTitle(XH_Bill.Resources.System.Title_DataGridView_Type);
                     ShowList.SetListView_CheckBox(tempstring_DataGrid, Edit_DataGridType_ListSelected);
                     ShowList.Show();
 
@@ -731,7 +731,7 @@ namespace XH_Bill
                                             User_Dialog ShowList = new User_Dialog(this, Resource.Style.MyDialog);
                                             ShowList.SetTitle("选择" + LabText + "格式");
                                             ShowList.SetMessageView(view);
-                                            ShowList.SetButton1(Resources.System.DialogButton_Back, delegate
+                                            ShowList.SetButton1(XH_Bill.Resources.System.DialogButton_Back, delegate
                                             {
                                                 default_Other_obj_Edit_Other.Text = "";
                                             });
@@ -780,7 +780,7 @@ namespace XH_Bill
                                                             if (dt.Rows.Count == 0)
                                                             {
                                                                 ListView.Adapter = null;
-                                                                Toast.MakeText(this, Resources.UI_User.Message_NoFind, ToastLength.Short).Show();
+                                                                Toast.MakeText(this, XH_Bill.Resources.UI_User.Message_NoFind, ToastLength.Short).Show();
                                                             }
                                                         }
 
@@ -855,8 +855,8 @@ namespace XH_Bill
                                                         }
                                                     });
 
-                                                    ShowList.SetButton1(Resources.System.DialogButton_OK, delegate {});
-                                                    ShowList.SetButton2(Resources.System.DialogButton_Back, delegate
+                                                    ShowList.SetButton1(XH_Bill.Resources.System.DialogButton_OK, delegate {});
+                                                    ShowList.SetButton2(XH_Bill.Resources.System.DialogButton_Back, delegate
                                                     {
                                                         default_Other_obj_Edit_Other.Text = "";
                                                     });
@@ -1153,7 +1153,7 @@ namespace XH_Bill
             catch (Exception ex)
             {
 
-                FunctionSet.MessgeError(this, ex, "", Resources.System.MessageError_DefaultErrorInto,"");
+                FunctionSet.MessgeError(this, ex, "", XH_Bill.Resources.System.MessageError_DefaultErrorInto,"");
             }
             #endregion
 
@@ -1188,12 +1188,12 @@ namespace XH_Bill
                     ESize.Text = "1";
                 }
                 SaveDefaultData();
-                FunctionSet.MessgeError(this, null, Resources.System.MessageEror_SettingSave, "");
+                FunctionSet.MessgeError(this, null, XH_Bill.Resources.System.MessageEror_SettingSave, "");
             }
             catch (Exception ex)
             {
 
-                FunctionSet.MessgeError(this, ex, "", Resources.System.MessageError_SampleDefaultSave, Resources.UI_User.Toast_Text_Save);
+                FunctionSet.MessgeError(this, ex, "", XH_Bill.Resources.System.MessageError_SampleDefaultSave, XH_Bill.Resources.UI_User.Toast_Text_Save);
             }
         }
 
@@ -1221,7 +1221,7 @@ namespace XH_Bill
                 // btnSave_Click.
                 if (ChBox_AutoBIll.Checked && Edit_AutoBIll.Text.Trim() != "" && Convert.ToInt32(Edit_AutoBIll.Text.Trim()) < 5)//每次操作后保存时间不能小于5
                 {
-                    FunctionSet.MessgeError(this, null, Resources.System.MessageEror_AutoBIllSave, "");
+                    FunctionSet.MessgeError(this, null, XH_Bill.Resources.System.MessageEror_AutoBIllSave, "");
                     return;
                 }
 
@@ -1519,7 +1519,7 @@ namespace XH_Bill
 
                 // The bill list style takes effect at once through the global flag, even before
                 // the settings are saved.
-                if (Edit_DataGridType.Text == Resources.System.DataGridView_Str)
+                if (Edit_DataGridType.Text == XH_Bill.Resources.System.DataGridView_Str)
                 {
                     FentaRix.Global_Variables.Is_DataGridView = true;
                 }
@@ -1568,7 +1568,7 @@ namespace XH_Bill
                 imm.HideSoftInputFromWindow(local.WindowToken, HideSoftInputFlags.None);
                 imm.Dispose();
                 User_Dialog ShowList = new User_Dialog(this, Resource.Style.MyDialog);
-                ShowList.SetTitle(Resources.System.My_DateFormat);
+                ShowList.SetTitle(XH_Bill.Resources.System.My_DateFormat);
                 ShowList.SetListView_CheckBox(S_Size, S_Size_ListSelected);
 
                 ShowList.Show();
@@ -1610,7 +1610,7 @@ namespace XH_Bill
                 // The first, empty choice lets the user clear the sales-record setting.
                 string[] Strs = { "", "是", "否" };
                 User_Dialog ShowList = new User_Dialog(this, Resource.Style.MyDialog);
-                ShowList.SetTitle(Resources.System.Title_Sa_Record);
+                ShowList.SetTitle(XH_Bill.Resources.System.Title_Sa_Record);
                 ShowList.SetTitleSize(25);
                 ShowList.SetListView_CheckBox(Strs, delegate(object sender1, AdapterView.ItemClickEventArgs e1)
                 {

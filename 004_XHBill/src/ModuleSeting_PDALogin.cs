@@ -11,6 +11,7 @@ using Android.Widget;
 using static FentaRix.Global_Variables;
 using FentaRix;
 using System.Data;
+using Com.Umeng.Analytics;
 
 
 namespace XH_Bill

@@ -15,8 +15,10 @@ using FentaRix;
 using static FentaRix.Global_Variables;
 using static FentaRix.Struct_Class;
 using XH_Bill;
+#if MISSING_CLASS // no file defines XH_Bill.Bill_Class or XH_Bill.Do_Function, and no member of this file needs them
 using static XH_Bill.Bill_Class;
 using static XH_Bill.Do_Function;
+#endif
 
 /// <summary>
 /// 用户自定义
