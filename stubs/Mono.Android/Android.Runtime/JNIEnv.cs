@@ -4,16 +4,22 @@ using System;
 
 namespace Android.Runtime
 {
+    /// <summary>A JNI argument: a plain value, or the handle of a Java object (none here).</summary>
     public partial struct JValue
     {
-        readonly object value;
-        public JValue(IJavaObject value) { this.value = value; }
+        readonly long value;
+        public JValue(IJavaObject value) { this.value = value == null ? 0 : (long)value.Handle; }
         public JValue(int value) { this.value = value; }
-        public JValue(bool value) { this.value = value; }
+        public JValue(bool value) { this.value = value ? 1 : 0; }
         public JValue(long value) { this.value = value; }
-        public JValue(float value) { this.value = value; }
-        public JValue(double value) { this.value = value; }
-        public JValue(IntPtr value) { this.value = value; }
+        public JValue(float value) { this.value = BitConverter.SingleToInt32Bits(value); }
+        public JValue(double value) { this.value = BitConverter.DoubleToInt64Bits(value); }
+        public JValue(IntPtr value) { this.value = (long)value; }
+    }
+
+    public static partial class JNINativeWrapper
+    {
+        public static Delegate CreateDelegate(Delegate dlg) => dlg;
     }
 
     public static partial class JNIEnv
