@@ -485,7 +485,7 @@ namespace MelriVia
                             User_WarehouseDialog.SetTitle(Language_Class.Get_Language_Text("设置"));
                             User_WarehouseDialog.SetTitleSize(20);
 
-                            var User_layout = (LinearLayout)CSS.Layout.Inflate(this, Resource.Layout.CSS_Input_Login_Dialog, null);
+                            var User_layout = (LinearLayout)View.Inflate(this, Resource.Layout.CSS_Input_Login_Dialog, null);
 
                             TextView User_title = User_layout.FindViewById<TextView>(Resource.Id.User_Dialog_Title);
                             Button User_clewBtn = User_layout.FindViewById<Button>(Resource.Id.User_Dialog_ClewBtn);

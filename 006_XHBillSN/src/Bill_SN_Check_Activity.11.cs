@@ -221,7 +221,7 @@ namespace XH_Bill_SN
                 // Set again here because the clear steps above run between the first assignment
                 // and the row load.
                 AllowNoSource = true;
-                Change_GoosDetail_Load(LVItemRow);
+                Change_Fill_D_Ctrl_Template_1(LVItemRow);
 
                 if (billCheckHandler != null)
                     billCheckHandler.Change_GoosDetail_CtrlIsEdit(this, BillName, ref D_CtrlList, SelectRow, LVItemRow);

@@ -621,7 +621,7 @@ namespace XH_Bill_SN
                          // The progress prompt is shown before the send call, so the user sees it
                          // while the send is running.
                          PromptShows("正在处理，请稍后!");
-                         Bill_Send_FK_QuickButtonClick_Send();
+                         CheckAndSaveBill(sender1, e1);
                      });
                     Pay_FK_Dialog.SetButton2("取消", (sender1, e1) =>
                     {
