@@ -106,7 +106,7 @@ namespace MelriVia
                 button_Back.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
                 button_Back.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 button_Back.LayoutParameters.Height = Ctrl_Height;
-                button_Back.Click += Button_Back_Click;
+                button_Back.Click += Item_AddBill_Click;
                 LinearLayout linearLayout_Option_Line2 = new LinearLayout(this);
                 detailLayout.AddView(linearLayout_Option_Line2);
                 linearLayout_Option_Line2.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
