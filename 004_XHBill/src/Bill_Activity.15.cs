@@ -16,8 +16,12 @@ using Android.Webkit;
 using Android.Widget;
 using static FentaRix.Global_Variables;
 using System.Data;
+#if MISSING_NAMESPACE // no such library in the project; nothing in this file uses it
 using Square.Picasso;
+#endif
+#if MISSING_NAMESPACE // no such library in the project; nothing in this file uses it
 using AO.Pictures;
+#endif
 using System.Drawing;
 using Android.Graphics.Drawables.Shapes;
 using FentaRix;
@@ -30,7 +34,9 @@ using Android.Widget.Adapters;
 using Javax.Xml.Parsers;
 using System.Security.Cryptography;
 using static FentaRix.Struct_Class;
+#if MISSING_NAMESPACE // Java.Io is no namespace (Java.IO is); nothing in this file uses it
 using Java.Io;
+#endif
 using static Android.Provider.DocumentsContract;
 using static Android.Content.ClipData;
 using static Android.Icu.Text.CaseMap;

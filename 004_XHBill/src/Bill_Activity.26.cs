@@ -19,7 +19,9 @@ using Android.Provider;
 using Android.Graphics.Drawables;
 using Android.Bluetooth;
 using Android.Net;
+#if MISSING_NAMESPACE // no such library in the project; nothing in this file uses it
 using Badge = Com.Readystatesoftware.Viewbadger.BadgeView;
+#endif
 using Java.IO;
 using Android.Database;
 using Android.Webkit;

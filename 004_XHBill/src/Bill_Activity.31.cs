@@ -12,7 +12,9 @@ using Android.Graphics;
 using static FentaRix.Global_Variables;
 using System.Runtime.CompilerServices;
 using System.Data.SqlClient;
+#if MISSING_NAMESPACE // no such library in the project; nothing in this file uses it
 using Database.OleDb;
+#endif
 using System.Security.Cryptography;
 using Android;
 using Android.Support.V4.App;

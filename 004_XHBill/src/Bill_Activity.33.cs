@@ -25,7 +25,9 @@ using System.IO.Ports;
 //******************自定义*******************
 using FentaRix;
 using static FentaRix.Global_Variables;
+#if MISSING_NAMESPACE // no such library in the project; nothing in this file uses it
 using com.android.view;
+#endif
 using static System.Net.WebRequestMethods;
 using static FentaRix.Struct_Class;
 using XH_Bill;

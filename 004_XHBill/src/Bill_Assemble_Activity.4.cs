@@ -20,7 +20,9 @@ using Android.Support.V4.Widget;
 
 using FentaRix;
 using static FentaRix.Global_Variables;
+#if MISSING_NAMESPACE // no such library in the project; nothing in this file uses it
 using Com.Nineoldandroids.View;
+#endif
 
 namespace XH_Bill
 {

@@ -8,7 +8,9 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using FentaRix;
+#if MISSING_NAMESPACE // no such library in the project; nothing in this file uses it
 using Xamarin.Android.JavaBadgeView;
+#endif
 using Android.Graphics;
 using static FentaRix.Global_Variables;
 

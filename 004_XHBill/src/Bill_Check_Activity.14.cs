@@ -12,7 +12,9 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using System.Runtime.CompilerServices;
+#if MISSING_NAMESPACE // no such library in the project; nothing in this file uses it
 using Com.Xh.Jbv;
+#endif
 using static FentaRix.Global_Variables.FunctionSet;
 using Object = System.Object;
 using static FentaRix.Global_Variables.CommonVariable;

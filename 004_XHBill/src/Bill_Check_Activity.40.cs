@@ -28,7 +28,9 @@ using static FentaRix.Global_Variables;
 using static FentaRix.Struct_Class;
 
 using Resource = FentaRix.Resource;
+#if MISSING_NAMESPACE // no such library in the project; nothing in this file uses it
 using MD5 = FentaRix.BaseMath.MD5;
+#endif
 using Android.Webkit;
 using System.Data.Common;
 

@@ -17,7 +17,9 @@ using Android.Runtime;
 using Mono.Data.Sqlite;
 using Android.Speech;
 using Java.Math;
+#if MISSING_NAMESPACE // no such library in the project; nothing in this file uses it
 using Com.Kj.Support.Jbadgeview;
+#endif
 using System.Runtime.CompilerServices;
 using Android.Content.PM;
 
