@@ -578,7 +578,7 @@ namespace XH_Bill
 		/// These permission flags are static, so every instance of the screen shares them. The
 		/// values here are the defaults until something else assigns them.
 		/// </summary>
-		protected class User_Privilege
+		protected partial class User_Privilege
 		{
 			[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			public User_Privilege()

@@ -1,0 +1,64 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using FentaRix;
+
+namespace XH_Bill
+{
+    // Members of Bill_Check_Activity that its halves use under names no file declares (helper p004c).
+    public partial class Bill_Check_Activity : Activity
+    {
+        protected partial class User_Privilege
+        {
+            /// <summary>The unit id of the goods row just picked (Bill_Check_Activity.17.cs), kept for the save.</summary>
+            public static string Save_TempUnitID = "";
+        }
+
+        /// <summary>What ErrorDisplay (Bill_Check_Activity.40.cs) reports for: the screen and the context its box shows on.</summary>
+        private sealed class cr
+        {
+            public Bill_Check_Activity abn;
+            public Context context;
+        }
+
+        /// <summary>The state dh (Bill_Check_Activity.40.cs) carries; nothing reads it.</summary>
+        private sealed class di
+        {
+        }
+
+        /// <summary>Loading state of the header data (SaveCancel clears it when it ends).</summary>
+        private sealed class LoadState
+        {
+            public bool IsLoading;
+        }
+
+        private readonly LoadState M_LoadDataRead = new LoadState();
+
+        /// <summary>The message helper Bill_Check_Activity.17.cs calls: a message box with a title.</summary>
+        private static class Comm
+        {
+            public static void ShowMessage(Context context, string message, string title)
+            {
+                Global_Variables.FunctionSet.MessageBox(context, message, title);
+            }
+        }
+
+        /// <summary>"无引用录单" in the no-shipment-number prompt (Bill_Check_Activity.10.cs): the entry goes on on this
+        /// screen; the dialog closes itself.</summary>
+        private void Button1_Click(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>"返回" in the same prompt: back to the screen; the dialog closes itself.</summary>
+        private void Button2_Click(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>Key listener of the header text fields (Bill_Check_Activity.6.cs): the screen's EditKeyUpEvent.</summary>
+        private bool Text_KeyUpEvent(View v, KeyEvent e)
+        {
+            return EditKeyUpEvent(v, e);
+        }
+    }
+}
