@@ -59,7 +59,7 @@ namespace XH_Bill_SN
                                     // database.
                                     RunOnUiThread(() =>
                                     {
-                                        FunctionSet.Bluetooth_Bill_Print(context, BillName, Bill_XMLID, M_SqlRow, D_SqlRow, D_GoodsID_ColumnName, M_Main_ID, M_ID_ColumnType, M_ID_ColumnName, D_M_ID_ColumnName, PC_Print_BtnText);
+                                        FunctionSet.Bluetooth_Bill_Print(context, BillName, Bill_XMLID, M_DataTable, D_DataTable, D_GoodsID_ColumnName, PC_Print_BtnText);
                                     });
                                 }
                             }
@@ -268,7 +268,7 @@ namespace XH_Bill_SN
                         {
                             // PrintID is passed in the position that carries the button text on
                             // the desktop path.
-                            FunctionSet.Bluetooth_Bill_Print(context, BillName, Bill_XMLID, M_SqlRow, D_SqlRow, D_GoodsID_ColumnName, PrintID);
+                            FunctionSet.Bluetooth_Bill_Print(context, BillName, Bill_XMLID, M_DataTable, D_DataTable, D_GoodsID_ColumnName, PrintID);
                         });
 
                     }

@@ -548,10 +548,10 @@ namespace XH_Bill_SN
 
                         switch (CtrlMessageValue.CtrlType.ToString().Trim())
                         {
-                            case SN_Privilege.Spinner_ControlName:
+                            case string SpinnerType when SpinnerType == SN_Privilege.Spinner_ControlName:
                                 switch (CtrlMessageValue.ColumnType.ToString().Trim())
                                 {
-                                    case SN_Privilege.Spinner_Column_Unit:
+                                    case string UnitType when UnitType == SN_Privilege.Spinner_Column_Unit:
                                         // The unit list is tied to the found goods ID.
                                         SelectRowTable = User_ChangeClass.GoodsUnitList(null, BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString());
                                         SelectRowTable.TableName = ColumnName + FunctionSet.GetQuery("XH_Bill", "Goods_Select", "005");

@@ -185,7 +185,7 @@ namespace XH_Bill_SN
                     // example, scanning "A1" twice adds it once and then closes.
                     KeyEvent_1.KeyUpEvent += new FentaRix.KeyEventHander((v_2, k_2) =>
                     {
-                        if (ReadKeyCodeAction.ReadKeyCode((int)k_2.Event.KeyCode) == 1)
+                        if (ReadKeyCodeAction.ReadKeyCode((int)k_2.KeyCode) == 1)
                         {
                             if (Edit_Sn_BarCode.Text == SN_Barcode || Edit_Sn_BarCode.Text.Trim() == "")
                             {

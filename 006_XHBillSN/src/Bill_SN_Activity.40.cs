@@ -16,7 +16,6 @@ using FentaRix;
 
 using static FentaRix.Global_Variables.FunctionSet;
 using static FentaRix.Global_Variables.CommonVariable;
-using static FentaRix.Global_Variables.CommonStr;
 
 using Licensing.Core;
 

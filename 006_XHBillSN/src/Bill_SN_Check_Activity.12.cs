@@ -376,7 +376,7 @@ namespace XH_Bill_SN
             {
                 // Any failure above ends up here: the error is shown with the document name, and
                 // the controls and data table are not created.
-                FunctionSet.MessgeError(this, ex, "", R.String.Splash_Message4, BillName + "[显示控制信息]时引发异常错误", true);
+                FunctionSet.MessgeError(this, ex, "", GetString(Resource.String.Splash_Message4), BillName + "[显示控制信息]时引发异常错误", true);
             }
         }
     }

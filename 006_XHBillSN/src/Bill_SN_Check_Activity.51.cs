@@ -60,7 +60,7 @@ namespace XH_Bill_SN
             {
                 // Both sides are upper-cased, so "True", "true" and "TRUE" all select the
                 // date-plus-time format.
-                if (ClockOwner.ControlInfo._Ctrl.Ctrl_DataRow[XH_Bill.Bill_Data.Dictionary_ExtField.Bill_DataGrid_Ctrl.IsItemSourceNow_From_BillClass].ToString().ToUpper() == "TRUE".ToUpper())
+                if (ClockOwner.ControlInfo._Ctrl.Ctrl_DataRow["IsLastTime"].ToString().ToUpper() == "TRUE".ToUpper())
                 {
                     // With the flag set, the picked date is joined with the current clock time,
                     // giving the "yyyy-MM-dd HH:mm" pattern.

@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Views.InputMethods;
+using Android.Widget;
+using FentaRix;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+
+namespace XH_Bill_SN
+{
+    /// <summary>
+    /// Members of the SN bill screen that its halves call by name and that no half declares.
+    /// Each does what the sibling copy (004 Bill_Activity, 005 Bill_FZ_Activity) does at the same
+    /// place, or what the caller's names and comments say.
+    /// </summary>
+    public partial class Bill_SN_Activity : Activity
+    {
+        /// <summary>
+        /// The serial-number façade as the goods editor (.8.cs) reaches it ("not set
+        /// SN_ChangeClass"); a member of the class's own type, so the static calls
+        /// SN_ChangeClass.X elsewhere keep binding to the class.
+        /// </summary>
+        protected SN_ChangeClass SN_ChangeClass = new SN_ChangeClass();
+
+        /// <summary>Set when the goods editor (.8.cs) changed a line of the bill.</summary>
+        public bool IsNewBill_InfoChange = false;
+
+        /// <summary>Flags the PC privilege refresh (.14.cs) passes on: 单据翻页 and 欠款收款.</summary>
+        protected bool IsBillUpDown = false;
+        protected bool IsBillOweCollection = false;
+
+        #region 表头按钮（.11.cs）
+        /// <summary>The Enter button of a header pick field runs the given click handler for it.</summary>
+        private void Function_LeftKeyUp(EventHandler Handler, object sender, EventArgs e)
+        {
+            if (Handler != null)
+            {
+                Handler(sender, e);
+            }
+        }
+
+        /// <summary>The Enter button confirms the field: the soft keyboard is hidden, as the
+        /// plain header builder's Enter button does (004 Bill_Activity.10.cs).</summary>
+        private void Button_OnClick(object sender, EventArgs e)
+        {
+            if (Window.PeekDecorView() != null)
+            {
+                ((InputMethodManager)GetSystemService(Context.InputMethodService)).HideSoftInputFromWindow(Window.PeekDecorView().WindowToken, HideSoftInputFlags.None);
+            }
+        }
+        #endregion
+
+        /// <summary>"The scan button replays an Enter key-up through the PDA key monitor" (.17.cs):
+        /// the goods-number field's key listener (HandleEnterKey).</summary>
+        private bool KeyMonitor_KeyUpEvent(View v, KeyEvent e)
+        {
+            return HandleEnterKey(v, e);
+        }
+
+        #region 序列号对话框（.8.cs, .22.cs）
+        /// <summary>The line's quantity was set to its SN count: the grid and totals are redrawn.</summary>
+        private void Refreh_ListViewNumber(int Goods_Index, int Number)
+        {
+            if (NewAdapter != null)
+            {
+                NewAdapter.NotifyDataSetChanged();
+            }
+            SumValue();
+        }
+
+        /// <summary>
+        /// "生成": serial numbers from the start to the end number, each the code followed by the
+        /// number padded to the chosen digit count (1..6), are added to the dialog's list through
+        /// the same checks as a typed list (AddSnItems).
+        /// </summary>
+        private void CreateManageAdd(ListView LView_SN, EditText Edit_Sn_BarCode, EditText Edit_Sn_In_Start, EditText Edit_Sn_In_End, EditText Edit_Sn_In_Code, EditText Edit_Sn_In_CSS)
+        {
+            long StartNo, EndNo;
+            int Digits;
+            if (!long.TryParse(Edit_Sn_In_Start.Text.Trim(), out StartNo) || !long.TryParse(Edit_Sn_In_End.Text.Trim(), out EndNo) || StartNo > EndNo)
+            {
+                FunctionSet.MessgeError(this, null, "请输入正确的起始号和结束号!", "", "", true);
+                return;
+            }
+            if (!int.TryParse(Edit_Sn_In_CSS.Text.Trim(), out Digits))
+            {
+                Digits = 1;
+            }
+            List<string> SN_List = new List<string>();
+            for (long No = StartNo; No <= EndNo; No++)
+            {
+                SN_List.Add(Edit_Sn_In_Code.Text.Trim() + No.ToString().PadLeft(Digits, '0'));
+            }
+            string ErrMsg = "";
+            AddSnItems(this, string.Join(",", SN_List), LView_SN, ref ErrMsg);
+            Edit_Sn_BarCode.Text = "";
+        }
+        #endregion
+
+        #region 长按修改明细（.8.cs）
+        /// <summary>Cancel of the goods editor: the detail fields are cleared and no line is being edited.</summary>
+        private void ResetMac()
+        {
+            Clear_D_CtrlListText_Value();
+            Clear_D_CtrlListText_UI();
+            IsChangeGoodsRowIng = false;
+        }
+
+        /// <summary>The goods lookup button that the editor hid ("不显示商品选择按钮") shows again.</summary>
+        private void ShowMac()
+        {
+            if (lookupButton != null)
+            {
+                lookupButton.Visibility = ViewStates.Visible;
+            }
+        }
+
+        /// <summary>The back-control (BackControls) of the editor must have a value.</summary>
+        private bool ValidateBackControl(ref List<CtrlMessage> CtrlList, ref DataTable Table, ref CtrlMessage BackCtrl)
+        {
+            if (BackCtrl.CtrlValue == null || BackCtrl.CtrlValue.ToString().Trim() == "")
+            {
+                FunctionSet.MessgeError(this, null, "[" + BackCtrl.Controlname + "]不能为空!", "", "", true);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// "更新表格": the edited detail values go into the bill line of the edited goods (the
+        /// first line with SelectRow's goods ID, as 004 Bill_Activity.7.cs finds Row_Exists), and
+        /// the grid and totals are redrawn.
+        /// </summary>
+        private bool UpdateGoodsRow(ref string errorMsg)
+        {
+            DataRow GoodsRow = null;
+            foreach (DataRow Row in D_DataTable.Rows)
+            {
+                if (SelectRow != null && Row[D_GoodsID_ColumnName].ToString() == SelectRow[D_GoodsID_ColumnName].ToString())
+                {
+                    GoodsRow = Row;
+                    break;
+                }
+            }
+            if (GoodsRow == null)
+            {
+                errorMsg = "没有找到要修改的明细行!";
+                return false;
+            }
+            for (int i = 0; i < D_CtrlList.Count; i++)
+            {
+                string ColName = D_CtrlList[i].Ctrl_DataRow["Col_Name"].ToString();
+                if (ColName != "" && D_DataTable.Columns.Contains(ColName) && D_CtrlList[i].CtrlValue != null)
+                {
+                    GoodsRow[ColName] = D_CtrlList[i].CtrlValue;
+                }
+            }
+            if (NewAdapter != null)
+            {
+                NewAdapter.NotifyDataSetChanged();
+            }
+            SumValue();
+            IsChangeGoodsRowIng = false;
+            return true;
+        }
+        #endregion
+
+        #region 右侧菜单数量框（.4.cs）
+        /// <summary>Puts the cursor of the box at the given position (within its text).</summary>
+        private void Set_CursorPos(EditText Edit, int Position)
+        {
+            Edit.SetSelection(Math.Min(Math.Max(Position, 0), Edit.Text.Length));
+        }
+
+        /// <summary>
+        /// "Input goes through Set_Soft_Keyboard when the box is clicked" (.4.cs): the app's number
+        /// keypad opens and its number is written into the box. Type 2 allows a sign.
+        /// </summary>
+        private void Set_Soft_Keyboard(EditText Edit, int Type, bool IsDouble)
+        {
+            User_Number_Keyboard_Dialog NumberDialog = new User_Number_Keyboard_Dialog(this, Resource.Style.MyDialog);
+            NumberDialog.IsNeg = Type == 2;
+            NumberDialog.IsDouble = IsDouble;
+            NumberDialog.EditNumber = Edit.Text;
+            NumberDialog.SetEnterEvent((s, e) =>
+            {
+                Edit.Text = NumberDialog.EditNumber;
+            });
+            NumberDialog.Show();
+        }
+
+        /// <summary>Whether the quantity may be typed with decimals: the login setting of that name ("1" = yes).</summary>
+        private bool Get_SqlSystem8(Context context)
+        {
+            return FunctionSet.ReadLoginSetValue(context, "SqlSystem8", "").ToString() == "1";
+        }
+        #endregion
+
+        /// <summary>The sales-record thread's error (.34.cs), shown with the step's name.</summary>
+        private void ErrorMessageBox(string Step, Exception ex, object Tag)
+        {
+            FunctionSet.MessgeError(this, ex, "", Step, BillName, true);
+        }
+    }
+}
