@@ -601,8 +601,8 @@ namespace XH_Bill_SN
                                 // there.
                                 if (!SN_ChangeClass.Get_Goods_DynamicSN(this, BillName, ref SelectRow))
                                 {
-                                    // CtrlName.Tag is taken as the row index into D_DataTable.
-                                    string goodsID = D_DataTable.Rows[Convert.ToInt32(CtrlName.Tag)][D_GoodsID_ColumnName].ToString();
+                                    // The goods ID is the selected goods' ID, as SNSelectstr above uses it.
+                                    string goodsID = SelectRow[D_GoodsID_ColumnName].ToString();
                                     SN_ChangeClass.AlterDataTable(Souce_GoodsRow, goodsID, type, start, end, count, SN_Privilege.SN_TableName, SN_Privilege.Flag);
                                     AddGoodsList(this, null, false, null);
                                     return;
@@ -620,6 +620,7 @@ namespace XH_Bill_SN
                                     if (Edit_Sn_In_CSS.Text == "4")
                                     {
                                         decimal mStart, mEnd, mLength;	//The start , end number and length for create.
+                                        int length0, length1; string word0, word1;
                                         string lastStr;	//The last number.
                                         int index = 0;
                                         Regex rg = new Regex(@"^\d+$");	//The regular expression for check if a string is a pure number.
@@ -643,7 +644,7 @@ namespace XH_Bill_SN
                                             // When a number such as 9999 rolls over to 10000 the
                                             // length no longer matches, and generation stops with
                                             // a toast.
-                                            if (length0 != (mLength = ComRetrun(type.Length) + mStart.ToString().Length + index))
+                                            if (length0 != (mLength = ComRetrun(type.Length).Length + mStart.ToString().Length + index))
                                             {
                                                 FentaRix.User_Dialog.Show_Toast(this, "生成的编码与现有的编码长度不一致请重新检查输入框");//This length is not equal with static string.
                                                 return;

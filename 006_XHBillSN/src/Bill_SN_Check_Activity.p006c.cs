@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 
 using Android.App;
 using Android.Content;
 using Android.OS;
+using Android.Views;
 using Android.Widget;
 using FentaRix;
 
@@ -130,6 +132,158 @@ namespace XH_Bill_SN
         private void Seting_Grid_Click(object sender, EventArgs e)
         {
             SaveGridSettings(sender, e);
+        }
+        #endregion
+
+        #region 序列号生成对话框（.23.cs）
+        /// <summary>Enter in the dialog's barcode box acts as its "新建" button (as KeyEnterHandler does for the SN input dialog).</summary>
+        private bool SN_Check_Create_KeyUpEvent(View v, KeyEvent e)
+        {
+            if (v != null && e != null && e.KeyCode == Keycode.Enter)
+            {
+                Button AddButton = v.RootView.FindViewById<Button>(Resource.Id.Add_SN_Check_Button_BarCodeAdd);
+                if (AddButton != null)
+                {
+                    AddButton.PerformClick();
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>Zeros that pad a number to the given width ("" for none).</summary>
+        private string ComRetrun(int Count)
+        {
+            return Count > 0 ? new string('0', Count) : "";
+        }
+
+        /// <summary>
+        /// The selector's "选择" (Is_Out mode): the source serials (the "选择数据" list) that contain
+        /// the typed text are ticked.
+        /// </summary>
+        private void Select_Check_Out_Click(object sender, EventArgs e)
+        {
+            View Root = ((View)sender).RootView;
+            EditText SelectText = Root.FindViewById<EditText>(Resource.Id.Add_SN_Check_EditText_Select_Txt);
+            ListView OutList = Root.FindViewById<ListView>(Resource.Id.Add_SN_Check_ListView2);
+            if (OutList == null || !(OutList.Adapter is SN_ItemAdapter))
+            {
+                return;
+            }
+            string Text = SelectText == null ? "" : SelectText.Text.Trim();
+            foreach (ComBoxItemData Item in ((SN_ItemAdapter)OutList.Adapter).ListItem)
+            {
+                if (Text != "" && Item.ItemText.Contains(Text))
+                {
+                    Item.TagObj1 = true;
+                }
+            }
+            ((SN_ItemAdapter)OutList.Adapter).NotifyDataSetChanged();
+        }
+
+        /// <summary>
+        /// "生成": Count serials from the prefix and the given number upward, each padded to the
+        /// number's width, are added to the line as a scanned serial is (AddGoodsList with a table
+        /// of the serial column), leaving out those already on the line.
+        /// </summary>
+        private void AddListItem(Context context, string Type, string End, string Count, string SNSelectstr)
+        {
+            int Number;
+            int.TryParse(Count, out Number);
+            string NumberText = End.StartsWith(Type) ? End.Substring(Type.Length) : End;
+            long Start;
+            if (!long.TryParse(NumberText, out Start))
+            {
+                Start = 0;
+                NumberText = "";
+            }
+            DataTable dt = new DataTable();
+            dt.Columns.Add(SN_Privilege.Sn_SerialNumberColumn, typeof(String));
+            for (int i = 0; i < Number; i++)
+            {
+                string No = (Start + i).ToString();
+                string SN = Type + ComRetrun(NumberText.Length - No.Length) + No;
+                if (SN_Privilege.SN_Table.Select(SN_Privilege.Sn_SerialNumberColumn + "='" + SN.Replace("'", "''") + "' " + SNSelectstr).Length == 0)
+                {
+                    dt.Rows.Add(SN);
+                }
+            }
+            if (dt.Rows.Count > 0)
+            {
+                AddGoodsList(context, dt, false, null);
+            }
+        }
+
+        /// <summary>
+        /// "继续输入": the ticked serials of the dialog's list (and, in selector mode, of the source
+        /// list) are added to the line, leaving out those already on it and, under accurate
+        /// checking, those not in the source bill's serials.
+        /// </summary>
+        private void ListView_All_Listener(ListView SN_LView, EditText Edit_Sn_In_CSS, EditText Edit_Sn_BarCode, TableLayout tableLayout3, Context context, DataRow Souce_GoodsRow, string SNSelectstr, string AccurateCheck)
+        {
+            List<ComBoxItemData> Items = new List<ComBoxItemData>();
+            if (SN_LView.Adapter is SN_ItemAdapter)
+            {
+                Items.AddRange(((SN_ItemAdapter)SN_LView.Adapter).ListItem);
+            }
+            ListView OutList = SN_LView.RootView.FindViewById<ListView>(Resource.Id.Add_SN_Check_ListView2);
+            if (tableLayout3.Visibility == ViewStates.Visible && OutList != null && OutList.Adapter is SN_ItemAdapter)
+            {
+                Items.AddRange(((SN_ItemAdapter)OutList.Adapter).ListItem);
+            }
+            DataTable dt = new DataTable();
+            dt.Columns.Add(SN_Privilege.Sn_SerialNumberColumn, typeof(String));
+            foreach (ComBoxItemData Item in Items)
+            {
+                if (!(Item.TagObj1 is bool) || !(bool)Item.TagObj1)
+                {
+                    continue;
+                }
+                string SN = Item.ItemText.Replace("'", "''");
+                if (SN_Privilege.SN_Table.Select(SN_Privilege.Sn_SerialNumberColumn + "='" + SN + "' " + SNSelectstr).Length != 0)
+                {
+                    continue;
+                }
+                if (AccurateCheck != "0" && SN_Privilege.SN_Table_Check.Select(SN_Privilege.Sn_SerialNumberColumn + "='" + SN + "' " + SNSelectstr).Length == 0)
+                {
+                    continue;
+                }
+                if (dt.Select(SN_Privilege.Sn_SerialNumberColumn + "='" + SN + "'").Length == 0)
+                {
+                    dt.Rows.Add(Item.ItemText);
+                }
+            }
+            if (dt.Rows.Count > 0)
+            {
+                AddGoodsList(context, dt, false, null);
+            }
+        }
+
+        /// <summary>
+        /// "新建": the scanned or typed serial joins the dialog's list as a ticked entry (unless it is
+        /// there already) and the box is cleared for the next scan.
+        /// </summary>
+        private void SN_ListView_In_Listener(EditText Edit_Sn_BarCode, string mixCode, string tagInt, string start, string end, string[] str, EditText Edit_Sn_In_Code, EditText Edit_Sn_In_Start, EditText Edit_Sn_In_CSS, EditText Edit_Sn_No_Number)
+        {
+            string SN = Edit_Sn_BarCode.Text.Trim();
+            ListView SN_LView = Edit_Sn_BarCode.RootView.FindViewById<ListView>(Resource.Id.Add_SN_Check_ListView);
+            if (SN == "" || SN_LView == null || !(SN_LView.Adapter is SN_ItemAdapter))
+            {
+                return;
+            }
+            SN_ItemAdapter Adapter = (SN_ItemAdapter)SN_LView.Adapter;
+            foreach (ComBoxItemData Item in Adapter.ListItem)
+            {
+                if (Item.ItemText == SN)
+                {
+                    User_Dialog.Show_Toast(this, "[" + SN + "]已在列表中");
+                    Edit_Sn_BarCode.Text = "";
+                    return;
+                }
+            }
+            Adapter.Add(SN);
+            Edit_Sn_BarCode.Text = "";
+            Edit_Sn_BarCode.RequestFocus();
         }
         #endregion
     }

@@ -278,7 +278,7 @@ namespace XH_Bill_SN
     /// <summary>
     /// 接口类
     /// </summary>
-    public class SN_ChangeClass
+    public partial class SN_ChangeClass
     {
         private static ISN_ChangeClass ISN;
 
