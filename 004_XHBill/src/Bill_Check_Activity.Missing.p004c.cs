@@ -60,5 +60,12 @@ namespace XH_Bill
         {
             return EditKeyUpEvent(v, e);
         }
+
+        /// <summary>Tap on the bill-number field (Bill_Check_Activity.6.cs): Num_ClcikToCode, which lets the number be
+        /// typed (005's copy of this screen does the same as EnableBillNumberInput).</summary>
+        private void Ctrl_Bill_Number_Click(object sender, EventArgs e)
+        {
+            Num_ClcikToCode(sender, e);
+        }
     }
 }
