@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using Android.App;
 using Android.Content;
 using Android.Views;
@@ -66,6 +67,20 @@ namespace XH_Bill
         private void Ctrl_Bill_Number_Click(object sender, EventArgs e)
         {
             Num_ClcikToCode(sender, e);
+        }
+
+        /// <summary>启用主表镜像 (Bill_Check_Activity.4.cs): shows the loaded header row in the header fields, the screen's
+        /// ShowValue, which nothing else calls (the bill screens do the same with Show_M_CtrlList_Data / DefaultToEditText).</summary>
+        private void About_MainMirror(DataRow dr)
+        {
+            ShowValue(dr);
+        }
+
+        /// <summary>填充新的表体一行记录对控件的赋值 (Fill_D_CtrlValue_UI, on the UI thread): fills the detail fields from
+        /// the goods row just found (SelectRow), the screen's Change_Fill_D_Ctrl, which nothing else calls.</summary>
+        private void FindGoodsInfo_OldGoods_UI(Context context)
+        {
+            Change_Fill_D_Ctrl(SelectRow);
         }
     }
 }
