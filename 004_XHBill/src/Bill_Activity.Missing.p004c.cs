@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using Android.App;
+using Android.Content;
 using Android.Views;
 using FentaRix;
 
@@ -39,5 +40,39 @@ namespace XH_Bill
 
         /// <summary>保存中,请稍候 dialog: the screen's progress dialog, made when first needed.</summary>
         private User_ProgressBarDialog ProgressDialog_Loading => UShowDialog ??= new User_ProgressBarDialog(this, FentaRix.Resource.Style.MyDialog);
+
+        /// <summary>The captured state of the edit dialog's 确认 handler (ew.EditDialog_Confirm, Bill_Activity.38.cs): the
+        /// button whose text takes the typed value, the screen's context for the keyboard, and the dialog.</summary>
+        private sealed partial class ew
+        {
+            internal EditTarget ajg;
+            internal User_Dialog Edit_Dialog;
+        }
+
+        /// <summary>The button the edit dialog writes back to (btn_E) and where its context comes from (aje.ajd).</summary>
+        private sealed class EditTarget
+        {
+            internal View btn_E;
+            internal EditOwner aje;
+        }
+
+        private sealed class EditOwner
+        {
+            internal Context ajd;
+        }
+
+        /// <summary>OK of the "执行成功，单据号：…" message after the save (Bill_Activity.11.cs): the bill is done, the screen closes.</summary>
+        private void FinishClick(object sender, EventArgs e)
+        {
+            Finish();
+        }
+    }
+
+    /// <summary>State of the bill screen that the save step (Bill_Activity.11.cs) reads when it ends.</summary>
+    internal static class Change_Bill_Class
+    {
+        /// <summary>The bill screen has already been closed: the save's success message then has nothing to close.
+        /// Nothing in the project sets it, so it stays false.</summary>
+        public static bool Bill_Activity_IsClose;
     }
 }

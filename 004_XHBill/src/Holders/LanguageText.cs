@@ -33,5 +33,14 @@ namespace XH_Bill
         {
             Global_Variables.FunctionSet.MessgeError(context, null, message, "", "", true);
         }
+
+        /// <summary>The same message with an OK button that runs the given step (Bill_Activity.11.cs passes FinishClick).</summary>
+        public static void Messagebox(Context context, string message, System.EventHandler onOk)
+        {
+            User_Dialog dialog = new User_Dialog(context, FentaRix.Resource.Style.MyDialog);
+            dialog.SetMessage(message);
+            dialog.SetButton1("确定", onOk);
+            dialog.Show();
+        }
     }
 }
