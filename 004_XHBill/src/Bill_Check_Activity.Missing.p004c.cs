@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using Android.App;
 using Android.Content;
@@ -82,5 +83,25 @@ namespace XH_Bill
         {
             Change_Fill_D_Ctrl(SelectRow);
         }
+
+        /// <summary>Paging of the goods summary (Bill_Check_Activity.36.cs resets it before a picked goods is added):
+        /// whether the summary page is showing, its page and its rows. Nothing else in the project pages the summary,
+        /// so it stays off.</summary>
+        private bool bill_IsSumPage;
+        private int bill_PageIndex;
+        private readonly List<DataRow> Bill_SumList = new List<DataRow>();
+
+        /// <summary>重新布局从表 as Bill_Check_Activity.42.cs names it: ResetD_LayOut.</summary>
+        private void ReSet_D_LayOut()
+        {
+            ResetD_LayOut();
+        }
+
+        /// <summary>Goods rows waiting to be added after the detail panel is rebuilt (Bill_Check_Activity.42.cs adds the
+        /// first and clears the list); nothing else in the project queues one.</summary>
+        private readonly System.Collections.ArrayList Pending_GoodsRows = new System.Collections.ArrayList();
+
+        /// <summary>The goods code being entered, cleared once a line is done (Bill_Check_Activity.42.cs).</summary>
+        private string Input_Goods_Code = "";
     }
 }
