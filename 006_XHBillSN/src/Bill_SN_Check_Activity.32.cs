@@ -35,7 +35,7 @@ namespace XH_Bill_SN
             try
             {
 
-                Ctrl_Property Ctrl;
+                Struct_Class.CtrlMessage Ctrl;
                 EditText myetText1 = (EditText)sender;
 
                 //✔获取键盘管理器

@@ -331,7 +331,7 @@ namespace XH_Bill_SN
             }
         }
 
-        private sealed class KeyEnterHandler
+        private sealed partial class KeyEnterHandler
         {
             public Button Btn_Sn_BarCodeAdd;
 

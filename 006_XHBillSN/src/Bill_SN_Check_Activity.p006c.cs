@@ -286,5 +286,74 @@ namespace XH_Bill_SN
             Edit_Sn_BarCode.RequestFocus();
         }
         #endregion
+
+        /// <summary>The bill type the SN records are written with (.43.cs): the bill's type ID.</summary>
+        public string Bill_Type
+        {
+            get { return Bill_TypeID; }
+        }
+
+        /// <summary>The Enter handler of the SN input box (.43.cs) given as a key-up handler.</summary>
+        private sealed partial class KeyEnterHandler : EditTextKeyListener
+        {
+            public KeyEnterHandler()
+            {
+            }
+
+            public KeyEnterHandler(KeyEventHander Handler)
+            {
+                KeyUpEvent += Handler;
+            }
+        }
+
+        #region 表头选择框（.32.cs）
+        /// <summary>
+        /// "ComBoxBind 逻辑处理": the header fields bound to a picked pick-list value, each first
+        /// reset (0) and then filled from the picked rows. None is bound unless one is added.
+        /// </summary>
+        protected ComBoxBind[] SetFatherMessage = new ComBoxBind[0];
+
+        /// <summary>"今天": today's date into the date field being picked (the header control at SelectedRowIndex).</summary>
+        private void sendNewData(object sender, EventArgs e)
+        {
+            if (SelectedRowIndex >= 0 && SelectedRowIndex < M_CtrlList.Count)
+            {
+                ((EditText)M_CtrlList[SelectedRowIndex].CtrlName).Text = DateTime.Now.ToString("yyyy-MM-dd");
+            }
+        }
+
+        /// <summary>"现在": the current time into the time field being picked.</summary>
+        private void sendNewTime(object sender, EventArgs e)
+        {
+            if (SelectedRowIndex >= 0 && SelectedRowIndex < M_CtrlList.Count)
+            {
+                ((EditText)M_CtrlList[SelectedRowIndex].CtrlName).Text = DateTime.Now.ToString("HH:mm");
+            }
+        }
+        #endregion
+
+        /// <summary>The print of the saved bill, for the "ask before printing" prompt (Sqlite_CommonFunction.Sqlite_Bill_Print_Update).</summary>
+        internal void PrintSavedBill()
+        {
+            PrintBill(this, EventArgs.Empty);
+        }
+    }
+}
+
+namespace XH_Bill_SN
+{
+    internal static partial class Sqlite_CommonFunction
+    {
+        /// <summary>
+        /// The "ask before printing" prompt after a check bill was saved (Bill_SN_Check_Activity.16.cs,
+        /// as 004 Bill_Activity.13.cs asks "是否要打印{0}？"): 打印 prints the bill.
+        /// </summary>
+        public static void Sqlite_Bill_Print_Update(Context context)
+        {
+            Bill_SN_Check_Activity Activity = context as Bill_SN_Check_Activity;
+            new AlertDialog.Builder(context).SetMessage("是否要打印" + (Activity == null ? "" : Activity.BillName) + "？")
+                .SetPositiveButton("打印", (s, e) => { if (Activity != null) Activity.PrintSavedBill(); })
+                .SetNegativeButton("取消", (s, e) => { }).Show();
+        }
     }
 }
