@@ -486,7 +486,7 @@ namespace XH_Bill_SN
                     if (User_Store.UserStore_IsFocus == true && CommonVariable.System_IsPDA == false)
                     {
                         User_Store.UserStore_IsFocus = false;
-                        User_Privilege.UserPrivilege(User_Privilege, IsBillUpDown, IsBillOweCollection);
+                        User_Privilege.UserPrivilege(IsBillUpDown, IsBillOweCollection);
                         User_Privilege.SetUserPrivilege();
                     }
                 });

@@ -30,7 +30,7 @@ namespace XH_Bill_SN
         /// <summary>
         /// 权限管理类
         /// </summary>
-        protected class User_Privilege
+        protected partial class User_Privilege
         {
             /// <summary>
             /// 指定条码只读属性(不再弹出企业写入的字段权限界面，只读时，请不要进行字段写入权限设置)

@@ -30,7 +30,7 @@ namespace XH_Bill_SN
         /// <summary>Set when the goods editor (.8.cs) changed a line of the bill.</summary>
         public bool IsNewBill_InfoChange = false;
 
-        /// <summary>Flags the PC privilege refresh (.14.cs) passes on: 单据翻页 and 欠款收款.</summary>
+        /// <summary>Rights the PC privilege refresh (.14.cs) passes on: 单据翻页 and 欠款收款 (off unless granted).</summary>
         protected bool IsBillUpDown = false;
         protected bool IsBillOweCollection = false;
 
