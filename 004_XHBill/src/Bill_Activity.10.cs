@@ -16,7 +16,9 @@ using System.Data;
 using static FentaRix.Global_Variables;
 using static FentaRix.Struct_Class;
 using Android.Graphics;
+#if MISSING_NAMESPACE // no such library in the project; nothing in this file uses it
 using Com.Readystatesoftware.Viewbadger;
+#endif
 using FentaRix;
 using System.Net.Sockets;
 using Android.Content.PM;

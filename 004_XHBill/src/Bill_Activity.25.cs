@@ -15,9 +15,11 @@ using FentaRix;
 using static FentaRix.Global_Variables;
 using static FentaRix.Global_Variables.CommonVariable;
 using static FentaRix.Global_Variables.FunctionSet;
+#if MISSING_NAMESPACE // no such classes in the project; nothing in this file uses them
 using static XH_Bill.Bill.Bill_Update;
 using static XH_Bill.Model.My_Task.My_Single;
 using static XH_Bill.Reimbursement.Report_Account;
+#endif
 
 namespace XH_Bill
 {

@@ -9,17 +9,25 @@ using Android.Content;
 using Android.Annotation;
 using FentaRix;
 using static FentaRix.Global_Variables;
+#if MISSING_NAMESPACE // no such class in the project; nothing in this file uses it
 using static FentaRix.Loading_Class;
+#endif
 using static FentaRix.User_Dialog;
+#if MISSING_NAMESPACE // no such class in the project; nothing in this file uses it
 using static FentaRix.Set_TableLayoutClass;
+#endif
 using Android.Runtime;
 using Android.Views.InputMethods;
 using System.Threading;
+#if MISSING_NAMESPACE // no such class in the project; nothing in this file uses it
 using static FentaRix.Net_Client_Class;
+#endif
 using Android.Net;
 using Android.Bluetooth;
 using Android.Graphics;
+#if MISSING_NAMESPACE // no such class in the project; nothing in this file uses it
 using static FentaRix.MyWebSocket_Class;
+#endif
 
 namespace XH_Bill
 {
@@ -326,7 +334,7 @@ namespace XH_Bill
         /// </summary>
         public void Focus_GoodsNumber()
         {
-            EditText N_Edit = D_GoodsNumber.EText;
+            EditText N_Edit = (EditText)Ctrl_D_GoodsNumber.CtrlName;
             N_Edit.Click += (object e, EventArgs i) =>
             {
                 GoodsNumber_KeyUpEvent(N_Edit, null);
@@ -617,7 +625,7 @@ namespace XH_Bill
                 // server check failed" text, so repeated scans are not interrupted.
                 try
                 {
-                    BarCode_SelectGoodsCheck(context, IsSelectBarCode, Select_GoodsNumber);
+                    BarCode_SelectGoodsCheck(context, true, Select_GoodsNumber);
                 }
                 catch (Exception ex)
                 {

@@ -12,6 +12,8 @@ namespace XH_Bill
         Spinner,
         CheckBox,
         Switch,
-        AutoCompleteTextView
+        AutoCompleteTextView,
+        EditText_Int,
+        EditText_Double
     }
 }

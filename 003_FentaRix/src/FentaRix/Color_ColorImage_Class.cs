@@ -1,0 +1,15 @@
+namespace FentaRix
+{
+    /// <summary>
+    /// 颜色: the colours the choice dialogs give their rows (Bill_Activity.40.cs passes them to
+    /// User_Dialog.ShowDialog_Show), as colour strings; each name spells its colour (helper p004d).
+    /// </summary>
+    public static class Color_ColorImage_Class
+    {
+        public static class Colors
+        {
+            public const string HeightBrightGreen = "#00FF00";
+            public const string NormalWhite = "#FFFFFF";
+        }
+    }
+}
