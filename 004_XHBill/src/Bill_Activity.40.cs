@@ -444,7 +444,7 @@ namespace XH_Bill
                             , new EventHandler<User_Dialog.ButtonClickEventArgs>((object obj1, User_Dialog.ButtonClickEventArgs e1) =>
                             {
                                 #region 仓库匹配
-                                string Goods_SelectMessage_Str_1 = Goods_SelectMessage(context, false, "", "", Select_GoodsNumber, Bill_Select_DataRow);
+                                string Goods_SelectMessage_Str_1 = Goods_SelectMessage(context, false, "", "", Select_GoodsNumber, null);
                                 List<FentaRix.Struct_Class.CtrlMessage> Ctrl_MessageList_1 = new List<FentaRix.Struct_Class.CtrlMessage>
                                 {
                                     {Ctrl_Bill_Stock }
@@ -567,7 +567,7 @@ namespace XH_Bill
                             , new EventHandler<User_Dialog.ButtonClickEventArgs>((object obj1, User_Dialog.ButtonClickEventArgs e1) =>
                             {
                                 #region 盘点单号匹配
-                                string Goods_SelectMessage_Str_1 = Goods_SelectMessage(context, false, "", "", Select_GoodsNumber, Bill_Select_DataRow);
+                                string Goods_SelectMessage_Str_1 = Goods_SelectMessage(context, false, "", "", Select_GoodsNumber, null);
                                 List<FentaRix.Struct_Class.CtrlMessage> Ctrl_MessageList_1 = new List<FentaRix.Struct_Class.CtrlMessage>
                                 {
                                     {Ctrl_Bill_PD_Number }

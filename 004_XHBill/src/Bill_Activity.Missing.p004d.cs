@@ -280,6 +280,33 @@ namespace XH_Bill
             }
         }
 
+        /// <summary>
+        /// A header stock field of a transfer bill as DataChange uses it: its text, and Click, which runs the field's
+        /// select button as a tap on it does (Btn_SelectClick).
+        /// </summary>
+        private class WarehouseText
+        {
+            private readonly Bill_Activity Owner;
+            private readonly CtrlMessage Ctrl;
+
+            public WarehouseText(Bill_Activity owner, CtrlMessage ctrl)
+            {
+                Owner = owner;
+                Ctrl = ctrl;
+            }
+
+            public string Text => Ctrl?.CtrlName?.Text ?? "";
+
+            public void Click(EventArgs e)
+            {
+                Owner.Btn_SelectClick(Ctrl?.Ctrl_Button, e);
+            }
+        }
+
+        /// <summary>调入仓库 (Ctrl_Bill_InOutStock) and 调出仓库 (Ctrl_Bill_Stock) of a transfer bill.</summary>
+        private WarehouseText InWarehouseText => new WarehouseText(this, Ctrl_Bill_InOutStock);
+        private WarehouseText OutWarehouseText => new WarehouseText(this, Ctrl_Bill_Stock);
+
         /// <summary>取消 on the PC printer list: the dialog closes (as the sibling printer lists' buttons do).</summary>
         private void Listcancel_OnClick(object sender, EventArgs e)
         {

@@ -624,7 +624,7 @@ namespace XH_Bill
                     TextView t_lab = new TextView(this);
                     TextView N_Lab = t_lab;
                     t_lab.Text = ctrlmessage.Ctrl_DataRow[ConfigurationManager.AppSettings["CtrlLabelText"]].ToString();
-                    t_lab.SetTextSize(Android.Util.ComplexUnitType.Fp, 15);
+                    t_lab.SetTextSize(Android.Util.ComplexUnitType.Sp, 15);
                     t_lab.SetTextColor(Android.Graphics.Color.Violet);
                     //TextLabel内边距
                     t_lab.SetPadding(0, 0, 0, 0);
@@ -636,7 +636,7 @@ namespace XH_Bill
                     EditText t_edit = new EditText(this);
                     EditText N_Edit = t_edit;
                     t_edit.Text = ctrlmessage.ShowText;
-                    t_edit.SetTextSize(Android.Util.ComplexUnitType.Fp, 16);
+                    t_edit.SetTextSize(Android.Util.ComplexUnitType.Sp, 16);
                     t_edit.SetTextColor(Android.Graphics.Color.Black);
                     t_edit.SetPadding(10, 0, 0, 0);
 

@@ -228,11 +228,11 @@ namespace XH_Bill
                                 Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(s.context, ConnectionType.MySqlite
                                     , @"Delete from " + D_TableName_CE + @"_SA ");
                                 //删除前
-                                if (this.User_ChangeClass != null)
+                                if (this.m_bill_check_activity != null)
                                 {
                                     // Runs before the save so the bill's own cleanup of the
                                     // previous draft cannot remove the new one.
-                                    this.User_ChangeClass.Bill_TemporaryDel_Last(s.context, BillName, false);
+                                    this.m_bill_check_activity.Bill_TemporaryDel_Last(s.context, BillName, false);
                                 }
                                 //保存
                                 Global_Variables.FunctionSet.Temporary_Sqlite_Check_Save_M(s.context, M_TableName_CE, M_DataTable.Rows[0], M_Main_ID);
@@ -242,11 +242,11 @@ namespace XH_Bill
                         catch
                         {
                         }
-                        if (this.User_ChangeClass != null)
+                        if (this.m_bill_check_activity != null)
                         {
                             try
                             {
-                                this.User_ChangeClass.Chnage_Bill_SelecAfter(s.context, this.BillName, ref M_CtrlList, ref D_CtrlList, M_DataTable.Rows[0], false);
+                                this.m_bill_check_activity.Chnage_Bill_SelecAfter(s.context, this.BillName, ref M_CtrlList, ref D_CtrlList, M_DataTable.Rows[0], false);
                             }
                             catch (Exception ee_01)
                             {
@@ -257,11 +257,11 @@ namespace XH_Bill
                             }
                         }
                         //验单时，t股Ctrl
-                        if (this.User_ChangeClass != null)
+                        if (this.m_bill_check_activity != null)
                         {
                             try
                             {
-                                this.User_ChangeClass.Chnage_Bill_CtrlIsEdit(s.context, this.BillName, ref M_CtrlList, M_DataTable.Rows[0]);
+                                this.m_bill_check_activity.Chnage_Bill_CtrlIsEdit(s.context, this.BillName, ref M_CtrlList, M_DataTable.Rows[0]);
                             }
                             catch (Exception ee_01)
                             {
