@@ -14,6 +14,7 @@ using Android.Content;
 using System.Drawing;
 using Android.Content.PM;
 using System.Diagnostics;
+using System.Configuration;
 using Activity = Android.App.Activity;
 using static FentaRix.Global_Variables;
 namespace XH_Bill
@@ -515,7 +516,7 @@ namespace XH_Bill
 
                     if (FIsSend == true)
                     {
-                        PC_Status_Result FPC_Status_Result = FunctionSet.Andriod_To_PC_Print(this, this.BillName, this.M_ID_ColumnName, M_SeedID, this.D_M_ID_ColumnName, M_SeedID, this.Bill_XMLID, M_BillNo);
+                        FunctionSet.Andriod_To_PC_Print(this, this.BillName, this.M_ID_ColumnName, M_SeedID, this.D_M_ID_ColumnName, M_SeedID, this.Bill_XMLID, M_BillNo);
                     }
                 }
                 catch { }

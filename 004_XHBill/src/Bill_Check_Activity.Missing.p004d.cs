@@ -157,6 +157,9 @@ namespace XH_Bill
             Btn_Save_Click(sender, e);
         }
 
+        /// <summary>The bill's master ID (M_Main_ID), sent to the PC print.</summary>
+        private string M_SeedID => M_Main_ID;
+
         /// <summary>The caption of the title being edited: the screen's title.</summary>
         private string Lab_Text => Title;
         #endregion
