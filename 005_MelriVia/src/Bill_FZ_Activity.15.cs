@@ -337,7 +337,7 @@ namespace MelriVia
                             ((LinearLayout)view.Parent).RemoveAllViews();
                             D_CtrlList.Remove(NewCtrl);
                             if (!IsDCtrl_ShowImage)
-                                Get_DetailTable_RecordCount();
+                                UpdateGoodsCountText();
                             ChangeGoodsMessage(false, (sender as View).GetX(), (sender as View).GetY());
                         };
                     }

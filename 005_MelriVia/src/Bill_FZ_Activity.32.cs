@@ -171,7 +171,7 @@ namespace MelriVia
                 // The back key is consumed and a confirmation dialog is shown instead of leaving
                 // at once.
                 User_Dialog userDialog = new User_Dialog(this, Resource.Style.MyDialog);
-                userDialog.SetTitle(MyBillNameGlobal.appTitle);
+                userDialog.SetTitle(BillName);
                 userDialog.SetMessage("是否退出当前界面?");
                 userDialog.SetButton1("确定", (s, ev) =>
                 {

@@ -312,7 +312,7 @@ namespace MelriVia
                     // value when the button is clicked, not when the dialog is built.
                     string SeedID = FentaRix.Global_Variables.FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType),
                         PC_Number_List = "";                         //备用打印机号
-                    List<bool> ListSelect = FentaRix.Global_Variables.FunctionSet.Get_Printer_Select();
+                    List<bool> ListSelect = new List<bool>(FentaRix.Global_Variables.FunctionSet.Get_Printer_Select());
                     DataRow dr_Chick = null;             //是否为同一单据号
                     bool IsListView = false;
                     try

@@ -206,7 +206,7 @@ namespace MelriVia
                         }
 
                         //刷新附表数据
-                        Fill_Adapter_DataTable(null, "Single", true);
+                        Fill_Adapter_DataTable(D_DataTable.Rows[e.Position], "Single", true);
                         UpdateGoodsCountText();
                         Clear_D_CtrlListText_UI(true, 2);
                         Clear_D_CtrlListText_Value(true, 2);

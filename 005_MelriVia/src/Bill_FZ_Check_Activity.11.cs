@@ -351,7 +351,7 @@ namespace MelriVia
                                     {
                                         ((Android.Widget.TextView)NewCtrl.CtrlName).SetCursorVisible(false);
                                         ((Android.Widget.TextView)NewCtrl.CtrlName).InputType = Android.Text.InputTypes.Null;
-                                        ((Android.Widget.TextView)NewCtrl.CtrlName).Click += Btn_Check_SelectClick;
+                                        ((Android.Widget.TextView)NewCtrl.CtrlName).Click += Btn_SelectClick;
 
 
                                         NewCtrl.IsReadOnly = true;

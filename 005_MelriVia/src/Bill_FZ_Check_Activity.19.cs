@@ -459,7 +459,7 @@ namespace MelriVia
                     // this method may run off it.
                     RunOnUiThread(() =>
                     {
-                        Refresh_DItem(IsSelectBarCode, true, true);
+                        Goods_SelectMessageComplete(IsSelectBarCode, Select_GoodsNumber);
                     });
                 }
                 #endregion
@@ -471,7 +471,7 @@ namespace MelriVia
                 Fast_ErrorStr = ex.Message;
                 RunOnUiThread(() =>
                 {
-                    FunctionSet.MessgeError(this, ex, null, title: "信息提示", ShowCancelErrorDialog: true);
+                    FunctionSet.MessgeError(this, ex, null, _Title: "信息提示", IsShow: true);
                 });
             }
             // An empty string means the goods were found and processed without error.

@@ -322,7 +322,7 @@ namespace MelriVia
                             if (Goods == null)
                             {
                                 do {
-                                    if (!XH_Bill.User_ChangeClass.CheckBill_GoodsNotSource_IsTrue(context_, BillName, Source_BillName, SelectRow[D_GoodsID_ColumnName].ToString(), D_CtrlList, D_DataTable, D_DataTable_Source, SizeColor_Privilege.GoodsSize_Table, SizeColor_DataTable_Source, IsChange, ref IfGoDB)) {
+                                    XH_Bill.User_ChangeClass.CheckBill_GoodsNotSource_IsTrue(context_, BillName, Source_BillName, SelectRow[D_GoodsID_ColumnName].ToString(), D_CtrlList, D_DataTable, D_DataTable_Source, SizeColor_Privilege.GoodsSize_Table, SizeColor_DataTable_Source, IsChange, ref IfGoDB); if (!IfGoDB) {
                                         break;
                                     }
                                 } while(false);
@@ -330,7 +330,7 @@ namespace MelriVia
                             else
                             {
                                 //已添加商品
-                                if (!XH_Bill.User_ChangeClass.CheckBill_Goods_InSource_IsTrue(context_, BillName, Source_BillName, SelectRow[D_GoodsID_ColumnName].ToString(), D_CtrlList, D_DataTable, D_DataTable_Source, SizeColor_Privilege.GoodsSize_Table, SizeColor_DataTable_Source, IsChange, ref IfGoDB, ref IfGo)) {
+                                XH_Bill.User_ChangeClass.CheckBill_Goods_InSource_IsTrue(context_, BillName, Source_BillName, SelectRow[D_GoodsID_ColumnName].ToString(), D_CtrlList, D_DataTable, D_DataTable_Source, SizeColor_Privilege.GoodsSize_Table, SizeColor_DataTable_Source, IsChange, ref IfGoDB, ref IfGo); if (!IfGoDB) {
                                     // This break leaves the colour loop itself, so any remaining
                                     // colours in AddColorSizeTable are not added. Processing then
                                     // continues with the detail clearing below.
@@ -544,14 +544,14 @@ namespace MelriVia
                             {
                                 // The size tables are passed as null because this path keeps no
                                 // colour or size split to check against the source.
-                                if (!XH_Bill.User_ChangeClass.CheckBill_GoodsNotSource_IsTrue(context_, BillName, Source_BillName, SelectRow[D_GoodsID_ColumnName].ToString(), D_CtrlList, D_DataTable, D_DataTable_Source, null, null, IsChange, ref IfGoDB)) {
+                                XH_Bill.User_ChangeClass.CheckBill_GoodsNotSource_IsTrue(context_, BillName, Source_BillName, SelectRow[D_GoodsID_ColumnName].ToString(), D_CtrlList, D_DataTable, D_DataTable_Source, null, null, IsChange, ref IfGoDB); if (!IfGoDB) {
                                     break;
                                 }
                                
                             }
                             else
                             {
-                                if (!XH_Bill.User_ChangeClass.CheckBill_Goods_InSource_IsTrue(context_, BillName, Source_BillName, SelectRow[D_GoodsID_ColumnName].ToString(), D_CtrlList, D_DataTable, D_DataTable_Source, null, null, IsChange, ref IfGoDB, ref IfGo)) {
+                                XH_Bill.User_ChangeClass.CheckBill_Goods_InSource_IsTrue(context_, BillName, Source_BillName, SelectRow[D_GoodsID_ColumnName].ToString(), D_CtrlList, D_DataTable, D_DataTable_Source, null, null, IsChange, ref IfGoDB, ref IfGo); if (!IfGoDB) {
                                     break;
                                 }
                             }

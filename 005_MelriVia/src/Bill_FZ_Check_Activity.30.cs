@@ -18,9 +18,6 @@ using XH_Bill;
 using FentaRix;
 using static FentaRix.Struct_Class;
 
-using static FentaRix.Struct_Class.DataSet_Android;
-using static FentaRix.Struct_Class.ErpDataSet_Android;
-using static FentaRix.Struct_Class.KeyboardSet_Android;
 
 namespace MelriVia
 {

@@ -1299,7 +1299,7 @@ namespace MelriVia
                         // alert sound is played on the UI thread.
                         if (res != "")
                         {
-                            ((Activity)(cContext)).RunOnUiThread(() => { Music_Start(); });
+                            ((Activity)(cContext)).RunOnUiThread(() => { PlayErrorFeedback(); });
                         }
                         return res;
                     }

@@ -308,7 +308,7 @@ namespace MelriVia
                 }
                 string SeedID = Global_Variables.FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType);
                 string PC_Number_List = "";
-                int ListSelect = Global_Variables.FunctionSet.Get_Printer_Select();
+                bool[] ListSelect = Global_Variables.FunctionSet.Get_Printer_Select();
                 bool IsPrint_OutPrice = false;
                 try
                 {

@@ -542,7 +542,7 @@ namespace MelriVia
                     else
                     {
                         Task.Factory.StartNew(() => Goods_ListView_Source_ItemClick_ShowColorSize(this,
-                            Goods_ListViewSource[i.Position]));                        //用泛型数据集，用LINQ查找
+                            GoodsListView_Source[i.Position].SourceRow));                        //用泛型数据集，用LINQ查找
                     }
                 }
             }
@@ -713,7 +713,7 @@ namespace MelriVia
                                     // The size column name is looked up in the size/colour config
                                     // for the current privilege table. If no config row matches,
                                     // [0] throws and the error path runs.
-                                    string sValue = Curr_SizeTable.Rows[i_iCount][CommonVariable.DataSet_XML_Message.Tables[Struct_Class.csSizeColor].Select("TableID = '" + CommonVariable.Sys_Privilege_TableID.ToString() + "' and  sysColumn = 'sizecolumn_sizelist'")[0][Struct_Class.Col_Sysfield]].ToString();   //当前返回订单的商品的相应分类，
+                                    string sValue = Curr_SizeTable.Rows[i_iCount][CommonVariable.DataSet_XML_Message.Tables[Struct_Class.csSizeColor].Select("TableID = '" + CommonVariable.Sys_Privilege_TableID.ToString() + "' and  sysColumn = 'sizecolumn_sizelist'")[0][Struct_Class.Col_Sysfield].ToString()].ToString();   //当前返回订单的商品的相应分类，
                                     // Blank padding rows are skipped. Only the first size whose
                                     // column is missing from the goods table raises a confirm
                                     // dialog, and break ends the scan there.

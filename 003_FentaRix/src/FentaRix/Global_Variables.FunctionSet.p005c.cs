@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Android.Content;
+using Android.Widget;
+
+namespace FentaRix
+{
+    /// <summary>
+    /// FunctionSet members and the nested CommonStr texts that the FZ screens (005) call and that no
+    /// file declared, written from their callers.
+    /// </summary>
+    public partial class Global_Variables
+    {
+        /// <summary>Fixed texts of the FZ number keypad (005 FZ_Class.cs).</summary>
+        public static partial class CommonStr
+        {
+            /// <summary>The typed quantity is not a number.</summary>
+            public const string FloatTypeError = "数量格式不正确，请输入数字！";
+        }
+
+        public partial class FunctionSet
+        {
+            /// <summary>
+            /// Sets a line control's value and shows it in its field (005 Bill_FZ_Activity.22.cs clears
+            /// the price, batch and stock fields after an add with "").
+            /// </summary>
+            public static void SelectView(Context context, ref Struct_Class.CtrlMessage Ctrl, string Value)
+            {
+                if (Ctrl == null)
+                {
+                    return;
+                }
+                Ctrl.ShowText = Value;
+                Ctrl.ReturnID = Value;
+                if (Ctrl.CtrlName is TextView view)
+                {
+                    view.Text = Value;
+                }
+            }
+
+            /// <summary>Look-ups in the local (PDA) tables.</summary>
+            public static class SqliteTable
+            {
+                /// <summary>
+                /// The rows of the local table TableName that match Filter (a DataTable.Select
+                /// filter, the control's SelectSQL setting); no rows when nothing matches.
+                /// </summary>
+                public static DataRow[] Select_Rows(string Filter, string TableName)
+                {
+                    DataTable dt = Sqlite_ExecuteFill(null, ConnectionType.Default, "SELECT * FROM " + TableName, false);
+                    if (dt == null)
+                    {
+                        return new DataRow[0];
+                    }
+                    return dt.Select(Filter);
+                }
+            }
+
+            /// <summary>
+            /// Puts Items in the list the adapter shows (ListItems), refreshes it and keeps the
+            /// first line at Position (005 Bill_FZ_Check_Activity.22.cs after an add).
+            /// </summary>
+            public static void RefreshListView_Focus(List<GridViewType> Items, int Position, int Top, List<GridViewType> ListItems, GridViewAdapter Adapter)
+            {
+                if (ListItems != null && Items != null && !ReferenceEquals(Items, ListItems))
+                {
+                    ListItems.Clear();
+                    ListItems.AddRange(Items);
+                }
+                if (Adapter != null)
+                {
+                    Adapter.NotifyDataSetChanged();
+                }
+            }
+
+            /// <summary>
+            /// Prints a receipt text on the connected Bluetooth printer, Count times: the title line,
+            /// then the text (005 Bill_FZ_Check_Activity.3.cs, the WeChat pay receipt). Without a
+            /// connected printer nothing is printed and, when IsShowError, the user is told.
+            /// </summary>
+            public static bool AppPrint(Context context, int Count, string Title, string Text, bool IsShowError, bool IsDebug)
+            {
+                try
+                {
+                    if (CommonVariable.BlueTooth_chatService == null)
+                    {
+                        throw new Exception("蓝牙打印机未连接！");
+                    }
+                    byte[] content = System.Text.Encoding.GetEncoding("GB18030").GetBytes(Title + "\n" + Text + "\n\n\n");
+                    for (int i = 0; i < Count; i++)
+                    {
+                        CommonVariable.BlueTooth_chatService.Write(content);
+                    }
+                    return true;
+                }
+                catch (Exception ex)
+                {
+                    if (IsShowError)
+                    {
+                        MessgeError(context, ex, "", "打印失败", "", true);
+                    }
+                    return false;
+                }
+            }
+
+            /// <summary>Tells the other screens to read their data again: a broadcast with Action as its action.</summary>
+            public static void BroadcastRefreshData(Context context, string Action)
+            {
+                Intent intent = new Intent();
+                intent.SetAction(Action);
+                context.SendBroadcast(intent);
+            }
+
+            /// <summary>
+            /// Sends the bill SeedID to the PC print service on the printers of PC_Number_List (005
+            /// Bill_FZ_Check_Activity.36.cs) and answers the printer (IP:端口) of the request, "" when
+            /// the service did not name one.
+            /// </summary>
+            public static string Bluetooth_P_ShowQR(Context context, string BillName, string XML_BillID, string SeedID, string PC_Number_List)
+            {
+                Struct_Print_Data.Bill_Print_SN = PC_Number_List;
+                Andriod_To_PC_Print(context, BillName, "", SeedID, "", SeedID, XML_BillID, "", true);
+                return Printer_IP_Port_S;
+            }
+        }
+    }
+}

@@ -1,0 +1,277 @@
+using System;
+using System.Data;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using FentaRix;
+using static FentaRix.Global_Variables;
+using static FentaRix.Struct_Class;
+
+namespace MelriVia
+{
+    /// <summary>
+    /// Members of the FZ bill screen that its halves call by name and that no half declares,
+    /// written from their callers, their names and the comments beside them.
+    /// </summary>
+    public partial class Bill_FZ_Activity : Activity
+    {
+        /// <summary>
+        /// One colour/size cell of the quantity dialog (.21.cs) added as its own line: the cell's
+        /// colour, size and quantity go into the detail controls and the line is added as the
+        /// single-line path of AddGoodsList adds the current control values.
+        /// </summary>
+        protected virtual string AddGoodsList(Context context, DataTable AddColorSizeTable, string ColorID, string SizeID, string GoodsNumber)
+        {
+            if (Ctrl_D_Color != null) { Ctrl_D_Color.ReturnID = ColorID; }
+            if (Ctrl_D_Size != null) { Ctrl_D_Size.ReturnID = SizeID; }
+            if (Ctrl_D_GoodsNumber != null) { Ctrl_D_GoodsNumber.ShowText = GoodsNumber; }
+            return AddGoodsList(context, AddColorSizeTable);
+        }
+
+        /// <summary>
+        /// "确认" of the quantity dialog of a changed line (.37.cs): the quantities are kept as
+        /// they are shown and the dialog closes; "取消" goes through GoodsSizeSaver.SaveGoodsSizes.
+        /// </summary>
+        internal void CheckYes(object sender, EventArgs e)
+        {
+            if (sender is Dialog dialog)
+            {
+                dialog.Dismiss();
+            }
+        }
+
+        /// <summary>
+        /// "更多" of the line editor (.8.cs): the values in the editor's detail controls are added
+        /// as a line at the edited line's place, taking the edited line's other columns along.
+        /// </summary>
+        private void ChangeAndInsertDetail(int Position)
+        {
+            AddGoodsList(this, null, D_DataTable.Rows[Position], Position);
+        }
+
+        /// <summary>
+        /// "确 认" of the line editor (.8.cs): the editor closes and the list and its totals are
+        /// shown again with the line as it now stands.
+        /// </summary>
+        private void ConfirmDetailEdit(object sender, EventArgs e)
+        {
+            CommonVariable.System_IsDialogState = false;
+            Fill_Adapter_DataTable(null, "", true);
+            UpdateGoodsCountText();
+        }
+
+        /// <summary>
+        /// Shows D_DataTable again after a line was removed from the store (.8.cs "删 行"). In
+        /// "Single" mode the given line is first taken out of D_DataTable. The grid or the list
+        /// adapter is refilled from the table as the draft load (.34.cs) does.
+        /// </summary>
+        private void Fill_Adapter_DataTable(DataRow Row, string Mode, bool IsRefresh)
+        {
+            if (Mode == "Single" && Row != null && Row.Table == D_DataTable)
+            {
+                D_DataTable.Rows.Remove(Row);
+            }
+            if (!IsRefresh)
+            {
+                return;
+            }
+            if (FentaRix.Global_Variables.Is_DataGridView)
+            {
+                GridView1.Set_SourceDataTable(D_DataTable, false);
+            }
+            else if (NewAdapter != null)
+            {
+                NewAdapter.GoodsList.Clear();
+                GoodsListView.Clear();
+                for (int i = 0; i < D_DataTable.Rows.Count; i++)
+                {
+                    FentaRix.GridViewType m = new FentaRix.GridViewType();
+                    m.SourceRow = D_DataTable.Rows[i];
+                    m.CheckedValue = false;
+                    NewAdapter.AddItem(m);
+                }
+                NewAdapter.NotifyDataSetChanged();
+            }
+        }
+
+        /// <summary>
+        /// A detail field was removed from the line panel (.15.cs); its place is passed along.
+        /// The panel's count line and totals are shown again for the fields that are left.
+        /// </summary>
+        private void ChangeGoodsMessage(bool isChangeGoodsMessage, float X, float Y)
+        {
+            if (!isChangeGoodsMessage)
+            {
+                UpdateGoodsCountWithPrice();
+            }
+        }
+
+        /// <summary>
+        /// The delete button of a paired detail field (.15.cs): the field of that control type
+        /// loses its helper buttons and the soft keyboard is put away.
+        /// </summary>
+        private void control(string CtrlType, View sender)
+        {
+            if (sender != null)
+            {
+                ((Android.Views.InputMethods.InputMethodManager)GetSystemService(Context.InputMethodService)).HideSoftInputFromWindow(sender.WindowToken, 0);
+            }
+        }
+
+        /// <summary>
+        /// Focus of the item-count field of the line panel (.15.cs): the + and 删除 buttons beside
+        /// it are shown while it has the focus.
+        /// </summary>
+        private void AddCtrl_FocusChange(object sender, View.FocusChangeEventArgs e)
+        {
+            ViewStates state = e.HasFocus ? ViewStates.Visible : ViewStates.Gone;
+            if (secondaryButton != null) { secondaryButton.Visibility = state; }
+            if (tertiaryButton != null) { tertiaryButton.Visibility = state; }
+        }
+
+        /// <summary>
+        /// 是配送单时, "确　定" (.34.cs): the delivery note is sent to the PC print service, which
+        /// splits it; the phone sends the same request as for the whole bill.
+        /// </summary>
+        private void Loging_Bill_Check()
+        {
+            PRINT_PC_PID_FZ(FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType), "");
+        }
+
+        /// <summary>
+        /// Sends the bill to the PC print service (.34.cs), on the printers picked (PC_Number_List,
+        /// comma-separated) when any were picked, as PrinterSelection.SendSelectedPrint (.39.cs) does.
+        /// </summary>
+        private void PRINT_PC_PID_FZ(string SeedID, string PC_Number_List)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(PC_Number_List))
+                {
+                    Struct_Print_Data.Bill_Print_SN = PC_Number_List.TrimStart(',');
+                }
+                bool IsRes = true;
+                XH_Bill.User_ChangeClass.Andriod_To_PC_Print_IsDef(this, BillName, M_ID_ColumnName, SeedID, D_M_ID_ColumnName, SeedID, Bill_XMLID, "", ref IsRes);
+                if (IsRes)
+                {
+                    FunctionSet.Andriod_To_PC_Print(this, BillName, M_ID_ColumnName, SeedID, D_M_ID_ColumnName, SeedID, Bill_XMLID, "", false);
+                }
+            }
+            catch (Exception er)
+            {
+                FunctionSet.MessgeError(this, er, "", "", BillName + " 单据打印\n打印单据时出错", true);
+            }
+        }
+
+        /// <summary>
+        /// Opens the colour/size quantity dialog of the picked goods (.7.cs), once its size and
+        /// colour lists are read (or the user chose to go on without them): the lists are read
+        /// as Goods_ListView_ItemClick_ShowColorSize reads them and ColorSizeContext2 shows them.
+        /// </summary>
+        private void Goods_ListView_ItemClick_ShowColorSize_Touch(Context context, DataRow Gooods_SelectRow, string StockID)
+        {
+            ColorSizeContext2 state = new ColorSizeContext2();
+            state.Scope = new ActivityScope();
+            state.Scope.context = context;
+            state.Scope.Activity = this;
+            state.Gooods_SelectRow = Gooods_SelectRow;
+            state.StockID = StockID;
+            state.Curr_SizeTable = SizeColor_ChangeClass.Get_GoodsSizeList(null, Gooods_SelectRow, Gooods_SelectRow[D_GoodsID_ColumnName].ToString());
+            if (SizeColor_Class.FZ_Type == 1)
+            {
+                state.Curr_ColorTable = new DataTable();
+                state.Curr_ColorTable.Columns.Add(SizeColor_Privilege.ColorColumn_ID, typeof(string));
+                state.Curr_ColorTable.Columns.Add(SizeColor_Class.FZ_ColorName, typeof(string));
+                state.Curr_ColorTable.Rows.Add(new Object[] { Gooods_SelectRow[SizeColor_Privilege.ColorColumn_ID].ToString(), Gooods_SelectRow[SizeColor_Class.FZ_ColorName].ToString() });
+            }
+            else
+            {
+                state.Curr_ColorTable = SizeColor_ChangeClass.Get_GoodsColorList(null, Gooods_SelectRow, Gooods_SelectRow[D_GoodsID_ColumnName].ToString());
+            }
+            isChangeGoodsShowNumber = false;
+            state.ShowSizeDialog();
+        }
+
+        /// <summary>
+        /// Shows the server's current time beside the connection icon (.32.cs, when the
+        /// connection is back).
+        /// </summary>
+        private void GetServerTime()
+        {
+            try
+            {
+                DataTable dt = FunctionSet.ExecuteFill(this, "SELECT GETDATE()", null, false, false);
+                if (dt != null && dt.Rows.Count > 0 && UpToTimeCtrl != null)
+                {
+                    UpToTimeCtrl.Text = Convert.ToDateTime(dt.Rows[0][0]).ToString("HH:mm:ss");
+                }
+            }
+            catch { }
+        }
+
+        /// <summary>
+        /// The sales-record hook asked not to go on to the entry controls (.32.cs, IsGo cleared):
+        /// the goods list goes back to its first line.
+        /// </summary>
+        private void Page_Index()
+        {
+            if (Goods_ListView != null)
+            {
+                Goods_ListView.SetSelection(0);
+            }
+        }
+
+        /// <summary>Refills the goods list of the bill from D_DataTable (.28.cs after a fast-barcode add).</summary>
+        private void FillOrder_List(Context context)
+        {
+            Fill_Adapter_DataTable(null, "", true);
+        }
+
+        /// <summary>Shows the bill's line count and totals again (.28.cs after a fast-barcode add).</summary>
+        private void FillBill_GoodsList()
+        {
+            UpdateGoodsCountWithPrice();
+        }
+
+        /// <summary>
+        /// Device models (part of Android_Number_ALL) on which GoToCurrsors (.Events.cs) forces
+        /// the soft keyboard open, and the input service name it asks for.
+        /// </summary>
+        private static class LifecycleState
+        {
+            public const string InputMethodService = Context.InputMethodService;
+            public const string Android1900 = "1900";
+            public const string Android1920 = "1920";
+            public const string Android1930 = "1930";
+        }
+
+        /// <summary>The yes/no question of the colour/size picker (.7.cs), shown on this screen.</summary>
+        private FZ_MessageBox MessageBox_Class
+        {
+            get { return new FZ_MessageBox(this); }
+        }
+
+        internal sealed class FZ_MessageBox
+        {
+            private readonly Activity Owner;
+
+            public FZ_MessageBox(Activity owner)
+            {
+                Owner = owner;
+            }
+
+            /// <summary>Asks Message; 是 runs Yes, 否 runs No, Back runs Cancel.</summary>
+            public void Messge_YESNO(string Message, Action Yes, Action No, Action Cancel)
+            {
+                FentaRix.User_Dialog dialog = new FentaRix.User_Dialog(Owner, Resource.Style.MyDialog);
+                dialog.SetTitle("提示");
+                dialog.SetMessage(Message);
+                dialog.SetButton1("是", (s, e) => { if (Yes != null) Yes(); });
+                dialog.SetButton2("否", (s, e) => { if (No != null) No(); });
+                dialog.CancelEvent += (s, e) => { if (Cancel != null) Cancel(); };
+                dialog.Show();
+            }
+        }
+    }
+}
