@@ -689,7 +689,7 @@ namespace MelriVia
                 {
                     billContainer.rightOpened = false;
                     billContainer.leftOpened = false;
-                    billContainer.contentX = 0f;
+                    billContainer.contentX = 0;
                 }
             }
             catch
@@ -717,7 +717,7 @@ namespace MelriVia
                 {
                     billContainer.rightOpened = false;
                     billContainer.leftOpened = false;
-                    billContainer.contentX = 0f;
+                    billContainer.contentX = 0;
                 }
             }
             catch

@@ -123,6 +123,16 @@ namespace FentaRix
                 Andriod_To_PC_Print(context, BillName, "", SeedID, "", SeedID, XML_BillID, "", true);
                 return Printer_IP_Port_S;
             }
+
+            /// <summary>
+            /// A blank spacer of the given height (and width, when not 0) in the HTML-like markup that
+            /// the FZ screens put between SpanScript_Start and SpanScript_End (005 Bill_FZ_Activity_1.cs:
+            /// the line breaks of the stock list and of the wait message).
+            /// </summary>
+            public static string HTTP_Get_Height(int Height, int Width)
+            {
+                return "<div style=\"height:" + Height + "px" + (Width > 0 ? ";width:" + Width + "px" : "") + "\"></div>";
+            }
         }
     }
 }

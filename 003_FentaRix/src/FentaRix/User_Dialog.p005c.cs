@@ -1,8 +1,14 @@
 using System;
+using Android.Content;
+using Android.Views;
 
 namespace FentaRix
 {
-    /// <summary>Button texts given as string resource ids (005 Bill_FZ_Activity.39.cs).</summary>
+    /// <summary>
+    /// Button texts given as string resource ids (005 Bill_FZ_Activity.39.cs), the one-button form with
+    /// a DialogClickEventArgs handler, and the message view and title set as properties
+    /// (005 Bill_FZ_Activity_1.cs).
+    /// </summary>
     public partial class User_Dialog
     {
         public void SetButton1(int Btn_TextId, EventHandler handler = null)
@@ -13,6 +19,35 @@ namespace FentaRix
         public void SetButton2(int Btn_TextId, EventHandler handler = null)
         {
             SetButton2(dialogContext.GetString(Btn_TextId), handler);
+        }
+
+        /// <summary>The dialog's one button (Android's BUTTON_POSITIVE, -1).</summary>
+        public void SetButton(string Btn_Text, EventHandler<DialogClickEventArgs> handler)
+        {
+            SetButton1(Btn_Text, (sender, e) =>
+            {
+                if (handler != null)
+                {
+                    handler(sender, new DialogClickEventArgs(-1));
+                }
+            });
+        }
+
+        private View dialogMessageView;
+        private string dialogTitleText;
+
+        /// <summary>The view shown as the dialog's message.</summary>
+        public View DialogMessage
+        {
+            get { return dialogMessageView; }
+            set { dialogMessageView = value; SetMessageView(value); }
+        }
+
+        /// <summary>The dialog's title.</summary>
+        public string DialogTitle_View
+        {
+            get { return dialogTitleText; }
+            set { dialogTitleText = value; SetTitle(value); }
         }
     }
 }
