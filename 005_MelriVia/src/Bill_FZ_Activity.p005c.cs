@@ -234,6 +234,154 @@ namespace MelriVia
             UpdateGoodsCountWithPrice();
         }
 
+        // ---- Steps of the stored-bill and goods picks (OnActivityResult, _______.axml.cs) ----
+
+        /// <summary>The bill's line list.</summary>
+        private ListView LVGoods
+        {
+            get { return Goods_ListView; }
+        }
+
+        /// <summary>The layout that holds the line list.</summary>
+        private LinearLayout LL_LVGoods
+        {
+            get { return detailContentLayout; }
+        }
+
+        /// <summary>The scroll view around the bill's content.</summary>
+        private ScrollView LVGoods_SV2
+        {
+            get { return FindViewById<ScrollView>(Resource.Id.Bill_Content_scrollView2); }
+        }
+
+        /// <summary>The screen's width in pixels.</summary>
+        private int GetWinWidth()
+        {
+            return Resources.DisplayMetrics.WidthPixels;
+        }
+
+        /// <summary>The last tapped stored line.</summary>
+        protected FentaRix.Data_LablClickEvent Ctrl_D_Long_D_Click;
+
+        /// <summary>Whether a change to the fields counts as editing (asks to save); off while stored data is shown.</summary>
+        protected bool DataIsSave_ShowMessge = true;
+
+        /// <summary>Snapshot taken before a stored line is edited (passed to the EditBefore hook).</summary>
+        protected Struct_EditBrforeData Struct_EditBrforeData;
+
+        /// <summary>
+        /// Loads by a key after a pick (OnActivityResult). With a line kind (Kind_D, e.g. "5") the
+        /// goods of number Value are looked up and filled into the line fields, as a typed goods
+        /// number is (Goods_SelectMessage); without it, Value is the stored bill and its lines are
+        /// read, as the bill load reads them (AsyncTaskContext.FillTablesFromDatabase), into
+        /// DataGirdView_Value.
+        /// </summary>
+        private void RunCyle(bool IsBarCode, string Value, string BarCode, string Kind_M, string Kind_D, int Step,
+            int Index1 = 0, int Index2 = 0, int Index3 = 0, string ID = "", int CarryValueRowIndex = 0, bool IsDingDanModle = false)
+        {
+            if (Kind_D != "")
+            {
+                Goods_SelectMessage(this, IsBarCode, BarCode, Value);
+                return;
+            }
+            AsyncTaskContext load = new AsyncTaskContext();
+            load.Owner = this;
+            load._task = new Generic_Int_Task(this, false, false, "");
+            load.FillTablesFromDatabase(this, EventArgs.Empty);
+            DataGirdView_Value = new DataSet();
+            if (D_DataTable != null)
+            {
+                DataGirdView_Value.Tables.Add(D_DataTable.DataSet == null ? D_DataTable : D_DataTable.Copy());
+            }
+            else
+            {
+                DataGirdView_Value.Tables.Add(new DataTable());
+            }
+        }
+
+        /// <summary>
+        /// Loads the goods of the picked rows (Struct_SelectData.SelectDataTable) one by one, as
+        /// RunCyle loads one; Value, when no rows are picked, is the one goods number.
+        /// </summary>
+        private void RunCyle_List(bool IsBarCode, string Value, string Kind_M, string Kind_D, int Step, int Index1, int Index2,
+            string ID, int CarryValueRowIndex, bool IsDingDanModle = false)
+        {
+            DataTable picked = Struct_SelectData.SelectDataTable;
+            if (picked != null && picked.Rows.Count > 0 && picked.Columns.Contains(CommonVariable.Goods_OwnNumName))
+            {
+                foreach (DataRow row in picked.Rows)
+                {
+                    Goods_SelectMessage(this, IsBarCode, "", row[CommonVariable.Goods_OwnNumName].ToString());
+                }
+            }
+            else if (!string.IsNullOrEmpty(Value))
+            {
+                Goods_SelectMessage(this, IsBarCode, "", Value);
+            }
+        }
+
+        /// <summary>The line of Table at the tapped position Key; null when there is none.</summary>
+        private DataRow Get_DataRow(DataTable Table, long Key)
+        {
+            if (Table == null || Key < 0 || Key >= Table.Rows.Count)
+            {
+                return null;
+            }
+            return Table.Rows[(int)Key];
+        }
+
+        /// <summary>The goods-name line control.</summary>
+        private CtrlMessage Get_Ctrl_D_GoodsName_CtrlMessage()
+        {
+            return Ctrl_D_GoodsName;
+        }
+
+        /// <summary>
+        /// Shows a stored line's show-format string (its columns) in the line list, as an edited
+        /// line's format is shown (requestCode 11/88 of OnActivityResult).
+        /// </summary>
+        private void Data_ReadToControl(string M_Data)
+        {
+            GoodsShowCSS = FunctionSet.Get_ShowColumnList(this, M_Data, false);
+            if (NewAdapter != null)
+            {
+                NewAdapter.ShowColumnCSS = GoodsShowCSS;
+                NewAdapter.NotifyDataSetChanged();
+            }
+        }
+
+        /// <summary>
+        /// Locks (args[0] true, an approved bill) or unlocks the line fields for editing.
+        /// </summary>
+        private void LVGoods_LL_CanlickClick(object sender, bool[] args)
+        {
+            bool locked = args != null && args.Length > 0 && args[0];
+            for (int i = 0; i < D_CtrlList.Count; i++)
+            {
+                if (D_CtrlList[i].CtrlName is View view)
+                {
+                    view.Enabled = !locked;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The user's right of the given number on this bill (User_Privilege): "1" add, "2" check,
+        /// "3" print, "4" change.
+        /// </summary>
+        private bool CheckPower(string Power)
+        {
+            switch (Power)
+            {
+                case "1": return User_Privilege.IsBill_AddNew;
+                case "2": return User_Privilege.IsBill_Check;
+                case "3": return User_Privilege.IsPrint;
+                case "4": return User_Privilege.IsBill_Change;
+                default: return false;
+            }
+        }
+
+
         /// <summary>
         /// Device models (part of Android_Number_ALL) on which GoToCurrsors (.Events.cs) forces
         /// the soft keyboard open, and the input service name it asks for.

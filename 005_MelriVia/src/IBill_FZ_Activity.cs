@@ -22,7 +22,7 @@ namespace MelriVia
     /// returning bool decide through the return value instead. Select_BarCode_Before also reports a
     /// reason through ErrorStr.
     /// </summary>
-    public interface IBill_FZ_Activity
+    public partial interface IBill_FZ_Activity
     {
         #region 属性
         /// <summary>

@@ -207,7 +207,7 @@ namespace MelriVia
                                             IsThreadGO = true;
                                             UShowDialog.SetTitle("提示");
                                             UShowDialog.SetMessage("正在修改中...");
-                                            UShowDialog.SetButton("确定", UShowDialog_B_Click);
+                                            UShowDialog.SetButton("确定", ClearThreadRunning);
                                             UShowDialog.SetCancelable(false);
                                             UShowDialog.Show();
                                             // The load runs on a thread-pool task, and Dismiss is
@@ -231,7 +231,7 @@ namespace MelriVia
                                         IsThreadGO = true;
                                         UShowDialog.SetTitle("提示");
                                         UShowDialog.SetMessage("正在修改中...");
-                                        UShowDialog.SetButton("确定", UShowDialog_B_Click);
+                                        UShowDialog.SetButton("确定", ClearThreadRunning);
                                         UShowDialog.SetCancelable(false);
                                         UShowDialog.Show();
                                         Task.Factory.StartNew(() =>
@@ -265,7 +265,7 @@ namespace MelriVia
                                 IsThreadGO = true;
                                 NewShowDialog.SetTitle("提示");
                                 NewShowDialog.SetMessage("正在查询中...");
-                                NewShowDialog.SetButton("确定", UShowDialog_B_Click);
+                                NewShowDialog.SetButton("确定", ClearThreadRunning);
                                 NewShowDialog.SetCancelable(false);
                                 NewShowDialog.Show();
                                 Task.Factory.StartNew(() =>
@@ -415,7 +415,7 @@ namespace MelriVia
                                     NewAdapter.DataTable = DataGirdView_Value.Tables[0];
                                     NewAdapter.ShowColumnCSS = GoodsShowCSS;
                                 }
-                                amgwgxdlzSLe();
+                                UpdateGoodsCountWithPrice();
 
                                 if (IsCheck_IsPDA)
                                 {

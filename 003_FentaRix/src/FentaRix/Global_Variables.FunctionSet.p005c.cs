@@ -12,6 +12,19 @@ namespace FentaRix
     /// </summary>
     public partial class Global_Variables
     {
+        public partial class CommonVariable
+        {
+            /// <summary>
+            /// Columns of a stored bill line that the FZ bill screen reads when a line is tapped
+            /// (005 _______.axml.cs): its XML bill ID, its data (show-format) string, and the input
+            /// flag of the goods-name control's settings row. Like the other CommonVariable column
+            /// names, they come from the hidden string table.
+            /// </summary>
+            public static string Goods_ConditionWZName = HiddenStrings.HiddenStringTable.Get("Goods_ConditionWZName");
+            public static string Goods_DataStrName = HiddenStrings.HiddenStringTable.Get("Goods_DataStrName");
+            public static string Com_InputName = HiddenStrings.HiddenStringTable.Get("Com_InputName");
+        }
+
         /// <summary>Fixed texts of the FZ number keypad (005 FZ_Class.cs).</summary>
         public static partial class CommonStr
         {
@@ -132,6 +145,55 @@ namespace FentaRix
             public static string HTTP_Get_Height(int Height, int Width)
             {
                 return "<div style=\"height:" + Height + "px" + (Width > 0 ? ";width:" + Width + "px" : "") + "\"></div>";
+            }
+            /// <summary>
+            /// Reads Columns of Table where Where holds (005 _______.axml.cs, the header look-up of a
+            /// stored bill) and answers the result as bytes (the table's XML with its schema), null
+            /// when the read fails. Mode "Select" reads; Top below 1 reads every row.
+            /// ConnString names the connection of the control's setting; the bill's connection is used.
+            /// </summary>
+            public static byte[] Select_ComboBox(string ConnString, string Table, string Columns, string Where, string Mode, int Top)
+            {
+                try
+                {
+                    string sql = "SELECT " + (Top > 0 ? "TOP " + Top + " " : "") + Columns + " FROM " + Table + (string.IsNullOrEmpty(Where) ? "" : " WHERE " + Where);
+                    DataTable dt = ExecuteFill(null, sql, null, false, false);
+                    if (dt == null)
+                    {
+                        return null;
+                    }
+                    if (string.IsNullOrEmpty(dt.TableName))
+                    {
+                        dt.TableName = "Table";
+                    }
+                    using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+                    {
+                        dt.WriteXml(stream, XmlWriteMode.WriteSchema);
+                        return stream.ToArray();
+                    }
+                }
+                catch
+                {
+                    return null;
+                }
+            }
+
+            /// <summary>The table that Select_ComboBox answered as bytes; null for bytes that hold none.</summary>
+            public static object BytesToObject(byte[] Bytes)
+            {
+                try
+                {
+                    DataTable dt = new DataTable();
+                    using (System.IO.MemoryStream stream = new System.IO.MemoryStream(Bytes))
+                    {
+                        dt.ReadXml(stream);
+                    }
+                    return dt;
+                }
+                catch
+                {
+                    return null;
+                }
             }
         }
     }

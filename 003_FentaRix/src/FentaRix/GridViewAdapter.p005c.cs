@@ -1,11 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Android.App;
+using Android.Widget;
+
 namespace FentaRix
 {
-    /// <summary>The lines the adapter shows, as an array (005 Bill_FZ_Check_Activity.22.cs).</summary>
+    /// <summary>
+    /// A row click of the bill's line list as the FZ bill screen reads it (005 _______.axml.cs):
+    /// IsC the row was ticked, Message and Message_long the row's position in the list's table.
+    /// </summary>
+    public class Data_LablClickEvent
+    {
+        public bool IsC;
+        public string Message;
+        public long Message_long;
+    }
+
+    public delegate void ItemDoClickHandler(Data_LablClickEvent sender, EventArgs e);
+
+    /// <summary>
+    /// The line list built from the bill's controls and a table (005 _______.axml.cs): the table's
+    /// rows are the list's lines, a tap on a line raises OnItemDoClick; and the lines as an array
+    /// (005 Bill_FZ_Check_Activity.22.cs).
+    /// </summary>
     public partial class GridViewAdapter
     {
+        private DataTable sourceTable;
+
+        /// <summary>The bill's line controls the list shows.</summary>
+        public List<Struct_Class.CtrlMessage> ControlMessageList { get; set; }
+
+        /// <summary>The table whose rows are the list's lines; setting it refills the lines.</summary>
+        public DataTable DataTable
+        {
+            get { return sourceTable; }
+            set
+            {
+                sourceTable = value;
+                if (GoodsList == null)
+                {
+                    GoodsList = new List<GridViewType>();
+                }
+                GoodsList.Clear();
+                if (value != null)
+                {
+                    foreach (DataRow row in value.Rows)
+                    {
+                        GridViewType item = new GridViewType();
+                        item.SourceRow = row;
+                        item.CheckedValue = false;
+                        GoodsList.Add(item);
+                    }
+                }
+            }
+        }
+
+        /// <summary>A line of the list was tapped.</summary>
+        public event ItemDoClickHandler OnItemDoClick;
+
         public GridViewType[] ImageTextArray
         {
             get { return GoodsList == null ? new GridViewType[0] : GoodsList.ToArray(); }
+        }
+
+        /// <summary>
+        /// A list of Table's rows with the columns StrArr, for the bill's line controls CtrlList,
+        /// shown in ListView (inside ListLayout and ListScroll). A tap on a line raises OnItemDoClick.
+        /// </summary>
+        public GridViewAdapter(Activity context1, List<Struct_Class.CtrlMessage> CtrlList, DataTable Table, List<string> StrArr,
+            bool ShowCheckBox, bool IsRadioValue, int WinWidth, Activity Owner, ListView ListView, LinearLayout ListLayout,
+            ScrollView ListScroll, object Extra1, object Extra2, bool IsGroupShow)
+            : this(context1, "", "", new List<GridViewType>(), StrArr, ShowCheckBox, IsRadioValue, false)
+        {
+            ControlMessageList = CtrlList;
+            DataTable = Table;
+            if (ListView != null)
+            {
+                ListView.ItemClick += (sender, e) =>
+                {
+                    if (OnItemDoClick == null || e.Position < 0 || e.Position >= GoodsList.Count)
+                    {
+                        return;
+                    }
+                    Data_LablClickEvent click = new Data_LablClickEvent();
+                    click.IsC = GoodsList[e.Position].CheckedValue;
+                    click.Message = e.Position.ToString();
+                    click.Message_long = e.Position;
+                    OnItemDoClick(click, EventArgs.Empty);
+                };
+            }
         }
     }
 }
