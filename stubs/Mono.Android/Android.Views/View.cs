@@ -201,7 +201,7 @@ namespace Android.Views
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) { }
         public void GetLocationOnScreen(int[] location) { location[0] = Left; location[1] = Top; }
         public int ScrollX { get; private set; }
-        public int ScrollY { get; private set; }
+        public int ScrollY { get; set; }
         public virtual void ScrollTo(int x, int y) { ScrollX = x; ScrollY = y; }
 
         public bool DrawingCacheEnabled { get; set; }
