@@ -9,7 +9,8 @@ namespace XH_Bill_SN
     /// <summary>
     /// The list of packing modes in the SN check screen's create dialog (Bill_SN_Check_Activity.23.cs
     /// "请选择盛装方式"): ticked text entries as the SN list shows them (SN_ItemAdapter), and the list
-    /// view it is shown in (GetListView), which the picker's OK button reads.
+    /// view it is shown in (GetListView), which the picker's OK button reads; an entry is handed out
+    /// as its text ("xs4", ...).
     /// </summary>
     public class CSS_ItemAdapter : SN_ItemAdapter
     {
@@ -26,6 +27,12 @@ namespace XH_Bill_SN
                 ShownListView = (ListView)parent;
             }
             return base.GetView(position, convertView, parent);
+        }
+
+        /// <summary>An entry as the list view hands it out (GetItemAtPosition): its packing text.</summary>
+        public override Java.Lang.Object GetItem(int position)
+        {
+            return new Java.Lang.String(this[position].ItemText ?? "");
         }
 
         /// <summary>The list view that shows this adapter's entries.</summary>
