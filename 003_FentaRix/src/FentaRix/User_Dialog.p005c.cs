@@ -5,22 +5,11 @@ using Android.Views;
 namespace FentaRix
 {
     /// <summary>
-    /// Button texts given as string resource ids (005 Bill_FZ_Activity.39.cs), the one-button form with
-    /// a DialogClickEventArgs handler, and the message view and title set as properties
-    /// (005 Bill_FZ_Activity_1.cs).
+    /// The one-button form with a DialogClickEventArgs handler, and the message view and title set
+    /// as properties (005 Bill_FZ_Activity_1.cs).
     /// </summary>
     public partial class User_Dialog
     {
-        public void SetButton1(int Btn_TextId, EventHandler handler = null)
-        {
-            SetButton1(dialogContext.GetString(Btn_TextId), handler);
-        }
-
-        public void SetButton2(int Btn_TextId, EventHandler handler = null)
-        {
-            SetButton2(dialogContext.GetString(Btn_TextId), handler);
-        }
-
         /// <summary>The dialog's one button (Android's BUTTON_POSITIVE, -1).</summary>
         public void SetButton(string Btn_Text, EventHandler<DialogClickEventArgs> handler)
         {
