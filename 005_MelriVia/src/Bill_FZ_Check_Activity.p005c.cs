@@ -65,23 +65,22 @@ namespace MelriVia
             }
 
             /// <summary>
-            /// State of the upload after the local save: 2 the upload starts, 3 the update check
-            /// stopped it and only the local save stands (the progress closes).
+            /// State of the upload after the local save: 2 the upload starts (the progress says
+            /// so); 3 the update check stopped it, so only the local save stands and the screen
+            /// closes, as the FZ bill screen does at the same point (Bill_FZ_Activity.13.cs).
             /// </summary>
             internal static void SenParameters(Bill_FZ_Check_Activity activity, int State, string Message)
             {
-                if (activity.progressDialog == null)
-                {
-                    return;
-                }
                 if (State == 2)
                 {
-                    activity.progressDialog.SetMessage(Message == "" ? "已完成..." : Message);
+                    if (activity.progressDialog != null)
+                    {
+                        activity.progressDialog.SetMessage(Message == "" ? "已完成..." : Message);
+                    }
                 }
                 else
                 {
-                    activity.progressDialog.Dismiss();
-                    Toast.MakeText(activity, Message == "" ? "单据已保存。" : Message, ToastLength.Short).Show();
+                    SaveComplete(activity);
                 }
             }
         }
