@@ -5,9 +5,8 @@ using Android.Views;
 namespace FentaRix
 {
     /// <summary>
-    /// The one-button form with
-    /// a DialogClickEventArgs handler, and the message view and title set as properties
-    /// (005 Bill_FZ_Activity_1.cs).
+    /// The one-button form with a DialogClickEventArgs handler, and the message view and title set
+    /// as properties (005 Bill_FZ_Activity_1.cs).
     /// </summary>
     public partial class User_Dialog
     {
