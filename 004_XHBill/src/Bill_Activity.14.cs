@@ -53,7 +53,7 @@ namespace XH_Bill
                                             // message is queued again rather than shown at once.
                                             RunOnUiThread(() =>
                                             {
-                                                FunctionSet.MessgeError(context, "", "", "未获取到单据ID", "保存后PC端小票打印失败！(001)");
+                                                FunctionSet.MessgeError(context, null, "", "未获取到单据ID", "保存后PC端小票打印失败！(001)");
                                             });
                                         }
                                     }
@@ -308,7 +308,7 @@ namespace XH_Bill
                         RunOnUiThread(() =>
                         {
                             //********安卓端设置，打印小票并且弹出提交、取消********
-                            FunctionSet.MessgeError(context, "", "非常重要的提示：安卓端打印此单据会默认弹出提交、取消，如果你保存后不想打印，就删除此单据，切记", "", "", true); //删除此单据
+                            FunctionSet.MessgeError(context, null, "非常重要的提示：安卓端打印此单据会默认弹出提交、取消，如果你保存后不想打印，就删除此单据，切记", "", "", true); //删除此单据
                         });
                     }
                     else if (FunctionSet.ReadLoginSetValue(context, BillName + "安卓端不打印", "").ToString() == "打印")

@@ -1023,7 +1023,7 @@ namespace XH_Bill
                                     }
 
                                     //条码，并且是存在库存读取可用，不做计算
-                                    if (Check_Barcode.Checked && !User_ChangeClass.IsReadStockNum(BillName))
+                                    if (Check_Barcode.Checked && !User_ChangeClass.IsReadStockNum(BillName, false))
                                     {
                                         break;
                                     }

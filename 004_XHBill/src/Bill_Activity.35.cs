@@ -332,7 +332,7 @@ namespace XH_Bill
 						}
 						if (!User_Privilege.IsPrint) { global::FentaRix.Global_Variables.FunctionSet.MessgeError(this, null, "没有PC打印权限！", "", ""); return; }
 						string SeedID = global::FentaRix.Global_Variables.FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType);
-						string Bill_PrintNumberSelect = global::FentaRix.Global_Variables.FunctionSet.Get_Printer_Select();
+						bool[] Bill_PrintNumberSelect = global::FentaRix.Global_Variables.FunctionSet.Get_Printer_Select();
 						//锁单打印
 						bool IsConsignmentPrint = false;
 						try
@@ -385,9 +385,9 @@ namespace XH_Bill
 												// checked; printing continues whatever it returns.
 												int cmdNumber =
 													global::FentaRix.Global_Variables.FunctionSet.SqlServer_ExecuteNonQuery(
+														this,
 														null,
-														true,
-														UpdateText);
+														UpdateText, true);
 												// The lock columns are added to the print copy when
 												// missing, so the printout shows the lock holder
 												// even if the loaded header had no such columns.
