@@ -9,3 +9,15 @@ namespace XH_Bill
         public const string BarCdoe_Stock_ColumnName = "BarCdoe_Stock_ColumnName";
     }
 }
+
+namespace XH_Bill
+{
+    /// <summary>
+    /// Text of the WeChat pay form's "next" button (Bill_Activity.2.cs). As in HiddenNamedStrings.cs, the app's own text
+    /// is not in the project: it reads the marker of its name from the hidden string table.
+    /// </summary>
+    internal static class YH_Order_ClassSet
+    {
+        public static string ToNext_BtnText => HiddenStrings.HiddenStringTable.Get("YH_Order_ClassSet.ToNext_BtnText");
+    }
+}
