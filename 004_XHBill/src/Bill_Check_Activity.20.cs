@@ -343,7 +343,7 @@ namespace XH_Bill
 
 
         [MethodImpl(MethodImplOptions.NoInlining)] //禁止内联
-		public string GoodsSumValue(string ColumnName, string LabText)
+		public string GoodsSumValue(string ColumnName, string LabText = "")
         {
             if (ColumnName == "") return "";
             // Totals of columns whose label contains 金额 are hidden from users without price

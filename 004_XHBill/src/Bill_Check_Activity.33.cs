@@ -342,11 +342,11 @@ namespace XH_Bill
                             // Passes the client control if there is one, otherwise the supplier
                             // control, and hands over the current selection and this line by
                             // reference.
-                            FentaRix.Datalogic.User_ChangeClass.Check_All_CheckTable(context, BillName, Ctrl_Bill_Client, Ctrl_Bill_Stock, ref M_CtrlList, ref D_CtrlList, ref this.SelectRow, ref SelectRow);
+                            User_ChangeClass.Check_All_CheckTable(context, BillName, Ctrl_Bill_Client, Ctrl_Bill_Stock, ref M_CtrlList, ref D_CtrlList, ref this.SelectRow, ref SelectRow);
                         }
                         else
                         {
-                            FentaRix.Datalogic.User_ChangeClass.Check_All_CheckTable(context, BillName, Ctrl_Bill_Supplier, Ctrl_Bill_Stock, ref M_CtrlList, ref D_CtrlList, ref this.SelectRow, ref SelectRow);
+                            User_ChangeClass.Check_All_CheckTable(context, BillName, Ctrl_Bill_Supplier, Ctrl_Bill_Stock, ref M_CtrlList, ref D_CtrlList, ref this.SelectRow, ref SelectRow);
                         }
                         AddGoodsList(context, false, true);
                         // Pauses 300 ms between lines so the UI updates queued above can run. The
@@ -480,6 +480,7 @@ namespace XH_Bill
                         // entry; empty input is ignored.
                         Edit_Barcode.Text = "";
                     }
+                    return false;
                 };
                 Edit_Barcode.SetOnKeyListener(Edit_Key);
                 Dialog_Fast_Barcode = new FentaRix.User_Dialog(this, Resource.Style.MyDialog);

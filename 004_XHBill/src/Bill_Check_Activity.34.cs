@@ -120,7 +120,7 @@ private void Btn_Isexpand_Click(object sender, System.EventArgs e)
                         {
                             // Sets only a force-stop flag; the background task has to notice it on
                             // its own.
-                            Auto_Bill_Class.AutoThread_IsForceStop = true;
+                            Auto_Bill_Class.AutoThread_IsStop = true;
                         });
                         User_Prompt1.SetButton1("知道了", delegate { });
                         User_Prompt1.Show();

@@ -1,0 +1,249 @@
+using System;
+using System.Data;
+using Android.App;
+using Android.Content;
+using Android.Widget;
+using FentaRix;
+using static FentaRix.Global_Variables;
+
+namespace XH_Bill
+{
+    // Members of Bill_Check_Activity that its halves call and no file declares (helper p004f), worked out from
+    // their callers; most join a member that another half declares under another name.
+    public partial class Bill_Check_Activity : Activity
+    {
+        // The screen's customer hook object (IBill_Check_Activity, kept in m_bill_check_activity) under the names
+        // the halves use for it: the generic control events, the detail image, the custom function order and the
+        // extended function interface all call IBill_Check_Activity members.
+        private IBill_Check_Activity Generic_Ctrl_Event { get { return m_bill_check_activity; } }
+        private IBill_Check_Activity DCtrl_ShowImage { get { return m_bill_check_activity; } }
+        private IBill_Check_Activity m_CustomFunctionOrder_111 { get { return m_bill_check_activity; } }
+        private IBill_Check_Activity Extended_Function_Interface_Check { get { return m_bill_check_activity; } }
+
+        /// <summary>只填充控件 (Fill_D_CtrlValue): set when only the fields are filled and the line is not added.</summary>
+        private bool Is_Fill_Only = false;
+
+        /// <summary>删除的明细行 (a copy of each row before it leaves D_DataTable)</summary>
+        private System.Collections.Generic.List<DataRow> OldDataTableRow = new System.Collections.Generic.List<DataRow>();
+
+        /// <summary>网络连接不正常 (OnCreate): the screen cannot work without the server, so OK closes it.</summary>
+        private void MyDialog_Click_PCloudLock(object sender, EventArgs e)
+        {
+            Finish();
+        }
+
+        /// <summary>连续扫描 check box: opens the fast-barcode entry when it is ticked (Btn_FastBarcodeShow_OnClick).</summary>
+        private void Check_Barcode_Click(object sender, EventArgs e)
+        {
+            Btn_FastBarcodeShow_OnClick(sender, e);
+        }
+
+        /// <summary>
+        /// 初始化单据布局 (OnCreate, once): loads the bill settings (M_SqlRow, D_SqlRow, column names) and builds the
+        /// header and detail controls and tables, the screen's Fill_Ctrl_Table.
+        /// </summary>
+        private void Init_Bill_Layout()
+        {
+            Fill_Ctrl_Table();
+        }
+
+        /// <summary>明细列表 columns changed by the user: the new column list is kept in the bill settings
+        /// (D_SqlRow["ShowColumnList0"], read when the grid is built).</summary>
+        private void GridView1_ChangedColumnList_Event(object sender, EventArgs e)
+        {
+            try
+            {
+                string ShowColumnString = GridView1.Def_Set_String;
+                if (ShowColumnString == "")
+                {
+                    return;
+                }
+                D_SqlRow["ShowColumnList0"] = ShowColumnString;
+            }
+            catch (Exception ex)
+            {
+                FunctionSet.MessgeError(this, ex, "", "", BillName, true);
+            }
+        }
+
+        /// <summary>单据明细 dialog OK (Bill_Check_Activity.3.cs): the edited quantity and price go back into the line
+        /// at that position, which is then redrawn and highlighted.</summary>
+        private void Update_D_DataTable(int Position)
+        {
+            try
+            {
+                DataRow UpdateRow = D_DataTable.Rows[Position];
+                if (Ctrl_D_GoodsNumber != null && D_Qty_ColumnName != "" && Ctrl_D_GoodsNumber.CtrlName.Text.Trim() != "")
+                {
+                    UpdateRow[D_Qty_ColumnName] = Ctrl_D_GoodsNumber.CtrlName.Text.Trim();
+                }
+                if (Ctrl_D_Price != null && D_Price_ColumnName != "" && Ctrl_D_Price.CtrlName.Text.Trim() != "")
+                {
+                    UpdateRow[D_Price_ColumnName] = Ctrl_D_Price.CtrlName.Text.Trim();
+                }
+                Bill_Except_UpdateRow(UpdateRow, true, false, "0");
+                SumValue();
+            }
+            catch (Exception ex)
+            {
+                FunctionSet.MessgeError(this, ex, "", "", BillName, true);
+            }
+            finally
+            {
+                CommonVariable.System_IsDialogState = false;
+            }
+        }
+
+        /// <summary>显示选中的单据行: fills the detail fields from the goods row (Change_Fill_D_Ctrl).</summary>
+        private void Goto_D_DataTable_Set_CtrlListValue(DataRow GoodsRow)
+        {
+            Change_Fill_D_Ctrl(GoodsRow);
+        }
+
+        /// <summary>查看上一次保存的单据数据 (是): loads the data kept in the cache tables (Restore_Data_Confirm).</summary>
+        private void Look_PrevDatas(object sender, EventArgs e)
+        {
+            Restore_Data_Confirm(sender, e);
+        }
+
+        /// <summary>缓存数据 read (Btn_ReadCache_Click, off the UI thread): imports the cached lines and closes the
+        /// wait dialog.</summary>
+        private void Read_Cache_Data(Context context)
+        {
+            try
+            {
+                Import_incomplete_data(context);
+            }
+            finally
+            {
+                RunOnUiThread(CloseShowDialog);
+            }
+        }
+
+        /// <summary>全部条码 (right menu): checks all goods against the scanned codes (CheckAllGoods_Click).</summary>
+        private void Btn_Scan_A_Click(object sender, EventArgs e)
+        {
+            CheckAllGoods_Click(sender, e);
+        }
+
+        /// <summary>打印 (right menu, caption PC_Print_BtnText): the print choice dialog (PClick_Btn_Print).</summary>
+        private void Btn_Print_Label_Click(object sender, EventArgs e)
+        {
+            PClick_Btn_Print(sender, e);
+        }
+
+        /// <summary>验单 (right menu, shown with the check right): Check_Bill.</summary>
+        private void Btn_Check_Pro_Click(object sender, EventArgs e)
+        {
+            Check_Bill(sender, e);
+        }
+
+        /// <summary>条码选检 (right menu): the fast barcode entry (Btn_FastBarcodeShow_OnClick).</summary>
+        private void Btn_Check_Single_Click(object sender, EventArgs e)
+        {
+            Btn_FastBarcodeShow_OnClick(sender, e);
+        }
+
+        /// <summary>收款 (right menu, shown when IsShow_Pay allows it): totals the lines and asks the payment type
+        /// (btnOnClickSum).</summary>
+        private void Btn_Approve_Print_Click(object sender, EventArgs e)
+        {
+            btnOnClickSum(sender, e);
+        }
+
+        /// <summary>导入单据: shows the imported header row in the header fields (ShowValue).</summary>
+        private void LabelChange(DataRow dr)
+        {
+            ShowValue(dr);
+        }
+
+        /// <summary>支付成功: the paid bill is saved (Save_Btn_Click).</summary>
+        private void Pay_Result_Save(object sender, EventArgs e)
+        {
+            Save_Btn_Click(sender, e);
+        }
+
+        /// <summary>Closes the save's wait dialog (UI thread).</summary>
+        private void CloseShowDialog()
+        {
+            if (UShowDialog != null)
+            {
+                UShowDialog.CloseDialog();
+            }
+        }
+
+        /// <summary>在线单保存 committed (UI thread): the wait dialog closes and the save is confirmed.</summary>
+        private void ShowDialog()
+        {
+            CloseShowDialog();
+            Toast.MakeText(this, "保存成功！", ToastLength.Short).Show();
+        }
+
+        /// <summary>在线单保存 failed before its transaction began (UI thread).</summary>
+        private void ErMsg()
+        {
+            CloseShowDialog();
+            FunctionSet.MessgeError(this, null, "保存失败！", "", BillName, true);
+        }
+
+        /// <summary>总数 line (SumValue, UI thread): line count, quantity total and amount total.</summary>
+        private void yNj9s9PYW7()
+        {
+            try
+            {
+                GoodsNumTextView.Text = D_DataTable.Rows.Count + "行," + GoodsSumValue(D_Qty_ColumnName) + "," +
+                                        GoodsSumValue(M_SqlRow["mon"].ToString(), "总金额:");
+            }
+            catch { }
+        }
+
+        /// <summary>列表获得焦点: the goods rows lose their highlight.</summary>
+        private void Restore_GoodsRow_Color()
+        {
+            try
+            {
+                if (Global_Variables.Is_DataGridView)
+                {
+                    GridView1.Highlight_List.Clear();
+                    if (GridView1.DataGrid_ListView != null && GridView1.DataGrid_ListView.Adapter != null)
+                    {
+                        ((FentaRix.DataGridView_MultiLine_ItemAdapter)GridView1.DataGrid_ListView.Adapter).Highlight_List.Clear();
+                        ((FentaRix.DataGridView_MultiLine_ItemAdapter)GridView1.DataGrid_ListView.Adapter).NotifyDataSetChanged();
+                    }
+                }
+                else if (NewAdapter != null)
+                {
+                    NewAdapter.Highlight_List.Clear();
+                    NewAdapter.NotifyDataSetChanged();
+                }
+            }
+            catch { }
+        }
+
+        /// <summary>颜色不存在 (UI thread, Fill_D_CtrlValue).</summary>
+        private void Color_NotFound_UI()
+        {
+            FunctionSet.MessgeError(this, null, "颜色不存在！", "", BillName, true);
+        }
+
+        /// <summary>尺码不存在 (UI thread, Fill_D_CtrlValue).</summary>
+        private void Size_NotFound_UI()
+        {
+            FunctionSet.MessgeError(this, null, "尺码不存在！", "", BillName, true);
+        }
+
+        /// <summary>快速扫码 quantity error (UI thread, Fill_D_CtrlValue).</summary>
+        private void ShowErr_Fast_GoodsNumber()
+        {
+            FunctionSet.MessgeError(this, null, "数量错误！", "", BillName, true);
+        }
+
+        public partial class SelectGoods_Int_Task
+        {
+            /// <summary>The goods query with its wait dialog flag; the task cannot be cancelled.</summary>
+            public SelectGoods_Int_Task(Context _context, bool IsWait_Ctrl) : this(_context, IsWait_Ctrl, false)
+            {
+            }
+        }
+    }
+}

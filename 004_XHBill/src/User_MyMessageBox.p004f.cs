@@ -1,0 +1,29 @@
+using Android.Content;
+using FentaRix;
+
+namespace XH_Bill
+{
+    /// <summary>
+    /// 消息框 of the bill save steps (Bill_Check_Activity.11.cs: User_MyMessageBox.ShowDialog(context, message)):
+    /// the app's error dialog (FunctionSet.MessgeError) with the message.
+    /// </summary>
+    public static class User_MyMessageBox
+    {
+        public static void ShowDialog(Context context, string Message)
+        {
+            Global_Variables.FunctionSet.MessgeError(context, null, Message, "", "", true);
+        }
+    }
+
+    /// <summary>
+    /// 手机振动提示 after a failed save (Bill_Check_Activity.11.cs: User_Vibrator.Start(context)):
+    /// FunctionSet.Start_Vibration.
+    /// </summary>
+    public static class User_Vibrator
+    {
+        public static void Start(Context context)
+        {
+            Global_Variables.FunctionSet.Start_Vibration(context);
+        }
+    }
+}
