@@ -5,12 +5,5 @@ namespace FentaRix
     /// </summary>
     public partial class ComboxItemAdapter
     {
-        /// <summary>
-        /// 第 position 项（即 this[position]）
-        /// </summary>
-        public new ComBoxItemData GetItem(int position)
-        {
-            return this[position];
-        }
     }
 }

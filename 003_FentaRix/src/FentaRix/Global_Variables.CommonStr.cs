@@ -6,7 +6,7 @@ namespace FentaRix
     /// </summary>
     public partial class Global_Variables
     {
-        public static class CommonStr
+        public static partial class CommonStr
         {
             /// <summary>
             /// 带按钮的输入框控件类型名（CtrlType）

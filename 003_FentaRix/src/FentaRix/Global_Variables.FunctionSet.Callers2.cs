@@ -134,17 +134,6 @@ namespace FentaRix
                 Set_Printer_Select(select);
             }
 
-            /// <summary>
-            /// 选择打印机的多选列表（已勾选上次的选择），显示后返回；勾选结果在 ListItemChecked
-            /// </summary>
-            public static User_Dialog Get_Print_ShowList(Context context)
-            {
-                User_Dialog ShowList_P = new User_Dialog(context, Resource.Style.MyDialog);
-                ShowList_P.SetTitle("选择打印机");
-                ShowList_P.SetListView_Multiselect(CommonVariable.PrintNumberList, Get_Printer_Select(), null);
-                ShowList_P.Show();
-                return ShowList_P;
-            }
 
             /// <summary>
             /// MessgeError，以命名参数 title / ShowCancelErrorDialog 调用

@@ -22,8 +22,6 @@ namespace FentaRix
             public long CurrPosition => Owner.ListItemSelectIndex;
         }
 
-        private DialogListView listviewObject;
 
-        public DialogListView listview => listviewObject ??= new DialogListView(this);
     }
 }
