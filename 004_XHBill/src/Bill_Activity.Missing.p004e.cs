@@ -429,5 +429,67 @@ namespace XH_Bill
                 }
             }
         }
+
+        /// <summary>
+        /// After a stored bill is read again (Bill_Activity.41.cs): its header row into the header controls
+        /// (Show_M_CtrlList_Data), as Bill_Activity.35.cs does with DisplayInfo_M at the same step of its load.
+        /// </summary>
+        private void Set_UnitCalculate(DataRow myrow)
+        {
+            Show_M_CtrlList_Data(myrow);
+        }
+
+        /// <summary>
+        /// 预览并打印 (Bill_Activity.34.cs, the 80 mm and 58 mm menu items, run off the UI thread under the "正在导出数据"
+        /// dialog): the open bill is turned into its printer text (Lib_System.GetBillData) and shown; "打印" sends it to the
+        /// PC's printer (Socket_Print) with the paper width as the print number. Cancel of the waiting dialog
+        /// (IsThreadGO false) stops before anything is shown.
+        /// </summary>
+        private void Preview_Print_FromPC_With_Shop(Context context, User_ProgressBarDialog ShowDialog, int PaperWidth = 80)
+        {
+            string BillText = "";
+            string ErrorText = "";
+            try
+            {
+                if (M_DataTable == null || M_DataTable.Rows.Count == 0)
+                {
+                    ErrorText = "未读取单据信息，请打开单据后再试！";
+                }
+                else
+                {
+                    BillText = Lib_System.GetBillData(context, BillName, M_DataTable, D_DataTable, true);
+                }
+            }
+            catch (Exception ex)
+            {
+                ErrorText = ex.Message;
+            }
+            ((Activity)context).RunOnUiThread(() =>
+            {
+                try
+                {
+                    ShowDialog.Dismiss();
+                }
+                catch { }
+                if (!IsThreadGO)
+                {
+                    return;
+                }
+                if (ErrorText != "")
+                {
+                    Global_Variables.FunctionSet.MessgeError(context, null, ErrorText, "", BillName ?? "", true);
+                    return;
+                }
+                User_Dialog Preview = new User_Dialog(context, Resource.Style.MyDialog);
+                Preview.SetTitle("预览并打印(宽度" + PaperWidth.ToString() + "mm)");
+                Preview.SetMessage(BillText);
+                Preview.SetButton1("取消", delegate { });
+                Preview.SetButton2("打印", delegate
+                {
+                    Global_Variables.FunctionSet.Socket_Print(context, BillName, M_DataTable, D_DataTable, PaperWidth.ToString());
+                });
+                Preview.Show();
+            });
+        }
     }
 }
