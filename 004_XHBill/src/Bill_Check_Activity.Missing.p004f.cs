@@ -238,6 +238,147 @@ namespace XH_Bill
             FunctionSet.MessgeError(this, null, "数量错误！", "", BillName, true);
         }
 
+        /// <summary>商品图片 tapped (detail layout): the enlarged image (ShowGoodsImage_Click).</summary>
+        private void Image_ImageView_Click(object sender, EventArgs e)
+        {
+            ShowGoodsImage_Click(sender, e);
+        }
+
+        /// <summary>引用 (reference mode): the entered goods line is added (AddGoods_Click).</summary>
+        private void btn_check_Click(object sender, EventArgs e)
+        {
+            AddGoods_Click(sender, e);
+        }
+
+        /// <summary>返回 (reference mode): the goods entry is reset (Reset_Goods_Input).</summary>
+        private void btn_CheckRemove_Click(object sender, EventArgs e)
+        {
+            Reset_Goods_Input();
+        }
+
+        /// <summary>删除 confirmed (btnMDelete_Click2): the bill's cached data is deleted (Ctrl_Bill_Temporary_Click).</summary>
+        private void btnMDelete_Click2_Confirm(object sender, EventArgs e)
+        {
+            Ctrl_Bill_Temporary_Click(sender, e);
+        }
+
+        /// <summary>全部验完, each line (UI thread): the unit rate of the selected unit in the detail fields
+        /// (the unit control's selected row, column URate_ColumnName), 1 when none is chosen.</summary>
+        private void GetUrate()
+        {
+            _FUnitRate = 1d;
+            try
+            {
+                for (int i = 0; i < D_CtrlList.Count; i++)
+                {
+                    if (D_CtrlList[i].ColumnType != null && D_CtrlList[i].ColumnType.Trim() == "COMPANYCODE" && D_CtrlList[i].Ctrl_SelectDataRow != null
+                        && D_CtrlList[i].Ctrl_SelectDataRow.Table.Columns.Contains(URate_ColumnName))
+                    {
+                        _FUnitRate = Convert.ToDouble(D_CtrlList[i].Ctrl_SelectDataRow[URate_ColumnName]);
+                        break;
+                    }
+                }
+            }
+            catch
+            {
+                _FUnitRate = 1d;
+            }
+        }
+
+        /// <summary>全部验完 finished (UI thread): the list of goods not yet checked is refreshed (Update_UnCheckGridData).</summary>
+        private void DataShowNotGoods()
+        {
+            Update_UnCheckGridData();
+        }
+
+        /// <summary>快速扫码 dialog shown: the scanned codes are worked off in the background (FastBarcode_Add).</summary>
+        private void Task_Show_Item()
+        {
+            FastBarcode_Add(this);
+        }
+
+        /// <summary>快速扫码 code refused (UI thread): it moves from the scan list to the error list with its reason.</summary>
+        private void AddErrorBarcode(string ErrorBarcode)
+        {
+            try
+            {
+                ComboxItemAdapter ErrorAdapter = (ComboxItemAdapter)List_Error.Adapter;
+                ErrorAdapter.ListItem.Insert(0, new ComBoxItemData(ErrorBarcode));
+                ErrorAdapter.NotifyDataSetChanged();
+                if (((ComboxItemAdapter)List_Barcode.Adapter).ListItem.Count > 0)
+                {
+                    RemoveFirstBarcodeItem();
+                }
+                FunctionSet.Start_Vibration(this);
+            }
+            catch { }
+        }
+
+        /// <summary>同步单据 (off the UI thread): the bills waiting on the phone are sent (Auto_Bill_Class.Auto_Update_Android_Order),
+        /// then the wait dialog closes.</summary>
+        private void Sync_Bill_Data(Context context)
+        {
+            try
+            {
+                int Count = Auto_Bill_Class.Auto_Update_Android_Order(BillName);
+                RunOnUiThread(() => { Toast.MakeText(context, "同步完成：" + Count, ToastLength.Short).Show(); });
+            }
+            catch (Exception ex)
+            {
+                RunOnUiThread(() => { FunctionSet.MessgeError(context, ex, "", "同步单据", BillName, true); });
+            }
+            finally
+            {
+                RunOnUiThread(CloseShowDialog);
+            }
+        }
+
+        /// <summary>新建 button: the screen starts an empty bill (header and detail fields cleared, lines dropped).</summary>
+        private void New_Btn_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Clear_M_CtrlListText();
+                Clear_D_CtrlListText_UI();
+                if (D_DataTable != null) { D_DataTable.Rows.Clear(); }
+                if (D_DataTable_Source != null) { D_DataTable_Source.Rows.Clear(); }
+                M_Main_ID = "";
+                IsNewBill = true;
+                IsChange = false;
+                SumValue();
+                Update_UnCheckGridData();
+            }
+            catch (Exception ex)
+            {
+                FunctionSet.MessgeError(this, ex, "", "", BillName, true);
+            }
+        }
+
+        /// <summary>PDA客户端压缩数据库 (OnCreate, when Temporary_Check_BackUp is set): the phone's user database is compacted.</summary>
+        private void Firm_BackUp_DataBase()
+        {
+            try
+            {
+                FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.DB_UserData, "VACUUM", false, 60, false, true);
+            }
+            catch { }
+        }
+
+        /// <summary>保存后自动提交 on the handheld (UI thread): the saved bill is finished as after an upload (SaveComplete).</summary>
+        private void 新增自动保存后提交动作(bool IsShowMessage)
+        {
+            SaveComplete(this, M_Main_ID);
+        }
+
+        /// <summary>保存后自动提交 before the upload (UI thread): the wait dialog says the bill is being sent.</summary>
+        private void 新增自动保存后提交动作1()
+        {
+            if (UShowDialog != null)
+            {
+                UShowDialog.SetMessage("正在提交单据...");
+            }
+        }
+
         public partial class SelectGoods_Int_Task
         {
             /// <summary>The goods query with its wait dialog flag; the task cannot be cancelled.</summary>
