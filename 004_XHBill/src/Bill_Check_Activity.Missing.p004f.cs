@@ -379,6 +379,36 @@ namespace XH_Bill
             }
         }
 
+        /// <summary>表头 label tapped (Fill_Ctrl_M): the field of that type takes the focus for input.</summary>
+        private void Startpy(string ColumnType)
+        {
+            try
+            {
+                for (int i = 0; i < M_CtrlList.Count; i++)
+                {
+                    if (M_CtrlList[i].ColumnType == ColumnType && M_CtrlList[i].CtrlName != null)
+                    {
+                        M_CtrlList[i].CtrlName.RequestFocus();
+                        break;
+                    }
+                }
+            }
+            catch { }
+        }
+
+        /// <summary>超出源单最大数量 split (Bill_Check_Activity.20.cs): while the lines are added one by one the screen
+        /// is marked as in a dialog step (CommonVariable.System_IsDialogState), and released afterwards.</summary>
+        private void path_safety_check(bool IsBegin = true)
+        {
+            CommonVariable.System_IsDialogState = IsBegin;
+        }
+
+        /// <summary>生成单据 task state (BuildBill): the screen the task reports its progress on.</summary>
+        private sealed class JMY92windretP_h
+        {
+            public Context jMy95SkUppK;
+        }
+
         public partial class SelectGoods_Int_Task
         {
             /// <summary>The goods query with its wait dialog flag; the task cannot be cancelled.</summary>
