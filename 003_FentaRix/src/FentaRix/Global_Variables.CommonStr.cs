@@ -6,17 +6,13 @@ namespace FentaRix
     /// </summary>
     public partial class Global_Variables
     {
-        public static class CommonStr
+        public static partial class CommonStr
         {
             /// <summary>
             /// 带按钮的输入框控件类型名（CtrlType）
             /// </summary>
             public const string LabEdit = "LabEdit";
 
-            /// <summary>
-            /// 数值格式错误提示
-            /// </summary>
-            public static string FloatTypeError = HiddenStrings.HiddenStringTable.Get("FloatTypeError");
         }
     }
 }

@@ -15,76 +15,6 @@ namespace FentaRix
         public partial class FunctionSet
         {
             /// <summary>
-            /// 一段指定行高（像素）的 HTML 换行，用于 Html 文字中分隔各项；Top 为上边距（像素）
-            /// </summary>
-            public static string HTTP_Get_Height(int Height, int Top)
-            {
-                return "<div style=\"line-height:" + Height + "px;margin-top:" + Top + "px\"><br/></div>";
-            }
-
-            /// <summary>
-            /// 等待元件：State 为 0 时关闭，其余显示。Call on the UI thread.
-            /// </summary>
-            public static void UI_Wait_ShowORHide(int State = 1)
-            {
-                if (State == 0)
-                {
-                    Hide_WaitDialogMsg();
-                }
-                else
-                {
-                    Show_WaitDialogMsg(Application.Context, "");
-                }
-            }
-
-            /// <summary>
-            /// 设定控件的值（显示文字与返回值），并显示到控件上
-            /// </summary>
-            public static void SelectView(Context context, ref Struct_Class.CtrlMessage Ctrl, string Value)
-            {
-                if (Ctrl == null)
-                {
-                    return;
-                }
-                Ctrl.ShowText = Value;
-                Ctrl.ReturnID = Value;
-                if (Ctrl.CtrlName != null)
-                {
-                    Ctrl.CtrlName.Text = Value;
-                }
-            }
-
-            /// <summary>
-            /// 以列名在表头、表身控件中找控件（先表头）；找不到时为 null
-            /// </summary>
-            public static Struct_Class.CtrlMessage GetStruct_CtrlMessage(ref List<Struct_Class.CtrlMessage> M_CtrlList, ref List<Struct_Class.CtrlMessage> D_CtrlList, string ColumnName)
-            {
-                foreach (List<Struct_Class.CtrlMessage> list in new List<Struct_Class.CtrlMessage>[] { M_CtrlList, D_CtrlList })
-                {
-                    if (list == null)
-                    {
-                        continue;
-                    }
-                    foreach (Struct_Class.CtrlMessage ctrl in list)
-                    {
-                        if (ctrl != null && string.Equals((ctrl.ColumnName ?? "").Trim(), (ColumnName ?? "").Trim(), StringComparison.OrdinalIgnoreCase))
-                        {
-                            return ctrl;
-                        }
-                    }
-                }
-                return null;
-            }
-
-            /// <summary>
-            /// 字串写入 SQLite 语句前的转换：单引号成对
-            /// </summary>
-            public static string SqliteChangeString(string Value)
-            {
-                return (Value ?? "").Replace("'", "''");
-            }
-
-            /// <summary>
             /// PC 端打印：以选中的打印机编号经 Socket 打印（即 Socket_Print）
             /// </summary>
             public static bool Socket_Print_PC_Login(Context context, string BillName, DataTable M_Table, DataTable D_Table, string BtnText, string PrintNum)
@@ -132,18 +62,6 @@ namespace FentaRix
                     }
                 }
                 Set_Printer_Select(select);
-            }
-
-            /// <summary>
-            /// 选择打印机的多选列表（已勾选上次的选择），显示后返回；勾选结果在 ListItemChecked
-            /// </summary>
-            public static User_Dialog Get_Print_ShowList(Context context)
-            {
-                User_Dialog ShowList_P = new User_Dialog(context, Resource.Style.MyDialog);
-                ShowList_P.SetTitle("选择打印机");
-                ShowList_P.SetListView_Multiselect(CommonVariable.PrintNumberList, Get_Printer_Select(), null);
-                ShowList_P.Show();
-                return ShowList_P;
             }
 
             /// <summary>

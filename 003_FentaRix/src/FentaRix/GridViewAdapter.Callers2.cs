@@ -23,15 +23,5 @@ namespace FentaRix
             }
         }
 
-        /// <summary>
-        /// 第 position 行的资料已更新：重画表格（RowCount 为更新的行数，Type 为更新种类，重画时不分）
-        /// </summary>
-        public void UpdataGridViewAdapter(int position, int RowCount, int Type)
-        {
-            if (position >= 0 && position < Count)
-            {
-                NotifyDataSetChanged();
-            }
-        }
     }
 }

@@ -12,30 +12,9 @@ namespace FentaRix
     public partial class User_Dialog
     {
         /// <summary>
-        /// 按钮一（InitView 中取得：Show 之后才有值）
-        /// </summary>
-        public Button Button1 { get; private set; }
-
-        /// <summary>
-        /// 按钮二（InitView 中取得：Show 之后才有值）
-        /// </summary>
-        public Button Button2 { get; private set; }
-
-        /// <summary>
         /// 对话框大小占屏幕的比例（0 为不设定）
         /// </summary>
         double widthScale, heightScale;
-
-        /// <summary>
-        /// 以自定义 View 为内容，宽高为屏幕的 WidthScale、HeightScale 倍
-        /// </summary>
-        public User_Dialog(Context context, View MessageView, double WidthScale, double HeightScale) : this(context, Resource.Style.MyDialog)
-        {
-            SetMessageView(MessageView);
-            widthScale = WidthScale;
-            heightScale = HeightScale;
-            SetScaleLayout();
-        }
 
         /// <summary>
         /// theme 小于等于 0 时用 MyDialog；宽高为屏幕的 Scale 倍
@@ -55,38 +34,6 @@ namespace FentaRix
             {
                 Window.SetLayout((int)(Global_Variables.CommonVariable.Android_ScreenWidth * widthScale), (int)(Global_Variables.CommonVariable.Android_ScreenHeight * heightScale));
             }
-        }
-
-        /// <summary>
-        /// 内容 View（即 SetMessageView）
-        /// </summary>
-        public View DialogMessage
-        {
-            get { return messageView; }
-            set { SetMessageView(value); }
-        }
-
-        /// <summary>
-        /// 标题（即 SetTitle）
-        /// </summary>
-        public string DialogTitle_View
-        {
-            get { return titleText; }
-            set { SetTitle(value); }
-        }
-
-        /// <summary>
-        /// 按钮（即按钮一）；事件参数的 Which 为 DialogButtonType.Positive
-        /// </summary>
-        public void SetButton(string Btn_Text, EventHandler<DialogClickEventArgs> handler)
-        {
-            SetButton1(Btn_Text, (s, e) =>
-            {
-                if (handler != null)
-                {
-                    handler(this, new DialogClickEventArgs((int)DialogButtonType.Positive));
-                }
-            });
         }
 
         /// <summary>

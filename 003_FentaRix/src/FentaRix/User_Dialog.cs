@@ -616,8 +616,8 @@ namespace FentaRix
             {
                 #region 获取控件
                 LinearLayout layoutMain = dialogView.FindViewById<LinearLayout>(Resource.Id.CSS_Dialog_Layout_Main);
-                Button button1 = Button1 = dialogView.FindViewById<Button>(Resource.Id.CSS_Dialog_Button1);
-                Button button2 = Button2 = dialogView.FindViewById<Button>(Resource.Id.CSS_Dialog_Button2);
+                Button button1 = dialogView.FindViewById<Button>(Resource.Id.CSS_Dialog_Button1);
+                Button button2 = dialogView.FindViewById<Button>(Resource.Id.CSS_Dialog_Button2);
                 Button button3 = dialogView.FindViewById<Button>(Resource.Id.CSS_Dialog_Button3);
                 Button button4 = dialogView.FindViewById<Button>(Resource.Id.CSS_Dialog_Button4);
                 ImageView imageview = dialogView.FindViewById<ImageView>(Resource.Id.CSS_Dialog_ImageView);
