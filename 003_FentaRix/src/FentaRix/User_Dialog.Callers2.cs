@@ -73,30 +73,32 @@ namespace FentaRix
         }
 
         /// <summary>
-        /// 列表状态：IsClickEvent 为由按钮（而非点选行）触发，CurrPosition 为当前选中的行
+        /// 多选列表打开时的勾选状态（SetListView_Multiselect 时取）
         /// </summary>
-        public class ListViewState
+        bool[] multiselectStart;
+
+        /// <summary>
+        /// 多选列表的勾选状态；AddInt 为打开后新勾选的序号，DelInt 为打开后取消勾选的序号
+        /// </summary>
+        public bool[] Get_ListView_Multiselect(out int[] AddInt, out int[] DelInt)
         {
-            readonly User_Dialog dialog;
-
-            public ListViewState(User_Dialog _dialog)
+            System.Collections.Generic.List<int> add = new System.Collections.Generic.List<int>();
+            System.Collections.Generic.List<int> del = new System.Collections.Generic.List<int>();
+            for (int i = 0; ListItemChecked != null && i < ListItemChecked.Length; i++)
             {
-                dialog = _dialog;
+                bool start = multiselectStart != null && i < multiselectStart.Length && multiselectStart[i];
+                if (ListItemChecked[i] && !start)
+                {
+                    add.Add(i);
+                }
+                else if (!ListItemChecked[i] && start)
+                {
+                    del.Add(i);
+                }
             }
-
-            public bool IsClickEvent;
-
-            public int CurrPosition
-            {
-                get { return dialog.ListCtrl != null && dialog.ListCtrl.SelectedItemPosition >= 0 ? dialog.ListCtrl.SelectedItemPosition : dialog.ListItemSelectIndex; }
-            }
-        }
-
-        ListViewState listViewState;
-
-        public ListViewState listview
-        {
-            get { return listViewState ?? (listViewState = new ListViewState(this)); }
+            AddInt = add.ToArray();
+            DelInt = del.ToArray();
+            return ListItemChecked;
         }
     }
 }

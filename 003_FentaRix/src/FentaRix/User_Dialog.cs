@@ -219,6 +219,7 @@ namespace FentaRix
                 status = 5;
                 ListItems = Values;
                 ListItemChecked = Selects;
+                multiselectStart = Selects == null ? null : (bool[])Selects.Clone();
                 ListItem_Click_Multiselect = Event_Multiselect;
             }
             catch { }
