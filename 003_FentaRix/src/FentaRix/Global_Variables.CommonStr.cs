@@ -13,10 +13,6 @@ namespace FentaRix
             /// </summary>
             public const string LabEdit = "LabEdit";
 
-            /// <summary>
-            /// 数值格式错误提示
-            /// </summary>
-            public static string FloatTypeError = HiddenStrings.HiddenStringTable.Get("FloatTypeError");
         }
     }
 }
