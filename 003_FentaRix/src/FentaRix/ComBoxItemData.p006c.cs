@@ -6,5 +6,11 @@ namespace FentaRix
     /// </summary>
     public partial class ComBoxItemData
     {
+        public ComBoxItemData(string _ItemText, string _TagString, bool _IsChecked)
+        {
+            ItemText = _ItemText;
+            TagString = _TagString;
+            TagObj1 = _IsChecked;
+        }
     }
 }

@@ -28,10 +28,29 @@ namespace FentaRix
         /// <summary>Fixed texts of the FZ number keypad (005 FZ_Class.cs).</summary>
         public static partial class CommonStr
         {
+            /// <summary>The typed quantity is not a number.</summary>
+            public const string FloatTypeError = "数量格式不正确，请输入数字！";
         }
 
         public partial class FunctionSet
         {
+            /// <summary>
+            /// Sets a line control's value and shows it in its field (005 Bill_FZ_Activity.22.cs clears
+            /// the price, batch and stock fields after an add with "").
+            /// </summary>
+            public static void SelectView(Context context, ref Struct_Class.CtrlMessage Ctrl, string Value)
+            {
+                if (Ctrl == null)
+                {
+                    return;
+                }
+                Ctrl.ShowText = Value;
+                Ctrl.ReturnID = Value;
+                if (Ctrl.CtrlName is TextView view)
+                {
+                    view.Text = Value;
+                }
+            }
 
             /// <summary>Look-ups in the local (PDA) tables.</summary>
             public static class SqliteTable
@@ -118,6 +137,15 @@ namespace FentaRix
                 return Printer_IP_Port_S;
             }
 
+            /// <summary>
+            /// A blank spacer of the given height (and width, when not 0) in the HTML-like markup that
+            /// the FZ screens put between SpanScript_Start and SpanScript_End (005 Bill_FZ_Activity_1.cs:
+            /// the line breaks of the stock list and of the wait message).
+            /// </summary>
+            public static string HTTP_Get_Height(int Height, int Width)
+            {
+                return "<div style=\"height:" + Height + "px" + (Width > 0 ? ";width:" + Width + "px" : "") + "\"></div>";
+            }
             /// <summary>
             /// Reads Columns of Table where Where holds (005 _______.axml.cs, the header look-up of a
             /// stored bill) and answers the result as bytes (the table's XML with its schema), null

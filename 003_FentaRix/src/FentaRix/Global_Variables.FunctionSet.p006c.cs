@@ -36,6 +36,21 @@ namespace FentaRix
                 }
             }
 
+            /// <summary>
+            /// 等待元件：0 hides the shared waiting dialog (006 Bill_SN_Activity.35.cs hides it on
+            /// failure with 0); any other value shows it again.
+            /// </summary>
+            public static void UI_Wait_ShowORHide(int Show = 1)
+            {
+                if (Show == 0)
+                {
+                    Hide_WaitDialogMsg();
+                }
+                else if (CommonVariable.Show_WaitDialog != null)
+                {
+                    CommonVariable.Show_WaitDialog.Show();
+                }
+            }
 
             /// <summary>
             /// Opens the shared waiting dialog while the bill screen starts its next bill off the UI
@@ -70,7 +85,25 @@ namespace FentaRix
                 }
             }
 
+            /// <summary>The header or detail control with the given control name, header first; null if none.</summary>
+            public static Struct_Class.CtrlMessage GetStruct_CtrlMessage(ref List<Struct_Class.CtrlMessage> M_CtrlList, ref List<Struct_Class.CtrlMessage> D_CtrlList, string CtrlName)
+            {
+                foreach (Struct_Class.CtrlMessage Ctrl in M_CtrlList)
+                {
+                    if (Ctrl.Controlname == CtrlName) return Ctrl;
+                }
+                foreach (Struct_Class.CtrlMessage Ctrl in D_CtrlList)
+                {
+                    if (Ctrl.Controlname == CtrlName) return Ctrl;
+                }
+                return null;
+            }
 
+            /// <summary>A value as it is written into SQLite text: single quotes doubled.</summary>
+            public static string SqliteChangeString(string Value)
+            {
+                return (Value ?? "").Replace("'", "''");
+            }
 
             /// <summary>The query's rows through ExecuteFill, and whether the read succeeded.</summary>
             public static SqlRead_Error_Enum ExecuteFill(Context context, string SelectSqlStr, out DataTable Table)

@@ -6,5 +6,11 @@ namespace FentaRix
     /// </summary>
     public partial class GridViewAdapter
     {
+        /// <summary>Redraws the grid after the line at position changed (the row's new
+        /// quantities are read from its DataRow when the row is drawn again).</summary>
+        public void UpdataGridViewAdapter(int position, int Column_Index, int Row_Count)
+        {
+            NotifyDataSetChanged();
+        }
     }
 }

@@ -14,6 +14,11 @@ namespace FentaRix
             SetMessageView(MessageView);
         }
 
+        public User_Dialog(Context context, View MessageView, double WidthRatio, double HeightRatio) : this(context, MessageView)
+        {
+            this.WidthRatio = WidthRatio;
+            this.HeightRatio = HeightRatio;
+        }
 
         /// <summary>Share of the screen's width and height the dialog is meant to take (0 = its own size).</summary>
         public double WidthRatio;

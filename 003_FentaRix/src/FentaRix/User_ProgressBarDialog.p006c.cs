@@ -21,7 +21,22 @@ namespace FentaRix
             SetButton(Context.GetString(resId), handler);
         }
 
+        /// <summary>
+        /// 进度：the callers write "正在添加(i/n)" into the message at the same time, so the
+        /// number is kept for reading back.
+        /// </summary>
+        public void SetProgress(int value)
+        {
+            Progress = value;
+        }
 
+        /// <summary>The last value given to SetProgress.</summary>
+        public int Progress;
 
+        /// <summary>
+        /// How long (ms) a message shown after this wait stays up; 0 leaves it open until it is
+        /// closed (the callers pass it to UAlertDialog.DialogShow).
+        /// </summary>
+        public int MessageTime;
     }
 }
