@@ -13,7 +13,29 @@ namespace FentaRix
         /// </summary>
         public partial class FunctionSet
         {
+            /// <summary>The printer names of the 20 slots that Get_Printer_Select reads from Bill_Print_SN, in slot order.</summary>
+            private static readonly string[] Printer_Select_Names = new string[]
+            {
+                "A4-6752", "A5-6752", "Bill-80", "Bill-76", "RB-61", "RB-58", "RB-56", "58K", "80K", "80K-U",
+                "Bill-80-S", "Bill-80-S-U", "K3", "Bill-57", "SMH58C6", "TM", "DVP", "Question", "RB-48", "RB-38"
+            };
 
+            /// <summary>
+            /// 保存打印机选择: the reverse of Get_Printer_Select; the checked slots are kept in Bill_Print_SN as their
+            /// names joined with commas, in slot order.
+            /// </summary>
+            public static void Set_Printer_Select(bool[] SelectValue)
+            {
+                string _PrinterSN = "";
+                for (int i = 0; SelectValue != null && i < SelectValue.Length && i < Printer_Select_Names.Length; i++)
+                {
+                    if (SelectValue[i])
+                    {
+                        _PrinterSN = _PrinterSN == "" ? Printer_Select_Names[i] : _PrinterSN + "," + Printer_Select_Names[i];
+                    }
+                }
+                Struct_Print_Data.Bill_Print_SN = _PrinterSN;
+            }
 
             /// <summary>
             /// 继续打印 (Bill_Activity.35.cs, PC print with or without the lock): keeps the printers chosen in the list and

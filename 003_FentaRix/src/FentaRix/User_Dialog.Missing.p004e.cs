@@ -22,6 +22,8 @@ namespace FentaRix
             public long CurrPosition => Owner.ListItemSelectIndex;
         }
 
+        private DialogListView listviewObject;
 
+        public DialogListView listview => listviewObject ??= new DialogListView(this);
     }
 }
