@@ -534,7 +534,7 @@ namespace XH_Bill
                         {
                             try
                             {
-                                Generic_Ctrl_Event.Chnage_Bill_SelecAfter(this, BillName, ref M_CtrlList, ref D_CtrlList, M_DataTable.Rows[0]);
+                                Generic_Ctrl_Event.Chnage_Bill_SelecAfter(this, BillName, ref M_CtrlList, ref D_CtrlList, M_DataTable.Rows[0], IsNewBill);
                             }
                             catch (Exception ex) { 
                                 throw new Exception("物料备注定制触发引用后事件存在错误！" + ex.Message, ex);

@@ -409,6 +409,12 @@ namespace XH_Bill
             public Context jMy95SkUppK;
         }
 
+        /// <summary>引用单据 loaded (Bill_Check_Activity.24.cs): the header fields take the referenced bill's header row (ShowValue).</summary>
+        private void Btn_Select_After_Tag(DataRow MRow)
+        {
+            ShowValue(MRow);
+        }
+
         public partial class SelectGoods_Int_Task
         {
             /// <summary>The goods query with its wait dialog flag; the task cannot be cancelled.</summary>
