@@ -12,30 +12,9 @@ namespace FentaRix
     public partial class User_Dialog
     {
         /// <summary>
-        /// 按钮一（InitView 中取得：Show 之后才有值）
-        /// </summary>
-        public Button Button1 { get; private set; }
-
-        /// <summary>
-        /// 按钮二（InitView 中取得：Show 之后才有值）
-        /// </summary>
-        public Button Button2 { get; private set; }
-
-        /// <summary>
         /// 对话框大小占屏幕的比例（0 为不设定）
         /// </summary>
         double widthScale, heightScale;
-
-        /// <summary>
-        /// 以自定义 View 为内容，宽高为屏幕的 WidthScale、HeightScale 倍
-        /// </summary>
-        public User_Dialog(Context context, View MessageView, double WidthScale, double HeightScale) : this(context, Resource.Style.MyDialog)
-        {
-            SetMessageView(MessageView);
-            widthScale = WidthScale;
-            heightScale = HeightScale;
-            SetScaleLayout();
-        }
 
         /// <summary>
         /// theme 小于等于 0 时用 MyDialog；宽高为屏幕的 Scale 倍
@@ -55,38 +34,6 @@ namespace FentaRix
             {
                 Window.SetLayout((int)(Global_Variables.CommonVariable.Android_ScreenWidth * widthScale), (int)(Global_Variables.CommonVariable.Android_ScreenHeight * heightScale));
             }
-        }
-
-        /// <summary>
-        /// 内容 View（即 SetMessageView）
-        /// </summary>
-        public View DialogMessage
-        {
-            get { return messageView; }
-            set { SetMessageView(value); }
-        }
-
-        /// <summary>
-        /// 标题（即 SetTitle）
-        /// </summary>
-        public string DialogTitle_View
-        {
-            get { return titleText; }
-            set { SetTitle(value); }
-        }
-
-        /// <summary>
-        /// 按钮（即按钮一）；事件参数的 Which 为 DialogButtonType.Positive
-        /// </summary>
-        public void SetButton(string Btn_Text, EventHandler<DialogClickEventArgs> handler)
-        {
-            SetButton1(Btn_Text, (s, e) =>
-            {
-                if (handler != null)
-                {
-                    handler(this, new DialogClickEventArgs((int)DialogButtonType.Positive));
-                }
-            });
         }
 
         /// <summary>
@@ -126,30 +73,32 @@ namespace FentaRix
         }
 
         /// <summary>
-        /// 列表状态：IsClickEvent 为由按钮（而非点选行）触发，CurrPosition 为当前选中的行
+        /// 多选列表打开时的勾选状态（SetListView_Multiselect 时取）
         /// </summary>
-        public class ListViewState
+        bool[] multiselectStart;
+
+        /// <summary>
+        /// 多选列表的勾选状态；AddInt 为打开后新勾选的序号，DelInt 为打开后取消勾选的序号
+        /// </summary>
+        public bool[] Get_ListView_Multiselect(out int[] AddInt, out int[] DelInt)
         {
-            readonly User_Dialog dialog;
-
-            public ListViewState(User_Dialog _dialog)
+            System.Collections.Generic.List<int> add = new System.Collections.Generic.List<int>();
+            System.Collections.Generic.List<int> del = new System.Collections.Generic.List<int>();
+            for (int i = 0; ListItemChecked != null && i < ListItemChecked.Length; i++)
             {
-                dialog = _dialog;
+                bool start = multiselectStart != null && i < multiselectStart.Length && multiselectStart[i];
+                if (ListItemChecked[i] && !start)
+                {
+                    add.Add(i);
+                }
+                else if (!ListItemChecked[i] && start)
+                {
+                    del.Add(i);
+                }
             }
-
-            public bool IsClickEvent;
-
-            public int CurrPosition
-            {
-                get { return dialog.ListCtrl != null && dialog.ListCtrl.SelectedItemPosition >= 0 ? dialog.ListCtrl.SelectedItemPosition : dialog.ListItemSelectIndex; }
-            }
-        }
-
-        ListViewState listViewState;
-
-        public ListViewState listview
-        {
-            get { return listViewState ?? (listViewState = new ListViewState(this)); }
+            AddInt = add.ToArray();
+            DelInt = del.ToArray();
+            return ListItemChecked;
         }
     }
 }
