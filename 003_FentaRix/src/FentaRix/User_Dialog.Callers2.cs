@@ -100,5 +100,18 @@ namespace FentaRix
             DelInt = del.ToArray();
             return ListItemChecked;
         }
+
+        /// <summary>
+        /// 内容 View 中名称选择列表（Dialog_NameSelect_ListView）的项目；没有时为空列表
+        /// </summary>
+        public System.Collections.Generic.List<ComBoxItemData> Dialog_NameSelect_ListView_ITem
+        {
+            get
+            {
+                ListView list = messageView == null ? null : messageView.FindViewById<ListView>(Resource.Id.Dialog_NameSelect_ListView);
+                ComboxItemAdapter adapter = list == null ? null : list.Adapter as ComboxItemAdapter;
+                return adapter != null && adapter.ListItem != null ? adapter.ListItem : new System.Collections.Generic.List<ComBoxItemData>();
+            }
+        }
     }
 }
