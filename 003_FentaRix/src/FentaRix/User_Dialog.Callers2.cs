@@ -113,5 +113,36 @@ namespace FentaRix
                 return adapter != null && adapter.ListItem != null ? adapter.ListItem : new System.Collections.Generic.List<ComBoxItemData>();
             }
         }
+
+        /// <summary>
+        /// 列表控件（即 ListCtrl；Show 之后才有）
+        /// </summary>
+        public ListView GetListView()
+        {
+            return ListCtrl;
+        }
+
+        /// <summary>
+        /// 按钮一的控件（Show 之后才有）
+        /// </summary>
+        public Button GetButton1()
+        {
+            return dialogView == null ? null : dialogView.FindViewById<Button>(Resource.Id.CSS_Dialog_Button1);
+        }
+
+        /// <summary>
+        /// 选中列表第 Index 行：IsSelect 时记为选中项，IsScroll 时滚动到该行
+        /// </summary>
+        public void SetListView_Row(int Index, bool IsSelect, bool IsScroll)
+        {
+            if (IsSelect)
+            {
+                ListItemSelectIndex = Index;
+            }
+            if (IsScroll && ListCtrl != null)
+            {
+                ListCtrl.SetSelection(Index);
+            }
+        }
     }
 }
