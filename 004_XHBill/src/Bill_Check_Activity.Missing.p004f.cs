@@ -415,6 +415,27 @@ namespace XH_Bill
             ShowValue(MRow);
         }
 
+        /// <summary>批量验单 on the handheld: the header and detail table settings of the bill (M_SqlRow, D_SqlRow).</summary>
+        private DataRow M_T_SqlRow { get { return M_SqlRow; } }
+        private DataRow D_T_SqlRow { get { return D_SqlRow; } }
+
+        /// <summary>批量验单 progress (off the UI thread): the wait dialog of Progress_Sqlite / Progress_SqlServer
+        /// (CommonVariable.Show_WaitDialog) shows the step text.</summary>
+        private void delay(int Percent, string Message)
+        {
+            RunOnUiThread(() =>
+            {
+                try
+                {
+                    if (CommonVariable.Show_WaitDialog != null)
+                    {
+                        CommonVariable.Show_WaitDialog.SetMessage(Message);
+                    }
+                }
+                catch { }
+            });
+        }
+
         public partial class SelectGoods_Int_Task
         {
             /// <summary>The goods query with its wait dialog flag; the task cannot be cancelled.</summary>
