@@ -436,6 +436,13 @@ namespace XH_Bill
             });
         }
 
+        /// <summary>验单后打印 (PrintBill_Thread): the checked bill (PrintID) is printed as the 打印 button does
+        /// (PrintPDA_Click), on the UI thread.</summary>
+        private void Bill_Print(Context context)
+        {
+            ((Activity)context).RunOnUiThread(() => PrintPDA_Click(null, EventArgs.Empty));
+        }
+
         public partial class SelectGoods_Int_Task
         {
             /// <summary>The goods query with its wait dialog flag; the task cannot be cancelled.</summary>
