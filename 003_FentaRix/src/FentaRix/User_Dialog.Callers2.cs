@@ -144,5 +144,19 @@ namespace FentaRix
                 ListCtrl.SetSelection(Index);
             }
         }
+
+        /// <summary>
+        /// 按钮一、二（DialogButton：Show 之前也可挂 Click，即 EventButton1_Click / EventButton2_Click）
+        /// </summary>
+        public DialogButton Button1 => button1Object ??= new DialogButton(this, 1);
+
+        public DialogButton Button2 => button2Object ??= new DialogButton(this, 2);
+
+        /// <summary>
+        /// 列表状态（DialogListView）
+        /// </summary>
+        DialogListView listviewObject;
+
+        public DialogListView listview => listviewObject ??= new DialogListView(this);
     }
 }
