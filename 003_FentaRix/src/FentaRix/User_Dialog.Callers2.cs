@@ -151,12 +151,5 @@ namespace FentaRix
         public DialogButton Button1 => button1Object ??= new DialogButton(this, 1);
 
         public DialogButton Button2 => button2Object ??= new DialogButton(this, 2);
-
-        /// <summary>
-        /// 列表状态（DialogListView）
-        /// </summary>
-        DialogListView listviewObject;
-
-        public DialogListView listview => listviewObject ??= new DialogListView(this);
     }
 }
