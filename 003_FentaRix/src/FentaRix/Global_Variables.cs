@@ -19,7 +19,7 @@ namespace FentaRix
     public partial class Global_Variables
     {
         public static bool IsDell_BackUp = false;
-        public class DataBaseConnection
+        public partial class DataBaseConnection
         {
             public static global::Mono.Data.Sqlite.SqliteConnection SqliteConn;
             public static global::Mono.Data.Sqlite.SqliteConnection SqliteConnXML;
