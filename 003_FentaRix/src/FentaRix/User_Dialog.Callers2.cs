@@ -144,12 +144,5 @@ namespace FentaRix
                 ListCtrl.SetSelection(Index);
             }
         }
-
-        /// <summary>
-        /// 按钮一、二（DialogButton：Show 之前也可挂 Click，即 EventButton1_Click / EventButton2_Click）
-        /// </summary>
-        public DialogButton Button1 => button1Object ??= new DialogButton(this, 1);
-
-        public DialogButton Button2 => button2Object ??= new DialogButton(this, 2);
     }
 }
