@@ -29,7 +29,7 @@ namespace FentaRix
         public static partial class CommonStr
         {
             /// <summary>The typed quantity is not a number.</summary>
-            public const string FloatTypeError = "数量格式不正确，请输入数字！";
+            public static readonly string FloatTypeError = HiddenStrings.HiddenStringTable.Get("FloatTypeError");
         }
 
         public partial class FunctionSet
