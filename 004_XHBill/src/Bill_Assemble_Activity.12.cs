@@ -82,7 +82,7 @@ namespace XH_Bill
                 {
 
                     FentaRix.EditTextKeyListener EdKeyListener = new FentaRix.EditTextKeyListener();
-                    EdKeyListener.KeyUpEvent += UPNewEditKeyListener_KeyUpEvent;
+                    EdKeyListener.KeyUpEvent += EditText_KeyUpEvent;
                     N_Edit.SetOnKeyListener(EdKeyListener);
 
                     // The enter button is wired only when IsCommit is false. Pressing it moves
@@ -112,7 +112,7 @@ namespace XH_Bill
                 else
                 {
                     FentaRix.EditTextKeyListener EdKeyListener = new FentaRix.EditTextKeyListener();
-                    EdKeyListener.KeyUpEvent += UPNewEditKeyListener_KeyUpEvent;
+                    EdKeyListener.KeyUpEvent += EditText_KeyUpEvent;
                     N_Edit.SetOnKeyListener(EdKeyListener);
                 }
 

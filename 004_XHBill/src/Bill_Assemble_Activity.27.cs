@@ -48,7 +48,7 @@ namespace XH_Bill
                 // This is declared outside the selection callback so the lambda below can capture
                 // and append to it.
                 string pc_Number_List = "";
-                int[] listSelect = FentaRix.Global_Variables.FunctionSet.Get_Printer_Select();
+                bool[] listSelect = FentaRix.Global_Variables.FunctionSet.Get_Printer_Select();
                 bool isRowCountNull = false;
                 // Any failure reading A_Head is swallowed. isRowCountNull then stays false, and
                 // the printer selection dialog is shown as usual.

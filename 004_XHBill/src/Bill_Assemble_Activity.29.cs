@@ -104,12 +104,12 @@ namespace XH_Bill
                     if (M_Main_ID != "")//修改单据
                     {    //修改单据保存,新增现改删改,以免现有数据误删
                         if (CommonVariable.Temporary_Change_BackUp)
-                            FunctionSet.Temporary_Sqlite_Change_Delete(this, D_TableName_CE + Math.VNU, Convert.ToInt32(D_DataTable2.Rows[e.Position][CommonVariable.PDA_RowNum]));
+                            FunctionSet.Temporary_Sqlite_Change_Delete(this, D_TableName2_CE, Convert.ToInt32(D_DataTable2.Rows[e.Position][CommonVariable.PDA_RowNum]));
                     }
                     else
                     {    //新单临时保存,更新或者删除
                         if (CommonVariable.Temporary_NewBill_BackUp)
-                            FunctionSet.Temporary_Sqlite_New_Delete(this, D_TableName_CE + Math.VNU, Convert.ToInt32(D_DataTable2.Rows[e.Position][CommonVariable.PDA_RowNum]));
+                            FunctionSet.Temporary_Sqlite_New_Delete(this, D_TableName2_CE, Convert.ToInt32(D_DataTable2.Rows[e.Position][CommonVariable.PDA_RowNum]));
                     }
                 }
                 catch { }
@@ -162,12 +162,12 @@ namespace XH_Bill
                         if (M_Main_ID != "")//修改单据
                         {   //修改单据保存,新增现改删改,以免现有数据误删
                             if (CommonVariable.Temporary_Change_BackUp)
-                                FunctionSet.Temporary_Sqlite_Change_Delete(this, D_TableName_CE + Math.VNU, Convert.ToInt32(D_DataTable2.Rows[e.Position][CommonVariable.PDA_RowNum]));
+                                FunctionSet.Temporary_Sqlite_Change_Delete(this, D_TableName2_CE, Convert.ToInt32(D_DataTable2.Rows[e.Position][CommonVariable.PDA_RowNum]));
                         }
                         else
                         {   //新单临时保存,更新或者删除
                             if (CommonVariable.Temporary_NewBill_BackUp)
-                                FunctionSet.Temporary_Sqlite_New_Delete(this, D_TableName_CE + Math.VNU, Convert.ToInt32(D_DataTable2.Rows[e.Position][CommonVariable.PDA_RowNum]));
+                                FunctionSet.Temporary_Sqlite_New_Delete(this, D_TableName2_CE, Convert.ToInt32(D_DataTable2.Rows[e.Position][CommonVariable.PDA_RowNum]));
                         }
                     }
                     catch { }
@@ -219,12 +219,12 @@ namespace XH_Bill
                     if (M_Main_ID != "")//修改单据
                     {   //修改单据保存,新增现改删改,以免现有数据误删
                         if (CommonVariable.Temporary_Change_BackUp)
-                            FunctionSet.Temporary_Sqlite_Change_Delete(this, D_TableName_CE + Math.VNU, Convert.ToInt32(D_DataTable2.Rows[e.Position][CommonVariable.PDA_RowNum]));
+                            FunctionSet.Temporary_Sqlite_Change_Delete(this, D_TableName2_CE, Convert.ToInt32(D_DataTable2.Rows[e.Position][CommonVariable.PDA_RowNum]));
                     }
                     else
                     {   //新单临时保存,更新或者删除
                         if (CommonVariable.Temporary_NewBill_BackUp)
-                            FunctionSet.Temporary_Sqlite_New_Delete(this, D_TableName_CE + Math.VNU, Convert.ToInt32(D_DataTable2.Rows[e.Position][CommonVariable.PDA_RowNum]));
+                            FunctionSet.Temporary_Sqlite_New_Delete(this, D_TableName2_CE, Convert.ToInt32(D_DataTable2.Rows[e.Position][CommonVariable.PDA_RowNum]));
                     }
                 }
                 catch { }

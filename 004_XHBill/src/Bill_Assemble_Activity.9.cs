@@ -184,7 +184,7 @@ namespace XH_Bill
 
 						// The edit box spans the screen width minus the row template's left and
 						// right margins.
-						int marginRow1 = ((ViewGroup.MarginLayoutParams)(object)((View)Ctrl_TableRow).LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)(object)((View)Ctrl_TableRow).LayoutParameters).RightMargin;
+						int marginRow1 = ((ViewGroup.MarginLayoutParams)(object)((View)tableRow).LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)(object)((View)tableRow).LayoutParameters).RightMargin;
 						int N_btn_Enter_Width = ((ViewGroup.MarginLayoutParams)(object)((View)button2).LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)(object)((View)button2).LayoutParameters).RightMargin + ((View)button2).LayoutParameters.Width;
 						int N_btn_Select_Width = ((ViewGroup.MarginLayoutParams)(object)((View)button3).LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)(object)((View)button3).LayoutParameters).RightMargin + ((View)button3).LayoutParameters.Width;
 
@@ -221,7 +221,7 @@ namespace XH_Bill
 							((View)mEdit).FocusChange += new EventHandler<View.FocusChangeEventArgs>(Edit_FocusChange);
 							((TextView)mEdit).TextChanged += new EventHandler<TextChangedEventArgs>(ComBox_TextChanged);
 							EditTextKeyListener editTextKeyListener = new EditTextKeyListener();
-							editTextKeyListener.KeyUpEvent += new KeyEventHander(mEdit_KeyUpEvent);
+							editTextKeyListener.KeyUpEvent += new KeyEventHander(EditText_KeyUpEvent);
 							((View)mEdit).SetOnKeyListener((View.IOnKeyListener)editTextKeyListener);
 						}
 						else if ((M_CtrlRows[num7][2].ToString().ToUpper() == "编辑框+按钮支持提前录入".ToUpper()) || (M_CtrlRows[num7][2].ToString().ToUpper() == "编辑框+扫描按钮支持提前录入".ToUpper()))
@@ -286,7 +286,7 @@ namespace XH_Bill
 									{
 										((TextView)(EditText)Ctrl_Bill_Number.CtrlName).SetCursorVisible(false);
 										((TextView)(EditText)Ctrl_Bill_Number.CtrlName).InputType = InputTypes.Null;
-										((View)(EditText)Ctrl_Bill_Number.CtrlName).Click += new EventHandler(Edit_Number_Click);
+										((View)(EditText)Ctrl_Bill_Number.CtrlName).Click += new EventHandler(ComBox_OnClick);
 									}
 								}
 								catch

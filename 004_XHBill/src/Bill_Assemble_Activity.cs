@@ -251,10 +251,10 @@ namespace XH_Bill
                 LinearLayout_D2 = FindViewById<LinearLayout>(Resource.Id.BillCheck_Content_LinearLayout_D2);
                 scroll1 = FindViewById<ScrollView>(Resource.Id.BillCheck_Content_scrollView1);
 
-                btnBarcode.Click += BarcodeScan_Click;
-                txt_Barcode.Click += BarcodeScan_Click;
+                btnBarcode.Click += Group1;
+                txt_Barcode.Click += Group1;
 
-                tabhost.TabChanged += Tab_Changged;
+                tabhost.TabChanged += TabChange;
                 //字体调整
                 Global_Variables.FunctionSet.ReSetView_TextSize((ViewGroup)this.FindViewById<FrameLayout>(FentaRix.Resource.Id.Bill_M_frameLayout1), -100);
 

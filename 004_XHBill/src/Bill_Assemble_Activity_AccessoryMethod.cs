@@ -713,7 +713,7 @@ namespace XH_Bill
                     //清空自身以下编码列和数量列的字段值
                     Clear_D_CtrlListText_Value(false, IndexValueCell);
 
-                    string returnValue = CalculateMoney(this, IsSelectBarCodeValue, false, Select_GoodsNumberValue);
+                    string returnValue = ControlAssemble(this, IsSelectBarCodeValue, false, Select_GoodsNumberValue);
                     if (returnValue != "")
                         throw new Exception(returnValue);
                 }
@@ -723,7 +723,7 @@ namespace XH_Bill
                     Clear_D_CtrlListText_Value(false, IndexValueCell);
                     Clear_D_CtrlListText_UI(false, IndexValueCell);
 
-                    CalculateMoney(this, IsSelectBarCodeValue, true, Select_GoodsNumberValue);
+                    ControlAssemble(this, IsSelectBarCodeValue, true, Select_GoodsNumberValue);
 
                 }
             }

@@ -284,7 +284,7 @@ namespace XH_Bill
                         IsNewBill = false;
                         if (GroupState2)  //打开就显示基本
                         {
-                            TitleStyle_Basic_Click(null, null);
+                            Group1(null, null);
                         }
 
                         if (FentaRix.Global_Variables.CommonVariable.System_IsPDA)

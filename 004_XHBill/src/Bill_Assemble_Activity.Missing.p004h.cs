@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using FentaRix;
+using static FentaRix.Struct_Class;
+
+namespace XH_Bill
+{
+    // Members of Bill_Assemble_Activity that its halves call under names no file declares (helper p004h).
+    public partial class Bill_Assemble_Activity : Activity
+    {
+        /// <summary>单据扩展接口 as the halves .23/.29/.30/.31/MyClass2 name it (Edit_Bill2, the IBill2_Activity hook).</summary>
+        private IBill2_Activity IBase { get { return Edit_Bill2; } }
+        private IBill2_Activity UserClass { get { return Edit_Bill2; } }
+        private IBill2_Activity Cursor_Handler { get { return Edit_Bill2; } }
+        private IBill2_Activity CursorJump { get { return Edit_Bill2; } }
+        private IBill2_Activity Bill_FillExtend { get { return Edit_Bill2; } }
+
+        /// <summary>表头 layout that Fill_Ctrl_M fills (Resource.Id.BillCheck_M_Layout, kept in layout_1).</summary>
+        private LinearLayout LnrLay_Body { get { return layout_1; } }
+
+        /// <summary>数量 control of the detail (Ctrl_D_GoodsNumber) as .12 names it.</summary>
+        private CtrlMessage Ctrl_GoodsNumber { get { return Ctrl_D_GoodsNumber; } }
+
+        /// <summary>Second detail table (票号 tab, D_DataTable2): the first detail table's name with "_2", as .14 builds it.</summary>
+        protected string D_TableName2_CE { get { return D_TableName_CE + "_2"; } }
+
+        /// <summary>Upload flags of the save (.10): the header and detail identity flags (IgInsertOnly, read in .8),
+        /// passed where Bill_Check_Activity passes M_Identity and D_Identity.</summary>
+        private bool IsAllUpdate { get { return G0GGf2xjEU; } }
+        private bool IsDetailsMust { get { return woFGMOoal8; } }
+
+        /// <summary>Set while a bill is being uploaded (.10 clears it when the upload is handed over).</summary>
+        private bool IsUpDataIng = false;
+
+        /// <summary>折扣 may be chosen (.12): the 类别 select button is enabled only then.</summary>
+        private bool Is_Discount = true;
+
+        /// <summary>Progress labels of the local save (.10): "n/total" of the first and second detail table. The save
+        /// screen has no such labels; they stay unattached views until a layout gives them a place.</summary>
+        private TextView _Detailed1_Title_lable, _Detailed2_Title_lable;
+        private TextView Detailed1_Title_lable { get { return _Detailed1_Title_lable ?? (_Detailed1_Title_lable = new TextView(this)); } }
+        private TextView Detailed2_Title_lable { get { return _Detailed2_Title_lable ?? (_Detailed2_Title_lable = new TextView(this)); } }
+
+        /// <summary>已录数量 label of the scanned goods (.30). Null: the Assemble layout has none, so .30 skips it.</summary>
+        private TextView Text_Goods_Qty = null;
+
+        /// <summary>The row the SelectText_chick/del/HideKeyboard handlers (.29) act on: the focused header field.</summary>
+        private EditText N_Edit { get { return (ComBox_CtrlIndex >= 0 && ComBox_CtrlIndex < M_CtrlList.Count) ? M_CtrlList[ComBox_CtrlIndex].CtrlName as EditText : null; } }
+        private CtrlMessage NewCtrl { get { return (ComBox_CtrlIndex >= 0 && ComBox_CtrlIndex < M_CtrlList.Count) ? M_CtrlList[ComBox_CtrlIndex] : null; } }
+        private TextView N_Lab { get { return N_Edit; } }
+
+        /// <summary>删除 button of a header row (.9): clears that field; its Tag is the index in M_CtrlList.</summary>
+        private void Btn_DelCtrlClick(object sender, EventArgs e)
+        {
+            try
+            {
+                CtrlMessage ctrl = M_CtrlList[Convert.ToInt16(((View)sender).Tag)];
+                ctrl.CtrlName.Text = "";
+                ctrl.ShowText = "";
+                ctrl.ReturnID = "";
+            }
+            catch { }
+        }
+
+        /// <summary>回车 button of a 标题栏 header row (.9): the same as Enter in its field.</summary>
+        private void Btn_EnterClick(object sender, EventArgs e)
+        {
+            try
+            {
+                SelectText_KeyUpEvent(M_CtrlList[Convert.ToInt16(((View)sender).Tag)].CtrlName, null);
+            }
+            catch { }
+        }
+
+        /// <summary>Focus on a header field (.9): it becomes the current control (ComBox_CtrlIndex).</summary>
+        private void mEdit_FocusChange(object sender, View.FocusChangeEventArgs e)
+        {
+            if (e.HasFocus)
+            {
+                ComBox_CtrlIndex = Convert.ToInt16(((View)sender).Tag);
+            }
+        }
+
+        /// <summary>Tap on a header label (.9): puts the focus into that row's field.</summary>
+        private void Btn_labelClick(object sender, EventArgs e)
+        {
+            try
+            {
+                M_CtrlList[Convert.ToInt16(((View)sender).Tag)].CtrlName.RequestFocus();
+            }
+            catch { }
+        }
+
+        /// <summary>自动数量 (.6): after a line is shown again, the focus goes to the detail control at Index.</summary>
+        private void SetCtrlListFocus(int Index)
+        {
+            if (Index >= 0 && Index < D_CtrlList.Count && D_CtrlList[Index].CtrlName != null)
+            {
+                D_CtrlList[Index].CtrlName.RequestFocus();
+            }
+        }
+
+        /// <summary>Shows the header controls' values again (.6); ColumnType "" means all of them.</summary>
+        private void Refresh_Ctrl_M(ref List<CtrlMessage> CtrlList, string ColumnType)
+        {
+            foreach (CtrlMessage ctrl in CtrlList)
+            {
+                if ((ColumnType == "" || ctrl.ColumnType == ColumnType) && ctrl.CtrlName != null)
+                {
+                    ctrl.CtrlName.Text = ctrl.ShowText;
+                }
+            }
+        }
+
+        /// <summary>The detail grid's column list changed (.cs): kept in the setup row the grid's columns are read from.</summary>
+        private void GridView1_Columns_Changged(object sender, EventArgs e)
+        {
+            try
+            {
+                string ShowColumnString = GridView1.Def_Set_String;
+                if (ShowColumnString == "")
+                {
+                    return;
+                }
+                D_SqlRow["ExtensionDisplay_NoneUserTable"] = ShowColumnString;
+            }
+            catch (Exception ex)
+            {
+                Global_Variables.FunctionSet.MessgeError(this, ex, "", "", BillName, true);
+            }
+        }
+
+        /// <summary>Row tap on the grids (.cs). As in Bill_Check_Activity, the first grid's tap is handled by
+        /// Goods_ListView_ItemClick, added after it; the second grid's rows are edited by long tap only.</summary>
+        private void GridView1_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
+        {
+        }
+
+        private void GridView2_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
+        {
+        }
+
+        /// <summary>Mssql服务器无法连接 (.cs): the screen cannot work, so it closes.</summary>
+        private void Dialog_Error_Ok(object sender, EventArgs e)
+        {
+            Finish();
+        }
+
+        /// <summary>Shows the loaded header row in the header fields (LandeRio halves), as tcvQRsjkEj does.</summary>
+        private void DataRowToClass(DataRow row)
+        {
+            DefaultToEditText(row);
+        }
+
+        private void FillForm_ViewData(DataRow row)
+        {
+            DefaultToEditText(row);
+        }
+    }
+}
