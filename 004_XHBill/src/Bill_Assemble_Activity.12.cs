@@ -9,7 +9,7 @@ using Android.Content;
 using Android.Runtime;
 using Android.Widget;
 using Android.OS;
-using DialogHelper = FentaRix.DialogHelper;
+using DialogHelper = LoginDialogs.DialogHelper;
 using System;
 
 namespace XH_Bill

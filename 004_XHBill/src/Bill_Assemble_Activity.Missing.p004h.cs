@@ -6,6 +6,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using FentaRix;
+using static FentaRix.Global_Variables;
 using static FentaRix.Struct_Class;
 
 namespace XH_Bill
@@ -160,6 +161,62 @@ namespace XH_Bill
         private void FillForm_ViewData(DataRow row)
         {
             DefaultToEditText(row);
+        }
+
+        /// <summary>The edit box of a control and the input method manager (.12), to move the focus there and open the
+        /// soft keyboard.</summary>
+        private void Get_Edits(TextView Ctrl, out EditText Edit, out Android.Views.InputMethods.InputMethodManager inputMethodManager)
+        {
+            Edit = (EditText)Ctrl;
+            inputMethodManager = (Android.Views.InputMethods.InputMethodManager)GetSystemService(Context.InputMethodService);
+        }
+
+        /// <summary>Shows the filled detail controls' values (MyClass2, outside quick scan) on the UI thread.</summary>
+        private void FormData(Context context)
+        {
+            ((Activity)context).RunOnUiThread(() => Refresh_Ctrl_M(ref D_CtrlList, ""));
+        }
+
+        /// <summary>After a line was added (.15): both detail grids and the totals are shown again.</summary>
+        private void _w_UpDataTv_Connet()
+        {
+            try
+            {
+                GridView1.Set_SourceDataTable(D_DataTable, false, "");
+                if (D_DataTable2 != null)
+                {
+                    GridView2.Set_SourceDataTable(D_DataTable2, false, "");
+                }
+                SumValue();
+            }
+            catch { }
+        }
+
+        /// <summary>电脑端保存 (.29 PC_Save_Thread): the bill goes to the server by Save_Change_Online, which writes the
+        /// screen's header and detail tables (the ones PC_Save_Thread is given).</summary>
+        private void PC_Save_Thread_Action(DataTable DTable, DataTable DTable2, bool Is_BillNo, string NewNO)
+        {
+            Save_Change_Online(this);
+        }
+
+        /// <summary>蓝牙打印 of a saved bill (Extend, after the confirm): the bill's header and lines read from the local
+        /// tables with the screen's queries, as Show_Bluetooth_Print_Dialog does on a PDA, then printed.</summary>
+        private void Bluetooth_Print_Bill(Context context, string PrintID)
+        {
+            try
+            {
+                string M_SQL = M_SqlRow["SqlString"].ToString();
+                string D_Sql = D_SqlRow["SqlString"].ToString();
+                if (string.IsNullOrWhiteSpace(M_SQL)) M_SQL = "Select * From " + M_TableName_CE + " Where ";
+                if (string.IsNullOrWhiteSpace(D_Sql)) D_Sql = "Select * From " + D_TableName_CE + " Where ";
+                DataTable MDt = Global_Variables.FunctionSet.Sqlite_ExecuteFill(context, ConnectionType.Production, M_SQL + M_ID_ColumnName + "=" + Global_Variables.FunctionSet.SetSqliteValue(PrintID, M_ID_ColumnType), false, "", 60, false, true);
+                DataTable DDt = Global_Variables.FunctionSet.Sqlite_ExecuteFill(context, ConnectionType.Production, D_Sql + D_M_ID_ColumnName + "=" + Global_Variables.FunctionSet.SetSqliteValue(PrintID, M_ID_ColumnType), false, "", 60, false, true);
+                Global_Variables.FunctionSet.Bluetooth_Bill_Print(context, BillName, Bill_XMLID, MDt, DDt, D_GoodsID_ColumnName, "");
+            }
+            catch (Exception ex)
+            {
+                Global_Variables.FunctionSet.MessgeError(context, ex, "", "", BillName ?? "", true);
+            }
         }
     }
 }

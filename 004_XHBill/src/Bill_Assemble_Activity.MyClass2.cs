@@ -1130,7 +1130,7 @@ namespace XH_Bill
                     // during a scan.
                     if (myValue != "")
                     {
-                        ((Activity)e).RunOnUiThread(FastBarcode_ShowMessage);
+                        ((Activity)e).RunOnUiThread(Play_ErrorPrompt_ClearBarcode);
                     }
                     // The fast path returns here and never reaches the final return, so an empty
                     // string from the fast path means the line was added without a message.
