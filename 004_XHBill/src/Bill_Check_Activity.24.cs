@@ -170,10 +170,10 @@ namespace XH_Bill
                                     IsThreadGO = true;
                                     NewShowDialog.SetTitle("选择超过1行!");
                                     NewShowDialog.SetMessage("请选择单行进行引用，或者点击【确认】批量导入!");
-                                    NewShowDialog.SetButton("确认批量复制", ProgressDialog_Button_Click);
+                                    NewShowDialog.SetButton("确认批量复制", StopThread_Click);
                                     NewShowDialog.SetCancelable(false);
                                     NewShowDialog.Show();
-                                    Task.Factory.StartNew(() => Copy_SelectDataTable(NewShowDialog));
+                                    Task.Factory.StartNew(() => Select_DoubleGoods_Add(this, NewShowDialog));
                                     #endregion
                                 }
                             }
@@ -220,13 +220,14 @@ namespace XH_Bill
 
 
                         Generic_Int_Task task_111 = new Generic_Int_Task(this, true, false);
-                        task_111.Event_RunInBackground += delegate (object sender, Generic_Int_Task.Event_RunInBackground_EventArgs e) {
-                            e.TempPage_InTo = IsShowDataFinishBeforeInto_OrIsNot;
+                        bool TempPage_InTo = false;
+                        task_111.Event_RunInBackground += delegate (object sender, EventArgs e) {
+                            TempPage_InTo = IsShowDataFinishBeforeInto_OrIsNot;
                         };
-                        task_111.Event_PostExecute_Event += delegate (object sender, Generic_Int_Task.Event_PostExecute_EventArgs e) {
-                            IsShowDataFinishBeforeInto_OrIsNot = e.TempPage_InTo;
+                        task_111.Event_PostExecute_Event += delegate (object sender, EventArgs e) {
+                            IsShowDataFinishBeforeInto_OrIsNot = TempPage_InTo;
                             #region 区单头单身数据                        
-                            Check_UseBill_GetData();
+                            Bill_Check_Activity_Task();
                             #endregion
                             //固定引用的单据
                             try

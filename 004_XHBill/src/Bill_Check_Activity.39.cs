@@ -535,11 +535,11 @@ namespace XH_Bill
                 ShowList_P.SetTitle("选择打印机");
                 ShowList_P.SetListView_Multiselect(FentaRix.Global_Variables.CommonVariable.PrintNumberList, PrintNumber_Check, delegate (object ItemSender, EventArgs ItemArgs)
                 {
-                    if (ItemArgs is FentaRix.DialogClickEventArgs ClickArgs)
+                    if (ItemArgs is Android.Content.DialogClickEventArgs ClickArgs)
                     {
                         // Each ticked index is appended with a trailing comma. Ticking 0 and 2
                         // gives "0,2,". An item ticked twice is appended twice.
-                        PC_Number_List = PC_Number_List + ClickArgs.Num + ",";
+                        PC_Number_List = PC_Number_List + ClickArgs.Which + ",";
                     }
                 });
 
