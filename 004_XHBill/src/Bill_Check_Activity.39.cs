@@ -49,7 +49,7 @@ namespace XH_Bill
             else if (Error_M_IDList.Count == 0)
             {
                 // With no errors, the total comes from SelectCount, not from any list held here.
-                FentaRix.Global_Variables.FunctionSet.Message(this, "检查结果", "共检查：" + FentaRix.Global_Variables.FunctionSet.SelectCount(this) + "张 " + BillName + "\n    成功：" + SuccessNum.ToString() + " 张！\n    已存在明细：" + ExistNum.ToString() + " 张！\n\n如若修改，请重新进入保存！");
+                FentaRix.Global_Variables.FunctionSet.Message(this, "检查结果", "共检查：" + Total + "张 " + BillName + "\n    成功：" + SuccessNum.ToString() + " 张！\n    已存在明细：" + ExistNum.ToString() + " 张！\n\n如若修改，请重新进入保存！");
             }
             else
             {
@@ -62,7 +62,7 @@ namespace XH_Bill
                     // Every failed ID is written to the work record with the same Error_Str.
                     FentaRix.Global_Variables.FunctionSet.Update_WorkRecord("单据验单", BillName + " 凭证号：" + Error_M_IDList[i], Error_Str);
                 }
-                FentaRix.Global_Variables.FunctionSet.Message(this, "检查结果", "共检查：" + FentaRix.Global_Variables.FunctionSet.SelectCount(this) + "张 " + BillName + "\n成功：" + SuccessNum.ToString() + " 张！\n已存在明细：" + ExistNum.ToString() + " 张！\n错误：" + Error_M_IDList.Count.ToString() + " 张！\n以下为验单错误的单据凭证号：\n" + Error_M_IDList_Str + "\n请重新保存，检查！如果重新保存出现该错误，请联系技术人员修改单据！");
+                FentaRix.Global_Variables.FunctionSet.Message(this, "检查结果", "共检查：" + Total + "张 " + BillName + "\n成功：" + SuccessNum.ToString() + " 张！\n已存在明细：" + ExistNum.ToString() + " 张！\n错误：" + Error_M_IDList.Count.ToString() + " 张！\n以下为验单错误的单据凭证号：\n" + Error_M_IDList_Str + "\n请重新保存，检查！如果重新保存出现该错误，请联系技术人员修改单据！");
             }
         }
         #endregion
