@@ -55,6 +55,12 @@ namespace FentaRix
         private DialogButton button1Object;
         private DialogButton button2Object;
 
+        /// <summary>按钮1</summary>
+        public DialogButton Button1 => button1Object ??= new DialogButton(this, 1);
+
+        /// <summary>按钮2</summary>
+        public DialogButton Button2 => button2Object ??= new DialogButton(this, 2);
+
 
 
         /// <summary>The dialog itself, as the callers of ShowDialog_Show dismiss it.</summary>
