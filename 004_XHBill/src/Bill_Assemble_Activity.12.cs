@@ -9,7 +9,9 @@ using Android.Content;
 using Android.Runtime;
 using Android.Widget;
 using Android.OS;
-using DialogHelper = LoginDialogs.DialogHelper;
+#if MISSING_NAMESPACE // no such class in the project; nothing in this file uses it
+using DialogHelper = FentaRix.DialogHelper;
+#endif
 using System;
 
 namespace XH_Bill

@@ -13,9 +13,15 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using FentaRix;
 using static FentaRix.Global_Variables;
+#if MISSING_NAMESPACE // no such class in the project; nothing in this file uses it
 using EnumP2P = FentaRix.Struct_Class.EnumP2P;
+#endif
+#if MISSING_NAMESPACE // no such class in the project; nothing in this file uses it
 using 条码枚举 = FentaRix.Struct_Class.EnumBarCode;
+#endif
+#if MISSING_NAMESPACE // no such class in the project; nothing in this file uses it
 using Parameter = FentaRix.Struct_Class.Struct_SelectData.SelectData_Parameter;
+#endif
 
 namespace XH_Bill
 {

@@ -7,20 +7,26 @@ using Android.Views;
 using Android.Widget;
 using Android.OS;
 using Newtonsoft.Json;
+#if MISSING_NAMESPACE // no such library in the project; nothing in this file uses it
 using Xamarin.Controls;
+#endif
 using static FentaRix.Global_Variables;
 using static FentaRix.Struct_Class;
 using static Android.Views.ViewGroup;
 using static Android.Views.View;
 using static Android.Webkit.WebView;
 using Android.Webkit;
+#if MISSING_NAMESPACE // no such library in the project; nothing in this file uses it
 using Xamarin.Utilities;
+#endif
 using Android;
 using FentaRix;
 using Android.Support.V4.Content;
 using Android.Provider;
 using Mono.Data.Sqlite;
+#if MISSING_NAMESPACE // no such library in the project; nothing in this file uses it
 using Com.Leon.Lib.Settingfriendly;
+#endif
 using Android.Graphics.Drawables;
 using Android.Content.Res;
 

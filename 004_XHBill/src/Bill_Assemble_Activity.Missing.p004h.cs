@@ -218,5 +218,96 @@ namespace XH_Bill
                 Global_Variables.FunctionSet.MessgeError(context, ex, "", "", BillName ?? "", true);
             }
         }
+
+        /// <summary>取消 of a prompt (.5): the dialog closes itself; nothing else is done.</summary>
+        private void Button_OnClick(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>"是否设置单据信息?" confirmed (.5): opens the right-hand settings menu of the bill.</summary>
+        private void UserDialogOnClick(object sender, EventArgs e)
+        {
+            cyUGPZVuWH.AnimatedRightOpened = true;
+        }
+
+        /// <summary>确认 of the device-mode notice (.5, PDA模式提示 / 普通模式提示): the notice only informs; the dialog closes.</summary>
+        private void DeviceMode_OnClick(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>"新建单据异常退出，是否恢复" (.cs): 取消 leaves the backup where it is; 恢复 shows its lines again.</summary>
+        private void Dialog_Open_Recovery_Cancel(object sender, EventArgs e)
+        {
+        }
+
+        private void Dialog_Open_Recovery_Set(object sender, EventArgs e)
+        {
+            Restore_BackUp_Rows("select * from [" + D_TableName_CE + "] where IsModify=0 and TranType=36", null);
+        }
+
+        /// <summary>"打开单据异常退出，是否恢复" (.cs): as above for the backup of a changed bill of this device.</summary>
+        private void Dialog_Open_Change_Cancel(object sender, EventArgs e)
+        {
+        }
+
+        private void Dialog_Open_Change_Set(object sender, EventArgs e)
+        {
+            Restore_BackUp_Rows("select * from [" + D_TableName_CE + "] where IsModify=1 and TranType=36",
+                Global_Variables.CommonVariable.System_IsPDA ? "-9" : Global_Variables.Struct_Devices_Message.Devices_SqlID);
+        }
+
+        /// <summary>The backup lines (local bill store) go into the detail table and grid; EmpID, when given, keeps only
+        /// the rows of that owner (f_EmpID), the same rows the start-up count saw.</summary>
+        private void Restore_BackUp_Rows(string SelectSql, string EmpID)
+        {
+            try
+            {
+                DataTable BackUp = Global_Variables.FunctionSet.Sqlite_ExecuteFill(this, ConnectionType.Android_User_Bill, SelectSql, true, "", 60, false, true);
+                if (BackUp == null)
+                {
+                    return;
+                }
+                foreach (DataRow row in BackUp.Rows)
+                {
+                    if (EmpID != null && BackUp.Columns.Contains("f_EmpID") && row["f_EmpID"].ToString() != EmpID)
+                    {
+                        continue;
+                    }
+                    DataRow NewRow = D_DataTable.NewRow();
+                    foreach (DataColumn dc in BackUp.Columns)
+                    {
+                        if (D_DataTable.Columns.Contains(dc.ColumnName))
+                        {
+                            NewRow[dc.ColumnName] = row[dc];
+                        }
+                    }
+                    D_DataTable.Rows.Add(NewRow);
+                }
+                GridView1.Set_SourceDataTable(D_DataTable, false, "");
+                SumValue();
+            }
+            catch (Exception ex)
+            {
+                Global_Variables.FunctionSet.MessgeError(this, ex, "", "", BillName + "导入临时表时，出错", true);
+            }
+        }
+    }
+
+    /// <summary>
+    /// 保存后直接审核 (LandeRio/Bill_Assemble_Activity.3.cs, setting Bill_IsCheckBill_Modify): the bill check of the saved
+    /// bill, as the setting's Ask variant does through User_ChangeClass.Bill_Check; IsCancelling (a cancel of the save is
+    /// still running) skips it.
+    /// </summary>
+    public static class Bill_Assemble_Activity_Print_DisSave
+    {
+        public static void Bill_Check(Context context, string BillName, string M_TableName, string D_TableName, string Bill_Type, string M_ID, bool IsCancelling)
+        {
+            if (IsCancelling)
+            {
+                return;
+            }
+            string New_ID = "";
+            User_ChangeClass.Bill_Check(context, BillName, M_TableName, D_TableName, Bill_Type, M_ID, true, ref New_ID);
+        }
     }
 }

@@ -223,12 +223,12 @@ namespace XH_Bill
                     this.RunOnUiThread(() =>
                     {
                         UShowDialog.CloseDialog();
-                        if (this.Intent.GetStringExtra("BillType") == null) { StartActivity(typeof(Home_Activity)); Finish(); }
+                        if (this.Intent.GetStringExtra("BillType") == null) { StartActivity(typeof(AndroidSystem.MainActivity)); Finish(); }
                         else
                         {
                             string BillName = this.Intent.GetStringExtra("BillType");
                             if (BillName.ToUpper() == "Bill_SaleOut_Activity".ToUpper()) { this.Intent.SetFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop); StartActivity(this.Intent); Finish(); }
-                            else { StartActivity(typeof(Home_Activity)); Finish(); }
+                            else { StartActivity(typeof(AndroidSystem.MainActivity)); Finish(); }
                         }
                     });
                 }
