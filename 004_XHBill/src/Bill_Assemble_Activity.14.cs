@@ -405,7 +405,7 @@ namespace XH_Bill
                     {
                         FentaRix.Controls.ComboBox Com1 = (FentaRix.Controls.ComboBox)CurrCtrl.CtrlName;
 
-                        CurrCtrl.ComBox_Items = new List<string>();
+                        CurrCtrl.ComBox_Items = new string[0];
                         System.Data.DataTable ChangeDataTable=User_ChangeClass.Get_Ctrl_DataTable(Convert.ToInt32(Com1.Tag),
                                                                            Com1.Text,
                                                                            ref M_CtrlList, 

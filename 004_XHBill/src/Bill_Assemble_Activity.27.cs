@@ -286,7 +286,7 @@ namespace XH_Bill
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Refresh_Click(object e, EventArgs i)
         {
-            Refresh_DateA_ListClick();
+            _w_UpDataTv_Connet();
         }
 
         /// <summary>
@@ -297,7 +297,7 @@ namespace XH_Bill
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void labRefresh_Click(object e, EventArgs i)
         {
-            Refresh_DateA_ListClick();
+            _w_UpDataTv_Connet();
         }
         
 
