@@ -1,0 +1,67 @@
+using System.Data;
+using Android.App;
+using Android.OS;
+using FentaRix;
+using Mono.Data.Sqlite;
+using Xunit;
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>Tests begin behind the licence check, which always refuses here: the app's own start runs up to its
+    /// refusal (paths, hooks, edition flags), then this does what the start's licensed path does next
+    /// (SystemStartActivity.StartCheck): the local databases' connections, the server settings, the message tables
+    /// and the login settings, on the data that the tests made.</summary>
+    public static class BehindTheCheck
+    {
+        static bool done;
+
+        public static string AppFolder => Global_Variables.CommonVariable.CE_FileAddress_Path;
+
+        public static void Ensure()
+        {
+            lock (typeof(BehindTheCheck))
+            {
+                if (done) return;
+                var phone = TestPhone.Start();
+                Assert.Contains("程式當機原因", TestPhone.WaitFor(phone, "程式當機原因"));
+                phone.Do("tap 確定");
+                System.IO.Directory.CreateDirectory(AppFolder);
+                Looper.MainLooper.Invoke(LicensedPath);
+                done = true;
+            }
+        }
+
+        /// <summary>The steps of SystemStartActivity.StartCheck after the licence check, in its order.</summary>
+        static void LicensedPath()
+        {
+            var context = Application.Context;
+            Global_Variables.Struct_SelectData.FilerList = "";
+            Global_Variables.Struct_SelectData.IsSqlStringWhere = false;
+            Global_Variables.Struct_SelectData.ShowColumnList = null;
+            Global_Variables.Struct_SelectData.SqlString = "";
+            Global_Variables.CommonVariable.System_IsPDA = true;
+            Global_Variables.DataBaseConnection.SqliteConnInfo = new SqliteConnection(Global_Variables.FunctionSet.ReturnSqliteConnect_String(XHSystemString.InfoDirectory, ""));
+            Global_Variables.FunctionSet.ReadSqlMessage(context);
+            Global_Variables.DataBaseConnection.SqliteConnXML = new SqliteConnection(Global_Variables.FunctionSet.ReturnSqliteConnect_String(XHSystemString.DataDirectory, ""));
+            Global_Variables.DataBaseConnection.SqliteConn = new SqliteConnection(Global_Variables.FunctionSet.ReturnSqliteConnect_String(XHSystemString.ProductDirectory, ""));
+            Global_Variables.DataBaseConnection.SqliteConnPrint = new SqliteConnection(Global_Variables.FunctionSet.ReturnSqliteConnect_String(XHSystemString.PrintDirectory, ""));
+            Global_Variables.DataBaseConnection.SqlConn = new System.Data.SqlClient.SqlConnection(Global_Variables.FunctionSet.ReturnConnect_String(Global_Variables.Struct_SqlMessage.Sql_DataBase, "", "", "", "", false));
+            Global_Variables.CommonVariable.DataSet_XML_Message = new DataSet();
+            Global_Variables.FunctionSet.ReadSysVersion(context);
+            Global_Variables.FunctionSet.LoginSetValue(context);
+        }
+
+        /// <summary>Runs SQL on one of the app's local SQLite files (a test's rows).</summary>
+        public static void Local(string file, params string[] sql)
+        {
+            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(AppFolder, file));
+            conn.Open();
+            foreach (var s in sql)
+            {
+                using var cmd = conn.CreateCommand();
+                cmd.CommandText = s;
+                cmd.ExecuteNonQuery();
+            }
+        }
+    }
+}
