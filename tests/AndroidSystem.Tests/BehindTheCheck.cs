@@ -51,6 +51,20 @@ namespace AndroidSystem.Tests
             Global_Variables.FunctionSet.LoginSetValue(context);
         }
 
+        /// <summary>The app's local store serves only listed handheld models (Global_Variables.AndroidPDA_Name), and the
+        /// stand-in phone is none of them, so that check refuses on a run. A test that needs the local store begins
+        /// behind it: within this scope the phone is a listed handheld.</summary>
+        public static System.IDisposable OnHandheld()
+        {
+            Build.Model = "PDA-6350";
+            return new Scope();
+        }
+
+        sealed class Scope : System.IDisposable
+        {
+            public void Dispose() => Build.Model = "AndroidHost";
+        }
+
         /// <summary>Runs SQL on one of the app's local SQLite files (a test's rows).</summary>
         public static void Local(string file, params string[] sql)
         {
