@@ -39,8 +39,8 @@ namespace XH_Login
         /// </summary>
         public const string UCL = "UCL";
         /// <summary>
-        /// 常用功能
+        /// 常用功能：快捷网格最后的添加格，其分组值就是网格点击里打开自定义首页（Shortcut_Menu_Add）的 "-1"
         /// </summary>
-        public const string SN_NU = "SN_NU";
+        public const string SN_NU = "-1";
     }
 }

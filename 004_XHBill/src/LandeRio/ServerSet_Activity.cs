@@ -203,10 +203,14 @@ namespace XH_Bill
                 SqlServer_Prefix.Text = FentaRix.Global_Variables.Struct_SqlMessage.Sql_Prefix;
 
                 SqlServer_User.Text = FentaRix.Global_Variables.Struct_SqlMessage.Sql_User;
-                if (SqlServer_Prefix.Text.Trim() == "")
+                try
                 {
-                    SqlServer_Prefix.Text = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["Base_Server_IP"].Rows[0]["Server_DataBase"].ToString();
+                    if (SqlServer_Prefix.Text.Trim() == "")
+                    {
+                        SqlServer_Prefix.Text = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["Base_Server_IP"].Rows[0]["Server_DataBase"].ToString();
+                    }
                 }
+                catch { }
 
                 try
                 {
@@ -784,10 +788,10 @@ namespace XH_Bill
                 {
                     FentaRix.Global_Variables.DataBaseConnection.SqlConn.Open();
                 }
-                FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.Sqlite_Default, "Update SetNet Set Net_DataBase='' Where ID='1'", true, 60, false, true);
+                FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.Sqlite_Default, "Update InterFaceInfoList Set DataBase='' Where ID='1'", true, 60, false, true);
                 #region ------【修改密码】------
                 SqliteCommand InsertSqlParam = new SqliteCommand("", FentaRix.Global_Variables.DataBaseConnection.SqliteConnInfo);
-                InsertSqlParam.CommandText = "Update SetNet Set Net_IP=@Net_IP,Net_Port=@Net_Port,Net_User=@Net_User,Net_Pass=@Net_Pass,Net_DataBase_Prefix=@Net_DataBase_Prefix Where ID='1'";
+                InsertSqlParam.CommandText = "Update InterFaceInfoList Set Ip=@Net_IP,Port=@Net_Port,UserId=@Net_User,PassWord=@Net_Pass,Prefix=@Net_DataBase_Prefix Where ID='1'";
                 InsertSqlParam.Parameters.Add("@Net_IP", DbType.String).Value = FentaRix.FDataEncrypt.Encrypt(SqlServer_IP.Text, FentaRix.FDataEncrypt.IsNewSqlite_PWType);
                 InsertSqlParam.Parameters.Add("@Net_Port", DbType.String).Value = FentaRix.FDataEncrypt.Encrypt(SqlServer_Port.Text, FentaRix.FDataEncrypt.IsNewSqlite_PWType);
                 InsertSqlParam.Parameters.Add("@Net_User", DbType.String).Value = FentaRix.FDataEncrypt.Encrypt(SqlServer_User.Text, FentaRix.FDataEncrypt.IsNewSqlite_PWType);

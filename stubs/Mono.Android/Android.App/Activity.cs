@@ -106,7 +106,8 @@ namespace Android.App
             field?.RequestFocus();
         }
 
-        public virtual void SetContentView(int layoutResID) => Window.SetContentView(LayoutInflater.Inflate(layoutResID, null));
+        // The layout goes into the window's content frame, so its root gets the frame's layout parameters, as Android's.
+        public virtual void SetContentView(int layoutResID) => Window.SetContentView(LayoutInflater.Inflate(layoutResID, new Android.Widget.FrameLayout(this), false));
         public virtual void SetContentView(View view) => Window.SetContentView(view);
         public virtual void SetContentView(View view, ViewGroup.LayoutParams p) => Window.SetContentView(view);
         public virtual View FindViewById(int id) => Window.DecorView?.FindViewById(id);

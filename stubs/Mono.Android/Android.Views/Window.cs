@@ -14,7 +14,7 @@ namespace Android.Views
         /// <summary>The root of the window's views: the content view that the activity or dialog sets.</summary>
         public View DecorView { get; private set; }
         public virtual void SetContentView(View view) => DecorView = view;
-        public virtual void SetContentView(int layoutResID) => DecorView = LayoutInflater.From(Context).Inflate(layoutResID, null);
+        public virtual void SetContentView(int layoutResID) => DecorView = LayoutInflater.From(Context).Inflate(layoutResID, new Android.Widget.FrameLayout(Context), false);
         public View FindViewById(int id) => DecorView?.FindViewById(id);
         public View PeekDecorView() => DecorView;
         public void SetSoftInputMode(SoftInput mode) { }
