@@ -83,6 +83,7 @@ namespace AndroidSystem.Tests
         [Fact]
         public void ServerSet_from_login_stops_at_the_hidden_encryption_key_and_keeps_the_old_settings()
         {
+            BehindTheCheck.Ensure();
             BehindTheCheck.Local("XH_MESSAGE.db",
                 "CREATE TABLE IF NOT EXISTS InterFaceInfoList (ID text, Ip text, Port text, UserId text, PassWord text, DataBase text, Prefix text, New_SqlPWType text)",
                 "DELETE FROM InterFaceInfoList", "INSERT INTO InterFaceInfoList (ID) VALUES ('1')");
@@ -220,5 +221,37 @@ namespace AndroidSystem.Tests
             Assert.Equal("AndroidSystem.Frm_Axml.Bill_Activity", bill.GetType().FullName);
             Assert.Equal("H4销售单", bill.Intent.GetStringExtra("BillText"));
         }
-    }
+    
+        /// <summary>A POS bill first reads the user's open shift; on this phone the local store refuses its model
+        /// (the app's handheld-model check stays in force), so the hook says it could not read the shift and opens
+        /// no bill.</summary>
+        [Fact]
+        public void Bill_tile_POS_reads_the_open_shift_first()
+        {
+            var phone = Menu();
+            Looper.MainLooper.Invoke(() =>
+            {
+                var bundle = new Bundle();
+                bundle.PutString("BillText", "POS");
+                try { Global_Variables.IMain.GoTo_Bill_New(Host.Current, bundle); } catch (Exception) { }
+            });
+            var screen = phone.Screen();
+            Assert.Contains("不具備處理資料的能力.", screen);
+            Assert.Contains("获取当班信息失败", screen);
+            Assert.Equal("AndroidSystem.MainActivity", Host.Current.GetType().FullName);
+        }
+
+        /// <summary>The start registers the app's hooks (IUser_Change over the SoftCode utilities): the bill part's
+        /// callers get the app's answers, here the list queries of the default-values screen (LoginUtils).</summary>
+        [Fact]
+        public void Start_registers_the_app_hooks_that_the_bill_part_asks()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.CommonVariable.DefaultFrm_SupplierSql = "";
+            Looper.MainLooper.Invoke(() => XH_Bill.User_ChangeClass.Set_DefaultFrm_Message());
+            Assert.StartsWith("select sup_no FID,sup_name FName from t_sup_info", Global_Variables.CommonVariable.DefaultFrm_SupplierSql);
+            Assert.Equal("t_branch_stock", Global_Variables.CommonVariable.DownFrm_StoreTableList);
+            Assert.Equal("YT", Global_Variables.CommonVariable.Android_Version_Suffix);
+        }
+}
 }
