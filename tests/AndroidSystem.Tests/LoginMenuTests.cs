@@ -81,6 +81,22 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void Login_update_opens_the_version_update_and_back_asks_before_quitting()
+        {
+            var phone = Login();
+            phone.Do("tap Main_Btn_Update");
+            Assert.Equal("FentaRix.Version_Update.VersionUp_Activity", Host.Stack.Last().GetType().FullName);
+            Looper.MainLooper.Invoke(() => Host.Stack.Last().Finish());
+            phone.Do("back");
+            Assert.Contains("是否退出程序?", phone.Screen());
+            phone.Do("tap 否");
+            Assert.False(Host.Killed);
+            phone.Do("back");
+            phone.Do("tap 是");
+            Assert.True(Host.Killed);
+        }
+
+        [Fact]
         public void ServerSet_from_login_stops_at_the_hidden_encryption_key_and_keeps_the_old_settings()
         {
             BehindTheCheck.Ensure();
@@ -90,6 +106,7 @@ namespace AndroidSystem.Tests
             var phone = Login();
             var ip = Global_Variables.Struct_SqlMessage.Sql_IP;
             var conn = Global_Variables.DataBaseConnection.SqlConn;
+            var messages = Global_Variables.CommonVariable.DataSet_XML_Message;
             try
             {
                 phone.Do("tap Main_Btn_SetIng");
@@ -106,8 +123,17 @@ namespace AndroidSystem.Tests
                 Assert.Contains("not a valid size", TestPhone.WaitFor(phone, "not a valid size"));
                 Assert.Equal("XH_Bill.ServerSet_Activity", Host.Current.GetType().FullName);
                 Assert.Equal(ip, Global_Variables.Struct_SqlMessage.Sql_IP);
+                // 返回: the login reloads the databases and the settings, and reads its accounts again.
+                phone.Do("tap 确定");
+                phone.Do("tap ServerSet_BtnLeft");
+                Assert.Contains("#3508", TestPhone.WaitFor(phone, "#3508"));
+                Assert.Equal("AndroidSystem.Login_Activity", Host.Current.GetType().FullName);
             }
-            finally { Global_Variables.DataBaseConnection.SqlConn = conn; }
+            finally
+            {
+                Global_Variables.DataBaseConnection.SqlConn = conn;
+                Global_Variables.CommonVariable.DataSet_XML_Message = messages;
+            }
         }
 
         [Fact]
