@@ -76,6 +76,10 @@ namespace AndroidSystem.Tests
                 Assert.Contains("#5460", TestPhone.WaitFor(phone, "#5460"));
                 phone.Do("tap 确定");
                 Assert.True(Global_Variables.CommonVariable.System_IsPDA);
+                // The server answers: the account list's table name is hidden (#3424), the app shows #17072.
+                Host.Reachable = (host, port) => true;
+                phone.Do("tap Main_RBtn_LineOrUn");
+                Assert.Contains("#17072", TestPhone.WaitFor(phone, "#17072"));
             }
             finally { Host.Reachable = reachable; }
         }
