@@ -69,7 +69,7 @@ namespace XH_Bill_SN
 
             try
             {
-                BillName = Intent.GetStringExtra("Name");
+                BillName = Intent.GetStringExtra("BillName");
 
                 if (billHandler != null)
                 {

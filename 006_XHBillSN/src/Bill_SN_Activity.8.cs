@@ -990,7 +990,7 @@ namespace XH_Bill_SN
                 extras.PutString("BillData_Column", BillData_Column);      //单据数据列
                 // This is the InsideSql text of the detail SQL row, passed under the goods ID key.
                 extras.PutString("BillBodyGoodsID", D_SqlRow["InsideSql"].ToString());      //单据的商品ID
-                extras.PutString("BillBodyGoodsColumnName", D_GoodsID_ColumnName);      //单据的商品ID字段名
+                extras.PutString("D_GoodsID_ColumnName", D_GoodsID_ColumnName);      //单据的商品ID字段名
 
                 bool runnow = true;
 
