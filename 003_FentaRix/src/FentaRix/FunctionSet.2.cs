@@ -332,7 +332,7 @@ namespace FentaRix
                         }
                         else
                         {
-                            ((DbParameter)(SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.Bit))).Value = _Value;
+                            ((DbParameter)(SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.NVarChar))).Value = _Value;
                         }
                         
                     }

@@ -1,0 +1,254 @@
+using System;
+using Android.App;
+using Android.OS;
+using AndroidHost;
+using FentaRix;
+using Xunit;
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>The serial-number edition (006 XH_Bill_SN, 001 Type_SN). The start sets Global_Variables.Is_OpenSN from
+    /// IStartActivity.OpenSN, which is true when LoginUtils.SoftControl answers SoftType.Serial, and Is_ColorSize from
+    /// OpenColorSize (SoftType.Clothing). This build's SoftControl answers None, so the serial edition is a build whose
+    /// SoftControl answers Serial: a test sets what the start sets for it (Is_OpenSN on, Is_ColorSize off) and puts the
+    /// flags back when it ends.</summary>
+    public sealed class SerialEdition : IDisposable
+    {
+        readonly bool sn = Global_Variables.Is_OpenSN, size = Global_Variables.Is_ColorSize;
+
+        public SerialEdition()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_OpenSN = true;
+            Global_Variables.Is_ColorSize = false;
+        }
+
+        readonly System.Collections.Generic.List<(string, System.Data.DataTable)> tables = new System.Collections.Generic.List<(string, System.Data.DataTable)>();
+
+        /// <summary>Adds (or replaces) a settings table of CommonVariable.DataSet_XML_Message, as the login's settings load
+        /// does; it is taken out again when the test ends.</summary>
+        public void Settings(string name, string columns, params object[][] rows)
+        {
+            var set = Global_Variables.CommonVariable.DataSet_XML_Message;
+            var old = set.Tables.Contains(name) ? set.Tables[name] : null;
+            if (old != null) set.Tables.Remove(old);
+            tables.Add((name, old));
+            var t = set.Tables.Add(name);
+            foreach (var c in columns.Split(',')) t.Columns.Add(c);
+            foreach (var r in rows) t.Rows.Add(r);
+        }
+
+        public void Dispose()
+        {
+            var set = Global_Variables.CommonVariable.DataSet_XML_Message;
+            foreach (var (name, old) in tables)
+            {
+                set.Tables.Remove(name);
+                if (old != null) set.Tables.Add(old);
+            }
+            Global_Variables.Is_OpenSN = sn;
+            Global_Variables.Is_ColorSize = size;
+        }
+
+        /// <summary>The main menu (AndroidSystem.MainActivity), its start-up message dismissed.</summary>
+        public static Phone Menu()
+        {
+            var phone = new Phone();
+            phone.Start(typeof(MainActivity), null);
+            TestPhone.WaitFor(phone, "错误提示");
+            phone.Do("tap 确定");
+            return phone;
+        }
+
+        /// <summary>Runs a menu hook on the UI thread, as the menu's tile does, and waits for the screen it opens.</summary>
+        public static string Open(Phone phone, Action<MainActivity> hook, string wait)
+        {
+            var menu = (MainActivity)Host.Current;
+            Looper.MainLooper.Invoke(() => hook(menu));
+            Host.WaitIdle();
+            return TestPhone.WaitFor(phone, wait);
+        }
+
+        public static Bundle Extras(params string[] keyValues)
+        {
+            var b = new Bundle();
+            for (int i = 0; i + 1 < keyValues.Length; i += 2) b.PutString(keyValues[i], keyValues[i + 1]);
+            return b;
+        }
+    }
+
+    public class SerialBillJobTests
+    {
+        [Fact]
+        public void Serial_bill_opens_from_the_menu_with_its_name_and_stops_at_the_bill_settings()
+        {
+            using var edition = new SerialEdition();
+            var phone = SerialEdition.Menu();
+            // The menu's tile hands its bundle on (MainActivity.GoTo_Bill_New reads BillName from it).
+            var screen = SerialEdition.Open(phone, m => ((IMainActivity)m).GoTo_Bill_New(m, SerialEdition.Extras("BillName", "SN销售单")), "Bill_SN_Activity");
+            Assert.Contains("== AndroidSystem.Type_SN.Bill_SN_Activity", screen);
+            Assert.Contains("#Bill_Content_Title_TextView TextView \"SN销售单 無界面\"", screen);
+            // LoadBillData's first step names its settings table by a hidden string (#0): the app's error dialog.
+            Assert.Contains("== dialog \"错误提示\"", TestPhone.WaitFor(phone, "错误提示"));
+        }
+
+        [Fact]
+        public void Serial_check_opens_from_the_menu_and_stops_where_the_bill_settings_are_not_loaded()
+        {
+            using var edition = new SerialEdition();
+            var phone = SerialEdition.Menu();
+            var screen = SerialEdition.Open(phone, m => ((IMainActivity)m).GoTo_Bill_Check(m, SerialEdition.Extras("BillName", "SN销售单")), "Bill_SN_Check_Activity");
+            Assert.Contains("== AndroidSystem.Type_SN.Bill_SN_Check_Activity", screen);
+            Assert.Contains("\"业务验单[SN销售单]\"", screen);
+            Assert.Contains("#android:Title TextView \"验单\"", screen);
+            Assert.Contains("== dialog \"Splash_Message4\"", TestPhone.WaitFor(phone, "Splash_Message4"));
+        }
+
+        [Fact]
+        public void Bill_search_gets_the_serial_bills_extras_and_stops_at_its_settings_tables()
+        {
+            using var edition = new SerialEdition();
+            // The extras the SN bill's 查询 button puts (Bill_SN_Activity.OnSelectBillClick).
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill_SN.BillSelect_SN_Activity), SerialEdition.Extras("BillName", "SN销售单", "Bill_XMLID", "7",
+                "M_TableName_CE", "JY_SNM", "D_TableName_CE", "JY_SND", "M_ID_ColumnName", "M_ID", "D_M_ID_ColumnName", "M_ID", "D_GoodsID_ColumnName", "MaterialID"));
+            var screen = TestPhone.WaitFor(phone, "单据SQL资料初始化失败");
+            Assert.Contains("#BillSelect_title_TextView TextView \"单据:SN销售单查询(PDA)\"", screen);
+            // XH_BillStyle_Master / _Slave (the bill's search SQL rows) are not among the loaded settings.
+            Assert.Contains("== dialog \"单据SQL资料初始化失败\"", screen);
+        }
+
+        [Fact]
+        public void Bill_lines_with_serials_open_with_the_searchs_extras_and_stop_at_the_lines_query()
+        {
+            using var edition = new SerialEdition();
+            // The extras BillSelect_SN_Activity.Goto_Goods_Deatil puts; the 004 lines screen reads M_Main_ID,
+            // Select_IsPDA and D_OnLine_SelectSql, which neither this caller nor 004's own puts.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill_SN.BillSelect_Goods_SN_Activity), SerialEdition.Extras("BillName", "SN销售单", "index", "1", "bill_no_Index", "SN-001",
+                "D_TableName_CE", "JY_SND", "D_M_ID_ColumnName", "M_ID", "M_ID_ColumnType", "INT", "D_SelectSql", "JY_SND"));
+            var screen = TestPhone.WaitFor(phone, "SqlServer_ExecuteFill");
+            Assert.Contains("\"商品明细-单号:\"", screen);
+            Assert.Contains("#BillGoods_ListView ListView (0 rows)", screen);
+        }
+
+        [Fact]
+        public void Timed_upload_plug_in_is_the_serial_one_and_the_run_stops_at_its_hidden_settings_table()
+        {
+            using var edition = new SerialEdition();
+            var phone = SerialEdition.Menu();
+            // The menu's settings load ends in Main_Frm.Load_Main_Message, which plugs in the timed upload of the edition
+            // (here the load stops earlier on a hidden string, so the step is run as the load would run it).
+            var main = (MainActivity)Host.Current;
+            main.Load_Main_Message(main);
+            Assert.IsType<XH_Bill_SN.SN_I_Auto_Bill>(XH_Bill.Auto_Bill_Class.I_Auto_Bill);
+            var reachable = Host.Reachable;
+            try
+            {
+                Host.Reachable = (host, port) => true;
+                var menu = Host.Current;
+                XH_Bill.Auto_Bill_Class.Run_Auto_Bill_Thread(menu);
+                // The bills to upload are listed in the settings table CommonVariable.PC_WHBarCode_ConfigTable (hidden).
+                Assert.StartsWith("#", Global_Variables.CommonVariable.PC_WHBarCode_ConfigTable);
+                Assert.Equal(0, XH_Bill.Auto_Bill_Class.AutoThread_IsRun);
+                Assert.Contains("== dialog", TestPhone.WaitFor(phone, "== dialog"));
+            }
+            finally { Host.Reachable = reachable; }
+        }
+
+        static object LocalScalar(string sql)
+        {
+            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(BehindTheCheck.AppFolder, "DB_INFO.db"));
+            conn.Open();
+            using var cmd = conn.CreateCommand();
+            cmd.CommandText = sql;
+            return cmd.ExecuteScalar();
+        }
+
+        /// <summary>Runs SQL on the SQL Server stand-in's catalog of the app's connection.</summary>
+        static object Server(params string[] sql)
+        {
+            var file = System.IO.Path.Combine(System.Data.SqlClient.SqlConnection.DatabaseFolder, Global_Variables.DataBaseConnection.SqlConn.Database + ".db");
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + file);
+            conn.Open();
+            object last = null;
+            foreach (var s in sql)
+            {
+                using var cmd = conn.CreateCommand();
+                cmd.CommandText = s;
+                last = cmd.ExecuteScalar();
+            }
+            return last;
+        }
+
+        [Fact]
+        public void Upload_centre_opens_from_the_menu_key_as_the_serial_one_and_its_list_stops_at_the_handheld_model_check()
+        {
+            using var edition = new SerialEdition();
+            // The centre's bill scheme (Bill_REG_* settings): local header H8_SNM keyed by M_ID, lines H8_SND.
+            edition.Settings("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new object[] { "H8入库", "901" });
+            edition.Settings("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column",
+                new object[] { "901", "RK", "", "", "M_ID", "", "H8_SNM", "单号/BillNo/200/String/-1/1" });
+            edition.Settings("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column", new object[] { "901", "RKD", "H8_SND", "H8入库", "M_ID" });
+            edition.Settings("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new object[] { "901", "H8_SNM", "H8_SNM" });
+            edition.Settings("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new object[] { "901", "M_ID", "int" });
+            var phone = SerialEdition.Menu();
+            // Main_Frm.Open_Function("UpLoad_Center"): MainActivity.GoTo_Bill_UpLoad_Center answers false, so Is_OpenSN picks the SN centre.
+            var screen = SerialEdition.Open(phone, m => m.Open_Function("UpLoad_Center", ""), "Bill_SN_UpLoad_Center_Activity");
+            Assert.Contains("== XH_Bill_SN.Bill_SN_UpLoad_Center_Activity", screen);
+            Assert.Contains("#Bill_Center_EditText_State EditText \"未识别\"", screen);
+            Assert.Contains("#Bill_Center_EditText_BillType EditText \"全部\"", screen);
+            // The list is read with FunctionSet.Sqlite_ExecuteFill, which refuses on a phone that is not one of the
+            // listed handheld models (Global_Variables.AndroidPDA_Name); the check stays in force.
+            screen = phone.Do("tap 查询");
+            Assert.Contains("不具備處理資料的能力.", screen);
+            Assert.Contains("User_ListView (0 rows)", screen);
+        }
+
+        [Fact]
+        public void Serial_upload_writes_the_bill_its_lines_and_its_serials_to_the_server()
+        {
+            using var edition = new SerialEdition();
+            // The bill's serial settings: outbound flag and SN_Check (2: serials by line), and where its serials are kept.
+            edition.Settings("SN_Message", "Bill,Is_Out,SN_Check", new object[] { "H8入库", "", "2" });
+            edition.Settings("SN", "XML_ID,SN_TableName,SN_TableName_CE,SN_SerialNumberColumn,SN_SelectSql,SN_SNColumn,MID_Column,QtyColumn,GoodIDColumn,KeyColumn",
+                new object[] { "901", "H8_SN_billflow", "H8_SNS", "sncode", "H8_SN_billflow", "sncode", "billid", "Qty", "MaterialID", "billid" });
+            edition.Settings("Column_M_Table_Message", "XML_ID,Column_Name,IsIntoData");
+            // The bill list and its single settings (004 User_Bill_Message names), read after the lines are saved.
+            edition.Settings("S_Bill_List_DataTable", "Bill_Name_ColumnName,Setting_tableName_ColumnName", new object[] { "H8入库", "901" });
+            edition.Settings("Set_Single_DataTable", "Bytes_Code_ColumnName,Bytes_Choose_ColumnName,Setting_ShowMemo_ColumnName,Set_SingleID_ColumnName");
+            // The bill on the phone: header, one line, two serials.
+            BehindTheCheck.Local("DB_INFO.db",
+                "DROP TABLE IF EXISTS H8_SNM", "DROP TABLE IF EXISTS H8_SND", "DROP TABLE IF EXISTS H8_SNS",
+                "CREATE TABLE H8_SNM (M_ID int, BillNo nvarchar(20), billdate datetime, SAVE_TIME nvarchar(20))",
+                "CREATE TABLE H8_SND (M_ID int, D_ID int, MaterialID nvarchar(20), Qty int)",
+                "CREATE TABLE H8_SNS (billid int, billdate datetime, billflowid int, MaterialID nvarchar(20), storeid nvarchar(10), sncode nvarchar(30), ioflag int)",
+                "INSERT INTO H8_SNM VALUES (5, 'SN-005', '2026-12-01 00:00:00', '')",
+                "INSERT INTO H8_SND VALUES (5, 1, 'G1', 2)",
+                "INSERT INTO H8_SNS VALUES (5, '2026-12-01 00:00:00', 0, 'G1', 'S1', 'SN-A1', 1)",
+                "INSERT INTO H8_SNS VALUES (5, '2026-12-01 00:00:00', 0, 'G1', 'S1', 'SN-A2', 1)");
+            Server("DROP TABLE IF EXISTS H8_SNM_S", "DROP TABLE IF EXISTS H8_SND_S", "DROP TABLE IF EXISTS H8_SN_billflow",
+                "CREATE TABLE H8_SNM_S (M_ID integer primary key autoincrement, BillNo nvarchar(20), billdate datetime)",
+                "CREATE TABLE H8_SND_S (D_ID integer primary key autoincrement, M_ID int, MaterialID nvarchar(20), Qty int)",
+                "CREATE TABLE H8_SN_billflow (billid int, billdate datetime, billflowid int, MaterialID nvarchar(20), storeid nvarchar(10), sncode nvarchar(30), ioflag int)",
+                "CREATE TABLE IF NOT EXISTS t_sys_log (oper_date datetime, user_id nvarchar(20), computer_name nvarchar(50), module_name nvarchar(50), description nvarchar(200), memo nvarchar(20))");
+            var reachable = Host.Reachable;
+            try
+            {
+                Host.Reachable = (host, port) => true;
+                var upload = new XH_Bill_SN.SN_I_Auto_Bill();
+                var result = upload.SN_Save_Order_UpData("901", null, null, null, null, null, "901", "H8入库", "RK", "string", "",
+                    "H8_SNM_S", "H8_SND_S", "H8_SNM", "H8_SND", "5", "M_ID", "int", "M_ID", "D_ID", "",
+                    "M_ID,SAVE_TIME/*", "D_ID/*", true, true, false, "billdate", true);
+                Assert.Equal(2, result.Count);
+                var id = Server("SELECT M_ID FROM H8_SNM_S WHERE BillNo = 'SN-005'");
+                Assert.Equal(id.ToString(), result[0]);
+                Assert.Equal(id, Server("SELECT M_ID FROM H8_SND_S WHERE MaterialID = 'G1' AND Qty = 2"));
+                Assert.Equal(id.ToString(), LocalScalar("SELECT SAVE_TIME FROM H8_SNM WHERE M_ID = 5"));
+                Assert.Equal("SN-A1,SN-A2", Server("SELECT group_concat(sncode) FROM (SELECT sncode FROM H8_SN_billflow WHERE billid = " + id + " ORDER BY sncode)"));
+            }
+            finally { Host.Reachable = reachable; }
+        }
+    }
+}
