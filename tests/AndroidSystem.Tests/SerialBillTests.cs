@@ -166,7 +166,7 @@ namespace AndroidSystem.Tests
         }
 
         /// <summary>Runs SQL on the SQL Server stand-in's catalog of the app's connection.</summary>
-        static object Server(params string[] sql)
+        internal static object Server(params string[] sql)
         {
             var file = System.IO.Path.Combine(System.Data.SqlClient.SqlConnection.DatabaseFolder, Global_Variables.DataBaseConnection.SqlConn.Database + ".db");
             System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
@@ -249,6 +249,72 @@ namespace AndroidSystem.Tests
                 Assert.Equal("SN-A1,SN-A2", Server("SELECT group_concat(sncode) FROM (SELECT sncode FROM H8_SN_billflow WHERE billid = " + id + " ORDER BY sncode)"));
             }
             finally { Host.Reachable = reachable; }
+        }
+    }
+
+    /// <summary>The serial rules (SN_ChangeClass over 001 IUser_SN, which the start registers in SetAndroidVersion), in
+    /// the PDA edition that the start sets (System_IsPDA): FunctionSet.ExecuteScalar/ExecuteFill read the phone's store.</summary>
+    public class SerialRuleTests
+    {
+        [Fact]
+        public void Serial_repeats_are_checked_against_the_serial_flow()
+        {
+            using var edition = new SerialEdition();
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS SN_billflow",
+                "CREATE TABLE SN_billflow (MaterialID nvarchar(20), Storeid nvarchar(10), SNCode nvarchar(30), ioflag int)",
+                "INSERT INTO SN_billflow VALUES ('G1', 'S1', 'SN-1', 1)");
+            // Inbound: a serial the goods item already has is a repeat; outbound: the serial must be in that store.
+            Assert.False(XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd(null, "验收单", false, "G1", "S1", "SN-1", null, null));
+            Assert.True(XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd(null, "验收单", false, "G1", "S1", "SN-9", null, null));
+            Assert.True(XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd(null, "销售出库", true, "G1", "S1", "SN-1", null, null));
+            Assert.False(XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd(null, "销售出库", true, "G1", "S2", "SN-1", null, null));
+            // A range is checked with ExecuteFill, whose local read refuses on this phone's model (AndroidPDA_Name): no answer.
+            Assert.Null(XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd_List(null, "验收单", false, "G1", "S1", "'SN-1','SN-9'", null, null));
+        }
+
+        [Fact]
+        public void Automatic_serials_and_the_lines_serial_rows_follow_the_bill()
+        {
+            using var edition = new SerialEdition();
+            var goods = new System.Data.DataTable();
+            goods.Columns.Add("Code"); goods.Columns.Add("MaterialID"); goods.Columns.Add("storeid");
+            var row = goods.Rows.Add("A12", "G1", "S0");
+            Assert.Equal("A120007", XH_Bill_SN.SN_ChangeClass.Get_Auto_Sn_Number(null, "验收单", ref row, "编号+序号", "7", 4));
+            Assert.Equal(Global_Variables.CommonVariable.Bill_StartDate.ToString("yyyyMM") + "07", XH_Bill_SN.SN_ChangeClass.Get_Auto_Sn_Number(null, "验收单", ref row, "年月+序号", "7", 2));
+            var sn = new System.Data.DataTable();
+            foreach (var c in new[] { "MaterialID", "storeid", "sncode", "ioflag", "billtype", "remark", "itemno" }) sn.Columns.Add(c);
+            Assert.True(XH_Bill_SN.SN_ChangeClass.GoodsSN_AddRow(null, "销售出库", "", true, ref sn, ref row, "S1", "SN-5", "H8_SNS", false));
+            Assert.Equal(new object[] { "G1", "S1", "SN-5", "-1", "50" }, new[] { sn.Rows[0]["MaterialID"], sn.Rows[0]["storeid"], sn.Rows[0]["sncode"], sn.Rows[0]["ioflag"], sn.Rows[0]["billtype"] });
+            Assert.Single(XH_Bill_SN.SN_ChangeClass.Get_Goods_SNList(null, "销售出库", ref sn, ref row));
+            Assert.True(XH_Bill_SN.SN_ChangeClass.Del_Goods_SN(null, "销售出库", ref sn, ref row, "H8_SNS", false));
+            Assert.Empty(sn.Rows);
+        }
+
+        [Fact]
+        public void Serial_list_deletes_a_serial_after_asking()
+        {
+            using var edition = new SerialEdition();
+            var phone = SerialEdition.Menu();
+            var screen = (Activity)Host.Current;
+            XH_Bill_SN.SN_ItemAdapter adapter = null;
+            int deleted = 0;
+            Looper.MainLooper.Invoke(() =>
+            {
+                // The line's serial list as the SN bill's serial dialog builds it (Bill_SN_Activity.8.cs).
+                adapter = new XH_Bill_SN.SN_ItemAdapter(screen, new System.Collections.Generic.List<ComBoxItemData>());
+                adapter.Add("SN-1");
+                adapter.Add("SN-2");
+                adapter.Add("SN-L");
+                adapter.EventButton_Del += (s, e) => deleted++;
+                screen.SetContentView(new Android.Widget.ListView(screen) { Adapter = adapter });
+            });
+            Assert.Contains("是否删除 [SN-1] 序列码信息？", phone.Do("tap SN_ItemList_ImageView"));
+            var after = phone.Do("tap 继续");
+            Assert.Equal(new[] { "SN-2", "SN-L" }, adapter.mItems.ConvertAll(i => i.ItemText));
+            Assert.Equal(1, deleted);
+            // The rows are numbered again from 1.
+            Assert.Contains("row 0: 1 | [x] SN-2", after);
+            Assert.Contains("row 1: 2 | [x] SN-L", after);
         }
     }
 }
