@@ -64,19 +64,18 @@ namespace XH_Bill_SN
                     Intent intent = new Intent(this, typeof(BillSelect_Goods_SN_Activity));//创建Activity对象 
                     Bundle bundle = new Bundle();
                     // The extra keys must match the names that BillSelect_Goods_SN_Activity reads
-                    // back. The keys "GoodsSNShowClass" and "goodsSNShowClass" differ only by case
-                    // and are separate extras.
+                    // back (in its base BillSelect_Goods_Activity).
                     bundle.PutString("D_GoodsID_ColumnName", D_GoodsID_ColumnName);//单据商品的外键
                     bundle.PutString("Bill_TypeID", Bill_TypeID);//单据普通的关键字段
                     bundle.PutString("Bill_XMLID", Bill_XMLID);//单据标识
-                    bundle.PutString("index", index);//选择的序号
+                    bundle.PutString("M_Main_ID", index);//选择的序号
                     bundle.PutString("D_TableName", D_TableName);//单据明细表名
                     bundle.PutString("D_TableName_CE", D_TableName_CE);//非ADO的单据明细表名
                     bundle.PutString("D_M_ID_ColumnName", D_M_ID_ColumnName);//主从表ID
                     bundle.PutString("M_ID_ColumnType", M_ID_ColumnType);//单据关键字段的类型
-                    bundle.PutString("bill_no_Index", bill_no_Index);//选择的单号
-                    bundle.PutString("D_SelectSql", D_SelectSql);//子表查询语句
-                    bundle.PutBoolean("Is_PDA_LargeCharacter", RadioBtn_PDA.Checked);//PDA模式
+                    bundle.PutString("M_OrderNumber", bill_no_Index);//选择的单号
+                    bundle.PutString("D_OnLine_SelectSql", D_SelectSql);//子表查询语句
+                    bundle.PutBoolean("Select_IsPDA", RadioBtn_PDA.Checked);//PDA模式
                     //先判断客户是否有弹窗,如果有,在判断是否有规则。在无碼下执行，如果有碼，跳轉到Goods_SN窗口
                     string goodsSNShowClass = "";
                     // A missing "作业类" column is ignored and falls through to gSNShowClass.
@@ -102,8 +101,8 @@ namespace XH_Bill_SN
                     }
                     // The first key carries the screen-wide GoodsShowCSS; the second carries the
                     // per-item class resolved above.
-                    bundle.PutString("GoodsSNShowClass", GoodsShowCSS);//商品序列号展示类
-                    bundle.PutString("goodsSNShowClass", goodsSNShowClass);//物料指定的弹窗
+                    bundle.PutString("D_ShowColumnList", GoodsShowCSS);//商品序列号展示类
+                    bundle.PutString("D_ShowColumnList2", goodsSNShowClass);//物料指定的弹窗
                     bundle.PutString("D_Qty_ColumnName", D_Qty_ColumnName);//数量
                     bundle.PutString("S_AmountColumn", S_AmountColumn);//总金额
                     #region 是否使用检测
@@ -127,17 +126,17 @@ namespace XH_Bill_SN
                     bundle.PutString("D_GoodsID_ColumnName", D_GoodsID_ColumnName);//单据商品的外键
                     bundle.PutString("Bill_TypeID", Bill_TypeID);//单据普通的关键字段
                     bundle.PutString("Bill_XMLID", Bill_XMLID);//单据标识
-                    bundle.PutString("index", index);//选择的序号
+                    bundle.PutString("M_Main_ID", index);//选择的序号
                     bundle.PutString("D_TableName", D_TableName);//单据明细表名
                     bundle.PutString("D_TableName_CE", D_TableName_CE);//非ADO的单据明细表名
                     bundle.PutString("D_M_ID_ColumnName", D_M_ID_ColumnName);//主从表ID
                     bundle.PutString("M_ID_ColumnType", M_ID_ColumnType);//单据关键字段的类型
-                    bundle.PutString("bill_no_Index", bill_no_Index);//选择的单号
-                    bundle.PutString("D_SelectSql", D_SelectSql);//子表查询语句
-                    bundle.PutBoolean("Is_PDA_LargeCharacter", RadioBtn_PDA.Checked);//PDA模式
+                    bundle.PutString("M_OrderNumber", bill_no_Index);//选择的单号
+                    bundle.PutString("D_OnLine_SelectSql", D_SelectSql);//子表查询语句
+                    bundle.PutBoolean("Select_IsPDA", RadioBtn_PDA.Checked);//PDA模式
                     //先判断客户是否有弹窗,如果有,在判断是否有规则。在无碼下执行，如果有碼，跳轉到Goods_SN窗口
-                    bundle.PutString("GoodsSNShowClass", GoodsShowCSS);//商品序列号展示类
-                    bundle.PutString("goodsSNShowClass", "");//物料指定的弹窗
+                    bundle.PutString("D_ShowColumnList", GoodsShowCSS);//商品序列号展示类
+                    bundle.PutString("D_ShowColumnList2", "");//物料指定的弹窗
                     bundle.PutString("D_Qty_ColumnName", D_Qty_ColumnName);//数量
                     bundle.PutString("S_AmountColumn", S_AmountColumn);//总金额
                     #region 是否使用检测

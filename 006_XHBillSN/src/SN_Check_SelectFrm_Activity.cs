@@ -36,22 +36,22 @@ namespace XH_Bill_SN
                     + "=" + Global_Variables.FunctionSet.SetSqliteValue(MID_V, this.M_ID_ColumnType);
                     Intent intent1 = new Intent(this, typeof(BillSelect_SN_Check_Activity));
                     Bundle GlobalsString = new Bundle();
-                    GlobalsString.PutString("UCondition", condition.ToString());
-                    GlobalsString.PutString("MBillNo", MBillNo);
-                    GlobalsString.PutString("BillShowCSS_S", this.BillShowCSS_S);
-                    GlobalsString.PutBoolean("IsGrid", false);
+                    GlobalsString.PutString("SelectSql", condition.ToString());
+                    GlobalsString.PutString("M_OrderNumber", MBillNo);
+                    GlobalsString.PutString("ShowColumnList", this.BillShowCSS_S);
+                    GlobalsString.PutBoolean("Select_IsPDA", false);
                     GlobalsString.PutString("Bill_XMLID", this.Bill_XMLID);
-                    GlobalsString.PutString("Bill_Type",  this.Edit_BillType.Text.Trim());
-                    GlobalsString.PutString("BillShowCSS_S_2", this.BillShowCSS_S_2);
+                    GlobalsString.PutString("Check_Name",  this.Edit_BillType.Text.Trim());
+                    GlobalsString.PutString("ShowColumnList2", this.BillShowCSS_S_2);
                     // When ICheckFZ_Select is null the check query is not rebuilt, so whatever
                     // DD_Check_SelectSql already holds is passed on.
                     if (this.ICheckFZ_Select != null)
                     {
                         this.DD_Check_SelectSql = SN_ChangeClass.Check_Select_SN_Str(this, BillName, this.Edit_BillType.Text, MID_V);
                     }
-                    // Read by BillSelect_SN_Check_Activity under the key "Check_SelectSql"; the
-                    // key must match there.
-                    GlobalsString.PutString("Check_SelectSql", DD_Check_SelectSql);
+                    // Read by BillSelect_Check_Activity (the base of BillSelect_SN_Check_Activity) under
+                    // the key "DD_Check_SelectSql", as are the other keys here.
+                    GlobalsString.PutString("DD_Check_SelectSql", DD_Check_SelectSql);
                     intent1.PutExtras(GlobalsString);
                     this.StartActivity(intent1);
                 }
@@ -63,18 +63,18 @@ namespace XH_Bill_SN
                     + "=" + Global_Variables.FunctionSet.SetSqliteValue(MID_V, this.M_ID_ColumnType);
                     Intent intent1 = new Intent(this, typeof(BillSelect_SN_Check_Activity));
                     Bundle GlobalsString = new Bundle();
-                    GlobalsString.PutString("UCondition", condition.ToString());
-                    GlobalsString.PutString("MBillNo", MBillNo);
-                    GlobalsString.PutString("BillShowCSS_S", this.BillShowCSS_S);
-                    GlobalsString.PutBoolean("IsGrid", false);
+                    GlobalsString.PutString("SelectSql", condition.ToString());
+                    GlobalsString.PutString("M_OrderNumber", MBillNo);
+                    GlobalsString.PutString("ShowColumnList", this.BillShowCSS_S);
+                    GlobalsString.PutBoolean("Select_IsPDA", false);
                     GlobalsString.PutString("Bill_XMLID", this.Bill_XMLID);
-                    GlobalsString.PutString("Bill_Type", this.Edit_BillType.Text.Trim());
-                    GlobalsString.PutString("BillShowCSS_S_2", this.BillShowCSS_S_2);
+                    GlobalsString.PutString("Check_Name", this.Edit_BillType.Text.Trim());
+                    GlobalsString.PutString("ShowColumnList2", this.BillShowCSS_S_2);
                     if (this.ICheckFZ_Select != null)
                     {
                         this.DD_Check_SelectSql = SN_ChangeClass.Check_Select_SN_Str(this, BillName, this.Edit_BillType.Text, MID_V);
                     }
-                    GlobalsString.PutString("Check_SelectSql", DD_Check_SelectSql);
+                    GlobalsString.PutString("DD_Check_SelectSql", DD_Check_SelectSql);
                     intent1.PutExtras(GlobalsString);
                     this.StartActivity(intent1);
                 }

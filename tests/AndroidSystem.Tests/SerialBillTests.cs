@@ -105,6 +105,24 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void Check_source_picker_gets_hidden_keys_and_the_source_lines_get_the_pickers_extras()
+        {
+            using var edition = new SerialEdition();
+            // Bill_SN_Check_Activity.OnSourceBillClick puts its extras under hidden keys (ReadStoredString 1164, 650, ...),
+            // and the picker (004 Check_SelectFrm_Activity) reads its own hidden keys: it stops at its hidden settings.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill_SN.SN_Check_SelectFrm_Activity), SerialEdition.Extras(Licensing.Core.ResourceStrings.ReadStoredString(1164), "SN销售单"));
+            var screen = TestPhone.WaitFor(phone, "== dialog");
+            Assert.Contains("\"引用上级单据\"", screen);
+            Assert.Contains("== dialog \"#23774\"", screen);
+            // The source bill's lines (引用明细) with the extras SN_Check_SelectFrm_Activity.Goto_Goods_Deatil puts.
+            phone = new Phone();
+            phone.Start(typeof(XH_Bill_SN.BillSelect_SN_Check_Activity), SerialEdition.Extras("M_OrderNumber", "SN-005", "Bill_XMLID", "901", "Check_Name", "H8入库",
+                "ShowColumnList", "商品/MaterialID/200/String/-1/1", "DD_Check_SelectSql", ""));
+            Assert.Contains("\"明细：SN-005\"", phone.Screen());
+        }
+
+        [Fact]
         public void Bill_search_gets_the_serial_bills_extras_and_stops_at_its_settings_tables()
         {
             using var edition = new SerialEdition();
@@ -119,17 +137,24 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Bill_lines_with_serials_open_with_the_searchs_extras_and_stop_at_the_lines_query()
+        public void Bill_lines_list_the_bills_lines_and_a_line_tap_stops_at_the_hidden_serial_settings()
         {
             using var edition = new SerialEdition();
-            // The extras BillSelect_SN_Activity.Goto_Goods_Deatil puts; the 004 lines screen reads M_Main_ID,
-            // Select_IsPDA and D_OnLine_SelectSql, which neither this caller nor 004's own puts.
+            Server("DROP TABLE IF EXISTS H8_SND_S", "CREATE TABLE H8_SND_S (D_ID integer primary key autoincrement, M_ID int, MaterialID nvarchar(20), Qty int)",
+                "INSERT INTO H8_SND_S (M_ID, MaterialID, Qty) VALUES (5, 'G7', 3)", "INSERT INTO H8_SND_S (M_ID, MaterialID, Qty) VALUES (6, 'G8', 1)");
+            // The extras BillSelect_SN_Activity.Goto_Goods_Deatil puts for the picked bill (server search: PDA box off).
+            var extras = SerialEdition.Extras("BillName", "SN销售单", "M_Main_ID", "5", "M_OrderNumber", "SN-005", "D_TableName", "H8_SND_S", "D_M_ID_ColumnName", "M_ID",
+                "M_ID_ColumnType", "int", "D_OnLine_SelectSql", "H8_SND_S", "D_ShowColumnList", "商品/MaterialID/200/String/-1/1|数量/Qty/100/Int/0/1", "D_GoodsID_ColumnName", "MaterialID");
+            extras.PutBoolean("Select_IsPDA", false);
             var phone = new Phone();
-            phone.Start(typeof(XH_Bill_SN.BillSelect_Goods_SN_Activity), SerialEdition.Extras("BillName", "SN销售单", "index", "1", "bill_no_Index", "SN-001",
-                "D_TableName_CE", "JY_SND", "D_M_ID_ColumnName", "M_ID", "M_ID_ColumnType", "INT", "D_SelectSql", "JY_SND"));
-            var screen = TestPhone.WaitFor(phone, "SqlServer_ExecuteFill");
-            Assert.Contains("\"商品明细-单号:\"", screen);
-            Assert.Contains("#BillGoods_ListView ListView (0 rows)", screen);
+            phone.Start(typeof(XH_Bill_SN.BillSelect_Goods_SN_Activity), extras);
+            var screen = phone.Screen();
+            Assert.Contains("\"商品明细-单号:SN-005\"", screen);
+            Assert.Contains("#BillGoods_ListView ListView (1 rows)", screen);
+            Assert.Contains("G7", screen);
+            // Show_SN reads the bill's serial settings from a table named by a hidden string (#0): no serial list opens.
+            screen = phone.Do("pick BillGoods_ListView 0");
+            Assert.DoesNotContain("== dialog", screen);
         }
 
         [Fact]
