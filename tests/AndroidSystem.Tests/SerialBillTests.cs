@@ -50,13 +50,14 @@ namespace AndroidSystem.Tests
             Global_Variables.Is_ColorSize = size;
         }
 
-        /// <summary>The main menu (AndroidSystem.MainActivity), its start-up message dismissed.</summary>
+        /// <summary>The main menu (AndroidSystem.MainActivity), its start-up error message dismissed.</summary>
         public static Phone Menu()
         {
             var phone = new Phone();
             phone.Start(typeof(MainActivity), null);
-            TestPhone.WaitFor(phone, "错误提示");
-            phone.Do("tap 确定");
+            // The menu's settings load stops on a hidden string with the app's error dialog.
+            if (TestPhone.WaitFor(phone, "== dialog", 5000).Contains("== dialog")) phone.Do("tap 确定");
+            Assert.Contains("== AndroidSystem.MainActivity", phone.Screen());
             return phone;
         }
 
