@@ -233,12 +233,12 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Serial_upload_writes_the_bill_its_lines_and_its_serials_to_the_server()
+        public void Upload_centres_serial_upload_writes_the_bill_its_lines_and_its_serials_to_the_server()
         {
             using var edition = new SerialEdition();
-            // The bill's serial settings: outbound flag and SN_Check (2: serials by line), and where its serials are kept.
-            edition.Settings("SN_Message", "Bill,Is_Out,SN_Check", new object[] { "H8入库", "", "2" });
-            edition.Settings("SN", "XML_ID,SN_TableName,SN_TableName_CE,SN_SerialNumberColumn,SN_SelectSql,SN_SNColumn,MID_Column,QtyColumn,GoodIDColumn,KeyColumn",
+            // The bill's serial settings (UpLoad_SN): outbound flag and SN_Type (2: serials by line), and where its serials are kept.
+            edition.Settings("BillMessage", "Bill_Name,Is_Out,SN_Type", new object[] { "H8入库", "", "2" });
+            edition.Settings("SN_Message", "Bill_XMLID,SN_TableName,SN_TableName_CE,Sn_SerialNumberColumn,SN_SelectSql,SN_SNColumn,MID_Column,QtyColumn,GoodIDColumn,KeyColumn",
                 new object[] { "901", "H8_SN_billflow", "H8_SNS", "sncode", "H8_SN_billflow", "sncode", "billid", "Qty", "MaterialID", "billid" });
             edition.Settings("Column_M_Table_Message", "XML_ID,Column_Name,IsIntoData");
             // The bill list and its single settings (004 User_Bill_Message names), read after the lines are saved.
@@ -263,10 +263,13 @@ namespace AndroidSystem.Tests
             try
             {
                 Host.Reachable = (host, port) => true;
-                var upload = new XH_Bill_SN.SN_I_Auto_Bill();
-                var result = upload.SN_Save_Order_UpData("901", null, null, null, null, null, "901", "H8入库", "RK", "string", "",
-                    "H8_SNM_S", "H8_SND_S", "H8_SNM", "H8_SND", "5", "M_ID", "int", "M_ID", "D_ID", "",
-                    "M_ID,SAVE_TIME/*", "D_ID/*", true, true, false, "billdate", true);
+                var phone = new Phone();
+                phone.Start(typeof(XH_Bill_SN.Bill_SN_UpLoad_Center_Activity), new Bundle());
+                var centre = (XH_Bill_SN.Bill_SN_UpLoad_Center_Activity)Host.Current;
+                // As the centre's upload (UpLoadBills) calls it for a listed bill of scheme 901: the server tables are the
+                // scheme's Bill_Cls_Des, the phone's its Table_Name, the bill's key its Barcode_Column.
+                var result = centre.UpLoad_SN(null, centre, "901", "H8入库", "RK", "string", "", "H8_SNM_S", "H8_SND_S", "H8_SNM", "H8_SND",
+                    "5", "M_ID", "int", "M_ID", "D_ID", "", "M_ID,SAVE_TIME/*", "D_ID/*", true, true, false, "billdate", false);
                 Assert.Equal(2, result.Count);
                 var id = Server("SELECT M_ID FROM H8_SNM_S WHERE BillNo = 'SN-005'");
                 Assert.Equal(id.ToString(), result[0]);
