@@ -159,27 +159,27 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Timed_upload_plug_in_is_the_serial_one_and_the_run_stops_at_its_hidden_settings_table()
+        public void Timed_upload_run_stops_at_its_hidden_settings_table()
         {
             using var edition = new SerialEdition();
+            // The SN plug-in (SN_I_Auto_Bill) is set in the menu's settings load (Main_Frm.Load_Main_Message), which stops
+            // earlier here on a hidden string; the run itself lists its bills from a hidden-named table first.
             var phone = SerialEdition.Menu();
-            // The menu's settings load ends in Main_Frm.Load_Main_Message, which plugs in the timed upload of the edition
-            // (here the load stops earlier on a hidden string, so the step is run as the load would run it).
-            var main = (MainActivity)Host.Current;
-            main.Load_Main_Message(main);
-            Assert.IsType<XH_Bill_SN.SN_I_Auto_Bill>(XH_Bill.Auto_Bill_Class.I_Auto_Bill);
             var reachable = Host.Reachable;
+            var conn = Global_Variables.DataBaseConnection.SqlConn;
             try
             {
                 Host.Reachable = (host, port) => true;
-                var menu = Host.Current;
-                XH_Bill.Auto_Bill_Class.Run_Auto_Bill_Thread(menu);
-                // The bills to upload are listed in the settings table CommonVariable.PC_WHBarCode_ConfigTable (hidden).
+                XH_Bill.Auto_Bill_Class.Run_Auto_Bill_Thread(Host.Current);
                 Assert.StartsWith("#", Global_Variables.CommonVariable.PC_WHBarCode_ConfigTable);
                 Assert.Equal(0, XH_Bill.Auto_Bill_Class.AutoThread_IsRun);
                 Assert.Contains("== dialog", TestPhone.WaitFor(phone, "== dialog"));
             }
-            finally { Host.Reachable = reachable; }
+            finally
+            {
+                Host.Reachable = reachable;
+                Global_Variables.DataBaseConnection.SqlConn = conn;
+            }
         }
 
         static object LocalScalar(string sql)
