@@ -1,0 +1,349 @@
+using System;
+using Android.App;
+using Android.OS;
+using AndroidHost;
+using FentaRix;
+using Xunit;
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>The serial-number edition (006 XH_Bill_SN, 001 Type_SN). The start sets Global_Variables.Is_OpenSN from
+    /// IStartActivity.OpenSN, which is true when LoginUtils.SoftControl answers SoftType.Serial, and Is_ColorSize from
+    /// OpenColorSize (SoftType.Clothing). This build's SoftControl answers None, so the serial edition is a build whose
+    /// SoftControl answers Serial: a test sets what the start sets for it (Is_OpenSN on, Is_ColorSize off) and puts the
+    /// flags back when it ends.</summary>
+    public sealed class SerialEdition : IDisposable
+    {
+        readonly bool sn = Global_Variables.Is_OpenSN, size = Global_Variables.Is_ColorSize;
+
+        public SerialEdition()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_OpenSN = true;
+            Global_Variables.Is_ColorSize = false;
+        }
+
+        readonly System.Collections.Generic.List<(string, System.Data.DataTable)> tables = new System.Collections.Generic.List<(string, System.Data.DataTable)>();
+
+        /// <summary>Adds (or replaces) a settings table of CommonVariable.DataSet_XML_Message, as the login's settings load
+        /// does; it is taken out again when the test ends.</summary>
+        public void Settings(string name, string columns, params object[][] rows)
+        {
+            var set = Global_Variables.CommonVariable.DataSet_XML_Message;
+            var old = set.Tables.Contains(name) ? set.Tables[name] : null;
+            if (old != null) set.Tables.Remove(old);
+            tables.Add((name, old));
+            var t = set.Tables.Add(name);
+            foreach (var c in columns.Split(',')) t.Columns.Add(c);
+            foreach (var r in rows) t.Rows.Add(r);
+        }
+
+        public void Dispose()
+        {
+            var set = Global_Variables.CommonVariable.DataSet_XML_Message;
+            foreach (var (name, old) in tables)
+            {
+                set.Tables.Remove(name);
+                if (old != null) set.Tables.Add(old);
+            }
+            Global_Variables.Is_OpenSN = sn;
+            Global_Variables.Is_ColorSize = size;
+        }
+
+        /// <summary>The main menu (AndroidSystem.MainActivity), its start-up error message dismissed.</summary>
+        public static Phone Menu()
+        {
+            var phone = new Phone();
+            phone.Start(typeof(MainActivity), null);
+            // The menu's settings load stops on a hidden string with the app's error dialog.
+            if (TestPhone.WaitFor(phone, "== dialog", 5000).Contains("== dialog")) phone.Do("tap 确定");
+            Assert.Contains("== AndroidSystem.MainActivity", phone.Screen());
+            return phone;
+        }
+
+        /// <summary>Runs a menu hook on the UI thread, as the menu's tile does, and waits for the screen it opens.</summary>
+        public static string Open(Phone phone, Action<MainActivity> hook, string wait)
+        {
+            var menu = (MainActivity)Host.Current;
+            Looper.MainLooper.Invoke(() => hook(menu));
+            Host.WaitIdle();
+            return TestPhone.WaitFor(phone, wait);
+        }
+
+        public static Bundle Extras(params string[] keyValues)
+        {
+            var b = new Bundle();
+            for (int i = 0; i + 1 < keyValues.Length; i += 2) b.PutString(keyValues[i], keyValues[i + 1]);
+            return b;
+        }
+    }
+
+    public class SerialBillJobTests
+    {
+        [Fact]
+        public void Serial_bill_opens_from_the_menu_with_its_name_and_stops_at_the_bill_settings()
+        {
+            using var edition = new SerialEdition();
+            var phone = SerialEdition.Menu();
+            // The menu's tile hands its bundle on (MainActivity.GoTo_Bill_New reads BillName from it).
+            var screen = SerialEdition.Open(phone, m => ((IMainActivity)m).GoTo_Bill_New(m, SerialEdition.Extras("BillName", "SN销售单")), "Bill_SN_Activity");
+            Assert.Contains("== AndroidSystem.Type_SN.Bill_SN_Activity", screen);
+            Assert.Contains("#Bill_Content_Title_TextView TextView \"SN销售单 無界面\"", screen);
+            // LoadBillData's first step names its settings table by a hidden string (#0): the app's error dialog.
+            Assert.Contains("== dialog \"错误提示\"", TestPhone.WaitFor(phone, "错误提示"));
+        }
+
+        [Fact]
+        public void Serial_check_opens_from_the_menu_and_stops_where_the_bill_settings_are_not_loaded()
+        {
+            using var edition = new SerialEdition();
+            var phone = SerialEdition.Menu();
+            var screen = SerialEdition.Open(phone, m => ((IMainActivity)m).GoTo_Bill_Check(m, SerialEdition.Extras("BillName", "SN销售单")), "Bill_SN_Check_Activity");
+            Assert.Contains("== AndroidSystem.Type_SN.Bill_SN_Check_Activity", screen);
+            Assert.Contains("\"业务验单[SN销售单]\"", screen);
+            Assert.Contains("#android:Title TextView \"验单\"", screen);
+            Assert.Contains("== dialog \"Splash_Message4\"", TestPhone.WaitFor(phone, "Splash_Message4"));
+        }
+
+        [Fact]
+        public void Check_source_picker_gets_hidden_keys_and_the_source_lines_get_the_pickers_extras()
+        {
+            using var edition = new SerialEdition();
+            // Bill_SN_Check_Activity.OnSourceBillClick puts its extras under hidden keys (ReadStoredString 1164, 650, ...),
+            // and the picker (004 Check_SelectFrm_Activity) reads its own hidden keys: it stops at its hidden settings.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill_SN.SN_Check_SelectFrm_Activity), SerialEdition.Extras(Licensing.Core.ResourceStrings.ReadStoredString(1164), "SN销售单"));
+            var screen = TestPhone.WaitFor(phone, "== dialog");
+            Assert.Contains("\"引用上级单据\"", screen);
+            Assert.Contains("== dialog \"#23774\"", screen);
+            // The source bill's lines (引用明细) with the extras SN_Check_SelectFrm_Activity.Goto_Goods_Deatil puts.
+            phone = new Phone();
+            phone.Start(typeof(XH_Bill_SN.BillSelect_SN_Check_Activity), SerialEdition.Extras("M_OrderNumber", "SN-005", "Bill_XMLID", "901", "Check_Name", "H8入库",
+                "ShowColumnList", "商品/MaterialID/200/String/-1/1", "DD_Check_SelectSql", ""));
+            Assert.Contains("\"明细：SN-005\"", phone.Screen());
+        }
+
+        [Fact]
+        public void Bill_search_gets_the_serial_bills_extras_and_stops_at_its_settings_tables()
+        {
+            using var edition = new SerialEdition();
+            // The extras the SN bill's 查询 button puts (Bill_SN_Activity.OnSelectBillClick).
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill_SN.BillSelect_SN_Activity), SerialEdition.Extras("BillName", "SN销售单", "Bill_XMLID", "7",
+                "M_TableName_CE", "JY_SNM", "D_TableName_CE", "JY_SND", "M_ID_ColumnName", "M_ID", "D_M_ID_ColumnName", "M_ID", "D_GoodsID_ColumnName", "MaterialID"));
+            var screen = TestPhone.WaitFor(phone, "单据SQL资料初始化失败");
+            Assert.Contains("#BillSelect_title_TextView TextView \"单据:SN销售单查询(PDA)\"", screen);
+            // XH_BillStyle_Master / _Slave (the bill's search SQL rows) are not among the loaded settings.
+            Assert.Contains("== dialog \"单据SQL资料初始化失败\"", screen);
+        }
+
+        [Fact]
+        public void Bill_lines_list_the_bills_lines_and_a_line_tap_stops_at_the_hidden_serial_settings()
+        {
+            using var edition = new SerialEdition();
+            Server("DROP TABLE IF EXISTS H8_SND_S", "CREATE TABLE H8_SND_S (D_ID integer primary key autoincrement, M_ID int, MaterialID nvarchar(20), Qty int)",
+                "INSERT INTO H8_SND_S (M_ID, MaterialID, Qty) VALUES (5, 'G7', 3)", "INSERT INTO H8_SND_S (M_ID, MaterialID, Qty) VALUES (6, 'G8', 1)");
+            // The extras BillSelect_SN_Activity.Goto_Goods_Deatil puts for the picked bill (server search: PDA box off).
+            var extras = SerialEdition.Extras("BillName", "SN销售单", "M_Main_ID", "5", "M_OrderNumber", "SN-005", "D_TableName", "H8_SND_S", "D_M_ID_ColumnName", "M_ID",
+                "M_ID_ColumnType", "int", "D_OnLine_SelectSql", "H8_SND_S", "D_ShowColumnList", "商品/MaterialID/200/String/-1/1|数量/Qty/100/Int/0/1", "D_GoodsID_ColumnName", "MaterialID");
+            extras.PutBoolean("Select_IsPDA", false);
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill_SN.BillSelect_Goods_SN_Activity), extras);
+            var screen = phone.Screen();
+            Assert.Contains("\"商品明细-单号:SN-005\"", screen);
+            Assert.Contains("#BillGoods_ListView ListView (1 rows)", screen);
+            Assert.Contains("G7", screen);
+            // Show_SN reads the bill's serial settings from a table named by a hidden string (#0): no serial list opens.
+            screen = phone.Do("pick BillGoods_ListView 0");
+            Assert.DoesNotContain("== dialog", screen);
+        }
+
+        [Fact]
+        public void Timed_upload_run_stops_at_its_hidden_settings_table()
+        {
+            using var edition = new SerialEdition();
+            // The SN plug-in (SN_I_Auto_Bill) is set in the menu's settings load (Main_Frm.Load_Main_Message), which stops
+            // earlier here on a hidden string; the run itself lists its bills from a hidden-named table first.
+            var phone = SerialEdition.Menu();
+            var reachable = Host.Reachable;
+            var conn = Global_Variables.DataBaseConnection.SqlConn;
+            try
+            {
+                Host.Reachable = (host, port) => true;
+                XH_Bill.Auto_Bill_Class.Run_Auto_Bill_Thread(Host.Current);
+                Assert.StartsWith("#", Global_Variables.CommonVariable.PC_WHBarCode_ConfigTable);
+                Assert.Equal(0, XH_Bill.Auto_Bill_Class.AutoThread_IsRun);
+                Assert.Contains("== dialog", TestPhone.WaitFor(phone, "== dialog"));
+            }
+            finally
+            {
+                Host.Reachable = reachable;
+                Global_Variables.DataBaseConnection.SqlConn = conn;
+            }
+        }
+
+        static object LocalScalar(string sql)
+        {
+            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(BehindTheCheck.AppFolder, "DB_INFO.db"));
+            conn.Open();
+            using var cmd = conn.CreateCommand();
+            cmd.CommandText = sql;
+            return cmd.ExecuteScalar();
+        }
+
+        /// <summary>Runs SQL on the SQL Server stand-in's catalog of the app's connection.</summary>
+        internal static object Server(params string[] sql)
+        {
+            var file = System.IO.Path.Combine(System.Data.SqlClient.SqlConnection.DatabaseFolder, Global_Variables.DataBaseConnection.SqlConn.Database + ".db");
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + file);
+            conn.Open();
+            object last = null;
+            foreach (var s in sql)
+            {
+                using var cmd = conn.CreateCommand();
+                cmd.CommandText = s;
+                last = cmd.ExecuteScalar();
+            }
+            return last;
+        }
+
+        [Fact]
+        public void Upload_centre_opens_from_the_menu_key_as_the_serial_one_and_its_list_stops_at_the_handheld_model_check()
+        {
+            using var edition = new SerialEdition();
+            // The centre's bill scheme (Bill_REG_* settings): local header H8_SNM keyed by M_ID, lines H8_SND.
+            edition.Settings("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new object[] { "H8入库", "901" });
+            edition.Settings("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column",
+                new object[] { "901", "RK", "", "", "M_ID", "", "H8_SNM", "单号/BillNo/200/String/-1/1" });
+            edition.Settings("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column", new object[] { "901", "RKD", "H8_SND", "H8入库", "M_ID" });
+            edition.Settings("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new object[] { "901", "H8_SNM", "H8_SNM" });
+            edition.Settings("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new object[] { "901", "M_ID", "int" });
+            var phone = SerialEdition.Menu();
+            // Main_Frm.Open_Function("UpLoad_Center"): MainActivity.GoTo_Bill_UpLoad_Center answers false, so Is_OpenSN picks the SN centre.
+            var screen = SerialEdition.Open(phone, m => m.Open_Function("UpLoad_Center", ""), "Bill_SN_UpLoad_Center_Activity");
+            Assert.Contains("== XH_Bill_SN.Bill_SN_UpLoad_Center_Activity", screen);
+            Assert.Contains("#Bill_Center_EditText_State EditText \"未识别\"", screen);
+            Assert.Contains("#Bill_Center_EditText_BillType EditText \"全部\"", screen);
+            // The list is read with FunctionSet.Sqlite_ExecuteFill, which refuses on a phone that is not one of the
+            // listed handheld models (Global_Variables.AndroidPDA_Name); the check stays in force.
+            screen = phone.Do("tap 查询");
+            Assert.Contains("不具備處理資料的能力.", screen);
+            Assert.Contains("User_ListView (0 rows)", screen);
+        }
+
+        [Fact]
+        public void Upload_centres_serial_upload_writes_the_bill_its_lines_and_its_serials_to_the_server()
+        {
+            using var edition = new SerialEdition();
+            // The bill's serial settings (UpLoad_SN): outbound flag and SN_Type (2: serials by line), and where its serials are kept.
+            edition.Settings("BillMessage", "Bill_Name,Is_Out,SN_Type", new object[] { "H8入库", "", "2" });
+            edition.Settings("SN_Message", "Bill_XMLID,SN_TableName,SN_TableName_CE,Sn_SerialNumberColumn,SN_SelectSql,SN_SNColumn,MID_Column,QtyColumn,GoodIDColumn,KeyColumn",
+                new object[] { "901", "H8_SN_billflow", "H8_SNS", "sncode", "H8_SN_billflow", "sncode", "billid", "Qty", "MaterialID", "billid" });
+            edition.Settings("Column_M_Table_Message", "XML_ID,Column_Name,IsIntoData");
+            // The bill list and its single settings (004 User_Bill_Message names), read after the lines are saved.
+            edition.Settings("S_Bill_List_DataTable", "Bill_Name_ColumnName,Setting_tableName_ColumnName", new object[] { "H8入库", "901" });
+            edition.Settings("Set_Single_DataTable", "Bytes_Code_ColumnName,Bytes_Choose_ColumnName,Setting_ShowMemo_ColumnName,Set_SingleID_ColumnName");
+            // The bill on the phone: header, one line, two serials.
+            BehindTheCheck.Local("DB_INFO.db",
+                "DROP TABLE IF EXISTS H8_SNM", "DROP TABLE IF EXISTS H8_SND", "DROP TABLE IF EXISTS H8_SNS",
+                "CREATE TABLE H8_SNM (M_ID int, BillNo nvarchar(20), billdate datetime, SAVE_TIME nvarchar(20))",
+                "CREATE TABLE H8_SND (M_ID int, D_ID int, MaterialID nvarchar(20), Qty int)",
+                "CREATE TABLE H8_SNS (billid int, billdate datetime, billflowid int, MaterialID nvarchar(20), storeid nvarchar(10), sncode nvarchar(30), ioflag int)",
+                "INSERT INTO H8_SNM VALUES (5, 'SN-005', '2026-12-01 00:00:00', '')",
+                "INSERT INTO H8_SND VALUES (5, 1, 'G1', 2)",
+                "INSERT INTO H8_SNS VALUES (5, '2026-12-01 00:00:00', 0, 'G1', 'S1', 'SN-A1', 1)",
+                "INSERT INTO H8_SNS VALUES (5, '2026-12-01 00:00:00', 0, 'G1', 'S1', 'SN-A2', 1)");
+            Server("DROP TABLE IF EXISTS H8_SNM_S", "DROP TABLE IF EXISTS H8_SND_S", "DROP TABLE IF EXISTS H8_SN_billflow",
+                "CREATE TABLE H8_SNM_S (M_ID integer primary key autoincrement, BillNo nvarchar(20), billdate datetime)",
+                "CREATE TABLE H8_SND_S (D_ID integer primary key autoincrement, M_ID int, MaterialID nvarchar(20), Qty int)",
+                "CREATE TABLE H8_SN_billflow (billid int, billdate datetime, billflowid int, MaterialID nvarchar(20), storeid nvarchar(10), sncode nvarchar(30), ioflag int)",
+                "CREATE TABLE IF NOT EXISTS t_sys_log (oper_date datetime, user_id nvarchar(20), computer_name nvarchar(50), module_name nvarchar(50), description nvarchar(200), memo nvarchar(20))");
+            var reachable = Host.Reachable;
+            try
+            {
+                Host.Reachable = (host, port) => true;
+                var phone = new Phone();
+                phone.Start(typeof(XH_Bill_SN.Bill_SN_UpLoad_Center_Activity), new Bundle());
+                var centre = (XH_Bill_SN.Bill_SN_UpLoad_Center_Activity)Host.Current;
+                // As the centre's upload (UpLoadBills) calls it for a listed bill of scheme 901: the server tables are the
+                // scheme's Bill_Cls_Des, the phone's its Table_Name, the bill's key its Barcode_Column.
+                var result = centre.UpLoad_SN(null, centre, "901", "H8入库", "RK", "string", "", "H8_SNM_S", "H8_SND_S", "H8_SNM", "H8_SND",
+                    "5", "M_ID", "int", "M_ID", "D_ID", "", "M_ID,SAVE_TIME/*", "D_ID/*", true, true, false, "billdate", false);
+                Assert.Equal(2, result.Count);
+                var id = Server("SELECT M_ID FROM H8_SNM_S WHERE BillNo = 'SN-005'");
+                Assert.Equal(id.ToString(), result[0]);
+                Assert.Equal(id, Server("SELECT M_ID FROM H8_SND_S WHERE MaterialID = 'G1' AND Qty = 2"));
+                Assert.Equal(id.ToString(), LocalScalar("SELECT SAVE_TIME FROM H8_SNM WHERE M_ID = 5"));
+                Assert.Equal("SN-A1,SN-A2", Server("SELECT group_concat(sncode) FROM (SELECT sncode FROM H8_SN_billflow WHERE billid = " + id + " ORDER BY sncode)"));
+            }
+            finally { Host.Reachable = reachable; }
+        }
+    }
+
+    /// <summary>The serial rules (SN_ChangeClass over 001 IUser_SN, which the start registers in SetAndroidVersion), in
+    /// the PDA edition that the start sets (System_IsPDA): FunctionSet.ExecuteScalar/ExecuteFill read the phone's store.</summary>
+    public class SerialRuleTests
+    {
+        [Fact]
+        public void Serial_repeats_are_checked_against_the_serial_flow()
+        {
+            using var edition = new SerialEdition();
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS SN_billflow",
+                "CREATE TABLE SN_billflow (MaterialID nvarchar(20), Storeid nvarchar(10), SNCode nvarchar(30), ioflag int)",
+                "INSERT INTO SN_billflow VALUES ('G1', 'S1', 'SN-1', 1)");
+            // Inbound: a serial the goods item already has is a repeat; outbound: the serial must be in that store.
+            Assert.False(XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd(null, "验收单", false, "G1", "S1", "SN-1", null, null));
+            Assert.True(XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd(null, "验收单", false, "G1", "S1", "SN-9", null, null));
+            Assert.True(XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd(null, "销售出库", true, "G1", "S1", "SN-1", null, null));
+            Assert.False(XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd(null, "销售出库", true, "G1", "S2", "SN-1", null, null));
+            // A range is checked with ExecuteFill, whose local read refuses on this phone's model (AndroidPDA_Name): no answer.
+            Assert.Null(XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd_List(null, "验收单", false, "G1", "S1", "'SN-1','SN-9'", null, null));
+        }
+
+        [Fact]
+        public void Automatic_serials_and_the_lines_serial_rows_follow_the_bill()
+        {
+            using var edition = new SerialEdition();
+            var goods = new System.Data.DataTable();
+            goods.Columns.Add("Code"); goods.Columns.Add("MaterialID"); goods.Columns.Add("storeid");
+            var row = goods.Rows.Add("A12", "G1", "S0");
+            Assert.Equal("A120007", XH_Bill_SN.SN_ChangeClass.Get_Auto_Sn_Number(null, "验收单", ref row, "编号+序号", "7", 4));
+            Assert.Equal(Global_Variables.CommonVariable.Bill_StartDate.ToString("yyyyMM") + "07", XH_Bill_SN.SN_ChangeClass.Get_Auto_Sn_Number(null, "验收单", ref row, "年月+序号", "7", 2));
+            var sn = new System.Data.DataTable();
+            foreach (var c in new[] { "MaterialID", "storeid", "sncode", "ioflag", "billtype", "remark", "itemno" }) sn.Columns.Add(c);
+            Assert.True(XH_Bill_SN.SN_ChangeClass.GoodsSN_AddRow(null, "销售出库", "", true, ref sn, ref row, "S1", "SN-5", "H8_SNS", false));
+            Assert.Equal(new object[] { "G1", "S1", "SN-5", "-1", "50" }, new[] { sn.Rows[0]["MaterialID"], sn.Rows[0]["storeid"], sn.Rows[0]["sncode"], sn.Rows[0]["ioflag"], sn.Rows[0]["billtype"] });
+            Assert.Single(XH_Bill_SN.SN_ChangeClass.Get_Goods_SNList(null, "销售出库", ref sn, ref row));
+            Assert.True(XH_Bill_SN.SN_ChangeClass.Del_Goods_SN(null, "销售出库", ref sn, ref row, "H8_SNS", false));
+            Assert.Empty(sn.Rows);
+        }
+
+        [Fact]
+        public void Serial_list_deletes_a_serial_after_asking()
+        {
+            using var edition = new SerialEdition();
+            var phone = SerialEdition.Menu();
+            var screen = (Activity)Host.Current;
+            XH_Bill_SN.SN_ItemAdapter adapter = null;
+            int deleted = 0;
+            Looper.MainLooper.Invoke(() =>
+            {
+                // The line's serial list as the SN bill's serial dialog builds it (Bill_SN_Activity.8.cs).
+                adapter = new XH_Bill_SN.SN_ItemAdapter(screen, new System.Collections.Generic.List<ComBoxItemData>());
+                adapter.Add("SN-1");
+                adapter.Add("SN-2");
+                adapter.Add("SN-L");
+                adapter.EventButton_Del += (s, e) => deleted++;
+                screen.SetContentView(new Android.Widget.ListView(screen) { Adapter = adapter });
+            });
+            Assert.Contains("是否删除 [SN-1] 序列码信息？", phone.Do("tap SN_ItemList_ImageView"));
+            var after = phone.Do("tap 继续");
+            Assert.Equal(new[] { "SN-2", "SN-L" }, adapter.mItems.ConvertAll(i => i.ItemText));
+            Assert.Equal(1, deleted);
+            // The rows are numbered again from 1.
+            Assert.Contains("row 0: 1 | [x] SN-2", after);
+            Assert.Contains("row 1: 2 | [x] SN-L", after);
+        }
+    }
+}
