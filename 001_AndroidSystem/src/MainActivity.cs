@@ -46,7 +46,7 @@ namespace AndroidSystem
         {
             try
             {
-                string BillName = Send_Bundle.GetString("BillText");
+                string BillName = Send_Bundle.GetString("BillName");
                 if (FunctionSet.BillNameValue(BillName) == "POS")
                 {
                     // Column spec for the shift picker, one column per "|" entry. The first field

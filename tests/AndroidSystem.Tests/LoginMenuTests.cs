@@ -234,22 +234,22 @@ namespace AndroidSystem.Tests
             Assert.Equal("AndroidSystem.MainActivity", Host.Current.GetType().FullName);
         }
 
-        /// <summary>The bill tiles put the bill name under "BillText", and the new-bill hook reads that key and
+        /// <summary>The bill tiles put the bill name under "BillName", and the new-bill hook reads that key and
         /// hands it on to the bill screen.</summary>
         [Fact]
-        public void Bill_tile_key_reaches_the_bill_screen_as_BillText()
+        public void Bill_tile_key_reaches_the_bill_screen_as_BillName()
         {
             var phone = Menu();
             Looper.MainLooper.Invoke(() =>
             {
                 var bundle = new Bundle();
-                bundle.PutString("BillText", "H4销售单");
+                bundle.PutString("BillName", "H4销售单");
                 Global_Variables.IMain.GoTo_Bill_New(Host.Current, bundle);
             });
             Host.WaitIdle();
             var bill = Host.Stack.Last();
             Assert.Equal("AndroidSystem.Frm_Axml.Bill_Activity", bill.GetType().FullName);
-            Assert.Equal("H4销售单", bill.Intent.GetStringExtra("BillText"));
+            Assert.Equal("H4销售单", bill.Intent.GetStringExtra("BillName"));
         }
     
         /// <summary>A POS bill first reads the user's open shift; on this phone the local store refuses its model
@@ -262,7 +262,7 @@ namespace AndroidSystem.Tests
             Looper.MainLooper.Invoke(() =>
             {
                 var bundle = new Bundle();
-                bundle.PutString("BillText", "POS");
+                bundle.PutString("BillName", "POS");
                 try { Global_Variables.IMain.GoTo_Bill_New(Host.Current, bundle); } catch (Exception) { }
             });
             var screen = phone.Screen();
