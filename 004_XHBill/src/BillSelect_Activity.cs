@@ -399,18 +399,18 @@ namespace XH_Bill
 						bundle1.PutString("D_GoodsID_ColumnName", D_GoodsID_ColumnName);
 						bundle1.PutString("Bill_TypeID", Bill_TypeID);
 						bundle1.PutString("Bill_XMLID", Bill_XMLID);
-						bundle1.PutString("MID", NewID);
+						bundle1.PutString("M_Main_ID", NewID);
 						bundle1.PutString("D_TableName", D_TableName);
 						bundle1.PutString("D_TableName_CE", D_TableName_CE);
 						bundle1.PutString("D_M_ID_ColumnName", D_M_ID_ColumnName);
 						bundle1.PutString("M_ID_ColumnType", M_ID_ColumnType);
-						bundle1.PutString("BillNo", BillNo);
-						bundle1.PutString("D_SelectSql", D_SelectSql);
-						bundle1.PutBoolean("IsPDA", RadioBtn_PDA.Checked);
-						bundle1.PutString("CSSGoods", GoodsShowCSS);
-						bundle1.PutString("FieldGoods", "");
-						bundle1.PutString("N_Column_Qty", D_Qty_ColumnName);
-						bundle1.PutString("N_Column_Amount", S_AmountColumn);
+						bundle1.PutString("M_OrderNumber", BillNo);
+						bundle1.PutString("D_OnLine_SelectSql", D_SelectSql);
+						bundle1.PutBoolean("Select_IsPDA", RadioBtn_PDA.Checked);
+						bundle1.PutString("D_ShowColumnList", GoodsShowCSS);
+						bundle1.PutString("D_ShowColumnList2", "");
+						bundle1.PutString("D_Qty_ColumnName", D_Qty_ColumnName);
+						bundle1.PutString("S_AmountColumn", S_AmountColumn);
 						bundle1.PutString("BillName", BillName);
 						Bill_Select_Goods_Activity_Winform.PutExtras(bundle1);
 						this.StartActivity(Bill_Select_Goods_Activity_Winform);
@@ -2182,14 +2182,14 @@ namespace XH_Bill
 					bundle1.PutString("D_GoodsID_ColumnName", D_GoodsID_ColumnName);
 					bundle1.PutString("Bill_TypeID", Bill_TypeID);
 					bundle1.PutString("Bill_XMLID", Bill_XMLID);
-					bundle1.PutString("MID", NewID);
+					bundle1.PutString("M_Main_ID", NewID);
 					bundle1.PutString("D_TableName", D_TableName);
 					bundle1.PutString("D_TableName_CE", D_TableName_CE);
 					bundle1.PutString("D_M_ID_ColumnName", D_M_ID_ColumnName);
 					bundle1.PutString("M_ID_ColumnType", M_ID_ColumnType);
-					bundle1.PutString("BillNo", BillNo);
-					bundle1.PutString("D_SelectSql", D_SelectSql);
-					bundle1.PutBoolean("IsPDA", RadioBtn_PDA.Checked);
+					bundle1.PutString("M_OrderNumber", BillNo);
+					bundle1.PutString("D_OnLine_SelectSql", D_SelectSql);
+					bundle1.PutBoolean("Select_IsPDA", RadioBtn_PDA.Checked);
 					string NewShowCSS = "";
 					try
 					{
@@ -2206,10 +2206,10 @@ namespace XH_Bill
 					}
 					catch
 					{ }
-					bundle1.PutString("CSSGoods", GoodsShowCSS);
-					bundle1.PutString("FieldGoods", NewShowCSS);
-					bundle1.PutString("N_Column_Qty", D_Qty_ColumnName);
-					bundle1.PutString("N_Column_Amount", S_AmountColumn);
+					bundle1.PutString("D_ShowColumnList", GoodsShowCSS);
+					bundle1.PutString("D_ShowColumnList2", NewShowCSS);
+					bundle1.PutString("D_Qty_ColumnName", D_Qty_ColumnName);
+					bundle1.PutString("S_AmountColumn", S_AmountColumn);
 					bundle1.PutString("BillName", BillName);
 					Bill_Select_Goods_Activity_Winform.PutExtras(bundle1);
 					this.StartActivity(Bill_Select_Goods_Activity_Winform);
