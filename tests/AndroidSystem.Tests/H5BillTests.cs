@@ -88,5 +88,162 @@ namespace AndroidSystem.Tests
             Assert.Contains("当前用户没有进行当班", refused?.Message);
             Assert.DoesNotContain("Frm_Axml.Bill_Activity", phone.Screen());
         }
+        [Fact]
+        public void Check_bill_builds_its_four_tabs_and_stops_at_the_hidden_settings_table()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_DataGridView = true;
+            // GoTo_Bill_Check hands on the menu's bundle (BillName) to the check screen.
+            var phone = Start(typeof(AndroidSystem.Frm_Axml.Bill_Check_Activity), ("BillName", "h5验单"));
+            var screen = phone.Screen();
+            Assert.Contains("I-Bill v8.9 验单 h5验单 (PDA用户)", screen);
+            Assert.Contains("\"已验货物\"", screen);
+            Assert.Contains("== dialog \"#20462\"", screen);   // Fill_Ctrl_Table: settings table named by hidden "#184"
+        }
+
+        [Fact]
+        public void Check_source_bill_picker_reads_its_extras_under_hidden_keys_and_stops()
+        {
+            BehindTheCheck.Ensure();
+            // As Bill_Check_Activity.GoToSource_Click puts them.
+            var phone = Start(typeof(XH_Bill.Check_SelectFrm_Activity), ("BillName", "h5验单"), ("Bill_XMLID", "905"), ("M_ID_ColumnName", "id"));
+            var screen = phone.Screen();
+            Assert.Contains("\"引用上级单据\"", screen);
+            Assert.Contains("CheckSelect_EditText_Date1 EditText \"#1286\"", screen);
+            Assert.Contains("== dialog \"#23774\"", screen);   // the bill types' table is named by hidden "#5836"
+        }
+
+        [Fact]
+        public void Source_bill_detail_gets_no_readable_extras_and_shows_no_lines()
+        {
+            BehindTheCheck.Ensure();
+            // Check_SelectFrm_Activity puts its extras under hidden keys ("#3678", "#4712", ...), so none is readable here.
+            var phone = Start(typeof(XH_Bill.BillSelect_Check_Activity));
+            var screen = phone.Screen();
+            Assert.Contains("\"明细：\"", screen);
+            Assert.Contains("\"共:0\"", screen);
+        }
+
+        [Fact]
+        public void Bill_search_builds_its_filters_from_the_bill_style_and_the_local_search_is_refused_on_this_phone_model()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_DataGridView = false;
+            XmlTable("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new[] { "905", "t_h5bill", "amt", "maker", "单号/bill_no" });
+            XmlTable("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new[] { "905", "t_h5bill_d", "qty", "sn" });
+            XmlTable("XH_BillStyle_Column", "系统编码,控件类型,关联数据库字段名,所在列字段中文名,所在Table,关联数据库字段类型,是否发货]可以修改的字段",
+                new[] { "905", "TextBox", "bill_no", "h5单号", "0", "String", "True" }, new[] { "905", "主表", "bill_date", "日期", "0", "DateTime", "False" });
+            // As Bill_Activity.Goto_BillDetail puts them.
+            var phone = Start(typeof(XH_Bill.BillSelect_Activity), ("BillName", "h5采购入库"), ("Bill_XMLID", "905"), ("M_TableName_CE", "t_h5bill_CE"),
+                ("M_ID_ColumnName", "id"), ("M_ID_ColumnType", "Int"), ("M_BillNo_ColumnName", "bill_no"), ("Bill_TypeColumnName", ""), ("Bill_TypeID", ""));
+            var screen = phone.Screen();
+            Assert.Contains("单据:h5采购入库查询(PDA)", screen);
+            Assert.Contains("h5单号：", screen);
+            phone.Do("tap BillSelect_Btn_Select");
+            // The local fill refuses on this phone's model (AndroidPDA_Name: a handheld-model check) and gives no table.
+            Assert.Contains("== dialog \"数据获取失败\"", TestPhone.WaitFor(phone, "数据获取失败"));
+        }
+
+        [Fact]
+        public void Bill_goods_lines_of_a_server_bill_are_listed_with_the_searchs_extras()
+        {
+            BehindTheCheck.Ensure();
+            using var online = new Online();
+            Global_Variables.Is_DataGridView = false;
+            Server("IF OBJECT_ID('t_h5bill_d') IS NULL CREATE TABLE t_h5bill_d (mid int, goods_id nvarchar(20), qty decimal(18,2))",
+                "DELETE FROM t_h5bill_d", "INSERT INTO t_h5bill_d VALUES (7,'H5G1',3)", "INSERT INTO t_h5bill_d VALUES (7,'H5G2',4)", "INSERT INTO t_h5bill_d VALUES (8,'H5G3',1)");
+            // As BillSelect_Activity's list click puts them (the Android radio: the server's bills).
+            var phone = Start(typeof(XH_Bill.BillSelect_Goods_Activity), ("M_Main_ID", "7"), ("M_OrderNumber", "H5-007"), ("D_OnLine_SelectSql", "t_h5bill_d"),
+                ("D_M_ID_ColumnName", "mid"), ("M_ID_ColumnType", "Int"), ("Select_IsPDA", false), ("D_ShowColumnList", "商品/goods_id/100/String/-1/1|数量/qty/80/Double/2/1"),
+                ("D_Qty_ColumnName", "qty"), ("BillName", "h5采购入库"));
+            var screen = phone.Screen();
+            Assert.Contains("商品明细-单号:H5-007", screen);
+            Assert.Contains("H5G2", screen);
+            Assert.DoesNotContain("H5G3", screen);
+        }
+        [Fact]
+        public void Upload_centre_lists_the_bill_schemes_and_its_local_scan_records_are_refused_on_this_phone_model()
+        {
+            BehindTheCheck.Ensure();
+            XmlTable("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new[] { "h5入库", "51" });
+            XmlTable("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column",
+                new[] { "51", "M51", "", "", "barcode", "", "t_h5scan", "条码/barcode/100/String/-1/1" });
+            XmlTable("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column", new[] { "51", "B51", "t_h5scan_d", "h5入库", "barcode" });
+            XmlTable("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new[] { "51", "", "h5" });
+            XmlTable("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new[] { "51", "barcode", "String" });
+            // Main_Frm "UpLoad_Center" starts it with an empty bundle.
+            var phone = Start(typeof(XH_Bill.Bill_UpLoad_Center_Activity));
+            Assert.Contains("Bill_Center_EditText_State EditText \"未识别\"", phone.Screen());
+            Assert.Contains("Bill_Center_EditText_BillType EditText \"全部\"", phone.Screen());   // all the schemes
+            phone.Do("tap Bill_Center_Btn_Select");
+            var screen = TestPhone.WaitFor(phone, "查询单据出错");
+            Assert.Contains("不具備處理資料的能力", screen);   // the local fill: a handheld-model check
+            Assert.Contains("查询单据出错：h5入库", screen);
+            phone.Do("tap 确定"); phone.Do("tap 确定");
+            phone.Do("tap Bill_Center_Btn_UpData");          // offline: the ping to the server fails
+            Assert.Contains("请在WIFI环境下操作", TestPhone.WaitFor(phone, "请在WIFI环境下操作"));
+        }
+
+        [Fact]
+        public void Preset_goods_lists_the_servers_goods_classes()
+        {
+            BehindTheCheck.Ensure();
+            using var online = new Online();
+            Server("IF OBJECT_ID('Product_ClassRVW') IS NULL CREATE TABLE Product_ClassRVW (Seid int, Pro_ID nvarchar(20), Pro_Name nvarchar(40), Pro_Code nvarchar(20), Pro_Save nvarchar(20))",
+                "DELETE FROM Product_ClassRVW WHERE Pro_ID LIKE 'h5%'", "INSERT INTO Product_ClassRVW VALUES (1,'h5c1','h5饮料','C1','管理员')",
+                "INSERT INTO Product_ClassRVW VALUES (2,'h5c2','h5零食','C2','别人')");
+            // As Bill_Activity.Goto_Preset_Goods_Activity puts them (the screen reads none of them).
+            var phone = Start(typeof(XH_Bill.Preset_Goods.Preset_Goods_Activity), ("D_GoodsID_ColumnName", "goods_id"), ("BillName", "h5采购入库"), ("IsArrd", true));
+            var screen = TestPhone.WaitFor(phone, "(1 rows)");
+            Assert.Contains("预设商品类别选择", screen);
+            Assert.Contains("Preset_Goods_ListView ListView (1 rows)", screen);   // the 管理员 class, not another user's
+        }
+
+        [Fact]
+        public void Lookup_list_shows_the_callers_query_and_hands_back_the_picked_row()
+        {
+            BehindTheCheck.Ensure();
+            using var online = new Online();
+            Global_Variables.Is_DataGridView = false;
+            Server("IF OBJECT_ID('t_h5goods') IS NULL CREATE TABLE t_h5goods (goods_id nvarchar(20), goods_name nvarchar(40))",
+                "DELETE FROM t_h5goods", "INSERT INTO t_h5goods VALUES ('H5A','h5苹果')", "INSERT INTO t_h5goods VALUES ('H5B','h5香蕉')");
+            // As a bill's pick button sets them (Bill_Activity.18: Struct_SelectData, then Select_Activity).
+            Global_Variables.Struct_SelectData.FilerList = "编码/goods_id,名称/goods_name";
+            Global_Variables.Struct_SelectData.SqlString = "select goods_id, goods_name from t_h5goods";
+            Global_Variables.Struct_SelectData.ShowColumnList = Global_Variables.FunctionSet.Get_ShowColumnList(null, "编码/goods_id/100/String/-1/1|名称/goods_name/100/String/-1/1", false);
+            Global_Variables.Struct_SelectData.IsShowCheckBox = false;
+            Global_Variables.Struct_SelectData.IsSelect = false;
+            var phone = Start(typeof(XH_Bill.Select_Activity), ("paramsql", "h5商品"));
+            Assert.Contains("[h5商品]选择框", phone.Screen());
+            phone.Do("tap Ctrl_Layout_Btn_Select");
+            var screen = TestPhone.WaitFor(phone, "共查询到2");
+            Assert.Contains("[编码:H5B]", screen);
+            phone.Do("pick Select_ListView1 1");
+            Assert.True(Global_Variables.Struct_SelectData.IsSelect);
+            Assert.Equal("H5B", Global_Variables.Struct_SelectData.Select_DataRow["goods_id"].ToString());
+        }
+        [Fact]
+        public void Image_goods_picker_runs_the_callers_query_and_stops_without_a_goods_ID_column()
+        {
+            BehindTheCheck.Ensure();
+            using var online = new Online();
+            Server("IF OBJECT_ID('t_h5goods') IS NULL CREATE TABLE t_h5goods (goods_id nvarchar(20), goods_name nvarchar(40))",
+                "DELETE FROM t_h5goods", "INSERT INTO t_h5goods VALUES ('H5A','h5苹果')", "INSERT INTO t_h5goods VALUES ('H5B','h5香蕉')");
+            // As Bill_Activity.20 sets them for the goods field, then starts Select_Image_Activity.
+            Global_Variables.Struct_SelectData.FilerList = "名称/goods_name";   // one filter: with more, the caption entry it adds first has no "/" (note)
+            Global_Variables.Struct_SelectData.SqlString = "select goods_id, goods_name from t_h5goods";
+            Global_Variables.Struct_SelectData.ShowColumnList = Global_Variables.FunctionSet.Get_ShowColumnList(null, "编码/goods_id/100/String/-1/1|名称/goods_name/100/String/-1/1", false);
+            Global_Variables.Struct_SelectData.IsShowCheckBox = false;
+            Global_Variables.Struct_SelectData.IsSelect = false;
+            var phone = Start(typeof(XH_Bill.Select_Image_Activity), ("BillName", "h5采购入库"), ("Btn_Click_NameList", ""), ("IfShow_String", ""), ("IsNotContainList", ""));
+            Assert.Contains("Ctrl_Layout_Text TextView \"名称\"", phone.Screen());
+            phone.Do("type Ctrl_Layout_Edit 香蕉");
+            phone.Do("tap Ctrl_Layout_Btn_Select");
+            // The count and the query run (their filter's brackets close); the picture rows then need the goods-ID
+            // column, which comes only with the extras SelectBillNo/SelectBillType that no caller puts.
+            var screen = TestPhone.WaitFor(phone, "生成查询语句发生异常");
+            Assert.Contains("Column '' does not belong", screen);
+            Assert.DoesNotContain("syntax error", screen);
+        }
     }
 }

@@ -2236,22 +2236,22 @@ namespace XH_Bill
                                 //如果要返回两个字段，当查询材料字段的时候，sql语句也做对应查询
                                 if (whereText == "")
                                 {
-                                    whereText += " (" + aaa + ")";
+                                    whereText += " (" + aaa + "))";
                                 }
                                 else
                                 {
-                                    whereText += " AND (" + aaa + ")";
+                                    whereText += " AND (" + aaa + "))";
                                 }
                             }
                             else
                             {
                                 if (whereText == "")
                                 {
-                                    whereText += " (" + Find_CtrlList[i].ReturnID + SelectWhere;
+                                    whereText += " (" + Find_CtrlList[i].ReturnID + SelectWhere + ")";
                                 }
                                 else
                                 {
-                                    whereText += " AND (" + Find_CtrlList[i].ReturnID + SelectWhere;
+                                    whereText += " AND (" + Find_CtrlList[i].ReturnID + SelectWhere + ")";
                                 }
                             }
                         }
@@ -2270,11 +2270,11 @@ namespace XH_Bill
                 {
                     if (whereText == "")
                     {
-                        whereText = " (" + _salesmanColumn + "='" + _salesmanId.Replace("'", "''") + "'";
+                        whereText = " (" + _salesmanColumn + "='" + _salesmanId.Replace("'", "''") + "')";
                     }
                     else
                     {
-                        whereText += " AND (" + _salesmanColumn + "='" + _salesmanId.Replace("'", "''") + "'";
+                        whereText += " AND (" + _salesmanColumn + "='" + _salesmanId.Replace("'", "''") + "')";
                     }
                 }
 
