@@ -1,0 +1,21 @@
+using Android.App;
+using Android.Content;
+
+namespace XH_Bill
+{
+    // Members of Auto_Bill_Class that the assembly bill (Bill_Assemble_Activity.27.cs) uses and no file declares (helper h5).
+    public partial class Auto_Bill_Class
+    {
+        /// <summary>打印上传 of the assembly bill (btnPrint_Click, once per print pass on a worker task): the bill (SeedID) is
+        /// printed on the PC printers (Print_Bill_PC, which reads the printers picked in the dialog), then one automatic
+        /// upload pass sends the scan records to the server bills.</summary>
+        public static void Auto_PrintBill_UploadBill(Context context, string BillName, string SeedID, int PrintPass, string PrinterNumbers)
+        {
+            if (context is Bill_Assemble_Activity bill)
+            {
+                bill.RunOnUiThread(() => bill.Print_Bill_PC(context, true, SeedID, ""));
+            }
+            Auto_UpdateBill(context, true);
+        }
+    }
+}
