@@ -234,6 +234,13 @@ namespace AndroidSystem
                             intent.PutExtras(Send_Bundle);
                             this.StartActivity(intent);
                         }
+                        else if (FunctionSet.BillNameValue(BillName) == "组装单")
+                        {
+                            // The assembly bill (组装单) has its own screen, with the same extras.
+                            Intent intent = new Intent(this, typeof(XH_Bill.Bill_Assemble_Activity));
+                            intent.PutExtras(Send_Bundle);
+                            this.StartActivity(intent);
+                        }
                         else
                         {
                             Intent intent = new Intent(this, typeof(Bill_Activity));

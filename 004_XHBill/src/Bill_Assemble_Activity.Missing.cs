@@ -59,8 +59,8 @@ namespace XH_Bill
         /// <summary>单身 下拉/文本按钮 选择按钮 (set while building the detail controls)</summary>
         private Button YZkGdHgSVb;
         private Button J7PGLV8lHf;
-        /// <summary>单身控件区 (moved between the two detail tabs)</summary>
-        private LinearLayout QgQG8Fn8k9;
+        /// <summary>单身控件区 (moved between the two detail tabs): the layout OnCreate finds as layout_2 (Bill_Check_Tabs_LayOut1)</summary>
+        private ref LinearLayout QgQG8Fn8k9 => ref layout_2;
         /// <summary>Reference view whose margins are subtracted from the control widths</summary>
         private View SSmGYlerxt;
         /// <summary>圆整方式 value shown in the settings</summary>

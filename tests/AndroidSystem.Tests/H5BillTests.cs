@@ -245,5 +245,33 @@ namespace AndroidSystem.Tests
             Assert.Contains("Column '' does not belong", screen);
             Assert.DoesNotContain("syntax error", screen);
         }
+        [Fact]
+        public void Assembly_bill_is_started_by_GoTo_Bill_New_for_its_bill_type_and_builds_its_component_grid_from_its_settings()
+        {
+            BehindTheCheck.Ensure();
+            using var online = new Online();
+            Global_Variables.Is_ColorSize = false; Global_Variables.Is_OpenSN = false;
+            Server("IF OBJECT_ID('t_h5asm') IS NULL CREATE TABLE t_h5asm (id int, bill_no nvarchar(20), maker nvarchar(20))",
+                "IF OBJECT_ID('t_h5asm_d') IS NULL CREATE TABLE t_h5asm_d (did int, mid int, sn int, goods_id nvarchar(20), qty decimal(18,2), price decimal(18,2))");
+            XmlTable("ToolBar", "BillType,XML_ID", new[] { "组装单", "975" });
+            XmlTable("SqlSet0", "XMLID,UId_Columns,M_Insert_ColumnList,M_Update_ColumnList,M_TableName,M_ID_ColumnName,Bill_TypeColumnName,M_Checker_ColumnName,M_BillNo_ColumnName,Bill_TypeID,M_TableName_CE,Guid_Columns,IgInsertOnly,TableName",
+                new[] { "975", "", "bill_no", "bill_no", "t_h5asm", "id", "", "maker", "bill_no", "75", "t_h5asm_CE", "", "False", "t_h5asm" });
+            XmlTable("SqlSet1", "XMLID,M_Insert_ColumnList,M_TableName,D_Index_ColumnName,D_Qty_ColumnName,D_Price_ColumnName,D_GoodsID_ColumnName,M_ID_ColumnName,D_M_ID_ColumnName,ShowGoodsList,DisplayName,Guid_Columns,IgInsertOnly,TableName",
+                new[] { "975", "goods_id,qty", "t_h5asm_d", "sn", "qty", "price", "goods_id", "did", "mid", "", "h5部件/goods_id/100/String/-1/1|h5数量/qty/80/Double/2/1", "", "False", "t_h5asm_d" });
+            XmlTable("Ctrl_Message", "XMLID,Ctrl_ColumnName,Ctrl_DBType", new[] { "975", "id", "Int" });
+            XmlTable("Ctrl_Attributes", "XMLID,Ctrl_Name");
+            XmlTable("ConrolMessage", "BillTable_XMLID,HiddenCtrl");
+            var phone = TestPhone.Start("AndroidSystem.MainActivity");
+            phone.Do("tap 确定");
+            var b = new Bundle(); b.PutString("BillName", "组装单");
+            Looper.MainLooper.Invoke(() => Global_Variables.IMain.GoTo_Bill_New(Host.Current, b));
+            var screen = TestPhone.WaitFor(phone, "XH_Bill.Bill_Assemble_Activity");
+            Assert.Contains("== XH_Bill.Bill_Assemble_Activity \"组装单  (电脑版)\"", screen);
+            Assert.DoesNotContain("== dialog", screen);     // its settings (Get_Colums) and working tables were read
+            Looper.MainLooper.Invoke(() => ((Android.Widget.TabHost)Host.Current.FindViewById(AndroidSystem.Resource.Id.tabHost1)).CurrentTab = 1);
+            screen = phone.Screen();
+            Assert.Contains("TextView \"h5部件\"", screen);   // the component grid, with the columns of the settings
+            Assert.Contains("TextView \"h5数量\"", screen);
+        }
     }
 }
