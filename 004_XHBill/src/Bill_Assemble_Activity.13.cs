@@ -361,10 +361,7 @@ namespace XH_Bill
                 }
                 // Selecting all the barcode text lets the next scan overwrite it.
                 EText_Barcode.SelectAll();
-                Task.Factory.StartNew<string>(delegate    //开启线程
-                    {
-                        return "";
-                    });
+                Task.Factory.StartNew<string>(Goods_SelectBarCode_Func(context));    //开启线程
             }
             catch
             {
@@ -407,10 +404,7 @@ namespace XH_Bill
                 UShowDialog.SetCancelable(false);
                 UShowDialog.Show();
 
-                Task.Factory.StartNew<string>(delegate    //开启线程
-                    {
-                        return "";
-                    });
+                Task.Factory.StartNew<string>(Goods_SelectRow_Func(context, Select_GoodsNumber, Bill_Select_DataRow));    //开启线程
             }
             catch
             {

@@ -259,7 +259,7 @@ namespace AndroidSystem.Tests
             XmlTable("SqlSet1", "XMLID,M_Insert_ColumnList,M_TableName,D_Index_ColumnName,D_Qty_ColumnName,D_Price_ColumnName,D_GoodsID_ColumnName,M_ID_ColumnName,D_M_ID_ColumnName,ShowGoodsList,DisplayName,Guid_Columns,IgInsertOnly,TableName",
                 new[] { "975", "goods_id,qty", "t_h5asm_d", "sn", "qty", "price", "goods_id", "did", "mid", "", "h5部件/goods_id/100/String/-1/1|h5数量/qty/80/Double/2/1", "", "False", "t_h5asm_d" });
             XmlTable("Ctrl_Message", "XMLID,Ctrl_ColumnName,Ctrl_DBType", new[] { "975", "id", "Int" });
-            XmlTable("Ctrl_Attributes", "XMLID,Ctrl_Name");
+            XmlTable("Ctrl_Attributes", "XMLID,Ctrl_Name,CtrlMin,CtrlRow,CtrlType,ColumnType,DataType,ShowText,CanShow,CtrlDMaxHint,_IsNoEmptyDefValue,ColumnName", new[] { "975", "BarCode", "1", "1", "BarCode", "Str_Digit", "String", "条码", "True", "", "False", "barcode" });
             XmlTable("ConrolMessage", "BillTable_XMLID,HiddenCtrl");
             var phone = TestPhone.Start("AndroidSystem.MainActivity");
             phone.Do("tap 确定");
@@ -272,6 +272,10 @@ namespace AndroidSystem.Tests
             screen = phone.Screen();
             Assert.Contains("TextView \"h5部件\"", screen);   // the component grid, with the columns of the settings
             Assert.Contains("TextView \"h5数量\"", screen);
+            // A component's barcode: the look-up runs on its worker (the 001 hook's Select_GoodsMessage) and stops there:
+            // it expects a match model ("=", "like"…) where the assembly bill passes " And"/"OR", so its server query has no WHERE.
+            phone.Do("scan H5P1");
+            Assert.Contains("== dialog \"SqlServer_ExecuteFill\"", TestPhone.WaitFor(phone, "SqlServer_ExecuteFill"));
         }
     }
 }
