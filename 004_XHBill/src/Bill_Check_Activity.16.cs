@@ -215,9 +215,7 @@ namespace XH_Bill
                     UShowDialog.SetCancelable(false);
                     UShowDialog.Show();
                 }
-                Task.Factory.StartNew(() =>
-                {
-                });
+                Task.Factory.StartNew(new BarcodeLookup { context = context, Owner = this }.SelectByBarcode);
             }
             catch
             { }
@@ -246,9 +244,7 @@ namespace XH_Bill
                 UShowDialog.SetButton("取消", (object sender, EventArgs e) => { IsThreadGO = false; UShowDialog.Dismiss(); });
                 UShowDialog.SetCancelable(false);
                 UShowDialog.Show();
-                Task.Factory.StartNew(() =>
-                {
-                });
+                Task.Factory.StartNew(new GoodsLookup { context = context, GoodsNumber = GoodsNumber, Bill_Select_DataRow = Bill_Select_DataRow, Owner = this }.SelectByNumber);
             }
             catch
             { }
