@@ -105,8 +105,8 @@ namespace AndroidSystem.Tests
         public void Check_source_bill_picker_reads_its_extras_under_hidden_keys_and_stops()
         {
             BehindTheCheck.Ensure();
-            // As Bill_Check_Activity.GoToSource_Click puts them.
-            var phone = Start(typeof(XH_Bill.Check_SelectFrm_Activity), ("BillName", "h5验单"), ("Bill_XMLID", "905"), ("M_ID_ColumnName", "id"));
+            // As Bill_Check_Activity.GoToSource_Click puts them; the 001 check screen's hook Goto_SourceBill starts its subclass.
+            var phone = Start(typeof(AndroidSystem.Frm_Axml.Check_SelectFrm_Activity), ("BillName", "h5验单"), ("Bill_XMLID", "905"), ("M_ID_ColumnName", "id"));
             var screen = phone.Screen();
             Assert.Contains("\"引用上级单据\"", screen);
             Assert.Contains("CheckSelect_EditText_Date1 EditText \"#1286\"", screen);
