@@ -1,0 +1,281 @@
+using System;
+using System.Data;
+using System.Linq;
+using Android.App;
+using Android.OS;
+using AndroidHost;
+using FentaRix;
+using Xunit;
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>Issue 5 (004 bill screens): each screen started with the extras its caller puts, on rows made here
+    /// (names with "h5").</summary>
+    public class H5BillTests
+    {
+        /// <summary>Puts a table of the app's XML settings (CommonVariable.DataSet_XML_Message) in place of any earlier one.</summary>
+        static void XmlTable(string name, string columns, params string[][] rows)
+        {
+            var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
+            var t = new DataTable(name);
+            foreach (var c in columns.Split(',')) t.Columns.Add(c);
+            foreach (var r in rows) t.Rows.Add(r);
+            Looper.MainLooper.Invoke(() => { if (ds.Tables.Contains(name)) ds.Tables.Remove(name); ds.Tables.Add(t); });
+        }
+
+        /// <summary>Runs SQL on the SQL Server stand-in's catalog that the app's settings name.</summary>
+        static void Server(params string[] sql)
+        {
+            using var conn = new System.Data.SqlClient.SqlConnection(Global_Variables.FunctionSet.ReturnConnect_String(Global_Variables.Struct_SqlMessage.Sql_DataBase, "", "", "", "", false));
+            conn.Open();
+            foreach (var s in sql) { using var cmd = new System.Data.SqlClient.SqlCommand(s, conn); cmd.ExecuteNonQuery(); }
+        }
+
+        /// <summary>The network edition, as the login sets it (System_IsPDA false), with the server's address answering,
+        /// for the time of a test.</summary>
+        sealed class Online : IDisposable
+        {
+            readonly bool pda = Global_Variables.CommonVariable.System_IsPDA;
+            readonly Func<string, int, bool> reach = Host.Reachable;
+            public Online() { Global_Variables.CommonVariable.System_IsPDA = false; Host.Reachable = (h, p) => true; }
+            public void Dispose() { Global_Variables.CommonVariable.System_IsPDA = pda; Host.Reachable = reach; }
+        }
+
+        static Phone Start(System.Type activity, params (string key, object value)[] extras)
+        {
+            var b = new Bundle();
+            foreach (var (k, v) in extras) { if (v is bool f) b.PutBoolean(k, f); else b.PutString(k, (string)v); }
+            var phone = new Phone();
+            phone.Start(activity, b);
+            return phone;
+        }
+
+        [Fact]
+        public void New_bill_reads_its_name_under_a_hidden_key_and_stops_at_the_bill_settings()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_DataGridView = true;
+            // GoTo_Bill_New hands on the menu's bundle (BillName) to the bill screen.
+            var phone = Start(typeof(AndroidSystem.Frm_Axml.Bill_Activity), ("BillName", "h5采购入库"));
+            var screen = phone.Screen();
+            Assert.Contains("\"#6142\"", screen);          // the title: no name (read under "#1310") and a hidden suffix
+            Assert.Contains("#22166", screen);             // the header and detail tabs
+            Assert.Contains("错误提示", screen);            // FillDataSet_Create: no "单据_XML" row for the name
+            Assert.False(phone.Crashed);
+        }
+        [Fact]
+        public void POS_bill_takes_the_users_one_open_shift_and_refuses_without_one()
+        {
+            BehindTheCheck.Ensure();
+            using var online = new Online();
+            Global_Variables.Is_ColorSize = false; Global_Variables.Is_OpenSN = false;
+            Global_Variables.CommonVariable.OpenID = "h5u";
+            Server("IF OBJECT_ID('t_pos_deal_master') IS NULL CREATE TABLE t_pos_deal_master (deal_no nvarchar(20), deal_class nvarchar(10), jh nvarchar(10), start_amt decimal(18,2), user_id nvarchar(20), deal_status int)",
+                "IF OBJECT_ID('t_data_deal_class') IS NULL CREATE TABLE t_data_deal_class (deal_class nvarchar(10), deal_className nvarchar(20))",
+                "DELETE FROM t_pos_deal_master WHERE user_id='h5u'", "DELETE FROM t_data_deal_class WHERE deal_class='h5'",
+                "INSERT INTO t_data_deal_class VALUES ('h5','早班')",
+                "INSERT INTO t_pos_deal_master VALUES ('h5D1','h5','01',100,'h5u',1)", "INSERT INTO t_pos_deal_master VALUES ('h5D0','h5','01',0,'h5u',0)");
+            var phone = TestPhone.Start("AndroidSystem.MainActivity");
+            var b = new Bundle(); b.PutString("BillName", "POS");
+            Looper.MainLooper.Invoke(() => Global_Variables.IMain.GoTo_Bill_New(Host.Current, b));
+            Assert.Contains("== AndroidSystem.Frm_Axml.Bill_Activity", TestPhone.WaitFor(phone, "Frm_Axml.Bill_Activity"));
+            Assert.Equal("h5D1", AndroidSystem.Version_Diff_Class.DealNo);
+
+            Server("UPDATE t_pos_deal_master SET deal_status=0 WHERE user_id='h5u'");
+            phone = TestPhone.Start("AndroidSystem.MainActivity");
+            Exception refused = null;
+            Looper.MainLooper.Invoke(() => { try { Global_Variables.IMain.GoTo_Bill_New(Host.Current, b); } catch (Exception e) { refused = e; } });
+            Assert.Contains("当前用户没有进行当班", refused?.Message);
+            Assert.DoesNotContain("Frm_Axml.Bill_Activity", phone.Screen());
+        }
+        [Fact]
+        public void Check_bill_builds_its_four_tabs_and_stops_at_the_hidden_settings_table()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_DataGridView = true;
+            // GoTo_Bill_Check hands on the menu's bundle (BillName) to the check screen.
+            var phone = Start(typeof(AndroidSystem.Frm_Axml.Bill_Check_Activity), ("BillName", "h5验单"));
+            var screen = phone.Screen();
+            Assert.Contains("I-Bill v8.9 验单 h5验单 (PDA用户)", screen);
+            Assert.Contains("\"已验货物\"", screen);
+            Assert.Contains("== dialog \"#20462\"", screen);   // Fill_Ctrl_Table: settings table named by hidden "#184"
+        }
+
+        [Fact]
+        public void Check_source_bill_picker_reads_its_extras_under_hidden_keys_and_stops()
+        {
+            BehindTheCheck.Ensure();
+            // As Bill_Check_Activity.GoToSource_Click puts them; the 001 check screen's hook Goto_SourceBill starts its subclass.
+            var phone = Start(typeof(AndroidSystem.Frm_Axml.Check_SelectFrm_Activity), ("BillName", "h5验单"), ("Bill_XMLID", "905"), ("M_ID_ColumnName", "id"));
+            var screen = phone.Screen();
+            Assert.Contains("\"引用上级单据\"", screen);
+            Assert.Contains("CheckSelect_EditText_Date1 EditText \"#1286\"", screen);
+            Assert.Contains("== dialog \"#23774\"", screen);   // the bill types' table is named by hidden "#5836"
+        }
+
+        [Fact]
+        public void Source_bill_detail_gets_no_readable_extras_and_shows_no_lines()
+        {
+            BehindTheCheck.Ensure();
+            // Check_SelectFrm_Activity puts its extras under hidden keys ("#3678", "#4712", ...), so none is readable here.
+            var phone = Start(typeof(XH_Bill.BillSelect_Check_Activity));
+            var screen = phone.Screen();
+            Assert.Contains("\"明细：\"", screen);
+            Assert.Contains("\"共:0\"", screen);
+        }
+
+        [Fact]
+        public void Bill_search_builds_its_filters_from_the_bill_style_and_the_local_search_is_refused_on_this_phone_model()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_DataGridView = false;
+            XmlTable("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new[] { "905", "t_h5bill", "amt", "maker", "单号/bill_no" });
+            XmlTable("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new[] { "905", "t_h5bill_d", "qty", "sn" });
+            XmlTable("XH_BillStyle_Column", "系统编码,控件类型,关联数据库字段名,所在列字段中文名,所在Table,关联数据库字段类型,是否发货]可以修改的字段",
+                new[] { "905", "TextBox", "bill_no", "h5单号", "0", "String", "True" }, new[] { "905", "主表", "bill_date", "日期", "0", "DateTime", "False" });
+            // As Bill_Activity.Goto_BillDetail puts them.
+            var phone = Start(typeof(XH_Bill.BillSelect_Activity), ("BillName", "h5采购入库"), ("Bill_XMLID", "905"), ("M_TableName_CE", "t_h5bill_CE"),
+                ("M_ID_ColumnName", "id"), ("M_ID_ColumnType", "Int"), ("M_BillNo_ColumnName", "bill_no"), ("Bill_TypeColumnName", ""), ("Bill_TypeID", ""));
+            var screen = phone.Screen();
+            Assert.Contains("单据:h5采购入库查询(PDA)", screen);
+            Assert.Contains("h5单号：", screen);
+            phone.Do("tap BillSelect_Btn_Select");
+            // The local fill refuses on this phone's model (AndroidPDA_Name: a handheld-model check) and gives no table.
+            Assert.Contains("== dialog \"数据获取失败\"", TestPhone.WaitFor(phone, "数据获取失败"));
+        }
+
+        [Fact]
+        public void Bill_goods_lines_of_a_server_bill_are_listed_with_the_searchs_extras()
+        {
+            BehindTheCheck.Ensure();
+            using var online = new Online();
+            Global_Variables.Is_DataGridView = false;
+            Server("IF OBJECT_ID('t_h5bill_d') IS NULL CREATE TABLE t_h5bill_d (mid int, goods_id nvarchar(20), qty decimal(18,2))",
+                "DELETE FROM t_h5bill_d", "INSERT INTO t_h5bill_d VALUES (7,'H5G1',3)", "INSERT INTO t_h5bill_d VALUES (7,'H5G2',4)", "INSERT INTO t_h5bill_d VALUES (8,'H5G3',1)");
+            // As BillSelect_Activity's list click puts them (the Android radio: the server's bills).
+            var phone = Start(typeof(XH_Bill.BillSelect_Goods_Activity), ("M_Main_ID", "7"), ("M_OrderNumber", "H5-007"), ("D_OnLine_SelectSql", "t_h5bill_d"),
+                ("D_M_ID_ColumnName", "mid"), ("M_ID_ColumnType", "Int"), ("Select_IsPDA", false), ("D_ShowColumnList", "商品/goods_id/100/String/-1/1|数量/qty/80/Double/2/1"),
+                ("D_Qty_ColumnName", "qty"), ("BillName", "h5采购入库"));
+            var screen = phone.Screen();
+            Assert.Contains("商品明细-单号:H5-007", screen);
+            Assert.Contains("H5G2", screen);
+            Assert.DoesNotContain("H5G3", screen);
+        }
+        [Fact]
+        public void Upload_centre_lists_the_bill_schemes_and_its_local_scan_records_are_refused_on_this_phone_model()
+        {
+            BehindTheCheck.Ensure();
+            XmlTable("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new[] { "h5入库", "51" });
+            XmlTable("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column",
+                new[] { "51", "M51", "", "", "barcode", "", "t_h5scan", "条码/barcode/100/String/-1/1" });
+            XmlTable("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column", new[] { "51", "B51", "t_h5scan_d", "h5入库", "barcode" });
+            XmlTable("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new[] { "51", "", "h5" });
+            XmlTable("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new[] { "51", "barcode", "String" });
+            // Main_Frm "UpLoad_Center" starts it with an empty bundle.
+            var phone = Start(typeof(XH_Bill.Bill_UpLoad_Center_Activity));
+            Assert.Contains("Bill_Center_EditText_State EditText \"未识别\"", phone.Screen());
+            Assert.Contains("Bill_Center_EditText_BillType EditText \"全部\"", phone.Screen());   // all the schemes
+            phone.Do("tap Bill_Center_Btn_Select");
+            var screen = TestPhone.WaitFor(phone, "查询单据出错");
+            Assert.Contains("不具備處理資料的能力", screen);   // the local fill: a handheld-model check
+            Assert.Contains("查询单据出错：h5入库", screen);
+            phone.Do("tap 确定"); phone.Do("tap 确定");
+            phone.Do("tap Bill_Center_Btn_UpData");          // offline: the ping to the server fails
+            Assert.Contains("请在WIFI环境下操作", TestPhone.WaitFor(phone, "请在WIFI环境下操作"));
+        }
+
+        [Fact]
+        public void Preset_goods_lists_the_servers_goods_classes()
+        {
+            BehindTheCheck.Ensure();
+            using var online = new Online();
+            Server("IF OBJECT_ID('Product_ClassRVW') IS NULL CREATE TABLE Product_ClassRVW (Seid int, Pro_ID nvarchar(20), Pro_Name nvarchar(40), Pro_Code nvarchar(20), Pro_Save nvarchar(20))",
+                "DELETE FROM Product_ClassRVW WHERE Pro_ID LIKE 'h5%'", "INSERT INTO Product_ClassRVW VALUES (1,'h5c1','h5饮料','C1','管理员')",
+                "INSERT INTO Product_ClassRVW VALUES (2,'h5c2','h5零食','C2','别人')");
+            // As Bill_Activity.Goto_Preset_Goods_Activity puts them (the screen reads none of them).
+            var phone = Start(typeof(XH_Bill.Preset_Goods.Preset_Goods_Activity), ("D_GoodsID_ColumnName", "goods_id"), ("BillName", "h5采购入库"), ("IsArrd", true));
+            var screen = TestPhone.WaitFor(phone, "(1 rows)");
+            Assert.Contains("预设商品类别选择", screen);
+            Assert.Contains("Preset_Goods_ListView ListView (1 rows)", screen);   // the 管理员 class, not another user's
+        }
+
+        [Fact]
+        public void Lookup_list_shows_the_callers_query_and_hands_back_the_picked_row()
+        {
+            BehindTheCheck.Ensure();
+            using var online = new Online();
+            Global_Variables.Is_DataGridView = false;
+            Server("IF OBJECT_ID('t_h5goods') IS NULL CREATE TABLE t_h5goods (goods_id nvarchar(20), goods_name nvarchar(40))",
+                "DELETE FROM t_h5goods", "INSERT INTO t_h5goods VALUES ('H5A','h5苹果')", "INSERT INTO t_h5goods VALUES ('H5B','h5香蕉')");
+            // As a bill's pick button sets them (Bill_Activity.18: Struct_SelectData, then Select_Activity).
+            Global_Variables.Struct_SelectData.FilerList = "编码/goods_id,名称/goods_name";
+            Global_Variables.Struct_SelectData.SqlString = "select goods_id, goods_name from t_h5goods";
+            Global_Variables.Struct_SelectData.ShowColumnList = Global_Variables.FunctionSet.Get_ShowColumnList(null, "编码/goods_id/100/String/-1/1|名称/goods_name/100/String/-1/1", false);
+            Global_Variables.Struct_SelectData.IsShowCheckBox = false;
+            Global_Variables.Struct_SelectData.IsSelect = false;
+            var phone = Start(typeof(XH_Bill.Select_Activity), ("paramsql", "h5商品"));
+            Assert.Contains("[h5商品]选择框", phone.Screen());
+            phone.Do("tap Ctrl_Layout_Btn_Select");
+            var screen = TestPhone.WaitFor(phone, "共查询到2");
+            Assert.Contains("[编码:H5B]", screen);
+            phone.Do("pick Select_ListView1 1");
+            Assert.True(Global_Variables.Struct_SelectData.IsSelect);
+            Assert.Equal("H5B", Global_Variables.Struct_SelectData.Select_DataRow["goods_id"].ToString());
+        }
+        [Fact]
+        public void Image_goods_picker_runs_the_callers_query_and_stops_without_a_goods_ID_column()
+        {
+            BehindTheCheck.Ensure();
+            using var online = new Online();
+            Server("IF OBJECT_ID('t_h5goods') IS NULL CREATE TABLE t_h5goods (goods_id nvarchar(20), goods_name nvarchar(40))",
+                "DELETE FROM t_h5goods", "INSERT INTO t_h5goods VALUES ('H5A','h5苹果')", "INSERT INTO t_h5goods VALUES ('H5B','h5香蕉')");
+            // As Bill_Activity.20 sets them for the goods field, then starts Select_Image_Activity.
+            Global_Variables.Struct_SelectData.FilerList = "名称/goods_name";   // one filter: with more, the caption entry it adds first has no "/" (note)
+            Global_Variables.Struct_SelectData.SqlString = "select goods_id, goods_name from t_h5goods";
+            Global_Variables.Struct_SelectData.ShowColumnList = Global_Variables.FunctionSet.Get_ShowColumnList(null, "编码/goods_id/100/String/-1/1|名称/goods_name/100/String/-1/1", false);
+            Global_Variables.Struct_SelectData.IsShowCheckBox = false;
+            Global_Variables.Struct_SelectData.IsSelect = false;
+            var phone = Start(typeof(XH_Bill.Select_Image_Activity), ("BillName", "h5采购入库"), ("Btn_Click_NameList", ""), ("IfShow_String", ""), ("IsNotContainList", ""));
+            Assert.Contains("Ctrl_Layout_Text TextView \"名称\"", phone.Screen());
+            phone.Do("type Ctrl_Layout_Edit 香蕉");
+            phone.Do("tap Ctrl_Layout_Btn_Select");
+            // The count and the query run (their filter's brackets close); the picture rows then need the goods-ID
+            // column, which comes only with the extras SelectBillNo/SelectBillType that no caller puts.
+            var screen = TestPhone.WaitFor(phone, "生成查询语句发生异常");
+            Assert.Contains("Column '' does not belong", screen);
+            Assert.DoesNotContain("syntax error", screen);
+        }
+        [Fact]
+        public void Assembly_bill_is_started_by_GoTo_Bill_New_for_its_bill_type_and_builds_its_component_grid_from_its_settings()
+        {
+            BehindTheCheck.Ensure();
+            using var online = new Online();
+            Global_Variables.Is_ColorSize = false; Global_Variables.Is_OpenSN = false;
+            Server("IF OBJECT_ID('t_h5asm') IS NULL CREATE TABLE t_h5asm (id int, bill_no nvarchar(20), maker nvarchar(20))",
+                "IF OBJECT_ID('t_h5asm_d') IS NULL CREATE TABLE t_h5asm_d (did int, mid int, sn int, goods_id nvarchar(20), qty decimal(18,2), price decimal(18,2))");
+            XmlTable("ToolBar", "BillType,XML_ID", new[] { "组装单", "975" });
+            XmlTable("SqlSet0", "XMLID,UId_Columns,M_Insert_ColumnList,M_Update_ColumnList,M_TableName,M_ID_ColumnName,Bill_TypeColumnName,M_Checker_ColumnName,M_BillNo_ColumnName,Bill_TypeID,M_TableName_CE,Guid_Columns,IgInsertOnly,TableName",
+                new[] { "975", "", "bill_no", "bill_no", "t_h5asm", "id", "", "maker", "bill_no", "75", "t_h5asm_CE", "", "False", "t_h5asm" });
+            XmlTable("SqlSet1", "XMLID,M_Insert_ColumnList,M_TableName,D_Index_ColumnName,D_Qty_ColumnName,D_Price_ColumnName,D_GoodsID_ColumnName,M_ID_ColumnName,D_M_ID_ColumnName,ShowGoodsList,DisplayName,Guid_Columns,IgInsertOnly,TableName",
+                new[] { "975", "goods_id,qty", "t_h5asm_d", "sn", "qty", "price", "goods_id", "did", "mid", "", "h5部件/goods_id/100/String/-1/1|h5数量/qty/80/Double/2/1", "", "False", "t_h5asm_d" });
+            XmlTable("Ctrl_Message", "XMLID,Ctrl_ColumnName,Ctrl_DBType", new[] { "975", "id", "Int" });
+            XmlTable("Ctrl_Attributes", "XMLID,Ctrl_Name,CtrlMin,CtrlRow,CtrlType,ColumnType,DataType,ShowText,CanShow,CtrlDMaxHint,_IsNoEmptyDefValue,ColumnName", new[] { "975", "BarCode", "1", "1", "BarCode", "Str_Digit", "String", "条码", "True", "", "False", "barcode" });
+            XmlTable("ConrolMessage", "BillTable_XMLID,HiddenCtrl");
+            var phone = TestPhone.Start("AndroidSystem.MainActivity");
+            phone.Do("tap 确定");
+            var b = new Bundle(); b.PutString("BillName", "组装单");
+            Looper.MainLooper.Invoke(() => Global_Variables.IMain.GoTo_Bill_New(Host.Current, b));
+            var screen = TestPhone.WaitFor(phone, "XH_Bill.Bill_Assemble_Activity");
+            Assert.Contains("== XH_Bill.Bill_Assemble_Activity \"组装单  (电脑版)\"", screen);
+            Assert.DoesNotContain("== dialog", screen);     // its settings (Get_Colums) and working tables were read
+            Looper.MainLooper.Invoke(() => ((Android.Widget.TabHost)Host.Current.FindViewById(AndroidSystem.Resource.Id.tabHost1)).CurrentTab = 1);
+            screen = phone.Screen();
+            Assert.Contains("TextView \"h5部件\"", screen);   // the component grid, with the columns of the settings
+            Assert.Contains("TextView \"h5数量\"", screen);
+            // A component's barcode: the look-up runs on its worker (the 001 hook's Select_GoodsMessage) and stops there:
+            // it expects a match model ("=", "like"…) where the assembly bill passes " And"/"OR", so its server query has no WHERE.
+            phone.Do("scan H5P1");
+            Assert.Contains("== dialog \"SqlServer_ExecuteFill\"", TestPhone.WaitFor(phone, "SqlServer_ExecuteFill"));
+        }
+    }
+}
