@@ -227,7 +227,7 @@ namespace AndroidSystem.Tests
             Assert.Contains("#Bill_Center_EditText_BillType EditText \"全部\"", screen);
             // The list is read with FunctionSet.Sqlite_ExecuteFill, which refuses on a phone that is not one of the
             // listed handheld models (Global_Variables.AndroidPDA_Name); the check stays in force.
-            screen = phone.Do("tap 查询");
+            screen = phone.Do("tap Bill_Center_Btn_Select");
             Assert.Contains("不具備處理資料的能力.", screen);
             Assert.Contains("User_ListView (0 rows)", screen);
         }
