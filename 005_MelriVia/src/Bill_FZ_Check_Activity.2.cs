@@ -78,7 +78,7 @@ namespace MelriVia
                 // BillName is used throughout: as a prefix in setting keys, in the title, and in
                 // column lookups. If the extra is absent it is null, and string concatenation
                 // treats that as empty.
-                BillName = Intent.GetStringExtra("Bill_Check");
+                BillName = Intent.GetStringExtra(GlobalResource.单据名称);
                 if (!(checkHandler == null)) checkHandler.OnCreate_Before(this, BillName);
             }
             catch { }
