@@ -59,14 +59,14 @@ namespace MelriVia
                     edit_bundle.PutString("D_GoodsID_ColumnName", D_GoodsID_ColumnName);
                     edit_bundle.PutString("Bill_TypeID", this.Bill_TypeID);
                     edit_bundle.PutString("Bill_XMLID", this.Bill_XMLID);
-                    edit_bundle.PutString("ID_Value", ID_Value);
+                    edit_bundle.PutString("M_Main_ID", ID_Value);
                     edit_bundle.PutString("D_TableName", this.D_TableName);
                     edit_bundle.PutString("D_TableName_CE", this.D_TableName_CE);
                     edit_bundle.PutString("D_M_ID_ColumnName", this.D_M_ID_ColumnName);
                     edit_bundle.PutString("M_ID_ColumnType", this.M_ID_ColumnType);
-                    edit_bundle.PutString("Bill_No", Bill_No);
-                    edit_bundle.PutString("Bill_SelectSql", this.D_SelectSql);
-                    edit_bundle.PutBoolean("Is_Pda", this.RadioBtn_PDA.Checked);
+                    edit_bundle.PutString("M_OrderNumber", Bill_No);
+                    edit_bundle.PutString("D_OnLine_SelectSql", this.D_SelectSql);
+                    edit_bundle.PutBoolean("Select_IsPDA", this.RadioBtn_PDA.Checked);
                     // The colour-size column list comes from SizeSlaveSQLValue first.
                     // SlaveColorSizeSQLRow is used only when that value is empty or cannot be
                     // read.
@@ -90,8 +90,8 @@ namespace MelriVia
                     catch
                     {
                     }
-                    edit_bundle.PutString("GoodsShowCSS", GoodsShowCSS);
-                    edit_bundle.PutString("Color_SizeRowString", Color_SizeRowString);
+                    edit_bundle.PutString("D_ShowColumnList", GoodsShowCSS);
+                    edit_bundle.PutString("D_ShowColumnList2", Color_SizeRowString);
                     edit_bundle.PutString("D_Qty_ColumnName", this.D_Qty_ColumnName);
                     edit_bundle.PutString("S_AmountColumn", S_AmountColumn);
                     edit_bundle.PutString("BillName", BillName);
@@ -112,16 +112,16 @@ namespace MelriVia
                     edit_bundle.PutString("D_GoodsID_ColumnName", D_GoodsID_ColumnName);
                     edit_bundle.PutString("Bill_TypeID", this.Bill_TypeID);
                     edit_bundle.PutString("Bill_XMLID", this.Bill_XMLID);
-                    edit_bundle.PutString("ID_Value", ID_Value);
+                    edit_bundle.PutString("M_Main_ID", ID_Value);
                     edit_bundle.PutString("D_TableName", this.D_TableName);
                     edit_bundle.PutString("D_TableName_CE", this.D_TableName_CE);
                     edit_bundle.PutString("D_M_ID_ColumnName", this.D_M_ID_ColumnName);
                     edit_bundle.PutString("M_ID_ColumnType", this.M_ID_ColumnType);
-                    edit_bundle.PutString("Bill_No", Bill_No);
-                    edit_bundle.PutString("Bill_SelectSql", this.D_SelectSql);
-                    edit_bundle.PutBoolean("Is_Pda", this.RadioBtn_PDA.Checked);
-                    edit_bundle.PutString("GoodsShowCSS", GoodsShowCSS);
-                    edit_bundle.PutString("Color_SizeRowString", "");
+                    edit_bundle.PutString("M_OrderNumber", Bill_No);
+                    edit_bundle.PutString("D_OnLine_SelectSql", this.D_SelectSql);
+                    edit_bundle.PutBoolean("Select_IsPDA", this.RadioBtn_PDA.Checked);
+                    edit_bundle.PutString("D_ShowColumnList", GoodsShowCSS);
+                    edit_bundle.PutString("D_ShowColumnList2", "");
                     edit_bundle.PutString("D_Qty_ColumnName", this.D_Qty_ColumnName);
                     edit_bundle.PutString("S_AmountColumn", S_AmountColumn);
                     edit_bundle.PutString("BillName", BillName);

@@ -1,0 +1,189 @@
+using System;
+using System.Data;
+using Android.App;
+using Android.OS;
+using AndroidHost;
+using FentaRix;
+using Xunit;
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>The clothing (size and colour) edition's screens (005 MelriVia, 001 Type_FZ), each started the way its
+    /// caller starts it. The edition: SystemStartActivity sets Global_Variables.Is_ColorSize from
+    /// IStartActivity.OpenColorSize, which is true when LoginUtils.SoftControl answers SoftType.Clothing; this build's
+    /// SoftControl answers None, so the tests set the flag as the start does for the clothing edition.</summary>
+    public class FzClothingScreenTests
+    {
+        static Phone ClothingPhone()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_ColorSize = true;
+            Global_Variables.Is_OpenSN = false;
+            return new Phone();
+        }
+
+        /// <summary>Calls a main-menu hook of MainActivity (the app's IMainActivity) on the UI thread, as the menu tile does.</summary>
+        static Phone FromMenu(Action<IMainActivity, Bundle> hook, string tileText)
+        {
+            // The program's start up to its licence refusal (it sets the edition flags), then the clothing edition.
+            BehindTheCheck.Ensure();
+            var phone = TestPhone.Start();
+            TestPhone.WaitFor(phone, "程式當機原因");
+            phone.Do("tap 確定");
+            Global_Variables.Is_ColorSize = true;
+            Global_Variables.Is_OpenSN = false;
+            var bundle = new Bundle();
+            bundle.PutString("BillText", tileText);   // what the tile puts (007 Main_Frm.2.cs)
+            Looper.MainLooper.Invoke(() => hook(new MainActivity(), bundle));
+            Host.WaitIdle();
+            return phone;
+        }
+
+        /// <summary>Runs SQL on the SQL Server stand-in's catalog of the app's server settings.</summary>
+        internal static void Server(params string[] sql)
+        {
+            var file = System.IO.Path.Combine(System.Data.SqlClient.SqlConnection.DatabaseFolder, Global_Variables.DataBaseConnection.SqlConn.Database + ".db");
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + file);
+            conn.Open();
+            foreach (var s in sql)
+            {
+                using var cmd = conn.CreateCommand();
+                cmd.CommandText = s;
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        static Phone Open(System.Type screen, params string[] extras)
+        {
+            var phone = ClothingPhone();
+            var bundle = new Bundle();
+            for (int i = 0; i + 1 < extras.Length; i += 2) bundle.PutString(extras[i], extras[i + 1]);
+            phone.Start(screen, bundle);
+            return phone;
+        }
+
+        [Fact]
+        public void Menu_new_bill_opens_the_clothing_bill_and_stops_at_the_bill_definitions()
+        {
+            var phone = FromMenu((m, b) => m.GoTo_Bill_New(Application.Context, b), "FZ销售单");
+            var screen = TestPhone.WaitFor(phone, "错误提示");
+            Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Activity \"FZ销售单\"", screen);
+            Assert.Contains("#Bill_Content_Title_TextView TextView \"FZ销售单\"", screen);
+            Assert.Contains("== dialog \"错误提示\"", screen);
+        }
+    
+        [Fact]
+        public void Menu_bill_check_opens_the_clothing_check_and_stops_at_the_bill_definitions()
+        {
+            var phone = FromMenu((m, b) => m.GoTo_Bill_Check(Application.Context, b), "FZ验单");
+            var screen = TestPhone.WaitFor(phone, "初始化单据出现错误信息");
+            Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Check_Activity \"查看FZ验单 - PDA\"", screen);
+            Assert.Contains("== dialog \"初始化单据出现错误信息：\"", screen);
+            Assert.Contains("toast: \"所有功能已激活！\"", screen);   // the lock dialog helper, unlocked in this build
+        }
+
+        [Fact]
+        public void Menu_upload_centre_opens_the_clothing_upload_centre_whose_search_stops_at_the_scheme_tables()
+        {
+            BehindTheCheck.Ensure();
+            var phone = TestPhone.Start();
+            TestPhone.WaitFor(phone, "程式當機原因");
+            phone.Do("tap 確定");
+            Global_Variables.Is_ColorSize = true;
+            Global_Variables.Is_OpenSN = false;
+            var before = Global_Variables.IMain;
+            try
+            {
+                Looper.MainLooper.Invoke(() => { var main = new MainActivity(); Global_Variables.IMain = main; main.Open_Function("UpLoad_Center", ""); });
+                Host.WaitIdle();
+            }
+            finally { Global_Variables.IMain = before; }
+            Assert.Contains("== MelriVia.Bill_FZ_UpLoad_Center_Activity", phone.Screen());
+            var screen = phone.Do("tap Bill_Center_Btn_Select");
+            Assert.Contains("== dialog \"查询单据出错：\"", screen);
+        }
+
+        [Fact]
+        public void Bill_search_from_the_bill_screen_stops_at_the_bill_definitions()
+        {
+            // The extras that Bill_FZ_Activity.OpenBillSelect puts (the bill screen itself stops before its button works).
+            var phone = Open(typeof(MelriVia.BillSelect_FZ_Activity), "BillName", "FZ销售单", "Bill_XMLID", "7", "M_TableName", "FZ_M", "D_TableName", "FZ_D");
+            var screen = TestPhone.WaitFor(phone, "单据SQL资料初始化失败");
+            Assert.Contains("#BillSelect_title_TextView TextView \"单据:FZ销售单查询(PDA)\"", screen);
+            Assert.Contains("== dialog \"单据SQL资料初始化失败\"", screen);
+        }
+
+        [Fact]
+        public void Bill_search_lines_screen_lists_a_bills_lines_and_a_tap_stops_at_the_size_settings()
+        {
+            BehindTheCheck.Ensure();
+            Server("DROP TABLE IF EXISTS FZ_H7_D", "CREATE TABLE FZ_H7_D (MID int, GoodsID nvarchar(20), Qty decimal(18,2))",
+                "INSERT INTO FZ_H7_D VALUES (41, 'G1', 3), (41, 'G2', 2), (42, 'G1', 9)");
+            // The extras that BillSelect_FZ_Activity.Goto_Goods_Deatil puts, for a bill on the server (the search's online side).
+            var phone = ClothingPhone();
+            var bundle = new Bundle();
+            foreach (var kv in new[] { ("BillName", "FZ销售单"), ("Bill_XMLID", "7"), ("Bill_TypeID", "7"), ("M_Main_ID", "41"), ("D_TableName_CE", "FZ_H7_D_CE7"), ("D_OnLine_SelectSql", "FZ_H7_D"),
+                ("D_M_ID_ColumnName", "MID"), ("M_ID_ColumnType", "Int32"), ("M_OrderNumber", "FZ041"), ("D_GoodsID_ColumnName", "GoodsID"),
+                ("D_ShowColumnList", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1"), ("D_ShowColumnList2", ""), ("D_Qty_ColumnName", "Qty") })
+                bundle.PutString(kv.Item1, kv.Item2);
+            bundle.PutBoolean("Select_IsPDA", false);
+            phone.Start(typeof(MelriVia.BillSelect_Goods_FZ_Activity), bundle);
+            var screen = phone.Screen();
+            Assert.Contains("商品明细-单号:FZ041", screen);
+            Assert.Contains("共计2 * 数量:5", screen);
+            Assert.Contains("row 1: 2 | [商品:G2]", screen);
+            phone.Do("pick BillGoods_ListView 0");
+            screen = TestPhone.WaitFor(phone, "== dialog");
+            Assert.Contains("== dialog \"错误:\"", screen);
+        }
+
+        [Fact]
+        public void Check_source_picker_stops_at_its_hidden_date_and_definitions()
+        {
+            // The extras that Bill_FZ_Check_Activity.OnSourceBillClick puts.
+            var phone = Open(typeof(MelriVia.FZ_Check_SelectFrm_Activity), "BillName", "FZ验单", "Bill_XMLID", "7", "M_TableName", "FZ_M", "D_TableName", "FZ_D");
+            var screen = TestPhone.WaitFor(phone, "== dialog");
+            Assert.Contains("#CheckSelect_EditText_Date1 EditText \"#1286\"", screen);
+            Assert.Contains("== dialog \"#23774\"", screen);
+        }
+
+        [Fact]
+        public void Check_source_lines_screen_opens_with_the_pickers_extras()
+        {
+            // The extras that FZ_Check_SelectFrm_Activity.Goto_Goods_Deatil puts.
+            var phone = ClothingPhone();
+            var bundle = new Bundle();
+            bundle.PutString("SqlStr_Cur", "select * from FZ_D Where MID=1");
+            bundle.PutString("BillNo", "FZ001");
+            bundle.PutString("BillShowCSS_S", "");
+            bundle.PutBoolean("Is_Main_Select", false);
+            bundle.PutString("Bill_XMLID", "7");
+            bundle.PutString("原单ID", "");
+            bundle.PutString("BillShowCSS_S_2", "");
+            bundle.PutString("DD_Check_SelectSql", "");
+            phone.Start(typeof(MelriVia.BillSelect_FZ_Check_Activity), bundle);
+            var screen = TestPhone.WaitFor(phone, "== dialog");
+            Assert.Contains("== MelriVia.BillSelect_FZ_Check_Activity \"明细：\"", screen);
+            Assert.Contains("== dialog \"错误提示\"", screen);
+        }
+
+        [Fact]
+        public void Stock_grid_screen_loads_for_its_extras()
+        {
+            var phone = Open(typeof(MelriVia.SizeColor_Number), "ShopID", "K1", "ColorID", "11", "SizeID", "21");
+            var screen = phone.Screen();
+            Assert.Contains("#Column_First_LinearLayout", screen);
+            Assert.DoesNotContain("CRASH", screen);
+            Assert.Contains("== MelriVia.SizeColor_Number \"颜色尺码-库存明细\"", screen);
+        }
+
+        [Fact]
+        public void Add_size_screen_stops_at_its_hidden_extra_keys()
+        {
+            var phone = Open(typeof(MelriVia.Add_GoodsSize_Activity));
+            var screen = TestPhone.WaitFor(phone, "== dialog");
+            Assert.Contains("== dialog \"#1280\"", screen);
+        }
+    }
+}
