@@ -42,6 +42,7 @@ namespace AndroidSystem.Tests
         /// <summary>Runs SQL on the SQL Server stand-in's catalog of the app's server settings.</summary>
         internal static void Server(params string[] sql)
         {
+            BehindTheCheck.Ensure();
             var file = System.IO.Path.Combine(System.Data.SqlClient.SqlConnection.DatabaseFolder, Global_Variables.DataBaseConnection.SqlConn.Database + ".db");
             System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
             using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + file);
@@ -184,6 +185,97 @@ namespace AndroidSystem.Tests
             var phone = Open(typeof(MelriVia.Add_GoodsSize_Activity));
             var screen = TestPhone.WaitFor(phone, "== dialog");
             Assert.Contains("== dialog \"#1280\"", screen);
+        }
+    }
+}
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>The size and colour rules of the clothing edition: SizeColor_ChangeClass (005) over the edition's
+    /// IUser_SizeColor (001 Type_FZ, registered by the start), and FZ_Class's colour x size grid with its keypad.</summary>
+    public class FzSizeColorRulesTests
+    {
+        static DataTable SizeRows()
+        {
+            var t = new DataTable();
+            foreach (var c in new[] { "PtypeID", "SizeName", "ColorName", "PDA_RowNum" }) t.Columns.Add(c, typeof(string));
+            foreach (var c in new[] { "VchCode", "SizeID", "ColorID", "DlyOrder" }) t.Columns.Add(c, typeof(int));
+            foreach (var c in new[] { "Qty", "ToQty", "Total" }) t.Columns.Add(c, typeof(double));
+            return t;
+        }
+
+        [Fact]
+        public void A_size_row_of_the_same_goods_colour_and_size_adds_to_the_quantity()
+        {
+            BehindTheCheck.Ensure();
+            var rows = SizeRows();
+            var first = MelriVia.SizeColor_ChangeClass.GoodsSiseTable_AddRow(null, "销售订单", null, 1, ref rows, "K1", "G1", "11", "21", "红", "S", 2, 10, 0, "");
+            MelriVia.SizeColor_ChangeClass.GoodsSiseTable_AddRow(null, "销售订单", null, 1, ref rows, "K1", "G1", "11", "21", "红", "S", 3, 10, 0, "");
+            MelriVia.SizeColor_ChangeClass.GoodsSiseTable_AddRow(null, "销售订单", null, 2, ref rows, "K1", "G1", "11", "22", "红", "M", 1, 10, 0, "");
+            Assert.Equal(2, rows.Rows.Count);
+            Assert.Equal(5.0, (double)first["Qty"]);
+            Assert.Equal(-1, (int)first["DlyOrder"]);   // a new order line, not yet carried over
+            var found = MelriVia.SizeColor_ChangeClass.Get_GoodsColorSizeRow(null, rows, "G1", "11", "22", "");
+            Assert.Equal(1.0, (double)found["Qty"]);
+        }
+
+        [Fact]
+        public void The_colour_x_size_grid_takes_a_cells_quantity_from_the_keypad()
+        {
+            // A bill's lines screen to hold the grid, which the bill screen (Bill_FZ_Activity.21) opens in a dialog.
+            FzClothingScreenTests.Server("DROP TABLE IF EXISTS FZ_H7_K", "CREATE TABLE FZ_H7_K (MID int, GoodsID nvarchar(20), Qty decimal(18,2))");
+            Global_Variables.Is_ColorSize = true;
+            var phone = new Phone();
+            var bundle = new Bundle();
+            bundle.PutString("D_OnLine_SelectSql", "FZ_H7_K");
+            bundle.PutString("D_M_ID_ColumnName", "MID");
+            bundle.PutString("M_Main_ID", "1");
+            phone.Start(typeof(MelriVia.BillSelect_Goods_FZ_Activity), bundle);
+            var colours = new DataTable();
+            colours.Columns.Add(MelriVia.SizeColor_Class.FZ_ColorIDName); colours.Columns.Add(MelriVia.SizeColor_Class.FZ_ColorName);
+            colours.Rows.Add("11", "红");
+            var sizes = new DataTable();
+            sizes.Columns.Add(MelriVia.SizeColor_Class.FZ_SizeIDName); sizes.Columns.Add(MelriVia.SizeColor_Class.FZ_SizeName);
+            sizes.Rows.Add("21", "S"); sizes.Rows.Add("22", "M");
+            var cells = new System.Collections.Generic.List<Android.Widget.EditText>();
+            Looper.MainLooper.Invoke(() =>
+            {
+                var grid = MelriVia.FZ_Class.Get_ColorSizeView(Host.Current, ref cells, colours, sizes, true, null, null);
+                var dialog = new User_Dialog(Host.Current, AndroidSystem.Resource.Style.MyDialog);
+                dialog.SetTitle("颜色尺码");
+                dialog.SetMessageView(grid);
+                dialog.Show();
+            });
+            Assert.Equal(2, cells.Count);
+            // The first tap selects the M cell, the second opens the keypad.
+            Looper.MainLooper.Invoke(() => cells[1].PerformClick());
+            Looper.MainLooper.Invoke(() => cells[1].PerformClick());
+            var screen = phone.Do("tap Number_Keyboard_Btn_1");
+            Assert.Contains("红  M", screen);
+            phone.Do("tap Number_Keyboard_Btn_2");
+            phone.Do("tap Number_Keyboard_Btn_Enter");
+            Assert.Equal("12", cells[1].Text);
+            Assert.Equal("", cells[0].Text);
+        }
+
+        [Fact]
+        public void The_main_menu_plugs_the_clothing_timed_upload_which_stops_at_the_bill_data_settings()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_ColorSize = true;
+            Global_Variables.Is_OpenSN = false;
+            var before = XH_Bill.Auto_Bill_Class.I_Auto_Bill;
+            try
+            {
+                Looper.MainLooper.Invoke(() => new MainActivity().Load_Main_Message(Application.Context));
+                var plug = XH_Bill.Auto_Bill_Class.I_Auto_Bill;
+                Assert.IsType<MelriVia.FZ_I_Auto_Bill>(plug);
+                // Called as Auto_Bill_Class.Auto_Update_Android_Order calls it for one configured bill.
+                var numbers = plug.FZ_Save_Order_UpData("9", new DataRow[0], new DataRow[0], new DataRow[0], null, null, "9", "FZ销售单", "", "", "", "FZ_M", "FZ_D",
+                    "FZ_M_CE", "FZ_D_CE", "1", "MID", "Int32", "MID", "ID", "", "", "", false, false, false, "", true);
+                Assert.Empty(numbers);
+            }
+            finally { XH_Bill.Auto_Bill_Class.I_Auto_Bill = before; }
         }
     }
 }
