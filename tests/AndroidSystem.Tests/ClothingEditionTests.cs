@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Android.App;
 using Android.OS;
 using AndroidHost;
@@ -217,6 +218,35 @@ namespace AndroidSystem.Tests
             Assert.Equal(-1, (int)first["DlyOrder"]);   // a new order line, not yet carried over
             var found = MelriVia.SizeColor_ChangeClass.Get_GoodsColorSizeRow(null, rows, "G1", "11", "22", "");
             Assert.Equal(1.0, (double)found["Qty"]);
+        }
+
+        [Fact]
+        public void Online_stock_of_one_store_becomes_the_colour_x_size_grid()
+        {
+            FzClothingScreenTests.Server(
+                "DROP TABLE IF EXISTS [Color]", "CREATE TABLE [Color] (ColorID int, Name nvarchar(20), BarCode nvarchar(20))",
+                "INSERT INTO [Color] VALUES (11, '红', 'C-RED'), (12, '蓝', 'C-BLUE')",
+                "DROP TABLE IF EXISTS [Size]", "CREATE TABLE [Size] (SizeID int, Name nvarchar(20), BarCode nvarchar(20))",
+                "INSERT INTO [Size] VALUES (21, 'S', 'Z-S'), (22, 'M', 'Z-M')",
+                "DROP TABLE IF EXISTS GoodsStocks", "CREATE TABLE GoodsStocks (PtypeID nvarchar(20), KtypeID nvarchar(20), OrderID int)",
+                "INSERT INTO GoodsStocks VALUES ('G1', 'K1', 501), ('G1', 'K2', 502)",
+                "DROP TABLE IF EXISTS goodsstockdetail", "CREATE TABLE goodsstockdetail (OrderID int, ColorID int, SizeID int, Qty decimal(18,2))",
+                "INSERT INTO goodsstockdetail VALUES (501, 11, 21, 3), (501, 12, 22, 4), (501, 11, 21, 2), (502, 11, 22, 7)");
+            var wasPda = Global_Variables.CommonVariable.System_IsPDA;
+            Global_Variables.CommonVariable.System_IsPDA = false;   // an online login (LoginActivity), so the reads go to the server
+            try
+            {
+                var stock = MelriVia.SizeColor_ChangeClass.Get_GoodsColor_StockNum(null, "FZ销售单", "K1", "G1");
+                Assert.Equal(3, stock.Rows.Count);   // store K1 only
+                var goods = new DataTable();
+                goods.Columns.Add("ColorIDList"); goods.Columns.Add("SizeIDList");
+                goods.Rows.Add("11,12", "21,22");
+                var grid = MelriVia.SizeColor_ChangeClass.StockNumColorSize_To_2D(null, stock, "G1", "GoodsID", "String", goods.Rows[0]);
+                Assert.Equal("颜色/尺码|S|M", string.Join("|", System.Linq.Enumerable.Select(grid.Columns.Cast<DataColumn>(), c => c.ColumnName)));
+                Assert.Equal("红|5|", string.Join("|", grid.Rows[0].ItemArray));
+                Assert.Equal("蓝||4", string.Join("|", grid.Rows[1].ItemArray));
+            }
+            finally { Global_Variables.CommonVariable.System_IsPDA = wasPda; }
         }
 
         [Fact]
