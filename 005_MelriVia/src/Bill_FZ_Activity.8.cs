@@ -494,13 +494,13 @@ namespace MelriVia
                 bundle.PutString("D_ID_ColumnName", D_ID_ColumnName);
                 bundle.PutString("M_Insert_ColumnList", M_Insert_ColumnList);
                 bundle.PutString("D_Insert_ColumnList", D_Insert_ColumnList);
-                bundle.PutBoolean("Is_Alone_Deal_Stock", MasterEnabled);
-                bundle.PutBoolean("Is_Alone_Cost", DetailEnabled);
+                bundle.PutBoolean("M_Identity", MasterEnabled);
+                bundle.PutBoolean("D_Identity", DetailEnabled);
                 bundle.PutString("BillData_Column", BillData_Column);
                 // D_SqlRow must hold the bill-number column here, or the bundle cannot be built
                 // and the error message is shown instead.
                 bundle.PutString("Select_BillNumber", D_SqlRow[User_StockReport_Class.BillNo_ColumName_].ToString());
-                bundle.PutString("Select_BillRow_ID", D_GoodsID_ColumnName);
+                bundle.PutString("D_GoodsID_ColumnName", D_GoodsID_ColumnName);
                 bool IsRun = true;
                 // billExtension can edit the bundle or stop the navigation by returning false. If
                 // it throws, the screen still opens.

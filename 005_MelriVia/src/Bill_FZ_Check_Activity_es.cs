@@ -264,7 +264,7 @@ namespace MelriVia
                         string new_hvm_dh = "";
                         try
                         {
-                            new_hvm_dh = data.GetStringExtra("SelectID");
+                            new_hvm_dh = data.GetStringExtra("MID");
                         }
                         catch { }
 

@@ -40,20 +40,20 @@ namespace MelriVia
                     Intent intent = new Intent(this, typeof(BillSelect_FZ_Check_Activity));
                     Bundle bundle1 = new Bundle();
 
-                    bundle1.PutString("SqlStr_Cur", SqlStr_Cur);
-                    bundle1.PutString("BillNo", M_BillNo);
-                    bundle1.PutString("BillShowCSS_S", BillShowCSS_S);
-                    bundle1.PutBoolean("Is_Main_Select", false);
+                    bundle1.PutString("SelectSql", SqlStr_Cur);
+                    bundle1.PutString("M_OrderNumber", M_BillNo);
+                    bundle1.PutString("ShowColumnList", BillShowCSS_S);
+                    bundle1.PutBoolean("Select_IsPDA", false);
                     bundle1.PutString("Bill_XMLID", Bill_XMLID);
 
-                    bundle1.PutString("原单ID", Edit_BillType.Text.Trim());
-                    bundle1.PutString("BillShowCSS_S_2", BillShowCSS_S_2);
+                    bundle1.PutString("Check_Name", Edit_BillType.Text.Trim());
+                    bundle1.PutString("ShowColumnList2", BillShowCSS_S_2);
                     // Without ICheckFZ_Select, the DD_Check_SelectSql already held is passed on
                     // unchanged.
                     if (ICheckFZ_Select != null)
                     {
                         // The source document type comes from the untrimmed box text here, while
-                        // the "原单ID" extra stores the trimmed text.
+                        // the "Check_Name" extra stores the trimmed text.
                         DD_Check_SelectSql = SizeColor_ChangeClass.Check_Select_SizeColor_Str(this, BillName, Edit_BillType.Text, M_ID);
                     }
                     bundle1.PutString("DD_Check_SelectSql", DD_Check_SelectSql);
@@ -72,14 +72,14 @@ namespace MelriVia
                     Intent intent = new Intent(this, typeof(BillSelect_FZ_Check_Activity));
                     Bundle bundle1 = new Bundle();
 
-                    bundle1.PutString("SqlStr_Cur", SqlStr_Cur);
-                    bundle1.PutString("BillNo", M_BillNo);
-                    bundle1.PutString("BillShowCSS_S", BillShowCSS_S);
-                    bundle1.PutBoolean("Is_Main_Select", false);
+                    bundle1.PutString("SelectSql", SqlStr_Cur);
+                    bundle1.PutString("M_OrderNumber", M_BillNo);
+                    bundle1.PutString("ShowColumnList", BillShowCSS_S);
+                    bundle1.PutBoolean("Select_IsPDA", false);
                     bundle1.PutString("Bill_XMLID", Bill_XMLID);
 
-                    bundle1.PutString("原单ID", Edit_BillType.Text.Trim());
-                    bundle1.PutString("BillShowCSS_S_2", BillShowCSS_S_2);
+                    bundle1.PutString("Check_Name", Edit_BillType.Text.Trim());
+                    bundle1.PutString("ShowColumnList2", BillShowCSS_S_2);
                     if (ICheckFZ_Select != null)
                     {
                         DD_Check_SelectSql = SizeColor_ChangeClass.Check_Select_SizeColor_Str(this, BillName, Edit_BillType.Text, M_ID);

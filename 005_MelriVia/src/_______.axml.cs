@@ -302,7 +302,7 @@ namespace MelriVia
                         string Main_ID = "";
                         try
                         {
-                            Main_ID = data.GetStringExtra("M_Value");
+                            Main_ID = data.GetStringExtra("MID");
                         }
                         catch
                         {
@@ -320,7 +320,7 @@ namespace MelriVia
 
                         M_Main_ID = Main_ID;
 
-                        IsCheck_IsPDA = data.GetBooleanExtra("M_IsChecked_IsPda", false);
+                        IsCheck_IsPDA = data.GetBooleanExtra("IsPDA", false);
 
                         //不是新建的
                         IsNewBill = false;

@@ -151,23 +151,28 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Check_source_lines_screen_opens_with_the_pickers_extras()
+        public void Check_source_lines_screen_lists_the_source_bills_lines_and_a_tap_stops_at_the_size_settings()
         {
-            // The extras that FZ_Check_SelectFrm_Activity.Goto_Goods_Deatil puts.
+            Server("DROP TABLE IF EXISTS FZ_H7_SRC", "CREATE TABLE FZ_H7_SRC (MID int, GoodsID nvarchar(20), Qty decimal(18,2))",
+                "INSERT INTO FZ_H7_SRC VALUES (7, 'G5', 4), (8, 'G6', 1)");
+            // The extras that FZ_Check_SelectFrm_Activity.Goto_Goods_Deatil puts (the source bill is on the server).
             var phone = ClothingPhone();
             var bundle = new Bundle();
-            bundle.PutString("SqlStr_Cur", "select * from FZ_D Where MID=1");
-            bundle.PutString("BillNo", "FZ001");
-            bundle.PutString("BillShowCSS_S", "");
-            bundle.PutBoolean("Is_Main_Select", false);
+            bundle.PutString("SelectSql", "select * from FZ_H7_SRC Where MID=7");
+            bundle.PutString("M_OrderNumber", "SO007");
+            bundle.PutString("ShowColumnList", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1");
+            bundle.PutBoolean("Select_IsPDA", false);
             bundle.PutString("Bill_XMLID", "7");
-            bundle.PutString("原单ID", "");
-            bundle.PutString("BillShowCSS_S_2", "");
+            bundle.PutString("Check_Name", "销售订单");
+            bundle.PutString("ShowColumnList2", "");
             bundle.PutString("DD_Check_SelectSql", "");
             phone.Start(typeof(MelriVia.BillSelect_FZ_Check_Activity), bundle);
-            var screen = TestPhone.WaitFor(phone, "== dialog");
-            Assert.Contains("== MelriVia.BillSelect_FZ_Check_Activity \"明细：\"", screen);
-            Assert.Contains("== dialog \"错误提示\"", screen);
+            var screen = phone.Screen();
+            Assert.Contains("== MelriVia.BillSelect_FZ_Check_Activity \"明细：SO007\"", screen);
+            Assert.Contains("row 0: 1 | [商品:G5]", screen);
+            phone.Do("pick BillGoods_ListView 0");
+            screen = TestPhone.WaitFor(phone, "== dialog");
+            Assert.Contains("== dialog \"Show_Size\"", screen);
         }
 
         [Fact]
