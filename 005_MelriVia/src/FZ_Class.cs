@@ -1170,11 +1170,11 @@ namespace MelriVia
 				{
 					if (columnList == "")
 					{
-						columnList = "(" + SizeColor_Privilege.GoodsSize_Table.Columns[col].ColumnName + ") ";
+						columnList = SizeColor_Privilege.GoodsSize_Table.Columns[col].ColumnName;
 					}
 					else
 					{
-						columnList = columnList + "," + SizeColor_Privilege.GoodsSize_Table.Columns[col].ColumnName + ") ";
+						columnList = columnList + "," + SizeColor_Privilege.GoodsSize_Table.Columns[col].ColumnName;
 					}
 					if (paramList == "")
 					{
@@ -1187,7 +1187,7 @@ namespace MelriVia
 					columnNames.Add(SizeColor_Privilege.GoodsSize_Table.Columns[col].ColumnName);
 				}
 			}
-			string sql = "INSERT INTO " + SizeColor_Privilege.SizeTableName_CE + "(" + columnList + "values(" + paramList + ")";
+			string sql = "INSERT INTO " + SizeColor_Privilege.SizeTableName_CE + "(" + columnList + ") values(" + paramList + ")";
 			SqliteComm.CommandText = sql;
 			for (int row = 0; row < SizeColor_Privilege.GoodsSize_Table.Rows.Count; row++)
 			{

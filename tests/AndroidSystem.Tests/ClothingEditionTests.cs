@@ -226,6 +226,28 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void A_bills_size_rows_are_saved_to_its_local_size_table_under_the_bill_id()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7_SIZE_CE7", "CREATE TABLE FZ_H7_SIZE_CE7 (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double)");
+            // The size rows of the bill screen (Bill_FZ_Activity.SaveBill writes them after the lines, on its command).
+            var privilege = new MelriVia.SizeColor_Class { SizeTableName_CE = "FZ_H7_SIZE_CE7", SizeMIDColumn = "VchCode", GoodsSize_Table = new DataTable() };
+            var t = privilege.GoodsSize_Table;
+            t.Columns.Add("VchCode", typeof(int)); t.Columns.Add("PtypeID", typeof(string)); t.Columns.Add("ColorID", typeof(int));
+            t.Columns.Add("SizeID", typeof(int)); t.Columns.Add("Qty", typeof(double)); t.Columns.Add("Total", typeof(decimal));
+            t.Rows.Add(-2, "G1", 11, 21, 5, 1m); t.Rows.Add(-2, "G1", 11, 22, 1, 1m);
+            var conn = Global_Variables.DataBaseConnection.SqliteConn;
+            if (conn.State != ConnectionState.Open) conn.Open();
+            var cmd = new Mono.Data.Sqlite.SqliteCommand("", conn);
+            MelriVia.FZ_Class.SaveColorSize_Insert(ref cmd, ref privilege, "41");
+            using var check = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(BehindTheCheck.AppFolder, "DB_INFO.db"));
+            check.Open();
+            using var q = check.CreateCommand();
+            q.CommandText = "SELECT group_concat(VchCode || ':' || SizeID || ':' || Qty, ' ') FROM FZ_H7_SIZE_CE7";
+            Assert.Equal("41:21:5.0 41:22:1.0", q.ExecuteScalar());
+        }
+
+        [Fact]
         public void Online_stock_of_one_store_becomes_the_colour_x_size_grid()
         {
             FzClothingScreenTests.Server(
