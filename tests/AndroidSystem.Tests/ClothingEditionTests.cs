@@ -248,6 +248,40 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void An_orders_size_rows_go_to_the_server_with_the_lines_prices_and_a_change_deletes_them()
+        {
+            FzClothingScreenTests.Server("DROP TABLE IF EXISTS bakdlyorderdetail",
+                "CREATE TABLE bakdlyorderdetail (DlyOrder int, SizeID int, ColorID int, Qty float, ToQty float, CostTotal float, DiscountTotal float, [Convert] float, BargainTotal float, Tax_Total float, TaxTotal float, Total float)",
+                "DROP TABLE IF EXISTS FZ_H7_ORDER_D", "CREATE TABLE FZ_H7_ORDER_D (DlyOrder int, Vchcode int)", "INSERT INTO FZ_H7_ORDER_D VALUES (301, 77)");
+            var sizes = SizeRows();
+            foreach (var c in new[] { "CostTotal", "Convert" }) sizes.Columns.Add(c, typeof(double));
+            sizes.Rows.Add("G1", "S", "红", null, -2, 21, 11, -1, 5, 0, 0, 0, 0);
+            sizes.Rows.Add("G1", "M", "红", null, -2, 22, 11, -1, 2, 0, 0, 0, 0);
+            sizes.Rows.Add("G1", "S", "蓝", null, -2, 21, 12, -1, 9, 0, 0, 0, 0);   // another colour: not this line's
+            var lines = new DataTable();
+            foreach (var c in new[] { "PtypeID", "ColorID" }) lines.Columns.Add(c, typeof(string));
+            foreach (var c in new[] { "Price", "DiscountPrice", "TaxPrice", "tax" }) lines.Columns.Add(c, typeof(double));
+            var line = lines.Rows.Add("G1", "11", 10.0, 8.0, 9.0, 0.5);
+            var privilege = new MelriVia.SizeColor_Class { SizeTableName = "bakdlyorderdetail" };
+            var conn = Global_Variables.DataBaseConnection.SqlConn;
+            if (conn.State != ConnectionState.Open) conn.Open();
+            var cmd = new System.Data.SqlClient.SqlCommand("", conn);
+            MelriVia.SizeColor_ChangeClass.SaveColorSize_Add(null, ref cmd, "销售订单", "7", ref line, "PtypeID", "Vchcode", "FZ_H7_ORDER", "FZ_H7_ORDER_D", "77", "301", ref sizes, ref privilege, 0);
+            cmd.CommandText = "select count(*) from bakdlyorderdetail";
+            Assert.Equal(2L, Convert.ToInt64(cmd.ExecuteScalar()));
+            cmd.CommandText = "select Qty, BargainTotal, Total, TaxTotal from bakdlyorderdetail where SizeID = 21";
+            using (var r = cmd.ExecuteReader())
+            {
+                Assert.True(r.Read());
+                Assert.Equal("5 40 50 20", string.Join(" ", Convert.ToDouble(r[0]), Convert.ToDouble(r[1]), Convert.ToDouble(r[2]), Convert.ToDouble(r[3])));
+            }
+            MelriVia.SizeColor_ChangeClass.Change_Bill_Del_Size(null, ref cmd, "销售订单", "7", "77", "FZ_H7_ORDER_D", "bakdlyorderdetail");
+            cmd.Parameters.Clear();
+            cmd.CommandText = "select count(*) from bakdlyorderdetail";
+            Assert.Equal(0L, Convert.ToInt64(cmd.ExecuteScalar()));
+        }
+
+        [Fact]
         public void Online_stock_of_one_store_becomes_the_colour_x_size_grid()
         {
             FzClothingScreenTests.Server(
