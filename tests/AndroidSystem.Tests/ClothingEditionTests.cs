@@ -282,6 +282,32 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void Upload_of_a_kept_bill_reads_it_and_stops_at_the_column_settings_writing_nothing()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_ColorSize = true;
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7_UM_CE", "CREATE TABLE FZ_H7_UM_CE (MID int, BillNo nvarchar(20), BillDate datetime, LastMasterData nvarchar(20))",
+                "INSERT INTO FZ_H7_UM_CE VALUES (51, 'FZ051', '2026-12-14 10:00:00', '')",
+                "DROP TABLE IF EXISTS FZ_H7_UD_CE", "CREATE TABLE FZ_H7_UD_CE (MID int, GoodsID nvarchar(20), Qty double)", "INSERT INTO FZ_H7_UD_CE VALUES (51, 'G1', 6)",
+                "DROP TABLE IF EXISTS FZ_H7_US_CE", "CREATE TABLE FZ_H7_US_CE (VchCode int, ColorID int, SizeID int, Qty double)", "INSERT INTO FZ_H7_US_CE VALUES (51, 11, 21, 6)");
+            FzClothingScreenTests.Server("DROP TABLE IF EXISTS FZ_H7_UM", "CREATE TABLE FZ_H7_UM (MID int, BillNo nvarchar(20), BillDate datetime)");
+            var size = new MelriVia.SizeColor_Class { SizeTableName = "FZ_H7_US", SizeTableName_CE = "FZ_H7_US_CE", SizeMIDColumn = "VchCode" };
+            var reachable = Host.Reachable;
+            Host.Reachable = (host, port) => true;   // the phone online (ANDROID_REACHABLE)
+            try
+            {
+                var e = Assert.ThrowsAny<Exception>(() => MelriVia.Save_Bill_FZ_Class.Save_Order_UpData(null, null, "9", "FZ销售单", "7", "", "BillNo", "FZ_H7_UM", "FZ_H7_UD",
+                    "FZ_H7_UM_CE", "FZ_H7_UD_CE", "51", "MID", "Int32", "MID", "ID", "", "MID,BillNo,BillDate", "MID,GoodsID,Qty", false, false, size, false, "BillDate", false));
+                while (e.InnerException != null) e = e.InnerException;
+                Assert.IsType<NullReferenceException>(e);   // DataSet_XML_Message.Tables["BillData_Column"], in the transaction
+            }
+            finally { Host.Reachable = reachable; }
+            var cmd = new System.Data.SqlClient.SqlCommand("select count(*) from FZ_H7_UM", Global_Variables.DataBaseConnection.SqlConn);
+            if (cmd.Connection.State != ConnectionState.Open) cmd.Connection.Open();
+            Assert.Equal(0L, Convert.ToInt64(cmd.ExecuteScalar()));
+        }
+
+        [Fact]
         public void Online_stock_of_one_store_becomes_the_colour_x_size_grid()
         {
             FzClothingScreenTests.Server(
