@@ -13,8 +13,11 @@ namespace AndroidSystem.Tests
     /// caller starts it. The edition: SystemStartActivity sets Global_Variables.Is_ColorSize from
     /// IStartActivity.OpenColorSize, which is true when LoginUtils.SoftControl answers SoftType.Clothing; this build's
     /// SoftControl answers None, so the tests set the flag as the start does for the clothing edition.</summary>
-    public class FzClothingScreenTests
+    public class FzClothingScreenTests : IDisposable
     {
+        /// <summary>Back to the edition this build's start chooses (SoftType.None), for the tests that follow.</summary>
+        public void Dispose() { Global_Variables.Is_ColorSize = false; Global_Variables.Is_OpenSN = false; }
+
         static Phone ClothingPhone()
         {
             BehindTheCheck.Ensure();
@@ -199,8 +202,10 @@ namespace AndroidSystem.Tests
 {
     /// <summary>The size and colour rules of the clothing edition: SizeColor_ChangeClass (005) over the edition's
     /// IUser_SizeColor (001 Type_FZ, registered by the start), and FZ_Class's colour x size grid with its keypad.</summary>
-    public class FzSizeColorRulesTests
+    public class FzSizeColorRulesTests : IDisposable
     {
+        public void Dispose() { Global_Variables.Is_ColorSize = false; Global_Variables.Is_OpenSN = false; }
+
         static DataTable SizeRows()
         {
             var t = new DataTable();
