@@ -29,7 +29,7 @@ namespace MelriVia
 		public void Delete_FZ_Deatil(string SizeTable_CE, string ID_Column, string ID_Value, string ID_Type)
 		{
 
-			Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(null, FentaRix.ConnectionType.DB_XHM7, "Delete " + SizeTable_CE + " Where " + ID_Column + "=" + Global_Variables.FunctionSet.SetSqliteValue(ID_Value, ID_Type), true, 60, false, true);
+			Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(null, FentaRix.ConnectionType.DB_XHM7, "Delete From " + SizeTable_CE + " Where " + ID_Column + "=" + Global_Variables.FunctionSet.SetSqliteValue(ID_Value, ID_Type), true, 60, false, true);
 
 		}
 

@@ -313,6 +313,23 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void The_upload_centres_delete_removes_a_bills_local_size_rows()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7_DEL_CE", "CREATE TABLE FZ_H7_DEL_CE (BillCode nvarchar(20), SizeID int, Qty double)",
+                "INSERT INTO FZ_H7_DEL_CE VALUES ('FZ061', 21, 1), ('FZ061', 22, 2), ('FZ062', 21, 3)");
+            // As the centre's 删除 calls it for a checked row (size table, key column, the row's barcode value, its type).
+            XH_Bill.IBill_UpLoad_Center_Activity centre = null;
+            Looper.MainLooper.Invoke(() => centre = new MelriVia.Bill_FZ_UpLoad_Center_Activity());
+            centre.Delete_FZ_Deatil("FZ_H7_DEL_CE", "BillCode", "FZ061", "String");
+            using var check = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(BehindTheCheck.AppFolder, "DB_INFO.db"));
+            check.Open();
+            using var q = check.CreateCommand();
+            q.CommandText = "SELECT group_concat(BillCode) FROM FZ_H7_DEL_CE";
+            Assert.Equal("FZ062", q.ExecuteScalar());
+        }
+
+        [Fact]
         public void Online_stock_of_one_store_becomes_the_colour_x_size_grid()
         {
             FzClothingScreenTests.Server(
