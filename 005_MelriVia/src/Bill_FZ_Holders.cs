@@ -42,12 +42,12 @@ namespace MelriVia
 
     /// <summary>
     /// Intent key, setting suffixes, title suffixes and D_SqlRow column names of the FZ bill screen.
-    /// 单据名称 is the Intent extra with the bill name: the main menu (007) sends it as "BillText"
+    /// 单据名称 is the Intent extra with the bill name: the main menu (007) sends it as "BillName"
     /// and MainActivity hands its extras on unchanged.
     /// </summary>
     internal static class GlobalResource
     {
-        public const string 单据名称 = "BillText";
+        public const string 单据名称 = "BillName";
         public const string 显示单据 = "显示单据";
         public const string 是 = "是";
         public const string PDA单据界面 = "";

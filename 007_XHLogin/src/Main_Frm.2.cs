@@ -71,7 +71,7 @@ namespace XH_Login
                     if (FentaRix.Global_Variables.IMain != null)
                     {
                         global::Android.OS.Bundle bundle = new Android.OS.Bundle();
-                        bundle.PutString("BillText", animal.LabText);
+                        bundle.PutString("BillName", animal.LabText);
                         FentaRix.Global_Variables.IMain.GoTo_Bill_New((Android.Content.Context)this, bundle);
                     }
                 }
@@ -80,7 +80,7 @@ namespace XH_Login
                     if (FentaRix.Global_Variables.IMain != null)
                     {
                         global::Android.OS.Bundle bundle2 = new Android.OS.Bundle();
-                        bundle2.PutString("BillText", animal.LabText);
+                        bundle2.PutString("BillName", animal.LabText);
                         FentaRix.Global_Variables.IMain.GoTo_Bill_Check((Android.Content.Context)this, bundle2);
                     }
                 }

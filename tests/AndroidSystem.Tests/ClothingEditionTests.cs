@@ -37,7 +37,7 @@ namespace AndroidSystem.Tests
             Global_Variables.Is_ColorSize = true;
             Global_Variables.Is_OpenSN = false;
             var bundle = new Bundle();
-            bundle.PutString("BillText", tileText);   // what the tile puts (007 Main_Frm.2.cs)
+            bundle.PutString("BillName", tileText);   // what the tile puts (007 Main_Frm.2.cs)
             Looper.MainLooper.Invoke(() => hook(new MainActivity(), bundle));
             Host.WaitIdle();
             return phone;
