@@ -1,0 +1,420 @@
+using System;
+using System.Data;
+using System.Linq;
+using Android.App;
+using Android.OS;
+using AndroidHost;
+using FentaRix;
+using Xunit;
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>The clothing (size and colour) edition's screens (005 MelriVia, 001 Type_FZ), each started the way its
+    /// caller starts it. The edition: SystemStartActivity sets Global_Variables.Is_ColorSize from
+    /// IStartActivity.OpenColorSize, which is true when LoginUtils.SoftControl answers SoftType.Clothing; this build's
+    /// SoftControl answers None, so the tests set the flag as the start does for the clothing edition.</summary>
+    public class FzClothingScreenTests : IDisposable
+    {
+        /// <summary>Back to the edition this build's start chooses (SoftType.None), for the tests that follow.</summary>
+        public void Dispose() { Global_Variables.Is_ColorSize = false; Global_Variables.Is_OpenSN = false; }
+
+        static Phone ClothingPhone()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_ColorSize = true;
+            Global_Variables.Is_OpenSN = false;
+            return new Phone();
+        }
+
+        /// <summary>Calls a main-menu hook of MainActivity (the app's IMainActivity) on the UI thread, as the menu tile does.</summary>
+        static Phone FromMenu(Action<IMainActivity, Bundle> hook, string tileText)
+        {
+            // The program's start up to its licence refusal (it sets the edition flags), then the clothing edition.
+            BehindTheCheck.Ensure();
+            var phone = TestPhone.Start();
+            TestPhone.WaitFor(phone, "程式當機原因");
+            phone.Do("tap 確定");
+            Global_Variables.Is_ColorSize = true;
+            Global_Variables.Is_OpenSN = false;
+            var bundle = new Bundle();
+            bundle.PutString("BillName", tileText);   // what the tile puts (007 Main_Frm.2.cs)
+            Looper.MainLooper.Invoke(() => hook(new MainActivity(), bundle));
+            Host.WaitIdle();
+            return phone;
+        }
+
+        /// <summary>Runs SQL on the SQL Server stand-in's catalog of the app's server settings.</summary>
+        internal static void Server(params string[] sql)
+        {
+            BehindTheCheck.Ensure();
+            var file = System.IO.Path.Combine(System.Data.SqlClient.SqlConnection.DatabaseFolder, Global_Variables.DataBaseConnection.SqlConn.Database + ".db");
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + file);
+            conn.Open();
+            foreach (var s in sql)
+            {
+                using var cmd = conn.CreateCommand();
+                cmd.CommandText = s;
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        static Phone Open(System.Type screen, params string[] extras)
+        {
+            var phone = ClothingPhone();
+            var bundle = new Bundle();
+            for (int i = 0; i + 1 < extras.Length; i += 2) bundle.PutString(extras[i], extras[i + 1]);
+            phone.Start(screen, bundle);
+            return phone;
+        }
+
+        [Fact]
+        public void Menu_new_bill_opens_the_clothing_bill_and_stops_at_the_bill_definitions()
+        {
+            var phone = FromMenu((m, b) => m.GoTo_Bill_New(Application.Context, b), "FZ销售单");
+            var screen = TestPhone.WaitFor(phone, "错误提示");
+            Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Activity \"FZ销售单\"", screen);
+            Assert.Contains("#Bill_Content_Title_TextView TextView \"FZ销售单\"", screen);
+            Assert.Contains("== dialog \"错误提示\"", screen);
+        }
+    
+        [Fact]
+        public void Menu_bill_check_opens_the_clothing_check_and_stops_at_the_bill_definitions()
+        {
+            var phone = FromMenu((m, b) => m.GoTo_Bill_Check(Application.Context, b), "FZ验单");
+            var screen = TestPhone.WaitFor(phone, "初始化单据出现错误信息");
+            Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Check_Activity \"查看FZ验单 - PDA\"", screen);
+            Assert.Contains("== dialog \"初始化单据出现错误信息：\"", screen);
+            Assert.Contains("toast: \"所有功能已激活！\"", screen);   // the lock dialog helper, unlocked in this build
+        }
+
+        [Fact]
+        public void Menu_upload_centre_opens_the_clothing_upload_centre_whose_search_stops_at_the_scheme_tables()
+        {
+            BehindTheCheck.Ensure();
+            var phone = TestPhone.Start();
+            TestPhone.WaitFor(phone, "程式當機原因");
+            phone.Do("tap 確定");
+            Global_Variables.Is_ColorSize = true;
+            Global_Variables.Is_OpenSN = false;
+            var before = Global_Variables.IMain;
+            try
+            {
+                Looper.MainLooper.Invoke(() => { var main = new MainActivity(); Global_Variables.IMain = main; main.Open_Function("UpLoad_Center", ""); });
+                Host.WaitIdle();
+            }
+            finally { Global_Variables.IMain = before; }
+            Assert.Contains("== MelriVia.Bill_FZ_UpLoad_Center_Activity", phone.Screen());
+            var screen = phone.Do("tap Bill_Center_Btn_Select");
+            Assert.Contains("== dialog \"查询单据出错：\"", screen);
+        }
+
+        [Fact]
+        public void Bill_search_from_the_bill_screen_stops_at_the_bill_definitions()
+        {
+            // The extras that Bill_FZ_Activity.OpenBillSelect puts (the bill screen itself stops before its button works).
+            var phone = Open(typeof(MelriVia.BillSelect_FZ_Activity), "BillName", "FZ销售单", "Bill_XMLID", "7", "M_TableName", "FZ_M", "D_TableName", "FZ_D");
+            var screen = TestPhone.WaitFor(phone, "单据SQL资料初始化失败");
+            Assert.Contains("#BillSelect_title_TextView TextView \"单据:FZ销售单查询(PDA)\"", screen);
+            Assert.Contains("== dialog \"单据SQL资料初始化失败\"", screen);
+        }
+
+        [Fact]
+        public void Bill_search_lines_screen_lists_a_bills_lines_and_a_tap_stops_at_the_size_settings()
+        {
+            BehindTheCheck.Ensure();
+            Server("DROP TABLE IF EXISTS FZ_H7_D", "CREATE TABLE FZ_H7_D (MID int, GoodsID nvarchar(20), Qty decimal(18,2))",
+                "INSERT INTO FZ_H7_D VALUES (41, 'G1', 3), (41, 'G2', 2), (42, 'G1', 9)");
+            // The extras that BillSelect_FZ_Activity.Goto_Goods_Deatil puts, for a bill on the server (the search's online side).
+            var phone = ClothingPhone();
+            var bundle = new Bundle();
+            foreach (var kv in new[] { ("BillName", "FZ销售单"), ("Bill_XMLID", "7"), ("Bill_TypeID", "7"), ("M_Main_ID", "41"), ("D_TableName_CE", "FZ_H7_D_CE7"), ("D_OnLine_SelectSql", "FZ_H7_D"),
+                ("D_M_ID_ColumnName", "MID"), ("M_ID_ColumnType", "Int32"), ("M_OrderNumber", "FZ041"), ("D_GoodsID_ColumnName", "GoodsID"),
+                ("D_ShowColumnList", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1"), ("D_ShowColumnList2", ""), ("D_Qty_ColumnName", "Qty") })
+                bundle.PutString(kv.Item1, kv.Item2);
+            bundle.PutBoolean("Select_IsPDA", false);
+            phone.Start(typeof(MelriVia.BillSelect_Goods_FZ_Activity), bundle);
+            var screen = phone.Screen();
+            Assert.Contains("商品明细-单号:FZ041", screen);
+            Assert.Contains("共计2 * 数量:5", screen);
+            Assert.Contains("row 1: 2 | [商品:G2]", screen);
+            phone.Do("pick BillGoods_ListView 0");
+            screen = TestPhone.WaitFor(phone, "== dialog");
+            Assert.Contains("== dialog \"错误:\"", screen);
+        }
+
+        [Fact]
+        public void Check_source_picker_stops_at_its_hidden_date_and_definitions()
+        {
+            // The extras that Bill_FZ_Check_Activity.OnSourceBillClick puts.
+            var phone = Open(typeof(MelriVia.FZ_Check_SelectFrm_Activity), "BillName", "FZ验单", "Bill_XMLID", "7", "M_TableName", "FZ_M", "D_TableName", "FZ_D");
+            var screen = TestPhone.WaitFor(phone, "== dialog");
+            Assert.Contains("#CheckSelect_EditText_Date1 EditText \"#1286\"", screen);
+            Assert.Contains("== dialog \"#23774\"", screen);
+        }
+
+        [Fact]
+        public void Check_source_lines_screen_lists_the_source_bills_lines_and_a_tap_stops_at_the_size_settings()
+        {
+            Server("DROP TABLE IF EXISTS FZ_H7_SRC", "CREATE TABLE FZ_H7_SRC (MID int, GoodsID nvarchar(20), Qty decimal(18,2))",
+                "INSERT INTO FZ_H7_SRC VALUES (7, 'G5', 4), (8, 'G6', 1)");
+            // The extras that FZ_Check_SelectFrm_Activity.Goto_Goods_Deatil puts (the source bill is on the server).
+            var phone = ClothingPhone();
+            var bundle = new Bundle();
+            bundle.PutString("SelectSql", "select * from FZ_H7_SRC Where MID=7");
+            bundle.PutString("M_OrderNumber", "SO007");
+            bundle.PutString("ShowColumnList", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1");
+            bundle.PutBoolean("Select_IsPDA", false);
+            bundle.PutString("Bill_XMLID", "7");
+            bundle.PutString("Check_Name", "销售订单");
+            bundle.PutString("ShowColumnList2", "");
+            bundle.PutString("DD_Check_SelectSql", "");
+            phone.Start(typeof(MelriVia.BillSelect_FZ_Check_Activity), bundle);
+            var screen = phone.Screen();
+            Assert.Contains("== MelriVia.BillSelect_FZ_Check_Activity \"明细：SO007\"", screen);
+            Assert.Contains("row 0: 1 | [商品:G5]", screen);
+            phone.Do("pick BillGoods_ListView 0");
+            screen = TestPhone.WaitFor(phone, "== dialog");
+            Assert.Contains("== dialog \"Show_Size\"", screen);
+        }
+
+        [Fact]
+        public void Stock_grid_screen_loads_for_its_extras()
+        {
+            var phone = Open(typeof(MelriVia.SizeColor_Number), "ShopID", "K1", "ColorID", "11", "SizeID", "21");
+            var screen = phone.Screen();
+            Assert.Contains("#Column_First_LinearLayout", screen);
+            Assert.DoesNotContain("CRASH", screen);
+            Assert.Contains("== MelriVia.SizeColor_Number \"颜色尺码-库存明细\"", screen);
+        }
+
+        [Fact]
+        public void Add_size_screen_stops_at_its_hidden_extra_keys()
+        {
+            var phone = Open(typeof(MelriVia.Add_GoodsSize_Activity));
+            var screen = TestPhone.WaitFor(phone, "== dialog");
+            Assert.Contains("== dialog \"#1280\"", screen);
+        }
+    }
+}
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>The size and colour rules of the clothing edition: SizeColor_ChangeClass (005) over the edition's
+    /// IUser_SizeColor (001 Type_FZ, registered by the start), and FZ_Class's colour x size grid with its keypad.</summary>
+    public class FzSizeColorRulesTests : IDisposable
+    {
+        public void Dispose() { Global_Variables.Is_ColorSize = false; Global_Variables.Is_OpenSN = false; }
+
+        static DataTable SizeRows()
+        {
+            var t = new DataTable();
+            foreach (var c in new[] { "PtypeID", "SizeName", "ColorName", "PDA_RowNum" }) t.Columns.Add(c, typeof(string));
+            foreach (var c in new[] { "VchCode", "SizeID", "ColorID", "DlyOrder" }) t.Columns.Add(c, typeof(int));
+            foreach (var c in new[] { "Qty", "ToQty", "Total" }) t.Columns.Add(c, typeof(double));
+            return t;
+        }
+
+        [Fact]
+        public void A_size_row_of_the_same_goods_colour_and_size_adds_to_the_quantity()
+        {
+            BehindTheCheck.Ensure();
+            var rows = SizeRows();
+            var first = MelriVia.SizeColor_ChangeClass.GoodsSiseTable_AddRow(null, "销售订单", null, 1, ref rows, "K1", "G1", "11", "21", "红", "S", 2, 10, 0, "");
+            MelriVia.SizeColor_ChangeClass.GoodsSiseTable_AddRow(null, "销售订单", null, 1, ref rows, "K1", "G1", "11", "21", "红", "S", 3, 10, 0, "");
+            MelriVia.SizeColor_ChangeClass.GoodsSiseTable_AddRow(null, "销售订单", null, 2, ref rows, "K1", "G1", "11", "22", "红", "M", 1, 10, 0, "");
+            Assert.Equal(2, rows.Rows.Count);
+            Assert.Equal(5.0, (double)first["Qty"]);
+            Assert.Equal(-1, (int)first["DlyOrder"]);   // a new order line, not yet carried over
+            var found = MelriVia.SizeColor_ChangeClass.Get_GoodsColorSizeRow(null, rows, "G1", "11", "22", "");
+            Assert.Equal(1.0, (double)found["Qty"]);
+        }
+
+        [Fact]
+        public void A_bills_size_rows_are_saved_to_its_local_size_table_under_the_bill_id()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7_SIZE_CE7", "CREATE TABLE FZ_H7_SIZE_CE7 (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double)");
+            // The size rows of the bill screen (Bill_FZ_Activity.SaveBill writes them after the lines, on its command).
+            var privilege = new MelriVia.SizeColor_Class { SizeTableName_CE = "FZ_H7_SIZE_CE7", SizeMIDColumn = "VchCode", GoodsSize_Table = new DataTable() };
+            var t = privilege.GoodsSize_Table;
+            t.Columns.Add("VchCode", typeof(int)); t.Columns.Add("PtypeID", typeof(string)); t.Columns.Add("ColorID", typeof(int));
+            t.Columns.Add("SizeID", typeof(int)); t.Columns.Add("Qty", typeof(double)); t.Columns.Add("Total", typeof(decimal));
+            t.Rows.Add(-2, "G1", 11, 21, 5, 1m); t.Rows.Add(-2, "G1", 11, 22, 1, 1m);
+            var conn = Global_Variables.DataBaseConnection.SqliteConn;
+            if (conn.State != ConnectionState.Open) conn.Open();
+            var cmd = new Mono.Data.Sqlite.SqliteCommand("", conn);
+            MelriVia.FZ_Class.SaveColorSize_Insert(ref cmd, ref privilege, "41");
+            using var check = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(BehindTheCheck.AppFolder, "DB_INFO.db"));
+            check.Open();
+            using var q = check.CreateCommand();
+            q.CommandText = "SELECT group_concat(VchCode || ':' || SizeID || ':' || Qty, ' ') FROM FZ_H7_SIZE_CE7";
+            Assert.Equal("41:21:5.0 41:22:1.0", q.ExecuteScalar());
+        }
+
+        [Fact]
+        public void An_orders_size_rows_go_to_the_server_with_the_lines_prices_and_a_change_deletes_them()
+        {
+            FzClothingScreenTests.Server("DROP TABLE IF EXISTS bakdlyorderdetail",
+                "CREATE TABLE bakdlyorderdetail (DlyOrder int, SizeID int, ColorID int, Qty float, ToQty float, CostTotal float, DiscountTotal float, [Convert] float, BargainTotal float, Tax_Total float, TaxTotal float, Total float)",
+                "DROP TABLE IF EXISTS FZ_H7_ORDER_D", "CREATE TABLE FZ_H7_ORDER_D (DlyOrder int, Vchcode int)", "INSERT INTO FZ_H7_ORDER_D VALUES (301, 77)");
+            var sizes = SizeRows();
+            foreach (var c in new[] { "CostTotal", "Convert" }) sizes.Columns.Add(c, typeof(double));
+            sizes.Rows.Add("G1", "S", "红", null, -2, 21, 11, -1, 5, 0, 0, 0, 0);
+            sizes.Rows.Add("G1", "M", "红", null, -2, 22, 11, -1, 2, 0, 0, 0, 0);
+            sizes.Rows.Add("G1", "S", "蓝", null, -2, 21, 12, -1, 9, 0, 0, 0, 0);   // another colour: not this line's
+            var lines = new DataTable();
+            foreach (var c in new[] { "PtypeID", "ColorID" }) lines.Columns.Add(c, typeof(string));
+            foreach (var c in new[] { "Price", "DiscountPrice", "TaxPrice", "tax" }) lines.Columns.Add(c, typeof(double));
+            var line = lines.Rows.Add("G1", "11", 10.0, 8.0, 9.0, 0.5);
+            var privilege = new MelriVia.SizeColor_Class { SizeTableName = "bakdlyorderdetail" };
+            var conn = Global_Variables.DataBaseConnection.SqlConn;
+            if (conn.State != ConnectionState.Open) conn.Open();
+            var cmd = new System.Data.SqlClient.SqlCommand("", conn);
+            MelriVia.SizeColor_ChangeClass.SaveColorSize_Add(null, ref cmd, "销售订单", "7", ref line, "PtypeID", "Vchcode", "FZ_H7_ORDER", "FZ_H7_ORDER_D", "77", "301", ref sizes, ref privilege, 0);
+            cmd.CommandText = "select count(*) from bakdlyorderdetail";
+            Assert.Equal(2L, Convert.ToInt64(cmd.ExecuteScalar()));
+            cmd.CommandText = "select Qty, BargainTotal, Total, TaxTotal from bakdlyorderdetail where SizeID = 21";
+            using (var r = cmd.ExecuteReader())
+            {
+                Assert.True(r.Read());
+                Assert.Equal("5 40 50 20", string.Join(" ", Convert.ToDouble(r[0]), Convert.ToDouble(r[1]), Convert.ToDouble(r[2]), Convert.ToDouble(r[3])));
+            }
+            MelriVia.SizeColor_ChangeClass.Change_Bill_Del_Size(null, ref cmd, "销售订单", "7", "77", "FZ_H7_ORDER_D", "bakdlyorderdetail");
+            cmd.Parameters.Clear();
+            cmd.CommandText = "select count(*) from bakdlyorderdetail";
+            Assert.Equal(0L, Convert.ToInt64(cmd.ExecuteScalar()));
+        }
+
+        [Fact]
+        public void Upload_of_a_kept_bill_reads_it_and_stops_at_the_column_settings_writing_nothing()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_ColorSize = true;
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7_UM_CE", "CREATE TABLE FZ_H7_UM_CE (MID int, BillNo nvarchar(20), BillDate datetime, LastMasterData nvarchar(20))",
+                "INSERT INTO FZ_H7_UM_CE VALUES (51, 'FZ051', '2026-12-14 10:00:00', '')",
+                "DROP TABLE IF EXISTS FZ_H7_UD_CE", "CREATE TABLE FZ_H7_UD_CE (MID int, GoodsID nvarchar(20), Qty double)", "INSERT INTO FZ_H7_UD_CE VALUES (51, 'G1', 6)",
+                "DROP TABLE IF EXISTS FZ_H7_US_CE", "CREATE TABLE FZ_H7_US_CE (VchCode int, ColorID int, SizeID int, Qty double)", "INSERT INTO FZ_H7_US_CE VALUES (51, 11, 21, 6)");
+            FzClothingScreenTests.Server("DROP TABLE IF EXISTS FZ_H7_UM", "CREATE TABLE FZ_H7_UM (MID int, BillNo nvarchar(20), BillDate datetime)");
+            var size = new MelriVia.SizeColor_Class { SizeTableName = "FZ_H7_US", SizeTableName_CE = "FZ_H7_US_CE", SizeMIDColumn = "VchCode" };
+            var reachable = Host.Reachable;
+            Host.Reachable = (host, port) => true;   // the phone online (ANDROID_REACHABLE)
+            try
+            {
+                var e = Assert.ThrowsAny<Exception>(() => MelriVia.Save_Bill_FZ_Class.Save_Order_UpData(null, null, "9", "FZ销售单", "7", "", "BillNo", "FZ_H7_UM", "FZ_H7_UD",
+                    "FZ_H7_UM_CE", "FZ_H7_UD_CE", "51", "MID", "Int32", "MID", "ID", "", "MID,BillNo,BillDate", "MID,GoodsID,Qty", false, false, size, false, "BillDate", false));
+                while (e.InnerException != null) e = e.InnerException;
+                Assert.IsType<NullReferenceException>(e);   // DataSet_XML_Message.Tables["BillData_Column"], in the transaction
+            }
+            finally { Host.Reachable = reachable; }
+            var cmd = new System.Data.SqlClient.SqlCommand("select count(*) from FZ_H7_UM", Global_Variables.DataBaseConnection.SqlConn);
+            if (cmd.Connection.State != ConnectionState.Open) cmd.Connection.Open();
+            Assert.Equal(0L, Convert.ToInt64(cmd.ExecuteScalar()));
+        }
+
+        [Fact]
+        public void The_upload_centres_delete_removes_a_bills_local_size_rows()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7_DEL_CE", "CREATE TABLE FZ_H7_DEL_CE (BillCode nvarchar(20), SizeID int, Qty double)",
+                "INSERT INTO FZ_H7_DEL_CE VALUES ('FZ061', 21, 1), ('FZ061', 22, 2), ('FZ062', 21, 3)");
+            // As the centre's 删除 calls it for a checked row (size table, key column, the row's barcode value, its type).
+            XH_Bill.IBill_UpLoad_Center_Activity centre = null;
+            Looper.MainLooper.Invoke(() => centre = new MelriVia.Bill_FZ_UpLoad_Center_Activity());
+            centre.Delete_FZ_Deatil("FZ_H7_DEL_CE", "BillCode", "FZ061", "String");
+            using var check = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(BehindTheCheck.AppFolder, "DB_INFO.db"));
+            check.Open();
+            using var q = check.CreateCommand();
+            q.CommandText = "SELECT group_concat(BillCode) FROM FZ_H7_DEL_CE";
+            Assert.Equal("FZ062", q.ExecuteScalar());
+        }
+
+        [Fact]
+        public void Online_stock_of_one_store_becomes_the_colour_x_size_grid()
+        {
+            FzClothingScreenTests.Server(
+                "DROP TABLE IF EXISTS [Color]", "CREATE TABLE [Color] (ColorID int, Name nvarchar(20), BarCode nvarchar(20))",
+                "INSERT INTO [Color] VALUES (11, '红', 'C-RED'), (12, '蓝', 'C-BLUE')",
+                "DROP TABLE IF EXISTS [Size]", "CREATE TABLE [Size] (SizeID int, Name nvarchar(20), BarCode nvarchar(20))",
+                "INSERT INTO [Size] VALUES (21, 'S', 'Z-S'), (22, 'M', 'Z-M')",
+                "DROP TABLE IF EXISTS GoodsStocks", "CREATE TABLE GoodsStocks (PtypeID nvarchar(20), KtypeID nvarchar(20), OrderID int)",
+                "INSERT INTO GoodsStocks VALUES ('G1', 'K1', 501), ('G1', 'K2', 502)",
+                "DROP TABLE IF EXISTS goodsstockdetail", "CREATE TABLE goodsstockdetail (OrderID int, ColorID int, SizeID int, Qty decimal(18,2))",
+                "INSERT INTO goodsstockdetail VALUES (501, 11, 21, 3), (501, 12, 22, 4), (501, 11, 21, 2), (502, 11, 22, 7)");
+            var wasPda = Global_Variables.CommonVariable.System_IsPDA;
+            Global_Variables.CommonVariable.System_IsPDA = false;   // an online login (LoginActivity), so the reads go to the server
+            try
+            {
+                var stock = MelriVia.SizeColor_ChangeClass.Get_GoodsColor_StockNum(null, "FZ销售单", "K1", "G1");
+                Assert.Equal(3, stock.Rows.Count);   // store K1 only
+                var goods = new DataTable();
+                goods.Columns.Add("ColorIDList"); goods.Columns.Add("SizeIDList");
+                goods.Rows.Add("11,12", "21,22");
+                var grid = MelriVia.SizeColor_ChangeClass.StockNumColorSize_To_2D(null, stock, "G1", "GoodsID", "String", goods.Rows[0]);
+                Assert.Equal("颜色/尺码|S|M", string.Join("|", System.Linq.Enumerable.Select(grid.Columns.Cast<DataColumn>(), c => c.ColumnName)));
+                Assert.Equal("红|5|", string.Join("|", grid.Rows[0].ItemArray));
+                Assert.Equal("蓝||4", string.Join("|", grid.Rows[1].ItemArray));
+            }
+            finally { Global_Variables.CommonVariable.System_IsPDA = wasPda; }
+        }
+
+        [Fact]
+        public void The_colour_x_size_grid_takes_a_cells_quantity_from_the_keypad()
+        {
+            // A bill's lines screen to hold the grid, which the bill screen (Bill_FZ_Activity.21) opens in a dialog.
+            FzClothingScreenTests.Server("DROP TABLE IF EXISTS FZ_H7_K", "CREATE TABLE FZ_H7_K (MID int, GoodsID nvarchar(20), Qty decimal(18,2))");
+            Global_Variables.Is_ColorSize = true;
+            var phone = new Phone();
+            var bundle = new Bundle();
+            bundle.PutString("D_OnLine_SelectSql", "FZ_H7_K");
+            bundle.PutString("D_M_ID_ColumnName", "MID");
+            bundle.PutString("M_Main_ID", "1");
+            phone.Start(typeof(MelriVia.BillSelect_Goods_FZ_Activity), bundle);
+            var colours = new DataTable();
+            colours.Columns.Add(MelriVia.SizeColor_Class.FZ_ColorIDName); colours.Columns.Add(MelriVia.SizeColor_Class.FZ_ColorName);
+            colours.Rows.Add("11", "红");
+            var sizes = new DataTable();
+            sizes.Columns.Add(MelriVia.SizeColor_Class.FZ_SizeIDName); sizes.Columns.Add(MelriVia.SizeColor_Class.FZ_SizeName);
+            sizes.Rows.Add("21", "S"); sizes.Rows.Add("22", "M");
+            var cells = new System.Collections.Generic.List<Android.Widget.EditText>();
+            Looper.MainLooper.Invoke(() =>
+            {
+                var grid = MelriVia.FZ_Class.Get_ColorSizeView(Host.Current, ref cells, colours, sizes, true, null, null);
+                var dialog = new User_Dialog(Host.Current, AndroidSystem.Resource.Style.MyDialog);
+                dialog.SetTitle("颜色尺码");
+                dialog.SetMessageView(grid);
+                dialog.Show();
+            });
+            Assert.Equal(2, cells.Count);
+            // The first tap selects the M cell, the second opens the keypad.
+            Looper.MainLooper.Invoke(() => cells[1].PerformClick());
+            Looper.MainLooper.Invoke(() => cells[1].PerformClick());
+            var screen = phone.Do("tap Number_Keyboard_Btn_1");
+            Assert.Contains("红  M", screen);
+            phone.Do("tap Number_Keyboard_Btn_2");
+            phone.Do("tap Number_Keyboard_Btn_Enter");
+            Assert.Equal("12", cells[1].Text);
+            Assert.Equal("", cells[0].Text);
+        }
+
+        [Fact]
+        public void The_main_menu_plugs_the_clothing_timed_upload_which_stops_at_the_bill_data_settings()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_ColorSize = true;
+            Global_Variables.Is_OpenSN = false;
+            var before = XH_Bill.Auto_Bill_Class.I_Auto_Bill;
+            try
+            {
+                Looper.MainLooper.Invoke(() => new MainActivity().Load_Main_Message(Application.Context));
+                var plug = XH_Bill.Auto_Bill_Class.I_Auto_Bill;
+                Assert.IsType<MelriVia.FZ_I_Auto_Bill>(plug);
+                // Called as Auto_Bill_Class.Auto_Update_Android_Order calls it for one configured bill.
+                var numbers = plug.FZ_Save_Order_UpData("9", new DataRow[0], new DataRow[0], new DataRow[0], null, null, "9", "FZ销售单", "", "", "", "FZ_M", "FZ_D",
+                    "FZ_M_CE", "FZ_D_CE", "1", "MID", "Int32", "MID", "ID", "", "", "", false, false, false, "", true);
+                Assert.Empty(numbers);
+            }
+            finally { XH_Bill.Auto_Bill_Class.I_Auto_Bill = before; }
+        }
+    }
+}
