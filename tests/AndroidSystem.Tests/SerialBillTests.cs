@@ -209,33 +209,18 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Upload_centre_opens_from_the_menu_key_as_the_serial_one_and_its_list_stops_at_the_handheld_model_check()
+        public void Upload_centre_from_the_menu_key_lists_the_phones_serial_bills_and_uploads_the_checked_one_with_its_serials()
         {
             using var edition = new SerialEdition();
-            // The centre's bill scheme (Bill_REG_* settings): local header H8_SNM keyed by M_ID, lines H8_SND.
+            // The centre's bill scheme 901 (Bill_REG_* settings): phone tables H8_SNM (key M_ID) / H8_SND, server tables
+            // H8_SNM_S / H8_SND_S (the scheme's Bill_Cls_Des); the server makes the keys (Is_Enable: identity).
             edition.Settings("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new object[] { "H8入库", "901" });
-            edition.Settings("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column",
-                new object[] { "901", "RK", "", "", "M_ID", "", "H8_SNM", "单号/BillNo/200/String/-1/1" });
-            edition.Settings("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column", new object[] { "901", "RKD", "H8_SND", "H8入库", "M_ID" });
+            edition.Settings("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column,Is_Enable,Bill_Cls_Des,Tab_Forpick,Code_Column",
+                new object[] { "901", "RK", "", "", "M_ID", "", "H8_SNM", "单号/BillNo/200/String/-1/1,-/-/0/String/-1/0", "true", "H8_SNM_S", "M_ID,SAVE_TIME/*", "" });
+            edition.Settings("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column,Is_Enable,Bill_Cls_Des,Tab_BillID,Tab_Forpick,Tab_TallyOut",
+                new object[] { "901", "RKD", "H8_SND", "H8入库", "M_ID", "true", "H8_SND_S", "D_ID", "D_ID/*", "" });
             edition.Settings("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new object[] { "901", "H8_SNM", "H8_SNM" });
             edition.Settings("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new object[] { "901", "M_ID", "int" });
-            var phone = SerialEdition.Menu();
-            // Main_Frm.Open_Function("UpLoad_Center"): MainActivity.GoTo_Bill_UpLoad_Center answers false, so Is_OpenSN picks the SN centre.
-            var screen = SerialEdition.Open(phone, m => m.Open_Function("UpLoad_Center", ""), "Bill_SN_UpLoad_Center_Activity");
-            Assert.Contains("== XH_Bill_SN.Bill_SN_UpLoad_Center_Activity", screen);
-            Assert.Contains("#Bill_Center_EditText_State EditText \"未识别\"", screen);
-            Assert.Contains("#Bill_Center_EditText_BillType EditText \"全部\"", screen);
-            // The list is read with FunctionSet.Sqlite_ExecuteFill, which refuses on a phone that is not one of the
-            // listed handheld models (Global_Variables.AndroidPDA_Name); the check stays in force.
-            screen = phone.Do("tap 查询");
-            Assert.Contains("不具備處理資料的能力.", screen);
-            Assert.Contains("User_ListView (0 rows)", screen);
-        }
-
-        [Fact]
-        public void Upload_centres_serial_upload_writes_the_bill_its_lines_and_its_serials_to_the_server()
-        {
-            using var edition = new SerialEdition();
             // The bill's serial settings (UpLoad_SN): outbound flag and SN_Type (2: serials by line), and where its serials are kept.
             edition.Settings("BillMessage", "Bill_Name,Is_Out,SN_Type", new object[] { "H8入库", "", "2" });
             edition.Settings("SN_Message", "Bill_XMLID,SN_TableName,SN_TableName_CE,Sn_SerialNumberColumn,SN_SelectSql,SN_SNColumn,MID_Column,QtyColumn,GoodIDColumn,KeyColumn",
@@ -247,15 +232,15 @@ namespace AndroidSystem.Tests
             // The bill on the phone: header, one line, two serials.
             BehindTheCheck.Local("DB_INFO.db",
                 "DROP TABLE IF EXISTS H8_SNM", "DROP TABLE IF EXISTS H8_SND", "DROP TABLE IF EXISTS H8_SNS",
-                "CREATE TABLE H8_SNM (M_ID int, BillNo nvarchar(20), billdate datetime, SAVE_TIME nvarchar(20))",
+                "CREATE TABLE H8_SNM (M_ID int, BillNo nvarchar(20), billdate datetime, SAVE_TIME nvarchar(20), BillState nvarchar(10), NullUpload nvarchar(10))",
                 "CREATE TABLE H8_SND (M_ID int, D_ID int, MaterialID nvarchar(20), Qty int)",
                 "CREATE TABLE H8_SNS (billid int, billdate datetime, billflowid int, MaterialID nvarchar(20), storeid nvarchar(10), sncode nvarchar(30), ioflag int)",
-                "INSERT INTO H8_SNM VALUES (5, 'SN-005', '2026-12-01 00:00:00', '')",
+                "INSERT INTO H8_SNM VALUES (5, 'SN-005', '2026-12-01 00:00:00', '', '', '')",
                 "INSERT INTO H8_SND VALUES (5, 1, 'G1', 2)",
                 "INSERT INTO H8_SNS VALUES (5, '2026-12-01 00:00:00', 0, 'G1', 'S1', 'SN-A1', 1)",
                 "INSERT INTO H8_SNS VALUES (5, '2026-12-01 00:00:00', 0, 'G1', 'S1', 'SN-A2', 1)");
             Server("DROP TABLE IF EXISTS H8_SNM_S", "DROP TABLE IF EXISTS H8_SND_S", "DROP TABLE IF EXISTS H8_SN_billflow",
-                "CREATE TABLE H8_SNM_S (M_ID integer primary key autoincrement, BillNo nvarchar(20), billdate datetime)",
+                "CREATE TABLE H8_SNM_S (M_ID integer primary key autoincrement, BillNo nvarchar(20), billdate datetime, BillState nvarchar(10), NullUpload nvarchar(10))",
                 "CREATE TABLE H8_SND_S (D_ID integer primary key autoincrement, M_ID int, MaterialID nvarchar(20), Qty int)",
                 "CREATE TABLE H8_SN_billflow (billid int, billdate datetime, billflowid int, MaterialID nvarchar(20), storeid nvarchar(10), sncode nvarchar(30), ioflag int)",
                 "CREATE TABLE IF NOT EXISTS t_sys_log (oper_date datetime, user_id nvarchar(20), computer_name nvarchar(50), module_name nvarchar(50), description nvarchar(200), memo nvarchar(20))");
@@ -263,16 +248,24 @@ namespace AndroidSystem.Tests
             try
             {
                 Host.Reachable = (host, port) => true;
-                var phone = new Phone();
-                phone.Start(typeof(XH_Bill_SN.Bill_SN_UpLoad_Center_Activity), new Bundle());
-                var centre = (XH_Bill_SN.Bill_SN_UpLoad_Center_Activity)Host.Current;
-                // As the centre's upload (UpLoadBills) calls it for a listed bill of scheme 901: the server tables are the
-                // scheme's Bill_Cls_Des, the phone's its Table_Name, the bill's key its Barcode_Column.
-                var result = centre.UpLoad_SN(null, centre, "901", "H8入库", "RK", "string", "", "H8_SNM_S", "H8_SND_S", "H8_SNM", "H8_SND",
-                    "5", "M_ID", "int", "M_ID", "D_ID", "", "M_ID,SAVE_TIME/*", "D_ID/*", true, true, false, "billdate", false);
-                Assert.Equal(2, result.Count);
+                var phone = SerialEdition.Menu();
+                // Main_Frm.Open_Function("UpLoad_Center"): MainActivity.GoTo_Bill_UpLoad_Center answers false, so Is_OpenSN picks the SN centre.
+                var screen = SerialEdition.Open(phone, m => m.Open_Function("UpLoad_Center", ""), "Bill_SN_UpLoad_Center_Activity");
+                Assert.Contains("== XH_Bill_SN.Bill_SN_UpLoad_Center_Activity", screen);
+                Assert.Contains("#Bill_Center_EditText_State EditText \"未识别\"", screen);
+                using (BehindTheCheck.OnHandheld())
+                {
+                    // 查询 lists the phone's bills of each scheme type (FunctionSet.Sqlite_ExecuteFill, behind the handheld-model check).
+                    screen = phone.Do("tap 查询");
+                    Assert.Contains("row 0: 1 | [ ] w | [单号:SN-005]", screen);
+                    // Tick the bill, 上传, confirm: the upload thread runs the SN centre's UpLoad_SN for it.
+                    Assert.Contains("row 0: 1 | [x] w", phone.Do("tap w"));
+                    Assert.Contains("\"确认上传单据吗？\"", phone.Do("tap 上传"));
+                    phone.Do("tap 确定");
+                    Assert.Contains("成功重传单据：1张单据", TestPhone.WaitFor(phone, "成功重传单据"));
+                }
+                // Header, line and both serials on the server in one transaction; the server's id back in the phone's SAVE_TIME.
                 var id = Server("SELECT M_ID FROM H8_SNM_S WHERE BillNo = 'SN-005'");
-                Assert.Equal(id.ToString(), result[0]);
                 Assert.Equal(id, Server("SELECT M_ID FROM H8_SND_S WHERE MaterialID = 'G1' AND Qty = 2"));
                 Assert.Equal(id.ToString(), LocalScalar("SELECT SAVE_TIME FROM H8_SNM WHERE M_ID = 5"));
                 Assert.Equal("SN-A1,SN-A2", Server("SELECT group_concat(sncode) FROM (SELECT sncode FROM H8_SN_billflow WHERE billid = " + id + " ORDER BY sncode)"));
@@ -297,8 +290,15 @@ namespace AndroidSystem.Tests
             Assert.True(XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd(null, "验收单", false, "G1", "S1", "SN-9", null, null));
             Assert.True(XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd(null, "销售出库", true, "G1", "S1", "SN-1", null, null));
             Assert.False(XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd(null, "销售出库", true, "G1", "S2", "SN-1", null, null));
-            // A range is checked with ExecuteFill, whose local read refuses on this phone's model (AndroidPDA_Name): no answer.
+            // A typed range is checked with ExecuteFill, whose local read serves only listed handheld models
+            // (Global_Variables.AndroidPDA_Name): on the stand-in phone's own model it refuses, and there is no answer.
             Assert.Null(XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd_List(null, "验收单", false, "G1", "S1", "'SN-1','SN-9'", null, null));
+            using (BehindTheCheck.OnHandheld())
+            {
+                // Inbound: the serials the goods item already has drop out; outbound: the serials in that store remain.
+                Assert.Equal(new[] { "SN-9" }, XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd_List(null, "验收单", false, "G1", "S1", "'SN-1','SN-9'", null, null));
+                Assert.Equal(new[] { "SN-1" }, XH_Bill_SN.SN_ChangeClass.Get_GoodsSN_IsAdd_List(null, "销售出库", true, "G1", "S1", "'SN-1','SN-9'", null, null));
+            }
         }
 
         [Fact]
