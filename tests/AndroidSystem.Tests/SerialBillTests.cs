@@ -94,7 +94,7 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Serial_check_opens_from_the_menu_and_stops_where_the_bill_settings_are_not_loaded()
+        public void Serial_check_opens_from_the_menu_and_stops_at_the_hidden_bill_settings_table()
         {
             using var edition = new SerialEdition();
             var phone = SerialEdition.Menu();
