@@ -124,17 +124,31 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Bill_search_gets_the_serial_bills_extras_and_stops_at_its_settings_tables()
+        public void Bill_search_gets_the_serial_bills_extras_and_its_query_on_the_phone_stops_at_the_access_style_dates()
         {
             using var edition = new SerialEdition();
+            // The bill's search settings (004 BillSelect_Activity): header/line SQL rows and its search fields (date: billdate).
+            edition.Settings("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new object[] { "7", "H8_SNM_S", "", "", "单号/BillNo/200/String/-1/1" });
+            edition.Settings("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new object[] { "7", "H8_SND_S", "Qty", "D_ID" });
+            edition.Settings("XH_BillStyle_Column", "系统编码,控件类型,关联数据库字段名,是否发货]可以修改的字段,所在列字段中文名,所在Table,关联数据库字段类型", new object[] { "7", "主表", "billdate", "false", "日期", "0", "DateTime" });
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS H8_SNM7", "CREATE TABLE H8_SNM7 (M_ID int, BillNo nvarchar(20), billdate datetime)",
+                "INSERT INTO H8_SNM7 VALUES (7, 'SN-007', '" + System.DateTime.Today.ToString("yyyy-MM-dd") + " 00:00:00')");
             // The extras the SN bill's 查询 button puts (Bill_SN_Activity.OnSelectBillClick).
             var phone = new Phone();
-            phone.Start(typeof(XH_Bill_SN.BillSelect_SN_Activity), SerialEdition.Extras("BillName", "SN销售单", "Bill_XMLID", "7",
-                "M_TableName_CE", "JY_SNM", "D_TableName_CE", "JY_SND", "M_ID_ColumnName", "M_ID", "D_M_ID_ColumnName", "M_ID", "D_GoodsID_ColumnName", "MaterialID"));
-            var screen = TestPhone.WaitFor(phone, "单据SQL资料初始化失败");
-            Assert.Contains("#BillSelect_title_TextView TextView \"单据:SN销售单查询(PDA)\"", screen);
-            // XH_BillStyle_Master / _Slave (the bill's search SQL rows) are not among the loaded settings.
-            Assert.Contains("== dialog \"单据SQL资料初始化失败\"", screen);
+            phone.Start(typeof(XH_Bill_SN.BillSelect_SN_Activity), SerialEdition.Extras("BillName", "SN销售单", "Bill_XMLID", "7", "Bill_TypeColumnName", "", "Bill_TypeID", "",
+                "M_TableName_CE", "H8_SNM7", "D_TableName_CE", "JY_SND", "M_ID_ColumnName", "M_ID", "D_M_ID_ColumnName", "M_ID", "M_BillNo_ColumnName", "BillNo", "D_GoodsID_ColumnName", "MaterialID"));
+            Assert.Contains("#BillSelect_title_TextView TextView \"单据:SN销售单查询(PDA)\"", phone.Screen());
+            Assert.Contains("RadioButton \"PDA\" [checked]", phone.Screen());
+            using (BehindTheCheck.OnHandheld())
+            {
+                // 查询 (PDA): the phone's store gets "CDate(billdate)>=#yyyy/MM/dd#", Access date syntax that SQLite
+                // rejects: no bills, and the app's "no data" toast.
+                var screen = phone.Do("tap 查询");
+                if (!screen.Contains("数据获取失败")) screen = TestPhone.WaitFor(phone, "数据获取失败");
+                Assert.Contains("toast: \"数据获取失败:无数据\"", screen);
+                Assert.DoesNotContain("SN-007", screen);
+                Assert.DoesNotContain("不具備處理資料的能力", screen);
+            }
         }
 
         [Fact]
