@@ -102,6 +102,7 @@ namespace AndroidSystem.Tests
             Assert.Contains("== AndroidSystem.Type_SN.Bill_SN_Check_Activity", screen);
             Assert.Contains("\"业务验单[SN销售单]\"", screen);
             Assert.Contains("#android:Title TextView \"验单\"", screen);
+            // LoadBillData (.12.cs:35) reads the bill settings table that the SN bill names by hidden #0: the app's error dialog.
             Assert.Contains("== dialog \"Splash_Message4\"", TestPhone.WaitFor(phone, "Splash_Message4"));
         }
 
