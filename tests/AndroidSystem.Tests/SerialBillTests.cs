@@ -156,15 +156,20 @@ namespace AndroidSystem.Tests
         public void Bill_lines_list_the_bills_lines_and_a_line_tap_stops_at_the_hidden_serial_settings()
         {
             using var edition = new SerialEdition();
-            Server("DROP TABLE IF EXISTS H8_SND_S", "CREATE TABLE H8_SND_S (D_ID integer primary key autoincrement, M_ID int, MaterialID nvarchar(20), Qty int)",
-                "INSERT INTO H8_SND_S (M_ID, MaterialID, Qty) VALUES (5, 'G7', 3)", "INSERT INTO H8_SND_S (M_ID, MaterialID, Qty) VALUES (6, 'G8', 1)");
-            // The extras BillSelect_SN_Activity.Goto_Goods_Deatil puts for the picked bill (server search: PDA box off).
-            var extras = SerialEdition.Extras("BillName", "SN销售单", "M_Main_ID", "5", "M_OrderNumber", "SN-005", "D_TableName", "H8_SND_S", "D_M_ID_ColumnName", "M_ID",
-                "M_ID_ColumnType", "int", "D_OnLine_SelectSql", "H8_SND_S", "D_ShowColumnList", "商品/MaterialID/200/String/-1/1|数量/Qty/100/Int/0/1", "D_GoodsID_ColumnName", "MaterialID");
-            extras.PutBoolean("Select_IsPDA", false);
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS H8_SND7", "CREATE TABLE H8_SND7 (D_ID int, M_ID int, MaterialID nvarchar(20), Qty int)",
+                "INSERT INTO H8_SND7 VALUES (1, 5, 'G7', 3)", "INSERT INTO H8_SND7 VALUES (2, 6, 'G8', 1)");
+            // The extras BillSelect_SN_Activity.Goto_Goods_Deatil puts for the picked bill (PDA search, the search's default).
+            var extras = SerialEdition.Extras("BillName", "SN销售单", "M_Main_ID", "5", "M_OrderNumber", "SN-005", "D_TableName_CE", "H8_SND7", "D_M_ID_ColumnName", "M_ID",
+                "M_ID_ColumnType", "int", "D_ShowColumnList", "商品/MaterialID/200/String/-1/1|数量/Qty/100/Int/0/1", "D_GoodsID_ColumnName", "MaterialID");
+            extras.PutBoolean("Select_IsPDA", true);
             var phone = new Phone();
-            phone.Start(typeof(XH_Bill_SN.BillSelect_Goods_SN_Activity), extras);
-            var screen = phone.Screen();
+            string screen;
+            using (BehindTheCheck.OnHandheld())
+            {
+                // The lines are read from the phone's store (Sqlite_ExecuteFill, behind the handheld-model check).
+                phone.Start(typeof(XH_Bill_SN.BillSelect_Goods_SN_Activity), extras);
+                screen = phone.Screen();
+            }
             Assert.Contains("\"商品明细-单号:SN-005\"", screen);
             Assert.Contains("#BillGoods_ListView ListView (1 rows)", screen);
             Assert.Contains("G7", screen);
