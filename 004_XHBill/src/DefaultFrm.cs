@@ -1246,27 +1246,27 @@ namespace XH_Bill
                             sqlStr = " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                             "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                             "'" + SqlValue(CommonVariable.OpenID) + "',";
-                            sqlStr = sqlStr + "'CBox_Supplier','" + SqlValue(supplier.Text) + "','" + SqlValue(supplier.Tag) + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'CBox_Supplier','" + SqlValue(supplier.Text) + "','" + SqlValue(supplier.Tag) + "'); " + System.Environment.NewLine;
 
                             sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                              "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                              "'" + SqlValue(CommonVariable.OpenID) + "',";
-                            sqlStr = sqlStr + "'CBox_Client','" + SqlValue(client.Text) + "','" + SqlValue(client.Tag) + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'CBox_Client','" + SqlValue(client.Text) + "','" + SqlValue(client.Tag) + "'); " + System.Environment.NewLine;
 
                             sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                             "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                             "'" + SqlValue(CommonVariable.OpenID) + "',";
-                            sqlStr = sqlStr + "'CBox_Employee','" + SqlValue(salesman.Text) + "','" + SqlValue(salesman.Tag) + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'CBox_Employee','" + SqlValue(salesman.Text) + "','" + SqlValue(salesman.Tag) + "'); " + System.Environment.NewLine;
 
                             sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                             "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                             "'" + SqlValue(CommonVariable.OpenID) + "',";
-                            sqlStr = sqlStr + "'CBox_Store','" + SqlValue(store.Text) + "','" + SqlValue(store.Tag) + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'CBox_Store','" + SqlValue(store.Text) + "','" + SqlValue(store.Tag) + "'); " + System.Environment.NewLine;
 
                             sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                             "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                             "'" + SqlValue(CommonVariable.OpenID) + "',";
-                            sqlStr = sqlStr + "'CBox_Cursor','" + SqlValue(cursor.Text) + "','" + SqlValue(cursor.Tag) + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'CBox_Cursor','" + SqlValue(cursor.Text) + "','" + SqlValue(cursor.Tag) + "'); " + System.Environment.NewLine;
 
                             sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                             "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
@@ -1274,54 +1274,54 @@ namespace XH_Bill
                             // For plain-value settings the value is written to both the value and
                             // the text columns. The load code reads value into Text and text into
                             // Tag.
-                            sqlStr = sqlStr + "'CBox_ESize','" + SqlValue(ESize.Text) + "','" + SqlValue(ESize.Text) + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'CBox_ESize','" + SqlValue(ESize.Text) + "','" + SqlValue(ESize.Text) + "'); " + System.Environment.NewLine;
 
                             sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                             "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                             "'" + SqlValue(CommonVariable.OpenID) + "',";
-                            sqlStr = sqlStr + "'CBox_autoscan','" + (autoscan.Checked ? "true" : "false") + "','" + (autoscan.Checked ? "true" : "false") + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'CBox_autoscan','" + (autoscan.Checked ? "true" : "false") + "','" + (autoscan.Checked ? "true" : "false") + "'); " + System.Environment.NewLine;
 
                             sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                             "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                             "'" + SqlValue(CommonVariable.OpenID) + "',";
-                            sqlStr = sqlStr + "'CBox_Rock','" + (CBox_Wifi.Checked ? "true" : "false") + "','" + (CBox_Wifi.Checked ? "true" : "false") + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'CBox_Rock','" + (CBox_Wifi.Checked ? "true" : "false") + "','" + (CBox_Wifi.Checked ? "true" : "false") + "'); " + System.Environment.NewLine;
 
 
                             sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                             "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                             "'" + SqlValue(CommonVariable.OpenID) + "',";
-                            sqlStr = sqlStr + "'CBox_New','" + (CBox_New.Checked ? "true" : "false") + "','" + (CBox_New.Checked ? "true" : "false") + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'CBox_New','" + (CBox_New.Checked ? "true" : "false") + "','" + (CBox_New.Checked ? "true" : "false") + "'); " + System.Environment.NewLine;
 
                             sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                             "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                             "'" + SqlValue(CommonVariable.OpenID) + "',";
-                            sqlStr = sqlStr + "'CBox_Change','" + (CBox_Change.Checked ? "true" : "false") + "','" + (CBox_Change.Checked ? "true" : "false") + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'CBox_Change','" + (CBox_Change.Checked ? "true" : "false") + "','" + (CBox_Change.Checked ? "true" : "false") + "'); " + System.Environment.NewLine;
 
                             sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                               "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                               "'" + SqlValue(CommonVariable.OpenID) + "',";
-                            sqlStr = sqlStr + "'CBox_Check','" + (CBox_Check.Checked ? "true" : "false") + "','" + (CBox_Check.Checked ? "true" : "false") + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'CBox_Check','" + (CBox_Check.Checked ? "true" : "false") + "','" + (CBox_Check.Checked ? "true" : "false") + "'); " + System.Environment.NewLine;
 
                             sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," + 
                               "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                               "'" + SqlValue(CommonVariable.OpenID) + "',";
-                            sqlStr = sqlStr + "'CBox_ChBox_AutoBIll','" + (ChBox_AutoBIll.Checked ? "true" : "false") + "','" + (ChBox_AutoBIll.Checked ? "true" : "false") + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'CBox_ChBox_AutoBIll','" + (ChBox_AutoBIll.Checked ? "true" : "false") + "','" + (ChBox_AutoBIll.Checked ? "true" : "false") + "'); " + System.Environment.NewLine;
 
                             sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                              "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                              "'" + SqlValue(CommonVariable.OpenID) + "',";
-                            sqlStr = sqlStr + "'Edit_AutoBIll','" + SqlValue(Edit_AutoBIll.Text) + "','" + SqlValue(Edit_AutoBIll.Text) + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'Edit_AutoBIll','" + SqlValue(Edit_AutoBIll.Text) + "','" + SqlValue(Edit_AutoBIll.Text) + "'); " + System.Environment.NewLine;
 
                             sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                              "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                               "'" + SqlValue(CommonVariable.OpenID) + "',";
-                            sqlStr = sqlStr + "'CBox_SalesRecord','" + SqlValue(CBox_SalesRecord.Text) + "','" + SqlValue(CBox_SalesRecord.Text) + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'CBox_SalesRecord','" + SqlValue(CBox_SalesRecord.Text) + "','" + SqlValue(CBox_SalesRecord.Text) + "'); " + System.Environment.NewLine;
 
 
                             sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                              "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                              "'" + SqlValue(CommonVariable.OpenID) + "',";
-                            sqlStr = sqlStr + "'DataGrid_Type','" + SqlValue(Edit_DataGridType.Text) + "','" + SqlValue(Edit_DataGridType.Text) + "') " + System.Environment.NewLine;
+                            sqlStr = sqlStr + "'DataGrid_Type','" + SqlValue(Edit_DataGridType.Text) + "','" + SqlValue(Edit_DataGridType.Text) + "'); " + System.Environment.NewLine;
 
                             #region 动态输入控件扩展
                             try
@@ -1345,7 +1345,7 @@ namespace XH_Bill
                                         sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                                         "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                                         "'" + SqlValue(CommonVariable.OpenID) + "',";
-                                        sqlStr = sqlStr + "'" + SqlValue(DBtext) + "'," + "'" + tempstr + "','" + tempstr + "') " + System.Environment.NewLine;
+                                        sqlStr = sqlStr + "'" + SqlValue(DBtext) + "'," + "'" + tempstr + "','" + tempstr + "'); " + System.Environment.NewLine;
 
                                     }
                                     else
@@ -1355,7 +1355,7 @@ namespace XH_Bill
                                         sqlStr = sqlStr + " INSERT INTO  default_data (ip,database,opid,key,value,text ) VALUES ('" + SqlValue(Struct_SqlMessage.Sql_IP) + "'," +
                                         "'" + SqlValue(Struct_SqlMessage.Sql_DataBase) + "'" + "," +
                                         "'" + SqlValue(CommonVariable.OpenID) + "',";
-                                        sqlStr = sqlStr + "'" + SqlValue(DBtext) + "'," + "'" + SqlValue(tempstr) + "','" + SqlValue(((EditText)vControlLists[i]).Text) + "') " + System.Environment.NewLine;
+                                        sqlStr = sqlStr + "'" + SqlValue(DBtext) + "'," + "'" + SqlValue(tempstr) + "','" + SqlValue(((EditText)vControlLists[i]).Text) + "'); " + System.Environment.NewLine;
                                     }
 
 

@@ -64,5 +64,27 @@ namespace AndroidSystem.Tests
             }
             finally { ds.Tables.Remove(list); }
         }
+    
+    }
+
+    public class H6SettingsTests
+    {
+        [Fact]
+        public void Defaults_are_saved_per_user_in_default_data_and_the_reread_stops_at_the_model_check()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("XH_MESSAGE.db", "CREATE TABLE IF NOT EXISTS default_data (ip TEXT, database TEXT, opid TEXT, key TEXT, value TEXT, text TEXT)");
+            // Main_Frm.Open_Function "成数比例设置": DefaultFrm with an empty bundle.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.DefaultFrm), new Android.OS.Bundle());
+            // Reading default_data goes through Sqlite_ExecuteFill, which refuses on a model that is not a listed handheld.
+            Assert.Contains("不具備處理資料的能力", phone.Screen());
+            phone.Do("tap 确定");
+            phone.Do("type default_supplier H6供应商");
+            phone.Do("type default_Edit_AutoBIll 9");
+            phone.Do("tap default_btnSave");
+            Assert.Equal("H6供应商", H6.LocalScalar("XH_MESSAGE.db", "SELECT value FROM default_data WHERE key='CBox_Supplier'"));
+            Assert.Equal("9", H6.LocalScalar("XH_MESSAGE.db", "SELECT value FROM default_data WHERE key='Edit_AutoBIll'"));
+        }
     }
 }
