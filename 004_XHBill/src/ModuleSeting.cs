@@ -307,8 +307,8 @@ namespace XH_Bill
 		private void OnClick_New_moduleseting_lv(object sender, AdapterView.ItemClickEventArgs e)
 		{
 			Intent intent = new Intent(this, typeof(UserModule));
-			intent.PutExtra("Login_Empcode", this._tbUser_Module.Rows[e.Position]["Login_Empcode"].ToString());
-			intent.PutExtra("Login_Name", this._tbUser_Module.Rows[e.Position]["Login_Name"].ToString());
+			intent.PutExtra("uid", this._tbUser_Module.Rows[e.Position]["Login_Empcode"].ToString());
+			intent.PutExtra("username", this._tbUser_Module.Rows[e.Position]["Login_Name"].ToString());
 			base.StartActivity(intent);
 		}
 
@@ -370,8 +370,8 @@ namespace XH_Bill
 		{
 			Intent intent = new Intent(this, typeof(ModuleSeting_PDALogin));
 			Bundle bundle = new Bundle();
-			bundle.PutString("Login_Empcode", this._tbUser_Module.Rows[position]["Login_Empcode"].ToString());
-			bundle.PutString("Login_Name", this._tbUser_Module.Rows[position]["Login_Name"].ToString());
+			bundle.PutString("Tag", this._tbUser_Module.Rows[position]["Login_Empcode"].ToString());
+			bundle.PutString("username", this._tbUser_Module.Rows[position]["Login_Name"].ToString());
 			intent.PutExtras(bundle);
 			base.StartActivity(intent);
 		}

@@ -1355,10 +1355,10 @@ namespace XH_Bill
                         {
                             try
                             {
-                                // The ModuleID of the tapped row is passed on under the "uid" key.
+                                // The ModuleID of the tapped row is passed on under the "ID" key, with the user as OpenID (the keys UserModuleBillDetail reads).
                                 Intent intent = new Intent(context, typeof(UserModuleBillDetail));
-                                intent.PutExtra("uid", ((Lv1Adapter)userlistview1.Adapter).dt.Rows[e.Position]["ModuleID"].ToString());
-                                intent.PutExtra("Title", ((Lv1Adapter)userlistview1.Adapter).dt.Rows[e.Position]["ModuleName"].ToString());
+                                intent.PutExtra("ID", ((Lv1Adapter)userlistview1.Adapter).dt.Rows[e.Position]["ModuleID"].ToString());
+                                intent.PutExtra("OpenID", uid);
                                 context.StartActivity(intent);
                             }
                             catch

@@ -24,11 +24,11 @@ namespace XH_Bill
 			RequestedOrientation = Android.Content.PM.ScreenOrientation.Portrait;
 			// Without the XML file, or with an empty first table, every field stays "" and the
 			// labels show only their captions.
-			if (File.Exists(FentaRix.Global_Variables.CommonVariable.CE_FileAddress_Path + "XdsUpdate.xml") == true)
+			if (File.Exists(FentaRix.Global_Variables.CommonVariable.CE_FileAddress_Path + "/XdsUpdate.xml") == true)
 			{
 				// Only the first row is read. A missing column throws here, outside the try block,
 				// and closes the activity with an error.
-				DataTable VerTable = FentaRix.Global_Variables.FunctionSet.ReadXML("Version", "").Tables[0];
+				DataTable VerTable = FentaRix.Global_Variables.FunctionSet.ReadXML("XdsUpdate.xml", "").Tables[0];
 				if (VerTable.Rows.Count > 0)
 				{
 					Version_Old = VerTable.Rows[0]["VersionID"].ToString();

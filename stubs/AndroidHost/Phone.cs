@@ -145,7 +145,9 @@ namespace AndroidHost
                 sb.Append("== ").Append(type.FullName);
                 if (!string.IsNullOrEmpty(activity.Title)) sb.Append(' ').Append(Quote(activity.Title));
                 sb.AppendLine();
-                PrintViews(sb, activity.Window.DecorView, "  ");
+                // Views are laid out here (lists build their rows from their adapters); an app exception thrown while
+                // laying out crashes the app, as on Android.
+                try { PrintViews(sb, activity.Window.DecorView, "  "); } catch (Exception e) { Host.Crashes.Add(e); }
                 if (Host.OptionsMenuOf == activity) sb.Append("== ").AppendLine(MenuLine(BuildMenu(activity)));
             }
             foreach (var d in Host.OpenDialogs)

@@ -86,5 +86,117 @@ namespace AndroidSystem.Tests
             Assert.Equal("H6供应商", H6.LocalScalar("XH_MESSAGE.db", "SELECT value FROM default_data WHERE key='CBox_Supplier'"));
             Assert.Equal("9", H6.LocalScalar("XH_MESSAGE.db", "SELECT value FROM default_data WHERE key='Edit_AutoBIll'"));
         }
+    
+        [Fact]
+        public void Version_info_shows_the_downloaded_version_file()
+        {
+            BehindTheCheck.Ensure();
+            File.WriteAllText(Path.Combine(BehindTheCheck.AppFolder, "XdsUpdate.xml"),
+                "<NewDataSet><Table1><VersionID>1.0.1</VersionID><Version>1.0.9</Version><VersionDate>2026-12-01</VersionDate><FileName>h6.apk</FileName><Remark>H6 remark</Remark></Table1></NewDataSet>");
+            try
+            {
+                // Main_Frm.Open_Function "VersionUp_Scan": IMain.GoTo_VersionMessage answers false, so VersionMessageActivity starts.
+                var phone = new Phone();
+                phone.Start(typeof(XH_Bill.VersionMessageActivity), new Android.OS.Bundle());
+                var screen = phone.Screen();
+                Assert.Contains("当前版本：1.0.1,  最新版本：1.0.9,  更新日期：2026-12-01", screen);
+                Assert.Contains("安装包名：h6.apk", screen);
+            }
+            finally { File.Delete(Path.Combine(BehindTheCheck.AppFolder, "XdsUpdate.xml")); }
+        }
+
+        [Fact]
+        public void Change_login_password_finishes_after_three_wrong_old_passwords()
+        {
+            BehindTheCheck.Ensure();
+            // Main_Frm.Open_Function "ChargeSEdit": ChangeLoginPw without extras. Its title and the old password's SQL are hidden (#23102, #23118).
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.ChangeLoginPw), null);
+            Assert.Contains("#23102", phone.Screen());
+            phone.Do("type changemodulepwd_oldpwd h6-wrong");
+            phone.Do("type changemodulepwd_newpwd1 h6-new");
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.Contains("#23276", phone.Do("tap changemodulepwd_btnsave"));
+                phone.Do("tap 确定");
+            }
+            var last = phone.Do("tap changemodulepwd_btnsave");
+            Assert.Contains("toast: \"#233043#23328\"", last);
+            Assert.True(phone.Ended);
+        }
+
+        [Fact]
+        public void Version_differences_stop_at_the_hidden_configuration_table_name()
+        {
+            BehindTheCheck.Ensure();
+            // Main_Frm.Open_Function "SET_CHECK_DIFF": Diff_Activity with an empty bundle; the bill structure table's name is hidden (#184).
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.Diff_Activity), new Android.OS.Bundle());
+            var screen = TestPhone.WaitFor(phone, "#32896");
+            Assert.Contains("== dialog \"#32896\"", screen);
+            Assert.Contains("DiffFrm_gv_Main", screen);
+        }
+    }
+
+    public class H6PermissionTests
+    {
+        [Fact]
+        public void Module_settings_ask_the_module_password_and_stop_at_the_hidden_user_table()
+        {
+            BehindTheCheck.Ensure();
+            // Main_Frm.Open_Function "ModuleSetup": ModuleSeting with an empty bundle.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.ModuleSeting), new Android.OS.Bundle());
+            var screen = phone.Screen();
+            Assert.Contains("确定进入<权限设置>模块?", screen);
+            // The PDA user table's name is hidden (#80624): the query fails, and the list gets no table to show.
+            Assert.Contains("#80624", screen);
+            Assert.Contains("CRASH: System.NullReferenceException", screen);
+        }
+
+        [Fact]
+        public void User_rights_screens_stop_at_the_hidden_rights_table()
+        {
+            BehindTheCheck.Ensure();
+            // ModuleSeting's list click: UserModule with uid and username.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.UserModule), Extras("uid", "H6E1", "username", "张三"));
+            var screen = phone.Screen();
+            Assert.Contains("设置 - 张三", screen);
+            Assert.Contains("#80756", screen);
+            // UserModule's rights list click: UserModuleBillDetail with the module's ID and the user as OpenID.
+            phone = new Phone();
+            phone.Start(typeof(XH_Bill.UserModuleBillDetail), Extras("ID", "H6M1", "OpenID", "H6E1"));
+            screen = phone.Screen();
+            Assert.Contains("管理[H6E1]权限", screen);
+            Assert.Contains("#80756", screen);
+        }
+
+        [Fact]
+        public void Device_registration_lists_the_user_tag_and_adds_a_typed_device()
+        {
+            BehindTheCheck.Ensure();
+            H6.Server("DROP TABLE IF EXISTS sys_login_purview", "CREATE TABLE sys_login_purview (Tag nvarchar(50), Value nvarchar(50))",
+                "INSERT INTO sys_login_purview VALUES ('H6E1','PAD-OLD'),('H6E2','PAD-OTHER')");
+            // ModuleSeting's long click: ModuleSeting_PDALogin with the user's code as Tag and name as username.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.ModuleSeting_PDALogin), Extras("Tag", "H6E1", "username", "张三"));
+            var screen = phone.Screen();
+            Assert.Contains("用户登录权限 -> 张三设置", screen);
+            Assert.Contains("(1 rows)", screen);
+            Assert.Contains("PAD-OLD", screen);
+            phone.Do("tap 注册页面权限");
+            phone.Do("type CSS_Dialog_EditText_Value PAD-H6");
+            screen = phone.Do("tap CSS_Dialog_Button2");
+            Assert.Contains("PAD-H6", screen);
+            Assert.Contains("(2 rows)", screen);
+        }
+
+        static Android.OS.Bundle Extras(params string[] kv)
+        {
+            var b = new Android.OS.Bundle();
+            for (int i = 0; i < kv.Length; i += 2) b.PutString(kv[i], kv[i + 1]);
+            return b;
+        }
     }
 }
