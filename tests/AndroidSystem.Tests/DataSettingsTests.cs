@@ -199,4 +199,58 @@ namespace AndroidSystem.Tests
             return b;
         }
     }
+
+    public class H6StocktakeTests
+    {
+        [Fact]
+        public void Online_stocktake_stops_at_its_hidden_SQL()
+        {
+            BehindTheCheck.Ensure();
+            // MainActivity.GoTo_OnLine_Inventory starts 001's subclass with the menu's empty bundle.
+            var phone = new Phone();
+            phone.Start(typeof(AndroidSystem.Inventory.OnLine_Inventory_Activity), new Android.OS.Bundle());
+            var screen = phone.Screen();
+            Assert.Contains("== AndroidSystem.Inventory.OnLine_Inventory_Activity \"在线盘点\"", screen);
+            // StrControl.Decrypt(BrushCount_Code.*) is the hidden string table: its SQL is a marker.
+            Assert.Contains("near \"#29158", screen);
+            for (int i = 0; i < 3; i++) phone.Do("tap 确定");
+            // The new stocktake dialog's captions and buttons are hidden too.
+            screen = phone.Do("tap OnLine_Btn_Create");
+            Assert.Contains("#57934", screen);
+            Assert.Contains("#59860", screen);
+        }
+
+        [Fact]
+        public void Offline_stocktake_stops_at_its_hidden_SQL_and_the_model_check()
+        {
+            BehindTheCheck.Ensure();
+            // MainActivity.GoTo_OffLine_Inventory starts 001's subclass with the menu's empty bundle.
+            var phone = new Phone();
+            phone.Start(typeof(AndroidSystem.Inventory.OffLine_Inventory_Activity), new Android.OS.Bundle());
+            var screen = phone.Screen();
+            Assert.Contains("== AndroidSystem.Inventory.OffLine_Inventory_Activity \"离线盘点\"", screen);
+            Assert.Contains("near \"#GlobalString", screen);
+            phone.Do("tap 确定");
+            // Creating a count reads the local bills through Sqlite_ExecuteFill, refused on a model that is not a listed handheld.
+            Assert.Contains("不具備處理資料的能力", phone.Do("tap OffLine_Btn_Create"));
+        }
+    }
+
+    public class H6PriceTagTests
+    {
+        [Fact]
+        public void Price_tag_collection_stops_at_the_model_check_of_its_local_reads()
+        {
+            BehindTheCheck.Ensure();
+            // Main_Frm.Open_Function "FinanceBounsDistribution": CollectPriceTag with an empty bundle.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.CollectPriceTag), new Android.OS.Bundle());
+            Assert.Contains("不具備處理資料的能力", phone.Screen());
+            for (int i = 0; i < 3; i++) phone.Do("tap 确定");
+            phone.Do("type collectpricetag_number 3");
+            phone.Do("type collectpricetag_barcode 6901234567890");
+            // The list of collected rows was never read, so adding a row fails in the app's handler.
+            Assert.Contains("加入当前数据失败!", phone.Do("tap collectpricetag_add"));
+        }
+    }
 }
