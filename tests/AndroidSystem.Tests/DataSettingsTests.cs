@@ -253,4 +253,32 @@ namespace AndroidSystem.Tests
             Assert.Contains("加入当前数据失败!", phone.Do("tap collectpricetag_add"));
         }
     }
+
+    public class H6FtpDownTests
+    {
+        [Fact]
+        public void FTP_download_edits_its_code_and_stops_at_the_hidden_message_table()
+        {
+            BehindTheCheck.Ensure();
+            // Main_Frm.Open_Function "Form_FTP_Down": IMain.GoTo_FTP_Down answers false, so FTP_Down_Activity starts.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.FTP_Down_Activity), new Android.OS.Bundle());
+            var screen = phone.Screen();
+            // Address from the phone's Wi-Fi, port, user and password from the login settings or their defaults; only the code is editable.
+            Assert.Contains("#FTP_Down_Edit_Port EditText \"21\" [disabled]", screen);
+            Assert.Contains("#FTP_Down_Edit_User EditText \"android\" [disabled]", screen);
+            phone.Do("type FTP_Down_Edit_FTP_Code H6CODE");
+            phone.Do("key Back");
+            // The second button keeps the settings (SaveLoginSetValue, which the model check refuses here) and closes the screen.
+            phone.Do("tap CSS_Dialog_Button2");
+            Assert.True(phone.Ended);
+
+            phone = new Phone();
+            phone.Start(typeof(XH_Bill.FTP_Down_Activity), new Android.OS.Bundle());
+            phone.Do("tap FTP_Down_Btn");
+            phone.Do("tap 下载数据");
+            // The request goes to the server's FTP message table, whose name is hidden: the transfer is never reached.
+            Assert.Contains("#AccountFTP_MessageTable_Name", TestPhone.WaitFor(phone, "#AccountFTP_MessageTable_Name"));
+        }
+    }
 }
