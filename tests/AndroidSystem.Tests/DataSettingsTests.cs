@@ -281,4 +281,45 @@ namespace AndroidSystem.Tests
             Assert.Contains("#AccountFTP_MessageTable_Name", TestPhone.WaitFor(phone, "#AccountFTP_MessageTable_Name"));
         }
     }
+
+    public class H6TimedUploadTests
+    {
+        [Fact]
+        public void Timed_upload_is_scheduled_and_a_screen_on_pass_stops_at_the_hidden_bill_configuration_table()
+        {
+            BehindTheCheck.Ensure();
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.VersionMessageActivity), new Android.OS.Bundle());
+            var context = Android.App.Host.Current;
+            bool wasAuto = Global_Variables.CommonVariable.IsAuto_UpdateBill; int wasTime = Global_Variables.CommonVariable.IsAuto_UpdateBill_Time;
+            var wasReachable = Android.App.Host.Reachable;
+            try
+            {
+                // After login Main_Frm reads the defaults "15"/"16" and calls Auto_UpdateBill(context, true).
+                Global_Variables.CommonVariable.IsAuto_UpdateBill = true;
+                Global_Variables.CommonVariable.IsAuto_UpdateBill_Time = 5;
+                XH_Bill.Auto_Bill_Class.Auto_UpdateBill(context, true);
+                var task = XH_Bill.Auto_Bill_Class.Auto_Task;
+                Assert.NotNull(XH_Bill.Auto_Bill_Class.Auto_Timer);
+                Assert.Same(context, task.context);
+                // The screen comes on: the receiver asks for a pass at the next tick.
+                new XH_Bill.AutoBill_broadcastreceiver().OnReceive(context, new Android.Content.Intent("android.intent.action.SCREEN_ON"));
+                Assert.True(XH_Bill.Auto_Bill_Class.IsAuto_Time_Run);
+                // The next 10-second tick, on the timer's thread, with the server reachable.
+                Android.App.Host.Reachable = (host, port) => true;
+                task.Run();
+                Assert.False(XH_Bill.Auto_Bill_Class.IsAuto_Time_Run);
+                Assert.Equal(0, XH_Bill.Auto_Bill_Class.AutoThread_IsRun);
+                // The pass reads the bill types from the configuration table named PC_WHBarCode_ConfigTable, which is hidden.
+                Assert.Contains("Object reference not set", phone.Screen());
+            }
+            finally
+            {
+                Android.App.Host.Reachable = wasReachable;
+                XH_Bill.Auto_Bill_Class.Auto_UpdateBill(context, false);
+                Global_Variables.CommonVariable.IsAuto_UpdateBill = wasAuto; Global_Variables.CommonVariable.IsAuto_UpdateBill_Time = wasTime;
+            }
+            Assert.Null(XH_Bill.Auto_Bill_Class.Auto_Timer);
+        }
+    }
 }
