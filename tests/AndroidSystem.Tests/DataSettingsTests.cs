@@ -322,4 +322,25 @@ namespace AndroidSystem.Tests
             Assert.Null(XH_Bill.Auto_Bill_Class.Auto_Timer);
         }
     }
+
+    public class H6CustomerHookTests
+    {
+        [Fact]
+        public void Customer_hooks_pass_on_to_the_apps_IUser_Change_set_at_the_start()
+        {
+            BehindTheCheck.Ensure();
+            // SystemStart_Activity.OnCreate: User_ChangeClass.Set_I_User_Change(new IUser_Change()), which also makes the ISystem wrapper.
+            Assert.IsType<XH_Bill.XH_ISystemClass>(Global_Variables.ISystemClass);
+            string was = Global_Variables.CommonVariable.CE_CurrentPackage;
+            try
+            {
+                // 001's answer depends on the edition: the PRO package has its own logo, an unknown one the default.
+                Global_Variables.CommonVariable.CE_CurrentPackage = "A5PRO";
+                Assert.Equal(AndroidSystem.Resource.Drawable.icon_pro, XH_Bill.User_ChangeClass.VerionLogoImageID());
+                Global_Variables.CommonVariable.CE_CurrentPackage = "H6-none";
+                Assert.Equal(AndroidSystem.Resource.Drawable.xhlogo_zero, XH_Bill.User_ChangeClass.VerionLogoImageID());
+            }
+            finally { Global_Variables.CommonVariable.CE_CurrentPackage = was; }
+        }
+    }
 }
