@@ -343,4 +343,37 @@ namespace AndroidSystem.Tests
             finally { Global_Variables.CommonVariable.CE_CurrentPackage = was; }
         }
     }
+
+    public class H6RuleTests
+    {
+        [Fact]
+        public void Entry_checks_refuse_bad_values_before_anything_is_stored()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("XH_MESSAGE.db", "CREATE TABLE IF NOT EXISTS default_data (ip TEXT, database TEXT, opid TEXT, key TEXT, value TEXT, text TEXT)");
+            // Defaults: with auto-upload on, an interval under 5 minutes is refused and nothing is written.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.DefaultFrm), new Android.OS.Bundle());
+            phone.Do("tap 确定");
+            phone.Do("tap default_ChBox_AutoBIll");
+            phone.Do("type default_Edit_AutoBIll 3");
+            Assert.Contains("MessageEror_AutoBIllSave", phone.Do("tap default_btnSave"));
+            Assert.Equal(0L, H6.LocalScalar("XH_MESSAGE.db", "SELECT COUNT(*) FROM default_data WHERE key='Edit_AutoBIll' AND value='3'"));
+
+            // Price tags: the quantity is at most 1000.
+            phone = new Phone();
+            phone.Start(typeof(XH_Bill.CollectPriceTag), new Android.OS.Bundle());
+            for (int i = 0; i < 3; i++) phone.Do("tap 确定");
+            phone.Do("type collectpricetag_barcode 6901234567890");
+            phone.Do("type collectpricetag_number 1001");
+            Assert.Contains("采集的数量不能大张", phone.Do("tap collectpricetag_add"));
+
+            // Login password: the new one must differ from the old one.
+            phone = new Phone();
+            phone.Start(typeof(XH_Bill.ChangeLoginPw), null);
+            phone.Do("type changemodulepwd_oldpwd h6-same");
+            phone.Do("type changemodulepwd_newpwd1 h6-same");
+            Assert.Contains("#23248", phone.Do("tap changemodulepwd_btnsave"));
+        }
+    }
 }
