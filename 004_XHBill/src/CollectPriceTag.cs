@@ -251,7 +251,7 @@ namespace XH_Bill
                                 // Deletes by the rowid alias. The row is taken off the DataTable
                                 // first and the adapter after, both at the same position, so they
                                 // stay lined up.
-                                sSelect = "Delete From QRCollectPriceTag_Data Where QRCollectPriceTag_Serial=" + dr["QRCollectPriceTag_Serial"].ToString() + " ";
+                                sSelect = "Delete From QRCollectPriceTag_Data Where rowid=" + dr["QRCollectPriceTag_Serial"].ToString() + " ";
                                 dr = null;
                                 try
                                 {
@@ -704,7 +704,7 @@ namespace XH_Bill
                     }
 
 
-                    using ( SqlConnection connection = new SqlConnection( FunctionSet.ReturnConnect_String( Struct_SqlMessage.Sql_IP, "", "", "", "", false ) ) )
+                    using ( SqlConnection connection = new SqlConnection( FunctionSet.ReturnConnect_String( Struct_SqlMessage.Sql_DataBase, "", "", "", "", false ) ) )
                     {
                         connection.Open();
                         using ( SqlCommand mCommand = new SqlCommand( "Select Count(name) from sysobjects where name='QRCollectPriceTag_Data_Server' ", connection ) )
@@ -1076,7 +1076,7 @@ namespace XH_Bill
 
                 // Reads back the new row's rowid by barcode plus a timestamp at second resolution.
                 // Max picks the latest row if the same barcode was saved twice in the same second.
-                sSelect = "Select Max(QRCollectPriceTag_Serial) From QRCollectPriceTag_Data Where QRCollectPriceTag_Barcode='" + SqlText( collectpricetag_barcode.Text.Trim() ) + "' And QRCollectPriceTag_updateTime='" + updateDateTime.ToString( "yyyy-MM-dd HH:mm:ss" ) + "'";
+                sSelect = "Select Max(rowid) From QRCollectPriceTag_Data Where QRCollectPriceTag_Barcode='" + SqlText( collectpricetag_barcode.Text.Trim() ) + "' And QRCollectPriceTag_updateTime='" + updateDateTime.ToString( "yyyy-MM-dd HH:mm:ss" ) + "'";
                 return FunctionSet.Sqlite_ExecuteScalar( this,  ConnectionType.DataBase, sSelect, true, 60, false, true ).ToString();
             }
             catch ( Exception )

@@ -175,8 +175,9 @@ namespace System.Data.SqlClient
                     Replace(t, i, close, "printf('%*s'," + string.Join(",", Arguments(t, nx, close)) + ",'')", K.Str);
                     continue;
                 }
-                // GETDATE() ("select getdate()" for the server's time at login and in bill saving).
-                if (call && k.IsWord("GETDATE")) { Replace(t, i, Closing(t, nx), "datetime('now','localtime')"); continue; }
+                // GETDATE() ("select getdate()" for the server's time at login and in bill saving); in brackets, as a
+                // column's DEFAULT needs ("QRCollectPriceTag_updateTime Datetime default getdate()" in CollectPriceTag).
+                if (call && k.IsWord("GETDATE")) { Replace(t, i, Closing(t, nx), "(datetime('now','localtime'))"); continue; }
                 // NEWID() (new keys in DataDown and the upload centre).
                 if (call && k.IsWord("NEWID")) { Replace(t, i, Closing(t, nx), "lower(hex(randomblob(4))||'-'||hex(randomblob(2))||'-'||hex(randomblob(2))||'-'||hex(randomblob(2))||'-'||hex(randomblob(6)))"); continue; }
                 // OBJECT_ID('name') ("IF OBJECT_ID('Txs_Diff_Set') IS NULL CREATE TABLE ..." in Diff_Activity, syscolumns lookups).

@@ -23,6 +23,29 @@ namespace AndroidSystem.Tests
             }
         }
 
+        /// <summary>A value read from the SQL Server stand-in's catalog that the app's connection names.</summary>
+        public static object ServerScalar(string sql)
+        {
+            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(System.Data.SqlClient.SqlConnection.DatabaseFolder, new System.Data.SqlClient.SqlConnection(Global_Variables.DataBaseConnection.SqlConn.ConnectionString).Database + ".db"));
+            conn.Open();
+            using var cmd = conn.CreateCommand();
+            cmd.CommandText = sql;
+            return cmd.ExecuteScalar();
+        }
+
+        /// <summary>Within this scope the stand-in phone is a listed handheld, so the app's local store serves it (as
+        /// BehindTheCheck.OnHandheld on main).</summary>
+        public static System.IDisposable OnHandheld()
+        {
+            Android.OS.Build.Model = "PDA-6350";
+            return new Handheld();
+        }
+
+        sealed class Handheld : System.IDisposable
+        {
+            public void Dispose() => Android.OS.Build.Model = "AndroidHost";
+        }
+
         /// <summary>A value read from one of the app's local SQLite files.</summary>
         public static object LocalScalar(string file, string sql)
         {
@@ -70,23 +93,32 @@ namespace AndroidSystem.Tests
     public class H6SettingsTests
     {
         [Fact]
-        public void Defaults_are_saved_per_user_in_default_data_and_the_reread_stops_at_the_model_check()
+        public void Defaults_are_saved_per_user_in_default_data_and_shown_again()
         {
             BehindTheCheck.Ensure();
-            BehindTheCheck.Local("XH_MESSAGE.db", "CREATE TABLE IF NOT EXISTS default_data (ip TEXT, database TEXT, opid TEXT, key TEXT, value TEXT, text TEXT)");
-            // Main_Frm.Open_Function "成数比例设置": DefaultFrm with an empty bundle.
-            var phone = new Phone();
-            phone.Start(typeof(XH_Bill.DefaultFrm), new Android.OS.Bundle());
-            // Reading default_data goes through Sqlite_ExecuteFill, which refuses on a model that is not a listed handheld.
-            Assert.Contains("不具備處理資料的能力", phone.Screen());
-            phone.Do("tap 确定");
-            phone.Do("type default_supplier H6供应商");
-            phone.Do("type default_Edit_AutoBIll 9");
-            phone.Do("tap default_btnSave");
-            Assert.Equal("H6供应商", H6.LocalScalar("XH_MESSAGE.db", "SELECT value FROM default_data WHERE key='CBox_Supplier'"));
-            Assert.Equal("9", H6.LocalScalar("XH_MESSAGE.db", "SELECT value FROM default_data WHERE key='Edit_AutoBIll'"));
+            BehindTheCheck.Local("XH_MESSAGE.db", "CREATE TABLE IF NOT EXISTS default_data (ip TEXT, database TEXT, opid TEXT, key TEXT, value TEXT, text TEXT)",
+                "DELETE FROM default_data");
+            // The login keeps the user's defaults in the configuration DataSet; saving replaces that copy.
+            var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
+            if (!ds.Tables.Contains("default_data")) ds.Tables.Add(new DataTable("default_data"));
+            using (H6.OnHandheld())
+            {
+                // Main_Frm.Open_Function "成数比例设置": DefaultFrm with an empty bundle.
+                var phone = new Phone();
+                phone.Start(typeof(XH_Bill.DefaultFrm), new Android.OS.Bundle());
+                phone.Do("type default_supplier H6供应商");
+                phone.Do("type default_Edit_AutoBIll 9");
+                Assert.Contains("MessageEror_SettingSave", phone.Do("tap default_btnSave"));
+                Assert.Equal("H6供应商", H6.LocalScalar("XH_MESSAGE.db", "SELECT value FROM default_data WHERE key='CBox_Supplier'"));
+                Assert.Equal("9", H6.LocalScalar("XH_MESSAGE.db", "SELECT value FROM default_data WHERE key='Edit_AutoBIll'"));
+                Assert.Equal(1, ds.Tables["default_data"].Select("key='CBox_Supplier'").Length);
+
+                phone = new Phone();
+                phone.Start(typeof(XH_Bill.DefaultFrm), new Android.OS.Bundle());
+                Assert.Contains("#default_Edit_AutoBIll EditText \"9\"", phone.Screen());
+            }
         }
-    
+
         [Fact]
         public void Version_info_shows_the_downloaded_version_file()
         {
@@ -239,18 +271,40 @@ namespace AndroidSystem.Tests
     public class H6PriceTagTests
     {
         [Fact]
-        public void Price_tag_collection_stops_at_the_model_check_of_its_local_reads()
+        public void Price_tags_are_collected_locally_and_uploaded_to_the_server()
         {
             BehindTheCheck.Ensure();
-            // Main_Frm.Open_Function "FinanceBounsDistribution": CollectPriceTag with an empty bundle.
-            var phone = new Phone();
-            phone.Start(typeof(XH_Bill.CollectPriceTag), new Android.OS.Bundle());
-            Assert.Contains("不具備處理資料的能力", phone.Screen());
-            for (int i = 0; i < 3; i++) phone.Do("tap 确定");
-            phone.Do("type collectpricetag_number 3");
-            phone.Do("type collectpricetag_barcode 6901234567890");
-            // The list of collected rows was never read, so adding a row fails in the app's handler.
-            Assert.Contains("加入当前数据失败!", phone.Do("tap collectpricetag_add"));
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS QRCollectPriceTag_Data");
+            bool wasPda = Global_Variables.CommonVariable.System_IsPDA;
+            var wasReachable = Android.App.Host.Reachable;
+            using (H6.OnHandheld())
+            try
+            {
+                // Main_Frm.Open_Function "FinanceBounsDistribution": CollectPriceTag with an empty bundle.
+                var phone = new Phone();
+                phone.Start(typeof(XH_Bill.CollectPriceTag), new Android.OS.Bundle());
+                phone.Do("type collectpricetag_number 3");
+                phone.Do("type collectpricetag_barcode 6901234567890");
+                phone.Do("tap collectpricetag_add");
+                phone.Do("type collectpricetag_barcode 6901234567891");
+                Assert.Contains("(2 rows)", phone.Do("tap collectpricetag_add"));
+                Assert.Equal(6.0, H6.LocalScalar("DB_INFO.db", "SELECT SUM(QRCollectPriceTag_Number) FROM QRCollectPriceTag_Data"));
+                // On a PDA the upload is refused (the PC fetches the data); the login's network mode is not a PDA.
+                Assert.Contains("请到PC端上操作", phone.Do("tap collectpricetag_update"));
+                phone.Do("tap 确定");
+                Global_Variables.CommonVariable.System_IsPDA = false;
+                Android.App.Host.Reachable = (host, port) => true;
+                phone.Do("tap collectpricetag_update");
+                var up = phone.Do("tap 保留");
+                if (!up.Contains("已全部上传到服务器中")) up = TestPhone.WaitFor(phone, "已全部上传到服务器中", 5000);
+                Assert.Contains("已全部上传到服务器中", up);
+                Assert.Equal(2L, H6.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Data_Server WHERE Android_Number='" + Global_Variables.CommonVariable.Android_Number + "'"));
+            }
+            finally
+            {
+                Global_Variables.CommonVariable.System_IsPDA = wasPda;
+                Android.App.Host.Reachable = wasReachable;
+            }
         }
     }
 

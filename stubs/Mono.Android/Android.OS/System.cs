@@ -14,7 +14,10 @@ namespace Android.OS
     /// <summary>The stand-in phone's build values: they name the stand-in, not a real device.</summary>
     public static partial class Build
     {
-        public const string Model = "AndroidHost";
+        /// <summary>The phone's model: the stand-in's own name, which is none of the handheld models that the app's
+        /// local store accepts (Global_Variables.AndroidPDA_Name), so that check refuses on a run. Only a test's own
+        /// call sets it, to begin behind that check.</summary>
+        public static string Model { get; set; } = "AndroidHost";
         public const string Device = "androidhost";
         public static partial class VERSION
         {
