@@ -253,18 +253,23 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Offline_stocktake_stops_at_its_hidden_SQL_and_the_model_check()
+        public void Offline_stocktake_stops_at_its_hidden_SQL_and_offers_no_bill_type()
         {
             BehindTheCheck.Ensure();
-            // MainActivity.GoTo_OffLine_Inventory starts 001's subclass with the menu's empty bundle.
-            var phone = new Phone();
-            phone.Start(typeof(AndroidSystem.Inventory.OffLine_Inventory_Activity), new Android.OS.Bundle());
-            var screen = phone.Screen();
-            Assert.Contains("== AndroidSystem.Inventory.OffLine_Inventory_Activity \"离线盘点\"", screen);
-            Assert.Contains("near \"#GlobalString", screen);
-            phone.Do("tap 确定");
-            // Creating a count reads the local bills through Sqlite_ExecuteFill, refused on a model that is not a listed handheld.
-            Assert.Contains("不具備處理資料的能力", phone.Do("tap OffLine_Btn_Create"));
+            using (H6.OnHandheld())
+            {
+                // MainActivity.GoTo_OffLine_Inventory starts 001's subclass with the menu's empty bundle.
+                var phone = new Phone();
+                phone.Start(typeof(AndroidSystem.Inventory.OffLine_Inventory_Activity), new Android.OS.Bundle());
+                var screen = phone.Screen();
+                Assert.Contains("== AndroidSystem.Inventory.OffLine_Inventory_Activity \"离线盘点\"", screen);
+                Assert.Contains("near \"#GlobalString", screen);
+                phone.Do("tap 确定");
+                // A new count offers the bill types of the configuration's type query, which is not there: an empty choice.
+                screen = phone.Do("tap OffLine_Btn_Create");
+                Assert.Contains("ListView (0 rows)", screen);
+                Assert.Contains("#CSS_Dialog_Button1 Button \"取消\"", screen);
+            }
         }
     }
 
