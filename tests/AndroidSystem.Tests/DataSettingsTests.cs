@@ -9,11 +9,14 @@ namespace AndroidSystem.Tests
     /// <summary>Helpers of the h6 tests (data download, settings, permissions, stocktakes, price tags).</summary>
     static class H6
     {
-        /// <summary>Runs SQL on the SQL Server stand-in's catalog that the app's connection names (a test's rows).</summary>
+        /// <summary>The SQL Server stand-in's file of the catalog that the app's connection names.</summary>
+        static string ServerFile => Path.Combine(System.Data.SqlClient.SqlConnection.DatabaseFolder, new System.Data.SqlClient.SqlConnection(Global_Variables.DataBaseConnection.SqlConn.ConnectionString).Database + ".db");
+
+        /// <summary>Runs SQL on that catalog (a test's rows).</summary>
         public static void Server(params string[] sql)
         {
             Directory.CreateDirectory(System.Data.SqlClient.SqlConnection.DatabaseFolder);
-            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(System.Data.SqlClient.SqlConnection.DatabaseFolder, new System.Data.SqlClient.SqlConnection(Global_Variables.DataBaseConnection.SqlConn.ConnectionString).Database + ".db"));
+            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + ServerFile);
             conn.Open();
             foreach (var s in sql)
             {
@@ -23,10 +26,10 @@ namespace AndroidSystem.Tests
             }
         }
 
-        /// <summary>A value read from the SQL Server stand-in's catalog that the app's connection names.</summary>
+        /// <summary>A value read from that catalog.</summary>
         public static object ServerScalar(string sql)
         {
-            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(System.Data.SqlClient.SqlConnection.DatabaseFolder, new System.Data.SqlClient.SqlConnection(Global_Variables.DataBaseConnection.SqlConn.ConnectionString).Database + ".db"));
+            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + ServerFile);
             conn.Open();
             using var cmd = conn.CreateCommand();
             cmd.CommandText = sql;
