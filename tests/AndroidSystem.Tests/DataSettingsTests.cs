@@ -1,0 +1,452 @@
+using System.Data;
+using System.IO;
+using AndroidHost;
+using FentaRix;
+using Xunit;
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>Helpers of the h6 tests (data download, settings, permissions, stocktakes, price tags).</summary>
+    static class H6
+    {
+        /// <summary>The SQL Server stand-in's file of the catalog that the app's connection names.</summary>
+        static string ServerFile => Path.Combine(System.Data.SqlClient.SqlConnection.DatabaseFolder, new System.Data.SqlClient.SqlConnection(Global_Variables.DataBaseConnection.SqlConn.ConnectionString).Database + ".db");
+
+        /// <summary>Runs SQL on that catalog (a test's rows).</summary>
+        public static void Server(params string[] sql)
+        {
+            Directory.CreateDirectory(System.Data.SqlClient.SqlConnection.DatabaseFolder);
+            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + ServerFile);
+            conn.Open();
+            foreach (var s in sql)
+            {
+                using var cmd = conn.CreateCommand();
+                cmd.CommandText = s;
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>A value read from that catalog.</summary>
+        public static object ServerScalar(string sql)
+        {
+            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + ServerFile);
+            conn.Open();
+            using var cmd = conn.CreateCommand();
+            cmd.CommandText = sql;
+            return cmd.ExecuteScalar();
+        }
+
+        /// <summary>Within this scope the stand-in phone is a listed handheld, so the app's local store serves it (as
+        /// BehindTheCheck.OnHandheld on main).</summary>
+        public static System.IDisposable OnHandheld()
+        {
+            Android.OS.Build.Model = "PDA-6350";
+            return new Handheld();
+        }
+
+        sealed class Handheld : System.IDisposable
+        {
+            public void Dispose() => Android.OS.Build.Model = "AndroidHost";
+        }
+
+        /// <summary>A value read from one of the app's local SQLite files.</summary>
+        public static object LocalScalar(string file, string sql)
+        {
+            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(BehindTheCheck.AppFolder, file));
+            conn.Open();
+            using var cmd = conn.CreateCommand();
+            cmd.CommandText = sql;
+            return cmd.ExecuteScalar();
+        }
+    }
+
+    public class H6DataDownTests
+    {
+        [Fact]
+        public void Data_download_copies_the_configured_server_table_into_the_local_store()
+        {
+            BehindTheCheck.Ensure();
+            H6.Server("DROP TABLE IF EXISTS t_h6_goods", "CREATE TABLE t_h6_goods (goods_id nvarchar(20), goods_name nvarchar(50), price decimal(18,2))",
+                "INSERT INTO t_h6_goods VALUES ('H6-1','Pen',1.5),('H6-2','Ink',2.25)");
+            // The login's configuration lists the tables to download (Table_List).
+            var list = new DataTable("Table_List");
+            foreach (var c in new[] { "TableName", "TableListID", "SelectContent", "ColumnNameList", "CreateIndexList" }) list.Columns.Add(c);
+            list.Rows.Add("H6商品", "t_h6_goods", "", "", "");
+            var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
+            if (ds.Tables.Contains("Table_List")) ds.Tables.Remove("Table_List");
+            ds.Tables.Add(list);
+            try
+            {
+                // Main_Frm.Open_Function "Form_Data_Down": DataDown with an empty bundle.
+                var phone = new Phone();
+                phone.Start(typeof(XH_Bill.DataDown), new Android.OS.Bundle());
+                Assert.Contains("[x]   H6商品", phone.Screen());
+                var screen = phone.Do("tap Down_Btn");
+                if (!screen.Contains("操作完成")) screen = TestPhone.WaitFor(phone, "操作完成");
+                Assert.Contains("toast: \"操作完成\"", screen);
+                Assert.Equal(2L, H6.LocalScalar("LocalData.db", "SELECT COUNT(*) FROM t_h6_goods"));
+                // DateReader_SaveSqlite inserts the columns that TableToCreateTableStr lists, which leaves out text columns.
+                Assert.Equal(3.75, H6.LocalScalar("LocalData.db", "SELECT SUM(price) FROM t_h6_goods"));
+            }
+            finally { ds.Tables.Remove(list); }
+        }
+    
+    }
+
+    public class H6SettingsTests
+    {
+        [Fact]
+        public void Defaults_are_saved_per_user_in_default_data_and_shown_again()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("XH_MESSAGE.db", "CREATE TABLE IF NOT EXISTS default_data (ip TEXT, database TEXT, opid TEXT, key TEXT, value TEXT, text TEXT)",
+                "DELETE FROM default_data");
+            // The login keeps the user's defaults in the configuration DataSet; saving replaces that copy.
+            var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
+            if (!ds.Tables.Contains("default_data")) ds.Tables.Add(new DataTable("default_data"));
+            using (H6.OnHandheld())
+            {
+                // Main_Frm.Open_Function "成数比例设置": DefaultFrm with an empty bundle.
+                var phone = new Phone();
+                phone.Start(typeof(XH_Bill.DefaultFrm), new Android.OS.Bundle());
+                phone.Do("type default_supplier H6供应商");
+                phone.Do("type default_Edit_AutoBIll 9");
+                Assert.Contains("MessageEror_SettingSave", phone.Do("tap default_btnSave"));
+                Assert.Equal("H6供应商", H6.LocalScalar("XH_MESSAGE.db", "SELECT value FROM default_data WHERE key='CBox_Supplier'"));
+                Assert.Equal("9", H6.LocalScalar("XH_MESSAGE.db", "SELECT value FROM default_data WHERE key='Edit_AutoBIll'"));
+                Assert.Equal(1, ds.Tables["default_data"].Select("key='CBox_Supplier'").Length);
+
+                phone = new Phone();
+                phone.Start(typeof(XH_Bill.DefaultFrm), new Android.OS.Bundle());
+                Assert.Contains("#default_Edit_AutoBIll EditText \"9\"", phone.Screen());
+            }
+        }
+
+        [Fact]
+        public void Version_info_shows_the_downloaded_version_file()
+        {
+            BehindTheCheck.Ensure();
+            File.WriteAllText(Path.Combine(BehindTheCheck.AppFolder, "XdsUpdate.xml"),
+                "<NewDataSet><Table1><VersionID>1.0.1</VersionID><Version>1.0.9</Version><VersionDate>2026-12-01</VersionDate><FileName>h6.apk</FileName><Remark>H6 remark</Remark></Table1></NewDataSet>");
+            try
+            {
+                // Main_Frm.Open_Function "VersionUp_Scan": IMain.GoTo_VersionMessage answers false, so VersionMessageActivity starts.
+                var phone = new Phone();
+                phone.Start(typeof(XH_Bill.VersionMessageActivity), new Android.OS.Bundle());
+                var screen = phone.Screen();
+                Assert.Contains("当前版本：1.0.1,  最新版本：1.0.9,  更新日期：2026-12-01", screen);
+                Assert.Contains("安装包名：h6.apk", screen);
+            }
+            finally { File.Delete(Path.Combine(BehindTheCheck.AppFolder, "XdsUpdate.xml")); }
+        }
+
+        [Fact]
+        public void Change_login_password_finishes_after_three_wrong_old_passwords()
+        {
+            BehindTheCheck.Ensure();
+            // Main_Frm.Open_Function "ChargeSEdit": ChangeLoginPw without extras. Its title and the old password's SQL are hidden (#23102, #23118).
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.ChangeLoginPw), null);
+            Assert.Contains("#23102", phone.Screen());
+            phone.Do("type changemodulepwd_oldpwd h6-wrong");
+            phone.Do("type changemodulepwd_newpwd1 h6-new");
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.Contains("#23276", phone.Do("tap changemodulepwd_btnsave"));
+                phone.Do("tap 确定");
+            }
+            var last = phone.Do("tap changemodulepwd_btnsave");
+            Assert.Contains("toast: \"#233043#23328\"", last);
+            Assert.True(phone.Ended);
+        }
+
+        [Fact]
+        public void Version_differences_stop_at_the_hidden_configuration_table_name()
+        {
+            BehindTheCheck.Ensure();
+            // Main_Frm.Open_Function "SET_CHECK_DIFF": Diff_Activity with an empty bundle; the bill structure table's name is hidden (#184).
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.Diff_Activity), new Android.OS.Bundle());
+            var screen = TestPhone.WaitFor(phone, "#32896");
+            Assert.Contains("== dialog \"#32896\"", screen);
+            Assert.Contains("DiffFrm_gv_Main", screen);
+        }
+    }
+
+    public class H6PermissionTests
+    {
+        [Fact]
+        public void Module_settings_ask_the_module_password_and_stop_at_the_hidden_user_table()
+        {
+            BehindTheCheck.Ensure();
+            // Main_Frm.Open_Function "ModuleSetup": ModuleSeting with an empty bundle.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.ModuleSeting), new Android.OS.Bundle());
+            var screen = phone.Screen();
+            Assert.Contains("确定进入<权限设置>模块?", screen);
+            // The PDA user table's name is hidden (#80624): the query fails, and the list gets no table to show.
+            Assert.Contains("#80624", screen);
+            Assert.Contains("CRASH: System.NullReferenceException", screen);
+        }
+
+        [Fact]
+        public void User_rights_screens_stop_at_the_hidden_rights_table()
+        {
+            BehindTheCheck.Ensure();
+            // ModuleSeting's list click: UserModule with uid and username.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.UserModule), Extras("uid", "H6E1", "username", "张三"));
+            var screen = phone.Screen();
+            Assert.Contains("设置 - 张三", screen);
+            Assert.Contains("#80756", screen);
+            // UserModule's rights list click: UserModuleBillDetail with the module's ID and the user as OpenID.
+            phone = new Phone();
+            phone.Start(typeof(XH_Bill.UserModuleBillDetail), Extras("ID", "H6M1", "OpenID", "H6E1"));
+            screen = phone.Screen();
+            Assert.Contains("管理[H6E1]权限", screen);
+            Assert.Contains("#80756", screen);
+        }
+
+        [Fact]
+        public void Device_registration_lists_the_user_tag_and_adds_a_typed_device()
+        {
+            BehindTheCheck.Ensure();
+            H6.Server("DROP TABLE IF EXISTS sys_login_purview", "CREATE TABLE sys_login_purview (Tag nvarchar(50), Value nvarchar(50))",
+                "INSERT INTO sys_login_purview VALUES ('H6E1','PAD-OLD'),('H6E2','PAD-OTHER')");
+            // ModuleSeting's long click: ModuleSeting_PDALogin with the user's code as Tag and name as username.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.ModuleSeting_PDALogin), Extras("Tag", "H6E1", "username", "张三"));
+            var screen = phone.Screen();
+            Assert.Contains("用户登录权限 -> 张三设置", screen);
+            Assert.Contains("(1 rows)", screen);
+            Assert.Contains("PAD-OLD", screen);
+            phone.Do("tap 注册页面权限");
+            phone.Do("type CSS_Dialog_EditText_Value PAD-H6");
+            screen = phone.Do("tap CSS_Dialog_Button2");
+            Assert.Contains("PAD-H6", screen);
+            Assert.Contains("(2 rows)", screen);
+        }
+
+        static Android.OS.Bundle Extras(params string[] kv)
+        {
+            var b = new Android.OS.Bundle();
+            for (int i = 0; i < kv.Length; i += 2) b.PutString(kv[i], kv[i + 1]);
+            return b;
+        }
+    }
+
+    public class H6StocktakeTests
+    {
+        [Fact]
+        public void Online_stocktake_stops_at_its_hidden_SQL()
+        {
+            BehindTheCheck.Ensure();
+            // MainActivity.GoTo_OnLine_Inventory starts 001's subclass with the menu's empty bundle.
+            var phone = new Phone();
+            phone.Start(typeof(AndroidSystem.Inventory.OnLine_Inventory_Activity), new Android.OS.Bundle());
+            var screen = phone.Screen();
+            Assert.Contains("== AndroidSystem.Inventory.OnLine_Inventory_Activity \"在线盘点\"", screen);
+            // StrControl.Decrypt(BrushCount_Code.*) is the hidden string table: its SQL is a marker.
+            Assert.Contains("near \"#29158", screen);
+            for (int i = 0; i < 3; i++) phone.Do("tap 确定");
+            // The new stocktake dialog's captions and buttons are hidden too.
+            screen = phone.Do("tap OnLine_Btn_Create");
+            Assert.Contains("#57934", screen);
+            Assert.Contains("#59860", screen);
+        }
+
+        [Fact]
+        public void Offline_stocktake_stops_at_its_hidden_SQL_and_offers_no_bill_type()
+        {
+            BehindTheCheck.Ensure();
+            using (H6.OnHandheld())
+            {
+                // MainActivity.GoTo_OffLine_Inventory starts 001's subclass with the menu's empty bundle.
+                var phone = new Phone();
+                phone.Start(typeof(AndroidSystem.Inventory.OffLine_Inventory_Activity), new Android.OS.Bundle());
+                var screen = phone.Screen();
+                Assert.Contains("== AndroidSystem.Inventory.OffLine_Inventory_Activity \"离线盘点\"", screen);
+                Assert.Contains("near \"#GlobalString", screen);
+                phone.Do("tap 确定");
+                // A new count offers the bill types of the configuration's type query, which is not there: an empty choice.
+                screen = phone.Do("tap OffLine_Btn_Create");
+                Assert.Contains("ListView (0 rows)", screen);
+                Assert.Contains("#CSS_Dialog_Button1 Button \"取消\"", screen);
+            }
+        }
+    }
+
+    public class H6PriceTagTests
+    {
+        [Fact]
+        public void Price_tags_are_collected_locally_and_uploaded_to_the_server()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS QRCollectPriceTag_Data");
+            bool wasPda = Global_Variables.CommonVariable.System_IsPDA;
+            var wasReachable = Android.App.Host.Reachable;
+            using (H6.OnHandheld())
+            try
+            {
+                // Main_Frm.Open_Function "FinanceBounsDistribution": CollectPriceTag with an empty bundle.
+                var phone = new Phone();
+                phone.Start(typeof(XH_Bill.CollectPriceTag), new Android.OS.Bundle());
+                phone.Do("type collectpricetag_number 3");
+                phone.Do("type collectpricetag_barcode 6901234567890");
+                phone.Do("tap collectpricetag_add");
+                phone.Do("type collectpricetag_barcode 6901234567891");
+                Assert.Contains("(2 rows)", phone.Do("tap collectpricetag_add"));
+                Assert.Equal(6.0, H6.LocalScalar("DB_INFO.db", "SELECT SUM(QRCollectPriceTag_Number) FROM QRCollectPriceTag_Data"));
+                // On a PDA the upload is refused (the PC fetches the data); the login's network mode is not a PDA.
+                Assert.Contains("请到PC端上操作", phone.Do("tap collectpricetag_update"));
+                phone.Do("tap 确定");
+                Global_Variables.CommonVariable.System_IsPDA = false;
+                Android.App.Host.Reachable = (host, port) => true;
+                phone.Do("tap collectpricetag_update");
+                var up = phone.Do("tap 保留");
+                if (!up.Contains("已全部上传到服务器中")) up = TestPhone.WaitFor(phone, "已全部上传到服务器中", 5000);
+                Assert.Contains("已全部上传到服务器中", up);
+                Assert.Equal(2L, H6.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Data_Server WHERE Android_Number='" + Global_Variables.CommonVariable.Android_Number + "'"));
+            }
+            finally
+            {
+                Global_Variables.CommonVariable.System_IsPDA = wasPda;
+                Android.App.Host.Reachable = wasReachable;
+            }
+        }
+    }
+
+    public class H6FtpDownTests
+    {
+        [Fact]
+        public void FTP_download_edits_its_code_and_stops_at_the_hidden_message_table()
+        {
+            BehindTheCheck.Ensure();
+            // Main_Frm.Open_Function "Form_FTP_Down": IMain.GoTo_FTP_Down answers false, so FTP_Down_Activity starts.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.FTP_Down_Activity), new Android.OS.Bundle());
+            var screen = phone.Screen();
+            // Address from the phone's Wi-Fi, port, user and password from the login settings or their defaults; only the code is editable.
+            Assert.Contains("#FTP_Down_Edit_Port EditText \"21\" [disabled]", screen);
+            Assert.Contains("#FTP_Down_Edit_User EditText \"android\" [disabled]", screen);
+            string wasIp = Global_Variables.Struct_SqlMessage.Sql_IP;
+            using (H6.OnHandheld())
+            try
+            {
+                // The login settings are kept per server ("ip/database"), as after a login.
+                Global_Variables.Struct_SqlMessage.Sql_IP = "192.0.2.10";
+                phone.Do("type FTP_Down_Edit_FTP_Code H6CODE");
+                phone.Do("key Back");
+                // The second button keeps the settings (SaveLoginSetValue) and closes the screen.
+                phone.Do("tap CSS_Dialog_Button2");
+                Assert.True(phone.Ended);
+                phone = new Phone();
+                phone.Start(typeof(XH_Bill.FTP_Down_Activity), new Android.OS.Bundle());
+                Assert.Contains("#FTP_Down_Edit_FTP_Code EditText \"H6CODE\"", phone.Screen());
+            }
+            finally { Global_Variables.Struct_SqlMessage.Sql_IP = wasIp; }
+
+            phone = new Phone();
+            phone.Start(typeof(XH_Bill.FTP_Down_Activity), new Android.OS.Bundle());
+            phone.Do("tap FTP_Down_Btn");
+            phone.Do("tap 下载数据");
+            // The request goes to the server's FTP message table, whose name is hidden: the transfer is never reached.
+            Assert.Contains("#AccountFTP_MessageTable_Name", TestPhone.WaitFor(phone, "#AccountFTP_MessageTable_Name"));
+        }
+    }
+
+    public class H6TimedUploadTests
+    {
+        [Fact]
+        public void Timed_upload_is_scheduled_and_a_screen_on_pass_stops_at_the_hidden_bill_configuration_table()
+        {
+            BehindTheCheck.Ensure();
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.VersionMessageActivity), new Android.OS.Bundle());
+            var context = Android.App.Host.Current;
+            bool wasAuto = Global_Variables.CommonVariable.IsAuto_UpdateBill; int wasTime = Global_Variables.CommonVariable.IsAuto_UpdateBill_Time;
+            var wasReachable = Android.App.Host.Reachable;
+            try
+            {
+                // After login Main_Frm reads the defaults "15"/"16" and calls Auto_UpdateBill(context, true).
+                Global_Variables.CommonVariable.IsAuto_UpdateBill = true;
+                Global_Variables.CommonVariable.IsAuto_UpdateBill_Time = 5;
+                XH_Bill.Auto_Bill_Class.Auto_UpdateBill(context, true);
+                var task = XH_Bill.Auto_Bill_Class.Auto_Task;
+                Assert.NotNull(XH_Bill.Auto_Bill_Class.Auto_Timer);
+                Assert.Same(context, task.context);
+                // The screen comes on: the receiver asks for a pass at the next tick.
+                new XH_Bill.AutoBill_broadcastreceiver().OnReceive(context, new Android.Content.Intent("android.intent.action.SCREEN_ON"));
+                Assert.True(XH_Bill.Auto_Bill_Class.IsAuto_Time_Run);
+                // The next 10-second tick, on the timer's thread, with the server reachable.
+                Android.App.Host.Reachable = (host, port) => true;
+                task.Run();
+                Assert.False(XH_Bill.Auto_Bill_Class.IsAuto_Time_Run);
+                Assert.Equal(0, XH_Bill.Auto_Bill_Class.AutoThread_IsRun);
+                // The pass reads the bill types from the configuration table named PC_WHBarCode_ConfigTable, which is hidden.
+                Assert.Contains("Object reference not set", phone.Screen());
+            }
+            finally
+            {
+                Android.App.Host.Reachable = wasReachable;
+                XH_Bill.Auto_Bill_Class.Auto_UpdateBill(context, false);
+                Global_Variables.CommonVariable.IsAuto_UpdateBill = wasAuto; Global_Variables.CommonVariable.IsAuto_UpdateBill_Time = wasTime;
+            }
+            Assert.Null(XH_Bill.Auto_Bill_Class.Auto_Timer);
+        }
+    }
+
+    public class H6CustomerHookTests
+    {
+        [Fact]
+        public void Customer_hooks_pass_on_to_the_apps_IUser_Change_set_at_the_start()
+        {
+            BehindTheCheck.Ensure();
+            // SystemStart_Activity.OnCreate: User_ChangeClass.Set_I_User_Change(new IUser_Change()), which also makes the ISystem wrapper.
+            Assert.IsType<XH_Bill.XH_ISystemClass>(Global_Variables.ISystemClass);
+            string was = Global_Variables.CommonVariable.CE_CurrentPackage;
+            try
+            {
+                // 001's answer depends on the edition: the PRO package has its own logo, an unknown one the default.
+                Global_Variables.CommonVariable.CE_CurrentPackage = "A5PRO";
+                Assert.Equal(AndroidSystem.Resource.Drawable.icon_pro, XH_Bill.User_ChangeClass.VerionLogoImageID());
+                Global_Variables.CommonVariable.CE_CurrentPackage = "H6-none";
+                Assert.Equal(AndroidSystem.Resource.Drawable.xhlogo_zero, XH_Bill.User_ChangeClass.VerionLogoImageID());
+            }
+            finally { Global_Variables.CommonVariable.CE_CurrentPackage = was; }
+        }
+    }
+
+    public class H6RuleTests
+    {
+        [Fact]
+        public void Entry_checks_refuse_bad_values_before_anything_is_stored()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("XH_MESSAGE.db", "CREATE TABLE IF NOT EXISTS default_data (ip TEXT, database TEXT, opid TEXT, key TEXT, value TEXT, text TEXT)");
+            // Defaults: with auto-upload on, an interval under 5 minutes is refused and nothing is written.
+            var phone = new Phone();
+            phone.Start(typeof(XH_Bill.DefaultFrm), new Android.OS.Bundle());
+            phone.Do("tap 确定");
+            phone.Do("tap default_ChBox_AutoBIll");
+            phone.Do("type default_Edit_AutoBIll 3");
+            Assert.Contains("MessageEror_AutoBIllSave", phone.Do("tap default_btnSave"));
+            Assert.Equal(0L, H6.LocalScalar("XH_MESSAGE.db", "SELECT COUNT(*) FROM default_data WHERE key='Edit_AutoBIll' AND value='3'"));
+
+            // Price tags: the quantity is at most 1000.
+            phone = new Phone();
+            phone.Start(typeof(XH_Bill.CollectPriceTag), new Android.OS.Bundle());
+            for (int i = 0; i < 3; i++) phone.Do("tap 确定");
+            phone.Do("type collectpricetag_barcode 6901234567890");
+            phone.Do("type collectpricetag_number 1001");
+            Assert.Contains("采集的数量不能大张", phone.Do("tap collectpricetag_add"));
+
+            // Login password: the new one must differ from the old one.
+            phone = new Phone();
+            phone.Start(typeof(XH_Bill.ChangeLoginPw), null);
+            phone.Do("type changemodulepwd_oldpwd h6-same");
+            phone.Do("type changemodulepwd_newpwd1 h6-same");
+            Assert.Contains("#23248", phone.Do("tap changemodulepwd_btnsave"));
+        }
+    }
+}
