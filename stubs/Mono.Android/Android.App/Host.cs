@@ -135,7 +135,7 @@ namespace Android.App
 
         internal static void StartActivity(Context from, Intent intent, int requestCode)
         {
-            var type = intent.ComponentType ?? throw new ActivityNotFoundException("No Activity found to handle " + (intent.Action ?? "intent") + (intent.Type != null ? " type=" + intent.Type : ""));
+            var type = intent.ComponentType ?? ImplicitActivity(intent) ?? throw new ActivityNotFoundException("No Activity found to handle " + (intent.Action ?? "intent") + (intent.Type != null ? " type=" + intent.Type : ""));
             Looper.MainLooper.Post(() =>
             {
                 var previous = Current;

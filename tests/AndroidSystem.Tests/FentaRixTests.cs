@@ -1,0 +1,144 @@
+using System;
+using System.IO;
+using System.Linq;
+using Android.App;
+using AndroidHost;
+using FentaRix;
+using Xunit;
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>Issue 3: the base library's own screens (003), each started as the main menu starts it (an empty
+    /// bundle, since AndroidSystem.MainActivity's GoTo_* hooks answer false), behind the licence check.</summary>
+    public class H3ScreenTests
+    {
+        static Phone Open(string activity)
+        {
+            BehindTheCheck.Ensure();
+            return TestPhone.Start(activity);
+        }
+
+        static string FilesDir => Path.Combine(Host.DataDir, "files");
+
+        [Fact]
+        public void BlueTooth_pairs_the_printer_and_remembers_it_as_the_last_one()
+        {
+            var phone = Open("FentaRix.BlueToothActivity");
+            Assert.Contains("BT-Printer\\n00:11:22:33:44:55", phone.Screen());
+            Assert.Contains("你确定选择\\nBT-Printer?", phone.Do("pick Bluetooth_Paired_devices 0"));
+            var screen = phone.Do("tap 仍要继续重连");
+            Assert.Contains("Connected to BT-Printer", screen);
+            Assert.Equal("BT-Printer", Global_Variables.CommonVariable.Last_Printer_Name);
+            Assert.NotNull(Global_Variables.CommonVariable.Bluetooth_Print);
+            Assert.Null(Host.Current);
+        }
+
+        [Fact]
+        public void PrintFrm_saves_the_label_printer_socket_then_stops_at_its_absent_sql()
+        {
+            var phone = Open("FentaRix.PrintFrm");
+            // The printer tables' SQL is given as names of .txt files that the project doesn't hold.
+            Assert.Contains("错误提示", phone.Screen());
+            phone.Do("tap 确定");
+            phone.Do("type New_PrintFrm_SocketIP 127.0.0.9");
+            phone.Do("type New_PrintFrm_SocketPort 9100");
+            var screen = phone.Do("tap New_PrintFrm_btnSave");
+            Assert.Equal("127.0.0.9", File.ReadAllText(Path.Combine(FilesDir, "Printer_LabelSocketIp.txt.txt")));
+            Assert.Equal("9100", File.ReadAllText(Path.Combine(FilesDir, "Printer_LabelSocketPort.txt.txt")));
+            Assert.Contains("保存数据错误", screen);
+        }
+
+        [Fact]
+        public void BarCodeRule_save_is_refused_by_the_model_check_of_SaveLoginSetValue()
+        {
+            var phone = Open("FentaRix.BarCodeRuleActivity");
+            phone.Do("type BarCodeRule_Sign_Code 12");
+            var screen = phone.Do("tap BarCodeRule_Sign_BtnSave");
+            Assert.Contains("当前机型功能不支持！", screen);
+            Assert.Equal("", Global_Variables.FunctionSet.ReadLoginSetValue(null, "BarCodeRule_Sign_Code"));
+        }
+
+        [Fact]
+        public void OpenImage_saves_address_phone_and_rotation()
+        {
+            var phone = Open("FentaRix.OpenImage_Activity");
+            phone.Do("type OpenSystem_TextAddress Road 1");
+            phone.Do("type OpenSystem_TextPhone 555-1");
+            Assert.Contains("开启系统保存成功", phone.Do("tap OpenSystem_Btn_Save"));
+            Assert.Equal("Road 1", File.ReadAllText(BehindTheCheck.AppFolder + "/Image_Address.txt"));
+            Assert.Equal("555-1", File.ReadAllText(BehindTheCheck.AppFolder + "/" + Global_Variables.CommonVariable.CE_FileAddress_Name3 + ".txt"));
+        }
+
+        [Fact]
+        public void PaySet_saves_the_WeChat_ids_encoded_and_in_force()
+        {
+            var phone = Open("FentaRix.SystemSetting.PaySet_Activity");
+            phone.Do("type Pay_WX_AppID wxh3");
+            phone.Do("type Pay_WX_MCHID m1");
+            Assert.Contains("设置已保存！", phone.Do("tap Pay_btnSave"));
+            Assert.Equal("wxh3", WxPayConfig.APPID);
+            var stored = File.ReadAllText(Path.Combine(FilesDir, "WX_AppID.txt"));
+            Assert.Equal("wxh3,m1,", Global_Variables.FunctionSet.GetPassWord(stored, 7456));
+        }
+
+        [Fact]
+        public void TrialVersion_save_asks_its_password_and_a_wrong_one_stores_nothing()
+        {
+            var phone = Open("FentaRix.TrialVersion_Activity");
+            Assert.Contains("请输入密码", phone.Do("tap TrialVersion_Btn_Save"));
+            phone.Do("type CSS_Dialog_EditText_Value wrong");
+            Assert.Contains("密码输入不正确", phone.Do("tap 确定"));
+            Assert.False(File.Exists(Global_Variables.CommonVariable.Sdcard_Path + @"\\parameterTwo.ini"));
+        }
+
+        [Fact]
+        public void TrialChangePW_opens_from_the_password_dialog_with_the_password()
+        {
+            var phone = Open("FentaRix.TrialVersion_Activity");
+            phone.Do("tap TrialVersion_Btn_Save");
+            var screen = phone.Do("tap 修改密码");
+            Assert.Contains("TrialChangePW_Activity", screen);
+        }
+
+        [Fact]
+        public void ChangeModulePwd_checks_the_old_password_and_stores_the_new_one()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("XH_MESSAGE.db", "CREATE TABLE IF NOT EXISTS LoginSet (BarID TEXT, SetValue TEXT, BarUpdateFlag TEXT)",
+                "DELETE FROM LoginSet WHERE BarID='SystemSetPWD'", "INSERT INTO LoginSet (BarID, SetValue) VALUES ('SystemSetPWD','h3old')");
+            var phone = TestPhone.Start("FentaRix.ChangeModulePwd");
+            phone.Do("type changemodulepwd_oldpwd nope");
+            phone.Do("type changemodulepwd_newpwd1 h3new");
+            Assert.Contains("原密码错误.", phone.Do("tap changemodulepwd_btnsave"));
+            phone.Do("tap 确定");
+            phone.Do("type changemodulepwd_oldpwd h3old");
+            Assert.Contains("修改成功！", phone.Do("tap changemodulepwd_btnsave"));
+            Assert.Equal("h3new", Global_Variables.FunctionSet.Sqlite_ExecuteScalar(null, ConnectionType.SqliteConnInfo,
+                "SELECT SetValue FROM LoginSet WHERE BarID = 'SystemSetPWD'", false)?.ToString());
+        }
+
+        [Fact]
+        public void GPS_check_in_takes_the_photo_then_needs_its_server_settings()
+        {
+            var phone = Open("FentaRix.GPS_Activity");
+            Assert.Contains("签到必须拍照!", phone.Do("tap GPS_Btn_SaveGps"));
+            phone.Do("tap 确定");
+            phone.Do("tap GPS_ImageView");
+            Assert.True(File.Exists(Global_Variables.CommonVariable.Sdcard_Path + "poto.jpg"));
+            var screen = TestPhone.WaitFor(phone, "通讯连接参数", 5000);
+            if (!screen.Contains("通讯连接参数")) screen = phone.Do("tap GPS_Btn_SaveGps");
+            screen = TestPhone.WaitFor(phone, "通讯连接参数", 5000);
+            Assert.Contains("请检查GPS定位设置的通讯连接参数设置是否正确！", screen);
+        }
+
+        [Fact]
+        public void OrderEdit_list_stops_at_the_hidden_table_name_25020()
+        {
+            var phone = Open("FentaRix.OrderEdit_ListActivity");
+            var screen = phone.Screen();
+            Assert.Contains("单据格式编辑", screen);
+            Assert.Contains("Object reference not set", screen);
+            Assert.Contains("New_OrderEdit_listView1 ListView (0 rows)", screen);
+        }
+    }
+}
