@@ -142,3 +142,60 @@ namespace AndroidSystem.Tests
         }
     }
 }
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>A real FTP server on this machine for one test (Debian's python3-pyftpdlib), in a temporary folder,
+    /// on a free loopback port; it is ended when the test ends.</summary>
+    sealed class H3FtpServer : IDisposable
+    {
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "h3ftp." + Guid.NewGuid().ToString("N"));
+        public readonly int Port;
+        readonly System.Diagnostics.Process process;
+
+        public H3FtpServer(string user, string password)
+        {
+            Directory.CreateDirectory(Root);
+            var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start(); Port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port; l.Stop();
+            var psi = new System.Diagnostics.ProcessStartInfo(File.Exists("/usr/bin/python3") ? "/usr/bin/python3" : "python3", $"-m pyftpdlib -i 127.0.0.1 -p {Port} -w -d {Root} -u {user} -P {password}")
+            { RedirectStandardError = true, RedirectStandardOutput = true };
+            process = System.Diagnostics.Process.Start(psi);
+            process.ErrorDataReceived += (s, e) => { }; process.BeginErrorReadLine(); process.BeginOutputReadLine();
+            for (int i = 0; i < 100; i++)
+            {
+                try { using var c = new System.Net.Sockets.TcpClient("127.0.0.1", Port); return; }
+                catch (System.Net.Sockets.SocketException) { if (process.HasExited) break; System.Threading.Thread.Sleep(100); }
+            }
+            throw new InvalidOperationException("no FTP server: `apt-get install -y python3-pyftpdlib` is needed (exit " + (process.HasExited ? process.ExitCode.ToString() : "-") + ")");
+        }
+
+        public void Dispose()
+        {
+            try { process.Kill(); process.WaitForExit(5000); } catch (InvalidOperationException) { }
+            try { Directory.Delete(Root, true); } catch (IOException) { }
+        }
+    }
+
+    public class H3FtpTests
+    {
+        [Fact]
+        public void Main_menu_error_log_upload_sends_CE_Log_to_the_FTP_server()
+        {
+            BehindTheCheck.Ensure();
+            using var ftp = new H3FtpServer("h3user", "h3pw");
+            Directory.CreateDirectory(Path.Combine(ftp.Root, "上传照片", "Error_Log"));
+            File.WriteAllText(BehindTheCheck.AppFolder + "CE_Log.db", "h3 log bytes");
+            var s = Global_Variables.Struct_ServerFTP;
+            s.FTP_Uri = "127.0.0.1"; s.FTP_Uri_Port = ftp.Port.ToString(); s.FTP_Uri_User = "h3user"; s.FTP_Uri_PW = "h3pw";
+            Global_Variables.Struct_ServerFTP = s;
+            var phone = TestPhone.Start("XH_Login.Main_Frm");
+            Android.OS.Looper.MainLooper.Invoke(() => ((XH_Login.Main_Frm)Host.Current).Open_Function("CheckVersion", ""));
+            Assert.Contains("确定要将系统上传至升级最新服务器吗？", phone.Screen());
+            phone.Do("tap 是");
+            Assert.Contains("手机错误日志上传成功", TestPhone.WaitFor(phone, "上传成功", 10000));
+            var sent = Path.Combine(ftp.Root, "上传照片", "Error_Log", "Android_" + Global_Variables.CommonVariable.Android_Number);
+            Assert.Equal("h3 log bytes", File.ReadAllText(sent));
+        }
+    }
+}
