@@ -199,3 +199,73 @@ namespace AndroidSystem.Tests
         }
     }
 }
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>A local HTTP server for one test (the update server of a try): it serves the given files by path
+    /// on a free loopback port and answers 404 for others.</summary>
+    sealed class H3HttpServer : IDisposable
+    {
+        readonly System.Net.HttpListener listener = new System.Net.HttpListener();
+        public readonly int Port;
+        public readonly System.Collections.Generic.Dictionary<string, byte[]> Files = new System.Collections.Generic.Dictionary<string, byte[]>();
+
+        public H3HttpServer()
+        {
+            var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start(); Port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port; l.Stop();
+            listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
+            listener.Start();
+            new System.Threading.Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        void Serve()
+        {
+            while (listener.IsListening)
+            {
+                System.Net.HttpListenerContext c;
+                try { c = listener.GetContext(); } catch (Exception) { return; }
+                if (Files.TryGetValue(Uri.UnescapeDataString(c.Request.Url.AbsolutePath), out var body))
+                {
+                    c.Response.ContentLength64 = body.Length;
+                    c.Response.OutputStream.Write(body, 0, body.Length);
+                }
+                else c.Response.StatusCode = 404;
+                c.Response.Close();
+            }
+        }
+
+        public void Dispose() { listener.Stop(); listener.Close(); }
+    }
+
+    public class H3VersionUpTests
+    {
+        static byte[] Zip(string name, string content)
+        {
+            var ms = new MemoryStream();
+            using (var z = new System.IO.Compression.ZipArchive(ms, System.IO.Compression.ZipArchiveMode.Create, true))
+            using (var w = new StreamWriter(z.CreateEntry(name).Open())) w.Write(content);
+            return ms.ToArray();
+        }
+
+        [Fact]
+        public void VersionUp_Other_downloads_over_http_unzips_and_asks_to_install_the_apk()
+        {
+            BehindTheCheck.Ensure();
+            using var http = new H3HttpServer();
+            string folder = "/fentarix/common/Temp/127.0.0.1_" + http.Port + "/" + Application.Context.PackageName.Split('.')[0] + "/";
+            http.Files[folder + "VersionInfo.txt"] = System.Text.Encoding.UTF8.GetBytes("h3update.zip\n");
+            http.Files[folder + "h3update.zip"] = Zip("h3app.apk", "apk bytes");
+            var phone = TestPhone.Start("FentaRix.Version_Update.VersionUp_Other");
+            phone.Do("type FTP_Down_Edit_IP 127.0.0.1");
+            phone.Do("type FTP_Down_Edit_Port " + http.Port);
+            Assert.Contains("是否确定更新应用", phone.Do("tap FTP_Down_Btn"));
+            phone.Do("tap 更新");
+            var screen = TestPhone.WaitFor(phone, "新程序未安装完成", 10000);
+            Assert.Contains("新程序未安装完成", screen);
+            string apk = Global_Variables.CommonVariable.Sdcard_Path + "/FentaRix/h3update/h3app.apk";
+            Assert.Equal("apk bytes", File.ReadAllText(apk));
+            Assert.Contains(Host.InstallRequests, p => p != null && Path.GetFullPath(p) == Path.GetFullPath(apk));
+        }
+    }
+}
