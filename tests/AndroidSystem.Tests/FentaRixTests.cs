@@ -267,5 +267,38 @@ namespace AndroidSystem.Tests
             Assert.Equal("apk bytes", File.ReadAllText(apk));
             Assert.Contains(Host.InstallRequests, p => p != null && Path.GetFullPath(p) == Path.GetFullPath(apk));
         }
+            [Fact]
+        public void VersionUp_reads_the_package_rows_and_downloads_them_through_UpdateManager()
+        {
+            BehindTheCheck.Ensure();
+            using var http = new H3HttpServer();
+            string url = "http://127.0.0.1:" + http.Port + "/h3/";
+            http.Files["/h3/h3.apk"] = System.Text.Encoding.UTF8.GetBytes("new apk");
+            http.Files["/h3/h3data.txt"] = System.Text.Encoding.UTF8.GetBytes("new data");
+            string ids = BehindTheCheck.AppFolder + "Text_PublicId.txt";
+            Directory.CreateDirectory(ids);
+            Func<string, int, string> f = Global_Variables.FunctionSet.SetPassWord;
+            File.WriteAllText(ids + "/XH_SQLServer.txt", f(f(f("h3srv?1433?" + f("H3Update", 3) + "?sa?pw", 6), 14), 2149));
+            File.WriteAllText(ids + "/Code_Version.txt", "H3APP");
+            File.WriteAllText(ids + "/OnlyID.txt", "7");
+            using (var c = new System.Data.SqlClient.SqlConnection("Initial Catalog=H3Update"))
+            {
+                c.Open();
+                new System.Data.SqlClient.SqlCommand("DROP TABLE IF EXISTS V_XHSoft_Cur_Version", c).ExecuteNonQuery();
+                new System.Data.SqlClient.SqlCommand("CREATE TABLE V_XHSoft_Cur_Version (V_ID nvarchar(20), V_Code_Version nvarchar(50), V_Only_Now nvarchar(20), V_Isable nvarchar(2), " +
+                    "V_More_Update nvarchar(200), V_Renewal_Date datetime, V_PacketAddress nvarchar(200), V_Partial_Model nvarchar(20), V_Address_Updata nvarchar(100))", c).ExecuteNonQuery();
+                new System.Data.SqlClient.SqlCommand("INSERT INTO V_XHSoft_Cur_Version VALUES ('7','H3APP','7','是','h3 news','2026-01-02 03:04:05','" + url + "h3.apk','APK','h3new.apk')," +
+                    "('7','H3APP','7','是','h3 news','2026-01-02 03:04:05','" + url + "h3data.txt','DATA','')", c).ExecuteNonQuery();
+            }
+            var phone = TestPhone.Start("FentaRix.Version_Update.VersionUp_Activity");
+            Assert.Contains("h3 news", TestPhone.WaitFor(phone, "h3 news", 5000));
+            var screen = phone.Do("tap VersionUp_Btn_UpData");
+            if (screen.Contains("继续")) phone.Do("tap 继续");
+            screen = TestPhone.WaitFor(phone, "需要重新打开", 10000);
+            Assert.Contains("应用文件 都已经升级到最新", screen);
+            Assert.Equal("new data", File.ReadAllText(Path.Combine(BehindTheCheck.AppFolder, "h3data.txt")));
+            Assert.Contains(Host.InstallRequests, p => p != null && Path.GetFileName(p) == "h3new.apk");
+            Assert.Equal("2026-01-02 03:04:05", File.ReadAllText(ids + "/Datatime.txt"));
+        }
     }
 }
