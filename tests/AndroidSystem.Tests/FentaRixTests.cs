@@ -132,6 +132,16 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void PrintFormat_lists_stop_at_the_model_check_of_Sqlite_ExecuteFill()
+        {
+            var phone = Open("FentaRix.PrintFormat");
+            var screen = phone.Screen();
+            Assert.Contains("小票打印格式设置", screen);
+            Assert.Contains("不具備處理資料的能力.", screen);
+            Assert.Contains("User_ListView (0 rows)", screen);
+        }
+
+        [Fact]
         public void OrderEdit_list_stops_at_the_hidden_table_name_25020()
         {
             var phone = Open("FentaRix.OrderEdit_ListActivity");
@@ -299,6 +309,45 @@ namespace AndroidSystem.Tests
             Assert.Equal("new data", File.ReadAllText(Path.Combine(BehindTheCheck.AppFolder, "h3data.txt")));
             Assert.Contains(Host.InstallRequests, p => p != null && Path.GetFileName(p) == "h3new.apk");
             Assert.Equal("2026-01-02 03:04:05", File.ReadAllText(ids + "/Datatime.txt"));
+        }
+    }
+}
+
+namespace AndroidSystem.Tests
+{
+    public class H3PrintTests
+    {
+        static string PrinterFile => Path.Combine(Host.DataDir, "printer", "BT-Printer.bin");
+
+        static long Sent => File.Exists(PrinterFile) ? new FileInfo(PrinterFile).Length : 0;
+
+        /// <summary>A bill printed as the bill screens print it (FunctionSet.Bluetooth_Bill_Print) on the ESC driver
+        /// of the print settings (ESC_Other), with its layout rows in the Print store. The driver reads them with
+        /// Sqlite_ExecuteFill, whose phone-model check refuses this phone ("不具備處理資料的能力"), so nothing is sent.</summary>
+        [Fact]
+        public void Bill_print_reaches_the_ESC_driver_which_stops_at_the_model_check()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("PRINT.db", "DROP TABLE IF EXISTS Print_Set",
+                "CREATE TABLE Print_Set (PrintClassName TEXT, ColumnPosition INT, IsPrint INT, PrintIndex INT, Column_ID TEXT, Column_Name TEXT, " +
+                "Column_Attribute TEXT, Column_Flag TEXT, Column_IsDecimal TEXT, Column_IsCount TEXT, Printer_Char_Count TEXT)",
+                "INSERT INTO Print_Set VALUES ('H3单','0','1','1','BillNo','单号:','BillNo','BillNo','','','0')," +
+                "('H3单','1','1','2','Goods','商品','Goods','GoodsName','','','0')");
+            var phone = TestPhone.Start("FentaRix.BlueToothActivity");
+            phone.Do("pick Bluetooth_Paired_devices 0");
+            Assert.Contains("Connected to BT-Printer", phone.Do("tap 仍要继续重连"));
+            Global_Variables.Struct_Print_Data.PrintType = "ESC_Other";
+            var m = new System.Data.DataTable(); m.Columns.Add("BillNo"); m.Rows.Add("H3-0001");
+            var d = new System.Data.DataTable(); d.Columns.Add("GoodsID"); d.Columns.Add("GoodsName"); d.Rows.Add("G1", "苹果");
+            phone = TestPhone.Start("FentaRix.OpenImage_Activity");
+            var activity = Host.Current;
+            long before = Sent;
+            bool? printed = null;
+            Android.OS.Looper.MainLooper.Invoke(() => printed = Global_Variables.FunctionSet.Bluetooth_Bill_Print(activity, "H3单", "1", m, d, "GoodsID", ""));
+            Assert.False(printed);
+            System.Threading.Thread.Sleep(1500);
+            Assert.True(Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState);
+            Assert.Equal(before, Sent);
         }
     }
 }
