@@ -423,7 +423,8 @@ namespace AndroidHost
             // A list in the top dialog: `pick <row>`.
             if (parts.Length == 1 && int.TryParse(parts[0], out int item))
             {
-                var dialogList = WaitFor(() => TopDialog() is AlertDialog d && d.ListView != null && item < d.ListView.Count ? d.ListView : null);
+                // The dialog's own list, or else the first list in its content (the app's dialogs build their own).
+                var dialogList = WaitFor(() => (TopDialog() is AlertDialog d && d.ListView != null ? d.ListView : FirstList(TopDialog()?.Window.DecorView)) is AdapterView l && item < l.Count ? l : null);
                 if (dialogList == null) return "no list in a dialog with row " + item;
                 Act(() => dialogList.PerformItemClick(item));
                 return null;
@@ -437,6 +438,16 @@ namespace AndroidHost
                 if (list is AbsSpinner) list.SetSelection(row);
                 else list.PerformItemClick(row);
             });
+            return null;
+        }
+
+        static AdapterView FirstList(View view)
+        {
+            if (view == null || view.Visibility == ViewStates.Gone) return null;
+            if (view is AdapterView av) return av;
+            if (view is ViewGroup g)
+                for (int i = 0; i < g.ChildCount; i++)
+                    if (FirstList(g.GetChildAt(i)) is AdapterView found) return found;
             return null;
         }
 

@@ -40,11 +40,14 @@ namespace AndroidSystem.Tests
             // The printer tables' SQL is given as names of .txt files that the project doesn't hold.
             Assert.Contains("错误提示", phone.Screen());
             phone.Do("tap 确定");
+            Assert.Contains("热敏标签机", phone.Do("tap New_PrintFrm_TypeSelect"));
+            phone.Do("pick 1");
             phone.Do("type New_PrintFrm_SocketIP 127.0.0.9");
             phone.Do("type New_PrintFrm_SocketPort 9100");
             var screen = phone.Do("tap New_PrintFrm_btnSave");
             Assert.Equal("127.0.0.9", File.ReadAllText(Path.Combine(FilesDir, "Printer_LabelSocketIp.txt.txt")));
             Assert.Equal("9100", File.ReadAllText(Path.Combine(FilesDir, "Printer_LabelSocketPort.txt.txt")));
+            Assert.Equal("平推标签机", File.ReadAllText(Path.Combine(FilesDir, "Printer_LabelSet.txt.txt"), System.Text.Encoding.GetEncoding("GB2312")));
             Assert.Contains("保存数据错误", screen);
         }
 
@@ -92,12 +95,53 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void TrialChangePW_opens_from_the_password_dialog_with_the_password()
+        public void TrialChangePW_from_the_password_dialog_checks_the_old_password_it_was_handed()
         {
             var phone = Open("FentaRix.TrialVersion_Activity");
             phone.Do("tap TrialVersion_Btn_Save");
-            var screen = phone.Do("tap 修改密码");
-            Assert.Contains("TrialChangePW_Activity", screen);
+            Assert.Contains("TrialChangePW_Activity", phone.Do("tap 修改密码"));
+            phone.Do("type changemodulepwd_oldpwd nope");
+            phone.Do("type changemodulepwd_newpwd1 h3trial");
+            Assert.Contains("原口令错误！", phone.Do("tap changemodulepwd_btnsave"));
+            phone.Do("tap 确定");
+            phone.Do("type changemodulepwd_oldpwd Global");
+            Assert.Contains("修改密码成功", phone.Do("tap changemodulepwd_btnsave"));
+            var stored = File.ReadAllText(Global_Variables.CommonVariable.CE_FileAddress_Path + "\\临时文档/试用账套.txt");
+            Assert.Equal("h3trial", Global_Variables.FunctionSet.GetPassWord(Global_Variables.FunctionSet.GetPassWord(stored, 16), 8524));
+        }
+
+        [Fact]
+        public void GPS_ChangePwd_checks_the_password_the_settings_tab_hands_on()
+        {
+            BehindTheCheck.Ensure();
+            var extras = new Android.OS.Bundle();
+            extras.PutString("PassWord", "h3gps");
+            var phone = new Phone();
+            phone.Start(typeof(GPS_ChangePwd_Activity), extras);
+            phone.Do("type changemodulepwd_oldpwd nope");
+            phone.Do("type changemodulepwd_newpwd1 h3gps2");
+            Assert.Contains("旧密码错误", phone.Do("tap changemodulepwd_btnsave"));
+            phone.Do("tap 确定");
+            phone.Do("type changemodulepwd_oldpwd h3gps");
+            Assert.Contains("保存成功！", phone.Do("tap changemodulepwd_btnsave"));
+            var stored = File.ReadAllText(Global_Variables.CommonVariable.CE_FileAddress_Path + "/XH_GPS_PassWord.txt/XH_GPS_PassWord.txt");
+            Assert.Equal("h3gps2", Global_Variables.FunctionSet.GetPassWord(Global_Variables.FunctionSet.GetPassWord(stored, 987), 167));
+        }
+
+        [Fact]
+        public void MaxImage_shows_the_picture_it_is_handed_and_closes_on_a_tap()
+        {
+            BehindTheCheck.Ensure();
+            var png = new MemoryStream();
+            Android.Graphics.Bitmap.CreateBitmap(30, 20, Android.Graphics.Bitmap.Config.Argb8888).Compress(Android.Graphics.Bitmap.CompressFormat.Png, 100, png);
+            var extras = new Android.OS.Bundle();
+            extras.PutByteArray(MSG.Max_Img_Bytes_Key, png.ToArray());
+            var phone = new Phone();
+            phone.Start(typeof(MaxImage_Activity), extras);
+            var image = (Android.Widget.ImageView)Host.Current.FindViewById(AndroidSystem.Resource.Id.Max_ImageView);
+            Assert.Equal(30, image.ImageBitmap.Width);
+            phone.Do("tap Max_ImageView");
+            Assert.Null(Host.Current);
         }
 
         [Fact]

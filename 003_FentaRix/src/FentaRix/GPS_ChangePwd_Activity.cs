@@ -32,7 +32,7 @@ namespace FentaRix
                 TextView Lbl_Title = FindViewById<TextView>(Resource.Id.changemodulepwd_title_TextView);
                 Lbl_Title.Text = "修改GPS设置密码";
 
-                PassWord = Intent.GetStringExtra("GPS_PassWord");
+                PassWord = Intent.GetStringExtra("PassWord");
 
                 EditText Edit_oldPwd = FindViewById<EditText>(Resource.Id.changemodulepwd_oldpwd);
                 CheckBox CBox_oldPwd = FindViewById<CheckBox>(Resource.Id.changemodulepwd_chboldpwd);

@@ -229,7 +229,7 @@ namespace FentaRix
         public static IMainActivity IMain = null;
         public static string Android_Machine_Type = "Android";
         public static string APP_State = "";
-        public static string SystemNewLine = "";
+        public static string SystemNewLine = System.Environment.NewLine; // set nowhere else: the line break that list dialogs replace (String.Replace refuses "")
         public static bool IsDebugState = false;
         public static ISystem ISystemClass = null;
         public static double IsWidth_Set = 1.5;

@@ -43,7 +43,7 @@ namespace FentaRix
                 title.Text = "修改密码";
                 // This is the expected old password, taken from the launching Intent. If the extra
                 // is missing it is null, and then no typed text can match it.
-                this.oldPwd = Intent.GetStringExtra("OldPwd");
+                this.oldPwd = Intent.GetStringExtra("PassWord");
                 EditText Edit_oldPwd = FindViewById<EditText>(Resource.Id.changemodulepwd_oldpwd);
                 CheckBox CBox_oldPwd = FindViewById<CheckBox>(Resource.Id.changemodulepwd_chboldpwd);
                 EditText Edit_NewPwd = FindViewById<EditText>(Resource.Id.changemodulepwd_newpwd1);
