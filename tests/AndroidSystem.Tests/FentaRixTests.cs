@@ -233,6 +233,34 @@ namespace AndroidSystem.Tests
 
     public class H3FtpTests
     {
+        /// <summary>The main menu with the FTP server settings pointing at the test's server (as the start reads
+        /// them from its settings file), and a menu key opened as Main_Frm.Open_Function opens it.</summary>
+        static Phone MainMenu(H3FtpServer ftp, string key)
+        {
+            var s = Global_Variables.Struct_ServerFTP;
+            s.FTP_Uri = "127.0.0.1"; s.FTP_Uri_Port = ftp.Port.ToString(); s.FTP_Uri_User = "h3user"; s.FTP_Uri_PW = "h3pw";
+            Global_Variables.Struct_ServerFTP = s;
+            var phone = TestPhone.Start("XH_Login.Main_Frm");
+            Android.OS.Looper.MainLooper.Invoke(() => ((XH_Login.Main_Frm)Host.Current).Open_Function(key, ""));
+            return phone;
+        }
+
+        [Fact]
+        public void Main_menu_database_upload_sends_both_local_databases_to_the_FTP_server()
+        {
+            BehindTheCheck.Ensure();
+            using var ftp = new H3FtpServer("h3user", "h3pw");
+            Directory.CreateDirectory(Path.Combine(ftp.Root, "上传照片"));
+            File.WriteAllText(BehindTheCheck.AppFolder + "CE_Data.db", "h3 data");
+            File.WriteAllText(BehindTheCheck.AppFolder + "CE_db_sqlite.db", "h3 sqlite");
+            var phone = MainMenu(ftp, "CheckVersionDown");
+            Assert.Contains("确定要从升级最新服务器下载系统版本吗？", phone.Screen());
+            phone.Do("tap 是");
+            Assert.Contains("手机数据库CE_Data_Interface_JY上传成功", TestPhone.WaitFor(phone, "上传成功", 10000));
+            var sent = Directory.GetFiles(Path.Combine(ftp.Root, "上传照片")).Select(f => File.ReadAllText(f)).OrderBy(t => t).ToArray();
+            Assert.Equal(new[] { "h3 data", "h3 sqlite" }, sent);
+        }
+
         [Fact]
         public void Main_menu_error_log_upload_sends_CE_Log_to_the_FTP_server()
         {
@@ -240,11 +268,7 @@ namespace AndroidSystem.Tests
             using var ftp = new H3FtpServer("h3user", "h3pw");
             Directory.CreateDirectory(Path.Combine(ftp.Root, "上传照片", "Error_Log"));
             File.WriteAllText(BehindTheCheck.AppFolder + "CE_Log.db", "h3 log bytes");
-            var s = Global_Variables.Struct_ServerFTP;
-            s.FTP_Uri = "127.0.0.1"; s.FTP_Uri_Port = ftp.Port.ToString(); s.FTP_Uri_User = "h3user"; s.FTP_Uri_PW = "h3pw";
-            Global_Variables.Struct_ServerFTP = s;
-            var phone = TestPhone.Start("XH_Login.Main_Frm");
-            Android.OS.Looper.MainLooper.Invoke(() => ((XH_Login.Main_Frm)Host.Current).Open_Function("CheckVersion", ""));
+            var phone = MainMenu(ftp, "CheckVersion");
             Assert.Contains("确定要将系统上传至升级最新服务器吗？", phone.Screen());
             phone.Do("tap 是");
             Assert.Contains("手机错误日志上传成功", TestPhone.WaitFor(phone, "上传成功", 10000));
