@@ -85,6 +85,25 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void WeChat_pay_task_as_the_bill_screens_run_it_is_answered_unpaid()
+        {
+            var phone = Open("FentaRix.SystemSetting.PaySet_Activity");
+            var activity = Host.Current;
+            string result = null;
+            Android.OS.Looper.MainLooper.Invoke(() =>
+            {
+                var wait = new User_ProgressBarDialog(activity, AndroidSystem.Resource.Style.MyDialog);
+                wait.IsShowBtn = false;
+                wait.Show();
+                var task = new WX_Pay_Task { Wat_Dialog = wait, context = activity, Pay_BarCode = "134567890123456789", Pay_total = "12.5" };
+                task.Pay_CloseEvent += (r, e) => result = (string)r;
+                task.Execute(new string[] { });
+            });
+            Assert.Contains("调用微信支付API失败!", TestPhone.WaitFor(phone, "调用微信支付API失败!", 5000));
+            Assert.Equal("调用微信支付API失败!", result);
+        }
+
+        [Fact]
         public void TrialVersion_save_asks_its_password_and_a_wrong_one_stores_nothing()
         {
             var phone = Open("FentaRix.TrialVersion_Activity");
