@@ -181,6 +181,47 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void ChangeModulePwd_closes_after_three_wrong_old_passwords()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("XH_MESSAGE.db", "CREATE TABLE IF NOT EXISTS LoginSet (BarID TEXT, SetValue TEXT, BarUpdateFlag TEXT)",
+                "DELETE FROM LoginSet WHERE BarID='SystemSetPWD'", "INSERT INTO LoginSet (BarID, SetValue) VALUES ('SystemSetPWD','h3old')");
+            var phone = TestPhone.Start("FentaRix.ChangeModulePwd");
+            phone.Do("type changemodulepwd_newpwd1 h3new");
+            string screen = "";
+            for (int i = 1; i <= 3; i++)
+            {
+                phone.Do("type changemodulepwd_oldpwd wrong" + i);
+                screen = phone.Do("tap changemodulepwd_btnsave");
+                if (i < 3) { Assert.Contains("changemodulepwd_btnsave", screen); phone.Do("tap 确定"); }
+            }
+            Assert.Contains("连续密码错误超过3次", screen);
+            Assert.Null(Host.Current);
+        }
+
+        [Fact]
+        public void Number_keypad_as_the_bill_screens_open_it_hands_back_the_number()
+        {
+            var phone = Open("FentaRix.OpenImage_Activity");
+            var activity = Host.Current;
+            string entered = null;
+            Android.OS.Looper.MainLooper.Invoke(() =>
+            {
+                var pad = new User_Number_Keyboard_Dialog(activity, AndroidSystem.Resource.Style.MyDialog);
+                pad.IsDouble = true;
+                pad.EditNumber = "";
+                pad.SetEnterEvent((s, e) => entered = pad.EditNumber);
+                pad.Show();
+            });
+            phone.Do("tap Number_Keyboard_Btn_1");
+            phone.Do("tap Number_Keyboard_Btn_Float");
+            phone.Do("tap Number_Keyboard_Btn_5");
+            phone.Do("tap Number_Keyboard_Btn_Enter");
+            Assert.Equal("1.5", entered);
+            Assert.Empty(Host.OpenDialogs);
+        }
+
+        [Fact]
         public void GPS_check_in_takes_the_photo_then_needs_its_server_settings()
         {
             var phone = Open("FentaRix.GPS_Activity");
