@@ -477,5 +477,35 @@ namespace AndroidSystem.Tests
             Assert.True(Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState);
             Assert.Equal(before, Sent);
         }
+
+        /// <summary>A price tag printed as the goods screen prints it (FunctionSet.Bluetooth_PriceTag_Print, 008
+        /// GoodsDetailActivity): the layout comes from the app's Config\PriceTicketConfig.xml, the values from the
+        /// goods table; ESC text and barcode commands reach the printer.</summary>
+        [Fact]
+        public void Price_tag_print_sends_text_and_barcode_to_the_paired_printer()
+        {
+            BehindTheCheck.Ensure();
+            File.WriteAllText(Global_Variables.CommonVariable.CE_FileAddress_Path + "/Config\\PriceTicketConfig.xml",
+                "<NewDataSet><T><A>H3价签</A><B /><C /><D /></T><T><A>品名</A><B>GoodsName</B><C /><D /></T></NewDataSet>");
+            var phone = TestPhone.Start("FentaRix.BlueToothActivity");
+            phone.Do("pick Bluetooth_Paired_devices 0");
+            Assert.Contains("Connected to BT-Printer", phone.Do("tap 仍要继续重连"));
+            Global_Variables.Struct_Print_Data.PrintType = "";
+            var goods = new System.Data.DataTable(); goods.Columns.Add("Lab"); goods.Columns.Add("Value"); goods.Rows.Add("GoodsName", "苹果");
+            var price = new System.Data.DataTable(); price.Columns.Add("Lab"); price.Columns.Add("Value");
+            var stock = price.Clone();
+            phone = TestPhone.Start("FentaRix.OpenImage_Activity");
+            var activity = Host.Current;
+            long before = Sent;
+            Android.OS.Looper.MainLooper.Invoke(() => Global_Variables.FunctionSet.Bluetooth_PriceTag_Print(activity, goods.Rows[0], "6901234567892", "G1",
+                goods, price, stock, "Lab", "Value", "Lab", "Value", "Lab", "Value", 1));
+            for (int i = 0; i < 50 && Sent == before; i++) System.Threading.Thread.Sleep(100);
+            System.Threading.Thread.Sleep(300);
+            var bytes = File.ReadAllBytes(PrinterFile).Skip((int)before).ToArray();
+            var text = System.Text.Encoding.GetEncoding("GB18030").GetString(bytes);
+            Assert.Equal(new byte[] { 0x1B, 0x40 }, bytes.Take(2).ToArray());
+            Assert.Contains("6901234567892", text);
+            Assert.Contains("H3价签\n品名:苹果", text);
+        }
     }
 }
