@@ -496,6 +496,8 @@ namespace AndroidSystem.Tests
             var stock = price.Clone();
             phone = TestPhone.Start("FentaRix.OpenImage_Activity");
             var activity = Host.Current;
+            var link = Global_Variables.CommonVariable.BlueTooth_chatService;
+            for (int i = 0; i < 50 && !(link.IsConnectState && link.GetState() == Loli_bTMgr.STATE_CONNECTED); i++) System.Threading.Thread.Sleep(100);
             long before = Sent;
             Android.OS.Looper.MainLooper.Invoke(() => Global_Variables.FunctionSet.Bluetooth_PriceTag_Print(activity, goods.Rows[0], "6901234567892", "G1",
                 goods, price, stock, "Lab", "Value", "Lab", "Value", "Lab", "Value", 1));

@@ -71,9 +71,10 @@ namespace FentaRix
                 IsConnectState = false;
                 CurrDevice = device;
                 connectThread = new ConnectThread(this, device);
+                // CONNECTING before the thread starts, so that a quick connect's CONNECTED is not overwritten.
+                SetState(Loli_bTMgr.STATE_CONNECTING);
                 connectThread.Start();
             }
-            SetState(Loli_bTMgr.STATE_CONNECTING);
         }
 
         private void Connected(BluetoothSocket socket, BluetoothDevice device)
