@@ -1,0 +1,513 @@
+using System;
+using System.IO;
+using System.Linq;
+using Android.App;
+using AndroidHost;
+using FentaRix;
+using Xunit;
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>Issue 3: the base library's own screens (003), each started as the main menu starts it (an empty
+    /// bundle, since AndroidSystem.MainActivity's GoTo_* hooks answer false), behind the licence check.</summary>
+    public class H3ScreenTests
+    {
+        static Phone Open(string activity)
+        {
+            BehindTheCheck.Ensure();
+            return TestPhone.Start(activity);
+        }
+
+        static string FilesDir => Path.Combine(Host.DataDir, "files");
+
+        [Fact]
+        public void BlueTooth_pairs_the_printer_and_remembers_it_as_the_last_one()
+        {
+            var phone = Open("FentaRix.BlueToothActivity");
+            Assert.Contains("BT-Printer\\n00:11:22:33:44:55", phone.Screen());
+            Assert.Contains("你确定选择\\nBT-Printer?", phone.Do("pick Bluetooth_Paired_devices 0"));
+            var screen = phone.Do("tap 仍要继续重连");
+            Assert.Contains("Connected to BT-Printer", screen);
+            Assert.Equal("BT-Printer", Global_Variables.CommonVariable.Last_Printer_Name);
+            Assert.NotNull(Global_Variables.CommonVariable.Bluetooth_Print);
+            Assert.Null(Host.Current);
+        }
+
+        [Fact]
+        public void PrintFrm_saves_the_label_printer_socket_then_stops_at_its_absent_sql()
+        {
+            var phone = Open("FentaRix.PrintFrm");
+            // The printer tables' SQL is given as names of .txt files that the project doesn't hold.
+            Assert.Contains("错误提示", phone.Screen());
+            phone.Do("tap 确定");
+            Assert.Contains("热敏标签机", phone.Do("tap New_PrintFrm_TypeSelect"));
+            phone.Do("pick 1");
+            phone.Do("type New_PrintFrm_SocketIP 127.0.0.9");
+            phone.Do("type New_PrintFrm_SocketPort 9100");
+            var screen = phone.Do("tap New_PrintFrm_btnSave");
+            Assert.Equal("127.0.0.9", File.ReadAllText(Path.Combine(FilesDir, "Printer_LabelSocketIp.txt.txt")));
+            Assert.Equal("9100", File.ReadAllText(Path.Combine(FilesDir, "Printer_LabelSocketPort.txt.txt")));
+            Assert.Equal("平推标签机", File.ReadAllText(Path.Combine(FilesDir, "Printer_LabelSet.txt.txt"), System.Text.Encoding.GetEncoding("GB2312")));
+            Assert.Contains("保存数据错误", screen);
+        }
+
+        [Fact]
+        public void BarCodeRule_save_is_refused_by_the_model_check_of_SaveLoginSetValue()
+        {
+            var phone = Open("FentaRix.BarCodeRuleActivity");
+            phone.Do("type BarCodeRule_Sign_Code 12");
+            var screen = phone.Do("tap BarCodeRule_Sign_BtnSave");
+            Assert.Contains("当前机型功能不支持！", screen);
+            Assert.Equal("", Global_Variables.FunctionSet.ReadLoginSetValue(null, "BarCodeRule_Sign_Code"));
+        }
+
+        [Fact]
+        public void OpenImage_saves_address_phone_and_rotation()
+        {
+            var phone = Open("FentaRix.OpenImage_Activity");
+            phone.Do("type OpenSystem_TextAddress Road 1");
+            phone.Do("type OpenSystem_TextPhone 555-1");
+            Assert.Contains("开启系统保存成功", phone.Do("tap OpenSystem_Btn_Save"));
+            Assert.Equal("Road 1", File.ReadAllText(BehindTheCheck.AppFolder + "/Image_Address.txt"));
+            Assert.Equal("555-1", File.ReadAllText(BehindTheCheck.AppFolder + "/" + Global_Variables.CommonVariable.CE_FileAddress_Name3 + ".txt"));
+        }
+
+        [Fact]
+        public void PaySet_saves_the_WeChat_ids_encoded_and_in_force()
+        {
+            var phone = Open("FentaRix.SystemSetting.PaySet_Activity");
+            phone.Do("type Pay_WX_AppID wxh3");
+            phone.Do("type Pay_WX_MCHID m1");
+            Assert.Contains("设置已保存！", phone.Do("tap Pay_btnSave"));
+            Assert.Equal("wxh3", WxPayConfig.APPID);
+            var stored = File.ReadAllText(Path.Combine(FilesDir, "WX_AppID.txt"));
+            Assert.Equal("wxh3,m1,", Global_Variables.FunctionSet.GetPassWord(stored, 7456));
+        }
+
+        [Fact]
+        public void WeChat_pay_task_as_the_bill_screens_run_it_is_answered_unpaid()
+        {
+            var phone = Open("FentaRix.SystemSetting.PaySet_Activity");
+            var activity = Host.Current;
+            string result = null;
+            Android.OS.Looper.MainLooper.Invoke(() =>
+            {
+                var wait = new User_ProgressBarDialog(activity, AndroidSystem.Resource.Style.MyDialog);
+                wait.IsShowBtn = false;
+                wait.Show();
+                var task = new WX_Pay_Task { Wat_Dialog = wait, context = activity, Pay_BarCode = "134567890123456789", Pay_total = "12.5" };
+                task.Pay_CloseEvent += (r, e) => result = (string)r;
+                task.Execute(new string[] { });
+            });
+            Assert.Contains("调用微信支付API失败!", TestPhone.WaitFor(phone, "调用微信支付API失败!", 5000));
+            Assert.Equal("调用微信支付API失败!", result);
+        }
+
+        [Fact]
+        public void TrialVersion_save_asks_its_password_and_a_wrong_one_stores_nothing()
+        {
+            var phone = Open("FentaRix.TrialVersion_Activity");
+            Assert.Contains("请输入密码", phone.Do("tap TrialVersion_Btn_Save"));
+            phone.Do("type CSS_Dialog_EditText_Value wrong");
+            Assert.Contains("密码输入不正确", phone.Do("tap 确定"));
+            Assert.False(File.Exists(Global_Variables.CommonVariable.Sdcard_Path + @"\\parameterTwo.ini"));
+        }
+
+        [Fact]
+        public void TrialChangePW_from_the_password_dialog_checks_the_old_password_it_was_handed()
+        {
+            var phone = Open("FentaRix.TrialVersion_Activity");
+            phone.Do("tap TrialVersion_Btn_Save");
+            Assert.Contains("TrialChangePW_Activity", phone.Do("tap 修改密码"));
+            phone.Do("type changemodulepwd_oldpwd nope");
+            phone.Do("type changemodulepwd_newpwd1 h3trial");
+            Assert.Contains("原口令错误！", phone.Do("tap changemodulepwd_btnsave"));
+            phone.Do("tap 确定");
+            phone.Do("type changemodulepwd_oldpwd Global");
+            Assert.Contains("修改密码成功", phone.Do("tap changemodulepwd_btnsave"));
+            var stored = File.ReadAllText(Global_Variables.CommonVariable.CE_FileAddress_Path + "\\临时文档/试用账套.txt");
+            Assert.Equal("h3trial", Global_Variables.FunctionSet.GetPassWord(Global_Variables.FunctionSet.GetPassWord(stored, 16), 8524));
+        }
+
+        [Fact]
+        public void GPS_ChangePwd_checks_the_password_the_settings_tab_hands_on()
+        {
+            BehindTheCheck.Ensure();
+            var extras = new Android.OS.Bundle();
+            extras.PutString("PassWord", "h3gps");
+            var phone = new Phone();
+            phone.Start(typeof(GPS_ChangePwd_Activity), extras);
+            phone.Do("type changemodulepwd_oldpwd nope");
+            phone.Do("type changemodulepwd_newpwd1 h3gps2");
+            Assert.Contains("旧密码错误", phone.Do("tap changemodulepwd_btnsave"));
+            phone.Do("tap 确定");
+            phone.Do("type changemodulepwd_oldpwd h3gps");
+            Assert.Contains("保存成功！", phone.Do("tap changemodulepwd_btnsave"));
+            var stored = File.ReadAllText(Global_Variables.CommonVariable.CE_FileAddress_Path + "/XH_GPS_PassWord.txt/XH_GPS_PassWord.txt");
+            Assert.Equal("h3gps2", Global_Variables.FunctionSet.GetPassWord(Global_Variables.FunctionSet.GetPassWord(stored, 987), 167));
+        }
+
+        [Fact]
+        public void MaxImage_shows_the_picture_it_is_handed_and_closes_on_a_tap()
+        {
+            BehindTheCheck.Ensure();
+            var png = new MemoryStream();
+            Android.Graphics.Bitmap.CreateBitmap(30, 20, Android.Graphics.Bitmap.Config.Argb8888).Compress(Android.Graphics.Bitmap.CompressFormat.Png, 100, png);
+            var extras = new Android.OS.Bundle();
+            extras.PutByteArray(MSG.Max_Img_Bytes_Key, png.ToArray());
+            var phone = new Phone();
+            phone.Start(typeof(MaxImage_Activity), extras);
+            var image = (Android.Widget.ImageView)Host.Current.FindViewById(AndroidSystem.Resource.Id.Max_ImageView);
+            Assert.Equal(30, image.ImageBitmap.Width);
+            phone.Do("tap Max_ImageView");
+            Assert.Null(Host.Current);
+        }
+
+        [Fact]
+        public void ChangeModulePwd_checks_the_old_password_and_stores_the_new_one()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("XH_MESSAGE.db", "CREATE TABLE IF NOT EXISTS LoginSet (BarID TEXT, SetValue TEXT, BarUpdateFlag TEXT)",
+                "DELETE FROM LoginSet WHERE BarID='SystemSetPWD'", "INSERT INTO LoginSet (BarID, SetValue) VALUES ('SystemSetPWD','h3old')");
+            var phone = TestPhone.Start("FentaRix.ChangeModulePwd");
+            phone.Do("type changemodulepwd_oldpwd nope");
+            phone.Do("type changemodulepwd_newpwd1 h3new");
+            Assert.Contains("原密码错误.", phone.Do("tap changemodulepwd_btnsave"));
+            phone.Do("tap 确定");
+            phone.Do("type changemodulepwd_oldpwd h3old");
+            Assert.Contains("修改成功！", phone.Do("tap changemodulepwd_btnsave"));
+            Assert.Equal("h3new", Global_Variables.FunctionSet.Sqlite_ExecuteScalar(null, ConnectionType.SqliteConnInfo,
+                "SELECT SetValue FROM LoginSet WHERE BarID = 'SystemSetPWD'", false)?.ToString());
+        }
+
+        [Fact]
+        public void ChangeModulePwd_closes_after_three_wrong_old_passwords()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("XH_MESSAGE.db", "CREATE TABLE IF NOT EXISTS LoginSet (BarID TEXT, SetValue TEXT, BarUpdateFlag TEXT)",
+                "DELETE FROM LoginSet WHERE BarID='SystemSetPWD'", "INSERT INTO LoginSet (BarID, SetValue) VALUES ('SystemSetPWD','h3old')");
+            var phone = TestPhone.Start("FentaRix.ChangeModulePwd");
+            phone.Do("type changemodulepwd_newpwd1 h3new");
+            string screen = "";
+            for (int i = 1; i <= 3; i++)
+            {
+                phone.Do("type changemodulepwd_oldpwd wrong" + i);
+                screen = phone.Do("tap changemodulepwd_btnsave");
+                if (i < 3) { Assert.Contains("changemodulepwd_btnsave", screen); phone.Do("tap 确定"); }
+            }
+            Assert.Contains("连续密码错误超过3次", screen);
+            Assert.Null(Host.Current);
+        }
+
+        [Fact]
+        public void Number_keypad_as_the_bill_screens_open_it_hands_back_the_number()
+        {
+            var phone = Open("FentaRix.OpenImage_Activity");
+            var activity = Host.Current;
+            string entered = null;
+            Android.OS.Looper.MainLooper.Invoke(() =>
+            {
+                var pad = new User_Number_Keyboard_Dialog(activity, AndroidSystem.Resource.Style.MyDialog);
+                pad.IsDouble = true;
+                pad.EditNumber = "";
+                pad.SetEnterEvent((s, e) => entered = pad.EditNumber);
+                pad.Show();
+            });
+            phone.Do("tap Number_Keyboard_Btn_1");
+            phone.Do("tap Number_Keyboard_Btn_Float");
+            phone.Do("tap Number_Keyboard_Btn_5");
+            phone.Do("tap Number_Keyboard_Btn_Enter");
+            Assert.Equal("1.5", entered);
+            Assert.Empty(Host.OpenDialogs);
+        }
+
+        [Fact]
+        public void GPS_check_in_takes_the_photo_then_needs_its_server_settings()
+        {
+            var phone = Open("FentaRix.GPS_Activity");
+            Assert.Contains("签到必须拍照!", phone.Do("tap GPS_Btn_SaveGps"));
+            phone.Do("tap 确定");
+            phone.Do("tap GPS_ImageView");
+            Assert.True(File.Exists(Global_Variables.CommonVariable.Sdcard_Path + "poto.jpg"));
+            var screen = TestPhone.WaitFor(phone, "通讯连接参数", 5000);
+            if (!screen.Contains("通讯连接参数")) screen = phone.Do("tap GPS_Btn_SaveGps");
+            screen = TestPhone.WaitFor(phone, "通讯连接参数", 5000);
+            Assert.Contains("请检查GPS定位设置的通讯连接参数设置是否正确！", screen);
+        }
+
+        [Fact]
+        public void PrintFormat_lists_stop_at_the_model_check_of_Sqlite_ExecuteFill()
+        {
+            var phone = Open("FentaRix.PrintFormat");
+            var screen = phone.Screen();
+            Assert.Contains("小票打印格式设置", screen);
+            Assert.Contains("不具備處理資料的能力.", screen);
+            Assert.Contains("User_ListView (0 rows)", screen);
+        }
+
+        [Fact]
+        public void OrderEdit_list_stops_at_the_hidden_table_name_25020()
+        {
+            var phone = Open("FentaRix.OrderEdit_ListActivity");
+            var screen = phone.Screen();
+            Assert.Contains("单据格式编辑", screen);
+            Assert.Contains("Object reference not set", screen);
+            Assert.Contains("New_OrderEdit_listView1 ListView (0 rows)", screen);
+        }
+    }
+}
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>A real FTP server on this machine for one test (Debian's python3-pyftpdlib), in a temporary folder,
+    /// on a free loopback port; it is ended when the test ends.</summary>
+    sealed class H3FtpServer : IDisposable
+    {
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "h3ftp." + Guid.NewGuid().ToString("N"));
+        public readonly int Port;
+        readonly System.Diagnostics.Process process;
+
+        public H3FtpServer(string user, string password)
+        {
+            Directory.CreateDirectory(Root);
+            var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start(); Port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port; l.Stop();
+            var psi = new System.Diagnostics.ProcessStartInfo(File.Exists("/usr/bin/python3") ? "/usr/bin/python3" : "python3", $"-m pyftpdlib -i 127.0.0.1 -p {Port} -w -d {Root} -u {user} -P {password}")
+            { RedirectStandardError = true, RedirectStandardOutput = true };
+            process = System.Diagnostics.Process.Start(psi);
+            process.ErrorDataReceived += (s, e) => { }; process.BeginErrorReadLine(); process.BeginOutputReadLine();
+            for (int i = 0; i < 100; i++)
+            {
+                try { using var c = new System.Net.Sockets.TcpClient("127.0.0.1", Port); return; }
+                catch (System.Net.Sockets.SocketException) { if (process.HasExited) break; System.Threading.Thread.Sleep(100); }
+            }
+            throw new InvalidOperationException("no FTP server: `apt-get install -y python3-pyftpdlib` is needed (exit " + (process.HasExited ? process.ExitCode.ToString() : "-") + ")");
+        }
+
+        public void Dispose()
+        {
+            try { process.Kill(); process.WaitForExit(5000); } catch (InvalidOperationException) { }
+            try { Directory.Delete(Root, true); } catch (IOException) { }
+        }
+    }
+
+    public class H3FtpTests
+    {
+        /// <summary>The main menu with the FTP server settings pointing at the test's server (as the start reads
+        /// them from its settings file), and a menu key opened as Main_Frm.Open_Function opens it.</summary>
+        static Phone MainMenu(H3FtpServer ftp, string key)
+        {
+            var s = Global_Variables.Struct_ServerFTP;
+            s.FTP_Uri = "127.0.0.1"; s.FTP_Uri_Port = ftp.Port.ToString(); s.FTP_Uri_User = "h3user"; s.FTP_Uri_PW = "h3pw";
+            Global_Variables.Struct_ServerFTP = s;
+            var phone = TestPhone.Start("XH_Login.Main_Frm");
+            Android.OS.Looper.MainLooper.Invoke(() => ((XH_Login.Main_Frm)Host.Current).Open_Function(key, ""));
+            return phone;
+        }
+
+        [Fact]
+        public void Main_menu_database_upload_sends_both_local_databases_to_the_FTP_server()
+        {
+            BehindTheCheck.Ensure();
+            using var ftp = new H3FtpServer("h3user", "h3pw");
+            Directory.CreateDirectory(Path.Combine(ftp.Root, "上传照片"));
+            File.WriteAllText(BehindTheCheck.AppFolder + "CE_Data.db", "h3 data");
+            File.WriteAllText(BehindTheCheck.AppFolder + "CE_db_sqlite.db", "h3 sqlite");
+            var phone = MainMenu(ftp, "CheckVersionDown");
+            Assert.Contains("确定要从升级最新服务器下载系统版本吗？", phone.Screen());
+            phone.Do("tap 是");
+            Assert.Contains("手机数据库CE_Data_Interface_JY上传成功", TestPhone.WaitFor(phone, "上传成功", 10000));
+            var sent = Directory.GetFiles(Path.Combine(ftp.Root, "上传照片")).Select(f => File.ReadAllText(f)).OrderBy(t => t).ToArray();
+            Assert.Equal(new[] { "h3 data", "h3 sqlite" }, sent);
+        }
+
+        [Fact]
+        public void Main_menu_error_log_upload_sends_CE_Log_to_the_FTP_server()
+        {
+            BehindTheCheck.Ensure();
+            using var ftp = new H3FtpServer("h3user", "h3pw");
+            Directory.CreateDirectory(Path.Combine(ftp.Root, "上传照片", "Error_Log"));
+            File.WriteAllText(BehindTheCheck.AppFolder + "CE_Log.db", "h3 log bytes");
+            var phone = MainMenu(ftp, "CheckVersion");
+            Assert.Contains("确定要将系统上传至升级最新服务器吗？", phone.Screen());
+            phone.Do("tap 是");
+            Assert.Contains("手机错误日志上传成功", TestPhone.WaitFor(phone, "上传成功", 10000));
+            var sent = Path.Combine(ftp.Root, "上传照片", "Error_Log", "Android_" + Global_Variables.CommonVariable.Android_Number);
+            Assert.Equal("h3 log bytes", File.ReadAllText(sent));
+        }
+    }
+}
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>A local HTTP server for one test (the update server of a try): it serves the given files by path
+    /// on a free loopback port and answers 404 for others.</summary>
+    sealed class H3HttpServer : IDisposable
+    {
+        readonly System.Net.HttpListener listener = new System.Net.HttpListener();
+        public readonly int Port;
+        public readonly System.Collections.Generic.Dictionary<string, byte[]> Files = new System.Collections.Generic.Dictionary<string, byte[]>();
+
+        public H3HttpServer()
+        {
+            var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start(); Port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port; l.Stop();
+            listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
+            listener.Start();
+            new System.Threading.Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        void Serve()
+        {
+            while (listener.IsListening)
+            {
+                System.Net.HttpListenerContext c;
+                try { c = listener.GetContext(); } catch (Exception) { return; }
+                if (Files.TryGetValue(Uri.UnescapeDataString(c.Request.Url.AbsolutePath), out var body))
+                {
+                    c.Response.ContentLength64 = body.Length;
+                    c.Response.OutputStream.Write(body, 0, body.Length);
+                }
+                else c.Response.StatusCode = 404;
+                c.Response.Close();
+            }
+        }
+
+        public void Dispose() { listener.Stop(); listener.Close(); }
+    }
+
+    public class H3VersionUpTests
+    {
+        static byte[] Zip(string name, string content)
+        {
+            var ms = new MemoryStream();
+            using (var z = new System.IO.Compression.ZipArchive(ms, System.IO.Compression.ZipArchiveMode.Create, true))
+            using (var w = new StreamWriter(z.CreateEntry(name).Open())) w.Write(content);
+            return ms.ToArray();
+        }
+
+        [Fact]
+        public void VersionUp_Other_downloads_over_http_unzips_and_asks_to_install_the_apk()
+        {
+            BehindTheCheck.Ensure();
+            using var http = new H3HttpServer();
+            string folder = "/fentarix/common/Temp/127.0.0.1_" + http.Port + "/" + Application.Context.PackageName.Split('.')[0] + "/";
+            http.Files[folder + "VersionInfo.txt"] = System.Text.Encoding.UTF8.GetBytes("h3update.zip\n");
+            http.Files[folder + "h3update.zip"] = Zip("h3app.apk", "apk bytes");
+            var phone = TestPhone.Start("FentaRix.Version_Update.VersionUp_Other");
+            phone.Do("type FTP_Down_Edit_IP 127.0.0.1");
+            phone.Do("type FTP_Down_Edit_Port " + http.Port);
+            Assert.Contains("是否确定更新应用", phone.Do("tap FTP_Down_Btn"));
+            phone.Do("tap 更新");
+            var screen = TestPhone.WaitFor(phone, "新程序未安装完成", 10000);
+            Assert.Contains("新程序未安装完成", screen);
+            string apk = Global_Variables.CommonVariable.Sdcard_Path + "/FentaRix/h3update/h3app.apk";
+            Assert.Equal("apk bytes", File.ReadAllText(apk));
+            Assert.Contains(Host.InstallRequests, p => p != null && Path.GetFullPath(p) == Path.GetFullPath(apk));
+        }
+            [Fact]
+        public void VersionUp_reads_the_package_rows_and_downloads_them_through_UpdateManager()
+        {
+            BehindTheCheck.Ensure();
+            using var http = new H3HttpServer();
+            string url = "http://127.0.0.1:" + http.Port + "/h3/";
+            http.Files["/h3/h3.apk"] = System.Text.Encoding.UTF8.GetBytes("new apk");
+            http.Files["/h3/h3data.txt"] = System.Text.Encoding.UTF8.GetBytes("new data");
+            string ids = BehindTheCheck.AppFolder + "Text_PublicId.txt";
+            Directory.CreateDirectory(ids);
+            Func<string, int, string> f = Global_Variables.FunctionSet.SetPassWord;
+            File.WriteAllText(ids + "/XH_SQLServer.txt", f(f(f("h3srv?1433?" + f("H3Update", 3) + "?sa?pw", 6), 14), 2149));
+            File.WriteAllText(ids + "/Code_Version.txt", "H3APP");
+            File.WriteAllText(ids + "/OnlyID.txt", "7");
+            using (var c = new System.Data.SqlClient.SqlConnection("Initial Catalog=H3Update"))
+            {
+                c.Open();
+                new System.Data.SqlClient.SqlCommand("DROP TABLE IF EXISTS V_XHSoft_Cur_Version", c).ExecuteNonQuery();
+                new System.Data.SqlClient.SqlCommand("CREATE TABLE V_XHSoft_Cur_Version (V_ID nvarchar(20), V_Code_Version nvarchar(50), V_Only_Now nvarchar(20), V_Isable nvarchar(2), " +
+                    "V_More_Update nvarchar(200), V_Renewal_Date datetime, V_PacketAddress nvarchar(200), V_Partial_Model nvarchar(20), V_Address_Updata nvarchar(100))", c).ExecuteNonQuery();
+                new System.Data.SqlClient.SqlCommand("INSERT INTO V_XHSoft_Cur_Version VALUES ('7','H3APP','7','是','h3 news','2026-01-02 03:04:05','" + url + "h3.apk','APK','h3new.apk')," +
+                    "('7','H3APP','7','是','h3 news','2026-01-02 03:04:05','" + url + "h3data.txt','DATA','')", c).ExecuteNonQuery();
+            }
+            var phone = TestPhone.Start("FentaRix.Version_Update.VersionUp_Activity");
+            Assert.Contains("h3 news", TestPhone.WaitFor(phone, "h3 news", 5000));
+            var screen = phone.Do("tap VersionUp_Btn_UpData");
+            if (screen.Contains("继续")) phone.Do("tap 继续");
+            screen = TestPhone.WaitFor(phone, "需要重新打开", 10000);
+            Assert.Contains("应用文件 都已经升级到最新", screen);
+            Assert.Equal("new data", File.ReadAllText(Path.Combine(BehindTheCheck.AppFolder, "h3data.txt")));
+            Assert.Contains(Host.InstallRequests, p => p != null && Path.GetFileName(p) == "h3new.apk");
+            Assert.Equal("2026-01-02 03:04:05", File.ReadAllText(ids + "/Datatime.txt"));
+        }
+    }
+}
+
+namespace AndroidSystem.Tests
+{
+    public class H3PrintTests
+    {
+        static string PrinterFile => Path.Combine(Host.DataDir, "printer", "BT-Printer.bin");
+
+        static long Sent => File.Exists(PrinterFile) ? new FileInfo(PrinterFile).Length : 0;
+
+        /// <summary>A bill printed as the bill screens print it (FunctionSet.Bluetooth_Bill_Print) on the ESC driver
+        /// of the print settings (ESC_Other), with its layout rows in the Print store. The driver reads them with
+        /// Sqlite_ExecuteFill, whose phone-model check refuses this phone ("不具備處理資料的能力"), so nothing is sent.</summary>
+        [Fact]
+        public void Bill_print_reaches_the_ESC_driver_which_stops_at_the_model_check()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("PRINT.db", "DROP TABLE IF EXISTS Print_Set",
+                "CREATE TABLE Print_Set (PrintClassName TEXT, ColumnPosition INT, IsPrint INT, PrintIndex INT, Column_ID TEXT, Column_Name TEXT, " +
+                "Column_Attribute TEXT, Column_Flag TEXT, Column_IsDecimal TEXT, Column_IsCount TEXT, Printer_Char_Count TEXT)",
+                "INSERT INTO Print_Set VALUES ('H3单','0','1','1','BillNo','单号:','BillNo','BillNo','','','0')," +
+                "('H3单','1','1','2','Goods','商品','Goods','GoodsName','','','0')");
+            var phone = TestPhone.Start("FentaRix.BlueToothActivity");
+            phone.Do("pick Bluetooth_Paired_devices 0");
+            Assert.Contains("Connected to BT-Printer", phone.Do("tap 仍要继续重连"));
+            Global_Variables.Struct_Print_Data.PrintType = "ESC_Other";
+            var m = new System.Data.DataTable(); m.Columns.Add("BillNo"); m.Rows.Add("H3-0001");
+            var d = new System.Data.DataTable(); d.Columns.Add("GoodsID"); d.Columns.Add("GoodsName"); d.Rows.Add("G1", "苹果");
+            phone = TestPhone.Start("FentaRix.OpenImage_Activity");
+            var activity = Host.Current;
+            long before = Sent;
+            bool? printed = null;
+            Android.OS.Looper.MainLooper.Invoke(() => printed = Global_Variables.FunctionSet.Bluetooth_Bill_Print(activity, "H3单", "1", m, d, "GoodsID", ""));
+            Assert.False(printed);
+            System.Threading.Thread.Sleep(1500);
+            Assert.True(Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState);
+            Assert.Equal(before, Sent);
+        }
+
+        /// <summary>A price tag printed as the goods screen prints it (FunctionSet.Bluetooth_PriceTag_Print, 008
+        /// GoodsDetailActivity): the layout comes from the app's Config\PriceTicketConfig.xml, the values from the
+        /// goods table; ESC text and barcode commands reach the printer.</summary>
+        [Fact]
+        public void Price_tag_print_sends_text_and_barcode_to_the_paired_printer()
+        {
+            BehindTheCheck.Ensure();
+            File.WriteAllText(Global_Variables.CommonVariable.CE_FileAddress_Path + "/Config\\PriceTicketConfig.xml",
+                "<NewDataSet><T><A>H3价签</A><B /><C /><D /></T><T><A>品名</A><B>GoodsName</B><C /><D /></T></NewDataSet>");
+            var phone = TestPhone.Start("FentaRix.BlueToothActivity");
+            phone.Do("pick Bluetooth_Paired_devices 0");
+            Assert.Contains("Connected to BT-Printer", phone.Do("tap 仍要继续重连"));
+            Global_Variables.Struct_Print_Data.PrintType = "";
+            var goods = new System.Data.DataTable(); goods.Columns.Add("Lab"); goods.Columns.Add("Value"); goods.Rows.Add("GoodsName", "苹果");
+            var price = new System.Data.DataTable(); price.Columns.Add("Lab"); price.Columns.Add("Value");
+            var stock = price.Clone();
+            phone = TestPhone.Start("FentaRix.OpenImage_Activity");
+            var activity = Host.Current;
+            var link = Global_Variables.CommonVariable.BlueTooth_chatService;
+            for (int i = 0; i < 50 && !(link.IsConnectState && link.GetState() == Loli_bTMgr.STATE_CONNECTED); i++) System.Threading.Thread.Sleep(100);
+            long before = Sent;
+            Android.OS.Looper.MainLooper.Invoke(() => Global_Variables.FunctionSet.Bluetooth_PriceTag_Print(activity, goods.Rows[0], "6901234567892", "G1",
+                goods, price, stock, "Lab", "Value", "Lab", "Value", "Lab", "Value", 1));
+            for (int i = 0; i < 50 && Sent == before; i++) System.Threading.Thread.Sleep(100);
+            System.Threading.Thread.Sleep(300);
+            var bytes = File.ReadAllBytes(PrinterFile).Skip((int)before).ToArray();
+            var text = System.Text.Encoding.GetEncoding("GB18030").GetString(bytes);
+            Assert.Equal(new byte[] { 0x1B, 0x40 }, bytes.Take(2).ToArray());
+            Assert.Contains("6901234567892", text);
+            Assert.Contains("H3价签\n品名:苹果", text);
+        }
+    }
+}
