@@ -98,6 +98,10 @@ namespace AndroidSystem.Tests
             Global_Variables.Is_ColorSize = true;
             Global_Variables.Is_OpenSN = false;
             var before = Global_Variables.IMain;
+            // No scheme tables (another test's may still be in the settings DataSet).
+            var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
+            foreach (var name in new[] { "Bill_REG_SchemeType", "Bill_MD_Scheme_Central", "Bill_REG_Scheme_Bar_Struct", "Bill_REG_Scheme_Table", "Bill_REG_Scheme_Column" })
+                if (ds.Tables.Contains(name)) ds.Tables.Remove(name);
             try
             {
                 Looper.MainLooper.Invoke(() => { var main = new MainActivity(); Global_Variables.IMain = main; main.Open_Function("UpLoad_Center", ""); });
