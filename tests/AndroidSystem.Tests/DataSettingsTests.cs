@@ -36,19 +36,6 @@ namespace AndroidSystem.Tests
             return cmd.ExecuteScalar();
         }
 
-        /// <summary>Within this scope the stand-in phone is a listed handheld, so the app's local store serves it (as
-        /// BehindTheCheck.OnHandheld on main).</summary>
-        public static System.IDisposable OnHandheld()
-        {
-            Android.OS.Build.Model = "PDA-6350";
-            return new Handheld();
-        }
-
-        sealed class Handheld : System.IDisposable
-        {
-            public void Dispose() => Android.OS.Build.Model = "AndroidHost";
-        }
-
         /// <summary>A value read from one of the app's local SQLite files.</summary>
         public static object LocalScalar(string file, string sql)
         {
@@ -104,7 +91,7 @@ namespace AndroidSystem.Tests
             // The login keeps the user's defaults in the configuration DataSet; saving replaces that copy.
             var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
             if (!ds.Tables.Contains("default_data")) ds.Tables.Add(new DataTable("default_data"));
-            using (H6.OnHandheld())
+            using (BehindTheCheck.OnHandheld())
             {
                 // Main_Frm.Open_Function "成数比例设置": DefaultFrm with an empty bundle.
                 var phone = new Phone();
@@ -259,7 +246,7 @@ namespace AndroidSystem.Tests
         public void Offline_stocktake_stops_at_its_hidden_SQL_and_offers_no_bill_type()
         {
             BehindTheCheck.Ensure();
-            using (H6.OnHandheld())
+            using (BehindTheCheck.OnHandheld())
             {
                 // MainActivity.GoTo_OffLine_Inventory starts 001's subclass with the menu's empty bundle.
                 var phone = new Phone();
@@ -285,7 +272,7 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS QRCollectPriceTag_Data");
             bool wasPda = Global_Variables.CommonVariable.System_IsPDA;
             var wasReachable = Android.App.Host.Reachable;
-            using (H6.OnHandheld())
+            using (BehindTheCheck.OnHandheld())
             try
             {
                 // Main_Frm.Open_Function "FinanceBounsDistribution": CollectPriceTag with an empty bundle.
@@ -330,7 +317,7 @@ namespace AndroidSystem.Tests
             Assert.Contains("#FTP_Down_Edit_Port EditText \"21\" [disabled]", screen);
             Assert.Contains("#FTP_Down_Edit_User EditText \"android\" [disabled]", screen);
             string wasIp = Global_Variables.Struct_SqlMessage.Sql_IP;
-            using (H6.OnHandheld())
+            using (BehindTheCheck.OnHandheld())
             try
             {
                 // The login settings are kept per server ("ip/database"), as after a login.
