@@ -107,7 +107,7 @@ namespace XH_Message {
 				Btn_Change.Click += new EventHandler(Btn_Change_Click);
 				IsAdd = Intent.GetBooleanExtra("IsAdd", true);
 				ID_Value = Intent.GetStringExtra("ID_Value");
-				Add_Name = Intent.GetStringExtra("Message_Name");
+				Add_Name = Intent.GetStringExtra("Message_Name") ?? Intent.GetStringExtra("This_Obj1") ?? Intent.GetStringExtra("Add_Name"); // the main menu puts This_Obj1, the 001 bill screen Add_Name
 				Title = Add_Name;
 				User_ChangeClass.MessageAdd_IsShowImage(this, Add_Name, ref IsShow_GoodsImage);
 				MessageAdd_title_TextView = FindViewById<TextView>(Resource.Id.MessageAdd_title_TextView);

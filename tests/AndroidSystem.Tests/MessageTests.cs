@@ -1,0 +1,89 @@
+using System;
+using System.Data;
+using System.Linq;
+using Android.App;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using AndroidHost;
+using FentaRix;
+using Xunit;
+
+namespace AndroidSystem.Tests
+{
+    /// <summary>Issue 9 (008 XH_Message, 001 ReportMessage / SelectMessage, 002 badge): each screen started with the
+    /// extras its caller puts, on rows made here (names with "h9").</summary>
+    public class H9MessageTests
+    {
+        /// <summary>Puts a table of the app's XML settings (CommonVariable.DataSet_XML_Message) in place of any earlier one.</summary>
+        static void XmlTable(string name, string columns, params string[][] rows)
+        {
+            var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
+            var t = new DataTable(name);
+            foreach (var c in columns.Split(',')) t.Columns.Add(c);
+            foreach (var r in rows) t.Rows.Add(r);
+            Looper.MainLooper.Invoke(() => { if (ds.Tables.Contains(name)) ds.Tables.Remove(name); ds.Tables.Add(t); });
+        }
+
+        /// <summary>Runs SQL on the SQL Server stand-in's catalog that the app's settings name; answers the last scalar.</summary>
+        static string Server(params string[] sql)
+        {
+            using var conn = new System.Data.SqlClient.SqlConnection(Global_Variables.FunctionSet.ReturnConnect_String(Global_Variables.Struct_SqlMessage.Sql_DataBase, "", "", "", "", false));
+            conn.Open();
+            object last = null;
+            foreach (var s in sql) { using var cmd = new System.Data.SqlClient.SqlCommand(s, conn); last = cmd.ExecuteScalar(); }
+            return Convert.ToString(last);
+        }
+
+        /// <summary>The network edition, as the login sets it (System_IsPDA false), with the server's address answering;
+        /// in the PDA edition the local fills refuse on this phone's model (AndroidPDA_Name, a handheld-model check).</summary>
+        sealed class Network : IDisposable
+        {
+            readonly bool pda = Global_Variables.CommonVariable.System_IsPDA;
+            readonly Func<string, int, bool> reach = Host.Reachable;
+            public Network() { Global_Variables.CommonVariable.System_IsPDA = false; Host.Reachable = (h, p) => true; }
+            public void Dispose() { Global_Variables.CommonVariable.System_IsPDA = pda; Host.Reachable = reach; }
+        }
+
+        /// <summary>Types into the n-th view with the id (forms built from settings repeat one row layout).</summary>
+        static void TypeNth(string id, int n, string text)
+        {
+            Looper.MainLooper.Invoke(() =>
+            {
+                var act = Host.Current;
+                var views = new System.Collections.Generic.List<View>();
+                void Walk(View v) { if (Phone.IdName(v.Id) == id) views.Add(v); if (v is ViewGroup g) for (int i = 0; i < g.ChildCount; i++) Walk(g.GetChildAt(i)); }
+                Walk(act.Window.DecorView);
+                views[n].RequestFocus();
+                ((TextView)views[n]).Text = text;
+            });
+        }
+
+        [Fact]
+        public void Add_message_from_the_main_menu_checks_the_code_and_stores_the_record()
+        {
+            BehindTheCheck.Ensure();
+            using var net = new Network();
+            Server("IF OBJECT_ID('t_h9cust') IS NULL CREATE TABLE t_h9cust (cust_id nvarchar(20), cust_name nvarchar(40), py nvarchar(40))",
+                "DELETE FROM t_h9cust", "INSERT INTO t_h9cust VALUES ('H9C1','Old','')");
+            XmlTable("Message_Table", "Message_Name,ID_ColumnName,Table_Name,Is_ID_AutoID,Message_ID,ID_Type,Py_ColumnName",
+                new[] { "h9客户", "cust_id", "t_h9cust", "false", "907", "String", "py" });
+            XmlTable("Message_Column", "Column_Info,Column_Value,CtrlName,ColumnName,ControlType,ColumnType,DataType,IsShow,DefaultValue,Ctrl_DefValue,CtrlName_Reads",
+                new[] { "Message_ID", "907", "cust_id", "cust_id", "U_Text", "编码", "String", "true", "", "", "h9k1" },
+                new[] { "Message_ID", "907", "cust_name", "cust_name", "U_Text", "名称", "String", "true", "", "", "h9k2" });
+            var phone = new Phone();
+            var b = new Bundle();   // as Main_Frm.Open_Function puts them for a 信息相关 tile
+            b.PutString("This_Obj1", "h9客户"); b.PutBoolean("IsShowMenu_Obj1Choose", true); b.PutString("Ues_Obj1", "");
+            phone.Start(typeof(XH_Message.Message_ADD_Activity), b);
+            Assert.Contains("cust_name:", phone.Screen());
+
+            TypeNth("Ctrl_Layout_Edit", 0, "H9C1"); TypeNth("Ctrl_Layout_Edit", 1, "Wang");
+            Assert.Contains("当前编码已使用", phone.Do("tap 提交"));
+            phone.Do("tap 确定");
+            TypeNth("Ctrl_Layout_Edit", 0, "H9C2");
+            Assert.Contains("确定增加人员", phone.Do("tap 提交"));
+            phone.Do("tap 确定");
+            Assert.Equal("Wang", Server("SELECT cust_name FROM t_h9cust WHERE cust_id='H9C2'"));
+        }
+    }
+}
