@@ -468,7 +468,7 @@ namespace XH_Message
             try
             {
                 RequestedOrientation = ScreenOrientation.Portrait;//强制为竖屏
-                ReportName = Intent.GetStringExtra("ReportName");
+                ReportName = Intent.GetStringExtra("ReportName") ?? Intent.GetStringExtra("MenuChar") ?? Intent.GetStringExtra("Bill"); // the main menu puts MenuChar, the report menu Bill
                 ReportID = Intent.GetStringExtra("ReportID");//子窗口打开时传参用
                 if (FentaRix.Global_Variables.CommonVariable.System_IsPDA)
                 {

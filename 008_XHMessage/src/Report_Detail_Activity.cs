@@ -117,13 +117,14 @@ namespace XH_Message
                 RequestedOrientation = Android.Content.PM.ScreenOrientation.Portrait;
 
                 //窗口列表查询请求的SQL语句
+                // ReportFrm_DataActivity.ListView_ItemClick puts Select_select, Report_ShowColumn, Report_FilterColumn, Detail_Select_SqlStr, Detail_ShowColumn
                 try{ ReportName = Intent.GetStringExtra("ReportName"); }catch{ }
-                try{ BillIDColumn = Intent.GetStringExtra("BillIDColumn"); }catch{ }
-                try{ GoodsIDColumn = Intent.GetStringExtra("GoodsIDColumn"); }catch{ }
-                try{ BillDetail_Select_SqlStr = Intent.GetStringExtra("BillDetail_Select_SqlStr"); }catch{ }
-                try{ BillDetail_ShowColumn = Intent.GetStringExtra("BillDetail_ShowColumn"); }catch{ }
-                try{ GoodsDetail_Select_SqlStr = Intent.GetStringExtra("GoodsDetail_Select_SqlStr"); }catch{ }
-                try{ GoodsDetail_ShowColumn = Intent.GetStringExtra("GoodsDetail_ShowColumn"); }catch{ }
+                try{ BillIDColumn = Intent.GetStringExtra("BillIDColumn") ?? Intent.GetStringExtra("Report_FilterColumn"); }catch{ }
+                try{ GoodsIDColumn = Intent.GetStringExtra("GoodsIDColumn") ?? Intent.GetStringExtra("Report_FilterColumn"); }catch{ }
+                try{ BillDetail_Select_SqlStr = Intent.GetStringExtra("BillDetail_Select_SqlStr") ?? Intent.GetStringExtra("Select_select"); }catch{ }
+                try{ BillDetail_ShowColumn = Intent.GetStringExtra("BillDetail_ShowColumn") ?? Intent.GetStringExtra("Report_ShowColumn"); }catch{ }
+                try{ GoodsDetail_Select_SqlStr = Intent.GetStringExtra("GoodsDetail_Select_SqlStr") ?? Intent.GetStringExtra("Detail_Select_SqlStr"); }catch{ }
+                try{ GoodsDetail_ShowColumn = Intent.GetStringExtra("GoodsDetail_ShowColumn") ?? Intent.GetStringExtra("Detail_ShowColumn"); }catch{ }
 
                 //设置标题
                 this.Title = ReportName + " 查询";

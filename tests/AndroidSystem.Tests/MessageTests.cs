@@ -16,7 +16,7 @@ namespace AndroidSystem.Tests
     public class H9MessageTests
     {
         /// <summary>Puts a table of the app's XML settings (CommonVariable.DataSet_XML_Message) in place of any earlier one.</summary>
-        static void XmlTable(string name, string columns, params string[][] rows)
+        internal static void XmlTable(string name, string columns, params string[][] rows)
         {
             var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
             var t = new DataTable(name);
@@ -26,7 +26,7 @@ namespace AndroidSystem.Tests
         }
 
         /// <summary>Runs SQL on the SQL Server stand-in's catalog that the app's settings name; answers the last scalar.</summary>
-        static string Server(params string[] sql)
+        internal static string Server(params string[] sql)
         {
             using var conn = new System.Data.SqlClient.SqlConnection(Global_Variables.FunctionSet.ReturnConnect_String(Global_Variables.Struct_SqlMessage.Sql_DataBase, "", "", "", "", false));
             conn.Open();
@@ -43,6 +43,19 @@ namespace AndroidSystem.Tests
             readonly Func<string, int, bool> reach = Host.Reachable;
             public Network() { Global_Variables.CommonVariable.System_IsPDA = false; Host.Reachable = (h, p) => true; }
             public void Dispose() { Global_Variables.CommonVariable.System_IsPDA = pda; Host.Reachable = reach; }
+        }
+
+        /// <summary>Clicks a row of the first list on screen (the data grids' rows carry no id).</summary>
+        internal static void PickRow(Phone phone, int row)
+        {
+            Looper.MainLooper.Invoke(() =>
+            {
+                AdapterView list = null;
+                void Walk(View v) { if (list == null && v is AdapterView a && a.Visibility == ViewStates.Visible) list = a; else if (v is ViewGroup g) for (int i = 0; i < g.ChildCount; i++) Walk(g.GetChildAt(i)); }
+                Walk(Host.Current.Window.DecorView);
+                list.PerformItemClick(row);
+            });
+            Host.WaitIdle();
         }
 
         /// <summary>Types into the n-th view with the id (forms built from settings repeat one row layout).</summary>
@@ -84,6 +97,66 @@ namespace AndroidSystem.Tests
             Assert.Contains("确定增加人员", phone.Do("tap 提交"));
             phone.Do("tap 确定");
             Assert.Equal("Wang", Server("SELECT cust_name FROM t_h9cust WHERE cust_id='H9C2'"));
+        }
+
+        static void ReportRows()
+        {
+            string today = DateTime.Today.ToString("yyyy-MM-dd");
+            Server("IF OBJECT_ID('t_h9bill') IS NULL CREATE TABLE t_h9bill (bill_no nvarchar(20), bill_date datetime, amt numeric(12,2))", "DELETE FROM t_h9bill",
+                "INSERT INTO t_h9bill VALUES ('B1','" + today + " 10:00:00',12.5)", "INSERT INTO t_h9bill VALUES ('B2','" + today + " 11:00:00',7.5)",
+                "INSERT INTO t_h9bill VALUES ('B3','2000-01-01 10:00:00',100)",
+                "IF OBJECT_ID('t_h9billd') IS NULL CREATE TABLE t_h9billd (bill_no nvarchar(20), item nvarchar(20), qty numeric(12,2))", "DELETE FROM t_h9billd",
+                "INSERT INTO t_h9billd VALUES ('B1','I1',3)", "INSERT INTO t_h9billd VALUES ('B1','I2',4)", "INSERT INTO t_h9billd VALUES ('B2','I3',5)");
+            // Filter: the time filter first, then the filters; ShowColumn: title/column/width/type/decimals/show/sum(0)
+            XmlTable("Report", "ReportCaption,ReportID,DescriptionFields,Filter,PDAFilter,SQLString,SQLString_CE,ShowColumn,SumColumn1,SumColumn2,DetailSQLString,DetailShowColumn,UseIniFile,Select_ColumnName,Next_Sql,Next_Sql_CE,DetailActivityName,NextActivityFilter,DetailSQLString_CE",
+                new[] { "h9销售", "R9", "", "日期/bill_date/Date,日期/bill_date/Date,单号/bill_no/String", "", "select bill_no, bill_date, amt from t_h9bill where 1=1", "",
+                    "单号/bill_no/100/String/-1/1,金额/amt/100/Double/2/1/0", "金额/amt", "记录数",
+                    "select bill_no, item, qty from t_h9billd", "商品/item/100/String/-1/1,数量/qty/100/Double/2/1/0", "bill_no/bill_no/String", "bill_no",
+                    "select top 100 bill_no, sum(qty) qty from t_h9billd group by bill_no", "", "单号/bill_no/100/String/-1/1,数量/qty/100/Double/2/1/0", "", "" });
+        }
+
+        static Phone StartReport()
+        {
+            var phone = new Phone();
+            var b = new Bundle();   // as Main_Frm.Open_Function puts them for a report tile
+            b.PutString("MenuChar", "h9销售"); b.PutString("SetID", "R9");
+            phone.Start(typeof(AndroidSystem.ReportMessage.ReportFrm_DataActivity), b);
+            return phone;
+        }
+
+        [Fact]
+        public void Report_runs_with_the_date_filter_and_sums_the_amount()
+        {
+            BehindTheCheck.Ensure();
+            using var net = new Network();
+            ReportRows();
+            var phone = StartReport();
+            Assert.Contains("\"h9销售\"", phone.Screen());
+            var screen = phone.Do("tap 选择");   // the query button of the last filter row
+            Assert.Contains("(2 rows)", screen);   // B3 is outside today's dates
+            Assert.Contains("TextView \"20\"", screen);   // the amount's sum row
+            phone.Do("type Ctrl_Layout_Edit B2");
+            screen = phone.Do("tap 选择");
+            Assert.Contains("(1 rows)", screen);
+            Assert.Contains("row 0: #20984 | 7.5", screen);   // string cells stop on the grid's hidden text #20984
+        }
+
+        [Fact]
+        public void Report_row_drills_down_to_the_bill_then_its_goods()
+        {
+            BehindTheCheck.Ensure();
+            using var net = new Network();
+            ReportRows();
+            var phone = StartReport();
+            phone.Do("tap 选择");
+            PickRow(phone, 0);   // B1
+            var screen = TestPhone.WaitFor(phone, "(1 rows)");
+            Assert.Contains("Report_Detail_Activity \"h9销售 查询\"", screen);
+            Assert.Contains("row 0: #20984 | 7", screen);   // B1's quantities summed by the bill-level SQL
+            PickRow(phone, 0);
+            screen = TestPhone.WaitFor(phone, "(2 rows)");
+            Assert.Contains("Report_Goods_Detail_Activity", screen);
+            Assert.Contains("row 1: #20984 | 4", screen);
         }
     }
 }
