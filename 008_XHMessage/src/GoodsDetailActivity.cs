@@ -263,7 +263,7 @@ namespace XH_Message
                     // The part after the "<;>" marker becomes the price field list and the part
                     // before it the basic field list. With no marker, every field counts as basic
                     // and the price list stays empty.
-                    GoodsPriceLab = Goods_LabShowList.Substring(n+2);
+                    GoodsPriceLab = Goods_LabShowList.Substring(n + "<;>".Length);
                 }
 
                 // The selected row is handed over through a static field rather than the intent,

@@ -37,11 +37,17 @@ namespace AndroidSystem.Tests
 
         /// <summary>The network edition, as the login sets it (System_IsPDA false), with the server's address answering;
         /// in the PDA edition the local fills refuse on this phone's model (AndroidPDA_Name, a handheld-model check).</summary>
-        sealed class Network : IDisposable
+        internal sealed class Network : IDisposable
         {
             readonly bool pda = Global_Variables.CommonVariable.System_IsPDA;
             readonly Func<string, int, bool> reach = Host.Reachable;
-            public Network() { Global_Variables.CommonVariable.System_IsPDA = false; Host.Reachable = (h, p) => true; }
+            public Network()
+            {
+                Global_Variables.CommonVariable.System_IsPDA = false; Host.Reachable = (h, p) => true;
+                // the login's user rights: none restricted
+                Global_Variables.CommonVariable.Price_Jurisdiction ??= new System.Collections.Generic.List<string>();
+                Global_Variables.CommonVariable.Store_Jurisdiction ??= new System.Collections.Generic.List<string>();
+            }
             public void Dispose() { Global_Variables.CommonVariable.System_IsPDA = pda; Host.Reachable = reach; }
         }
 
@@ -54,6 +60,18 @@ namespace AndroidSystem.Tests
                 void Walk(View v) { if (list == null && v is AdapterView a && a.Visibility == ViewStates.Visible) list = a; else if (v is ViewGroup g) for (int i = 0; i < g.ChildCount; i++) Walk(g.GetChildAt(i)); }
                 Walk(Host.Current.Window.DecorView);
                 list.PerformItemClick(row);
+            });
+            Host.WaitIdle();
+        }
+
+        /// <summary>Picks an item of the open pop-up menu by its title (the host lists only options menus).</summary>
+        internal static void PickPopup(string title)
+        {
+            Looper.MainLooper.Invoke(() =>
+            {
+                PopupMenu menu;
+                lock (PopupMenu.Open) menu = PopupMenu.Open.Last();
+                menu.PerformItemClick(((HostMenu)menu.Menu).Items.First(i => i.Title == title));
             });
             Host.WaitIdle();
         }
@@ -157,6 +175,68 @@ namespace AndroidSystem.Tests
             screen = TestPhone.WaitFor(phone, "(2 rows)");
             Assert.Contains("Report_Goods_Detail_Activity", screen);
             Assert.Contains("row 1: #20984 | 4", screen);
+        }
+
+        static void GoodsRows()
+        {
+            Server("DROP TABLE IF EXISTS t_h9goods", "CREATE TABLE t_h9goods (item_no nvarchar(20), item_name nvarchar(40), item_barcode nvarchar(20), price numeric(12,2), UnitID nvarchar(10), UnitName nvarchar(10), URate numeric(8,2))",
+                "INSERT INTO t_h9goods VALUES ('G1','苹果汁','6901',3.5,'U1','瓶',1)", "INSERT INTO t_h9goods VALUES ('G2','苹果派','6902',8,'U1','个',1)", "INSERT INTO t_h9goods VALUES ('G3','香蕉','6903',2,'U1','斤',1)");
+            // the login's goods sources (DataRuse) and the goods-search settings (Wboss_Goats_CE)
+            Global_Variables.CommonVariable.Select_GoodsStr = "t_h9goods"; Global_Variables.CommonVariable.Select_BarCodeStr = "t_h9goods";
+            XmlTable("Wboss_Goats_CE", "ShowGoodsFrmSQL,GoodsShowColumn,GoodsShowColumn2,GoodsShowColumnName,BarCodeColumnName,SGF_Lab_List,SelectStock,Stock_GoodsID,StoreShowColumn,StoreNumber,GoodsFindName",
+                new[] { "t_h9goods", "编码/item_no/100/String/-1,名称/item_name/100/String/-1&售价/price/100/NUM/2", "", "编码/item_no,名称/item_name", "item_barcode", "编码/item_no,名称/item_name<;>售价/price", "", "item_no", "", "", "" });
+        }
+
+        /// <summary>Main menu 商品资料 (GoTo_GoodsMessage, an empty bundle) → fuzzy search → a row → the detail.</summary>
+        static Phone GoodsDetail()
+        {
+            GoodsRows();
+            var phone = new Phone();
+            phone.Start(typeof(AndroidSystem.SelectMessage.Show_Goods_Frm), new Bundle());
+            phone.Do("tap SGF_M_Text_SelectType");   // 精确查询 → 左模糊 (saving the choice refuses on this model: 当前机型功能不支持)
+            phone.Do("tap 确定");
+            phone.Do("type Ctrl_Layout_Edit 苹果");
+            phone.Do("key Enter");
+            var screen = TestPhone.WaitFor(phone, "共2");
+            Assert.Contains("row 1: 2 | 编码:G2 | 名称:苹果派 | 售价:8", screen);
+            PickRow(phone, 1);
+            return phone;
+        }
+
+        [Fact]
+        public void Goods_search_finds_by_fuzzy_name_and_opens_the_detail()
+        {
+            BehindTheCheck.Ensure();
+            using var net = new Network();
+            var phone = GoodsDetail();
+            var screen = TestPhone.WaitFor(phone, "苹果派");
+            Assert.Contains("GoodsDetailActivity", screen);
+            Assert.Contains("GoodsShow_Select_Count TextView \"2/2\"", screen);
+            Assert.Contains("编码 | G2", screen);
+        }
+
+        [Fact]
+        public void Goods_detail_prints_the_price_tag_set_on_its_menu()
+        {
+            BehindTheCheck.Ensure();
+            using var net = new Network();
+            var phone = GoodsDetail();
+            TestPhone.WaitFor(phone, "苹果派");
+            phone.Do("tap 确定");   // the 001 price hook's error (PriceFollow needs a bill's client)
+            // the paired printer connected, as the app's printer setting leaves it
+            var bin = System.IO.Path.Combine(Host.DataDir, "printer", System.Environment.GetEnvironmentVariable("ANDROID_BT_PRINTER") ?? "BT-Printer") + ".bin";
+            if (System.IO.File.Exists(bin)) System.IO.File.Delete(bin);
+            Looper.MainLooper.Invoke(() => Global_Variables.CommonVariable.Bluetooth_Print ??= new BluetoothChat(Application.Context));
+            for (int i = 0; i < 50 && !Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState; i++) System.Threading.Thread.Sleep(100);
+            phone.Do("tap 菜单"); PickPopup("打印价格标签");
+            phone.Do("type PriceTag_Edit_00 h9标签"); phone.Do("type PriceTag_Edit_10 品名"); phone.Do("type PriceTag_Edit_11 名称");
+            phone.Do("tap 保存");
+            phone.Do("tap 菜单"); PickPopup("竖向外部打印菜单");
+            phone.Do("tap 取消");   // the count dialog's second button prints
+            for (int i = 0; i < 50 && !System.IO.File.Exists(bin); i++) System.Threading.Thread.Sleep(100);
+            System.Threading.Thread.Sleep(300);
+            var text = System.Text.Encoding.GetEncoding("GBK").GetString(System.IO.File.ReadAllBytes(bin));
+            Assert.Contains("h9标签\n品名:苹果派", text);
         }
     }
 }

@@ -35,11 +35,11 @@ namespace AndroidSystem.SelectMessage
             {
                 Intent intent = new Intent(this, typeof(GoodsDetailActivity));
                 Bundle bundle = new Bundle();
-                bundle.PutString("Lab_list", Lab_List);
-                bundle.PutInt("SelectIndex", Index);
-                bundle.PutString("Goods_StockSelect", SelectStock);
-                bundle.PutString("Goods_StockShowColumn", StoreShowColumn);
-                bundle.PutString("Goods_StockGoodsID", Stock_GoodsID);
+                bundle.PutString(Show_Goods_Icon.Goods_Extras_Str, Lab_List);
+                bundle.PutInt(Show_Goods_Icon.SelectIndex_Str, Index);
+                bundle.PutString(Show_Goods_Icon.Goods_StockSelect_Str, SelectStock);
+                bundle.PutString(Show_Goods_Icon.Goods_StockShowColumn_Str, StoreShowColumn);
+                bundle.PutString(Show_Goods_Icon.Goods_StockGoodsID_Str, Stock_GoodsID);
                 // Must be set before StartActivity so the detail screen finds the row when it
                 // starts.
                 Global_Variables.Struct_SelectData.Select_DataRow = SelectRow;

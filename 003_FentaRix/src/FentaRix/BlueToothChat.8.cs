@@ -167,7 +167,7 @@ namespace FentaRix
                 // into the empty-table check below, which asks the user to set a layout.
                 try
                 {
-                    table = FunctionSet.ReadXML(@"Config\PriceTicketConfig.xml", "").Tables[0];
+                    table = FunctionSet.ReadXML("PriceTag_Config", "").Tables[0]; // the file GoodsDetailActivity.Return_PriceTag_Setting saves
                 }
                 catch
                 {
