@@ -76,6 +76,19 @@ namespace AndroidSystem.Tests
             Host.WaitIdle();
         }
 
+        /// <summary>Types into the first field of the open dialog (fields built in code carry no id).</summary>
+        static void TypeInDialog(string text)
+        {
+            Looper.MainLooper.Invoke(() =>
+            {
+                EditText edit = null;
+                void Walk(View v) { if (edit == null && v is EditText e) edit = e; else if (v is ViewGroup g) for (int i = 0; i < g.ChildCount; i++) Walk(g.GetChildAt(i)); }
+                lock (Host.Dialogs) Walk(Host.Dialogs.Last().Window.DecorView);
+                edit.RequestFocus();
+                edit.Text = text;
+            });
+        }
+
         /// <summary>Types into the n-th view with the id (forms built from settings repeat one row layout).</summary>
         static void TypeNth(string id, int n, string text)
         {
@@ -237,6 +250,41 @@ namespace AndroidSystem.Tests
             System.Threading.Thread.Sleep(300);
             var text = System.Text.Encoding.GetEncoding("GBK").GetString(System.IO.File.ReadAllBytes(bin));
             Assert.Contains("h9标签\n品名:苹果派", text);
+        }
+
+        /// <summary>Main menu SetBarCodeRule: GoTo_SetBarCode answers false, so Main_Frm starts XH_Message.SetBarCodeActivity with an empty bundle.</summary>
+        static Phone BarCodeScreen()
+        {
+            Server("DROP TABLE IF EXISTS t_h9unit", "CREATE TABLE t_h9unit (item_no nvarchar(20), item_name nvarchar(40), UnitID nvarchar(10), UnitName nvarchar(10), item_barcode nvarchar(20))",
+                "INSERT INTO t_h9unit VALUES ('G1','苹果汁','U1','瓶','6901')", "INSERT INTO t_h9unit VALUES ('G2','苹果派','U1','个','6902')",
+                "IF OBJECT_ID('t_item_unit') IS NULL CREATE TABLE t_item_unit (item_no nvarchar(20), unit_no nvarchar(10), item_barcode nvarchar(20))");
+            // SetBarCodeActivity selects "select * " + the goods source, so here the source reads "from ..."
+            Global_Variables.CommonVariable.Select_GoodsStr = "from t_h9unit"; Global_Variables.CommonVariable.Select_BarCodeStr = "from t_h9unit";
+            XmlTable("Wboss_Goats_CE", "Select_BarCode_AllColumns,Select_BarCode_Columns,Select_BarCode_DataGet,Select_BarCode_DataType,Select_BarCode_DataWidth,Select_BarCode_ChangedColumns,Select_BarCode_FatherShowCol,Select_BarCode_SetValue,Select_BarCode_ShowName",
+                new[] { "编码/item_no/100/String/-1,名称/item_name/100/String/-1,条码/item_barcode/100/String/-1", "", "item_no", "UnitName", "item_name", "item_barcode", "UnitID", "item_barcode", "t_h9unit" });
+            var phone = new Phone();
+            phone.Start(typeof(XH_Message.SetBarCodeActivity), new Bundle());
+            return phone;
+        }
+
+        [Fact]
+        public void Barcode_entry_lists_the_goods_and_saves_a_new_barcode()
+        {
+            BehindTheCheck.Ensure();
+            using var net = new Network();
+            var phone = BarCodeScreen();
+            phone.Do("type Ctrl_Layout_Edit G2");
+            phone.Do("key Enter");
+            Assert.Contains("row 0: 1 | 编码:G2 | 名称:苹果派 | 条码:6902", TestPhone.WaitFor(phone, "(1 rows)"));
+            PickRow(phone, 0);
+            TypeInDialog("6999");
+            var screen = phone.Do("tap 确定");
+            // the repeat check's SQL names [item_barcode]; FunctionSet's Re_SqlCharacter_PDA turns "]" into "];", so the
+            // check fails with the server's syntax error and counts as no repeat
+            Assert.Contains("near \";\": syntax error", screen);
+            Assert.Contains("录入成功", screen);
+            Assert.Contains("条码:6999", screen);
+            Assert.Equal("6999", Server("SELECT item_barcode FROM t_h9unit WHERE item_no='G2'"));
         }
     }
 }
