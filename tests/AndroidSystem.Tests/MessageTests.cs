@@ -286,5 +286,23 @@ namespace AndroidSystem.Tests
             Assert.Contains("条码:6999", screen);
             Assert.Equal("6999", Server("SELECT item_barcode FROM t_h9unit WHERE item_no='G2'"));
         }
+
+        /// <summary>No menu key or hook starts the report menu (the main menu's report tiles open the report itself); started
+        /// as `am start` does, a tile opens its report through the 001 IReportMenu hook.</summary>
+        [Fact]
+        public void Report_menu_tile_opens_its_report()
+        {
+            BehindTheCheck.Ensure();
+            using var net = new Network();
+            ReportRows();
+            XmlTable("Menu_Bill", "BillName,SetID,Show,IsLower", new[] { "h9销售", "R9", "true", "false" });
+            var phone = new Phone();
+            phone.Start(typeof(AndroidSystem.ReportMessage.ReportFrmMenuActivity), new Bundle());
+            Assert.Contains("row 0: h9销售", phone.Screen());
+            var screen = phone.Do("tap Animals_Item_FrameLayout");
+            Assert.Contains("ReportFrm_DataActivity \"h9销售\"", screen);
+            Assert.Contains("TextView \"单号:\"", screen);   // the report's own filter, found by the tile's name
+            Assert.Contains("(2 rows)", phone.Do("tap 选择"));
+        }
     }
 }
