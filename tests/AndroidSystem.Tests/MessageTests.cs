@@ -304,5 +304,27 @@ namespace AndroidSystem.Tests
             Assert.Contains("TextView \"单号:\"", screen);   // the report's own filter, found by the tile's name
             Assert.Contains("(2 rows)", phone.Do("tap 选择"));
         }
+
+        /// <summary>002's badge binding as the main menu's tiles use it (AnimalGridAdapter, Main_Frm.4): a tile whose bill
+        /// table has rows still to upload (StateID=1) carries a badge with their count.</summary>
+        [Fact]
+        public void Badge_shows_the_count_of_a_tiles_waiting_rows()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("DB_INFO.db", "CREATE TABLE IF NOT EXISTS h9badge (id int, StateID int)", "DELETE FROM h9badge",
+                "INSERT INTO h9badge VALUES (1,1)", "INSERT INTO h9badge VALUES (2,1)", "INSERT INTO h9badge VALUES (3,2)");
+            XmlTable("Menu_Bill", "BillName,SetID,Show,IsLower", new[] { "h9销售", "R9", "true", "false" });
+            var phone = new Phone();
+            phone.Start(typeof(AndroidSystem.ReportMessage.ReportFrmMenuActivity), new Bundle());
+            Looper.MainLooper.Invoke(() =>
+            {
+                var tiles = new System.Collections.Generic.List<Animal> { new Animal { LabText = "h9盘点", CE_TableName = "h9badge" }, new Animal { LabText = "h9空", CE_TableName = "" } };
+                var grid = new GridView(Host.Current) { Adapter = new AnimalGridAdapter(Host.Current, tiles, Android.Graphics.Color.White) };
+                ((ViewGroup)Host.Current.FindViewById<GridView>(Resource.Id.Main_Menu_GridView).Parent).AddView(grid);
+            });
+            var screen = phone.Screen();
+            Assert.Contains("row 0: 2 | h9盘点", screen);   // the badge beside the tile's image
+            Assert.Contains("row 1: h9空\n", screen.Replace("\r", ""));
+        }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for Xamarin's JNI glue (JNIEnv, JValue, TypeManager) that generated binding code calls. There is no
-// Java VM on this stand-in: a bound Java class has no Java side, so its calls do nothing and return zero values.
+// Java VM on this stand-in: a bound Java class has no Java side, so its calls do nothing and return zero values,
+// unless JavaSide (h9.Extra/JavaSide.cs) stands in for the class's Java code.
 using System;
 
 namespace Android.Runtime
@@ -8,7 +9,7 @@ namespace Android.Runtime
     public partial struct JValue
     {
         readonly long value;
-        public JValue(IJavaObject value) { this.value = value == null ? 0 : (long)value.Handle; }
+        public JValue(IJavaObject value) { this.value = value == null ? 0 : JavaSide.Ref(value); }
         public JValue(int value) { this.value = value; }
         public JValue(bool value) { this.value = value ? 1 : 0; }
         public JValue(long value) { this.value = value; }
@@ -24,17 +25,17 @@ namespace Android.Runtime
 
     public static partial class JNIEnv
     {
-        public static IntPtr FindClass(string classname, ref IntPtr cachedJniClassHandle) => cachedJniClassHandle;
+        public static IntPtr FindClass(string classname, ref IntPtr cachedJniClassHandle) => cachedJniClassHandle != IntPtr.Zero ? cachedJniClassHandle : (cachedJniClassHandle = JavaSide.Class(classname));
         public static IntPtr FindClass(string classname) => IntPtr.Zero;
-        public static IntPtr GetMethodID(IntPtr kls, string name, string signature) => IntPtr.Zero;
+        public static IntPtr GetMethodID(IntPtr kls, string name, string signature) => JavaSide.MethodId(kls, name, signature);
         public static unsafe IntPtr StartCreateInstance(Type type, string jniCtorSignature, JValue* constructorParameters) => IntPtr.Zero;
-        public static unsafe IntPtr StartCreateInstance(IntPtr jclass, IntPtr constructorId, JValue* constructorParameters) => IntPtr.Zero;
+        public static unsafe IntPtr StartCreateInstance(IntPtr jclass, IntPtr constructorId, JValue* constructorParameters) => JavaSide.NewObject();
         public static unsafe void FinishCreateInstance(IntPtr instance, string jniCtorSignature, JValue* constructorParameters) { }
         public static unsafe void FinishCreateInstance(IntPtr instance, IntPtr jclass, IntPtr constructorId, JValue* constructorParameters) { }
-        public static void CallVoidMethod(IntPtr jobject, IntPtr jmethod) { }
-        public static unsafe void CallVoidMethod(IntPtr jobject, IntPtr jmethod, JValue* parms) { }
-        public static void CallNonvirtualVoidMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod) { }
-        public static unsafe void CallNonvirtualVoidMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod, JValue* parms) { }
+        public static unsafe void CallVoidMethod(IntPtr jobject, IntPtr jmethod) => JavaSide.Call(jobject, jmethod, null);
+        public static unsafe void CallVoidMethod(IntPtr jobject, IntPtr jmethod, JValue* parms) => JavaSide.Call(jobject, jmethod, parms);
+        public static unsafe void CallNonvirtualVoidMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod) => JavaSide.Call(jobject, jmethod, null);
+        public static unsafe void CallNonvirtualVoidMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod, JValue* parms) => JavaSide.Call(jobject, jmethod, parms);
         public static int CallIntMethod(IntPtr jobject, IntPtr jmethod) => 0;
         public static int CallNonvirtualIntMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod) => 0;
         public static bool CallBooleanMethod(IntPtr jobject, IntPtr jmethod) => false;

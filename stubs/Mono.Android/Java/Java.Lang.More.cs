@@ -11,7 +11,7 @@ namespace Java.Lang
         /// <summary>The object behind a handle: on this stand-in there are no Java peers, so nothing is behind one.</summary>
         public static T GetObject<T>(IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject => null;
         public static T GetObject<T>(IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject => null;
-        protected void SetHandle(IntPtr value, JniHandleOwnership transfer) => Handle = value;
+        protected void SetHandle(IntPtr value, JniHandleOwnership transfer) { Handle = value; JavaSide.Bind(value, this); }
         protected virtual IntPtr ThresholdClass => IntPtr.Zero;
         protected virtual Type ThresholdType => GetType();
 
