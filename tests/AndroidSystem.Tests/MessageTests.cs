@@ -326,5 +326,38 @@ namespace AndroidSystem.Tests
             Assert.Contains("row 0: 2 | h9盘点", screen);   // the badge beside the tile's image
             Assert.Contains("row 1: h9空\n", screen.Replace("\r", ""));
         }
+
+        [Fact]
+        public void Rules_required_field_no_goods_found_and_empty_report_sql()
+        {
+            BehindTheCheck.Ensure();
+            using var net = new Network();
+            // a "(*)" field left empty stops the add before any check
+            XmlTable("Message_Table", "Message_Name,ID_ColumnName,Table_Name,Is_ID_AutoID,Message_ID,ID_Type,Py_ColumnName", new[] { "h9必填", "cust_id", "t_h9cust", "false", "908", "String", "py" });
+            XmlTable("Message_Column", "Column_Info,Column_Value,CtrlName,ColumnName,ControlType,ColumnType,DataType,IsShow,DefaultValue,Ctrl_DefValue,CtrlName_Reads",
+                new[] { "Message_ID", "908", "cust_name(*)", "cust_name", "U_Text", "", "String", "true", "", "", "h9k3" });
+            var phone = new Phone();
+            var b = new Bundle(); b.PutString("Add_Name", "h9必填"); b.PutBoolean("IsAdd", true); b.PutString("ID_Value", "");   // as the 001 bill screen's menu puts them
+            phone.Start(typeof(XH_Message.Message_ADD_Activity), b);
+            Assert.Contains("不可为空 :cust_name 框.", phone.Do("tap 提交"));
+
+            // a search that matches nothing clears the list and says so
+            GoodsRows();
+            phone = new Phone();
+            phone.Start(typeof(AndroidSystem.SelectMessage.Show_Goods_Frm), new Bundle());
+            phone.Do("type Ctrl_Layout_Edit 没有");
+            phone.Do("key Enter");
+            for (int i = 0; i < 50 && !Host.Toasts.Any(t => t.Contains("没有查找到资料")); i++) System.Threading.Thread.Sleep(100);
+            Assert.Contains(Host.Toasts, t => t.Contains("没有查找到资料"));
+
+            // a report without SQL for this edition says so instead of querying
+            XmlTable("Report", "ReportCaption,ReportID,DescriptionFields,Filter,PDAFilter,SQLString,SQLString_CE,ShowColumn,SumColumn1,SumColumn2,DetailSQLString,DetailShowColumn,UseIniFile,Select_ColumnName,Next_Sql,Next_Sql_CE,DetailActivityName,NextActivityFilter,DetailSQLString_CE",
+                new[] { "h9空报表", "", "", "日期/bill_date/Date,日期/bill_date/Date,单号/bill_no/String", "", "", "", "单号/bill_no/100/String/-1/1", "", "", "", "", "", "", "", "", "", "", "" });
+            phone = new Phone();
+            b = new Bundle(); b.PutString("MenuChar", "h9空报表"); b.PutString("SetID", "");
+            phone.Start(typeof(AndroidSystem.ReportMessage.ReportFrm_DataActivity), b);
+            phone.Do("tap 选择");
+            Assert.Contains("报表SQL语句为空", TestPhone.WaitFor(phone, "报表SQL语句为空"));
+        }
     }
 }
