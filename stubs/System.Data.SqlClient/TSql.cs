@@ -18,7 +18,8 @@ namespace System.Data.SqlClient
             "CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' WHEN 'trigger' THEN 'TR' ELSE 'K' END AS xtype, " +
             "CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' WHEN 'trigger' THEN 'TR' ELSE 'K' END AS type " +
             "FROM main.sqlite_master WHERE name NOT LIKE 'sqlite~_%' ESCAPE '~';" +
-            "CREATE TEMP VIEW IF NOT EXISTS syscolumns AS SELECT m.rowid AS id, p.name COLLATE NOCASE AS name, p.cid + 1 AS colid " +
+            "CREATE TEMP VIEW IF NOT EXISTS syscolumns AS SELECT m.rowid AS id, p.name COLLATE NOCASE AS name, p.cid + 1 AS colid, " +
+            "(p.pk > 0 AND upper(p.type) = 'INTEGER') AS isidentity " +
             "FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table', 'view');";
 
         private enum K { Space, Comment, Str, Ident, Word, Number, Var, Sym }
@@ -186,6 +187,19 @@ namespace System.Data.SqlClient
                     var a = Arguments(t, nx, close);
                     Replace(t, i, close, "(SELECT id FROM sysobjects WHERE name = " + a[0] + ")");
                     continue;
+                }
+                // COLUMNPROPERTY(id, name, 'IsIdentity') over syscolumns (the report's paging looks for the table's identity
+                // column): the view's isidentity column (SQLite's counter column).
+                if (call && k.IsWord("COLUMNPROPERTY"))
+                {
+                    int close = Closing(t, nx);
+                    var a = Arguments(t, nx, close);
+                    if (a.Count == 3 && a[2].Trim().Equals("'IsIdentity'", StringComparison.OrdinalIgnoreCase))
+                    {
+                        int dot = a[0].Trim().LastIndexOf('.');
+                        Replace(t, i, close, (dot < 0 ? "" : a[0].Trim().Substring(0, dot + 1)) + "isidentity");
+                        continue;
+                    }
                 }
                 // COL_LENGTH('table','column') IS NULL: whether a column exists (FTP_Down_Activity).
                 if (call && k.IsWord("COL_LENGTH"))

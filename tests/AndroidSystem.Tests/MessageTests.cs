@@ -359,5 +359,24 @@ namespace AndroidSystem.Tests
             phone.Do("tap 选择");
             Assert.Contains("报表SQL语句为空", TestPhone.WaitFor(phone, "报表SQL语句为空"));
         }
+
+        [Fact]
+        public void Report_over_a_page_of_rows_loads_the_next_page()
+        {
+            BehindTheCheck.Ensure();
+            using var net = new Network();
+            var sql = new System.Collections.Generic.List<string> { "DROP TABLE IF EXISTS t_h9page", "CREATE TABLE t_h9page (id int IDENTITY(1,1) PRIMARY KEY, bill_no nvarchar(20), amt numeric(12,2))" };
+            for (int n = 1; n <= 60; n++) sql.Add("INSERT INTO t_h9page (bill_no, amt) VALUES ('P" + n + "', 1)");
+            Server(sql.ToArray());
+            XmlTable("Report", "ReportCaption,ReportID,DescriptionFields,Filter,PDAFilter,SQLString,SQLString_CE,ShowColumn,SumColumn1,SumColumn2,DetailSQLString,DetailShowColumn,UseIniFile,Select_ColumnName,Next_Sql,Next_Sql_CE,DetailActivityName,NextActivityFilter,DetailSQLString_CE",
+                new[] { "h9分页", "", "t_h9page", "单号/bill_no/String", "", "select id, bill_no, amt from t_h9page where 1=1", "", "单号/bill_no/100/String/-1/1,金额/amt/100/Double/2/1/0", "金额/amt", "记录数", "", "", "", "", "", "", "", "", "" });
+            var phone = new Phone();
+            var b = new Bundle(); b.PutString("MenuChar", "h9分页"); b.PutString("SetID", "");
+            phone.Start(typeof(AndroidSystem.ReportMessage.ReportFrm_DataActivity), b);
+            // 60 rows over the 50 of a page: the first page by the table's identity column, then the grid loads the next
+            Assert.Contains("(50 rows)", phone.Do("tap 选择"));
+            var screen = TestPhone.WaitFor(phone, "(60 rows)");
+            Assert.Contains("TextView \"60\"", screen);   // the amount's sum row over both pages
+        }
     }
 }
