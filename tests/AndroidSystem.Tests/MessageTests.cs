@@ -193,11 +193,15 @@ namespace AndroidSystem.Tests
         static void GoodsRows()
         {
             Server("DROP TABLE IF EXISTS t_h9goods", "CREATE TABLE t_h9goods (item_no nvarchar(20), item_name nvarchar(40), item_barcode nvarchar(20), price numeric(12,2), UnitID nvarchar(10), UnitName nvarchar(10), URate numeric(8,2))",
-                "INSERT INTO t_h9goods VALUES ('G1','苹果汁','6901',3.5,'U1','瓶',1)", "INSERT INTO t_h9goods VALUES ('G2','苹果派','6902',8,'U1','个',1)", "INSERT INTO t_h9goods VALUES ('G3','香蕉','6903',2,'U1','斤',1)");
+                "INSERT INTO t_h9goods VALUES ('G1','苹果汁','6901',3.5,'U1','瓶',1)", "INSERT INTO t_h9goods VALUES ('G2','苹果派','6902',8,'U1','个',1)", "INSERT INTO t_h9goods VALUES ('G3','香蕉','6903',2,'U1','斤',1)",
+                "DROP TABLE IF EXISTS t_h9store", "CREATE TABLE t_h9store (store_id nvarchar(10), store_name nvarchar(20), qty numeric(12,2))", "INSERT INTO t_h9store VALUES ('S1','h9总仓',0)",
+                "DROP TABLE IF EXISTS t_h9stock", "CREATE TABLE t_h9stock (item_no nvarchar(20), store_id nvarchar(10), qty numeric(12,2))",
+                "INSERT INTO t_h9stock VALUES ('G2','S1',4)", "INSERT INTO t_h9stock VALUES ('G2','S1',1.5)");
             // the login's goods sources (DataRuse) and the goods-search settings (Wboss_Goats_CE)
             Global_Variables.CommonVariable.Select_GoodsStr = "t_h9goods"; Global_Variables.CommonVariable.Select_BarCodeStr = "t_h9goods";
             XmlTable("Wboss_Goats_CE", "ShowGoodsFrmSQL,GoodsShowColumn,GoodsShowColumn2,GoodsShowColumnName,BarCodeColumnName,SGF_Lab_List,SelectStock,Stock_GoodsID,StoreShowColumn,StoreNumber,GoodsFindName",
-                new[] { "t_h9goods", "编码/item_no/100/String/-1,名称/item_name/100/String/-1&售价/price/100/NUM/2", "", "编码/item_no,名称/item_name", "item_barcode", "编码/item_no,名称/item_name<;>售价/price", "", "item_no", "", "", "" });
+                new[] { "t_h9goods", "编码/item_no/100/String/-1,名称/item_name/100/String/-1&售价/price/100/NUM/2", "", "编码/item_no,名称/item_name", "item_barcode", "编码/item_no,名称/item_name<;>售价/price",
+                    "select store_id StoreID, store_name Lab, qty Value from t_h9store", "item_no", "", "select sum(qty) from t_h9stock where item_no='GoodsIDValue' and store_id='StoreIDValue'", "" });
         }
 
         /// <summary>Main menu 商品资料 (GoTo_GoodsMessage, an empty bundle) → fuzzy search → a row → the detail.</summary>
@@ -226,6 +230,7 @@ namespace AndroidSystem.Tests
             Assert.Contains("GoodsDetailActivity", screen);
             Assert.Contains("GoodsShow_Select_Count TextView \"2/2\"", screen);
             Assert.Contains("编码 | G2", screen);
+            Assert.Contains("h9总仓 | 5.5", TestPhone.WaitFor(phone, "h9总仓"));   // stock on hand per store
         }
 
         [Fact]
