@@ -166,6 +166,10 @@ namespace AndroidSystem.Tests
             var screen = phone.Do("tap 选择");   // the query button of the last filter row
             Assert.Contains("(2 rows)", screen);   // B3 is outside today's dates
             Assert.Contains("TextView \"20\"", screen);   // the amount's sum row
+            // the report's own sums (SumColumn1 by SQL, SumColumn2 记录数), kept in its sum bar, which the screen leaves hidden
+            string Sum(int id) { string t = null; Looper.MainLooper.Invoke(() => t = Host.Current.FindViewById<TextView>(id).Text); return t; }
+            Assert.Equal("金额:20", Sum(Resource.Id.ReportFrm_SumOneTitle) + Sum(Resource.Id.ReportFrm_SumOneValue));
+            Assert.Equal("记录数: 2", Sum(Resource.Id.ReportFrm_SumTwoTitle) + Sum(Resource.Id.ReportFrm_SumTwoValue));
             phone.Do("type Ctrl_Layout_Edit B2");
             screen = phone.Do("tap 选择");
             Assert.Contains("(1 rows)", screen);
