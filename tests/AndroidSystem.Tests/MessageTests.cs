@@ -387,5 +387,20 @@ namespace AndroidSystem.Tests
             var screen = TestPhone.WaitFor(phone, "(60 rows)");
             Assert.Contains("TextView \"60\"", screen);   // the amount's sum row over both pages
         }
+
+        [Fact]
+        public void Goods_barcode_scan_with_one_hit_opens_its_detail()
+        {
+            BehindTheCheck.Ensure();
+            using var net = new Network();
+            GoodsRows();
+            Global_Variables.CommonVariable.DataSet_XML_Message.Tables["Wboss_Goats_CE"].Rows[0]["GoodsShowColumnName"] = "条码/item_barcode";   // the barcode field only
+            var phone = new Phone();
+            phone.Start(typeof(AndroidSystem.SelectMessage.Show_Goods_Frm), new Bundle());
+            phone.Do("scan 6902");
+            var screen = TestPhone.WaitFor(phone, "苹果派");
+            Assert.Contains("GoodsDetailActivity", screen);
+            Assert.Contains("GoodsShow_Select_Count TextView \"1/1\"", screen);
+        }
     }
 }
