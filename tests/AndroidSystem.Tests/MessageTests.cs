@@ -249,13 +249,15 @@ namespace AndroidSystem.Tests
             var bin = System.IO.Path.Combine(Host.DataDir, "printer", System.Environment.GetEnvironmentVariable("ANDROID_BT_PRINTER") ?? "BT-Printer") + ".bin";
             if (System.IO.File.Exists(bin)) System.IO.File.Delete(bin);
             Looper.MainLooper.Invoke(() => Global_Variables.CommonVariable.Bluetooth_Print ??= new BluetoothChat(Application.Context));
-            for (int i = 0; i < 50 && !Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState; i++) System.Threading.Thread.Sleep(100);
+            for (int i = 0; i < 100 && !Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState; i++) System.Threading.Thread.Sleep(100);
+            Assert.True(Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState, "printer not connected: " + phone.Screen());
             phone.Do("tap 菜单"); PickPopup("打印价格标签");
             phone.Do("type PriceTag_Edit_00 h9标签"); phone.Do("type PriceTag_Edit_10 品名"); phone.Do("type PriceTag_Edit_11 名称");
             phone.Do("tap 保存");
             phone.Do("tap 菜单"); PickPopup("竖向外部打印菜单");
             phone.Do("tap 取消");   // the count dialog's second button prints
-            for (int i = 0; i < 50 && !System.IO.File.Exists(bin); i++) System.Threading.Thread.Sleep(100);
+            for (int i = 0; i < 100 && !System.IO.File.Exists(bin); i++) System.Threading.Thread.Sleep(100);
+            Assert.True(System.IO.File.Exists(bin), "nothing printed; connected: " + Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState + "; " + phone.Screen());
             System.Threading.Thread.Sleep(300);
             var text = System.Text.Encoding.GetEncoding("GBK").GetString(System.IO.File.ReadAllBytes(bin));
             Assert.Contains("h9标签\n品名:苹果派", text);
