@@ -260,6 +260,11 @@ namespace AndroidSystem.Tests
             Assert.True(System.IO.File.Exists(bin), "nothing printed; connected: " + Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState + "; " + phone.Screen());
             System.Threading.Thread.Sleep(300);
             var text = System.Text.Encoding.GetEncoding("GBK").GetString(System.IO.File.ReadAllBytes(bin));
+            Looper.MainLooper.Invoke(() =>   // the printer disconnected again, for the tests that follow
+            {
+                Global_Variables.CommonVariable.BlueTooth_chatService.Stop();
+                Global_Variables.CommonVariable.BlueTooth_chatService = null; Global_Variables.CommonVariable.Bluetooth_Print = null;
+            });
             Assert.Contains("h9标签\n品名:苹果派", text);
         }
 
