@@ -479,13 +479,13 @@ namespace AndroidSystem.Tests
         }
 
         /// <summary>A price tag printed as the goods screen prints it (FunctionSet.Bluetooth_PriceTag_Print, 008
-        /// GoodsDetailActivity): the layout comes from the app's Config\PriceTicketConfig.xml, the values from the
+        /// GoodsDetailActivity): the layout comes from the PriceTag_Config file that the goods screen saves, the values from the
         /// goods table; ESC text and barcode commands reach the printer.</summary>
         [Fact]
         public void Price_tag_print_sends_text_and_barcode_to_the_paired_printer()
         {
             BehindTheCheck.Ensure();
-            File.WriteAllText(Global_Variables.CommonVariable.CE_FileAddress_Path + "/Config\\PriceTicketConfig.xml",
+            File.WriteAllText(Global_Variables.CommonVariable.CE_FileAddress_Path + "/PriceTag_Config",
                 "<NewDataSet><T><A>H3价签</A><B /><C /><D /></T><T><A>品名</A><B>GoodsName</B><C /><D /></T></NewDataSet>");
             var phone = TestPhone.Start("FentaRix.BlueToothActivity");
             phone.Do("pick Bluetooth_Paired_devices 0");
