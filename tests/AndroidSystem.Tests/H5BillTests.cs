@@ -162,26 +162,60 @@ namespace AndroidSystem.Tests
             Assert.DoesNotContain("H5G3", screen);
         }
         [Fact]
-        public void Upload_centre_lists_the_bill_schemes_and_its_local_scan_records_are_refused_on_this_phone_model()
+        public void Upload_centre_lists_deletes_and_uploads_scan_records_up_to_the_hidden_insert_suffix()
         {
             BehindTheCheck.Ensure();
-            XmlTable("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new[] { "h5入库", "51" });
-            XmlTable("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column",
-                new[] { "51", "M51", "", "", "barcode", "", "t_h5scan", "条码/barcode/100/String/-1/1" });
-            XmlTable("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column", new[] { "51", "B51", "t_h5scan_d", "h5入库", "barcode" });
-            XmlTable("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new[] { "51", "", "h5" });
-            XmlTable("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new[] { "51", "barcode", "String" });
-            // Main_Frm "UpLoad_Center" starts it with an empty bundle.
-            var phone = Start(typeof(XH_Bill.Bill_UpLoad_Center_Activity));
-            Assert.Contains("Bill_Center_EditText_State EditText \"未识别\"", phone.Screen());
-            Assert.Contains("Bill_Center_EditText_BillType EditText \"全部\"", phone.Screen());   // all the schemes
-            phone.Do("tap Bill_Center_Btn_Select");
-            var screen = TestPhone.WaitFor(phone, "查询单据出错");
-            Assert.Contains("不具備處理資料的能力", screen);   // the local fill: a handheld-model check
-            Assert.Contains("查询单据出错：h5入库", screen);
-            phone.Do("tap 确定"); phone.Do("tap 确定");
-            phone.Do("tap Bill_Center_Btn_UpData");          // offline: the ping to the server fails
-            Assert.Contains("请在WIFI环境下操作", TestPhone.WaitFor(phone, "请在WIFI环境下操作"));
+            using var online = new Online();
+            var xml = Global_Variables.CommonVariable.DataSet_XML_Message;
+            try
+            {
+                // Save_Bill_Class reads the columns' not-null flags from the settings' second table (Tables[1]).
+                Global_Variables.CommonVariable.DataSet_XML_Message = new DataSet();
+                XmlTable("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new[] { "h5入库", "51" });
+                XmlTable("h5BillColumns", "BILL_XMLID,COLUMNSNAME,COLUMNSNOTNULL", new[] { "51", "remark", "NO" });
+                XmlTable("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column,Is_Enable,Bill_Cls_Des,Tab_Forpick,Code_Column",
+                    new[] { "51", "M51", "", "", "barcode", "", "t_h5scan", "条码/barcode/100/String/-1/1&", "False", "t_h5in", "barcode,remark", "" });
+                XmlTable("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column,Is_Enable,Bill_Cls_Des,Tab_BillID,Tab_Forpick,Tab_TallyOut",
+                    new[] { "51", "B51", "t_h5scan_d", "h5入库", "barcode", "False", "t_h5in_d", "did", "barcode,goods,qty", "sn" });
+                XmlTable("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new[] { "51", "", "h5" });
+                XmlTable("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new[] { "51", "barcode", "String" });
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_h5scan", "DROP TABLE IF EXISTS t_h5scan_d",
+                    "CREATE TABLE t_h5scan (barcode text, remark text, BillState text, NullUpload text, Bill_UpLoad text, Bill_RowUpdateTime text)",
+                    "CREATE TABLE t_h5scan_d (barcode text, goods text, qty real)",
+                    "INSERT INTO t_h5scan (barcode, remark, BillState) VALUES ('H5S1','r1',null),('H5S2','r2','未识别'),('H5S3','r3','上传成功')",
+                    "INSERT INTO t_h5scan_d VALUES ('H5S1','g1',1),('H5S2','g2',2)");
+                Server("DROP TABLE IF EXISTS t_h5in", "CREATE TABLE t_h5in (barcode int, remark nvarchar(20))");
+                // Main_Frm "UpLoad_Center" starts it with an empty bundle.
+                var phone = Start(typeof(XH_Bill.Bill_UpLoad_Center_Activity));
+                // On the stand-in's own model the local store refuses (AndroidPDA_Name, a handheld-model check).
+                phone.Do("tap Bill_Center_Btn_Select");
+                Assert.Contains("不具備處理資料的能力", TestPhone.WaitFor(phone, "不具備處理資料的能力"));
+                phone.Do("tap 确定"); phone.Do("tap 确定");
+                using (BehindTheCheck.OnHandheld())
+                {
+                    phone.Do("tap Bill_Center_Btn_Select");          // state "未识别": empty or 未识别, not 上传成功
+                    var screen = phone.Screen();
+                    Assert.Contains("(2 rows)", screen);
+                    Assert.Contains("条码:H5S2", screen);
+                    phone.Do("tap Bill_Center_checkBox_ALL");
+                    phone.Do("tap Bill_Center_Btn_UpData"); phone.Do("tap 确定");
+                    // Save_Order_UpData reads the record, takes the server's next ID, and its main insert ends with the
+                    // hidden CommonVariable.SqlDataPrefix: the transaction is rolled back.
+                    Assert.Contains("#SqlDataPrefix", TestPhone.WaitFor(phone, "#SqlDataPrefix"));
+                    phone.Do("tap 确定");
+                    phone.Do("tap Bill_Center_Btn_Del"); phone.Do("tap 确定");
+                    Assert.Contains("共删除掉：2张单据", TestPhone.WaitFor(phone, "共删除掉"));
+                    Assert.Contains("(0 rows)", phone.Screen());
+                }
+                using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(BehindTheCheck.AppFolder, "DB_INFO.db"));
+                conn.Open();
+                using var cmd = conn.CreateCommand();
+                cmd.CommandText = "SELECT group_concat(barcode) FROM t_h5scan";
+                Assert.Equal("H5S3", cmd.ExecuteScalar());
+                cmd.CommandText = "SELECT count(*) FROM t_h5scan_d";
+                Assert.Equal(0L, cmd.ExecuteScalar());
+            }
+            finally { Global_Variables.CommonVariable.DataSet_XML_Message = xml; }
         }
 
         [Fact]
