@@ -125,23 +125,30 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Bill_search_builds_its_filters_from_the_bill_style_and_the_local_search_is_refused_on_this_phone_model()
+        public void Bill_search_builds_its_filters_from_the_bill_style_and_its_local_search_stops_at_the_Access_date_filter()
         {
             BehindTheCheck.Ensure();
             Global_Variables.Is_DataGridView = false;
-            XmlTable("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new[] { "905", "t_h5bill", "amt", "maker", "单号/bill_no" });
+            XmlTable("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new[] { "905", "t_h5bill", "amt", "maker", "单号/bill_no/100/String/-1/1" });
             XmlTable("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new[] { "905", "t_h5bill_d", "qty", "sn" });
             XmlTable("XH_BillStyle_Column", "系统编码,控件类型,关联数据库字段名,所在列字段中文名,所在Table,关联数据库字段类型,是否发货]可以修改的字段",
                 new[] { "905", "TextBox", "bill_no", "h5单号", "0", "String", "True" }, new[] { "905", "主表", "bill_date", "日期", "0", "DateTime", "False" });
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_h5bill_CE", "CREATE TABLE t_h5bill_CE (id int, bill_no text, bill_date datetime, IsPDA bool)",
+                "INSERT INTO t_h5bill_CE VALUES (1,'H5-001',date('now'),1)");
             // As Bill_Activity.Goto_BillDetail puts them.
             var phone = Start(typeof(XH_Bill.BillSelect_Activity), ("BillName", "h5采购入库"), ("Bill_XMLID", "905"), ("M_TableName_CE", "t_h5bill_CE"),
                 ("M_ID_ColumnName", "id"), ("M_ID_ColumnType", "Int"), ("M_BillNo_ColumnName", "bill_no"), ("Bill_TypeColumnName", ""), ("Bill_TypeID", ""));
             var screen = phone.Screen();
             Assert.Contains("单据:h5采购入库查询(PDA)", screen);
             Assert.Contains("h5单号：", screen);
-            phone.Do("tap BillSelect_Btn_Select");
-            // The local fill refuses on this phone's model (AndroidPDA_Name: a handheld-model check) and gives no table.
-            Assert.Contains("== dialog \"数据获取失败\"", TestPhone.WaitFor(phone, "数据获取失败"));
+            using (BehindTheCheck.OnHandheld())
+            {
+                phone.Do("tap BillSelect_Btn_Select");
+                // The local search's date filter is Access SQL (CDate(..), #date#), which SQLite rejects: no bill comes back.
+                for (int i = 0; i < 50 && !Android.App.Host.Toasts.Contains("数据获取失败:无数据"); i++) System.Threading.Thread.Sleep(100);
+            }
+            Assert.Contains("数据获取失败:无数据", Android.App.Host.Toasts);
+            Assert.Contains("(0 rows)", phone.Screen());
         }
 
         [Fact]
