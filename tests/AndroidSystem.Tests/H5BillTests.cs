@@ -64,29 +64,37 @@ namespace AndroidSystem.Tests
             Assert.False(phone.Crashed);
         }
         [Fact]
-        public void POS_bill_takes_the_users_one_open_shift_and_refuses_without_one()
+        public void POS_bill_in_the_PDA_edition_picks_one_of_the_users_open_shifts_and_refuses_without_one()
         {
             BehindTheCheck.Ensure();
-            using var online = new Online();
             Global_Variables.Is_ColorSize = false; Global_Variables.Is_OpenSN = false;
             Global_Variables.CommonVariable.OpenID = "h5u";
-            Server("IF OBJECT_ID('t_pos_deal_master') IS NULL CREATE TABLE t_pos_deal_master (deal_no nvarchar(20), deal_class nvarchar(10), jh nvarchar(10), start_amt decimal(18,2), user_id nvarchar(20), deal_status int)",
-                "IF OBJECT_ID('t_data_deal_class') IS NULL CREATE TABLE t_data_deal_class (deal_class nvarchar(10), deal_className nvarchar(20))",
-                "DELETE FROM t_pos_deal_master WHERE user_id='h5u'", "DELETE FROM t_data_deal_class WHERE deal_class='h5'",
-                "INSERT INTO t_data_deal_class VALUES ('h5','早班')",
-                "INSERT INTO t_pos_deal_master VALUES ('h5D1','h5','01',100,'h5u',1)", "INSERT INTO t_pos_deal_master VALUES ('h5D0','h5','01',0,'h5u',0)");
-            var phone = TestPhone.Start("AndroidSystem.MainActivity");
+            const string deal = "t_pos_deal_master (deal_no, deal_class, jh, start_amt, user_id, deal_status)";
+            BehindTheCheck.Local("DB_INFO.db", "CREATE TABLE IF NOT EXISTS t_pos_deal_master (deal_no text, deal_class text, jh text, start_amt real, user_id text, deal_status int)",
+                "CREATE TABLE IF NOT EXISTS t_data_deal_class (deal_class text, deal_className text)",
+                "DELETE FROM t_pos_deal_master WHERE user_id='h5u'", "DELETE FROM t_data_deal_class WHERE deal_class LIKE 'h5%'",
+                "INSERT INTO t_data_deal_class (deal_class, deal_className) VALUES ('h5a','早班'),('h5b','晚班')",
+                "INSERT INTO " + deal + " VALUES ('h5D1','h5a','01',100,'h5u',1),('h5D2','h5b','02',50,'h5u',1),('h5D0','h5a','01',0,'h5u',0)");
             var b = new Bundle(); b.PutString("BillName", "POS");
-            Looper.MainLooper.Invoke(() => Global_Variables.IMain.GoTo_Bill_New(Host.Current, b));
-            Assert.Contains("== AndroidSystem.Frm_Axml.Bill_Activity", TestPhone.WaitFor(phone, "Frm_Axml.Bill_Activity"));
-            Assert.Equal("h5D1", AndroidSystem.Version_Diff_Class.DealNo);
+            using (BehindTheCheck.OnHandheld())
+            {
+                // The PDA edition (System_IsPDA, as the start sets it) reads the shifts from the local store.
+                var phone = TestPhone.Start("AndroidSystem.MainActivity");
+                Looper.MainLooper.Invoke(() => Global_Variables.IMain.GoTo_Bill_New(Host.Current, b));
+                var screen = TestPhone.WaitFor(phone, "请选择<操作的班次>");
+                Assert.Contains("(2 rows)", screen);                 // the two open ones, not the closed h5D0
+                Assert.Contains("h5D2 | 晚班 | 02 | 50", screen);
+                phone.Do("tap h5D2");
+                Assert.Contains("== AndroidSystem.Frm_Axml.Bill_Activity", TestPhone.WaitFor(phone, "Frm_Axml.Bill_Activity"));
+                Assert.Equal("h5D2", AndroidSystem.Version_Diff_Class.DealNo);
 
-            Server("UPDATE t_pos_deal_master SET deal_status=0 WHERE user_id='h5u'");
-            phone = TestPhone.Start("AndroidSystem.MainActivity");
-            Exception refused = null;
-            Looper.MainLooper.Invoke(() => { try { Global_Variables.IMain.GoTo_Bill_New(Host.Current, b); } catch (Exception e) { refused = e; } });
-            Assert.Contains("当前用户没有进行当班", refused?.Message);
-            Assert.DoesNotContain("Frm_Axml.Bill_Activity", phone.Screen());
+                BehindTheCheck.Local("DB_INFO.db", "UPDATE t_pos_deal_master SET deal_status=0 WHERE user_id='h5u'");
+                phone = TestPhone.Start("AndroidSystem.MainActivity");
+                Exception refused = null;
+                Looper.MainLooper.Invoke(() => { try { Global_Variables.IMain.GoTo_Bill_New(Host.Current, b); } catch (Exception e) { refused = e; } });
+                Assert.Contains("当前用户没有进行当班", refused?.Message);
+                Assert.DoesNotContain("Frm_Axml.Bill_Activity", phone.Screen());
+            }
         }
         [Fact]
         public void Check_bill_builds_its_four_tabs_and_stops_at_the_hidden_settings_table()
