@@ -295,13 +295,10 @@ namespace AndroidSystem.Tests
             Assert.DoesNotContain("syntax error", screen);
         }
         [Fact]
-        public void Assembly_bill_is_started_by_GoTo_Bill_New_for_its_bill_type_and_builds_its_component_grid_from_its_settings()
+        public void Assembly_bill_is_started_by_GoTo_Bill_New_for_its_bill_type_and_a_scanned_component_is_looked_up_in_the_local_store()
         {
             BehindTheCheck.Ensure();
-            using var online = new Online();
             Global_Variables.Is_ColorSize = false; Global_Variables.Is_OpenSN = false;
-            Server("IF OBJECT_ID('t_h5asm') IS NULL CREATE TABLE t_h5asm (id int, bill_no nvarchar(20), maker nvarchar(20))",
-                "IF OBJECT_ID('t_h5asm_d') IS NULL CREATE TABLE t_h5asm_d (did int, mid int, sn int, goods_id nvarchar(20), qty decimal(18,2), price decimal(18,2))");
             XmlTable("ToolBar", "BillType,XML_ID", new[] { "组装单", "975" });
             XmlTable("SqlSet0", "XMLID,UId_Columns,M_Insert_ColumnList,M_Update_ColumnList,M_TableName,M_ID_ColumnName,Bill_TypeColumnName,M_Checker_ColumnName,M_BillNo_ColumnName,Bill_TypeID,M_TableName_CE,Guid_Columns,IgInsertOnly,TableName",
                 new[] { "975", "", "bill_no", "bill_no", "t_h5asm", "id", "", "maker", "bill_no", "75", "t_h5asm_CE", "", "False", "t_h5asm" });
@@ -310,21 +307,37 @@ namespace AndroidSystem.Tests
             XmlTable("Ctrl_Message", "XMLID,Ctrl_ColumnName,Ctrl_DBType", new[] { "975", "id", "Int" });
             XmlTable("Ctrl_Attributes", "XMLID,Ctrl_Name,CtrlMin,CtrlRow,CtrlType,ColumnType,DataType,ShowText,CanShow,CtrlDMaxHint,_IsNoEmptyDefValue,ColumnName", new[] { "975", "BarCode", "1", "1", "BarCode", "Str_Digit", "String", "条码", "True", "", "False", "barcode" });
             XmlTable("ConrolMessage", "BillTable_XMLID,HiddenCtrl");
-            var phone = TestPhone.Start("AndroidSystem.MainActivity");
-            phone.Do("tap 确定");
-            var b = new Bundle(); b.PutString("BillName", "组装单");
-            Looper.MainLooper.Invoke(() => Global_Variables.IMain.GoTo_Bill_New(Host.Current, b));
-            var screen = TestPhone.WaitFor(phone, "XH_Bill.Bill_Assemble_Activity");
-            Assert.Contains("== XH_Bill.Bill_Assemble_Activity \"组装单  (电脑版)\"", screen);
-            Assert.DoesNotContain("== dialog", screen);     // its settings (Get_Colums) and working tables were read
-            Looper.MainLooper.Invoke(() => ((Android.Widget.TabHost)Host.Current.FindViewById(AndroidSystem.Resource.Id.tabHost1)).CurrentTab = 1);
-            screen = phone.Screen();
-            Assert.Contains("TextView \"h5部件\"", screen);   // the component grid, with the columns of the settings
-            Assert.Contains("TextView \"h5数量\"", screen);
-            // A component's barcode: the look-up runs on its worker (the 001 hook's Select_GoodsMessage) and stops there:
-            // it expects a match model ("=", "like"…) where the assembly bill passes " And"/"OR", so its server query has no WHERE.
-            phone.Do("scan H5P1");
-            Assert.Contains("== dialog \"SqlServer_ExecuteFill\"", TestPhone.WaitFor(phone, "SqlServer_ExecuteFill"));
+            // The PDA edition's working tables (<table>_CE, detail _CE_<type>) and goods list are in the local store.
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_h5asm_CE", "DROP TABLE IF EXISTS t_h5asm_d_CE_75", "DROP TABLE IF EXISTS t_h5asm_goods",
+                "CREATE TABLE t_h5asm_CE (id int, bill_no text, maker text)", "CREATE TABLE t_h5asm_d_CE_75 (did int, mid int, sn int, goods_id text, qty real, price real)",
+                "CREATE TABLE t_h5asm_goods (barcode text, goods_id text, goods_name text, price real)",
+                "INSERT INTO t_h5asm_goods VALUES ('H5P0','h5g0','h5螺丝',1),('H5P1','h5g1','h5面板',5)");
+            var (barcodes, goods) = (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE);
+            Global_Variables.CommonVariable.Select_BarCodeStr_CE = Global_Variables.CommonVariable.Select_GoodsStr_CE = "t_h5asm_goods";
+            try
+            {
+                using (BehindTheCheck.OnHandheld())
+                {
+                    var phone = TestPhone.Start("AndroidSystem.MainActivity");
+                    phone.Do("tap 确定");
+                    var b = new Bundle(); b.PutString("BillName", "组装单");
+                    Looper.MainLooper.Invoke(() => Global_Variables.IMain.GoTo_Bill_New(Host.Current, b));
+                    var screen = TestPhone.WaitFor(phone, "XH_Bill.Bill_Assemble_Activity");
+                    Assert.Contains("== XH_Bill.Bill_Assemble_Activity \"组装单  (PDA版)\"", screen);
+                    Assert.DoesNotContain("== dialog", screen);     // its settings (Get_Colums) and local working tables were read
+                    Looper.MainLooper.Invoke(() => ((Android.Widget.TabHost)Host.Current.FindViewById(AndroidSystem.Resource.Id.tabHost1)).CurrentTab = 1);
+                    Assert.Contains("TextView \"h5部件\"", phone.Screen());   // the component grid, with the columns of the settings
+                    // A component's barcode: the look-up (001 hook Select_GoodsMessage) matches it exactly, the wait dialog
+                    // closes and the goods go to the fill, which reads the detail controls' column under hidden "#2346".
+                    phone.Do("scan H5P1");
+                    screen = TestPhone.WaitFor(phone, "#2346");
+                    Assert.Contains("Column '#2346' does not belong", screen);
+                    Assert.DoesNotContain("正在读取中", screen);
+                    var row = (DataRow)typeof(XH_Bill.Bill_Assemble_Activity).GetField("SelectRow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Host.Current);
+                    Assert.Equal("h5g1", row["goods_id"]);
+                }
+            }
+            finally { (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE) = (barcodes, goods); }
         }
     }
 }

@@ -393,7 +393,10 @@ namespace AndroidSystem.SoftCode
 
             switch (Model)//多个字段用，表示','
             {
+                // The bills pass their own search mode here, not an operator ("1"/"2"/"4" the code kind in
+                // Bill_Activity, " And"/"OR" in the assembly bill): those look the value up exactly.
                 case "=":
+                default:
                     {
                         if (DataType == "String" || DataType == "DateTime")
                         {
@@ -425,8 +428,6 @@ namespace AndroidSystem.SoftCode
                         m_TableName_Where = " where [" + SelectColumn + "] like '%" + SqlText(SelectValue) + "'";
                         break;
                     }
-                default:
-                    break;
             }
 
             string m_GoodsTableSql = "";
