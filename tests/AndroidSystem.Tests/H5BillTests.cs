@@ -234,18 +234,25 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Preset_goods_lists_the_servers_goods_classes()
+        public void Preset_goods_lists_the_servers_goods_classes_and_a_tap_opens_the_class_goods_list()
         {
             BehindTheCheck.Ensure();
             using var online = new Online();
             Server("IF OBJECT_ID('Product_ClassRVW') IS NULL CREATE TABLE Product_ClassRVW (Seid int, Pro_ID nvarchar(20), Pro_Name nvarchar(40), Pro_Code nvarchar(20), Pro_Save nvarchar(20))",
-                "DELETE FROM Product_ClassRVW WHERE Pro_ID LIKE 'h5%'", "INSERT INTO Product_ClassRVW VALUES (1,'h5c1','h5饮料','C1','管理员')",
-                "INSERT INTO Product_ClassRVW VALUES (2,'h5c2','h5零食','C2','别人')");
+                "DELETE FROM Product_ClassRVW WHERE Pro_ID LIKE 'h5%'", "INSERT INTO Product_ClassRVW VALUES (951,'h5c1','h5饮料','C1','管理员')",
+                "INSERT INTO Product_ClassRVW VALUES (952,'h5c2','h5零食','C2','别人')",
+                "IF OBJECT_ID('Office_Station_Goods') IS NULL CREATE TABLE Office_Station_Goods (ID int, ParID nvarchar(20), PayTypeID nvarchar(20), OperName nvarchar(20), GoodsID nvarchar(20), GoodsName nvarchar(40), GoodsCode nvarchar(20), Spec nvarchar(20), Unit nvarchar(10), Remark nvarchar(40), TotalCount decimal(18,2))");
             // As Bill_Activity.Goto_Preset_Goods_Activity puts them (the screen reads none of them).
             var phone = Start(typeof(XH_Bill.Preset_Goods.Preset_Goods_Activity), ("D_GoodsID_ColumnName", "goods_id"), ("BillName", "h5采购入库"), ("IsArrd", true));
             var screen = TestPhone.WaitFor(phone, "(1 rows)");
             Assert.Contains("预设商品类别选择", screen);
             Assert.Contains("Preset_Goods_ListView ListView (1 rows)", screen);   // the 管理员 class, not another user's
+            // A tap hands the class's Seid (read as 类别机型) to the goods list, which reads its own extras (ParID...) instead.
+            phone.Do("pick Preset_Goods_ListView 0");
+            screen = TestPhone.WaitFor(phone, "备用商品设置");
+            Assert.Contains("== XH_Bill.Preset_Goods.Preset_GoodsList_Activity \"备用商品设置\"", screen);
+            Assert.DoesNotContain("== dialog", screen);
+            Assert.Equal("951", Host.Current.Intent.GetStringExtra("Par_Seid"));
         }
 
         [Fact]

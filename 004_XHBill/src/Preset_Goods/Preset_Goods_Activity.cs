@@ -299,7 +299,7 @@ namespace XH_Bill.Preset_Goods
                 // Single quotes in Par_Code are doubled so the value stays one SQL string literal.
                 // A null Par_Code becomes an empty string, which then matches only the rows saved
                 // under the administrator value.
-                MySql = FunctionSet.ExecuteFill(this, "select Pro_ID as ID,Pro_Name as 类别,Pro_Code as 编码 from Product_ClassRVW where (Pro_Save='" + (Par_Code ?? "").Replace("'", "''") + "' or Pro_Save='管理员') order by Seid desc", null, true, false);
+                MySql = FunctionSet.ExecuteFill(this, "select Pro_ID as ID,Pro_Name as 类别,Pro_Code as 编码,Seid as 类别机型 from Product_ClassRVW where (Pro_Save='" + (Par_Code ?? "").Replace("'", "''") + "' or Pro_Save='管理员') order by Seid desc", null, true, false);
                 try
                 {
                     ((Activity)context).RunOnUiThread(() =>
