@@ -64,29 +64,37 @@ namespace AndroidSystem.Tests
             Assert.False(phone.Crashed);
         }
         [Fact]
-        public void POS_bill_takes_the_users_one_open_shift_and_refuses_without_one()
+        public void POS_bill_in_the_PDA_edition_picks_one_of_the_users_open_shifts_and_refuses_without_one()
         {
             BehindTheCheck.Ensure();
-            using var online = new Online();
             Global_Variables.Is_ColorSize = false; Global_Variables.Is_OpenSN = false;
             Global_Variables.CommonVariable.OpenID = "h5u";
-            Server("IF OBJECT_ID('t_pos_deal_master') IS NULL CREATE TABLE t_pos_deal_master (deal_no nvarchar(20), deal_class nvarchar(10), jh nvarchar(10), start_amt decimal(18,2), user_id nvarchar(20), deal_status int)",
-                "IF OBJECT_ID('t_data_deal_class') IS NULL CREATE TABLE t_data_deal_class (deal_class nvarchar(10), deal_className nvarchar(20))",
-                "DELETE FROM t_pos_deal_master WHERE user_id='h5u'", "DELETE FROM t_data_deal_class WHERE deal_class='h5'",
-                "INSERT INTO t_data_deal_class VALUES ('h5','早班')",
-                "INSERT INTO t_pos_deal_master VALUES ('h5D1','h5','01',100,'h5u',1)", "INSERT INTO t_pos_deal_master VALUES ('h5D0','h5','01',0,'h5u',0)");
-            var phone = TestPhone.Start("AndroidSystem.MainActivity");
+            const string deal = "t_pos_deal_master (deal_no, deal_class, jh, start_amt, user_id, deal_status)";
+            BehindTheCheck.Local("DB_INFO.db", "CREATE TABLE IF NOT EXISTS t_pos_deal_master (deal_no text, deal_class text, jh text, start_amt real, user_id text, deal_status int)",
+                "CREATE TABLE IF NOT EXISTS t_data_deal_class (deal_class text, deal_className text)",
+                "DELETE FROM t_pos_deal_master WHERE user_id='h5u'", "DELETE FROM t_data_deal_class WHERE deal_class LIKE 'h5%'",
+                "INSERT INTO t_data_deal_class (deal_class, deal_className) VALUES ('h5a','早班'),('h5b','晚班')",
+                "INSERT INTO " + deal + " VALUES ('h5D1','h5a','01',100,'h5u',1),('h5D2','h5b','02',50,'h5u',1),('h5D0','h5a','01',0,'h5u',0)");
             var b = new Bundle(); b.PutString("BillName", "POS");
-            Looper.MainLooper.Invoke(() => Global_Variables.IMain.GoTo_Bill_New(Host.Current, b));
-            Assert.Contains("== AndroidSystem.Frm_Axml.Bill_Activity", TestPhone.WaitFor(phone, "Frm_Axml.Bill_Activity"));
-            Assert.Equal("h5D1", AndroidSystem.Version_Diff_Class.DealNo);
+            using (BehindTheCheck.OnHandheld())
+            {
+                // The PDA edition (System_IsPDA, as the start sets it) reads the shifts from the local store.
+                var phone = TestPhone.Start("AndroidSystem.MainActivity");
+                Looper.MainLooper.Invoke(() => Global_Variables.IMain.GoTo_Bill_New(Host.Current, b));
+                var screen = TestPhone.WaitFor(phone, "请选择<操作的班次>");
+                Assert.Contains("(2 rows)", screen);                 // the two open ones, not the closed h5D0
+                Assert.Contains("h5D2 | 晚班 | 02 | 50", screen);
+                phone.Do("tap h5D2");
+                Assert.Contains("== AndroidSystem.Frm_Axml.Bill_Activity", TestPhone.WaitFor(phone, "Frm_Axml.Bill_Activity"));
+                Assert.Equal("h5D2", AndroidSystem.Version_Diff_Class.DealNo);
 
-            Server("UPDATE t_pos_deal_master SET deal_status=0 WHERE user_id='h5u'");
-            phone = TestPhone.Start("AndroidSystem.MainActivity");
-            Exception refused = null;
-            Looper.MainLooper.Invoke(() => { try { Global_Variables.IMain.GoTo_Bill_New(Host.Current, b); } catch (Exception e) { refused = e; } });
-            Assert.Contains("当前用户没有进行当班", refused?.Message);
-            Assert.DoesNotContain("Frm_Axml.Bill_Activity", phone.Screen());
+                BehindTheCheck.Local("DB_INFO.db", "UPDATE t_pos_deal_master SET deal_status=0 WHERE user_id='h5u'");
+                phone = TestPhone.Start("AndroidSystem.MainActivity");
+                Exception refused = null;
+                Looper.MainLooper.Invoke(() => { try { Global_Variables.IMain.GoTo_Bill_New(Host.Current, b); } catch (Exception e) { refused = e; } });
+                Assert.Contains("当前用户没有进行当班", refused?.Message);
+                Assert.DoesNotContain("Frm_Axml.Bill_Activity", phone.Screen());
+            }
         }
         [Fact]
         public void Check_bill_builds_its_four_tabs_and_stops_at_the_hidden_settings_table()
@@ -125,23 +133,30 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Bill_search_builds_its_filters_from_the_bill_style_and_the_local_search_is_refused_on_this_phone_model()
+        public void Bill_search_builds_its_filters_from_the_bill_style_and_its_local_search_stops_at_the_Access_date_filter()
         {
             BehindTheCheck.Ensure();
             Global_Variables.Is_DataGridView = false;
-            XmlTable("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new[] { "905", "t_h5bill", "amt", "maker", "单号/bill_no" });
+            XmlTable("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new[] { "905", "t_h5bill", "amt", "maker", "单号/bill_no/100/String/-1/1" });
             XmlTable("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new[] { "905", "t_h5bill_d", "qty", "sn" });
             XmlTable("XH_BillStyle_Column", "系统编码,控件类型,关联数据库字段名,所在列字段中文名,所在Table,关联数据库字段类型,是否发货]可以修改的字段",
                 new[] { "905", "TextBox", "bill_no", "h5单号", "0", "String", "True" }, new[] { "905", "主表", "bill_date", "日期", "0", "DateTime", "False" });
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_h5bill_CE", "CREATE TABLE t_h5bill_CE (id int, bill_no text, bill_date datetime, IsPDA bool)",
+                "INSERT INTO t_h5bill_CE VALUES (1,'H5-001',date('now'),1)");
             // As Bill_Activity.Goto_BillDetail puts them.
             var phone = Start(typeof(XH_Bill.BillSelect_Activity), ("BillName", "h5采购入库"), ("Bill_XMLID", "905"), ("M_TableName_CE", "t_h5bill_CE"),
                 ("M_ID_ColumnName", "id"), ("M_ID_ColumnType", "Int"), ("M_BillNo_ColumnName", "bill_no"), ("Bill_TypeColumnName", ""), ("Bill_TypeID", ""));
             var screen = phone.Screen();
             Assert.Contains("单据:h5采购入库查询(PDA)", screen);
             Assert.Contains("h5单号：", screen);
-            phone.Do("tap BillSelect_Btn_Select");
-            // The local fill refuses on this phone's model (AndroidPDA_Name: a handheld-model check) and gives no table.
-            Assert.Contains("== dialog \"数据获取失败\"", TestPhone.WaitFor(phone, "数据获取失败"));
+            using (BehindTheCheck.OnHandheld())
+            {
+                phone.Do("tap BillSelect_Btn_Select");
+                // The local search's date filter is Access SQL (CDate(..), #date#), which SQLite rejects: no bill comes back.
+                for (int i = 0; i < 50 && !Android.App.Host.Toasts.Contains("数据获取失败:无数据"); i++) System.Threading.Thread.Sleep(100);
+            }
+            Assert.Contains("数据获取失败:无数据", Android.App.Host.Toasts);
+            Assert.Contains("(0 rows)", phone.Screen());
         }
 
         [Fact]
@@ -162,41 +177,82 @@ namespace AndroidSystem.Tests
             Assert.DoesNotContain("H5G3", screen);
         }
         [Fact]
-        public void Upload_centre_lists_the_bill_schemes_and_its_local_scan_records_are_refused_on_this_phone_model()
+        public void Upload_centre_lists_deletes_and_uploads_scan_records_up_to_the_hidden_insert_suffix()
         {
             BehindTheCheck.Ensure();
-            XmlTable("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new[] { "h5入库", "51" });
-            XmlTable("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column",
-                new[] { "51", "M51", "", "", "barcode", "", "t_h5scan", "条码/barcode/100/String/-1/1" });
-            XmlTable("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column", new[] { "51", "B51", "t_h5scan_d", "h5入库", "barcode" });
-            XmlTable("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new[] { "51", "", "h5" });
-            XmlTable("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new[] { "51", "barcode", "String" });
-            // Main_Frm "UpLoad_Center" starts it with an empty bundle.
-            var phone = Start(typeof(XH_Bill.Bill_UpLoad_Center_Activity));
-            Assert.Contains("Bill_Center_EditText_State EditText \"未识别\"", phone.Screen());
-            Assert.Contains("Bill_Center_EditText_BillType EditText \"全部\"", phone.Screen());   // all the schemes
-            phone.Do("tap Bill_Center_Btn_Select");
-            var screen = TestPhone.WaitFor(phone, "查询单据出错");
-            Assert.Contains("不具備處理資料的能力", screen);   // the local fill: a handheld-model check
-            Assert.Contains("查询单据出错：h5入库", screen);
-            phone.Do("tap 确定"); phone.Do("tap 确定");
-            phone.Do("tap Bill_Center_Btn_UpData");          // offline: the ping to the server fails
-            Assert.Contains("请在WIFI环境下操作", TestPhone.WaitFor(phone, "请在WIFI环境下操作"));
+            using var online = new Online();
+            var xml = Global_Variables.CommonVariable.DataSet_XML_Message;
+            try
+            {
+                // Save_Bill_Class reads the columns' not-null flags from the settings' second table (Tables[1]).
+                Global_Variables.CommonVariable.DataSet_XML_Message = new DataSet();
+                XmlTable("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new[] { "h5入库", "51" });
+                XmlTable("h5BillColumns", "BILL_XMLID,COLUMNSNAME,COLUMNSNOTNULL", new[] { "51", "remark", "NO" });
+                XmlTable("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column,Is_Enable,Bill_Cls_Des,Tab_Forpick,Code_Column",
+                    new[] { "51", "M51", "", "", "barcode", "", "t_h5scan", "条码/barcode/100/String/-1/1&", "False", "t_h5in", "barcode,remark", "" });
+                XmlTable("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column,Is_Enable,Bill_Cls_Des,Tab_BillID,Tab_Forpick,Tab_TallyOut",
+                    new[] { "51", "B51", "t_h5scan_d", "h5入库", "barcode", "False", "t_h5in_d", "did", "barcode,goods,qty", "sn" });
+                XmlTable("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new[] { "51", "", "h5" });
+                XmlTable("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new[] { "51", "barcode", "String" });
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_h5scan", "DROP TABLE IF EXISTS t_h5scan_d",
+                    "CREATE TABLE t_h5scan (barcode text, remark text, BillState text, NullUpload text, Bill_UpLoad text, Bill_RowUpdateTime text)",
+                    "CREATE TABLE t_h5scan_d (barcode text, goods text, qty real)",
+                    "INSERT INTO t_h5scan (barcode, remark, BillState) VALUES ('H5S1','r1',null),('H5S2','r2','未识别'),('H5S3','r3','上传成功')",
+                    "INSERT INTO t_h5scan_d VALUES ('H5S1','g1',1),('H5S2','g2',2)");
+                Server("DROP TABLE IF EXISTS t_h5in", "CREATE TABLE t_h5in (barcode int, remark nvarchar(20))");
+                // Main_Frm "UpLoad_Center" starts it with an empty bundle.
+                var phone = Start(typeof(XH_Bill.Bill_UpLoad_Center_Activity));
+                // On the stand-in's own model the local store refuses (AndroidPDA_Name, a handheld-model check).
+                phone.Do("tap Bill_Center_Btn_Select");
+                Assert.Contains("不具備處理資料的能力", TestPhone.WaitFor(phone, "不具備處理資料的能力"));
+                phone.Do("tap 确定"); phone.Do("tap 确定");
+                using (BehindTheCheck.OnHandheld())
+                {
+                    phone.Do("tap Bill_Center_Btn_Select");          // state "未识别": empty or 未识别, not 上传成功
+                    var screen = phone.Screen();
+                    Assert.Contains("(2 rows)", screen);
+                    Assert.Contains("条码:H5S2", screen);
+                    phone.Do("tap Bill_Center_checkBox_ALL");
+                    phone.Do("tap Bill_Center_Btn_UpData"); phone.Do("tap 确定");
+                    // Save_Order_UpData reads the record, takes the server's next ID, and its main insert ends with the
+                    // hidden CommonVariable.SqlDataPrefix: the transaction is rolled back.
+                    Assert.Contains("#SqlDataPrefix", TestPhone.WaitFor(phone, "#SqlDataPrefix"));
+                    phone.Do("tap 确定");
+                    phone.Do("tap Bill_Center_Btn_Del"); phone.Do("tap 确定");
+                    Assert.Contains("共删除掉：2张单据", TestPhone.WaitFor(phone, "共删除掉"));
+                    Assert.Contains("(0 rows)", phone.Screen());
+                }
+                using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(BehindTheCheck.AppFolder, "DB_INFO.db"));
+                conn.Open();
+                using var cmd = conn.CreateCommand();
+                cmd.CommandText = "SELECT group_concat(barcode) FROM t_h5scan";
+                Assert.Equal("H5S3", cmd.ExecuteScalar());
+                cmd.CommandText = "SELECT count(*) FROM t_h5scan_d";
+                Assert.Equal(0L, cmd.ExecuteScalar());
+            }
+            finally { Global_Variables.CommonVariable.DataSet_XML_Message = xml; }
         }
 
         [Fact]
-        public void Preset_goods_lists_the_servers_goods_classes()
+        public void Preset_goods_lists_the_servers_goods_classes_and_a_tap_opens_the_class_goods_list()
         {
             BehindTheCheck.Ensure();
             using var online = new Online();
             Server("IF OBJECT_ID('Product_ClassRVW') IS NULL CREATE TABLE Product_ClassRVW (Seid int, Pro_ID nvarchar(20), Pro_Name nvarchar(40), Pro_Code nvarchar(20), Pro_Save nvarchar(20))",
-                "DELETE FROM Product_ClassRVW WHERE Pro_ID LIKE 'h5%'", "INSERT INTO Product_ClassRVW VALUES (1,'h5c1','h5饮料','C1','管理员')",
-                "INSERT INTO Product_ClassRVW VALUES (2,'h5c2','h5零食','C2','别人')");
+                "DELETE FROM Product_ClassRVW WHERE Pro_ID LIKE 'h5%'", "INSERT INTO Product_ClassRVW VALUES (951,'h5c1','h5饮料','C1','管理员')",
+                "INSERT INTO Product_ClassRVW VALUES (952,'h5c2','h5零食','C2','别人')",
+                "IF OBJECT_ID('Office_Station_Goods') IS NULL CREATE TABLE Office_Station_Goods (ID int, ParID nvarchar(20), PayTypeID nvarchar(20), OperName nvarchar(20), GoodsID nvarchar(20), GoodsName nvarchar(40), GoodsCode nvarchar(20), Spec nvarchar(20), Unit nvarchar(10), Remark nvarchar(40), TotalCount decimal(18,2))");
             // As Bill_Activity.Goto_Preset_Goods_Activity puts them (the screen reads none of them).
             var phone = Start(typeof(XH_Bill.Preset_Goods.Preset_Goods_Activity), ("D_GoodsID_ColumnName", "goods_id"), ("BillName", "h5采购入库"), ("IsArrd", true));
             var screen = TestPhone.WaitFor(phone, "(1 rows)");
             Assert.Contains("预设商品类别选择", screen);
             Assert.Contains("Preset_Goods_ListView ListView (1 rows)", screen);   // the 管理员 class, not another user's
+            // A tap hands the class's Seid (read as 类别机型) to the goods list, which reads its own extras (ParID...) instead.
+            phone.Do("pick Preset_Goods_ListView 0");
+            screen = TestPhone.WaitFor(phone, "备用商品设置");
+            Assert.Contains("== XH_Bill.Preset_Goods.Preset_GoodsList_Activity \"备用商品设置\"", screen);
+            Assert.DoesNotContain("== dialog", screen);
+            Assert.Equal("951", Host.Current.Intent.GetStringExtra("Par_Seid"));
         }
 
         [Fact]
@@ -246,13 +302,10 @@ namespace AndroidSystem.Tests
             Assert.DoesNotContain("syntax error", screen);
         }
         [Fact]
-        public void Assembly_bill_is_started_by_GoTo_Bill_New_for_its_bill_type_and_builds_its_component_grid_from_its_settings()
+        public void Assembly_bill_is_started_by_GoTo_Bill_New_for_its_bill_type_and_a_scanned_component_is_looked_up_in_the_local_store()
         {
             BehindTheCheck.Ensure();
-            using var online = new Online();
             Global_Variables.Is_ColorSize = false; Global_Variables.Is_OpenSN = false;
-            Server("IF OBJECT_ID('t_h5asm') IS NULL CREATE TABLE t_h5asm (id int, bill_no nvarchar(20), maker nvarchar(20))",
-                "IF OBJECT_ID('t_h5asm_d') IS NULL CREATE TABLE t_h5asm_d (did int, mid int, sn int, goods_id nvarchar(20), qty decimal(18,2), price decimal(18,2))");
             XmlTable("ToolBar", "BillType,XML_ID", new[] { "组装单", "975" });
             XmlTable("SqlSet0", "XMLID,UId_Columns,M_Insert_ColumnList,M_Update_ColumnList,M_TableName,M_ID_ColumnName,Bill_TypeColumnName,M_Checker_ColumnName,M_BillNo_ColumnName,Bill_TypeID,M_TableName_CE,Guid_Columns,IgInsertOnly,TableName",
                 new[] { "975", "", "bill_no", "bill_no", "t_h5asm", "id", "", "maker", "bill_no", "75", "t_h5asm_CE", "", "False", "t_h5asm" });
@@ -261,21 +314,37 @@ namespace AndroidSystem.Tests
             XmlTable("Ctrl_Message", "XMLID,Ctrl_ColumnName,Ctrl_DBType", new[] { "975", "id", "Int" });
             XmlTable("Ctrl_Attributes", "XMLID,Ctrl_Name,CtrlMin,CtrlRow,CtrlType,ColumnType,DataType,ShowText,CanShow,CtrlDMaxHint,_IsNoEmptyDefValue,ColumnName", new[] { "975", "BarCode", "1", "1", "BarCode", "Str_Digit", "String", "条码", "True", "", "False", "barcode" });
             XmlTable("ConrolMessage", "BillTable_XMLID,HiddenCtrl");
-            var phone = TestPhone.Start("AndroidSystem.MainActivity");
-            phone.Do("tap 确定");
-            var b = new Bundle(); b.PutString("BillName", "组装单");
-            Looper.MainLooper.Invoke(() => Global_Variables.IMain.GoTo_Bill_New(Host.Current, b));
-            var screen = TestPhone.WaitFor(phone, "XH_Bill.Bill_Assemble_Activity");
-            Assert.Contains("== XH_Bill.Bill_Assemble_Activity \"组装单  (电脑版)\"", screen);
-            Assert.DoesNotContain("== dialog", screen);     // its settings (Get_Colums) and working tables were read
-            Looper.MainLooper.Invoke(() => ((Android.Widget.TabHost)Host.Current.FindViewById(AndroidSystem.Resource.Id.tabHost1)).CurrentTab = 1);
-            screen = phone.Screen();
-            Assert.Contains("TextView \"h5部件\"", screen);   // the component grid, with the columns of the settings
-            Assert.Contains("TextView \"h5数量\"", screen);
-            // A component's barcode: the look-up runs on its worker (the 001 hook's Select_GoodsMessage) and stops there:
-            // it expects a match model ("=", "like"…) where the assembly bill passes " And"/"OR", so its server query has no WHERE.
-            phone.Do("scan H5P1");
-            Assert.Contains("== dialog \"SqlServer_ExecuteFill\"", TestPhone.WaitFor(phone, "SqlServer_ExecuteFill"));
+            // The PDA edition's working tables (<table>_CE, detail _CE_<type>) and goods list are in the local store.
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_h5asm_CE", "DROP TABLE IF EXISTS t_h5asm_d_CE_75", "DROP TABLE IF EXISTS t_h5asm_goods",
+                "CREATE TABLE t_h5asm_CE (id int, bill_no text, maker text)", "CREATE TABLE t_h5asm_d_CE_75 (did int, mid int, sn int, goods_id text, qty real, price real)",
+                "CREATE TABLE t_h5asm_goods (barcode text, goods_id text, goods_name text, price real)",
+                "INSERT INTO t_h5asm_goods VALUES ('H5P0','h5g0','h5螺丝',1),('H5P1','h5g1','h5面板',5)");
+            var (barcodes, goods) = (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE);
+            Global_Variables.CommonVariable.Select_BarCodeStr_CE = Global_Variables.CommonVariable.Select_GoodsStr_CE = "t_h5asm_goods";
+            try
+            {
+                using (BehindTheCheck.OnHandheld())
+                {
+                    var phone = TestPhone.Start("AndroidSystem.MainActivity");
+                    phone.Do("tap 确定");
+                    var b = new Bundle(); b.PutString("BillName", "组装单");
+                    Looper.MainLooper.Invoke(() => Global_Variables.IMain.GoTo_Bill_New(Host.Current, b));
+                    var screen = TestPhone.WaitFor(phone, "XH_Bill.Bill_Assemble_Activity");
+                    Assert.Contains("== XH_Bill.Bill_Assemble_Activity \"组装单  (PDA版)\"", screen);
+                    Assert.DoesNotContain("== dialog", screen);     // its settings (Get_Colums) and local working tables were read
+                    Looper.MainLooper.Invoke(() => ((Android.Widget.TabHost)Host.Current.FindViewById(AndroidSystem.Resource.Id.tabHost1)).CurrentTab = 1);
+                    Assert.Contains("TextView \"h5部件\"", phone.Screen());   // the component grid, with the columns of the settings
+                    // A component's barcode: the look-up (001 hook Select_GoodsMessage) matches it exactly, the wait dialog
+                    // closes and the goods go to the fill, which reads the detail controls' column under hidden "#2346".
+                    phone.Do("scan H5P1");
+                    screen = TestPhone.WaitFor(phone, "#2346");
+                    Assert.Contains("Column '#2346' does not belong", screen);
+                    Assert.DoesNotContain("正在读取中", screen);
+                    var row = (DataRow)typeof(XH_Bill.Bill_Assemble_Activity).GetField("SelectRow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Host.Current);
+                    Assert.Equal("h5g1", row["goods_id"]);
+                }
+            }
+            finally { (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE) = (barcodes, goods); }
         }
     }
 }
