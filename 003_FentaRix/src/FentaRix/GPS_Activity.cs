@@ -649,7 +649,7 @@ namespace FentaRix
                         this.SendBroadcast(_Intent1);
 
                         //监听广播
-                        IntentFilter _mIntentFilter1 = new IntentFilter("com.Android.WirelessPro.Gpslocation");
+                        IntentFilter _mIntentFilter1 = new IntentFilter("com.zennoren.android.gps_broadcastreceiver");
                         Task1_broadcastreceiver = new gps_broadcastreceiver();
                         this.RegisterReceiver(Task1_broadcastreceiver, _mIntentFilter1);
                     }

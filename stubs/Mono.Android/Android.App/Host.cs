@@ -227,14 +227,16 @@ namespace Android.App
             }
         }
 
-        /// <summary>Delivers a broadcast to the app's own receivers. Nothing else on this stand-in phone
-        /// answers: in particular no licence or companion app is installed.</summary>
+        /// <summary>Delivers a broadcast to the app's own receivers, and to the phone's location app
+        /// (Android.Locations.LocationApp). Nothing else on this stand-in phone answers: in particular no licence
+        /// or licence companion app is installed.</summary>
         internal static void SendBroadcast(Context from, Intent intent)
         {
             List<(Context owner, BroadcastReceiver receiver, IntentFilter filter)> targets;
             lock (gate) targets = receivers.Where(r => r.filter.Actions.Contains(intent.Action)).ToList();
             foreach (var t in targets)
                 Looper.MainLooper.Post(() => t.receiver.OnReceive(t.owner, intent));
+            Android.Locations.LocationApp.Hear(from, intent);
         }
 
         public static void ShowToast(string text) { lock (gate) Toasts.Add(text); }

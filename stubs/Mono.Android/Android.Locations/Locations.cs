@@ -1,6 +1,7 @@
 // Stand-in for Android.Locations: the GPS and network providers are on and report one fixed position,
 // from the setting ANDROID_GPS ("latitude,longitude" in degrees, default 22.5431,114.0579). A listener
-// that asks for updates gets it at once on the UI thread.
+// that asks for updates gets it at once on the UI thread. The phone's location app, which the app asks by broadcast,
+// answers with the same position (LocationApp).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -40,7 +41,7 @@ namespace Android.Locations
         readonly List<ILocationListener> listeners = new List<ILocationListener>();
 
         /// <summary>The position from ANDROID_GPS, as a fresh fix from the given provider.</summary>
-        static Location Fix(string provider)
+        internal static Location Fix(string provider)
         {
             double lat = 22.5431, lon = 114.0579;
             var parts = Hardware.DeviceSettings.Get("ANDROID_GPS", "").Split(',');
@@ -86,6 +87,23 @@ namespace Android.Locations
         public partial interface IListener : Android.Runtime.IJavaObject, IDisposable
         {
             void OnGpsStatusChanged(GpsEvent e);
+        }
+    }
+
+    /// <summary>The phone's location app: asked by the broadcast "com.Android.WirelessPro.Gpslocation", it answers
+    /// with the broadcast "com.zennoren.android.gps_broadcastreceiver" carrying the GPS fix: GPS_X the longitude, GPS_Y
+    /// the latitude (the app stores them as 经度 and 纬度), IsGPS true.</summary>
+    internal static class LocationApp
+    {
+        internal static void Hear(Android.Content.Context from, Android.Content.Intent intent)
+        {
+            if (intent.Action != "com.Android.WirelessPro.Gpslocation") return;
+            var fix = LocationManager.Fix(LocationManager.GpsProvider);
+            var answer = new Android.Content.Intent("com.zennoren.android.gps_broadcastreceiver")
+                .PutExtra("GPS_X", fix.Longitude.ToString(CultureInfo.InvariantCulture))
+                .PutExtra("GPS_Y", fix.Latitude.ToString(CultureInfo.InvariantCulture))
+                .PutExtra("IsGPS", true);
+            Looper.MainLooper.Post(() => Android.App.Host.SendBroadcast(from, answer));
         }
     }
 }
