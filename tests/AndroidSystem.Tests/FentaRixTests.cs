@@ -20,17 +20,33 @@ namespace AndroidSystem.Tests
 
         static string FilesDir => Path.Combine(Host.DataDir, "files");
 
+        /// <summary>The start reads Account.xml again (SystemStartActivity.StartCheck → LoginSetValue), as the next start does.</summary>
+        static void NextStart() => Android.OS.Looper.MainLooper.Invoke(() =>
+        {
+            Global_Variables.CommonVariable.Login_DSet = new System.Data.DataSet();
+            Global_Variables.FunctionSet.LoginSetValue(Application.Context);
+        });
+
+        static string AccountXml => File.ReadAllText(Path.Combine(BehindTheCheck.AppFolder, "Account.xml"));
+
         [Fact]
         public void BlueTooth_pairs_the_printer_and_remembers_it_as_the_last_one()
         {
-            var phone = Open("FentaRix.BlueToothActivity");
-            Assert.Contains("BT-Printer\\n00:11:22:33:44:55", phone.Screen());
-            Assert.Contains("你确定选择\\nBT-Printer?", phone.Do("pick Bluetooth_Paired_devices 0"));
-            var screen = phone.Do("tap 仍要继续重连");
-            Assert.Contains("Connected to BT-Printer", screen);
-            Assert.Equal("BT-Printer", Global_Variables.CommonVariable.Last_Printer_Name);
-            Assert.NotNull(Global_Variables.CommonVariable.Bluetooth_Print);
-            Assert.Null(Host.Current);
+            using (BehindTheCheck.OnHandheld())
+            {
+                var phone = Open("FentaRix.BlueToothActivity");
+                Assert.Contains("BT-Printer\\n00:11:22:33:44:55", phone.Screen());
+                Assert.Contains("你确定选择\\nBT-Printer?", phone.Do("pick Bluetooth_Paired_devices 0"));
+                var screen = phone.Do("tap 仍要继续重连");
+                Assert.Contains("Connected to BT-Printer", screen);
+                Assert.Equal("BT-Printer", Global_Variables.CommonVariable.Last_Printer_Name);
+                Assert.NotNull(Global_Variables.CommonVariable.Bluetooth_Print);
+                Assert.Null(Host.Current);
+                Assert.Contains("<Value>BT-Printer</Value>", AccountXml);
+                // The login takes the last printer from the login settings (XH_Login.LoginActivity).
+                NextStart();
+                Assert.Equal("BT-Printer", Global_Variables.FunctionSet.ReadLoginSetValue(null, "printer_name", ""));
+            }
         }
 
         [Fact]
@@ -52,13 +68,30 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void BarCodeRule_save_is_refused_by_the_model_check_of_SaveLoginSetValue()
+        public void BarCodeRule_saves_the_three_tabs_to_Account_xml_and_reads_them_back()
         {
-            var phone = Open("FentaRix.BarCodeRuleActivity");
-            phone.Do("type BarCodeRule_Sign_Code 12");
-            var screen = phone.Do("tap BarCodeRule_Sign_BtnSave");
-            Assert.Contains("当前机型功能不支持！", screen);
-            Assert.Equal("", Global_Variables.FunctionSet.ReadLoginSetValue(null, "BarCodeRule_Sign_Code"));
+            using (BehindTheCheck.OnHandheld())
+            {
+                var phone = Open("FentaRix.BarCodeRuleActivity");
+                phone.Do("type BarCodeRule_Sign_Code H3B");
+                phone.Do("type BarCodeRule_Sign_BarCode1 2");
+                phone.Do("tap BarCodeRule_SignIsState");
+                phone.Do("type BarCodeRule_Cut_BarCode1 3");
+                phone.Do("type BarCodeRule_Cut_BarCode2 9");
+                phone.Do("type BarCodeRule_K_BarCode31 4");
+                Assert.Contains("条码规则保存成功！", phone.Do("tap BarCodeRule_Sign_BtnSave"));
+                Assert.Equal("Label", Global_Variables.Struct_BarCodeRule.RuleType);
+                Assert.Equal("H3B", Global_Variables.Struct_BarCodeRule.Sign_Code);
+                Assert.Equal(2, Global_Variables.Struct_BarCodeRule.BarCode1);
+                Assert.Contains("<Value>H3B</Value>", AccountXml);
+                NextStart();
+                var screen = Open("FentaRix.BarCodeRuleActivity").Screen();
+                Assert.Contains("#BarCodeRule_Sign_Code EditText \"H3B\"", screen);
+                Assert.Contains("#BarCodeRule_Cut_BarCode2 EditText \"9\"", screen);
+                Assert.Contains("#BarCodeRule_K_BarCode31 EditText \"4\"", screen);
+            }
+            // The rule in force is shared state: back to none for the other tests.
+            Global_Variables.Struct_BarCodeRule = new Struct_Class.BarCodeRuleMessage("");
         }
 
         [Fact]
@@ -235,14 +268,57 @@ namespace AndroidSystem.Tests
             Assert.Contains("请检查GPS定位设置的通讯连接参数设置是否正确！", screen);
         }
 
+        /// <summary>The receipt formats of one printer and bill type (XML_PrintBillDetail in the Print store); the
+        /// system bill types come from the message set's XML_PrintBill (FIsSys='Y').</summary>
         [Fact]
-        public void PrintFormat_lists_stop_at_the_model_check_of_Sqlite_ExecuteFill()
+        public void PrintFormat_deletes_a_line_and_copies_the_format_to_another_printer()
         {
-            var phone = Open("FentaRix.PrintFormat");
-            var screen = phone.Screen();
-            Assert.Contains("小票打印格式设置", screen);
-            Assert.Contains("不具備處理資料的能力.", screen);
-            Assert.Contains("User_ListView (0 rows)", screen);
+            BehindTheCheck.Ensure();
+            var types = new System.Data.DataTable("XML_PrintBill");
+            types.Columns.Add("FName"); types.Columns.Add("FIsSys"); types.Columns.Add("BILLTYPE");
+            types.Rows.Add("7", "Y", "H3B销售单");
+            var messages = Global_Variables.CommonVariable.DataSet_XML_Message;
+            if (messages.Tables.Contains("XML_PrintBill")) messages.Tables.Remove("XML_PrintBill");
+            messages.Tables.Add(types);
+            const string cols = "(FID INTEGER, FAutoID INTEGER, FPrintID INTEGER, FPrinterName TEXT, FPrintType TEXT, FIndex INT, FRow INT, MPRINTID TEXT, MPRINTNAME TEXT)";
+            BehindTheCheck.Local("PRINT.db", "DROP TABLE IF EXISTS XML_PrintBillDetail", "DROP TABLE IF EXISTS XML_PrintBill", "DROP TABLE IF EXISTS XML_PrintBillZPLDetail",
+                "CREATE TABLE XML_PrintBillDetail " + cols, "CREATE TABLE XML_PrintBill " + cols, "CREATE TABLE XML_PrintBillZPLDetail " + cols,
+                "INSERT INTO XML_PrintBillDetail VALUES (1,1,7,'Python3','',1,1,'BillNo','单号'),(2,2,7,'Python3','',2,2,'Goods','商品'),(3,3,7,'Python3','',3,3,'Qty','数量')");
+            using (BehindTheCheck.OnHandheld())
+            {
+                var phone = Open("FentaRix.PrintFormat");
+                Assert.Contains("#New_PrintFormat_Bill_Type EditText \"H3B销售单\"", phone.Screen());
+                var activity = Host.Current;
+                var grid = (DataGridView_MultiLine)((Android.Views.ViewGroup)activity.FindViewById(AndroidSystem.Resource.Id.New_PrintFormat_linearLayout_Tab1)).GetChildAt(0);
+                Assert.Equal(3, grid.SourceData.Rows.Count);
+                // A long press on a line deletes it.
+                Android.OS.Looper.MainLooper.Invoke(() => grid.DataGrid_ListView.PerformItemLongClick(2));
+                Assert.Contains("确认操作吗?", phone.Screen());
+                Assert.Contains("操作成功", phone.Do("tap 确定"));
+                Assert.Equal(new[] { "BillNo", "Goods" }, grid.SourceData.Rows.Cast<System.Data.DataRow>().Select(r => r["MPRINTID"].ToString()));
+                // Copy the format, pick another printer, paste: its lines are the copied ones, numbered on.
+                Assert.Contains("格式复制成功!", phone.Do("menu 复制格式"));
+                phone.Do("tap New_PrintFormat_Printer");
+                phone.Do("pick 1");
+                Assert.Contains("确定复制到当前打印机吗?", phone.Do("menu 粘贴格式"));
+                Assert.Contains("复制到当前格式成功!", phone.Do("tap 确定"));
+                Assert.Equal(2, grid.SourceData.Rows.Count);
+                Assert.Equal("3,打印机名称,BillNo|4,打印机名称,Goods", Rows("PRINT.db", "SELECT FID, FPrinterName, MPRINTID FROM XML_PrintBillDetail WHERE FPrinterName <> 'Python3' ORDER BY FID"));
+                // Taking the formats from the server (刷新) is not done on a handheld.
+                Assert.Contains("PDA 移动端,不存在保存到数据库操作!", phone.Do("menu 刷新"));
+            }
+        }
+
+        static string Rows(string file, string sql)
+        {
+            using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(BehindTheCheck.AppFolder, file));
+            conn.Open();
+            using var cmd = conn.CreateCommand();
+            cmd.CommandText = sql;
+            using var r = cmd.ExecuteReader();
+            var rows = new System.Collections.Generic.List<string>();
+            while (r.Read()) rows.Add(string.Join(",", Enumerable.Range(0, r.FieldCount).Select(i => r.GetValue(i).ToString())));
+            return string.Join("|", rows);
         }
 
         [Fact]
@@ -450,10 +526,9 @@ namespace AndroidSystem.Tests
         static long Sent => File.Exists(PrinterFile) ? new FileInfo(PrinterFile).Length : 0;
 
         /// <summary>A bill printed as the bill screens print it (FunctionSet.Bluetooth_Bill_Print) on the ESC driver
-        /// of the print settings (ESC_Other), with its layout rows in the Print store. The driver reads them with
-        /// Sqlite_ExecuteFill, whose phone-model check refuses this phone ("不具備處理資料的能力"), so nothing is sent.</summary>
+        /// of the print settings (ESC_Other), with its layout rows in the Print store (Print_Set).</summary>
         [Fact]
-        public void Bill_print_reaches_the_ESC_driver_which_stops_at_the_model_check()
+        public void Bill_print_sends_the_ESC_layout_of_Print_Set_to_the_printer()
         {
             BehindTheCheck.Ensure();
             BehindTheCheck.Local("PRINT.db", "DROP TABLE IF EXISTS Print_Set",
@@ -461,21 +536,30 @@ namespace AndroidSystem.Tests
                 "Column_Attribute TEXT, Column_Flag TEXT, Column_IsDecimal TEXT, Column_IsCount TEXT, Printer_Char_Count TEXT)",
                 "INSERT INTO Print_Set VALUES ('H3单','0','1','1','BillNo','单号:','BillNo','BillNo','','','0')," +
                 "('H3单','1','1','2','Goods','商品','Goods','GoodsName','','','0')");
-            var phone = TestPhone.Start("FentaRix.BlueToothActivity");
-            phone.Do("pick Bluetooth_Paired_devices 0");
-            Assert.Contains("Connected to BT-Printer", phone.Do("tap 仍要继续重连"));
-            Global_Variables.Struct_Print_Data.PrintType = "ESC_Other";
-            var m = new System.Data.DataTable(); m.Columns.Add("BillNo"); m.Rows.Add("H3-0001");
-            var d = new System.Data.DataTable(); d.Columns.Add("GoodsID"); d.Columns.Add("GoodsName"); d.Rows.Add("G1", "苹果");
-            phone = TestPhone.Start("FentaRix.OpenImage_Activity");
-            var activity = Host.Current;
-            long before = Sent;
-            bool? printed = null;
-            Android.OS.Looper.MainLooper.Invoke(() => printed = Global_Variables.FunctionSet.Bluetooth_Bill_Print(activity, "H3单", "1", m, d, "GoodsID", ""));
-            Assert.False(printed);
-            System.Threading.Thread.Sleep(1500);
-            Assert.True(Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState);
-            Assert.Equal(before, Sent);
+            using (BehindTheCheck.OnHandheld())
+            {
+                var phone = TestPhone.Start("FentaRix.BlueToothActivity");
+                phone.Do("pick Bluetooth_Paired_devices 0");
+                Assert.Contains("Connected to BT-Printer", phone.Do("tap 仍要继续重连"));
+                Global_Variables.Struct_Print_Data.PrintType = "ESC_Other";
+                var m = new System.Data.DataTable(); m.Columns.Add("BillNo"); m.Rows.Add("H3-0001");
+                var d = new System.Data.DataTable(); d.Columns.Add("GoodsID"); d.Columns.Add("GoodsName"); d.Rows.Add("G1", "苹果");
+                phone = TestPhone.Start("FentaRix.OpenImage_Activity");
+                var activity = Host.Current;
+                long before = Sent;
+                Android.OS.Looper.MainLooper.Invoke(() => Global_Variables.FunctionSet.Bluetooth_Bill_Print(activity, "H3单", "1", m, d, "GoodsID", ""));
+                for (int i = 0; i < 50 && Sent == before; i++) System.Threading.Thread.Sleep(100);
+                System.Threading.Thread.Sleep(500);
+                var bytes = File.ReadAllBytes(PrinterFile).Skip((int)before).ToArray();
+                var text = System.Text.Encoding.GetEncoding("GB18030").GetString(bytes);
+                // ESC @ (reset), the bill name centred (ESC a 1), the head column, the goods column and its row,
+                // then the paper fed out (ESC J 100).
+                Assert.Equal(new byte[] { 0x1B, 0x40 }, bytes.Take(2).ToArray());
+                Assert.Contains("\u001Ba\u0001H3单\r\n", text);
+                Assert.Contains("\u001Ba\u0000\u001D!\u0000单号:H3-0001\r\n", text);
+                Assert.Contains("商品\r\n苹果\r\n", text);
+                Assert.Equal(new byte[] { 0x1B, 0x4A, 100 }, bytes.TakeLast(3).ToArray());
+            }
         }
 
         /// <summary>A price tag printed as the goods screen prints it (FunctionSet.Bluetooth_PriceTag_Print, 008

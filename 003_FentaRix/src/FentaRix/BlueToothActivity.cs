@@ -205,7 +205,7 @@ namespace FentaRix
                         {
                             BluetoothDevice device = Blue_DefAdapter.GetRemoteDevice(Str[1].Trim());
                             Global_Variables.CommonVariable.Last_Printer_Name = Str[0].Trim();
-                            Global_Variables.FunctionSet.SaveLoginSetValue(this, "Last_Printer_Name", Global_Variables.CommonVariable.Last_Printer_Name);
+                            Global_Variables.FunctionSet.SaveLoginSetValue(this, "printer_name", Global_Variables.CommonVariable.Last_Printer_Name);
                             try
                             {
                                 Global_Variables.CommonVariable.BlueTooth_chatService = null; 
