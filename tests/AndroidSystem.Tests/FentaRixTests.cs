@@ -52,19 +52,23 @@ namespace AndroidSystem.Tests
         [Fact]
         public void PrintFrm_saves_the_label_printer_socket_then_stops_at_its_absent_sql()
         {
-            var phone = Open("FentaRix.PrintFrm");
-            // The printer tables' SQL is given as names of .txt files that the project doesn't hold.
-            Assert.Contains("错误提示", phone.Screen());
-            phone.Do("tap 确定");
-            Assert.Contains("热敏标签机", phone.Do("tap New_PrintFrm_TypeSelect"));
-            phone.Do("pick 1");
-            phone.Do("type New_PrintFrm_SocketIP 127.0.0.9");
-            phone.Do("type New_PrintFrm_SocketPort 9100");
-            var screen = phone.Do("tap New_PrintFrm_btnSave");
-            Assert.Equal("127.0.0.9", File.ReadAllText(Path.Combine(FilesDir, "Printer_LabelSocketIp.txt.txt")));
-            Assert.Equal("9100", File.ReadAllText(Path.Combine(FilesDir, "Printer_LabelSocketPort.txt.txt")));
-            Assert.Equal("平推标签机", File.ReadAllText(Path.Combine(FilesDir, "Printer_LabelSet.txt.txt"), System.Text.Encoding.GetEncoding("GB2312")));
-            Assert.Contains("保存数据错误", screen);
+            using (BehindTheCheck.OnHandheld())
+            {
+                var phone = Open("FentaRix.PrintFrm");
+                // The printer tables' SQL is given as names of .txt files that the project doesn't hold.
+                Assert.Contains("near \"打印匹配表查询\": syntax error", phone.Screen());
+                phone.Do("tap 确定");
+                Assert.Contains("热敏标签机", phone.Do("tap New_PrintFrm_TypeSelect"));
+                phone.Do("pick 1");
+                phone.Do("type New_PrintFrm_SocketIP 127.0.0.9");
+                phone.Do("type New_PrintFrm_SocketPort 9100");
+                var screen = phone.Do("tap New_PrintFrm_btnSave");
+                Assert.Equal("127.0.0.9", File.ReadAllText(Path.Combine(FilesDir, "Printer_LabelSocketIp.txt.txt")));
+                Assert.Equal("9100", File.ReadAllText(Path.Combine(FilesDir, "Printer_LabelSocketPort.txt.txt")));
+                Assert.Equal("平推标签机", File.ReadAllText(Path.Combine(FilesDir, "Printer_LabelSet.txt.txt"), System.Text.Encoding.GetEncoding("GB2312")));
+                Assert.Contains("保存数据错误", screen);
+                Assert.Contains("near \"打印匹配表行数查询\": syntax error", screen);
+            }
         }
 
         [Fact]
@@ -92,6 +96,31 @@ namespace AndroidSystem.Tests
             }
             // The rule in force is shared state: back to none for the other tests.
             Global_Variables.Struct_BarCodeRule = new Struct_Class.BarCodeRuleMessage("");
+        }
+
+        /// <summary>The one test of the handheld-model check itself: on the stand-in phone's own model ("AndroidHost")
+        /// the login settings' save is refused.</summary>
+        [Fact]
+        public void BarCodeRule_save_on_the_stand_in_phone_model_is_refused_by_the_model_check()
+        {
+            var phone = Open("FentaRix.BarCodeRuleActivity");
+            phone.Do("type BarCodeRule_Sign_Code H3M");
+            Assert.Contains("当前机型功能不支持！", phone.Do("tap BarCodeRule_Sign_BtnSave"));
+            Assert.DoesNotContain("H3M", File.Exists(Path.Combine(BehindTheCheck.AppFolder, "Account.xml")) ? AccountXml : "");
+        }
+
+        [Fact]
+        public void BarCodeRule_refuses_a_start_position_after_the_end_and_stores_nothing()
+        {
+            using (BehindTheCheck.OnHandheld())
+            {
+                var phone = Open("FentaRix.BarCodeRuleActivity");
+                phone.Do("type BarCodeRule_Cut_Number1 8");
+                phone.Do("type BarCodeRule_Cut_Number2 5");
+                phone.Do("type BarCodeRule_K_BarCode32 77");
+                Assert.Contains("流水号起 不能大于 流水号止！", phone.Do("tap BarCodeRule_Sign_BtnSave"));
+                Assert.Equal("", Global_Variables.FunctionSet.ReadLoginSetValue(null, "BarCodeRule_K_BarCode32"));
+            }
         }
 
         [Fact]
@@ -269,9 +298,8 @@ namespace AndroidSystem.Tests
         }
 
         /// <summary>The receipt formats of one printer and bill type (XML_PrintBillDetail in the Print store); the
-        /// system bill types come from the message set's XML_PrintBill (FIsSys='Y').</summary>
-        [Fact]
-        public void PrintFormat_deletes_a_line_and_copies_the_format_to_another_printer()
+        /// system bill types come from the message set's XML_PrintBill (FIsSys='Y'). Opens PrintFormat on them.</summary>
+        static (Phone, DataGridView_MultiLine) OpenPrintFormat()
         {
             BehindTheCheck.Ensure();
             var types = new System.Data.DataTable("XML_PrintBill");
@@ -284,12 +312,18 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Local("PRINT.db", "DROP TABLE IF EXISTS XML_PrintBillDetail", "DROP TABLE IF EXISTS XML_PrintBill", "DROP TABLE IF EXISTS XML_PrintBillZPLDetail",
                 "CREATE TABLE XML_PrintBillDetail " + cols, "CREATE TABLE XML_PrintBill " + cols, "CREATE TABLE XML_PrintBillZPLDetail " + cols,
                 "INSERT INTO XML_PrintBillDetail VALUES (1,1,7,'Python3','',1,1,'BillNo','单号'),(2,2,7,'Python3','',2,2,'Goods','商品'),(3,3,7,'Python3','',3,3,'Qty','数量')");
+            var phone = Open("FentaRix.PrintFormat");
+            Assert.Contains("#New_PrintFormat_Bill_Type EditText \"H3B销售单\"", phone.Screen());
+            var tab1 = (Android.Views.ViewGroup)Host.Current.FindViewById(AndroidSystem.Resource.Id.New_PrintFormat_linearLayout_Tab1);
+            return (phone, (DataGridView_MultiLine)tab1.GetChildAt(0));
+        }
+
+        [Fact]
+        public void PrintFormat_deletes_a_line_and_copies_the_format_to_another_printer()
+        {
             using (BehindTheCheck.OnHandheld())
             {
-                var phone = Open("FentaRix.PrintFormat");
-                Assert.Contains("#New_PrintFormat_Bill_Type EditText \"H3B销售单\"", phone.Screen());
-                var activity = Host.Current;
-                var grid = (DataGridView_MultiLine)((Android.Views.ViewGroup)activity.FindViewById(AndroidSystem.Resource.Id.New_PrintFormat_linearLayout_Tab1)).GetChildAt(0);
+                var (phone, grid) = OpenPrintFormat();
                 Assert.Equal(3, grid.SourceData.Rows.Count);
                 // A long press on a line deletes it.
                 Android.OS.Looper.MainLooper.Invoke(() => grid.DataGrid_ListView.PerformItemLongClick(2));
@@ -306,6 +340,25 @@ namespace AndroidSystem.Tests
                 Assert.Equal("3,打印机名称,BillNo|4,打印机名称,Goods", Rows("PRINT.db", "SELECT FID, FPrinterName, MPRINTID FROM XML_PrintBillDetail WHERE FPrinterName <> 'Python3' ORDER BY FID"));
                 // Taking the formats from the server (刷新) is not done on a handheld.
                 Assert.Contains("PDA 移动端,不存在保存到数据库操作!", phone.Do("menu 刷新"));
+            }
+        }
+
+        /// <summary>A line opens PrintFormatChange1 with AutoID/PrintID/PrintType/Text_Printer, but the editor reads
+        /// other extras (afchMenu, OldLabText, table, yfType, tableType) that no caller puts: its SQL stays empty.</summary>
+        [Fact]
+        public void PrintFormatChange1_from_a_line_gets_none_of_the_extras_it_reads_and_stores_nothing()
+        {
+            using (BehindTheCheck.OnHandheld())
+            {
+                var (phone, grid) = OpenPrintFormat();
+                Android.OS.Looper.MainLooper.Invoke(() => grid.DataGrid_ListView.PerformItemClick(1));
+                var screen = phone.Screen();
+                Assert.Contains("FentaRix.PrintFormatChange1", screen);
+                Assert.Contains("SQLite Error 1: 'incomplete input'", screen);
+                phone.Do("tap 确定");
+                phone.Do("type New_printformatchange1_labtext 品名");
+                Assert.Contains("数据修改成功 。", phone.Do("tap New_printformatchange1_save"));
+                Assert.Equal("商品", Rows("PRINT.db", "SELECT MPRINTNAME FROM XML_PrintBillDetail WHERE FID = 2"));
             }
         }
 
