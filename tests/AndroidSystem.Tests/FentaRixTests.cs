@@ -612,6 +612,38 @@ namespace AndroidSystem.Tests
                 Assert.Contains("\u001Ba\u0000\u001D!\u0000单号:H3-0001\r\n", text);
                 Assert.Contains("商品\r\n苹果\r\n", text);
                 Assert.Equal(new byte[] { 0x1B, 0x4A, 100 }, bytes.TakeLast(3).ToArray());
+                Global_Variables.Struct_Print_Data.PrintType = "";
+            }
+        }
+
+        /// <summary>The same bill on the SP540 driver (SP300_Print): its layout is zw_smallbill_d of the bill's XML id
+        /// (UpID; PrintFlag 1 = goods columns), a goods column's value column looked up by its colName_o.</summary>
+        [Fact]
+        public void Bill_print_on_the_SP540_driver_sends_the_zw_smallbill_layout()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("PRINT.db", "DROP TABLE IF EXISTS zw_smallbill_d",
+                "CREATE TABLE zw_smallbill_d (UpID INT, smallBillID INT, OrderID INT, PrintFlag TEXT, PrintFlag_2 TEXT, colname_i TEXT, ColName_o TEXT, ColumnNum TEXT, Dec TEXT, maxLength TEXT, Sum TEXT)",
+                "INSERT INTO zw_smallbill_d VALUES (5,5,1,'0','0','BillNo','单号:','0','','0','')," +
+                "(5,5,2,'1','0','GoodsName','GoodsName','1','','0','')");
+            using (BehindTheCheck.OnHandheld())
+            {
+                var phone = TestPhone.Start("FentaRix.BlueToothActivity");
+                phone.Do("pick Bluetooth_Paired_devices 0");
+                Assert.Contains("Connected to BT-Printer", phone.Do("tap 仍要继续重连"));
+                Global_Variables.Struct_Print_Data.PrintType = "SP540";
+                var m = new System.Data.DataTable(); m.Columns.Add("BillNo"); m.Rows.Add("H3-0002");
+                var d = new System.Data.DataTable(); d.Columns.Add("GoodsID"); d.Columns.Add("GoodsName"); d.Rows.Add("G1", "香蕉");
+                phone = TestPhone.Start("FentaRix.OpenImage_Activity");
+                var activity = Host.Current;
+                long before = Sent;
+                Android.OS.Looper.MainLooper.Invoke(() => Global_Variables.FunctionSet.Bluetooth_Bill_Print(activity, "H3单", "5", m, d, "GoodsID", ""));
+                // The goods blocks are sent 600 ms apart, then the closing lines.
+                for (int i = 0; i < 40 && Sent == before; i++) System.Threading.Thread.Sleep(100);
+                System.Threading.Thread.Sleep(200);
+                var text = System.Text.Encoding.GetEncoding("GB18030").GetString(File.ReadAllBytes(PrinterFile).Skip((int)before).ToArray());
+                Assert.StartsWith("\r\n香蕉  \r\n\r\n\r\n\r\n", text);
+                Global_Variables.Struct_Print_Data.PrintType = "";
             }
         }
 
