@@ -598,12 +598,7 @@ namespace FentaRix
             {
                 try
                 {
-                    // The same table as SaveLoginSetValue writes: "数据源" when no server and database are set.
-                    if (Struct_SqlMessage.Sql_IP == "" && Struct_SqlMessage.Sql_DataBase == "")
-                    {
-                        TableName = "数据源";
-                    }
-                    else if (string.IsNullOrEmpty(TableName))
+                    if (string.IsNullOrEmpty(TableName))
                     {
                         TableName = Struct_SqlMessage.Sql_IP + "/" + Struct_SqlMessage.Sql_DataBase;
 
