@@ -37,7 +37,7 @@ namespace MelriVia
                 {
                     // PDA mode reads the local table with "WHERE 1 = 1", so any rows already
                     // stored there are loaded along with the schema.
-                    SqlStr = "SELECT * FROM " + M_TableName_CE + " WITH(NOLOCK) WHERE 1 = 1";
+                    SqlStr = "SELECT * FROM " + M_TableName_CE + " WHERE 1 = 1";
                 }
                 else
                 {
@@ -49,7 +49,7 @@ namespace MelriVia
                 D_DataTable = new DataTable();
                 if (CommonVariable.System_IsPDA == true)
                 {
-                    SqlStr = "SELECT * FROM " + D_TableName_CE + " WITH(NOLOCK) WHERE 1 = 1";
+                    SqlStr = "SELECT * FROM " + D_TableName_CE + " WHERE 1 = 1";
                 }
                 else
                 {
@@ -62,7 +62,7 @@ namespace MelriVia
                 D_DataTable.Columns.Add(CommonVariable.PDA_RowNum, typeof(int));
                 if (CommonVariable.System_IsPDA == true)
                 {
-                    SizeColor_Privilege.GoodsSize_Table = FunctionSet.ExecuteFill(this, "SELECT * FROM " + SizeColor_Privilege.SizeTableName_CE + " WITH(NOLOCK) WHERE 1 = 1", null, true);
+                    SizeColor_Privilege.GoodsSize_Table = FunctionSet.ExecuteFill(this, "SELECT * FROM " + SizeColor_Privilege.SizeTableName_CE + " WHERE 1 = 1", null, true);
                 }
                 else
                 {

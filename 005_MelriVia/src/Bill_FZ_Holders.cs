@@ -41,7 +41,8 @@ namespace MelriVia
     }
 
     /// <summary>
-    /// Intent key, setting suffixes, title suffixes and D_SqlRow column names of the FZ bill screen.
+    /// Intent key, setting suffixes, title suffixes and D_SqlRow column names of the FZ bill screen (the
+    /// visible/shown goods columns as 004 Bill_Activity reads them at the same place).
     /// 单据名称 is the Intent extra with the bill name: the main menu (007) sends it as "BillName"
     /// and MainActivity hands its extras on unchanged.
     /// </summary>
@@ -52,8 +53,8 @@ namespace MelriVia
         public const string 是 = "是";
         public const string PDA单据界面 = "";
         public const string 单据界面 = "";
-        public const string 可见列名 = "可见列名";
-        public const string 显示列 = "显示列";
+        public const string 可见列名 = "ShowColumn_App";
+        public const string 显示列 = "ShowColumn";
     }
 
     /// <summary>Texts and column names of Save_Sale (upload of the sale rows one by one).</summary>

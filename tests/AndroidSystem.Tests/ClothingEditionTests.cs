@@ -68,16 +68,76 @@ namespace AndroidSystem.Tests
             return phone;
         }
 
-        [Fact]
-        public void Menu_new_bill_opens_the_clothing_bill_and_stops_at_the_bill_definitions()
+        /// <summary>The bill definitions that the login loads into CommonVariable.DataSet_XML_Message (a clothing sale
+        /// bill FZ销售单 of type 71 on the phone's tables FZ_H7B_M/D/S_CE), for the time of a test.</summary>
+        internal sealed class Definitions : IDisposable
         {
-            var phone = FromMenu((m, b) => m.GoTo_Bill_New(Application.Context, b), "FZ销售单");
-            var screen = TestPhone.WaitFor(phone, "错误提示");
-            Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Activity \"FZ销售单\"", screen);
-            Assert.Contains("#Bill_Content_Title_TextView TextView \"FZ销售单\"", screen);
-            Assert.Contains("== dialog \"错误提示\"", screen);
+            readonly System.Collections.Generic.List<(string, DataTable)> tables = new System.Collections.Generic.List<(string, DataTable)>();
+
+            public void Table(string name, string columns, params object[][] rows)
+            {
+                var set = Global_Variables.CommonVariable.DataSet_XML_Message;
+                var old = set.Tables.Contains(name) ? set.Tables[name] : null;
+                if (old != null) set.Tables.Remove(old);
+                tables.Add((name, old));
+                var t = set.Tables.Add(name);
+                foreach (var c in columns.Split(',')) t.Columns.Add(c);
+                foreach (var r in rows) t.Rows.Add(r);
+            }
+
+            public void Dispose()
+            {
+                var set = Global_Variables.CommonVariable.DataSet_XML_Message;
+                foreach (var (name, old) in tables) { set.Tables.Remove(name); if (old != null) set.Tables.Add(old); }
+            }
+
+            public static Definitions SaleBill()
+            {
+                BehindTheCheck.Ensure();
+                var d = new Definitions();
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_M_CE", "CREATE TABLE FZ_H7B_M_CE (MID int, BillNo nvarchar(20), BillDate datetime)",
+                    "DROP TABLE IF EXISTS FZ_H7B_D_CE", "CREATE TABLE FZ_H7B_D_CE (ID int, MID int, GoodsID nvarchar(20), Qty double, Price double, MachineIndex int)",
+                    "DROP TABLE IF EXISTS FZ_H7B_S_CE", "CREATE TABLE FZ_H7B_S_CE (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double)");
+                d.Table("Bill_Type", "ID,ParentRowName", new object[] { "71", "FZ销售单" });
+                d.Table("Bill_M_Sql", "Bill_Type_ID,DateField,ExtraColumns,Insert_ColumnList,Update_ColumnList,TableName,ID_Column,Bill_TypeColumnName,Checker_Column,Number_Column,StopRownoSum,TableName_CE,GuidColumns,Bills_M_Sel_Sql",
+                    new object[] { "71", "BillDate", "", "MID,BillNo,BillDate", "", "FZ_H7B_M", "MID", "", "", "BillNo", "False", "FZ_H7B_M_CE", "", "FZ_H7B_M" });
+                d.Table("Bill_D_Sql", "Bill_Type_ID,Insert_ColumnList,TableName,Index_Column,Qty_Column,Price_Column,Goods_Column,ID_Column,MID_Column,ShowList,StopRownoSum,TableName_CE,GuidColumns,Bills_D_Sel_Sql,ShowColumn",
+                    new object[] { "71", "ID,MID,GoodsID,Qty,Price", "FZ_H7B_D", "ID", "Qty", "Price", "GoodsID", "ID", "MID", "", "False", "FZ_H7B_D_CE", "", "FZ_H7B_D", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1" });
+                d.Table("Column_M_Table_Message", "Bill_Type_ID,C_Table_Name,C_Type,X,RecordOrder,CtrlType,DataType,ColumnType");
+                // The detail fields: the barcode field (BILL_XMLINFO_DTL), which takes the scans.
+                d.Table("Column_D_Table_Message", "Bill_Type_ID,C_Table_Name,C_Type,RowOrder,ColumnId,UITYPE", new object[] { "71", "GoodsID", "String", "1", "1", "Barcode" });
+                d.Table("BILL_XMLINFO_DTL", "xmlid,ColumnId,RowOrder,UITYPE,COLUMNTYPE,DataType,IsShowCtrl,DEFAULT_VALUE", new object[] { "71", "1", "1", "Barcode", "BARCODE", "String", "True", "" });
+                d.Table("SizeMessage", "Bill_Type_ID,Insert_ColumnList,Select_Sql,TableName,TableName_CE,SizeColumn_ID,ColorColumn_ID,Goods_Column,ID_Column,MID_Column,Qty_Column",
+                    new object[] { "71", "VchCode,PtypeID,ColorID,SizeID,Qty", "select * from FZ_H7B_S", "FZ_H7B_S", "FZ_H7B_S_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
+                return d;
+            }
         }
-    
+
+        [Fact]
+        public void Menu_new_bill_builds_the_clothing_bill_from_its_definitions_and_a_scan_asks_for_the_bill_number()
+        {
+            bool grid = Global_Variables.Is_DataGridView;
+            Global_Variables.Is_DataGridView = false;   // a hidden setting; the list mode
+            using (var definitions = Definitions.SaleBill())
+            using (BehindTheCheck.OnHandheld())
+            try
+            {
+                var phone = FromMenu((m, b) => m.GoTo_Bill_New(Application.Context, b), "FZ销售单");
+                Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Activity \"FZ销售单\"", phone.Screen());
+                // The detail tab (the stand-in's tab titles pass no tap to their tab): the barcode field and the empty goods list.
+                Looper.MainLooper.Invoke(() => ((Activity)Host.Current).FindViewById<Android.Widget.TabHost>(AndroidSystem.Resource.Id.tabHost1).CurrentTab = 1);
+                var screen = phone.Screen();
+                Assert.Contains("#Bill_D_BarCode EditText", screen);
+                Assert.Contains("User_ListView (0 rows)", screen);
+                Assert.DoesNotContain("== dialog", screen);   // the phone's working tables read (Create_DataTable)
+                phone.Do("type Bill_D_BarCode G1");
+                screen = phone.Do("key Enter");
+                // No header fields here (see the notes), so the bill number is empty and the scan stops.
+                Assert.Contains("请先输入单据号！", screen);
+            }
+            finally { Global_Variables.Is_DataGridView = grid; }
+        }
+
         [Fact]
         public void Menu_bill_check_opens_the_clothing_check_and_stops_at_the_bill_definitions()
         {
