@@ -44,9 +44,10 @@ namespace AndroidSystem.Tests
         }
 
         /// <summary>Runs SQL on the SQL Server stand-in's catalog of the app's server settings.</summary>
-        internal static void Server(params string[] sql)
+        internal static object Server(params string[] sql)
         {
             BehindTheCheck.Ensure();
+            object last = null;
             var file = System.IO.Path.Combine(System.Data.SqlClient.SqlConnection.DatabaseFolder, Global_Variables.DataBaseConnection.SqlConn.Database + ".db");
             System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
             using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + file);
@@ -55,8 +56,9 @@ namespace AndroidSystem.Tests
             {
                 using var cmd = conn.CreateCommand();
                 cmd.CommandText = s;
-                cmd.ExecuteNonQuery();
+                last = cmd.ExecuteScalar();
             }
+            return last;
         }
 
         static Phone Open(System.Type screen, params string[] extras)
@@ -149,7 +151,7 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Menu_upload_centre_opens_the_clothing_upload_centre_whose_search_stops_at_the_scheme_tables()
+        public void Menu_upload_centre_lists_the_phones_clothing_bills_and_the_upload_stops_at_the_column_settings()
         {
             BehindTheCheck.Ensure();
             var phone = TestPhone.Start();
@@ -158,19 +160,48 @@ namespace AndroidSystem.Tests
             Global_Variables.Is_ColorSize = true;
             Global_Variables.Is_OpenSN = false;
             var before = Global_Variables.IMain;
-            // No scheme tables (another test's may still be in the settings DataSet).
-            var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
-            foreach (var name in new[] { "Bill_REG_SchemeType", "Bill_MD_Scheme_Central", "Bill_REG_Scheme_Bar_Struct", "Bill_REG_Scheme_Table", "Bill_REG_Scheme_Column" })
-                if (ds.Tables.Contains(name)) ds.Tables.Remove(name);
+            var reachable = Host.Reachable;
+            using var d = new Definitions();
+            // The centre's scheme 971 (Bill_REG_* settings, as the SN centre's test has them): phone tables FZ_H7B_UM / FZ_H7B_UD.
+            d.Table("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new object[] { "FZ销售单", "971" });
+            d.Table("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column,Is_Enable,Bill_Cls_Des,Tab_Forpick,Code_Column",
+                new object[] { "971", "XS", "", "", "MID", "", "FZ_H7B_UM", "单号/BillNo/200/String/-1/1,-/-/0/String/-1/0", "true", "FZ_H7B_UM_S", "MID,SAVE_TIME/*", "" });
+            d.Table("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column,Is_Enable,Bill_Cls_Des,Tab_BillID,Tab_Forpick,Tab_TallyOut",
+                new object[] { "971", "XSD", "FZ_H7B_UD", "FZ销售单", "MID", "true", "FZ_H7B_UD_S", "ID", "ID/*", "" });
+            d.Table("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new object[] { "971", "FZ_H7B_UM", "FZ_H7B_UM" });
+            d.Table("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new object[] { "971", "MID", "int" });
+            d.Table("BillData_Column", "XmlID,ColumnName,KeyWord");   // no column marked NOCOMMIT
+            d.Table("单据信息", "BillXML_ID,SizeInsertStr,GoodsSize_SelectSql,SizeTableName,SizeTableName_CE,SizeColumn_ID,ColorColumn_ID,SizeGoodsColumn,SizeIDColumn,SizeMIDColumn,SizeQtyColumn",
+                new object[] { "971", "VchCode,PtypeID,ColorID,SizeID,Qty", "FZ_H7B_US", "FZ_H7B_US", "FZ_H7B_US_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_UM", "DROP TABLE IF EXISTS FZ_H7B_UD",
+                "CREATE TABLE FZ_H7B_UM (MID int, BillNo nvarchar(20), billdate datetime, SAVE_TIME nvarchar(20), BillState nvarchar(10), NullUpload nvarchar(10))",
+                "CREATE TABLE FZ_H7B_UD (MID int, ID int, PtypeID nvarchar(20), ColorID int, Qty int, Price double, DiscountPrice double, TaxPrice double, tax double)",
+                "INSERT INTO FZ_H7B_UM VALUES (8, 'FZ-008', '2026-12-01 00:00:00', '', '', '')", "INSERT INTO FZ_H7B_UD VALUES (8, 1, 'G1', 11, 3, 10, 8, 9, 0.5)",
+                "DROP TABLE IF EXISTS FZ_H7B_US_CE", "CREATE TABLE FZ_H7B_US_CE (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double, CostTotal double, [Convert] double)", "INSERT INTO FZ_H7B_US_CE VALUES (8, 'G1', 11, 21, 3, 0, 0)");
+            Server("DROP TABLE IF EXISTS FZ_H7B_UM_S", "DROP TABLE IF EXISTS FZ_H7B_UD_S",
+                "CREATE TABLE FZ_H7B_UM_S (MID integer primary key autoincrement, BillNo nvarchar(20), billdate datetime, BillState nvarchar(10), NullUpload nvarchar(10))",
+                "CREATE TABLE FZ_H7B_UD_S (ID integer primary key autoincrement, MID int, PtypeID nvarchar(20), ColorID int, Qty int, Price float, DiscountPrice float, TaxPrice float, tax float)",
+                "DROP TABLE IF EXISTS FZ_H7B_US", "CREATE TABLE FZ_H7B_US (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty float, CostTotal float, [Convert] float)");
             try
             {
+                Host.Reachable = (host, port) => true;
                 Looper.MainLooper.Invoke(() => { var main = new MainActivity(); Global_Variables.IMain = main; main.Open_Function("UpLoad_Center", ""); });
                 Host.WaitIdle();
+                Assert.Contains("== MelriVia.Bill_FZ_UpLoad_Center_Activity", phone.Screen());
+                using (BehindTheCheck.OnHandheld())
+                {
+                    var screen = phone.Do("tap Bill_Center_Btn_Select");
+                    Assert.Contains("row 0: 1 | [ ] w | [单号:FZ-008]", screen);
+                    phone.Do("tap w");
+                    Assert.Contains("\"确认上传单据吗？\"", phone.Do("tap 上传"));
+                    phone.Do("tap 确定");
+                    // UpLoad_FZ → Save_Bill_FZ_Class.Save_Order_UpData: header and line go in the server transaction, then the
+                    // size rows (001 IUser_SizeColor) take the line's cost columns, which this try's line has not: rolled back.
+                    Assert.Contains("Column 'CostTotal' does not belong", TestPhone.WaitFor(phone, "CostTotal"));
+                }
+                Assert.Equal(0L, Convert.ToInt64(Server("SELECT count(*) FROM FZ_H7B_UM_S")));
             }
-            finally { Global_Variables.IMain = before; }
-            Assert.Contains("== MelriVia.Bill_FZ_UpLoad_Center_Activity", phone.Screen());
-            var screen = phone.Do("tap Bill_Center_Btn_Select");
-            Assert.Contains("== dialog \"查询单据出错：\"", screen);
+            finally { Global_Variables.IMain = before; Host.Reachable = reachable; }
         }
 
         [Fact]
