@@ -207,9 +207,9 @@ namespace MelriVia
 
                     NewCtrl.CtrlName = N_Edit;
 
-                    int W1 = ((RelativeLayout.LayoutParams)ContentLayout.LayoutParameters).LeftMargin + ((RelativeLayout.LayoutParams)ContentLayout.LayoutParameters).RightMargin;
-                    int N_btn_Enter_Width = ((RelativeLayout.LayoutParams)N_btn_Enter.LayoutParameters).LeftMargin + ((RelativeLayout.LayoutParams)N_btn_Enter.LayoutParameters).RightMargin + N_btn_Enter.LayoutParameters.Width;
-                    int N_btn_Select_Width = ((RelativeLayout.LayoutParams)N_btn_Select.LayoutParameters).LeftMargin + ((RelativeLayout.LayoutParams)N_btn_Select.LayoutParameters).RightMargin + N_btn_Select.LayoutParameters.Width;
+                    int W1 = ((ViewGroup.MarginLayoutParams)ContentLayout.LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)ContentLayout.LayoutParameters).RightMargin;
+                    int N_btn_Enter_Width = ((ViewGroup.MarginLayoutParams)N_btn_Enter.LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)N_btn_Enter.LayoutParameters).RightMargin + N_btn_Enter.LayoutParameters.Width;
+                    int N_btn_Select_Width = ((ViewGroup.MarginLayoutParams)N_btn_Select.LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)N_btn_Select.LayoutParameters).RightMargin + N_btn_Select.LayoutParameters.Width;
 
                     // The edit box spans the screen width minus ContentLayout's left and right
                     // margins.

@@ -105,10 +105,15 @@ namespace AndroidSystem.Tests
                     new object[] { "71", "BillDate", "", "MID,BillNo,BillDate", "", "FZ_H7B_M", "MID", "", "", "BillNo", "False", "FZ_H7B_M_CE", "", "FZ_H7B_M" });
                 d.Table("Bill_D_Sql", "Bill_Type_ID,Insert_ColumnList,TableName,Index_Column,Qty_Column,Price_Column,Goods_Column,ID_Column,MID_Column,ShowList,StopRownoSum,TableName_CE,GuidColumns,Bills_D_Sel_Sql,ShowColumn",
                     new object[] { "71", "ID,MID,GoodsID,Qty,Price", "FZ_H7B_D", "ID", "Qty", "Price", "GoodsID", "ID", "MID", "", "False", "FZ_H7B_D_CE", "", "FZ_H7B_D", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1" });
-                d.Table("Column_M_Table_Message", "Bill_Type_ID,C_Table_Name,C_Type,X,RecordOrder,CtrlType,DataType,ColumnType");
+                // The header fields that 新单 fills (ColumnType: number, date, creator, supplier, client, store, employee).
+                var header = new System.Collections.Generic.List<object[]>();
+                foreach (var (column, kind, label) in new[] { ("BillNo", "SBM", "单号"), ("BillDate", "RQ", "日期"), ("Creater", "CJRK", "制单人"), ("SupplierID", "QSK", "供应商"),
+                    ("ClientID", "KHK", "客户"), ("KtypeID", "CKK", "仓库"), ("EtypeID", "RYK", "经手人") })
+                    header.Add(new object[] { "71", column, "String", header.Count + 1, header.Count + 1, "TEXT", "String", kind, label, "True", "False", "", "False" });
+                d.Table("Column_M_Table_Message", "Bill_Type_ID,C_Table_Name,C_Type,X,RecordOrder,CtrlType,DataType,ColumnType,ShowText,Visible,ReadOnly,asd,Ctrl_IsDef", header.ToArray());
                 // The detail fields: the barcode field (BILL_XMLINFO_DTL), which takes the scans.
                 d.Table("Column_D_Table_Message", "Bill_Type_ID,C_Table_Name,C_Type,RowOrder,ColumnId,UITYPE", new object[] { "71", "GoodsID", "String", "1", "1", "Barcode" });
-                d.Table("BILL_XMLINFO_DTL", "xmlid,ColumnId,RowOrder,UITYPE,COLUMNTYPE,DataType,IsShowCtrl,DEFAULT_VALUE", new object[] { "71", "1", "1", "Barcode", "BARCODE", "String", "True", "" });
+                d.Table("BILL_XMLINFO_DTL", "xmlid,ColumnId,RowOrder,UITYPE,COLUMNTYPE,DataType,IsShowCtrl,DEFAULT_VALUE,Ctrl_IsDef,ColumnName", new object[] { "71", "1", "1", "Barcode", "BARCODE", "String", "True", "", "False", "GoodsID" });
                 d.Table("SizeMessage", "Bill_Type_ID,Insert_ColumnList,Select_Sql,TableName,TableName_CE,SizeColumn_ID,ColorColumn_ID,Goods_Column,ID_Column,MID_Column,Qty_Column",
                     new object[] { "71", "VchCode,PtypeID,ColorID,SizeID,Qty", "select * from FZ_H7B_S", "FZ_H7B_S", "FZ_H7B_S_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
                 return d;
@@ -116,28 +121,41 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Menu_new_bill_builds_the_clothing_bill_from_its_definitions_and_a_scan_asks_for_the_bill_number()
+        public void Menu_new_bill_builds_the_clothing_bill_makes_a_new_bill_number_and_a_scan_stops_at_the_goods_look_up()
         {
             bool grid = Global_Variables.Is_DataGridView;
+            var rights = Global_Variables.CommonVariable.BillMessage_Table;
             Global_Variables.Is_DataGridView = false;   // a hidden setting; the list mode
+            // The user's rights on the bill (the login's BillMessage_Table): a right is granted by any text.
+            var table = new DataTable();
+            foreach (var c in "BillName,BarCodeOnly,BarCodes_Select,Bill_AddNew,Bill_Change,Bill_Check,IsNumberReadOnly,IsPriceReadOnly,IsPriceSelect,IsPrint".Split(',')) table.Columns.Add(c);
+            table.Rows.Add("FZ销售单", "", "1", "1", "1", "1", "", "", "1", "1");
+            Global_Variables.CommonVariable.BillMessage_Table = table;
             using (var definitions = Definitions.SaleBill())
             using (BehindTheCheck.OnHandheld())
             try
             {
                 var phone = FromMenu((m, b) => m.GoTo_Bill_New(Application.Context, b), "FZ销售单");
-                Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Activity \"FZ销售单\"", phone.Screen());
-                // The detail tab (the stand-in's tab titles pass no tap to their tab): the barcode field and the empty goods list.
-                Looper.MainLooper.Invoke(() => ((Activity)Host.Current).FindViewById<Android.Widget.TabHost>(AndroidSystem.Resource.Id.tabHost1).CurrentTab = 1);
                 var screen = phone.Screen();
-                Assert.Contains("#Bill_D_BarCode EditText", screen);
-                Assert.Contains("User_ListView (0 rows)", screen);
-                Assert.DoesNotContain("== dialog", screen);   // the phone's working tables read (Create_DataTable)
+                Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Activity \"FZ销售单\"", screen);
+                Assert.Contains("#Ctrl_Layout_Text TextView \"经手人\"", screen);
+                Assert.DoesNotContain("== dialog", screen);   // header fields built, the phone's working tables read (Create_DataTable)
+                // 新单: a new bill number (User_ChangeClass.NewOrderNo, this bill's prefix SO) and today's date.
+                screen = phone.Do("tap 新单");
+                Assert.Matches("EditText \"SO[0-9]+\"", screen);
+                Assert.Contains("EditText \"" + DateTime.Today.ToString("yyyy-MM-dd") + " 00:00:00\"", screen);
+                Assert.DoesNotContain("== dialog", screen);
+                // The detail tab (the stand-in's tab titles pass no tap to their tab), a scan in the barcode field.
+                Looper.MainLooper.Invoke(() => ((Activity)Host.Current).FindViewById<Android.Widget.TabHost>(AndroidSystem.Resource.Id.tabHost1).CurrentTab = 1);
+                Assert.Contains("User_ListView (0 rows)", phone.Screen());
                 phone.Do("type Bill_D_BarCode G1");
-                screen = phone.Do("key Enter");
-                // No header fields here (see the notes), so the bill number is empty and the scan stops.
-                Assert.Contains("请先输入单据号！", screen);
+                phone.Do("key Enter");
+                // The look-up thread: 001 SelectUtils.Select_GoodsMessage gets the model " " and builds no condition; the phone's store refuses the query.
+                screen = TestPhone.WaitFor(phone, "Sqlite_ExecuteFill");
+                Assert.Contains("== dialog \"Sqlite_ExecuteFill\"", screen);
+                Assert.Contains("User_ListView (0 rows)", screen);
             }
-            finally { Global_Variables.Is_DataGridView = grid; }
+            finally { Global_Variables.Is_DataGridView = grid; Global_Variables.CommonVariable.BillMessage_Table = rights; }
         }
 
         [Fact]
