@@ -103,8 +103,8 @@ namespace AndroidSystem.Tests
                 d.Table("Bill_Type", "ID,ParentRowName", new object[] { "71", "FZ销售单" });
                 d.Table("Bill_M_Sql", "Bill_Type_ID,DateField,ExtraColumns,Insert_ColumnList,Update_ColumnList,TableName,ID_Column,Bill_TypeColumnName,Checker_Column,Number_Column,StopRownoSum,TableName_CE,GuidColumns,Bills_M_Sel_Sql",
                     new object[] { "71", "BillDate", "", "MID,BillNo,BillDate", "", "FZ_H7B_M", "MID", "", "", "BillNo", "False", "FZ_H7B_M_CE", "", "FZ_H7B_M" });
-                d.Table("Bill_D_Sql", "Bill_Type_ID,Insert_ColumnList,TableName,Index_Column,Qty_Column,Price_Column,Goods_Column,ID_Column,MID_Column,ShowList,StopRownoSum,TableName_CE,GuidColumns,Bills_D_Sel_Sql,ShowColumn",
-                    new object[] { "71", "ID,MID,GoodsID,Qty,Price", "FZ_H7B_D", "ID", "Qty", "Price", "GoodsID", "ID", "MID", "", "False", "FZ_H7B_D_CE", "", "FZ_H7B_D", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1" });
+                d.Table("Bill_D_Sql", "Bill_Type_ID,Insert_ColumnList,TableName,Index_Column,Qty_Column,Price_Column,Goods_Column,ID_Column,MID_Column,ShowList,StopRownoSum,TableName_CE,GuidColumns,Bills_D_Sel_Sql,ShowColumn,BillNo_ColumName_",
+                    new object[] { "71", "ID,MID,GoodsID,Qty,Price", "FZ_H7B_D", "ID", "Qty", "Price", "GoodsID", "ID", "MID", "", "False", "FZ_H7B_D_CE", "", "FZ_H7B_D", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1", "BillNo" });
                 // The header fields that 新单 fills (ColumnType: number, date, creator, supplier, client, store, employee).
                 var header = new System.Collections.Generic.List<object[]>();
                 foreach (var (column, kind, label) in new[] { ("BillNo", "SBM", "单号"), ("BillDate", "RQ", "日期"), ("Creater", "CJRK", "制单人"), ("SupplierID", "QSK", "供应商"),
@@ -206,6 +206,10 @@ namespace AndroidSystem.Tests
                 Looper.MainLooper.Invoke(() => { var main = new MainActivity(); Global_Variables.IMain = main; main.Open_Function("UpLoad_Center", ""); });
                 Host.WaitIdle();
                 Assert.Contains("== MelriVia.Bill_FZ_UpLoad_Center_Activity", phone.Screen());
+                // On the stand-in phone's own model the handheld-model check (AndroidPDA_Name) refuses the phone's store.
+                var refused = phone.Do("tap Bill_Center_Btn_Select");
+                Assert.Contains("不具備處理資料的能力.", refused);
+                while (phone.Screen().Contains("== dialog")) phone.Do("tap 确定");
                 using (BehindTheCheck.OnHandheld())
                 {
                     var screen = phone.Do("tap Bill_Center_Btn_Select");
@@ -223,13 +227,30 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Bill_search_from_the_bill_screen_stops_at_the_bill_definitions()
+        public void Bill_search_from_the_bill_screen_opens_with_its_settings_and_its_phone_query_is_refused()
         {
-            // The extras that Bill_FZ_Activity.OpenBillSelect puts (the bill screen itself stops before its button works).
-            var phone = Open(typeof(MelriVia.BillSelect_FZ_Activity), "BillName", "FZ销售单", "Bill_XMLID", "7", "M_TableName", "FZ_M", "D_TableName", "FZ_D");
-            var screen = TestPhone.WaitFor(phone, "单据SQL资料初始化失败");
-            Assert.Contains("#BillSelect_title_TextView TextView \"单据:FZ销售单查询(PDA)\"", screen);
-            Assert.Contains("== dialog \"单据SQL资料初始化失败\"", screen);
+            bool grid = Global_Variables.Is_DataGridView;
+            Global_Variables.Is_DataGridView = false;
+            using (var definitions = Definitions.SaleBill())
+            using (BehindTheCheck.OnHandheld())
+            try
+            {
+                // The search's settings of bill type 71 (004 BillSelect_Activity reads them), and a bill kept on the phone.
+                definitions.Table("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new object[] { "71", "FZ_H7B_M", "", "", "单号/BillNo/200/String/-1/1" });
+                definitions.Table("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new object[] { "71", "FZ_H7B_D", "Qty", "ID" });
+                definitions.Table("XH_BillStyle_Column", "系统编码,控件类型,关联数据库字段名,所在列字段中文名,所在Table,关联数据库字段类型,是否发货]可以修改的字段", new object[] { "71", "主表", "BillDate", "日期", "0", "DateTime", "False" });
+                BehindTheCheck.Local("DB_INFO.db", "INSERT INTO FZ_H7B_M_CE VALUES (9, 'FZ-009', '" + DateTime.Today.ToString("yyyy-MM-dd") + " 00:00:00')");
+                var phone = FromMenu((m, b) => m.GoTo_Bill_New(Application.Context, b), "FZ销售单");
+                // 查询 on the bill screen (OpenBillSelect) opens the clothing search with the bill's extras.
+                var screen = phone.Do("tap Bill_Btn_Select");
+                Assert.Contains("== MelriVia.BillSelect_FZ_Activity \"单据:FZ销售单查询(PDA)\"", screen);
+                Assert.Contains("#BillSelect_EditText_Date1 EditText \"" + DateTime.Today.ToString("yyyy/MM/dd") + "\"", screen);
+                Assert.DoesNotContain("== dialog", screen);
+                // Its phone-side query (004 BillSelect_Activity.SelectData) is written as Access SQL (CDate(..), #date#): the phone's SQLite refuses it.
+                screen = phone.Do("tap BillSelect_Btn_Select");
+                Assert.Contains("User_ListView (0 rows)", screen);
+            }
+            finally { Global_Variables.Is_DataGridView = grid; }
         }
 
         [Fact]
