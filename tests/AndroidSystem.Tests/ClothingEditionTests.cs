@@ -169,7 +169,7 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Menu_upload_centre_lists_the_phones_clothing_bills_and_the_upload_stops_at_the_column_settings()
+        public void Menu_upload_centre_lists_the_phones_clothing_bill_and_uploads_it_with_its_size_rows()
         {
             BehindTheCheck.Ensure();
             var phone = TestPhone.Start();
@@ -189,17 +189,21 @@ namespace AndroidSystem.Tests
             d.Table("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new object[] { "971", "FZ_H7B_UM", "FZ_H7B_UM" });
             d.Table("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new object[] { "971", "MID", "int" });
             d.Table("BillData_Column", "XmlID,ColumnName,KeyWord");   // no column marked NOCOMMIT
+            // The bill list and its single settings (004 User_Bill_Message names), read after the lines are written.
+            d.Table("S_Bill_List_DataTable", "Bill_Name_ColumnName,Setting_tableName_ColumnName", new object[] { "FZ销售单", "971" });
+            d.Table("Set_Single_DataTable", "Bytes_Code_ColumnName,Bytes_Choose_ColumnName,Setting_ShowMemo_ColumnName,Set_SingleID_ColumnName");
             d.Table("单据信息", "BillXML_ID,SizeInsertStr,GoodsSize_SelectSql,SizeTableName,SizeTableName_CE,SizeColumn_ID,ColorColumn_ID,SizeGoodsColumn,SizeIDColumn,SizeMIDColumn,SizeQtyColumn",
                 new object[] { "971", "VchCode,PtypeID,ColorID,SizeID,Qty", "FZ_H7B_US", "FZ_H7B_US", "FZ_H7B_US_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
             BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_UM", "DROP TABLE IF EXISTS FZ_H7B_UD",
-                "CREATE TABLE FZ_H7B_UM (MID int, BillNo nvarchar(20), billdate datetime, SAVE_TIME nvarchar(20), BillState nvarchar(10), NullUpload nvarchar(10))",
-                "CREATE TABLE FZ_H7B_UD (MID int, ID int, PtypeID nvarchar(20), ColorID int, Qty int, Price double, DiscountPrice double, TaxPrice double, tax double)",
-                "INSERT INTO FZ_H7B_UM VALUES (8, 'FZ-008', '2026-12-01 00:00:00', '', '', '')", "INSERT INTO FZ_H7B_UD VALUES (8, 1, 'G1', 11, 3, 10, 8, 9, 0.5)",
-                "DROP TABLE IF EXISTS FZ_H7B_US_CE", "CREATE TABLE FZ_H7B_US_CE (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double, CostTotal double, [Convert] double)", "INSERT INTO FZ_H7B_US_CE VALUES (8, 'G1', 11, 21, 3, 0, 0)");
+                "CREATE TABLE FZ_H7B_UM (MID int, BillNo nvarchar(20), billdate datetime, SAVE_TIME nvarchar(20), BillState nvarchar(10), NullUpload nvarchar(10), LastMasterData nvarchar(20))",
+                "CREATE TABLE FZ_H7B_UD (MID int, ID int, PtypeID nvarchar(20), ColorID int, Qty int, Price double, DiscountPrice double, TaxPrice double, tax double, CostTotal double, PHRows int)",
+                "INSERT INTO FZ_H7B_UM VALUES (8, 'FZ-008', '2026-12-01 00:00:00', '', '', '', '')", "INSERT INTO FZ_H7B_UD VALUES (8, 1, 'G1', 11, 3, 10, 8, 9, 0.5, 15, 0)",
+                "DROP TABLE IF EXISTS FZ_H7B_US_CE", "CREATE TABLE FZ_H7B_US_CE (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double, [Convert] double, JoinCostTotal double, Usedtype int)", "INSERT INTO FZ_H7B_US_CE VALUES (8, 'G1', 11, 21, 3, 0, 0, 0)");
             Server("DROP TABLE IF EXISTS FZ_H7B_UM_S", "DROP TABLE IF EXISTS FZ_H7B_UD_S",
                 "CREATE TABLE FZ_H7B_UM_S (MID integer primary key autoincrement, BillNo nvarchar(20), billdate datetime, BillState nvarchar(10), NullUpload nvarchar(10))",
-                "CREATE TABLE FZ_H7B_UD_S (ID integer primary key autoincrement, MID int, PtypeID nvarchar(20), ColorID int, Qty int, Price float, DiscountPrice float, TaxPrice float, tax float)",
-                "DROP TABLE IF EXISTS FZ_H7B_US", "CREATE TABLE FZ_H7B_US (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty float, CostTotal float, [Convert] float)");
+                "CREATE TABLE FZ_H7B_UD_S (ID integer primary key autoincrement, MID int, PtypeID nvarchar(20), ColorID int, Qty int, Price float, DiscountPrice float, TaxPrice float, tax float, CostTotal float, PHRows int)",
+                "CREATE TABLE IF NOT EXISTS t_sys_log (oper_date datetime, user_id nvarchar(20), computer_name nvarchar(50), module_name nvarchar(50), description nvarchar(200), memo nvarchar(20))",
+                "DROP TABLE IF EXISTS FZ_H7B_US", "CREATE TABLE FZ_H7B_US (DlyOrder int, SizeID int, ColorID int, Qty float, CostTotal float, Total float, TaxTotal float, Tax_Total float, BargainTotal float, [Convert] float, DiscountTotal float, SaleMoney float, JoinCostTotal float, Usedtype int, PHRows int, Vchcode int)");
             try
             {
                 Host.Reachable = (host, port) => true;
@@ -217,11 +221,19 @@ namespace AndroidSystem.Tests
                     phone.Do("tap w");
                     Assert.Contains("\"确认上传单据吗？\"", phone.Do("tap 上传"));
                     phone.Do("tap 确定");
-                    // UpLoad_FZ → Save_Bill_FZ_Class.Save_Order_UpData: header and line go in the server transaction, then the
-                    // size rows (001 IUser_SizeColor) take the line's cost columns, which this try's line has not: rolled back.
-                    Assert.Contains("Column 'CostTotal' does not belong", TestPhone.WaitFor(phone, "CostTotal"));
+                    // The upload thread: UpLoad_FZ (size settings 单据信息) → Save_Bill_FZ_Class.Save_Order_UpData.
+                    Assert.Contains("成功重传单据：1张单据", TestPhone.WaitFor(phone, "成功重传单据"));
                 }
-                Assert.Equal(0L, Convert.ToInt64(Server("SELECT count(*) FROM FZ_H7B_UM_S")));
+                // Header, line and its size row on the server in one transaction (size row: Total = 3 x 10, CostTotal = the line's
+                // cost share); the server's id back in the phone's LastMasterData.
+                Assert.Equal("1:FZ-008", Server("SELECT group_concat(MID || ':' || BillNo) FROM FZ_H7B_UM_S"));
+                Assert.Equal("1:G1:3", Server("SELECT group_concat(MID || ':' || PtypeID || ':' || Qty) FROM FZ_H7B_UD_S"));
+                Assert.Equal("1:1:11:21:3.0:30.0:15.0", Server("SELECT group_concat(DlyOrder || ':' || Vchcode || ':' || ColorID || ':' || SizeID || ':' || Qty || ':' || Total || ':' || CostTotal) FROM FZ_H7B_US"));
+                using var phoneStore = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(BehindTheCheck.AppFolder, "DB_INFO.db"));
+                phoneStore.Open();
+                using var q = phoneStore.CreateCommand();
+                q.CommandText = "SELECT LastMasterData FROM FZ_H7B_UM";
+                Assert.Equal("1", q.ExecuteScalar());
             }
             finally { Global_Variables.IMain = before; Host.Reachable = reachable; }
         }
