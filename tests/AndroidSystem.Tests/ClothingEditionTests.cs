@@ -121,7 +121,7 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Menu_new_bill_builds_the_clothing_bill_makes_a_new_bill_number_and_a_scan_stops_at_the_goods_look_up()
+        public void Menu_new_bill_builds_the_clothing_bill_new_stops_at_the_hidden_employee_look_up_and_a_scan_at_the_goods_look_up()
         {
             bool grid = Global_Variables.Is_DataGridView;
             var rights = Global_Variables.CommonVariable.BillMessage_Table;
@@ -131,6 +131,8 @@ namespace AndroidSystem.Tests
             foreach (var c in "BillName,BarCodeOnly,BarCodes_Select,Bill_AddNew,Bill_Change,Bill_Check,IsNumberReadOnly,IsPriceReadOnly,IsPriceSelect,IsPrint".Split(',')) table.Columns.Add(c);
             table.Rows.Add("FZ销售单", "", "1", "1", "1", "1", "", "", "1", "1");
             Global_Variables.CommonVariable.BillMessage_Table = table;
+            var user = Global_Variables.CommonVariable.OpenID;
+            Global_Variables.CommonVariable.OpenID = "h7b";   // the logged-in user
             using (var definitions = Definitions.SaleBill())
             using (BehindTheCheck.OnHandheld())
             try
@@ -140,11 +142,13 @@ namespace AndroidSystem.Tests
                 Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Activity \"FZ销售单\"", screen);
                 Assert.Contains("#Ctrl_Layout_Text TextView \"经手人\"", screen);
                 Assert.DoesNotContain("== dialog", screen);   // header fields built, the phone's working tables read (Create_DataTable)
-                // 新单: a new bill number (User_ChangeClass.NewOrderNo, this bill's prefix SO) and today's date.
+                // 新单: a new bill number (User_ChangeClass.NewOrderNo, this bill's prefix SO) and today's date; the employee
+                // field then defaults to the logged-in user, whose look-up query is in a column named by hidden #5970.
                 screen = phone.Do("tap 新单");
                 Assert.Matches("EditText \"SO[0-9]+\"", screen);
                 Assert.Contains("EditText \"" + DateTime.Today.ToString("yyyy-MM-dd") + " 00:00:00\"", screen);
-                Assert.DoesNotContain("== dialog", screen);
+                Assert.Contains("Column '#5970' does not belong", screen);
+                phone.Do("tap 确定");
                 // The detail tab (the stand-in's tab titles pass no tap to their tab), a scan in the barcode field.
                 Looper.MainLooper.Invoke(() => ((Activity)Host.Current).FindViewById<Android.Widget.TabHost>(AndroidSystem.Resource.Id.tabHost1).CurrentTab = 1);
                 Assert.Contains("User_ListView (0 rows)", phone.Screen());
@@ -155,7 +159,7 @@ namespace AndroidSystem.Tests
                 Assert.Contains("== dialog \"Sqlite_ExecuteFill\"", screen);
                 Assert.Contains("User_ListView (0 rows)", screen);
             }
-            finally { Global_Variables.Is_DataGridView = grid; Global_Variables.CommonVariable.BillMessage_Table = rights; }
+            finally { Global_Variables.Is_DataGridView = grid; Global_Variables.CommonVariable.BillMessage_Table = rights; Global_Variables.CommonVariable.OpenID = user; }
         }
 
         [Fact]
