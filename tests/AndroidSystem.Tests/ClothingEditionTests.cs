@@ -158,6 +158,14 @@ namespace AndroidSystem.Tests
                 screen = TestPhone.WaitFor(phone, "Sqlite_ExecuteFill");
                 Assert.Contains("== dialog \"Sqlite_ExecuteFill\"", screen);
                 Assert.Contains("User_ListView (0 rows)", screen);
+                // The thread ends on the missing goods-name field; the user closes its dialogs and the scan's progress dialog, which the failed thread leaves open.
+                TestPhone.WaitFor(phone, "== dialog \"MelriVia\"");
+                for (int i = 0; i < 6 && phone.Screen().Contains("== dialog"); i++)
+                {
+                    var top = phone.Screen().Substring(phone.Screen().LastIndexOf("== dialog"));
+                    phone.Do(top.Contains("#CSS_ProgressBar_Button") ? "tap CSS_ProgressBar_Button" : "tap 确定");
+                }
+                Assert.DoesNotContain("== dialog", phone.Screen());
             }
             finally { Global_Variables.Is_DataGridView = grid; Global_Variables.CommonVariable.BillMessage_Table = rights; Global_Variables.CommonVariable.OpenID = user; }
         }
