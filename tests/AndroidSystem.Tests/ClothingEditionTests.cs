@@ -44,9 +44,10 @@ namespace AndroidSystem.Tests
         }
 
         /// <summary>Runs SQL on the SQL Server stand-in's catalog of the app's server settings.</summary>
-        internal static void Server(params string[] sql)
+        internal static object Server(params string[] sql)
         {
             BehindTheCheck.Ensure();
+            object last = null;
             var file = System.IO.Path.Combine(System.Data.SqlClient.SqlConnection.DatabaseFolder, Global_Variables.DataBaseConnection.SqlConn.Database + ".db");
             System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
             using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + file);
@@ -55,8 +56,9 @@ namespace AndroidSystem.Tests
             {
                 using var cmd = conn.CreateCommand();
                 cmd.CommandText = s;
-                cmd.ExecuteNonQuery();
+                last = cmd.ExecuteScalar();
             }
+            return last;
         }
 
         static Phone Open(System.Type screen, params string[] extras)
@@ -68,16 +70,106 @@ namespace AndroidSystem.Tests
             return phone;
         }
 
-        [Fact]
-        public void Menu_new_bill_opens_the_clothing_bill_and_stops_at_the_bill_definitions()
+        /// <summary>The bill definitions that the login loads into CommonVariable.DataSet_XML_Message (a clothing sale
+        /// bill FZ销售单 of type 71 on the phone's tables FZ_H7B_M/D/S_CE), for the time of a test.</summary>
+        internal sealed class Definitions : IDisposable
         {
-            var phone = FromMenu((m, b) => m.GoTo_Bill_New(Application.Context, b), "FZ销售单");
-            var screen = TestPhone.WaitFor(phone, "错误提示");
-            Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Activity \"FZ销售单\"", screen);
-            Assert.Contains("#Bill_Content_Title_TextView TextView \"FZ销售单\"", screen);
-            Assert.Contains("== dialog \"错误提示\"", screen);
+            readonly System.Collections.Generic.List<(string, DataTable)> tables = new System.Collections.Generic.List<(string, DataTable)>();
+
+            public void Table(string name, string columns, params object[][] rows)
+            {
+                var set = Global_Variables.CommonVariable.DataSet_XML_Message;
+                var old = set.Tables.Contains(name) ? set.Tables[name] : null;
+                if (old != null) set.Tables.Remove(old);
+                tables.Add((name, old));
+                var t = set.Tables.Add(name);
+                foreach (var c in columns.Split(',')) t.Columns.Add(c);
+                foreach (var r in rows) t.Rows.Add(r);
+            }
+
+            public void Dispose()
+            {
+                var set = Global_Variables.CommonVariable.DataSet_XML_Message;
+                foreach (var (name, old) in tables) { set.Tables.Remove(name); if (old != null) set.Tables.Add(old); }
+            }
+
+            public static Definitions SaleBill()
+            {
+                BehindTheCheck.Ensure();
+                var d = new Definitions();
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_M_CE", "CREATE TABLE FZ_H7B_M_CE (MID int, BillNo nvarchar(20), BillDate datetime)",
+                    "DROP TABLE IF EXISTS FZ_H7B_D_CE", "CREATE TABLE FZ_H7B_D_CE (ID int, MID int, GoodsID nvarchar(20), Qty double, Price double, MachineIndex int)",
+                    "DROP TABLE IF EXISTS FZ_H7B_S_CE", "CREATE TABLE FZ_H7B_S_CE (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double)");
+                d.Table("Bill_Type", "ID,ParentRowName", new object[] { "71", "FZ销售单" });
+                d.Table("Bill_M_Sql", "Bill_Type_ID,DateField,ExtraColumns,Insert_ColumnList,Update_ColumnList,TableName,ID_Column,Bill_TypeColumnName,Checker_Column,Number_Column,StopRownoSum,TableName_CE,GuidColumns,Bills_M_Sel_Sql",
+                    new object[] { "71", "BillDate", "", "MID,BillNo,BillDate", "", "FZ_H7B_M", "MID", "", "", "BillNo", "False", "FZ_H7B_M_CE", "", "FZ_H7B_M" });
+                d.Table("Bill_D_Sql", "Bill_Type_ID,Insert_ColumnList,TableName,Index_Column,Qty_Column,Price_Column,Goods_Column,ID_Column,MID_Column,ShowList,StopRownoSum,TableName_CE,GuidColumns,Bills_D_Sel_Sql,ShowColumn,BillNo_ColumName_",
+                    new object[] { "71", "ID,MID,GoodsID,Qty,Price", "FZ_H7B_D", "ID", "Qty", "Price", "GoodsID", "ID", "MID", "", "False", "FZ_H7B_D_CE", "", "FZ_H7B_D", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1", "BillNo" });
+                // The header fields that 新单 fills (ColumnType: number, date, creator, supplier, client, store, employee).
+                var header = new System.Collections.Generic.List<object[]>();
+                foreach (var (column, kind, label) in new[] { ("BillNo", "SBM", "单号"), ("BillDate", "RQ", "日期"), ("Creater", "CJRK", "制单人"), ("SupplierID", "QSK", "供应商"),
+                    ("ClientID", "KHK", "客户"), ("KtypeID", "CKK", "仓库"), ("EtypeID", "RYK", "经手人") })
+                    header.Add(new object[] { "71", column, "String", header.Count + 1, header.Count + 1, "TEXT", "String", kind, label, "True", "False", "", "False" });
+                d.Table("Column_M_Table_Message", "Bill_Type_ID,C_Table_Name,C_Type,X,RecordOrder,CtrlType,DataType,ColumnType,ShowText,Visible,ReadOnly,asd,Ctrl_IsDef", header.ToArray());
+                // The detail fields: the barcode field (BILL_XMLINFO_DTL), which takes the scans.
+                d.Table("Column_D_Table_Message", "Bill_Type_ID,C_Table_Name,C_Type,RowOrder,ColumnId,UITYPE", new object[] { "71", "GoodsID", "String", "1", "1", "Barcode" });
+                d.Table("BILL_XMLINFO_DTL", "xmlid,ColumnId,RowOrder,UITYPE,COLUMNTYPE,DataType,IsShowCtrl,DEFAULT_VALUE,Ctrl_IsDef,ColumnName", new object[] { "71", "1", "1", "Barcode", "BARCODE", "String", "True", "", "False", "GoodsID" });
+                d.Table("SizeMessage", "Bill_Type_ID,Insert_ColumnList,Select_Sql,TableName,TableName_CE,SizeColumn_ID,ColorColumn_ID,Goods_Column,ID_Column,MID_Column,Qty_Column",
+                    new object[] { "71", "VchCode,PtypeID,ColorID,SizeID,Qty", "select * from FZ_H7B_S", "FZ_H7B_S", "FZ_H7B_S_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
+                return d;
+            }
         }
-    
+
+        [Fact]
+        public void Menu_new_bill_builds_the_clothing_bill_new_stops_at_the_hidden_employee_look_up_and_a_scan_at_the_goods_look_up()
+        {
+            bool grid = Global_Variables.Is_DataGridView;
+            var rights = Global_Variables.CommonVariable.BillMessage_Table;
+            Global_Variables.Is_DataGridView = false;   // a hidden setting; the list mode
+            // The user's rights on the bill (the login's BillMessage_Table): a right is granted by any text.
+            var table = new DataTable();
+            foreach (var c in "BillName,BarCodeOnly,BarCodes_Select,Bill_AddNew,Bill_Change,Bill_Check,IsNumberReadOnly,IsPriceReadOnly,IsPriceSelect,IsPrint".Split(',')) table.Columns.Add(c);
+            table.Rows.Add("FZ销售单", "", "1", "1", "1", "1", "", "", "1", "1");
+            Global_Variables.CommonVariable.BillMessage_Table = table;
+            var user = Global_Variables.CommonVariable.OpenID;
+            Global_Variables.CommonVariable.OpenID = "h7b";   // the logged-in user
+            using (var definitions = Definitions.SaleBill())
+            using (BehindTheCheck.OnHandheld())
+            try
+            {
+                var phone = FromMenu((m, b) => m.GoTo_Bill_New(Application.Context, b), "FZ销售单");
+                var screen = phone.Screen();
+                Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Activity \"FZ销售单\"", screen);
+                Assert.Contains("#Ctrl_Layout_Text TextView \"经手人\"", screen);
+                Assert.DoesNotContain("== dialog", screen);   // header fields built, the phone's working tables read (Create_DataTable)
+                // 新单: a new bill number (User_ChangeClass.NewOrderNo, this bill's prefix SO) and today's date; the employee
+                // field then defaults to the logged-in user, whose look-up query is in a column named by hidden #5970.
+                screen = phone.Do("tap 新单");
+                Assert.Matches("EditText \"SO[0-9]+\"", screen);
+                Assert.Contains("EditText \"" + DateTime.Today.ToString("yyyy-MM-dd") + " 00:00:00\"", screen);
+                Assert.Contains("Column '#5970' does not belong", screen);
+                phone.Do("tap 确定");
+                // The detail tab (the stand-in's tab titles pass no tap to their tab), a scan in the barcode field.
+                Looper.MainLooper.Invoke(() => ((Activity)Host.Current).FindViewById<Android.Widget.TabHost>(AndroidSystem.Resource.Id.tabHost1).CurrentTab = 1);
+                Assert.Contains("User_ListView (0 rows)", phone.Screen());
+                phone.Do("type Bill_D_BarCode G1");
+                phone.Do("key Enter");
+                // The look-up thread: 001 SelectUtils.Select_GoodsMessage gets the model " " and builds no condition; the phone's store refuses the query.
+                screen = TestPhone.WaitFor(phone, "Sqlite_ExecuteFill");
+                Assert.Contains("== dialog \"Sqlite_ExecuteFill\"", screen);
+                Assert.Contains("User_ListView (0 rows)", screen);
+                // The thread ends on the missing goods-name field; the user closes its dialogs and the scan's progress dialog, which the failed thread leaves open.
+                TestPhone.WaitFor(phone, "== dialog \"MelriVia\"");
+                for (int i = 0; i < 6 && phone.Screen().Contains("== dialog"); i++)
+                {
+                    var top = phone.Screen().Substring(phone.Screen().LastIndexOf("== dialog"));
+                    phone.Do(top.Contains("#CSS_ProgressBar_Button") ? "tap CSS_ProgressBar_Button" : "tap 确定");
+                }
+                Assert.DoesNotContain("== dialog", phone.Screen());
+            }
+            finally { Global_Variables.Is_DataGridView = grid; Global_Variables.CommonVariable.BillMessage_Table = rights; Global_Variables.CommonVariable.OpenID = user; }
+        }
+
         [Fact]
         public void Menu_bill_check_opens_the_clothing_check_and_stops_at_the_bill_definitions()
         {
@@ -89,7 +181,7 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Menu_upload_centre_opens_the_clothing_upload_centre_whose_search_stops_at_the_scheme_tables()
+        public void Menu_upload_centre_lists_the_phones_clothing_bill_and_uploads_it_with_its_size_rows()
         {
             BehindTheCheck.Ensure();
             var phone = TestPhone.Start();
@@ -98,29 +190,91 @@ namespace AndroidSystem.Tests
             Global_Variables.Is_ColorSize = true;
             Global_Variables.Is_OpenSN = false;
             var before = Global_Variables.IMain;
-            // No scheme tables (another test's may still be in the settings DataSet).
-            var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
-            foreach (var name in new[] { "Bill_REG_SchemeType", "Bill_MD_Scheme_Central", "Bill_REG_Scheme_Bar_Struct", "Bill_REG_Scheme_Table", "Bill_REG_Scheme_Column" })
-                if (ds.Tables.Contains(name)) ds.Tables.Remove(name);
+            var reachable = Host.Reachable;
+            using var d = new Definitions();
+            // The centre's scheme 971 (Bill_REG_* settings, as the SN centre's test has them): phone tables FZ_H7B_UM / FZ_H7B_UD.
+            d.Table("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new object[] { "FZ销售单", "971" });
+            d.Table("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column,Is_Enable,Bill_Cls_Des,Tab_Forpick,Code_Column",
+                new object[] { "971", "XS", "", "", "MID", "", "FZ_H7B_UM", "单号/BillNo/200/String/-1/1,-/-/0/String/-1/0", "true", "FZ_H7B_UM_S", "MID,SAVE_TIME/*", "" });
+            d.Table("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column,Is_Enable,Bill_Cls_Des,Tab_BillID,Tab_Forpick,Tab_TallyOut",
+                new object[] { "971", "XSD", "FZ_H7B_UD", "FZ销售单", "MID", "true", "FZ_H7B_UD_S", "ID", "ID/*", "" });
+            d.Table("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new object[] { "971", "FZ_H7B_UM", "FZ_H7B_UM" });
+            d.Table("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new object[] { "971", "MID", "int" });
+            d.Table("BillData_Column", "XmlID,ColumnName,KeyWord");   // no column marked NOCOMMIT
+            // The bill list and its single settings (004 User_Bill_Message names), read after the lines are written.
+            d.Table("S_Bill_List_DataTable", "Bill_Name_ColumnName,Setting_tableName_ColumnName", new object[] { "FZ销售单", "971" });
+            d.Table("Set_Single_DataTable", "Bytes_Code_ColumnName,Bytes_Choose_ColumnName,Setting_ShowMemo_ColumnName,Set_SingleID_ColumnName");
+            d.Table("单据信息", "BillXML_ID,SizeInsertStr,GoodsSize_SelectSql,SizeTableName,SizeTableName_CE,SizeColumn_ID,ColorColumn_ID,SizeGoodsColumn,SizeIDColumn,SizeMIDColumn,SizeQtyColumn",
+                new object[] { "971", "VchCode,PtypeID,ColorID,SizeID,Qty", "FZ_H7B_US", "FZ_H7B_US", "FZ_H7B_US_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_UM", "DROP TABLE IF EXISTS FZ_H7B_UD",
+                "CREATE TABLE FZ_H7B_UM (MID int, BillNo nvarchar(20), billdate datetime, SAVE_TIME nvarchar(20), BillState nvarchar(10), NullUpload nvarchar(10), LastMasterData nvarchar(20))",
+                "CREATE TABLE FZ_H7B_UD (MID int, ID int, PtypeID nvarchar(20), ColorID int, Qty int, Price double, DiscountPrice double, TaxPrice double, tax double, CostTotal double, PHRows int)",
+                "INSERT INTO FZ_H7B_UM VALUES (8, 'FZ-008', '2026-12-01 00:00:00', '', '', '', '')", "INSERT INTO FZ_H7B_UD VALUES (8, 1, 'G1', 11, 3, 10, 8, 9, 0.5, 15, 0)",
+                "DROP TABLE IF EXISTS FZ_H7B_US_CE", "CREATE TABLE FZ_H7B_US_CE (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double, [Convert] double, JoinCostTotal double, Usedtype int)", "INSERT INTO FZ_H7B_US_CE VALUES (8, 'G1', 11, 21, 3, 0, 0, 0)");
+            Server("DROP TABLE IF EXISTS FZ_H7B_UM_S", "DROP TABLE IF EXISTS FZ_H7B_UD_S",
+                "CREATE TABLE FZ_H7B_UM_S (MID integer primary key autoincrement, BillNo nvarchar(20), billdate datetime, BillState nvarchar(10), NullUpload nvarchar(10))",
+                "CREATE TABLE FZ_H7B_UD_S (ID integer primary key autoincrement, MID int, PtypeID nvarchar(20), ColorID int, Qty int, Price float, DiscountPrice float, TaxPrice float, tax float, CostTotal float, PHRows int)",
+                "CREATE TABLE IF NOT EXISTS t_sys_log (oper_date datetime, user_id nvarchar(20), computer_name nvarchar(50), module_name nvarchar(50), description nvarchar(200), memo nvarchar(20))",
+                "DROP TABLE IF EXISTS FZ_H7B_US", "CREATE TABLE FZ_H7B_US (DlyOrder int, SizeID int, ColorID int, Qty float, CostTotal float, Total float, TaxTotal float, Tax_Total float, BargainTotal float, [Convert] float, DiscountTotal float, SaleMoney float, JoinCostTotal float, Usedtype int, PHRows int, Vchcode int)");
             try
             {
+                Host.Reachable = (host, port) => true;
                 Looper.MainLooper.Invoke(() => { var main = new MainActivity(); Global_Variables.IMain = main; main.Open_Function("UpLoad_Center", ""); });
                 Host.WaitIdle();
+                Assert.Contains("== MelriVia.Bill_FZ_UpLoad_Center_Activity", phone.Screen());
+                // On the stand-in phone's own model the handheld-model check (AndroidPDA_Name) refuses the phone's store.
+                var refused = phone.Do("tap Bill_Center_Btn_Select");
+                Assert.Contains("不具備處理資料的能力.", refused);
+                while (phone.Screen().Contains("== dialog")) phone.Do("tap 确定");
+                using (BehindTheCheck.OnHandheld())
+                {
+                    var screen = phone.Do("tap Bill_Center_Btn_Select");
+                    Assert.Contains("row 0: 1 | [ ] w | [单号:FZ-008]", screen);
+                    phone.Do("tap w");
+                    Assert.Contains("\"确认上传单据吗？\"", phone.Do("tap 上传"));
+                    phone.Do("tap 确定");
+                    // The upload thread: UpLoad_FZ (size settings 单据信息) → Save_Bill_FZ_Class.Save_Order_UpData.
+                    Assert.Contains("成功重传单据：1张单据", TestPhone.WaitFor(phone, "成功重传单据"));
+                }
+                // Header, line and its size row on the server in one transaction (size row: Total = 3 x 10, CostTotal = the line's
+                // cost share); the server's id back in the phone's LastMasterData.
+                Assert.Equal("1:FZ-008", Server("SELECT group_concat(MID || ':' || BillNo) FROM FZ_H7B_UM_S"));
+                Assert.Equal("1:G1:3", Server("SELECT group_concat(MID || ':' || PtypeID || ':' || Qty) FROM FZ_H7B_UD_S"));
+                Assert.Equal("1:1:11:21:3.0:30.0:15.0", Server("SELECT group_concat(DlyOrder || ':' || Vchcode || ':' || ColorID || ':' || SizeID || ':' || Qty || ':' || Total || ':' || CostTotal) FROM FZ_H7B_US"));
+                using var phoneStore = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(BehindTheCheck.AppFolder, "DB_INFO.db"));
+                phoneStore.Open();
+                using var q = phoneStore.CreateCommand();
+                q.CommandText = "SELECT LastMasterData FROM FZ_H7B_UM";
+                Assert.Equal("1", q.ExecuteScalar());
             }
-            finally { Global_Variables.IMain = before; }
-            Assert.Contains("== MelriVia.Bill_FZ_UpLoad_Center_Activity", phone.Screen());
-            var screen = phone.Do("tap Bill_Center_Btn_Select");
-            Assert.Contains("== dialog \"查询单据出错：\"", screen);
+            finally { Global_Variables.IMain = before; Host.Reachable = reachable; }
         }
 
         [Fact]
-        public void Bill_search_from_the_bill_screen_stops_at_the_bill_definitions()
+        public void Bill_search_from_the_bill_screen_opens_with_its_settings_and_its_phone_query_is_refused()
         {
-            // The extras that Bill_FZ_Activity.OpenBillSelect puts (the bill screen itself stops before its button works).
-            var phone = Open(typeof(MelriVia.BillSelect_FZ_Activity), "BillName", "FZ销售单", "Bill_XMLID", "7", "M_TableName", "FZ_M", "D_TableName", "FZ_D");
-            var screen = TestPhone.WaitFor(phone, "单据SQL资料初始化失败");
-            Assert.Contains("#BillSelect_title_TextView TextView \"单据:FZ销售单查询(PDA)\"", screen);
-            Assert.Contains("== dialog \"单据SQL资料初始化失败\"", screen);
+            bool grid = Global_Variables.Is_DataGridView;
+            Global_Variables.Is_DataGridView = false;
+            using (var definitions = Definitions.SaleBill())
+            using (BehindTheCheck.OnHandheld())
+            try
+            {
+                // The search's settings of bill type 71 (004 BillSelect_Activity reads them), and a bill kept on the phone.
+                definitions.Table("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new object[] { "71", "FZ_H7B_M", "", "", "单号/BillNo/200/String/-1/1" });
+                definitions.Table("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new object[] { "71", "FZ_H7B_D", "Qty", "ID" });
+                definitions.Table("XH_BillStyle_Column", "系统编码,控件类型,关联数据库字段名,所在列字段中文名,所在Table,关联数据库字段类型,是否发货]可以修改的字段", new object[] { "71", "主表", "BillDate", "日期", "0", "DateTime", "False" });
+                BehindTheCheck.Local("DB_INFO.db", "INSERT INTO FZ_H7B_M_CE VALUES (9, 'FZ-009', '" + DateTime.Today.ToString("yyyy-MM-dd") + " 00:00:00')");
+                var phone = FromMenu((m, b) => m.GoTo_Bill_New(Application.Context, b), "FZ销售单");
+                // 查询 on the bill screen (OpenBillSelect) opens the clothing search with the bill's extras.
+                var screen = phone.Do("tap Bill_Btn_Select");
+                Assert.Contains("== MelriVia.BillSelect_FZ_Activity \"单据:FZ销售单查询(PDA)\"", screen);
+                Assert.Contains("#BillSelect_EditText_Date1 EditText \"" + DateTime.Today.ToString("yyyy/MM/dd") + "\"", screen);
+                Assert.DoesNotContain("== dialog", screen);
+                // Its phone-side query (004 BillSelect_Activity.SelectData) is written as Access SQL (CDate(..), #date#): the phone's SQLite refuses it.
+                screen = phone.Do("tap BillSelect_Btn_Select");
+                Assert.Contains("User_ListView (0 rows)", screen);
+            }
+            finally { Global_Variables.Is_DataGridView = grid; }
         }
 
         [Fact]
