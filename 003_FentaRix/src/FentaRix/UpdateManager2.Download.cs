@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Net.Http;
 using System.Text.RegularExpressions;
 
 namespace FentaRix
@@ -63,31 +62,11 @@ namespace FentaRix
 
         private void Download(string address, string target)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(target));
-            using (HttpClient client = new HttpClient())
-            using (HttpResponseMessage response = client.GetAsync(address, HttpCompletionOption.ResponseHeadersRead).Result)
+            FentaRix.Version_Update.UpdateManager.HttpDownload(address, target, () => interceptFlag, (done, length) =>
             {
-                response.EnsureSuccessStatusCode();
-                long length = response.Content.Headers.ContentLength ?? 0;
-                using (Stream input = response.Content.ReadAsStreamAsync().Result)
-                using (FileStream output = System.IO.File.Create(target))
-                {
-                    byte[] buffer = new byte[8192];
-                    long done = 0;
-                    int read;
-                    while ((read = input.Read(buffer, 0, buffer.Length)) > 0)
-                    {
-                        if (interceptFlag)
-                        {
-                            throw new OperationCanceledException();
-                        }
-                        output.Write(buffer, 0, read);
-                        done += read;
-                        progress = length > 0 ? (int)(done * 100 / length) : 100;
-                        downloadDialog.Progress = progress;
-                    }
-                }
-            }
+                progress = length > 0 ? (int)(done * 100 / length) : 100;
+                downloadDialog.Progress = progress;
+            });
         }
     }
 }

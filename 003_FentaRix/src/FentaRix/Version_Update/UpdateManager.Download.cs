@@ -69,6 +69,18 @@ namespace FentaRix.Version_Update
         /// <summary>File index of count: the progress runs over all the files.</summary>
         private void Download(string address, string target, int index, int count)
         {
+            HttpDownload(address, target, () => cancelUpdate || UpdateManager.MyOnClickListener.SendFailure, (done, length) =>
+            {
+                progress = (int)((index + (length > 0 ? (double)done / length : 1)) * 100 / count);
+                pd.Progress = progress;
+            });
+        }
+
+        /// <summary>Copies the answer of an HTTP GET into the target file, reporting the bytes done and the length (0 if
+        /// unknown) after each block; stops with OperationCanceledException when cancelled says so. UpdateManager2 uses it
+        /// too.</summary>
+        internal static void HttpDownload(string address, string target, Func<bool> cancelled, Action<long, long> onProgress)
+        {
             Directory.CreateDirectory(Path.GetDirectoryName(target));
             using (HttpClient client = new HttpClient())
             using (HttpResponseMessage response = client.GetAsync(address, HttpCompletionOption.ResponseHeadersRead).Result)
@@ -83,14 +95,13 @@ namespace FentaRix.Version_Update
                     int read;
                     while ((read = input.Read(buffer, 0, buffer.Length)) > 0)
                     {
-                        if (cancelUpdate || UpdateManager.MyOnClickListener.SendFailure)
+                        if (cancelled())
                         {
                             throw new OperationCanceledException();
                         }
                         output.Write(buffer, 0, read);
                         done += read;
-                        progress = (int)((index + (length > 0 ? (double)done / length : 1)) * 100 / count);
-                        pd.Progress = progress;
+                        onProgress(done, length);
                     }
                 }
             }
