@@ -65,6 +65,40 @@ namespace AndroidSystem.Tests
             public void Dispose() => Build.Model = "AndroidHost";
         }
 
+        /// <summary>Puts a table of the app's XML settings (CommonVariable.DataSet_XML_Message) in place of any earlier one.</summary>
+        public static void XmlTable(string name, string columns, params string[][] rows)
+        {
+            var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
+            var t = new DataTable(name);
+            foreach (var c in columns.Split(',')) t.Columns.Add(c);
+            foreach (var r in rows) t.Rows.Add(r);
+            Looper.MainLooper.Invoke(() => { if (ds.Tables.Contains(name)) ds.Tables.Remove(name); ds.Tables.Add(t); });
+        }
+
+        /// <summary>Settings tables of CommonVariable.DataSet_XML_Message for the time of a test, as the login's settings
+        /// load would give them: each replaces an earlier one of its name, which is put back when the test ends.</summary>
+        public class SettingsTables : System.IDisposable
+        {
+            readonly System.Collections.Generic.List<(string, DataTable)> tables = new System.Collections.Generic.List<(string, DataTable)>();
+
+            public void Table(string name, string columns, params object[][] rows)
+            {
+                var set = Global_Variables.CommonVariable.DataSet_XML_Message;
+                var old = set.Tables.Contains(name) ? set.Tables[name] : null;
+                if (old != null) set.Tables.Remove(old);
+                tables.Add((name, old));
+                var t = set.Tables.Add(name);
+                foreach (var c in columns.Split(',')) t.Columns.Add(c);
+                foreach (var r in rows) t.Rows.Add(r);
+            }
+
+            public virtual void Dispose()
+            {
+                var set = Global_Variables.CommonVariable.DataSet_XML_Message;
+                foreach (var (name, old) in tables) { set.Tables.Remove(name); if (old != null) set.Tables.Add(old); }
+            }
+        }
+
         /// <summary>Runs SQL on one of the app's local SQLite files (a test's rows).</summary>
         public static void Local(string file, params string[] sql)
         {

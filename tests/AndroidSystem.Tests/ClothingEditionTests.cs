@@ -72,26 +72,8 @@ namespace AndroidSystem.Tests
 
         /// <summary>The bill definitions that the login loads into CommonVariable.DataSet_XML_Message (a clothing sale
         /// bill FZ销售单 of type 71 on the phone's tables FZ_H7B_M/D/S_CE), for the time of a test.</summary>
-        internal sealed class Definitions : IDisposable
+        internal sealed class Definitions : BehindTheCheck.SettingsTables
         {
-            readonly System.Collections.Generic.List<(string, DataTable)> tables = new System.Collections.Generic.List<(string, DataTable)>();
-
-            public void Table(string name, string columns, params object[][] rows)
-            {
-                var set = Global_Variables.CommonVariable.DataSet_XML_Message;
-                var old = set.Tables.Contains(name) ? set.Tables[name] : null;
-                if (old != null) set.Tables.Remove(old);
-                tables.Add((name, old));
-                var t = set.Tables.Add(name);
-                foreach (var c in columns.Split(',')) t.Columns.Add(c);
-                foreach (var r in rows) t.Rows.Add(r);
-            }
-
-            public void Dispose()
-            {
-                var set = Global_Variables.CommonVariable.DataSet_XML_Message;
-                foreach (var (name, old) in tables) { set.Tables.Remove(name); if (old != null) set.Tables.Add(old); }
-            }
 
             public static Definitions SaleBill()
             {

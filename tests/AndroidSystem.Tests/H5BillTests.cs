@@ -13,16 +13,6 @@ namespace AndroidSystem.Tests
     /// (names with "h5").</summary>
     public class H5BillTests
     {
-        /// <summary>Puts a table of the app's XML settings (CommonVariable.DataSet_XML_Message) in place of any earlier one.</summary>
-        static void XmlTable(string name, string columns, params string[][] rows)
-        {
-            var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
-            var t = new DataTable(name);
-            foreach (var c in columns.Split(',')) t.Columns.Add(c);
-            foreach (var r in rows) t.Rows.Add(r);
-            Looper.MainLooper.Invoke(() => { if (ds.Tables.Contains(name)) ds.Tables.Remove(name); ds.Tables.Add(t); });
-        }
-
         /// <summary>Runs SQL on the SQL Server stand-in's catalog that the app's settings name.</summary>
         static void Server(params string[] sql)
         {
@@ -137,9 +127,9 @@ namespace AndroidSystem.Tests
         {
             BehindTheCheck.Ensure();
             Global_Variables.Is_DataGridView = false;
-            XmlTable("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new[] { "905", "t_h5bill", "amt", "maker", "单号/bill_no/100/String/-1/1" });
-            XmlTable("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new[] { "905", "t_h5bill_d", "qty", "sn" });
-            XmlTable("XH_BillStyle_Column", "系统编码,控件类型,关联数据库字段名,所在列字段中文名,所在Table,关联数据库字段类型,是否发货]可以修改的字段",
+            BehindTheCheck.XmlTable("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new[] { "905", "t_h5bill", "amt", "maker", "单号/bill_no/100/String/-1/1" });
+            BehindTheCheck.XmlTable("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new[] { "905", "t_h5bill_d", "qty", "sn" });
+            BehindTheCheck.XmlTable("XH_BillStyle_Column", "系统编码,控件类型,关联数据库字段名,所在列字段中文名,所在Table,关联数据库字段类型,是否发货]可以修改的字段",
                 new[] { "905", "TextBox", "bill_no", "h5单号", "0", "String", "True" }, new[] { "905", "主表", "bill_date", "日期", "0", "DateTime", "False" });
             BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_h5bill_CE", "CREATE TABLE t_h5bill_CE (id int, bill_no text, bill_date datetime, IsPDA bool)",
                 "INSERT INTO t_h5bill_CE VALUES (1,'H5-001',date('now'),1)");
@@ -186,14 +176,14 @@ namespace AndroidSystem.Tests
             {
                 // Save_Bill_Class reads the columns' not-null flags from the settings' second table (Tables[1]).
                 Global_Variables.CommonVariable.DataSet_XML_Message = new DataSet();
-                XmlTable("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new[] { "h5入库", "51" });
-                XmlTable("h5BillColumns", "BILL_XMLID,COLUMNSNAME,COLUMNSNOTNULL", new[] { "51", "remark", "NO" });
-                XmlTable("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column,Is_Enable,Bill_Cls_Des,Tab_Forpick,Code_Column",
+                BehindTheCheck.XmlTable("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new[] { "h5入库", "51" });
+                BehindTheCheck.XmlTable("h5BillColumns", "BILL_XMLID,COLUMNSNAME,COLUMNSNOTNULL", new[] { "51", "remark", "NO" });
+                BehindTheCheck.XmlTable("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column,Is_Enable,Bill_Cls_Des,Tab_Forpick,Code_Column",
                     new[] { "51", "M51", "", "", "barcode", "", "t_h5scan", "条码/barcode/100/String/-1/1&", "False", "t_h5in", "barcode,remark", "" });
-                XmlTable("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column,Is_Enable,Bill_Cls_Des,Tab_BillID,Tab_Forpick,Tab_TallyOut",
+                BehindTheCheck.XmlTable("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column,Is_Enable,Bill_Cls_Des,Tab_BillID,Tab_Forpick,Tab_TallyOut",
                     new[] { "51", "B51", "t_h5scan_d", "h5入库", "barcode", "False", "t_h5in_d", "did", "barcode,goods,qty", "sn" });
-                XmlTable("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new[] { "51", "", "h5" });
-                XmlTable("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new[] { "51", "barcode", "String" });
+                BehindTheCheck.XmlTable("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new[] { "51", "", "h5" });
+                BehindTheCheck.XmlTable("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new[] { "51", "barcode", "String" });
                 BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_h5scan", "DROP TABLE IF EXISTS t_h5scan_d",
                     "CREATE TABLE t_h5scan (barcode text, remark text, BillState text, NullUpload text, Bill_UpLoad text, Bill_RowUpdateTime text)",
                     "CREATE TABLE t_h5scan_d (barcode text, goods text, qty real)",
@@ -306,14 +296,14 @@ namespace AndroidSystem.Tests
         {
             BehindTheCheck.Ensure();
             Global_Variables.Is_ColorSize = false; Global_Variables.Is_OpenSN = false;
-            XmlTable("ToolBar", "BillType,XML_ID", new[] { "组装单", "975" });
-            XmlTable("SqlSet0", "XMLID,UId_Columns,M_Insert_ColumnList,M_Update_ColumnList,M_TableName,M_ID_ColumnName,Bill_TypeColumnName,M_Checker_ColumnName,M_BillNo_ColumnName,Bill_TypeID,M_TableName_CE,Guid_Columns,IgInsertOnly,TableName",
+            BehindTheCheck.XmlTable("ToolBar", "BillType,XML_ID", new[] { "组装单", "975" });
+            BehindTheCheck.XmlTable("SqlSet0", "XMLID,UId_Columns,M_Insert_ColumnList,M_Update_ColumnList,M_TableName,M_ID_ColumnName,Bill_TypeColumnName,M_Checker_ColumnName,M_BillNo_ColumnName,Bill_TypeID,M_TableName_CE,Guid_Columns,IgInsertOnly,TableName",
                 new[] { "975", "", "bill_no", "bill_no", "t_h5asm", "id", "", "maker", "bill_no", "75", "t_h5asm_CE", "", "False", "t_h5asm" });
-            XmlTable("SqlSet1", "XMLID,M_Insert_ColumnList,M_TableName,D_Index_ColumnName,D_Qty_ColumnName,D_Price_ColumnName,D_GoodsID_ColumnName,M_ID_ColumnName,D_M_ID_ColumnName,ShowGoodsList,DisplayName,Guid_Columns,IgInsertOnly,TableName",
+            BehindTheCheck.XmlTable("SqlSet1", "XMLID,M_Insert_ColumnList,M_TableName,D_Index_ColumnName,D_Qty_ColumnName,D_Price_ColumnName,D_GoodsID_ColumnName,M_ID_ColumnName,D_M_ID_ColumnName,ShowGoodsList,DisplayName,Guid_Columns,IgInsertOnly,TableName",
                 new[] { "975", "goods_id,qty", "t_h5asm_d", "sn", "qty", "price", "goods_id", "did", "mid", "", "h5部件/goods_id/100/String/-1/1|h5数量/qty/80/Double/2/1", "", "False", "t_h5asm_d" });
-            XmlTable("Ctrl_Message", "XMLID,Ctrl_ColumnName,Ctrl_DBType", new[] { "975", "id", "Int" });
-            XmlTable("Ctrl_Attributes", "XMLID,Ctrl_Name,CtrlMin,CtrlRow,CtrlType,ColumnType,DataType,ShowText,CanShow,CtrlDMaxHint,_IsNoEmptyDefValue,ColumnName", new[] { "975", "BarCode", "1", "1", "BarCode", "Str_Digit", "String", "条码", "True", "", "False", "barcode" });
-            XmlTable("ConrolMessage", "BillTable_XMLID,HiddenCtrl");
+            BehindTheCheck.XmlTable("Ctrl_Message", "XMLID,Ctrl_ColumnName,Ctrl_DBType", new[] { "975", "id", "Int" });
+            BehindTheCheck.XmlTable("Ctrl_Attributes", "XMLID,Ctrl_Name,CtrlMin,CtrlRow,CtrlType,ColumnType,DataType,ShowText,CanShow,CtrlDMaxHint,_IsNoEmptyDefValue,ColumnName", new[] { "975", "BarCode", "1", "1", "BarCode", "Str_Digit", "String", "条码", "True", "", "False", "barcode" });
+            BehindTheCheck.XmlTable("ConrolMessage", "BillTable_XMLID,HiddenCtrl");
             // The PDA edition's working tables (<table>_CE, detail _CE_<type>) and goods list are in the local store.
             BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_h5asm_CE", "DROP TABLE IF EXISTS t_h5asm_d_CE_75", "DROP TABLE IF EXISTS t_h5asm_goods",
                 "CREATE TABLE t_h5asm_CE (id int, bill_no text, maker text)", "CREATE TABLE t_h5asm_d_CE_75 (did int, mid int, sn int, goods_id text, qty real, price real)",

@@ -15,16 +15,6 @@ namespace AndroidSystem.Tests
     /// extras its caller puts, on rows made here (names with "h9").</summary>
     public class H9MessageTests
     {
-        /// <summary>Puts a table of the app's XML settings (CommonVariable.DataSet_XML_Message) in place of any earlier one.</summary>
-        internal static void XmlTable(string name, string columns, params string[][] rows)
-        {
-            var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
-            var t = new DataTable(name);
-            foreach (var c in columns.Split(',')) t.Columns.Add(c);
-            foreach (var r in rows) t.Rows.Add(r);
-            Looper.MainLooper.Invoke(() => { if (ds.Tables.Contains(name)) ds.Tables.Remove(name); ds.Tables.Add(t); });
-        }
-
         /// <summary>Runs SQL on the SQL Server stand-in's catalog that the app's settings name; answers the last scalar.</summary>
         internal static string Server(params string[] sql)
         {
@@ -110,9 +100,9 @@ namespace AndroidSystem.Tests
             using var net = new Network();
             Server("IF OBJECT_ID('t_h9cust') IS NULL CREATE TABLE t_h9cust (cust_id nvarchar(20), cust_name nvarchar(40), py nvarchar(40))",
                 "DELETE FROM t_h9cust", "INSERT INTO t_h9cust VALUES ('H9C1','Old','')");
-            XmlTable("Message_Table", "Message_Name,ID_ColumnName,Table_Name,Is_ID_AutoID,Message_ID,ID_Type,Py_ColumnName",
+            BehindTheCheck.XmlTable("Message_Table", "Message_Name,ID_ColumnName,Table_Name,Is_ID_AutoID,Message_ID,ID_Type,Py_ColumnName",
                 new[] { "h9客户", "cust_id", "t_h9cust", "false", "907", "String", "py" });
-            XmlTable("Message_Column", "Column_Info,Column_Value,CtrlName,ColumnName,ControlType,ColumnType,DataType,IsShow,DefaultValue,Ctrl_DefValue,CtrlName_Reads",
+            BehindTheCheck.XmlTable("Message_Column", "Column_Info,Column_Value,CtrlName,ColumnName,ControlType,ColumnType,DataType,IsShow,DefaultValue,Ctrl_DefValue,CtrlName_Reads",
                 new[] { "Message_ID", "907", "cust_id", "cust_id", "U_Text", "编码", "String", "true", "", "", "h9k1" },
                 new[] { "Message_ID", "907", "cust_name", "cust_name", "U_Text", "名称", "String", "true", "", "", "h9k2" });
             var phone = new Phone();
@@ -139,7 +129,7 @@ namespace AndroidSystem.Tests
                 "IF OBJECT_ID('t_h9billd') IS NULL CREATE TABLE t_h9billd (bill_no nvarchar(20), item nvarchar(20), qty numeric(12,2))", "DELETE FROM t_h9billd",
                 "INSERT INTO t_h9billd VALUES ('B1','I1',3)", "INSERT INTO t_h9billd VALUES ('B1','I2',4)", "INSERT INTO t_h9billd VALUES ('B2','I3',5)");
             // Filter: the time filter first, then the filters; ShowColumn: title/column/width/type/decimals/show/sum(0)
-            XmlTable("Report", "ReportCaption,ReportID,DescriptionFields,Filter,PDAFilter,SQLString,SQLString_CE,ShowColumn,SumColumn1,SumColumn2,DetailSQLString,DetailShowColumn,UseIniFile,Select_ColumnName,Next_Sql,Next_Sql_CE,DetailActivityName,NextActivityFilter,DetailSQLString_CE",
+            BehindTheCheck.XmlTable("Report", "ReportCaption,ReportID,DescriptionFields,Filter,PDAFilter,SQLString,SQLString_CE,ShowColumn,SumColumn1,SumColumn2,DetailSQLString,DetailShowColumn,UseIniFile,Select_ColumnName,Next_Sql,Next_Sql_CE,DetailActivityName,NextActivityFilter,DetailSQLString_CE",
                 new[] { "h9销售", "R9", "", "日期/bill_date/Date,日期/bill_date/Date,单号/bill_no/String", "", "select bill_no, bill_date, amt from t_h9bill where 1=1", "",
                     "单号/bill_no/100/String/-1/1,金额/amt/100/Double/2/1/0", "金额/amt", "记录数",
                     "select bill_no, item, qty from t_h9billd", "商品/item/100/String/-1/1,数量/qty/100/Double/2/1/0", "bill_no/bill_no/String", "bill_no",
@@ -203,7 +193,7 @@ namespace AndroidSystem.Tests
                 "INSERT INTO t_h9stock VALUES ('G2','S1',4)", "INSERT INTO t_h9stock VALUES ('G2','S1',1.5)");
             // the login's goods sources (DataRuse) and the goods-search settings (Wboss_Goats_CE)
             Global_Variables.CommonVariable.Select_GoodsStr = "t_h9goods"; Global_Variables.CommonVariable.Select_BarCodeStr = "t_h9goods";
-            XmlTable("Wboss_Goats_CE", "ShowGoodsFrmSQL,GoodsShowColumn,GoodsShowColumn2,GoodsShowColumnName,BarCodeColumnName,SGF_Lab_List,SelectStock,Stock_GoodsID,StoreShowColumn,StoreNumber,GoodsFindName",
+            BehindTheCheck.XmlTable("Wboss_Goats_CE", "ShowGoodsFrmSQL,GoodsShowColumn,GoodsShowColumn2,GoodsShowColumnName,BarCodeColumnName,SGF_Lab_List,SelectStock,Stock_GoodsID,StoreShowColumn,StoreNumber,GoodsFindName",
                 new[] { "t_h9goods", "编码/item_no/100/String/-1,名称/item_name/100/String/-1&售价/price/100/NUM/2", "", "编码/item_no,名称/item_name", "item_barcode", "编码/item_no,名称/item_name<;>售价/price",
                     "select store_id StoreID, store_name Lab, qty Value from t_h9store", "item_no", "", "select sum(qty) from t_h9stock where item_no='GoodsIDValue' and store_id='StoreIDValue'", "" });
         }
@@ -276,7 +266,7 @@ namespace AndroidSystem.Tests
                 "IF OBJECT_ID('t_item_unit') IS NULL CREATE TABLE t_item_unit (item_no nvarchar(20), unit_no nvarchar(10), item_barcode nvarchar(20))");
             // SetBarCodeActivity selects "select * " + the goods source, so here the source reads "from ..."
             Global_Variables.CommonVariable.Select_GoodsStr = "from t_h9unit"; Global_Variables.CommonVariable.Select_BarCodeStr = "from t_h9unit";
-            XmlTable("Wboss_Goats_CE", "Select_BarCode_AllColumns,Select_BarCode_Columns,Select_BarCode_DataGet,Select_BarCode_DataType,Select_BarCode_DataWidth,Select_BarCode_ChangedColumns,Select_BarCode_FatherShowCol,Select_BarCode_SetValue,Select_BarCode_ShowName",
+            BehindTheCheck.XmlTable("Wboss_Goats_CE", "Select_BarCode_AllColumns,Select_BarCode_Columns,Select_BarCode_DataGet,Select_BarCode_DataType,Select_BarCode_DataWidth,Select_BarCode_ChangedColumns,Select_BarCode_FatherShowCol,Select_BarCode_SetValue,Select_BarCode_ShowName",
                 new[] { "编码/item_no/100/String/-1,名称/item_name/100/String/-1,条码/item_barcode/100/String/-1", "", "item_no", "UnitName", "item_name", "item_barcode", "UnitID", "item_barcode", "t_h9unit" });
             var phone = new Phone();
             phone.Start(typeof(XH_Message.SetBarCodeActivity), new Bundle());
@@ -311,7 +301,7 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Ensure();
             using var net = new Network();
             ReportRows();
-            XmlTable("Menu_Bill", "BillName,SetID,Show,IsLower", new[] { "h9销售", "R9", "true", "false" });
+            BehindTheCheck.XmlTable("Menu_Bill", "BillName,SetID,Show,IsLower", new[] { "h9销售", "R9", "true", "false" });
             var phone = new Phone();
             phone.Start(typeof(AndroidSystem.ReportMessage.ReportFrmMenuActivity), new Bundle());
             Assert.Contains("row 0: h9销售", phone.Screen());
@@ -329,7 +319,7 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Ensure();
             BehindTheCheck.Local("DB_INFO.db", "CREATE TABLE IF NOT EXISTS h9badge (id int, StateID int)", "DELETE FROM h9badge",
                 "INSERT INTO h9badge VALUES (1,1)", "INSERT INTO h9badge VALUES (2,1)", "INSERT INTO h9badge VALUES (3,2)");
-            XmlTable("Menu_Bill", "BillName,SetID,Show,IsLower", new[] { "h9销售", "R9", "true", "false" });
+            BehindTheCheck.XmlTable("Menu_Bill", "BillName,SetID,Show,IsLower", new[] { "h9销售", "R9", "true", "false" });
             var phone = new Phone();
             phone.Start(typeof(AndroidSystem.ReportMessage.ReportFrmMenuActivity), new Bundle());
             Looper.MainLooper.Invoke(() =>
@@ -349,8 +339,8 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Ensure();
             using var net = new Network();
             // a "(*)" field left empty stops the add before any check
-            XmlTable("Message_Table", "Message_Name,ID_ColumnName,Table_Name,Is_ID_AutoID,Message_ID,ID_Type,Py_ColumnName", new[] { "h9必填", "cust_id", "t_h9cust", "false", "908", "String", "py" });
-            XmlTable("Message_Column", "Column_Info,Column_Value,CtrlName,ColumnName,ControlType,ColumnType,DataType,IsShow,DefaultValue,Ctrl_DefValue,CtrlName_Reads",
+            BehindTheCheck.XmlTable("Message_Table", "Message_Name,ID_ColumnName,Table_Name,Is_ID_AutoID,Message_ID,ID_Type,Py_ColumnName", new[] { "h9必填", "cust_id", "t_h9cust", "false", "908", "String", "py" });
+            BehindTheCheck.XmlTable("Message_Column", "Column_Info,Column_Value,CtrlName,ColumnName,ControlType,ColumnType,DataType,IsShow,DefaultValue,Ctrl_DefValue,CtrlName_Reads",
                 new[] { "Message_ID", "908", "cust_name(*)", "cust_name", "U_Text", "", "String", "true", "", "", "h9k3" });
             var phone = new Phone();
             var b = new Bundle(); b.PutString("Add_Name", "h9必填"); b.PutBoolean("IsAdd", true); b.PutString("ID_Value", "");   // as the 001 bill screen's menu puts them
@@ -367,7 +357,7 @@ namespace AndroidSystem.Tests
             Assert.Contains(Host.Toasts, t => t.Contains("没有查找到资料"));
 
             // a report without SQL for this edition says so instead of querying
-            XmlTable("Report", "ReportCaption,ReportID,DescriptionFields,Filter,PDAFilter,SQLString,SQLString_CE,ShowColumn,SumColumn1,SumColumn2,DetailSQLString,DetailShowColumn,UseIniFile,Select_ColumnName,Next_Sql,Next_Sql_CE,DetailActivityName,NextActivityFilter,DetailSQLString_CE",
+            BehindTheCheck.XmlTable("Report", "ReportCaption,ReportID,DescriptionFields,Filter,PDAFilter,SQLString,SQLString_CE,ShowColumn,SumColumn1,SumColumn2,DetailSQLString,DetailShowColumn,UseIniFile,Select_ColumnName,Next_Sql,Next_Sql_CE,DetailActivityName,NextActivityFilter,DetailSQLString_CE",
                 new[] { "h9空报表", "", "", "日期/bill_date/Date,日期/bill_date/Date,单号/bill_no/String", "", "", "", "单号/bill_no/100/String/-1/1", "", "", "", "", "", "", "", "", "", "", "" });
             phone = new Phone();
             b = new Bundle(); b.PutString("MenuChar", "h9空报表"); b.PutString("SetID", "");
@@ -384,7 +374,7 @@ namespace AndroidSystem.Tests
             var sql = new System.Collections.Generic.List<string> { "DROP TABLE IF EXISTS t_h9page", "CREATE TABLE t_h9page (id int IDENTITY(1,1) PRIMARY KEY, bill_no nvarchar(20), amt numeric(12,2))" };
             for (int n = 1; n <= 60; n++) sql.Add("INSERT INTO t_h9page (bill_no, amt) VALUES ('P" + n + "', 1)");
             Server(sql.ToArray());
-            XmlTable("Report", "ReportCaption,ReportID,DescriptionFields,Filter,PDAFilter,SQLString,SQLString_CE,ShowColumn,SumColumn1,SumColumn2,DetailSQLString,DetailShowColumn,UseIniFile,Select_ColumnName,Next_Sql,Next_Sql_CE,DetailActivityName,NextActivityFilter,DetailSQLString_CE",
+            BehindTheCheck.XmlTable("Report", "ReportCaption,ReportID,DescriptionFields,Filter,PDAFilter,SQLString,SQLString_CE,ShowColumn,SumColumn1,SumColumn2,DetailSQLString,DetailShowColumn,UseIniFile,Select_ColumnName,Next_Sql,Next_Sql_CE,DetailActivityName,NextActivityFilter,DetailSQLString_CE",
                 new[] { "h9分页", "", "t_h9page", "单号/bill_no/String", "", "select id, bill_no, amt from t_h9page where 1=1", "", "单号/bill_no/100/String/-1/1,金额/amt/100/Double/2/1/0", "金额/amt", "记录数", "", "", "", "", "", "", "", "", "" });
             var phone = new Phone();
             var b = new Bundle(); b.PutString("MenuChar", "h9分页"); b.PutString("SetID", "");

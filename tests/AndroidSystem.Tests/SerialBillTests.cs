@@ -23,29 +23,15 @@ namespace AndroidSystem.Tests
             Global_Variables.Is_ColorSize = false;
         }
 
-        readonly System.Collections.Generic.List<(string, System.Data.DataTable)> tables = new System.Collections.Generic.List<(string, System.Data.DataTable)>();
+        readonly BehindTheCheck.SettingsTables tables = new BehindTheCheck.SettingsTables();
 
         /// <summary>Adds (or replaces) a settings table of CommonVariable.DataSet_XML_Message, as the login's settings load
         /// does; it is taken out again when the test ends.</summary>
-        public void Settings(string name, string columns, params object[][] rows)
-        {
-            var set = Global_Variables.CommonVariable.DataSet_XML_Message;
-            var old = set.Tables.Contains(name) ? set.Tables[name] : null;
-            if (old != null) set.Tables.Remove(old);
-            tables.Add((name, old));
-            var t = set.Tables.Add(name);
-            foreach (var c in columns.Split(',')) t.Columns.Add(c);
-            foreach (var r in rows) t.Rows.Add(r);
-        }
+        public void Settings(string name, string columns, params object[][] rows) => tables.Table(name, columns, rows);
 
         public void Dispose()
         {
-            var set = Global_Variables.CommonVariable.DataSet_XML_Message;
-            foreach (var (name, old) in tables)
-            {
-                set.Tables.Remove(name);
-                if (old != null) set.Tables.Add(old);
-            }
+            tables.Dispose();
             Global_Variables.Is_OpenSN = sn;
             Global_Variables.Is_ColorSize = size;
         }
