@@ -508,7 +508,8 @@ namespace MelriVia
                 else
                 {//普通
                     // Normal entry runs the check on the UI thread because it may open a choice
-                    // dialog. The result then arrives through the complete or cancel callback.
+                    // dialog, whose answer arrives through the complete or cancel callback; with no
+                    // choice pending (false) completion runs at once, as in fast entry.
                     RunOnUiThread(() =>
                     {
                         CtrlMessage Ctrl_Client_Supplier_Select = null;
@@ -534,10 +535,13 @@ namespace MelriVia
                             Ctrl_Stock_Select = Ctrl_Bill_PD_Number;
                         }
                         ////获取所需的查询ComboBox////                
-                        XH_Bill.User_ChangeClass.SelectGoodsCheck(this, BillName, "", true, Is_FastBarcode, IsSelectBarCode,
+                        if (!XH_Bill.User_ChangeClass.SelectGoodsCheck(this, BillName, "", true, Is_FastBarcode, IsSelectBarCode,
                         ref SelectRow, D_DataTable, SizeColor_Privilege.GoodsSize_Table,
                         Ctrl_Client_Supplier_Select, Ctrl_Stock_Select, Select_GoodsNumber,
-                        new CompleteHandlers(this.Goods_SelectMessageComplete), new CancelHandlers(this.Goods_SelectMessageCancel));
+                        new CompleteHandlers(this.Goods_SelectMessageComplete), new CancelHandlers(this.Goods_SelectMessageCancel)))
+                        {
+                            Goods_SelectMessageComplete(IsSelectBarCode, Select_GoodsNumber);
+                        }
                     });
                 }
             }

@@ -23,11 +23,11 @@ namespace MelriVia
                 // Nothing can be added until a product row is selected.
                 if (SelectRow == null) { return; }
                 DataTable ColorLists = new DataTable();
-                ColorLists.Columns.Add("D_ColorID", typeof(string));
-                ColorLists.Columns.Add("ColorName", typeof(string));
+                ColorLists.Columns.Add(SizeColor_Class.FZ_ColorIDName, typeof(string));
+                ColorLists.Columns.Add(SizeColor_Class.FZ_ColorName, typeof(string));
                 DataTable SizeLists = new DataTable();
-                SizeLists.Columns.Add("D_SizeID", typeof(string));
-                SizeLists.Columns.Add("SizeName", typeof(string));
+                SizeLists.Columns.Add(SizeColor_Class.FZ_SizeIDName, typeof(string));
+                SizeLists.Columns.Add(SizeColor_Class.FZ_SizeName, typeof(string));
                 #region  处理颜色
                 // A missing colour control leaves ColorLists empty and the saved colour ID
                 // untouched.
@@ -109,14 +109,14 @@ namespace MelriVia
                                 // pair carries the typed quantity. For example, 3 colours and 4
                                 // sizes give 12 rows, one with the entered number and eleven with
                                 // "0".
-                                if (SizeColor_Privilege.GoodsColorID.Trim() == ColorLists.Rows[k]["D_ColorID"].ToString().Trim() &&
-                                    SizeColor_Privilege.GoodsSizeID.Trim()  == SizeLists.Rows[n]["D_SizeID"].ToString().Trim())
+                                if (SizeColor_Privilege.GoodsColorID.Trim() == ColorLists.Rows[k][SizeColor_Class.FZ_ColorIDName].ToString().Trim() &&
+                                    SizeColor_Privilege.GoodsSizeID.Trim()  == SizeLists.Rows[n][SizeColor_Class.FZ_SizeIDName].ToString().Trim())
                                 {
-                                    AddDataTable.Rows.Add(new object[] { ColorLists.Rows[k]["D_ColorID"].ToString(), ColorLists.Rows[k]["ColorName"].ToString(), SizeLists.Rows[n]["D_SizeID"].ToString(), SizeLists.Rows[n]["SizeName"].ToString(), Ctrl_D_GoodsNumber.ShowText.Trim() });
+                                    AddDataTable.Rows.Add(new object[] { ColorLists.Rows[k][SizeColor_Class.FZ_ColorIDName].ToString(), ColorLists.Rows[k][SizeColor_Class.FZ_ColorName].ToString(), SizeLists.Rows[n][SizeColor_Class.FZ_SizeIDName].ToString(), SizeLists.Rows[n][SizeColor_Class.FZ_SizeName].ToString(), Ctrl_D_GoodsNumber.ShowText.Trim() });
                                 }
                                 else
                                 {
-                                    AddDataTable.Rows.Add(new object[] { ColorLists.Rows[k]["D_ColorID"].ToString(), ColorLists.Rows[k]["ColorName"].ToString(), SizeLists.Rows[n]["D_SizeID"].ToString(), SizeLists.Rows[n]["SizeName"].ToString(), "0" });
+                                    AddDataTable.Rows.Add(new object[] { ColorLists.Rows[k][SizeColor_Class.FZ_ColorIDName].ToString(), ColorLists.Rows[k][SizeColor_Class.FZ_ColorName].ToString(), SizeLists.Rows[n][SizeColor_Class.FZ_SizeIDName].ToString(), SizeLists.Rows[n][SizeColor_Class.FZ_SizeName].ToString(), "0" });
                                 }
                             }
                         }

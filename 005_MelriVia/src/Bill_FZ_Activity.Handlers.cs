@@ -63,10 +63,10 @@ namespace MelriVia
             }
         }
 
-        /// <summary>The line list after an add (.22.cs), when no data grid is used.</summary>
+        /// <summary>The line list after an add (.22.cs), when no data grid is used: its rows again from D_DataTable.</summary>
         private void Bill_GoodsList_Refresh(Context context)
         {
-            NewAdapter.NotifyDataSetChanged();
+            Fill_Adapter_DataTable(null, "", true);
         }
 
         /// <summary>"已完成单据" of the bill-list choice (.6.cs): the stored bills, as the bill

@@ -19,14 +19,19 @@ namespace MelriVia
         /// <summary>
         /// One colour/size cell of the quantity dialog (.21.cs) added as its own line: the cell's
         /// colour, size and quantity go into the detail controls and the line is added as the
-        /// single-line path of AddGoodsList adds the current control values.
+        /// single-line path of AddGoodsList adds the current control values. A blank colour or size
+        /// is the one the dialog has just saved in SizeColor_Privilege (its first cell). The goods stay
+        /// selected for the dialog's next cell (an add clears SelectRow).
         /// </summary>
         protected virtual string AddGoodsList(Context context, DataTable AddColorSizeTable, string ColorID, string SizeID, string GoodsNumber)
         {
-            if (Ctrl_D_Color != null) { Ctrl_D_Color.ReturnID = ColorID; }
-            if (Ctrl_D_Size != null) { Ctrl_D_Size.ReturnID = SizeID; }
+            if (Ctrl_D_Color != null) { Ctrl_D_Color.ReturnID = ColorID != "" ? ColorID : SizeColor_Privilege.GoodsColorID; }
+            if (Ctrl_D_Size != null) { Ctrl_D_Size.ReturnID = SizeID != "" ? SizeID : SizeColor_Privilege.GoodsSizeID; }
             if (Ctrl_D_GoodsNumber != null) { Ctrl_D_GoodsNumber.ShowText = GoodsNumber; }
-            return AddGoodsList(context, AddColorSizeTable);
+            DataRow goods = SelectRow;
+            string result = AddGoodsList(context, AddColorSizeTable);
+            SelectRow = goods;
+            return result;
         }
 
         /// <summary>
@@ -222,10 +227,25 @@ namespace MelriVia
             }
         }
 
-        /// <summary>Refills the goods list of the bill from D_DataTable (.28.cs after a fast-barcode add).</summary>
+        /// <summary>
+        /// The end of a goods look-up (.28.cs, after the detail fields were filled or a fast-barcode
+        /// line added): the scan's wait dialog closes, the fields show their filled values (as the
+        /// check screen's ShowSet) and the goods list is refilled from D_DataTable.
+        /// </summary>
         private void FillOrder_List(Context context)
         {
-            Fill_Adapter_DataTable(null, "", true);
+            ((Activity)context).RunOnUiThread(() =>
+            {
+                try { UShowDialog?.Dismiss(); } catch { }
+                foreach (CtrlMessage ctrl in D_CtrlList)
+                {
+                    if (ctrl.CtrlName is TextView view && ctrl.ShowText != null && view.Text != ctrl.ShowText)
+                    {
+                        view.Text = ctrl.ShowText;
+                    }
+                }
+                Fill_Adapter_DataTable(null, "", true);
+            });
         }
 
         /// <summary>Shows the bill's line count and totals again (.28.cs after a fast-barcode add).</summary>

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 namespace MelriVia
 {
     /// <summary>
-    /// The colour/size cells taken from the grid for the current line, keyed by the cell's barcode
+    /// The colour/size cells taken from the grid for the current line (the grid of Get_ColorSizeView
+    /// clears them; its keypad sets a cell), keyed by the cell's colour and size IDs
     /// (Color_FZ lists the keys in order; the three dictionaries give the colour ID, the size ID and
     /// the quantity of each key). Read by the line dialog of Bill_FZ_Activity.21.cs.
     /// </summary>
@@ -13,6 +14,34 @@ namespace MelriVia
         public static Dictionary<string, string> C_ColorFZ = new Dictionary<string, string>();
         public static Dictionary<string, string> S_ColorFZ = new Dictionary<string, string>();
         public static Dictionary<string, string> N_ColorFZ = new Dictionary<string, string>();
+
+        /// <summary>A new grid (Get_ColorSizeView) starts with no cells taken.</summary>
+        internal static void Clear_ColorFZ()
+        {
+            Color_FZ.Clear();
+            C_ColorFZ.Clear();
+            S_ColorFZ.Clear();
+            N_ColorFZ.Clear();
+        }
+
+        /// <summary>A quantity entered in a grid cell (keypad Enter): the cell, keyed by its colour and size
+        /// IDs, holds that quantity; an emptied cell is no longer taken.</summary>
+        internal static void Set_ColorFZ(string ColorID, string SizeID, string Number)
+        {
+            string key = ColorID + "," + SizeID;
+            if (string.IsNullOrWhiteSpace(Number))
+            {
+                Color_FZ.Remove(key);
+                return;
+            }
+            if (!Color_FZ.Contains(key))
+            {
+                Color_FZ.Add(key);
+            }
+            C_ColorFZ[key] = ColorID;
+            S_ColorFZ[key] = SizeID;
+            N_ColorFZ[key] = Number;
+        }
     }
 
     public partial class SizeColor_Class

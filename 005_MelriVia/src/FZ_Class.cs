@@ -846,6 +846,7 @@ namespace MelriVia
 			try
 			{
 				EditText lastEdit = null;
+				Clear_ColorFZ();
 				View view = LayoutInflater.From(context).Inflate(Resource.Layout.DataGridView_Table, null);
 				int androidWidth = FunctionSet.GetAndroid_Width(90);
 				int androidHeight = FunctionSet.GetAndroid_Height(60);
@@ -1112,6 +1113,7 @@ namespace MelriVia
 													// cell. An empty entry clears the cell.
 													Value_TextView.Focusable = false;
 													Value_TextView.Text = numberDialog.EditNumber;
+													Set_ColorFZ(ColorList.Rows[indexCol][SizeColor_Class.FZ_ColorIDName].ToString(), SizeList.Rows[indexRow][SizeColor_Class.FZ_SizeIDName].ToString(), numberDialog.EditNumber);
 													Value_TextView.Focusable = true;
 													IsShowSizeKeyboard = false;
 												}

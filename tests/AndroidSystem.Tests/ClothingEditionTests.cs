@@ -74,14 +74,21 @@ namespace AndroidSystem.Tests
         /// bill FZ销售单 of type 71 on the phone's tables FZ_H7B_M/D/S_CE), for the time of a test.</summary>
         internal sealed class Definitions : BehindTheCheck.SettingsTables
         {
+            (string, string)? Goods;
+
+            public override void Dispose()
+            {
+                base.Dispose();
+                if (Goods is var (barcodes, goods)) (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE) = (barcodes, goods);
+            }
 
             public static Definitions SaleBill()
             {
                 BehindTheCheck.Ensure();
                 var d = new Definitions();
-                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_M_CE", "CREATE TABLE FZ_H7B_M_CE (MID int, BillNo nvarchar(20), BillDate datetime)",
-                    "DROP TABLE IF EXISTS FZ_H7B_D_CE", "CREATE TABLE FZ_H7B_D_CE (ID int, MID int, GoodsID nvarchar(20), Qty double, Price double, MachineIndex int)",
-                    "DROP TABLE IF EXISTS FZ_H7B_S_CE", "CREATE TABLE FZ_H7B_S_CE (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double)");
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_M_CE", "CREATE TABLE FZ_H7B_M_CE (MID nvarchar(20), BillNo nvarchar(20), BillDate datetime, Computer nvarchar(2))",
+                    "DROP TABLE IF EXISTS FZ_H7B_D_CE", "CREATE TABLE FZ_H7B_D_CE (ID int, MID nvarchar(20), GoodsID nvarchar(20), Qty double, Price double, MachineIndex int, Computer nvarchar(2))",
+                    "DROP TABLE IF EXISTS FZ_H7B_S_CE", "CREATE TABLE FZ_H7B_S_CE (VchCode nvarchar(20), PtypeID nvarchar(20), ColorID int, SizeID int, Qty double, ColorName nvarchar(20), SizeName nvarchar(20), Computer nvarchar(2))");
                 d.Table("Bill_Type", "ID,ParentRowName", new object[] { "71", "FZ销售单" });
                 d.Table("Bill_M_Sql", "Bill_Type_ID,DateField,ExtraColumns,Insert_ColumnList,Update_ColumnList,TableName,ID_Column,Bill_TypeColumnName,Checker_Column,Number_Column,StopRownoSum,TableName_CE,GuidColumns,Bills_M_Sel_Sql",
                     new object[] { "71", "BillDate", "", "MID,BillNo,BillDate", "", "FZ_H7B_M", "MID", "", "", "BillNo", "False", "FZ_H7B_M_CE", "", "FZ_H7B_M" });
@@ -91,11 +98,33 @@ namespace AndroidSystem.Tests
                 var header = new System.Collections.Generic.List<object[]>();
                 foreach (var (column, kind, label) in new[] { ("BillNo", "SBM", "单号"), ("BillDate", "RQ", "日期"), ("Creater", "CJRK", "制单人"), ("SupplierID", "QSK", "供应商"),
                     ("ClientID", "KHK", "客户"), ("KtypeID", "CKK", "仓库"), ("EtypeID", "RYK", "经手人") })
-                    header.Add(new object[] { "71", column, "String", header.Count + 1, header.Count + 1, "TEXT", "String", kind, label, "True", "False", "", "False" });
-                d.Table("Column_M_Table_Message", "Bill_Type_ID,C_Table_Name,C_Type,X,RecordOrder,CtrlType,DataType,ColumnType,ShowText,Visible,ReadOnly,asd,Ctrl_IsDef", header.ToArray());
+                    header.Add(new object[] { "71", column, "String", header.Count + 1, header.Count + 1, "TEXT", "String", kind, label, "True", "False", "", "False", "False", "", column, "", "", "False", "", column, "" });
+                d.Table("Column_M_Table_Message", "Bill_Type_ID,C_Table_Name,C_Type,X,RecordOrder,CtrlType,DataType,ColumnType,ShowText,Visible,ReadOnly,asd,Ctrl_IsDef,Ctrl_IsCheck,设置方式,设置列,值类型,设置值,启用重算,计算列,显示列,关联保存列", header.ToArray());
                 // The detail fields: the barcode field (BILL_XMLINFO_DTL), which takes the scans.
-                d.Table("Column_D_Table_Message", "Bill_Type_ID,C_Table_Name,C_Type,RowOrder,ColumnId,UITYPE", new object[] { "71", "GoodsID", "String", "1", "1", "Barcode" });
-                d.Table("BILL_XMLINFO_DTL", "xmlid,ColumnId,RowOrder,UITYPE,COLUMNTYPE,DataType,IsShowCtrl,DEFAULT_VALUE,Ctrl_IsDef,ColumnName", new object[] { "71", "1", "1", "Barcode", "BARCODE", "String", "True", "", "False", "GoodsID" });
+                // The detail fields: the barcode field (BILL_XMLINFO_DTL), which takes the scans, the goods name, colour and size.
+                // Each field's line column (D_FName): the goods and price from the goods row (InputStyle Select), the rest none of the line's.
+                const string lineColumns = "Bill_Type_ID,C_Table_Name,C_Type,RowOrder,ColumnId,UITYPE,D_FName,CtrlType,DefValue,InputStyle,SonMember,D_DataSource,D_MenuFields,Formula,SonMenu,D_Title,D_ObjMarks";
+                d.Table("Column_D_Table_Message", lineColumns, new object[] { "71", "BarCode", "String", "1", "1", "Barcode", "GoodsID", "String", "", "Select", "False", "GoodsID", "", "", "", "", "" },
+                    new object[] { "71", "GoodsName", "String", "2", "2", "Edit", "Price", "Double", "0", "Select", "False", "Price", "", "", "", "", "" },
+                    new object[] { "71", "ColorID", "String", "3", "3", "下拉框", "GoodsID", "String", "", "NULL", "False", "", "", "", "", "", "" },
+                    new object[] { "71", "SizeID", "String", "4", "4", "下拉框", "GoodsID", "String", "", "NULL", "False", "", "", "", "", "", "" },
+                    new object[] { "71", "Qty", "Double", "5", "5", "Edit_N", "Qty", "Double", "1", "", "False", "", "", "", "", "", "" },
+                    new object[] { "71", "Price", "Double", "6", "6", "Edit_N", "GoodsID", "String", "", "NULL", "False", "", "", "", "", "", "" });
+                const string dtl = "xmlid,ColumnId,RowOrder,UITYPE,COLUMNTYPE,DataType,IsShowCtrl,DEFAULT_VALUE,Ctrl_IsDef,ColumnName,Column_Name,CtrlType,IsReadOnly,CtrlAttribute,ExecSql,ID_ColumnName,ShowColumnName,DefaultValue,Is_Default,SelectSql,Ctrl_IsCheck,绑定查询,DataDefaultValue,CtrlTable";
+                d.Table("BILL_XMLINFO_DTL", dtl, new object[] { "71", "1", "1", "Barcode", "BARCODE", "String", "True", "", "False", "BarCode", "条码", "Barcode", "False", "", "", "", "", "", "False", "", "False", "False", "", "" },
+                    new object[] { "71", "2", "2", "Edit", "D_GoodsName", "String", "True", "", "False", "GoodsName", "品名", "Edit", "True", "", "", "", "GoodsName", "", "False", "", "False", "False", "", "" },
+                    // A list field's SelectSql is its query, whose second comma field names the shown column.
+                    new object[] { "71", "3", "3", "下拉框", "D_Color", "String", "True", "", "False", "ColorID", "颜色", "下拉框", "False", "", "", "", "", "", "False", "select ColorID,ColorName,Seq from FZ_H7B_Color", "False", "False", "", "" },
+                    new object[] { "71", "4", "4", "下拉框", "D_Size", "String", "True", "", "False", "SizeID", "尺码", "下拉框", "False", "", "", "", "", "", "False", "select SizeID,SizeName,Seq from FZ_H7B_Size", "False", "False", "", "" },
+                    new object[] { "71", "5", "5", "Edit_N", "D_GoodsNumber", "Double", "True", "", "False", "Qty", "数量", "Edit_N", "False", "", "", "", "", "", "False", "", "False", "False", "", "" },
+                    new object[] { "71", "6", "6", "Edit_N", "D_Price", "Double", "True", "", "False", "Price", "单价", "Edit_N", "False", "", "", "", "Price", "", "False", "", "False", "False", "", "" });
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_Color", "CREATE TABLE FZ_H7B_Color (ColorID int, ColorName nvarchar(20), Seq int)", "INSERT INTO FZ_H7B_Color VALUES (1,'红',1),(2,'蓝',2)",
+                    "DROP TABLE IF EXISTS FZ_H7B_Size", "CREATE TABLE FZ_H7B_Size (SizeID int, SizeName nvarchar(20), Seq int)", "INSERT INTO FZ_H7B_Size VALUES (1,'M',1),(2,'L',2),(3,'XL',3)");
+                // The login's goods sources (DataRuse Select_BarCodeStr_CE/Select_GoodsStr_CE): a goods list in the phone's store.
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_Goods", "CREATE TABLE FZ_H7B_Goods (GoodsID nvarchar(20), BarCode nvarchar(20), GoodsName nvarchar(20), Price double)",
+                    "INSERT INTO FZ_H7B_Goods VALUES ('G1','6901','h7b衬衫',99)");
+                d.Goods = (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE);
+                Global_Variables.CommonVariable.Select_BarCodeStr_CE = Global_Variables.CommonVariable.Select_GoodsStr_CE = "FZ_H7B_Goods";
                 d.Table("SizeMessage", "Bill_Type_ID,Insert_ColumnList,Select_Sql,TableName,TableName_CE,SizeColumn_ID,ColorColumn_ID,Goods_Column,ID_Column,MID_Column,Qty_Column",
                     new object[] { "71", "VchCode,PtypeID,ColorID,SizeID,Qty", "select * from FZ_H7B_S", "FZ_H7B_S", "FZ_H7B_S_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
                 return d;
@@ -103,7 +132,7 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Menu_new_bill_builds_the_clothing_bill_new_stops_at_the_hidden_employee_look_up_and_a_scan_at_the_goods_look_up()
+        public void Menu_new_bill_builds_the_clothing_bill_whose_scan_goes_into_the_colour_x_size_grid_and_is_saved_with_its_size_rows()
         {
             bool grid = Global_Variables.Is_DataGridView;
             var rights = Global_Variables.CommonVariable.BillMessage_Table;
@@ -134,22 +163,47 @@ namespace AndroidSystem.Tests
                 // The detail tab (the stand-in's tab titles pass no tap to their tab), a scan in the barcode field.
                 Looper.MainLooper.Invoke(() => ((Activity)Host.Current).FindViewById<Android.Widget.TabHost>(AndroidSystem.Resource.Id.tabHost1).CurrentTab = 1);
                 Assert.Contains("User_ListView (0 rows)", phone.Screen());
-                phone.Do("type Bill_D_BarCode G1");
+                phone.Do("type Bill_D_BarCode 6901");
                 phone.Do("key Enter");
-                // The look-up thread: 001 SelectUtils.Select_GoodsMessage gets the model " " and builds no condition; the phone's store refuses the query.
-                screen = TestPhone.WaitFor(phone, "Sqlite_ExecuteFill");
-                Assert.Contains("== dialog \"Sqlite_ExecuteFill\"", screen);
-                Assert.Contains("User_ListView (0 rows)", screen);
-                // The thread ends on the missing goods-name field; the user closes its dialogs and the scan's progress dialog, which the failed thread leaves open.
-                TestPhone.WaitFor(phone, "== dialog \"MelriVia\"");
-                for (int i = 0; i < 6 && phone.Screen().Contains("== dialog"); i++)
-                {
-                    var top = phone.Screen().Substring(phone.Screen().LastIndexOf("== dialog"));
-                    phone.Do(top.Contains("#CSS_ProgressBar_Button") ? "tap CSS_ProgressBar_Button" : "tap 确定");
-                }
-                Assert.DoesNotContain("== dialog", phone.Screen());
+                // The look-up (goods source DataRuse Select_BarCodeStr_CE) finds the goods, closes its wait dialog and fills the fields.
+                screen = TestPhone.WaitFor(phone, "h7b衬衫");
+                Assert.DoesNotContain("== dialog", screen);
+                // "+" with no colour or size chosen: the quantity grid of all the goods' colours × sizes (their list fields' queries).
+                screen = phone.Do("tap +");
+                Assert.Contains("\"请输入商品数量\"", screen);
+                Assert.Contains("TextView \"M\"\n  TextView \"L\"\n  TextView \"XL\"", screen.Replace("\r", ""));
+                Assert.Contains("TextView \"红\"\n  TextView \"蓝\"", screen.Replace("\r", ""));
+                Cell(phone, "0,1", "2");   // 红 L
+                Cell(phone, "1,2", "3");   // 蓝 XL
+                // "否" adds a line per filled cell (its size row: colour, size, quantity); the totals line is built from hidden labels (#7286).
+                phone.Do("tap 否");
+                screen = TestPhone.WaitFor(phone, "User_ListView (2 rows)");
+                Assert.Contains("#BillFrm_TxtNum TextView \"0\"", screen);
+                // The store that the user picks in the header's store field (with none the bill is refused, "单据往来仓位不能与单据仓位相同").
+                var store = (FentaRix.Struct_Class.CtrlMessage)typeof(MelriVia.Bill_FZ_Activity).GetField("Ctrl_Bill_Stock", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Host.Current);
+                (store.ReturnID, store.ShowText) = ("1", "总仓");
+                screen = phone.Do("tap 保存");
+                Assert.Contains("是否需要把单据保存到主表", screen);
+                // The handheld edition saves on the phone (header, lines, size rows) and closes the bill.
+                phone.Do("tap 确 认");
+                TestPhone.WaitFor(phone, "No activity left");
+                Assert.StartsWith("SO", (string)H6.LocalScalar("DB_INFO.db", "SELECT BillNo FROM FZ_H7B_M_CE"));
+                Assert.Equal(2L, H6.LocalScalar("DB_INFO.db", "SELECT COUNT(*) FROM FZ_H7B_D_CE"));
+                Assert.Equal("G1:1:2:2.0 G1:2:3:3.0", H6.LocalScalar("DB_INFO.db", "SELECT group_concat(PtypeID || ':' || ColorID || ':' || SizeID || ':' || Qty, ' ') FROM FZ_H7B_S_CE"));
             }
             finally { Global_Variables.Is_DataGridView = grid; Global_Variables.CommonVariable.BillMessage_Table = rights; Global_Variables.CommonVariable.OpenID = user; }
+        }
+
+        /// <summary>Enters a quantity in a cell of the open colour × size grid (tag "colour,size"): a tap selects
+        /// the cell, a second opens the keypad.</summary>
+        static void Cell(Phone phone, string tag, string number)
+        {
+            static Android.Views.View Find(Android.Views.View v, string tag) => v?.Tag?.ToString() == tag ? v
+                : v is Android.Views.ViewGroup g ? Enumerable.Range(0, g.ChildCount).Select(i => Find(g.GetChildAt(i), tag)).FirstOrDefault(x => x != null) : null;
+            var cell = Find(Host.OpenDialogs.Last().Window.DecorView, tag);
+            Looper.MainLooper.Invoke(() => { cell.PerformClick(); cell.PerformClick(); });
+            foreach (var digit in number) phone.Do("tap Number_Keyboard_Btn_" + digit);
+            phone.Do("tap Number_Keyboard_Btn_Enter");
         }
 
         [Fact]
@@ -245,7 +299,7 @@ namespace AndroidSystem.Tests
                 definitions.Table("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new object[] { "71", "FZ_H7B_M", "", "", "单号/BillNo/200/String/-1/1" });
                 definitions.Table("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new object[] { "71", "FZ_H7B_D", "Qty", "ID" });
                 definitions.Table("XH_BillStyle_Column", "系统编码,控件类型,关联数据库字段名,所在列字段中文名,所在Table,关联数据库字段类型,是否发货]可以修改的字段", new object[] { "71", "主表", "BillDate", "日期", "0", "DateTime", "False" });
-                BehindTheCheck.Local("DB_INFO.db", "INSERT INTO FZ_H7B_M_CE VALUES (9, 'FZ-009', '" + DateTime.Today.ToString("yyyy-MM-dd") + " 00:00:00')");
+                BehindTheCheck.Local("DB_INFO.db", "INSERT INTO FZ_H7B_M_CE VALUES (9, 'FZ-009', '" + DateTime.Today.ToString("yyyy-MM-dd") + " 00:00:00', '0')");
                 var phone = FromMenu((m, b) => m.GoTo_Bill_New(Application.Context, b), "FZ销售单");
                 // 查询 on the bill screen (OpenBillSelect) opens the clothing search with the bill's extras.
                 var screen = phone.Do("tap Bill_Btn_Select");
