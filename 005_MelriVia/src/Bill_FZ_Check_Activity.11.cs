@@ -43,7 +43,7 @@ namespace MelriVia
                 Int32 nRow = 0;
 
                 //--按照定义控件的顺序创建控件
-                DataRow[] drsOrders = CommonVariable.DataSet_XML_Message.Tables["Bill_Defined"].Select("BillID=" + Bill_XMLID + " ORDER BY Sort");
+                DataRow[] drsOrders = CommonVariable.DataSet_XML_Message.Tables["Bill_Defined"].Select("BillID=" + Bill_XMLID, "Sort");
                 // Sort and CtrlRow are read into parallel arrays. A DBNull or non-numeric value
                 // makes Convert.ToInt32 throw, which ends the whole build in the catch below.
                 int[] iTempOrderRow = new int[drsOrders.Length];
@@ -75,7 +75,7 @@ namespace MelriVia
                 }
 
 
-                drsOrders = CommonVariable.DataSet_XML_Message.Tables["Bill_Defined"].Select("BillID=" + Bill_XMLID + " ORDER BY Sort");
+                drsOrders = CommonVariable.DataSet_XML_Message.Tables["Bill_Defined"].Select("BillID=" + Bill_XMLID, "Sort");
                 int[] iTempOrderRow1 = new int[drsOrders.Length];
                 int[] iTempOrderSort1 = new int[drsOrders.Length];
                 for (int i = 0; i < drsOrders.Length; i++)

@@ -172,13 +172,13 @@ namespace MelriVia
                             if (IsDCtrl_ShowImage)
                             {
                                 //查询单据明细是否已存在行
-                                DRs_Items = CommonVariable.DataSet_XML_Message.Tables["MessageColumns"].Select("ColumnID = \"" + ID + "\" and XMLID = " + Bill_XMLID + "");
+                                DRs_Items = CommonVariable.DataSet_XML_Message.Tables["MessageColumns"].Select("ColumnID = '" + ID + "' and XMLID = " + Bill_XMLID);
                             }
                             else
                             {
                                 string Cus_ID = D_CtrlRows[Index]["ID"].ToString();
                                 //查询单据明细是否已存在行
-                                DRs_Items = CommonVariable.DataSet_XML_Message.Tables["MessageColumns"].Select("ColumnID = \"" + ID + "\" and XMLID = " + Bill_XMLID + "");
+                                DRs_Items = CommonVariable.DataSet_XML_Message.Tables["MessageColumns"].Select("ColumnID = '" + ID + "' and XMLID = " + Bill_XMLID);
 
                                 //出现明细某个控件出现两个情况
                                 if (DRs_Items.Length == 2)
@@ -187,7 +187,7 @@ namespace MelriVia
                                         ||
                                         (!Convert.ToBoolean(DRs_Items[0]["isDisp_U"]) && Convert.ToBoolean(DRs_Items[1]["isDisp_U"])))
                                     {
-                                        DRs_Items = CommonVariable.DataSet_XML_Message.Tables["MessageColumns"].Select("ColumnID = \"" + ID + "\" and XMLID = " + Bill_XMLID + "");
+                                        DRs_Items = CommonVariable.DataSet_XML_Message.Tables["MessageColumns"].Select("ColumnID = '" + ID + "' and XMLID = " + Bill_XMLID);
                                     }
                                 }
 

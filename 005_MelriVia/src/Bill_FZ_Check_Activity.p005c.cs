@@ -105,11 +105,13 @@ namespace MelriVia
             Goods_ListView_ItemClick_ShowColorSize(context, SelectRow);
         }
 
-        /// <summary>Shows the filled line values in their fields (.32.cs, outside fast-barcode mode).</summary>
+        /// <summary>Shows the filled line values in their fields (.32.cs, outside fast-barcode mode): the end of
+        /// a look-up, so the scan's wait dialog closes.</summary>
         private void ShowSet(Context context)
         {
             ((Activity)context).RunOnUiThread(() =>
             {
+                try { progressDialog?.Dismiss(); } catch { }
                 for (int i = 0; i < D_CtrlList.Count; i++)
                 {
                     if (D_CtrlList[i].CtrlName is TextView view && D_CtrlList[i].ShowText != null && view.Text != D_CtrlList[i].ShowText)

@@ -206,14 +206,89 @@ namespace AndroidSystem.Tests
             phone.Do("tap Number_Keyboard_Btn_Enter");
         }
 
-        [Fact]
-        public void Menu_bill_check_opens_the_clothing_check_and_stops_at_the_bill_definitions()
+        /// <summary>The clothing check's definitions: `LoadBillData` takes them by position in the settings DataSet
+        /// (Tables[50] bill list, [1] header SQL, [15] line SQL, [4] header fields, [18] line fields, [17] column types,
+        /// [14] size settings) and then by name (`Bill_Defined` field order, `MessageColumns` line-field details). The
+        /// login's load that gives that order is hidden, so the test puts its tables at those places (check FZ验单, id 72),
+        /// with the login's other tables after them, and puts the DataSet back when it ends.</summary>
+        sealed class CheckDefinitions : IDisposable
         {
-            var phone = FromMenu((m, b) => m.GoTo_Bill_Check(Application.Context, b), "FZ验单");
-            var screen = TestPhone.WaitFor(phone, "初始化单据出现错误信息");
-            Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Check_Activity \"查看FZ验单 - PDA\"", screen);
-            Assert.Contains("== dialog \"初始化单据出现错误信息：\"", screen);
-            Assert.Contains("toast: \"所有功能已激活！\"", screen);   // the lock dialog helper, unlocked in this build
+            readonly DataSet before = Global_Variables.CommonVariable.DataSet_XML_Message, set = new DataSet();
+            readonly System.Collections.Generic.List<DataTable> moved;
+
+            public CheckDefinitions()
+            {
+                for (int i = 0; i < 51; i++) set.Tables.Add("T" + i);
+                T(50, "BillName,XML_ID", new object[] { "FZ验单", "72" });
+                T(1, "ID,CheckerColumnName,Insert_ColumnList,Update_ColumnList,TableName,ID_ColumnName,Bill_TypeColumnName,BillNo_ColumnName,Bill_TypeID,TableName_CE,Identity",
+                    new object[] { "72", "", "MID,BillNo", "", "FZ_H7C_M", "MID", "", "BillNo", "72", "FZ_H7C_M_CE", "False" });
+                T(15, "ID,Insert_ColumnList,TableName,Index_ColumnName,Qty_ColumnName,Price_ColumnName,GoodsID_ColumnName,ID_ColumnName,M_ID_ColumnName,ShowColumnList,TableName_CE,Identity,ShowColumn",
+                    new object[] { "72", "ID,MID,GoodsID,Qty", "FZ_H7C_D", "ID", "Qty", "Price", "GoodsID", "ID", "MID", "", "FZ_H7C_D_CE", "False", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1" });
+                T(4, "ID,CtrlRow,类别,数据类型,ColumnType,标题,只读,是否显示,SelectSQL", new object[] { "72", "1", "EditText", "String", "单号", "单号", "True", "True", "" });
+                // The line fields are one settings id: every row that LoadBillData selects has the bill's id (ID=72).
+                T(18, "ID,XMove,CtrlType,LabelText,isDisp_U,Tag1", new object[] { "72", "1", "BarCode", "条码", "True", "" });
+                T(17, "ID,ColumnName,DataType");
+                T(14, "ID,Insert_ColumnList,SelectSql,TableName,TableName_CE,SizeColumn_ID,ColorColumn_ID,Goods_ColumnName,GoodsSizeID_ColumnName,M_ID_ColumnName,Qty_ColumnName",
+                    new object[] { "72", "VchCode,PtypeID,ColorID,SizeID,Qty", "select * from FZ_H7C_S", "FZ_H7C_S", "FZ_H7C_S_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
+                Named("Bill_Defined", "BillID,Sort,CtrlRow", new object[] { "72", "1", "1" });
+                // The barcode field: scans are looked up in the goods source's column Ctrl_Bind.
+                Named("MessageColumns", "ColumnID,XMLID,CtrlType,ColumnType,ControlType,DataType,LabelText,isDisp_U,XConstraint,Clear,Ctrl_Bind,ControlName,IsReadOnly,ColumnName,DefValues,UnitDataCheck,ListSQL,Ctrl_Show",
+                    new object[] { "72", "72", "BarCode", "物料编码", "BarCode", "String", "条码", "True", "", "False", "BarCode", "BarCode", "False", "BarCode", "", "", "", "False" });
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7C_M_CE", "CREATE TABLE FZ_H7C_M_CE (MID nvarchar(20), BillNo nvarchar(20))",
+                    "DROP TABLE IF EXISTS FZ_H7C_D_CE", "CREATE TABLE FZ_H7C_D_CE (ID int, MID nvarchar(20), GoodsID nvarchar(20), Qty double)",
+                    "DROP TABLE IF EXISTS FZ_H7C_S_CE", "CREATE TABLE FZ_H7C_S_CE (VchCode nvarchar(20), PtypeID nvarchar(20), ColorID int, SizeID int, Qty double)");
+                moved = before.Tables.Cast<DataTable>().ToList();
+                foreach (var t in moved) { before.Tables.Remove(t); set.Tables.Add(t); }
+                Global_Variables.CommonVariable.DataSet_XML_Message = set;
+            }
+
+            void T(int n, string columns, params object[][] rows)
+            {
+                foreach (var c in columns.Split(',')) set.Tables[n].Columns.Add(c);
+                foreach (var r in rows) set.Tables[n].Rows.Add(r);
+            }
+
+            void Named(string name, string columns, params object[][] rows) { set.Tables.Add(name); T(set.Tables.Count - 1, columns, rows); }
+
+            public void Dispose()
+            {
+                foreach (var t in moved) { set.Tables.Remove(t); before.Tables.Add(t); }
+                Global_Variables.CommonVariable.DataSet_XML_Message = before;
+            }
+        }
+
+        [Fact]
+        public void Menu_bill_check_builds_the_clothing_check_whose_scan_fills_it_and_stops_at_the_colour_and_size_fields()
+        {
+            BehindTheCheck.Ensure();
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7C_Goods", "CREATE TABLE FZ_H7C_Goods (GoodsID nvarchar(20), BarCode nvarchar(20), GoodsName nvarchar(20))",
+                "INSERT INTO FZ_H7C_Goods VALUES ('G1','6901','h7b衬衫')");
+            var goods = (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE);
+            Global_Variables.CommonVariable.Select_BarCodeStr_CE = Global_Variables.CommonVariable.Select_GoodsStr_CE = "FZ_H7C_Goods";
+            using (new CheckDefinitions())
+            using (BehindTheCheck.OnHandheld())
+            try
+            {
+                var phone = FromMenu((m, b) => m.GoTo_Bill_Check(Application.Context, b), "FZ验单");
+                var screen = phone.Screen();
+                Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Check_Activity \"查看FZ验单 - PDA\"", screen);
+                Assert.Contains("#Ctrl_Layout_Text TextView \"单号\"", screen);   // the header from Bill_Defined's order
+                Assert.Contains("toast: \"所有功能已激活！\"", screen);   // the lock dialog helper, unlocked in this build
+                Assert.DoesNotContain("== dialog", screen);
+                Looper.MainLooper.Invoke(() => ((Activity)Host.Current).FindViewById<Android.Widget.TabHost>(AndroidSystem.Resource.Id.tabHost1).CurrentTab = 1);
+                phone.Do("type BillCheck_D_BarCode 6901");
+                phone.Do("key Enter");
+                // The look-up finds the goods by the barcode field's Ctrl_Bind column, fills the line and closes its wait dialog.
+                for (int i = 0; i < 50 && (screen = phone.Screen()).Contains("正在获取信息中"); i++) System.Threading.Thread.Sleep(200);
+                Assert.DoesNotContain("== dialog", screen);
+                var row = (DataRow)typeof(MelriVia.Bill_FZ_Check_Activity).GetField("SelectRow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Host.Current);
+                Assert.Equal("G1", row["GoodsID"]);
+                // "修改" (add the line by colour and size) reads the colour field, which the line-field settings of one id
+                // cannot hold: its holder is empty.
+                screen = phone.Do("tap 修改");
+                Assert.Contains("== dialog \"库存判断-系统提示\"", screen);
+            }
+            finally { (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE) = goods; }
         }
 
         [Fact]
