@@ -291,19 +291,11 @@ namespace AndroidSystem.Tests
             finally { (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE) = goods; }
         }
 
-        [Fact]
-        public void Menu_upload_centre_lists_the_phones_clothing_bill_and_uploads_it_with_its_size_rows()
+        /// <summary>The upload centre's scheme 971 (Bill_REG_* settings, as the SN centre's test has them) with a phone bill
+        /// FZ-008 (MID 8) in FZ_H7B_UM / FZ_H7B_UD and its size row, and the server's tables for it.</summary>
+        internal static Definitions UploadScheme()
         {
-            BehindTheCheck.Ensure();
-            var phone = TestPhone.Start();
-            TestPhone.WaitFor(phone, "程式當機原因");
-            phone.Do("tap 確定");
-            Global_Variables.Is_ColorSize = true;
-            Global_Variables.Is_OpenSN = false;
-            var before = Global_Variables.IMain;
-            var reachable = Host.Reachable;
-            using var d = new Definitions();
-            // The centre's scheme 971 (Bill_REG_* settings, as the SN centre's test has them): phone tables FZ_H7B_UM / FZ_H7B_UD.
+            var d = new Definitions();
             d.Table("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new object[] { "FZ销售单", "971" });
             d.Table("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column,Is_Enable,Bill_Cls_Des,Tab_Forpick,Code_Column",
                 new object[] { "971", "XS", "", "", "MID", "", "FZ_H7B_UM", "单号/BillNo/200/String/-1/1,-/-/0/String/-1/0", "true", "FZ_H7B_UM_S", "MID,SAVE_TIME/*", "" });
@@ -327,6 +319,21 @@ namespace AndroidSystem.Tests
                 "CREATE TABLE FZ_H7B_UD_S (ID integer primary key autoincrement, MID int, PtypeID nvarchar(20), ColorID int, Qty int, Price float, DiscountPrice float, TaxPrice float, tax float, CostTotal float, PHRows int)",
                 "CREATE TABLE IF NOT EXISTS t_sys_log (oper_date datetime, user_id nvarchar(20), computer_name nvarchar(50), module_name nvarchar(50), description nvarchar(200), memo nvarchar(20))",
                 "DROP TABLE IF EXISTS FZ_H7B_US", "CREATE TABLE FZ_H7B_US (DlyOrder int, SizeID int, ColorID int, Qty float, CostTotal float, Total float, TaxTotal float, Tax_Total float, BargainTotal float, [Convert] float, DiscountTotal float, SaleMoney float, JoinCostTotal float, Usedtype int, PHRows int, Vchcode int)");
+            return d;
+        }
+
+        [Fact]
+        public void Menu_upload_centre_lists_the_phones_clothing_bill_and_uploads_it_with_its_size_rows()
+        {
+            BehindTheCheck.Ensure();
+            var phone = TestPhone.Start();
+            TestPhone.WaitFor(phone, "程式當機原因");
+            phone.Do("tap 確定");
+            Global_Variables.Is_ColorSize = true;
+            Global_Variables.Is_OpenSN = false;
+            var before = Global_Variables.IMain;
+            var reachable = Host.Reachable;
+            using var d = UploadScheme();
             try
             {
                 Host.Reachable = (host, port) => true;
@@ -389,11 +396,14 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Bill_search_lines_screen_lists_a_bills_lines_and_a_tap_stops_at_the_size_settings()
+        public void Bill_search_lines_screen_lists_a_bills_lines_and_a_tap_shows_a_lines_colour_x_size_quantities()
         {
             BehindTheCheck.Ensure();
-            Server("DROP TABLE IF EXISTS FZ_H7_D", "CREATE TABLE FZ_H7_D (MID int, GoodsID nvarchar(20), Qty decimal(18,2))",
-                "INSERT INTO FZ_H7_D VALUES (41, 'G1', 3), (41, 'G2', 2), (42, 'G1', 9)");
+            // A line holds its colour and the list of its goods' sizes (001 IUser_SizeColor reads SizeIDList); its size rows are in FZ_H7_S.
+            Server("DROP TABLE IF EXISTS FZ_H7_D", "CREATE TABLE FZ_H7_D (MID int, GoodsID nvarchar(20), Qty decimal(18,2), ColorID int, ColorName nvarchar(10), SizeIDList nvarchar(20))",
+                "INSERT INTO FZ_H7_D VALUES (41, 'G1', 3, 11, '红', '21,22'), (41, 'G2', 2, 11, '红', '21'), (42, 'G1', 9, 11, '红', '21')",
+                "DROP TABLE IF EXISTS [Size]", "CREATE TABLE [Size] (SizeID int, Name nvarchar(10))", "INSERT INTO [Size] VALUES (21, 'S'), (22, 'M')",
+                "DROP TABLE IF EXISTS FZ_H7_S", "CREATE TABLE FZ_H7_S (MID int, GoodsID nvarchar(20), ColorID int, SizeID int, Qty double)", "INSERT INTO FZ_H7_S VALUES (41, 'G1', 11, 21, 1), (41, 'G1', 11, 22, 2)");
             // The extras that BillSelect_FZ_Activity.Goto_Goods_Deatil puts, for a bill on the server (the search's online side).
             var phone = ClothingPhone();
             var bundle = new Bundle();
@@ -407,9 +417,23 @@ namespace AndroidSystem.Tests
             Assert.Contains("商品明细-单号:FZ041", screen);
             Assert.Contains("共计2 * 数量:5", screen);
             Assert.Contains("row 1: 2 | [商品:G2]", screen);
-            phone.Do("pick BillGoods_ListView 0");
-            screen = TestPhone.WaitFor(phone, "== dialog");
-            Assert.Contains("== dialog \"错误:\"", screen);
+            using var d = new Definitions();
+            d.Table("选择款号参数表", "XML_ID,规格添加SQL,选择种类SQL语句,规格表名,SQLITE规格表名,规格列ID,颜色列ID,规格表种类ID列,规格表规格ID列,规格表主表ID,规格表数量列",
+                new object[] { "7", "", "select * from FZ_H7_S", "FZ_H7_S", "FZ_H7_S_CE", "SizeID", "ColorID", "GoodsID", "ID", "MID", "Qty" });
+            var wasPda = Global_Variables.CommonVariable.System_IsPDA;
+            Global_Variables.CommonVariable.System_IsPDA = false;   // an online login: the goods' size list is read on the server
+            try
+            {
+                // The main menu's load hands 005 the colour/size column names of 001's lists (Set_FZ_ColumnName).
+                MelriVia.SizeColor_ChangeClass.Set_FZ_ColumnName();
+                // The tap reads the size settings (选择款号参数表), the bill's size rows on the server and the goods' sizes
+                // (001 IUser_SizeColor, SizeIDList): the grid of the line's colour × the goods' sizes with the bill's quantities.
+                phone.Do("pick BillGoods_ListView 0");
+                screen = TestPhone.WaitFor(phone, "数量信息").Replace("\r", "");
+                Assert.Contains("TextView \"S\"\n  TextView \"M\"", screen);
+                Assert.Contains("TextView \"红\"\n  EditText \"1\"\n  EditText \"2\"", screen);
+            }
+            finally { Global_Variables.CommonVariable.System_IsPDA = wasPda; }
         }
 
         [Fact]
@@ -423,10 +447,13 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void Check_source_lines_screen_lists_the_source_bills_lines_and_a_tap_stops_at_the_size_settings()
+        public void Check_source_lines_screen_lists_the_source_bills_lines_and_a_tap_shows_a_lines_colour_x_size_quantities()
         {
-            Server("DROP TABLE IF EXISTS FZ_H7_SRC", "CREATE TABLE FZ_H7_SRC (MID int, GoodsID nvarchar(20), Qty decimal(18,2))",
-                "INSERT INTO FZ_H7_SRC VALUES (7, 'G5', 4), (8, 'G6', 1)");
+            // The source bill on the server: its lines (colour, the goods' size list) and their size rows.
+            Server("DROP TABLE IF EXISTS FZ_H7_SRC", "CREATE TABLE FZ_H7_SRC (MID int, GoodsID nvarchar(20), Qty decimal(18,2), ColorID int, ColorName nvarchar(10), SizeIDList nvarchar(20))",
+                "INSERT INTO FZ_H7_SRC VALUES (7, 'G5', 4, 12, '蓝', '21,22'), (8, 'G6', 1, 12, '蓝', '21')",
+                "DROP TABLE IF EXISTS [Size]", "CREATE TABLE [Size] (SizeID int, Name nvarchar(10))", "INSERT INTO [Size] VALUES (21, 'S'), (22, 'M')",
+                "DROP TABLE IF EXISTS FZ_H7_SRCS", "CREATE TABLE FZ_H7_SRCS (MID int, GoodsID nvarchar(20), ColorID int, SizeID int, Qty double)", "INSERT INTO FZ_H7_SRCS VALUES (7, 'G5', 12, 22, 4)");
             // The extras that FZ_Check_SelectFrm_Activity.Goto_Goods_Deatil puts (the source bill is on the server).
             var phone = ClothingPhone();
             var bundle = new Bundle();
@@ -437,14 +464,25 @@ namespace AndroidSystem.Tests
             bundle.PutString("Bill_XMLID", "7");
             bundle.PutString("Check_Name", "销售订单");
             bundle.PutString("ShowColumnList2", "");
-            bundle.PutString("DD_Check_SelectSql", "");
+            bundle.PutString("DD_Check_SelectSql", "select * from FZ_H7_SRCS Where MID=7");
             phone.Start(typeof(MelriVia.BillSelect_FZ_Check_Activity), bundle);
             var screen = phone.Screen();
             Assert.Contains("== MelriVia.BillSelect_FZ_Check_Activity \"明细：SO007\"", screen);
             Assert.Contains("row 0: 1 | [商品:G5]", screen);
-            phone.Do("pick BillGoods_ListView 0");
-            screen = TestPhone.WaitFor(phone, "== dialog");
-            Assert.Contains("== dialog \"Show_Size\"", screen);
+            using var d = new Definitions();
+            d.Table("AndroidSlaveSQL", "Bill_XMLID,MasterSlaveQtyColumn,MasterSlaveGoodsColumn", new object[] { "7", "Qty", "GoodsID" });
+            var wasPda = Global_Variables.CommonVariable.System_IsPDA;
+            Global_Variables.CommonVariable.System_IsPDA = false;   // an online login: the goods' size list is read on the server
+            try
+            {
+                MelriVia.SizeColor_ChangeClass.Set_FZ_ColumnName();   // as the main menu's load does
+                phone.Do("pick BillGoods_ListView 0");
+                // The line's colour × the goods' sizes (001 IUser_SizeColor, SizeIDList) with the source's size rows.
+                screen = TestPhone.WaitFor(phone, "尺码明细").Replace("\r", "");
+                Assert.Contains("TextView \"S\"\n  TextView \"M\"", screen);
+                Assert.Contains("TextView \"蓝\"\n  EditText \"\"\n  EditText \"4\"", screen);
+            }
+            finally { Global_Variables.CommonVariable.System_IsPDA = wasPda; }
         }
 
         [Fact]
@@ -667,23 +705,36 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void The_main_menu_plugs_the_clothing_timed_upload_which_stops_at_the_bill_data_settings()
+        public void The_main_menu_plugs_the_clothing_timed_upload_which_uploads_a_phone_bill_with_its_size_rows()
         {
             BehindTheCheck.Ensure();
             Global_Variables.Is_ColorSize = true;
             Global_Variables.Is_OpenSN = false;
             var before = XH_Bill.Auto_Bill_Class.I_Auto_Bill;
+            var reachable = Host.Reachable;
+            using var d = FzClothingScreenTests.UploadScheme();
+            // The plug-in's size settings for the scheme (BillData, the names Save_Bill_FZ_Class.FZ_Auto_Bill reads).
+            d.Table("BillData", "XmlID,Size_InsertStr,GoodsSize_SelectSql,TableName,TableName_CE,Size_ColumnID,Color_ColumnID,Size_GoodsColumn,Size_IDColumn,Size_MIDColumn,Size_QtyColumn",
+                new object[] { "971", "VchCode,PtypeID,ColorID,SizeID,Qty", "FZ_H7B_US", "FZ_H7B_US", "FZ_H7B_US_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
             try
             {
+                Host.Reachable = (host, port) => true;
                 Looper.MainLooper.Invoke(() => new MainActivity().Load_Main_Message(Application.Context));
                 var plug = XH_Bill.Auto_Bill_Class.I_Auto_Bill;
                 Assert.IsType<MelriVia.FZ_I_Auto_Bill>(plug);
-                // Called as Auto_Bill_Class.Auto_Update_Android_Order calls it for one configured bill.
-                var numbers = plug.FZ_Save_Order_UpData("9", new DataRow[0], new DataRow[0], new DataRow[0], null, null, "9", "FZ销售单", "", "", "", "FZ_M", "FZ_D",
-                    "FZ_M_CE", "FZ_D_CE", "1", "MID", "Int32", "MID", "ID", "", "", "", false, false, false, "", true);
-                Assert.Empty(numbers);
+                // Called as Auto_Bill_Class.Auto_Update_Android_Order calls it, for the phone's bill 8 of scheme 971 (the
+                // values the upload centre takes from the same scheme).
+                System.Collections.Generic.List<string> numbers;
+                using (BehindTheCheck.OnHandheld())
+                    numbers = plug.FZ_Save_Order_UpData("971", new DataRow[0], new DataRow[0], new DataRow[0], null, null, "971", "FZ销售单", "XS", "string", "", "FZ_H7B_UM_S", "FZ_H7B_UD_S",
+                        "FZ_H7B_UM", "FZ_H7B_UD", "8", "MID", "int", "MID", "ID", "", "MID,SAVE_TIME/*", "ID/*", true, true, false, "", true);
+                // Save_Bill_FZ_Class.FZ_Auto_Bill reads BillData and hands on to Save_Order_UpData: header, line and size row on
+                // the server, the server's id back.
+                Assert.Equal("1", numbers[0]);
+                Assert.Equal("1:FZ-008", FzClothingScreenTests.Server("SELECT group_concat(MID || ':' || BillNo) FROM FZ_H7B_UM_S"));
+                Assert.Equal("1:1:11:21:3.0", FzClothingScreenTests.Server("SELECT group_concat(DlyOrder || ':' || Vchcode || ':' || ColorID || ':' || SizeID || ':' || Qty) FROM FZ_H7B_US"));
             }
-            finally { XH_Bill.Auto_Bill_Class.I_Auto_Bill = before; }
+            finally { XH_Bill.Auto_Bill_Class.I_Auto_Bill = before; Host.Reachable = reachable; }
         }
     }
 }

@@ -19,12 +19,16 @@ namespace AndroidSystem.Type_FZ
     class IUser_SizeColor : I_SizeColor_Change
     {
         /// <summary>
-        /// Left empty, so the ref column names and FZ_Type keep whatever values the caller passed
-        /// in.
+        /// Hands 005 the column names of this class's colour, size and size-row tables (the lists'
+        /// "ColorID, Name ColorName" / "SizeID, Name SizeName", the rows' Qty); FZ_Type keeps its value.
         /// </summary>
         public void Set_FZ_ColumnName(ref string ColorID, ref string ColorName, ref string SizeID, ref string SizeName, ref string Qty, ref int FZ_Type)
         {
-
+            ColorID = "ColorID";
+            ColorName = "ColorName";
+            SizeID = "SizeID";
+            SizeName = "SizeName";
+            Qty = "Qty";
         }
         #region 获取颜色明细 
         
