@@ -66,10 +66,10 @@ namespace MelriVia
                     }
                     else
                     {
-                        // Otherwise the largest existing ID is read. If the query fails the ID
-                        // falls back to "0". On an empty table ExecuteScalar returns DBNull, whose
-                        // ToString gives "", so the ID stays empty.
-                        Parameters_Source.CommandText = "Select max(" + M_ID_ColumnName + ") From "
+                        // Otherwise the next ID after the largest existing one (1 on an empty
+                        // table), as the check screen and the assembly bill take it. If the query
+                        // fails the ID falls back to "0".
+                        Parameters_Source.CommandText = "Select ifnull(max(" + M_ID_ColumnName + "),0)+1 From "
                                                         + M_TableName_CE;
                         M_Main_ID = "0";
                         try

@@ -86,9 +86,9 @@ namespace AndroidSystem.Tests
             {
                 BehindTheCheck.Ensure();
                 var d = new Definitions();
-                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_M_CE", "CREATE TABLE FZ_H7B_M_CE (MID nvarchar(20), BillNo nvarchar(20), BillDate datetime, Computer nvarchar(2))",
-                    "DROP TABLE IF EXISTS FZ_H7B_D_CE", "CREATE TABLE FZ_H7B_D_CE (ID int, MID nvarchar(20), GoodsID nvarchar(20), Qty double, Price double, MachineIndex int, Computer nvarchar(2))",
-                    "DROP TABLE IF EXISTS FZ_H7B_S_CE", "CREATE TABLE FZ_H7B_S_CE (VchCode nvarchar(20), PtypeID nvarchar(20), ColorID int, SizeID int, Qty double, ColorName nvarchar(20), SizeName nvarchar(20), Computer nvarchar(2))");
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_M_CE", "CREATE TABLE FZ_H7B_M_CE (MID int, BillNo nvarchar(20), BillDate datetime, Computer nvarchar(2))",
+                    "DROP TABLE IF EXISTS FZ_H7B_D_CE", "CREATE TABLE FZ_H7B_D_CE (ID int, MID int, GoodsID nvarchar(20), Qty double, Price double, MachineIndex int, Computer nvarchar(2))",
+                    "DROP TABLE IF EXISTS FZ_H7B_S_CE", "CREATE TABLE FZ_H7B_S_CE (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double, ColorName nvarchar(20), SizeName nvarchar(20), Computer nvarchar(2))");
                 d.Table("Bill_Type", "ID,ParentRowName", new object[] { "71", "FZ销售单" });
                 d.Table("Bill_M_Sql", "Bill_Type_ID,DateField,ExtraColumns,Insert_ColumnList,Update_ColumnList,TableName,ID_Column,Bill_TypeColumnName,Checker_Column,Number_Column,StopRownoSum,TableName_CE,GuidColumns,Bills_M_Sel_Sql",
                     new object[] { "71", "BillDate", "", "MID,BillNo,BillDate", "", "FZ_H7B_M", "MID", "", "", "BillNo", "False", "FZ_H7B_M_CE", "", "FZ_H7B_M" });
@@ -187,9 +187,10 @@ namespace AndroidSystem.Tests
                 // The handheld edition saves on the phone (header, lines, size rows) and closes the bill.
                 phone.Do("tap 确 认");
                 TestPhone.WaitFor(phone, "No activity left");
-                Assert.StartsWith("SO", (string)H6.LocalScalar("DB_INFO.db", "SELECT BillNo FROM FZ_H7B_M_CE"));
-                Assert.Equal(2L, H6.LocalScalar("DB_INFO.db", "SELECT COUNT(*) FROM FZ_H7B_D_CE"));
-                Assert.Equal("G1:1:2:2.0 G1:2:3:3.0", H6.LocalScalar("DB_INFO.db", "SELECT group_concat(PtypeID || ':' || ColorID || ':' || SizeID || ':' || Qty, ' ') FROM FZ_H7B_S_CE"));
+                // The new bill's id is the next after the phone table's largest (1 here); its lines and size rows carry it.
+                Assert.Matches("^1:SO[0-9]+$", (string)H6.LocalScalar("DB_INFO.db", "SELECT MID || ':' || BillNo FROM FZ_H7B_M_CE"));
+                Assert.Equal("1 1", H6.LocalScalar("DB_INFO.db", "SELECT group_concat(MID, ' ') FROM FZ_H7B_D_CE"));
+                Assert.Equal("1:G1:1:2:2.0 1:G1:2:3:3.0", H6.LocalScalar("DB_INFO.db", "SELECT group_concat(VchCode || ':' || PtypeID || ':' || ColorID || ':' || SizeID || ':' || Qty, ' ') FROM FZ_H7B_S_CE"));
             }
             finally { Global_Variables.Is_DataGridView = grid; Global_Variables.CommonVariable.BillMessage_Table = rights; Global_Variables.CommonVariable.OpenID = user; }
         }
