@@ -236,14 +236,7 @@ namespace MelriVia
         {
             ((Activity)context).RunOnUiThread(() =>
             {
-                try { UShowDialog?.Dismiss(); } catch { }
-                foreach (CtrlMessage ctrl in D_CtrlList)
-                {
-                    if (ctrl.CtrlName is TextView view && ctrl.ShowText != null && view.Text != ctrl.ShowText)
-                    {
-                        view.Text = ctrl.ShowText;
-                    }
-                }
+                FZ_Class.Show_FilledFields(UShowDialog, D_CtrlList);
                 Fill_Adapter_DataTable(null, "", true);
             });
         }

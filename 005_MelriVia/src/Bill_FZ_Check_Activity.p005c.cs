@@ -109,17 +109,7 @@ namespace MelriVia
         /// a look-up, so the scan's wait dialog closes.</summary>
         private void ShowSet(Context context)
         {
-            ((Activity)context).RunOnUiThread(() =>
-            {
-                try { progressDialog?.Dismiss(); } catch { }
-                for (int i = 0; i < D_CtrlList.Count; i++)
-                {
-                    if (D_CtrlList[i].CtrlName is TextView view && D_CtrlList[i].ShowText != null && view.Text != D_CtrlList[i].ShowText)
-                    {
-                        view.Text = D_CtrlList[i].ShowText;
-                    }
-                }
-            });
+            ((Activity)context).RunOnUiThread(() => FZ_Class.Show_FilledFields(progressDialog, D_CtrlList));
         }
 
         /// <summary>

@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using Android.App;
+using Android.Widget;
+using static FentaRix.Struct_Class;
 
 namespace MelriVia
 {
@@ -14,6 +17,21 @@ namespace MelriVia
         public static Dictionary<string, string> C_ColorFZ = new Dictionary<string, string>();
         public static Dictionary<string, string> S_ColorFZ = new Dictionary<string, string>();
         public static Dictionary<string, string> N_ColorFZ = new Dictionary<string, string>();
+
+        /// <summary>The end of a goods look-up on the bill and check screens (Bill_FZ_Activity.FillOrder_List,
+        /// Bill_FZ_Check_Activity.ShowSet), on the UI thread: the scan's wait dialog closes and the detail fields
+        /// show the values the look-up filled in.</summary>
+        internal static void Show_FilledFields(Dialog WaitDialog, List<CtrlMessage> D_CtrlList)
+        {
+            try { WaitDialog?.Dismiss(); } catch { }
+            foreach (CtrlMessage ctrl in D_CtrlList)
+            {
+                if (ctrl.CtrlName is TextView view && ctrl.ShowText != null && view.Text != ctrl.ShowText)
+                {
+                    view.Text = ctrl.ShowText;
+                }
+            }
+        }
 
         /// <summary>A new grid (Get_ColorSizeView) starts with no cells taken.</summary>
         internal static void Clear_ColorFZ()
