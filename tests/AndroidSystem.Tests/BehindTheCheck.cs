@@ -1,4 +1,5 @@
 using System.Data;
+using System.IO;
 using Android.App;
 using Android.OS;
 using FentaRix;
@@ -53,16 +54,31 @@ namespace AndroidSystem.Tests
 
         /// <summary>The app's local store serves only listed handheld models (Global_Variables.AndroidPDA_Name), and the
         /// stand-in phone is none of them, so that check refuses on a run. A test that needs the local store begins
-        /// behind it: within this scope the phone is a listed handheld.</summary>
+        /// behind it: within this scope the phone is a listed handheld. Login settings saved there (Account.xml) are
+        /// the test's own: when the scope ends they are put back as they were and read again, as the next start does.</summary>
         public static System.IDisposable OnHandheld()
         {
             Build.Model = "PDA-6350";
-            return new Scope();
+            return new Scope(File.Exists(AccountXml) ? File.ReadAllBytes(AccountXml) : null);
         }
+
+        static string AccountXml => System.IO.Path.Combine(AppFolder, "Account.xml");
 
         sealed class Scope : System.IDisposable
         {
-            public void Dispose() => Build.Model = "AndroidHost";
+            readonly byte[] account;
+            public Scope(byte[] account) => this.account = account;
+
+            public void Dispose()
+            {
+                Build.Model = "AndroidHost";
+                if (account == null) File.Delete(AccountXml); else File.WriteAllBytes(AccountXml, account);
+                Looper.MainLooper.Invoke(() =>
+                {
+                    Global_Variables.CommonVariable.Login_DSet = null;
+                    Global_Variables.FunctionSet.LoginSetValue(Application.Context);
+                });
+            }
         }
 
         /// <summary>Puts a table of the app's XML settings (CommonVariable.DataSet_XML_Message) in place of any earlier one.</summary>

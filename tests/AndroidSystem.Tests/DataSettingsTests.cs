@@ -316,12 +316,8 @@ namespace AndroidSystem.Tests
             // Address from the phone's Wi-Fi, port, user and password from the login settings or their defaults; only the code is editable.
             Assert.Contains("#FTP_Down_Edit_Port EditText \"21\" [disabled]", screen);
             Assert.Contains("#FTP_Down_Edit_User EditText \"android\" [disabled]", screen);
-            string wasIp = Global_Variables.Struct_SqlMessage.Sql_IP;
             using (BehindTheCheck.OnHandheld())
-            try
             {
-                // The login settings are kept per server ("ip/database"), as after a login.
-                Global_Variables.Struct_SqlMessage.Sql_IP = "192.0.2.10";
                 phone.Do("type FTP_Down_Edit_FTP_Code H6CODE");
                 phone.Do("key Back");
                 // The second button keeps the settings (SaveLoginSetValue) and closes the screen.
@@ -331,7 +327,6 @@ namespace AndroidSystem.Tests
                 phone.Start(typeof(XH_Bill.FTP_Down_Activity), new Android.OS.Bundle());
                 Assert.Contains("#FTP_Down_Edit_FTP_Code EditText \"H6CODE\"", phone.Screen());
             }
-            finally { Global_Variables.Struct_SqlMessage.Sql_IP = wasIp; }
 
             phone = new Phone();
             phone.Start(typeof(XH_Bill.FTP_Down_Activity), new Android.OS.Bundle());

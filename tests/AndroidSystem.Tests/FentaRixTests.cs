@@ -27,29 +27,11 @@ namespace AndroidSystem.Tests
             Global_Variables.FunctionSet.LoginSetValue(Application.Context);
         });
 
-        /// <summary>As after a login: the login settings are kept per server and database (table "IP/Database" of
-        /// Account.xml), which the login chose; set back when the scope ends.</summary>
-        static IDisposable LoggedIn()
-        {
-            var (ip, db) = (Global_Variables.Struct_SqlMessage.Sql_IP, Global_Variables.Struct_SqlMessage.Sql_DataBase);
-            Global_Variables.Struct_SqlMessage.Sql_IP = "127.0.0.1";
-            Global_Variables.Struct_SqlMessage.Sql_DataBase = "H3B";
-            return new Scope(() => { Global_Variables.Struct_SqlMessage.Sql_IP = ip; Global_Variables.Struct_SqlMessage.Sql_DataBase = db; });
-        }
-
-        sealed class Scope : IDisposable
-        {
-            readonly Action end;
-            public Scope(Action end) => this.end = end;
-            public void Dispose() => end();
-        }
-
         static string AccountXml => File.ReadAllText(Path.Combine(BehindTheCheck.AppFolder, "Account.xml"));
 
         [Fact]
         public void BlueTooth_pairs_the_printer_and_remembers_it_as_the_last_one()
         {
-            using (LoggedIn())
             using (BehindTheCheck.OnHandheld())
             {
                 var phone = Open("FentaRix.BlueToothActivity");
@@ -92,7 +74,6 @@ namespace AndroidSystem.Tests
         [Fact]
         public void BarCodeRule_saves_the_three_tabs_to_Account_xml_and_reads_them_back()
         {
-            using (LoggedIn())
             using (BehindTheCheck.OnHandheld())
             {
                 var phone = Open("FentaRix.BarCodeRuleActivity");
@@ -131,7 +112,6 @@ namespace AndroidSystem.Tests
         [Fact]
         public void BarCodeRule_refuses_a_start_position_after_the_end_and_stores_nothing()
         {
-            using (LoggedIn())
             using (BehindTheCheck.OnHandheld())
             {
                 var phone = Open("FentaRix.BarCodeRuleActivity");

@@ -598,7 +598,13 @@ namespace FentaRix
             {
                 try
                 {
-                    if (string.IsNullOrEmpty(TableName))
+                    // The table that SaveLoginSetValue writes: "数据源" when both the server and the
+                    // database are empty, else "IP/Database" unless TableName was passed.
+                    if (Struct_SqlMessage.Sql_IP == "" && Struct_SqlMessage.Sql_DataBase == "")
+                    {
+                        TableName = "数据源";
+                    }
+                    else if (string.IsNullOrEmpty(TableName))
                     {
                         TableName = Struct_SqlMessage.Sql_IP + "/" + Struct_SqlMessage.Sql_DataBase;
 

@@ -173,15 +173,11 @@ namespace FentaRix
             }
 
             /// <summary>
-            /// 写入设置值（表 TableName；未连接服务器时 SaveLoginSetValue 写入“数据源”表），读回相同则成功
+            /// 写入设置值（表 TableName；未连接服务器时写入“数据源”表），读回相同则成功
             /// </summary>
             public static bool WriteAppSetting(string SetName, string Value, string TableName)
             {
                 SaveLoginSetValue(null, SetName, Value, true, TableName);
-                if (Struct_SqlMessage.Sql_IP == "" && Struct_SqlMessage.Sql_DataBase == "")
-                {
-                    TableName = "数据源";
-                }
                 return ReadLoginSetValue(null, SetName, TableName) == Value;
             }
 
