@@ -72,8 +72,9 @@ namespace AndroidSystem.Tests
                 if (!screen.Contains("操作完成")) screen = TestPhone.WaitFor(phone, "操作完成");
                 Assert.Contains("toast: \"操作完成\"", screen);
                 Assert.Equal(2L, H6.LocalScalar("LocalData.db", "SELECT COUNT(*) FROM t_h6_goods"));
-                // DateReader_SaveSqlite inserts the columns that TableToCreateTableStr lists, which leaves out text columns.
                 Assert.Equal(3.75, H6.LocalScalar("LocalData.db", "SELECT SUM(price) FROM t_h6_goods"));
+                // text columns arrive with the server rows' values
+                Assert.Equal("Ink", H6.LocalScalar("LocalData.db", "SELECT goods_name FROM t_h6_goods WHERE goods_id='H6-2'"));
             }
             finally { ds.Tables.Remove(list); }
         }

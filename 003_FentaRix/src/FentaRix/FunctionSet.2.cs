@@ -36,9 +36,13 @@ namespace FentaRix
                         string ColumnName = _Table.Columns[j].ColumnName.ToString();
                         // This STRING test is a separate if, not part of the else-if chain below.
                         // A string column is still run through the chain but matches none of it.
-                        // String columns are never indexed and are not added to CreateColunmList.
+                        // String columns are never indexed; they are added to CreateColunmList as the others are.
                         if (ColumnType == "STRING".ToUpper())
                         {
+                            if (CreateColunmList != null)
+                            {
+                                CreateColunmList.Add(ColumnName);
+                            }
                             if (bProc == false)
                             {
                                 // Char 10 is a line feed, so each column sits on its own line. For
