@@ -213,6 +213,7 @@ namespace AndroidSystem.Tests
             screen = phone.Do("tap CSS_Dialog_Button2");
             Assert.Contains("PAD-H6", screen);
             Assert.Contains("(2 rows)", screen);
+            Assert.Equal(1L, H6.ServerScalar("SELECT COUNT(*) FROM sys_login_purview WHERE Tag='H6E1' AND Value='PAD-H6'"));
         }
 
         static Android.OS.Bundle Extras(params string[] kv)

@@ -283,11 +283,13 @@ namespace AndroidSystem.Tests
             phone.Do("key Enter");
             Assert.Contains("row 0: 1 | 编码:G2 | 名称:苹果派 | 条码:6902", TestPhone.WaitFor(phone, "(1 rows)"));
             PickRow(phone, 0);
+            // a barcode the server already holds (G1's) is refused and nothing is written
+            TypeInDialog("6901");
+            Assert.Contains("条码已录入", phone.Do("tap 确定"));
+            Assert.Equal("6902", Server("SELECT item_barcode FROM t_h9unit WHERE item_no='G2'"));
+            phone.Do("tap 确定");   // the refusal closes; the entry dialog stays open
             TypeInDialog("6999");
             var screen = phone.Do("tap 确定");
-            // the repeat check's SQL names [item_barcode]; FunctionSet's Re_SqlCharacter_PDA turns "]" into "];", so the
-            // check fails with the server's syntax error and counts as no repeat
-            Assert.Contains("near \";\": syntax error", screen);
             Assert.Contains("录入成功", screen);
             Assert.Contains("条码:6999", screen);
             Assert.Equal("6999", Server("SELECT item_barcode FROM t_h9unit WHERE item_no='G2'"));

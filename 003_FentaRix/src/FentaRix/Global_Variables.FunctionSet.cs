@@ -336,18 +336,11 @@ namespace FentaRix
             }
 
             /// <summary>
-            /// 取代SQL 特殊字元 [Character: Full-width] 20200819 modify 
+            /// Hands a SQL Server statement on as written: its brackets and other characters stay unchanged.
             /// </summary>
             /// <description>更新記錄 2021.07.20 上線</description>
             private static string Re_SqlCharacter_PDA(string _SqlData)
             {
-                try
-                {
-                    _SqlData = _SqlData.Replace("]", "];");
-                    _SqlData = _SqlData.Replace("]]", "];];");
-                }
-                catch { }
-
                 return _SqlData;
             }
 
