@@ -72,8 +72,9 @@ namespace AndroidSystem.Tests
                 if (!screen.Contains("操作完成")) screen = TestPhone.WaitFor(phone, "操作完成");
                 Assert.Contains("toast: \"操作完成\"", screen);
                 Assert.Equal(2L, H6.LocalScalar("LocalData.db", "SELECT COUNT(*) FROM t_h6_goods"));
-                // DateReader_SaveSqlite inserts the columns that TableToCreateTableStr lists, which leaves out text columns.
                 Assert.Equal(3.75, H6.LocalScalar("LocalData.db", "SELECT SUM(price) FROM t_h6_goods"));
+                // text columns arrive with the server rows' values
+                Assert.Equal("Ink", H6.LocalScalar("LocalData.db", "SELECT goods_name FROM t_h6_goods WHERE goods_id='H6-2'"));
             }
             finally { ds.Tables.Remove(list); }
         }
@@ -212,6 +213,7 @@ namespace AndroidSystem.Tests
             screen = phone.Do("tap CSS_Dialog_Button2");
             Assert.Contains("PAD-H6", screen);
             Assert.Contains("(2 rows)", screen);
+            Assert.Equal(1L, H6.ServerScalar("SELECT COUNT(*) FROM sys_login_purview WHERE Tag='H6E1' AND Value='PAD-H6'"));
         }
 
         static Android.OS.Bundle Extras(params string[] kv)
