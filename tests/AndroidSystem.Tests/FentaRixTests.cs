@@ -212,24 +212,6 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
-        public void GPS_ChangePwd_checks_the_password_the_settings_tab_hands_on()
-        {
-            BehindTheCheck.Ensure();
-            var extras = new Android.OS.Bundle();
-            extras.PutString("PassWord", "h3gps");
-            var phone = new Phone();
-            phone.Start(typeof(GPS_ChangePwd_Activity), extras);
-            phone.Do("type changemodulepwd_oldpwd nope");
-            phone.Do("type changemodulepwd_newpwd1 h3gps2");
-            Assert.Contains("旧密码错误", phone.Do("tap changemodulepwd_btnsave"));
-            phone.Do("tap 确定");
-            phone.Do("type changemodulepwd_oldpwd h3gps");
-            Assert.Contains("保存成功！", phone.Do("tap changemodulepwd_btnsave"));
-            var stored = File.ReadAllText(Global_Variables.CommonVariable.CE_FileAddress_Path + "/XH_GPS_PassWord.txt/XH_GPS_PassWord.txt");
-            Assert.Equal("h3gps2", Global_Variables.FunctionSet.GetPassWord(Global_Variables.FunctionSet.GetPassWord(stored, 987), 167));
-        }
-
-        [Fact]
         public void MaxImage_shows_the_picture_it_is_handed_and_closes_on_a_tap()
         {
             BehindTheCheck.Ensure();
@@ -315,6 +297,55 @@ namespace AndroidSystem.Tests
             if (!screen.Contains("通讯连接参数")) screen = phone.Do("tap GPS_Btn_SaveGps");
             screen = TestPhone.WaitFor(phone, "通讯连接参数", 5000);
             Assert.Contains("请检查GPS定位设置的通讯连接参数设置是否正确！", screen);
+        }
+
+        /// <summary>The GPS screen's tabs, switched as a tap on a tab title does (the stand-in's titles pass no tap to their tab).</summary>
+        static Android.Widget.TabHost GpsTabs(int tab = -1)
+        {
+            var tabs = (Android.Widget.TabHost)Host.Current.FindViewById(AndroidSystem.Resource.Id.tabHost1);
+            if (tab >= 0) Android.OS.Looper.MainLooper.Invoke(() => tabs.CurrentTab = tab);
+            return tabs;
+        }
+
+        [Fact]
+        public void GPS_settings_tab_asks_the_administrator_password_and_a_wrong_one_goes_back()
+        {
+            var phone = Open("FentaRix.GPS_Activity");
+            Assert.DoesNotContain("请输入签到管理员密码！", phone.Screen());
+            GpsTabs(1);
+            Assert.Contains("请输入签到管理员密码！", phone.Do("screen"));
+            phone.Do("type CSS_Dialog_EditText_Value nope");
+            Assert.Contains("签到管理员权限验证失败！", phone.Do("tap 确定"));
+            Assert.Equal(0, GpsTabs().CurrentTab);
+        }
+
+        /// <summary>The settings tab's 修改密码 hands its password on to GPS_ChangePwd_Activity; the new one is the
+        /// password the tab asks for on the next start.</summary>
+        [Fact]
+        public void GPS_ChangePwd_checks_the_password_the_settings_tab_hands_on()
+        {
+            string folder = Global_Variables.CommonVariable.CE_FileAddress_Path + "/XH_GPS_PassWord.txt";
+            try
+            {
+                var phone = Open("FentaRix.GPS_Activity");
+                GpsTabs(1);
+                Assert.Contains("GPS_ChangePwd_Activity", phone.Do("tap 修改密码"));
+                phone.Do("type changemodulepwd_oldpwd nope");
+                phone.Do("type changemodulepwd_newpwd1 h3gps2");
+                Assert.Contains("旧密码错误", phone.Do("tap changemodulepwd_btnsave"));
+                phone.Do("tap 确定");
+                phone.Do("type changemodulepwd_oldpwd " + Host.Current.Intent.GetStringExtra("PassWord"));
+                Assert.Contains("保存成功！", phone.Do("tap changemodulepwd_btnsave"));
+                phone = Open("FentaRix.GPS_Activity");
+                GpsTabs(1);
+                phone.Do("type CSS_Dialog_EditText_Value h3gps2");
+                Assert.DoesNotContain("签到管理员权限验证失败！", phone.Do("tap 确定"));
+                Assert.Equal(1, GpsTabs().CurrentTab);
+            }
+            finally
+            {
+                if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            }
         }
 
         /// <summary>The receipt formats of one printer and bill type (XML_PrintBillDetail in the Print store); the

@@ -72,7 +72,7 @@ namespace FentaRix
             RequestedOrientation = ScreenOrientation.Portrait;
             try
             {
-                PassWord = Global_Variables.FunctionSet.ReadFileTxt(this, "SQL_PassWord.DLL", Global_Variables.CommonVariable.CE_FileAddress_Path + "SQL_PassWord.DLL", "");
+                PassWord = Global_Variables.FunctionSet.ReadFileTxt(this, "XH_GPS_PassWord", Global_Variables.CommonVariable.CE_FileAddress_Path + "/XH_GPS_PassWord.txt", "");
                 if (PassWord != "")
                 {
                     PassWord = Global_Variables.FunctionSet.GetPassWord(PassWord, 987);

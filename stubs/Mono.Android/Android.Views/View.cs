@@ -20,7 +20,13 @@ namespace Android.Views
 
         public Context Context { get; }
         public virtual int Id { get; set; } = -1;
-        public virtual ViewStates Visibility { get; set; } = ViewStates.Visible;
+        ViewStates visibility = ViewStates.Visible;
+        /// <summary>Making a view gone, or showing a gone one, asks for a layout pass, as on Android.</summary>
+        public virtual ViewStates Visibility
+        {
+            get => visibility;
+            set { var old = visibility; visibility = value; if (old != value && (old == ViewStates.Gone || value == ViewStates.Gone)) RequestLayout(); }
+        }
         public virtual bool Enabled { get; set; } = true;
         public virtual bool Focusable { get; set; } = true;
         bool? focusableInTouchMode;
@@ -161,7 +167,23 @@ namespace Android.Views
         public LayerType LayerType { get; private set; }
         public void SetLayerType(LayerType layerType, Android.Graphics.Paint paint) => LayerType = layerType;
         public void PostInvalidate() { }
-        public void RequestLayout() { }
+        public bool IsLayoutRequested { get; private set; }
+        /// <summary>Marks the view and those above it for a layout pass, as Android's; the root posts the pass to the UI
+        /// thread, so it runs after the change, once for all the marks made before it.</summary>
+        public void RequestLayout()
+        {
+            IsLayoutRequested = true;
+            if (Parent is View parent) { if (!parent.IsLayoutRequested) parent.RequestLayout(); }
+            else Post(LayOut);
+        }
+        /// <summary>The layout pass over a marked view that is not gone: its marked children first, then its listeners.</summary>
+        void LayOut()
+        {
+            if (!IsLayoutRequested || Visibility == ViewStates.Gone) return;
+            IsLayoutRequested = false;
+            if (this is ViewGroup g) foreach (var c in g.Children) c.LayOut();
+            OnLayoutChange();
+        }
         public void BringToFront() { }
 
         /// <summary>Backgrounds are not drawn here; the view keeps what it was given.</summary>
@@ -212,7 +234,7 @@ namespace Android.Views
         public int ScrollBarSize { get; set; }
         public bool IsScrollContainer { get; set; }
         public ScrollbarStyles ScrollBarStyle { get; set; }
-        /// <summary>Nothing is laid out on the stand-in screen, so views do not change place.</summary>
+        /// <summary>Raised by the layout pass (RequestLayout); nothing is measured here, so views do not change place.</summary>
         public event EventHandler<LayoutChangeEventArgs> LayoutChange;
         internal void OnLayoutChange() => LayoutChange?.Invoke(this, new LayoutChangeEventArgs(Left, Top, Right, Bottom, Left, Top, Right, Bottom));
         public void BuildDrawingCache() { }
@@ -296,6 +318,7 @@ namespace Android.Views
         public int ChildCount { get { EnsureChildren(); return children.Count; } }
         public View GetChildAt(int index) { EnsureChildren(); return index >= 0 && index < children.Count ? children[index] : null; }
         protected int ChildCountRaw => children.Count;
+        internal View[] Children => children.ToArray();
         protected View GetChildAtRaw(int index) => children[index];
         public virtual void AddView(View child) => AddView(child, -1);
         public virtual void AddView(View child, int index)

@@ -104,7 +104,13 @@ namespace Android.Widget
     {
         public TabWidget(Context context) : base(context) { }
         public TabWidget(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
-        public int SelectedTab { get; internal set; }
+        int selectedTab;
+        /// <summary>The current tab: its indicator is selected, the one before it no longer.</summary>
+        public int SelectedTab
+        {
+            get => selectedTab;
+            internal set { if (GetChildAt(selectedTab) is View old) old.Selected = false; selectedTab = value; if (GetChildAt(value) is View now) now.Selected = true; }
+        }
     }
 
     public partial class TableLayout : LinearLayout
