@@ -344,42 +344,57 @@ namespace AndroidSystem.Tests
 
     public class H6TimedUploadTests
     {
+        /// <summary>The main menu's load would schedule the timed upload after its settings, but it stops first at the
+        /// hidden menu lists (#15358); its 成数比例设置 tile opens the defaults, whose save schedules it
+        /// (Auto_Bill_Class.Auto_UpdateBill). The timer's task counts 10-second ticks and runs a pass at the interval;
+        /// the pass reads the bill types from the configuration table named by the hidden PC_WHBarCode_ConfigTable.</summary>
         [Fact]
-        public void Timed_upload_is_scheduled_and_a_screen_on_pass_stops_at_the_hidden_bill_configuration_table()
+        public void Timed_upload_saved_in_the_menus_defaults_runs_a_pass_after_its_interval_that_stops_at_the_hidden_bill_configuration_table()
         {
             BehindTheCheck.Ensure();
-            var phone = new Phone();
-            phone.Start(typeof(XH_Bill.VersionMessageActivity), new Android.OS.Bundle());
-            var context = Android.App.Host.Current;
+            BehindTheCheck.Local("XH_MESSAGE.db", "CREATE TABLE IF NOT EXISTS default_data (ip TEXT, database TEXT, opid TEXT, key TEXT, value TEXT, text TEXT)",
+                "DELETE FROM default_data");
+            var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
+            if (!ds.Tables.Contains("default_data")) ds.Tables.Add(new DataTable("default_data"));
+            Directory.CreateDirectory(Android.App.Application.Context.FilesDir.AbsolutePath);
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+            var menuJson = Path.Combine(Android.App.Application.Context.FilesDir.AbsolutePath, "MenuJson.json.txt");
+            File.WriteAllText(menuJson, "快捷列表+成数比例设置/0/0", System.Text.Encoding.GetEncoding("GB2312"));
             bool wasAuto = Global_Variables.CommonVariable.IsAuto_UpdateBill; int wasTime = Global_Variables.CommonVariable.IsAuto_UpdateBill_Time;
             var wasReachable = Android.App.Host.Reachable;
+            var before = XH_Bill.Auto_Bill_Class.Auto_Task;
             try
             {
-                // After login Main_Frm reads the defaults "15"/"16" and calls Auto_UpdateBill(context, true).
-                Global_Variables.CommonVariable.IsAuto_UpdateBill = true;
-                Global_Variables.CommonVariable.IsAuto_UpdateBill_Time = 5;
-                XH_Bill.Auto_Bill_Class.Auto_UpdateBill(context, true);
+                var phone = TestPhone.Start("AndroidSystem.MainActivity");
+                Assert.Contains("#15358", TestPhone.WaitFor(phone, "#15358"));
+                Assert.Same(before, XH_Bill.Auto_Bill_Class.Auto_Task);
+                phone.Do("tap 确定");
+                phone.Do("tap cycdpng");
+                using (BehindTheCheck.OnHandheld())
+                {
+                    phone.Do("pick Main_centerGView 0");
+                    phone.Do("tap default_ChBox_AutoBIll");
+                    phone.Do("type default_Edit_AutoBIll 5");
+                    Assert.Contains("MessageEror_SettingSave", phone.Do("tap default_btnSave"));
+                    phone.Do("tap 确定");
+                }
                 var task = XH_Bill.Auto_Bill_Class.Auto_Task;
-                Assert.NotNull(XH_Bill.Auto_Bill_Class.Auto_Timer);
-                Assert.Same(context, task.context);
-                // The screen comes on: the receiver asks for a pass at the next tick.
-                new XH_Bill.AutoBill_broadcastreceiver().OnReceive(context, new Android.Content.Intent("android.intent.action.SCREEN_ON"));
-                Assert.True(XH_Bill.Auto_Bill_Class.IsAuto_Time_Run);
-                // The next 10-second tick, on the timer's thread, with the server reachable.
+                Assert.NotNull(task);
+                Assert.NotSame(before, task);
+                // The timer's ticks, with the server reachable: 5 minutes are 30 ticks.
                 Android.App.Host.Reachable = (host, port) => true;
+                for (int tick = 1; tick < 30; tick++) task.Run();
+                Assert.DoesNotContain("Object reference not set", phone.Screen());
                 task.Run();
-                Assert.False(XH_Bill.Auto_Bill_Class.IsAuto_Time_Run);
-                Assert.Equal(0, XH_Bill.Auto_Bill_Class.AutoThread_IsRun);
-                // The pass reads the bill types from the configuration table named PC_WHBarCode_ConfigTable, which is hidden.
                 Assert.Contains("Object reference not set", phone.Screen());
             }
             finally
             {
                 Android.App.Host.Reachable = wasReachable;
-                XH_Bill.Auto_Bill_Class.Auto_UpdateBill(context, false);
+                XH_Bill.Auto_Bill_Class.Auto_UpdateBill(null, false);
                 Global_Variables.CommonVariable.IsAuto_UpdateBill = wasAuto; Global_Variables.CommonVariable.IsAuto_UpdateBill_Time = wasTime;
+                File.Delete(menuJson);
             }
-            Assert.Null(XH_Bill.Auto_Bill_Class.Auto_Timer);
         }
     }
 

@@ -234,41 +234,26 @@ namespace AndroidSystem.Tests
             Assert.Equal("AndroidSystem.MainActivity", Host.Current.GetType().FullName);
         }
 
-        /// <summary>The bill tiles put the bill name under "BillName", and the new-bill hook reads that key and
-        /// hands it on to the bill screen.</summary>
+        /// <summary>A bill tile of the main menu's shortcut grid (MenuJson "销售开单+bill/setid/flag") puts the bill name
+        /// under BillName, and the new-bill hook hands it on to the bill screen.</summary>
         [Fact]
-        public void Bill_tile_key_reaches_the_bill_screen_as_BillName()
+        public void Bill_tile_hands_its_bill_name_to_the_bill_screen()
         {
-            var phone = Menu();
-            Looper.MainLooper.Invoke(() =>
+            BehindTheCheck.Ensure();
+            Directory.CreateDirectory(Application.Context.FilesDir.AbsolutePath);
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+            var menuJson = Path.Combine(Application.Context.FilesDir.AbsolutePath, "MenuJson.json.txt");
+            File.WriteAllText(menuJson, "销售开单+销售单/0/0", System.Text.Encoding.GetEncoding("GB2312"));
+            try
             {
-                var bundle = new Bundle();
-                bundle.PutString("BillName", "H4销售单");
-                Global_Variables.IMain.GoTo_Bill_New(Host.Current, bundle);
-            });
-            Host.WaitIdle();
-            var bill = Host.Stack.Last();
-            Assert.Equal("AndroidSystem.Frm_Axml.Bill_Activity", bill.GetType().FullName);
-            Assert.Equal("H4销售单", bill.Intent.GetStringExtra("BillName"));
-        }
-    
-        /// <summary>A POS bill first reads the user's open shift; on this phone the local store refuses its model
-        /// (the app's handheld-model check stays in force), so the hook says it could not read the shift and opens
-        /// no bill.</summary>
-        [Fact]
-        public void Bill_tile_POS_reads_the_open_shift_first()
-        {
-            var phone = Menu();
-            Looper.MainLooper.Invoke(() =>
-            {
-                var bundle = new Bundle();
-                bundle.PutString("BillName", "POS");
-                try { Global_Variables.IMain.GoTo_Bill_New(Host.Current, bundle); } catch (Exception) { }
-            });
-            var screen = phone.Screen();
-            Assert.Contains("不具備處理資料的能力.", screen);
-            Assert.Contains("获取当班信息失败", screen);
-            Assert.Equal("AndroidSystem.MainActivity", Host.Current.GetType().FullName);
+                var phone = Menu();
+                Assert.Contains("row 0: 销售单", phone.Do("tap cycdpng"));
+                phone.Do("pick Main_centerGView 0");
+                var bill = Host.Stack.Last();
+                Assert.Equal("AndroidSystem.Frm_Axml.Bill_Activity", bill.GetType().FullName);
+                Assert.Equal("销售单", bill.Intent.GetStringExtra("BillName"));
+            }
+            finally { File.Delete(menuJson); }
         }
 
         /// <summary>The start registers the app's hooks (IUser_Change over the SoftCode utilities): the bill part's

@@ -311,26 +311,32 @@ namespace AndroidSystem.Tests
             Assert.Contains("(2 rows)", phone.Do("tap 选择"));
         }
 
-        /// <summary>002's badge binding as the main menu's tiles use it (AnimalGridAdapter, Main_Frm.4): a tile whose bill
-        /// table has rows still to upload (StateID=1) carries a badge with their count.</summary>
+        /// <summary>The main menu's shortcut grid (Main_Frm.Show_Shortcut_Menu): a 公共经费 tile names its table through the
+        /// login's 功能菜单示例表 and 项目初始化表, and the grid's adapter puts a badge (002 BadgeView) with the count of that
+        /// table's rows still to upload (StateID=1) beside the tile's image.</summary>
         [Fact]
-        public void Badge_shows_the_count_of_a_tiles_waiting_rows()
+        public void Main_menu_tile_shows_the_count_of_its_tables_waiting_rows()
         {
             BehindTheCheck.Ensure();
-            BehindTheCheck.Local("DB_INFO.db", "CREATE TABLE IF NOT EXISTS h9badge (id int, StateID int)", "DELETE FROM h9badge",
-                "INSERT INTO h9badge VALUES (1,1)", "INSERT INTO h9badge VALUES (2,1)", "INSERT INTO h9badge VALUES (3,2)");
-            BehindTheCheck.XmlTable("Menu_Bill", "BillName,SetID,Show,IsLower", new[] { "h9销售", "R9", "true", "false" });
-            var phone = new Phone();
-            phone.Start(typeof(AndroidSystem.ReportMessage.ReportFrmMenuActivity), new Bundle());
-            Looper.MainLooper.Invoke(() =>
+            BehindTheCheck.Local("DB_INFO.db", "CREATE TABLE IF NOT EXISTS menu_badge (id int, StateID int)", "DELETE FROM menu_badge",
+                "INSERT INTO menu_badge VALUES (1,1)", "INSERT INTO menu_badge VALUES (2,1)", "INSERT INTO menu_badge VALUES (3,2)");
+            using var settings = new BehindTheCheck.SettingsTables();
+            settings.Table("功能菜单示例表", "单据类型,显示", new object[] { "盘点单", "盘点项目" });
+            settings.Table("项目初始化表", "项目,表", new object[] { "盘点项目", "menu_badge" });
+            System.IO.Directory.CreateDirectory(Application.Context.FilesDir.AbsolutePath);
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+            var menuJson = System.IO.Path.Combine(Application.Context.FilesDir.AbsolutePath, "MenuJson.json.txt");
+            System.IO.File.WriteAllText(menuJson, "公共经费+盘点单/0/0", System.Text.Encoding.GetEncoding("GB2312"));
+            try
             {
-                var tiles = new System.Collections.Generic.List<Animal> { new Animal { LabText = "h9盘点", CE_TableName = "h9badge" }, new Animal { LabText = "h9空", CE_TableName = "" } };
-                var grid = new GridView(Host.Current) { Adapter = new AnimalGridAdapter(Host.Current, tiles, Android.Graphics.Color.White) };
-                ((ViewGroup)Host.Current.FindViewById<GridView>(Resource.Id.Main_Menu_GridView).Parent).AddView(grid);
-            });
-            var screen = phone.Screen();
-            Assert.Contains("row 0: 2 | h9盘点", screen);   // the badge beside the tile's image
-            Assert.Contains("row 1: h9空\n", screen.Replace("\r", ""));
+                var phone = TestPhone.Start("AndroidSystem.MainActivity");
+                TestPhone.WaitFor(phone, "#15358");   // the menu's own lists are hidden values
+                phone.Do("tap 确定");
+                var screen = phone.Do("tap cycdpng");
+                Assert.Contains("row 0: 2 | 盘点单", screen);   // the badge beside the tile's image
+                Assert.Contains("row 1: 常用功能", screen);
+            }
+            finally { System.IO.File.Delete(menuJson); }
         }
 
         [Fact]
