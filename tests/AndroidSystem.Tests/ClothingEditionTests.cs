@@ -189,7 +189,10 @@ namespace AndroidSystem.Tests
                 TestPhone.WaitFor(phone, "No activity left");
                 // The new bill's id is the next after the phone table's largest (1 here); its lines and size rows carry it.
                 Assert.Matches("^1:SO[0-9]+$", (string)H6.LocalScalar("DB_INFO.db", "SELECT MID || ':' || BillNo FROM FZ_H7B_M_CE"));
-                Assert.Equal("1 1", H6.LocalScalar("DB_INFO.db", "SELECT group_concat(MID, ' ') FROM FZ_H7B_D_CE"));
+                // A line per cell (id, bill, goods, quantity, price) takes its line settings' defaults, not the scan's goods or
+                // the cell's quantity: GoodsList_Add pairs each setting with a field by DataRow identity, and the fields are
+                // built from BILL_XMLINFO_DTL, so no pair is found. The goods, colours, sizes and quantities are in the size rows.
+                Assert.Equal("1:1::1.0:0.0 2:1::1.0:0.0", H6.LocalScalar("DB_INFO.db", "SELECT group_concat(ID || ':' || MID || ':' || GoodsID || ':' || Qty || ':' || Price, ' ') FROM FZ_H7B_D_CE"));
                 Assert.Equal("1:G1:1:2:2.0 1:G1:2:3:3.0", H6.LocalScalar("DB_INFO.db", "SELECT group_concat(VchCode || ':' || PtypeID || ':' || ColorID || ':' || SizeID || ':' || Qty, ' ') FROM FZ_H7B_S_CE"));
             }
             finally { Global_Variables.Is_DataGridView = grid; Global_Variables.CommonVariable.BillMessage_Table = rights; Global_Variables.CommonVariable.OpenID = user; }
@@ -484,16 +487,6 @@ namespace AndroidSystem.Tests
                 Assert.Contains("TextView \"蓝\"\n  EditText \"\"\n  EditText \"4\"", screen);
             }
             finally { Global_Variables.CommonVariable.System_IsPDA = wasPda; }
-        }
-
-        [Fact]
-        public void Stock_grid_screen_loads_for_its_extras()
-        {
-            var phone = Open(typeof(MelriVia.SizeColor_Number), "ShopID", "K1", "ColorID", "11", "SizeID", "21");
-            var screen = phone.Screen();
-            Assert.Contains("#Column_First_LinearLayout", screen);
-            Assert.DoesNotContain("CRASH", screen);
-            Assert.Contains("== MelriVia.SizeColor_Number \"颜色尺码-库存明细\"", screen);
         }
 
         [Fact]

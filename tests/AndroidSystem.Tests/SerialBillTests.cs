@@ -159,8 +159,20 @@ namespace AndroidSystem.Tests
             Assert.Contains("\"商品明细-单号:SN-005\"", screen);
             Assert.Contains("#BillGoods_ListView ListView (1 rows)", screen);
             Assert.Contains("G7", screen);
-            // Show_SN reads the bill's serial settings from a table named by a hidden string (#0): no serial list opens.
-            screen = phone.Do("pick BillGoods_ListView 0");
+            // The tap hands the line's index to Show_SN, whose first step reads the bill's serial settings from the table
+            // named by hidden #0. The settings have no such table: the read fails in ShowSnForRow and the app's empty catch
+            // leaves no serial type, so no serial list opens.
+            var stops = new System.Collections.Generic.List<Exception>();
+            EventHandler<System.Runtime.ExceptionServices.FirstChanceExceptionEventArgs> seen = (s, e) =>
+            {
+                if (e.Exception.TargetSite?.DeclaringType == typeof(XH_Bill_SN.BillSelect_Goods_SN_Activity)) lock (stops) stops.Add(e.Exception);
+            };
+            AppDomain.CurrentDomain.FirstChanceException += seen;
+            try { screen = phone.Do("pick BillGoods_ListView 0"); }
+            finally { AppDomain.CurrentDomain.FirstChanceException -= seen; }
+            var stop = Assert.Single(stops);
+            Assert.IsType<NullReferenceException>(stop);
+            Assert.Equal("ShowSnForRow", stop.TargetSite.Name);
             Assert.DoesNotContain("== dialog", screen);
         }
 
