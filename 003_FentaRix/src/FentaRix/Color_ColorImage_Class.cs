@@ -2,7 +2,7 @@ namespace FentaRix
 {
     /// <summary>
     /// 颜色: the colours the choice dialogs give their rows (Bill_Activity.40.cs passes them to
-    /// User_Dialog.ShowDialog_Show), as colour strings; each name spells its colour (helper p004d).
+    /// User_Dialog.ShowDialog_Show), as colour strings; each name spells its colour.
     /// </summary>
     public static class Color_ColorImage_Class
     {

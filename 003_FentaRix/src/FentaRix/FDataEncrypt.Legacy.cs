@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
@@ -9,7 +10,9 @@ namespace FentaRix
 {
     /// <summary>
     /// The legacy (not IsNewSqlite_PWType) scheme's other halves: DES encryption, the counterpart
-    /// of DesDecrypt, and the reverse of ApplySubstitution.
+    /// of DesDecrypt, and the reverse of ApplySubstitution. Also Decrypt with the column given by
+    /// position: EncryptColumn names the columns; when it is empty, the column at ColumnIndex is the
+    /// one decrypted.
     /// </summary>
     public sealed partial class FDataEncrypt
     {
@@ -81,6 +84,15 @@ namespace FentaRix
                 }
             }
             return text.ToString();
+        }
+
+        public static void Decrypt(DataTable Data, string EncryptColumn, int ColumnIndex, bool IsNewPwType)
+        {
+            if (string.IsNullOrEmpty(EncryptColumn) && ColumnIndex >= 0 && ColumnIndex < Data.Columns.Count)
+            {
+                EncryptColumn = Data.Columns[ColumnIndex].ColumnName;
+            }
+            Decrypt(Data, IsNewPwType, EncryptColumn);
         }
     }
 }

@@ -1,8 +1,8 @@
 namespace FentaRix
 {
     /// <summary>
-    /// 共用字串：控件类型名与提示文字。No file gives the prompt texts: they come from the hidden
-    /// string table (a marker naming them).
+    /// 共用字串：控件类型名与提示文字。The prompt texts come from the hidden string table (a marker
+    /// naming them).
     /// </summary>
     public partial class Global_Variables
     {
@@ -13,6 +13,8 @@ namespace FentaRix
             /// </summary>
             public const string LabEdit = "LabEdit";
 
+            /// <summary>The typed quantity is not a number (the FZ number keypad).</summary>
+            public static readonly string FloatTypeError = HiddenStrings.HiddenStringTable.Get("FloatTypeError");
         }
     }
 }

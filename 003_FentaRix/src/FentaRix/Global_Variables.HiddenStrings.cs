@@ -2,15 +2,6 @@ namespace FentaRix
 {
     public partial class Global_Variables
     {
-        public partial class FunctionSet
-        {
-            /// <summary>Hidden string at this offset (HiddenStrings stand-in).</summary>
-            public static string szs29pLHAL(int offset)
-            {
-                return HiddenStrings.HiddenStringTable.Get(offset);
-            }
-        }
-
         /// <summary>Hidden strings read by offset, one property per offset used (HiddenStrings stand-in).</summary>
         public static class Strings
         {

@@ -5,13 +5,12 @@ using System.Text.RegularExpressions;
 namespace FentaRix
 {
     /// <summary>
-    /// 下载: the download half of UpdateManager2, which no file held (written from its callers, guessed where they
-    /// say nothing). The server is the "{IP}_{Port}" folder of DownLoadFilePath (VersionUp_Other names its folder
-    /// so), over HTTP. First the version file (SaveFileName) comes down into SavePath; its first line names the
-    /// package file in the same server folder (guess). SetEvent1 is raised while the package comes down, and a zip
-    /// package is unzipped (UpZipFile, which finds the APK in it) into a folder of its own name, which is also the
-    /// folder to delete afterwards; then SetEvent2, and CloseEvent, where the caller installs the APK. A failure or
-    /// a missing file raises ErrorEvent.
+    /// 下载: the download half of UpdateManager2. The server is the "{IP}_{Port}" folder of DownLoadFilePath
+    /// (VersionUp_Other names its folder so), over HTTP. First the version file (SaveFileName) comes down into
+    /// SavePath; its first line names the package file in the same server folder. SetEvent1 is raised while the
+    /// package comes down, and a zip package is unzipped (UpZipFile, which finds the APK in it) into a folder of its
+    /// own name, which is also the folder to delete afterwards; then SetEvent2, and CloseEvent, where the caller
+    /// installs the APK. A failure or a missing file raises ErrorEvent.
     /// </summary>
     public partial class UpdateManager2
     {

@@ -4,8 +4,8 @@ using Android.Widget;
 namespace FentaRix.Controls
 {
     /// <summary>
-    /// 下拉框 (helper h5): a text field with a list of items to pick, written from its one use (the refresh button of the
-    /// list dialog in Bill_Assemble_Activity.14): its items, whether the list shows check boxes, the adapter of the list
+    /// 下拉框: a text field with a list of items to pick, as the refresh button of the list dialog in
+    /// Bill_Assemble_Activity.14 uses it: its items, whether the list shows check boxes, the adapter of the list
     /// and the picked item.
     /// </summary>
     public class ComboBox : EditText

@@ -1,9 +1,10 @@
 namespace FentaRix
 {
     /// <summary>
-    /// Global_Variables members that the other parts use. Names that stand in CommonVariable
-    /// forward to it; Intent keys, file and column names that no file gives come from the hidden
-    /// string table (a marker naming them).
+    /// Global_Variables' further values: the SD-card path and text size under the names the screens use; the
+    /// report file name, help text, error texts, control-type names and bill column names, which come from the
+    /// hidden string table (a marker naming them); how a bill screen was opened; and this device's record on the
+    /// SQL server.
     /// </summary>
     public partial class Global_Variables
     {
@@ -55,5 +56,18 @@ namespace FentaRix
             public static string ColumnName_SettlePrice = HiddenStrings.HiddenStringTable.Get("Bill_Dictionary.ColumnName_SettlePrice");
             public static string ColumnName_SourcePrice = HiddenStrings.HiddenStringTable.Get("Bill_Dictionary.ColumnName_SourcePrice");
         }
+
+        /// <summary>How a bill screen was opened: to enter bills, or to preview one (BillPreview).</summary>
+        public enum ApplicationType
+        {
+            Bill,
+            BillPreview
+        }
+
+        /// <summary>
+        /// 设备信息 (Bill_Assemble_Activity.cs): Devices_SqlID is this device's id on the SQL server, the owner (f_EmpID) of
+        /// the changed-bill backups a desktop-mode device restores. Nothing registers the device yet, so it is empty.
+        /// </summary>
+        public static Struct_Class.Devices_Message Struct_Devices_Message = new Struct_Class.Devices_Message();
     }
 }

@@ -30,22 +30,4 @@ namespace FentaRix
             }
         }
     }
-
-    public partial class Struct_Class
-    {
-        public partial class CtrlMessage
-        {
-            /// <summary>The fields bound to this control's pick-list (none unless added).</summary>
-            public ComBoxBind[] SetMessage = new ComBoxBind[0];
-        }
-    }
-
-    public partial class ComboxItemAdapter
-    {
-        /// <summary>The entry at the position, as the SN check screen's pick-list reads it (006 Bill_SN_Check_Activity.32.cs).</summary>
-        public new ComBoxItemData GetItem(int position)
-        {
-            return this[position];
-        }
-    }
 }

@@ -1,14 +1,17 @@
 using System.Collections.Generic;
 using System.Data;
+using Android.Content;
 using Android.Graphics;
 using Android.Widget;
+using Mono.Data.Sqlite;
 
 namespace FentaRix;
 
 /// <summary>
-/// CommonVariable members that the other parts (004-008) use. Names that stand in 003 under
-/// another name forward to it; column, table, caption and format names that no file gives come,
-/// like the other CommonVariable names, from the hidden string table (a marker naming them).
+/// CommonVariable's further values: login, screen, print and database values under the names the screens use;
+/// flags and fixed names of the screens; the column, table, caption and format names that come, like the other
+/// CommonVariable names, from the hidden string table (a marker naming them); and the message box with a title
+/// line (Alert_item), the close of a goods look-up and the not-found sound.
 /// </summary>
 public partial class Global_Variables
 {
@@ -277,5 +280,73 @@ public partial class Global_Variables
 		{
 			public static int ExpandOne;
 		}
+
+		/// <summary>
+		/// Columns of a stored bill line that the FZ bill screen reads when a line is tapped
+		/// (005 _______.axml.cs): its XML bill ID, its data (show-format) string, and the input
+		/// flag of the goods-name control's settings row. Like the other CommonVariable column
+		/// names, they come from the hidden string table.
+		/// </summary>
+		public static string Goods_ConditionWZName = HiddenStrings.HiddenStringTable.Get("Goods_ConditionWZName");
+		public static string Goods_DataStrName = HiddenStrings.HiddenStringTable.Get("Goods_DataStrName");
+		public static string Com_InputName = HiddenStrings.HiddenStringTable.Get("Com_InputName");
+
+		/// <summary>The one local (PDA) database the bill tables are kept in (DataBaseConnection.SqliteConn).</summary>
+		public static SqliteConnection UnifiedDataBase_Sqlite => DataBaseConnection.SqliteConn;
+
+		/// <summary>Set while a background SQLite job runs; a concurrent-reader error then only clears it.</summary>
+		public static bool SqliteExe_IsTask = false;
+
+		/// <summary>Set by the first concurrent-reader error; later ones show the "loading" dialog.</summary>
+		public static bool Activity_Request_Show = false;
+
+		/// <summary>打印方式 of socket printing (PrinterType).</summary>
+		public static int Print_display = (int)PrinterType.CsCs;
+
+		// 開啟圖片畫面 text files under CE_FileAddress_Path: address, phone, rotation flag.
+		public static string CE_FileAddress_Name1 = "Image_Address";
+		public static string CE_FileAddress_Name3 = "Image_Phone";
+		public static string CE_FileAddress_Name4 = "isRotation";
+
+		/// <summary>取代SQL 特殊字元: the full-width apostrophe and the character it becomes.</summary>
+		public static class SET_DATA
+		{
+			public const string Verification_CharacterD = "\uFF07";
+			public const string Verification_Character = "'";
+		}
+
+		/// <summary>
+		/// The caption column of a table for the current language. The library keeps one
+		/// language, so the caption is its own column name.
+		/// </summary>
+		public static string GetLanguageCaption(string caption)
+		{
+			return caption;
+		}
+
+		/// <summary>
+		/// 商品选择完成 outside the quick scan (Bill_Assemble_Activity_AccessoryMethod.Goods_SelectMessage, on the UI thread):
+		/// the goods found already stand in the detail fields, for the user to confirm; the wait dialog of
+		/// the look-up is closed, as Bill_Activity.19 does on the same branch.
+		/// </summary>
+		public static void Select_XHDialog(Context context, string BillName, List<Struct_Class.CtrlMessage> M_CtrlList)
+		{
+			FunctionSet.CloseProcessDialog();
+		}
+
+		/// <summary>
+		/// 带提示的消息框 (004 Bill_Check_Activity.12.cs, after a failed save: WithItMessageBox(context, message,
+		/// "操作失败:" + message, Alert_item.MSG_false)): the app's error dialog with the title line and the message.
+		/// </summary>
+		public static void WithItMessageBox(Context context, string Message, string Title, Alert_item Item)
+		{
+			FunctionSet.MessgeError(context, null, Message, Title, "", true);
+		}
+	}
+
+	/// <summary>消息框 kinds of CommonVariable.WithItMessageBox: MSG_false reports a failed step.</summary>
+	public enum Alert_item
+	{
+		MSG_false = 0
 	}
 }

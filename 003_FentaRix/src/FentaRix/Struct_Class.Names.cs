@@ -1,9 +1,9 @@
 namespace FentaRix
 {
     /// <summary>
-    /// Struct_Class names (Intent keys, table and column names, setting keys) that the colour/size
-    /// bill screens use. No file gives their text: they come from the hidden string table (a
-    /// marker naming them).
+    /// Struct_Class's names (Intent keys, table and column names, setting keys) that the colour/size bill screens
+    /// use, from the hidden string table (a marker naming them); the groups the colour/size check screen imports with
+    /// "using static" (it reads no member of them yet); and the device's record on the SQL server.
     /// </summary>
     public partial class Struct_Class
     {
@@ -20,5 +20,17 @@ namespace FentaRix
         public static string csAccurateCheck = HiddenStrings.HiddenStringTable.Get("csAccurateCheck");
         public static string bfield_isclose = HiddenStrings.HiddenStringTable.Get("bfield_isclose");
         public static string Col_Sysfield = HiddenStrings.HiddenStringTable.Get("Col_Sysfield");
+
+        public static partial class DataSet_Android { }
+
+        public static partial class ErpDataSet_Android { }
+
+        public static partial class KeyboardSet_Android { }
+
+        /// <summary>设备信息: the device's id on the SQL server (Global_Variables.Struct_Devices_Message).</summary>
+        public class Devices_Message
+        {
+            public string Devices_SqlID = "";
+        }
     }
 }

@@ -7,25 +7,44 @@ using Android.Widget;
 namespace FentaRix
 {
     /// <summary>
-    /// A row click of the bill's line list as the FZ bill screen reads it (005 _______.axml.cs):
-    /// IsC the row was ticked, Message and Message_long the row's position in the list's table.
-    /// </summary>
-    public class Data_LablClickEvent
-    {
-        public bool IsC;
-        public string Message;
-        public long Message_long;
-    }
-
-    public delegate void ItemDoClickHandler(Data_LablClickEvent sender, EventArgs e);
-
-    /// <summary>
-    /// The line list built from the bill's controls and a table (005 _______.axml.cs): the table's
-    /// rows are the list's lines, a tap on a line raises OnItemDoClick; and the lines as an array
-    /// (005 Bill_FZ_Check_Activity.22.cs).
+    /// The grid as a list of a table's rows: the bill's line list built from its controls and a table, where a tap
+    /// on a line raises OnItemDoClick, and the lines as an array; the columns a row is laid out in; the keys of the
+    /// ticked rows; and the names that redraw the grid after its rows changed.
     /// </summary>
     public partial class GridViewAdapter
     {
+        /// <summary>
+        /// 刷新（即 NotifyDataSetChanged）
+        /// </summary>
+        public void Update()
+        {
+            NotifyDataSetChanged();
+        }
+
+        public void Adapter_NotifyDataSetChanged()
+        {
+            NotifyDataSetChanged();
+        }
+
+        /// <summary>
+        /// 勾选行的键（行号）列表，按勾选先后排列
+        /// </summary>
+        public CheckKeyList L_Check = new CheckKeyList();
+
+        /// <summary>
+        /// 以键（而非位置）移除的字串列表
+        /// </summary>
+        public class CheckKeyList : List<string>
+        {
+            public void RemoveAt(string Key)
+            {
+                Remove(Key);
+            }
+        }
+
+        /// <summary>列数: how many columns a row is laid out in (Bill_Activity.24.cs sets it from the stored LineCount).</summary>
+        public int ColumnCount { get; set; }
+
         private DataTable sourceTable;
 
         /// <summary>The bill's line controls the list shows.</summary>
@@ -91,5 +110,25 @@ namespace FentaRix
                 };
             }
         }
+
+        /// <summary>Redraws the grid after the line at position changed (the row's new
+        /// quantities are read from its DataRow when the row is drawn again).</summary>
+        public void UpdataGridViewAdapter(int position, int Column_Index, int Row_Count)
+        {
+            NotifyDataSetChanged();
+        }
     }
+
+    /// <summary>
+    /// A row click of the bill's line list as the FZ bill screen reads it (005 _______.axml.cs):
+    /// IsC the row was ticked, Message and Message_long the row's position in the list's table.
+    /// </summary>
+    public class Data_LablClickEvent
+    {
+        public bool IsC;
+        public string Message;
+        public long Message_long;
+    }
+
+    public delegate void ItemDoClickHandler(Data_LablClickEvent sender, EventArgs e);
 }

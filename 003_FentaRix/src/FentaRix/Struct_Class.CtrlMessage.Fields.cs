@@ -6,7 +6,8 @@ using System.Data;
 namespace FentaRix
 {
     /// <summary>
-    /// Members of CtrlMessage that the bill screens of the other parts (004-008) use.
+    /// CtrlMessage's constructors, the fields the bill screens read and set (location, unit, column and display
+    /// names, the fields bound to its pick-list), its values under their other names, focus and key handlers.
     /// </summary>
     public partial class Struct_Class
     {
@@ -164,6 +165,9 @@ namespace FentaRix
             {
                 e.Handled = false;
             }
+
+            /// <summary>The fields bound to this control's pick-list (none unless added).</summary>
+            public ComBoxBind[] SetMessage = new ComBoxBind[0];
         }
     }
 }
