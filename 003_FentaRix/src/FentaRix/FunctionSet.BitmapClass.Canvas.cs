@@ -11,7 +11,7 @@ namespace FentaRix
         public partial class FunctionSet
         {
             /// <summary>
-            /// Bitmap: drawing helpers of the label pages built in Bluetooth_Print_Bitmap (text,
+            /// Bitmap: drawing methods of the label pages built in Bluetooth_Print_Bitmap (text,
             /// lines, pictures and codes in black on the page canvas).
             /// </summary>
             public partial class BitmapClass

@@ -11,7 +11,7 @@ namespace FentaRix
 {
     /// <summary>
     /// The dialog's other forms: made from a content view or taking a share of the screen; a toast; the loading
-    /// dialog and the table-choice dialog (ShowDialog_Show); buttons 1 and 2 as objects a handler is added to, set
+    /// dialog and the table-choice dialog (ShowDialog_Show); buttons 1 and 2 as objects with a Click event, set
     /// from a string resource or with a DialogClickEventArgs handler; the custom title, message view and list as
     /// the screens set and read them; and closing.
     /// </summary>
