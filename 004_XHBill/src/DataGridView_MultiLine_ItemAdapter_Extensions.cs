@@ -3,10 +3,10 @@ using FentaRix;
 
 namespace XH_Bill
 {
-    // All_Select_Row of the sales-record grid's adapter (Bill_Activity.33.cs, helper p004e). FentaRix's
+    // All_Select_Row of the sales-record grid's adapter (Bill_Activity.33.cs). FentaRix's
     // DataGridView_MultiLine_ItemAdapter is not a partial class and belongs to the 003 part, so the member the bill
-    // screen sets is added here as an extension property, kept per adapter.
-    internal static class DataGridView_MultiLine_ItemAdapter_Missing
+    // screen sets is an extension property here, kept per adapter.
+    internal static class DataGridView_MultiLine_ItemAdapter_Extensions
     {
         private static readonly ConditionalWeakTable<DataGridView_MultiLine_ItemAdapter, StrongBox<bool>> AllSelectRow =
             new ConditionalWeakTable<DataGridView_MultiLine_ItemAdapter, StrongBox<bool>>();

@@ -3,7 +3,7 @@ using Android.Content;
 
 namespace XH_Bill
 {
-    // Hooks that Bill_Activity calls on IBill_Activity and the interface did not declare. They are optional: a
+    // The barcode and goods lookups that Bill_Activity calls on its IBill_Activity hook. They are optional: a
     // subclass that has no such lookup keeps the default, which finds nothing.
     public partial interface IBill_Activity
     {

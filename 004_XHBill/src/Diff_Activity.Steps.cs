@@ -1,19 +1,77 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Threading;
 using Android.App;
 using Android.Widget;
 using FentaRix;
+using Mono.Data.Sqlite;
 
 namespace XH_Bill
 {
-    // Steps of the comparison screen that its files call under names no file declares. Most are the
-    // screen's own UI steps that Diff_Activity.4.cs/.5.cs hold under other names and that nothing else
-    // calls (ShowProgressBar, HideProgressBar, DiffCompleted, Diff_Icon_*, ResetUI, Btn_Stop_Click,
-    // Btn_Exit_Click); these names forward to them. The per-bill progress follows the worker
-    // (Diff_Activity.3.cs DiffThreadFunction): phase 2 takes the bills in list order and ends each one
-    // with exactly one of Diff_DataOptimizeBill, Diff_DataOptimizeEnd or an error step, so currentIndex
-    // names the bill whose bar the count steps belong to.
+    // Members of Diff_Activity under the names its files use for them. Diff_Activity.cs declares the screen's state
+    // under plain names; the other names refer to those fields (ref-returning properties, so that assignments reach
+    // them), and the comparison's steps forward to the screen's own UI steps.
     public partial class Diff_Activity : Activity
     {
+        /// <summary>比对按钮 (Resource.Id.DiffFrm_Btn_Diff): 开始比对 / 正在处理 / 退出</summary>
+        private ref Button XqfRGSGLPw => ref btnDiff;
+        private ref Button PbDiffExit => ref btnDiff;
+        /// <summary>进度对话框</summary>
+        private ref User_ProgressBarDialog bBsRW12XaV => ref progressDialog;
+        /// <summary>比对线程</summary>
+        private ref Thread vEqRw0DmOW => ref workThread;
+        /// <summary>比对进行中: set when the comparison starts, cleared by the stop button; the worker returns when it
+        /// is cleared (Threadflag)</summary>
+        private ref bool BUtRpd4YjV => ref isBusy;
+        private ref bool Threadflag => ref isBusy;
+        private ref bool is_Diff => ref isBusy;
+        /// <summary>比对结果状态</summary>
+        private ref DiffStat MjWRQvDR4a => ref diffState;
+        private ref DiffStat DiffState => ref diffState;
+        private ref DiffStat diff_stat => ref diffState;
+        /// <summary>待比对的单据列表</summary>
+        private ref List<FentaRix.DiffData> DiffDataList => ref diffDataList;
+        /// <summary>读取的单据结构</summary>
+        private ref DataSet DataRead => ref diffDataSet;
+        /// <summary>上次按返回键的时间 (double press to leave)</summary>
+        private ref DateTime? firstTime => ref startTime;
+
+        /// <summary>自动开始比较 (Intent extra)</summary>
+        private bool LBTRg6n5eP = false;
+        /// <summary>比对已停止，下一次点击只恢复按钮</summary>
+        private bool z4fRvliNTd = false;
+        private bool is_Warm = false;
+        /// <summary>完成的步骤计数 (Interlocked)</summary>
+        private int P1KRuynU8G = 0;
+        /// <summary>执行过的语句 (for the failure report)</summary>
+        private string Strerr = "";
+
+        /// <summary>
+        /// 重建表结构并保留原有数据: the structure update of one local table, done by MatCutting.
+        /// </summary>
+        private void UpdateTableStructure(SqliteCommand cmd, DataTable dt_Source, string str_TableName, string str_Key, ref ProgressBar pb_Progress)
+        {
+            MatCutting(cmd, dt_Source, str_TableName, str_Key, ref pb_Progress);
+        }
+
+        /// <summary>比对线程的入口 (DiffThreadFunction)</summary>
+        private void DiffData()
+        {
+            DiffThreadFunction();
+        }
+
+        private void RunDoWork()
+        {
+            DiffThreadFunction();
+        }
+
+        // Most steps are the screen's own UI steps that Diff_Activity.4.cs/.5.cs hold under other names and that
+        // nothing else calls (ShowProgressBar, HideProgressBar, DiffCompleted, Diff_Icon_*, ResetUI, Btn_Stop_Click,
+        // Btn_Exit_Click); these names forward to them. The per-bill progress follows the worker
+        // (Diff_Activity.3.cs DiffThreadFunction): phase 2 takes the bills in list order and ends each one with
+        // exactly one of Diff_DataOptimizeBill, Diff_DataOptimizeEnd or an error step, so currentIndex names the
+        // bill whose bar the count steps belong to.
         /// <summary>Base text size of the bill rows; the user's system text size is added to it (16, as the bill screens' Ctrl_TextSize).</summary>
         private int X3d4XJ7m1G = 16;
 
@@ -177,6 +235,28 @@ namespace XH_Bill
         private void Diff_Fail()
         {
             ResetUI();
+        }
+
+        /// <summary>The other list loader (used when the cloud marker file exists). Both carry the comment
+        /// "启动线程异步加载列表" and fill the same list; the screen's one loader is LoadDiffList.</summary>
+        private void J3a4cqgwHl()
+        {
+            LoadDiffList();
+        }
+
+        /// <summary>更新本地数据: the third finished decrypt step runs the local update, DataBaseUpdate (same summary).</summary>
+        private void UpdateLocalData()
+        {
+            DataBaseUpdate();
+        }
+
+        /// <summary>The message helper as Diff_Activity.4.cs names it: its boxes show on this screen.</summary>
+        private Diff_Activity XH_User_Message => this;
+
+        /// <summary>Shows the error a decrypt step caught, as the app's other error boxes do.</summary>
+        private void ExceptionBox(Exception ex)
+        {
+            Global_Variables.FunctionSet.MessgeError(this, ex);
         }
     }
 }
