@@ -3,7 +3,8 @@ using Android.Content;
 
 namespace XH_Bill
 {
-    // Members of Auto_Bill_Class that the assembly bill (Bill_Assemble_Activity.27.cs) uses and no file declares (helper h5).
+    // Members of Auto_Bill_Class for the assembly bill (Bill_Assemble_Activity.27.cs): its print-and-upload pass and the
+    // stop request of the automatic upload; and the app's context, for reading string resources from the background pass.
     public partial class Auto_Bill_Class
     {
         /// <summary>打印上传 of the assembly bill (btnPrint_Click, once per print pass on a worker task): the bill (SeedID) is
@@ -17,5 +18,11 @@ namespace XH_Bill
             }
             Auto_UpdateBill(context, true);
         }
+
+        /// <summary>强制停止 requests confirmed while the automatic upload thread was still running (Thread_Abort2 → 是).</summary>
+        public static int ISLocked = 0;
+
+        /// <summary>应用上下文: the app's context, for reading string resources from the background pass.</summary>
+        private static Context AppContext { get { return Android.App.Application.Context; } }
     }
 }

@@ -1,8 +1,8 @@
 namespace XH_Bill
 {
-    // Constant holders that 004 files use and that no file defines. These name columns of the bill
-    // configuration tables (which come from the server's XML settings, not from the app's own SQL),
-    // control kinds and column types compared with that configuration, and keys read or written only
+    // Constant holders of 004. These name tables and columns of the bill configuration (which comes
+    // from the server's XML settings, not from the app's own SQL), control kinds and column types
+    // compared with that configuration, columns of the bill's pick tables, and keys read or written only
     // here. Where nothing else in the project fixes a value, each constant is its own member name, so
     // that keys stay distinct and a setting written with the same name is found; where another file
     // fixes it at the same place, that value is used and named in the class comment.
@@ -217,5 +217,51 @@ namespace XH_Bill
     internal static class BF09
     {
         public const string broadcast = "BF09.broadcast";
+    }
+
+    /// <summary>Table names of the bill configuration DataSet (CommonVariable.DataSet_XML_Message).</summary>
+    internal static class Tables
+    {
+        public const string Table_View = "Table_View";
+    }
+
+    /// <summary>
+    /// Column types given to FunctionSet.SetSqliteValue. Qutotes is the type it writes as a quoted text literal
+    /// ("STRING", its first case).
+    /// </summary>
+    internal static class SetValueType
+    {
+        public const string Qutotes = "STRING";
+    }
+
+    /// <summary>Column of the one-cell stock table that Bill_Activity.19.cs adds to the goods pick data.</summary>
+    internal static class Bill_SQL_Public
+    {
+        public const string BarCdoe_Stock_ColumnName = "BarCdoe_Stock_ColumnName";
+    }
+
+    /// <summary>
+    /// Column names of the control setting rows (Ctrl_DataRow) read by the check screen (Bill_Check_Activity.33.cs):
+    /// 修改 is the column that says whether the field may be edited.
+    /// </summary>
+    public static class Drix_38_ColumnName
+    {
+        public const string 修改 = "修改";
+    }
+
+    /// <summary>
+    /// Names shared by the bill screens (Bill_Check_Activity.15.cs): the barcode field's column name, which the
+    /// bill screens read from goods and control rows as "BarCode" (Bill_Activity.24.cs, Bill_Check_Activity.28.cs).
+    /// </summary>
+    public static class PublicVariable
+    {
+        public const string App_Activity_BarCode_FieldName = "BarCode";
+    }
+
+    /// <summary>条码 column names of the serial-number pick table (Bill_Assemble_Activity.31.cs), named as the batch pick
+    /// table's "BatchNo" column.</summary>
+    public static class Function_Barcode
+    {
+        public const string Barcode_SeriesNo_ColumnName = "SeriesNo";
     }
 }

@@ -22,4 +22,10 @@ namespace XH_Bill
         public static string Language_Tip_SizeNull => HiddenStrings.HiddenStringTable.Get("Language.Language_Tip_SizeNull");
         public static string Language_Tip_Bind_Last => HiddenStrings.HiddenStringTable.Get("Language.Language_Tip_Bind_Last");
     }
+
+    /// <summary>Text of the WeChat pay form's "next" button (Bill_Activity.2.cs).</summary>
+    internal static class YH_Order_ClassSet
+    {
+        public static string ToNext_BtnText => HiddenStrings.HiddenStringTable.Get("YH_Order_ClassSet.ToNext_BtnText");
+    }
 }

@@ -43,4 +43,14 @@ namespace XH_Bill
             dialog.Show();
         }
     }
+
+    /// <summary>Captions of bill tables.</summary>
+    internal static class Control_Title
+    {
+        /// <summary>The caption of a table kind given by its CE name: its name itself, as no caption table is in the project.</summary>
+        public static string GetType_Explain(ref string TableName_CE)
+        {
+            return TableName_CE;
+        }
+    }
 }

@@ -14,16 +14,4 @@ namespace XH_Bill
             Global_Variables.FunctionSet.MessgeError(context, null, Message, "", "", true);
         }
     }
-
-    /// <summary>
-    /// 手机振动提示 after a failed save (Bill_Check_Activity.11.cs: User_Vibrator.Start(context)):
-    /// FunctionSet.Start_Vibration.
-    /// </summary>
-    public static class User_Vibrator
-    {
-        public static void Start(Context context)
-        {
-            Global_Variables.FunctionSet.Start_Vibration(context);
-        }
-    }
 }

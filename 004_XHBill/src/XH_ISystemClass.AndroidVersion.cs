@@ -3,7 +3,7 @@ using FentaRix;
 
 namespace XH_Bill
 {
-    // Members of XH_ISystemClass that ISystem requires and no file declares.
+    // ISystem.SetAndroidVersion of XH_ISystemClass.
     public partial class XH_ISystemClass
     {
         /// <summary>
