@@ -1,8 +1,13 @@
+using System.Data;
+using Android.App;
+using Android.Content;
+using FentaRix;
+
 namespace MelriVia
 {
-    // Constant holders that the colour/size (FZ) screens use and that no file defined. Where a sibling
-    // copy (004 XH_Bill, 006 XH_Bill_SN) uses a literal at the same place, that literal is the value;
-    // otherwise a key or column name is its own member name.
+    // Holders of the colour/size (FZ) screens: their constants, and the row copy, help-file read and dialog delay
+    // they use. Where a sibling copy (004 XH_Bill, 006 XH_Bill_SN) uses a literal at the same place, that literal
+    // is the value; otherwise a key or column name is its own member name.
 
     /// <summary>Names of the FZ bill screens' helpers.</summary>
     internal static class Bill_FZ_Function
@@ -121,5 +126,67 @@ namespace MelriVia
     internal static class Common_BarCodePDA
     {
         public static bool IsCheck_IsPDA = false;
+    }
+
+    /// <summary>Control type name of the auto-complete detail field (as 004 LandeRio compares it).</summary>
+    internal static class UserCtrl_AutoCompleteTextView
+    {
+        public const string AutoCompleteTextView_NameStatic = "AutoCompleteTextView";
+    }
+
+    /// <summary>Control type name of the message button field (as 006 Bill_SN_Activity.33.cs compares it).</summary>
+    internal static class UserCtrl_Button
+    {
+        public const string UserCtrl_ButtonToMsg_NameStatic = "U_BUTTON";
+    }
+
+    /// <summary>D_SqlRow column that names the bill-number column handed to the stock report.</summary>
+    internal static class User_StockReport_Class
+    {
+        public const string BillNo_ColumName_ = "BillNo_ColumName_";
+    }
+
+    /// <summary>Control type of the total (金额合计/数量合计) line fields (Bill_FZ_Check_Activity.17.cs).</summary>
+    internal static class Bill_FZ_PRC_Check_Activity
+    {
+        public const string SUMTotal = "SUMTotal";
+    }
+
+    /// <summary>Copies a found row into the bill's header (Bill_FZ_Check_Activity.11.cs).</summary>
+    internal static class StockBCLass
+    {
+        internal static class FunctionFZ
+        {
+            /// <summary>Every column of Source that Target also has is copied into Target.</summary>
+            public static void FZ_RowTORow(DataRow Target, DataRow Source, DataRow CtrlRow)
+            {
+                foreach (DataColumn column in Source.Table.Columns)
+                {
+                    if (Target.Table.Columns.Contains(column.ColumnName) && !Target.Table.Columns[column.ColumnName].ReadOnly)
+                    {
+                        Target[column.ColumnName] = Source[column];
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>Reads the help file of the rights help ("Help" gives Help.xml in the app's XML folder).</summary>
+    internal static class XmlToDataSete
+    {
+        public static DataSet Help_RightsHelp_XML(Context context, string Name)
+        {
+            return Global_Variables.FunctionSet.ReadXML(Name + ".xml");
+        }
+    }
+
+    /// <summary>Waits before a dialog call goes on (Bill_FZ_Activity.7.cs: Delay_Millisecond(500).Dismiss()).</summary>
+    internal static class DialogDelayExtensions
+    {
+        public static T Delay_Millisecond<T>(this T dialog, int Millisecond) where T : Dialog
+        {
+            System.Threading.Thread.Sleep(Millisecond);
+            return dialog;
+        }
     }
 }

@@ -1,9 +1,6 @@
-using System.Collections.Generic;
-using System.Data;
-using static FentaRix.Struct_Class;
-
 namespace MelriVia
 {
+    // The optional hook of the FZ bill screen that is called before a stored line is edited; by default it does nothing.
     public partial interface IBill_FZ_Activity
     {
         /// <summary>
@@ -14,12 +11,5 @@ namespace MelriVia
         void EditBefore(Android.Content.Context context, string Bill_XMLID, ref Struct_EditBrforeData EditBrforeData)
         {
         }
-    }
-
-    /// <summary>Snapshot of the header controls and the tapped line taken before a stored line is edited.</summary>
-    public class Struct_EditBrforeData
-    {
-        public List<CtrlMessage> M_CtrlList;
-        public DataRow D_SqlRow;
     }
 }
