@@ -1,10 +1,12 @@
 using System;
+using Android.App;
+using Android.Content;
 
 namespace XH_Bill_SN
 {
-    // Constant holders that the serial-number (SN) screens use and that no file defined. Where a
-    // sibling copy (004 XH_Bill, 005 MelriVia) uses a literal at the same place, that literal is the
-    // value; otherwise a key, column or marker is its own member name.
+    // Holders of the serial-number (SN) screens: their constants, the key action of the SN dialog, the store-focus
+    // flag and the print prompt after a check bill is saved. Where a sibling copy (004 XH_Bill, 005 MelriVia) uses
+    // a literal at the same place, that literal is the value; otherwise a key, column or marker is its own member name.
 
     /// <summary>
     /// Markers of the SQL Server save (Save_Bill_SN_Class): the placeholder in a device bill number
@@ -268,6 +270,18 @@ namespace XH_Bill_SN
         public const string IsPrint = "_IsPrint_Direct";
         public const string Disprint = "_IsBluetooth_AutoPrint";
         public const string Printable = "_IsBluetooth_Direct";
+
+        /// <summary>
+        /// The "ask before printing" prompt after a check bill was saved (Bill_SN_Check_Activity.16.cs,
+        /// as 004 Bill_Activity.13.cs asks "是否要打印{0}？"): 打印 prints the bill.
+        /// </summary>
+        public static void Sqlite_Bill_Print_Update(Context context)
+        {
+            Bill_SN_Check_Activity Activity = context as Bill_SN_Check_Activity;
+            new AlertDialog.Builder(context).SetMessage("是否要打印" + (Activity == null ? "" : Activity.BillName) + "？")
+                .SetPositiveButton("打印", (s, e) => { if (Activity != null) Activity.PrintSavedBill(); })
+                .SetNegativeButton("取消", (s, e) => { }).Show();
+        }
     }
 
     /// <summary>Per-bill setting suffixes of the scan options (BillName + suffix).</summary>
@@ -423,6 +437,38 @@ namespace XH_Bill_SN
     internal static class Xh_Message_ClientSN__Into
     {
         public const string SPLITER_DataTableName = "_";
+    }
+
+    /// <summary>
+    /// The "on" value a per-bill login setting is compared with (Bill_SN_Check_Activity.2.cs
+    /// "<BillName>_IsShowStockQty"). The sibling settings of this kind (Bill_SN_Activity.16.cs
+    /// "_IsAutoLo", 005 Bill_FZ_Check_Activity.17.cs "_IsShowCodeAndName") compare with "1".
+    /// </summary>
+    internal static class Temporary_Login
+    {
+        public const string F14iOxphsODG5dFn = "1";
+    }
+
+    /// <summary>
+    /// Key action of a key code in the SN dialog (Bill_SN_Activity.22.cs): "Only a key that
+    /// ReadKeyCode maps to 1 acts as confirm" — Enter (and the D-pad centre a scanner may send).
+    /// </summary>
+    internal static class ReadKeyCodeAction
+    {
+        public static int ReadKeyCode(int KeyCode)
+        {
+            if (KeyCode == (int)Android.Views.Keycode.Enter || KeyCode == (int)Android.Views.Keycode.DpadCenter)
+            {
+                return 1;
+            }
+            return 0;
+        }
+    }
+
+    /// <summary>The PC store-focus flag of the print/new-bill step (Bill_SN_Activity.14.cs).</summary>
+    internal static class User_Store
+    {
+        public static bool UserStore_IsFocus = false;
     }
 }
 

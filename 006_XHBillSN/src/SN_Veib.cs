@@ -92,19 +92,4 @@ namespace XH_Bill_SN
             return Value == null || Value == DBNull.Value ? "" : Value.ToString();
         }
     }
-
-    /// <summary>
-    /// The sender of a save that comes from a data control (Bill_SN_Check_Activity.16.cs): on a
-    /// failed save it "gets MakeSureFalse, so the user can retry".
-    /// </summary>
-    public class DataControl
-    {
-        /// <summary>Set while the control's save is confirmed and running.</summary>
-        public bool IsMakeSure;
-
-        public void MakeSureFalse()
-        {
-            IsMakeSure = false;
-        }
-    }
 }

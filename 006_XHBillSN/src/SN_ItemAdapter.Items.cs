@@ -4,6 +4,7 @@ using FentaRix;
 
 namespace XH_Bill_SN
 {
+    // The entries of the SN list adapter as a list, and the add of one serial number.
     public partial class SN_ItemAdapter : BaseAdapter<ComBoxItemData>
     {
         /// <summary>The entries of the list (the same list as ListItem).</summary>

@@ -5,9 +5,8 @@ using Android.Content;
 namespace XH_Bill_SN
 {
     /// <summary>
-    /// Hooks that the SN bill screen calls on its handler (Bill_SN_Activity.8/.13/.15.cs) and that the
-    /// contract did not list. They are optional: a handler that does not provide them leaves the
-    /// screen's own behaviour unchanged, so each default does nothing.
+    /// Optional hooks that the SN bill screen calls on its handler (Bill_SN_Activity.8/.13/.15/.22.cs). A handler that
+    /// does not provide them leaves the screen's own behaviour unchanged, so each default does nothing.
     /// </summary>
     public partial interface IBill_SN_Activity
     {
@@ -29,6 +28,11 @@ namespace XH_Bill_SN
 
         /// <summary>Before the SN table of a line is checked; the handler may change the SN settings or clear ISRun to skip the check.</summary>
         void Change_GoodsSN_IsOut(Context context, string BillName, ref FentaRix.SN_Class SN_Privilege, int Goods_Index, ref bool ISRun)
+        {
+        }
+
+        /// <summary>After the goods-add check failed and its message was closed.</summary>
+        void AddGoods_Verify_Callback(Context context)
         {
         }
     }

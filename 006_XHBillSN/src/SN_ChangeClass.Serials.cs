@@ -7,9 +7,10 @@ using static FentaRix.Global_Variables;
 namespace XH_Bill_SN
 {
     /// <summary>
-    /// Members of the SN façade that the SN screens call (Bill_SN_Activity.8.cs,
-    /// Bill_SN_Check_Activity.23.cs) and that the façade did not have. They work on the data the
-    /// callers hand over; the serial-number rules object (ISN) is asked only whether it is set.
+    /// Serial-number steps of the SN façade that the SN screens call (Bill_SN_Activity.8.cs,
+    /// Bill_SN_Check_Activity.23.cs): the add check, the stored serial rows of a line, the dynamic-scan
+    /// flag and the range written into a source line. They work on the data handed over; the
+    /// serial-number rules object (ISN) is asked only whether it is set.
     /// </summary>
     public partial class SN_ChangeClass
     {

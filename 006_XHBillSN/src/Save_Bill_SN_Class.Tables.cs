@@ -2,6 +2,7 @@ using Licensing.Core;
 
 namespace XH_Bill_SN
 {
+    // The settings tables that the SN save reads.
     public partial class Save_Bill_SN_Class
     {
         /// <summary>Table of the per-bill SN settings (Bill, Is_Out, ...): the bill settings table that the same

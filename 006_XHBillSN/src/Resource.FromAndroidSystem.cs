@@ -1,5 +1,5 @@
-// Members of XH_Bill_SN.Resource that the SN screens use and the generated Resource.cs lacks;
-// each takes its value from AndroidSystem.Resource under the same name (the layout inflater maps ids by name there).
+// Members of XH_Bill_SN.Resource that the SN screens use and the generated Resource.cs lacks; each takes its
+// value from AndroidSystem.Resource under the same name (the layout inflater maps ids by name there).
 #pragma warning disable 1591
 
 namespace XH_Bill_SN
@@ -68,6 +68,7 @@ namespace XH_Bill_SN
 			public static int Lab_84 = global::AndroidSystem.Resource.String.Lab_84;
 			public static int Main_434 = global::AndroidSystem.Resource.String.Main_434;
 			public static int OK = global::AndroidSystem.Resource.String.OK;
+			public static int Splash_Message4 = global::AndroidSystem.Resource.String.Splash_Message4;
 			public static int String_AllGoods = global::AndroidSystem.Resource.String.String_AllGoods;
 			public static int Tip = global::AndroidSystem.Resource.String.Tip;
 			public static int WaitProsessingBarDescription = global::AndroidSystem.Resource.String.WaitProsessingBarDescription;
