@@ -9,7 +9,7 @@ namespace MelriVia
     // they use. Where a sibling copy (004 XH_Bill, 006 XH_Bill_SN) uses a literal at the same place, that literal
     // is the value; otherwise a key or column name is its own member name.
 
-    /// <summary>Names of the FZ bill screens' helpers.</summary>
+    /// <summary>Names of the FZ bill screens' functions.</summary>
     internal static class Bill_FZ_Function
     {
         /// <summary>

@@ -61,13 +61,4 @@ namespace MelriVia
             N_ColorFZ[key] = Number;
         }
     }
-
-    public partial class SizeColor_Class
-    {
-        /// <summary>Most size columns of the size grid; 0 means all sizes (set before each grid is built).</summary>
-        public static int MaxColCounns = 0;
-
-        /// <summary>Column of the goods row shown as the title of the size dialog.</summary>
-        public string Goods_List_ColumnName = "";
-    }
 }
