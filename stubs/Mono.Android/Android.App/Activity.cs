@@ -31,6 +31,9 @@ namespace Android.App
         public virtual string Title { get; set; }
         public string TitleFormatted { get => Title; set => Title = value; }
         public Android.Content.PM.ScreenOrientation RequestedOrientation { get; set; }
+        /// <summary>The app's [Application] object, which the host makes and keeps as the application context; an app
+        /// without one has no Application object (null).</summary>
+        public Application Application => Host.ApplicationContext as Application;
         internal int RequestCode = -1;
         internal Activity Caller;
         internal Result ResultCode = Result.Canceled;

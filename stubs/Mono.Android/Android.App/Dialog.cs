@@ -18,6 +18,14 @@ namespace Android.App
         public bool IsShowing { get; private set; }
         public bool Cancelable { get; private set; } = true;
         public string Title { get; private set; }
+        /// <summary>True once the dialog's peer was disposed (Dispose was called).</summary>
+        public bool IsDisposed { get; private set; }
+
+        protected override void Dispose(bool disposing)
+        {
+            IsDisposed = true;
+            base.Dispose(disposing);
+        }
 
         public event EventHandler DismissEvent;
         public event EventHandler CancelEvent;

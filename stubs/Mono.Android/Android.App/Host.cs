@@ -1,5 +1,9 @@
 // The stand-in phone's system side: settings, the activity stack, the UI thread, broadcasts, dialogs and
 // toasts. The console program in stubs/AndroidHost and the tests drive the app through this class.
+// Two apps of the phone stand in too. The package installer records an install request (ACTION_VIEW of an
+// APK) and does nothing else. The camera app answers "android.media.action.IMAGE_CAPTURE" as a camera does,
+// writing its picture to the "output" Uri and returning Ok. There is no camera here, so the picture is a blank
+// placeholder image.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -255,7 +259,7 @@ namespace Android.App
             _ => SystemServices.TryGetValue(name, out var make) ? make(context) : null,
         };
 
-        /// <summary>Other system services, added by the areas of the stand-in that provide them.</summary>
+        /// <summary>Other system services, registered by the stand-in's files that provide them.</summary>
         public static readonly Dictionary<string, Func<Context, Java.Lang.Object>> SystemServices = new();
 
         internal static string GetString(int resId) => Android.Views.LayoutInflater.ResourceName("String", resId) is string n ? Values.String(n) : null;
@@ -282,11 +286,51 @@ namespace Android.App
             return false;
         }
 
+        /// <summary>The phone's own app for an intent that names no class (the camera and the package installer
+        /// here), or null.</summary>
+        static System.Type ImplicitActivity(Android.Content.Intent intent) =>
+            intent.Action == "android.media.action.IMAGE_CAPTURE" ? typeof(CameraActivity)
+            : intent.Action == Android.Content.Intent.ActionView && intent.Type == "application/vnd.android.package-archive" ? typeof(PackageInstallerActivity)
+            : null;
+
+        /// <summary>The package files the app asked the phone to install, in order.</summary>
+        public static readonly System.Collections.Generic.List<string> InstallRequests = new System.Collections.Generic.List<string>();
+
         sealed class HostContext : ContextWrapper { }
     }
 
     public partial class ActivityNotFoundException : Java.Lang.Exception
     {
         public ActivityNotFoundException(string message) : base(message) { }
+    }
+
+    /// <summary>The package installer stand-in: installing an APK is the phone's job, so it only records the request
+    /// (Host.InstallRequests) and returns.</summary>
+    public class PackageInstallerActivity : Activity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            lock (Host.InstallRequests) Host.InstallRequests.Add(Intent?.Data?.Path);
+            Finish();
+        }
+    }
+
+    /// <summary>The camera stand-in: writes a blank picture where the caller asked, and returns at once.</summary>
+    public class CameraActivity : Activity
+    {
+        public const int PictureWidth = 240, PictureHeight = 320;
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            var output = Intent?.GetParcelableExtra("output") as Android.Net.Uri;
+            var bitmap = Android.Graphics.Bitmap.CreateBitmap(PictureWidth, PictureHeight, Android.Graphics.Bitmap.Config.Argb8888);
+            if (output?.Path == null) { SetResult(Result.Canceled); Finish(); return; }
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(output.Path));
+            using (var file = System.IO.File.Create(output.Path)) bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 100, file);
+            SetResult(Result.Ok);
+            Finish();
+        }
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for more of Android.Content: intent data and categories, components, the content resolver and the
 // package manager. The stand-in phone has only this app: intents for other apps find no activity, content
 // URIs find no provider.
+// Also Android.Database's cursor and DataSetObserver (what adapters tell the views that show them when their
+// data changes).
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -57,6 +59,9 @@ namespace Android.Content
 
     /// <summary>A set of column values for a content provider; the app only names it in its list helpers.</summary>
     public partial class ContentValues : Java.Lang.Object { }
+
+    /// <summary>Data carried by a drag.</summary>
+    public partial class ClipData : Java.Lang.Object { }
 
     public partial class ComponentName : Java.Lang.Object
     {
@@ -141,6 +146,13 @@ namespace Android.Database
         int GetColumnIndexOrThrow(string columnName);
         string GetString(int columnIndex);
         void Close();
+    }
+
+    /// <summary>Told when an adapter's data changes.</summary>
+    public abstract partial class DataSetObserver : Java.Lang.Object
+    {
+        public virtual void OnChanged() { }
+        public virtual void OnInvalidated() { }
     }
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for Android.Content: Context, Intent, IntentFilter and broadcasts, written from the app's calls.
+// Stand-in for Android.Content: Context, Intent, IntentFilter and broadcasts.
 using System;
 using System.Collections.Generic;
 using Android.App;

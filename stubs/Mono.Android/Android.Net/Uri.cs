@@ -1,12 +1,13 @@
 // Stand-in for Android.Net.Uri: an immutable URI reference split into its parts as Android's does
 // (scheme, authority, path). A plain file path parses as a path with no scheme.
+// A Uri goes into intent extras as a parcelable, as Android's.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace Android.Net
 {
-    public partial class Uri : Java.Lang.Object
+    public partial class Uri : Java.Lang.Object, Android.OS.IParcelable
     {
         static readonly Regex parts = new Regex(@"^(?:([^:/?#]+):)?(?://([^/?#]*))?([^?#]*)(?:\?([^#]*))?(?:#(.*))?$", RegexOptions.Singleline);
         readonly string value;

@@ -21,6 +21,7 @@ namespace Android.OS
         public void PutString(string key, string value) => Put(key, value);
         public void PutInt(string key, int value) => Put(key, value);
         public void PutBoolean(string key, bool value) => Put(key, value);
+        public void PutByteArray(string key, byte[] value) => Put(key, value);
         public void PutAll(Bundle other) { if (other != null) foreach (var kv in other.Values) Values[kv.Key] = kv.Value; }
 
         // A value of another kind is not a string: Android answers null (or the default) for it.

@@ -62,6 +62,9 @@ namespace Android.OS
     {
         public void Vibrate(long[] pattern, int repeat) { }
     }
+
+    /// <summary>A handle on a window or a service (here: the window a view is in).</summary>
+    public partial interface IBinder : Android.Runtime.IJavaObject { }
 }
 
 namespace Android.OS.Storage

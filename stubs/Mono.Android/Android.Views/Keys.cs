@@ -23,5 +23,6 @@ namespace Android.Views
         public KeyEventActions Action { get; }
         public Keycode KeyCode { get; }
         public int RepeatCount { get; set; }
+        public const KeyEventActions ActionUp = KeyEventActions.Up;
     }
 }

@@ -62,6 +62,21 @@ namespace Android.Views
 
         public virtual View FindViewById(int id) => Id == id ? this : null;
         public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
+        /// <summary>This view or the first of its descendants whose Tag equals tag; null when none.</summary>
+        public View FindViewWithTag(Java.Lang.Object tag)
+        {
+            if (tag == null) return null;
+            if (Tag != null && Tag.Equals(tag)) return this;
+            if (this is ViewGroup group)
+            {
+                for (int i = 0; i < group.ChildCount; i++)
+                {
+                    View found = group.GetChildAt(i)?.FindViewWithTag(tag);
+                    if (found != null) return found;
+                }
+            }
+            return null;
+        }
         public View RootView { get { View v = this; while (v.Parent is View p) v = p; return v; } }
 
         /// <summary>The view in this subtree that has the focus, or null.</summary>
@@ -158,6 +173,9 @@ namespace Android.Views
         }
         public virtual bool OnTouchEvent(MotionEvent e) => false;
         protected virtual void OnDraw(Android.Graphics.Canvas canvas) { }
+        /// <summary>Draws the view on the canvas. The stand-in's views have no pixels of their own (drawables are blank
+        /// placeholders), so the canvas is left as it is.</summary>
+        public virtual void Draw(Android.Graphics.Canvas canvas) { }
         protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) { }
         protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { }
@@ -316,6 +334,7 @@ namespace Android.Views
         /// are asked for by position; FindViewById sees only the children already made, as on Android before layout.</summary>
         protected virtual void EnsureChildren() { }
         public int ChildCount { get { EnsureChildren(); return children.Count; } }
+        public int GetChildCount() => ChildCount;
         public View GetChildAt(int index) { EnsureChildren(); return index >= 0 && index < children.Count ? children[index] : null; }
         protected int ChildCountRaw => children.Count;
         internal View[] Children => children.ToArray();

@@ -403,6 +403,23 @@ namespace Android.Widget
         public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context) { text = context.GetString(resId) };
         public void Show() => Android.App.Host.ShowToast(text);
         public void SetText(string s) => text = s;
+
+        // Placement, length, a custom view and cancelling are kept; the host shows the toast's text.
+        public Android.Views.GravityFlags Gravity { get; private set; }
+        public int XOffset { get; private set; }
+        public int YOffset { get; private set; }
+        public ToastLength Duration { get; set; }
+        public Android.Views.View View { get; set; }
+        public bool Cancelled { get; private set; }
+
+        public void SetGravity(Android.Views.GravityFlags gravity, int xOffset, int yOffset)
+        {
+            Gravity = gravity;
+            XOffset = xOffset;
+            YOffset = yOffset;
+        }
+
+        public void Cancel() => Cancelled = true;
     }
 
     public enum ToastLength { Short = 0, Long = 1 }

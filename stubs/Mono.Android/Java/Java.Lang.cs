@@ -1,4 +1,4 @@
-// Stand-in for the Java base types that the app calls (Java.Lang), written from the app's calls.
+// Stand-in for the Java base types that the app calls (Java.Lang).
 using System;
 using Android.Runtime;
 

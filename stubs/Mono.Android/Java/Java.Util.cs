@@ -1,4 +1,4 @@
-// Stand-in for Java.Util: Date, Arrays, the iterator interfaces, Timer and TimerTask (one background thread
+// Stand-in for Java.Util: Date, Arrays, UUID, the iterator interfaces, Timer and TimerTask (one background thread
 // per Timer, as Java's), and Java.Util.Zip over System.IO.Compression.
 using System;
 using System.Collections.Generic;
@@ -151,6 +151,15 @@ namespace Java.Util
             Timer?.Dispose();
             return was;
         }
+    }
+
+    /// <summary>A UUID: Bluetooth sockets are made for one.</summary>
+    public sealed partial class UUID : Java.Lang.Object
+    {
+        readonly System.Guid value;
+        UUID(System.Guid value) { this.value = value; }
+        public static UUID FromString(string name) => new UUID(System.Guid.Parse(name));
+        public override string ToString() => value.ToString();
     }
 }
 
