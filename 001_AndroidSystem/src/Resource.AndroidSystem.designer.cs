@@ -1,6 +1,6 @@
+// Resource ids of 001 AndroidSystem beside the generated designer's (Resource.Designer.cs), from 0x7f0f4000.
 #pragma warning disable 1591
 
-// Ids used by 001/007/008 that no aapt-generated designer holds (helper p007's range 0x7f0f4000..).
 namespace AndroidSystem {
 	
 	public partial class Resource {
@@ -28,11 +28,6 @@ namespace AndroidSystem {
 		public partial class Layout {
 			
 			public const int Frm_Table_List_Dialog = 0x7f0f4200;
-		}
-		
-		public partial class String {
-			
-			public const int str62 = 0x7f0f4300;
 		}
 		
 		public partial class Style {

@@ -1,5 +1,5 @@
-// Resource ids that 003 FentaRix uses and no aapt-generated designer holds (helper p003, range 0x7f0f1000..).
-// Texts: Resources/values/strings_p003.xml.
+// Resource ids of 003 FentaRix beside the generated designer's (Resource.Designer.cs), from 0x7f0f1000.
+// Texts: Resources/values/strings_fentarix.xml.
 namespace AndroidSystem
 {
 	public partial class Resource

@@ -1,23 +1,18 @@
-// Resource ids used by 005_MelriVia and 006_XHBillSN that no generated designer holds (helper p005, range 0x7f0f3000..).
+// Resource ids of 006 XHBillSN (MyDialogStyle is 001's too) beside the generated designer's (Resource.Designer.cs):
+// from 0x7f0f3000, a range shared with 005 MelriVia's, and 0x7f0f9000. Text of Splash_Message4:
+// Resources/values/strings_xhbillsn.xml.
 #pragma warning disable 1591
 
 namespace AndroidSystem
 {
 	public partial class Resource
 	{
-		public partial class Animation
-		{
-			public const int MM_in_out_alpha_scale = 0x7f0f3000;
-			public const int MM_out_in_alpha_scale = 0x7f0f3001;
-		}
 		public partial class Drawable
 		{
 			public const int DORMELIA_ListView_Selector = 0x7f0f3002;
 		}
 		public partial class Id
 		{
-			public const int Bill_Tool_Sum_Num = 0x7f0f3003;
-			public const int Bill_Tool_Sum_Price = 0x7f0f3004;
 			public const int Btn_Sn_BarCodeAdd = 0x7f0f3005;
 			public const int Check_AccurateCheck = 0x7f0f3006;
 			public const int Check_B1 = 0x7f0f3007;
@@ -40,23 +35,13 @@ namespace AndroidSystem
 			public const int LLayout_SN = 0x7f0f3018;
 			public const int LView_SN = 0x7f0f3019;
 			public const int NewLineayout = 0x7f0f301a;
-			public const int SelectColorSize_StockNumber_ListView = 0x7f0f301b;
 			public const int Seting_FastBarCode = 0x7f0f301c;
-			public const int User_Dialog_ClewBtn = 0x7f0f301d;
-			public const int User_Dialog_ClewBtn1 = 0x7f0f301e;
-			public const int User_Dialog_ClewBtn2 = 0x7f0f301f;
-			public const int User_Dialog_Edit = 0x7f0f3020;
-			public const int User_Dialog_RemoveBtn = 0x7f0f3021;
-			public const int User_Dialog_Title = 0x7f0f3022;
-			public const int bill_tool_sum = 0x7f0f3023;
 			public const int button3 = 0x7f0f3026;
 			public const int editText1 = 0x7f0f3027;
 		}
 		public partial class Layout
 		{
 			public const int Bill_SN_CheckSN = 0x7f0f3028;
-			public const int CSS_Input_Login_Dialog = 0x7f0f3029;
-			public const int SelectSizeColor_StockNumber = 0x7f0f302a;
 			public const int Select_Pallet = 0x7f0f302b;
 			public const int User_Dialog_Barcode_Clear = 0x7f0f302c;
 			public const int activity_combox_list = 0x7f0f302d;
@@ -81,21 +66,15 @@ namespace AndroidSystem
 			public const int Lab_84 = 0x7f0f303b;
 			public const int Main_434 = 0x7f0f303c;
 			public const int OK = 0x7f0f303d;
-			public const int Query_Fail = 0x7f0f303e;
-			public const int Str_Cancel = 0x7f0f303f;
-			public const int Str_Hint = 0x7f0f3040;
-			public const int Str_OK = 0x7f0f3041;
-			public const int Str_SelectAll = 0x7f0f3042;
-			public const int Str_SelectPrinter = 0x7f0f3043;
 			public const int String_AllGoods = 0x7f0f3044;
 			public const int Tip = 0x7f0f3045;
 			public const int WaitProsessingBarDescription = 0x7f0f3046;
 			public const int btn1_Title = 0x7f0f3047;
 			public const int btn2_Title = 0x7f0f3048;
+			public const int Splash_Message4 = 0x7f0f9000;
 		}
 		public partial class Style
 		{
-			public const int MyDialog_Float_BR = 0x7f0f304a;
 			public const int MyHButtonStyle = 0x7f0f304b;
 			public const int MyDialogStyle = 0x7f0f304c;
 		}

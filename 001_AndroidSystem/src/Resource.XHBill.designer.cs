@@ -1,4 +1,4 @@
-// Resource ids that 004_XHBill (helper p004) uses and no designer class held; values from the range 0x7f0f2000..
+// Resource ids of 004 XHBill beside the generated designer's (Resource.Designer.cs), from 0x7f0f2000.
 namespace AndroidSystem
 {
 	public partial class Resource
