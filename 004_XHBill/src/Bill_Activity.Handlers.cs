@@ -17,8 +17,7 @@ namespace XH_Bill
     // Members of Bill_Activity under the names its files use for them. Where the screen holds the same thing under a
     // plain name (same layout id, same use), the name refers to that field (a ref-returning property, so that ref
     // arguments and assignments reach it) or forwards to the step that does the same; the others are the screen's
-    // handlers, dialogs and print steps. Also the toast of the combo lists (teness_Toast), the closed-screen flag that
-    // the save reads (Change_Bill_Class) and the list of a header field's rows (Adapter_ComboBox).
+    // handlers, dialogs and print steps.
     public partial class Bill_Activity : Activity
     {
         /// <summary>单据扩展接口 (iBillActivity; also read as Bill_Custom / m_BitmapAdapters for Detail_Image_Select)</summary>
@@ -1114,84 +1113,6 @@ namespace XH_Bill
                 });
                 Preview.Show();
             });
-        }
-    }
-
-    /// <summary>
-    /// The toast that shows a custom view while a combo list is filtered (Bill_Activity.25.cs). The two
-    /// switches say whether showing it again restarts its display time and re-applies its gravity;
-    /// the screen turns both off.
-    /// </summary>
-    public class teness_Toast : Android.Widget.Toast
-    {
-        public bool ResetTime = true;
-        public bool ResetGravity = true;
-
-        public teness_Toast(Context context) : base(context)
-        {
-        }
-
-        public void SetResetTime(bool reset)
-        {
-            ResetTime = reset;
-        }
-
-        public void SetResetGravity(bool reset)
-        {
-            ResetGravity = reset;
-        }
-    }
-
-    /// <summary>State of the bill screen that the save step (Bill_Activity.11.cs) reads when it ends.</summary>
-    internal static class Change_Bill_Class
-    {
-        /// <summary>The bill screen has already been closed: the save's success message then has nothing to close.
-        /// Nothing in the project sets it, so it stays false.</summary>
-        public static bool Bill_Activity_IsClose;
-    }
-
-    /// <summary>
-    /// The list of a header field's rows (Bill_Activity.10.cs, the bill-number choice): one line per row of the view,
-    /// its values after the first three (id, order, mode) joined by spaces. View_Hold keeps the caption of the list.
-    /// </summary>
-    public class Adapter_ComboBox : BaseAdapter
-    {
-        public static class View_Hold
-        {
-            public static string Combox_RowFilter = "";
-        }
-
-        private readonly Context context;
-        private readonly DataView Rows;
-
-        public Adapter_ComboBox(Context context, DataView Rows)
-        {
-            this.context = context;
-            this.Rows = Rows;
-        }
-
-        public override int Count => Rows?.Count ?? 0;
-
-        public override Java.Lang.Object GetItem(int position) => new Java.Lang.String(RowText(position));
-
-        public override long GetItemId(int position) => position;
-
-        public override View GetView(int position, View convertView, ViewGroup parent)
-        {
-            TextView Text = convertView as TextView ?? new TextView(context);
-            Text.Text = RowText(position);
-            return Text;
-        }
-
-        private string RowText(int position)
-        {
-            object[] Values = Rows[position].Row.ItemArray;
-            List<string> Parts = new List<string>();
-            for (int i = Values.Length > 3 ? 3 : 0; i < Values.Length; i++)
-            {
-                Parts.Add(Convert.ToString(Values[i]));
-            }
-            return string.Join(" ", Parts);
         }
     }
 }
