@@ -71,7 +71,7 @@ namespace AndroidSystem.Tests
         }
 
         /// <summary>The bill definitions that the login loads into CommonVariable.DataSet_XML_Message (a clothing sale
-        /// bill FZ销售单 of type 71 on the phone's tables FZ_H7B_M/D/S_CE), for the time of a test.</summary>
+        /// bill FZ销售单 of type 71 on the phone's tables FZ_SALE_M/D/S_CE), for the time of a test.</summary>
         internal sealed class Definitions : BehindTheCheck.SettingsTables
         {
             (string, string)? Goods;
@@ -86,14 +86,14 @@ namespace AndroidSystem.Tests
             {
                 BehindTheCheck.Ensure();
                 var d = new Definitions();
-                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_M_CE", "CREATE TABLE FZ_H7B_M_CE (MID int, BillNo nvarchar(20), BillDate datetime, Computer nvarchar(2))",
-                    "DROP TABLE IF EXISTS FZ_H7B_D_CE", "CREATE TABLE FZ_H7B_D_CE (ID int, MID int, GoodsID nvarchar(20), Qty double, Price double, MachineIndex int, Computer nvarchar(2))",
-                    "DROP TABLE IF EXISTS FZ_H7B_S_CE", "CREATE TABLE FZ_H7B_S_CE (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double, ColorName nvarchar(20), SizeName nvarchar(20), Computer nvarchar(2))");
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_SALE_M_CE", "CREATE TABLE FZ_SALE_M_CE (MID int, BillNo nvarchar(20), BillDate datetime, Computer nvarchar(2))",
+                    "DROP TABLE IF EXISTS FZ_SALE_D_CE", "CREATE TABLE FZ_SALE_D_CE (ID int, MID int, GoodsID nvarchar(20), Qty double, Price double, MachineIndex int, Computer nvarchar(2))",
+                    "DROP TABLE IF EXISTS FZ_SALE_S_CE", "CREATE TABLE FZ_SALE_S_CE (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double, ColorName nvarchar(20), SizeName nvarchar(20), Computer nvarchar(2))");
                 d.Table("Bill_Type", "ID,ParentRowName", new object[] { "71", "FZ销售单" });
                 d.Table("Bill_M_Sql", "Bill_Type_ID,DateField,ExtraColumns,Insert_ColumnList,Update_ColumnList,TableName,ID_Column,Bill_TypeColumnName,Checker_Column,Number_Column,StopRownoSum,TableName_CE,GuidColumns,Bills_M_Sel_Sql",
-                    new object[] { "71", "BillDate", "", "MID,BillNo,BillDate", "", "FZ_H7B_M", "MID", "", "", "BillNo", "False", "FZ_H7B_M_CE", "", "FZ_H7B_M" });
+                    new object[] { "71", "BillDate", "", "MID,BillNo,BillDate", "", "FZ_SALE_M", "MID", "", "", "BillNo", "False", "FZ_SALE_M_CE", "", "FZ_SALE_M" });
                 d.Table("Bill_D_Sql", "Bill_Type_ID,Insert_ColumnList,TableName,Index_Column,Qty_Column,Price_Column,Goods_Column,ID_Column,MID_Column,ShowList,StopRownoSum,TableName_CE,GuidColumns,Bills_D_Sel_Sql,ShowColumn,BillNo_ColumName_",
-                    new object[] { "71", "ID,MID,GoodsID,Qty,Price", "FZ_H7B_D", "ID", "Qty", "Price", "GoodsID", "ID", "MID", "", "False", "FZ_H7B_D_CE", "", "FZ_H7B_D", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1", "BillNo" });
+                    new object[] { "71", "ID,MID,GoodsID,Qty,Price", "FZ_SALE_D", "ID", "Qty", "Price", "GoodsID", "ID", "MID", "", "False", "FZ_SALE_D_CE", "", "FZ_SALE_D", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1", "BillNo" });
                 // The header fields that 新单 fills (ColumnType: number, date, creator, supplier, client, store, employee).
                 var header = new System.Collections.Generic.List<object[]>();
                 foreach (var (column, kind, label) in new[] { ("BillNo", "SBM", "单号"), ("BillDate", "RQ", "日期"), ("Creater", "CJRK", "制单人"), ("SupplierID", "QSK", "供应商"),
@@ -114,19 +114,19 @@ namespace AndroidSystem.Tests
                 d.Table("BILL_XMLINFO_DTL", dtl, new object[] { "71", "1", "1", "Barcode", "BARCODE", "String", "True", "", "False", "BarCode", "条码", "Barcode", "False", "", "", "", "", "", "False", "", "False", "False", "", "" },
                     new object[] { "71", "2", "2", "Edit", "D_GoodsName", "String", "True", "", "False", "GoodsName", "品名", "Edit", "True", "", "", "", "GoodsName", "", "False", "", "False", "False", "", "" },
                     // A list field's SelectSql is its query, whose second comma field names the shown column.
-                    new object[] { "71", "3", "3", "下拉框", "D_Color", "String", "True", "", "False", "ColorID", "颜色", "下拉框", "False", "", "", "", "", "", "False", "select ColorID,ColorName,Seq from FZ_H7B_Color", "False", "False", "", "" },
-                    new object[] { "71", "4", "4", "下拉框", "D_Size", "String", "True", "", "False", "SizeID", "尺码", "下拉框", "False", "", "", "", "", "", "False", "select SizeID,SizeName,Seq from FZ_H7B_Size", "False", "False", "", "" },
+                    new object[] { "71", "3", "3", "下拉框", "D_Color", "String", "True", "", "False", "ColorID", "颜色", "下拉框", "False", "", "", "", "", "", "False", "select ColorID,ColorName,Seq from FZ_SALE_Color", "False", "False", "", "" },
+                    new object[] { "71", "4", "4", "下拉框", "D_Size", "String", "True", "", "False", "SizeID", "尺码", "下拉框", "False", "", "", "", "", "", "False", "select SizeID,SizeName,Seq from FZ_SALE_Size", "False", "False", "", "" },
                     new object[] { "71", "5", "5", "Edit_N", "D_GoodsNumber", "Double", "True", "", "False", "Qty", "数量", "Edit_N", "False", "", "", "", "", "", "False", "", "False", "False", "", "" },
                     new object[] { "71", "6", "6", "Edit_N", "D_Price", "Double", "True", "", "False", "Price", "单价", "Edit_N", "False", "", "", "", "Price", "", "False", "", "False", "False", "", "" });
-                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_Color", "CREATE TABLE FZ_H7B_Color (ColorID int, ColorName nvarchar(20), Seq int)", "INSERT INTO FZ_H7B_Color VALUES (1,'红',1),(2,'蓝',2)",
-                    "DROP TABLE IF EXISTS FZ_H7B_Size", "CREATE TABLE FZ_H7B_Size (SizeID int, SizeName nvarchar(20), Seq int)", "INSERT INTO FZ_H7B_Size VALUES (1,'M',1),(2,'L',2),(3,'XL',3)");
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_SALE_Color", "CREATE TABLE FZ_SALE_Color (ColorID int, ColorName nvarchar(20), Seq int)", "INSERT INTO FZ_SALE_Color VALUES (1,'红',1),(2,'蓝',2)",
+                    "DROP TABLE IF EXISTS FZ_SALE_Size", "CREATE TABLE FZ_SALE_Size (SizeID int, SizeName nvarchar(20), Seq int)", "INSERT INTO FZ_SALE_Size VALUES (1,'M',1),(2,'L',2),(3,'XL',3)");
                 // The login's goods sources (DataRuse Select_BarCodeStr_CE/Select_GoodsStr_CE): a goods list in the phone's store.
-                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_Goods", "CREATE TABLE FZ_H7B_Goods (GoodsID nvarchar(20), BarCode nvarchar(20), GoodsName nvarchar(20), Price double)",
-                    "INSERT INTO FZ_H7B_Goods VALUES ('G1','6901','h7b衬衫',99)");
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_SALE_Goods", "CREATE TABLE FZ_SALE_Goods (GoodsID nvarchar(20), BarCode nvarchar(20), GoodsName nvarchar(20), Price double)",
+                    "INSERT INTO FZ_SALE_Goods VALUES ('G1','6901','衬衫',99)");
                 d.Goods = (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE);
-                Global_Variables.CommonVariable.Select_BarCodeStr_CE = Global_Variables.CommonVariable.Select_GoodsStr_CE = "FZ_H7B_Goods";
+                Global_Variables.CommonVariable.Select_BarCodeStr_CE = Global_Variables.CommonVariable.Select_GoodsStr_CE = "FZ_SALE_Goods";
                 d.Table("SizeMessage", "Bill_Type_ID,Insert_ColumnList,Select_Sql,TableName,TableName_CE,SizeColumn_ID,ColorColumn_ID,Goods_Column,ID_Column,MID_Column,Qty_Column",
-                    new object[] { "71", "VchCode,PtypeID,ColorID,SizeID,Qty", "select * from FZ_H7B_S", "FZ_H7B_S", "FZ_H7B_S_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
+                    new object[] { "71", "VchCode,PtypeID,ColorID,SizeID,Qty", "select * from FZ_SALE_S", "FZ_SALE_S", "FZ_SALE_S_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
                 return d;
             }
         }
@@ -143,7 +143,7 @@ namespace AndroidSystem.Tests
             table.Rows.Add("FZ销售单", "", "1", "1", "1", "1", "", "", "1", "1");
             Global_Variables.CommonVariable.BillMessage_Table = table;
             var user = Global_Variables.CommonVariable.OpenID;
-            Global_Variables.CommonVariable.OpenID = "h7b";   // the logged-in user
+            Global_Variables.CommonVariable.OpenID = "fzuser";   // the logged-in user
             using (var definitions = Definitions.SaleBill())
             using (BehindTheCheck.OnHandheld())
             try
@@ -166,7 +166,7 @@ namespace AndroidSystem.Tests
                 phone.Do("type Bill_D_BarCode 6901");
                 phone.Do("key Enter");
                 // The look-up (goods source DataRuse Select_BarCodeStr_CE) finds the goods, closes its wait dialog and fills the fields.
-                screen = TestPhone.WaitFor(phone, "h7b衬衫");
+                screen = TestPhone.WaitFor(phone, "衬衫");
                 Assert.DoesNotContain("== dialog", screen);
                 // "+" with no colour or size chosen: the quantity grid of all the goods' colours × sizes (their list fields' queries).
                 screen = phone.Do("tap +");
@@ -188,12 +188,12 @@ namespace AndroidSystem.Tests
                 phone.Do("tap 确 认");
                 TestPhone.WaitFor(phone, "No activity left");
                 // The new bill's id is the next after the phone table's largest (1 here); its lines and size rows carry it.
-                Assert.Matches("^1:SO[0-9]+$", (string)H6.LocalScalar("DB_INFO.db", "SELECT MID || ':' || BillNo FROM FZ_H7B_M_CE"));
+                Assert.Matches("^1:SO[0-9]+$", (string)ServerData.LocalScalar("DB_INFO.db", "SELECT MID || ':' || BillNo FROM FZ_SALE_M_CE"));
                 // A line per cell (id, bill, goods, quantity, price) takes its line settings' defaults, not the scan's goods or
                 // the cell's quantity: GoodsList_Add pairs each setting with a field by DataRow identity, and the fields are
                 // built from BILL_XMLINFO_DTL, so no pair is found. The goods, colours, sizes and quantities are in the size rows.
-                Assert.Equal("1:1::1.0:0.0 2:1::1.0:0.0", H6.LocalScalar("DB_INFO.db", "SELECT group_concat(ID || ':' || MID || ':' || GoodsID || ':' || Qty || ':' || Price, ' ') FROM FZ_H7B_D_CE"));
-                Assert.Equal("1:G1:1:2:2.0 1:G1:2:3:3.0", H6.LocalScalar("DB_INFO.db", "SELECT group_concat(VchCode || ':' || PtypeID || ':' || ColorID || ':' || SizeID || ':' || Qty, ' ') FROM FZ_H7B_S_CE"));
+                Assert.Equal("1:1::1.0:0.0 2:1::1.0:0.0", ServerData.LocalScalar("DB_INFO.db", "SELECT group_concat(ID || ':' || MID || ':' || GoodsID || ':' || Qty || ':' || Price, ' ') FROM FZ_SALE_D_CE"));
+                Assert.Equal("1:G1:1:2:2.0 1:G1:2:3:3.0", ServerData.LocalScalar("DB_INFO.db", "SELECT group_concat(VchCode || ':' || PtypeID || ':' || ColorID || ':' || SizeID || ':' || Qty, ' ') FROM FZ_SALE_S_CE"));
             }
             finally { Global_Variables.Is_DataGridView = grid; Global_Variables.CommonVariable.BillMessage_Table = rights; Global_Variables.CommonVariable.OpenID = user; }
         }
@@ -225,22 +225,22 @@ namespace AndroidSystem.Tests
                 for (int i = 0; i < 51; i++) set.Tables.Add("T" + i);
                 T(50, "BillName,XML_ID", new object[] { "FZ验单", "72" });
                 T(1, "ID,CheckerColumnName,Insert_ColumnList,Update_ColumnList,TableName,ID_ColumnName,Bill_TypeColumnName,BillNo_ColumnName,Bill_TypeID,TableName_CE,Identity",
-                    new object[] { "72", "", "MID,BillNo", "", "FZ_H7C_M", "MID", "", "BillNo", "72", "FZ_H7C_M_CE", "False" });
+                    new object[] { "72", "", "MID,BillNo", "", "FZ_CHECK_M", "MID", "", "BillNo", "72", "FZ_CHECK_M_CE", "False" });
                 T(15, "ID,Insert_ColumnList,TableName,Index_ColumnName,Qty_ColumnName,Price_ColumnName,GoodsID_ColumnName,ID_ColumnName,M_ID_ColumnName,ShowColumnList,TableName_CE,Identity,ShowColumn",
-                    new object[] { "72", "ID,MID,GoodsID,Qty", "FZ_H7C_D", "ID", "Qty", "Price", "GoodsID", "ID", "MID", "", "FZ_H7C_D_CE", "False", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1" });
+                    new object[] { "72", "ID,MID,GoodsID,Qty", "FZ_CHECK_D", "ID", "Qty", "Price", "GoodsID", "ID", "MID", "", "FZ_CHECK_D_CE", "False", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1" });
                 T(4, "ID,CtrlRow,类别,数据类型,ColumnType,标题,只读,是否显示,SelectSQL", new object[] { "72", "1", "EditText", "String", "单号", "单号", "True", "True", "" });
                 // The line fields are one settings id: every row that LoadBillData selects has the bill's id (ID=72).
                 T(18, "ID,XMove,CtrlType,LabelText,isDisp_U,Tag1", new object[] { "72", "1", "BarCode", "条码", "True", "" });
                 T(17, "ID,ColumnName,DataType");
                 T(14, "ID,Insert_ColumnList,SelectSql,TableName,TableName_CE,SizeColumn_ID,ColorColumn_ID,Goods_ColumnName,GoodsSizeID_ColumnName,M_ID_ColumnName,Qty_ColumnName",
-                    new object[] { "72", "VchCode,PtypeID,ColorID,SizeID,Qty", "select * from FZ_H7C_S", "FZ_H7C_S", "FZ_H7C_S_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
+                    new object[] { "72", "VchCode,PtypeID,ColorID,SizeID,Qty", "select * from FZ_CHECK_S", "FZ_CHECK_S", "FZ_CHECK_S_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
                 Named("Bill_Defined", "BillID,Sort,CtrlRow", new object[] { "72", "1", "1" });
                 // The barcode field: scans are looked up in the goods source's column Ctrl_Bind.
                 Named("MessageColumns", "ColumnID,XMLID,CtrlType,ColumnType,ControlType,DataType,LabelText,isDisp_U,XConstraint,Clear,Ctrl_Bind,ControlName,IsReadOnly,ColumnName,DefValues,UnitDataCheck,ListSQL,Ctrl_Show",
                     new object[] { "72", "72", "BarCode", "物料编码", "BarCode", "String", "条码", "True", "", "False", "BarCode", "BarCode", "False", "BarCode", "", "", "", "False" });
-                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7C_M_CE", "CREATE TABLE FZ_H7C_M_CE (MID nvarchar(20), BillNo nvarchar(20))",
-                    "DROP TABLE IF EXISTS FZ_H7C_D_CE", "CREATE TABLE FZ_H7C_D_CE (ID int, MID nvarchar(20), GoodsID nvarchar(20), Qty double)",
-                    "DROP TABLE IF EXISTS FZ_H7C_S_CE", "CREATE TABLE FZ_H7C_S_CE (VchCode nvarchar(20), PtypeID nvarchar(20), ColorID int, SizeID int, Qty double)");
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_CHECK_M_CE", "CREATE TABLE FZ_CHECK_M_CE (MID nvarchar(20), BillNo nvarchar(20))",
+                    "DROP TABLE IF EXISTS FZ_CHECK_D_CE", "CREATE TABLE FZ_CHECK_D_CE (ID int, MID nvarchar(20), GoodsID nvarchar(20), Qty double)",
+                    "DROP TABLE IF EXISTS FZ_CHECK_S_CE", "CREATE TABLE FZ_CHECK_S_CE (VchCode nvarchar(20), PtypeID nvarchar(20), ColorID int, SizeID int, Qty double)");
                 moved = before.Tables.Cast<DataTable>().ToList();
                 foreach (var t in moved) { before.Tables.Remove(t); set.Tables.Add(t); }
                 Global_Variables.CommonVariable.DataSet_XML_Message = set;
@@ -265,10 +265,10 @@ namespace AndroidSystem.Tests
         public void Menu_bill_check_builds_the_clothing_check_whose_scan_fills_it_and_stops_at_the_colour_and_size_fields()
         {
             BehindTheCheck.Ensure();
-            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7C_Goods", "CREATE TABLE FZ_H7C_Goods (GoodsID nvarchar(20), BarCode nvarchar(20), GoodsName nvarchar(20))",
-                "INSERT INTO FZ_H7C_Goods VALUES ('G1','6901','h7b衬衫')");
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_CHECK_Goods", "CREATE TABLE FZ_CHECK_Goods (GoodsID nvarchar(20), BarCode nvarchar(20), GoodsName nvarchar(20))",
+                "INSERT INTO FZ_CHECK_Goods VALUES ('G1','6901','衬衫')");
             var goods = (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE);
-            Global_Variables.CommonVariable.Select_BarCodeStr_CE = Global_Variables.CommonVariable.Select_GoodsStr_CE = "FZ_H7C_Goods";
+            Global_Variables.CommonVariable.Select_BarCodeStr_CE = Global_Variables.CommonVariable.Select_GoodsStr_CE = "FZ_CHECK_Goods";
             using (new CheckDefinitions())
             using (BehindTheCheck.OnHandheld())
             try
@@ -296,33 +296,33 @@ namespace AndroidSystem.Tests
         }
 
         /// <summary>The upload centre's scheme 971 (Bill_REG_* settings, as the SN centre's test has them) with a phone bill
-        /// FZ-008 (MID 8) in FZ_H7B_UM / FZ_H7B_UD and its size row, and the server's tables for it.</summary>
+        /// FZ-008 (MID 8) in FZ_SALE_UM / FZ_SALE_UD and its size row, and the server's tables for it.</summary>
         internal static Definitions UploadScheme()
         {
             var d = new Definitions();
             d.Table("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new object[] { "FZ销售单", "971" });
             d.Table("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column,Is_Enable,Bill_Cls_Des,Tab_Forpick,Code_Column",
-                new object[] { "971", "XS", "", "", "MID", "", "FZ_H7B_UM", "单号/BillNo/200/String/-1/1,-/-/0/String/-1/0", "true", "FZ_H7B_UM_S", "MID,SAVE_TIME/*", "" });
+                new object[] { "971", "XS", "", "", "MID", "", "FZ_SALE_UM", "单号/BillNo/200/String/-1/1,-/-/0/String/-1/0", "true", "FZ_SALE_UM_S", "MID,SAVE_TIME/*", "" });
             d.Table("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column,Is_Enable,Bill_Cls_Des,Tab_BillID,Tab_Forpick,Tab_TallyOut",
-                new object[] { "971", "XSD", "FZ_H7B_UD", "FZ销售单", "MID", "true", "FZ_H7B_UD_S", "ID", "ID/*", "" });
-            d.Table("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new object[] { "971", "FZ_H7B_UM", "FZ_H7B_UM" });
+                new object[] { "971", "XSD", "FZ_SALE_UD", "FZ销售单", "MID", "true", "FZ_SALE_UD_S", "ID", "ID/*", "" });
+            d.Table("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new object[] { "971", "FZ_SALE_UM", "FZ_SALE_UM" });
             d.Table("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new object[] { "971", "MID", "int" });
             d.Table("BillData_Column", "XmlID,ColumnName,KeyWord");   // no column marked NOCOMMIT
             // The bill list and its single settings (004 User_Bill_Message names), read after the lines are written.
             d.Table("S_Bill_List_DataTable", "Bill_Name_ColumnName,Setting_tableName_ColumnName", new object[] { "FZ销售单", "971" });
             d.Table("Set_Single_DataTable", "Bytes_Code_ColumnName,Bytes_Choose_ColumnName,Setting_ShowMemo_ColumnName,Set_SingleID_ColumnName");
             d.Table("单据信息", "BillXML_ID,SizeInsertStr,GoodsSize_SelectSql,SizeTableName,SizeTableName_CE,SizeColumn_ID,ColorColumn_ID,SizeGoodsColumn,SizeIDColumn,SizeMIDColumn,SizeQtyColumn",
-                new object[] { "971", "VchCode,PtypeID,ColorID,SizeID,Qty", "FZ_H7B_US", "FZ_H7B_US", "FZ_H7B_US_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
-            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7B_UM", "DROP TABLE IF EXISTS FZ_H7B_UD",
-                "CREATE TABLE FZ_H7B_UM (MID int, BillNo nvarchar(20), billdate datetime, SAVE_TIME nvarchar(20), BillState nvarchar(10), NullUpload nvarchar(10), LastMasterData nvarchar(20))",
-                "CREATE TABLE FZ_H7B_UD (MID int, ID int, PtypeID nvarchar(20), ColorID int, Qty int, Price double, DiscountPrice double, TaxPrice double, tax double, CostTotal double, PHRows int)",
-                "INSERT INTO FZ_H7B_UM VALUES (8, 'FZ-008', '2026-12-01 00:00:00', '', '', '', '')", "INSERT INTO FZ_H7B_UD VALUES (8, 1, 'G1', 11, 3, 10, 8, 9, 0.5, 15, 0)",
-                "DROP TABLE IF EXISTS FZ_H7B_US_CE", "CREATE TABLE FZ_H7B_US_CE (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double, [Convert] double, JoinCostTotal double, Usedtype int)", "INSERT INTO FZ_H7B_US_CE VALUES (8, 'G1', 11, 21, 3, 0, 0, 0)");
-            Server("DROP TABLE IF EXISTS FZ_H7B_UM_S", "DROP TABLE IF EXISTS FZ_H7B_UD_S",
-                "CREATE TABLE FZ_H7B_UM_S (MID integer primary key autoincrement, BillNo nvarchar(20), billdate datetime, BillState nvarchar(10), NullUpload nvarchar(10))",
-                "CREATE TABLE FZ_H7B_UD_S (ID integer primary key autoincrement, MID int, PtypeID nvarchar(20), ColorID int, Qty int, Price float, DiscountPrice float, TaxPrice float, tax float, CostTotal float, PHRows int)",
+                new object[] { "971", "VchCode,PtypeID,ColorID,SizeID,Qty", "FZ_SALE_US", "FZ_SALE_US", "FZ_SALE_US_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_SALE_UM", "DROP TABLE IF EXISTS FZ_SALE_UD",
+                "CREATE TABLE FZ_SALE_UM (MID int, BillNo nvarchar(20), billdate datetime, SAVE_TIME nvarchar(20), BillState nvarchar(10), NullUpload nvarchar(10), LastMasterData nvarchar(20))",
+                "CREATE TABLE FZ_SALE_UD (MID int, ID int, PtypeID nvarchar(20), ColorID int, Qty int, Price double, DiscountPrice double, TaxPrice double, tax double, CostTotal double, PHRows int)",
+                "INSERT INTO FZ_SALE_UM VALUES (8, 'FZ-008', '2026-12-01 00:00:00', '', '', '', '')", "INSERT INTO FZ_SALE_UD VALUES (8, 1, 'G1', 11, 3, 10, 8, 9, 0.5, 15, 0)",
+                "DROP TABLE IF EXISTS FZ_SALE_US_CE", "CREATE TABLE FZ_SALE_US_CE (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double, [Convert] double, JoinCostTotal double, Usedtype int)", "INSERT INTO FZ_SALE_US_CE VALUES (8, 'G1', 11, 21, 3, 0, 0, 0)");
+            Server("DROP TABLE IF EXISTS FZ_SALE_UM_S", "DROP TABLE IF EXISTS FZ_SALE_UD_S",
+                "CREATE TABLE FZ_SALE_UM_S (MID integer primary key autoincrement, BillNo nvarchar(20), billdate datetime, BillState nvarchar(10), NullUpload nvarchar(10))",
+                "CREATE TABLE FZ_SALE_UD_S (ID integer primary key autoincrement, MID int, PtypeID nvarchar(20), ColorID int, Qty int, Price float, DiscountPrice float, TaxPrice float, tax float, CostTotal float, PHRows int)",
                 "CREATE TABLE IF NOT EXISTS t_sys_log (oper_date datetime, user_id nvarchar(20), computer_name nvarchar(50), module_name nvarchar(50), description nvarchar(200), memo nvarchar(20))",
-                "DROP TABLE IF EXISTS FZ_H7B_US", "CREATE TABLE FZ_H7B_US (DlyOrder int, SizeID int, ColorID int, Qty float, CostTotal float, Total float, TaxTotal float, Tax_Total float, BargainTotal float, [Convert] float, DiscountTotal float, SaleMoney float, JoinCostTotal float, Usedtype int, PHRows int, Vchcode int)");
+                "DROP TABLE IF EXISTS FZ_SALE_US", "CREATE TABLE FZ_SALE_US (DlyOrder int, SizeID int, ColorID int, Qty float, CostTotal float, Total float, TaxTotal float, Tax_Total float, BargainTotal float, [Convert] float, DiscountTotal float, SaleMoney float, JoinCostTotal float, Usedtype int, PHRows int, Vchcode int)");
             return d;
         }
 
@@ -360,13 +360,13 @@ namespace AndroidSystem.Tests
                 }
                 // Header, line and its size row on the server in one transaction (size row: Total = 3 x 10, CostTotal = the line's
                 // cost share); the server's id back in the phone's LastMasterData.
-                Assert.Equal("1:FZ-008", Server("SELECT group_concat(MID || ':' || BillNo) FROM FZ_H7B_UM_S"));
-                Assert.Equal("1:G1:3", Server("SELECT group_concat(MID || ':' || PtypeID || ':' || Qty) FROM FZ_H7B_UD_S"));
-                Assert.Equal("1:1:11:21:3.0:30.0:15.0", Server("SELECT group_concat(DlyOrder || ':' || Vchcode || ':' || ColorID || ':' || SizeID || ':' || Qty || ':' || Total || ':' || CostTotal) FROM FZ_H7B_US"));
+                Assert.Equal("1:FZ-008", Server("SELECT group_concat(MID || ':' || BillNo) FROM FZ_SALE_UM_S"));
+                Assert.Equal("1:G1:3", Server("SELECT group_concat(MID || ':' || PtypeID || ':' || Qty) FROM FZ_SALE_UD_S"));
+                Assert.Equal("1:1:11:21:3.0:30.0:15.0", Server("SELECT group_concat(DlyOrder || ':' || Vchcode || ':' || ColorID || ':' || SizeID || ':' || Qty || ':' || Total || ':' || CostTotal) FROM FZ_SALE_US"));
                 using var phoneStore = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(BehindTheCheck.AppFolder, "DB_INFO.db"));
                 phoneStore.Open();
                 using var q = phoneStore.CreateCommand();
-                q.CommandText = "SELECT LastMasterData FROM FZ_H7B_UM";
+                q.CommandText = "SELECT LastMasterData FROM FZ_SALE_UM";
                 Assert.Equal("1", q.ExecuteScalar());
             }
             finally { Global_Variables.IMain = before; Host.Reachable = reachable; }
@@ -382,10 +382,10 @@ namespace AndroidSystem.Tests
             try
             {
                 // The search's settings of bill type 71 (004 BillSelect_Activity reads them), and a bill kept on the phone.
-                definitions.Table("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new object[] { "71", "FZ_H7B_M", "", "", "单号/BillNo/200/String/-1/1" });
-                definitions.Table("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new object[] { "71", "FZ_H7B_D", "Qty", "ID" });
+                definitions.Table("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new object[] { "71", "FZ_SALE_M", "", "", "单号/BillNo/200/String/-1/1" });
+                definitions.Table("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new object[] { "71", "FZ_SALE_D", "Qty", "ID" });
                 definitions.Table("XH_BillStyle_Column", "系统编码,控件类型,关联数据库字段名,所在列字段中文名,所在Table,关联数据库字段类型,是否发货]可以修改的字段", new object[] { "71", "主表", "BillDate", "日期", "0", "DateTime", "False" });
-                BehindTheCheck.Local("DB_INFO.db", "INSERT INTO FZ_H7B_M_CE VALUES (9, 'FZ-009', '" + DateTime.Today.ToString("yyyy-MM-dd") + " 00:00:00', '0')");
+                BehindTheCheck.Local("DB_INFO.db", "INSERT INTO FZ_SALE_M_CE VALUES (9, 'FZ-009', '" + DateTime.Today.ToString("yyyy-MM-dd") + " 00:00:00', '0')");
                 var phone = FromMenu((m, b) => m.GoTo_Bill_New(Application.Context, b), "FZ销售单");
                 // 查询 on the bill screen (OpenBillSelect) opens the clothing search with the bill's extras.
                 var screen = phone.Do("tap Bill_Btn_Select");
@@ -403,15 +403,15 @@ namespace AndroidSystem.Tests
         public void Bill_search_lines_screen_lists_a_bills_lines_and_a_tap_shows_a_lines_colour_x_size_quantities()
         {
             BehindTheCheck.Ensure();
-            // A line holds its colour and the list of its goods' sizes (001 IUser_SizeColor reads SizeIDList); its size rows are in FZ_H7_S.
-            Server("DROP TABLE IF EXISTS FZ_H7_D", "CREATE TABLE FZ_H7_D (MID int, GoodsID nvarchar(20), Qty decimal(18,2), ColorID int, ColorName nvarchar(10), SizeIDList nvarchar(20))",
-                "INSERT INTO FZ_H7_D VALUES (41, 'G1', 3, 11, '红', '21,22'), (41, 'G2', 2, 11, '红', '21'), (42, 'G1', 9, 11, '红', '21')",
+            // A line holds its colour and the list of its goods' sizes (001 IUser_SizeColor reads SizeIDList); its size rows are in FZT_S.
+            Server("DROP TABLE IF EXISTS FZT_D", "CREATE TABLE FZT_D (MID int, GoodsID nvarchar(20), Qty decimal(18,2), ColorID int, ColorName nvarchar(10), SizeIDList nvarchar(20))",
+                "INSERT INTO FZT_D VALUES (41, 'G1', 3, 11, '红', '21,22'), (41, 'G2', 2, 11, '红', '21'), (42, 'G1', 9, 11, '红', '21')",
                 "DROP TABLE IF EXISTS [Size]", "CREATE TABLE [Size] (SizeID int, Name nvarchar(10))", "INSERT INTO [Size] VALUES (21, 'S'), (22, 'M')",
-                "DROP TABLE IF EXISTS FZ_H7_S", "CREATE TABLE FZ_H7_S (MID int, GoodsID nvarchar(20), ColorID int, SizeID int, Qty double)", "INSERT INTO FZ_H7_S VALUES (41, 'G1', 11, 21, 1), (41, 'G1', 11, 22, 2)");
+                "DROP TABLE IF EXISTS FZT_S", "CREATE TABLE FZT_S (MID int, GoodsID nvarchar(20), ColorID int, SizeID int, Qty double)", "INSERT INTO FZT_S VALUES (41, 'G1', 11, 21, 1), (41, 'G1', 11, 22, 2)");
             // The extras that BillSelect_FZ_Activity.Goto_Goods_Deatil puts, for a bill on the server (the search's online side).
             var phone = ClothingPhone();
             var bundle = new Bundle();
-            foreach (var kv in new[] { ("BillName", "FZ销售单"), ("Bill_XMLID", "7"), ("Bill_TypeID", "7"), ("M_Main_ID", "41"), ("D_TableName_CE", "FZ_H7_D_CE7"), ("D_OnLine_SelectSql", "FZ_H7_D"),
+            foreach (var kv in new[] { ("BillName", "FZ销售单"), ("Bill_XMLID", "7"), ("Bill_TypeID", "7"), ("M_Main_ID", "41"), ("D_TableName_CE", "FZT_D_CE7"), ("D_OnLine_SelectSql", "FZT_D"),
                 ("D_M_ID_ColumnName", "MID"), ("M_ID_ColumnType", "Int32"), ("M_OrderNumber", "FZ041"), ("D_GoodsID_ColumnName", "GoodsID"),
                 ("D_ShowColumnList", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1"), ("D_ShowColumnList2", ""), ("D_Qty_ColumnName", "Qty") })
                 bundle.PutString(kv.Item1, kv.Item2);
@@ -423,7 +423,7 @@ namespace AndroidSystem.Tests
             Assert.Contains("row 1: 2 | [商品:G2]", screen);
             using var d = new Definitions();
             d.Table("选择款号参数表", "XML_ID,规格添加SQL,选择种类SQL语句,规格表名,SQLITE规格表名,规格列ID,颜色列ID,规格表种类ID列,规格表规格ID列,规格表主表ID,规格表数量列",
-                new object[] { "7", "", "select * from FZ_H7_S", "FZ_H7_S", "FZ_H7_S_CE", "SizeID", "ColorID", "GoodsID", "ID", "MID", "Qty" });
+                new object[] { "7", "", "select * from FZT_S", "FZT_S", "FZT_S_CE", "SizeID", "ColorID", "GoodsID", "ID", "MID", "Qty" });
             var wasPda = Global_Variables.CommonVariable.System_IsPDA;
             Global_Variables.CommonVariable.System_IsPDA = false;   // an online login: the goods' size list is read on the server
             try
@@ -454,21 +454,21 @@ namespace AndroidSystem.Tests
         public void Check_source_lines_screen_lists_the_source_bills_lines_and_a_tap_shows_a_lines_colour_x_size_quantities()
         {
             // The source bill on the server: its lines (colour, the goods' size list) and their size rows.
-            Server("DROP TABLE IF EXISTS FZ_H7_SRC", "CREATE TABLE FZ_H7_SRC (MID int, GoodsID nvarchar(20), Qty decimal(18,2), ColorID int, ColorName nvarchar(10), SizeIDList nvarchar(20))",
-                "INSERT INTO FZ_H7_SRC VALUES (7, 'G5', 4, 12, '蓝', '21,22'), (8, 'G6', 1, 12, '蓝', '21')",
+            Server("DROP TABLE IF EXISTS FZT_SRC", "CREATE TABLE FZT_SRC (MID int, GoodsID nvarchar(20), Qty decimal(18,2), ColorID int, ColorName nvarchar(10), SizeIDList nvarchar(20))",
+                "INSERT INTO FZT_SRC VALUES (7, 'G5', 4, 12, '蓝', '21,22'), (8, 'G6', 1, 12, '蓝', '21')",
                 "DROP TABLE IF EXISTS [Size]", "CREATE TABLE [Size] (SizeID int, Name nvarchar(10))", "INSERT INTO [Size] VALUES (21, 'S'), (22, 'M')",
-                "DROP TABLE IF EXISTS FZ_H7_SRCS", "CREATE TABLE FZ_H7_SRCS (MID int, GoodsID nvarchar(20), ColorID int, SizeID int, Qty double)", "INSERT INTO FZ_H7_SRCS VALUES (7, 'G5', 12, 22, 4)");
+                "DROP TABLE IF EXISTS FZT_SRCS", "CREATE TABLE FZT_SRCS (MID int, GoodsID nvarchar(20), ColorID int, SizeID int, Qty double)", "INSERT INTO FZT_SRCS VALUES (7, 'G5', 12, 22, 4)");
             // The extras that FZ_Check_SelectFrm_Activity.Goto_Goods_Deatil puts (the source bill is on the server).
             var phone = ClothingPhone();
             var bundle = new Bundle();
-            bundle.PutString("SelectSql", "select * from FZ_H7_SRC Where MID=7");
+            bundle.PutString("SelectSql", "select * from FZT_SRC Where MID=7");
             bundle.PutString("M_OrderNumber", "SO007");
             bundle.PutString("ShowColumnList", "商品/GoodsID/100/String/-1/1|数量/Qty/100/Double/0/1");
             bundle.PutBoolean("Select_IsPDA", false);
             bundle.PutString("Bill_XMLID", "7");
             bundle.PutString("Check_Name", "销售订单");
             bundle.PutString("ShowColumnList2", "");
-            bundle.PutString("DD_Check_SelectSql", "select * from FZ_H7_SRCS Where MID=7");
+            bundle.PutString("DD_Check_SelectSql", "select * from FZT_SRCS Where MID=7");
             phone.Start(typeof(MelriVia.BillSelect_FZ_Check_Activity), bundle);
             var screen = phone.Screen();
             Assert.Contains("== MelriVia.BillSelect_FZ_Check_Activity \"明细：SO007\"", screen);
@@ -535,9 +535,9 @@ namespace AndroidSystem.Tests
         public void A_bills_size_rows_are_saved_to_its_local_size_table_under_the_bill_id()
         {
             BehindTheCheck.Ensure();
-            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7_SIZE_CE7", "CREATE TABLE FZ_H7_SIZE_CE7 (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double)");
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZT_SIZE_CE7", "CREATE TABLE FZT_SIZE_CE7 (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double)");
             // The size rows of the bill screen (Bill_FZ_Activity.SaveBill writes them after the lines, on its command).
-            var privilege = new MelriVia.SizeColor_Class { SizeTableName_CE = "FZ_H7_SIZE_CE7", SizeMIDColumn = "VchCode", GoodsSize_Table = new DataTable() };
+            var privilege = new MelriVia.SizeColor_Class { SizeTableName_CE = "FZT_SIZE_CE7", SizeMIDColumn = "VchCode", GoodsSize_Table = new DataTable() };
             var t = privilege.GoodsSize_Table;
             t.Columns.Add("VchCode", typeof(int)); t.Columns.Add("PtypeID", typeof(string)); t.Columns.Add("ColorID", typeof(int));
             t.Columns.Add("SizeID", typeof(int)); t.Columns.Add("Qty", typeof(double)); t.Columns.Add("Total", typeof(decimal));
@@ -549,7 +549,7 @@ namespace AndroidSystem.Tests
             using var check = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(BehindTheCheck.AppFolder, "DB_INFO.db"));
             check.Open();
             using var q = check.CreateCommand();
-            q.CommandText = "SELECT group_concat(VchCode || ':' || SizeID || ':' || Qty, ' ') FROM FZ_H7_SIZE_CE7";
+            q.CommandText = "SELECT group_concat(VchCode || ':' || SizeID || ':' || Qty, ' ') FROM FZT_SIZE_CE7";
             Assert.Equal("41:21:5.0 41:22:1.0", q.ExecuteScalar());
         }
 
@@ -558,7 +558,7 @@ namespace AndroidSystem.Tests
         {
             FzClothingScreenTests.Server("DROP TABLE IF EXISTS bakdlyorderdetail",
                 "CREATE TABLE bakdlyorderdetail (DlyOrder int, SizeID int, ColorID int, Qty float, ToQty float, CostTotal float, DiscountTotal float, [Convert] float, BargainTotal float, Tax_Total float, TaxTotal float, Total float)",
-                "DROP TABLE IF EXISTS FZ_H7_ORDER_D", "CREATE TABLE FZ_H7_ORDER_D (DlyOrder int, Vchcode int)", "INSERT INTO FZ_H7_ORDER_D VALUES (301, 77)");
+                "DROP TABLE IF EXISTS FZT_ORDER_D", "CREATE TABLE FZT_ORDER_D (DlyOrder int, Vchcode int)", "INSERT INTO FZT_ORDER_D VALUES (301, 77)");
             var sizes = SizeRows();
             foreach (var c in new[] { "CostTotal", "Convert" }) sizes.Columns.Add(c, typeof(double));
             sizes.Rows.Add("G1", "S", "红", null, -2, 21, 11, -1, 5, 0, 0, 0, 0);
@@ -572,7 +572,7 @@ namespace AndroidSystem.Tests
             var conn = Global_Variables.DataBaseConnection.SqlConn;
             if (conn.State != ConnectionState.Open) conn.Open();
             var cmd = new System.Data.SqlClient.SqlCommand("", conn);
-            MelriVia.SizeColor_ChangeClass.SaveColorSize_Add(null, ref cmd, "销售订单", "7", ref line, "PtypeID", "Vchcode", "FZ_H7_ORDER", "FZ_H7_ORDER_D", "77", "301", ref sizes, ref privilege, 0);
+            MelriVia.SizeColor_ChangeClass.SaveColorSize_Add(null, ref cmd, "销售订单", "7", ref line, "PtypeID", "Vchcode", "FZT_ORDER", "FZT_ORDER_D", "77", "301", ref sizes, ref privilege, 0);
             cmd.CommandText = "select count(*) from bakdlyorderdetail";
             Assert.Equal(2L, Convert.ToInt64(cmd.ExecuteScalar()));
             cmd.CommandText = "select Qty, BargainTotal, Total, TaxTotal from bakdlyorderdetail where SizeID = 21";
@@ -581,7 +581,7 @@ namespace AndroidSystem.Tests
                 Assert.True(r.Read());
                 Assert.Equal("5 40 50 20", string.Join(" ", Convert.ToDouble(r[0]), Convert.ToDouble(r[1]), Convert.ToDouble(r[2]), Convert.ToDouble(r[3])));
             }
-            MelriVia.SizeColor_ChangeClass.Change_Bill_Del_Size(null, ref cmd, "销售订单", "7", "77", "FZ_H7_ORDER_D", "bakdlyorderdetail");
+            MelriVia.SizeColor_ChangeClass.Change_Bill_Del_Size(null, ref cmd, "销售订单", "7", "77", "FZT_ORDER_D", "bakdlyorderdetail");
             cmd.Parameters.Clear();
             cmd.CommandText = "select count(*) from bakdlyorderdetail";
             Assert.Equal(0L, Convert.ToInt64(cmd.ExecuteScalar()));
@@ -592,23 +592,23 @@ namespace AndroidSystem.Tests
         {
             BehindTheCheck.Ensure();
             Global_Variables.Is_ColorSize = true;
-            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7_UM_CE", "CREATE TABLE FZ_H7_UM_CE (MID int, BillNo nvarchar(20), BillDate datetime, LastMasterData nvarchar(20))",
-                "INSERT INTO FZ_H7_UM_CE VALUES (51, 'FZ051', '2026-12-14 10:00:00', '')",
-                "DROP TABLE IF EXISTS FZ_H7_UD_CE", "CREATE TABLE FZ_H7_UD_CE (MID int, GoodsID nvarchar(20), Qty double)", "INSERT INTO FZ_H7_UD_CE VALUES (51, 'G1', 6)",
-                "DROP TABLE IF EXISTS FZ_H7_US_CE", "CREATE TABLE FZ_H7_US_CE (VchCode int, ColorID int, SizeID int, Qty double)", "INSERT INTO FZ_H7_US_CE VALUES (51, 11, 21, 6)");
-            FzClothingScreenTests.Server("DROP TABLE IF EXISTS FZ_H7_UM", "CREATE TABLE FZ_H7_UM (MID int, BillNo nvarchar(20), BillDate datetime)");
-            var size = new MelriVia.SizeColor_Class { SizeTableName = "FZ_H7_US", SizeTableName_CE = "FZ_H7_US_CE", SizeMIDColumn = "VchCode" };
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZT_UM_CE", "CREATE TABLE FZT_UM_CE (MID int, BillNo nvarchar(20), BillDate datetime, LastMasterData nvarchar(20))",
+                "INSERT INTO FZT_UM_CE VALUES (51, 'FZ051', '2026-12-14 10:00:00', '')",
+                "DROP TABLE IF EXISTS FZT_UD_CE", "CREATE TABLE FZT_UD_CE (MID int, GoodsID nvarchar(20), Qty double)", "INSERT INTO FZT_UD_CE VALUES (51, 'G1', 6)",
+                "DROP TABLE IF EXISTS FZT_US_CE", "CREATE TABLE FZT_US_CE (VchCode int, ColorID int, SizeID int, Qty double)", "INSERT INTO FZT_US_CE VALUES (51, 11, 21, 6)");
+            FzClothingScreenTests.Server("DROP TABLE IF EXISTS FZT_UM", "CREATE TABLE FZT_UM (MID int, BillNo nvarchar(20), BillDate datetime)");
+            var size = new MelriVia.SizeColor_Class { SizeTableName = "FZT_US", SizeTableName_CE = "FZT_US_CE", SizeMIDColumn = "VchCode" };
             var reachable = Host.Reachable;
             Host.Reachable = (host, port) => true;   // the phone online (ANDROID_REACHABLE)
             try
             {
-                var e = Assert.ThrowsAny<Exception>(() => MelriVia.Save_Bill_FZ_Class.Save_Order_UpData(null, null, "9", "FZ销售单", "7", "", "BillNo", "FZ_H7_UM", "FZ_H7_UD",
-                    "FZ_H7_UM_CE", "FZ_H7_UD_CE", "51", "MID", "Int32", "MID", "ID", "", "MID,BillNo,BillDate", "MID,GoodsID,Qty", false, false, size, false, "BillDate", false));
+                var e = Assert.ThrowsAny<Exception>(() => MelriVia.Save_Bill_FZ_Class.Save_Order_UpData(null, null, "9", "FZ销售单", "7", "", "BillNo", "FZT_UM", "FZT_UD",
+                    "FZT_UM_CE", "FZT_UD_CE", "51", "MID", "Int32", "MID", "ID", "", "MID,BillNo,BillDate", "MID,GoodsID,Qty", false, false, size, false, "BillDate", false));
                 while (e.InnerException != null) e = e.InnerException;
                 Assert.IsType<NullReferenceException>(e);   // DataSet_XML_Message.Tables["BillData_Column"], in the transaction
             }
             finally { Host.Reachable = reachable; }
-            var cmd = new System.Data.SqlClient.SqlCommand("select count(*) from FZ_H7_UM", Global_Variables.DataBaseConnection.SqlConn);
+            var cmd = new System.Data.SqlClient.SqlCommand("select count(*) from FZT_UM", Global_Variables.DataBaseConnection.SqlConn);
             if (cmd.Connection.State != ConnectionState.Open) cmd.Connection.Open();
             Assert.Equal(0L, Convert.ToInt64(cmd.ExecuteScalar()));
         }
@@ -617,16 +617,16 @@ namespace AndroidSystem.Tests
         public void The_upload_centres_delete_removes_a_bills_local_size_rows()
         {
             BehindTheCheck.Ensure();
-            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_H7_DEL_CE", "CREATE TABLE FZ_H7_DEL_CE (BillCode nvarchar(20), SizeID int, Qty double)",
-                "INSERT INTO FZ_H7_DEL_CE VALUES ('FZ061', 21, 1), ('FZ061', 22, 2), ('FZ062', 21, 3)");
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZT_DEL_CE", "CREATE TABLE FZT_DEL_CE (BillCode nvarchar(20), SizeID int, Qty double)",
+                "INSERT INTO FZT_DEL_CE VALUES ('FZ061', 21, 1), ('FZ061', 22, 2), ('FZ062', 21, 3)");
             // As the centre's 删除 calls it for a checked row (size table, key column, the row's barcode value, its type).
             XH_Bill.IBill_UpLoad_Center_Activity centre = null;
             Looper.MainLooper.Invoke(() => centre = new MelriVia.Bill_FZ_UpLoad_Center_Activity());
-            centre.Delete_FZ_Deatil("FZ_H7_DEL_CE", "BillCode", "FZ061", "String");
+            centre.Delete_FZ_Deatil("FZT_DEL_CE", "BillCode", "FZ061", "String");
             using var check = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(BehindTheCheck.AppFolder, "DB_INFO.db"));
             check.Open();
             using var q = check.CreateCommand();
-            q.CommandText = "SELECT group_concat(BillCode) FROM FZ_H7_DEL_CE";
+            q.CommandText = "SELECT group_concat(BillCode) FROM FZT_DEL_CE";
             Assert.Equal("FZ062", q.ExecuteScalar());
         }
 
@@ -663,11 +663,11 @@ namespace AndroidSystem.Tests
         public void The_colour_x_size_grid_takes_a_cells_quantity_from_the_keypad()
         {
             // A bill's lines screen to hold the grid, which the bill screen (Bill_FZ_Activity.21) opens in a dialog.
-            FzClothingScreenTests.Server("DROP TABLE IF EXISTS FZ_H7_K", "CREATE TABLE FZ_H7_K (MID int, GoodsID nvarchar(20), Qty decimal(18,2))");
+            FzClothingScreenTests.Server("DROP TABLE IF EXISTS FZT_K", "CREATE TABLE FZT_K (MID int, GoodsID nvarchar(20), Qty decimal(18,2))");
             Global_Variables.Is_ColorSize = true;
             var phone = new Phone();
             var bundle = new Bundle();
-            bundle.PutString("D_OnLine_SelectSql", "FZ_H7_K");
+            bundle.PutString("D_OnLine_SelectSql", "FZT_K");
             bundle.PutString("D_M_ID_ColumnName", "MID");
             bundle.PutString("M_Main_ID", "1");
             phone.Start(typeof(MelriVia.BillSelect_Goods_FZ_Activity), bundle);
@@ -709,7 +709,7 @@ namespace AndroidSystem.Tests
             using var d = FzClothingScreenTests.UploadScheme();
             // The plug-in's size settings for the scheme (BillData, the names Save_Bill_FZ_Class.FZ_Auto_Bill reads).
             d.Table("BillData", "XmlID,Size_InsertStr,GoodsSize_SelectSql,TableName,TableName_CE,Size_ColumnID,Color_ColumnID,Size_GoodsColumn,Size_IDColumn,Size_MIDColumn,Size_QtyColumn",
-                new object[] { "971", "VchCode,PtypeID,ColorID,SizeID,Qty", "FZ_H7B_US", "FZ_H7B_US", "FZ_H7B_US_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
+                new object[] { "971", "VchCode,PtypeID,ColorID,SizeID,Qty", "FZ_SALE_US", "FZ_SALE_US", "FZ_SALE_US_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
             try
             {
                 Host.Reachable = (host, port) => true;
@@ -720,13 +720,13 @@ namespace AndroidSystem.Tests
                 // values the upload centre takes from the same scheme).
                 System.Collections.Generic.List<string> numbers;
                 using (BehindTheCheck.OnHandheld())
-                    numbers = plug.FZ_Save_Order_UpData("971", new DataRow[0], new DataRow[0], new DataRow[0], null, null, "971", "FZ销售单", "XS", "string", "", "FZ_H7B_UM_S", "FZ_H7B_UD_S",
-                        "FZ_H7B_UM", "FZ_H7B_UD", "8", "MID", "int", "MID", "ID", "", "MID,SAVE_TIME/*", "ID/*", true, true, false, "", true);
+                    numbers = plug.FZ_Save_Order_UpData("971", new DataRow[0], new DataRow[0], new DataRow[0], null, null, "971", "FZ销售单", "XS", "string", "", "FZ_SALE_UM_S", "FZ_SALE_UD_S",
+                        "FZ_SALE_UM", "FZ_SALE_UD", "8", "MID", "int", "MID", "ID", "", "MID,SAVE_TIME/*", "ID/*", true, true, false, "", true);
                 // Save_Bill_FZ_Class.FZ_Auto_Bill reads BillData and hands on to Save_Order_UpData: header, line and size row on
                 // the server, the server's id back.
                 Assert.Equal("1", numbers[0]);
-                Assert.Equal("1:FZ-008", FzClothingScreenTests.Server("SELECT group_concat(MID || ':' || BillNo) FROM FZ_H7B_UM_S"));
-                Assert.Equal("1:1:11:21:3.0", FzClothingScreenTests.Server("SELECT group_concat(DlyOrder || ':' || Vchcode || ':' || ColorID || ':' || SizeID || ':' || Qty) FROM FZ_H7B_US"));
+                Assert.Equal("1:FZ-008", FzClothingScreenTests.Server("SELECT group_concat(MID || ':' || BillNo) FROM FZ_SALE_UM_S"));
+                Assert.Equal("1:1:11:21:3.0", FzClothingScreenTests.Server("SELECT group_concat(DlyOrder || ':' || Vchcode || ':' || ColorID || ':' || SizeID || ':' || Qty) FROM FZ_SALE_US"));
             }
             finally { XH_Bill.Auto_Bill_Class.I_Auto_Bill = before; Host.Reachable = reachable; }
         }

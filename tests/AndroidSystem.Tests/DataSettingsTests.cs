@@ -6,8 +6,8 @@ using Xunit;
 
 namespace AndroidSystem.Tests
 {
-    /// <summary>Helpers of the h6 tests (data download, settings, permissions, stocktakes, price tags).</summary>
-    static class H6
+    /// <summary>The SQL Server stand-in's catalog and the app's local stores, as the tests fill and read them.</summary>
+    static class ServerData
     {
         /// <summary>The SQL Server stand-in's file of the catalog that the app's connection names.</summary>
         static string ServerFile => Path.Combine(System.Data.SqlClient.SqlConnection.DatabaseFolder, new System.Data.SqlClient.SqlConnection(Global_Variables.DataBaseConnection.SqlConn.ConnectionString).Database + ".db");
@@ -47,18 +47,18 @@ namespace AndroidSystem.Tests
         }
     }
 
-    public class H6DataDownTests
+    public class DataDownTests
     {
         [Fact]
         public void Data_download_copies_the_configured_server_table_into_the_local_store()
         {
             BehindTheCheck.Ensure();
-            H6.Server("DROP TABLE IF EXISTS t_h6_goods", "CREATE TABLE t_h6_goods (goods_id nvarchar(20), goods_name nvarchar(50), price decimal(18,2))",
-                "INSERT INTO t_h6_goods VALUES ('H6-1','Pen',1.5),('H6-2','Ink',2.25)");
+            ServerData.Server("DROP TABLE IF EXISTS t_down_goods", "CREATE TABLE t_down_goods (goods_id nvarchar(20), goods_name nvarchar(50), price decimal(18,2))",
+                "INSERT INTO t_down_goods VALUES ('G-1','Pen',1.5),('G-2','Ink',2.25)");
             // The login's configuration lists the tables to download (Table_List).
             var list = new DataTable("Table_List");
             foreach (var c in new[] { "TableName", "TableListID", "SelectContent", "ColumnNameList", "CreateIndexList" }) list.Columns.Add(c);
-            list.Rows.Add("H6商品", "t_h6_goods", "", "", "");
+            list.Rows.Add("商品表", "t_down_goods", "", "", "");
             var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
             if (ds.Tables.Contains("Table_List")) ds.Tables.Remove("Table_List");
             ds.Tables.Add(list);
@@ -67,21 +67,21 @@ namespace AndroidSystem.Tests
                 // Main_Frm.Open_Function "Form_Data_Down": DataDown with an empty bundle.
                 var phone = new Phone();
                 phone.Start(typeof(XH_Bill.DataDown), new Android.OS.Bundle());
-                Assert.Contains("[x]   H6商品", phone.Screen());
+                Assert.Contains("[x]   商品表", phone.Screen());
                 var screen = phone.Do("tap Down_Btn");
                 if (!screen.Contains("操作完成")) screen = TestPhone.WaitFor(phone, "操作完成");
                 Assert.Contains("toast: \"操作完成\"", screen);
-                Assert.Equal(2L, H6.LocalScalar("LocalData.db", "SELECT COUNT(*) FROM t_h6_goods"));
-                Assert.Equal(3.75, H6.LocalScalar("LocalData.db", "SELECT SUM(price) FROM t_h6_goods"));
+                Assert.Equal(2L, ServerData.LocalScalar("LocalData.db", "SELECT COUNT(*) FROM t_down_goods"));
+                Assert.Equal(3.75, ServerData.LocalScalar("LocalData.db", "SELECT SUM(price) FROM t_down_goods"));
                 // text columns arrive with the server rows' values
-                Assert.Equal("Ink", H6.LocalScalar("LocalData.db", "SELECT goods_name FROM t_h6_goods WHERE goods_id='H6-2'"));
+                Assert.Equal("Ink", ServerData.LocalScalar("LocalData.db", "SELECT goods_name FROM t_down_goods WHERE goods_id='G-2'"));
             }
             finally { ds.Tables.Remove(list); }
         }
     
     }
 
-    public class H6SettingsTests
+    public class SettingsTests
     {
         [Fact]
         public void Defaults_are_saved_per_user_in_default_data_and_shown_again()
@@ -97,11 +97,11 @@ namespace AndroidSystem.Tests
                 // Main_Frm.Open_Function "成数比例设置": DefaultFrm with an empty bundle.
                 var phone = new Phone();
                 phone.Start(typeof(XH_Bill.DefaultFrm), new Android.OS.Bundle());
-                phone.Do("type default_supplier H6供应商");
+                phone.Do("type default_supplier 默认供应商");
                 phone.Do("type default_Edit_AutoBIll 9");
                 Assert.Contains("MessageEror_SettingSave", phone.Do("tap default_btnSave"));
-                Assert.Equal("H6供应商", H6.LocalScalar("XH_MESSAGE.db", "SELECT value FROM default_data WHERE key='CBox_Supplier'"));
-                Assert.Equal("9", H6.LocalScalar("XH_MESSAGE.db", "SELECT value FROM default_data WHERE key='Edit_AutoBIll'"));
+                Assert.Equal("默认供应商", ServerData.LocalScalar("XH_MESSAGE.db", "SELECT value FROM default_data WHERE key='CBox_Supplier'"));
+                Assert.Equal("9", ServerData.LocalScalar("XH_MESSAGE.db", "SELECT value FROM default_data WHERE key='Edit_AutoBIll'"));
                 Assert.Equal(1, ds.Tables["default_data"].Select("key='CBox_Supplier'").Length);
 
                 phone = new Phone();
@@ -115,7 +115,7 @@ namespace AndroidSystem.Tests
         {
             BehindTheCheck.Ensure();
             File.WriteAllText(Path.Combine(BehindTheCheck.AppFolder, "XdsUpdate.xml"),
-                "<NewDataSet><Table1><VersionID>1.0.1</VersionID><Version>1.0.9</Version><VersionDate>2026-12-01</VersionDate><FileName>h6.apk</FileName><Remark>H6 remark</Remark></Table1></NewDataSet>");
+                "<NewDataSet><Table1><VersionID>1.0.1</VersionID><Version>1.0.9</Version><VersionDate>2026-12-01</VersionDate><FileName>app.apk</FileName><Remark>remark</Remark></Table1></NewDataSet>");
             try
             {
                 // Main_Frm.Open_Function "VersionUp_Scan": IMain.GoTo_VersionMessage answers false, so VersionMessageActivity starts.
@@ -123,7 +123,7 @@ namespace AndroidSystem.Tests
                 phone.Start(typeof(XH_Bill.VersionMessageActivity), new Android.OS.Bundle());
                 var screen = phone.Screen();
                 Assert.Contains("当前版本：1.0.1,  最新版本：1.0.9,  更新日期：2026-12-01", screen);
-                Assert.Contains("安装包名：h6.apk", screen);
+                Assert.Contains("安装包名：app.apk", screen);
             }
             finally { File.Delete(Path.Combine(BehindTheCheck.AppFolder, "XdsUpdate.xml")); }
         }
@@ -136,8 +136,8 @@ namespace AndroidSystem.Tests
             var phone = new Phone();
             phone.Start(typeof(XH_Bill.ChangeLoginPw), null);
             Assert.Contains("#23102", phone.Screen());
-            phone.Do("type changemodulepwd_oldpwd h6-wrong");
-            phone.Do("type changemodulepwd_newpwd1 h6-new");
+            phone.Do("type changemodulepwd_oldpwd wrong-pw");
+            phone.Do("type changemodulepwd_newpwd1 new-pw");
             for (int i = 0; i < 2; i++)
             {
                 Assert.Contains("#23276", phone.Do("tap changemodulepwd_btnsave"));
@@ -161,7 +161,7 @@ namespace AndroidSystem.Tests
         }
     }
 
-    public class H6PermissionTests
+    public class PermissionTests
     {
         [Fact]
         public void Module_settings_ask_the_module_password_and_stop_at_the_hidden_user_table()
@@ -183,15 +183,15 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Ensure();
             // ModuleSeting's list click: UserModule with uid and username.
             var phone = new Phone();
-            phone.Start(typeof(XH_Bill.UserModule), Extras("uid", "H6E1", "username", "张三"));
+            phone.Start(typeof(XH_Bill.UserModule), Extras("uid", "E001", "username", "张三"));
             var screen = phone.Screen();
             Assert.Contains("设置 - 张三", screen);
             Assert.Contains("#80756", screen);
             // UserModule's rights list click: UserModuleBillDetail with the module's ID and the user as OpenID.
             phone = new Phone();
-            phone.Start(typeof(XH_Bill.UserModuleBillDetail), Extras("ID", "H6M1", "OpenID", "H6E1"));
+            phone.Start(typeof(XH_Bill.UserModuleBillDetail), Extras("ID", "M001", "OpenID", "E001"));
             screen = phone.Screen();
-            Assert.Contains("管理[H6E1]权限", screen);
+            Assert.Contains("管理[E001]权限", screen);
             Assert.Contains("#80756", screen);
         }
 
@@ -199,21 +199,21 @@ namespace AndroidSystem.Tests
         public void Device_registration_lists_the_user_tag_and_adds_a_typed_device()
         {
             BehindTheCheck.Ensure();
-            H6.Server("DROP TABLE IF EXISTS sys_login_purview", "CREATE TABLE sys_login_purview (Tag nvarchar(50), Value nvarchar(50))",
-                "INSERT INTO sys_login_purview VALUES ('H6E1','PAD-OLD'),('H6E2','PAD-OTHER')");
+            ServerData.Server("DROP TABLE IF EXISTS sys_login_purview", "CREATE TABLE sys_login_purview (Tag nvarchar(50), Value nvarchar(50))",
+                "INSERT INTO sys_login_purview VALUES ('E001','PAD-OLD'),('E002','PAD-OTHER')");
             // ModuleSeting's long click: ModuleSeting_PDALogin with the user's code as Tag and name as username.
             var phone = new Phone();
-            phone.Start(typeof(XH_Bill.ModuleSeting_PDALogin), Extras("Tag", "H6E1", "username", "张三"));
+            phone.Start(typeof(XH_Bill.ModuleSeting_PDALogin), Extras("Tag", "E001", "username", "张三"));
             var screen = phone.Screen();
             Assert.Contains("用户登录权限 -> 张三设置", screen);
             Assert.Contains("(1 rows)", screen);
             Assert.Contains("PAD-OLD", screen);
             phone.Do("tap 注册页面权限");
-            phone.Do("type CSS_Dialog_EditText_Value PAD-H6");
+            phone.Do("type CSS_Dialog_EditText_Value PAD-NEW");
             screen = phone.Do("tap CSS_Dialog_Button2");
-            Assert.Contains("PAD-H6", screen);
+            Assert.Contains("PAD-NEW", screen);
             Assert.Contains("(2 rows)", screen);
-            Assert.Equal(1L, H6.ServerScalar("SELECT COUNT(*) FROM sys_login_purview WHERE Tag='H6E1' AND Value='PAD-H6'"));
+            Assert.Equal(1L, ServerData.ServerScalar("SELECT COUNT(*) FROM sys_login_purview WHERE Tag='E001' AND Value='PAD-NEW'"));
         }
 
         static Android.OS.Bundle Extras(params string[] kv)
@@ -224,7 +224,7 @@ namespace AndroidSystem.Tests
         }
     }
 
-    public class H6StocktakeTests
+    public class StocktakeTests
     {
         [Fact]
         public void Online_stocktake_stops_at_its_hidden_SQL()
@@ -265,7 +265,7 @@ namespace AndroidSystem.Tests
         }
     }
 
-    public class H6PriceTagTests
+    public class PriceTagTests
     {
         [Fact]
         public void Price_tags_are_collected_locally_and_uploaded_to_the_server()
@@ -285,7 +285,7 @@ namespace AndroidSystem.Tests
                 phone.Do("tap collectpricetag_add");
                 phone.Do("type collectpricetag_barcode 6901234567891");
                 Assert.Contains("(2 rows)", phone.Do("tap collectpricetag_add"));
-                Assert.Equal(6.0, H6.LocalScalar("DB_INFO.db", "SELECT SUM(QRCollectPriceTag_Number) FROM QRCollectPriceTag_Data"));
+                Assert.Equal(6.0, ServerData.LocalScalar("DB_INFO.db", "SELECT SUM(QRCollectPriceTag_Number) FROM QRCollectPriceTag_Data"));
                 // On a PDA the upload is refused (the PC fetches the data); the login's network mode is not a PDA.
                 Assert.Contains("请到PC端上操作", phone.Do("tap collectpricetag_update"));
                 phone.Do("tap 确定");
@@ -295,7 +295,7 @@ namespace AndroidSystem.Tests
                 var up = phone.Do("tap 保留");
                 if (!up.Contains("已全部上传到服务器中")) up = TestPhone.WaitFor(phone, "已全部上传到服务器中", 5000);
                 Assert.Contains("已全部上传到服务器中", up);
-                Assert.Equal(2L, H6.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Data_Server WHERE Android_Number='" + Global_Variables.CommonVariable.Android_Number + "'"));
+                Assert.Equal(2L, ServerData.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Data_Server WHERE Android_Number='" + Global_Variables.CommonVariable.Android_Number + "'"));
             }
             finally
             {
@@ -305,7 +305,7 @@ namespace AndroidSystem.Tests
         }
     }
 
-    public class H6FtpDownTests
+    public class FtpDownTests
     {
         [Fact]
         public void FTP_download_edits_its_code_and_stops_at_the_hidden_message_table()
@@ -320,14 +320,14 @@ namespace AndroidSystem.Tests
             Assert.Contains("#FTP_Down_Edit_User EditText \"android\" [disabled]", screen);
             using (BehindTheCheck.OnHandheld())
             {
-                phone.Do("type FTP_Down_Edit_FTP_Code H6CODE");
+                phone.Do("type FTP_Down_Edit_FTP_Code FTPCODE");
                 phone.Do("key Back");
                 // The second button keeps the settings (SaveLoginSetValue) and closes the screen.
                 phone.Do("tap CSS_Dialog_Button2");
                 Assert.True(phone.Ended);
                 phone = new Phone();
                 phone.Start(typeof(XH_Bill.FTP_Down_Activity), new Android.OS.Bundle());
-                Assert.Contains("#FTP_Down_Edit_FTP_Code EditText \"H6CODE\"", phone.Screen());
+                Assert.Contains("#FTP_Down_Edit_FTP_Code EditText \"FTPCODE\"", phone.Screen());
             }
 
             phone = new Phone();
@@ -339,7 +339,7 @@ namespace AndroidSystem.Tests
         }
     }
 
-    public class H6TimedUploadTests
+    public class TimedUploadTests
     {
         /// <summary>The main menu's load would schedule the timed upload after its settings, but it stops first at the
         /// hidden menu lists (#15358); its 成数比例设置 tile opens the defaults, whose save schedules it
@@ -395,7 +395,7 @@ namespace AndroidSystem.Tests
         }
     }
 
-    public class H6CustomerHookTests
+    public class CustomerHookTests
     {
         [Fact]
         public void Customer_hooks_pass_on_to_the_apps_IUser_Change_set_at_the_start()
@@ -409,14 +409,14 @@ namespace AndroidSystem.Tests
                 // 001's answer depends on the edition: the PRO package has its own logo, an unknown one the default.
                 Global_Variables.CommonVariable.CE_CurrentPackage = "A5PRO";
                 Assert.Equal(AndroidSystem.Resource.Drawable.icon_pro, XH_Bill.User_ChangeClass.VerionLogoImageID());
-                Global_Variables.CommonVariable.CE_CurrentPackage = "H6-none";
+                Global_Variables.CommonVariable.CE_CurrentPackage = "NONE";
                 Assert.Equal(AndroidSystem.Resource.Drawable.xhlogo_zero, XH_Bill.User_ChangeClass.VerionLogoImageID());
             }
             finally { Global_Variables.CommonVariable.CE_CurrentPackage = was; }
         }
     }
 
-    public class H6RuleTests
+    public class SettingsRuleTests
     {
         [Fact]
         public void Entry_checks_refuse_bad_values_before_anything_is_stored()
@@ -430,7 +430,7 @@ namespace AndroidSystem.Tests
             phone.Do("tap default_ChBox_AutoBIll");
             phone.Do("type default_Edit_AutoBIll 3");
             Assert.Contains("MessageEror_AutoBIllSave", phone.Do("tap default_btnSave"));
-            Assert.Equal(0L, H6.LocalScalar("XH_MESSAGE.db", "SELECT COUNT(*) FROM default_data WHERE key='Edit_AutoBIll' AND value='3'"));
+            Assert.Equal(0L, ServerData.LocalScalar("XH_MESSAGE.db", "SELECT COUNT(*) FROM default_data WHERE key='Edit_AutoBIll' AND value='3'"));
 
             // Price tags: the quantity is at most 1000.
             phone = new Phone();
@@ -443,8 +443,8 @@ namespace AndroidSystem.Tests
             // Login password: the new one must differ from the old one.
             phone = new Phone();
             phone.Start(typeof(XH_Bill.ChangeLoginPw), null);
-            phone.Do("type changemodulepwd_oldpwd h6-same");
-            phone.Do("type changemodulepwd_newpwd1 h6-same");
+            phone.Do("type changemodulepwd_oldpwd same-pw");
+            phone.Do("type changemodulepwd_newpwd1 same-pw");
             Assert.Contains("#23248", phone.Do("tap changemodulepwd_btnsave"));
         }
     }

@@ -8,9 +8,9 @@ using Xunit;
 
 namespace AndroidSystem.Tests
 {
-    /// <summary>Issue 3: the base library's own screens (003), each started as the main menu starts it (an empty
+    /// <summary>The base library's own screens (003), each started as the main menu starts it (an empty
     /// bundle, since AndroidSystem.MainActivity's GoTo_* hooks answer false), behind the licence check.</summary>
-    public class H3ScreenTests
+    public class BaseScreenTests
     {
         static Phone Open(string activity)
         {
@@ -77,7 +77,7 @@ namespace AndroidSystem.Tests
             using (BehindTheCheck.OnHandheld())
             {
                 var phone = Open("FentaRix.BarCodeRuleActivity");
-                phone.Do("type BarCodeRule_Sign_Code H3B");
+                phone.Do("type BarCodeRule_Sign_Code LBL");
                 phone.Do("type BarCodeRule_Sign_BarCode1 2");
                 phone.Do("tap BarCodeRule_SignIsState");
                 phone.Do("type BarCodeRule_Cut_BarCode1 3");
@@ -85,12 +85,12 @@ namespace AndroidSystem.Tests
                 phone.Do("type BarCodeRule_K_BarCode31 4");
                 Assert.Contains("条码规则保存成功！", phone.Do("tap BarCodeRule_Sign_BtnSave"));
                 Assert.Equal("Label", Global_Variables.Struct_BarCodeRule.RuleType);
-                Assert.Equal("H3B", Global_Variables.Struct_BarCodeRule.Sign_Code);
+                Assert.Equal("LBL", Global_Variables.Struct_BarCodeRule.Sign_Code);
                 Assert.Equal(2, Global_Variables.Struct_BarCodeRule.BarCode1);
-                Assert.Contains("<Value>H3B</Value>", AccountXml);
+                Assert.Contains("<Value>LBL</Value>", AccountXml);
                 NextStart();
                 var screen = Open("FentaRix.BarCodeRuleActivity").Screen();
-                Assert.Contains("#BarCodeRule_Sign_Code EditText \"H3B\"", screen);
+                Assert.Contains("#BarCodeRule_Sign_Code EditText \"LBL\"", screen);
                 Assert.Contains("#BarCodeRule_Cut_BarCode2 EditText \"9\"", screen);
                 Assert.Contains("#BarCodeRule_K_BarCode31 EditText \"4\"", screen);
             }
@@ -104,9 +104,9 @@ namespace AndroidSystem.Tests
         public void BarCodeRule_save_on_the_stand_in_phone_model_is_refused_by_the_model_check()
         {
             var phone = Open("FentaRix.BarCodeRuleActivity");
-            phone.Do("type BarCodeRule_Sign_Code H3M");
+            phone.Do("type BarCodeRule_Sign_Code XYZ");
             Assert.Contains("当前机型功能不支持！", phone.Do("tap BarCodeRule_Sign_BtnSave"));
-            Assert.DoesNotContain("H3M", File.Exists(Path.Combine(BehindTheCheck.AppFolder, "Account.xml")) ? AccountXml : "");
+            Assert.DoesNotContain("XYZ", File.Exists(Path.Combine(BehindTheCheck.AppFolder, "Account.xml")) ? AccountXml : "");
         }
 
         [Fact]
@@ -138,12 +138,12 @@ namespace AndroidSystem.Tests
         public void PaySet_saves_the_WeChat_ids_encoded_and_in_force()
         {
             var phone = Open("FentaRix.SystemSetting.PaySet_Activity");
-            phone.Do("type Pay_WX_AppID wxh3");
+            phone.Do("type Pay_WX_AppID wxapp");
             phone.Do("type Pay_WX_MCHID m1");
             Assert.Contains("设置已保存！", phone.Do("tap Pay_btnSave"));
-            Assert.Equal("wxh3", WxPayConfig.APPID);
+            Assert.Equal("wxapp", WxPayConfig.APPID);
             var stored = File.ReadAllText(Path.Combine(FilesDir, "WX_AppID.txt"));
-            Assert.Equal("wxh3,m1,", Global_Variables.FunctionSet.GetPassWord(stored, 7456));
+            Assert.Equal("wxapp,m1,", Global_Variables.FunctionSet.GetPassWord(stored, 7456));
         }
 
         [Fact]
@@ -182,13 +182,13 @@ namespace AndroidSystem.Tests
             phone.Do("tap TrialVersion_Btn_Save");
             Assert.Contains("TrialChangePW_Activity", phone.Do("tap 修改密码"));
             phone.Do("type changemodulepwd_oldpwd nope");
-            phone.Do("type changemodulepwd_newpwd1 h3trial");
+            phone.Do("type changemodulepwd_newpwd1 trialpw");
             Assert.Contains("原口令错误！", phone.Do("tap changemodulepwd_btnsave"));
             phone.Do("tap 确定");
             phone.Do("type changemodulepwd_oldpwd Global");
             Assert.Contains("修改密码成功", phone.Do("tap changemodulepwd_btnsave"));
             var stored = File.ReadAllText(Global_Variables.CommonVariable.CE_FileAddress_Path + "\\临时文档/试用账套.txt");
-            Assert.Equal("h3trial", Global_Variables.FunctionSet.GetPassWord(Global_Variables.FunctionSet.GetPassWord(stored, 16), 8524));
+            Assert.Equal("trialpw", Global_Variables.FunctionSet.GetPassWord(Global_Variables.FunctionSet.GetPassWord(stored, 16), 8524));
         }
 
         [Fact]
@@ -212,15 +212,15 @@ namespace AndroidSystem.Tests
         {
             BehindTheCheck.Ensure();
             BehindTheCheck.Local("XH_MESSAGE.db", "CREATE TABLE IF NOT EXISTS LoginSet (BarID TEXT, SetValue TEXT, BarUpdateFlag TEXT)",
-                "DELETE FROM LoginSet WHERE BarID='SystemSetPWD'", "INSERT INTO LoginSet (BarID, SetValue) VALUES ('SystemSetPWD','h3old')");
+                "DELETE FROM LoginSet WHERE BarID='SystemSetPWD'", "INSERT INTO LoginSet (BarID, SetValue) VALUES ('SystemSetPWD','oldpw')");
             var phone = TestPhone.Start("FentaRix.ChangeModulePwd");
             phone.Do("type changemodulepwd_oldpwd nope");
-            phone.Do("type changemodulepwd_newpwd1 h3new");
+            phone.Do("type changemodulepwd_newpwd1 newpw");
             Assert.Contains("原密码错误.", phone.Do("tap changemodulepwd_btnsave"));
             phone.Do("tap 确定");
-            phone.Do("type changemodulepwd_oldpwd h3old");
+            phone.Do("type changemodulepwd_oldpwd oldpw");
             Assert.Contains("修改成功！", phone.Do("tap changemodulepwd_btnsave"));
-            Assert.Equal("h3new", Global_Variables.FunctionSet.Sqlite_ExecuteScalar(null, ConnectionType.SqliteConnInfo,
+            Assert.Equal("newpw", Global_Variables.FunctionSet.Sqlite_ExecuteScalar(null, ConnectionType.SqliteConnInfo,
                 "SELECT SetValue FROM LoginSet WHERE BarID = 'SystemSetPWD'", false)?.ToString());
         }
 
@@ -229,9 +229,9 @@ namespace AndroidSystem.Tests
         {
             BehindTheCheck.Ensure();
             BehindTheCheck.Local("XH_MESSAGE.db", "CREATE TABLE IF NOT EXISTS LoginSet (BarID TEXT, SetValue TEXT, BarUpdateFlag TEXT)",
-                "DELETE FROM LoginSet WHERE BarID='SystemSetPWD'", "INSERT INTO LoginSet (BarID, SetValue) VALUES ('SystemSetPWD','h3old')");
+                "DELETE FROM LoginSet WHERE BarID='SystemSetPWD'", "INSERT INTO LoginSet (BarID, SetValue) VALUES ('SystemSetPWD','oldpw')");
             var phone = TestPhone.Start("FentaRix.ChangeModulePwd");
-            phone.Do("type changemodulepwd_newpwd1 h3new");
+            phone.Do("type changemodulepwd_newpwd1 newpw");
             string screen = "";
             for (int i = 1; i <= 3; i++)
             {
@@ -311,14 +311,14 @@ namespace AndroidSystem.Tests
                 GpsTabs(1);
                 Assert.Contains("GPS_ChangePwd_Activity", phone.Do("tap 修改密码"));
                 phone.Do("type changemodulepwd_oldpwd nope");
-                phone.Do("type changemodulepwd_newpwd1 h3gps2");
+                phone.Do("type changemodulepwd_newpwd1 gpspwd");
                 Assert.Contains("旧密码错误", phone.Do("tap changemodulepwd_btnsave"));
                 phone.Do("tap 确定");
                 phone.Do("type changemodulepwd_oldpwd " + Host.Current.Intent.GetStringExtra("PassWord"));
                 Assert.Contains("保存成功！", phone.Do("tap changemodulepwd_btnsave"));
                 phone = Open("FentaRix.GPS_Activity");
                 GpsTabs(1);
-                phone.Do("type CSS_Dialog_EditText_Value h3gps2");
+                phone.Do("type CSS_Dialog_EditText_Value gpspwd");
                 Assert.DoesNotContain("签到管理员权限验证失败！", phone.Do("tap 确定"));
                 Assert.Equal(1, GpsTabs().CurrentTab);
             }
@@ -335,7 +335,7 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Ensure();
             var types = new System.Data.DataTable("XML_PrintBill");
             types.Columns.Add("FName"); types.Columns.Add("FIsSys"); types.Columns.Add("BILLTYPE");
-            types.Rows.Add("7", "Y", "H3B销售单");
+            types.Rows.Add("7", "Y", "销售单");
             var messages = Global_Variables.CommonVariable.DataSet_XML_Message;
             if (messages.Tables.Contains("XML_PrintBill")) messages.Tables.Remove("XML_PrintBill");
             messages.Tables.Add(types);
@@ -344,7 +344,7 @@ namespace AndroidSystem.Tests
                 "CREATE TABLE XML_PrintBillDetail " + cols, "CREATE TABLE XML_PrintBill " + cols, "CREATE TABLE XML_PrintBillZPLDetail " + cols,
                 "INSERT INTO XML_PrintBillDetail VALUES (1,1,7,'Python3','',1,1,'BillNo','单号'),(2,2,7,'Python3','',2,2,'Goods','商品'),(3,3,7,'Python3','',3,3,'Qty','数量')");
             var phone = Open("FentaRix.PrintFormat");
-            Assert.Contains("#New_PrintFormat_Bill_Type EditText \"H3B销售单\"", phone.Screen());
+            Assert.Contains("#New_PrintFormat_Bill_Type EditText \"销售单\"", phone.Screen());
             var tab1 = (Android.Views.ViewGroup)Host.Current.FindViewById(AndroidSystem.Resource.Id.New_PrintFormat_linearLayout_Tab1);
             return (phone, (DataGridView_MultiLine)tab1.GetChildAt(0));
         }
@@ -421,13 +421,13 @@ namespace AndroidSystem.Tests
 {
     /// <summary>A real FTP server on this machine for one test (Debian's python3-pyftpdlib), in a temporary folder,
     /// on a free loopback port; it is ended when the test ends.</summary>
-    sealed class H3FtpServer : IDisposable
+    sealed class FtpServer : IDisposable
     {
-        public readonly string Root = Path.Combine(Path.GetTempPath(), "h3ftp." + Guid.NewGuid().ToString("N"));
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "ftp." + Guid.NewGuid().ToString("N"));
         public readonly int Port;
         readonly System.Diagnostics.Process process;
 
-        public H3FtpServer(string user, string password)
+        public FtpServer(string user, string password)
         {
             Directory.CreateDirectory(Root);
             var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
@@ -451,14 +451,14 @@ namespace AndroidSystem.Tests
         }
     }
 
-    public class H3FtpTests
+    public class FtpUploadTests
     {
         /// <summary>The main menu with the FTP server settings pointing at the test's server (as the start reads
         /// them from its settings file), and a menu key opened as Main_Frm.Open_Function opens it.</summary>
-        static Phone MainMenu(H3FtpServer ftp, string key)
+        static Phone MainMenu(FtpServer ftp, string key)
         {
             var s = Global_Variables.Struct_ServerFTP;
-            s.FTP_Uri = "127.0.0.1"; s.FTP_Uri_Port = ftp.Port.ToString(); s.FTP_Uri_User = "h3user"; s.FTP_Uri_PW = "h3pw";
+            s.FTP_Uri = "127.0.0.1"; s.FTP_Uri_Port = ftp.Port.ToString(); s.FTP_Uri_User = "ftpuser"; s.FTP_Uri_PW = "ftppw";
             Global_Variables.Struct_ServerFTP = s;
             var phone = TestPhone.Start("XH_Login.Main_Frm");
             Android.OS.Looper.MainLooper.Invoke(() => ((XH_Login.Main_Frm)Host.Current).Open_Function(key, ""));
@@ -469,31 +469,31 @@ namespace AndroidSystem.Tests
         public void Main_menu_database_upload_sends_both_local_databases_to_the_FTP_server()
         {
             BehindTheCheck.Ensure();
-            using var ftp = new H3FtpServer("h3user", "h3pw");
+            using var ftp = new FtpServer("ftpuser", "ftppw");
             Directory.CreateDirectory(Path.Combine(ftp.Root, "上传照片"));
-            File.WriteAllText(BehindTheCheck.AppFolder + "CE_Data.db", "h3 data");
-            File.WriteAllText(BehindTheCheck.AppFolder + "CE_db_sqlite.db", "h3 sqlite");
+            File.WriteAllText(BehindTheCheck.AppFolder + "CE_Data.db", "data bytes");
+            File.WriteAllText(BehindTheCheck.AppFolder + "CE_db_sqlite.db", "sqlite bytes");
             var phone = MainMenu(ftp, "CheckVersionDown");
             Assert.Contains("确定要从升级最新服务器下载系统版本吗？", phone.Screen());
             phone.Do("tap 是");
             Assert.Contains("手机数据库CE_Data_Interface_JY上传成功", TestPhone.WaitFor(phone, "上传成功", 10000));
             var sent = Directory.GetFiles(Path.Combine(ftp.Root, "上传照片")).Select(f => File.ReadAllText(f)).OrderBy(t => t).ToArray();
-            Assert.Equal(new[] { "h3 data", "h3 sqlite" }, sent);
+            Assert.Equal(new[] { "data bytes", "sqlite bytes" }, sent);
         }
 
         [Fact]
         public void Main_menu_error_log_upload_sends_CE_Log_to_the_FTP_server()
         {
             BehindTheCheck.Ensure();
-            using var ftp = new H3FtpServer("h3user", "h3pw");
+            using var ftp = new FtpServer("ftpuser", "ftppw");
             Directory.CreateDirectory(Path.Combine(ftp.Root, "上传照片", "Error_Log"));
-            File.WriteAllText(BehindTheCheck.AppFolder + "CE_Log.db", "h3 log bytes");
+            File.WriteAllText(BehindTheCheck.AppFolder + "CE_Log.db", "log bytes");
             var phone = MainMenu(ftp, "CheckVersion");
             Assert.Contains("确定要将系统上传至升级最新服务器吗？", phone.Screen());
             phone.Do("tap 是");
             Assert.Contains("手机错误日志上传成功", TestPhone.WaitFor(phone, "上传成功", 10000));
             var sent = Path.Combine(ftp.Root, "上传照片", "Error_Log", "Android_" + Global_Variables.CommonVariable.Android_Number);
-            Assert.Equal("h3 log bytes", File.ReadAllText(sent));
+            Assert.Equal("log bytes", File.ReadAllText(sent));
         }
     }
 }
@@ -502,13 +502,13 @@ namespace AndroidSystem.Tests
 {
     /// <summary>A local HTTP server for one test (the update server of a try): it serves the given files by path
     /// on a free loopback port and answers 404 for others.</summary>
-    sealed class H3HttpServer : IDisposable
+    sealed class HttpServer : IDisposable
     {
         readonly System.Net.HttpListener listener = new System.Net.HttpListener();
         public readonly int Port;
         public readonly System.Collections.Generic.Dictionary<string, byte[]> Files = new System.Collections.Generic.Dictionary<string, byte[]>();
 
-        public H3HttpServer()
+        public HttpServer()
         {
             var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             l.Start(); Port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port; l.Stop();
@@ -536,7 +536,7 @@ namespace AndroidSystem.Tests
         public void Dispose() { listener.Stop(); listener.Close(); }
     }
 
-    public class H3VersionUpTests
+    public class VersionUpTests
     {
         static byte[] Zip(string name, string content)
         {
@@ -550,10 +550,10 @@ namespace AndroidSystem.Tests
         public void VersionUp_Other_downloads_over_http_unzips_and_asks_to_install_the_apk()
         {
             BehindTheCheck.Ensure();
-            using var http = new H3HttpServer();
+            using var http = new HttpServer();
             string folder = "/fentarix/common/Temp/127.0.0.1_" + http.Port + "/" + Application.Context.PackageName.Split('.')[0] + "/";
-            http.Files[folder + "VersionInfo.txt"] = System.Text.Encoding.UTF8.GetBytes("h3update.zip\n");
-            http.Files[folder + "h3update.zip"] = Zip("h3app.apk", "apk bytes");
+            http.Files[folder + "VersionInfo.txt"] = System.Text.Encoding.UTF8.GetBytes("newversion.zip\n");
+            http.Files[folder + "newversion.zip"] = Zip("app.apk", "apk bytes");
             var phone = TestPhone.Start("FentaRix.Version_Update.VersionUp_Other");
             phone.Do("type FTP_Down_Edit_IP 127.0.0.1");
             phone.Do("type FTP_Down_Edit_Port " + http.Port);
@@ -561,7 +561,7 @@ namespace AndroidSystem.Tests
             phone.Do("tap 更新");
             var screen = TestPhone.WaitFor(phone, "新程序未安装完成", 10000);
             Assert.Contains("新程序未安装完成", screen);
-            string apk = Global_Variables.CommonVariable.Sdcard_Path + "/FentaRix/h3update/h3app.apk";
+            string apk = Global_Variables.CommonVariable.Sdcard_Path + "/FentaRix/newversion/app.apk";
             Assert.Equal("apk bytes", File.ReadAllText(apk));
             Assert.Contains(Host.InstallRequests, p => p != null && Path.GetFullPath(p) == Path.GetFullPath(apk));
         }
@@ -569,33 +569,33 @@ namespace AndroidSystem.Tests
         public void VersionUp_reads_the_package_rows_and_downloads_them_through_UpdateManager()
         {
             BehindTheCheck.Ensure();
-            using var http = new H3HttpServer();
-            string url = "http://127.0.0.1:" + http.Port + "/h3/";
-            http.Files["/h3/h3.apk"] = System.Text.Encoding.UTF8.GetBytes("new apk");
-            http.Files["/h3/h3data.txt"] = System.Text.Encoding.UTF8.GetBytes("new data");
+            using var http = new HttpServer();
+            string url = "http://127.0.0.1:" + http.Port + "/pkg/";
+            http.Files["/pkg/client.apk"] = System.Text.Encoding.UTF8.GetBytes("new apk");
+            http.Files["/pkg/client.txt"] = System.Text.Encoding.UTF8.GetBytes("new data");
             string ids = BehindTheCheck.AppFolder + "Text_PublicId.txt";
             Directory.CreateDirectory(ids);
             Func<string, int, string> f = Global_Variables.FunctionSet.SetPassWord;
-            File.WriteAllText(ids + "/XH_SQLServer.txt", f(f(f("h3srv?1433?" + f("H3Update", 3) + "?sa?pw", 6), 14), 2149));
-            File.WriteAllText(ids + "/Code_Version.txt", "H3APP");
+            File.WriteAllText(ids + "/XH_SQLServer.txt", f(f(f("server?1433?" + f("Update", 3) + "?sa?pw", 6), 14), 2149));
+            File.WriteAllText(ids + "/Code_Version.txt", "APP");
             File.WriteAllText(ids + "/OnlyID.txt", "7");
-            using (var c = new System.Data.SqlClient.SqlConnection("Initial Catalog=H3Update"))
+            using (var c = new System.Data.SqlClient.SqlConnection("Initial Catalog=Update"))
             {
                 c.Open();
                 new System.Data.SqlClient.SqlCommand("DROP TABLE IF EXISTS V_XHSoft_Cur_Version", c).ExecuteNonQuery();
                 new System.Data.SqlClient.SqlCommand("CREATE TABLE V_XHSoft_Cur_Version (V_ID nvarchar(20), V_Code_Version nvarchar(50), V_Only_Now nvarchar(20), V_Isable nvarchar(2), " +
                     "V_More_Update nvarchar(200), V_Renewal_Date datetime, V_PacketAddress nvarchar(200), V_Partial_Model nvarchar(20), V_Address_Updata nvarchar(100))", c).ExecuteNonQuery();
-                new System.Data.SqlClient.SqlCommand("INSERT INTO V_XHSoft_Cur_Version VALUES ('7','H3APP','7','是','h3 news','2026-01-02 03:04:05','" + url + "h3.apk','APK','h3new.apk')," +
-                    "('7','H3APP','7','是','h3 news','2026-01-02 03:04:05','" + url + "h3data.txt','DATA','')", c).ExecuteNonQuery();
+                new System.Data.SqlClient.SqlCommand("INSERT INTO V_XHSoft_Cur_Version VALUES ('7','APP','7','是','update news','2026-01-02 03:04:05','" + url + "client.apk','APK','newclient.apk')," +
+                    "('7','APP','7','是','update news','2026-01-02 03:04:05','" + url + "client.txt','DATA','')", c).ExecuteNonQuery();
             }
             var phone = TestPhone.Start("FentaRix.Version_Update.VersionUp_Activity");
-            Assert.Contains("h3 news", TestPhone.WaitFor(phone, "h3 news", 5000));
+            Assert.Contains("update news", TestPhone.WaitFor(phone, "update news", 5000));
             var screen = phone.Do("tap VersionUp_Btn_UpData");
             if (screen.Contains("继续")) phone.Do("tap 继续");
             screen = TestPhone.WaitFor(phone, "需要重新打开", 10000);
             Assert.Contains("应用文件 都已经升级到最新", screen);
-            Assert.Equal("new data", File.ReadAllText(Path.Combine(BehindTheCheck.AppFolder, "h3data.txt")));
-            Assert.Contains(Host.InstallRequests, p => p != null && Path.GetFileName(p) == "h3new.apk");
+            Assert.Equal("new data", File.ReadAllText(Path.Combine(BehindTheCheck.AppFolder, "client.txt")));
+            Assert.Contains(Host.InstallRequests, p => p != null && Path.GetFileName(p) == "newclient.apk");
             Assert.Equal("2026-01-02 03:04:05", File.ReadAllText(ids + "/Datatime.txt"));
         }
     }
@@ -603,7 +603,7 @@ namespace AndroidSystem.Tests
 
 namespace AndroidSystem.Tests
 {
-    public class H3PrintTests
+    public class PrintTests
     {
         static string PrinterFile => Path.Combine(Host.DataDir, "printer", "BT-Printer.bin");
 
@@ -618,20 +618,20 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Local("PRINT.db", "DROP TABLE IF EXISTS Print_Set",
                 "CREATE TABLE Print_Set (PrintClassName TEXT, ColumnPosition INT, IsPrint INT, PrintIndex INT, Column_ID TEXT, Column_Name TEXT, " +
                 "Column_Attribute TEXT, Column_Flag TEXT, Column_IsDecimal TEXT, Column_IsCount TEXT, Printer_Char_Count TEXT)",
-                "INSERT INTO Print_Set VALUES ('H3单','0','1','1','BillNo','单号:','BillNo','BillNo','','','0')," +
-                "('H3单','1','1','2','Goods','商品','Goods','GoodsName','','','0')");
+                "INSERT INTO Print_Set VALUES ('测试单','0','1','1','BillNo','单号:','BillNo','BillNo','','','0')," +
+                "('测试单','1','1','2','Goods','商品','Goods','GoodsName','','','0')");
             using (BehindTheCheck.OnHandheld())
             {
                 var phone = TestPhone.Start("FentaRix.BlueToothActivity");
                 phone.Do("pick Bluetooth_Paired_devices 0");
                 Assert.Contains("Connected to BT-Printer", phone.Do("tap 仍要继续重连"));
                 Global_Variables.Struct_Print_Data.PrintType = "ESC_Other";
-                var m = new System.Data.DataTable(); m.Columns.Add("BillNo"); m.Rows.Add("H3-0001");
+                var m = new System.Data.DataTable(); m.Columns.Add("BillNo"); m.Rows.Add("NO-0001");
                 var d = new System.Data.DataTable(); d.Columns.Add("GoodsID"); d.Columns.Add("GoodsName"); d.Rows.Add("G1", "苹果");
                 phone = TestPhone.Start("FentaRix.OpenImage_Activity");
                 var activity = Host.Current;
                 long before = Sent;
-                Android.OS.Looper.MainLooper.Invoke(() => Global_Variables.FunctionSet.Bluetooth_Bill_Print(activity, "H3单", "1", m, d, "GoodsID", ""));
+                Android.OS.Looper.MainLooper.Invoke(() => Global_Variables.FunctionSet.Bluetooth_Bill_Print(activity, "测试单", "1", m, d, "GoodsID", ""));
                 for (int i = 0; i < 50 && Sent == before; i++) System.Threading.Thread.Sleep(100);
                 System.Threading.Thread.Sleep(500);
                 var bytes = File.ReadAllBytes(PrinterFile).Skip((int)before).ToArray();
@@ -639,8 +639,8 @@ namespace AndroidSystem.Tests
                 // ESC @ (reset), the bill name centred (ESC a 1), the head column, the goods column and its row,
                 // then the paper fed out (ESC J 100).
                 Assert.Equal(new byte[] { 0x1B, 0x40 }, bytes.Take(2).ToArray());
-                Assert.Contains("\u001Ba\u0001H3单\r\n", text);
-                Assert.Contains("\u001Ba\u0000\u001D!\u0000单号:H3-0001\r\n", text);
+                Assert.Contains("\u001Ba\u0001测试单\r\n", text);
+                Assert.Contains("\u001Ba\u0000\u001D!\u0000单号:NO-0001\r\n", text);
                 Assert.Contains("商品\r\n苹果\r\n", text);
                 Assert.Equal(new byte[] { 0x1B, 0x4A, 100 }, bytes.TakeLast(3).ToArray());
                 Global_Variables.Struct_Print_Data.PrintType = "";
@@ -663,12 +663,12 @@ namespace AndroidSystem.Tests
                 phone.Do("pick Bluetooth_Paired_devices 0");
                 Assert.Contains("Connected to BT-Printer", phone.Do("tap 仍要继续重连"));
                 Global_Variables.Struct_Print_Data.PrintType = "SP540";
-                var m = new System.Data.DataTable(); m.Columns.Add("BillNo"); m.Rows.Add("H3-0002");
+                var m = new System.Data.DataTable(); m.Columns.Add("BillNo"); m.Rows.Add("NO-0002");
                 var d = new System.Data.DataTable(); d.Columns.Add("GoodsID"); d.Columns.Add("GoodsName"); d.Rows.Add("G1", "香蕉");
                 phone = TestPhone.Start("FentaRix.OpenImage_Activity");
                 var activity = Host.Current;
                 long before = Sent;
-                Android.OS.Looper.MainLooper.Invoke(() => Global_Variables.FunctionSet.Bluetooth_Bill_Print(activity, "H3单", "5", m, d, "GoodsID", ""));
+                Android.OS.Looper.MainLooper.Invoke(() => Global_Variables.FunctionSet.Bluetooth_Bill_Print(activity, "测试单", "5", m, d, "GoodsID", ""));
                 // The goods blocks are sent 600 ms apart, then the closing lines.
                 for (int i = 0; i < 40 && Sent == before; i++) System.Threading.Thread.Sleep(100);
                 System.Threading.Thread.Sleep(200);
@@ -686,7 +686,7 @@ namespace AndroidSystem.Tests
         {
             BehindTheCheck.Ensure();
             File.WriteAllText(Global_Variables.CommonVariable.CE_FileAddress_Path + "/PriceTag_Config",
-                "<NewDataSet><T><A>H3价签</A><B /><C /><D /></T><T><A>品名</A><B>GoodsName</B><C /><D /></T></NewDataSet>");
+                "<NewDataSet><T><A>价签</A><B /><C /><D /></T><T><A>品名</A><B>GoodsName</B><C /><D /></T></NewDataSet>");
             var phone = TestPhone.Start("FentaRix.BlueToothActivity");
             phone.Do("pick Bluetooth_Paired_devices 0");
             Assert.Contains("Connected to BT-Printer", phone.Do("tap 仍要继续重连"));
@@ -707,7 +707,7 @@ namespace AndroidSystem.Tests
             var text = System.Text.Encoding.GetEncoding("GB18030").GetString(bytes);
             Assert.Equal(new byte[] { 0x1B, 0x40 }, bytes.Take(2).ToArray());
             Assert.Contains("6901234567892", text);
-            Assert.Contains("H3价签\n品名:苹果", text);
+            Assert.Contains("价签\n品名:苹果", text);
         }
     }
 }

@@ -11,9 +11,9 @@ using Xunit;
 
 namespace AndroidSystem.Tests
 {
-    /// <summary>Issue 4: the login (AndroidSystem.Login_Activity over XH_Login.LoginActivity), its server settings
+    /// <summary>The login (AndroidSystem.Login_Activity over XH_Login.LoginActivity), its server settings
     /// (XH_Bill.ServerSet_Activity) and the main menu (AndroidSystem.MainActivity over XH_Login.Main_Frm).</summary>
-    public class H4LoginMenuTests
+    public class LoginMenuTests
     {
         static Phone Login()
         {
@@ -54,13 +54,13 @@ namespace AndroidSystem.Tests
         {
             var phone = Login();
             Assert.Equal("AndroidSystem.Login_Activity", Host.Current.GetType().FullName);
-            phone.Do("type Main_ETxt_User h4user");
-            phone.Do("type ETxt_Pw_Main h4pw");
+            phone.Do("type Main_ETxt_User user1");
+            phone.Do("type ETxt_Pw_Main pw1");
             phone.Do("tap Main_Btn_Login");
             // No account was read, so the account field is empty and the first check refuses (#3680).
             Assert.Contains("#3680", TestPhone.WaitFor(phone, "#3680"));
             Assert.Equal("AndroidSystem.Login_Activity", Host.Current.GetType().FullName);
-            Assert.Null(Global_Variables.CommonVariable.OpenName == "h4user" ? "logged in" : null);
+            Assert.Null(Global_Variables.CommonVariable.OpenName == "user1" ? "logged in" : null);
         }
 
         [Fact]
@@ -116,11 +116,11 @@ namespace AndroidSystem.Tests
                 phone.Do("tap Main_Btn_SetIng");
                 Assert.Contains("服务器数据库:", TestPhone.WaitFor(phone, "服务器数据库:"));
                 Assert.Equal("XH_Bill.ServerSet_Activity", Host.Current.GetType().FullName);
-                TypeRow("服务器IP:", "h4-server");
+                TypeRow("服务器IP:", "sql-server");
                 TypeRow("服务器端口:", "1433");
                 TypeRow("服务器用户:", "sa");
-                TypeRow("服务器密码:", "h4pw");
-                TypeRow("服务器数据库:", "H4Srv");
+                TypeRow("服务器密码:", "serverpw");
+                TypeRow("服务器数据库:", "Srv");
                 phone.Do("tap ServerSet_Save");
                 // The settings are stored encrypted; the DES key of the stored scheme is hidden (#10196), so the
                 // encryption fails and the app restores the settings it had.
@@ -213,7 +213,7 @@ namespace AndroidSystem.Tests
             var phone = Menu();
             Looper.MainLooper.Invoke(() => ((XH_Login.Main_Frm)Host.Current).Open_Function(key, "快捷列表"));
             Host.WaitIdle();
-            // The screen is started (its own layout and data belong to its part's issue).
+            // The screen is started (its own layout and data are tested with its part).
             Assert.Equal(screen, Host.Stack.Last().GetType().FullName);
         }
 

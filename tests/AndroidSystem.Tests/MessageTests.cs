@@ -11,9 +11,9 @@ using Xunit;
 
 namespace AndroidSystem.Tests
 {
-    /// <summary>Issue 9 (008 XH_Message, 001 ReportMessage / SelectMessage, 002 badge): each screen started with the
-    /// extras its caller puts, on rows made here (names with "h9").</summary>
-    public class H9MessageTests
+    /// <summary>008 XH_Message, 001 ReportMessage / SelectMessage and the 002 badge: each screen started with the
+    /// extras its caller puts, on rows made here.</summary>
+    public class MessageTests
     {
         /// <summary>Runs SQL on the SQL Server stand-in's catalog that the app's settings name; answers the last scalar.</summary>
         internal static string Server(params string[] sql)
@@ -98,49 +98,49 @@ namespace AndroidSystem.Tests
         {
             BehindTheCheck.Ensure();
             using var net = new Network();
-            Server("IF OBJECT_ID('t_h9cust') IS NULL CREATE TABLE t_h9cust (cust_id nvarchar(20), cust_name nvarchar(40), py nvarchar(40))",
-                "DELETE FROM t_h9cust", "INSERT INTO t_h9cust VALUES ('H9C1','Old','')");
+            Server("IF OBJECT_ID('t_msg_cust') IS NULL CREATE TABLE t_msg_cust (cust_id nvarchar(20), cust_name nvarchar(40), py nvarchar(40))",
+                "DELETE FROM t_msg_cust", "INSERT INTO t_msg_cust VALUES ('C001','Old','')");
             BehindTheCheck.XmlTable("Message_Table", "Message_Name,ID_ColumnName,Table_Name,Is_ID_AutoID,Message_ID,ID_Type,Py_ColumnName",
-                new[] { "h9客户", "cust_id", "t_h9cust", "false", "907", "String", "py" });
+                new[] { "客户资料", "cust_id", "t_msg_cust", "false", "907", "String", "py" });
             BehindTheCheck.XmlTable("Message_Column", "Column_Info,Column_Value,CtrlName,ColumnName,ControlType,ColumnType,DataType,IsShow,DefaultValue,Ctrl_DefValue,CtrlName_Reads",
-                new[] { "Message_ID", "907", "cust_id", "cust_id", "U_Text", "编码", "String", "true", "", "", "h9k1" },
-                new[] { "Message_ID", "907", "cust_name", "cust_name", "U_Text", "名称", "String", "true", "", "", "h9k2" });
+                new[] { "Message_ID", "907", "cust_id", "cust_id", "U_Text", "编码", "String", "true", "", "", "k1" },
+                new[] { "Message_ID", "907", "cust_name", "cust_name", "U_Text", "名称", "String", "true", "", "", "k2" });
             var phone = new Phone();
             var b = new Bundle();   // as Main_Frm.Open_Function puts them for a 信息相关 tile
-            b.PutString("This_Obj1", "h9客户"); b.PutBoolean("IsShowMenu_Obj1Choose", true); b.PutString("Ues_Obj1", "");
+            b.PutString("This_Obj1", "客户资料"); b.PutBoolean("IsShowMenu_Obj1Choose", true); b.PutString("Ues_Obj1", "");
             phone.Start(typeof(XH_Message.Message_ADD_Activity), b);
             Assert.Contains("cust_name:", phone.Screen());
 
-            TypeNth("Ctrl_Layout_Edit", 0, "H9C1"); TypeNth("Ctrl_Layout_Edit", 1, "Wang");
+            TypeNth("Ctrl_Layout_Edit", 0, "C001"); TypeNth("Ctrl_Layout_Edit", 1, "Wang");
             Assert.Contains("当前编码已使用", phone.Do("tap 提交"));
             phone.Do("tap 确定");
-            TypeNth("Ctrl_Layout_Edit", 0, "H9C2");
+            TypeNth("Ctrl_Layout_Edit", 0, "C002");
             Assert.Contains("确定增加人员", phone.Do("tap 提交"));
             phone.Do("tap 确定");
-            Assert.Equal("Wang", Server("SELECT cust_name FROM t_h9cust WHERE cust_id='H9C2'"));
+            Assert.Equal("Wang", Server("SELECT cust_name FROM t_msg_cust WHERE cust_id='C002'"));
         }
 
         static void ReportRows()
         {
             string today = DateTime.Today.ToString("yyyy-MM-dd");
-            Server("IF OBJECT_ID('t_h9bill') IS NULL CREATE TABLE t_h9bill (bill_no nvarchar(20), bill_date datetime, amt numeric(12,2))", "DELETE FROM t_h9bill",
-                "INSERT INTO t_h9bill VALUES ('B1','" + today + " 10:00:00',12.5)", "INSERT INTO t_h9bill VALUES ('B2','" + today + " 11:00:00',7.5)",
-                "INSERT INTO t_h9bill VALUES ('B3','2000-01-01 10:00:00',100)",
-                "IF OBJECT_ID('t_h9billd') IS NULL CREATE TABLE t_h9billd (bill_no nvarchar(20), item nvarchar(20), qty numeric(12,2))", "DELETE FROM t_h9billd",
-                "INSERT INTO t_h9billd VALUES ('B1','I1',3)", "INSERT INTO t_h9billd VALUES ('B1','I2',4)", "INSERT INTO t_h9billd VALUES ('B2','I3',5)");
+            Server("IF OBJECT_ID('t_rpt_bill') IS NULL CREATE TABLE t_rpt_bill (bill_no nvarchar(20), bill_date datetime, amt numeric(12,2))", "DELETE FROM t_rpt_bill",
+                "INSERT INTO t_rpt_bill VALUES ('B1','" + today + " 10:00:00',12.5)", "INSERT INTO t_rpt_bill VALUES ('B2','" + today + " 11:00:00',7.5)",
+                "INSERT INTO t_rpt_bill VALUES ('B3','2000-01-01 10:00:00',100)",
+                "IF OBJECT_ID('t_rpt_billd') IS NULL CREATE TABLE t_rpt_billd (bill_no nvarchar(20), item nvarchar(20), qty numeric(12,2))", "DELETE FROM t_rpt_billd",
+                "INSERT INTO t_rpt_billd VALUES ('B1','I1',3)", "INSERT INTO t_rpt_billd VALUES ('B1','I2',4)", "INSERT INTO t_rpt_billd VALUES ('B2','I3',5)");
             // Filter: the time filter first, then the filters; ShowColumn: title/column/width/type/decimals/show/sum(0)
             BehindTheCheck.XmlTable("Report", "ReportCaption,ReportID,DescriptionFields,Filter,PDAFilter,SQLString,SQLString_CE,ShowColumn,SumColumn1,SumColumn2,DetailSQLString,DetailShowColumn,UseIniFile,Select_ColumnName,Next_Sql,Next_Sql_CE,DetailActivityName,NextActivityFilter,DetailSQLString_CE",
-                new[] { "h9销售", "R9", "", "日期/bill_date/Date,日期/bill_date/Date,单号/bill_no/String", "", "select bill_no, bill_date, amt from t_h9bill where 1=1", "",
+                new[] { "销售报表", "R9", "", "日期/bill_date/Date,日期/bill_date/Date,单号/bill_no/String", "", "select bill_no, bill_date, amt from t_rpt_bill where 1=1", "",
                     "单号/bill_no/100/String/-1/1,金额/amt/100/Double/2/1/0", "金额/amt", "记录数",
-                    "select bill_no, item, qty from t_h9billd", "商品/item/100/String/-1/1,数量/qty/100/Double/2/1/0", "bill_no/bill_no/String", "bill_no",
-                    "select top 100 bill_no, sum(qty) qty from t_h9billd group by bill_no", "", "单号/bill_no/100/String/-1/1,数量/qty/100/Double/2/1/0", "", "" });
+                    "select bill_no, item, qty from t_rpt_billd", "商品/item/100/String/-1/1,数量/qty/100/Double/2/1/0", "bill_no/bill_no/String", "bill_no",
+                    "select top 100 bill_no, sum(qty) qty from t_rpt_billd group by bill_no", "", "单号/bill_no/100/String/-1/1,数量/qty/100/Double/2/1/0", "", "" });
         }
 
         static Phone StartReport()
         {
             var phone = new Phone();
             var b = new Bundle();   // as Main_Frm.Open_Function puts them for a report tile
-            b.PutString("MenuChar", "h9销售"); b.PutString("SetID", "R9");
+            b.PutString("MenuChar", "销售报表"); b.PutString("SetID", "R9");
             phone.Start(typeof(AndroidSystem.ReportMessage.ReportFrm_DataActivity), b);
             return phone;
         }
@@ -152,7 +152,7 @@ namespace AndroidSystem.Tests
             using var net = new Network();
             ReportRows();
             var phone = StartReport();
-            Assert.Contains("\"h9销售\"", phone.Screen());
+            Assert.Contains("\"销售报表\"", phone.Screen());
             var screen = phone.Do("tap 选择");   // the query button of the last filter row
             Assert.Contains("(2 rows)", screen);   // B3 is outside today's dates
             Assert.Contains("TextView \"20\"", screen);   // the amount's sum row
@@ -176,7 +176,7 @@ namespace AndroidSystem.Tests
             phone.Do("tap 选择");
             PickRow(phone, 0);   // B1
             var screen = TestPhone.WaitFor(phone, "(1 rows)");
-            Assert.Contains("Report_Detail_Activity \"h9销售 查询\"", screen);
+            Assert.Contains("Report_Detail_Activity \"销售报表 查询\"", screen);
             Assert.Contains("row 0: #20984 | 7", screen);   // B1's quantities summed by the bill-level SQL
             PickRow(phone, 0);
             screen = TestPhone.WaitFor(phone, "(2 rows)");
@@ -186,16 +186,16 @@ namespace AndroidSystem.Tests
 
         static void GoodsRows()
         {
-            Server("DROP TABLE IF EXISTS t_h9goods", "CREATE TABLE t_h9goods (item_no nvarchar(20), item_name nvarchar(40), item_barcode nvarchar(20), price numeric(12,2), UnitID nvarchar(10), UnitName nvarchar(10), URate numeric(8,2))",
-                "INSERT INTO t_h9goods VALUES ('G1','苹果汁','6901',3.5,'U1','瓶',1)", "INSERT INTO t_h9goods VALUES ('G2','苹果派','6902',8,'U1','个',1)", "INSERT INTO t_h9goods VALUES ('G3','香蕉','6903',2,'U1','斤',1)",
-                "DROP TABLE IF EXISTS t_h9store", "CREATE TABLE t_h9store (store_id nvarchar(10), store_name nvarchar(20), qty numeric(12,2))", "INSERT INTO t_h9store VALUES ('S1','h9总仓',0)",
-                "DROP TABLE IF EXISTS t_h9stock", "CREATE TABLE t_h9stock (item_no nvarchar(20), store_id nvarchar(10), qty numeric(12,2))",
-                "INSERT INTO t_h9stock VALUES ('G2','S1',4)", "INSERT INTO t_h9stock VALUES ('G2','S1',1.5)");
+            Server("DROP TABLE IF EXISTS t_msg_goods", "CREATE TABLE t_msg_goods (item_no nvarchar(20), item_name nvarchar(40), item_barcode nvarchar(20), price numeric(12,2), UnitID nvarchar(10), UnitName nvarchar(10), URate numeric(8,2))",
+                "INSERT INTO t_msg_goods VALUES ('G1','苹果汁','6901',3.5,'U1','瓶',1)", "INSERT INTO t_msg_goods VALUES ('G2','苹果派','6902',8,'U1','个',1)", "INSERT INTO t_msg_goods VALUES ('G3','香蕉','6903',2,'U1','斤',1)",
+                "DROP TABLE IF EXISTS t_msg_store", "CREATE TABLE t_msg_store (store_id nvarchar(10), store_name nvarchar(20), qty numeric(12,2))", "INSERT INTO t_msg_store VALUES ('S1','总仓',0)",
+                "DROP TABLE IF EXISTS t_msg_stock", "CREATE TABLE t_msg_stock (item_no nvarchar(20), store_id nvarchar(10), qty numeric(12,2))",
+                "INSERT INTO t_msg_stock VALUES ('G2','S1',4)", "INSERT INTO t_msg_stock VALUES ('G2','S1',1.5)");
             // the login's goods sources (DataRuse) and the goods-search settings (Wboss_Goats_CE)
-            Global_Variables.CommonVariable.Select_GoodsStr = "t_h9goods"; Global_Variables.CommonVariable.Select_BarCodeStr = "t_h9goods";
+            Global_Variables.CommonVariable.Select_GoodsStr = "t_msg_goods"; Global_Variables.CommonVariable.Select_BarCodeStr = "t_msg_goods";
             BehindTheCheck.XmlTable("Wboss_Goats_CE", "ShowGoodsFrmSQL,GoodsShowColumn,GoodsShowColumn2,GoodsShowColumnName,BarCodeColumnName,SGF_Lab_List,SelectStock,Stock_GoodsID,StoreShowColumn,StoreNumber,GoodsFindName",
-                new[] { "t_h9goods", "编码/item_no/100/String/-1,名称/item_name/100/String/-1&售价/price/100/NUM/2", "", "编码/item_no,名称/item_name", "item_barcode", "编码/item_no,名称/item_name<;>售价/price",
-                    "select store_id StoreID, store_name Lab, qty Value from t_h9store", "item_no", "", "select sum(qty) from t_h9stock where item_no='GoodsIDValue' and store_id='StoreIDValue'", "" });
+                new[] { "t_msg_goods", "编码/item_no/100/String/-1,名称/item_name/100/String/-1&售价/price/100/NUM/2", "", "编码/item_no,名称/item_name", "item_barcode", "编码/item_no,名称/item_name<;>售价/price",
+                    "select store_id StoreID, store_name Lab, qty Value from t_msg_store", "item_no", "", "select sum(qty) from t_msg_stock where item_no='GoodsIDValue' and store_id='StoreIDValue'", "" });
         }
 
         /// <summary>Main menu 商品资料 (GoTo_GoodsMessage, an empty bundle) → fuzzy search → a row → the detail.</summary>
@@ -224,7 +224,7 @@ namespace AndroidSystem.Tests
             Assert.Contains("GoodsDetailActivity", screen);
             Assert.Contains("GoodsShow_Select_Count TextView \"2/2\"", screen);
             Assert.Contains("编码 | G2", screen);
-            Assert.Contains("h9总仓 | 5.5", TestPhone.WaitFor(phone, "h9总仓"));   // stock on hand per store
+            Assert.Contains("总仓 | 5.5", TestPhone.WaitFor(phone, "总仓"));   // stock on hand per store
         }
 
         [Fact]
@@ -242,7 +242,7 @@ namespace AndroidSystem.Tests
             for (int i = 0; i < 100 && !Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState; i++) System.Threading.Thread.Sleep(100);
             Assert.True(Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState, "printer not connected: " + phone.Screen());
             phone.Do("tap 菜单"); PickPopup("打印价格标签");
-            phone.Do("type PriceTag_Edit_00 h9标签"); phone.Do("type PriceTag_Edit_10 品名"); phone.Do("type PriceTag_Edit_11 名称");
+            phone.Do("type PriceTag_Edit_00 价格标签"); phone.Do("type PriceTag_Edit_10 品名"); phone.Do("type PriceTag_Edit_11 名称");
             phone.Do("tap 保存");
             phone.Do("tap 菜单"); PickPopup("竖向外部打印菜单");
             phone.Do("tap 取消");   // the count dialog's second button prints
@@ -255,19 +255,19 @@ namespace AndroidSystem.Tests
                 Global_Variables.CommonVariable.BlueTooth_chatService.Stop();
                 Global_Variables.CommonVariable.BlueTooth_chatService = null; Global_Variables.CommonVariable.Bluetooth_Print = null;
             });
-            Assert.Contains("h9标签\n品名:苹果派", text);
+            Assert.Contains("价格标签\n品名:苹果派", text);
         }
 
         /// <summary>Main menu SetBarCodeRule: GoTo_SetBarCode answers false, so Main_Frm starts XH_Message.SetBarCodeActivity with an empty bundle.</summary>
         static Phone BarCodeScreen()
         {
-            Server("DROP TABLE IF EXISTS t_h9unit", "CREATE TABLE t_h9unit (item_no nvarchar(20), item_name nvarchar(40), UnitID nvarchar(10), UnitName nvarchar(10), item_barcode nvarchar(20))",
-                "INSERT INTO t_h9unit VALUES ('G1','苹果汁','U1','瓶','6901')", "INSERT INTO t_h9unit VALUES ('G2','苹果派','U1','个','6902')",
+            Server("DROP TABLE IF EXISTS t_msg_unit", "CREATE TABLE t_msg_unit (item_no nvarchar(20), item_name nvarchar(40), UnitID nvarchar(10), UnitName nvarchar(10), item_barcode nvarchar(20))",
+                "INSERT INTO t_msg_unit VALUES ('G1','苹果汁','U1','瓶','6901')", "INSERT INTO t_msg_unit VALUES ('G2','苹果派','U1','个','6902')",
                 "IF OBJECT_ID('t_item_unit') IS NULL CREATE TABLE t_item_unit (item_no nvarchar(20), unit_no nvarchar(10), item_barcode nvarchar(20))");
             // SetBarCodeActivity selects "select * " + the goods source, so here the source reads "from ..."
-            Global_Variables.CommonVariable.Select_GoodsStr = "from t_h9unit"; Global_Variables.CommonVariable.Select_BarCodeStr = "from t_h9unit";
+            Global_Variables.CommonVariable.Select_GoodsStr = "from t_msg_unit"; Global_Variables.CommonVariable.Select_BarCodeStr = "from t_msg_unit";
             BehindTheCheck.XmlTable("Wboss_Goats_CE", "Select_BarCode_AllColumns,Select_BarCode_Columns,Select_BarCode_DataGet,Select_BarCode_DataType,Select_BarCode_DataWidth,Select_BarCode_ChangedColumns,Select_BarCode_FatherShowCol,Select_BarCode_SetValue,Select_BarCode_ShowName",
-                new[] { "编码/item_no/100/String/-1,名称/item_name/100/String/-1,条码/item_barcode/100/String/-1", "", "item_no", "UnitName", "item_name", "item_barcode", "UnitID", "item_barcode", "t_h9unit" });
+                new[] { "编码/item_no/100/String/-1,名称/item_name/100/String/-1,条码/item_barcode/100/String/-1", "", "item_no", "UnitName", "item_name", "item_barcode", "UnitID", "item_barcode", "t_msg_unit" });
             var phone = new Phone();
             phone.Start(typeof(XH_Message.SetBarCodeActivity), new Bundle());
             return phone;
@@ -286,13 +286,13 @@ namespace AndroidSystem.Tests
             // a barcode the server already holds (G1's) is refused and nothing is written
             TypeInDialog("6901");
             Assert.Contains("条码已录入", phone.Do("tap 确定"));
-            Assert.Equal("6902", Server("SELECT item_barcode FROM t_h9unit WHERE item_no='G2'"));
+            Assert.Equal("6902", Server("SELECT item_barcode FROM t_msg_unit WHERE item_no='G2'"));
             phone.Do("tap 确定");   // the refusal closes; the entry dialog stays open
             TypeInDialog("6999");
             var screen = phone.Do("tap 确定");
             Assert.Contains("录入成功", screen);
             Assert.Contains("条码:6999", screen);
-            Assert.Equal("6999", Server("SELECT item_barcode FROM t_h9unit WHERE item_no='G2'"));
+            Assert.Equal("6999", Server("SELECT item_barcode FROM t_msg_unit WHERE item_no='G2'"));
         }
 
         /// <summary>No menu key or hook starts the report menu (the main menu's report tiles open the report itself); started
@@ -303,12 +303,12 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Ensure();
             using var net = new Network();
             ReportRows();
-            BehindTheCheck.XmlTable("Menu_Bill", "BillName,SetID,Show,IsLower", new[] { "h9销售", "R9", "true", "false" });
+            BehindTheCheck.XmlTable("Menu_Bill", "BillName,SetID,Show,IsLower", new[] { "销售报表", "R9", "true", "false" });
             var phone = new Phone();
             phone.Start(typeof(AndroidSystem.ReportMessage.ReportFrmMenuActivity), new Bundle());
-            Assert.Contains("row 0: h9销售", phone.Screen());
+            Assert.Contains("row 0: 销售报表", phone.Screen());
             var screen = phone.Do("tap Animals_Item_FrameLayout");
-            Assert.Contains("ReportFrm_DataActivity \"h9销售\"", screen);
+            Assert.Contains("ReportFrm_DataActivity \"销售报表\"", screen);
             Assert.Contains("TextView \"单号:\"", screen);   // the report's own filter, found by the tile's name
             Assert.Contains("(2 rows)", phone.Do("tap 选择"));
         }
@@ -347,11 +347,11 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Ensure();
             using var net = new Network();
             // a "(*)" field left empty stops the add before any check
-            BehindTheCheck.XmlTable("Message_Table", "Message_Name,ID_ColumnName,Table_Name,Is_ID_AutoID,Message_ID,ID_Type,Py_ColumnName", new[] { "h9必填", "cust_id", "t_h9cust", "false", "908", "String", "py" });
+            BehindTheCheck.XmlTable("Message_Table", "Message_Name,ID_ColumnName,Table_Name,Is_ID_AutoID,Message_ID,ID_Type,Py_ColumnName", new[] { "必填信息", "cust_id", "t_msg_cust", "false", "908", "String", "py" });
             BehindTheCheck.XmlTable("Message_Column", "Column_Info,Column_Value,CtrlName,ColumnName,ControlType,ColumnType,DataType,IsShow,DefaultValue,Ctrl_DefValue,CtrlName_Reads",
-                new[] { "Message_ID", "908", "cust_name(*)", "cust_name", "U_Text", "", "String", "true", "", "", "h9k3" });
+                new[] { "Message_ID", "908", "cust_name(*)", "cust_name", "U_Text", "", "String", "true", "", "", "k3" });
             var phone = new Phone();
-            var b = new Bundle(); b.PutString("Add_Name", "h9必填"); b.PutBoolean("IsAdd", true); b.PutString("ID_Value", "");   // as the 001 bill screen's menu puts them
+            var b = new Bundle(); b.PutString("Add_Name", "必填信息"); b.PutBoolean("IsAdd", true); b.PutString("ID_Value", "");   // as the 001 bill screen's menu puts them
             phone.Start(typeof(XH_Message.Message_ADD_Activity), b);
             Assert.Contains("不可为空 :cust_name 框.", phone.Do("tap 提交"));
 
@@ -366,9 +366,9 @@ namespace AndroidSystem.Tests
 
             // a report without SQL for this edition says so instead of querying
             BehindTheCheck.XmlTable("Report", "ReportCaption,ReportID,DescriptionFields,Filter,PDAFilter,SQLString,SQLString_CE,ShowColumn,SumColumn1,SumColumn2,DetailSQLString,DetailShowColumn,UseIniFile,Select_ColumnName,Next_Sql,Next_Sql_CE,DetailActivityName,NextActivityFilter,DetailSQLString_CE",
-                new[] { "h9空报表", "", "", "日期/bill_date/Date,日期/bill_date/Date,单号/bill_no/String", "", "", "", "单号/bill_no/100/String/-1/1", "", "", "", "", "", "", "", "", "", "", "" });
+                new[] { "空报表", "", "", "日期/bill_date/Date,日期/bill_date/Date,单号/bill_no/String", "", "", "", "单号/bill_no/100/String/-1/1", "", "", "", "", "", "", "", "", "", "", "" });
             phone = new Phone();
-            b = new Bundle(); b.PutString("MenuChar", "h9空报表"); b.PutString("SetID", "");
+            b = new Bundle(); b.PutString("MenuChar", "空报表"); b.PutString("SetID", "");
             phone.Start(typeof(AndroidSystem.ReportMessage.ReportFrm_DataActivity), b);
             phone.Do("tap 选择");
             Assert.Contains("报表SQL语句为空", TestPhone.WaitFor(phone, "报表SQL语句为空"));
@@ -379,13 +379,13 @@ namespace AndroidSystem.Tests
         {
             BehindTheCheck.Ensure();
             using var net = new Network();
-            var sql = new System.Collections.Generic.List<string> { "DROP TABLE IF EXISTS t_h9page", "CREATE TABLE t_h9page (id int IDENTITY(1,1) PRIMARY KEY, bill_no nvarchar(20), amt numeric(12,2))" };
-            for (int n = 1; n <= 60; n++) sql.Add("INSERT INTO t_h9page (bill_no, amt) VALUES ('P" + n + "', 1)");
+            var sql = new System.Collections.Generic.List<string> { "DROP TABLE IF EXISTS t_rpt_page", "CREATE TABLE t_rpt_page (id int IDENTITY(1,1) PRIMARY KEY, bill_no nvarchar(20), amt numeric(12,2))" };
+            for (int n = 1; n <= 60; n++) sql.Add("INSERT INTO t_rpt_page (bill_no, amt) VALUES ('P" + n + "', 1)");
             Server(sql.ToArray());
             BehindTheCheck.XmlTable("Report", "ReportCaption,ReportID,DescriptionFields,Filter,PDAFilter,SQLString,SQLString_CE,ShowColumn,SumColumn1,SumColumn2,DetailSQLString,DetailShowColumn,UseIniFile,Select_ColumnName,Next_Sql,Next_Sql_CE,DetailActivityName,NextActivityFilter,DetailSQLString_CE",
-                new[] { "h9分页", "", "t_h9page", "单号/bill_no/String", "", "select id, bill_no, amt from t_h9page where 1=1", "", "单号/bill_no/100/String/-1/1,金额/amt/100/Double/2/1/0", "金额/amt", "记录数", "", "", "", "", "", "", "", "", "" });
+                new[] { "分页报表", "", "t_rpt_page", "单号/bill_no/String", "", "select id, bill_no, amt from t_rpt_page where 1=1", "", "单号/bill_no/100/String/-1/1,金额/amt/100/Double/2/1/0", "金额/amt", "记录数", "", "", "", "", "", "", "", "", "" });
             var phone = new Phone();
-            var b = new Bundle(); b.PutString("MenuChar", "h9分页"); b.PutString("SetID", "");
+            var b = new Bundle(); b.PutString("MenuChar", "分页报表"); b.PutString("SetID", "");
             phone.Start(typeof(AndroidSystem.ReportMessage.ReportFrm_DataActivity), b);
             // 60 rows over the 50 of a page: the first page by the table's identity column, then the grid loads the next
             Assert.Contains("(50 rows)", phone.Do("tap 选择"));

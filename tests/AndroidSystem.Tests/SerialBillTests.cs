@@ -105,7 +105,7 @@ namespace AndroidSystem.Tests
             Assert.Contains("== dialog \"#23774\"", screen);
             // The source bill's lines (引用明细) with the extras SN_Check_SelectFrm_Activity.Goto_Goods_Deatil puts.
             phone = new Phone();
-            phone.Start(typeof(XH_Bill_SN.BillSelect_SN_Check_Activity), SerialEdition.Extras("M_OrderNumber", "SN-005", "Bill_XMLID", "901", "Check_Name", "H8入库",
+            phone.Start(typeof(XH_Bill_SN.BillSelect_SN_Check_Activity), SerialEdition.Extras("M_OrderNumber", "SN-005", "Bill_XMLID", "901", "Check_Name", "序列号入库",
                 "ShowColumnList", "商品/MaterialID/200/String/-1/1", "DD_Check_SelectSql", ""));
             Assert.Contains("\"明细：SN-005\"", phone.Screen());
         }
@@ -115,15 +115,15 @@ namespace AndroidSystem.Tests
         {
             using var edition = new SerialEdition();
             // The bill's search settings (004 BillSelect_Activity): header/line SQL rows and its search fields (date: billdate).
-            edition.Settings("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new object[] { "7", "H8_SNM_S", "", "", "单号/BillNo/200/String/-1/1" });
-            edition.Settings("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new object[] { "7", "H8_SND_S", "Qty", "D_ID" });
+            edition.Settings("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new object[] { "7", "SNB_M_S", "", "", "单号/BillNo/200/String/-1/1" });
+            edition.Settings("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new object[] { "7", "SNB_D_S", "Qty", "D_ID" });
             edition.Settings("XH_BillStyle_Column", "系统编码,控件类型,关联数据库字段名,是否发货]可以修改的字段,所在列字段中文名,所在Table,关联数据库字段类型", new object[] { "7", "主表", "billdate", "false", "日期", "0", "DateTime" });
-            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS H8_SNM7", "CREATE TABLE H8_SNM7 (M_ID int, BillNo nvarchar(20), billdate datetime)",
-                "INSERT INTO H8_SNM7 VALUES (7, 'SN-007', '" + System.DateTime.Today.ToString("yyyy-MM-dd") + " 00:00:00')");
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS SNB_M7", "CREATE TABLE SNB_M7 (M_ID int, BillNo nvarchar(20), billdate datetime)",
+                "INSERT INTO SNB_M7 VALUES (7, 'SN-007', '" + System.DateTime.Today.ToString("yyyy-MM-dd") + " 00:00:00')");
             // The extras the SN bill's 查询 button puts (Bill_SN_Activity.OnSelectBillClick).
             var phone = new Phone();
             phone.Start(typeof(XH_Bill_SN.BillSelect_SN_Activity), SerialEdition.Extras("BillName", "SN销售单", "Bill_XMLID", "7", "Bill_TypeColumnName", "", "Bill_TypeID", "",
-                "M_TableName_CE", "H8_SNM7", "D_TableName_CE", "JY_SND", "M_ID_ColumnName", "M_ID", "D_M_ID_ColumnName", "M_ID", "M_BillNo_ColumnName", "BillNo", "D_GoodsID_ColumnName", "MaterialID"));
+                "M_TableName_CE", "SNB_M7", "D_TableName_CE", "JY_SND", "M_ID_ColumnName", "M_ID", "D_M_ID_ColumnName", "M_ID", "M_BillNo_ColumnName", "BillNo", "D_GoodsID_ColumnName", "MaterialID"));
             Assert.Contains("#BillSelect_title_TextView TextView \"单据:SN销售单查询(PDA)\"", phone.Screen());
             Assert.Contains("RadioButton \"PDA\" [checked]", phone.Screen());
             using (BehindTheCheck.OnHandheld())
@@ -142,10 +142,10 @@ namespace AndroidSystem.Tests
         public void Bill_lines_list_the_bills_lines_and_a_line_tap_stops_at_the_hidden_serial_settings()
         {
             using var edition = new SerialEdition();
-            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS H8_SND7", "CREATE TABLE H8_SND7 (D_ID int, M_ID int, MaterialID nvarchar(20), Qty int)",
-                "INSERT INTO H8_SND7 VALUES (1, 5, 'G7', 3)", "INSERT INTO H8_SND7 VALUES (2, 6, 'G8', 1)");
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS SNB_D7", "CREATE TABLE SNB_D7 (D_ID int, M_ID int, MaterialID nvarchar(20), Qty int)",
+                "INSERT INTO SNB_D7 VALUES (1, 5, 'G7', 3)", "INSERT INTO SNB_D7 VALUES (2, 6, 'G8', 1)");
             // The extras BillSelect_SN_Activity.Goto_Goods_Deatil puts for the picked bill (PDA search, the search's default).
-            var extras = SerialEdition.Extras("BillName", "SN销售单", "M_Main_ID", "5", "M_OrderNumber", "SN-005", "D_TableName_CE", "H8_SND7", "D_M_ID_ColumnName", "M_ID",
+            var extras = SerialEdition.Extras("BillName", "SN销售单", "M_Main_ID", "5", "M_OrderNumber", "SN-005", "D_TableName_CE", "SNB_D7", "D_M_ID_ColumnName", "M_ID",
                 "M_ID_ColumnType", "int", "D_ShowColumnList", "商品/MaterialID/200/String/-1/1|数量/Qty/100/Int/0/1", "D_GoodsID_ColumnName", "MaterialID");
             extras.PutBoolean("Select_IsPDA", true);
             var phone = new Phone();
@@ -230,37 +230,37 @@ namespace AndroidSystem.Tests
         public void Upload_centre_from_the_menu_key_lists_the_phones_serial_bills_and_uploads_the_checked_one_with_its_serials()
         {
             using var edition = new SerialEdition();
-            // The centre's bill scheme 901 (Bill_REG_* settings): phone tables H8_SNM (key M_ID) / H8_SND, server tables
-            // H8_SNM_S / H8_SND_S (the scheme's Bill_Cls_Des); the server makes the keys (Is_Enable: identity).
-            edition.Settings("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new object[] { "H8入库", "901" });
+            // The centre's bill scheme 901 (Bill_REG_* settings): phone tables SNB_M (key M_ID) / SNB_D, server tables
+            // SNB_M_S / SNB_D_S (the scheme's Bill_Cls_Des); the server makes the keys (Is_Enable: identity).
+            edition.Settings("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new object[] { "序列号入库", "901" });
             edition.Settings("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column,Is_Enable,Bill_Cls_Des,Tab_Forpick,Code_Column",
-                new object[] { "901", "RK", "", "", "M_ID", "", "H8_SNM", "单号/BillNo/200/String/-1/1,-/-/0/String/-1/0", "true", "H8_SNM_S", "M_ID,SAVE_TIME/*", "" });
+                new object[] { "901", "RK", "", "", "M_ID", "", "SNB_M", "单号/BillNo/200/String/-1/1,-/-/0/String/-1/0", "true", "SNB_M_S", "M_ID,SAVE_TIME/*", "" });
             edition.Settings("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column,Is_Enable,Bill_Cls_Des,Tab_BillID,Tab_Forpick,Tab_TallyOut",
-                new object[] { "901", "RKD", "H8_SND", "H8入库", "M_ID", "true", "H8_SND_S", "D_ID", "D_ID/*", "" });
-            edition.Settings("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new object[] { "901", "H8_SNM", "H8_SNM" });
+                new object[] { "901", "RKD", "SNB_D", "序列号入库", "M_ID", "true", "SNB_D_S", "D_ID", "D_ID/*", "" });
+            edition.Settings("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new object[] { "901", "SNB_M", "SNB_M" });
             edition.Settings("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new object[] { "901", "M_ID", "int" });
             // The bill's serial settings (UpLoad_SN): outbound flag and SN_Type (2: serials by line), and where its serials are kept.
-            edition.Settings("BillMessage", "Bill_Name,Is_Out,SN_Type", new object[] { "H8入库", "", "2" });
+            edition.Settings("BillMessage", "Bill_Name,Is_Out,SN_Type", new object[] { "序列号入库", "", "2" });
             edition.Settings("SN_Message", "Bill_XMLID,SN_TableName,SN_TableName_CE,Sn_SerialNumberColumn,SN_SelectSql,SN_SNColumn,MID_Column,QtyColumn,GoodIDColumn,KeyColumn",
-                new object[] { "901", "H8_SN_billflow", "H8_SNS", "sncode", "H8_SN_billflow", "sncode", "billid", "Qty", "MaterialID", "billid" });
+                new object[] { "901", "SNB_billflow", "SNB_S", "sncode", "SNB_billflow", "sncode", "billid", "Qty", "MaterialID", "billid" });
             edition.Settings("Column_M_Table_Message", "XML_ID,Column_Name,IsIntoData");
             // The bill list and its single settings (004 User_Bill_Message names), read after the lines are saved.
-            edition.Settings("S_Bill_List_DataTable", "Bill_Name_ColumnName,Setting_tableName_ColumnName", new object[] { "H8入库", "901" });
+            edition.Settings("S_Bill_List_DataTable", "Bill_Name_ColumnName,Setting_tableName_ColumnName", new object[] { "序列号入库", "901" });
             edition.Settings("Set_Single_DataTable", "Bytes_Code_ColumnName,Bytes_Choose_ColumnName,Setting_ShowMemo_ColumnName,Set_SingleID_ColumnName");
             // The bill on the phone: header, one line, two serials.
             BehindTheCheck.Local("DB_INFO.db",
-                "DROP TABLE IF EXISTS H8_SNM", "DROP TABLE IF EXISTS H8_SND", "DROP TABLE IF EXISTS H8_SNS",
-                "CREATE TABLE H8_SNM (M_ID int, BillNo nvarchar(20), billdate datetime, SAVE_TIME nvarchar(20), BillState nvarchar(10), NullUpload nvarchar(10))",
-                "CREATE TABLE H8_SND (M_ID int, D_ID int, MaterialID nvarchar(20), Qty int)",
-                "CREATE TABLE H8_SNS (billid int, billdate datetime, billflowid int, MaterialID nvarchar(20), storeid nvarchar(10), sncode nvarchar(30), ioflag int)",
-                "INSERT INTO H8_SNM VALUES (5, 'SN-005', '2026-12-01 00:00:00', '', '', '')",
-                "INSERT INTO H8_SND VALUES (5, 1, 'G1', 2)",
-                "INSERT INTO H8_SNS VALUES (5, '2026-12-01 00:00:00', 0, 'G1', 'S1', 'SN-A1', 1)",
-                "INSERT INTO H8_SNS VALUES (5, '2026-12-01 00:00:00', 0, 'G1', 'S1', 'SN-A2', 1)");
-            Server("DROP TABLE IF EXISTS H8_SNM_S", "DROP TABLE IF EXISTS H8_SND_S", "DROP TABLE IF EXISTS H8_SN_billflow",
-                "CREATE TABLE H8_SNM_S (M_ID integer primary key autoincrement, BillNo nvarchar(20), billdate datetime, BillState nvarchar(10), NullUpload nvarchar(10))",
-                "CREATE TABLE H8_SND_S (D_ID integer primary key autoincrement, M_ID int, MaterialID nvarchar(20), Qty int)",
-                "CREATE TABLE H8_SN_billflow (billid int, billdate datetime, billflowid int, MaterialID nvarchar(20), storeid nvarchar(10), sncode nvarchar(30), ioflag int)",
+                "DROP TABLE IF EXISTS SNB_M", "DROP TABLE IF EXISTS SNB_D", "DROP TABLE IF EXISTS SNB_S",
+                "CREATE TABLE SNB_M (M_ID int, BillNo nvarchar(20), billdate datetime, SAVE_TIME nvarchar(20), BillState nvarchar(10), NullUpload nvarchar(10))",
+                "CREATE TABLE SNB_D (M_ID int, D_ID int, MaterialID nvarchar(20), Qty int)",
+                "CREATE TABLE SNB_S (billid int, billdate datetime, billflowid int, MaterialID nvarchar(20), storeid nvarchar(10), sncode nvarchar(30), ioflag int)",
+                "INSERT INTO SNB_M VALUES (5, 'SN-005', '2026-12-01 00:00:00', '', '', '')",
+                "INSERT INTO SNB_D VALUES (5, 1, 'G1', 2)",
+                "INSERT INTO SNB_S VALUES (5, '2026-12-01 00:00:00', 0, 'G1', 'S1', 'SN-A1', 1)",
+                "INSERT INTO SNB_S VALUES (5, '2026-12-01 00:00:00', 0, 'G1', 'S1', 'SN-A2', 1)");
+            Server("DROP TABLE IF EXISTS SNB_M_S", "DROP TABLE IF EXISTS SNB_D_S", "DROP TABLE IF EXISTS SNB_billflow",
+                "CREATE TABLE SNB_M_S (M_ID integer primary key autoincrement, BillNo nvarchar(20), billdate datetime, BillState nvarchar(10), NullUpload nvarchar(10))",
+                "CREATE TABLE SNB_D_S (D_ID integer primary key autoincrement, M_ID int, MaterialID nvarchar(20), Qty int)",
+                "CREATE TABLE SNB_billflow (billid int, billdate datetime, billflowid int, MaterialID nvarchar(20), storeid nvarchar(10), sncode nvarchar(30), ioflag int)",
                 "CREATE TABLE IF NOT EXISTS t_sys_log (oper_date datetime, user_id nvarchar(20), computer_name nvarchar(50), module_name nvarchar(50), description nvarchar(200), memo nvarchar(20))");
             var reachable = Host.Reachable;
             try
@@ -283,10 +283,10 @@ namespace AndroidSystem.Tests
                     Assert.Contains("成功重传单据：1张单据", TestPhone.WaitFor(phone, "成功重传单据"));
                 }
                 // Header, line and both serials on the server in one transaction; the server's id back in the phone's SAVE_TIME.
-                var id = Server("SELECT M_ID FROM H8_SNM_S WHERE BillNo = 'SN-005'");
-                Assert.Equal(id, Server("SELECT M_ID FROM H8_SND_S WHERE MaterialID = 'G1' AND Qty = 2"));
-                Assert.Equal(id.ToString(), LocalScalar("SELECT SAVE_TIME FROM H8_SNM WHERE M_ID = 5"));
-                Assert.Equal("SN-A1,SN-A2", Server("SELECT group_concat(sncode) FROM (SELECT sncode FROM H8_SN_billflow WHERE billid = " + id + " ORDER BY sncode)"));
+                var id = Server("SELECT M_ID FROM SNB_M_S WHERE BillNo = 'SN-005'");
+                Assert.Equal(id, Server("SELECT M_ID FROM SNB_D_S WHERE MaterialID = 'G1' AND Qty = 2"));
+                Assert.Equal(id.ToString(), LocalScalar("SELECT SAVE_TIME FROM SNB_M WHERE M_ID = 5"));
+                Assert.Equal("SN-A1,SN-A2", Server("SELECT group_concat(sncode) FROM (SELECT sncode FROM SNB_billflow WHERE billid = " + id + " ORDER BY sncode)"));
             }
             finally { Host.Reachable = reachable; }
         }
@@ -330,10 +330,10 @@ namespace AndroidSystem.Tests
             Assert.Equal(Global_Variables.CommonVariable.Bill_StartDate.ToString("yyyyMM") + "07", XH_Bill_SN.SN_ChangeClass.Get_Auto_Sn_Number(null, "验收单", ref row, "年月+序号", "7", 2));
             var sn = new System.Data.DataTable();
             foreach (var c in new[] { "MaterialID", "storeid", "sncode", "ioflag", "billtype", "remark", "itemno" }) sn.Columns.Add(c);
-            Assert.True(XH_Bill_SN.SN_ChangeClass.GoodsSN_AddRow(null, "销售出库", "", true, ref sn, ref row, "S1", "SN-5", "H8_SNS", false));
+            Assert.True(XH_Bill_SN.SN_ChangeClass.GoodsSN_AddRow(null, "销售出库", "", true, ref sn, ref row, "S1", "SN-5", "SNB_S", false));
             Assert.Equal(new object[] { "G1", "S1", "SN-5", "-1", "50" }, new[] { sn.Rows[0]["MaterialID"], sn.Rows[0]["storeid"], sn.Rows[0]["sncode"], sn.Rows[0]["ioflag"], sn.Rows[0]["billtype"] });
             Assert.Single(XH_Bill_SN.SN_ChangeClass.Get_Goods_SNList(null, "销售出库", ref sn, ref row));
-            Assert.True(XH_Bill_SN.SN_ChangeClass.Del_Goods_SN(null, "销售出库", ref sn, ref row, "H8_SNS", false));
+            Assert.True(XH_Bill_SN.SN_ChangeClass.Del_Goods_SN(null, "销售出库", ref sn, ref row, "SNB_S", false));
             Assert.Empty(sn.Rows);
         }
 

@@ -9,10 +9,12 @@ using Xunit;
 
 namespace AndroidSystem.Tests
 {
-    /// <summary>Issue 5 (004 bill screens): each screen started with the extras its caller puts, on rows made here
-    /// (names with "h5").</summary>
-    public class H5BillTests
+    /// <summary>The 004 bill screens: each screen started with the extras its caller puts, on rows made here.</summary>
+    public class BillTests : IDisposable
     {
+        /// <summary>The bill list style (Is_DataGridView) is shared state: back to its default, the list, for the other tests.</summary>
+        public void Dispose() => Global_Variables.Is_DataGridView = false;
+
         /// <summary>Runs SQL on the SQL Server stand-in's catalog that the app's settings name.</summary>
         static void Server(params string[] sql)
         {
@@ -46,7 +48,7 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Ensure();
             Global_Variables.Is_DataGridView = true;
             // GoTo_Bill_New hands on the menu's bundle (BillName) to the bill screen.
-            var phone = Start(typeof(AndroidSystem.Frm_Axml.Bill_Activity), ("BillName", "h5采购入库"));
+            var phone = Start(typeof(AndroidSystem.Frm_Axml.Bill_Activity), ("BillName", "入库单"));
             var screen = phone.Screen();
             Assert.Contains("\"#6142\"", screen);          // the title: no name (read under "#1310") and a hidden suffix
             Assert.Contains("#22166", screen);             // the header and detail tabs
@@ -58,13 +60,13 @@ namespace AndroidSystem.Tests
         {
             BehindTheCheck.Ensure();
             Global_Variables.Is_ColorSize = false; Global_Variables.Is_OpenSN = false;
-            Global_Variables.CommonVariable.OpenID = "h5u";
+            Global_Variables.CommonVariable.OpenID = "posuser";
             const string deal = "t_pos_deal_master (deal_no, deal_class, jh, start_amt, user_id, deal_status)";
             BehindTheCheck.Local("DB_INFO.db", "CREATE TABLE IF NOT EXISTS t_pos_deal_master (deal_no text, deal_class text, jh text, start_amt real, user_id text, deal_status int)",
                 "CREATE TABLE IF NOT EXISTS t_data_deal_class (deal_class text, deal_className text)",
-                "DELETE FROM t_pos_deal_master WHERE user_id='h5u'", "DELETE FROM t_data_deal_class WHERE deal_class LIKE 'h5%'",
-                "INSERT INTO t_data_deal_class (deal_class, deal_className) VALUES ('h5a','早班'),('h5b','晚班')",
-                "INSERT INTO " + deal + " VALUES ('h5D1','h5a','01',100,'h5u',1),('h5D2','h5b','02',50,'h5u',1),('h5D0','h5a','01',0,'h5u',0)");
+                "DELETE FROM t_pos_deal_master WHERE user_id='posuser'", "DELETE FROM t_data_deal_class WHERE deal_class LIKE 'DC-%'",
+                "INSERT INTO t_data_deal_class (deal_class, deal_className) VALUES ('DC-A','早班'),('DC-B','晚班')",
+                "INSERT INTO " + deal + " VALUES ('POS-1','DC-A','01',100,'posuser',1),('POS-2','DC-B','02',50,'posuser',1),('POS-0','DC-A','01',0,'posuser',0)");
             var b = new Bundle(); b.PutString("BillName", "POS");
             using (BehindTheCheck.OnHandheld())
             {
@@ -72,13 +74,13 @@ namespace AndroidSystem.Tests
                 var phone = TestPhone.Start("AndroidSystem.MainActivity");
                 Looper.MainLooper.Invoke(() => Global_Variables.IMain.GoTo_Bill_New(Host.Current, b));
                 var screen = TestPhone.WaitFor(phone, "请选择<操作的班次>");
-                Assert.Contains("(2 rows)", screen);                 // the two open ones, not the closed h5D0
-                Assert.Contains("h5D2 | 晚班 | 02 | 50", screen);
-                phone.Do("tap h5D2");
+                Assert.Contains("(2 rows)", screen);                 // the two open ones, not the closed POS-0
+                Assert.Contains("POS-2 | 晚班 | 02 | 50", screen);
+                phone.Do("tap POS-2");
                 Assert.Contains("== AndroidSystem.Frm_Axml.Bill_Activity", TestPhone.WaitFor(phone, "Frm_Axml.Bill_Activity"));
-                Assert.Equal("h5D2", AndroidSystem.Version_Diff_Class.DealNo);
+                Assert.Equal("POS-2", AndroidSystem.Version_Diff_Class.DealNo);
 
-                BehindTheCheck.Local("DB_INFO.db", "UPDATE t_pos_deal_master SET deal_status=0 WHERE user_id='h5u'");
+                BehindTheCheck.Local("DB_INFO.db", "UPDATE t_pos_deal_master SET deal_status=0 WHERE user_id='posuser'");
                 phone = TestPhone.Start("AndroidSystem.MainActivity");
                 Exception refused = null;
                 Looper.MainLooper.Invoke(() => { try { Global_Variables.IMain.GoTo_Bill_New(Host.Current, b); } catch (Exception e) { refused = e; } });
@@ -92,9 +94,9 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Ensure();
             Global_Variables.Is_DataGridView = true;
             // GoTo_Bill_Check hands on the menu's bundle (BillName) to the check screen.
-            var phone = Start(typeof(AndroidSystem.Frm_Axml.Bill_Check_Activity), ("BillName", "h5验单"));
+            var phone = Start(typeof(AndroidSystem.Frm_Axml.Bill_Check_Activity), ("BillName", "入库验单"));
             var screen = phone.Screen();
-            Assert.Contains("I-Bill v8.9 验单 h5验单 (PDA用户)", screen);
+            Assert.Contains("I-Bill v8.9 验单 入库验单 (PDA用户)", screen);
             Assert.Contains("\"已验货物\"", screen);
             Assert.Contains("== dialog \"#20462\"", screen);   // Fill_Ctrl_Table: settings table named by hidden "#184"
         }
@@ -104,7 +106,7 @@ namespace AndroidSystem.Tests
         {
             BehindTheCheck.Ensure();
             // As Bill_Check_Activity.GoToSource_Click puts them; the 001 check screen's hook Goto_SourceBill starts its subclass.
-            var phone = Start(typeof(AndroidSystem.Frm_Axml.Check_SelectFrm_Activity), ("BillName", "h5验单"), ("Bill_XMLID", "905"), ("M_ID_ColumnName", "id"));
+            var phone = Start(typeof(AndroidSystem.Frm_Axml.Check_SelectFrm_Activity), ("BillName", "入库验单"), ("Bill_XMLID", "905"), ("M_ID_ColumnName", "id"));
             var screen = phone.Screen();
             Assert.Contains("\"引用上级单据\"", screen);
             Assert.Contains("CheckSelect_EditText_Date1 EditText \"#1286\"", screen);
@@ -127,18 +129,18 @@ namespace AndroidSystem.Tests
         {
             BehindTheCheck.Ensure();
             Global_Variables.Is_DataGridView = false;
-            BehindTheCheck.XmlTable("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new[] { "905", "t_h5bill", "amt", "maker", "单号/bill_no/100/String/-1/1" });
-            BehindTheCheck.XmlTable("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new[] { "905", "t_h5bill_d", "qty", "sn" });
+            BehindTheCheck.XmlTable("XH_BillStyle_Master", "系统编码,表体SQL语句,合计字段集,制单人,显示字段集", new[] { "905", "t_inbill", "amt", "maker", "单号/bill_no/100/String/-1/1" });
+            BehindTheCheck.XmlTable("XH_BillStyle_Slave", "系统编码,表体SQL语句,数量字段,流水号", new[] { "905", "t_inbill_d", "qty", "sn" });
             BehindTheCheck.XmlTable("XH_BillStyle_Column", "系统编码,控件类型,关联数据库字段名,所在列字段中文名,所在Table,关联数据库字段类型,是否发货]可以修改的字段",
-                new[] { "905", "TextBox", "bill_no", "h5单号", "0", "String", "True" }, new[] { "905", "主表", "bill_date", "日期", "0", "DateTime", "False" });
-            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_h5bill_CE", "CREATE TABLE t_h5bill_CE (id int, bill_no text, bill_date datetime, IsPDA bool)",
-                "INSERT INTO t_h5bill_CE VALUES (1,'H5-001',date('now'),1)");
+                new[] { "905", "TextBox", "bill_no", "入库单号", "0", "String", "True" }, new[] { "905", "主表", "bill_date", "日期", "0", "DateTime", "False" });
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_inbill_CE", "CREATE TABLE t_inbill_CE (id int, bill_no text, bill_date datetime, IsPDA bool)",
+                "INSERT INTO t_inbill_CE VALUES (1,'IN-001',date('now'),1)");
             // As Bill_Activity.Goto_BillDetail puts them.
-            var phone = Start(typeof(XH_Bill.BillSelect_Activity), ("BillName", "h5采购入库"), ("Bill_XMLID", "905"), ("M_TableName_CE", "t_h5bill_CE"),
+            var phone = Start(typeof(XH_Bill.BillSelect_Activity), ("BillName", "入库单"), ("Bill_XMLID", "905"), ("M_TableName_CE", "t_inbill_CE"),
                 ("M_ID_ColumnName", "id"), ("M_ID_ColumnType", "Int"), ("M_BillNo_ColumnName", "bill_no"), ("Bill_TypeColumnName", ""), ("Bill_TypeID", ""));
             var screen = phone.Screen();
-            Assert.Contains("单据:h5采购入库查询(PDA)", screen);
-            Assert.Contains("h5单号：", screen);
+            Assert.Contains("单据:入库单查询(PDA)", screen);
+            Assert.Contains("入库单号：", screen);
             using (BehindTheCheck.OnHandheld())
             {
                 phone.Do("tap BillSelect_Btn_Select");
@@ -155,16 +157,16 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Ensure();
             using var online = new Online();
             Global_Variables.Is_DataGridView = false;
-            Server("IF OBJECT_ID('t_h5bill_d') IS NULL CREATE TABLE t_h5bill_d (mid int, goods_id nvarchar(20), qty decimal(18,2))",
-                "DELETE FROM t_h5bill_d", "INSERT INTO t_h5bill_d VALUES (7,'H5G1',3)", "INSERT INTO t_h5bill_d VALUES (7,'H5G2',4)", "INSERT INTO t_h5bill_d VALUES (8,'H5G3',1)");
+            Server("IF OBJECT_ID('t_inbill_d') IS NULL CREATE TABLE t_inbill_d (mid int, goods_id nvarchar(20), qty decimal(18,2))",
+                "DELETE FROM t_inbill_d", "INSERT INTO t_inbill_d VALUES (7,'GD-1',3)", "INSERT INTO t_inbill_d VALUES (7,'GD-2',4)", "INSERT INTO t_inbill_d VALUES (8,'GD-3',1)");
             // As BillSelect_Activity's list click puts them (the Android radio: the server's bills).
-            var phone = Start(typeof(XH_Bill.BillSelect_Goods_Activity), ("M_Main_ID", "7"), ("M_OrderNumber", "H5-007"), ("D_OnLine_SelectSql", "t_h5bill_d"),
+            var phone = Start(typeof(XH_Bill.BillSelect_Goods_Activity), ("M_Main_ID", "7"), ("M_OrderNumber", "IN-007"), ("D_OnLine_SelectSql", "t_inbill_d"),
                 ("D_M_ID_ColumnName", "mid"), ("M_ID_ColumnType", "Int"), ("Select_IsPDA", false), ("D_ShowColumnList", "商品/goods_id/100/String/-1/1|数量/qty/80/Double/2/1"),
-                ("D_Qty_ColumnName", "qty"), ("BillName", "h5采购入库"));
+                ("D_Qty_ColumnName", "qty"), ("BillName", "入库单"));
             var screen = phone.Screen();
-            Assert.Contains("商品明细-单号:H5-007", screen);
-            Assert.Contains("H5G2", screen);
-            Assert.DoesNotContain("H5G3", screen);
+            Assert.Contains("商品明细-单号:IN-007", screen);
+            Assert.Contains("GD-2", screen);
+            Assert.DoesNotContain("GD-3", screen);
         }
         [Fact]
         public void Upload_centre_lists_deletes_and_uploads_scan_records_up_to_the_hidden_insert_suffix()
@@ -176,20 +178,20 @@ namespace AndroidSystem.Tests
             {
                 // Save_Bill_Class reads the columns' not-null flags from the settings' second table (Tables[1]).
                 Global_Variables.CommonVariable.DataSet_XML_Message = new DataSet();
-                BehindTheCheck.XmlTable("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new[] { "h5入库", "51" });
-                BehindTheCheck.XmlTable("h5BillColumns", "BILL_XMLID,COLUMNSNAME,COLUMNSNOTNULL", new[] { "51", "remark", "NO" });
+                BehindTheCheck.XmlTable("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new[] { "扫描入库", "51" });
+                BehindTheCheck.XmlTable("NotNullColumns", "BILL_XMLID,COLUMNSNAME,COLUMNSNOTNULL", new[] { "51", "remark", "NO" });
                 BehindTheCheck.XmlTable("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column,Is_Enable,Bill_Cls_Des,Tab_Forpick,Code_Column",
-                    new[] { "51", "M51", "", "", "barcode", "", "t_h5scan", "条码/barcode/100/String/-1/1&", "False", "t_h5in", "barcode,remark", "" });
+                    new[] { "51", "M51", "", "", "barcode", "", "t_scan", "条码/barcode/100/String/-1/1&", "False", "t_scanin", "barcode,remark", "" });
                 BehindTheCheck.XmlTable("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column,Is_Enable,Bill_Cls_Des,Tab_BillID,Tab_Forpick,Tab_TallyOut",
-                    new[] { "51", "B51", "t_h5scan_d", "h5入库", "barcode", "False", "t_h5in_d", "did", "barcode,goods,qty", "sn" });
-                BehindTheCheck.XmlTable("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new[] { "51", "", "h5" });
+                    new[] { "51", "B51", "t_scan_d", "扫描入库", "barcode", "False", "t_scanin_d", "did", "barcode,goods,qty", "sn" });
+                BehindTheCheck.XmlTable("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new[] { "51", "", "scan" });
                 BehindTheCheck.XmlTable("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new[] { "51", "barcode", "String" });
-                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_h5scan", "DROP TABLE IF EXISTS t_h5scan_d",
-                    "CREATE TABLE t_h5scan (barcode text, remark text, BillState text, NullUpload text, Bill_UpLoad text, Bill_RowUpdateTime text)",
-                    "CREATE TABLE t_h5scan_d (barcode text, goods text, qty real)",
-                    "INSERT INTO t_h5scan (barcode, remark, BillState) VALUES ('H5S1','r1',null),('H5S2','r2','未识别'),('H5S3','r3','上传成功')",
-                    "INSERT INTO t_h5scan_d VALUES ('H5S1','g1',1),('H5S2','g2',2)");
-                Server("DROP TABLE IF EXISTS t_h5in", "CREATE TABLE t_h5in (barcode int, remark nvarchar(20))");
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_scan", "DROP TABLE IF EXISTS t_scan_d",
+                    "CREATE TABLE t_scan (barcode text, remark text, BillState text, NullUpload text, Bill_UpLoad text, Bill_RowUpdateTime text)",
+                    "CREATE TABLE t_scan_d (barcode text, goods text, qty real)",
+                    "INSERT INTO t_scan (barcode, remark, BillState) VALUES ('SC-1','r1',null),('SC-2','r2','未识别'),('SC-3','r3','上传成功')",
+                    "INSERT INTO t_scan_d VALUES ('SC-1','g1',1),('SC-2','g2',2)");
+                Server("DROP TABLE IF EXISTS t_scanin", "CREATE TABLE t_scanin (barcode int, remark nvarchar(20))");
                 // Main_Frm "UpLoad_Center" starts it with an empty bundle.
                 var phone = Start(typeof(XH_Bill.Bill_UpLoad_Center_Activity));
                 // On the stand-in's own model the local store refuses (AndroidPDA_Name, a handheld-model check).
@@ -201,7 +203,7 @@ namespace AndroidSystem.Tests
                     phone.Do("tap Bill_Center_Btn_Select");          // state "未识别": empty or 未识别, not 上传成功
                     var screen = phone.Screen();
                     Assert.Contains("(2 rows)", screen);
-                    Assert.Contains("条码:H5S2", screen);
+                    Assert.Contains("条码:SC-2", screen);
                     phone.Do("tap Bill_Center_checkBox_ALL");
                     phone.Do("tap Bill_Center_Btn_UpData"); phone.Do("tap 确定");
                     // Save_Order_UpData reads the record, takes the server's next ID, and its main insert ends with the
@@ -215,9 +217,9 @@ namespace AndroidSystem.Tests
                 using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + System.IO.Path.Combine(BehindTheCheck.AppFolder, "DB_INFO.db"));
                 conn.Open();
                 using var cmd = conn.CreateCommand();
-                cmd.CommandText = "SELECT group_concat(barcode) FROM t_h5scan";
-                Assert.Equal("H5S3", cmd.ExecuteScalar());
-                cmd.CommandText = "SELECT count(*) FROM t_h5scan_d";
+                cmd.CommandText = "SELECT group_concat(barcode) FROM t_scan";
+                Assert.Equal("SC-3", cmd.ExecuteScalar());
+                cmd.CommandText = "SELECT count(*) FROM t_scan_d";
                 Assert.Equal(0L, cmd.ExecuteScalar());
             }
             finally { Global_Variables.CommonVariable.DataSet_XML_Message = xml; }
@@ -229,11 +231,11 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Ensure();
             using var online = new Online();
             Server("IF OBJECT_ID('Product_ClassRVW') IS NULL CREATE TABLE Product_ClassRVW (Seid int, Pro_ID nvarchar(20), Pro_Name nvarchar(40), Pro_Code nvarchar(20), Pro_Save nvarchar(20))",
-                "DELETE FROM Product_ClassRVW WHERE Pro_ID LIKE 'h5%'", "INSERT INTO Product_ClassRVW VALUES (951,'h5c1','h5饮料','C1','管理员')",
-                "INSERT INTO Product_ClassRVW VALUES (952,'h5c2','h5零食','C2','别人')",
+                "DELETE FROM Product_ClassRVW WHERE Pro_ID LIKE 'PC-%'", "INSERT INTO Product_ClassRVW VALUES (951,'PC-1','饮料','C1','管理员')",
+                "INSERT INTO Product_ClassRVW VALUES (952,'PC-2','零食','C2','别人')",
                 "IF OBJECT_ID('Office_Station_Goods') IS NULL CREATE TABLE Office_Station_Goods (ID int, ParID nvarchar(20), PayTypeID nvarchar(20), OperName nvarchar(20), GoodsID nvarchar(20), GoodsName nvarchar(40), GoodsCode nvarchar(20), Spec nvarchar(20), Unit nvarchar(10), Remark nvarchar(40), TotalCount decimal(18,2))");
             // As Bill_Activity.Goto_Preset_Goods_Activity puts them (the screen reads none of them).
-            var phone = Start(typeof(XH_Bill.Preset_Goods.Preset_Goods_Activity), ("D_GoodsID_ColumnName", "goods_id"), ("BillName", "h5采购入库"), ("IsArrd", true));
+            var phone = Start(typeof(XH_Bill.Preset_Goods.Preset_Goods_Activity), ("D_GoodsID_ColumnName", "goods_id"), ("BillName", "入库单"), ("IsArrd", true));
             var screen = TestPhone.WaitFor(phone, "(1 rows)");
             Assert.Contains("预设商品类别选择", screen);
             Assert.Contains("Preset_Goods_ListView ListView (1 rows)", screen);   // the 管理员 class, not another user's
@@ -251,37 +253,37 @@ namespace AndroidSystem.Tests
             BehindTheCheck.Ensure();
             using var online = new Online();
             Global_Variables.Is_DataGridView = false;
-            Server("IF OBJECT_ID('t_h5goods') IS NULL CREATE TABLE t_h5goods (goods_id nvarchar(20), goods_name nvarchar(40))",
-                "DELETE FROM t_h5goods", "INSERT INTO t_h5goods VALUES ('H5A','h5苹果')", "INSERT INTO t_h5goods VALUES ('H5B','h5香蕉')");
+            Server("IF OBJECT_ID('t_pickgoods') IS NULL CREATE TABLE t_pickgoods (goods_id nvarchar(20), goods_name nvarchar(40))",
+                "DELETE FROM t_pickgoods", "INSERT INTO t_pickgoods VALUES ('GA','红苹果')", "INSERT INTO t_pickgoods VALUES ('GB','青香蕉')");
             // As a bill's pick button sets them (Bill_Activity.18: Struct_SelectData, then Select_Activity).
             Global_Variables.Struct_SelectData.FilerList = "编码/goods_id,名称/goods_name";
-            Global_Variables.Struct_SelectData.SqlString = "select goods_id, goods_name from t_h5goods";
+            Global_Variables.Struct_SelectData.SqlString = "select goods_id, goods_name from t_pickgoods";
             Global_Variables.Struct_SelectData.ShowColumnList = Global_Variables.FunctionSet.Get_ShowColumnList(null, "编码/goods_id/100/String/-1/1|名称/goods_name/100/String/-1/1", false);
             Global_Variables.Struct_SelectData.IsShowCheckBox = false;
             Global_Variables.Struct_SelectData.IsSelect = false;
-            var phone = Start(typeof(XH_Bill.Select_Activity), ("paramsql", "h5商品"));
-            Assert.Contains("[h5商品]选择框", phone.Screen());
+            var phone = Start(typeof(XH_Bill.Select_Activity), ("paramsql", "入库商品"));
+            Assert.Contains("[入库商品]选择框", phone.Screen());
             phone.Do("tap Ctrl_Layout_Btn_Select");
             var screen = TestPhone.WaitFor(phone, "共查询到2");
-            Assert.Contains("[编码:H5B]", screen);
+            Assert.Contains("[编码:GB]", screen);
             phone.Do("pick Select_ListView1 1");
             Assert.True(Global_Variables.Struct_SelectData.IsSelect);
-            Assert.Equal("H5B", Global_Variables.Struct_SelectData.Select_DataRow["goods_id"].ToString());
+            Assert.Equal("GB", Global_Variables.Struct_SelectData.Select_DataRow["goods_id"].ToString());
         }
         [Fact]
         public void Image_goods_picker_runs_the_callers_query_and_stops_without_a_goods_ID_column()
         {
             BehindTheCheck.Ensure();
             using var online = new Online();
-            Server("IF OBJECT_ID('t_h5goods') IS NULL CREATE TABLE t_h5goods (goods_id nvarchar(20), goods_name nvarchar(40))",
-                "DELETE FROM t_h5goods", "INSERT INTO t_h5goods VALUES ('H5A','h5苹果')", "INSERT INTO t_h5goods VALUES ('H5B','h5香蕉')");
+            Server("IF OBJECT_ID('t_pickgoods') IS NULL CREATE TABLE t_pickgoods (goods_id nvarchar(20), goods_name nvarchar(40))",
+                "DELETE FROM t_pickgoods", "INSERT INTO t_pickgoods VALUES ('GA','红苹果')", "INSERT INTO t_pickgoods VALUES ('GB','青香蕉')");
             // As Bill_Activity.20 sets them for the goods field, then starts Select_Image_Activity.
-            Global_Variables.Struct_SelectData.FilerList = "名称/goods_name";   // one filter: with more, the caption entry it adds first has no "/" (note)
-            Global_Variables.Struct_SelectData.SqlString = "select goods_id, goods_name from t_h5goods";
+            Global_Variables.Struct_SelectData.FilerList = "名称/goods_name";   // one filter: with more, the caption entry it adds first has no "/" and the filter build fails
+            Global_Variables.Struct_SelectData.SqlString = "select goods_id, goods_name from t_pickgoods";
             Global_Variables.Struct_SelectData.ShowColumnList = Global_Variables.FunctionSet.Get_ShowColumnList(null, "编码/goods_id/100/String/-1/1|名称/goods_name/100/String/-1/1", false);
             Global_Variables.Struct_SelectData.IsShowCheckBox = false;
             Global_Variables.Struct_SelectData.IsSelect = false;
-            var phone = Start(typeof(XH_Bill.Select_Image_Activity), ("BillName", "h5采购入库"), ("Btn_Click_NameList", ""), ("IfShow_String", ""), ("IsNotContainList", ""));
+            var phone = Start(typeof(XH_Bill.Select_Image_Activity), ("BillName", "入库单"), ("Btn_Click_NameList", ""), ("IfShow_String", ""), ("IsNotContainList", ""));
             Assert.Contains("Ctrl_Layout_Text TextView \"名称\"", phone.Screen());
             phone.Do("type Ctrl_Layout_Edit 香蕉");
             phone.Do("tap Ctrl_Layout_Btn_Select");
@@ -298,19 +300,19 @@ namespace AndroidSystem.Tests
             Global_Variables.Is_ColorSize = false; Global_Variables.Is_OpenSN = false;
             BehindTheCheck.XmlTable("ToolBar", "BillType,XML_ID", new[] { "组装单", "975" });
             BehindTheCheck.XmlTable("SqlSet0", "XMLID,UId_Columns,M_Insert_ColumnList,M_Update_ColumnList,M_TableName,M_ID_ColumnName,Bill_TypeColumnName,M_Checker_ColumnName,M_BillNo_ColumnName,Bill_TypeID,M_TableName_CE,Guid_Columns,IgInsertOnly,TableName",
-                new[] { "975", "", "bill_no", "bill_no", "t_h5asm", "id", "", "maker", "bill_no", "75", "t_h5asm_CE", "", "False", "t_h5asm" });
+                new[] { "975", "", "bill_no", "bill_no", "t_asm", "id", "", "maker", "bill_no", "75", "t_asm_CE", "", "False", "t_asm" });
             BehindTheCheck.XmlTable("SqlSet1", "XMLID,M_Insert_ColumnList,M_TableName,D_Index_ColumnName,D_Qty_ColumnName,D_Price_ColumnName,D_GoodsID_ColumnName,M_ID_ColumnName,D_M_ID_ColumnName,ShowGoodsList,DisplayName,Guid_Columns,IgInsertOnly,TableName",
-                new[] { "975", "goods_id,qty", "t_h5asm_d", "sn", "qty", "price", "goods_id", "did", "mid", "", "h5部件/goods_id/100/String/-1/1|h5数量/qty/80/Double/2/1", "", "False", "t_h5asm_d" });
+                new[] { "975", "goods_id,qty", "t_asm_d", "sn", "qty", "price", "goods_id", "did", "mid", "", "部件名/goods_id/100/String/-1/1|部件数量/qty/80/Double/2/1", "", "False", "t_asm_d" });
             BehindTheCheck.XmlTable("Ctrl_Message", "XMLID,Ctrl_ColumnName,Ctrl_DBType", new[] { "975", "id", "Int" });
             BehindTheCheck.XmlTable("Ctrl_Attributes", "XMLID,Ctrl_Name,CtrlMin,CtrlRow,CtrlType,ColumnType,DataType,ShowText,CanShow,CtrlDMaxHint,_IsNoEmptyDefValue,ColumnName", new[] { "975", "BarCode", "1", "1", "BarCode", "Str_Digit", "String", "条码", "True", "", "False", "barcode" });
             BehindTheCheck.XmlTable("ConrolMessage", "BillTable_XMLID,HiddenCtrl");
             // The PDA edition's working tables (<table>_CE, detail _CE_<type>) and goods list are in the local store.
-            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_h5asm_CE", "DROP TABLE IF EXISTS t_h5asm_d_CE_75", "DROP TABLE IF EXISTS t_h5asm_goods",
-                "CREATE TABLE t_h5asm_CE (id int, bill_no text, maker text)", "CREATE TABLE t_h5asm_d_CE_75 (did int, mid int, sn int, goods_id text, qty real, price real)",
-                "CREATE TABLE t_h5asm_goods (barcode text, goods_id text, goods_name text, price real)",
-                "INSERT INTO t_h5asm_goods VALUES ('H5P0','h5g0','h5螺丝',1),('H5P1','h5g1','h5面板',5)");
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_asm_CE", "DROP TABLE IF EXISTS t_asm_d_CE_75", "DROP TABLE IF EXISTS t_asm_goods",
+                "CREATE TABLE t_asm_CE (id int, bill_no text, maker text)", "CREATE TABLE t_asm_d_CE_75 (did int, mid int, sn int, goods_id text, qty real, price real)",
+                "CREATE TABLE t_asm_goods (barcode text, goods_id text, goods_name text, price real)",
+                "INSERT INTO t_asm_goods VALUES ('CP0','cg0','螺丝',1),('CP1','cg1','面板',5)");
             var (barcodes, goods) = (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE);
-            Global_Variables.CommonVariable.Select_BarCodeStr_CE = Global_Variables.CommonVariable.Select_GoodsStr_CE = "t_h5asm_goods";
+            Global_Variables.CommonVariable.Select_BarCodeStr_CE = Global_Variables.CommonVariable.Select_GoodsStr_CE = "t_asm_goods";
             try
             {
                 using (BehindTheCheck.OnHandheld())
@@ -323,15 +325,15 @@ namespace AndroidSystem.Tests
                     Assert.Contains("== XH_Bill.Bill_Assemble_Activity \"组装单  (PDA版)\"", screen);
                     Assert.DoesNotContain("== dialog", screen);     // its settings (Get_Colums) and local working tables were read
                     Looper.MainLooper.Invoke(() => ((Android.Widget.TabHost)Host.Current.FindViewById(AndroidSystem.Resource.Id.tabHost1)).CurrentTab = 1);
-                    Assert.Contains("TextView \"h5部件\"", phone.Screen());   // the component grid, with the columns of the settings
+                    Assert.Contains("TextView \"部件名\"", phone.Screen());   // the component grid, with the columns of the settings
                     // A component's barcode: the look-up (001 hook Select_GoodsMessage) matches it exactly, the wait dialog
                     // closes and the goods go to the fill, which reads the detail controls' column under hidden "#2346".
-                    phone.Do("scan H5P1");
+                    phone.Do("scan CP1");
                     screen = TestPhone.WaitFor(phone, "#2346");
                     Assert.Contains("Column '#2346' does not belong", screen);
                     Assert.DoesNotContain("正在读取中", screen);
                     var row = (DataRow)typeof(XH_Bill.Bill_Assemble_Activity).GetField("SelectRow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Host.Current);
-                    Assert.Equal("h5g1", row["goods_id"]);
+                    Assert.Equal("cg1", row["goods_id"]);
                 }
             }
             finally { (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE) = (barcodes, goods); }
