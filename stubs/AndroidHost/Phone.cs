@@ -385,15 +385,19 @@ namespace AndroidHost
                     if (!v.Enabled) return "disabled: " + target;
                     Act(() =>
                     {
-                        // A tap on a list row that the row's views do not take is the list's item click.
-                        if (v.PerformTap()) return;
+                        // A tap that the view does not take (a label; a button takes it) goes to the nearest parent that
+                        // does: a tab's indicator around its title, or a list, where it is the row's item click.
+                        if (v.PerformTap() || v is Button) return;
                         for (View child = v; child?.Parent is View parent; child = parent)
+                        {
                             if (parent is AdapterView list)
                             {
                                 int position = list.IndexOfChild(child);
                                 if (position >= 0) list.PerformItemClick(position);
                                 return;
                             }
+                            if (parent.PerformTap()) return;
+                        }
                     });
                     return null;
             }

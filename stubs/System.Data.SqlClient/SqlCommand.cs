@@ -126,26 +126,45 @@ namespace System.Data.SqlClient
         // A parameter that the statement names and the command does not carry ("Must declare the scalar variable" on SQL Server).
         private static bool IsMissingParameter(InvalidOperationException ex) => ex.Message.StartsWith("Must add values", StringComparison.Ordinal);
 
-        // The SQLite command for this one's text; null when an IF chose an empty branch.
+        // The SQLite command for the last statements of this one's text; null when nothing is left to run there. The
+        // statements before it run here in turn, as SQL Server runs a batch: an IF asks its condition and goes on with
+        // the branch it picks, USE makes its catalog the connection's database.
         private Microsoft.Data.Sqlite.SqliteCommand CreateInner()
         {
             if (_connection == null)
                 throw new InvalidOperationException("ExecuteNonQuery: Connection property has not been initialized.");
             if (CommandType == CommandType.StoredProcedure)
                 throw new SqlException("Could not find stored procedure '" + _commandText + "'.", 2812, null);
-            string text = _commandText;
-            while (TSql.SplitIf(text, out string condition, out string then, out string otherwise))
+            string text = _commandText, plain = "";
+            while (true)
             {
-                object yes;
-                using (var test = CreateInnerFor("SELECT CASE WHEN " + TSql.Rewrite(condition) + " THEN 1 ELSE 0 END"))
+                string statement = TSql.FirstStatement(text, out text);
+                if (statement.Length == 0) break;
+                bool isIf = TSql.SplitIf(statement, out string condition, out string then, out string otherwise);
+                string catalog = null;
+                if (!isIf && !TSql.IsUse(statement, out catalog))
                 {
-                    try { yes = test.ExecuteScalar(); }
-                    catch (Microsoft.Data.Sqlite.SqliteException ex) { throw SqlException.From(ex); }
+                    if (statement != ";") plain += statement + Environment.NewLine;
+                    continue;
                 }
-                text = Convert.ToInt64(yes) == 1 ? then : otherwise;
+                if (plain.Length > 0) Run(TSql.Rewrite(plain), false);
+                plain = "";
+                if (isIf)
+                    text = (Convert.ToInt64(Run("SELECT CASE WHEN " + TSql.Rewrite(condition) + " THEN 1 ELSE 0 END", true)) == 1 ? then : otherwise) + ";" + Environment.NewLine + text;
+                else if (!string.Equals(catalog, _connection.Database, StringComparison.OrdinalIgnoreCase))
+                    _connection.ChangeDatabase(catalog);
             }
-            if (text.Trim().Length == 0) return null;
-            return CreateInnerFor(TSql.Rewrite(text));
+            if (plain.Length == 0) return null;
+            return CreateInnerFor(TSql.Rewrite(plain));
+        }
+
+        private object Run(string sqliteText, bool scalar)
+        {
+            using (var inner = CreateInnerFor(sqliteText))
+            {
+                try { return scalar ? inner.ExecuteScalar() : inner.ExecuteNonQuery(); }
+                catch (Microsoft.Data.Sqlite.SqliteException ex) { throw SqlException.From(ex); }
+            }
         }
 
         private Microsoft.Data.Sqlite.SqliteCommand CreateInnerFor(string sqliteText)

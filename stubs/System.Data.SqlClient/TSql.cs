@@ -330,40 +330,98 @@ namespace System.Data.SqlClient
             return sb.ToString();
         }
 
-        // A batch that starts with IF <condition> <statement> [ELSE <statement>] ("IF EXISTS(SELECT* FROM SYSOBJECTS WHERE
-        // NAME = 'XH_Andriod_Print') SELECT 1 ELSE SELECT 0" in Global_Variables.5, "IF NOT EXISTS (SELECT * FROM SYSOBJECTS
-        // ...) CREATE TABLE" and "IF COL_LENGTH(...) IS NULL SELECT 0 ELSE SELECT 1" in FTP_Down_Activity, "IF OBJECT_ID(..)
-        // IS NULL CREATE TABLE" in Diff_Activity): SQLite has no IF, so the condition is asked first and the chosen branch runs.
-        // Returns false when the batch does not start with IF.
-        internal static bool SplitIf(string sql, out string condition, out string then, out string otherwise)
+        // The first statement of a batch and the rest after it, as SQL Server runs a batch's statements in turn: an IF with
+        // its branches, each one statement or a BEGIN ... END block (CollectPriceTag.Update_Server sends two "If Not
+        // Exists(..) Begin Create Table .. End" in one batch); "USE [catalog]" (its closing statement); else a statement
+        // up to its ";", an ELSE, or the next IF or USE.
+        internal static string FirstStatement(string batch, out string rest)
+        {
+            var t = Tokenize(batch);
+            int first = NextSolid(t, 0);
+            int end = StatementEnd(t, first);
+            rest = Join(t, end, t.Count);
+            return Join(t, first, end);
+        }
+
+        private static int StatementEnd(List<Tok> t, int s)
+        {
+            if (s >= t.Count) return t.Count;
+            if (t[s].IsWord("IF"))
+            {
+                int then = BranchStart(t, s);
+                if (then < 0) return t.Count;
+                int end = StatementEnd(t, then);
+                int e = NextSolid(t, end);
+                return e < t.Count && t[e].IsWord("ELSE") ? StatementEnd(t, NextSolid(t, e + 1)) : end;
+            }
+            if (t[s].IsWord("USE")) return Math.Min(NextSolid(t, s + 1) + 1, t.Count);
+            int depth = 0, blocks = 0;
+            for (int i = s; i < t.Count; i++)
+            {
+                if (t[i].IsSym("(")) depth++;
+                else if (t[i].IsSym(")")) depth--;
+                else if (depth != 0) continue;
+                else if (t[i].IsWord("BEGIN") || t[i].IsWord("CASE")) blocks++;
+                else if (t[i].IsWord("END"))
+                {
+                    if (--blocks < 0) return i;
+                    if (blocks == 0 && t[s].IsWord("BEGIN")) return i + 1;
+                }
+                else if (blocks == 0 && t[i].IsSym(";")) return i + 1;
+                else if (blocks == 0 && i > s && (t[i].IsWord("ELSE") || t[i].IsWord("USE") || (t[i].IsWord("IF") && !IfOfObject(t, i)))) return i;
+            }
+            return t.Count;
+        }
+
+        // "DROP TABLE IF EXISTS" / "CREATE TABLE IF NOT EXISTS": an IF inside a statement.
+        private static bool IfOfObject(List<Tok> t, int i)
+        {
+            int p = PrevSolid(t, i - 1);
+            return p >= 0 && (t[p].IsWord("TABLE") || t[p].IsWord("VIEW") || t[p].IsWord("INDEX") || t[p].IsWord("TRIGGER"));
+        }
+
+        // Where the branch of the IF at s starts: the first statement word after its condition; -1 if none.
+        private static int BranchStart(List<Tok> t, int s)
+        {
+            string[] starters = { "SELECT", "INSERT", "UPDATE", "DELETE", "CREATE", "DROP", "ALTER", "BEGIN", "EXEC", "EXECUTE", "PRINT", "RETURN", "DECLARE", "SET", "TRUNCATE", "WITH", "IF", "USE" };
+            int depth = 0;
+            for (int i = s + 1; i < t.Count; i++)
+            {
+                if (t[i].IsSym("(")) depth++;
+                else if (t[i].IsSym(")")) depth--;
+                else if (depth == 0 && t[i].Kind == K.Word && Array.Exists(starters, w => t[i].IsWord(w))) return i;
+            }
+            return -1;
+        }
+
+        // An IF statement (one that FirstStatement gave) as IF <condition> <statement> [ELSE <statement>] ("IF EXISTS(SELECT*
+        // FROM SYSOBJECTS WHERE NAME = 'XH_Andriod_Print') SELECT 1 ELSE SELECT 0" in Global_Variables.5, "IF NOT EXISTS
+        // (SELECT * FROM SYSOBJECTS ...) CREATE TABLE" and "IF COL_LENGTH(...) IS NULL SELECT 0 ELSE SELECT 1" in
+        // FTP_Down_Activity, "IF OBJECT_ID(..) IS NULL CREATE TABLE" in Diff_Activity): SQLite has no IF, so the condition
+        // is asked first and the chosen branch runs. Returns false when the statement is not an IF.
+        internal static bool SplitIf(string statement, out string condition, out string then, out string otherwise)
         {
             condition = then = otherwise = null;
-            var t = Tokenize(sql);
+            var t = Tokenize(statement);
             int first = NextSolid(t, 0);
             if (first >= t.Count || !t[first].IsWord("IF")) return false;
-            string[] starters = { "SELECT", "INSERT", "UPDATE", "DELETE", "CREATE", "DROP", "ALTER", "BEGIN", "EXEC", "EXECUTE", "PRINT", "RETURN", "DECLARE", "SET", "TRUNCATE", "WITH" };
-            int depth = 0, thenStart = -1;
-            for (int i = first + 1; i < t.Count; i++)
-            {
-                if (t[i].IsSym("(")) depth++;
-                else if (t[i].IsSym(")")) depth--;
-                else if (depth == 0 && t[i].Kind == K.Word && Array.Exists(starters, s => t[i].IsWord(s))) { thenStart = i; break; }
-            }
+            int thenStart = BranchStart(t, first);
             if (thenStart < 0) return false;
-            int elseAt = -1, blocks = 0;
-            depth = 0;
-            for (int i = thenStart; i < t.Count; i++)
-            {
-                if (t[i].IsSym("(")) depth++;
-                else if (t[i].IsSym(")")) depth--;
-                else if (depth == 0 && (t[i].IsWord("BEGIN") || t[i].IsWord("CASE"))) blocks++;
-                else if (depth == 0 && t[i].IsWord("END")) blocks--;
-                else if (depth == 0 && blocks == 0 && t[i].IsWord("ELSE")) { elseAt = i; break; }
-            }
+            int thenEnd = StatementEnd(t, thenStart);
+            int elseAt = NextSolid(t, thenEnd);
             condition = Join(t, first + 1, thenStart);
-            then = Unblock(Join(t, thenStart, elseAt < 0 ? t.Count : elseAt));
-            otherwise = elseAt < 0 ? "" : Unblock(Join(t, elseAt + 1, t.Count));
+            then = Unblock(Join(t, thenStart, thenEnd));
+            otherwise = elseAt < t.Count && t[elseAt].IsWord("ELSE") ? Unblock(Join(t, elseAt + 1, t.Count)) : "";
             return true;
+        }
+
+        // USE [catalog]: the catalog's name.
+        internal static bool IsUse(string statement, out string catalog)
+        {
+            var t = Tokenize(statement);
+            int first = NextSolid(t, 0), name = NextSolid(t, first + 1);
+            catalog = name < t.Count ? t[name].Text.Trim('[', ']') : null;
+            return first < t.Count && t[first].IsWord("USE") && catalog != null;
         }
 
         private static string Join(List<Tok> t, int from, int to)

@@ -268,10 +268,11 @@ namespace AndroidSystem.Tests
     public class PriceTagTests
     {
         [Fact]
-        public void Price_tags_are_collected_locally_and_uploaded_to_the_server()
+        public void Price_tags_are_collected_locally_and_uploaded_to_the_server_kept_or_anew()
         {
             BehindTheCheck.Ensure();
             BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS QRCollectPriceTag_Data");
+            ServerData.Server("DROP TABLE IF EXISTS QRCollectPriceTag_Barcode_Server", "DROP TABLE IF EXISTS QRCollectPriceTag_Time_Server");
             bool wasPda = Global_Variables.CommonVariable.System_IsPDA;
             var wasReachable = Android.App.Host.Reachable;
             using (BehindTheCheck.OnHandheld())
@@ -280,12 +281,13 @@ namespace AndroidSystem.Tests
                 // Main_Frm.Open_Function "FinanceBounsDistribution": CollectPriceTag with an empty bundle.
                 var phone = new Phone();
                 phone.Start(typeof(XH_Bill.CollectPriceTag), new Android.OS.Bundle());
-                phone.Do("type collectpricetag_number 3");
+                phone.Do("type collectpricetag_number 2");
                 phone.Do("type collectpricetag_barcode 6901234567890");
                 phone.Do("tap collectpricetag_add");
+                phone.Do("type collectpricetag_number 1");
                 phone.Do("type collectpricetag_barcode 6901234567891");
                 Assert.Contains("(2 rows)", phone.Do("tap collectpricetag_add"));
-                Assert.Equal(6.0, ServerData.LocalScalar("DB_INFO.db", "SELECT SUM(QRCollectPriceTag_Number) FROM QRCollectPriceTag_Data"));
+                Assert.Equal(3.0, ServerData.LocalScalar("DB_INFO.db", "SELECT SUM(QRCollectPriceTag_Number) FROM QRCollectPriceTag_Data"));
                 // On a PDA the upload is refused (the PC fetches the data); the login's network mode is not a PDA.
                 Assert.Contains("请到PC端上操作", phone.Do("tap collectpricetag_update"));
                 phone.Do("tap 确定");
@@ -296,6 +298,16 @@ namespace AndroidSystem.Tests
                 if (!up.Contains("已全部上传到服务器中")) up = TestPhone.WaitFor(phone, "已全部上传到服务器中", 5000);
                 Assert.Contains("已全部上传到服务器中", up);
                 Assert.Equal(2L, ServerData.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Data_Server WHERE Android_Number='" + Global_Variables.CommonVariable.Android_Number + "'"));
+                phone.Do("tap 确定");
+                // 重新 makes its two server tables, then writes the time rows and a row per label; the closing USE passes.
+                phone.Do("tap collectpricetag_update");
+                phone.Do("tap 重新");
+                Assert.Contains("以下BarCode在服务器端不存在", TestPhone.WaitFor(phone, "以下BarCode在服务器端不存在", 5000));
+                for (int i = 0; i < 50 && phone.Screen().Contains("上传中"); i++) System.Threading.Thread.Sleep(100);
+                Assert.Single(Android.App.Host.OpenDialogs);
+                Assert.Equal(2L, ServerData.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Time_Server"));
+                Assert.Equal(2L, ServerData.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Barcode_Server WHERE QRCollectPriceTag_Barcode='6901234567890' AND QRCollectPriceTag_Number=1"));
+                Assert.Equal(3L, ServerData.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Barcode_Server"));
             }
             finally
             {

@@ -279,28 +279,22 @@ namespace AndroidSystem.Tests
             Assert.Contains("请检查GPS定位设置的通讯连接参数设置是否正确！", screen);
         }
 
-        /// <summary>The GPS screen's tabs, switched as a tap on a tab title does (the stand-in's titles pass no tap to their tab).</summary>
-        static Android.Widget.TabHost GpsTabs(int tab = -1)
-        {
-            var tabs = (Android.Widget.TabHost)Host.Current.FindViewById(AndroidSystem.Resource.Id.tabHost1);
-            if (tab >= 0) Android.OS.Looper.MainLooper.Invoke(() => tabs.CurrentTab = tab);
-            return tabs;
-        }
+        /// <summary>The GPS screen's tabs.</summary>
+        static Android.Widget.TabHost GpsTabs() => (Android.Widget.TabHost)Host.Current.FindViewById(AndroidSystem.Resource.Id.tabHost1);
 
         [Fact]
         public void GPS_settings_tab_asks_the_administrator_password_and_a_wrong_one_goes_back()
         {
             var phone = Open("FentaRix.GPS_Activity");
             Assert.DoesNotContain("请输入签到管理员密码！", phone.Screen());
-            GpsTabs(1);
-            Assert.Contains("请输入签到管理员密码！", phone.Do("screen"));
+            Assert.Contains("请输入签到管理员密码！", phone.Do("tap 设置"));
             phone.Do("type CSS_Dialog_EditText_Value nope");
             Assert.Contains("签到管理员权限验证失败！", phone.Do("tap 确定"));
             Assert.Equal(0, GpsTabs().CurrentTab);
         }
 
         /// <summary>The settings tab's 修改密码 hands its password on to GPS_ChangePwd_Activity; the new one is the
-        /// password the tab asks for on the next start.</summary>
+        /// password the tab asks for on the next start, until the old password "loginPwd" resets it to the default.</summary>
         [Fact]
         public void GPS_ChangePwd_checks_the_password_the_settings_tab_hands_on()
         {
@@ -308,17 +302,31 @@ namespace AndroidSystem.Tests
             try
             {
                 var phone = Open("FentaRix.GPS_Activity");
-                GpsTabs(1);
+                phone.Do("tap 设置");
                 Assert.Contains("GPS_ChangePwd_Activity", phone.Do("tap 修改密码"));
+                string defaultPassword = Host.Current.Intent.GetStringExtra("PassWord");
                 phone.Do("type changemodulepwd_oldpwd nope");
                 phone.Do("type changemodulepwd_newpwd1 gpspwd");
                 Assert.Contains("旧密码错误", phone.Do("tap changemodulepwd_btnsave"));
                 phone.Do("tap 确定");
-                phone.Do("type changemodulepwd_oldpwd " + Host.Current.Intent.GetStringExtra("PassWord"));
+                phone.Do("type changemodulepwd_oldpwd " + defaultPassword);
                 Assert.Contains("保存成功！", phone.Do("tap changemodulepwd_btnsave"));
                 phone = Open("FentaRix.GPS_Activity");
-                GpsTabs(1);
+                phone.Do("tap 设置");
                 phone.Do("type CSS_Dialog_EditText_Value gpspwd");
+                Assert.DoesNotContain("签到管理员权限验证失败！", phone.Do("tap 确定"));
+                Assert.Equal(1, GpsTabs().CurrentTab);
+                // The reset: old password "loginPwd", confirmed on the warning.
+                phone = Open("FentaRix.GPS_Activity");
+                phone.Do("tap 设置");
+                phone.Do("tap 修改密码");
+                phone.Do("type changemodulepwd_oldpwd loginPwd");
+                phone.Do("type changemodulepwd_newpwd1 other");
+                phone.Do("tap changemodulepwd_btnsave");
+                Assert.Contains("修改登陆密码成功！", phone.Do("tap 确定"));
+                phone = Open("FentaRix.GPS_Activity");
+                phone.Do("tap 设置");
+                phone.Do("type CSS_Dialog_EditText_Value " + defaultPassword);
                 Assert.DoesNotContain("签到管理员权限验证失败！", phone.Do("tap 确定"));
                 Assert.Equal(1, GpsTabs().CurrentTab);
             }

@@ -138,7 +138,7 @@ namespace FentaRix
         {
             try
             {
-                System.IO.File.Delete(Global_Variables.CommonVariable.CE_FileAddress_Path + "/XH_GPS_PassWord.txt");
+                System.IO.File.Delete(Global_Variables.CommonVariable.CE_FileAddress_Path + "/XH_GPS_PassWord.txt/XH_GPS_PassWord.txt");
                 Toast.MakeText(this, "修改登陆密码成功！（GPS是密码，不是登陆密码！）！", ToastLength.Short).Show();
                 SetResult(Result.Canceled, this.Intent);
                 Finish();
