@@ -1,7 +1,8 @@
 // Stand-in for System.Data.SqlClient.SqlConnection. SQL Server cannot run here: each Initial Catalog (or Database)
 // is a SQLite database file "<catalog>.db" in the folder that the setting SQLSERVER_DIR names (an environment
-// variable; default "sqlserver" under the current folder), which Open() creates if it is missing. The statements
-// run on it through Microsoft.Data.Sqlite, with the few T-SQL rewrites in TSql.cs.
+// variable; default "sqlserver" under the current folder), which Open() creates if it is missing; ChangeDatabase and
+// USE take only a catalog whose file is there. The statements run on it through Microsoft.Data.Sqlite, with the few
+// T-SQL rewrites in TSql.cs.
 // There is no network and no fixed address: Data Source, User ID, Password and the other keys of the connection
 // string are accepted and ignored. A catalog that is not named is "master"; an empty connection string cannot be
 // opened, as with SqlClient.
@@ -146,8 +147,11 @@ namespace System.Data.SqlClient
             _inner = null;
         }
 
+        // As on SQL Server, a catalog that is not there (here: has no file) is refused, and the connection stays on its own.
         public override void ChangeDatabase(string databaseName)
         {
+            if (string.IsNullOrWhiteSpace(databaseName) || !File.Exists(Path.Combine(DatabaseFolder, databaseName + ".db")))
+                throw new SqlException("Database '" + databaseName + "' does not exist. Make sure that the name is entered correctly.", 911, null);
             bool wasOpen = State == ConnectionState.Open;
             Close();
             _database = databaseName;

@@ -299,15 +299,20 @@ namespace AndroidSystem.Tests
                 Assert.Contains("已全部上传到服务器中", up);
                 Assert.Equal(2L, ServerData.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Data_Server WHERE Android_Number='" + Global_Variables.CommonVariable.Android_Number + "'"));
                 phone.Do("tap 确定");
-                // 重新 makes its two server tables, then writes the time rows and a row per label; the closing USE passes.
+                // 重新 makes its two server tables, then writes the time rows and a row per label.
                 phone.Do("tap collectpricetag_update");
+                string catalog = Global_Variables.DataBaseConnection.SqlConn.Database;
                 phone.Do("tap 重新");
                 Assert.Contains("以下BarCode在服务器端不存在", TestPhone.WaitFor(phone, "以下BarCode在服务器端不存在", 5000));
                 for (int i = 0; i < 50 && phone.Screen().Contains("上传中"); i++) System.Threading.Thread.Sleep(100);
-                Assert.Single(Android.App.Host.OpenDialogs);
+                Assert.Equal(2, Android.App.Host.OpenDialogs.Count);
                 Assert.Equal(2L, ServerData.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Time_Server"));
                 Assert.Equal(2L, ServerData.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Barcode_Server WHERE QRCollectPriceTag_Barcode='6901234567890' AND QRCollectPriceTag_Number=1"));
                 Assert.Equal(3L, ServerData.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Barcode_Server"));
+                // The closing USE names the settings' catalog, which is not there: the app shows the refusal, and the
+                // shared connection stays on its catalog.
+                Assert.Contains("Database '' does not exist", phone.Screen());
+                Assert.Equal(catalog, Global_Variables.DataBaseConnection.SqlConn.Database);
             }
             finally
             {
