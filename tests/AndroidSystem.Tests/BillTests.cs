@@ -102,6 +102,48 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void Check_bill_weighing_barcode_with_quantity_and_amount_gives_the_line_amount_over_quantity_as_its_price()
+        {
+            BehindTheCheck.Ensure();
+            var rights = Global_Variables.CommonVariable.BillMessage_Table;
+            var (code, sbra) = (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra);
+            // The user's rights (the login's BillMessage_Table): weighing barcodes may be scanned.
+            var table = new DataTable();
+            table.Columns.Add("BillType"); table.Columns.Add("IsBill");
+            table.Rows.Add("可扫称重码", "√");
+            Global_Variables.CommonVariable.BillMessage_Table = table;
+            using var online = new Online();
+            try
+            {
+                // Goods G1 sold by weight (sale mode 2); the barcode layout 3: quantity, then amount, each in hundredths.
+                Server("IF OBJECT_ID('t_item_info') IS NULL CREATE TABLE t_item_info (item_no nvarchar(20), item_subno nvarchar(20), item_barcode nvarchar(20), item_SaleMode nvarchar(4))",
+                    "DELETE FROM t_item_info WHERE item_no='G1'", "INSERT INTO t_item_info VALUES ('G1','G1','6901','2')",
+                    "IF OBJECT_ID('t_sys_param') IS NULL CREATE TABLE t_sys_param (param_id nvarchar(50), param_data nvarchar(200))",
+                    "DELETE FROM t_sys_param WHERE param_id='scale_barcode_case'", "INSERT INTO t_sys_param VALUES ('scale_barcode_case','3')");
+                // The scanned code (as SelectUtils keeps it): 2.50 of the goods for 12.50.
+                (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra) = ("21000010025001250", true);
+                var check = new AndroidSystem.Frm_Axml.Bill_Check_Activity();
+                var goods = new FentaRix.Struct_Class.CtrlMessage("G1") { ReturnID = "G1" };
+                var price = new FentaRix.Struct_Class.CtrlMessage("9.90");
+                var number = new FentaRix.Struct_Class.CtrlMessage("1");
+                void Set(string field, object value) => typeof(XH_Bill.Bill_Check_Activity).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(check, value);
+                Set("Ctrl_D_GoodsName", goods); Set("Ctrl_D_Price", price); Set("Ctrl_D_GoodsNumber", number);
+                // The check screen's hook after a line's controls are filled (Bill_Check_Activity: DCtrl_ShowImage.Fill_Ctrl_Last).
+                var m = new System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage>();
+                var d = new System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage> { goods, price, number };
+                DataRow row = null;
+                Looper.MainLooper.Invoke(() => check.Fill_Ctrl_Last(Application.Context, ref m, ref d, ref row));
+                Assert.Equal(2.5, Convert.ToDouble(number.ShowText));
+                Assert.Equal(5.0, Convert.ToDouble(price.ShowText));
+            }
+            finally
+            {
+                Global_Variables.CommonVariable.BillMessage_Table = rights;
+                (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra) = (code, sbra);
+            }
+        }
+
+        [Fact]
         public void Check_source_bill_picker_reads_its_extras_under_hidden_keys_and_stops()
         {
             BehindTheCheck.Ensure();

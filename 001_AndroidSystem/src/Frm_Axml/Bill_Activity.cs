@@ -586,9 +586,10 @@ namespace AndroidSystem.Frm_Axml
                                 quo_2 = 100;
                                 // Case "3": chars 7..11 are the quantity in hundredths and chars
                                 // 12..16 the total in hundredths. This needs a barcode of at least
-                                // 17 characters. Pri stays 0, so the price control is set to "0".
+                                // 17 characters. Pri is the total divided by the quantity.
                                 Qua = Convert.ToDouble(Version_Diff_Class.pos_fresh_Barocde.Substring(7, 5).Trim()) / quo_1;
                                 Tot = Convert.ToDouble(Version_Diff_Class.pos_fresh_Barocde.Substring(12, 5).Trim()) / quo_2;
+                                if (Qua != 0) Pri = Tot / Qua;
                                 if (!Version_Diff_Class.sbra)
                                 {
                                     Tot = 0;

@@ -328,9 +328,10 @@ namespace AndroidSystem.Frm_Axml
                                 number_scale = 100;
                                 // Two fields are read here: quantity from index 7 and amount from
                                 // index 12, each five characters in hundredths. The barcode must
-                                // be at least 17 characters long. Price is left at 0 in this mode.
+                                // be at least 17 characters long. Price is amount divided by quantity.
                                 Number = Convert.ToDouble(Version_Diff_Class.pos_fresh_Barocde.Substring(7, 5).Trim()) / scale;
                                 Amount = Convert.ToDouble(Version_Diff_Class.pos_fresh_Barocde.Substring(12, 5).Trim()) / number_scale;
+                                if (Number != 0) Price = Amount / Number;
                                 if (Version_Diff_Class.sbra == false) { Amount = 0; Number = 1; };
                                 break;
                             case "4":
