@@ -20,11 +20,10 @@ namespace AndroidSystem.Inventory
     }
 
     /// <summary>
-    /// Goods entry for offline counts. It inherits the local offline count activity, not a
-    /// goods-specific base.
+    /// Goods entry for offline counts. It inherits the goods entry activity in XH_Bill.
     /// </summary>
     [Activity(Label = "离线盘点录入")]
-    public class OffLine_Inventory_Goods_Activity : AndroidSystem.Inventory.OffLine_Inventory_Activity
+    public class OffLine_Inventory_Goods_Activity : XH_Bill.OffLine_Inventory_Goods_Activity
     {
         
     }
