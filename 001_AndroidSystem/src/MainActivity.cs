@@ -141,7 +141,7 @@ namespace AndroidSystem
                         PosGridView.SetDataGroidColumn(ShowType);
                         // Saving is skipped while Def_Set_String is empty. Failures are swallowed
                         // so that a layout change never interrupts the dialog. The value written
-                        // is the ShowType captured when the dialog was built.
+                        // is the grid's current Def_Set_String.
                         PosGridView.ChangedColumnList_Event += (s, e) =>
                         {
                             try
@@ -150,7 +150,7 @@ namespace AndroidSystem
                                 {
                                     return;
                                 }
-                                FunctionSet.SaveLoginSetValue(context, "班次网格样式2-" + BillName, ShowType, true, "");
+                                FunctionSet.SaveLoginSetValue(context, "班次网格样式2-" + BillName, PosGridView.Def_Set_String, true, "");
                             }
                             catch
                             {
