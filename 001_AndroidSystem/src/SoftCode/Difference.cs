@@ -66,8 +66,9 @@ namespace AndroidSystem.SoftCode
                 {
                     // Balancing-group pattern that matches one outermost bracketed group with its
                     // nested brackets. It is used to treat each subquery separately, so that its
-                    // top becomes a limit inside its own brackets.
-                    string patternIn = "\\(([^()]+|(?<Open>\\()|(?<-Open>\\)))*(?(Open)(?!))\\)";
+                    // top becomes a limit inside its own brackets. A group holding only a number,
+                    // as in top(10), is not matched and stays with its top.
+                    string patternIn = "\\((?!\\s*[0-9]+\\s*\\))([^()]+|(?<Open>\\()|(?<-Open>\\)))*(?(Open)(?!))\\)";
                     if (Regex.Matches(sqlstr, patternIn, RegexOptions.IgnoreCase).Count > 0)
                     {
                         MatchCollection matches = new Regex(@patternIn, RegexOptions.IgnorePatternWhitespace).Matches(sqlstr);
