@@ -205,9 +205,9 @@ namespace AndroidSystem.SoftCode
                         {
                             for (int j = 0; j < Ctrl.ComBoxDataTable.Rows.Count; j++)
                             {
-                                // The default is matched against the display column (second
-                                // SelectValue part), not the ID column.
-                                if (DefValue == Ctrl.ComBoxDataTable.Rows[j][Ctrl.Ctrl_DataRow["SelectValue"].ToString().Split(',')[1]].ToString())
+                                // A preset default is matched against the ID column (first
+                                // SelectValue part); the control's own default against the display column.
+                                if (DefValue == Ctrl.ComBoxDataTable.Rows[j][Ctrl.Ctrl_DataRow["SelectValue"].ToString().Split(',')[TempDefValue != "" ? 0 : 1]].ToString())
                                 {
                                     Ctrl.ReturnID = Ctrl.ComBoxDataTable.Rows[j][Ctrl.Ctrl_DataRow["SelectValue"].ToString().Split(',')[0]].ToString();
                                     Ctrl.ShowText = Ctrl.ComBoxDataTable.Rows[j][Ctrl.Ctrl_DataRow["SelectValue"].ToString().Split(',')[1]].ToString();
@@ -401,6 +401,10 @@ namespace AndroidSystem.SoftCode
                                     CtrlValue = ID;
                                     #endregion
                                 }
+                            }
+                            if (IsInCtrlList && ColumnName.ToUpper() == Key_ID_Column.ToUpper())
+                            {
+                                ID = CtrlValue;
                             }
                             //当字段为py时，拼音
                             if (ColumnName.ToUpper() == Py_ColumnName.ToUpper())
@@ -630,6 +634,7 @@ namespace AndroidSystem.SoftCode
                                     {
                                         // Single quotes are doubled so each barcode stays inside
                                         // its SQL literal.
+                                        if (string.IsNullOrWhiteSpace(Bar)) continue;
                                         string SafeBar = Bar.Replace("'", "''");
                                         if (string.IsNullOrWhiteSpace(BarcodeSql))
                                         {
@@ -648,8 +653,8 @@ namespace AndroidSystem.SoftCode
                                     {
                                         // A failed lookup is swallowed, leaving the list empty so
                                         // the insert goes ahead.
-                                        BarcodeDataTable = FunctionSet.ExecuteFill(context, BarcodeSql, false, true, false);
-                                        if (BarcodeDataTable.Rows.Count > 0)
+                                        BarcodeDataTable = string.IsNullOrWhiteSpace(BarcodeSql) ? null : FunctionSet.ExecuteFill(context, BarcodeSql, false, true, false);
+                                        if (BarcodeDataTable != null && BarcodeDataTable.Rows.Count > 0)
                                         {
                                             foreach (DataRow R in BarcodeDataTable.Rows)
                                             {
@@ -715,7 +720,7 @@ namespace AndroidSystem.SoftCode
                             ID = sqlcmd.ExecuteScalar().ToString().PadLeft(8, '0'); ;
                         }
 
-                        // For manual keys ID holds the MAX+1 value. If neither path set it, the
+                        // For manual keys ID holds the typed key or the MAX+1 value. If neither path set it, the
                         // follow-up statements match on an empty key.
                         sqlcmd.Parameters.AddWithValue("@Key_ID", ID);
                         sqlcmd.Parameters.AddWithValue("@Oper_User", CommonVariable.OpenID ?? "");
