@@ -61,7 +61,7 @@ namespace AndroidSystem.SoftCode
                 {
                     URate = GoodsRow["URate"].ToString();
                 }
-                SelectUtils.PriceFollow(context, ref PriceTable, "", "","","","","", null, GoodsRow, GoodsID, UnitID, UnitName, System.Convert.ToDouble(URate), null,true,"","", null, null);
+                SelectUtils.PriceFollow(context, ref PriceTable, "", "","","","","", null, GoodsRow, GoodsID, UnitID, UnitName, string.IsNullOrEmpty(URate) ? 1 : System.Convert.ToDouble(URate), null,true,"","", null, null);
                 // An empty price table counts as failure, so the caller shows no price view.
                 if (PriceTable.Rows.Count == 0)
                 {
