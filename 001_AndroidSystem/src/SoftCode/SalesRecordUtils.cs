@@ -101,7 +101,10 @@ namespace AndroidSystem.SoftCode
                     // then by key so rows with the same date resolve to the highest key.
                     // isnull(...,-1) makes the subquery yield -1 when the customer has no orders,
                     // so the detail filter matches nothing instead of comparing against NULL.
-                    string PublicWhere = "where D.[" + D_M_KeyColumn + "] =isnull((Select top 1 M.[" + M_KeyColumn + "] from [" + M_TableName + "] M where M.[" + CustomerColumn + "]='" + SqlQuote(CustomerID) + "'  order by M.["+ DateColumn + "] Desc,M.["+M_KeyColumn+"] Desc),-1)";
+                    // Other_Condition (the bill type column of the master table) narrows the
+                    // choice of that master row.
+                    string OtherWhere = string.IsNullOrEmpty(Other_Condition) ? "" : " and M." + Other_Condition;
+                    string PublicWhere = "where D.[" + D_M_KeyColumn + "] =isnull((Select top 1 M.[" + M_KeyColumn + "] from [" + M_TableName + "] M where M.[" + CustomerColumn + "]='" + SqlQuote(CustomerID) + "'" + OtherWhere + "  order by M.["+ DateColumn + "] Desc,M.["+M_KeyColumn+"] Desc),-1)";
                     string SqlSelectString = CommonVariable.SalesRecord_SqlSelectString + PublicWhere;
                     DataTable CustomerHistoryDT = FunctionSet.SqlServer_ExecuteFill(context, null, SqlSelectString);
                     if (CustomerHistoryDT == null)
@@ -164,7 +167,7 @@ namespace AndroidSystem.SoftCode
                     // rows on the same latest day collapse to one. Example: item A sold on 03-01
                     // with keys 7 and 9 gives key 9.
                     string LastDateSql = "select [" + GoodsIDColumn + "]" + SqlStr_Temp2 + ",MAX([" + KeyColumn + "]) [" + KeyColumn + "] from ( select [" + GoodsIDColumn + "]" + SqlStr_Temp2 + ",[" + DateColumn + "],[" + KeyColumn + "] from " + TableName + " as D where exists(select [" + GoodsIDColumn + "] from " + TableName + " as D2 where D2.[" + GoodsIDColumn + "]=D.[" + GoodsIDColumn + "] and D2.[" + DateColumn + "]=D.[" + DateColumn + "]" +
-                                                "                    and D2.[" + DateColumn + "]=(select max(D3.[" + DateColumn + "]) from " + TableName + " as D3 where D3.[" + GoodsIDColumn + "]=D2.[" + GoodsIDColumn + "] " + SqlStr_Temp1 + "))" +
+                                                "                    and D2.[" + DateColumn + "]=(select max(D3.[" + DateColumn + "]) from " + TableName + " as D3 where D3.[" + GoodsIDColumn + "]=D2.[" + GoodsIDColumn + "] and D3.[" + CustomerColumn + "]='" + SqlQuote(CustomerID) + "' " + SqlStr_Temp1 + "))" +
                                                 "          and D.[" + DateColumn + "]>='" + LastDate.ToString("yyyy-MM-dd") + "' and D.[" + CustomerColumn + "]='" + SqlQuote(CustomerID) + "' " + SqlStr_Temp3 + " group by [" + GoodsIDColumn + "]" + SqlStr_Temp2 + ",[" + DateColumn + "],[" + KeyColumn + "] ) AAA group by [" + GoodsIDColumn + "]" + SqlStr_Temp2 + "";
 
                     DataTable LastDateDT = FunctionSet.SqlServer_ExecuteFill(context, null, LastDateSql);
