@@ -70,6 +70,10 @@ namespace AndroidSystem.SoftCode
                         {
                             maling = M_Table.Rows[0]["maling"].ToString();
                         }
+                        if (string.IsNullOrWhiteSpace(maling))
+                        {
+                            maling = "0";
+                        }
 
                         // Payment must cover the total less the rounding amount in maling. For
                         // example, a total of 100 with maling 0.5 needs at least 99.5, so paying
@@ -582,12 +586,13 @@ namespace AndroidSystem.SoftCode
             switch (BillName)
             {
                 case "批发销售单":
-                    string sql_out = "select stock_qty,item_name GoodsName,a.* from " + D_TableName + " a left join t_item_info b on a.item_no=b.item_no left join t_branch_stock c on a.item_no=c.item_no where sheet_no=@M_ID";
+                    string sql_out = "select stock_qty,item_name GoodsName,a.* from " + D_TableName + " a left join t_item_info b on a.item_no=b.item_no left join t_branch_stock c on a.item_no=c.item_no and c.branch_no=@branch_no where sheet_no=@M_ID";
                     DataTable out_DT = new DataTable();
                     using (SqlCommand OutComm = new SqlCommand(sql_out, Global_Variables.DataBaseConnection.SqlConn))
                     using (SqlDataAdapter OutAdapter = new SqlDataAdapter(OutComm))
                     {
                         OutComm.Parameters.AddWithValue("@M_ID", M_ID ?? "");
+                        OutComm.Parameters.AddWithValue("@branch_no", stockname ?? "");
                         OutAdapter.Fill(out_DT);
                     }
                     string s = "";
@@ -612,9 +617,11 @@ namespace AndroidSystem.SoftCode
                     }
                     // Replace changes every "SO" in the number, not just the prefix.
                     New_ID_1 = New_ID_1.Replace("SO", "CP");
-                    // The header is updated only if it is not already approved. The counter row is
-                    // inserted for the first approval of the day, otherwise incremented.
+                    // The header is updated only if it is not already approved, and the rest of the
+                    // batch runs only then. The counter row is inserted for the first approval of
+                    // the day, otherwise incremented.
                     SQL = " UPDATE t_pf_out_master SET app_sign = '1', app_user = @OpenID,oper_date = convert(varchar,oper_date,102) + ' ' + convert(varchar,getdate(),108) , app_date =getdate() , create_branch ='00'  WHERE Sheet_no = @M_ID AND isnull(app_sign,'') <> '1'"
+                   + " if @@ROWCOUNT = 0 return" + System.Environment.NewLine
                    + " if (select count(*) from t_sys_module_flow where sheet_date=@Sheet_Date  and module_code='cp')=0" + System.Environment.NewLine +
      " Insert Into t_sys_module_flow (module_code,sheet_date,sheet_value) values('CP',@Sheet_Date,'1') " + System.Environment.NewLine + " else "
    + System.Environment.NewLine + " update t_sys_module_flow set sheet_value=sheet_value+1  where module_code='CP' and sheet_date=@Sheet_Date " +
@@ -632,6 +639,7 @@ namespace AndroidSystem.SoftCode
                     // Replace changes every "RI" in the number, not just the prefix.
                     New_ID_1 = New_ID_1.Replace("RI", "CP");
                     SQL= " UPDATE t_pf_return_master SET app_sign = '1', app_user = @OpenID,oper_date = convert(varchar,oper_date,102) + ' ' + convert(varchar,getdate(),108) , app_date =getdate() , create_branch ='00'  WHERE Sheet_no = @M_ID AND isnull(app_sign,'') <> '1'"
+                   + " if @@ROWCOUNT = 0 return" + System.Environment.NewLine
                    + " if (select count(*) from t_sys_module_flow where sheet_date=@Sheet_Date  and module_code='cp')=0" + System.Environment.NewLine +
      " Insert Into t_sys_module_flow (module_code,sheet_date,sheet_value) values('CP',@Sheet_Date,'1') " + System.Environment.NewLine + " else "
    + System.Environment.NewLine + " update t_sys_module_flow set sheet_value=sheet_value+1  where module_code='CP' and sheet_date=@Sheet_Date " +
@@ -647,8 +655,9 @@ namespace AndroidSystem.SoftCode
    "INSERT INTO t_sys_log ( oper_date , user_id , computer_name , module_name , description , memo ) VALUES ( getdate ( ) , @OpenID , 'pda-host.example' , '批发退货单' , '审核单据[' + @M_ID + ']成功！' , '审核' )";
                     break;
                 case "库存更正单":
-                     SQL = "INSERT INTO t_sys_log ( oper_date , user_id , computer_name , module_name , description , memo ) VALUES ( getdate ( ) , @OpenID , 'pda-host.example' , '库存更正单' , '审核单据[' + @M_ID + ']成功！' , '审核' )" +
-" UPDATE t_kc_qt_master SET app_sign = '1', app_user = @OpenID,oper_date = convert(varchar,oper_date,102) + ' ' + convert(varchar,getdate(),108) , app_date =getdate() , create_branch ='00'  WHERE Sheet_no = @M_ID AND isnull(app_sign,'') <> '1'" +
+                     SQL = " UPDATE t_kc_qt_master SET app_sign = '1', app_user = @OpenID,oper_date = convert(varchar,oper_date,102) + ' ' + convert(varchar,getdate(),108) , app_date =getdate() , create_branch ='00'  WHERE Sheet_no = @M_ID AND isnull(app_sign,'') <> '1'" +
+" if @@ROWCOUNT = 0 return" + System.Environment.NewLine +
+"INSERT INTO t_sys_log ( oper_date , user_id , computer_name , module_name , description , memo ) VALUES ( getdate ( ) , @OpenID , 'pda-host.example' , '库存更正单' , '审核单据[' + @M_ID + ']成功！' , '审核' )" +
 " update t_sys_module_log SET app_date =Getdate ( ) , app_man =@OpenID , last_date =Getdate ( ) , last_man =@OpenID WHERE sheet_no =@M_ID";
                     break;
             }
