@@ -157,8 +157,9 @@ namespace AndroidSystem.Type_FZ
                 string _Mxf_ID = "";
                 DateTime _Date = System.DateTime.Now;
 
-                if (Ctrl_Bill_DateTime != null && !string.IsNullOrWhiteSpace(Ctrl_Bill_DateTime.ShowText))
-                    _Date = Convert.ToDateTime(Ctrl_Bill_DateTime.ShowText);
+                DateTime _ParsedDate;
+                if (Ctrl_Bill_DateTime != null && !string.IsNullOrWhiteSpace(Ctrl_Bill_DateTime.ShowText) && DateTime.TryParse(Ctrl_Bill_DateTime.ShowText, out _ParsedDate))
+                    _Date = _ParsedDate;
 
                 if (Ctrl_Bill_Emp != null)
                     _Emp_ID = Ctrl_Bill_Emp.ReturnID;
