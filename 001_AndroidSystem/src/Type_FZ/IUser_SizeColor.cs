@@ -655,9 +655,9 @@ namespace AndroidSystem.Type_FZ
                                 SqlComm.Parameters.Add("@ColorID", System.Data.SqlDbType.Int).Value = Add_Row[i]["ColorID"];
                                 SqlComm.Parameters.Add("@Qty", System.Data.SqlDbType.Float).Value = Add_Row[i]["Qty"];
                                 // Cost is split by each size's share of the line quantity: 3 of 10
-                                // units with a CostTotal of 200 gives 60. A line Qty of 0 divides
-                                // by zero.
-                                SqlComm.Parameters.Add("@CostTotal", System.Data.SqlDbType.Float).Value = Convert.ToDouble(Add_Row[i]["Qty"]) * Convert.ToDouble(D_Row["CostTotal"]) / Convert.ToDouble(D_Row["Qty"]);
+                                // units with a CostTotal of 200 gives 60. A line Qty of 0 gives a
+                                // cost of 0.
+                                SqlComm.Parameters.Add("@CostTotal", System.Data.SqlDbType.Float).Value = Convert.ToDouble(D_Row["Qty"]) == 0 ? 0 : Convert.ToDouble(Add_Row[i]["Qty"]) * Convert.ToDouble(D_Row["CostTotal"]) / Convert.ToDouble(D_Row["Qty"]);
                                 SqlComm.Parameters.Add("@Total", System.Data.SqlDbType.Float).Value = Convert.ToDouble(Add_Row[i]["Qty"]) * Convert.ToDouble(D_Row["Price"]);
                                 SqlComm.Parameters.Add("@TaxTotal", System.Data.SqlDbType.Float).Value = Convert.ToDouble(Add_Row[i]["Qty"]) * Convert.ToDouble(D_Row["DiscountPrice"]) * Convert.ToDouble(D_Row["tax"]);
                                 SqlComm.Parameters.Add("@BargainTotal", System.Data.SqlDbType.Float).Value = Convert.ToDouble(Add_Row[i]["Qty"]) * Convert.ToDouble(D_Row["DiscountPrice"]);
