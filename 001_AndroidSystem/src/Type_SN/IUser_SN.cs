@@ -271,7 +271,7 @@ namespace AndroidSystem.Type_SN
                 // given. Otherwise the row's IsSerial flag decides.
                 if (SelectRow == null || GoodsID != "")
                 {
-                    string ifSN_Str = FunctionSet.ExecuteScalar(null, "select 1 ifSerial from material where MaterialID='" + SqlText(GoodsID) + "'", null, true, false).ToString();
+                    string ifSN_Str = FunctionSet.ExecuteScalar(null, "select IsSerial ifSerial from material where MaterialID='" + SqlText(GoodsID) + "'", null, true, false).ToString();
                     if (ifSN_Str == null)
                     {
                         ifSN_Str = "";
