@@ -108,6 +108,7 @@ namespace AndroidSystem
 
                 if (device != null)
                 {
+                    Closeusb();
                     UsbDeviceConnection connection = mUsbManager.OpenDevice(device);
                     // Passing true to ClaimInterface lets Android detach a kernel driver that
                     // holds the interface.
