@@ -93,9 +93,12 @@ namespace FentaRix
                 Text_New = FindViewById<TextView>(Resource.Id.Bluetooth_title_new_devices);
 
                 listView.Adapter = mPairedDevicesArrayAdapter;
+                listView.ItemClick -= this.ItemClick;
                 listView.ItemClick += this.ItemClick;
                 ListView_New_Devices.Adapter = mNewDevicesArrayAdapter;
+                ListView_New_Devices.ItemClick -= this.ItemClick;
                 ListView_New_Devices.ItemClick += this.ItemClick;
+                button.Click -= this.Btn_search_Click;
                 button.Click += this.Btn_search_Click;
 
                 ICollection<BluetoothDevice> pairedDevices = Blue_DefAdapter.BondedDevices;
@@ -108,6 +111,10 @@ namespace FentaRix
                         String mac = device.Address;
                         mPairedDevicesArrayAdapter.Add(name + "\n" + mac);
                     }
+                }
+                if (this.receiver != null)
+                {
+                    this.UnregisterReceiver(this.receiver);
                 }
                 this.receiver = new Receiver(this);
                 IntentFilter intentFilter = new IntentFilter(Android.Bluetooth.BluetoothDevice.ActionFound);
@@ -244,6 +251,7 @@ namespace FentaRix
                     Blue_DefAdapter.CancelDiscovery();
                 }
                 Blue_DefAdapter.StartDiscovery();
+                BlueToothActivity.Search_Timer.Cancel();
                 BlueToothActivity.Search_Timer = new Timer();
                 BlueToothActivity.TimerTask_Bill Bill_Timer = new BlueToothActivity.TimerTask_Bill(this);
                 BlueToothActivity.Search_Timer.Schedule(Bill_Timer, 0, 1000);
