@@ -403,14 +403,14 @@ namespace FentaRix
                             break;
 
                         case 5:
-                            // Row 5, column 0 chooses the barcode. "商品编码条码" clears it, so no
+                            // Row 5, column 0 chooses the barcode. "不打印条码" clears it, so no
                             // barcode prints. "商品编码" replaces it with the goods code. Any other
-                            // text, "不打印条码" included, keeps the passed BarCode_Value.
-                            if (table.Rows[i][0].ToString().Trim() == "商品编码条码")
+                            // text, "商品编码条码" included, keeps the passed BarCode_Value.
+                            if (table.Rows[i][0].ToString().Trim() == "不打印条码")
                             {
                                 BarCode_Value = "";
                             }
-                            else if (!(table.Rows[i][0].ToString().Trim() == "不打印条码"))
+                            else if (!(table.Rows[i][0].ToString().Trim() == "商品编码条码"))
                             {
                                 if (table.Rows[i][0].ToString().Trim() == "商品编码")
                                 {
