@@ -677,11 +677,11 @@ namespace AndroidSystem.Tests
                 var activity = Host.Current;
                 long before = Sent;
                 Android.OS.Looper.MainLooper.Invoke(() => Global_Variables.FunctionSet.Bluetooth_Bill_Print(activity, "测试单", "5", m, d, "GoodsID", ""));
-                // The goods blocks are sent 600 ms apart, then the closing lines.
+                // The head lines and goods captions go first, then the goods blocks 600 ms apart, then the closing lines.
                 for (int i = 0; i < 40 && Sent == before; i++) System.Threading.Thread.Sleep(100);
-                System.Threading.Thread.Sleep(200);
+                System.Threading.Thread.Sleep(900);
                 var text = System.Text.Encoding.GetEncoding("GB18030").GetString(File.ReadAllBytes(PrinterFile).Skip((int)before).ToArray());
-                Assert.StartsWith("\r\n香蕉  \r\n\r\n\r\n\r\n", text);
+                Assert.StartsWith("单号:\r\nGoodsName\r\n\r\nGoodsName\r\n香蕉  \r\n\r\n\r\n\r\n", text);
                 Global_Variables.Struct_Print_Data.PrintType = "";
             }
         }

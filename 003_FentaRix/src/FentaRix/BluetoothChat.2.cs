@@ -125,7 +125,7 @@ namespace FentaRix
                             else
                             {
                                 string _FindColumn = Global_Variables.FunctionSet.Sqlite_ExecuteScalar(null, ConnectionType.SqliteConnPrint,
-                                 "select count(*) from sqlite_master where type='table' and name='zw_billh_" + NV_ID + " and colName_o='" + _PrintData.Rows[i]["colname_i"].ToString().Replace("'", "''") + "';", false
+                                 "select colName_i from zw_smallbill_d where smallBillID=" + NV_ID + " and colName_o='" + _PrintData.Rows[i]["colname_i"].ToString().Replace("'", "''") + "';", false
                                  ).ToString();
                                 if (_FindColumn == null) _FindColumn = "";
                                 if (_FindColumn != "")
@@ -571,7 +571,7 @@ namespace FentaRix
                             else
                             {
                                 string _FindColumn = Global_Variables.FunctionSet.Sqlite_ExecuteScalar(null, ConnectionType.SqliteConnPrint,
-                                 "select count(*) from sqlite_master where type='table' and name='zw_billh_" + NV_ID + " and colName_o='" + _PrintData2.Rows[ii]["colname_i"].ToString().Replace("'", "''") + "';", false
+                                 "select colName_i from zw_smallbill_d where smallBillID=" + NV_ID + " and colName_o='" + _PrintData2.Rows[ii]["colname_i"].ToString().Replace("'", "''") + "';", false
                                  ).ToString();
                                 if (_FindColumn == null) _FindColumn = "";
                                 if (_FindColumn != "")
@@ -718,6 +718,7 @@ namespace FentaRix
                 // value.
                 Task.Factory.StartNew(() =>
                 {
+                    Easern(PrintStr);
                     foreach (string j in _PrintStrs)
                     {
                         // Each block of items waits 600 ms before it is sent, which spaces out
