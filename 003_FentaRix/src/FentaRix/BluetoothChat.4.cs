@@ -25,12 +25,12 @@ namespace FentaRix
                     Global_Variables.FunctionSet.MessgeError(null, null, msgStr_Print, "", msgStr_OK, false);
                     return false;
                 }
-                // Each query takes one aggregate value per section: head rows are FormatType 'B',
+                // Each query takes the layout rows of one section, ordered by Format: head rows are FormatType 'B',
                 // item rows 'D' and bottom rows 'E'. The same PrintType and strotMagicDbFieldT
                 // filter is used in all three.
-                DataTable MaxFormatHead = Global_Variables.FunctionSet.Sqlite_ExecuteFill(null, ConnectionType.SqliteConnPrint, "SELECT MAX(Format) FROM [PrintFormat] WHERE PrintType='" + EscapeSqlText(Global_Variables.Struct_Print_Data.PrintType) + "' AND " + strotMagicDbFieldT + " AND FormatType='B' ", false, "", 60, false, true);
-                DataTable MaxFormatBody = Global_Variables.FunctionSet.Sqlite_ExecuteFill(null, ConnectionType.SqliteConnPrint, "SELECT MAX(Format) FROM [PrintFormat] WHERE PrintType='" + EscapeSqlText(Global_Variables.Struct_Print_Data.PrintType) + "' AND " + strotMagicDbFieldT + " AND FormatType='D' ", false, "", 60, false, true);
-                DataTable MaxFormatBtom = Global_Variables.FunctionSet.Sqlite_ExecuteFill(null, ConnectionType.SqliteConnPrint, "SELECT MAX(Format) FROM [PrintFormat] WHERE PrintType='" + EscapeSqlText(Global_Variables.Struct_Print_Data.PrintType) + "' AND " + strotMagicDbFieldT + " AND FormatType='E' ", false, "", 60, false, true);
+                DataTable MaxFormatHead = Global_Variables.FunctionSet.Sqlite_ExecuteFill(null, ConnectionType.SqliteConnPrint, "SELECT * FROM [PrintFormat] WHERE PrintType='" + EscapeSqlText(Global_Variables.Struct_Print_Data.PrintType) + "' AND " + strotMagicDbFieldT + " AND FormatType='B' ORDER BY Format ", false, "", 60, false, true);
+                DataTable MaxFormatBody = Global_Variables.FunctionSet.Sqlite_ExecuteFill(null, ConnectionType.SqliteConnPrint, "SELECT * FROM [PrintFormat] WHERE PrintType='" + EscapeSqlText(Global_Variables.Struct_Print_Data.PrintType) + "' AND " + strotMagicDbFieldT + " AND FormatType='D' ORDER BY Format ", false, "", 60, false, true);
+                DataTable MaxFormatBtom = Global_Variables.FunctionSet.Sqlite_ExecuteFill(null, ConnectionType.SqliteConnPrint, "SELECT * FROM [PrintFormat] WHERE PrintType='" + EscapeSqlText(Global_Variables.Struct_Print_Data.PrintType) + "' AND " + strotMagicDbFieldT + " AND FormatType='E' ORDER BY Format ", false, "", 60, false, true);
                 // When neither the head nor the item format query returns a row, the layout is
                 // treated as incomplete.
                 if (MaxFormatHead.Rows.Count == 0 && MaxFormatBody.Rows.Count == 0)
