@@ -471,9 +471,9 @@ namespace FentaRix
 					ZJSetFontSize_Chinese((byte)i_intKK);
 					// The header text goes in front of the first body chunk and the footer text
 					// after the last one. A single chunk is sent in one call with both.
-					if (list_yzd.Count == 1)
+					if (list_yzd.Count <= 1)
 					{
-						Java_String = new Java.Lang.String(String_Temporary01 + list_yzd[0] + String_Temporary03);
+						Java_String = new Java.Lang.String(String_Temporary01 + (list_yzd.Count == 1 ? list_yzd[0] : "") + String_Temporary03);
 						this.ZJDrawText(Java_String);
 					}
 					else
