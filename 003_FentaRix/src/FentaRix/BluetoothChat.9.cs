@@ -322,11 +322,12 @@ namespace FentaRix
             cmd[0] = 29;
             cmd[1] = 40;
             cmd[2] = 107;
-            // The stored-data length is the content length plus 3 for the three function bytes,
-            // low byte then high byte. The +3 is added to the low byte only, so a length between
-            // 253 and 255 overflows it without carrying into the high byte.
-            cmd[3] = (byte)((text.Length()) % 256 + 3); //数据长度 低字节  
-            cmd[4] = (byte)((text.Length()) / 256);//数据长度 高字节  
+            // The stored-data length is the GB2312-encoded content length plus 3 for the three
+            // function bytes, low byte then high byte. The +3 is added to the low byte only, so a
+            // length between 253 and 255 overflows it without carrying into the high byte.
+            int nDataLength = text.GetBytes("gb2312").Length;
+            cmd[3] = (byte)(nDataLength % 256 + 3); //数据长度 低字节  
+            cmd[4] = (byte)(nDataLength / 256);//数据长度 高字节  
             cmd[5] = 49;//功能码  
             cmd[6] = 80;//选择储存二维条码符号信息功能  80  
             cmd[7] = 48;//功能基本编号  
@@ -973,10 +974,10 @@ namespace FentaRix
             }
             cmd[3] = v;
             cmd[4] = r;
-            // The data length is two bytes, low then high, and counts characters, not GB2312
-            // bytes.
-            cmd[5] = (byte)(text.Length() % 256);
-            cmd[6] = (byte)(text.Length() / 256);
+            // The data length is two bytes, low then high, and counts the GB2312-encoded bytes.
+            int nDataLength = text.GetBytes("gb2312").Length;
+            cmd[5] = (byte)(nDataLength % 256);
+            cmd[6] = (byte)(nDataLength / 256);
             Global_Variables.CommonVariable.BlueTooth_chatService.WriteCommand(cmd, 7);
 
             if (text.Length() > 0)
