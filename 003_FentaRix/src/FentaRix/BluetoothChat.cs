@@ -163,9 +163,10 @@ namespace FentaRix
                 catch (Java.Lang.Exception e)
                 {
                     e.PrintStackTrace();
+                    return false;
                 }
-                // Reaches true even when parsing or drawing threw a Java exception, since that is
-                // caught above. False comes only from a missing adapter or another exception, such
+                // Reaches true only when parsing and drawing completed. False comes from a Java
+                // exception while parsing or drawing, a missing adapter or another exception, such
                 // as a bad JSON cast.
                 return true;
             }
