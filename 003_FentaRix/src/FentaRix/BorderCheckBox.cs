@@ -59,8 +59,8 @@ namespace FentaRix
 
             if (IsRightDraw == true)
             {
-                // The right line lies at x = width, which is at the clip edge, so it may not show.
-                canvas.DrawLine(this.MeasuredWidth, 0, this.MeasuredWidth, this.MeasuredHeight, p);
+                // At width - 1 so the right line stays inside the bounds.
+                canvas.DrawLine(this.MeasuredWidth - 1, 0, this.MeasuredWidth - 1, this.MeasuredHeight, p);
             }
 
             if (IsBottomDraw == true)
