@@ -15,10 +15,11 @@ namespace FentaRix
         public bool IsRightDraw { get; set; }
         public bool IsBottomDraw { get; set; }
         public Color BorderDrawColor { get; set; }
-        public BorderLinearLayout(Context context) : base(context) { }
+        public BorderLinearLayout(Context context) : base(context) { SetWillNotDraw(false); }
 
         public BorderLinearLayout(Context context, Color DrawColor, bool TopDraw, bool LeftDraw, bool RightDraw, bool BottomDraw) : base(context)
         {
+            SetWillNotDraw(false);
             BorderDrawColor = DrawColor;
             IsTopDraw = TopDraw;
             IsLeftDraw = LeftDraw;
@@ -37,7 +38,7 @@ namespace FentaRix
 
         /// <summary>
         /// A LinearLayout normally skips OnDraw unless it has a background or drawing is enabled,
-        /// so these lines may never appear without one.
+        /// so the constructors enable drawing.
         /// </summary>
         protected override void OnDraw(Canvas canvas)
         {

@@ -173,6 +173,8 @@ namespace Android.Views
         }
         public virtual bool OnTouchEvent(MotionEvent e) => false;
         protected virtual void OnDraw(Android.Graphics.Canvas canvas) { }
+        /// <summary>Views are not drawn here, so the flag changes nothing.</summary>
+        public void SetWillNotDraw(bool willNotDraw) { }
         /// <summary>Draws the view on the canvas. The stand-in's views have no pixels of their own (drawables are blank
         /// placeholders), so the canvas is left as it is.</summary>
         public virtual void Draw(Android.Graphics.Canvas canvas) { }
