@@ -26,6 +26,7 @@ namespace FentaRix
         string sOldPwd = "";
         string sSql = "";
         int aa = 0;
+        bool bDefaultPwdConfirmed = false;
         int MaxRetry = 3;
 
         protected override void OnCreate(Bundle bundle)
@@ -99,11 +100,11 @@ namespace FentaRix
 
             btnSave.Click += (o, e) =>
             {
-                if (txtOldPwd.Text == "88888888")
+                if (txtOldPwd.Text == "88888888" && txtOldPwd.Text == sOldPwd && !bDefaultPwdConfirmed)
                 {
                     User_Dialog dialog_add = new User_Dialog(this, Resource.Style.MyDialog);
                     dialog_add.SetMessage("你确认原密码是“88888888”吗，为了系统安全，建议你修改原密码?");
-                    dialog_add.SetButton1("按“确定”继续", new System.EventHandler((o1, e1) => { }));
+                    dialog_add.SetButton1("按“确定”继续", new System.EventHandler((o1, e1) => { bDefaultPwdConfirmed = true; btnSave.PerformClick(); }));
                     dialog_add.SetButton2("返回", new System.EventHandler(btnSave_Sub));
                     dialog_add.Show();
 
