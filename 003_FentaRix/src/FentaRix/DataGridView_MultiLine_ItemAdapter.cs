@@ -620,30 +620,29 @@ namespace FentaRix
                     #region Paser TextView_Label: col - type - decimalnum
                     String col = FormateValue.Split('-')[0].ToString();
                     String type = FormateValue.Split('-')[1].ToString();
-                    String decimalnum = FormateValue.Split('-')[2].ToString();
+                    String decimalnum = FormateValue.Split(new char[] { '-' }, 3)[2].ToString();
                     #endregion
                     // Columns missing from the table are skipped and their label keeps whatever
                     // text it had before.
                     if (DataRow.Table.Columns.Contains(col))
                     {
-                        // Null and DBNull values are skipped as well, so a recycled label keeps
-                        // its old text for such cells.
-                        if (DataRow[col] == null) continue;
-                        if (DataRow[col] == System.DBNull.Value) continue;
+                        // Null and DBNull values clear the label and are skipped.
+                        if (DataRow[col] == null) { _ViewTag._ListText[k].Text = ""; continue; }
+                        if (DataRow[col] == System.DBNull.Value) { _ViewTag._ListText[k].Text = ""; continue; }
                         #region 判斷生出來的 label 中是否有特殊字, 如果有特殊字 填入 格式化資料, 沒特殊字, 解析 Row格式
                         switch (type.ToUpper())
                         {
                             case SType.Text:
                                 _ViewTag._ListText[k].Text = "";//無解析
                                 break;
-                            // Only true shows "V"; false or a value that cannot convert skips the
-                            // label and leaves its old text.
+                            // Only true shows "V"; false or a value that cannot convert clears the
+                            // label.
                             case SType.BOOL:
                                 _ViewTag._ListText[k].Gravity = GravityFlags.Center;
                                 Boolean boolvalue = false;
                                 try { boolvalue = Convert.ToBoolean(DataRow[col]); }
                                 catch { }
-                                if (!boolvalue) continue;
+                                if (!boolvalue) { _ViewTag._ListText[k].Text = ""; continue; }
                                 _ViewTag._ListText[k].Text = "V";
                                 break;
                             case SType.DateOnly:
