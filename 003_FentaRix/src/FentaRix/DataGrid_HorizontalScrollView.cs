@@ -686,7 +686,7 @@ namespace FentaRix
                 #region Column修改 && 序号
 
 
-                if (IsShow_RowSN == true && RowSN_Format.DataColumn_BindColumn == "")
+                if (IsShow_RowSN == true && RowSN_Format.DataColumn_BindColumn == "" && !DataGroidColumnList.Any(C => C.DataColumn_DataType == RowSN_Format.DataColumn_DataType))
                 {
                     RowSN_Format.DataColumn_BindColumn = "";
                     RowSN_Format.ColumnWidth = SNColumn_Width;
@@ -1222,7 +1222,7 @@ namespace FentaRix
                 DataTable Paing_Table = new DataTable();
                 if (Global_Variables.CommonVariable.System_IsPDA == true)
                 {
-                    string T0 = "SELECT TOP(" + this.Paging_SelectSql + ")*FROM(SELECT TOP(" + this.Paging_ID_Value + "," + this.Paging_SelectRowNum;
+                    string T0 = "SELECT * FROM (" + this.Paging_SelectSql + ") LIMIT " + this.Paging_SelectRowNum + " OFFSET " + this.Paging_ID_Value;
                     Paing_Table = Global_Variables.FunctionSet.Sqlite_ExecuteFill(context, ConnectionType.NULL, T0, false, "", 60, false, true);
                     this.Paging_ID_Value += this.Paging_SelectRowNum;
                 }
