@@ -143,14 +143,13 @@ namespace FentaRix
 
         public static string CompressString(string str)
         {
-            // ASCII encoding turns any non-ASCII character into '?', so such text does not survive
-            // the round trip.
-            return Convert.ToBase64String(Compress(Encoding.ASCII.GetBytes(str)));
+            // UTF-8 encoding keeps non-ASCII characters intact across the round trip.
+            return Convert.ToBase64String(Compress(Encoding.UTF8.GetBytes(str)));
         }
         public static string DecompressString(string str)
         {
             byte[] bytes = Decompress(Convert.FromBase64String(str));
-            return Encoding.ASCII.GetString(bytes);
+            return Encoding.UTF8.GetString(bytes);
         }
         public static byte[] Decompress(byte[] data)
         {
