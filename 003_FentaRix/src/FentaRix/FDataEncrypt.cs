@@ -41,7 +41,7 @@ namespace FentaRix
                 }
             }
             str = "";
-            for (short i = 1; i <= Data.Rows.Count; i = (short) (i + 1))
+            for (int i = 1; i <= Data.Rows.Count; i++)
             {
                 for (short j = 1; j <= list.Count; j = (short) (j + 1))
                 {
@@ -141,7 +141,7 @@ namespace FentaRix
                 }
             }
             decValue = "";
-            for (short i = 1; i <= Data.Rows.Count; i = (short) (i + 1))
+            for (int i = 1; i <= Data.Rows.Count; i++)
             {
                 for (short j = 1; j <= Strs.Count; j = (short) (j + 1))
                 {
