@@ -292,7 +292,14 @@ namespace FentaRix
                         command.Parameters.Add(Parameters[i]);
                     }
 
-                    rtValue = command.ExecuteNonQuery();
+                    try
+                    {
+                        rtValue = command.ExecuteNonQuery();
+                    }
+                    finally
+                    {
+                        command.Parameters.Clear();
+                    }
                     command.Dispose();
                     return rtValue;
                 }
@@ -317,9 +324,8 @@ namespace FentaRix
                             for (int i = 0; i < Parameters.Count; i++)
                             {
                                 // The same SqlParameter objects are added to a second command. The
-                                // first command was never disposed on the failure path, so adding
-                                // them may throw because they are still owned by it. That
-                                // exception is caught as ex1.
+                                // first command released them when its execution ended, so they
+                                // can be added again here.
                                 command.Parameters.Add(Parameters[i]);
                             }
 
