@@ -63,21 +63,21 @@ namespace FentaRix
                             // All three queries share one filter and one sort order. This keeps
                             // row i the same field in each table. Callers read rows by index and
                             // assume this alignment.
-                            All_Table = FunctionSet.ExecuteFill(context, "select Print_Column,Print_Align from db_id.Sys_PrintSet_E where Print_Column != 'E_Voice' and ShowHide = '是' and Print_BillName = '" + BillName_Sql + "' order by Print_RowNo, Print_ColNo, FullColNum", null, true, false);
+                            All_Table = FunctionSet.ExecuteFill(context, "select Print_Column,Print_Align,Print_AppendStr,Print_ExpandCol1,Print_ExpandCol3 from db_id.Sys_PrintSet_E where ShowHide = '是' and Print_BillName = '" + BillName_Sql + "' order by Print_RowNo, Print_ColNo, FullColNum", null, true, false);
 
-                            DrawString_Table = FunctionSet.ExecuteFill(context, "select Print_Column,Print_ShowCol,Print_AppendStr,Print_EssCalc,Print_Align from db_id.Sys_PrintSet_E where Print_Column != 'E_Voice' and ShowHide = '是' and Print_BillName = '" + BillName_Sql + "' order by Print_RowNo, Print_ColNo, FullColNum", null, true, false);
+                            DrawString_Table = FunctionSet.ExecuteFill(context, "select Print_Column,Print_ShowCol,Print_AppendStr,Print_EssCalc,Print_Align,Print_Scale,Print_ExpandCol2,Print_EmpDiscount from db_id.Sys_PrintSet_E where ShowHide = '是' and Print_BillName = '" + BillName_Sql + "' order by Print_RowNo, Print_ColNo, FullColNum", null, true, false);
 
-                            EssentialCalculationStatus_Table = FunctionSet.ExecuteFill(context, "select Print_Column,Print_ShowCol,Print_PriceAddScale,Print_QtyControl,Print_ScaleDown,Print_BoldPrint,Print_EmpDiscount,Print_PriceAdd,Print_RoundUpDown,Print_UnitCount,Print_SetText from db_id.Sys_PrintSet_E where Print_Column != 'E_Voice' and ShowHide = '是' and Print_BillName = '" + BillName_Sql + "' order by Print_RowNo, Print_ColNo, FullColNum", null, true, false);
+                            EssentialCalculationStatus_Table = FunctionSet.ExecuteFill(context, "select Print_Column,Print_ShowCol,Print_PriceAddScale,Print_QtyControl,Print_ScaleDown,Print_BoldPrint,Print_EmpDiscount,Print_PriceAdd,Print_RoundUpDown,Print_UnitCount,Print_SetText from db_id.Sys_PrintSet_E where ShowHide = '是' and Print_BillName = '" + BillName_Sql + "' order by Print_RowNo, Print_ColNo, FullColNum", null, true, false);
                         }
                         else
                         {
-                            All_Table = FunctionSet.ExecuteFill(context, "select Print_Column,Print_Align from db_id.Sys_PrintSet_E where Print_Column != 'E_Voice' and ShowHide = '是' and Print_BillName = '" + BillName_Sql + "' order by Print_RowNo, Print_ColNo, FullColNum", null, true, false);
+                            All_Table = FunctionSet.ExecuteFill(context, "select Print_Column,Print_Align,Print_AppendStr,Print_ExpandCol1,Print_ExpandCol3 from db_id.Sys_PrintSet_E where ShowHide = '是' and Print_BillName = '" + BillName_Sql + "' order by Print_RowNo, Print_ColNo, FullColNum", null, true, false);
 
-                            DrawString_Table = FunctionSet.ExecuteFill(context, "select Print_Column,Print_ShowCol,Print_AppendStr,Print_EssCalc,Print_Align from db_id.Sys_PrintSet_E where Print_Column != 'E_Voice' and ShowHide = '是' and Print_BillName = '" + BillName_Sql + "' order by Print_RowNo, Print_ColNo, FullColNum", null, true, false);
+                            DrawString_Table = FunctionSet.ExecuteFill(context, "select Print_Column,Print_ShowCol,Print_AppendStr,Print_EssCalc,Print_Align,Print_Scale,Print_ExpandCol2,Print_EmpDiscount from db_id.Sys_PrintSet_E where ShowHide = '是' and Print_BillName = '" + BillName_Sql + "' order by Print_RowNo, Print_ColNo, FullColNum", null, true, false);
 
                             // In the non-bill case, the calculation settings are read under
                             // E_TableName, not Print_BillName.
-                            EssentialCalculationStatus_Table = FunctionSet.ExecuteFill(context, "select Print_Column,Print_ShowCol,Print_PriceAddScale,Print_QtyControl,Print_ScaleDown,Print_BoldPrint,Print_EmpDiscount,Print_PriceAdd,Print_RoundUpDown,Print_UnitCount,Print_SetText from db_id.Sys_PrintSet_E where Print_Column != 'E_Voice' and ShowHide = '是' and Print_BillName = '" + TableName_Sql + "' order by Print_RowNo, Print_ColNo, FullColNum", null, true, false);
+                            EssentialCalculationStatus_Table = FunctionSet.ExecuteFill(context, "select Print_Column,Print_ShowCol,Print_PriceAddScale,Print_QtyControl,Print_ScaleDown,Print_BoldPrint,Print_EmpDiscount,Print_PriceAdd,Print_RoundUpDown,Print_UnitCount,Print_SetText from db_id.Sys_PrintSet_E where ShowHide = '是' and Print_BillName = '" + TableName_Sql + "' order by Print_RowNo, Print_ColNo, FullColNum", null, true, false);
                         }
 
                         //ボード情報が無い場合
