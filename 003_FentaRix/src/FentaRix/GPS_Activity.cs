@@ -760,7 +760,7 @@ namespace FentaRix
                     MsSQL.Parameters.Add("@CE_Y", SqlDbType.NVarChar).Value = GPS_Y;
                     MsSQL.Parameters.Add("@签到客户", SqlDbType.NVarChar).Value = EditText_Client.Text.Trim ();
                     MsSQL.Parameters.Add("@签到客户Sql", SqlDbType.NVarChar).Value = Global_Variables.CommonVariable.OpenName;
-                    Con.Open();                 
+                    if (Sql_Con.State != ConnectionState.Open) { Sql_Con.Open(); }
                     MsSQL.ExecuteNonQuery();
                     Sql_Con.Close();
                     MsSQL.Dispose();
