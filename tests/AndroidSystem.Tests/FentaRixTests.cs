@@ -294,7 +294,8 @@ namespace AndroidSystem.Tests
         }
 
         /// <summary>The settings tab's 修改密码 hands its password on to GPS_ChangePwd_Activity; the new one is the
-        /// password the tab asks for on the next start, until the old password "loginPwd" resets it to the default.</summary>
+        /// password the tab asks for on the next start; the fixed text "loginPwd" as old password is refused like any
+        /// other wrong one and resets nothing.</summary>
         [Fact]
         public void GPS_ChangePwd_checks_the_password_the_settings_tab_hands_on()
         {
@@ -316,17 +317,17 @@ namespace AndroidSystem.Tests
                 phone.Do("type CSS_Dialog_EditText_Value gpspwd");
                 Assert.DoesNotContain("签到管理员权限验证失败！", phone.Do("tap 确定"));
                 Assert.Equal(1, GpsTabs().CurrentTab);
-                // The reset: old password "loginPwd", confirmed on the warning.
+                // The fixed text "loginPwd" as old password: refused, and the password stays.
                 phone = Open("FentaRix.GPS_Activity");
                 phone.Do("tap 设置");
                 phone.Do("tap 修改密码");
                 phone.Do("type changemodulepwd_oldpwd loginPwd");
                 phone.Do("type changemodulepwd_newpwd1 other");
-                phone.Do("tap changemodulepwd_btnsave");
-                Assert.Contains("修改登陆密码成功！", phone.Do("tap 确定"));
+                Assert.Contains("旧密码错误", phone.Do("tap changemodulepwd_btnsave"));
+                phone.Do("tap 确定");
                 phone = Open("FentaRix.GPS_Activity");
                 phone.Do("tap 设置");
-                phone.Do("type CSS_Dialog_EditText_Value " + defaultPassword);
+                phone.Do("type CSS_Dialog_EditText_Value gpspwd");
                 Assert.DoesNotContain("签到管理员权限验证失败！", phone.Do("tap 确定"));
                 Assert.Equal(1, GpsTabs().CurrentTab);
             }

@@ -86,7 +86,7 @@ namespace FentaRix
                         return;
                     }
 
-                    if(Edit_oldPwd.Text == "loginPwd")
+                    if(Edit_oldPwd.Text == "loginPwd" && Edit_oldPwd.Text == PassWord)
                     {
                         User_Dialog dialog = new User_Dialog(this, Resource.Style.MyDialog);
 
