@@ -96,7 +96,7 @@ public partial class Global_Variables
 								string name = bondedDevice.Name;
 								// This call has no effect on the result. Its value is thrown away.
 								bondedDevice.Address.ToString();
-								if (name.ToUpper() == Global_Variables.CommonVariable.Last_Printer_Name.ToUpper())
+								if (name != null && name.ToUpper() == Global_Variables.CommonVariable.Last_Printer_Name.ToUpper())
 								{
 									bluetoothDevice2 = bondedDevice;
 									break;
