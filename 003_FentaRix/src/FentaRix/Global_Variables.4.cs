@@ -249,7 +249,7 @@ namespace FentaRix
                         }
                         else
                         {
-                            return "/storage/" + split[1];
+                            return "/storage/" + type + "/" + split[1];
                         }
                     }
                     // DownloadsProvider
@@ -270,7 +270,7 @@ namespace FentaRix
                         string type = split[0];
 
                         // If the media type is not image, video or audio, contentUri stays null
-                        // and is still passed on to the query.
+                        // and null is returned without a query.
                         Android.Net.Uri contentUri = null;
                         if ("image".ToUpper().Equals(type.ToUpper()))
                         {
@@ -292,6 +292,8 @@ namespace FentaRix
                     split[1]
                 };
 
+                        if (contentUri == null)
+                            return null;
                         return getDataColumn(context, contentUri, selection, selectionArgs);
                     }
                 }
@@ -355,11 +357,8 @@ namespace FentaRix
                         if (_socket == null)
                         {
                             //產生提示窗口
-                            Looper.Prepare();
-
-                            Toast.MakeText(context, context.GetString(Resource.String.Printer_NotInstall), ToastLength.Short).Show();
-
-                            Looper.Loop();
+                            new Handler(Looper.MainLooper).Post(() =>
+                                Toast.MakeText(context, context.GetString(Resource.String.Printer_NotInstall), ToastLength.Short).Show());
                             return;
                         }
                         //獲取連線狀態
@@ -370,11 +369,8 @@ namespace FentaRix
                         if (!Socket_IsConnected)
                         {
                             //產生提示窗口
-                            Looper.Prepare();
-
-                            Toast.MakeText(context, context.GetString(Resource.String.NetWork_PrintFail), ToastLength.Short).Show();
-
-                            Looper.Loop();
+                            new Handler(Looper.MainLooper).Post(() =>
+                                Toast.MakeText(context, context.GetString(Resource.String.NetWork_PrintFail), ToastLength.Short).Show());
 
                             return;
                         }
@@ -473,15 +469,14 @@ namespace FentaRix
 
                     }//設備未初始化
 
-                    // The connection check runs on a worker thread, but the reconnect, the pause
-                    // and the print are handed to the UI thread. The 1 s sleep and the wait loop
-                    // in Bluetooth_GRF_WaitPrint therefore hold the UI thread while they run.
+                    // The connection check runs on a worker thread. When not connected, the
+                    // reconnect, the pause and the wait stay on it; otherwise the wait is handed
+                    // to the UI thread, where its sleeps hold the UI thread while they run.
                     Task.Factory.StartNew(new Action(delegate ()
                     {
                         //這是一個異步等待的，如果成功，數據成功傳送到設備  設置指定QU
                         if (!CommonVariable.Bluetooth_Print.Equals("") && !CommonVariable.BlueTooth_chatService.IsConnectState)
                         {
-                            ((Activity)context).RunOnUiThread(() =>
                             {
 
 
@@ -492,7 +487,7 @@ namespace FentaRix
                                 Bluetooth_GRF_WaitPrint(context, BillName, Parameter_Data, Detailed_Data, Print_BillName, Print_Count
                                     , GRF_FileName, DPI, PrintInstructionType, IsDebug, IsRotate, IsMM, IsPriceTag, _IsDrawingLine
                                 , _PrinterSize);
-                            });
+                            }
                         }
                         else
                             ((Activity)context).RunOnUiThread(() =>
@@ -567,14 +562,14 @@ namespace FentaRix
                     string P_Json = DataTableToJson(Parameter_Data);
                     string D_Json = DataTableToJson(Detailed_Data);
 
-                    // As in the string overload, the reconnect, the 1 s pause and the wait all run
-                    // on the UI thread.
+                    // As in the string overload, when not connected the reconnect, the 1 s pause
+                    // and the wait stay on the worker thread; otherwise the wait is handed to the
+                    // UI thread.
                     Task.Factory.StartNew(new Action(delegate ()
                     {
                         //這是一個異步等待的，如果成功，數據成功傳送到設備  設置指定QU
                         if (!CommonVariable.Bluetooth_Print.Equals("") && !CommonVariable.BlueTooth_chatService.IsConnectState)
                         {
-                            ((Activity)context).RunOnUiThread(() =>
                             {
                                 //啟動通訊模式
                                 CommonVariable.BlueTooth_chatService.Connect(CommonVariable.BlueTooth_chatService.CurrDevice);
@@ -583,7 +578,7 @@ namespace FentaRix
                                     , GRF_FileName, DPI, PrintInstructionType, IsDebug, IsRotate, IsMM, IsPriceTag, _IsDrawingLine
                                 , _PrinterSize);
 
-                            });
+                            }
                         }
                         else
                             ((Activity)context).RunOnUiThread(() =>
@@ -691,13 +686,12 @@ namespace FentaRix
                             }
                         }
                         catch { }
-                        // Names and values are inserted as-is, with no escaping, so a quote or
-                        // backslash in the data produces invalid JSON. For example, columns A and
-                        // B with values 1 and x give [{"A":"1","B":"x"}].
+                        // Quotes and backslashes in names and values are escaped. For example,
+                        // columns A and B with values 1 and x give [{"A":"1","B":"x"}].
                         if (_Row == "")
-                            _Row += "\"" + M_Table.Columns[j].ColumnName + "\":\"" + _value + "\"";
+                            _Row += "\"" + JsonEscape(M_Table.Columns[j].ColumnName) + "\":\"" + JsonEscape(_value) + "\"";
                         else
-                            _Row += ",\"" + M_Table.Columns[j].ColumnName + "\":\"" + _value + "\"";
+                            _Row += ",\"" + JsonEscape(M_Table.Columns[j].ColumnName) + "\":\"" + JsonEscape(_value) + "\"";
                     }
 
                     if (_Json == "")
@@ -708,6 +702,11 @@ namespace FentaRix
                 Json = "[" + _Json + "]";
 
                 return Json;
+            }
+
+            private static string JsonEscape(string _Text)
+            {
+                return _Text.Replace("\\", "\\\\").Replace("\"", "\\\"");
             }
 
             /// <summary>
@@ -728,8 +727,8 @@ namespace FentaRix
                     string _value = "";
                     try
                     {
-                        // Null and DBNull become "", and values are not escaped, just as in the
-                        // table overload.
+                        // Null and DBNull become "", just as in the table overload, but values
+                        // are not escaped here.
                         if (_DataRow[j] != null && _DataRow[j] != DBNull.Value)
                         {
                             _value = _DataRow[j].ToString();
@@ -766,6 +765,7 @@ namespace FentaRix
             {
                 try
                 {
+                    bool _NewChat = false;
                     BluetoothAdapter Blue_DefAdapter = BluetoothAdapter.DefaultAdapter;
                     if (Blue_DefAdapter == null)
                         throw new Exception(context.GetString(Resource.String.BlueToothNotExitTitle));
@@ -775,11 +775,11 @@ namespace FentaRix
                     else
                     {
                         // When no BluetoothChat exists yet, it is created on the UI thread and
-                        // Bluetooth_Conn is called right there to wait and then print. The
-                        // background task below also runs, and it reads Bluetooth_Print, which may
-                        // not be assigned yet at that moment.
+                        // Bluetooth_Conn is started from there on a worker thread to wait and
+                        // then print. The background task below is then skipped.
                         if (CommonVariable.Bluetooth_Print == null)
                         {
+                            _NewChat = true;
                             //否則將在設備裡面沒有初始化的紀錄，無法回調
 
                             ((Activity)context).RunOnUiThread(() =>
@@ -787,7 +787,7 @@ namespace FentaRix
                                 //啟動連接
                                 CommonVariable.Bluetooth_Print = new BluetoothChat(context.ApplicationContext);
                                 //启动提示框进行数据查询  30S内轮询数据  然后进行调用
-                                Bluetooth_Conn(context, BillName, XML_BillID, M_Table, D_Table, GoodsID_Column, OtherType);
+                                Task.Factory.StartNew(() => Bluetooth_Conn(context, BillName, XML_BillID, M_Table, D_Table, GoodsID_Column, OtherType));
                                 //訊息提示
                                 Toast.MakeText(context, context.GetString(Resource.String.BlueToothNotExitNewEvent), ToastLength.Long).Show();
 
@@ -822,15 +822,15 @@ namespace FentaRix
 
 
                     }
-                    // When not connected, the reconnect and a wait of up to about 31 s run inside
-                    // a UI-thread callback. When already connected, the print is started from the
-                    // worker thread instead.
+                    // When not connected, the reconnect and a wait of up to about 31 s run on the
+                    // worker thread, and only the print is handed to the UI thread. When already
+                    // connected, the print is started from the worker thread instead.
+                    if (!_NewChat)
                     Task.Factory.StartNew(new Action(delegate ()
                     {
                         //這是一個異步等待的，如果成功，數據成功傳送到設備  設置指定QU
                         if (!CommonVariable.Bluetooth_Print.Equals("") && !CommonVariable.BlueTooth_chatService.IsConnectState)
                         {
-                            ((Activity)context).RunOnUiThread(() =>
                             {
                                 //啟動通訊模式
                                 CommonVariable.BlueTooth_chatService.Connect(CommonVariable.BlueTooth_chatService.CurrDevice);
@@ -863,7 +863,7 @@ namespace FentaRix
 
                                 });
 
-                            });
+                            }
                         }
                         else
                             if (PrintHelper.Check_BlueTooth_IsConnect(context, true, false, BillName))
