@@ -588,7 +588,7 @@ namespace FentaRix
 	                                        );";
                         cmd.ExecuteNonQuery();
                     }
-                    else if (RTN_Flag != 16)
+                    else if (RTN_Flag != 1)
                     {
                         cmd.CommandText = "drop table [dbo].[XH_Andriod_Print]";
                         cmd.ExecuteNonQuery();
