@@ -223,9 +223,9 @@ namespace FentaRix
                         if (Convert.ToInt32(m_SqliteComm.ExecuteScalar().ToString()) > 0)
                         {
                             // BillNumber is stored as the label text followed by the count; the
-                            // count is read back from character 8 onward, so the label length must
+                            // count is read back from character 6 onward, so the label length must
                             // stay unchanged.
-                            m_SqliteComm.CommandText = "UPDATE  FENDALIO_PDA_NeedCheck_Number SET BillNumber='制单数量：'|| (IFNULL(MID(BillNumber,8),0) + 1) WHERE  PDA_Number=" + Global_Variables.CommonVariable.Android_Number + " AND Android_Date='" + System.DateTime.Today.ToString("yyyy-MM-dd") + "'" + " AND Data_Title='" + IsTitle + "' AND BillName=@BillName";
+                            m_SqliteComm.CommandText = "UPDATE  FENDALIO_PDA_NeedCheck_Number SET BillNumber='制单数量：'|| (IFNULL(SUBSTR(BillNumber,6),0) + 1) WHERE  PDA_Number=" + Global_Variables.CommonVariable.Android_Number + " AND Android_Date='" + System.DateTime.Today.ToString("yyyy-MM-dd") + "'" + " AND Data_Title='" + IsTitle + "' AND BillName=@BillName";
                             m_SqliteComm.ExecuteNonQuery();
                         }
                         else
