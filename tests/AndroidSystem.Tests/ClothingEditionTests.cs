@@ -26,6 +26,28 @@ namespace AndroidSystem.Tests
             return new Phone();
         }
 
+        /// <summary>A size row saved on its own, as the FZ bill screen saves a converted size cell
+        /// (FunctionSet.Temporary_Sqlite_Change_Save_Size), is stored in the phone's size table with its non-empty columns.</summary>
+        [Fact]
+        public void Size_row_saved_on_its_own_is_stored_in_the_phone_size_table()
+        {
+            ClothingPhone();
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS FZ_SIZEROW_S_CE",
+                "CREATE TABLE FZ_SIZEROW_S_CE (VchCode int, PtypeID nvarchar(20), ColorID int, SizeID int, Qty double)");
+            var sizes = new DataTable();
+            sizes.Columns.Add("VchCode", typeof(int)); sizes.Columns.Add("PtypeID"); sizes.Columns.Add("ColorID", typeof(int));
+            sizes.Columns.Add("SizeID", typeof(int)); sizes.Columns.Add("Qty", typeof(double));
+            sizes.Rows.Add(1, "G1", DBNull.Value, 2, 3.0);
+            Looper.MainLooper.Invoke(() =>
+            {
+                // the phone store is open, as the bill screen's own reads leave it
+                if (Global_Variables.DataBaseConnection.SqliteConn.State != ConnectionState.Open) Global_Variables.DataBaseConnection.SqliteConn.Open();
+                Global_Variables.FunctionSet.Temporary_Sqlite_Change_Save_Size(null, "FZ_SIZEROW_S_CE", sizes.Rows[0]);
+            });
+            Assert.Equal("1:G1::2:3.0", ServerData.LocalScalar("DB_INFO.db",
+                "SELECT group_concat(VchCode || ':' || PtypeID || ':' || IFNULL(ColorID, '') || ':' || SizeID || ':' || Qty, ' ') FROM FZ_SIZEROW_S_CE"));
+        }
+
         /// <summary>Calls a main-menu hook of MainActivity (the app's IMainActivity) on the UI thread, as the menu tile does.</summary>
         static Phone FromMenu(Action<IMainActivity, Bundle> hook, string tileText)
         {

@@ -203,6 +203,9 @@ namespace FentaRix
                         }
                     }
 
+                    NewName = NewName.TrimEnd(',') + ")";
+                    NewValue = NewValue.TrimEnd(',') + ")";
+
                     // Unlike the other single-row save, no M_ID or IsPDA is appended, so the row's
                     // own columns make up the whole insert.
                     string InsertSql = "insert into " + TableName + NewName + NewValue + "";
