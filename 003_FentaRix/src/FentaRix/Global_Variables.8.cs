@@ -55,7 +55,7 @@ namespace FentaRix
 						if (NotSetValue_List.Count > 0 && NotSetValue_List.Contains(设置列.ToUpper()))
 							continue;
 						bool 启用重算 = false;
-						if (SetRows[r]["启用重算"] != null)
+						if (SetRows[r]["启用重算"] != null && SetRows[r]["启用重算"] != DBNull.Value)
 						{
 							启用重算 = Convert.ToBoolean(SetRows[r]["启用重算"]);
 						}
@@ -151,7 +151,7 @@ namespace FentaRix
 								switch (值类型)
 								{
 									case "[固定内容]":
-										if (设置值.Trim().ToUpper() == "[Android_Number]" || 设置值.Trim() == "")
+										if (设置值.Trim().ToUpper() == "[ANDROID_NUMBER]" || 设置值.Trim() == "")
 											break;
 										sRow[设置列] = Convert.ToInt32(设置值.Trim());
 										break;
@@ -161,12 +161,12 @@ namespace FentaRix
 										sRow[设置列] = 设置值.Trim();
 										break;
 									case "[固定数]":
-										if (设置值.Trim().ToUpper() == "[Android_Number]" || 设置值.Trim() == "")
+										if (设置值.Trim().ToUpper() == "[ANDROID_NUMBER]" || 设置值.Trim() == "")
 											break;
 										sRow[设置列] = Convert.ToDouble(设置值.Trim());
 										break;
 									case "[固定日期]":
-										if (设置值.Trim().ToUpper() == "[Android_Number]" || 设置值.Trim() == "")
+										if (设置值.Trim().ToUpper() == "[ANDROID_NUMBER]" || 设置值.Trim() == "")
 											break;
 										sRow[设置列] = Convert.ToDateTime(设置值.Trim());
 										break;
@@ -220,7 +220,7 @@ namespace FentaRix
 									continue;
 								// Integer date columns get the date as the number formed by its
 								// yyyyMMdd digits.
-								if (MTable.Columns[Ctrl_DispColumn].DataType.ToString().Contains("[System.Int32]"))
+								if (MTable.Columns[Ctrl_DispColumn].DataType.ToString().Contains("System.Int32"))
 								{
 									try
 									{
@@ -248,7 +248,7 @@ namespace FentaRix
 											sRow[Ctrl_DispColumn] = Convert.ToDateTime(MCtrlList[r].ShowText).ToString("yyyy-MM") + "-01";
 											break;
 										case "[month.end]":
-											sRow[Ctrl_DispColumn] = Convert.ToDateTime(MCtrlList[r].ShowText).ToString("yyyy-MM") + "-" + DateTime.Now.ToString("dd");
+											sRow[Ctrl_DispColumn] = Convert.ToDateTime(MCtrlList[r].ShowText).ToString("yyyy-MM") + "-" + DateTime.DaysInMonth(Convert.ToDateTime(MCtrlList[r].ShowText).Year, Convert.ToDateTime(MCtrlList[r].ShowText).Month).ToString("00");
 											break;
 										case "[year.start]":
 											sRow[Ctrl_DispColumn] = Convert.ToDateTime(MCtrlList[r].ShowText).ToString("yyyy") + "-01-01";
@@ -371,7 +371,7 @@ namespace FentaRix
 					{
 						xCount = xCount * 10;
 					}
-					v = (decimal)Convert.ToInt64(v * xCount + (decimal)0.5) / xCount;
+					v = Math.Floor(v * xCount + (decimal)0.5) / xCount;
 					if (isMethod)
 					{
 						v = -v;
