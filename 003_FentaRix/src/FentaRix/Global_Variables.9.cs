@@ -78,10 +78,15 @@ namespace FentaRix
                                             while (index < detailTable.Rows.Count)
                                             {
                                                 // A null or non-numeric cell in the detail column
-                                                // throws here; the empty catch then keeps the
-                                                // partial total of the rows already added, so the
-                                                // sum can cover only the rows before the bad one.
-                                                total += Convert.ToDouble(detailTable.Rows[index][field]);
+                                                // throws here; that row is skipped and the sum
+                                                // goes on with the remaining rows.
+                                                try
+                                                {
+                                                    total += Convert.ToDouble(detailTable.Rows[index][field]);
+                                                }
+                                                catch
+                                                {
+                                                }
                                                 index++;
                                             }
                                         }
