@@ -31,8 +31,8 @@ namespace FentaRix
             /// the code tables of the message in CommonVariable.DataSet_XML_Message. The four
             /// tables are created on first use. Any exception, including a missing table, a failed
             /// connection or a lookup that finds no row, ends the update at that point and is
-            /// swallowed, so the caller gets no signal. Rows already written stay, because the
-            /// steps run without a transaction.
+            /// swallowed, so the caller gets no signal. The steps run in one transaction, so a
+            /// failure leaves the stored rows as they were.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
             public static void XMLUpdate(Android.Content.Context context, string VersionID, string Version)
@@ -42,8 +42,9 @@ namespace FentaRix
                     using (SqlConnection _DBConnection_Thread = new SqlConnection(ReturnConnect_String("DB_SERVER_PLACEHOLDER", "", "", "", "", false)))
                     {
                         _DBConnection_Thread.Open();
+                        SqlTransaction _DBTransaction_Thread = _DBConnection_Thread.BeginTransaction();
 
-                        using (SqlCommand _DBCommand_Thread = new SqlCommand("", _DBConnection_Thread))
+                        using (SqlCommand _DBCommand_Thread = new SqlCommand("", _DBConnection_Thread, _DBTransaction_Thread))
                         {
                             _DBCommand_Thread.CommandText = @"SELECT COUNT(*) 
                                                     FROM SYSOBJECTS 
@@ -297,6 +298,7 @@ namespace FentaRix
 
                                 _DBCommand_Thread.ExecuteNonQuery();
                             }
+                            _DBTransaction_Thread.Commit();
                         }
                     }
                 }
