@@ -128,7 +128,7 @@ namespace FentaRix
                     else
                     {
                         //調用終端的Ping命令
-                        Java.Lang.Process p = Runtime.GetRuntime().Exec(new string[] { "ping", PingIP_Address });
+                        Java.Lang.Process p = Runtime.GetRuntime().Exec(new string[] { "ping", "-c", "1", PingIP_Address });
                         Java.IO.BufferedReader buf = new BufferedReader(new InputStreamReader(p.InputStream));
                         Java.Lang.StringBuffer returnStringBuffer = new Java.Lang.StringBuffer();
                         string input = "";
@@ -289,7 +289,7 @@ namespace FentaRix
                             }
                             else
                             {
-                                SqlInject_SetData += "','" + "'" + Right_Surround + SaveRow.Table.Columns[i].ColumnName + "'=@" + SaveRow.Table.Columns[i].ColumnName;
+                                SqlInject_SetData += "," + Right_Surround + SaveRow.Table.Columns[i].ColumnName + "'=@" + SaveRow.Table.Columns[i].ColumnName;
                             }
                             SetSqliteParameters(sqlCommand, SaveRow.Table.Columns[i].ColumnName, SaveRow.Table.Columns[i].DataType.Name, SaveRow[i], "", false);
                         }
@@ -719,6 +719,7 @@ namespace FentaRix
                     {
                     }
 
+                    _value = -1;
                     sqlite_State = true;
                 }
             }

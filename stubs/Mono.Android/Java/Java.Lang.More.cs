@@ -135,16 +135,17 @@ namespace Java.Lang
         public static double Ceil(double d) => System.Math.Ceiling(d);
     }
 
-    /// <summary>Java's Runtime. The only program the app runs is ping: on the stand-in phone's network a host
-    /// answers if Host.Reachable says so (exit 0), else ping fails (exit 1); there are no other programs.</summary>
+    /// <summary>Java's Runtime. The only program the app runs is ping (its host last, after any options such as
+    /// -c 1): on the stand-in phone's network a host answers if Host.Reachable says so (exit 0), else ping fails
+    /// (exit 1); there are no other programs.</summary>
     public partial class Runtime : Object
     {
         static readonly Runtime runtime = new Runtime();
         public static Runtime GetRuntime() => runtime;
         public Process Exec(string[] progArray)
         {
-            if (progArray.Length == 2 && progArray[0] == "ping")
-                return new Process(Android.App.Host.Reachable?.Invoke(progArray[1], -1) == true ? 0 : 1);
+            if (progArray.Length >= 2 && progArray[0] == "ping")
+                return new Process(Android.App.Host.Reachable?.Invoke(progArray[progArray.Length - 1], -1) == true ? 0 : 1);
             throw new Java.IO.IOException("Cannot run program \"" + progArray[0] + "\": error=2, No such file or directory");
         }
     }
