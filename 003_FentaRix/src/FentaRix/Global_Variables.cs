@@ -70,17 +70,17 @@ namespace FentaRix
                     // Every statement below shares this transaction. The catch rolls it back, so
                     // nothing reaches the server unless Commit runs.
                     dataComm.Transaction = Global_Variables.DataBaseConnection.SqlConn.BeginTransaction();
-                    dataComm.CommandText = "DROP TABLE " + Global_Variables.CommonVariable.PDATable_Name;
+                    dataComm.CommandText = "DELETE FROM " + Global_Variables.CommonVariable.PDATable_Name;
                     dataComm.ExecuteNonQuery();
-                    dataComm.CommandText = "DROP TABLE " + Global_Variables.CommonVariable.PDAPrice_Module_Name ?? "";
+                    dataComm.CommandText = "DELETE FROM " + Global_Variables.CommonVariable.PDAPrice_Module_Name ?? "";
                     dataComm.ExecuteNonQuery();
-                    dataComm.CommandText = "DROP TABLE " + Global_Variables.CommonVariable.PDAModule_Android_Name ?? "";
+                    dataComm.CommandText = "DELETE FROM " + Global_Variables.CommonVariable.PDAModule_Android_Name ?? "";
                     dataComm.ExecuteNonQuery();
-                    dataComm.CommandText = "DROP TABLE " + Global_Variables.CommonVariable.PDAPrice_Module2_Name ?? "";
+                    dataComm.CommandText = "DELETE FROM " + Global_Variables.CommonVariable.PDAPrice_Module2_Name ?? "";
                     dataComm.ExecuteNonQuery();
-                    dataComm.CommandText = "DROP TABLE " + Global_Variables.CommonVariable.PDAStore_Module_Name ?? "";
+                    dataComm.CommandText = "DELETE FROM " + Global_Variables.CommonVariable.PDAStore_Module_Name ?? "";
                     dataComm.ExecuteNonQuery();
-                    // The order here matches the DROP order above. Names that resolve to null
+                    // The order here matches the DELETE order above. Names that resolve to null
                     // become "", and ds.Tables.Contains("") is false, so those entries are
                     // skipped.
                     string[] TableArray = { Global_Variables.CommonVariable.PDATable_Name, Global_Variables.CommonVariable.PDAPrice_Module_Name ?? "",
