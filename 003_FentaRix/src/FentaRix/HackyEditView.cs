@@ -16,7 +16,7 @@ namespace FentaRix
 
         /// <summary>
         /// When there is no selection (either end is negative), a touch selects from index 1 to the
-        /// end of the text. This throws if the text is empty.
+        /// end of the text. If the text is empty, the cursor is placed at index 0.
         /// </summary>
         public override bool DispatchTouchEvent(MotionEvent e)
         {
@@ -24,7 +24,7 @@ namespace FentaRix
             int end = this.SelectionEnd;
             if (start < 0 || end < 0)
             {
-                SetSelection(1, this.Text.Length);
+                SetSelection(System.Math.Min(1, this.Text.Length), this.Text.Length);
             }
             else
             {
