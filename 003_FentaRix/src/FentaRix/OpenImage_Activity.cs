@@ -290,6 +290,7 @@ namespace FentaRix
                 bool IsBoolean = false;
 
                 global::Java.IO.File file = new global::Java.IO.File(FilePath);
+                IsBoolean = file.Exists();
 
                 //如果文件路径无效
                 if (!file.Exists())
