@@ -128,8 +128,9 @@ namespace FentaRix.OrderEdit
             enlarge.SetImageResource(Resource.Drawable.list_icon);
             linkicon.SetImageResource(Resource.Drawable.setting_jiantou);
 
-            // The handler is added again each time a recycled view is bound, so one tap on a
-            // reused arrow can raise ClickItemRed several times.
+            // The handler is removed before it is added, so a recycled view keeps a single
+            // subscription and one tap raises ClickItemRed once.
+            linkicon.Click -= Linkicon_Click;
             linkicon.Click += Linkicon_Click;
             // The tag carries the item so the click handler can report it without a position
             // lookup.
