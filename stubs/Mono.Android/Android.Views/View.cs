@@ -269,6 +269,7 @@ namespace Android.Views
             Animation = animation;
             animation?.Run();
         }
+        public void ClearAnimation() => Animation = null;
 
         /// <summary>The window this view is attached to, for the input method manager.</summary>
         public Android.OS.IBinder WindowToken => new WindowTokenBinder(RootView);

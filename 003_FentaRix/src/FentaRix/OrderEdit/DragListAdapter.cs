@@ -85,6 +85,10 @@ namespace FentaRix.OrderEdit
             imageView.SetImageResource(Resource.Drawable.list_icon);
             goodsLinkBnt.SetImageResource(Resource.Drawable.setting_jiantou);
             goodsLinkBnt.Tag = curData;
+            goodsText.Visibility = ViewStates.Visible;
+            imageView.Visibility = ViewStates.Visible;
+            goodsLinkBnt.Visibility = ViewStates.Visible;
+            convertView.ClearAnimation();
             if (needcreateprevioususerlist)
             {
                 // The dragged row's slot stays in the layout but its contents are hidden, unless
