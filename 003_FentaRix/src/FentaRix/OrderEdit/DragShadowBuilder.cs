@@ -17,7 +17,7 @@ namespace FentaRix.OrderEdit
         /// </summary>
         public DragShadowBuilder(View v):base(v)
         {
-            v.DrawingCacheEnabled = false;
+            v.DrawingCacheEnabled = true;
             Android.Graphics.Bitmap bm = v.DrawingCache;
             shadow = new BitmapDrawable(bm);
             // Multiply with a translucent colour tints the dragged row to mark it as lifted.
