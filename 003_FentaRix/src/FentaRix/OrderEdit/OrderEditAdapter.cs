@@ -162,7 +162,7 @@ namespace FentaRix.OrderEdit
 			l.SetTextColor(Global_Variables.CommonVariable.EditTextColor); l.SetText(f.Text, TextView.BufferType.Normal); l.Tag = b; l.TextSize = f.FontSize;
 			m.Tag = b; m.SetImageResource(Resource.Drawable.list_icon);
 			// The link icon's Tag holds the entry itself, which is what OnLinkClick reads back.
-			n.SetImageResource(Resource.Drawable.Group1); n.Click += OnLinkClick; n.Tag = f;
+			n.SetImageResource(Resource.Drawable.Group1); n.Click -= OnLinkClick; n.Click += OnLinkClick; n.Tag = f;
 
 			return h;
 		}
