@@ -333,10 +333,12 @@ namespace FentaRix
                     catch (SqlException)
                     {
                         TripsAction.Rollback();
+                        throw;
                     }
                     catch (Exception)
                     {
                         TripsAction.Rollback();
+                        throw;
                     }
                 }
             }
