@@ -347,7 +347,7 @@ namespace FentaRix
                             tvColumn.LayoutParameters.Height = ViewGroup.LayoutParams.MatchParent;
                             tvColumn.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
 
-                            tvName.InputType = Android.Text.InputTypes.ClassNumber;//只能输入数字
+                            tvName.InputType = Android.Text.InputTypes.ClassText;//可输入文本
 
                             tvTableNo.SetCursorVisible(false);//不显示光标
                             // With InputTypes.Null these fields take no typing. Their values come
@@ -390,7 +390,7 @@ namespace FentaRix
                 // The picked position plus one is written as text. For example, the third item
                 // gives "3" and the first item gives "1", so the field always holds a number from
                 // 1 to 10.
-                dlg.SetListView_CheckBox(new string[]{"否","是","1","2","3","4","5","6","7","8"}, delegate (object sender2, AdapterView.ItemClickEventArgs e2)
+                dlg.SetListView_CheckBox(new string[]{"1","2","3","4","5","6","7","8","9","10"}, delegate (object sender2, AdapterView.ItemClickEventArgs e2)
                 {
                     Edit1.Text = (e2.Position + 1).ToString();
                 }, false, false, true);
