@@ -278,19 +278,18 @@ namespace FentaRix
                         {
                             //采购单
                             case "RULE_CGM":
-                                // The three branches run the same query. COUNT, TEXTROW, FONTSIZE
-                                // and isSum are not selected, so reading them below throws. The
-                                // try blocks around COUNT and TEXTROW swallow that. For FONTSIZE
-                                // and isSum, the outer catch ends setup early.
-                                sql = "Select PRINT_LAB,COLUMN_NAME,PRINT_TYPE,COLUMN_X,COLUMN_Y From " + tableName + " Where PRINT_LAB='" + SqlText(oldLabText) + "' ";
+                                // Each branch selects the columns its save writes back. COUNT is
+                                // selected only for RULE_XSC; the try block around it swallows
+                                // the missing column for the other types.
+                                sql = "Select PRINT_LAB,COLUMN_NAME,PRINT_TYPE,COLUMN_X,COLUMN_Y,TEXTROW,FONTSIZE From " + tableName + " Where PRINT_LAB='" + SqlText(oldLabText) + "' And TABLE_TYPE='" + SqlText(tableType) + "' ";
                                 break;
                             //客户单
                             case "RULE_XSC":
-                                sql = "Select PRINT_LAB,COLUMN_NAME,PRINT_TYPE,COLUMN_X,COLUMN_Y From " + tableName + " Where PRINT_LAB='" + SqlText(oldLabText) + "' ";
+                                sql = "Select PRINT_LAB,COLUMN_NAME,PRINT_TYPE,COLUMN_X,COLUMN_Y,TEXTROW,FONTSIZE,COUNT From " + tableName + " Where PRINT_LAB='" + SqlText(oldLabText) + "' And TABLE_TYPE='" + SqlText(tableType) + "' ";
                                 break;
                             //物品单
                             case "RULE_WPT":
-                                sql = "Select PRINT_LAB,COLUMN_NAME,PRINT_TYPE,COLUMN_X,COLUMN_Y From " + tableName + " Where PRINT_LAB='" + SqlText(oldLabText) + "' ";
+                                sql = "Select PRINT_LAB,COLUMN_NAME,PRINT_TYPE,COLUMN_X,COLUMN_Y,TEXTROW,FONTSIZE,isSum From " + tableName + " Where PRINT_LAB='" + SqlText(oldLabText) + "' And TABLE_TYPE='" + SqlText(tableType) + "' ";
                                 break;
                             default:
                                 break;
@@ -338,6 +337,7 @@ namespace FentaRix
                                                 PrintFormatChange1_FontSize.Text = dataTable.Rows[0]["FONTSIZE"].ToString();
                                                 break;
                                             case "RULE_WPT":
+                                                PrintFormatChange1_FontSize.Text = dataTable.Rows[0]["FONTSIZE"].ToString();
                                                 if (Convert.ToBoolean(dataTable.Rows[0]["isSum"]))
                                                 {
                                                     PrintFormatChange1_IsSum.Checked = true;
@@ -485,12 +485,12 @@ namespace FentaRix
                         //修改
                         if (afchMenu == "afchPRINTLAB")
                         {
-                            // The UPDATE matches on PRINT_LAB only, so every row sharing the old
-                            // label is rewritten.
+                            // The UPDATE matches on PRINT_LAB and TABLE_TYPE, so every row of
+                            // this table type sharing the old label is rewritten.
                             sql = "Update " + tableName + " Set PRINT_LAB='" + LabText + "',COLUMN_NAME='" + DataColumn + "'" +
                                 ",TEXTROW='" + RowNum + "',PRINT_TYPE='" + PrintType + "',FONTSIZE='" + FontSize + "'" +
                                 ",COLUMN_X='" + X + "',COLUMN_Y='" + Y + "'" +
-                                " Where PRINT_LAB='" + SqlText(oldLabText) + "'";
+                                " Where PRINT_LAB='" + SqlText(oldLabText) + "' And TABLE_TYPE='" + SqlText(tableType) + "'";
                         }
                         else//添加
                         {
@@ -531,7 +531,7 @@ namespace FentaRix
                             sql = "Update " + tableName + " Set PRINT_LAB='" + LabText + "',COLUMN_NAME='" + DataColumn + "'" +
                                 ",TEXTROW='" + RowNum + "',PRINT_TYPE='" + PrintType + "',FONTSIZE='" + FontSize + "'" +
                                 ",COLUMN_X='" + X + "',COLUMN_Y='" + Y + "',COUNT='" + SqlText(PrintFormatChange1_Edit_NumCount.Text) + "'" +
-                                " Where PRINT_LAB='" + SqlText(oldLabText) + "'";
+                                " Where PRINT_LAB='" + SqlText(oldLabText) + "' And TABLE_TYPE='" + SqlText(tableType) + "'";
                         }
                         else//添加
                         {
@@ -571,7 +571,7 @@ namespace FentaRix
                             sql = "Update " + tableName + " Set PRINT_LAB='" + LabText + "',COLUMN_NAME='" + DataColumn + "'" +
                                 ",TEXTROW='" + RowNum + "',PRINT_TYPE='" + PrintType + "',FONTSIZE='" + FontSize + "'" +
                                 ",COLUMN_X='" + X + "',COLUMN_Y='" + Y + "',isSum='" + (PrintFormatChange1_IsSum.Checked ? "1" : "0") + "'" +
-                                " Where PRINT_LAB='" + SqlText(oldLabText) + "'";
+                                " Where PRINT_LAB='" + SqlText(oldLabText) + "' And TABLE_TYPE='" + SqlText(tableType) + "'";
                         }
                         else//添加
                         {
