@@ -167,9 +167,9 @@ namespace FentaRix
             public override bool DispatchTouchEvent(MotionEvent ev)
             {
                 // The list handles the touch first, so normal scrolling still works. The return
-                // value comes only from the gesture detector.
-                base.DispatchTouchEvent(ev);
-                return gestureDetector.OnTouchEvent(ev);
+                // value comes from the gesture detector when one is set, else from the list.
+                bool handled = base.DispatchTouchEvent(ev);
+                return gestureDetector != null ? gestureDetector.OnTouchEvent(ev) : handled;
             }
 
             /// <summary> 
@@ -328,11 +328,12 @@ namespace FentaRix
                 {
                     if (Convert.ToDouble(value) < 0.0)
                     {
-                        // For negatives, half a unit of the next digit is added before rounding,
-                        // so negative midpoints go toward zero. With bit 2, -1.235 becomes -1.230
-                        // and then -1.23, and -1.234 becomes -1.229 and then -1.23. Positive
-                        // values round away from zero, so 1.235 gives 1.24.
-                        value = Math.Round(Convert.ToDouble(value) + 5.0 / Math.Pow(10.0, (double)(bit + 1)), bit, MidpointRounding.AwayFromZero);
+                        // For negatives, the scaled value plus half a unit is floored, so negative
+                        // midpoints go toward zero. With bit 2, -1.235 gives -1.23, -1.234 gives
+                        // -1.23 and -1.239 gives -1.24. Positive values round away from zero, so
+                        // 1.235 gives 1.24.
+                        decimal scale = (decimal)Math.Pow(10.0, (double)bit);
+                        value = Math.Floor(Convert.ToDecimal(value) * scale + 0.5m) / scale;
                     }
                     else
                     {
@@ -438,8 +439,8 @@ namespace FentaRix
             if (Regex.Matches(sqlstr, "\\WCASE\\W").Count == 0)
             {
                 sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])ROWID(?=[^\\w])", " ID ", RegexOptions.None);
-                sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])getdate()(?=[^\\w])", " date('now','localtime') ", RegexOptions.None);
-                sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])ISNULL([\\W]?[\\w]+[\\w]*)(?=[^\\w])", "[IIF(([$]$]1]) is null,0,[$]$]1])]", RegexOptions.None);
+                sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])getdate\\(\\)(?=[^\\w])", " date('now','localtime') ", RegexOptions.None);
+                sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])ISNULL([\\W]?[\\w]+[\\w]*)(?=[^\\w])", "IFNULL$1", RegexOptions.None);
                 sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])IIF(?=[^\\w])", "IIF", RegexOptions.None);
                 sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])LEN(?=[^\\w])", "length", RegexOptions.None);
                 sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])INT(?=[^\\w])", "INTEGER", RegexOptions.None);
@@ -460,7 +461,7 @@ namespace FentaRix
             // rebuilt text.
             if (Regex.Matches(sqlstr, "\\WCASE\\W").Count > 0)
             {
-                sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])ISNULL([\\W]?[\\w]+[\\w]*)(?=[^\\w])", "([$]$]1])", RegexOptions.None);
+                sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])ISNULL([\\W]?[\\w]+[\\w]*)(?=[^\\w])", "IFNULL$1", RegexOptions.None);
                 sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])IIF(?=[^\\w])", "iif", RegexOptions.None);
                 sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])LEN(?=[^\\w])", "length", RegexOptions.None);
                 sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])INT(?=[^\\w])", "integer", RegexOptions.None);
@@ -476,7 +477,7 @@ namespace FentaRix
                 sqlstr = Regex.Replace(sqlstr, "\\s#([\\w]+)\\s", " temp_$1 ", RegexOptions.None);
                 // This replaces every remaining getdate, even inside longer words, because the
                 // pattern has no word-boundary lookarounds.
-                sqlstr = Regex.Replace(sqlstr, "getdate", "date('now','localtime')", RegexOptions.None);
+                sqlstr = Regex.Replace(sqlstr, "getdate(\\(\\))?", "date('now','localtime')", RegexOptions.None);
                 string newstr = "";
                 string s = "";
                 string[] str2;
@@ -494,7 +495,7 @@ namespace FentaRix
                             Match item = (Match)var;
                             newstr = item.ToString();
                             newstr = newstr.Substring(1, newstr.Length - 2);
-                            str2 = Regex.Split(sqlstr, newstr.Replace("[", "\\[").Replace("]", "\\]").Replace("'", "''"), RegexOptions.IgnoreCase);
+                            str2 = Regex.Split(sqlstr, Regex.Escape(newstr.Replace("'", "''")), RegexOptions.IgnoreCase);
                             for (int i = 0; i < str2.Length - 1; i++)
                             {
                                 list.Add(str2[i]);
@@ -552,7 +553,7 @@ namespace FentaRix
                         }
                     }
                     sqlstr += newstr;
-                    for (int i = list.Count - 1; i == 0; i--)
+                    for (int i = list.Count - 1; i >= 0; i--)
                     {
                         if (i % 2 == 1)
                         {
@@ -597,7 +598,7 @@ namespace FentaRix
                 // above can bring back tokens that were not yet converted.
                 sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])ROWID(?=[^\\w])", " ID ", RegexOptions.None);
                 sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])getdate\\(\\)(?=[^\\w])", " date ('now','localtime') ", RegexOptions.None);
-                sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])ISNULL([\\W]?[\\w]+[\\w]*)(?=[^\\w])", "[IIF(([$]$]1]) is null,0,[$]$]1])]", RegexOptions.None);
+                sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])ISNULL([\\W]?[\\w]+[\\w]*)(?=[^\\w])", "IFNULL$1", RegexOptions.None);
                 sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])IIF(?=[^\\w])", "IIF", RegexOptions.None);
                 sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])LEN(?=[^\\w])", "length", RegexOptions.None);
                 sqlstr = Regex.Replace(sqlstr, "(?<=[^\\w])INT(?=[^\\w])", "INTEGER", RegexOptions.None);
