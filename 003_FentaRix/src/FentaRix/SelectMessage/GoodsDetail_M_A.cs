@@ -65,7 +65,7 @@ namespace FentaRix.SelectMessage
             TextView text2 = view.FindViewById<TextView>(Resource.Id.GD_textView_Value);
             text1.SetText(item.TitleText, TextView.BufferType.Normal);
             text1.Tag = position;
-            text1.TextSize = item.FontSize;
+            text1.TextSize = item.FontSize > 0 ? item.FontSize : 20;
             // Zero, the constructor default, keeps the layout's own height; any positive value is
             // converted by GetAndroid_Height before use.
             if (this.ItemHeight > 0)
