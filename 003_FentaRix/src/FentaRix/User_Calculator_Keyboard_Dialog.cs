@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -248,7 +249,7 @@ namespace FentaRix
                 // value in place.
                 EditNumber = "";
                 if (Edit_Text.Text != "")
-                    EditNumber = Convert.ToDouble(Edit_Text.Text).ToString();
+                    EditNumber = Convert.ToDouble(Edit_Text.Text, CultureInfo.InvariantCulture).ToString();
 
                 if (EventEnter_Click != null)
                     EventEnter_Click(b, c);
@@ -321,7 +322,7 @@ namespace FentaRix
                 // the field empty rather than failing Show.
                 if (EditNumber != "") {//設定輸入值
                     try {
-                        Edit_Text.Text = Convert.ToDouble(EditNumber).ToString();
+                        Edit_Text.Text = Convert.ToDouble(EditNumber).ToString(CultureInfo.InvariantCulture);
                         Edit_Text.SetSelection(Edit_Text.Text.Length);//将光标置于文字尾  
                         Btn_Enter.Focusable = true;
                         Btn_Enter.FocusableInTouchMode = true;
@@ -481,23 +482,23 @@ namespace FentaRix
                                 if (nums[1] == "")
                                     Edit_Text.Text = nums[0];
                                 else
-                                    Edit_Text.Text =(Convert.ToDecimal(nums[0]) + Convert.ToDecimal(nums[1])).ToString();
+                                    Edit_Text.Text =(Convert.ToDecimal(nums[0], CultureInfo.InvariantCulture) + Convert.ToDecimal(nums[1], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                             }
                             catch {
                             }
                         }
 
-                        // A leading minus sign also matches here. For "-4" the first part is
-                        // empty, so the conversion throws, the catch runs, and the text stays
+                        // A leading minus sign is a sign, not the operator, so "-4" stays
                         // unchanged. For "-5+3" the + branch runs first and produces "-2", which
                         // then lands in this same case.
-                        if (Edit_Text.Text.Contains("-")) {
+                        if (Edit_Text.Text.LastIndexOf('-') > 0) {
                             try {
-                                string[] nums = Edit_Text.Text.Split('-');
+                                int idx = Edit_Text.Text.LastIndexOf('-');
+                                string[] nums = { Edit_Text.Text.Substring(0, idx), Edit_Text.Text.Substring(idx + 1) };
                                 if (nums[1] == "")
                                     Edit_Text.Text = nums[0];
                                 else
-                                    Edit_Text.Text = (Convert.ToDecimal(nums[0]) - Convert.ToDecimal(nums[1])).ToString();
+                                    Edit_Text.Text = (Convert.ToDecimal(nums[0], CultureInfo.InvariantCulture) - Convert.ToDecimal(nums[1], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                             }
                             catch {
                             }
@@ -509,7 +510,7 @@ namespace FentaRix
                                 if (nums[1] == "")
                                     Edit_Text.Text = nums[0];
                                 else
-                                    Edit_Text.Text = (Convert.ToDecimal(nums[0]) * Convert.ToDecimal(nums[1])).ToString();
+                                    Edit_Text.Text = (Convert.ToDecimal(nums[0], CultureInfo.InvariantCulture) * Convert.ToDecimal(nums[1], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                             }
                             catch {
                             }
@@ -521,10 +522,10 @@ namespace FentaRix
                                 if (nums[1] == "")
                                     Edit_Text.Text = nums[0];
 
-                                else if (Convert.ToDecimal(nums[1]) == 0)
+                                else if (Convert.ToDecimal(nums[1], CultureInfo.InvariantCulture) == 0)
                                     Edit_Text.Text = nums[0];
                                 else
-                                    Edit_Text.Text = (Convert.ToDecimal(nums[0]) / Convert.ToDecimal(nums[1])).ToString();
+                                    Edit_Text.Text = (Convert.ToDecimal(nums[0], CultureInfo.InvariantCulture) / Convert.ToDecimal(nums[1], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                             }
                             catch {
                             }
