@@ -1015,10 +1015,12 @@ namespace FentaRix
 
                                     // In list mode button1 becomes a cancel button that clears the
                                     // selection. Its text is fixed and does not come from the
-                                    // config. A handler already attached to button1 above still
+                                    // config. The default close handler is detached first; a
+                                    // button handler already attached to button1 above still
                                     // runs as well, because both are added to the same Click
                                     // event.
                                     button1.Text = @"取消";
+                                    button1.Click -= DefaultButton_Click;
                                     button1.Click += ListCancel_Click;
                                 }
                             }
@@ -1091,6 +1093,7 @@ namespace FentaRix
                                     else
                                     {
                                         button1.Text = Global_Variables.XHConfigClass.ReadAttributeValue(Global_Variables.XHConfigClass.Global_Message_OK_XPath);
+                                        button1.Click -= DefaultButton_Click;
                                         button1.Click += MultiselectOk_Click;//按钮1 是多选
                                     }
                                 }
