@@ -222,6 +222,11 @@ namespace FentaRix
                         Line.SetBackgroundColor(new Android.Graphics.Color(220, 220, 220));
                         ((ViewGroup.MarginLayoutParams)Line.LayoutParameters).SetMargins(5, 5, 5, 5);
                     }
+                    ViewGroup OldParent = Buttons[i].Parent as ViewGroup;
+                    if (OldParent != null)
+                    {
+                        OldParent.RemoveView(Buttons[i]);
+                    }
                     LayoutValue.AddView(Buttons[i]);
                     Buttons[i].LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                     Buttons[i].LayoutParameters.Height = global::FentaRix.Global_Variables.FunctionSet.GetAndroid_Height(70);
