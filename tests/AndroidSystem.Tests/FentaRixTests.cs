@@ -266,6 +266,29 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void Number_keypad_for_a_whole_unsigned_quantity_takes_no_point_or_minus()
+        {
+            var phone = Open("FentaRix.OpenImage_Activity");
+            var activity = Host.Current;
+            string entered = null;
+            Android.OS.Looper.MainLooper.Invoke(() =>
+            {
+                var pad = new User_Number_Keyboard_Dialog(activity, AndroidSystem.Resource.Style.MyDialog);
+                pad.IsNeg = false;
+                pad.IsDouble = false;
+                pad.EditNumber = "";
+                pad.SetEnterEvent((s, e) => entered = pad.EditNumber);
+                pad.Show();
+            });
+            phone.Do("tap Number_Keyboard_Btn_Neg");
+            phone.Do("tap Number_Keyboard_Btn_1");
+            phone.Do("tap Number_Keyboard_Btn_Float");
+            phone.Do("tap Number_Keyboard_Btn_5");
+            phone.Do("tap Number_Keyboard_Btn_Enter");
+            Assert.Equal("15", entered);
+        }
+
+        [Fact]
         public void GPS_check_in_takes_the_photo_then_needs_its_server_settings()
         {
             var phone = Open("FentaRix.GPS_Activity");

@@ -517,6 +517,7 @@ namespace FentaRix
                 Btn_Number_Keyboard_Btn_Neg.Click += delegate {
                     try
                     {
+                        if (!IsNeg) return;
                         int indexStart = EditText_Number.SelectionStart;
 
                         EditText_Number.Text = EditText_Number.Text.Insert(indexStart, "-");
@@ -535,6 +536,7 @@ namespace FentaRix
                 Btn_Number_Keyboard_Btn_Float.Click += delegate {
                     try
                     {
+                        if (!IsDouble) return;
                         int indexStart = EditText_Number.SelectionStart;
 
                         EditText_Number.Text = EditText_Number.Text.Insert(indexStart, ".");
