@@ -630,6 +630,39 @@ namespace AndroidSystem.Tests
             Assert.Contains(Host.InstallRequests, p => p != null && Path.GetFileName(p) == "newclient.apk");
             Assert.Equal("2026-01-02 03:04:05", File.ReadAllText(ids + "/Datatime.txt"));
         }
+
+        [Fact]
+        public void VersionUp_downloads_the_update_it_offers_and_stores_that_updates_id()
+        {
+            BehindTheCheck.Ensure();
+            using var http = new HttpServer();
+            string url = "http://127.0.0.1:" + http.Port + "/pkg/";
+            http.Files["/pkg/next.txt"] = System.Text.Encoding.UTF8.GetBytes("next data");
+            string ids = BehindTheCheck.AppFolder + "Text_PublicId.txt";
+            Directory.CreateDirectory(ids);
+            Func<string, int, string> f = Global_Variables.FunctionSet.SetPassWord;
+            File.WriteAllText(ids + "/XH_SQLServer.txt", f(f(f("server?1433?" + f("Update", 3) + "?sa?pw", 6), 14), 2149));
+            File.WriteAllText(ids + "/Code_Version.txt", "APP");
+            File.WriteAllText(ids + "/OnlyID.txt", "7");
+            File.Delete(Path.Combine(BehindTheCheck.AppFolder, "next.txt"));
+            using (var c = new System.Data.SqlClient.SqlConnection("Initial Catalog=Update"))
+            {
+                c.Open();
+                new System.Data.SqlClient.SqlCommand("DROP TABLE IF EXISTS V_XHSoft_Cur_Version", c).ExecuteNonQuery();
+                new System.Data.SqlClient.SqlCommand("CREATE TABLE V_XHSoft_Cur_Version (V_ID nvarchar(20), V_Code_Version nvarchar(50), V_Only_Now nvarchar(20), V_Isable nvarchar(2), " +
+                    "V_More_Update nvarchar(200), V_Renewal_Date datetime, V_PacketAddress nvarchar(200), V_Partial_Model nvarchar(20), V_Address_Updata nvarchar(100))", c).ExecuteNonQuery();
+                // The phone holds update 7; the server offers update 8 to phones on 7.
+                new System.Data.SqlClient.SqlCommand("INSERT INTO V_XHSoft_Cur_Version VALUES ('8','APP','7','是','update eight','2026-02-03 04:05:06','" + url + "next.txt','DATA','')", c).ExecuteNonQuery();
+            }
+            var phone = TestPhone.Start("FentaRix.Version_Update.VersionUp_Activity");
+            Assert.Contains("update eight", TestPhone.WaitFor(phone, "update eight", 5000));
+            var screen = phone.Do("tap VersionUp_Btn_UpData");
+            if (screen.Contains("继续")) phone.Do("tap 继续");
+            screen = TestPhone.WaitFor(phone, "需要重新打开", 10000);
+            Assert.Contains("应用文件 都已经升级到最新", screen);
+            Assert.Equal("next data", File.ReadAllText(Path.Combine(BehindTheCheck.AppFolder, "next.txt")));
+            Assert.Equal("8", File.ReadAllText(ids + "/OnlyID.txt"));
+        }
     }
 }
 

@@ -205,8 +205,8 @@ namespace FentaRix.Version_Update
 
                 SqlConnection dbConnection = new SqlConnection(strConnection);
                 dbConnection.Open();
-                // Matches on V_ID, while SelectData matches on V_Only_Now. The notes shown and the
-                // files downloaded can therefore come from different rows.
+                // Matches on V_ID, the update ID that SelectData took from the row it showed
+                // (found by V_Only_Now), or the ID the user typed.
                 SqlDataAdapter adapter = new SqlDataAdapter("SELECT *"
                  + "  from V_XHSoft_Cur_Version "
                  + "  where V_Code_Version = @Code_Version "
@@ -536,6 +536,7 @@ namespace FentaRix.Version_Update
                     // completes.
                     V_Text_SystemTime.Text = Convert.ToDateTime(MTable.Rows[0]["V_Renewal_Date"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
                 });
+                Text_Only_Change = MTable.Rows[0]["V_ID"].ToString().Trim();
                 MTable.Dispose();
 
                 if (ShowsetData == false)
