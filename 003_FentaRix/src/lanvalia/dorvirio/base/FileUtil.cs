@@ -129,11 +129,14 @@ namespace lanvalia.dorvirio.@base
 			{
 				return false;
 			}
-			// When overWrite is false, an existing file is still opened with FileMode.Create,
-			// which truncates it.
+			// When overWrite is false, an existing file is left untouched.
 			if (System.IO.File.Exists(file) & overWrite)
 			{
 				System.IO.File.Delete(file);
+			}
+			else if (System.IO.File.Exists(file) && !overWrite)
+			{
+				return true;
 			}
 			try
 			{
