@@ -54,13 +54,13 @@ namespace lanvalia.dorvirio.bitmap
 				mBitmapWidth = mWidth;
 			}
 			mPrintWidth = mBitmapWidth;
-			if (mWidth % 8 == 0)
+			if (mPrintWidth % 8 == 0)
 			{
 				mBitmapWidth = 0;
 			}
 			else
 			{
-				mBitmapWidth = 8 - mWidth % 8;
+				mBitmapWidth = 8 - mPrintWidth % 8;
 			}
 			// Each row is padded up to whole bytes, e.g. width 500 gives 504.
 			mLineWidth = mPrintWidth + mBitmapWidth;
@@ -94,13 +94,13 @@ namespace lanvalia.dorvirio.bitmap
 			}
 			mPrintWidth = num;
 			int num2;
-			if (mWidth % 8 == 0)
+			if (mPrintWidth % 8 == 0)
 			{
 				num2 = 0;
 			}
 			else
 			{
-				num2 = 8 - mWidth % 8;
+				num2 = 8 - mPrintWidth % 8;
 			}
 			mLineWidth = mPrintWidth + num2;
 			int num3 = (int)Math.Ceiling((float)mHeight / 800f);
