@@ -104,18 +104,18 @@ namespace lanvalia.dorvirio.control
                     {
                         if (e == "" || e == "ShortGridViewByDataList")
                         {
-                            // A parameter lookup happens only when Text holds all three prefixes
-                            // plus "}" and "$PageNo". Text with just one prefix falls through to
-                            // the literal branch and is printed as written.
-                            if (Text.Contains("${Detail.") && Text.Contains("${Parameter.") && Text.Contains("${Master.") && Text.Contains("}") && Text.Contains("$PageNo"))
+                            // A parameter lookup happens when Text holds a ${Parameter. reference
+                            // closed by "}". Detail and master references are looked up as fields,
+                            // and any other text is printed as written.
+                            if (Text.Contains("${Parameter.") && Text.Contains("}"))
                             {
                                 a = GridValueUtil.getValue(set.findParameterByName(f), _Parameter_DataList);
                             }
-                            else if (Text.Contains("${Detail.") && Text.Contains("${Parameter.") && Text.Contains("${Master."))
+                            else if (Text.Contains("${Detail.") || Text.Contains("${Master."))
                             {
-                                // Here only the prefixes are removed, so the field name passed to
-                                // findFieldByName still carries any closing brace.
-                                a = GridValueUtil.getValue(set.DetailGrid.RecordSet.findFieldByName(Text.Replace("${Parameter.", "").Replace("${Master.", "").Replace("${Detail.", "")), _D_DataList);
+                                // Here the prefixes and the closing brace are removed to give the
+                                // field name passed to findFieldByName.
+                                a = GridValueUtil.getValue(set.DetailGrid.RecordSet.findFieldByName(Text.Replace("${Parameter.", "").Replace("${Master.", "").Replace("${Detail.", "").Replace("}", "")), _D_DataList);
                             }
                             else
                             {
@@ -123,13 +123,13 @@ namespace lanvalia.dorvirio.control
                             }
                         }
                     }
-                    else if (Text.Contains("${Detail.") && Text.Contains("${Parameter.") && Text.Contains("${Master.") && Text.Contains("}") && Text.Contains("$PageNo"))
+                    else if (Text.Contains("${Parameter.") && Text.Contains("}"))
                     {
                         a = GridValueUtil.getValue(set.findParameterByName(f), _Parameter_DataList);
                     }
-                    else if (Text.Contains("${Detail.") && Text.Contains("${Parameter.") && Text.Contains("${Master."))
+                    else if (Text.Contains("${Detail.") || Text.Contains("${Master."))
                     {
-                        a = GridValueUtil.getValue(set.DetailGrid.RecordSet.findFieldByName(Text.Replace("${Parameter.", "").Replace("${Master.", "").Replace("${Detail.", "")), _M_DataList);
+                        a = GridValueUtil.getValue(set.DetailGrid.RecordSet.findFieldByName(Text.Replace("${Parameter.", "").Replace("${Master.", "").Replace("${Detail.", "").Replace("}", "")), _M_DataList);
                     }
                     else
                     {
