@@ -78,6 +78,8 @@ namespace lanvalia.dorvirio.control
 						int height = ((int)base.Bound.Height() > bitmap.Height) ? bitmap.Height : (int)base.Bound.Height();
 						Bitmap source = Bitmap.CreateBitmap(bitmap, 0, 0, width, height);
 						canvas.DrawBitmap(source, base.Bound.Left, base.Bound.Top, null);
+						source.Dispose();
+						bitmap.Dispose();
 					}
 				}
 			}
