@@ -35,8 +35,8 @@ namespace lanvalia.dorvirio.util
 				{
 					file2.Delete();
 				}
-				// Any Java exception is printed and the whole write is retried; the loop ends only
-				// on a successful save.
+				// Any Java exception is printed and null is returned; the loop ends after a single
+				// attempt.
 				while (true)
 				{
 					try
@@ -63,6 +63,7 @@ namespace lanvalia.dorvirio.util
 					catch (Exception ex)
 					{
 						ex.PrintStackTrace();
+						return null;
 					}
 				}
 			}
