@@ -20,21 +20,21 @@ namespace lanvalia.dorvirio.util
 				Android.Graphics.Paint defaultPaint = GridDrawUtil.getDefaultPaint(null);
 				if (list.Contains(GridBorderStyle.DrawLeft))
 				{
-					// Each side is drawn as a line to a corner moved inward by n, so n sets how
+					// Each side is drawn as a band along its edge, n wide, so n sets how
 					// far the stroke reaches into the cell.
-					canvas.DrawLine(rectF.Left, rectF.Top, rectF.Left + n, rectF.Bottom, defaultPaint);
+					canvas.DrawRect(rectF.Left, rectF.Top, rectF.Left + n, rectF.Bottom, defaultPaint);
 				}
 				if (list.Contains(GridBorderStyle.DrawTop))
 				{
-					canvas.DrawLine(rectF.Left, rectF.Top, rectF.Right, rectF.Top + n, defaultPaint);
+					canvas.DrawRect(rectF.Left, rectF.Top, rectF.Right, rectF.Top + n, defaultPaint);
 				}
 				if (list.Contains(GridBorderStyle.DrawRight))
 				{
-					canvas.DrawLine(rectF.Right - n, rectF.Top, rectF.Right, rectF.Bottom, defaultPaint);
+					canvas.DrawRect(rectF.Right - n, rectF.Top, rectF.Right, rectF.Bottom, defaultPaint);
 				}
 				if (list.Contains(GridBorderStyle.DrawBottom))
 				{
-					canvas.DrawLine(rectF.Left, rectF.Bottom - n, rectF.Right, rectF.Bottom, defaultPaint);
+					canvas.DrawRect(rectF.Left, rectF.Bottom - n, rectF.Right, rectF.Bottom, defaultPaint);
 				}
 			}
 		}
