@@ -271,11 +271,11 @@ namespace lanvalia.dorvirio.util
             // Argb8888 on white so the saved PNG can be viewed.
             if (!_IsDebugType)
             {
-                bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)(VarCount * bottom2) + Title_Height, Bitmap.Config.Alpha8);
+                bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)(VarCount * bottom2 + _MarginTop) + Title_Height, Bitmap.Config.Alpha8);
             }
             else
             {
-                bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)(VarCount * bottom2) + Title_Height, Bitmap.Config.Argb8888);
+                bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)(VarCount * bottom2 + _MarginTop) + Title_Height, Bitmap.Config.Argb8888);
             }
 
 
@@ -292,8 +292,8 @@ namespace lanvalia.dorvirio.util
             }
 
             // The margin is applied by translating the canvas, so every coordinate after this
-            // point is relative to the printable area. The bitmap itself is not enlarged, so
-            // content near the bottom or right can be clipped by the margin amount.
+            // point is relative to the printable area. The bitmap is made taller by the top
+            // margin, so the shifted rows still fit; its width stays the page width.
             c.Translate(_MarginLeft, _MarginTop);
 
             Paint p = new Paint();
@@ -332,6 +332,11 @@ namespace lanvalia.dorvirio.util
                     }
 
                     GridColumnTitleCell _TitleCell = _Report.DetailGrid.ColumnTitle.findCellByName(item.Name);
+                    if (_TitleCell == null)
+                    {
+                        rectF_Title.Left = rectF_Title.Right + SpacingX;
+                        continue;
+                    }
                     Paint _paint = GridDrawUtil.getDefaultPaint(mTypeface);
                     // A font size in points becomes pixels by multiplying by DPI/72. Example: 10
                     // pt at 203 DPI gives about 28.2 px.
@@ -416,12 +421,12 @@ namespace lanvalia.dorvirio.util
                         if (n != "")
                         {
 
-                            // Text is measured with the heading cell's font size, so each column
-                            // needs a title cell with the same name. Otherwise, this throws a null
-                            // dereference.
-                            GridColumnTitleCell _TitleCell = _Report.DetailGrid.ColumnTitle.findCellByName(item.Name);
+                            // Text is measured with the heading cell's font size when the column
+                            // has a title cell with the same name; otherwise, the default paint
+                            // size is used.
+                            GridColumnTitleCell _TitleCell = _Report.DetailGrid.ColumnTitle?.findCellByName(item.Name);
                             Paint _paint_R = GridDrawUtil.getDefaultPaint(mTypeface);
-                            _paint_R.TextSize = _TitleCell.Font.Size * (DPI / 72f);
+                            if (_TitleCell != null) _paint_R.TextSize = _TitleCell.Font.Size * (DPI / 72f);
                             float width_text = _paint_R.MeasureText(n + " ");
 
                             float width_A = GridDrawUtil.toPixel(item.Width, DPI);
@@ -458,7 +463,7 @@ namespace lanvalia.dorvirio.util
                 }
                 
                 // rectF_MainRow.Bottom tracks the lowest drawn row, and the bitmap is later
-                // cropped to this height.
+                // cropped to this height plus the top margin.
                 rectF_MainRow.Bottom = cell_masu.Bottom;
 
 
@@ -466,7 +471,7 @@ namespace lanvalia.dorvirio.util
                 foreach (GridColumn GridColumn_Data in GridColumnListS)
                 {
                     //デザインを取得。
-                    GridColumnTitleCell _CellTit = _Report.DetailGrid.ColumnTitle.findCellByName(GridColumn_Data.Name);
+                    GridColumnTitleCell _CellTit = _Report.DetailGrid.ColumnTitle?.findCellByName(GridColumn_Data.Name);
                     string n = "";
                     // Indexes past the end of the data (padding rows up to End_Index) draw empty
                     // cells, so grid lines still cover them.
@@ -481,7 +486,7 @@ namespace lanvalia.dorvirio.util
                     }
                     Paint _paint = GridDrawUtil.getDefaultPaint(mTypeface);
 
-                    _paint.TextSize = _CellTit.Font.Size * (DPI / 72f);
+                    if (_CellTit != null) _paint.TextSize = _CellTit.Font.Size * (DPI / 72f);
 
                     float width_A = GridDrawUtil.toPixel(GridColumn_Data.Width, DPI);
 
@@ -538,7 +543,7 @@ namespace lanvalia.dorvirio.util
                         }
 
 
-                        if (_CellTit.TextAlign == GridTextAlign.MiddleCenter)
+                        if (_CellTit?.TextAlign == GridTextAlign.MiddleCenter)
                         {
                             _paint.TextAlign = Paint.Align.Center;
                             var top = _paint.GetFontMetrics().Top;
@@ -556,7 +561,7 @@ namespace lanvalia.dorvirio.util
                             c.DrawText(STR_1D, y, baseLineY, _paint);
                             c.DrawText(STR_2D, y, baseLineY2, _paint);
                         }
-                        else if (_CellTit.TextAlign == GridTextAlign.MiddleRight)
+                        else if (_CellTit?.TextAlign == GridTextAlign.MiddleRight)
                         {
                             //水平方向
                             _paint.TextAlign = Paint.Align.Right;
@@ -665,7 +670,7 @@ namespace lanvalia.dorvirio.util
                         //上記で生成が出来なかったら、下の処理を行う
                         if (!Barcode)
                         {
-                            if (_CellTit.TextAlign == GridTextAlign.MiddleCenter)
+                            if (_CellTit?.TextAlign == GridTextAlign.MiddleCenter)
                             {
                                 _paint.TextAlign = Paint.Align.Center;
                                 var top = _paint.GetFontMetrics().Top;
@@ -677,7 +682,7 @@ namespace lanvalia.dorvirio.util
                                 //水平方向
                                 c.DrawText(n, y, baseLineY, _paint);
                             }
-                            else if (_CellTit.TextAlign == GridTextAlign.MiddleRight)
+                            else if (_CellTit?.TextAlign == GridTextAlign.MiddleRight)
                             {
                                 //水平方向
                                 _paint.TextAlign = Paint.Align.Right;
@@ -760,9 +765,9 @@ namespace lanvalia.dorvirio.util
             Bitmap bitmap2 = bitmap;
             // The bitmap is cropped to the drawn height only when more than 10 px would be unused;
             // smaller slack is kept.
-            if (bitmap.Height - rectF_MainRow.Bottom > 10f)
+            if (bitmap.Height - (rectF_MainRow.Bottom + _MarginTop) > 10f)
             {
-                bitmap2 = Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, (int)rectF_MainRow.Bottom);
+                bitmap2 = Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, (int)(rectF_MainRow.Bottom + _MarginTop));
             }
             if (_IsDebugType)
             {
@@ -882,11 +887,11 @@ namespace lanvalia.dorvirio.util
             Bitmap bitmap;
             if (!_IsDebugType)
             {
-                bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)bottom, Bitmap.Config.Alpha8);
+                bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)(bottom + _MarginTop), Bitmap.Config.Alpha8);
             }
             else
             {
-                bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)bottom, Bitmap.Config.Argb8888);
+                bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)(bottom + _MarginTop), Bitmap.Config.Argb8888);
             }
             Canvas c = new Canvas(bitmap);
             if (!_IsDebugType)
@@ -913,9 +918,9 @@ namespace lanvalia.dorvirio.util
             }
 
             Bitmap bitmap2 = bitmap;
-            if (bitmap.Height - rectF2.Bottom > 10f)
+            if (bitmap.Height - (rectF2.Bottom + _MarginTop) > 10f)
             {
-                bitmap2 = Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, (int)rectF2.Bottom);
+                bitmap2 = Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, (int)(rectF2.Bottom + _MarginTop));
             }
             if (_IsDebugType)
             {
@@ -947,11 +952,11 @@ namespace lanvalia.dorvirio.util
             Bitmap bitmap;
             if (!_IsDebugType)
             {
-                bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)bottom, Bitmap.Config.Alpha8);
+                bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)(bottom + _MarginTop), Bitmap.Config.Alpha8);
             }
             else
             {
-                bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)bottom, Bitmap.Config.Argb8888);
+                bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)(bottom + _MarginTop), Bitmap.Config.Argb8888);
             }
             Canvas c = new Canvas(bitmap);
             if (!_IsDebugType)
@@ -971,9 +976,9 @@ namespace lanvalia.dorvirio.util
             draw(c, rectF2, _Paremeter_DataList, _M_DataList, Row_DataList);
 
             Bitmap bitmap2 = bitmap;
-            if (bitmap.Height - rectF2.Bottom > 10f)
+            if (bitmap.Height - (rectF2.Bottom + _MarginTop) > 10f)
             {
-                bitmap2 = Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, (int)rectF2.Bottom);
+                bitmap2 = Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, (int)(rectF2.Bottom + _MarginTop));
             }
             if (_IsDebugType)
             {
@@ -1010,22 +1015,22 @@ namespace lanvalia.dorvirio.util
                 {
                     if (!_IsDebugType)
                     {
-                        bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)((_D_DataList.Count + Add_RowCount) * bottom), Bitmap.Config.Alpha8);
+                        bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)((_D_DataList.Count + Add_RowCount) * bottom + _MarginTop), Bitmap.Config.Alpha8);
                     }
                     else
                     {
-                        bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)(_D_DataList.Count * bottom), Bitmap.Config.Argb8888);
+                        bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)(_D_DataList.Count * bottom + _MarginTop), Bitmap.Config.Argb8888);
                     }
                 }
                 else
                 {
                     if (!_IsDebugType)
                     {
-                        bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)(n2 * bottom), Bitmap.Config.Alpha8);
+                        bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)(n2 * bottom + _MarginTop), Bitmap.Config.Alpha8);
                     }
                     else
                     {
-                        bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)(n2 * bottom), Bitmap.Config.Argb8888);
+                        bitmap = Bitmap.CreateBitmap((int)mPageWidth, (int)(n2 * bottom + _MarginTop), Bitmap.Config.Argb8888);
                     }
                 }
 
@@ -1060,9 +1065,9 @@ namespace lanvalia.dorvirio.util
                 }
 
                 Bitmap bitmap2 = bitmap;
-                if (bitmap.Height - rectF2.Bottom > 10f)
+                if (bitmap.Height - (rectF2.Bottom + _MarginTop) > 10f)
                 {
-                    bitmap2 = Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, (int)rectF2.Bottom);
+                    bitmap2 = Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, (int)(rectF2.Bottom + _MarginTop));
                 }
                 if (_IsDebugType)
                 {

@@ -132,10 +132,11 @@ namespace lanvalia.dorvirio.util
                     if (flag)
                     {
                         Paint defaultPaint = GridDrawUtil.getDefaultPaint(this.m_typeface);
-                        GridColumnTitleCell gridColumnTitleCell = this.mReport.DetailGrid.ColumnTitle.findCellByName(current.Name);
+                        GridColumnTitleCell gridColumnTitleCell = this.mReport.DetailGrid.ColumnTitle?.findCellByName(current.Name);
                         // Font size is in points, so it is scaled by dpi/72. For example, 10 pt at
-                        // 203 dpi is about 28.2 px.
-                        defaultPaint.TextSize = (float)gridColumnTitleCell.Font.Size * ((float)this.mDPI / 72f);
+                        // 203 dpi is about 28.2 px. A column without a title cell keeps the
+                        // default paint size.
+                        if (gridColumnTitleCell != null) defaultPaint.TextSize = (float)gridColumnTitleCell.Font.Size * ((float)this.mDPI / 72f);
                         // The text is measured with "元" appended, so a value that only just fits
                         // without the suffix is still counted as two lines.
                         float num2 = defaultPaint.MeasureText(a + "元");
@@ -194,7 +195,7 @@ namespace lanvalia.dorvirio.util
                         float num5 = 0f;
                         // Header, footer and title heights are only summed when the title has more
                         // than one cell. Otherwise they stay 0.
-                        bool flag3 = this.mHeaderDrawer.mReport.DetailGrid.ColumnTitle.CellList.Count > 1;
+                        bool flag3 = this.mHeaderDrawer.mReport.DetailGrid.ColumnTitle != null && this.mHeaderDrawer.mReport.DetailGrid.ColumnTitle.CellList.Count > 1;
                         if (flag3)
                         {
                             try
