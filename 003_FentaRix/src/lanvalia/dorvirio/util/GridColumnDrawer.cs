@@ -196,7 +196,7 @@ namespace lanvalia.dorvirio.util
             {
                 // Alpha8 keeps only coverage, so the printed image is a mask; cleared to fully
                 // transparent before drawing.
-                bitmap = Bitmap.CreateBitmap((int)canvasWidth, (int)columnTitleHeight, Bitmap.Config.Alpha8);
+                bitmap = Bitmap.CreateBitmap((int)canvasWidth, (int)(columnTitleHeight + MarginTop), Bitmap.Config.Alpha8);
                 canvas = new Canvas(bitmap);
                 Color color = new Color(0);
                 canvas.DrawColor(color);
@@ -205,7 +205,7 @@ namespace lanvalia.dorvirio.util
             {
                 // Debug mode uses an opaque white Argb8888 bitmap so the saved PNG can be viewed
                 // directly.
-                bitmap = Bitmap.CreateBitmap((int)canvasWidth, (int)columnTitleHeight, Bitmap.Config.Argb8888);
+                bitmap = Bitmap.CreateBitmap((int)canvasWidth, (int)(columnTitleHeight + MarginTop), Bitmap.Config.Argb8888);
                 canvas = new Canvas(bitmap);
                 canvas.DrawColor(Color.White);
             }
@@ -313,15 +313,20 @@ namespace lanvalia.dorvirio.util
                     stream = System.IO.File.Create(sdCardDir + Java.IO.File.Separator + fileName + ".png");
                 }
 
-                BufferedStream output = new BufferedStream(stream);
-                bitmap.Compress(Bitmap.CompressFormat.Png, 100, output);
-                output.Flush();
-                output.Close();
+                using (BufferedStream output = new BufferedStream(stream))
+                {
+                    bitmap.Compress(Bitmap.CompressFormat.Png, 100, output);
+                    output.Flush();
+                }
 
             }
             catch (Java.Lang.Exception e)
             {
                 e.PrintStackTrace();
+            }
+            catch (System.Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex);
             }
         }
 
