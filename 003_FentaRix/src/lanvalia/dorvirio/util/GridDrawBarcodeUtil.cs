@@ -82,11 +82,18 @@ namespace lanvalia.dorvirio.util
                     // above it.
                     destRect.Top = destRect.Top + fbase;
                 }
-                // Only horizontal codes are drawn here; vertical directions produce a bitmap that
-                // is never drawn.
+                // Horizontal codes are drawn as generated; vertical directions are turned a
+                // quarter turn to fit the cell.
                 if (!barcode)
                 {
                     canvas.DrawBitmap(barcodeBitmap, destRect.Left, destRect.Top, null);
+                }
+                else
+                {
+                    Matrix rotation = new Matrix();
+                    rotation.PostRotate(90);
+                    Bitmap verticalBitmap = Bitmap.CreateBitmap(barcodeBitmap, 0, 0, barcodeBitmap.Width, barcodeBitmap.Height, rotation, false);
+                    canvas.DrawBitmap(verticalBitmap, rectF.Left, rectF.Top, null);
                 }
             }
         }
