@@ -43,6 +43,7 @@ public class GridDrawTextUtil {
         double ratio = rectF.Width() / rect.Width();
         if (ratio > 0 && ratio < 1) {
             textPaint.TextSize = (float)(textPaint.TextSize * ratio);
+            textPaint.GetTextBounds(s, 0, s.Length, rect);
         }
 
         PointF pointF = GridTextAlign.calculate(rectF, new RectF(rect), gridTextAlign);
@@ -77,9 +78,9 @@ public class GridDrawTextUtil {
 
                 canvas.DrawText(s,Y, pointF.X, textPaint);
 
-                canvas.Translate(point1.X, point1.Y);
-                canvas.Rotate(-90);
                 canvas.Translate(0, 0);
+                canvas.Rotate(-90);
+                canvas.Translate(-point1.X, -point1.Y);
             }
         }
     }
