@@ -190,7 +190,7 @@ namespace lanvalia.dorvirio.util
                 }
                 else
                 {
-                    draw(n, bottom, rect, _Count, (int)Math.Ceiling(_D_DataList.Count / (float)_Count), 0);
+                    draw(n, bottom, rect, _Count, (int)Math.Ceiling((_D_DataList?.Count ?? 0) / (float)_Count), 0);
                 }
 
             }
@@ -308,7 +308,7 @@ namespace lanvalia.dorvirio.util
                 rectF_Title.Left = rectF_Title.Left + SpacingX;
 
                 //明細の最下部にもっていくための処理。
-                if (End_Index == _D_DataList.Count - 1)
+                if (End_Index == (_D_DataList?.Count ?? 0) - 1)
                 {
                     //端差分 10f
                     rectF_Title.Top = rectF_Title.Top + 10f;

@@ -251,7 +251,7 @@ namespace lanvalia.dorvirio.util
                             bool flag7 = this.mDetail_DataList.Count > 20;
                             if (flag7)
                             {
-                                for (int k = 0; k < this.mDetail_DataList.Count - 1;)
+                                for (int k = 0; k < this.mDetail_DataList.Count;)
                                 {
                                     int PageNumber = 19;
                                     bool flag8 = k + PageNumber >= this.mDetail_DataList.Count;
@@ -311,9 +311,9 @@ namespace lanvalia.dorvirio.util
                                 });
                                 // Later pages start where the previous one ended, until the last
                                 // row index is reached.
-                                while (num7 < this.mDetail_DataList.Count - 1)
+                                while (num7 < this.mDetail_DataList.Count)
                                 {
-                                    int num8 = this.Hight_Ine_RowNumber(num7, num6);
+                                    int num8 = Math.Max(1, this.Hight_Ine_RowNumber(num7, num6));
                                     this.PageMessage.Add(new int[]
                                     {
                                         num7,
@@ -712,7 +712,7 @@ namespace lanvalia.dorvirio.util
                     if (flag19)
                     {
                         this.PrintData_start();
-                        this.mHeaderDrawer.draw(true, 1, 1, 0, this.mDetail_DataList.Count - 1);
+                        this.mHeaderDrawer.draw(true, 1, 1, 0, this.mDetail_DataList == null ? -1 : this.mDetail_DataList.Count - 1);
                         bool flag20 = !CList.isNullOrEmpty(this.mHeaderDrawer.BitmapInfoList);
                         if (flag20)
                         {
@@ -738,7 +738,7 @@ namespace lanvalia.dorvirio.util
                         bool flag23 = this.mReport.DetailGrid.ColumnList.Count == 1;
                         if (flag23)
                         {
-                            this.mCellDrawer.draw(this.DataRow_HightNumber, this.IsDrawingLine, 0, this.mDetail_DataList.Count - 1, 1, false);
+                            this.mCellDrawer.draw(this.DataRow_HightNumber, this.IsDrawingLine, 0, this.mDetail_DataList == null ? -1 : this.mDetail_DataList.Count - 1, 1, false);
                             bool flag24 = !CList.isNullOrEmpty(this.mCellDrawer.BitmapInfoList);
                             if (flag24)
                             {
@@ -769,7 +769,7 @@ namespace lanvalia.dorvirio.util
                                 }
                             }
                         }
-                        this.mFooterDrawer.draw(false, 1, 1, 0, this.mDetail_DataList.Count - 1);
+                        this.mFooterDrawer.draw(false, 1, 1, 0, this.mDetail_DataList == null ? -1 : this.mDetail_DataList.Count - 1);
                         bool flag27 = !CList.isNullOrEmpty(this.mFooterDrawer.BitmapInfoList);
                         if (flag27)
                         {
@@ -909,7 +909,7 @@ namespace lanvalia.dorvirio.util
                         // The height is divided by 2.54 and multiplied by 60, then split into a
                         // low and a high byte. Example: a height of 10 gives 10/2.54*60 ≈ 236.2,
                         // so the low byte is 236 and the high byte is 0.
-                        byte b = (byte)((int)((double)num / 2.54) * 60 / 256);
+                        byte b = (byte)((int)((double)num / 2.54 * 60.0) / 256);
                         byte b2 = (byte)((double)num / 2.54 * 60.0 % 256.0);
                         this.PrintfData(new byte[]
                         {
@@ -939,7 +939,7 @@ namespace lanvalia.dorvirio.util
                     }
                     else
                     {
-                        byte b3 = (byte)((int)((double)this.mReport.Printer.Height / 2.54) * 60 / 256);
+                        byte b3 = (byte)((int)((double)this.mReport.Printer.Height / 2.54 * 60.0) / 256);
                         byte b4 = (byte)((double)this.mReport.Printer.Height / 2.54 * 60.0 % 256.0);
                         this.PrintfData(new byte[]
                         {
