@@ -210,6 +210,8 @@ while (enumerator.MoveNext()) {
             outputStream.Close();
         } catch (Java.Lang.Exception e) {
             e.PrintStackTrace();
+        } catch (System.Exception e) when (e is System.IO.IOException || e is UnauthorizedAccessException) {
+            Console.WriteLine(e);
         }
     }
 }
