@@ -142,14 +142,18 @@ namespace lanvalia.dorvirio.util
                             try
                             {
                                 // The parse only checks that the text is a date, and the original
-                                // text is returned. Convert.ToDateTime throws a .NET exception,
-                                // which the Java exception catch below does not handle.
+                                // text is returned. Text that is not a date throws a .NET
+                                // FormatException, and null is returned.
                                 DateTime temp = Convert.ToDateTime(o);
                                 return o.ToString();
                             }
                             catch (Java.Lang.Exception e)
                             {
                                 e.PrintStackTrace();
+                                return null;
+                            }
+                            catch (FormatException)
+                            {
                                 return null;
                             }
                         }
@@ -231,7 +235,7 @@ namespace lanvalia.dorvirio.util
                             {
                                 try
                                 {
-                                    DateTime temp = Convert.ToDateTime(d);
+                                    DateTime temp = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(d.Time).ToLocalTime();
                                     return temp.ToString();
                                 }
                                 catch (Java.Lang.Exception e)
