@@ -33,8 +33,8 @@ namespace net.valmevia.example4usb
             sbyte[] a = new sbyte[3];
             a[0] = (sbyte)27;
             a[1] = (sbyte)33;
-            // The whole of b goes out as the single parameter byte of ESC !.
-            a[2] = (sbyte)b;
+            // Bit 0 of b goes out as the bold bit (bit 3) of the ESC ! parameter byte.
+            a[2] = (sbyte)((b & 1) << 3);
             return a;
         }
 
@@ -47,9 +47,9 @@ namespace net.valmevia.example4usb
         {
             sbyte[] a = new sbyte[4];
             a[0] = 27;
-            a[1] = 67;
-            a[2] = 0;
-            a[3] = b;
+            a[1] = 36;
+            a[2] = b;
+            a[3] = 0;
             return a;
         }
         sbyte[] formFeed()
