@@ -56,7 +56,7 @@ namespace net.valmevia.example4usb
         public static sbyte[] move(sbyte x, sbyte y)
         {
             // x and y are sbyte too, so the same range limit applies.
-            return new sbyte[] { 0x1D, 0x50, x, y };
+            return new sbyte[] { 0x1B, 0x24, x, y };
         }
     }
 }
