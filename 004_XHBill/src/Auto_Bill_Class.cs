@@ -291,8 +291,6 @@ namespace XH_Bill
 
                 if (AutoThread_IsStop)
                 {
-                    AutoThread_IsRun = 0;
-                    AutoThread_IsStop = false;
                     return i;
                 }
 
@@ -401,16 +399,14 @@ namespace XH_Bill
 
                     if (AutoThread_IsStop)
                     {
-                        AutoThread_IsRun = 0;
-                        AutoThread_IsStop = false;
                         return i;
                     }
 
                     TagNumber = 6;
 
-                    // Local scan rows with a non-empty barcode are grouped by distinct bill
-                    // number, and each group becomes at most one document.
-                    String WHCode_SQL = "select Distinct " + BillNo_Head + " from " + TagBodyRows[0]["TableName"].ToString() + " where " + TagBodyRows[0]["BarCode"].ToString() + "<>''";
+                    // Local scan rows with a non-empty barcode are grouped by distinct warehouse
+                    // value, and each group becomes at most one document.
+                    String WHCode_SQL = "select Distinct " + WHCode_Name + " from " + TagBodyRows[0]["TableName"].ToString() + " where " + TagBodyRows[0]["BarCode"].ToString() + "<>''";
                     System.Data.DataTable WHCodeTable = Global_Variables.FunctionSet.Sqlite_ExecuteFill(null, ConnectionType.Default, WHCode_SQL, false, "", 60, false, true);
 
                     // A failed query returns 0 without any error message.
@@ -424,8 +420,6 @@ namespace XH_Bill
                     {
                         if (AutoThread_IsStop)
                         {
-                            AutoThread_IsRun = 0;
-                            AutoThread_IsStop = false;
                             return i;
                         }
 

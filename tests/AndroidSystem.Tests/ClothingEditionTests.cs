@@ -752,5 +752,43 @@ namespace AndroidSystem.Tests
             }
             finally { XH_Bill.Auto_Bill_Class.I_Auto_Bill = before; Host.Reachable = reachable; }
         }
+
+        [Fact]
+        public void A_timed_upload_pass_groups_the_phones_scan_rows_by_their_warehouse_column_and_uploads_the_clothing_bill()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_ColorSize = true;
+            Global_Variables.Is_OpenSN = false;
+            var before = XH_Bill.Auto_Bill_Class.I_Auto_Bill;
+            var reachable = Host.Reachable;
+            using var d = FzClothingScreenTests.UploadScheme();
+            d.Table("BillData", "XmlID,Size_InsertStr,GoodsSize_SelectSql,TableName,TableName_CE,Size_ColumnID,Color_ColumnID,Size_GoodsColumn,Size_IDColumn,Size_MIDColumn,Size_QtyColumn",
+                new object[] { "971", "VchCode,PtypeID,ColorID,SizeID,Qty", "FZ_SALE_US", "FZ_SALE_US", "FZ_SALE_US_CE", "SizeID", "ColorID", "PtypeID", "ID", "VchCode", "Qty" });
+            // The timed upload's bill configuration (the tables CommonVariable names), for the scheme of the upload
+            // centre: its bill number column (BillNumber, here the phone's table) differs from its warehouse column
+            // (WHName, the phone's bill id MID), so the pass groups the phone's rows by MID.
+            var c = Global_Variables.CommonVariable.PC_WHBarCode_ConfigTable;
+            d.Table(c, "BillName,Tag", new object[] { "FZ销售单", "971" });
+            d.Table(Global_Variables.CommonVariable.PC_WHBarCode_ConfigRowsTable, "Tag,BillNumber,OriginalBillNumber,WHNumber,WHName,CheckBillName,BarCode,IsAutoSubmit,BillName,IsExecuteType,RemarkField",
+                new object[] { "971", "FZ_SALE_UM", "XS", "", "MID", "", "BillNo", "True", "FZ_SALE_UM_S", "MID,SAVE_TIME/*", "R" });
+            d.Table(Global_Variables.CommonVariable.PC_WHBarCode_ConfigTableTable, "Tag,BillNumber,BarCode,BillType,FZBillType,IsAutoSubmit,BillName,IsNotQty,IsExecuteType,IsUseOriginalType",
+                new object[] { "971", "FZ_SALE_UD", "BillNo", "", "MID", "True", "FZ_SALE_UD_S", "ID", "ID/*", "" });
+            d.Table(Global_Variables.CommonVariable.PC_WHBarCode_ConfigBodyTable, "Tag,BillNumber,BillName,TableName,BarCode",
+                new object[] { "971", "XS", "FZ_SALE_UM", "FZ_SALE_UM", "BillNo" });
+            d.Table("PC_WHBarCode_ConfigField", "Tag,FieldName,PCFieldName", new object[] { "971", "MID", "int" }, new object[] { "971", "R", "string" });
+            try
+            {
+                Host.Reachable = (host, port) => true;
+                Looper.MainLooper.Invoke(() => new MainActivity().Load_Main_Message(Application.Context));
+                Assert.IsType<MelriVia.FZ_I_Auto_Bill>(XH_Bill.Auto_Bill_Class.I_Auto_Bill);
+                int count;
+                using (BehindTheCheck.OnHandheld())
+                    count = XH_Bill.Auto_Bill_Class.Auto_Update_Android_Order("FZ销售单");
+                Assert.Equal(1, count);
+                Assert.Equal("1:FZ-008", FzClothingScreenTests.Server("SELECT group_concat(MID || ':' || BillNo) FROM FZ_SALE_UM_S"));
+                Assert.Equal("1:1:11:21:3.0", FzClothingScreenTests.Server("SELECT group_concat(DlyOrder || ':' || Vchcode || ':' || ColorID || ':' || SizeID || ':' || Qty) FROM FZ_SALE_US"));
+            }
+            finally { XH_Bill.Auto_Bill_Class.I_Auto_Bill = before; Host.Reachable = reachable; }
+        }
     }
 }
