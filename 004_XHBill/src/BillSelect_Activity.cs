@@ -582,6 +582,10 @@ namespace XH_Bill
 							{
 								SqlStr_Where += " and Master_A.IsPDA=true";
 							}
+							else if (((EditText)NewCtrl_List[i].CtrlName as TextView).Text.Trim() == "仅PC")
+							{
+								SqlStr_Where += " and Master_A.IsPDA=false";
+							}
 						}
 					}
 					else
@@ -1085,6 +1089,10 @@ namespace XH_Bill
 									M_BillNo_ColumnName, M_TableName, D_TableName, M_TableName_CE, D_TableName_CE, NewGuid, M_ID_ColumnName, M_ID_ColumnType, D_M_ID_ColumnName, D_ID_ColumnName, D_Index_ColumnName,
 									M_Insert_ColumnList, D_Insert_ColumnList, M_Identity, D_Identity, false, BillData_Column,false,
 									new FentaRix.CompleteHandlers(handler1), new FentaRix.CompleteHandlers(handler1));
+							}
+							else
+							{
+								handler1(context);
 							}
 						}
 					}
