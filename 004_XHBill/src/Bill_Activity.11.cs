@@ -56,7 +56,7 @@ namespace XH_Bill
                     for (int i = 0; i < M_Update_ColumnListCY.Length; i++)
                     {
                         string ThisM_Update_ColumnName = M_Update_ColumnListCY[i];
-                        ThisM_Update_ColumnName = ThisM_Update_ColumnName.Replace("[", "");
+                        ThisM_Update_ColumnName = ThisM_Update_ColumnName.Replace("[", "").Replace("]", "");
                         ThisM_Update_ColumnName = ThisM_Update_ColumnName.Replace(FunctionSet.Chr(10), "");
                         ThisM_Update_ColumnName = ThisM_Update_ColumnName.Replace(FunctionSet.Chr(13), "");
                         string ThisM_DataTypeName = "";
@@ -76,6 +76,8 @@ namespace XH_Bill
                             {
                                 #region NormalSchool("")
                                 String ThisM_Update_ColumnNameValue = FunctionSet.DecmailToString(DT_Obj.ToString());
+                                if (ThisM_DataTypeName == "DATETIME")
+                                    ThisM_Update_ColumnNameValue = "'" + Convert.ToDateTime(DT_Obj).ToString("yyyy-MM-dd HH:mm:ss") + "'";
                                 if (M_DataTable.Columns.Contains(M_ID_ColumnName) && M_ID_ColumnName.ToUpper() == M_DataTable.Columns[ThisM_Update_ColumnName].ColumnName.ToUpper())
                                 {
                                     ThisM_Update_ColumnNameValue = M_Main_ID;
@@ -158,7 +160,7 @@ namespace XH_Bill
                         FileCodes = Ctrl_Bill_Number.ShowText;
                     }
                     catch { }
-                    User_ChangeClass.SavePDA_D_Last(e, BillName, ref SqlCommand_PDA, ref M_Main_ID, FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType), M_ID_ColumnName, D_M_ID_ColumnName, M_TableName, D_TableName, Bill_TypeID, M_DataTable, D_DataTable, Convert.ToDateTime(BillDate), false, FileCodes);
+                    User_ChangeClass.SavePDA_D_Last(e, BillName, ref SqlCommand_PDA, ref M_Main_ID, FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType), M_ID_ColumnName, D_M_ID_ColumnName, M_TableName, D_TableName, Bill_TypeID, M_DataTable, D_DataTable, (BillDate == "" ? DateTime.Today : Convert.ToDateTime(BillDate)), false, FileCodes);
                     if (enIwIRiViv != null)
                     {
                         enIwIRiViv.Save_ChangeOnline_After(e, ref SqlCommand_PDA, M_Main_ID, M_DataTable, D_DataTable);

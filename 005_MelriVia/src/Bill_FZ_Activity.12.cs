@@ -208,8 +208,7 @@ namespace MelriVia
                         try
                         {
                             // If the date column is missing or cannot be converted, BillData stays
-                            // empty. Convert.ToDateTime("") further down then throws, and the
-                            // whole bill is rolled back.
+                            // empty and today's date is passed on further down.
                             BillData = Convert.ToDateTime(dtM.Rows[0][BillData_Column]).ToString("yyyy-MM-dd");
                         }
                         catch
@@ -330,7 +329,7 @@ namespace MelriVia
                         Bill_TypeID,
                         dtM,
                         dtD,
-                        Convert.ToDateTime(BillData),
+                        BillData == "" ? DateTime.Today : Convert.ToDateTime(BillData),
                         false,
                         M_Number);
 

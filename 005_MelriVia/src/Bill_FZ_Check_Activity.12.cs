@@ -80,7 +80,7 @@ namespace MelriVia
                     for (int I_1 = 0; I_1 < UpList.Length; I_1++)
                     {
                         string CName = UpList[I_1];
-                        CName = CName.Replace("[", "");
+                        CName = CName.Replace("[", "").Replace("]", "");
                         CName = CName.Replace(FunctionSet.Chr(10), "");
                         CName = CName.Replace(FunctionSet.Chr(13), "");
                         string Ctype = "";

@@ -87,6 +87,8 @@ namespace XH_Bill_SN
                         if (obj3 != null && obj3 != System.DBNull.Value)
                         {
                             string objvalue = Global_Variables.FunctionSet.DecmailToString(obj3.ToString());
+                            if (mtype == "DATETIME")
+                                objvalue = "'" + Convert.ToDateTime(obj3).ToString("yyyy-MM-dd HH:mm:ss") + "'";
 
                             if (Saving_M_Datatable.Columns.Contains(M_ID_ColumnName) && M_ID_ColumnName.ToUpper() == Saving_M_Datatable.Columns[mdc].ColumnName.ToUpper())
                             {
@@ -182,7 +184,7 @@ namespace XH_Bill_SN
                     User_ChangeClass.SavePDA_D_Last(e, BillName, ref Cmd, ref M_Main_ID,
                                                      Global_Variables.FunctionSet.SetSqliteValue((object)M_Main_ID, M_ID_ColumnType),
                                                      M_ID_ColumnName, D_M_ID_ColumnName, M_TableName, D_TableName, Bill_TypeID, Saving_M_Datatable,
-                                                     Saving_D_Datatable, Convert.ToDateTime(BillDateTime), false, Number_Bill);
+                                                     Saving_D_Datatable, BillDateTime == "" ? DateTime.Today : Convert.ToDateTime(BillDateTime), false, Number_Bill);
 
                     if (billHandler != null)
                     {

@@ -173,6 +173,7 @@ namespace XH_Bill
                             if ((Value1 != null) && (Value1 != DBNull.Value))
                             {
                                 string ValueString = FunctionSet.DecmailToString(Value1.ToString());
+                                if (TypeName == "DateTime".ToUpper()) ValueString = "'" + Convert.ToDateTime(Value1).ToString("yyyy-MM-dd HH:mm:ss") + "'";
                                 if ((M_DataTable_New.Columns.Contains(M_ID_ColumnName)) && (M_ID_ColumnName.ToUpper() == M_DataTable_New.Columns[Item1].ColumnName.ToUpper())) { ValueString = M_Main_ID; }
                                 if (Count_2 == 0) { Count_2 = 1; SQLCommandText = SQLCommandText + " " + M_UpColList[i] + "=" + ValueString; }
                                 else { SQLCommandText = SQLCommandText + " ," + M_UpColList[i] + "=" + ValueString; }
@@ -215,7 +216,7 @@ namespace XH_Bill
                     try { BillNo_Value = Ctrl_Bill_Number.ShowText; }
                     catch { ;}
 
-                    User_ChangeClass.SavePDA_D_Last(context, BillName, ref SqlCmd, ref M_Main_ID, FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType), M_ID_ColumnName, D_M_ID_ColumnName, M_TableName, D_TableName, Bill_TypeID, M_DataTable_New, D_DataTable_New, Convert.ToDateTime(dd), false, BillNo_Value);
+                    User_ChangeClass.SavePDA_D_Last(context, BillName, ref SqlCmd, ref M_Main_ID, FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType), M_ID_ColumnName, D_M_ID_ColumnName, M_TableName, D_TableName, Bill_TypeID, M_DataTable_New, D_DataTable_New, (dd == "" ? DateTime.Today : Convert.ToDateTime(dd)), false, BillNo_Value);
 
                     if (p1MGuH9p5u != null) { p1MGuH9p5u.Save_ChangeOnline_After(context, ref SqlCmd, M_Main_ID, M_DataTable_New, D_DataTable_New, D_DataTable_New2); }
 
