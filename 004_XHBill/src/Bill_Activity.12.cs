@@ -54,13 +54,14 @@ namespace XH_Bill
                     }
                     else
                     {
-                        SqliteCommand.CommandText = "select " + M_ID_ColumnName + " from " + M_TableName_CE + " where 1=2";
+                        // The next key after the largest stored one (1 on an empty table).
+                        SqliteCommand.CommandText = "select ifnull(max(" + M_ID_ColumnName + "),0)+1 from " + M_TableName_CE;
 
                         M_Main_ID = "";
                         try
                         {
-                            // Any exception here, including a null scalar, is swallowed, so
-                            // M_Main_ID stays the empty string set just above.
+                            // Any exception here is swallowed, so M_Main_ID stays the empty
+                            // string set just above.
                             M_Main_ID = SqliteCommand.ExecuteScalar().ToString();
                         }
                         catch { }
@@ -99,8 +100,11 @@ namespace XH_Bill
                 }
                 InsertCmd = "insert into " + M_TableName_CE + " " + InsertColumnName + ")values (" + InsertValue + ")";
 
+                SqliteTransaction SqliteTran = null;
                 try
                 {
+                    SqliteTran = Global_Variables.DataBaseConnection.SqliteConn.BeginTransaction();
+                    SqliteCommand.Transaction = SqliteTran;
 
                     // An existing header and its detail lines with the same key are deleted first.
                     // This makes a re-save replace them instead of adding duplicates.
@@ -273,6 +277,10 @@ namespace XH_Bill
                         catch { }
                     }
 
+                    SqliteTran.Commit();
+                    SqliteTran = null;
+                    SqliteCommand.Transaction = null;
+
                     //试用系统记录单据数
                     try
                     {
@@ -396,6 +404,11 @@ namespace XH_Bill
                 }
                 catch (Exception ex)
                 {
+                    if (SqliteTran != null)
+                    {
+                        SqliteTran.Rollback();
+                        SqliteTran = null;
+                    }
                     // Closing the dialog and showing the error are posted as two separate UI
                     // actions, in that order.
                     RunOnUiThread(() =>

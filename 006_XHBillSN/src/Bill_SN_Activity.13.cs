@@ -51,7 +51,7 @@ namespace XH_Bill_SN
                     else
                     {
                         //取IDENTITYID
-                        SqliteCmm.CommandText = "select " + M_ID_ColumnName + " from " + M_TableName_CE + " where 1=2";
+                        SqliteCmm.CommandText = "select ifnull(max(" + M_ID_ColumnName + "),0)+1 from " + M_TableName_CE;
                         M_Main_ID = "0";
                         try
                         {
