@@ -261,7 +261,7 @@ namespace XH_Bill
                                 CtrlList_D_Message.NewCtrl.ReturnID = "";
                                 CtrlList_D_Message.NewCtrl.Obj5 = "输入";
 
-                                if (ctrlRs[0]["EditType"].ToString().ToUpper() == "QRImage".ToUpper())
+                                if (ctrlRs[0]["EditType"].ToString().ToUpper() != "QRImage".ToUpper())
                                 {
                                     if (CtrlList_D_Message.NewCtrl.ColumnType == "CodeTextbox"
                                         || CtrlList_D_Message.NewCtrl.ColumnType == "BarCodeTextbox")
