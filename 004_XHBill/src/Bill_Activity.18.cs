@@ -98,7 +98,7 @@ namespace XH_Bill
                         if (Convert.ToBoolean(Ctrl_List.Ctrl_DataRow[GetString(XH_Bill.Resource.String.OpenIsMatchHeadID)]) && targetField != "")
                         {
                             // The first non-empty field opens the group with "(". Each later field
-                            // adds an OR clause, and that clause closes with ")". On a PDA the
+                            // adds an OR clause, and the group closes with ")" after the loop. On a PDA the
                             // first field is matched exactly, with no wildcard; other devices use
                             // the help-code matcher instead.
                             for (int i = 0; i < targetField_List.Length; ++i)
@@ -113,14 +113,16 @@ namespace XH_Bill
                                         if (CommonVariable.System_IsPDA)
                                             OtherFiler = ("(" + targetField_List[i] + " LIKE '" + SearchText + "'");
                                         else
-                                            OtherFiler = FunctionSet.HelpCode_FindStr(targetField_List[i], TempView.Text.Trim());
+                                            OtherFiler = "(" + FunctionSet.HelpCode_FindStr(targetField_List[i], TempView.Text.Trim());
                                     }
                                     else
                                     {
-                                        OtherFiler += (" OR " + targetField_List[i] + " LIKE '" + SearchText + "'" + Mid + ")");
+                                        OtherFiler += (" OR " + targetField_List[i] + " LIKE '" + SearchText + Mid + "'");
                                     }
                                 }
                             }
+                            if (OtherFiler != "")
+                                OtherFiler += ")";
                         }
                         //查找条件
                         if (Convert.ToBoolean(Ctrl_List.Ctrl_DataRow[GetString(XH_Bill.Resource.String.OpenIsMatch)]))
@@ -128,9 +130,9 @@ namespace XH_Bill
                             // When a help-code filter already exists, the result-field match is
                             // joined to it with OR and the whole is wrapped in parentheses.
                             if (OtherFiler == "")
-                                OtherFiler += ("(" + ResultField + " LIKE '" + SearchText + "') " + Mid + ")");
+                                OtherFiler += ("(" + ResultField + " LIKE '" + SearchText + Mid + "')");
                             else
-                                OtherFiler = ("(" + OtherFiler + " OR (" + ResultField + " LIKE '" + SearchText + "') " + Mid + ")");
+                                OtherFiler = ("(" + OtherFiler + " OR (" + ResultField + " LIKE '" + SearchText + Mid + "'))");
                         }
 
                         #endregion
@@ -260,9 +262,9 @@ namespace XH_Bill
                                     if (aft.ToUpper() != Ctrl_List.Ctrl_DataRow[GetString(XH_Bill.Resource.String.ret_t_Field)].ToString().Split(',')[1].ToUpper()) //不要查询到原字段名称
                                     {
                                         if (CustomListColumn == "")
-                                            CustomListColumn = bef + "AS " + aft;
+                                            CustomListColumn = bef + " AS " + aft;
                                         else
-                                            CustomListColumn = CustomListColumn + " , " + bef + "AS " + aft;
+                                            CustomListColumn = CustomListColumn + " , " + bef + " AS " + aft;
                                     }
                                 }
                             }
