@@ -49,7 +49,7 @@ namespace XH_Bill
                             Result = Global_Variables.CommonVariable.Bill_StartDate.ToString("yyyy/MM/dd");
                             break;
                         case "currentandtime":
-                            Result = Global_Variables.CommonVariable.Bill_StartDate.ToString("yyyy/MM/dd") + " " + DateTime.Now.ToString("yyyy/MM/dd");
+                            Result = Global_Variables.CommonVariable.Bill_StartDate.ToString("yyyy/MM/dd") + " " + DateTime.Now.ToString("HH:mm:ss");
                             break;
                         case "datetime":
                             Result = DateTime.Now.ToString("yyyy/MM/dd");
