@@ -219,9 +219,9 @@ namespace XH_Bill
                                 string Field2 = Ctrl.Ctrl_DataRow["TableName"].ToString().Split(',')[1];
                                 SelectStr = "select * from (" + SelectStr + ") Temp where " + Field1 + " ='" + IntID.Replace("'", "''") + "'";
                                 string KeyField = Ctrl.Ctrl_DataRow["KeyField"].ToString();
-                                // This column is read without a presence check, unlike the integer
+                                // This column is optional and is checked first, like the integer
                                 // drop-down branch above.
-                                string SelectStr_D = Ctrl.Ctrl_DataRow["SelectStr_D"].ToString();
+                                string SelectStr_D = Ctrl.Ctrl_DataRow.Table.Columns.Contains("SelectStr_D") ? Ctrl.Ctrl_DataRow["SelectStr_D"].ToString() : "";
                                 if (!string.IsNullOrEmpty(SelectStr_D))
                                 {
                                     string KeyField_M = _Ctrl.Ctrl_SelectDataRow[KeyField].ToString();
