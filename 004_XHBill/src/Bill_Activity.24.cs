@@ -321,7 +321,10 @@ namespace XH_Bill
                                 DrawViewThread(S2);
                             
                             //抓取数据、赋值、刷新界面
-                            Show_M_CtrlList_Data(M_CtrlList_Data.Rows[0]);
+                            FunctionSet.Run_UISafe(this, delegate
+                            {
+                                Show_M_CtrlList_Data(M_CtrlList_Data.Rows[0]);
+                            });
                         };
 
                         _task.Event_PostExecute_Event += delegate(Object xt, EventArgs xy) {
@@ -509,7 +512,7 @@ namespace XH_Bill
                                         // becomes 2024-03-15, "202403" becomes 2024-03-01, "2024"
                                         // becomes 2024-01-01. Other lengths are parsed as they
                                         // are.
-                                        if (MyObj_Type == "datetime")
+                                        if (MyObj_Type != "datetime")
                                         {
                                             if (MyObj.ToString().Length == 8)
                                             {
@@ -654,7 +657,7 @@ namespace XH_Bill
                 // boxes.
                 if (CommonVariable.CommonCheckBoxList.CheckBoxValue_ReliveList.Equals(myEditText.Text))
                 {
-                    if ("InputTypes.ClassText".Equals(myEditText.InputType.ToString()))
+                    if ("ClassText".Equals(myEditText.InputType.ToString()))
                     {
                         NewCtrlMessage.ShowText = "";
 
