@@ -169,9 +169,10 @@ namespace XH_Bill
                             if (Ctrl_D_BatchNo_ProductDate != null)
                             {
                                 // Dates are stored as yyyy-MM-dd. An empty or unparseable
-                                // product_date throws, and the catch leaves the previous date in
-                                // place, so a stale date can remain from an earlier batch.
-                                Ctrl_D_BatchNo_ProductDate.ReturnID = Convert.ToDateTime(tCtrlMessage.Ctrl_SelectDataRow["product_date"].ToString()).ToString("yyyy-MM-dd");
+                                // product_date clears the field, so no date from an earlier
+                                // batch remains.
+                                DateTime tProductDate;
+                                Ctrl_D_BatchNo_ProductDate.ReturnID = DateTime.TryParse(tCtrlMessage.Ctrl_SelectDataRow["product_date"].ToString(), out tProductDate) ? tProductDate.ToString("yyyy-MM-dd") : "";
                                 Ctrl_D_BatchNo_ProductDate.ShowText = Ctrl_D_BatchNo_ProductDate.ReturnID;
                                 if (((EditText)Ctrl_D_BatchNo_ProductDate.CtrlName).Text != Ctrl_D_BatchNo_ProductDate.ShowText)
                                     ((EditText)Ctrl_D_BatchNo_ProductDate.CtrlName).Text = Ctrl_D_BatchNo_ProductDate.ShowText;
@@ -186,7 +187,8 @@ namespace XH_Bill
                                 // The same rule applies to valid_date, which has its own try block
                                 // so a bad production date does not stop the expiry date from
                                 // being filled.
-                                Ctrl_D_BatchNo_ValidDate.ReturnID = Convert.ToDateTime(tCtrlMessage.Ctrl_SelectDataRow["valid_date"].ToString()).ToString("yyyy-MM-dd");
+                                DateTime tValidDate;
+                                Ctrl_D_BatchNo_ValidDate.ReturnID = DateTime.TryParse(tCtrlMessage.Ctrl_SelectDataRow["valid_date"].ToString(), out tValidDate) ? tValidDate.ToString("yyyy-MM-dd") : "";
                                 Ctrl_D_BatchNo_ValidDate.ShowText = Ctrl_D_BatchNo_ValidDate.ReturnID;
                                 if (((EditText)Ctrl_D_BatchNo_ValidDate.CtrlName).Text != Ctrl_D_BatchNo_ValidDate.ShowText)
                                     ((EditText)Ctrl_D_BatchNo_ValidDate.CtrlName).Text = Ctrl_D_BatchNo_ValidDate.ShowText;
