@@ -394,12 +394,21 @@ namespace XH_Bill
                             {
                                 _D_StockPositionID = Ctrl_D_Stock_Position.ReturnID;
                             }
+                            string _BatchStockID = "";
+                            if (Ctrl_Bill_Stock != null)
+                            {
+                                _BatchStockID = Ctrl_Bill_Stock.ReturnID;
+                            }
+                            if (Ctrl_D_Stock != null && Ctrl_D_Stock.ReturnID != "")
+                            {
+                                _BatchStockID = Ctrl_D_Stock.ReturnID;
+                            }
                             if (Ctrl_D_BatchNo != null && User_ChangeClass.IsBatchonType(this, BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), ref Ctrl_D_BatchNo))
                             {
                                 string _CurStockotuID = "";
-                                // Here the selected control's ReturnID serves as the stock id for
-                                // the batch lookup.
-                                _CurStockotuID = CurrentCtrl.ReturnID;
+                                // The detail stock id, or else the bill stock id, serves as the
+                                // stock id for the batch lookup.
+                                _CurStockotuID = _BatchStockID;
                                 Ctrl_D_BatchNo.ComBoxDataTable = User_ChangeClass.BatchNoFollow(null, BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), _CurStockotuID, _D_StockPositionID, D_DataTable, "", "", "", "", "");
                                 // When the lookup returns no rows, this leaves a one-slot list
                                 // whose only element is never assigned.
@@ -506,7 +515,7 @@ namespace XH_Bill
                                 // the clearing above. That batch may now be empty.
                                 Ctrl_D_StockNumber.ShowText = User_ChangeClass.SelectStockNum(this, BillName
                                                             , SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), _TempBatchNo
-                                                            , CurrentCtrl.ReturnID, _D_StockPositionID, 1, "", "", "", "");
+                                                            , _BatchStockID, _D_StockPositionID, 1, "", "", "", "");
 
                                 if ((Ctrl_D_StockNumber.CtrlName as EditText).Text != Ctrl_D_StockNumber.ShowText)
                                 {
