@@ -374,13 +374,13 @@ namespace XH_Bill
                                         G.ShowText = Output_DataRow[G.Ctrl_DataRow["names"].ToString()].ToString();
                                         // Trims trailing zeros after the decimal point for
                                         // display. If reading or formatting fails, the catch below
-                                        // indexes Ctrl_DataRow with an empty column name.
+                                        // shows empty text.
                                         G.ShowText = FunctionSet.DecmailToString(G.ShowText.Trim());        //把小数点后多余的0去掉
                                         if (((EditText)G.CtrlName).Text != G.ShowText) { ((EditText)G.CtrlName).Text = G.ShowText; }
                                     }
                                     catch
                                     {
-                                        G.ShowText = G.Ctrl_DataRow[""].ToString();
+                                        G.ShowText = "";
                                         if (((EditText)G.CtrlName).Text != G.ShowText) { ((EditText)G.CtrlName).Text = G.ShowText; }
                                     }
                                     break;
@@ -522,8 +522,8 @@ namespace XH_Bill
                                     catch
                                     {
                                         // Any failure while filling this control falls back to
-                                        // indexing Ctrl_DataRow with an empty column name.
-                                        G.ShowText = G.Ctrl_DataRow[""].ToString();
+                                        // empty text.
+                                        G.ShowText = "";
                                         if (((EditText)G.CtrlName).Text != G.ShowText) { ((EditText)G.CtrlName).Text = G.ShowText; }
                                     }
                                     break;
