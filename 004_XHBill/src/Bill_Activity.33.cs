@@ -216,11 +216,11 @@ namespace XH_Bill
                                                 catch
                                                 {
                                                 }
+                                                ctrl.ComBoxDataTable = null;
                                                 if (ctrl.ComBoxDataTable == null)
                                                 {
-                                                    // Units are listed for the goods in SelectRow.
-                                                    // Because the table is cached, that list belongs to
-                                                    // the first goods that built it.
+                                                    // Units are listed for the goods in SelectRow,
+                                                    // so the list is built again for every line.
                                                     ctrl.ComBoxDataTable = User_ChangeClass.GoodsUnitList(this, BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString());
 
                                                     ///自定义下拉列表赋值///
@@ -349,6 +349,7 @@ namespace XH_Bill
                                                     // IsBatchonType accepts the goods.
                                                     if (M_Main_ID == "" && ((CtrlMessage)D_CtrlList[k]).ColumnType.ToString().Trim() == "批号跟随")
                                                     {
+                                                        ctrl.ComBoxDataTable = null;
                                                         if (User_ChangeClass.IsBatchonType(this, BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), ref ctrl))
                                                         {
                                                             if (ctrl.ComBoxDataTable == null)

@@ -190,12 +190,11 @@ namespace MelriVia
 											str_StockID = ((DataRow)SelectSalesRecordDataRow)[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
 										}
 										catch { }
+										D_CtrlList[i].ComBoxDataTable = null;
 										if (D_CtrlList[i].ComBoxDataTable == null)
 										{
-											// The unit list depends on the current product, yet it
-											// is only loaded when the table is still null. A later
-											// line in the same call reuses the first product's
-											// unit list.
+											// The unit list depends on the current product, so it
+											// is built again for every line.
 											D_CtrlList[i].ComBoxDataTable = XH_Bill.User_ChangeClass.GoodsUnitList(this, BillName, SelectRow, ((DataRow)SelectRow)[D_GoodsID_ColumnName].ToString());
 											D_CtrlList[i].ComBox_Items = new string[1];
 											if (D_CtrlList[i].ComBoxDataTable.Rows.Count > 0)
@@ -303,6 +302,7 @@ namespace MelriVia
 											// and the goods item is batch-tracked.
 											if (((M_Main_ID == "") && ((D_CtrlList[i].ColumnType).ToString().Trim() == LookupStrings.StringLookup.NG7y7jFGA9(9662))))
 											{
+												Ctrl_Item.ComBoxDataTable = null;
 												if (User_ChangeClass.IsBatchonType(this, BillName, SelectRow, ((DataRow)SelectRow)[D_GoodsID_ColumnName].ToString(), ref Ctrl_Item) == true)
 												{
 													if (D_CtrlList[i].ComBoxDataTable == null)

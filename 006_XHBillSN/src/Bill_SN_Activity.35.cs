@@ -190,9 +190,10 @@ namespace XH_Bill_SN
                                                 catch { }
 
                                                 // 没有数据源
+                                                ctrlmessage.ComBoxDataTable = null;
                                                 if (ctrlmessage.ComBoxDataTable == null) {
                                                     // The unit list depends on the product, so it is
-                                                    // fetched for the selected goods row.
+                                                    // fetched for the selected goods row of every line.
                                                     ctrlmessage.ComBoxDataTable = User_ChangeClass.GoodsUnitList(this, BillName, this.SelectRow, this.SelectRow[D_GoodsID_ColumnName].ToString());
 
                                                     ctrlmessage.ComBox_Items = new string[1];
@@ -298,6 +299,7 @@ namespace XH_Bill_SN
                                                 // Batch numbers are resolved only while the bill has
                                                 // no main ID.
                                                 if (M_Main_ID == "" && D_CtrlList[i].ColumnType.ToString().Trim() == "D_批次号") {
+                                                    ctrlmessage.ComBoxDataTable = null;
                                                     if (User_ChangeClass.IsBatchonType((Context)this, BillName, this.SelectRow, this.SelectRow[D_GoodsID_ColumnName].ToString(), ref ctrlmessage)) {
                                                         if (ctrlmessage.ComBoxDataTable == null) {
                                                             string StockID = "";
