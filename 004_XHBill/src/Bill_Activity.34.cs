@@ -353,8 +353,8 @@ namespace XH_Bill
 
                         ((Android.App.Activity)context).RunOnUiThread(() =>
                         {
-                            // The text is set on the UI thread asynchronously, so the read of
-                            // EText_Barcode.Text further down can still see the previous barcode.
+                            // The text is set on the UI thread asynchronously, so the code below
+                            // uses _Barcode instead of reading EText_Barcode.Text.
                             // _Barcode is the value this pass actually works on.
                             EText_Barcode.Text = _Barcode;
                         });
@@ -368,7 +368,7 @@ namespace XH_Bill
                                 // write its own message into ErrorBarcode through the ref.
                                 // Goods_SelectMessage only runs when the hook lets the barcode
                                 // through.
-                                if (enIwIRiViv.Select_BarCode_Before(context, true, EText_Barcode.Text, ref ErrorBarcode))
+                                if (enIwIRiViv.Select_BarCode_Before(context, true, _Barcode, ref ErrorBarcode))
                                 {
                                     ErrorBarcode = Goods_SelectMessage(context, true, _Barcode, "", "0", null);
                                 }
@@ -424,13 +424,14 @@ namespace XH_Bill
                     Is_FastBarcode = true;
                 }
 
-                // The lambda captures the loop variable i, and RunOnUiThread runs it later. By
-                // that time i may have moved on, or may equal Rows.Count.
+                // RunOnUiThread runs the lambda later, so the goods number is read here and
+                // captured instead of the loop variable i.
                 for (int i = 0; i < FentaRix.Global_Variables.Struct_SelectData.SelectDataTable.Rows.Count; i++)
                 {
+                    string _GoodsNo = FentaRix.Global_Variables.Struct_SelectData.SelectDataTable.Rows[i]["款号"].ToString();
                     ((Android.App.Activity)context).RunOnUiThread(() =>
                     {
-                        ((User_ProgressBarDialog)BarDialog).SetMessage("正在加载款号:" + FentaRix.Global_Variables.Struct_SelectData.SelectDataTable.Rows[i]["款号"].ToString());
+                        ((User_ProgressBarDialog)BarDialog).SetMessage("正在加载款号:" + _GoodsNo);
                     });
 
                     // The goods key is the first name in the comma-separated Ctrl_Column list of

@@ -649,7 +649,7 @@ namespace MelriVia
                             {
                                 // Select_BarCode_Before can cancel the lookup, and it can fill
                                 // ErrorBarcode itself.
-                                if (checkHandler.Select_BarCode_Before(context, true, EText_Barcode.Text, ref ErrorBarcode))
+                                if (checkHandler.Select_BarCode_Before(context, true, Item, ref ErrorBarcode))
                                 {
                                     ErrorBarcode = Goods_SelectMessage(context, true, Item, "", "1");
                                 }

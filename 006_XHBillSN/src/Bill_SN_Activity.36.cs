@@ -358,10 +358,10 @@ namespace XH_Bill_SN
                         {
                             if (billHandler != null)
                             {
-                                // The pre-check receives EText_Barcode.Text, not the scanned
-                                // value; only when it returns true does the lookup run, and it may
-                                // put its own error into ErrorBarcode.
-                                if (billHandler.Select_BarCode_Before(context, true, EText_Barcode.Text, ref ErrorBarcode))
+                                // The pre-check receives the scanned value; only when it returns
+                                // true does the lookup run, and it may put its own error into
+                                // ErrorBarcode.
+                                if (billHandler.Select_BarCode_Before(context, true, ReadValue, ref ErrorBarcode))
                                 {
                                     ErrorBarcode = Goods_SelectMessage(context, true, ReadValue, "", "1", null);//**********
                                 }

@@ -704,7 +704,7 @@ namespace XH_Bill_SN
                             {
                                 // A handler, when set, can veto the barcode before lookup. When
                                 // there is no handler, lookup always runs with quantity "1".
-                                if (billCheckHandler.Select_BarCode_Before(context, true, EText_Barcode.Text, ref ErrorBarcode))
+                                if (billCheckHandler.Select_BarCode_Before(context, true, CurBarCode, ref ErrorBarcode))
                                 {
                                     ErrorBarcode = Goods_SelectMessage(context, true, CurBarCode, "", "1");
                                 }
