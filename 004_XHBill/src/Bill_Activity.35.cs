@@ -10,7 +10,7 @@ namespace XH_Bill
 		{
 			// Before clearing, the current temporary detail rows are written to an XML file named
 			// after the detail table, so they can be restored later. The XML save must run first,
-			// because the DELETE below empties the same table.
+			// because the DELETE below removes the same rows.
 			global::FentaRix.Global_Variables.FunctionSet.SaveXML(
 				global::FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteFill(
 					this,
@@ -22,7 +22,7 @@ namespace XH_Bill
 			global::FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(
 				this,
 				global::FentaRix.ConnectionType.LocalHost,
-				("DELETE FROM " + D_TableName_CE + " WHERE "));
+				("DELETE FROM " + D_TableName_CE + " WHERE " + global::FentaRix.Global_Variables.CommonVariable.PDA_RowNum));
 			//
 			enIwIRiViv?.Bill_TemporaryDel_Last(this, BillName, true);
 		}
@@ -192,7 +192,7 @@ namespace XH_Bill
 			global::FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(
 				this,
 				global::FentaRix.ConnectionType.LocalHost,
-				("DELETE FROM " + D_TableName_CE + " WHERE "));
+				("DELETE FROM " + D_TableName_CE + " WHERE " + global::FentaRix.Global_Variables.CommonVariable.PDA_RowNum));
 			//
 			enIwIRiViv?.Bill_TemporaryDel_Last(this, BillName, false);
 		}

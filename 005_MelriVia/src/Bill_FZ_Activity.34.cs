@@ -216,14 +216,13 @@ namespace MelriVia
                 "SELECT * FROM " + SizeColor_Privilege.SizeTableName_CE + " WHERE " + FentaRix.Global_Variables.CommonVariable.PDA_RowNum,true,"",
                 60,
                 false,true), SizeColor_Privilege.SizeTableName_CE + ".xml", "");
-            // The DELETE ends in " WHERE " with nothing after it. Unlike the SELECTs above, it
-            // does not add PDA_RowNum.
+            // The DELETEs take the same rows as the SELECTs above.
             FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this,FentaRix.ConnectionType.GeneralData,
-                "DELETE FROM " + D_TableName_CE + " WHERE ",
+                "DELETE FROM " + D_TableName_CE + " WHERE " + FentaRix.Global_Variables.CommonVariable.PDA_RowNum,
                 false, 60, 
                 false, true);
             FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.GeneralData,
-                "DELETE FROM " + SizeColor_Privilege.SizeTableName_CE + " WHERE ",
+                "DELETE FROM " + SizeColor_Privilege.SizeTableName_CE + " WHERE " + FentaRix.Global_Variables.CommonVariable.PDA_RowNum,
                 false, 60, 
                 false, true);
             
