@@ -60,8 +60,8 @@ namespace XH_Bill
 			User_Dialog user_Dialog = new User_Dialog(this, FentaRix.Resource.Style.MyDialog);
 			user_Dialog.SetTitle("消息提示");
 			user_Dialog.SetMessage("要导入未完成的数据吗？");
-			user_Dialog.SetButton2("取消", new EventHandler(this.Import_Not_Completed_Confirm));
-			user_Dialog.SetButton1("确定", delegate
+			user_Dialog.SetButton2("确定", new EventHandler(this.Import_Not_Completed_Confirm));
+			user_Dialog.SetButton1("取消", delegate
 			{
 			});
 			user_Dialog.SetCancelable(false);
@@ -214,9 +214,8 @@ namespace XH_Bill
 			{
 				User_Dialog user_Dialog = new User_Dialog(this, FentaRix.Resource.Style.MyDialog);
 				user_Dialog.SetMessage("保存中，请稍后确认是否保存成功？！");
-				user_Dialog.SetButton1("继续等待", delegate(object sender, EventArgs e)
+				user_Dialog.SetButton2("继续等待", delegate(object sender, EventArgs e)
 				{
-					((Activity)sender).Finish();
 				});
 				user_Dialog.SetButton1("退出程序", delegate(object sender, EventArgs e)
 				{
