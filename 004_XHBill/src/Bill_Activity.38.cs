@@ -291,7 +291,7 @@ namespace XH_Bill
                 {
                     // The old row is kept and passed to AddGoodsList after removal so the line can
                     // be re-entered with its original row number at the same position.
-                    DataRow oldRow = BillActivity.D_DataTable.Rows[e.Position];
+                    DataRow oldRow = BillActivity.D_DataTable.Copy().Rows[e.Position];
                     string rowNum = "";
                     try
                     {
