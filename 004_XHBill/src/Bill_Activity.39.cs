@@ -198,11 +198,11 @@ namespace XH_Bill
                     string SqliteTable_D = D_SqlRow["SqliteTable"].ToString();
                     if (string.IsNullOrWhiteSpace(SqliteTable))
                     {
-                        SqliteTable = "Select * From " + M_TableName_CE + " Where 1=2";
+                        SqliteTable = "(Select * From " + M_TableName_CE + " Where 1=2)";
                     }
                     if (string.IsNullOrWhiteSpace(SqliteTable_D))
                     {
-                        SqliteTable_D = "Select * From " + D_TableName_CE + " Where 1=2";
+                        SqliteTable_D = "(Select * From " + D_TableName_CE + " Where 1=2)";
                     }
                     string M_SqlStr = "Select * From " + SqliteTable + " Where " + M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, M_ID_ColumnType);
                     string D_SqlStr = "Select * From " + SqliteTable_D + " Where " + D_M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, M_ID_ColumnType);
@@ -232,11 +232,11 @@ namespace XH_Bill
                             // table name.
                             if (string.IsNullOrWhiteSpace(MobileTable))
                             {
-                                MobileTable = "Select * From " + M_TableName_CE + " Where 1=2";
+                                MobileTable = "(Select * From " + M_TableName_CE + " Where 1=2)";
                             }
                             if (string.IsNullOrWhiteSpace(MobileTable_D))
                             {
-                                MobileTable_D = "Select * From " + D_TableName_CE + " Where 1=2";
+                                MobileTable_D = "(Select * From " + D_TableName_CE + " Where 1=2)";
                             }
 
                             M_SqlStr = "Select * From " + MobileTable + " Where " + M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, M_ID_ColumnType);
@@ -274,11 +274,11 @@ namespace XH_Bill
                     string SqliteTable_D = D_SqlRow["SqliteTable"].ToString();
                     if (string.IsNullOrWhiteSpace(SqliteTable))
                     {
-                        SqliteTable = "Select * From " + M_TableName_CE + " Where 1=2";
+                        SqliteTable = "(Select * From " + M_TableName_CE + " Where 1=2)";
                     }
                     if (string.IsNullOrWhiteSpace(SqliteTable_D))
                     {
-                        SqliteTable_D = "Select * From " + D_TableName_CE + " Where 1=2";
+                        SqliteTable_D = "(Select * From " + D_TableName_CE + " Where 1=2)";
                     }
                     string M_SqlStr = "Select * From " + SqliteTable + " Where " + M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, M_ID_ColumnType);
                     string D_SqlStr = "Select * From " + SqliteTable_D + " Where " + D_M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, M_ID_ColumnType);
@@ -304,11 +304,11 @@ namespace XH_Bill
                         string MobileTable_D = D_SqlRow["SqliteTable"].ToString();
                         if (string.IsNullOrWhiteSpace(MobileTable))
                         {
-                            MobileTable = "Select * From " + M_TableName_CE + " Where 1=2";
+                            MobileTable = "(Select * From " + M_TableName_CE + " Where 1=2)";
                         }
                         if (string.IsNullOrWhiteSpace(MobileTable_D))
                         {
-                            MobileTable_D = "Select * From " + D_TableName_CE + " Where 1=2";
+                            MobileTable_D = "(Select * From " + D_TableName_CE + " Where 1=2)";
                         }
 
                         M_SqlStr = "Select * From " + MobileTable + " Where " + M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, M_ID_ColumnType);
