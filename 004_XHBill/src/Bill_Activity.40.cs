@@ -594,19 +594,25 @@ namespace XH_Bill
                              CurrCtrl.ShowText = "";
                              // Cancel here clears Ctrl_Bill_Stock rather than only the stocktake
                              // control. That object can be null when only a stocktake number is
-                             // configured; the empty try does not cover this handler.
-                             Ctrl_Bill_Stock.ColumnName = "";
-                             Ctrl_Bill_Stock.ReturnID = "";
-                             Ctrl_Bill_Stock.ShowText = "";
+                             // configured, so it is cleared only when present.
+                             if (Ctrl_Bill_Stock != null)
+                             {
+                                 Ctrl_Bill_Stock.ColumnName = "";
+                                 Ctrl_Bill_Stock.ReturnID = "";
+                                 Ctrl_Bill_Stock.ShowText = "";
+                             }
                              ((Dialog)ShowList.UShowDialog).Dismiss();
                          }));
 
                         CurrCtrl.ColumnName = Ctrl_D_Stock.KW_ColumnName;
                         CurrCtrl.ReturnID = Ctrl_D_Stock.KW_ID;
                         CurrCtrl.ShowText = Ctrl_D_Stock.KW_Explain;
-                        Ctrl_Bill_Stock.ColumnName = Ctrl_D_Stock.KW_ColumnName;
-                        Ctrl_Bill_Stock.ReturnID = Ctrl_D_Stock.KW_ID;
-                        Ctrl_Bill_Stock.ShowText = Ctrl_D_Stock.KW_Explain;
+                        if (Ctrl_Bill_Stock != null)
+                        {
+                            Ctrl_Bill_Stock.ColumnName = Ctrl_D_Stock.KW_ColumnName;
+                            Ctrl_Bill_Stock.ReturnID = Ctrl_D_Stock.KW_ID;
+                            Ctrl_Bill_Stock.ShowText = Ctrl_D_Stock.KW_Explain;
+                        }
                     }
                     else
                     {
