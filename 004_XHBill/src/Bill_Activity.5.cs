@@ -202,6 +202,10 @@ namespace XH_Bill
                                 {
                                     item3_id.Add("流程文件");
                                 }
+                                else
+                                {
+                                    item3.RemoveAt(item3.Count - 1);
+                                }
                             }
                         }
                     }
