@@ -116,7 +116,7 @@ namespace XH_Bill
                         tableName = User_ChangeClass.Bill_Select_Before_Judge(this, BillName
                             , Bill_TypeID, ref M_CtrlList, ref D_CtrlList, ref this.Ctrl_Bill_Supplier, tableName, false, SelectRow);
 
-                        string sql = " select * from " + tableName + " m where " + tableName_Master + ".Supplier_ID in (" + ID + ") AND " + tableName_Detail + ".Supplier_ID in (" + ShowText + ") ";
+                        string sql = " select * from " + tableName + " m where " + tableName_Master + ".Supplier_ID in (" + ID + ") AND " + tableName_Detail + ".Supplier_ID in (" + ID + ") ";
                         DataTable tempTable = FentaRix.Global_Variables.FunctionSet.ExecuteFill(this, sql, null, false, false);
                         if (tempTable != null)
                         {
@@ -173,7 +173,7 @@ namespace XH_Bill
                         tableName = User_ChangeClass.Bill_Select_Before_Judge(this, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList
                             , ref this.Ctrl_Bill_Client, tableName, false, SelectRow);
 
-                        string sql = " select * from " + tableName + " m where " + tableName_Master + ".Customer_ID in (" + ID + ") AND " + tableName_Detail + ".Customer_ID in (" + ShowText + ") ";
+                        string sql = " select * from " + tableName + " m where " + tableName_Master + ".Customer_ID in (" + ID + ") AND " + tableName_Detail + ".Customer_ID in (" + ID + ") ";
                         DataTable tempTable = FentaRix.Global_Variables.FunctionSet.ExecuteFill(this, sql, null, false, false);
                         if (tempTable != null)
                         {
@@ -236,7 +236,7 @@ namespace XH_Bill
                         tableName = User_ChangeClass.Bill_Select_Before_Judge(this, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList
                             , ref this.Ctrl_Bill_Emp, tableName, false, SelectRow);
 
-                        string sql = " select * from " + tableName + " m where " + tableName_Master + ".Employee_ID in (" + ID + ") AND " + tableName_Detail + ".Employee_ID in (" + ShowText + ") ";
+                        string sql = " select * from " + tableName + " m where " + tableName_Master + ".Employee_ID in (" + ID + ") AND " + tableName_Detail + ".Employee_ID in (" + ID + ") ";
                         DataTable tempTable = FentaRix.Global_Variables.FunctionSet.ExecuteFill(this, sql, null, false, false);
                         if (tempTable != null)
                         {
@@ -293,7 +293,7 @@ namespace XH_Bill
                         tableName = User_ChangeClass.Bill_Select_Before_Judge(this, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList
                             , ref this.Ctrl_Bill_Stock, tableName, false, SelectRow);
 
-                        string sql = " select * from " + tableName + " m where " + tableName_Master + ".Stock_ID in (" + ID + ") AND " + tableName_Detail + ".Stock_ID in (" + ShowText + ") ";
+                        string sql = " select * from " + tableName + " m where " + tableName_Master + ".Stock_ID in (" + ID + ") AND " + tableName_Detail + ".Stock_ID in (" + ID + ") ";
                         DataTable tempTable = FentaRix.Global_Variables.FunctionSet.ExecuteFill(this, sql, null, false, false);
                         if (tempTable != null)
                         {
