@@ -95,7 +95,7 @@ namespace XH_Bill
                 D_GoodsID_ColumnName = D_SqlRow["商品ID"].ToString();
                 D_ID_ColumnName = D_SqlRow["单据标识"].ToString();
                 D_M_ID_ColumnName = D_SqlRow["主列ID"].ToString();
-                M_Creater_ColumnName = M_SqlRow["检验人"].ToString();
+                M_Creater_ColumnName = M_SqlRow["制单人"].ToString();
                 Bill_TypeID = M_SqlRow["单据类别"].ToString();
                 // Line feeds and carriage returns are stripped so the stored condition is a single
                 // line.
