@@ -103,8 +103,11 @@ namespace XH_Bill
                     }
                 }
                 Sql = "insert into " + M_TableName_CE + "(" + Sql + ") values(" + Sqlstr + ");";
+                SqliteTransaction Trans = null;
                 try
                 {
+                    Trans = Global_Variables.DataBaseConnection.SqliteConn.BeginTransaction();
+                    SqlCommand.Transaction = Trans;
                     // && binds tighter than ||, so this reads (IsCheck_IsPDA and an ID) or
                     // (IsNewBill and an ID). The header and both line tables are cleared for this
                     // ID first, so a repeated save replaces the bill instead of duplicating its
@@ -309,6 +312,8 @@ namespace XH_Bill
                         {
                         }
                     }
+                    Trans.Commit();
+                    Trans = null;
 
 
                     try
@@ -431,7 +436,17 @@ namespace XH_Bill
                 catch (Exception ex)
                 {
                     // A failure after the save begins shows "保存失败" with the message. Database
-                    // steps already executed are not undone here.
+                    // steps not yet committed are rolled back here.
+                    if (Trans != null)
+                    {
+                        try
+                        {
+                            Trans.Rollback();
+                        }
+                        catch
+                        {
+                        }
+                    }
                     RunOnUiThread(() =>
                     {
                         Toast.MakeText(this, "保存失败：" + ex.Message, ToastLength.Long).Show();
