@@ -55,11 +55,11 @@ namespace XH_Bill
                     // layout is left as it is.
                     if (DRow["ColumnType"].ToString().ToUpper() == ColType.NumberPick.ToUpper())
                     {
-                        N_Edit.InputType = Android.Text.InputTypes.NumberFlagDecimal;
+                        N_Edit.InputType = Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagDecimal;
                     }
                     if (DRow["ColumnType"].ToString().ToUpper() == ColType.inputtext.ToUpper() && DRow["TextType"].ToString().ToUpper() == TextType.FloatType.ToUpper())
                     {
-                        N_Edit.InputType = Android.Text.InputTypes.NumberFlagDecimal;
+                        N_Edit.InputType = Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagDecimal;
                     }
                     if (DRow["ColumnType"].ToString().ToUpper() == ColType.inputtext.ToUpper() && DRow["TextType"].ToString().ToUpper() == TextType.SIntType.ToUpper())
                     {
@@ -160,7 +160,7 @@ namespace XH_Bill
                 {
                     if (DRow["ColumnType"].ToString().ToUpper() == ColType.ClassType.ToUpper())
                     {
-                        N_Edit.InputType = Android.Text.InputTypes.TextFlagAutoCorrect | Android.Text.InputTypes.TextVariationPersonName;
+                        N_Edit.InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagAutoCorrect | Android.Text.InputTypes.TextVariationPersonName;
                     }
                 }
 
