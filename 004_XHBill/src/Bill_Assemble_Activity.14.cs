@@ -252,9 +252,9 @@ namespace XH_Bill
 
                 Bundle bundle = new Bundle();
                 bundle.PutInt("Ctrl_Index", (Int16)Convert.ToInt16(Btn.Tag));
-                // Both "GOTO" markers are stripped from the table name; "GOTO" is removed first,
-                // so "[GOTO]" leaves "[]" behind.
-                bundle.PutString("Select_TableName", CurrCtrl.Ctrl_DataRow["Select_TableName"].ToString().Trim().Replace("GOTO", "").Replace("[GOTO]", ""));
+                // Both "GOTO" markers are stripped from the table name; "[GOTO]" is removed first,
+                // so no "[]" is left behind.
+                bundle.PutString("Select_TableName", CurrCtrl.Ctrl_DataRow["Select_TableName"].ToString().Trim().Replace("[GOTO]", "").Replace("GOTO", ""));
                 bundle.PutString("Select_Title", ((EditText)CurrCtrl.CtrlName).Text);
                 try
                 {
@@ -390,7 +390,7 @@ namespace XH_Bill
 
             User_Dialog ShowList = new User_Dialog(this,
                                                     FentaRix.Resource.Style.MyDialog);
-            ShowList.SetTitle(GetString(Resource.String.Bill_Assemble_Activity120) +CurrCtrl.Ctrl_DataRow["CtrlName"].ToString().Trim().Replace("GOTO", "").Replace("[GOTO]", "") +GetString(Resource.String.Bill_Assemble_Activity130));
+            ShowList.SetTitle(GetString(Resource.String.Bill_Assemble_Activity120) +CurrCtrl.Ctrl_DataRow["CtrlName"].ToString().Trim().Replace("[GOTO]", "").Replace("GOTO", "") +GetString(Resource.String.Bill_Assemble_Activity130));
             ShowList.SetListView_CheckBox(CurrCtrl.ComBox_Items, Event,
                                           true, true, false);
 
