@@ -386,8 +386,8 @@ namespace XH_Bill
                             {
                                 bool panduan = false;
                                 // With a numeric surplus, the filter asks for the column to be
-                                // both at least surplus and at most minus surplus. For a surplus
-                                // of 5 that is ">= 5 and <= -5".
+                                // both at least minus surplus and at most surplus. For a surplus
+                                // of 5 that is ">= -5 and <= 5".
                                 if (_surplus != "")
                                 {
                                     if (FunctionSet.IsNumberic(_surplus)) panduan = true;
@@ -396,11 +396,11 @@ namespace XH_Bill
                                 {
                                     if (filterstr == "")
                                     {
-                                        filterstr = "convert(" + item.Ctrl_DataRow[d_columnname.Name].ToString() + ",'System.int32') >=" + _surplus + " and convert(" + item.Ctrl_DataRow[d_columnname.Name].ToString() + ",'System.int32') <= -" + _surplus;
+                                        filterstr = "convert(" + item.Ctrl_DataRow[d_columnname.Name].ToString() + ",'System.int32') >= -" + _surplus + " and convert(" + item.Ctrl_DataRow[d_columnname.Name].ToString() + ",'System.int32') <= " + _surplus;
                                     }
                                     else
                                     {
-                                        filterstr = filterstr + " and  convert(" + item.Ctrl_DataRow[d_columnname.Name].ToString() + ",'System.int32') >=" + _surplus + " and convert(" + item.Ctrl_DataRow[d_columnname.Name].ToString() + ",'System.int32') <= -" + _surplus;
+                                        filterstr = filterstr + " and  convert(" + item.Ctrl_DataRow[d_columnname.Name].ToString() + ",'System.int32') >= -" + _surplus + " and convert(" + item.Ctrl_DataRow[d_columnname.Name].ToString() + ",'System.int32') <= " + _surplus;
                                     }
                                 }
                                 else
