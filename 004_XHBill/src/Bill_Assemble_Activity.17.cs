@@ -59,7 +59,7 @@ namespace XH_Bill
                             {
                                 bool ChangeSourback = false;
                                 string macrostr = User_ChangeClass.Bill_Select_Before_Judge(null, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList, ref CurrCtrl, CurrCtrl.Ctrl_DataRow["Requester"].ToString(), false, SelectRow);
-                                string defaultfield = CurrCtrl.Ctrl_DataRow["Ret_Col"].ToString();
+                                string defaultfield = CurrCtrl.Ctrl_DataRow["Ret_Col"].ToString().Split(',')[0];
                                 string SourIDField = "";
                                 if (CurrCtrl.Ctrl_DataRow.Table.Columns.Contains("SourID"))
                                 {
