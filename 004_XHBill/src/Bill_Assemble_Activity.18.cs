@@ -186,7 +186,7 @@ namespace XH_Bill
                 // written.
                 if ("<<转换类型>>" == ((TextView)editText).Text)
                 {
-                    if ("Android.Text.InputTypes.ClassText" == ((TextView)editText).InputType.ToString())
+                    if (Android.Text.InputTypes.ClassText == ((TextView)editText).InputType)
                     {
                         ctrl.ShowText = "";
                         if (((TextView)editText).Text != ctrl.ShowText)
