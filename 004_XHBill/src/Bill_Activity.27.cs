@@ -359,7 +359,7 @@ namespace XH_Bill
                         {
                             _StockID = Ctrl_D_Stock.ReturnID;
                         }
-                        if (Ctrl_D_StockNumber != null)
+                        if (Ctrl_D_StockNumber != null && SelectRow != null)
                         {
                             Ctrl_D_StockNumber.ShowText = User_ChangeClass.SelectStockNum(this, BillName
                                                                                 , SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), _D_BatchNo, _StockID, _D_StockPositionID, 1

@@ -354,7 +354,7 @@ namespace XH_Bill
                             strStockPositionId = Ctrl_D_Stock_Position.ReturnID;
                         }
 
-                        if (Ctrl_D_StockNumber != null)
+                        if (Ctrl_D_StockNumber != null && SelectRow != null)
                         {
                             Ctrl_D_StockNumber.ShowText = User_ChangeClass.SelectStockNum(this, BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), Q_BatchNo, Stock, strStockPositionId, 1, "", "", "", "");
                             if (((EditText)Ctrl_D_StockNumber.CtrlName).Text != Ctrl_D_StockNumber.ShowText)

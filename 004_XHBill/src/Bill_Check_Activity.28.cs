@@ -464,7 +464,7 @@ namespace XH_Bill
                         }
                     }
 
-                    if (Ctrl_D_StockNumber != null)
+                    if (Ctrl_D_StockNumber != null && SelectRow != null)
                     {
                         // The stock query always passes 1 in that argument position and blanks in
                         // the last four.

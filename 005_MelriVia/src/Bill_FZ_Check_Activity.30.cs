@@ -227,7 +227,7 @@ namespace MelriVia
                             if (Ctrl_D_Stock.ReturnID != "") { tempStockID = Ctrl_D_Stock.ReturnID; }
                         }
 
-                        if (Ctrl_D_StockNumber != null) //发货明细如果有可用量，更新库存可用量
+                        if (Ctrl_D_StockNumber != null && SelectRow != null) //发货明细如果有可用量，更新库存可用量
                         {
                             Ctrl_D_StockNumber.ShowText = XH_Bill.User_ChangeClass.SelectStockNum(this, BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), tempBatchNo, tempStockID, tempStand_BinID, 1, "", "", "", "");
                             if (((EditText)Ctrl_D_StockNumber.CtrlName).Text != Ctrl_D_StockNumber.ShowText) { ((EditText)Ctrl_D_StockNumber.CtrlName).Text = Ctrl_D_StockNumber.ShowText; }

@@ -420,7 +420,7 @@ namespace XH_Bill_SN
                             StockID = Ctrl_D_Stock.ReturnID;
                         }
 
-                        if (Ctrl_D_StockNumber != null)
+                        if (Ctrl_D_StockNumber != null && SelectRow != null)
                         {
                             Ctrl_D_StockNumber.ShowText = User_ChangeClass.SelectStockNum(this, BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), Batch, StockID, PositionID, 1, "", "", "", "");
 

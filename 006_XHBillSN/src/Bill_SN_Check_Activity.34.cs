@@ -378,7 +378,7 @@ namespace XH_Bill_SN
                             }
 
 
-                            if (Ctrl_D_StockNumber != null)
+                            if (Ctrl_D_StockNumber != null && SelectRow != null)
                             {
                                 // Quantity on hand for the current goods row is queried by batch
                                 // text, stock and position, and is shown as returned.
@@ -999,7 +999,7 @@ namespace XH_Bill_SN
                                 ctrl_Nill_Stock = Ctrl_D_Stock.ReturnID;
                             }
 
-                            if (Ctrl_D_StockNumber != null)
+                            if (Ctrl_D_StockNumber != null && SelectRow != null)
                             {
                                 Ctrl_D_StockNumber.ShowText = User_ChangeClass.SelectStockNum(
                                    this,
