@@ -480,11 +480,12 @@ namespace XH_Bill
                     //***获取条码并储存***
                     if (((ComboxItemAdapter)((ListView)List_Barcode).Adapter).ListItem.Count > 0)
                     {
-                        string BarCode = ((ComboxItemAdapter)((ListView)List_Barcode).Adapter).ListItem[0].ItemText.ToString();
+                        ComBoxItemData BarItem = ((ComboxItemAdapter)((ListView)List_Barcode).Adapter).ListItem[0];
+                        string BarCode = BarItem.ItemText.ToString();
                         string ErrorBarcode = "";
                         ((Activity)context).RunOnUiThread(() =>
                         {
-                            ((ComboxItemAdapter)((ListView)List_Barcode).Adapter).ListItem.RemoveAt(0);
+                            ((ComboxItemAdapter)((ListView)List_Barcode).Adapter).ListItem.Remove(BarItem);
                         });
                         CTsGmMLqKa = BarCode;
 
@@ -504,7 +505,7 @@ namespace XH_Bill
                             // is shown as the error.
                             if (p1MGuH9p5u != null)
                             {
-                                if (p1MGuH9p5u.Select_BarCode_Before(context, true, this.EText_Barcode.Text, ref ErrorBarcode) == true)
+                                if (p1MGuH9p5u.Select_BarCode_Before(context, true, BarCode, ref ErrorBarcode) == true)
                                 {
                                     ErrorBarcode = this.Goods_SelectMessage(context, true, BarCode, "", "0", null);
                                 }
@@ -656,7 +657,7 @@ namespace XH_Bill
                 {
                     menu.AddSubMenu(1, 1, 0, "倒扫出库");
                 }
-                if (IsChildForm == true && CommonVariable.System_IsPDA == false)
+                if (IsPresetForm == true && CommonVariable.System_IsPDA == false)
                 {
                     menu.AddSubMenu(2, 2, 0, "装配出库");
                 }
