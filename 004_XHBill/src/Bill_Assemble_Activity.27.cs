@@ -93,7 +93,8 @@ namespace XH_Bill
                         // current pass number is handed to the print routine.
                         for (int i1 = 1; i1 <= FentaRix.Global_Variables.CommonVariable.PrintAmount; i1++)
                         {
-                            for (int j = 0; j < pC_SelectNumberText[3]; j++)
+                            pc_Number_List = "";
+                            for (int j = 0; j < pC_SelectNumberText.Length; j++)
                             {
                                 pc_Number_List += pC_SelectNumberText[j] + ",";
                             }
@@ -331,7 +332,7 @@ namespace XH_Bill
                         PClass_21.SetButton1(GetString(FentaRix.Resource.String.Thread_Yes), (object s2, EventArgs ev2) => {
                             Auto_Bill_Class.ISLocked++;
                         });
-                        PClass_21.SetButton1(GetString(FentaRix.Resource.String.Thread_No), (object s1, EventArgs ev1) => {
+                        PClass_21.SetButton2(GetString(FentaRix.Resource.String.Thread_No), (object s1, EventArgs ev1) => {
                             Auto_Bill_Class.AutoThread_IsStop = false;
                         });
                         PClass_21.Show();
