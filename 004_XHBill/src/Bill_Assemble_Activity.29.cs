@@ -52,7 +52,7 @@ namespace XH_Bill
                     // The row is held before RemoveAt so the custom handler below still gets the
                     // removed row; the table and the adapter list must lose the same position or
                     // later positions no longer match.
-                    DataRow setr = D_DataTable.Rows[e.Position];
+                    DataRow setr = D_DataTable.Copy().Rows[e.Position];
                     //清空数据
                     D_DataTable.Rows.RemoveAt(e.Position);
                     ((DataGridView_MultiLine_ItemAdapter)GridView1.DataGrid_ListView.Adapter).ListItem.RemoveAt(e.Position);
@@ -117,7 +117,7 @@ namespace XH_Bill
                 {
                     // The row must be read before RemoveAt, because it is written back into the
                     // entry table by AddGoodsList below.
-                    DataRow dr_Bef = D_DataTable2.Rows[e.Position];  //先获取ERP导进来的进货单行值
+                    DataRow dr_Bef = D_DataTable2.Copy().Rows[e.Position];  //先获取ERP导进来的进货单行值
                     try
                     {
                         D_DataTable.Rows[e.Position].EndEdit();
