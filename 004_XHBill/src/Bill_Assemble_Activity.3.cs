@@ -120,9 +120,8 @@ namespace XH_Bill
                             if (spos > -1 && ((CheckBox)sender).Checked && ((CheckBox)Right_Menu_CtrlList[spos]).Checked)
                             {
                                 ((CheckBox)Right_Menu_CtrlList[spos]).Checked = false;
-                                // The turned-off box is recorded under the key "hd_item_code", not
-                                // under its own tag.
-                                FunctionSet.SaveLoginSetValue(this, BillName + "_" + "hd_item_code", "0");
+                                // The turned-off ClearBarcode box is recorded under its own tag.
+                                FunctionSet.SaveLoginSetValue(this, BillName + "_" + "ClearBarcode", "0");
                             }
 
                         }
@@ -143,8 +142,9 @@ namespace XH_Bill
                             if (spos > -1 && ((CheckBox)sender).Checked && ((CheckBox)Right_Menu_CtrlList[spos]).Checked)
                             {
                                 ((CheckBox)Right_Menu_CtrlList[spos]).Checked = false;
-                                // The turned-off ClearNumber box is recorded under "qtyclear".
-                                FunctionSet.SaveLoginSetValue(this, BillName + "_" + "qtyclear", "0");
+                                // The turned-off ClearNumber box is recorded under its own tag.
+                                FunctionSet.SaveLoginSetValue(this, BillName + "_" + "ClearNumber", "0");
+                                FH_Auto_Row = false;
                             }
                         }
                         int spos4 = Right_Menu_CheckBox_Select("Auto_3nd");
@@ -160,14 +160,15 @@ namespace XH_Bill
                         if ((spos6 > -1) && ((CheckBox)sender).Checked == true && ((CheckBox)Right_Menu_CtrlList[spos6]).Checked == true)
                         {
                             ((CheckBox)Right_Menu_CtrlList[spos6]).Checked = false;
-                            FunctionSet.SaveLoginSetValue(this, BillName + "_" + "qtyclear", "0");
+                            FunctionSet.SaveLoginSetValue(this, BillName + "_" + "ClearNumber", "0");
+                            FH_Auto_Row = false;
                         }
 
                         int spos7 = Right_Menu_CheckBox_Select("ClearBarcode");
                         if ((spos7 > -1) && ((CheckBox)sender).Checked == true && ((CheckBox)Right_Menu_CtrlList[spos7]).Checked == true)
                         {
                             ((CheckBox)Right_Menu_CtrlList[spos7]).Checked = false;
-                            FunctionSet.SaveLoginSetValue(this, BillName + "_" + "hd_item_code", "0");
+                            FunctionSet.SaveLoginSetValue(this, BillName + "_" + "ClearBarcode", "0");
                         }
                         break;
                     //菜单组4
