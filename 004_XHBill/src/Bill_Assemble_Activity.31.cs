@@ -267,7 +267,7 @@ namespace XH_Bill
                                                         // are redrawn from the newly chosen row before the
                                                         // serial dates are filled.
                                                         Ctrl_D_BatchNo.ComBoxItem_Index = p;                        //刷新生产批号下拉内容选择
-                                                        Show_RefreshCtrl(context);
+                                                        Refresh_SeriesBatch(context);
                                                         break;
                                                     }
                                                 }
@@ -279,7 +279,7 @@ namespace XH_Bill
                                                     Ctrl_D_BatchNo.ComBoxItem_Index = -1;                        //刷新生产批号下拉内容选择
                                                     Ctrl_D_BatchNo.ShowText = "";
                                                     Ctrl_D_BatchNo.ReturnID = "";
-                                                    Show_RefreshCtrl(context);
+                                                    Refresh_SeriesBatch(context);
                                                 }
                                             }
                                         }
@@ -345,6 +345,11 @@ namespace XH_Bill
 
 
             /***********2020.02.04，自动显序列号***********/
+
+            // The pass started by Refresh_SeriesBatch stops here; the pass that started it goes on
+            // with the scan-add, summary and cursor steps, so they run once.
+            if (SeriesBatch_Refreshing)
+                return;
 
 
 
@@ -470,6 +475,23 @@ namespace XH_Bill
 
 
 
+        private bool SeriesBatch_Refreshing = false;
+
+        private void Refresh_SeriesBatch(Context context)
+        {
+            if (SeriesBatch_Refreshing)
+                return;
+            SeriesBatch_Refreshing = true;
+            try
+            {
+                Show_RefreshCtrl(context);
+            }
+            finally
+            {
+                SeriesBatch_Refreshing = false;
+            }
+        }
+
         /// <summary>
         /// 显示快速扫描对话框
         ///
@@ -544,11 +566,11 @@ namespace XH_Bill
                 try
                 {
                     // The Enter key triggers the confirm button as though it had been tapped.
-                    if (Key_e.KeyCode == Keycode.Enter)
+                    if (Key_e.KeyCode == Keycode.Enter && Key_e.Event.Action == KeyEventActions.Up)
                     {
                         Btn_Enter.CallOnClick();                  //调用确定按钮
                     }
-                    Key_e.Handled = true;
+                    Key_e.Handled = false;
                     return;
                 }
                 catch
