@@ -172,12 +172,12 @@ namespace XH_Bill
 
                 // On confirm, the controls are written back into row e.Position, then the controls
                 // are refilled from that row. The loop ends as soon as both steps succeed. A step
-                // that returns false, or an exception, sends the loop round again, up to 999
-                // attempts. Each exception is shown as an error.
+                // that returns false, or an exception, ends the single attempt without a retry.
+                // Each exception is shown as an error.
                 Add_Dialog.SetButton1(GetStringByXID("Sys_Confirm"), delegate
                 {
 
-                    for (int i = 0; i < 999; i++)
+                    for (int i = 0; i < 1; i++)
                     {
                         try
                         {
@@ -391,7 +391,7 @@ namespace XH_Bill
                 Add_Dialog.SetButton1(GetStringByXID("Sys_Confirm"), delegate
                 {
 
-                    for (int i = 0; i < 999; i++)
+                    for (int i = 0; i < 1; i++)
                     {
                         try
                         {
