@@ -203,12 +203,12 @@ namespace XH_Bill
 							}
 							else
 							{
-								// Data type 文本 gets decimal number input and 整数 whole numbers.
+								// Data type 文本 gets text input and 整数 whole numbers.
 								// Other data types keep the layout's input type.
 								if (M_CtrlRows[num7][30].ToString().ToUpper() == "文本".ToUpper())
 								{
 									((TextView)mEdit).SetSingleLine(true);
-									((TextView)mEdit).InputType = InputTypes.ClassNumber | InputTypes.NumberFlagDecimal;
+									((TextView)mEdit).InputType = InputTypes.ClassText;
 								}
 
 								if (M_CtrlRows[num7][30].ToString().ToUpper() == "整数".ToUpper())
