@@ -242,7 +242,7 @@ namespace XH_Bill
                         MDt = FunctionSet.Sqlite_ExecuteFill(context, ConnectionType.Production, M_Select, false, "", 60, false, true);
                         DDt = FunctionSet.Sqlite_ExecuteFill(context, ConnectionType.Production, D_Select, false, "", 60, false, true);
                     }
-                    else if (MDt.Rows.Count > 0 || DDt.Rows.Count == 0)
+                    else if (MDt.Rows.Count == 0 || DDt.Rows.Count == 0)
                     {
                         string D_Print_Sql = D_SqlRow["SqlString_Print"].ToString();
                         // A non-empty SqlString_Print replaces the server detail rows with a local
