@@ -167,9 +167,8 @@ namespace XH_Bill
 					Save_Bill_Class.Save_Order_GoodsList(UShowDialog, e, ref cmd, BillName, M_TableName, Bill_TypeID, M_Main_ID, D_TableName, D_Insert_ColumnList, D_M_ID_ColumnName, D_ID_ColumnName, D_Identity, m_DataTable, d_DataTable, D_Index_ColumnName, false);
 					string BillNo = ""; try { BillNo = Ctrl_Bill_Number.ShowText; } catch { }
 					// StrBillDate stays empty when BillData_Column is empty or its value is not a
-					// date, and Convert.ToDateTime("") throws a FormatException. The catch below
-					// then rolls the whole save back.
-					User_ChangeClass.SavePDA_D_Last(e, BillName, ref cmd, ref M_Main_ID, FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType), M_ID_ColumnName, D_M_ID_ColumnName, M_TableName, D_TableName, Bill_TypeID, m_DataTable, d_DataTable, Convert.ToDateTime(StrBillDate), false, BillNo);
+					// date; today's date is passed in that case.
+					User_ChangeClass.SavePDA_D_Last(e, BillName, ref cmd, ref M_Main_ID, FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType), M_ID_ColumnName, D_M_ID_ColumnName, M_TableName, D_TableName, Bill_TypeID, m_DataTable, d_DataTable, StrBillDate == "" ? DateTime.Today : Convert.ToDateTime(StrBillDate), false, BillNo);
 					if (jMy97ydtnL != null)
 					{
 						jMy97ydtnL.Save_ChangeOnline_After(e, ref cmd, M_Main_ID, m_DataTable, d_DataTable);

@@ -212,7 +212,7 @@ namespace MelriVia
 
                     User_ChangeClass.SavePDA_D_Last(_Context, BillName, ref mySqlCommand, ref M_Main_ID, FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType), M_ID_ColumnName,
                         D_M_ID_ColumnName, M_TableName, D_TableName, Bill_TypeID, M_DataTable_1, D_DataTable_1,
-                        Convert.ToDateTime(BillData), false, BillNumber_1);
+                        (BillData == "" ? DateTime.Today : Convert.ToDateTime(BillData)), false, BillNumber_1);
 
                     if (checkHandler != null)
                     {

@@ -189,9 +189,8 @@ namespace XH_Bill_SN
                     {
                         try
                         {
-                            // If the date column is unreadable, tmp_DateTime stays empty, and the
-                            // Convert.ToDateTime call in SavePDA_D_Last's arguments then throws,
-                            // which rolls the save back.
+                            // If the date column is unreadable, tmp_DateTime stays empty, and
+                            // SavePDA_D_Last is then given today's date.
                             tmp_DateTime = Convert.ToDateTime(M_DataTable.Rows[0][BillData_Column]).ToString("yyyy-MM-dd HH:mm:ss");//取DateTime值
                         }
                         catch
@@ -250,7 +249,7 @@ namespace XH_Bill_SN
                     User_ChangeClass.SavePDA_D_Last(context, BillName, ref sqlcmd,
                         ref M_Main_ID, Global_Variables.FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType),
                         M_ID_ColumnName, D_M_ID_ColumnName, M_TableName, D_TableName, Bill_TypeID,
-                        M_DataTable, D_DataTable, Convert.ToDateTime(tmp_DateTime), false, billBillno);
+                        M_DataTable, D_DataTable, (tmp_DateTime == "" ? DateTime.Today : Convert.ToDateTime(tmp_DateTime)), false, billBillno);
                     #endregion
                     #region =====保存保存完成事件=====
                     if (billCheckHandler != null)
