@@ -62,7 +62,7 @@ namespace XH_Bill
                                     RunOnUiThread(() => { ActivityClose_Success("打印完成,2秒后退出"); });
                                 }
                             }
-                            else if (ReadLoginSetValue(context, BillName + "_若无[PC]打印机则按照[优先蓝牙出单]出单方式", string.Empty).ToString() == "1")
+                            if (ReadLoginSetValue(context, BillName + "_若无[PC]打印机则按照[优先蓝牙出单]出单方式", string.Empty).ToString() == "1")
                             {
                                 if (IsPC_BillPrint)
                                 {
@@ -161,7 +161,7 @@ namespace XH_Bill
                         IsShowMessage = false;
                         RunOnUiThread(() => { ActivityClose_Success("打印完成,2秒后退出"); });
                     }
-                    else if (ReadLoginSetValue(context, BillName + "_不弹出蓝牙出单窗口", string.Empty).ToString() == "1")
+                    if (ReadLoginSetValue(context, BillName + "_不弹出蓝牙出单窗口", string.Empty).ToString() == "1")
                     {
                         DataTable M_SqlRow_dt = new DataTable();
                         DataTable D_SqlRow_dt = new DataTable();
