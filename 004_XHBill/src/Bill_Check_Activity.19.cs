@@ -121,7 +121,7 @@ namespace XH_Bill
                             }
                             else
                             {
-                                SqlStr = " And (" + SqlStr + "" + CtrlGo1 + "='" + FindText + "' " + Endss + ")";
+                                SqlStr = " And (" + SqlStr + " Or " + CtrlGo1 + "='" + FindText + "' " + Endss + ")";
                             }
                         }
                         if (Ctrl.IsReadOnly == true)
