@@ -294,10 +294,10 @@ namespace XH_Bill
                         }
                         catch { }
 
-                        // Price hiding is applied to the first two grids only. GridView1_Old2
-                        // keeps its own default.
+                        // Price hiding is applied to all three grids.
                         GridView1.IsNotShowPrice = Bill_Check_Activity.User_Privilege.IsNotShowPrice;
                         GridView1_Old.IsNotShowPrice = Bill_Check_Activity.User_Privilege.IsNotShowPrice;
+                        GridView1_Old2.IsNotShowPrice = Bill_Check_Activity.User_Privilege.IsNotShowPrice;
 
                         GridView1.SetDataGroidColumn(ShowColumnString);
                         GridView1_Old.SetDataGroidColumn(ShowColumnString);
