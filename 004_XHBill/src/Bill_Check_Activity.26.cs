@@ -346,14 +346,20 @@ namespace XH_Bill
                     // before it.
                     Dialog_Btn.TextSize = 12;
                     ((ViewGroup.MarginLayoutParams)Dialog_Btn.LayoutParameters).SetMargins(5, 5, 5, 8);
+                    List<ComBoxItemData> AllItems = null;
                     Dialog_Btn.Click += (object sendItem1, EventArgs SelectItem1) =>
                     {
                         string T_Text = "";
                         string F_Text = "";
-                        // This is the dialog's own item list. Filtering removes entries from it in
-                        // place, so one search narrows what a later search can match.
-                        List<ComBoxItemData> List = ShowList.Dialog_NameSelect_ListView_ITem;
-                        // Blank or whitespace-only search text rebinds the current list without
+                        // The dialog's whole item list, taken from the bound adapter on the first
+                        // search. Filtering works on a copy of it, so each search matches against
+                        // the whole list.
+                        if (AllItems == null)
+                        {
+                            AllItems = ShowList.Dialog_NameSelect_ListView_ITem;
+                        }
+                        List<ComBoxItemData> List = AllItems;
+                        // Blank or whitespace-only search text rebinds the whole list without
                         // filtering.
                         if (Dialog_Text.Text.Trim() == "")//显示全部
                         {
@@ -363,6 +369,7 @@ namespace XH_Bill
                         }
                         else
                         {
+                            List = new List<ComBoxItemData>(List);
                             for (int i = 0; i <= List.Count - 1; i++)
                             {
                                 T_Text = Dialog_Text.Text;
@@ -518,8 +525,9 @@ namespace XH_Bill
                         {
                             // Keeps the first 11 characters, the date and the separator, then
                             // appends hour and minute without zero padding. Hour 9 and minute 5
-                            // give "9:5". The field must already hold at least 11 characters.
-                            EditText1.Text = EditText1.Text.Substring(0, 11) + NewTimePicker.CurrentHour.ToString() + ":" + NewTimePicker.CurrentMinute.ToString();
+                            // give "9:5". A field shorter than 11 characters takes its date from
+                            // the value the picker started with.
+                            EditText1.Text = (EditText1.Text.Length >= 11 ? EditText1.Text.Substring(0, 11) : NowTime.ToString("yyyy-MM-dd ")) + NewTimePicker.CurrentHour.ToString() + ":" + NewTimePicker.CurrentMinute.ToString();
                         }
                         );
                         TimePickerDialog.Show();
