@@ -1028,6 +1028,7 @@ namespace XH_Bill
                                                 ((Activity)context).RunOnUiThread(Color_NotFound_UI);
                                                 if (Is_FastBarcode == true)
                                                 {
+                                                    BarCodeReturnValue = null;
                                                     return StringPool.Get(21742);
                                                 }
                                                 FunctionSet.MessgeError(context, null, StringPool.Get(21742), "", "", true);
@@ -1085,6 +1086,7 @@ namespace XH_Bill
                                                 ((Activity)context).RunOnUiThread(Size_NotFound_UI);
                                                 if (Is_FastBarcode == true)
                                                 {
+                                                    BarCodeReturnValue = null;
                                                     return StringPool.Get(21758);
                                                 }
                                                 FunctionSet.MessgeError(context, null, StringPool.Get(21758), "", "", true);
@@ -1358,7 +1360,7 @@ namespace XH_Bill
                     {
                         if (Is_FastBarcode == false)
                         {
-                            if (IsShowUI == true)
+                            if (IsShowUI == true && SelectRow != null)
                             {
                                 DCtrl_ShowImage.Detail_Image_Select(context, BillName, SelectRow[D_GoodsID_ColumnName].ToString(),
                                        SelectRow, ref Image_D_Ctrl_Bmp);
