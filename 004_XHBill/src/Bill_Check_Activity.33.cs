@@ -539,7 +539,7 @@ namespace XH_Bill
                             if (jMy97ydtnL != null)
                             {
                                 //自定义业务条码扫入
-                                if (jMy97ydtnL.Select_BarCode_Before(context, true, EText_Barcode.Text, ref ErrorBarcode))
+                                if (jMy97ydtnL.Select_BarCode_Before(context, true, NowBarcode, ref ErrorBarcode))
                                     ErrorBarcode =  Goods_SelectMessage(context, true, NowBarcode, "", "1", "", "", "", null);
                             }
                             else
@@ -580,7 +580,8 @@ namespace XH_Bill
                 }
                 for (int i = 0; i < FentaRix.Global_Variables.Struct_SelectData.SelectDataTable.Rows.Count; i++)
                 {
-                    ((Activity)context).RunOnUiThread(() => { BarDialog.Message.Text = "正在录入'" + FentaRix.Global_Variables.Struct_SelectData.SelectDataTable.Rows[i][Ctrl_D_GoodsName.Ctrl_DataRow[CommonVariable.Struct_38_ControlList_ColumnName.绑定列].ToString().Split(',')[0]].ToString() + "'....."; });
+                    string ShowGoodsText = "正在录入'" + FentaRix.Global_Variables.Struct_SelectData.SelectDataTable.Rows[i][Ctrl_D_GoodsName.Ctrl_DataRow[CommonVariable.Struct_38_ControlList_ColumnName.绑定列].ToString().Split(',')[0]].ToString() + "'.....";
+                    ((Activity)context).RunOnUiThread(() => { BarDialog.Message.Text = ShowGoodsText; });
                     string GoodsID = FentaRix.Global_Variables.Struct_SelectData.SelectDataTable.Rows[i][Ctrl_D_GoodsName.Ctrl_DataRow[CommonVariable.Struct_38_ControlList_ColumnName.绑定列].ToString().Split(',')[0]].ToString();
                     string BusinessQty = "1";
                     try
