@@ -226,8 +226,16 @@ namespace XH_Bill
 
 
 
-								// Confirming here only resets the input; the row is not removed on
-								// this branch.
+								// Confirming removes the row through the shared removal block and
+								// then resets the input.
+								try
+								{
+									DeleteRow();
+								}
+								catch (System.Exception err)
+								{
+									FunctionSet.MessgeError(this, err, "", String_Table.Get(83254), BillName + String_Table.Get(20080), true);
+								}
 								this.Reset_Goods_Input();
 
 							});
@@ -376,6 +384,11 @@ namespace XH_Bill
 				// within the source amount. With no source line, the row is still removed but no
 				// quantity is given back.
 				if (Is1)
+				{
+					DeleteRow();
+				}
+
+				void DeleteRow()
 				{
 
 					//普通
