@@ -248,6 +248,7 @@ namespace XH_Bill
             }
         }
 #if REPEATED_MEMBER // Left_Menu_Set() in Bill_Check_Activity.9.cs is the one the screen's flow uses (XML BillSet menu, Left_Menu_Button_Add/Left_Btn_Click, as in Bill_Activity.4.cs)
+        private EventHandler Left_Menu_Save_Handler;
         /// <summary>
         /// 加载本地菜单
         /// </summary>
@@ -294,9 +295,13 @@ namespace XH_Bill
             FMenu2.Clear();
 
             Button Btn_Save = FindViewById<Button>(Resource.Id.Btn_Save);
-            // This runs again on every save, so each save attaches another Click handler to
-            // Btn_Save, and a single tap then saves several times.
-            Btn_Save.Click += delegate
+            // This runs again on every save, so the previous Click handler is detached from
+            // Btn_Save before the new one is attached.
+            if (Left_Menu_Save_Handler != null)
+            {
+                Btn_Save.Click -= Left_Menu_Save_Handler;
+            }
+            Left_Menu_Save_Handler = delegate
             {
                 try
                 {
@@ -348,6 +353,7 @@ namespace XH_Bill
 
                 }
             };
+            Btn_Save.Click += Left_Menu_Save_Handler;
 
 
 
@@ -587,7 +593,7 @@ namespace XH_Bill
 
                 // At this point the button has no LayoutParameters yet, because it has not been
                 // added to a parent.
-                buttonLayout.LayoutParameters.Width = CommonVariable.Android_ScreenWidth - (but_child_add.LayoutParameters.Width + but_child_add.PaddingLeft + but_child_add.PaddingRight) - buttonLayout.PaddingLeft - buttonLayout.PaddingRight;
+                buttonLayout.LayoutParameters.Width = CommonVariable.Android_ScreenWidth - ((but_child_add.LayoutParameters?.Width ?? 0) + but_child_add.PaddingLeft + but_child_add.PaddingRight) - buttonLayout.PaddingLeft - buttonLayout.PaddingRight;
                 buttonLayout.LayoutParameters.Height = CommonVariable.Android_ScreenHight / 9;
 
 
@@ -785,11 +791,14 @@ namespace XH_Bill
                     //将行内的列添加到动态窗里
                     tableRow2.AddView(tableRow);
                     //将列添加到布局框
-                    tablelayout.AddView(tableRow2);
+                    if (i == 0)
+                    {
+                        tablelayout.AddView(tableRow2);
+                    }
                     ctrlmessage.Bind_View = tableRow;
 
                     //显示下一行
-                    if (j == 0)
+                    if (j == 0 && i == 0)
                     {
                         tablelayout.AddView(tableRow1);
                     }
