@@ -23,7 +23,7 @@ namespace XH_Bill
         {
             if (FentaRix.Global_Variables.CommonVariable.System_IsPDA)
             {
-                FentaRix.Global_Variables.FunctionSet.Progress_Sqlite(this, false, "正在验单", "请稍后...", (Bill_Check_Thread), null);
+                FentaRix.Global_Variables.FunctionSet.Progress_Sqlite(this, false, "正在验单", "请稍后...", (Bill_Check_Thread_PDA), null);
             }
             else
             {
@@ -42,9 +42,9 @@ namespace XH_Bill
             }
             catch { }
 
-            if ((SuccessNum + ExistNum) == Error_M_IDList.Count)
+            if ((SuccessNum + ExistNum) == M_IDList.Length && Error_M_IDList.Count == 0)
             {
-                FentaRix.Global_Variables.FunctionSet.Message(this, "检查结果", "共检查：" + Error_M_IDList.Count + "张 " + BillName + "\n    成功：" + SuccessNum.ToString() + " 张！\n    已存在明细：" + ExistNum.ToString() + " 张！\n\n如若修改，请重新进入保存！");
+                FentaRix.Global_Variables.FunctionSet.Message(this, "检查结果", "共检查：" + M_IDList.Length + "张 " + BillName + "\n    成功：" + SuccessNum.ToString() + " 张！\n    已存在明细：" + ExistNum.ToString() + " 张！\n\n如若修改，请重新进入保存！");
             }
             else if (Error_M_IDList.Count == 0)
             {
