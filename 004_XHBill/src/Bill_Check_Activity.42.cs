@@ -44,8 +44,8 @@ namespace XH_Bill
 							    System.Data.DataRow NewRow = (System.Data.DataRow)Pending_GoodsRows[0];
 							    // ItemArray copies the values into a new row, because a DataRow
 							    // cannot belong to two tables. NewRow itself is still what gets
-							    // quantity-summed and bound to the adapter.
-							    D_DataTable.Rows.Add(NewRow.ItemArray);
+							    // quantity-summed; the added copy is bound to the adapter.
+							    System.Data.DataRow AddedRow = D_DataTable.Rows.Add(NewRow.ItemArray);
 							    Pending_GoodsRows.Clear();
 							    if (FentaRix.Global_Variables.Is_DataGridView)
 							    {
@@ -93,10 +93,10 @@ namespace XH_Bill
 							    else
 							    {
 								    FentaRix.GridViewType ThisType = new FentaRix.GridViewType();
-								    ThisType.SourceRow = NewRow;
+								    ThisType.SourceRow = AddedRow;
 								    ThisType.CheckedValue = false;
-								    // In list mode the adapter gets its own item wrapping NewRow,
-								    // not the copy added to D_DataTable. Selection still uses the
+								    // In list mode the adapter gets its own item wrapping the row
+								    // added to D_DataTable. Selection still uses the
 								    // table's count, so the two must stay in step.
 								    NewAdapter.AddItem(ThisType);
 								    NewAdapter.NotifyDataSetChanged();
@@ -136,18 +136,18 @@ namespace XH_Bill
 	    // 线程同步更新款号列表单品数量
 	    private void Bill_Except_Add(System.Data.DataRow AddRow, bool Is_RePaintOnGridCtrl, bool IsBelow_All, string Goods_Add_Number, System.Data.DataRow Old_GoodsRow = null)
 	    {
-		    // Two tasks run at once: one appends the checked row, the other adds Goods_Add_Number
+		    // The checked row is appended on the UI thread while a task adds Goods_Add_Number
 		    // to the source row. Their order is not fixed, and errors in either are swallowed.
 		    try
 		    {
-			    (new System.Threading.Tasks.Task(delegate()
+			    RunOnUiThread(delegate()
 			    {
 				    try
 				    {
 					    if (FentaRix.Global_Variables.Is_DataGridView)
 					    {
-						    // This runs on a thread-pool task while touching UI controls. Any
-						    // exception, including a wrong-thread error, is swallowed by the
+						    // This runs on the UI thread while touching UI controls. Any
+						    // exception is swallowed by the
 						    // catch.
 						    GridView1.Add_SourceDataTable_Row(D_DataTable, AddRow, false, -1);
 						    try
@@ -179,7 +179,7 @@ namespace XH_Bill
 					    }
 				    }
 				    catch { }
-			    })).Start();
+			    });
 			    (new System.Threading.Tasks.Task(delegate()
 			    {
 				    try
@@ -275,6 +275,8 @@ namespace XH_Bill
 					{
 						RunOnUiThread(delegate()
 						{
+							try
+							{
 							// This indexes the adapter by table position. It relies on the source
 							// grid listing rows in D_DataTable_Source order.
 							int i = D_DataTable_Source.Rows.IndexOf(Old_GoodsRow);
@@ -282,12 +284,14 @@ namespace XH_Bill
 							((FentaRix.DataGridView_MultiLine_ItemAdapter)GridView1_Old.DataGrid_ListView.Adapter)[i].SourceRow[D_Qty_ColumnName] = Old_GoodsRow[D_Qty_ColumnName];
 							((FentaRix.DataGridView_MultiLine_ItemAdapter)GridView1_Old.DataGrid_ListView.Adapter).NotifyDataSetChanged();
 							Update_UnCheckGridData();
+							}
+							catch { }
 						});
 					}
 			    }
 			    else
 			    {
-					(new System.Threading.Tasks.Task(delegate()
+					RunOnUiThread(delegate()
 					{
 						try
 						{
@@ -309,20 +313,24 @@ namespace XH_Bill
 							}
 						}
 						catch { }
-					})).Start();
+					});
 
-					// In list mode the highlight task and the quantity task are not ordered.
-					// Either may run first, and neither is on the UI thread.
+					// In list mode the quantity update is posted to the UI thread after the
+					// highlight, so it runs after it.
 					if (Old_GoodsRow != null)
 					{
-						(new System.Threading.Tasks.Task(delegate()
+						RunOnUiThread(delegate()
 						{
+							try
+							{
 							int i = D_DataTable_Source.Rows.IndexOf(Old_GoodsRow);
 							Old_GoodsRow[D_Qty_ColumnName] = Convert.ToDouble(Old_GoodsRow[D_Qty_ColumnName]) + Convert.ToDouble(Goods_Add_Number);
 							NewAdapter_Source[i].SourceRow[D_Qty_ColumnName] = Old_GoodsRow[D_Qty_ColumnName];
 							NewAdapter_Source.NotifyDataSetChanged();
 							Update_UnCheckGridData();
-						})).Start();
+							}
+							catch { }
+						});
 					}
 			    }
 		    }
