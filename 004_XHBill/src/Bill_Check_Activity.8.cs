@@ -314,11 +314,10 @@ namespace XH_Bill
                         decimal _SumValue2 = 0;
                         try
                         {
-                            // The payment is checked against column 7 of M_SqlRow, not against the
-                            // line total put into the amount box. Typed text that does not parse
-                            // counts as 0 and an unreadable stored value also counts as 0, so the
-                            // amounts must match exactly to the cent.
-                            _SumValue2 = Convert.ToDecimal(M_SqlRow[7]);
+                            // The payment is checked against the line total put into the amount
+                            // box, rounded to 2 places. Typed text that does not parse counts as
+                            // 0, so the amounts must match exactly to the cent.
+                            _SumValue2 = Math.Round(_SumValue, 2);
                         }
                         catch
                         {
