@@ -66,13 +66,11 @@ namespace XH_Bill
                             else
                             {
                                 if (DefaultValueClause == ""){
-                                    // The value is inserted without quotes, so Select parses it as
-                                    // an expression literal: digits compare as a number and
-                                    // anything else becomes a column name or a syntax error.
-                                    DefaultValueClause = CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = " + CtrlValue;
+                                    // The value is inserted as a quoted string literal.
+                                    DefaultValueClause = CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = '" + CtrlValue + "'";
                                 }
                                 else{
-                                    DefaultValueClause += " AND " + CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = " + CtrlValue;
+                                    DefaultValueClause += " AND " + CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = '" + CtrlValue + "'";
                                 }
                             }
                         }
@@ -100,13 +98,13 @@ namespace XH_Bill
                         }
                         else if (DefaultValueClause == "")
                         {
-                            // In Select syntax square brackets denote a column, so this compares
-                            // the field with the column named by the control's value.
-                            DefaultValueClause = "" + CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = [" + CtrlValue + "]";
+                            // The value is quoted as a literal; Select converts it to the
+                            // column's type for the comparison.
+                            DefaultValueClause = "" + CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = '" + CtrlValue + "'";
                         }
                         else
                         {
-                            DefaultValueClause = DefaultValueClause + " AND " + CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = [" + CtrlValue + "]";
+                            DefaultValueClause = DefaultValueClause + " AND " + CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = '" + CtrlValue + "'";
                         }
                     }
                 }
@@ -199,9 +197,9 @@ namespace XH_Bill
                                 else
                                 {
                                     if (DefaultValueClause == ""){
-                                        DefaultValueClause = CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = " + CtrlValue;
+                                        DefaultValueClause = CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = '" + CtrlValue + "'";
                                     }else{
-                                        DefaultValueClause += " AND " + CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = " + CtrlValue;
+                                        DefaultValueClause += " AND " + CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = '" + CtrlValue + "'";
                                     }
                                 }
                             }
@@ -229,11 +227,11 @@ namespace XH_Bill
                             }
                             else if (DefaultValueClause == "")
                             {
-                                DefaultValueClause = "" + CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = [" + CtrlValue + "]";
+                                DefaultValueClause = "" + CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = '" + CtrlValue + "'";
                             }
                             else
                             {
-                                DefaultValueClause = DefaultValueClause + " AND " + CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = [" + CtrlValue + "]";
+                                DefaultValueClause = DefaultValueClause + " AND " + CtrlMessage_Item.Ctrl_DataRow["Field"].ToString() + " = '" + CtrlValue + "'";
                             }
                         }
                     }

@@ -102,6 +102,41 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void Check_bill_finds_the_checked_and_the_source_line_of_a_goods_code_with_letters()
+        {
+            BehindTheCheck.Ensure();
+            Global_Variables.Is_DataGridView = true;
+            var phone = Start(typeof(AndroidSystem.Frm_Axml.Bill_Check_Activity), ("BillName", "入库验单"));
+            var check = (XH_Bill.Bill_Check_Activity)Host.Current;
+            // The detail fields that filter the line lookup (FindGoodsList / FindGoodsList_Old): a goods code and a colour number.
+            var fields = new DataTable();
+            foreach (var c in "IsFilter,DefaultValue,Field".Split(',')) fields.Columns.Add(c);
+            Struct_Class.CtrlMessage Field(string column, string dataType, string value) =>
+                new Struct_Class.CtrlMessage { Ctrl_DataRow = fields.Rows.Add("True", "", column), CtrlType = "EditText", DataType = dataType, ShowText = value, ReturnID = "" };
+            DataTable Lines()
+            {
+                var t = new DataTable();
+                t.Columns.Add("goods_code", typeof(string)); t.Columns.Add("color_no", typeof(int)); t.Columns.Add("qty", typeof(decimal));
+                t.Rows.Add("B7", 1, 1m); t.Rows.Add("A1", 2, 3m); t.Rows.Add("A1", 3, 4m);
+                return t;
+            }
+            DataRow found = null, foundSource = null;
+            Looper.MainLooper.Invoke(() =>
+            {
+                check.D_CtrlList = new System.Collections.Generic.List<Struct_Class.CtrlMessage> { Field("goods_code", "String", "A1"), Field("color_no", "Int", "3") };
+                check.D_DataTable = Lines();
+                check.D_DataTable_Source = Lines();
+                found = check.FindGoodsList("");
+                foundSource = check.FindGoodsList_Old();
+            });
+            Assert.NotNull(found);
+            Assert.Equal(4m, found["qty"]);
+            Assert.NotNull(foundSource);
+            Assert.Same(check.D_DataTable_Source.Rows[2], foundSource);
+            Assert.False(phone.Crashed);
+        }
+
+        [Fact]
         public void Check_bill_weighing_barcode_with_quantity_and_amount_gives_the_line_amount_over_quantity_as_its_price()
         {
             BehindTheCheck.Ensure();
