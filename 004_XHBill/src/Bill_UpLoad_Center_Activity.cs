@@ -182,10 +182,9 @@ namespace XH_Bill
                             // scheme table.
                             ViewAdapter.GoodsList.Clear();
                             ViewAdapter.NotifyDataSetChanged();
-                            // Only the two states "未上传" and "未识别" add a filter. "上传成功" leaves
-                            // BillState empty, so the state filter is skipped and only the date
-                            // filter applies.
-                            if (Txt_State.Text.Trim() == "未上传")
+                            // "未上传" and "上传成功" filter on the state text itself, and "未识别"
+                            // builds its own filter below.
+                            if (Txt_State.Text.Trim() == "未上传" || Txt_State.Text.Trim() == "上传成功")
                             {
                                 BillState = " where BillState = '" + Txt_State.Text.Trim() + "' ";
                             }

@@ -303,6 +303,35 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void Upload_centre_lists_only_the_uploaded_scan_records_under_the_uploaded_state()
+        {
+            BehindTheCheck.Ensure();
+            var xml = Global_Variables.CommonVariable.DataSet_XML_Message;
+            try
+            {
+                Global_Variables.CommonVariable.DataSet_XML_Message = new DataSet();
+                BehindTheCheck.XmlTable("Bill_REG_SchemeType", "Scheme_Title,Bill_Cls_No", new[] { "扫描出库", "52" });
+                BehindTheCheck.XmlTable("Bill_MD_Scheme_Central", "Bill_Cls_No,MD_Code,OpenID_Column,Def14,Barcode_Column,Date_Column,Table_Name,Show_Column",
+                    new[] { "52", "M52", "", "", "barcode", "", "t_scan_out", "条码/barcode/100/String/-1/1&" });
+                BehindTheCheck.XmlTable("Bill_REG_Scheme_Bar_Struct", "Bill_Cls_No,BD_Code,Table_Name,Bill_Name,Key_Column", new[] { "52", "B52", "t_scan_out_d", "扫描出库", "barcode" });
+                BehindTheCheck.XmlTable("Bill_REG_Scheme_Table", "Bill_Cls_No,Table_Name,Bill_Cls_Des", new[] { "52", "", "scan" });
+                BehindTheCheck.XmlTable("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new[] { "52", "barcode", "String" });
+                BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_scan_out", "CREATE TABLE t_scan_out (barcode text, BillState text)",
+                    "INSERT INTO t_scan_out VALUES ('SO-1',null),('SO-2','未上传'),('SO-3','上传成功')");
+                var phone = Start(typeof(XH_Bill.Bill_UpLoad_Center_Activity));
+                using (BehindTheCheck.OnHandheld())
+                {
+                    phone.Do("tap Bill_Center_EditText_State");
+                    phone.Do("pick 2");                                // 上传成功
+                    var screen = phone.Do("tap Bill_Center_Btn_Select");
+                    Assert.Contains("(1 rows)", screen);
+                    Assert.Contains("条码:SO-3", screen);
+                }
+            }
+            finally { Global_Variables.CommonVariable.DataSet_XML_Message = xml; }
+        }
+
+        [Fact]
         public void Preset_goods_lists_the_servers_goods_classes_and_a_tap_opens_the_class_goods_list()
         {
             BehindTheCheck.Ensure();
