@@ -599,7 +599,14 @@ namespace XH_Bill
             {
                 if (Edit_BillType.Text.Trim() == "")
                 {
-                    Global_Variables.FunctionSet.MessgeError(this, null, NKWZLPCDSITfyQNXX6.vsHMfvwbmB(22744), "", NKWZLPCDSITfyQNXX6.vsHMfvwbmB(23852) + BillName, true);
+                    RunOnUiThread(() =>
+                    {
+                        if (Select_ProgressDialog != null)
+                        {
+                            Select_ProgressDialog.Dismiss();
+                        }
+                        Global_Variables.FunctionSet.MessgeError(this, null, NKWZLPCDSITfyQNXX6.vsHMfvwbmB(22744), "", NKWZLPCDSITfyQNXX6.vsHMfvwbmB(23852) + BillName, true);
+                    });
                     return;
                 }
 
