@@ -60,6 +60,7 @@ namespace XH_Bill
         private bool IsCanStore = false;
         private bool IsTimeStampDown = false;
         private bool IsRunning = true;
+        private volatile bool IsFillFinished = false;
 
         private int TableCount = 0;
         private DateTime BackGroundDatetime;
@@ -493,6 +494,7 @@ namespace XH_Bill
             BtnHttp.Enabled = false;
             BtnHttp.Text = "下载中...";
             TableCount = 0;
+            IsFillFinished = false;
             SqlServer_DataSet.Tables.Clear();
             AcquireWakeLock();
             AcquireWifiLock();
@@ -573,6 +575,14 @@ namespace XH_Bill
             {
                 mWifiLock.Release();
                 mWifiLock = null;
+            }
+        }
+
+        private DataTable GetFirstDataSetTable()
+        {
+            lock (SqlServer_DataSet)
+            {
+                return SqlServer_DataSet.Tables[0];
             }
         }
 
@@ -731,14 +741,20 @@ namespace XH_Bill
                         {
                             DataTable OtherTable = FunctionSet.SqlServer_ExecuteFill(context, null, Other_SelectSql, false, "", 60, false);
                             OtherTable.TableName = TableNameList[i];
-                            SqlServer_DataSet.Tables.Add(OtherTable);
+                            lock (SqlServer_DataSet)
+                            {
+                                SqlServer_DataSet.Tables.Add(OtherTable);
+                            }
                         }
                     }
                     else
                     {
                         DataTable DataTable1 = FunctionSet.SqlServer_ExecuteFill(context, null, "Select * From [" + TableNameList[i] + "]", false, "", 60, false);
                         DataTable1.TableName = TableNameList[i];
-                        SqlServer_DataSet.Tables.Add(DataTable1);
+                        lock (SqlServer_DataSet)
+                        {
+                            SqlServer_DataSet.Tables.Add(DataTable1);
+                        }
                     }
                     RunOnUiThread(() =>
                     {
@@ -746,9 +762,12 @@ namespace XH_Bill
                         TextView_Par1.Text = " " + i.ToString() + "/" + TableCount.ToString();
                     });
                 }
+                IsFillFinished = true;
             }
-            catch
+            catch (Exception ex)
             {
+                IsRunning = false;
+                RunOnUiThread(() => FunctionSet.MessgeError(this, ex, ex.Message, "错误", "", true));
                 ReleaseLocks();
             }
         }
@@ -768,7 +787,7 @@ namespace XH_Bill
 
                 if (SqlServer_DataSet.Tables.Count > 0)
                 {
-                    using (DataTable DataTable_Instert = SqlServer_DataSet.Tables[0])
+                    using (DataTable DataTable_Instert = GetFirstDataSetTable())
                     {
                         try
                         {
@@ -789,9 +808,12 @@ namespace XH_Bill
 
                             if (DataTable_Instert != null)
                             {
-                                if (SqlServer_DataSet.Tables.Contains(DataTable_Instert.TableName))
+                                lock (SqlServer_DataSet)
                                 {
-                                    SqlServer_DataSet.Tables.Remove(DataTable_Instert);
+                                    if (SqlServer_DataSet.Tables.Contains(DataTable_Instert.TableName))
+                                    {
+                                        SqlServer_DataSet.Tables.Remove(DataTable_Instert);
+                                    }
                                 }
                                 DataTable_Instert.Clear();
                                 DataTable_Instert.Dispose();
@@ -802,9 +824,12 @@ namespace XH_Bill
                             Count = Count + 1;
                             if (SqlServer_DataSet != null && DataTable_Instert != null)
                             {
-                                if (SqlServer_DataSet.Tables.Contains(DataTable_Instert.TableName))
+                                lock (SqlServer_DataSet)
                                 {
-                                    SqlServer_DataSet.Tables.Remove(DataTable_Instert);
+                                    if (SqlServer_DataSet.Tables.Contains(DataTable_Instert.TableName))
+                                    {
+                                        SqlServer_DataSet.Tables.Remove(DataTable_Instert);
+                                    }
                                 }
 
                                 if (DataTable_Instert != null)
@@ -816,6 +841,10 @@ namespace XH_Bill
                             throw new Exception(ex.Message);
                         }
                     }
+                }
+                else if (IsFillFinished && SqlServer_DataSet.Tables.Count == 0)
+                {
+                    break;
                 }
                 else
                 {
@@ -839,6 +868,8 @@ namespace XH_Bill
                 DataBaseConnection.SqliteConn.Close();
             }
             SqliteConnection Conn = new SqliteConnection(FunctionSet.ReturnSqliteConnect_String("LocalData.db", ""));
+            try
+            {
             Conn.Open();
 
             using (var cmd = new SqliteCommand("", Conn))
@@ -977,9 +1008,12 @@ namespace XH_Bill
                     }
                 }
             }
-            Conn.Close();
-            Conn.Dispose();
-            Conn = null;
+            }
+            finally
+            {
+                Conn.Close();
+                Conn.Dispose();
+            }
         }
 
         private void InsertDataSetToLocalSqlite()
@@ -1163,8 +1197,14 @@ namespace XH_Bill
                 DataBaseConnection.SqliteConn.Close();
             }
             SqliteConnection Conn = new SqliteConnection(FunctionSet.ReturnSqliteConnect_String("LocalData.db", ""));
+            SqliteCommand cmd = null;
+            SqlConnection SqlConn = null;
+            SqlCommand SqlCmd = null;
+            SqlDataReader DataReader = null;
+            try
+            {
             Conn.Open();
-            SqliteCommand cmd = new SqliteCommand("", Conn);
+            cmd = new SqliteCommand("", Conn);
             cmd.CommandText = "PRAGMA default_synchronous=off;";
             cmd.ExecuteNonQuery();
             cmd.Transaction = Conn.BeginTransaction();
@@ -1185,10 +1225,10 @@ namespace XH_Bill
             cmd.Parameters.Clear();
             cmd.CommandText = "Insert Into " + tablename + "(" + strSql1 + ") Values (" + strSql2 + ")";
 
-            SqlConnection SqlConn = new SqlConnection(DataBaseConnection.SqlConn.ConnectionString);
+            SqlConn = new SqlConnection(DataBaseConnection.SqlConn.ConnectionString);
             SqlConn.Open();
-            SqlCommand SqlCmd = new SqlCommand(sqlStr, SqlConn);
-            SqlDataReader DataReader = SqlCmd.ExecuteReader();
+            SqlCmd = new SqlCommand(sqlStr, SqlConn);
+            DataReader = SqlCmd.ExecuteReader();
             RunOnUiThread(() =>
             {
                 TextView_Par2.Text = "数量:" + Row_Count.ToString();
@@ -1239,6 +1279,32 @@ namespace XH_Bill
             SqlConn.Close();
             SqlConn.Dispose();
             SqlCmd.Dispose();
+            }
+            finally
+            {
+                if (DataReader != null && !DataReader.IsClosed)
+                {
+                    DataReader.Close();
+                }
+                if (SqlCmd != null)
+                {
+                    SqlCmd.Dispose();
+                }
+                if (SqlConn != null)
+                {
+                    SqlConn.Close();
+                    SqlConn.Dispose();
+                }
+                if (cmd != null)
+                {
+                    cmd.Dispose();
+                }
+                if (Conn != null)
+                {
+                    Conn.Close();
+                    Conn.Dispose();
+                }
+            }
         }
 
         private void CheckStop()
@@ -1279,6 +1345,8 @@ namespace XH_Bill
             try
             {
                 if (IsCommunicate) { throw new Exception("线程已停止!"); }
+                TableTimeStampNowValue.Clear();
+                TableDeleteColumns.Clear();
                 bool ForWeb = false;
                 bool ForVW = false;
                 List<string> SqlServerTableList = new List<string>();
@@ -1505,6 +1573,10 @@ namespace XH_Bill
                         {
                             string ViewSql = "If Exists (Select * From sysobjects Where name='" + Item.TableName + "')";
                             ViewSql = ViewSql + Environment.NewLine + "Drop View [" + Item.TableName + "]";
+                            if (DataBaseConnection.SqlConn.State != ConnectionState.Open)
+                            {
+                                DataBaseConnection.SqlConn.Open();
+                            }
                             using (SqlCommand ViewCmd = new SqlCommand(ViewSql, DataBaseConnection.SqlConn))
                             {
                                 ViewCmd.ExecuteNonQuery();

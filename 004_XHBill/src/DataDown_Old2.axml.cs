@@ -1450,6 +1450,8 @@ namespace XH_Bill
                 {
                     throw new Exception("您终止了数据下载操作，请保留失败前的界面截屏并反馈给技术人员！");
                 }
+                SelectTimeList.Clear();
+                DelWhereList.Clear();
                 bool IsGoods = false;
                 bool IsOther = false;
                 List<string> TableList = new List<string>();

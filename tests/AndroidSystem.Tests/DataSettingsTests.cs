@@ -79,6 +79,36 @@ namespace AndroidSystem.Tests
             finally { ds.Tables.Remove(list); }
         }
     
+        [Fact]
+        public void Data_download_creates_the_configured_view_after_a_table_and_copies_its_rows()
+        {
+            BehindTheCheck.Ensure();
+            ServerData.Server("DROP VIEW IF EXISTS v_down_price", "DROP TABLE IF EXISTS t_down_price", "CREATE TABLE t_down_price (goods_id nvarchar(20), price decimal(18,2))",
+                "INSERT INTO t_down_price VALUES ('P-1',3.5),('P-2',4.5)");
+            // The login's configuration: a table to download, then a view that the download creates on the server (CreateView_List).
+            var list = new DataTable("Table_List");
+            foreach (var c in new[] { "TableName", "TableListID", "SelectContent", "ColumnNameList", "CreateIndexList" }) list.Columns.Add(c);
+            list.Rows.Add("价格表", "t_down_price", "", "", "");
+            var views = new DataTable("CreateView_List");
+            views.Columns.Add("ViewName"); views.Columns.Add("CreateViewStr");
+            views.Rows.Add("v_down_price", "Create View v_down_price As Select goods_id, price From t_down_price Where price > 4");
+            var ds = Global_Variables.CommonVariable.DataSet_XML_Message;
+            foreach (var t in new[] { list, views }) { if (ds.Tables.Contains(t.TableName)) ds.Tables.Remove(t.TableName); ds.Tables.Add(t); }
+            var createView = Global_Variables.CommonVariable.IsCreateView_Value;
+            Global_Variables.CommonVariable.IsCreateView_Value = true;
+            try
+            {
+                var phone = new Phone();
+                phone.Start(typeof(XH_Bill.DataDown), new Android.OS.Bundle());
+                Assert.Contains("[x]   视图数据", phone.Screen());
+                var screen = phone.Do("tap Down_Btn");
+                if (!screen.Contains("操作完成")) screen = TestPhone.WaitFor(phone, "操作完成");
+                Assert.Contains("toast: \"操作完成\"", screen);
+                Assert.Equal(2L, ServerData.LocalScalar("LocalData.db", "SELECT COUNT(*) FROM t_down_price"));
+                Assert.Equal("P-2", ServerData.LocalScalar("LocalData.db", "SELECT group_concat(goods_id) FROM v_down_price"));
+            }
+            finally { ds.Tables.Remove(list); ds.Tables.Remove(views); Global_Variables.CommonVariable.IsCreateView_Value = createView; }
+        }
     }
 
     public class SettingsTests
