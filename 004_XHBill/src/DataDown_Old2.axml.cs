@@ -216,6 +216,8 @@ namespace XH_Bill
 
         bool IsStopDown = false;
         bool IsStopInsert = false;
+        volatile bool IsDownFinished = false;
+        private readonly object DataSet_XML_Lock = new object();
         bool LoadNewData;
         bool LoadTimstamp;
 
@@ -349,7 +351,12 @@ namespace XH_Bill
                             _DataList.CheckText = _List1[i].ToString();
                             _DataList.CheckedValue = true;
 
-                            DataRow[] _ChoseDataRows = _List1Table.Select("SaleBack_Table='" + _List1[i].ToString() + "'");
+                            string _GroupWhere = "SaleBack_Table='" + _List1[i].ToString() + "'";
+                            if (_List1[i].ToString() == "默认分组")
+                            {
+                                _GroupWhere = _GroupWhere + " OR SaleBack_Table IS NULL OR TRIM(SaleBack_Table)=''";
+                            }
+                            DataRow[] _ChoseDataRows = _List1Table.Select(_GroupWhere);
 
                             string _value = "";
 
@@ -703,6 +710,7 @@ namespace XH_Bill
             DownActV4.Enabled = false;
             ((Android.Widget.Button)DownActV4).Text = "下载中";
             DataDownOldCount = 0;
+            IsDownFinished = false;
             DataSet_XML.Tables.Clear();
             AcquireWakeLock();
 
@@ -1086,13 +1094,25 @@ namespace XH_Bill
                 {
                     break;
                 }
-                if (e.IsStop || !IsKill)
+                if (e.IsStop || !IsKill || IsStopInsert)
                 {
                     throw new Exception("您终止了数据下载操作，请保留失败前的界面截屏并反馈给技术人员！");
                 }
-                if (DataSet_XML.Tables.Count > 0)
+                DataTable _NextTable = null;
+                lock (DataSet_XML_Lock)
                 {
-                    using (DataTable _Table = DataSet_XML.Tables[0])
+                    if (DataSet_XML.Tables.Count > 0)
+                    {
+                        _NextTable = DataSet_XML.Tables[0];
+                    }
+                    else if (IsDownFinished)
+                    {
+                        break;
+                    }
+                }
+                if (_NextTable != null)
+                {
+                    using (DataTable _Table = _NextTable)
                     {
                         try
                         {
@@ -1113,9 +1133,12 @@ namespace XH_Bill
 
                             if (_Table != null)
                             {
-                                if (DataSet_XML.Tables.Contains(_Table.TableName))
+                                lock (DataSet_XML_Lock)
                                 {
-                                    DataSet_XML.Tables.Remove(_Table);
+                                    if (DataSet_XML.Tables.Contains(_Table.TableName))
+                                    {
+                                        DataSet_XML.Tables.Remove(_Table);
+                                    }
                                 }
                                 _Table.Clear();
                                 _Table.Dispose();
@@ -1127,9 +1150,12 @@ namespace XH_Bill
                             j++;
                             if (DataSet_XML != null && _Table != null)
                             {
-                                if (DataSet_XML.Tables.Contains(_Table.TableName))
+                                lock (DataSet_XML_Lock)
                                 {
-                                    DataSet_XML.Tables.Remove(_Table);
+                                    if (DataSet_XML.Tables.Contains(_Table.TableName))
+                                    {
+                                        DataSet_XML.Tables.Remove(_Table);
+                                    }
                                 }
                                 if (_Table != null)
                                 {
@@ -1350,14 +1376,20 @@ namespace XH_Bill
                         {
                             DataTable _Table = FentaRix.Global_Variables.FunctionSet.SqlServer_ExecuteFill(context, null, Other_SelectSql, false, "", 60, false);
                             _Table.TableName = TableNameList[i];
-                            DataSet_XML.Tables.Add(_Table);
+                            lock (DataSet_XML_Lock)
+                            {
+                                DataSet_XML.Tables.Add(_Table);
+                            }
                         }
                     }
                     else
                     {
                         DataTable _Table = FentaRix.Global_Variables.FunctionSet.SqlServer_ExecuteFill(context, null, "select *from " + TableNameList[i] + " ", false, "", 60, false);
                         _Table.TableName = TableNameList[i];
-                        DataSet_XML.Tables.Add(_Table);
+                        lock (DataSet_XML_Lock)
+                        {
+                            DataSet_XML.Tables.Add(_Table);
+                        }
                     }
 
                     RunOnUiThread(() =>
@@ -1366,11 +1398,17 @@ namespace XH_Bill
                         BarText_1.Text = i.ToString() + "/" + DataDownOldCount.ToString();
                     });
                 }
+                IsDownFinished = true;
 
             }
-            catch
+            catch (Exception ex)
             {
+                IsStopInsert = true;
                 ReleaseLock();
+                RunOnUiThread(() =>
+                {
+                    FentaRix.Global_Variables.FunctionSet.MessgeError(context, ex, ex.Message, "下载数据提示", "错误提示", true);
+                });
             }
         }
 
@@ -1765,7 +1803,10 @@ namespace XH_Bill
                         DataSet_XML = new DataSet();
                     }
                     _Table.TableName = _Item.TableName;
-                    DataSet_XML.Tables.Add(_Table);
+                    lock (DataSet_XML_Lock)
+                    {
+                        DataSet_XML.Tables.Add(_Table);
+                    }
                     if (_Item.IsLocalCreate)
                     {
                         if (dictionarySourceData == null)
@@ -1782,6 +1823,7 @@ namespace XH_Bill
                         throw new Exception("您终止了数据下载操作，请保留失败前的界面截屏并反馈给技术人员！");
                     }
                 }
+                IsDownFinished = true;
                 RunOnUiThread(() =>
                 {
                     BarText_1.Text = DownMessageList.Count.ToString() + "/" + DownMessageList.Count.ToString();
