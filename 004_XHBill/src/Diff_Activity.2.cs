@@ -87,9 +87,9 @@ namespace XH_Bill
                 i--;
             }
 
-            // The loop also ends when the count runs out, so this state test, not the loop exit,
-            // decides between the timeout text and closing the page.
-            if (!is_Diff && !is_Warm)
+            // The loop also ends when the count runs out, so the remaining count decides
+            // between the timeout text and closing the page.
+            if (i == 0)
             {
                 this.RunOnUiThread(() =>
                 {
