@@ -68,7 +68,7 @@ namespace XH_Bill
                                 D.Add(diffData.M_TableName, Index++);
                                 SqlConnection SqlConn = new SqlConnection(FentaRix.Global_Variables.DataBaseConnection.SqlConn.ConnectionString);
                                 SqlConn.Open();
-                                using (SqlDataAdapter SqlDa = new SqlDataAdapter("   SQL：" + diffData.M_SQL + "    TableName：" + diffData.M_TableName + "\r\n", SqlConn))
+                                using (SqlDataAdapter SqlDa = new SqlDataAdapter(diffData.M_SQL, SqlConn))
                                 {
                                     DataTable DtTabletemp = new DataTable();
                                     SqlDa.Fill(DtTabletemp);
@@ -83,7 +83,7 @@ namespace XH_Bill
                             {
                                 Strerr = Strerr + "   SQL：" + diffData.D_SQL + "    TableName：" + diffData.D_TableName + "\r\n";
                                 D.Add(diffData.D_TableName, Index++);
-                                string SQLD = "   SQL：" + diffData.D_SQL + "    TableName：" + diffData.D_TableName + "\r\n";
+                                string SQLD = diffData.D_SQL;
                                 SqlConnection SqlConn = new SqlConnection(FentaRix.Global_Variables.DataBaseConnection.SqlConn.ConnectionString);
                                 SqlConn.Open();
                                 using (SqlDataAdapter SqlDa = new SqlDataAdapter(SQLD, SqlConn))
@@ -102,7 +102,7 @@ namespace XH_Bill
                             {
                                 Strerr = Strerr + "   SQL：" + diffData.SN_SQL + "    TableName：" + diffData.SN_TableName + "\r\n";
                                 D.Add(diffData.SN_TableName, Index++);
-                                string SQLSN = "   SQL：" + diffData.SN_SQL + "    TableName：" + diffData.SN_TableName + "\r\n";
+                                string SQLSN = diffData.SN_SQL;
                                 SqlConnection SqlConn = new SqlConnection(FentaRix.Global_Variables.DataBaseConnection.SqlConn.ConnectionString);
                                 SqlConn.Open();
                                 using (SqlDataAdapter SqlDa = new SqlDataAdapter(SQLSN, SqlConn))
@@ -121,7 +121,7 @@ namespace XH_Bill
                                 D.Add(diffData.CS_TableName, Index++);
                                 SqlConnection SqlConn = new SqlConnection(FentaRix.Global_Variables.DataBaseConnection.SqlConn.ConnectionString);
                                 SqlConn.Open();
-                                using (SqlDataAdapter SqlDa = new SqlDataAdapter("   SQL：" + diffData.CS_SQL + "    TableName：" + diffData.CS_TableName + "\r\n", SqlConn))
+                                using (SqlDataAdapter SqlDa = new SqlDataAdapter(diffData.CS_SQL, SqlConn))
                                 {
                                     DataTable DtTabletemp = new DataTable();
                                     SqlDa.Fill(DtTabletemp);
