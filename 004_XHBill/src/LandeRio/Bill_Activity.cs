@@ -39,14 +39,14 @@ namespace XH_Bill
 		/// Setting Text to empty raises this handler again; the blank check turns that call into a
 		/// no-op. A trailing newline from the scanner is stripped before the barcode is listed.
 		/// </summary>
-		private void BarEdit_TextChanged(EditText Edit_Barcode, ComboxItemAdapter Barcode_Adapter, object e,EventArgs i){try{if(Edit_Barcode.Text.Trim()!=""){try{if(Edit_Barcode.Text[Edit_Barcode.Text.Length-1].ToString()=="\n"){Edit_Barcode.Text = Edit_Barcode.Text.Remove(Edit_Barcode.Text.Length - 1, 1);}}catch{}ComBoxItemData Item=new ComBoxItemData();Item.ItemText=Edit_Barcode.Text;Barcode_Adapter.ListItem.Add(Item);Barcode_Adapter.NotifyDataSetChanged();Edit_Barcode.Text="";}}catch{}}
+		private void BarEdit_TextChanged(EditText Edit_Barcode, ComboxItemAdapter Barcode_Adapter, object e,EventArgs i){try{if(Edit_Barcode.Text.Trim()!=""){try{if(Edit_Barcode.Text[Edit_Barcode.Text.Length-1].ToString()=="\n"){Edit_Barcode.Text = Edit_Barcode.Text.Remove(Edit_Barcode.Text.Length - 1, 1);}}catch{}if(Edit_Barcode.Text.Trim()==""){return;}ComBoxItemData Item=new ComBoxItemData();Item.ItemText=Edit_Barcode.Text;Barcode_Adapter.ListItem.Add(Item);Barcode_Adapter.NotifyDataSetChanged();Edit_Barcode.Text="";}}catch{}}
         /// <summary>
         /// Every key is reported as handled, not only Enter.
         /// </summary>
         private bool BarEdit_KeyPress(Button Btn_Enter, View v, KeyEvent Key_e)
         {
             try
-            {if (Key_e.KeyCode == Keycode.Enter){Btn_Enter.CallOnClick();}return true;}
+            {if (Key_e.KeyCode == Keycode.Enter && Key_e.Action == KeyEventActions.Down){Btn_Enter.CallOnClick();}return true;}
             catch
             {
             }
