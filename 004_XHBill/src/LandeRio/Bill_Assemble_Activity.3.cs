@@ -143,7 +143,7 @@ namespace XH_Bill
                             if (FunctionSet.ReadLoginSetValue(context, BillName + "Bill_IsPrintPDABill_Modify", "").ToString() == "1")
                             {
                                 IsShowMessage = false;
-                                RunOnUiThread(() => Print_Bill_PDA(context, false, SeedID, NewOrder));
+                                RunOnUiThread(() => Print_Bill_PDA(context, false, PrintID, NewOrder));
                             }
                             else if (FunctionSet.ReadLoginSetValue(context, BillName + "Bill_IsPrintPDABill_Modify_Ask", "").ToString() == "1")
                             {
@@ -330,6 +330,8 @@ namespace XH_Bill
                         RunOnUiThread(() =>
                         {
                             Show_progressDialog();
+                            try
+                            {
                             DataTable MsqlRow = new DataTable(), MsqlRow2 = new DataTable();
                             if (CommonVariable.System_IsPDA)//本地数据库
                             {
@@ -377,9 +379,14 @@ namespace XH_Bill
                                 }
                             }
                             FunctionSet.Bluetooth_Bill_Print(context, BillName, Bill_XMLID, MsqlRow, MsqlRow2, D_GoodsID_ColumnName);
+                            }
+                            catch (Exception ex)
+                            {
+                                FunctionSet.MessgeError(context, ex, "", "自动打印时出现错误！", BillName, true);
+                            }
 
-                            // If anything above throws inside this lambda, this line is not
-                            // reached and the outer catch does not see the error.
+                            // Errors inside this lambda are reported above, so this line is
+                            // always reached.
                             Close_progressDialog();
                         });
                     }
