@@ -324,6 +324,7 @@ namespace XH_Bill
                             // the id filter works whatever the inner select looks like.
                             M_DataTable = FentaRix.Global_Variables.FunctionSet.SqlServer_ExecuteFill(this, null, "Select * From (" + BillView_Select_SqlStr_ + ") SqlafTable1 Where " + M_ID_ColumnName + "=" + FentaRix.Global_Variables.FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType) + "", true, "", 60, false);
                             D_DataTable = FentaRix.Global_Variables.FunctionSet.SqlServer_ExecuteFill(this, null, "Select * From (" + D_SqlStr + ") SqlafTable1 Where " + D_M_ID_ColumnName + "=" + FentaRix.Global_Variables.FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType) + "", true, "", 60, false);
+                            D_DataTable2 = D_DataTable2 != null ? D_DataTable2.Clone() : new DataTable();
                             if (p1MGuH9p5u != null)
                             {
                                 // The server-side hook runs right after the server tables are
