@@ -44,9 +44,9 @@ namespace XH_Bill
 				// below still run.
 				try
 				{
-					// This method picks GridView1 when tab 0 is selected, while the grid-refresh
-					// methods below pick GridView1 when tab 1 is selected.
-					if (this.tabhost.TabWidget.GetChildAt(0).Selected)
+					// Like the grid-refresh methods below, this method picks GridView1 when tab 1
+					// is selected.
+					if (this.tabhost.TabWidget.GetChildAt(1).Selected)
 					{
 						this.GridView1.ReSet_SumData();
 					}
