@@ -393,7 +393,7 @@ namespace XH_Bill
         /// </summary>
         private void Show_Dialog_Fast_Barcode()
         {
-            // Marks fast-barcode mode as active until the dialog closes with an empty list.
+            // Marks fast-barcode mode as active until the dialog closes with a non-empty list.
             Is_FastBarcode = true;
             //弹窗
             FentaRix.User_Dialog Dialog_Fast_Barcode = new FentaRix.User_Dialog(this, Resource.Layout.Dialog_Titile_Barcode_Query);
@@ -451,9 +451,8 @@ namespace XH_Bill
                     {
                         Btn_Enter.CallOnClick();
                     }
-                    // Every key is marked handled, which includes ordinary characters sent to the
-                    // edit box.
-                    Key_e.Handled = true;
+                    // Only Enter is marked handled; ordinary characters go on to the edit box.
+                    Key_e.Handled = Key_e.KeyCode == Keycode.Enter;
                 }
                 catch
                 {
@@ -473,9 +472,9 @@ namespace XH_Bill
                 try
                 {
                     Dialog_Fast_Barcode.IsColse = false;
-                    // The dialog may close only while the list is empty; otherwise it stays open
-                    // and a message is shown.
-                    if (Barcode_Adapter.ListItem.Count == 0)
+                    // The dialog may close only while the list is not empty; otherwise it stays
+                    // open and a message is shown.
+                    if (Barcode_Adapter.ListItem.Count != 0)
                     {
                         Dialog_Fast_Barcode.IsColse = true;
                         Is_FastBarcode = false;
