@@ -368,12 +368,12 @@ namespace XH_Bill
                     ((Android.Widget.AbsListView.IOnScrollListener)(Android.Widget.IListAdapter)menu_2.Adapter).OnScroll(menu_2, 0, 0, 0);
                     ((Android.Widget.AbsListView.IOnScrollListener)(Android.Widget.IListAdapter)menu_3.Adapter).OnScroll(menu_3, 0, 0, 0);
 
-                    // Every checked item is appended as a new row, with its type id parsed from
-                    // TagString as Int16.
+                    // Every checked item not yet in the table is appended as a new row, with its
+                    // type id parsed from TagString as Int16.
                     for (int i = 0; i < (menu_1.Adapter as FentaRix.ListCheckAdapter).mListCheckData.Count; i++)
                     {
                         tmp = (menu_1.Adapter as FentaRix.ListCheckAdapter).mListCheckData[i];
-                        if (tmp.CheckedValue)
+                        if (tmp.CheckedValue && hQdpgee1jj.Tables[0].Select("单据名称=" + "'" + tmp.CheckText.Replace("'", "''") + "'").Length == 0)
                         {
                             dr = hQdpgee1jj.Tables[0].NewRow();
                             dr["单据名称"] = tmp.CheckText;
@@ -384,7 +384,7 @@ namespace XH_Bill
                     for (int i = 0; i < (menu_2.Adapter as FentaRix.ListCheckAdapter).mListCheckData.Count; i++)
                     {
                         tmp = (menu_2.Adapter as FentaRix.ListCheckAdapter).mListCheckData[i];
-                        if (tmp.CheckedValue)
+                        if (tmp.CheckedValue && hQdpgee1jj.Tables[0].Select("单据名称=" + "'" + tmp.CheckText.Replace("'", "''") + "'").Length == 0)
                         {
                             dr = hQdpgee1jj.Tables[0].NewRow();
                             dr["单据名称"] = tmp.CheckText;
@@ -395,7 +395,7 @@ namespace XH_Bill
                     for (int i = 0; i < (menu_3.Adapter as FentaRix.ListCheckAdapter).mListCheckData.Count; i++)
                     {
                         tmp = (menu_3.Adapter as FentaRix.ListCheckAdapter).mListCheckData[i];
-                        if (tmp.CheckedValue)
+                        if (tmp.CheckedValue && hQdpgee1jj.Tables[0].Select("单据名称=" + "'" + tmp.CheckText.Replace("'", "''") + "'").Length == 0)
                         {
                             dr = hQdpgee1jj.Tables[0].NewRow();
                             dr["单据名称"] = tmp.CheckText;
