@@ -325,7 +325,7 @@ namespace XH_Bill
                     msda.SelectCommand.CommandText = "CREATE TABLE " + CommonVariable.AccountFTP_MessageTable_Name + "([ID] [int] IDENTITY(1,1) PRIMARY KEY ,[ProgressBarCurrentStep] [bigint] NOT NULL DEFAULT ((0)),[ProgressBarMinimum] [bigint] NOT NULL DEFAULT ((0)),[ProgressBarMaximum] [bigint] NOT NULL DEFAULT ((100)),[ProgressBarStep] [int] NOT NULL DEFAULT ((1)),[RichTextBoxMsg] [text] ,[BtnDownEnabled] [bit] NOT NULL DEFAULT ((1)),[BtnDownText] [nvarchar](100) NOT NULL DEFAULT ('开始'),[BtnCancelEnabled] [bit] NOT NULL DEFAULT ((1)),[BtnCancelText] [nvarchar](100) NOT NULL DEFAULT ('退出'),[Andriod_BH] [char](8) NOT NULL,[Zip_File_Length] [bigint] NULL,[DownID] [nvarchar](50) NOT NULL DEFAULT(CONVERT(NVARCHAR(50), GETDATE(), 108)))";
                     msda.SelectCommand.ExecuteNonQuery();
                 }
-                else if (iCount != 32)
+                else if (iCount != 1)
                 {
                     msda.SelectCommand.CommandText = "DROP TABLE " + CommonVariable.AccountFTP_MessageTable_Name;
                     msda.SelectCommand.ExecuteNonQuery();
