@@ -55,13 +55,18 @@ namespace XH_Bill
         public Int32 _end_index = 10;
 
         /// <summary>
-        /// Range GetView uses to decide which rows get a real image. OnScroll sets both to -1, so
-        /// no row loads an image while the list is moving; OnScrollStateChanged copies the live
+        /// Range GetView uses to decide which rows get a real image. OnScroll sets both to -1 while
+        /// the list is moving, so no row loads an image then; OnScrollStateChanged copies the live
         /// range in once it is idle. The starting values let rows 0 to 10 load before any scroll
         /// event arrives.
         /// </summary>
         public Int32 N_start_index = -1;
         public Int32 N_end_index = 10;
+
+        /// <summary>
+        /// Last scroll state reported by OnScrollStateChanged.
+        /// </summary>
+        private Android.Widget.ScrollState _scroll_State = Android.Widget.ScrollState.Idle;
 
         /// <summary>
         /// Android system drawable id, shown whenever a row has no image or lies outside the load
@@ -965,13 +970,17 @@ namespace XH_Bill
         }
 
         /// <summary>
-        /// Clears the load range on every scroll tick so rows bound while moving get a placeholder.
+        /// Clears the load range on every scroll tick while the list is moving so rows bound then
+        /// get a placeholder.
         /// The end index is clamped to the last item: first 5, count 10, total 12 gives 11, not 15.
         /// </summary>
         public void OnScroll(Android.Widget.AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount)
         {
-            this.N_start_index = -1;
-            this.N_end_index = -1;
+            if (this._scroll_State != Android.Widget.ScrollState.Idle)
+            {
+                this.N_start_index = -1;
+                this.N_end_index = -1;
+            }
 
             this._start_index = firstVisibleItem;
             this._end_index = firstVisibleItem + visibleItemCount;
@@ -983,6 +992,7 @@ namespace XH_Bill
 
         public void OnScrollStateChanged(Android.Widget.AbsListView view, [Android.Runtime.GeneratedEnum] Android.Widget.ScrollState scrollState)
         {
+            this._scroll_State = scrollState;
             //滚动结束
             if (scrollState == Android.Widget.ScrollState.Idle)
             {
