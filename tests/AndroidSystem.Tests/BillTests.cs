@@ -377,6 +377,28 @@ namespace AndroidSystem.Tests
             Assert.Equal("GB", Global_Variables.Struct_SelectData.Select_DataRow["goods_id"].ToString());
         }
         [Fact]
+        public void Multi_select_lookup_over_a_star_query_lists_its_rows()
+        {
+            BehindTheCheck.Ensure();
+            using var online = new Online();
+            Server("IF OBJECT_ID('t_pickgoods') IS NULL CREATE TABLE t_pickgoods (goods_id nvarchar(20), goods_name nvarchar(40))",
+                "DELETE FROM t_pickgoods", "INSERT INTO t_pickgoods VALUES ('GA','红苹果')", "INSERT INTO t_pickgoods VALUES ('GB','青香蕉')");
+            Global_Variables.Struct_SelectData.FilerList = "编码/goods_id,名称/goods_name";
+            Global_Variables.Struct_SelectData.SqlString = "select *from t_pickgoods";
+            Global_Variables.Struct_SelectData.ShowColumnList = Global_Variables.FunctionSet.Get_ShowColumnList(null, "编码/goods_id/100/String/-1/1|名称/goods_name/100/String/-1/1", false);
+            Global_Variables.Struct_SelectData.ShowColumnList2 = "";
+            Global_Variables.Struct_SelectData.IsShowCheckBox = true;
+            Global_Variables.Struct_SelectData.IsSelect = false;
+            try
+            {
+                var phone = Start(typeof(XH_Bill.Select_Activity), ("paramsql", "入库商品"));
+                phone.Do("tap Ctrl_Layout_Btn_Select");
+                Assert.Contains("共查询到2", TestPhone.WaitFor(phone, "共查询到2"));
+            }
+            finally { Global_Variables.Struct_SelectData.IsShowCheckBox = false; }
+        }
+
+        [Fact]
         public void Image_goods_picker_runs_the_callers_query_and_stops_without_a_goods_ID_column()
         {
             BehindTheCheck.Ensure();

@@ -220,11 +220,11 @@ namespace XH_Bill
                             DataRow[] dataRow;
                             if (IsSelectSettingTable)
                             {
-                                dataRow = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["Android_SelectSettingTable"].Select("DBase='" + CtrlColumnValue + "' and Dbtable='" + CtrlColumnName);
+                                dataRow = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["Android_SelectSettingTable"].Select("DBase='" + CtrlColumnValue + "' and Dbtable='" + CtrlColumnName + "'");
                             }
                             else
                             {
-                                dataRow = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["Android_SelectSettingFileTable"].Select("DBase='" + CtrlColumnValue + "' and Dbtable='" + CtrlColumnName);
+                                dataRow = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["Android_SelectSettingFileTable"].Select("DBase='" + CtrlColumnValue + "' and Dbtable='" + CtrlColumnName + "'");
                             }
                             if (dataRow.Length != 0) //存在就修改
                             {
@@ -278,13 +278,13 @@ namespace XH_Bill
                             {
                                 FentaRix.Global_Variables.Struct_SelectData.SqlString = FentaRix.Global_Variables.Struct_SelectData.SqlString.Replace("top 1000" + strTempDeleteSelect, "top 1000  0 as Cgv_Checked" + strTempDeleteSelect);
                                 FentaRix.Global_Variables.Struct_SelectData.SqlString = FentaRix.Global_Variables.Struct_SelectData.SqlString.Replace("distinct top 1000" + strTempDeleteSelect, "top 1000  0 as Cgv_Checked" + strTempDeleteSelect);
-                                FentaRix.Global_Variables.Struct_SelectData.SqlString = FentaRix.Global_Variables.Struct_SelectData.SqlString.Replace("*from" + strTempDeleteSelect, "top 1000  0 as Cgv_Checked" + strTempDeleteSelect);
+                                FentaRix.Global_Variables.Struct_SelectData.SqlString = FentaRix.Global_Variables.Struct_SelectData.SqlString.Replace("*from" + strTempDeleteSelect, "*, 0 as Cgv_Checked from" + strTempDeleteSelect);
                             }
                             if (!FentaRix.Global_Variables.Struct_SelectData.SqlString.ToUpper().Contains("Cgv_Checked".ToUpper()))
                             {
                                 FentaRix.Global_Variables.Struct_SelectData.SqlString = FentaRix.Global_Variables.Struct_SelectData.SqlString.Replace("Top 1000" + strTempDeleteSelect, "top 1000  0 as Cgv_Checked" + strTempDeleteSelect);
                                 FentaRix.Global_Variables.Struct_SelectData.SqlString = FentaRix.Global_Variables.Struct_SelectData.SqlString.Replace("Distinct Top 1000" + strTempDeleteSelect, "top 1000  0 as Cgv_Checked" + strTempDeleteSelect);
-                                FentaRix.Global_Variables.Struct_SelectData.SqlString = FentaRix.Global_Variables.Struct_SelectData.SqlString.Replace("*From" + strTempDeleteSelect, "top 1000  0 as Cgv_Checked" + strTempDeleteSelect);
+                                FentaRix.Global_Variables.Struct_SelectData.SqlString = FentaRix.Global_Variables.Struct_SelectData.SqlString.Replace("*From" + strTempDeleteSelect, "*, 0 as Cgv_Checked From" + strTempDeleteSelect);
                             }
                         }
                     }
@@ -1238,7 +1238,7 @@ namespace XH_Bill
                 string ColumnIndex = FentaRix.Global_Variables.FunctionSet.ReadFileTxt(this, sqlparamsql + "_orderbycolumnindex", "", "");
                 if (ShowTitle != "")
                 {
-                    ShowTitle = "And Cgv_Checked=" + ShowTitle;
+                    ShowTitle = " Order by " + ShowTitle;
                 }
 
                 string IDName = "";
@@ -1345,11 +1345,11 @@ namespace XH_Bill
                     DataRow[] dataRow;
                     if (IsSelectSettingTable)
                     {
-                        dataRow = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["Android_SelectSettingTable"].Select("DBase='" + CtrlColumnValue + "' and Dbtable='" + CtrlColumnName);
+                        dataRow = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["Android_SelectSettingTable"].Select("DBase='" + CtrlColumnValue + "' and Dbtable='" + CtrlColumnName + "'");
                     }
                     else
                     {
-                        dataRow = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["Android_SelectSettingFileTable"].Select("DBase='" + CtrlColumnValue + "' and Dbtable='" + CtrlColumnName);
+                        dataRow = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["Android_SelectSettingFileTable"].Select("DBase='" + CtrlColumnValue + "' and Dbtable='" + CtrlColumnName + "'");
                     }
                     if (dataRow.Length != 0) //存在就修改
                     {
@@ -1370,11 +1370,11 @@ namespace XH_Bill
                         FentaRix.FDataEncrypt.Encrypt(dr, FentaRix.FDataEncrypt.IsNewSqlite_PWType);
                         if (IsSelectSettingTable)
                         {
-                            FentaRix.Global_Variables.FunctionSet.Sqlite_UpdateDataRow(this, FentaRix.Global_Variables.DataBaseConnection.SqliteConnXML, dr, "Android_SelectSettingTable", "DBase='" + CtrlColumnValue + "' and Dbtable='" + CtrlColumnName);
+                            FentaRix.Global_Variables.FunctionSet.Sqlite_UpdateDataRow(this, FentaRix.Global_Variables.DataBaseConnection.SqliteConnXML, dr, "Android_SelectSettingTable", "DBase='" + CtrlColumnValue + "' and Dbtable='" + CtrlColumnName + "'");
                         }
                         else
                         {
-                            FentaRix.Global_Variables.FunctionSet.Sqlite_UpdateDataRow(this, FentaRix.Global_Variables.DataBaseConnection.SqliteConnXML, dr, "Android_SelectSettingFileTable", "DBase='" + CtrlColumnValue + "' and Dbtable='" + CtrlColumnName);
+                            FentaRix.Global_Variables.FunctionSet.Sqlite_UpdateDataRow(this, FentaRix.Global_Variables.DataBaseConnection.SqliteConnXML, dr, "Android_SelectSettingFileTable", "DBase='" + CtrlColumnValue + "' and Dbtable='" + CtrlColumnName + "'");
                         }
                     }
                 }
