@@ -132,13 +132,13 @@ namespace XH_Bill
 			try
 			{
 				this.Sys_Pwd = "N";
-				this.str_Sql = "SELECT CodeDesc FROM dbo.UICode WHERE CodeType = 'Setting'";
+				this.str_Sql = "SELECT COUNT(*) FROM dbo.UICode WHERE CodeType = 'Setting'";
 				if (Convert.ToInt16(FunctionSet.Sqlite_ExecuteScalar(this, ConnectionType.SystemEmbeddedDataBase, this.str_Sql, false, 60, false, true)) == 0)
 				{
 					this.str_Sql = "INSERT INTO UICode(CodeType,CodeDesc) VALUES('Setting','')";
 					FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.SystemEmbeddedDataBase, this.str_Sql, false, 60, false, true);
 				}
-				this.str_Sql = "SELECT COUNT(TableName) FROM Information_Schema.Tables,Information_Schema.Columns WHERE Information_Schema.Tables.TableName = Information_Schema.Columns.Table_Name AND Information_Schema.Columns.ColumnName = 'Login_PasswordModify' AND TableName='";
+				this.str_Sql = "SELECT COUNT(TableName) FROM Information_Schema.Tables,Information_Schema.Columns WHERE Information_Schema.Tables.TableName = Information_Schema.Columns.Table_Name AND Information_Schema.Columns.ColumnName = 'Login_PasswordModify' AND TableName='" + CommonVariable.OpenID + "'";
 				if (Convert.ToInt16(FunctionSet.Sqlite_ExecuteScalar(this, ConnectionType.SystemEmbeddedDataBase, this.str_Sql, false, 60, false, true)) == 0)
 				{
 					this.str_Sql = "Update dbo." + CommonVariable.OpenID + " SET Login_PasswordModify='N'";
@@ -238,11 +238,11 @@ namespace XH_Bill
 									sqlCommand.Parameters.Add("@Login_Empcode", SqlDbType.NVarChar);
 									sqlCommand.Parameters["@Login_Empcode"].Value = dataRow2["Login_Empcode"].ToString();
 									sqlCommand.Parameters.Add("@Login_Name", SqlDbType.NVarChar);
-									sqlCommand.Parameters["@Login_Name"].Value = dataRow2["Name"].ToString();
+									sqlCommand.Parameters["@Login_Name"].Value = dataRow2["Login_Name"].ToString();
 									sqlCommand.Parameters.Add("@Login_Enable", SqlDbType.NVarChar);
-									sqlCommand.Parameters["@Login_Enable"].Value = dataRow2["Login_Name"].ToString();
+									sqlCommand.Parameters["@Login_Enable"].Value = dataRow2["Login_Enable"].ToString();
 									sqlCommand.Parameters.Add("@Login_Depcode", SqlDbType.NVarChar);
-									sqlCommand.Parameters["@Login_Depcode"].Value = dataRow2["Login_cs"].ToString();
+									sqlCommand.Parameters["@Login_Depcode"].Value = dataRow2["Login_Depcode"].ToString();
 									sqlCommand.Parameters.Add("@Login_cs", SqlDbType.NVarChar);
 									sqlCommand.Parameters["@Login_cs"].Value = dataRow2["cs"].ToString();
 									sqlCommand.CommandText = this.str_Sql;
