@@ -93,10 +93,10 @@ namespace XH_Bill
                 Module_Dialog.IsPassWordType = true;
                 Module_Dialog.SetTitleSize(25);
                 Module_Dialog.SetTitle("注册页面权限");
-                Module_Dialog.SetButton1("确定", (s1, e1) =>
+                Module_Dialog.SetButton1("取消", (s1, e1) =>
                 {
                 });
-                Module_Dialog.SetButton2("取消", (s1, e1) =>
+                Module_Dialog.SetButton2("确定", (s1, e1) =>
                 {
                     // A blank or whitespace-only entry is ignored without any message.
                     if (Module_Dialog.InputEdit.Text.Trim() == "")
