@@ -949,6 +949,7 @@ namespace XH_Bill
                                     // rows the selection fails inside the try and the field stays
                                     // empty.
                                     NewCtrlMessage.ComBoxDataTable = User_ChangeClass.GoodsUnitList(this, QueryType, GoodsRow, GoodsRow[GoodsIDColumn].ToString());
+                                    Load_ComBoxItems(NewCtrlMessage);
                                     Select_ComBoxRow(NewCtrlMessage, 0);
                                 }
                                 catch { }

@@ -1055,6 +1055,7 @@ namespace XH_Bill
                                 {
                                     MemberPath = Ctrl_Message1.Ctrl_DataRow["ComBox_ValueMemberPath"].ToString().Split(',');
                                     Ctrl_Message1.ComBoxDataTable = User_ChangeClass.GoodsUnitList(this, ERP_DataBaseName, Bill_Row, Bill_Row[D_GoodsID_ColumnName].ToString());
+                                    Set_ComBoxItems(Ctrl_Message1, MemberPath);
                                     Set_ComBoxSelectRow(Ctrl_Message1, MemberPath, 0);
                                 }
                                 catch
