@@ -105,11 +105,10 @@ namespace XH_Bill
 
                 EDate.SetCursorVisible(false); EDate.SetTextColor(CommonVariable.EditTextColor); EDate.InputType = InputTypes.Null;
                 DateTime LastDate = DateTime.Today;
-                // Subtracting the full day number lands on the last day of the previous month. The
-                // next line then adds one month. AddMonths keeps that day number when the target
-                // month has it, and otherwise clamps to the target month's last day.
-                LastDate = LastDate.AddDays(-DateTime.Today.Day);
-                LastDate = LastDate.AddMonths(1);
+                // Stepping back to the first of the current month, adding one month and then
+                // subtracting one day lands on the last day of the current month.
+                LastDate = LastDate.AddDays(-DateTime.Today.Day + 1);
+                LastDate = LastDate.AddMonths(1).AddDays(-1);
                 EDate.Text = LastDate.ToString("yyyy-MM-dd");
                 EDate.FocusChange += DateTime_FocusChange;
                 EDate.Click += DateTime_OnClick;
@@ -159,7 +158,7 @@ namespace XH_Bill
                 // ShowList is static, so its contents are shared by every instance of this screen
                 // and persist between them. With no function list configured, three fixed column
                 // entries are used. Otherwise the configured list replaces them.
-                if (sFunction == "") { ShowList.Add(StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code56172, StrControl.Key1)); ShowList.Add(StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code56288, StrControl.Key1)); ShowList.Add(StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code56402, StrControl.Key1)); } else { ShowList = FunctionSet.Get_ShowColumnList(this, sFunction, false); }
+                if (sFunction == "") { ShowList = new List<string>(); ShowList.Add(StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code56172, StrControl.Key1)); ShowList.Add(StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code56288, StrControl.Key1)); ShowList.Add(StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code56402, StrControl.Key1)); } else { ShowList = FunctionSet.Get_ShowColumnList(this, sFunction, false); }
                 FunctionSet.ReSetView_TextSize(FindViewById<LinearLayout>(Resource.Id.OnLine_Inventory_linearLayout10), -100);
                 GridViewAdapter mainmenu = new GridViewAdapter(this, "", "", NewAdapter, ShowList, false, false, false);
                 mainmenu.Lab_TextSize = mainmenu.Lab_TextSize + CommonVariable.System_TextSize;
@@ -295,7 +294,7 @@ namespace XH_Bill
                     ReturnTable.Dispose();
                     ((BaseAdapter)lvorderlist.Adapter).Dispose();
 
-                    if (sFunction == "") { ShowList.Add(StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code56172, StrControl.Key1)); ShowList.Add(StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code56288, StrControl.Key1)); ShowList.Add(StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code56402, StrControl.Key1)); } else { ShowList = FunctionSet.Get_ShowColumnList(this, sFunction, false); }
+                    if (sFunction == "") { ShowList = new List<string>(); ShowList.Add(StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code56172, StrControl.Key1)); ShowList.Add(StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code56288, StrControl.Key1)); ShowList.Add(StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code56402, StrControl.Key1)); } else { ShowList = FunctionSet.Get_ShowColumnList(this, sFunction, false); }
                 }
 
                 // The date range comes from the two header fields, and results are limited to
