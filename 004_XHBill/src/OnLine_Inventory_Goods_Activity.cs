@@ -341,6 +341,7 @@ namespace XH_Bill
                     }
 
                     DataSet_2.Rows[e.Position][OrderTable_Slave_ColumnName] = NumValue;
+                    ReSet_DiffQty(DataSet_2.Rows[e.Position]);
                     GoodsAdapter[e.Position].SourceRow[OrderTable_Slave_ColumnName] = DataSet_2.Rows[e.Position][OrderTable_Slave_ColumnName];
                     GoodsAdapter.NotifyDataSetChanged();
                 });
@@ -485,14 +486,15 @@ namespace XH_Bill
 
                 for (int i = 0; i < t.Rows.Count; i++)
                 {
-                    fliter = "YDPD='" + t.Rows[i]["YDPD"].ToString() +
-                        "' and Inv_Code='" + t.Rows[i]["Inv_Code"].ToString() + "'";
+                    fliter = "Goods_Code='" + t.Rows[i]["YDPD"].ToString() +
+                        "' and Unit_Code='" + t.Rows[i]["Inv_Code"].ToString() + "'";
                     DataRow[] FilterRows = DataSet_2.Select(fliter);
                     if (FilterRows.Length != 0)
                     {
                         //已存在则累加数量
                         int Index = DataSet_2.Rows.IndexOf(FilterRows[0]);
                         FilterRows[0][OrderTable_Slave_ColumnName] = System.Convert.ToDouble(FilterRows[0][OrderTable_Slave_ColumnName]) + System.Convert.ToDouble(t.Rows[i]["Qty"].ToString());
+                        ReSet_DiffQty(FilterRows[0]);
                         this.RunOnUiThread(delegate ()
                         {
                             GoodsAdapter[Index].SourceRow[OrderTable_Slave_ColumnName] = FilterRows[0][OrderTable_Slave_ColumnName];
@@ -1777,6 +1779,7 @@ namespace XH_Bill
             {
                 var Index1 = DataSet_2.Rows.IndexOf(UpdateRow);
                 UpdateRow[OrderTable_Slave_ColumnName] = System.Convert.ToDouble(UpdateRow[OrderTable_Slave_ColumnName]) + System.Convert.ToDouble(EffectiveQtyCtrl.ShowText);
+                ReSet_DiffQty(UpdateRow);
                 GoodsAdapter[Index1].SourceRow[OrderTable_Slave_ColumnName] = UpdateRow[OrderTable_Slave_ColumnName];
                 GoodsAdapter.NotifyDataSetChanged();
                 return UpdateRow;
@@ -1786,6 +1789,14 @@ namespace XH_Bill
                 Global_Variables.FunctionSet.MessgeError(this, Err, "", "更新仓库出错！", ERP_DataBaseName, true);
                 return null;
             }
+        }
+
+        /// <summary>
+        /// 重新计算差异数
+        /// </summary>
+        private void ReSet_DiffQty(DataRow Row1)
+        {
+            Row1["Diff_Qty"] = (System.Convert.ToDouble(Row1["Inv_Qty"]) - System.Convert.ToDouble(Row1["Book_Qty"])).ToString();
         }
 
         /// <summary>
@@ -1843,7 +1854,7 @@ namespace XH_Bill
                             { }
                             if (D_CtrlList[i].Ctrl_SelectDataRow != null)
                             {
-                                NewRow1["Unit_Name"] = D_CtrlList[i].Ctrl_SelectDataRow["ValidDate"];
+                                NewRow1["Unit_Name"] = D_CtrlList[i].Ctrl_SelectDataRow[D_CtrlList[i].Ctrl_DataRow["ComBox_ValueMemberPath"].ToString().Split(',')[1]];
                             }
                             break;
                         case "Qty":
