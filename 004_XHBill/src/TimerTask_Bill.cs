@@ -26,9 +26,9 @@ namespace XH_Bill
                 // reached after 30 ticks.
                 long Value = CommonVariable.IsAuto_UpdateBill_Time * 60;
 
-                // An exact match is required, so if the interval changes to a smaller value after
-                // the counter has passed it, only a screen-on flag can trigger a run.
-                if (Auto_Bill_Class.Auto_Time_Value == Value || Auto_Bill_Class.IsAuto_Time_Run)
+                // A run starts once the counter reaches or passes the interval, so lowering the
+                // interval below the elapsed count triggers a run on the next tick.
+                if ((Value > 0 && Auto_Bill_Class.Auto_Time_Value >= Value) || Auto_Bill_Class.IsAuto_Time_Run)
                 {
                     Auto_Bill_Class.Auto_Time_Value = 0;
                     Auto_Bill_Class.IsAuto_Time_Run = false;
