@@ -75,8 +75,8 @@ namespace XH_Bill
                     else
                     {
                         // In all-users mode the targets are every BillTypeID in PDATable_Name that
-                        // starts with OldID, because of the LIKE prefix match.
-                        cmd.CommandText = "select BillTypeID from " + Global_Variables.CommonVariable.PDATable_Name + " where BillTypeID LIKE @OldID + '%'";
+                        // starts with OldID, because of the LIKE prefix match, other than OldID itself.
+                        cmd.CommandText = "select BillTypeID from " + Global_Variables.CommonVariable.PDATable_Name + " where BillTypeID LIKE @OldID + '%' and BillTypeID <> @OldID";
                         SqlDataAdapter daBillType = new SqlDataAdapter(cmd);
                         DataTable dtBillType = new DataTable();
                         daBillType.Fill(dtBillType);
@@ -462,8 +462,8 @@ namespace XH_Bill
 
                         for (int i = 0; i < lcAdpter.Count; i++)
                         {
-                            Global_Variables.FunctionSet.ExecuteNonQuery(this, "delete from " + Global_Variables.CommonVariable.PDAModule_Android_Name + " where BillTypeID='" + SqlText(this.uid) + "' and ModuleID='" + SqlText(lcAdpter[i].CheckText) + "' ");
-                            Global_Variables.FunctionSet.ExecuteNonQuery(this, "insert into " + Global_Variables.CommonVariable.PDAModule_Android_Name + " (BillTypeID,ModuleID,IsJurisdiction) values('" + SqlText(this.uid) + "','" + SqlText(lcAdpter[i].CheckText) + "','" + (lcAdpter[i].CheckedValue ? "T" : "") + "')");
+                            Global_Variables.FunctionSet.ExecuteNonQuery(this, "delete from " + Global_Variables.CommonVariable.PDAModule_Android_Name + " where BillTypeID='" + SqlText(this.uid) + "' and ModuleID='" + SqlText(lcAdpter[i].TagString) + "' ");
+                            Global_Variables.FunctionSet.ExecuteNonQuery(this, "insert into " + Global_Variables.CommonVariable.PDAModule_Android_Name + " (BillTypeID,ModuleID,IsJurisdiction) values('" + SqlText(this.uid) + "','" + SqlText(lcAdpter[i].TagString) + "','" + (lcAdpter[i].CheckedValue ? "T" : "") + "')");
                         }
 
                         ListCheckAdapter lcAdpter2 = (ListCheckAdapter)userlistview3.Adapter;
@@ -1245,9 +1245,9 @@ namespace XH_Bill
                         List<ListCheckData> dat1 = new List<ListCheckData>();
                         for (int i = 0; i < dtModule5.Rows.Count; i++)
                         {
-                            // The check list is de-duplicated by ModuleName, and the first row met
+                            // The check list is de-duplicated by ModuleID, and the first row met
                             // wins.
-                            if (!i_stringlist.Contains(dtModule5.Rows[i]["ModuleName"].ToString()))
+                            if (!i_stringlist.Contains(dtModule5.Rows[i]["ModuleID"].ToString()))
                             {
                                 ListCheckData listchekdata = new ListCheckData();
                                 listchekdata.CheckText = dtModule5.Rows[i]["ModuleName"].ToString();
@@ -1255,7 +1255,7 @@ namespace XH_Bill
                                 listchekdata.CheckedValue = (dtModule5.Rows[i]["IsJurisdiction"].ToString() == "" ? false : true);
                                 dat1.Add(listchekdata);
 
-                                i_stringlist.Add(dtModule5.Rows[i]["ModuleName"].ToString());
+                                i_stringlist.Add(dtModule5.Rows[i]["ModuleID"].ToString());
                             }
                         }
                         userlistview2.Adapter = new ListCheckAdapter(this, dat1);
