@@ -106,14 +106,13 @@ namespace XH_Bill
                     }
 
                     // The push-down row is always offered. When no configured entry carries that
-                    // text, it is appended bound to the Trans column and starts unticked, whatever
-                    // the database holds.
+                    // text, it is appended bound to the Trans column and shows the stored value.
                     if (!Check)
                     {
                         ListCheckData _ListCheckAdapter = new ListCheckData();
                         _ListCheckAdapter.CheckText = "下推单据";
                         _ListCheckAdapter.TagString = "Trans";
-                        _ListCheckAdapter.CheckedValue = false;
+                        _ListCheckAdapter.CheckedValue = dt_select.Rows[0]["Trans"].ToString().Trim() == "1";
                         AllData.Add(_ListCheckAdapter);
                     }
 
