@@ -365,7 +365,7 @@ namespace XH_Bill
                         try
                         {
                             #region PDA单据就是生成日期后4位数
-                            string SelectSql = "Select Max( " + Bill_NumberColumn + " ) From " + _TableName_PDA + " (nolock) Where Left(" + Bill_NumberColumn + ",8)='SO'+Right(Convert(char(8),GetDate(),112),6) And IsNull(" + Bill_NumberColumn + ",'')<>'' ";
+                            string SelectSql = "Select Max( " + Bill_NumberColumn + " ) From " + _TableName_PDA + " Where " + Bill_NumberColumn + " Like 'SO" + Convert.ToDateTime(Bill_Date).ToString("yyyyMMddHH") + "____-%' And IsNull(" + Bill_NumberColumn + ",'')<>'' ";
                             System.Data.DataTable DtMax = FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteFill(context, FentaRix.Global_Variables.CommonVariable.System_ConnectionType, SelectSql, false, "", 60, false, true);
                             if (DtMax.Rows.Count > 0)
                             {
@@ -388,7 +388,7 @@ namespace XH_Bill
                                 // '-' and loses the prefix, leaving "0007". That gives
                                 // "SO20200505170008-" followed by Android_Number, the current
                                 // MMddHHmmss and RN padded to four digits.
-                                MaxNo = "SO" + Convert.ToDateTime(Bill_Date).ToString("yyyyMMddHH") + (Convert.ToInt32(WorkNo) + 1).ToString().PadLeft(4, '0') + "-" + FentaRix.Global_Variables.CommonVariable.Android_Number + DateTime.Now.ToString("MMddHHmmss") + RN.ToString().PadLeft(4, '0');
+                                MaxNo = "SO" + Convert.ToDateTime(Bill_Date).ToString("yyyyMMddHH") + (Convert.ToInt32(WorkNo == "" ? "0" : WorkNo) + 1).ToString().PadLeft(4, '0') + "-" + FentaRix.Global_Variables.CommonVariable.Android_Number + DateTime.Now.ToString("MMddHHmmss") + RN.ToString().PadLeft(4, '0');
                             }
                             else
                             {

@@ -178,7 +178,7 @@ namespace AndroidSystem.Tests
                 // 新单: a new bill number (User_ChangeClass.NewOrderNo, this bill's prefix SO) and today's date; the employee
                 // field then defaults to the logged-in user, whose look-up query is in a column named by hidden #5970.
                 screen = phone.Do("tap 新单");
-                Assert.Matches("EditText \"SO[0-9]+\"", screen);
+                Assert.Matches("EditText \"SO[0-9]{14}-[0-9]+\"", screen);
                 Assert.Contains("EditText \"" + DateTime.Today.ToString("yyyy-MM-dd") + " 00:00:00\"", screen);
                 Assert.Contains("Column '#5970' does not belong", screen);
                 phone.Do("tap 确定");
@@ -210,7 +210,7 @@ namespace AndroidSystem.Tests
                 phone.Do("tap 确 认");
                 TestPhone.WaitFor(phone, "No activity left");
                 // The new bill's id is the next after the phone table's largest (1 here); its lines and size rows carry it.
-                Assert.Matches("^1:SO[0-9]+$", (string)ServerData.LocalScalar("DB_INFO.db", "SELECT MID || ':' || BillNo FROM FZ_SALE_M_CE"));
+                Assert.Matches("^1:SO[0-9]{14}-[0-9]+$", (string)ServerData.LocalScalar("DB_INFO.db", "SELECT MID || ':' || BillNo FROM FZ_SALE_M_CE"));
                 // A line per cell (id, bill, goods, quantity, price) takes its line settings' defaults, not the scan's goods or
                 // the cell's quantity: GoodsList_Add pairs each setting with a field by DataRow identity, and the fields are
                 // built from BILL_XMLINFO_DTL, so no pair is found. The goods, colours, sizes and quantities are in the size rows.
