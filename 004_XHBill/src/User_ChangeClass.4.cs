@@ -157,10 +157,9 @@ namespace XH_Bill
             // name that itself holds a quote changes the filter expression.
             string CE_TableName = CommonVariable.DataSet_XML_Message.Tables[User_Bill_Message.S_Bill_List_DataTable].Select(User_Bill_Message.Bill_Name_ColumnName + "='" + BillName + "'")[0][User_Bill_Message.Setting_tableName_ColumnName].ToString();
             // Picks the configured detail-delete rules: rows coded 'SINGLE_63' whose choose column
-            // equals the settings table name. The table name is compared without quotes, so the
-            // filter treats it as a column name or number, not as a string literal. An empty
-            // result means no rows are deleted before the save hook.
-            DataRow[] Table_Rows = CommonVariable.DataSet_XML_Message.Tables[User_Bill_Message.Set_Single_DataTable].Select(User_Bill_Message.Bytes_Code_ColumnName + "='SINGLE_63' AND " + User_Bill_Message.Bytes_Choose_ColumnName + "=" + CE_TableName);
+            // equals the settings table name. The table name is compared as a quoted string
+            // literal. An empty result means no rows are deleted before the save hook.
+            DataRow[] Table_Rows = CommonVariable.DataSet_XML_Message.Tables[User_Bill_Message.Set_Single_DataTable].Select(User_Bill_Message.Bytes_Code_ColumnName + "='SINGLE_63' AND " + User_Bill_Message.Bytes_Choose_ColumnName + "='" + CE_TableName + "'");
             // One DELETE runs per configured rule, in the order Select returns them. Every rule
             // uses the same command object, so its text and parameters are replaced on each pass.
             for (int i = 0; i < Table_Rows.Length; i++)
@@ -206,10 +205,10 @@ namespace XH_Bill
             // The order number is advanced only for new bills; saving an edit leaves it alone.
             if (IsAdd)
             {
-                // Arguments are passed by position: M_ID_Old goes into the Bill_TypeID slot and
-                // Bill_TypeID into the MainID slot of Save_ADD_OrderNumberMax. IsRepeat is false
+                // Arguments are passed by position: Bill_TypeID goes into the Bill_TypeID slot and
+                // M_ID_Old into the MainID slot of Save_ADD_OrderNumberMax. IsRepeat is false
                 // and IsSave_after is true.
-                Save_ADD_OrderNumberMax(context, ref SqlComm, BillName, M_ID_Old, Bill_TypeID, Bill_Date, NewOrder, false, true);
+                Save_ADD_OrderNumberMax(context, ref SqlComm, BillName, Bill_TypeID, M_ID_Old, Bill_Date, NewOrder, false, true);
             }
         }
 
