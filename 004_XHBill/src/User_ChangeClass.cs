@@ -398,8 +398,9 @@ namespace XH_Bill
 
                 #endregion
             }
-            catch
+            catch (Exception ex)
             {
+                Global_Variables.FunctionSet.MessgeError(context, ex, "", "", "", true);
             }
         }
 
