@@ -36,8 +36,8 @@ namespace MelriVia
 
         /// <summary>
         /// Shows the progress dialog and starts loading the colour-size grid for the row at Index.
-        /// A new load starts only when no earlier load thread is still Running, so repeated taps do
-        /// not stack threads.
+        /// Each tap starts a new load. An earlier load that is still running is superseded and ends at
+        /// its next checkpoint without touching the current dialog.
         /// </summary>
         public void Show_Size(int Index)
         {
@@ -63,9 +63,8 @@ namespace MelriVia
                 {
                     if (Thread_Doing != null)
                     {
-                        // Any state other than Running, including Unstarted or WaitSleepJoin, lets
-                        // a new thread replace the old reference.
-                        if (Thread_Doing.ThreadState != System.Threading.ThreadState.Running)
+                        // A new thread always replaces the old reference. The old thread sees it
+                        // is no longer current and stops.
                         {
                             Thread_Doing = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(Goods_ListView_ItemClick_ShowColorSize));
                             Thread_Doing.Start(((DataGridView_MultiLine_ItemAdapter)GridView1.DataGrid_ListView.Adapter)[Index].SourceRow);
@@ -81,7 +80,6 @@ namespace MelriVia
                 {
                     if (Thread_Doing != null)
                     {
-                        if (Thread_Doing.ThreadState != System.Threading.ThreadState.Running)
                         {
                             Thread_Doing = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(Goods_ListView_ItemClick_ShowColorSize));
                             Thread_Doing.Start(((GridViewAdapter)List_Goods.Adapter)[Index].SourceRow);
@@ -124,10 +122,11 @@ namespace MelriVia
         //点击款式
         public void Goods_ListView_ItemClick_ShowColorSize(object GoodsRow)
         {
+            System.Threading.Thread Self = System.Threading.Thread.CurrentThread;
             try
             {
                 DataRow Gooods_SelectRow = (DataRow)GoodsRow;
-                if (!IsContinueThread)
+                if (!IsContinueThread || Self != Thread_Doing)
                 {
                     // This marker message tells the catch below to close the dialog without
                     // reporting an error. Any other exception is shown to the user.
@@ -136,7 +135,7 @@ namespace MelriVia
 
                 DataTable Curr_SizeTable = SizeColor_ChangeClass.Get_GoodsSizeList(null, Gooods_SelectRow, Gooods_SelectRow[D_GoodsID_ColumnName].ToString());
 
-                if (!IsContinueThread)
+                if (!IsContinueThread || Self != Thread_Doing)
                 {
                     throw new System.Exception("_!@#$%^");
                 }
@@ -162,7 +161,7 @@ namespace MelriVia
                 // tapped goods (and colour) on the UI thread below.
                 DataTable GoodsSize_Table = Global_Variables.FunctionSet.SqlServer_ExecuteFill(null, null, DD_Check_SelectSql, true);
 
-                if (!IsContinueThread)
+                if (!IsContinueThread || Self != Thread_Doing)
                 {
                     throw new System.Exception("_!@#$%^");
                 }
@@ -171,6 +170,7 @@ namespace MelriVia
                 // worker thread beforehand.
                 this.RunOnUiThread(() =>
                 {
+                    if (Self != Thread_Doing) return;
                     if (UDialog != null) UDialog.Dismiss();
                     try
                     {
@@ -234,7 +234,7 @@ namespace MelriVia
             {
                 this.RunOnUiThread(() =>
                 {
-                    if (UDialog != null) UDialog.Dismiss();
+                    if (UDialog != null && Self == Thread_Doing) UDialog.Dismiss();
                     // Cancellation ends silently. Real failures are reported.
                     if (ex.Message != "_!@#$%^")
                     { 

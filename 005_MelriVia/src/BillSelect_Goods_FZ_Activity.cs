@@ -131,9 +131,8 @@ namespace MelriVia
                 {
                     if (Size_SetThread != null)
                     {
-                        // A new thread starts only when no earlier load is still running.
-                        // Otherwise this tap starts nothing.
-                        if (Size_SetThread.ThreadState != System.Threading.ThreadState.Running)
+                        // A new thread always replaces the old reference. The old thread sees it
+                        // is no longer current and stops.
                         {
                             Size_SetThread = new Thread(this.Goods_ListView_ItemClick_ShowColorSize);
                             Size_SetThread.Start(((DataGridView_MultiLine_ItemAdapter)GridView1.DataGrid_ListView.Adapter)[Index].SourceRow);
@@ -149,7 +148,6 @@ namespace MelriVia
                 {
                     if (Size_SetThread != null)
                     {
-                        if (Size_SetThread.ThreadState != System.Threading.ThreadState.Running)
                         {
                             Size_SetThread = new Thread(this.Goods_ListView_ItemClick_ShowColorSize);
                             Size_SetThread.Start(((GridViewAdapter)List_Goods.Adapter)[Index].SourceRow);
@@ -177,10 +175,11 @@ namespace MelriVia
         public void Goods_ListView_ItemClick_ShowColorSize(  object  GoodsRow)
         {
             // This runs on a worker thread. UI work must go through RunOnUiThread.
+            Thread Self = Thread.CurrentThread;
             try
             {
                 DataRow Gooods_SelectRow = (DataRow)GoodsRow;
-                if (!IsRunning)
+                if (!IsRunning || Self != Size_SetThread)
                 {
                     // "完成" is a sentinel message. The catch at the end treats it as a quiet
                     // cancel, not an error.
@@ -188,7 +187,7 @@ namespace MelriVia
                 }
                 DataTable Curr_SizeTable = SizeColor_ChangeClass.Get_GoodsSizeList(null, Gooods_SelectRow, Gooods_SelectRow[D_GoodsID_ColumnName].ToString());
 
-                if (!IsRunning)
+                if (!IsRunning || Self != Size_SetThread)
                 {
                     throw new Exception("完成");
                 }
@@ -229,13 +228,15 @@ namespace MelriVia
                     // replaced.
                     User_ChangeClass.Set_Select_D_Table_Detail(null, Select_IsPDA, this.BillName, ref Select_D_Table, ref D_DataTable, ref SizeColor.GoodsSize_Table, ref MultipleChoice_EditTextSon_YES_List, ref MultipleChoice_EditTextSon_NO_List, false);
                 }
-                // This is the last cancel checkpoint. After it, the result is always shown.
-                if (!IsRunning)
+                // This is the last cancel checkpoint. After it, the result is shown unless a later tap
+                // has started a newer load.
+                if (!IsRunning || Self != Size_SetThread)
                 {
                     throw new Exception("完成");
                 }
                 this.RunOnUiThread(() =>
                 {
+                    if (Self != Size_SetThread) return;
                     if (MyProgressBar != null)
                     {
                         MyProgressBar.Dismiss();
@@ -336,7 +337,7 @@ namespace MelriVia
                 // is dismissed first so it never stays open.
                 this.RunOnUiThread(() =>
                 {
-                    if (MyProgressBar != null)
+                    if (MyProgressBar != null && Self == Size_SetThread)
                     {
                         MyProgressBar.Dismiss();
                     }
