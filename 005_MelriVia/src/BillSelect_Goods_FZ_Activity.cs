@@ -196,7 +196,7 @@ namespace MelriVia
                 // one-row colour table. Otherwise it is loaded from the goods data.
                 if (SizeColor_Class.FZ_Type == 1)
                 {
-                    Curr_ColorTable.Columns.Add(SizeColor_Class.FZ_ColorIDName, typeof(string));
+                    Curr_ColorTable.Columns.Add(SizeColor.ColorColumn_ID, typeof(string));
                     Curr_ColorTable.Columns.Add(SizeColor_Class.FZ_ColorName, typeof(string));
                     Curr_ColorTable.Rows.Add(Gooods_SelectRow[SizeColor.ColorColumn_ID].ToString(), Gooods_SelectRow[SizeColor_Class.FZ_ColorName].ToString());
                 }
