@@ -334,7 +334,7 @@ namespace MelriVia
                         // to ChangeGoodsMessage.
                         Button_Del.Click += (sender, e) =>
                         {
-                            ((LinearLayout)view.Parent).RemoveAllViews();
+                            (view.Parent as ViewGroup)?.RemoveView(view);
                             D_CtrlList.Remove(NewCtrl);
                             if (!IsDCtrl_ShowImage)
                                 UpdateGoodsCountText();
