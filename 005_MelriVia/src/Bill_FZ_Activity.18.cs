@@ -101,7 +101,7 @@ namespace MelriVia
                             if (ChangeWhere == "")
                                 ChangeWhere = "where " + SeCol + " like '%" + sFindText + "%'" + Enter_Other + "";
                             else
-                                ChangeWhere = @"where (" + ChangeWhere + ") and " + SeCol + " like '%" + sFindText + "%'" + Enter_Other + "";
+                                ChangeWhere = @"where (" + (ChangeWhere.TrimStart().StartsWith("where ", StringComparison.OrdinalIgnoreCase) ? ChangeWhere.TrimStart().Substring(6) : ChangeWhere) + ") and " + SeCol + " like '%" + sFindText + "%'" + Enter_Other + "";
                         }
 
                         //------ 已禁用的控件不查询
