@@ -189,6 +189,17 @@ namespace MelriVia
                             CommonVariable.System_IsDialogState = false;
                             try
                             {
+                                if (!User_ChangeClass.Bill_Number_IsZero(BillName))
+                                {
+                                    for (int k = 0; k < FZ_Class.Color_FZ.Count; k++)
+                                    {
+                                        if (FZ_Class.N_ColorFZ[FZ_Class.Color_FZ[k]] == "0")
+                                        {
+                                            FunctionSet.MessgeError(this, null, "商品数量必须大于0!", "", "", true);
+                                            return;
+                                        }
+                                    }
+                                }
                                 //获取并且清除数量
                                 for (int k = 0; k < FZ_Class.Color_FZ.Count; k++)
                                 {
@@ -214,14 +225,6 @@ namespace MelriVia
                                     }
                                     //产生新行
                                     AddGoodsList(this, null, Cur_GoodsColorID, Cur_GoodsSizeID, Cur_GoodsNumber);
-                                    if (!User_ChangeClass.Bill_Number_IsZero(BillName))
-                                    {
-                                        if (Cur_GoodsNumber == "0")
-                                        {
-                                            FunctionSet.MessgeError(this, null, "商品数量必须大于0!", "", "", true);
-                                            return;
-                                        }
-                                    }
                                 }
                             }
                             catch (Exception ex)

@@ -220,6 +220,41 @@ namespace AndroidSystem.Tests
             finally { Global_Variables.Is_DataGridView = grid; Global_Variables.CommonVariable.BillMessage_Table = rights; Global_Variables.CommonVariable.OpenID = user; }
         }
 
+        /// <summary>A cell of the quantity grid left at 0 on a bill that takes no zero quantity refuses the whole grid:
+        /// no line is added for the other cells either.</summary>
+        [Fact]
+        public void A_zero_cell_in_the_colour_x_size_grid_adds_no_line()
+        {
+            bool grid = Global_Variables.Is_DataGridView;
+            var rights = Global_Variables.CommonVariable.BillMessage_Table;
+            Global_Variables.Is_DataGridView = false;
+            var table = new DataTable();
+            foreach (var c in "BillName,BarCodeOnly,BarCodes_Select,Bill_AddNew,Bill_Change,Bill_Check,IsNumberReadOnly,IsPriceReadOnly,IsPriceSelect,IsPrint".Split(',')) table.Columns.Add(c);
+            table.Rows.Add("FZ销售单", "", "1", "1", "1", "1", "", "", "1", "1");
+            Global_Variables.CommonVariable.BillMessage_Table = table;
+            var user = Global_Variables.CommonVariable.OpenID;
+            Global_Variables.CommonVariable.OpenID = "fzuser";
+            using (var definitions = Definitions.SaleBill())
+            using (BehindTheCheck.OnHandheld())
+            try
+            {
+                var phone = FromMenu((m, b) => m.GoTo_Bill_New(Application.Context, b), "FZ销售单");
+                phone.Do("tap 新单");
+                phone.Do("tap 确定");
+                Looper.MainLooper.Invoke(() => ((Activity)Host.Current).FindViewById<Android.Widget.TabHost>(AndroidSystem.Resource.Id.tabHost1).CurrentTab = 1);
+                phone.Do("type Bill_D_BarCode 6901");
+                phone.Do("key Enter");
+                TestPhone.WaitFor(phone, "衬衫");
+                phone.Do("tap +");
+                Cell(phone, "0,1", "2");   // 红 L
+                Cell(phone, "1,2", "0");   // 蓝 XL
+                phone.Do("tap 否");
+                var screen = TestPhone.WaitFor(phone, "商品数量必须大于0!");
+                Assert.Contains("User_ListView (0 rows)", screen);
+            }
+            finally { Global_Variables.Is_DataGridView = grid; Global_Variables.CommonVariable.BillMessage_Table = rights; Global_Variables.CommonVariable.OpenID = user; }
+        }
+
         /// <summary>Enters a quantity in a cell of the open colour × size grid (tag "colour,size"): a tap selects
         /// the cell, a second opens the keypad.</summary>
         static void Cell(Phone phone, string tag, string number)
