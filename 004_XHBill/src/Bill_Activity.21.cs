@@ -439,10 +439,16 @@ namespace XH_Bill
                 }
                 else
                 {
-                    // The next number is the last row's number plus 1, not the row count. Example:
-                    // last row numbered 7 gives 8, even after deletions. This requires the last
-                    // row's value to be convertible to an integer.
-                    AddRow[Global_Variables.CommonVariable.PDA_RowNum] = Convert.ToInt32(D_DataTable.Rows[D_DataTable.Rows.Count - 1][Global_Variables.CommonVariable.PDA_RowNum]) + 1;
+                    // The next number is the largest row number plus 1, not the row count. Example:
+                    // largest row numbered 7 gives 8, even after deletions or a row put back at
+                    // its old place. This requires the values to be convertible to integers.
+                    int maxRowNum = -1;
+                    foreach (DataRow numRow in D_DataTable.Rows)
+                    {
+                        if (numRow.RowState == DataRowState.Deleted) continue;
+                        maxRowNum = Math.Max(maxRowNum, Convert.ToInt32(numRow[Global_Variables.CommonVariable.PDA_RowNum]));
+                    }
+                    AddRow[Global_Variables.CommonVariable.PDA_RowNum] = maxRowNum + 1;
                 }
 
                 if (enIwIRiViv != null)

@@ -707,15 +707,20 @@ namespace XH_Bill
                                         ////处理行号
                                         if (D_DataTable.Rows.Count == 0)
                                         {
-                                            // Row numbers start at 0. A new row takes the last
-                                            // row's number plus one, so a last row numbered 4
-                                            // gives 5. This assumes the last row holds the highest
-                                            // number.
+                                            // Row numbers start at 0. A new row takes the
+                                            // highest row number plus one, so a highest row
+                                            // numbered 4 gives 5.
                                             Temporary_NewRow[CommonVariable.PDA_RowNum] = 0;
                                         }
                                         else
                                         {
-                                            Temporary_NewRow[CommonVariable.PDA_RowNum] = Convert.ToInt32(D_DataTable.Rows[D_DataTable.Rows.Count - 1][CommonVariable.PDA_RowNum]) + 1;
+                                            int maxRowNum = -1;
+                                            foreach (DataRow numRow in D_DataTable.Rows)
+                                            {
+                                                if (numRow.RowState == DataRowState.Deleted) continue;
+                                                maxRowNum = Math.Max(maxRowNum, Convert.ToInt32(numRow[CommonVariable.PDA_RowNum]));
+                                            }
+                                            Temporary_NewRow[CommonVariable.PDA_RowNum] = maxRowNum + 1;
                                         }
 
                                         // The row is added to the table before the adapter and the

@@ -370,17 +370,22 @@ namespace XH_Bill
 
                 if (tabhost.TabWidget.GetChildAt(1).Selected)
                 {
-                    // The row number is the last row's PDA_RowNum plus one, not the maximum. For
-                    // example, if the last row holds 4, the new row gets 5, even when it is
-                    // inserted at Old_Index. An empty table starts at 0.
+                    // The row number is the largest PDA_RowNum plus one. For example, if the
+                    // largest holds 4, the new row gets 5, even when it is inserted at Old_Index.
+                    // An empty table starts at 0.
                     if (D_DataTable.Rows.Count == 0)
                     {
                         dr[Global_Variables.CommonVariable.PDA_RowNum] = 0;
                     }
                     else
                     {
-                        dr[Global_Variables.CommonVariable.PDA_RowNum]
-                            = Convert.ToInt32(D_DataTable.Rows[D_DataTable.Rows.Count - 1][Global_Variables.CommonVariable.PDA_RowNum]) + 1;
+                        int maxRowNum = -1;
+                        foreach (DataRow numRow in D_DataTable.Rows)
+                        {
+                            if (numRow.RowState == DataRowState.Deleted) continue;
+                            maxRowNum = Math.Max(maxRowNum, Convert.ToInt32(numRow[Global_Variables.CommonVariable.PDA_RowNum]));
+                        }
+                        dr[Global_Variables.CommonVariable.PDA_RowNum] = maxRowNum + 1;
                     }
                     // A positive Old_Index places the row at that position, but only outside grid
                     // mode. Otherwise the row is appended.
@@ -401,8 +406,13 @@ namespace XH_Bill
                     }
                     else
                     {
-                        dr[Global_Variables.CommonVariable.PDA_RowNum]
-                            = Convert.ToInt32(D_DataTable2.Rows[D_DataTable2.Rows.Count - 1][Global_Variables.CommonVariable.PDA_RowNum]) + 1;
+                        int maxRowNum = -1;
+                        foreach (DataRow numRow in D_DataTable2.Rows)
+                        {
+                            if (numRow.RowState == DataRowState.Deleted) continue;
+                            maxRowNum = Math.Max(maxRowNum, Convert.ToInt32(numRow[Global_Variables.CommonVariable.PDA_RowNum]));
+                        }
+                        dr[Global_Variables.CommonVariable.PDA_RowNum] = maxRowNum + 1;
                     }
                     if (Old_Index > -1 && !Global_Variables.Is_DataGridView)
                     {

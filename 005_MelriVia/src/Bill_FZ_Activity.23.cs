@@ -385,16 +385,21 @@ namespace MelriVia
 
                 if (billExtension != null) billExtension.GoodsList_Add_FormulaList_after(context, BillName, ref AddRow, ref row);
 
-                // Row number is one more than the last row's, which after a mid-table insert may
-                // not be the largest number; an empty table starts at 0.
+                // Row number is one more than the largest existing row number; an empty table
+                // starts at 0.
                 if (D_DataTable.Rows.Count == 0)
                 {
                     AddRow[Global_Variables.CommonVariable.PDA_RowNum] = 0;
                 }
                 else
                 {
-                    AddRow[Global_Variables.CommonVariable.PDA_RowNum] =
-                        Convert.ToInt32(D_DataTable.Rows[D_DataTable.Rows.Count - 1][Global_Variables.CommonVariable.PDA_RowNum]) + 1;
+                    int maxRowNum = -1;
+                    foreach (DataRow dr in D_DataTable.Rows)
+                    {
+                        if (dr.RowState == DataRowState.Deleted) continue;
+                        maxRowNum = Math.Max(maxRowNum, Convert.ToInt32(dr[Global_Variables.CommonVariable.PDA_RowNum]));
+                    }
+                    AddRow[Global_Variables.CommonVariable.PDA_RowNum] = maxRowNum + 1;
                 }
 
 

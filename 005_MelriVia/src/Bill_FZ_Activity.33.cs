@@ -670,7 +670,7 @@ namespace MelriVia
 
 										}
 
-										// Row numbers continue from the last row. If the last row
+										// Row numbers continue from the highest one. If the highest
 										// holds 4, the new row gets 5. An empty table starts at 0.
 										if (D_DataTable.Rows.Count == 0)
 										{
@@ -678,7 +678,13 @@ namespace MelriVia
 										}
 										else
 										{
-											NewDataRow[CommonVariable.PDA_RowNum] = Convert.ToInt32(D_DataTable.Rows[D_DataTable.Rows.Count - 1][CommonVariable.PDA_RowNum]) + 1;
+											int maxRowNum = -1;
+											foreach (DataRow numRow in D_DataTable.Rows)
+											{
+												if (numRow.RowState == DataRowState.Deleted) continue;
+												maxRowNum = Math.Max(maxRowNum, Convert.ToInt32(numRow[CommonVariable.PDA_RowNum]));
+											}
+											NewDataRow[CommonVariable.PDA_RowNum] = maxRowNum + 1;
 										}
 										D_DataTable.Rows.Add(NewDataRow);
 

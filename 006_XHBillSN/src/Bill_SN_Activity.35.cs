@@ -670,11 +670,15 @@ namespace XH_Bill_SN
                                             newrow[CommonVariable.PDA_RowNum] = 0;
                                         }
                                         else {
-                                            // A new line's number is the last row's number plus
-                                            // one. If the last row holds 4, the new row gets 5.
-                                            // This relies on the last row holding the highest
-                                            // number.
-                                            newrow[CommonVariable.PDA_RowNum] = Convert.ToInt32(D_DataTable.Rows[D_DataTable.Rows.Count - 1][CommonVariable.PDA_RowNum]) + 1;
+                                            // A new line's number is the highest row number plus
+                                            // one. If the highest holds 4, the new row gets 5.
+                                            int maxRowNum = -1;
+                                            foreach (DataRow numRow in D_DataTable.Rows)
+                                            {
+                                                if (numRow.RowState == DataRowState.Deleted) continue;
+                                                maxRowNum = Math.Max(maxRowNum, Convert.ToInt32(numRow[CommonVariable.PDA_RowNum]));
+                                            }
+                                            newrow[CommonVariable.PDA_RowNum] = maxRowNum + 1;
                                         }
                                         //添加行
                                         D_DataTable.Rows.Add(newrow);
