@@ -335,7 +335,7 @@ namespace MelriVia
                                         // An empty unit SelectSql falls back to the Goods_Unit
                                         // fields, so that fields 0 and 1 resolve to ID and Name.
                                         if (T_Ctrl.Ctrl_DataRow["SelectSql"].ToString().Trim() == "")
-                                            T_Ctrl.Ctrl_DataRow["SelectSql"] = "Goods_Unit,Name,ID,UnitRate";
+                                            T_Ctrl.Ctrl_DataRow["SelectSql"] = "ID,Name,Goods_Unit,UnitRate";
                                     }
                                     catch { }
 
