@@ -546,12 +546,13 @@ namespace MelriVia
 
                             User_ClewBtn2.Click += delegate { User_WarehouseDialog.Dismiss(); };
 
-                            ((View)User_layout.Parent).SetBackgroundResource(Resource.Color.white);
                             User_WarehouseDialog.SetMessageView(User_layout);
 
                             FunctionSet.OpenSoftKeyboard(this);
 
                             User_WarehouseDialog.Show();
+                            // The layout has its parent only once the dialog is shown.
+                            ((View)User_layout.Parent).SetBackgroundResource(Resource.Color.white);
                             break;
                     }
                 };
