@@ -264,10 +264,9 @@ namespace MelriVia
                                 {
                                     if (null == data_ctrlTemp.ComBoxDataTable)
                                     {
-                                        // Here the matching and the first-row default sit inside
-                                        // the null check, so they run only when the table is first
-                                        // loaded. On later calls this control's selection and text
-                                        // stay as they were.
+                                        // Only the table and items are built inside the null
+                                        // check. The matching and the first-row default below run
+                                        // on every call.
                                         data_ctrlTemp.ComBoxDataTable = FentaRix.Global_Variables.FunctionSet.ExecuteFill(this, XH_Bill.User_ChangeClass.Bill_Select_Before_Judge(this, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList, ref data_ctrlTemp, data_ctrlTemp.Ctrl_DataRow["COMBOXSQL"].ToString(), false, SelectRow), null, true, false);
                                         data_ctrlTemp.ComBox_Items = new string[1];
                                         if (data_ctrlTemp.ComBoxDataTable.Rows.Count > 0)
@@ -279,6 +278,7 @@ namespace MelriVia
                                             data_ctrlTemp.ComBox_Items[k] = data_ctrlTemp.ComBoxDataTable.Rows[k][data_ctrlTemp.Ctrl_DataRow["COMBOXSQL"].ToString().Split(new char[] { ',' })[1]].ToString();
                                         }
                                         data_ctrlTemp.ComBox_Items[data_ctrlTemp.ComBoxDataTable.Rows.Count] = "";
+                                    }
                                         try
                                         {
                                             string Textss = "";
@@ -312,7 +312,6 @@ namespace MelriVia
                                             if (((EditText)data_ctrlTemp.CtrlName).Text != data_ctrlTemp.ShowText)
                                                 ((EditText)data_ctrlTemp.CtrlName).Text = data_ctrlTemp.ShowText;
                                         }
-                                    }
                                     if (Convert.ToBoolean(data_ctrlTemp.Ctrl_DataRow["BILLLOCK"]))
                                     {
                                     }
@@ -331,10 +330,11 @@ namespace MelriVia
                             case "规格单位":
                                 if ("消费条码" == data_ctrlTemp.CtrlType.ToUpper() || "自定义" == data_ctrlTemp.CtrlType.ToUpper())
                                 {
+                                    data_ctrlTemp.ComBoxDataTable = null;
                                     if (null == data_ctrlTemp.ComBoxDataTable)
                                     {
                                         // Units are listed for the goods of SelectRow. The table
-                                        // is cached per control like the others, and no store
+                                        // is rebuilt on every call, and no store
                                         // filter applies.
                                         data_ctrlTemp.ComBoxDataTable = XH_Bill.User_ChangeClass.GoodsUnitList(this, BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString());
                                         data_ctrlTemp.ComBox_Items = new string[1];
