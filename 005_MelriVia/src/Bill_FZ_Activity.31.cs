@@ -271,7 +271,7 @@ namespace MelriVia
                                         // The filter column is the second entry of
                                         // Ctrl_ComBox_ReturnFields, the same column the lookup
                                         // below matches against.
-                                        r.ComBoxDataTable.DefaultView.RowFilter = "," + r.Ctrl_DataRow["Ctrl_ComBox_ReturnFields"].ToString().Split(',')[1] + "] in (" + storeRowFilter + ")";
+                                        r.ComBoxDataTable.DefaultView.RowFilter = "[" + r.Ctrl_DataRow["Ctrl_ComBox_ReturnFields"].ToString().Split(',')[1] + "] in (" + storeRowFilter + ")";
                                         // The cached list is replaced by the filtered copy, so the
                                         // default lookup and later picks see only permitted
                                         // stores.
