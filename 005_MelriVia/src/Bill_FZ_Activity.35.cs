@@ -218,7 +218,7 @@ namespace MelriVia
                 User_Dialog user_Dialog = new User_Dialog(this, Resource.Style.MyDialog);
                 user_Dialog.SetMessage(LookupStrings.StringLookup.NG7y7jFGA9(14848));
                 user_Dialog.SetButton1(LookupStrings.StringLookup.NG7y7jFGA9(14874), DialogHandlers.Instance.StopAutoBillRows);
-                user_Dialog.SetButton1(LookupStrings.StringLookup.NG7y7jFGA9(14886), DialogHandlers.Instance.OnPlaceholder08);
+                user_Dialog.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(14886), DialogHandlers.Instance.OnPlaceholder08);
                 user_Dialog.Show();
             }
             catch { }
