@@ -842,9 +842,9 @@ namespace XH_Bill
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                Toast.MakeText(this, ex.Message, ToastLength.Long).Show();
             }
         }
         /// <summary>

@@ -448,7 +448,10 @@ namespace MelriVia
                         }
                     }
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    Toast.MakeText(Owner, ex.Message, ToastLength.Long).Show();
+                }
             }
         }
 
