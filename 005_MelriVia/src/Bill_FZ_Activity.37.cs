@@ -143,8 +143,8 @@ namespace MelriVia
                     FentaRix.User_Dialog dlog = new FentaRix.User_Dialog(Scope.Activity, Resource.Style.MyDialog);
                     dlog.SetTitle("数量确认");
                     dlog.SetMessageView(Data_View);
-                    dlog.SetButton1("确认", Scope.Activity.CheckYes);
-                    dlog.SetButton2("取消", saver.SaveGoodsSizes);
+                    dlog.SetButton1("确认", saver.SaveGoodsSizes);
+                    dlog.SetButton2("取消", Scope.Activity.CheckYes);
 
                     // The dialog cannot be dismissed with the back key, so it only closes through
                     // one of its two buttons.
@@ -264,7 +264,7 @@ namespace MelriVia
                                     // Only the exact text "1" in the gift column marks the line as
                                     // a gift. Any other value, or a lookup failure, leaves it as
                                     // not a gift.
-                                    if (DialogState.Gooods_SelectRow[act.Ctrl_D_IsGift.Ctrl_DataRow["StartupValue"].ToString()].ToString() == "1")
+                                    if (DialogState.Gooods_SelectRow[act.Ctrl_D_IsGift.Ctrl_DataRow["CtrlValueColumn"].ToString()].ToString() == "1")
                                     {
                                         Goods_IsGift = true;
                                     }
@@ -339,7 +339,10 @@ namespace MelriVia
                     act.GoodsNumTextView.Text = act.D_DataTable.Rows.Count + LookupStrings.StringLookup.NG7y7jFGA9(2514) + act.GoodsSumValue(act.D_Qty_ColumnName, LookupStrings.StringLookup.NG7y7jFGA9(2520)) + LookupStrings.StringLookup.NG7y7jFGA9(2514)
                     + act.GoodsSumValue(act.M_SqlRow["TotalQty"].ToString(), LookupStrings.StringLookup.NG7y7jFGA9(2532));
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    FentaRix.Global_Variables.FunctionSet.MessgeError(act, ex, "", "保存尺码数量(发生异常)");
+                }
                 // This runs whether the save succeeded or not.
                 act.isChangeGoodsShowNumber = false;
             }

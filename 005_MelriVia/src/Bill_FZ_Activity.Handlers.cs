@@ -297,8 +297,8 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// "确认" of the quantity dialog of a changed line (.37.cs): the quantities are kept as
-        /// they are shown and the dialog closes; "取消" goes through GoodsSizeSaver.SaveGoodsSizes.
+        /// "取消" of the quantity dialog of a changed line (.37.cs): nothing is saved and the
+        /// dialog closes; "确认" goes through GoodsSizeSaver.SaveGoodsSizes.
         /// </summary>
         internal void CheckYes(object sender, EventArgs e)
         {
