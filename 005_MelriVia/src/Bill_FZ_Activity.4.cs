@@ -254,9 +254,9 @@ namespace MelriVia
                     // The tag passed on joins both columns. For example, Button_Text "A" and
                     // btn_Tag "B" give "A_B".
                     string s = selectDataSet.Tables[0].Rows[i]["Button_Text"].ToString() + "_" + selectDataSet.Tables[0].Rows[i]["btn_Tag"].ToString();
-                    // The Button_Num column is passed as the displayed text, and the joined string
+                    // The Button_Text column is passed as the displayed text, and the joined string
                     // becomes the tag.
-                    Left_Menu_Button_Add(this, selectDataSet.Tables[0].Rows[i]["Button_Num"].ToString(), s);
+                    Left_Menu_Button_Add(this, selectDataSet.Tables[0].Rows[i]["Button_Text"].ToString(), s);
                 };
             }
             catch { }
