@@ -246,6 +246,10 @@ namespace MelriVia
                         {
                             stock = State.Activity.Ctrl_Bill_Stock;
                         }
+                        if (State.Activity.Ctrl_Bill_PD_Number != null)
+                        {
+                            stock = State.Activity.Ctrl_Bill_PD_Number;
+                        }
                         // SelectGoodsCheck gets SelectRow by ref and may replace it. When it
                         // returns false, the completion handler is called here directly with the
                         // barcode flag and the goods number; otherwise completion is left to the
@@ -307,7 +311,7 @@ namespace MelriVia
                         }
                         // In this branch a non-null PD number control replaces whichever stock
                         // control was picked above, so it wins over both D_Stock and Bill_Stock.
-                        // The privileged branch above never makes this swap.
+                        // The privileged branch above makes the same swap.
                         if (State.Activity.Ctrl_Bill_PD_Number != null)
                         {
                             stock = State.Activity.Ctrl_Bill_PD_Number;
