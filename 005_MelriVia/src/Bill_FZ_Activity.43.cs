@@ -72,6 +72,10 @@ namespace MelriVia
                     {
                         k = k + 1; //保存成功
                     }
+                    else
+                    {
+                        throw new Exception(Prompt);
+                    }
                 }
             }
             catch (Exception ex)
