@@ -273,6 +273,10 @@ namespace MelriVia  //MelriVia
 								{
 									MenuTxtList3.Add("String_3762");
 								}
+								else
+								{
+									MenuTxtList3.Add("");
+								}
 							}
 						}
 					}
