@@ -84,10 +84,13 @@ namespace MelriVia
                         }
                         else if (Barcode_Adapter.ListItem.Count > 0)
                         {
-                            // Select_DoubleGoods_Add resets Is_FastBarcode to false at its end, so
-                            // it is set back to true here to keep the polling worker alive.
-                            Select_DoubleGoods_Add(this, null);
-                            Is_FastBarcode = true;
+                            // Select_DoubleGoods_Add leaves Is_FastBarcode on when it was on at
+                            // entry, so the polling worker stays alive until the dialog is closed.
+                            // The batch runs on a pool thread so its sleeps do not block the UI.
+                            Task.Factory.StartNew(delegate
+                            {
+                                Select_DoubleGoods_Add(this, null);
+                            });
                         }
                     }
                     catch
@@ -161,14 +164,23 @@ namespace MelriVia
                     if (((ComboxItemAdapter)List_Barcode.Adapter).ListItem.Count > 0)
                     {
                         // Only the head of the queue is read here; its removal is posted to the UI
-                        // thread, so the adapter list is changed only there while this worker
-                        // keeps reading it.
+                        // thread, so the adapter list is changed only there, and this worker waits
+                        // for the removal before going on.
                         string val = ((ComboxItemAdapter)List_Barcode.Adapter).ListItem[0].ItemText.ToString();
+                        ManualResetEventSlim headRemoved = new ManualResetEventSlim(false);
                         ((Activity)context).RunOnUiThread(delegate
                         {
-                            ((ComboxItemAdapter)List_Barcode.Adapter).ListItem.RemoveAt(0);
-                            ((ComboxItemAdapter)List_Barcode.Adapter).NotifyDataSetChanged();
+                            try
+                            {
+                                ((ComboxItemAdapter)List_Barcode.Adapter).ListItem.RemoveAt(0);
+                                ((ComboxItemAdapter)List_Barcode.Adapter).NotifyDataSetChanged();
+                            }
+                            finally
+                            {
+                                headRemoved.Set();
+                            }
                         });
+                        headRemoved.Wait();
                         string result = "";
                         // Recorded before lookup so later steps can see which scanned code is
                         // being processed.
@@ -239,6 +251,7 @@ namespace MelriVia
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Select_DoubleGoods_Add(Context context, User_ProgressBarDialog BarDialog)
         {
+            bool wasFastBarcode = Is_FastBarcode;
             try
             {
                 // With more than one selected row the fast-barcode flag is forced on for the
@@ -334,10 +347,10 @@ namespace MelriVia
                     }
                 });
             }
-            // Runs on every path, success or failure, so checkbox mode and fast-barcode mode
-            // always end here.
+            // Runs on every path, success or failure, so checkbox mode always ends here and
+            // fast-barcode mode ends unless it was on at entry.
             Global_Variables.Struct_SelectData.IsShowCheckBox = false;
-            Is_FastBarcode = false;
+            Is_FastBarcode = wasFastBarcode && Is_FastBarcode;
             try
             {
                 SumValue();
@@ -368,16 +381,15 @@ namespace MelriVia
                 {
                     Global_Variables.CommonVariable.System_IsDialogState = true;
                     string text = "";
-                    // The bill-level warehouse wins over the detail-level one here, while
-                    // SelectSizeColor_StockNumber prefers the detail-level one; with both controls
-                    // present the check and the query may use different IDs.
-                    if (Ctrl_Bill_Stock != null)
-                    {
-                        text = Ctrl_Bill_Stock.ReturnID;
-                    }
-                    else if (Ctrl_D_Stock != null)
+                    // The detail-level warehouse wins over the bill-level one here, as in
+                    // SelectSizeColor_StockNumber, so the check and the query use the same ID.
+                    if (Ctrl_D_Stock != null)
                     {
                         text = Ctrl_D_Stock.ReturnID;
+                    }
+                    else if (Ctrl_Bill_Stock != null)
+                    {
+                        text = Ctrl_Bill_Stock.ReturnID;
                     }
                     if (Ctrl_D_Stock != null || Ctrl_Bill_Stock != null)
                     {
