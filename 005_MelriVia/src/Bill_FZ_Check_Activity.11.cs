@@ -108,7 +108,7 @@ namespace MelriVia
 
 
                 //--按照控件的位置创建控件
-                for (int i = 0; i < iTempOrder.Length; i++)
+                for (int i = 0; i < iTempOrderRow.Length; i++)
                 {
                     //--找到 对应位置的 控件信息
                     int TempIndex = -1;
@@ -344,10 +344,8 @@ namespace MelriVia
                                 // accept null.
                                 if (((Android.Widget.TextView)NewCtrl.CtrlName).Text.Trim() != "" && NewCtrl.ReturnID == "" && (!NewCtrl.Is_U_Button))
                                 {
-                                    // This reads the read-only flag of Ctrl_Bill_Number, which is
-                                    // set only when an Android_Explain row was built, not the flag
-                                    // of the row being confirmed.
-                                    if (Convert.ToBoolean(Ctrl_Bill_Number.Ctrl_DataRow["只读"]))
+                                    // This reads the read-only flag of the row being confirmed.
+                                    if (Convert.ToBoolean(NewCtrl.Ctrl_DataRow["只读"]))
                                     {
                                         ((Android.Widget.TextView)NewCtrl.CtrlName).SetCursorVisible(false);
                                         ((Android.Widget.TextView)NewCtrl.CtrlName).InputType = Android.Text.InputTypes.Null;

@@ -352,6 +352,18 @@ namespace AndroidSystem.Tests
             finally { (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE) = goods; }
         }
 
+        [Fact]
+        public void Clothing_check_builds_each_header_field_of_its_order_once()
+        {
+            BehindTheCheck.Ensure();
+            using (new CheckDefinitions())
+            using (BehindTheCheck.OnHandheld())
+            {
+                var screen = FromMenu((m, b) => m.GoTo_Bill_Check(Application.Context, b), "FZ验单").Screen();
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "#Ctrl_Layout_Text TextView \"单号\""));
+            }
+        }
+
         /// <summary>The upload centre's scheme 971 (Bill_REG_* settings, as the SN centre's test has them) with a phone bill
         /// FZ-008 (MID 8) in FZ_SALE_UM / FZ_SALE_UD and its size row, and the server's tables for it.</summary>
         internal static Definitions UploadScheme()
