@@ -42,9 +42,9 @@ namespace MelriVia
                     else
                     {
                         // A new numeric ID is taken as max+1 from the temporary header table. If
-                        // the query fails, the ID stays "1"; on an empty table, max is NULL and
-                        // ToString gives an empty ID.
-                        SQLC_PDA.CommandText = @" select max(" + M_ID_ColumnName + @")+1 from " + M_TableName_CE;
+                        // the query fails, the ID stays "1"; on an empty table, ifnull turns the
+                        // missing max into 0, so the ID is 1.
+                        SQLC_PDA.CommandText = @" select ifnull(max(" + M_ID_ColumnName + @"),0)+1 from " + M_TableName_CE;
                         M_Main_ID = "1";
                         try
                         {
