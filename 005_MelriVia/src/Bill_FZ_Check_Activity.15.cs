@@ -59,7 +59,7 @@ namespace MelriVia
 
                     if (DRow["ControlType"].ToString().ToUpper() == "EDIT".ToUpper() && DRow["ColumnType"].ToString().ToUpper() == "Text".ToUpper())//编辑框且类型为文本
                     {
-                        N_Edit.InputType = Android.Text.InputTypes.ClassNumber;
+                        N_Edit.InputType = Android.Text.InputTypes.ClassText;
                     }
                 }
                 N_Edit.FocusChange += new EventHandler<View.FocusChangeEventArgs>(Edit_FocusChange);
