@@ -128,7 +128,7 @@ namespace MelriVia
                                 // width is kept.
                                 if (ctrlMsg.Obj4 == null)
                                     ctrlMsg.Obj4 = "0";
-                                if ((object) ctrlMsg.Obj4 != "0")
+                                if (ctrlMsg.Obj4.ToString() != "0")
                                 {
                                     if ((string) ctrlMsg.Obj5 == "1")
                                     {
@@ -175,7 +175,7 @@ namespace MelriVia
                             {
                                 if (ctrlMsg.Obj4 == null)
                                     ctrlMsg.Obj4 = "0";
-                                if ((object) ctrlMsg.Obj4 != "0")
+                                if (ctrlMsg.Obj4.ToString() != "0")
                                 {
                                     if ((string) ctrlMsg.Obj5 == "1")
                                     {
@@ -304,7 +304,7 @@ namespace MelriVia
                     {
                         if (ctrlMsg.Obj4 == null)
                             ctrlMsg.Obj4 = "0";
-                        if ((object)ctrlMsg.Obj4 != "0")
+                        if (ctrlMsg.Obj4.ToString() != "0")
                         {
                             if ((string) ctrlMsg.Obj5 == "1")
                             {
