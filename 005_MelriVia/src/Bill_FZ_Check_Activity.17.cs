@@ -270,8 +270,8 @@ namespace MelriVia
                                             {
                                                 if (tempStr.Contains("|"))
                                                 {
-                                                    NameLabel = tempStr.Split('/')[0].ToString();
-                                                    sizeValue = tempStr.Split('/')[1].ToString();
+                                                    NameLabel = tempStr.Split('|')[0].ToString();
+                                                    sizeValue = tempStr.Split('|')[1].ToString();
                                                 }
                                                 else
                                                 {

@@ -96,7 +96,7 @@ namespace MelriVia
         /// <summary>Columns compared when a line is checked against its source.</summary>
         protected List<string> D_CheckColumnNames = new List<string>();
 
-        /// <summary>Label of the inquiry object (the part of XConstraint before '/').</summary>
+        /// <summary>Label of the inquiry object (the part of XConstraint before '|').</summary>
         protected string NameLabel = "";
         protected string VoucherNoteText = "";
         protected bool Is_OnlyFill = false;
