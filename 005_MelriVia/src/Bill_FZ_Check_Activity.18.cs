@@ -148,8 +148,8 @@ namespace MelriVia
                         return;
                     }
 
-                    // A quantity of "1" is refused unless this bill type allows a zero quantity.
-                    if (User_ChangeClass.Bill_Number_IsZero(BillName) == false && Ctrl_D_GoodsNumber.ShowText == "1")
+                    // An empty quantity is refused unless this bill type allows a zero quantity.
+                    if (User_ChangeClass.Bill_Number_IsZero(BillName) == false && Ctrl_D_GoodsNumber.ShowText == "")
                     {
                         FunctionSet.MessgeError(this, null, "商品数量不能为空!", "", "", true);
                         return;
@@ -395,9 +395,9 @@ namespace MelriVia
                 {
                     K = e.KeyCode;
                 }
-                // Enter adds the goods only when the fast goods select setting reads "true"; in
+                // Enter adds the goods only when the fast goods select setting reads "1"; in
                 // every other case false is returned so the key keeps its normal handling.
-                if (K == Keycode.Enter && FunctionSet.ReadLoginSetValue(this, BillName + "_IsFastGoodsSelect", "").ToString() == "true")
+                if (K == Keycode.Enter && FunctionSet.ReadLoginSetValue(this, BillName + "_IsFastGoodsSelect", "").ToString() == "1")
                 {
                     // null sender and arguments are passed because Add_Goods_Enter_Click does not
                     // use them.
