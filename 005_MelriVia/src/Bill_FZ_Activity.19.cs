@@ -252,6 +252,11 @@ namespace MelriVia
                     throw new Exception("中止");
                 }
 
+                if (BarCode_Table == null)
+                {
+                    BarCode_Table = SelectRow.Table.Clone();
+                    BarCode_Table.ImportRow(SelectRow);
+                }
                 if (BarCode_Table != null)
                 {
                     // The goods table is renamed to a fixed name so later code can find it in the

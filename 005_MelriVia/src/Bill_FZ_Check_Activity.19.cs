@@ -221,6 +221,11 @@ namespace MelriVia
                 }
                 else
                 {
+                    if (BarCode_Table == null)
+                    {
+                        BarCode_Table = SelectRow.Table.Clone();
+                        BarCode_Table.ImportRow(SelectRow);
+                    }
                     if (BarCode_Table != null)
                     {
                         // The main goods table must be named "DT", because consumers of
@@ -241,7 +246,7 @@ namespace MelriVia
                 // When the system setting for multi-row barcode selection is on and the lookup
                 // returned more than one goods row, no unit, price, batch or stock tables are
                 // loaded, so the caller can let the user pick a row first. BarCode_Table is never
-                // null here, because a null table also leaves SelectRow null and exits above.
+                // null here, because a null table is rebuilt from SelectRow above.
                 if (Bill_FZ_Check_Activity.User_Privilege.IsBarCodes_Select && BarCode_Table.Rows.Count > 1)
                 {
                     IsReturnD_CtrlList = false;
