@@ -102,7 +102,7 @@ namespace MelriVia
                 //得到配置
                 //得到配置
                 //得到配置
-                try { IsCurrent_BarCodeRule = FentaRix.Global_Variables.FunctionSet.ReadLoginSetValue(this, BillName + "Bill_FZ_Check_Activity_IsCurrent_BarCodeRule", "").ToString() == "Flase" ? true : false; }
+                try { IsCurrent_BarCodeRule = FentaRix.Global_Variables.FunctionSet.ReadLoginSetValue(this, BillName + "Bill_FZ_Check_Activity_IsCurrent_BarCodeRule", "").ToString() == "True" ? true : false; }
                 catch { }
             #endregion
 
