@@ -77,6 +77,7 @@ namespace MelriVia
                                         try
                                         {
                                             item.ReturnID = item.ShowText;
+                                            ReturnID = item.ReturnID;
                                         }
                                         catch { }
                                     }
@@ -169,7 +170,7 @@ namespace MelriVia
                                         // only when a raw value is configured. Convert.ToDateTime
                                         // throws on text that is not a date, and the outer catch
                                         // then reports the error and no line is added.
-                                        if (type == "DateType_yyyyMMdd-HHmmss".ToLower() && !(string.IsNullOrWhiteSpace(RawValue)))
+                                        if (type.StartsWith("DateType_yyyyMMdd-HHmmss".ToLower()) && !(string.IsNullOrWhiteSpace(RawValue)))
                                         {
                                             type = DefValueType.ToLower();
                                             if (type == "DateType_yyyyMMdd-HHmmss-4".ToLower())
@@ -265,6 +266,7 @@ namespace MelriVia
                                     + "ExtendedColumns扩展控件名称[" + D_CtrlRows[i]["ExtendedColumns"].ToString() + "]不存在，请修改完善此内容！！！");
                             }
                             row[D_CtrlRows[i]["ExtendedColumns"].ToString()] = Get_Ctrl_DefValue(DefValueType, ShowText);
+                            AddRow[D_CtrlRows[i]["ExtendedColumns"].ToString()] = row[D_CtrlRows[i]["ExtendedColumns"].ToString()];
                         }
                     }
                     else
