@@ -81,11 +81,11 @@ namespace MelriVia
                                 {
                                     if (query_filter == "")
                                     {
-                                        query_filter = "(" + ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString() + "='" + queryValue + "' " + ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString() + ")";
+                                        query_filter = "(" + ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString() + "='" + queryValue + "')";
                                     }
                                     else
                                     {
-                                        query_filter += "and (" + ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString() + "='" + queryValue + "' " + ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString() + ")";
+                                        query_filter += "and (" + ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString() + "='" + queryValue + "')";
                                     }
                                 }
                                 else
@@ -105,11 +105,11 @@ namespace MelriVia
                             {
                                 if (query_filter == "")
                                 {
-                                    query_filter = "(" + ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString() + " like '%" + querywhere;
+                                    query_filter = "(" + ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString() + " like '%" + querywhere + "%')";
                                 }
                                 else
                                 {
-                                    query_filter += "and (" + ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString() + " like '%" + querywhere;
+                                    query_filter += "and (" + ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString() + " like '%" + querywhere + "%')";
                                 }
                             }
                         }
@@ -123,7 +123,7 @@ namespace MelriVia
                                 }
                                 else
                                 {
-                                    query_filter = "CONVERT(" + ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString() + "='" + querywhere + "'";
+                                    query_filter = "CONVERT(" + ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString() + ",'System.DateTime')='" + querywhere + "'";
                                 }
 
                             }
@@ -135,7 +135,7 @@ namespace MelriVia
                                 }
                                 else
                                 {
-                                    query_filter += "and ( CONVERT(" + ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString() + "='" + querywhere + "'";
+                                    query_filter += "and ( CONVERT(" + ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString() + ",'System.DateTime')='" + querywhere + "')";
                                 }
                             }
                         }
