@@ -399,6 +399,7 @@ namespace MelriVia
 					//选择项目后执行操作
 					ListView.ItemClick += delegate (object s, AdapterView.ItemClickEventArgs i)
 					{
+						ClickedText.Text = _Ctrl.ComBox_Items[i.Position];
 						Dialog1.Dismiss();
 						CommonVariable.System_IsDialogState = false;
 					};
