@@ -57,10 +57,7 @@ namespace MelriVia
 						string Item_Text = ((sender as ListView).Adapter as ComboxItemAdapter).ListItem[pos].ItemText.ToString();
 						if (Item_Text != "")
 						{
-							// The item text is put into the filter unquoted, so a text that is not
-							// a valid filter literal throws and is swallowed below, leaving pos as
-							// the clicked position.
-							DataRow[] Find = ctr.ComBoxDataTable.Select(ctr.Choise_ColName + "=" + Item_Text);
+							DataRow[] Find = ctr.ComBoxDataTable.Select(ctr.Choise_ColName + "='" + Item_Text.Replace("'", "''") + "'");
 							if (Find.Length > 0)
 							{
 								// Maps the clicked list position back to the row index in
@@ -134,7 +131,7 @@ namespace MelriVia
                         string Item_Text = ((sender as ListView).Adapter as ComboxItemAdapter).ListItem[pos].ItemText.ToString();
                         if (Item_Text != "")
                         {
-                            DataRow[] Find = ctr.ComBoxDataTable.Select(ctr.Choise_ColName + "=" + Item_Text);
+                            DataRow[] Find = ctr.ComBoxDataTable.Select(ctr.Choise_ColName + "='" + Item_Text.Replace("'", "''") + "'");
                             if (Find.Length > 0)
                             {
                                 pos = ctr.ComBoxDataTable.Rows.IndexOf(Find[0]);
