@@ -423,6 +423,10 @@ namespace MelriVia
                     // user can change the prefilled total before confirming.
                     Pay_Dialog.SetButton1("确定", (EventHandler)delegate
                     {
+                        if (D_DataTable.Rows.Count == 0)
+                        {
+                            return;
+                        }
                         // The Agent_Company_ID argument is true only when that ID is empty. The
                         // description passed along is built from MLsh of the first row.
                         if (FentaRix.WxPayApi.Pay_Main(this, ((View)Money_Edit), Pay_TypeArr, ((View)PayCode_Edit),
