@@ -739,7 +739,8 @@ namespace MelriVia
                                     }
                                     else
                                     {
-                                        strWhere = D_GoodsID_ColumnName + "='" + SelectRow[D_GoodsID_ColumnName].ToString() + "' and ValidataDate>=getdate() and BeginDate<=getdate() and BillType='XH_SalesOrder_Simple'";
+                                        string NowDate = "#" + DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "#";
+                                        strWhere = D_GoodsID_ColumnName + "='" + SelectRow[D_GoodsID_ColumnName].ToString() + "' and ValidataDate>=" + NowDate + " and BeginDate<=" + NowDate + " and BillType='XH_SalesOrder_Simple'";
                                     }
                                     DataRow[] P_Rows = D_DataTable_Source.Select(strWhere);
                                     if (P_Rows.Length > 0)
