@@ -296,9 +296,9 @@ namespace MelriVia
 											}
 											// DisplayID holds "idColumn,displayColumn". For a
 											// jurisdiction list A,B the filter reads
-											// "[displayColumn] not in ('A','B')", and the closing
+											// "[displayColumn] in ('A','B')", and the closing
 											// parenthesis is added here.
-											Ctrl.ComBoxDataTable.DefaultView.RowFilter = "["+ Ctrl.Ctrl_DataRow["DisplayID"].ToString().Split(',')[1].ToString() + "]" + " not in " + DelWhere + ")";
+											Ctrl.ComBoxDataTable.DefaultView.RowFilter = "["+ Ctrl.Ctrl_DataRow["DisplayID"].ToString().Split(',')[1].ToString() + "]" + " in " + DelWhere + ")";
 											Ctrl.ComBoxDataTable = Ctrl.ComBoxDataTable.DefaultView.ToTable();
 										}
 									}
@@ -389,13 +389,13 @@ namespace MelriVia
 							{
 								switch (Ctrl.Ctrl_DataRow["Expression"].ToString().ToUpper())
 								{
-									case ("BillDate"):
+									case ("BILLDATE"):
 										Ctrl.ShowText = Global_Variables.CommonVariable.Bill_StartDate.ToString("yyyy-MM-dd");
 										break;
-									case ("BillDate" + "+" + "ServerDate"):
+									case ("BILLDATE" + "+" + "SERVERDATE"):
 										Ctrl.ShowText = Global_Variables.CommonVariable.Bill_StartDate.ToString("yyyy-MM-dd") + "+" + DateTime.Now.ToString("yyyy-MM-dd");
 										break;
-									case ("ServerDate"):
+									case ("SERVERDATE"):
 										Ctrl.ShowText = DateTime.Now.ToString("yyyy-MM-dd");
 										break;
 								}
