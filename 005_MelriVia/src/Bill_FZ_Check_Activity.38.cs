@@ -344,8 +344,8 @@ namespace MelriVia
 			public Bill_FZ_Check_Activity OwnerActivity;
 
 			/// <summary>
-			/// The bill is saved only when the task reports "0"; any other result, or any
-			/// exception, leaves the bill unsaved with no message.
+			/// The bill is saved only when the task reports "0"; any other result leaves the
+			/// bill unsaved with no message, and an exception is reported to the user.
 			/// </summary>
 			internal void OnPayComplete(object Payobj, EventArgs pay_e)
 			{
@@ -365,8 +365,9 @@ namespace MelriVia
 						}
 					}
 				}
-				catch
+				catch (Exception ex)
 				{
+					Global_Variables.FunctionSet.MessgeError(this.OwnerActivity, ex, "", "OnPayComplete()", this.OwnerActivity.BillName ?? "", true);
 				}
 			}
 		}
