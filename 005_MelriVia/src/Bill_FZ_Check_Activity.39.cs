@@ -205,6 +205,13 @@ namespace MelriVia
                     //保存之前删除原有的，重新保存--2019-10-14-修改引验单颜色尺码bug
                     double Size_QtySum = 0;
 
+                    // Every entered quantity is read once before old rows are removed.
+                    foreach (FZ_Class.User_Triangle_TextView Edit in EditList)
+                    {
+                        if (Edit.Top_Text.Trim() != "")
+                            Convert.ToDouble(Edit.Top_Text.Trim());
+                    }
+
                     // Existing colour/size rows for this item are removed and rebuilt from the
                     // dialog. Their old quantities are summed into Size_QtySum first, so the
                     // totals update can take away the old amount. For example, old 3+2=5 and new
@@ -371,8 +378,9 @@ namespace MelriVia
                     //2018-04-20 修改--数量合计=数量、换件数量合计、赠品数量合计
                     Form.GoodsNumTextView.Text = Form.D_DataTable.Rows.Count + LookupStrings.StringLookup.NG7y7jFGA9(2514) + Form.GoodsSumValue(Form.D_Qty_ColumnName, "合计") + LookupStrings.StringLookup.NG7y7jFGA9(2514) + Form.GoodsSumValue(Form.M_SqlRow["D_ChangeNumber_ColumnName"].ToString(), "全") + LookupStrings.StringLookup.NG7y7jFGA9(2514) + Form.GoodsSumValue("IsGift", "Ok");
                 }
-                catch
+                catch (Exception ex)
                 {
+                    FentaRix.Global_Variables.FunctionSet.MessgeError(Form, ex, "", "", Form.BillName ?? "", true);
                 }
 
                 // This runs outside the try, so the flag is cleared even when saving fails.
