@@ -228,7 +228,7 @@ namespace MelriVia
                     string stype = Right_Menu_CtrlList[j].GetType().Name;
                     if (stype == "EditText" || stype == "CheckBox")
                     {
-                        CheckBox BtnK = (CheckBox)Right_Menu_CtrlList[j];
+                        View BtnK = (View)Right_Menu_CtrlList[j];
                         ss = BtnK.Tag.ToString();
                         if (TabStr == ss)
                         {
