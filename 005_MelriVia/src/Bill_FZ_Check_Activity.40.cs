@@ -42,7 +42,7 @@ namespace MelriVia
                     bool isGift = false;
                     try
                     {
-                        if (Owner.Ctrl_D_IsGift != null && Owner.D_DataTable.Rows[LongClickArgs.Position][Owner.Ctrl_D_BatchNo.Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4558)].ToString()].ToString() == LookupStrings.StringLookup.NG7y7jFGA9(1572))
+                        if (Owner.Ctrl_D_IsGift != null && Owner.D_DataTable.Rows[LongClickArgs.Position][Owner.Ctrl_D_IsGift.Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4558)].ToString()].ToString() == LookupStrings.StringLookup.NG7y7jFGA9(1572))
                         {
                             isGift = true;
                         }
