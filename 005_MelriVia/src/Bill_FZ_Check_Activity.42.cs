@@ -283,6 +283,10 @@ namespace MelriVia
                         {
                             CurrCtrl_Stock = State.Activity.Ctrl_Bill_Stock;
                         }
+                        if (State.Activity.Ctrl_Bill_PD_Number != null)
+                        {
+                            CurrCtrl_Stock = State.Activity.Ctrl_Bill_PD_Number;
+                        }
 
                         // When the check returns false, completion is called here with the barcode
                         // flag and goods number.
@@ -344,7 +348,7 @@ namespace MelriVia
                         {
                             CurrCtrl_Stock = State.Activity.Ctrl_Bill_Stock;
                         }
-                        // Unlike the privileged single-row path, a PD-number control overrides
+                        // As in the privileged single-row path, a PD-number control overrides
                         // either stock control when present.
                         if (State.Activity.Ctrl_Bill_PD_Number != null)
                         {
