@@ -60,7 +60,7 @@ namespace MelriVia
                         }
                         if (Activity.Ctrl_D_GoodsNumber.Ctrl_DataRow[Local_Enum.CtrlDataSet_FieldText].ToString().ToUpper() == "CURRENCY")
                         {
-                            ((EditText)Activity.Ctrl_D_GoodsNumber.CtrlName).InputType = Android.Text.InputTypes.ClassDatetime;
+                            ((EditText)Activity.Ctrl_D_GoodsNumber.CtrlName).InputType = Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagDecimal;
                         }
 
                         ((EditText)Activity.Ctrl_D_GoodsNumber.CtrlName).SetCursorVisible(true);
@@ -456,7 +456,7 @@ namespace MelriVia
             }
 
             /// <summary>
-            /// The key is reported as handled for every key, not just Enter. It returns false only
+            /// The key is reported as handled only for Enter. It returns false for other keys and
             /// when handling throws.
             /// </summary>
             internal bool OnBarcodeKey(View v, KeyEvent Key_e)
@@ -470,7 +470,7 @@ namespace MelriVia
                         Btn_Enter.CallOnClick();
                     }
 
-                    return true;
+                    return Key_e.KeyCode == Keycode.Enter;
                 }
                 catch
                 { }
@@ -483,9 +483,9 @@ namespace MelriVia
                 try
                 {
                     // The dialog is held open by default and is allowed to close only when the
-                    // list is empty.
+                    // list has codes.
                     Dialog_Fast_Barcode.IsColse = false;
-                    if (Barcode_Adapter.ListItem.Count == 0)
+                    if (Barcode_Adapter.ListItem.Count != 0)
                     {
                         Dialog_Fast_Barcode.IsColse = true;
 
