@@ -471,7 +471,7 @@ namespace MelriVia
                             }
                         }
 
-                        DataRow[] xml_master = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["XML_Master"].Select("XH_DefinedID = " + this.Bill_XMLID + " and YTD_MainSqlServerTable = '" + new_hvm_dh);
+                        DataRow[] xml_master = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["XML_Master"].Select("XH_DefinedID = " + this.Bill_XMLID + " and YTD_MainSqlServerTable = '" + new_hvm_dh + "'");
                         DataRow M_DataRow = this.M_DataTable.NewRow();
 
                         //精确逻辑
@@ -489,7 +489,7 @@ namespace MelriVia
 
                         this.M_DataTable.Rows.Add(M_DataRow);
 
-                        DataRow[] xml_slave = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["XML_Slave"].Select("XH_DefinedID = " + this.Bill_XMLID + " and YTD_MainSqlServerTable = '" + new_hvm_dh);
+                        DataRow[] xml_slave = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["XML_Slave"].Select("XH_DefinedID = " + this.Bill_XMLID + " and YTD_MainSqlServerTable = '" + new_hvm_dh + "'");
 
                         for (int i_rows = 0; i_rows < Server_Check_Slave_Table.Rows.Count; i_rows++)
                         {
@@ -650,12 +650,12 @@ namespace MelriVia
                         {
                             if (FentaRix.Global_Variables.CommonVariable.Temporary_Check_BackUp == true)
                             {
-                                FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.DataBaseFile_BillCache, "DELETE FROM " + M_TableName_CE + " where " + M_DelimitStr + "SourceType = 1" + M_DelimitStr + " and " + M_DelimitStr + "Bill_XML = ", false, 60, false, true);
-                                FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.DataBaseFile_BillCache, "DELETE FROM " + D_TableName_CE + " where " + M_DelimitStr + "Bill_XML = ", false, 60, false, true);
-                                FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.DataBaseFile_BillCache, "DELETE FROM " + D_TableName_CE + " where " + M_DelimitStr + "SourceType = 1" + M_DelimitStr + " and " + M_DelimitStr + "Bill_XML = ", false, 60, false, true);
+                                FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.DataBaseFile_BillCache, "DELETE FROM " + M_TableName_CE + " where SourceType = 1 and Bill_XML = " + this.Bill_XMLID, false, 60, false, true);
+                                FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.DataBaseFile_BillCache, "DELETE FROM " + D_TableName_CE + " where Bill_XML = " + this.Bill_XMLID, false, 60, false, true);
+                                FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.DataBaseFile_BillCache, "DELETE FROM " + D_TableName_CE + " where SourceType = 1 and Bill_XML = " + this.Bill_XMLID, false, 60, false, true);
 
-                                FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.DataBaseFile_BillCache, "DELETE FROM " + SizeColor_Privilege.SizeTableName_CE + " where " + M_DelimitStr + "Bill_XML = ", false, 60, false, true);
-                                FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.DataBaseFile_BillCache, "DELETE FROM " + SizeColor_Privilege.SizeTableName_CE + " where " + M_DelimitStr + "SourceType = 1" + M_DelimitStr + " and " + M_DelimitStr + "Bill_XML = ", false, 60, false, true);
+                                FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.DataBaseFile_BillCache, "DELETE FROM " + SizeColor_Privilege.SizeTableName_CE + " where Bill_XML = " + this.Bill_XMLID, false, 60, false, true);
+                                FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.DataBaseFile_BillCache, "DELETE FROM " + SizeColor_Privilege.SizeTableName_CE + " where SourceType = 1 and Bill_XML = " + this.Bill_XMLID, false, 60, false, true);
 
                                 FunctionSet.Temporary_Sqlite_Check_Save_M(this, M_TableName_CE, M_DataTable.Rows[0], M_Main_ID);
                                 FunctionSet.Temporary_Sqlite_Check_ALLSave(this, SizeColor_Privilege.SizeTableName_CE, SizeColor_DataTable_Source, "SourceType = 1");
@@ -717,7 +717,7 @@ namespace MelriVia
                         {
                             if (Ctrl_D_Price != null)
                             {
-                                if (Convert.ToBoolean(Ctrl_D_Price.Ctrl_DataRow["YTD_IsNotShowPrice"]) == false)
+                                if (Convert.ToBoolean(Ctrl_D_Price.Ctrl_DataRow["YTD_IsNotShowPrice"]) == true)
                                 {
                                     new_hvm_dh = FentaRix.Global_Variables.FunctionSet.Bill_IsNotShowPrice_Format(new_hvm_dh, FentaRix.Global_Variables.Bill_Dictionary.ColumnName_SettlePrice);
                                     new_hvm_dh = FentaRix.Global_Variables.FunctionSet.Bill_IsNotShowPrice_Format(new_hvm_dh, FentaRix.Global_Variables.Bill_Dictionary.ColumnName_SourcePrice);

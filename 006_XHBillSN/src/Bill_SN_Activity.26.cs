@@ -429,11 +429,11 @@ namespace XH_Bill_SN
                         //处理显示价格和数量的问题
                         try
                         {
-                            // When prices are shown, the unit price and amount columns are
-                            // formatted into the column string again. A missing or invalid
+                            // When prices are hidden, the unit price and amount columns get
+                            // width 0 in the column string. A missing or invalid
                             // IsNotShowPrice value is skipped by the empty catch.
                             if (Ctrl_D_Price != null &&
-                                !Convert.ToBoolean(
+                                Convert.ToBoolean(
                                     Ctrl_D_Price.Ctrl_DataRow["IsNotShowPrice"]))
                             {
                                 //保存禁用单价和金额显示配置
