@@ -125,10 +125,10 @@ namespace MelriVia
 
                 RightRC_RightHead_Layout.LayoutParameters.Height = LinearLayout.LayoutParams.WrapContent;
 
-                // The header strip's width reserves space for every column, the locked one
-                // included. With 5 columns and TableWidth 200 px that is 1000 px, while the header
-                // cells added below total 4 × 200 = 800 px.
-                RightRC_RightHead_Layout.LayoutParameters.Width = TheDataTable.Columns.Count * TableWidth;
+                // The header strip's width reserves space for every column except the locked one.
+                // With 5 columns and TableWidth 200 px that is 800 px, matching the header
+                // cells added below, 4 × 200 = 800 px.
+                RightRC_RightHead_Layout.LayoutParameters.Width = (TheDataTable.Columns.Count - (LockColumn >= 0 ? 1 : 0)) * TableWidth;
 
 
                 // Fixes the body scroller's height to rows × cell height, so each data row keeps
