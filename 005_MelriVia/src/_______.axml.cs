@@ -214,9 +214,15 @@ namespace MelriVia
                                             // called from that task.
                                             Task.Factory.StartNew(() =>
                                             {
+                                                try
+                                                {
                                                 RunCyle_List(false, "", "4", "5", 0, 0, 0, "", 12, IsDingDanModle: true);
+                                                }
+                                                finally
+                                                {
                                                 UShowDialog.Dismiss();
                                                 IsThreadGO = false;
+                                                }
                                             });
                                         }
                                         else
@@ -236,9 +242,15 @@ namespace MelriVia
                                         UShowDialog.Show();
                                         Task.Factory.StartNew(() =>
                                         {
+                                            try
+                                            {
                                             RunCyle(false, GoodsNumber, "", "4", "5", 12, 0, 0, 0, "", 12, IsDingDanModle: true);
+                                            }
+                                            finally
+                                            {
                                             UShowDialog.Dismiss();
                                             IsThreadGO = false;
+                                            }
                                         });
                                     }
                                 }
@@ -274,6 +286,8 @@ namespace MelriVia
                                     // restored from the SystemSelect_Plus setting. If the load
                                     // throws, the restore is skipped and the limit stays at
                                     // 999999.
+                                    try
+                                    {
                                     RecordCountLimit = 999999;
                                     // Main and detail selections use different parameter pairs:
                                     // "4"/"63" for main and "5"/"64" for detail.
@@ -282,10 +296,12 @@ namespace MelriVia
                                     else
                                         RunCyle_List(false, Struct_SelectData.SelectDataTable.Rows[0][CommonVariable.Goods_CusNumName].ToString(), "5", "64", 12, 1, 0, "", 10);
                                     RecordCountLimit = Convert.ToInt32(CommonVariable.SystemSelect_Plus["RecordCountLimit"].ToString());
-
-
+                                    }
+                                    finally
+                                    {
                                     NewShowDialog.Dismiss();
                                     IsThreadGO = false;
+                                    }
                                 });
                             }
                         }
