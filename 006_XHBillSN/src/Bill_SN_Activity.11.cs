@@ -48,7 +48,7 @@ namespace XH_Bill_SN
                 // The bill id is placed straight into the DataTable filter text, so a quote inside
                 // Bill_XMLID would break the expression and the error would fall to the catch at
                 // the end.
-                DataRow[] TempRowAry1 = CommonVariable.DataSet_XML_Message.Tables[DataBaseTableName.Ctrl_Table].Select(DataBaseTableColumnsName.XML_ID + "='" + Bill_XMLID + "'");
+                DataRow[] TempRowAry1 = CommonVariable.DataSet_XML_Message.Tables[DataBaseTableName.Ctrl_Table].Select(DataBaseTableColumnsName.XML_ID + "='" + Bill_XMLID + "'" + " and " + DataBaseTableColumnsName.Ctrl_Sort_Index + "<0");
                 int[] Sort1 = new int[TempRowAry1.Length];
                 int[] Index1 = new int[TempRowAry1.Length];
                 for (int i = 0; i < TempRowAry1.Length; i++)
@@ -78,8 +78,8 @@ namespace XH_Bill_SN
                     }
                 }
                 // Second pass reads only rows of this bill whose sort value is zero or more. Its
-                // Ctrl_Index values are appended after the first pass, so any field matched in
-                // both passes is built twice; Index still counts each build once.
+                // Ctrl_Index values are appended after the first pass, which holds only the
+                // negative sort values, so each field is built once.
                 TempRowAry1 = CommonVariable.DataSet_XML_Message.Tables[DataBaseTableName.Ctrl_Table].Select(DataBaseTableColumnsName.XML_ID + "='" + Bill_XMLID + "'" + " and " + DataBaseTableColumnsName.Ctrl_Sort_Index + ">=0");
                 int[] Sort2 = new int[TempRowAry1.Length];
                 int[] Index2 = new int[TempRowAry1.Length];
@@ -104,9 +104,9 @@ namespace XH_Bill_SN
                         }
                     }
                 }
-                // Final build order: every field of the bill sorted by sort value, then the
-                // non-negative subset again in its own order. Example: sort values 3, -1, 1 give
-                // first-pass order -1, 1, 3 and second-pass order 1, 3, five entries in all.
+                // Final build order: the negative sort values sorted, then the non-negative
+                // ones in their own order. Example: sort values 3, -1, 1 give first-pass order
+                // -1 and second-pass order 1, 3, three entries in all.
                 int[] TempRowAry = new int[Sort1.Length + Sort2.Length];
                 Sort1.CopyTo(TempRowAry, 0);
                 Sort2.CopyTo(TempRowAry, Sort1.Length);
