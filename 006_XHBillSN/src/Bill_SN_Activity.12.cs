@@ -89,6 +89,8 @@ namespace XH_Bill_SN
                             string objvalue = Global_Variables.FunctionSet.DecmailToString(obj3.ToString());
                             if (mtype == "DATETIME")
                                 objvalue = "'" + Convert.ToDateTime(obj3).ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                            if (mtype == "GUID")
+                                objvalue = "'" + obj3 + "'";
 
                             if (Saving_M_Datatable.Columns.Contains(M_ID_ColumnName) && M_ID_ColumnName.ToUpper() == Saving_M_Datatable.Columns[mdc].ColumnName.ToUpper())
                             {
@@ -98,11 +100,11 @@ namespace XH_Bill_SN
                             if (mi == 0)
                             {
                                 mi = 1;
-                                Zsql += "[" + MColumn[i] + "]=" + objvalue;
+                                Zsql += "[" + mdc + "]=" + objvalue;
                             }
                             else
                             {
-                                Zsql += ",[" + MColumn[i] + "]=" + objvalue;
+                                Zsql += ",[" + mdc + "]=" + objvalue;
                             }
                             continue;
                         }
@@ -112,11 +114,11 @@ namespace XH_Bill_SN
                         if (mi == 0)
                         {
                             mi = 1;
-                            Zsql += "[" + MColumn[i] + "] =@" + mdc;
+                            Zsql += "[" + mdc + "] =@" + mdc;
                         }
                         else
                         {
-                            Zsql += ",[" + MColumn[i] + "] =@" + mdc;
+                            Zsql += ",[" + mdc + "] =@" + mdc;
                         }
                     }
                 }
