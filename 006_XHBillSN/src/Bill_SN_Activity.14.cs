@@ -256,12 +256,12 @@ namespace XH_Bill_SN
                                         {
                                             // The server tables are queried by PrintID, which may
                                             // be the audited ID.
-                                            string M_Table_SqlString = "select * from " + "'" + M_SqlRow["TableName_Sqlserver"].ToString() + "'" +
-                                            "where " +
+                                            string M_Table_SqlString = "select * from " + M_SqlRow["TableName_Sqlserver"].ToString() +
+                                            " where " +
                                             M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, M_ID_ColumnType) + "";
 
-                                            string D_Table_SqlString = "select * from " + "'" + D_SqlRow["TableName_Sqlserver"].ToString() + "'" +
-                                            "where " +
+                                            string D_Table_SqlString = "select * from " + D_SqlRow["TableName_Sqlserver"].ToString() +
+                                            " where " +
                                             D_M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, M_ID_ColumnType) + "";
                                             //查询主表数据集
                                             M_Table = FunctionSet.SqlServer_ExecuteFill(context, null, M_Table_SqlString,
@@ -380,12 +380,12 @@ namespace XH_Bill_SN
                                     // printed.
                                     if (SeedID != "")
                                     {
-                                        string M_Table_SqlString = "select * from " + "'" + M_SqlRow["TableName_Sqlserver"].ToString() + "'" +
-                                            "where " +
+                                        string M_Table_SqlString = "select * from " + M_SqlRow["TableName_Sqlserver"].ToString() +
+                                            " where " +
                                             M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, M_ID_ColumnType) + "";
 
-                                        string D_Table_SqlString = "select * from " + "'" + D_SqlRow["TableName_Sqlserver"].ToString() + "'" +
-                                        "where " +
+                                        string D_Table_SqlString = "select * from " + D_SqlRow["TableName_Sqlserver"].ToString() +
+                                        " where " +
                                         D_M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, M_ID_ColumnType) + "";
                                         //查询蓝牙打印单用的主表数据集
                                         M_Table = FunctionSet.SqlServer_ExecuteFill(context, null, M_Table_SqlString,
