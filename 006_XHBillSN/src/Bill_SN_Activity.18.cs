@@ -331,7 +331,7 @@ namespace XH_Bill_SN
                         Global_Variables.Struct_SelectData.OtherFiler = OtherFile;//模糊查询条件，正对以上
                         //需要包含 需要匹配的过滤条件
                         if (
-                            Global_Variables.Struct_SelectData.SqlString.ToUpper().Replace(" ", "").Replace("\t", "").Contains("where ".ToUpper())
+                            Global_Variables.Struct_SelectData.SqlString.ToUpper().Replace(" ", "").Replace("\t", "").Contains("where".ToUpper())
                             )
                         {
                             Global_Variables.Struct_SelectData.IsSqlStringWhere = true;
