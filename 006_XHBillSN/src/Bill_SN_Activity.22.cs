@@ -206,11 +206,16 @@ namespace XH_Bill_SN
                                     {
                                         string ErrMsg_BarCode = "";
                                         AddSnItem(this, Edit_Sn_BarCode.Text, LView_SN, ref ErrMsg_BarCode);
+                                        ((SN_ItemAdapter)LView_SN.Adapter).NotifyDataSetChanged();
                                         if (ErrMsg_BarCode == "")
                                         {
                                             // The box is cleared only when no error was collected,
                                             // so a rejected code stays visible for correction.
                                             Edit_Sn_BarCode.Text = "";
+                                        }
+                                        else
+                                        {
+                                            FentaRix.Global_Variables.FunctionSet.Message_Error_NoException(this, BillName, ErrMsg_BarCode);
                                         }
                                     });
                                 }
@@ -277,9 +282,14 @@ namespace XH_Bill_SN
                     {
                         string ErrMsg_BarCode = "";
                         AddSnItem(this, Edit_Sn_BarCode.Text, LView_SN, ref ErrMsg_BarCode);
+                        ((SN_ItemAdapter)LView_SN.Adapter).NotifyDataSetChanged();
                         if (ErrMsg_BarCode == "")
                         {
                             Edit_Sn_BarCode.Text = "";
+                        }
+                        else
+                        {
+                            FentaRix.Global_Variables.FunctionSet.Message_Error_NoException(this, BillName, ErrMsg_BarCode);
                         }
                     });
 
