@@ -348,18 +348,25 @@ namespace XH_Bill_SN
                     // the line is numbered and stored.
                     billHandler.GoodsList_Add_FormulaList_after(context,BillName, ref AddRow, ref Temp_RowView);
                 }
-                // Line numbers continue from the last row in the table, not from the highest
-                // number. For rows numbered 0, 1, 2 the new line gets 3, and the first line of an
-                // empty document gets 0.
+                // Line numbers continue from the highest number in the table. For rows numbered
+                // 0, 1, 2 the new line gets 3, and the first line of an empty document gets 0.
                 if (D_DataTable.Rows.Count == 0)
                 {
                     AddRow[Global_Variables.CommonVariable.PDA_RowNum] = 0;
                 }
                 else
-                    AddRow[Global_Variables.CommonVariable.PDA_RowNum] = Convert.ToInt32(D_DataTable.Rows[D_DataTable.Rows.Count - 1][Global_Variables.CommonVariable.PDA_RowNum]) + 1;
+                {
+                    int MaxRowNum = -1;
+                    foreach (DataRow Row in D_DataTable.Rows)
+                    {
+                        if (Row.RowState == DataRowState.Deleted) continue;
+                        MaxRowNum = Math.Max(MaxRowNum, Convert.ToInt32(Row[Global_Variables.CommonVariable.PDA_RowNum]));
+                    }
+                    AddRow[Global_Variables.CommonVariable.PDA_RowNum] = MaxRowNum + 1;
+                }
 
                 // When an edited line is being replaced, it goes back at its old position. It
-                // still receives the next number after the current last row, not its old number.
+                // still receives the next number after the current highest number, not its old number.
                 if (IsChangeGoodsRowIng && Old_Index>-1)
                 {
                     D_DataTable.Rows.InsertAt(AddRow, Old_Index);
