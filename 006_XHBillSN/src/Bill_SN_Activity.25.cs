@@ -58,15 +58,14 @@ namespace XH_Bill_SN
                                 }
 
                                 // When the header column setting is itself numeric, it is combined
-                                // with "is null". Both must hold, so this clause can only match
-                                // when the column equals that number and is null at the same
-                                // moment.
+                                // with "is null". Either may hold, so this clause matches when the
+                                // column equals that number or is null.
                                 if (IsNum)
                                 {
                                     if (str_Info == "")
-                                        str_Info = "(" + Ctrl_DM.Ctrl_DataRow["D_TableColumn"].ToString() + "=" + MValue + " And " + Ctrl_DM.Ctrl_DataRow["D_TableColumn"].ToString() + " is null)";
+                                        str_Info = "(" + Ctrl_DM.Ctrl_DataRow["D_TableColumn"].ToString() + "=" + MValue + " Or " + Ctrl_DM.Ctrl_DataRow["D_TableColumn"].ToString() + " is null)";
                                     else
-                                        str_Info += " And (" + Ctrl_DM.Ctrl_DataRow["D_TableColumn"].ToString() + "=" + MValue + " And " + Ctrl_DM.Ctrl_DataRow["D_TableColumn"].ToString() + " is null)";
+                                        str_Info += " And (" + Ctrl_DM.Ctrl_DataRow["D_TableColumn"].ToString() + "=" + MValue + " Or " + Ctrl_DM.Ctrl_DataRow["D_TableColumn"].ToString() + " is null)";
                                 }
                                 else
                                 {
