@@ -149,11 +149,9 @@ namespace XH_Bill_SN
                                         }
                                     }
                                     // The filter keeps rows whose StoreID is in the list built
-                                    // above. The column named second in QueryField is also placed
-                                    // in the list as a column reference. For example, QueryField
-                                    // "StoreID,StoreName" with warehouses 01 and 02 gives "StoreID
-                                    // in(StoreName,'01','02')".
-                                    _Ctrl.ComBoxDataTable.DefaultView.RowFilter = "StoreID in(" + _Ctrl.Ctrl_DataRow["QueryField"].ToString().Split(',')[1].ToString() + "," + _Str + ")";
+                                    // above. For example, warehouses 01 and 02 give "StoreID
+                                    // in('01','02')".
+                                    _Ctrl.ComBoxDataTable.DefaultView.RowFilter = "StoreID in(" + _Str + ")";
                                     // Replace the table with the filtered copy, so later row
                                     // counts and item lists only see the warehouses the user may
                                     // access.
