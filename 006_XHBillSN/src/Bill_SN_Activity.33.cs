@@ -361,8 +361,8 @@ namespace XH_Bill_SN
                                         // ComboxContent is read as "idColumn,textColumn". The
                                         // filter keeps the permitted stores plus rows with an
                                         // empty BTID, for example: Name in ('A','B') or
-                                        // ifnull(BTID,'')=''.
-                                        _ctrl.ComBoxDataTable.DefaultView.RowFilter = "" + _ctrl.Ctrl_DataRow["ComboxContent"].ToString().Split(',')[1] + " in (" + StoreID_Text + ") or ifnull(BTID,'')=''";
+                                        // isnull(BTID,'')=''.
+                                        _ctrl.ComBoxDataTable.DefaultView.RowFilter = "" + _ctrl.Ctrl_DataRow["ComboxContent"].ToString().Split(',')[1] + " in (" + StoreID_Text + ") or isnull(BTID,'')=''";
                                         // ToTable copies the filtered view, so the cached table
                                         // from now on holds only the permitted stores.
                                         _ctrl.ComBoxDataTable = _ctrl.ComBoxDataTable.DefaultView.ToTable();
