@@ -815,10 +815,10 @@ namespace XH_Bill_SN
                                 if (IList_Str == "") {
                                     // A numeric verify column must be greater than 0 and not empty
                                     // for two lines to count as the same line.
-                                    IList_Str = "[" + ctrlmessage.Ctrl_DataRow["F_ColumnName"].ToString() + "] > 0 and IsNull([" + ctrlmessage.Ctrl_DataRow["F_ColumnName"].ToString() + "],'') <> ''" + curr_str;
+                                    IList_Str = "[" + ctrlmessage.Ctrl_DataRow["F_ColumnName"].ToString() + "] > 0 and IsNull([" + ctrlmessage.Ctrl_DataRow["F_ColumnName"].ToString() + "],'') <> '' and [" + ctrlmessage.Ctrl_DataRow["F_ColumnName"].ToString() + "] = " + curr_str + " ";
                                 }
                                 else {
-                                    IList_Str += " and [" + ctrlmessage.Ctrl_DataRow["F_ColumnName"].ToString() + "] > 0 and IsNull([" + ctrlmessage.Ctrl_DataRow["F_ColumnName"].ToString() + "],'') <> ''" + curr_str;
+                                    IList_Str += " and [" + ctrlmessage.Ctrl_DataRow["F_ColumnName"].ToString() + "] > 0 and IsNull([" + ctrlmessage.Ctrl_DataRow["F_ColumnName"].ToString() + "],'') <> '' and [" + ctrlmessage.Ctrl_DataRow["F_ColumnName"].ToString() + "] = " + curr_str + " ";
                                 }
                             }
                             else if (ctrlmessage.DataType.ToUpper() == "STRING" && D_DataTable.Columns[ctrlmessage.Ctrl_DataRow["F_ColumnName"].ToString()].DataType.ToString() == "System.Int32") {
