@@ -166,10 +166,16 @@ namespace XH_Bill_SN
             // Both temporary tables are saved to XML before they are cleared, so their rows are
             // kept after the delete.
             FunctionSet.SaveXML(FunctionSet.Sqlite_ExecuteFill(this, ConnectionType.WMS_Client, "Select * From " + D_TableName_CE + " Where " + CommonVariable.PDA_RowNum, true), D_TableName_CE + ".Xml", "");
-            FunctionSet.SaveXML(FunctionSet.Sqlite_ExecuteFill(this, ConnectionType.WMS_Client, "Select * From " + SN_Privilege.SN_TableName_CE + " Where " + CommonVariable.PDA_RowNum, true), SN_Privilege.SN_TableName_CE + ".Xml", "");
+            if (SN_Privilege != null && SN_Privilege.SN_Type != UniqueSN_Type.None)
+            {
+                FunctionSet.SaveXML(FunctionSet.Sqlite_ExecuteFill(this, ConnectionType.WMS_Client, "Select * From " + SN_Privilege.SN_TableName_CE + " Where " + CommonVariable.PDA_RowNum, true), SN_Privilege.SN_TableName_CE + ".Xml", "");
+            }
 
             FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.WMS_Client, "Delete From " + D_TableName_CE + "", false);
-            FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.WMS_Client, "Delete From " + SN_Privilege.SN_TableName_CE + "", false);
+            if (SN_Privilege != null && SN_Privilege.SN_Type != UniqueSN_Type.None)
+            {
+                FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.WMS_Client, "Delete From " + SN_Privilege.SN_TableName_CE + "", false);
+            }
             if (billHandler != null)
             {
                 billHandler.Bill_TemporaryDel_Last(this, BillName, false);
