@@ -161,9 +161,9 @@ namespace XH_Bill_SN
                         DataTable D_Table = new DataTable();
                         DataTable D_Table_SN = new DataTable();
 
-                        // Bluetooth printing reads the local check tables only in offline mode;
-                        // here an unapproved seed bill is still read from the server objects.
-                        if (CommonVariable.System_IsPDA)
+                        // Bluetooth printing reads the local check tables in offline mode or for
+                        // an unapproved seed bill; approved online bills are read from the server objects.
+                        if (CommonVariable.System_IsPDA || this.IsCheck_IsPDA)
                         {
                             string M_SQL = "SELECT * FROM " + this.M_SqlRow["PDA_CheckTable"].ToString() + " WHERE " + this.M_ID_ColumnName + " = " + FunctionSet.SetSqliteValue(this.M_Main_ID, this.M_ID_ColumnType);
                             string D_SQL = "SELECT * FROM " + this.D_SqlRow["PDA_CheckTable"].ToString() + " WHERE " + this.D_M_ID_ColumnName + " = " + FunctionSet.SetSqliteValue(this.M_Main_ID, this.M_ID_ColumnType);
@@ -397,7 +397,7 @@ namespace XH_Bill_SN
                         User_Dialog Warn_ShowDialog = new User_Dialog(this, Resource.Style.MyDialog);
                         Warn_ShowDialog.SetMessage("上传数据时不能同步，请稍候重新同步");
                         Warn_ShowDialog.SetButton1("取消同步", new EventHandler(ButtonHandlers.Instance.StopAutoBill));
-                        Warn_ShowDialog.SetButton1("继续等待", new EventHandler(ButtonHandlers.Instance.OnAction9));
+                        Warn_ShowDialog.SetButton2("继续等待", new EventHandler(ButtonHandlers.Instance.OnAction9));
                         Warn_ShowDialog.Show();
                     }
                     catch
