@@ -231,8 +231,9 @@ namespace XH_Bill_SN
                     }
 
                 }
-                catch
+                catch (Exception ex)
                 {
+                    FunctionSet.MessgeError(PayOwner, ex, "", PayOwner.GetLang(Resource.String.Device_Main_520), PayOwner.BillName);
                 }
             }
         }
@@ -265,10 +266,10 @@ namespace XH_Bill_SN
                     dialogHandler.Edit_Dialog.SetDialogType(1, true, Android.Text.InputTypes.Null); //设置为输入框类型
                     dialogHandler.Edit_Dialog.IsPassWordType = false;
                     dialogHandler.Edit_Dialog.SetTitle(owner.GetLang(Resource.String.Lab_232) + LabelHolderRef.Lab_Text + owner.GetLang(Resource.String.Lab_84));
-                    // Button1 labelled OK only toggles the keyboard; the text is copied into the
-                    // field by Button2, which carries the Cancel label.
-                    dialogHandler.Edit_Dialog.SetButton1(owner.GetLang(Resource.String.OK), owner.ToggleKeyboard);
-                    dialogHandler.Edit_Dialog.SetButton2(owner.GetLang(Resource.String.Cancel), dialogHandler.OnEditDialogConfirm);
+                    // Button1 labelled OK copies the text into the field; Button2, which carries
+                    // the Cancel label, only toggles the keyboard.
+                    dialogHandler.Edit_Dialog.SetButton1(owner.GetLang(Resource.String.OK), dialogHandler.OnEditDialogConfirm);
+                    dialogHandler.Edit_Dialog.SetButton2(owner.GetLang(Resource.String.Cancel), owner.ToggleKeyboard);
                     dialogHandler.Edit_Dialog.SetCancelable(false);
                     dialogHandler.Edit_Dialog.Show();
                 }
