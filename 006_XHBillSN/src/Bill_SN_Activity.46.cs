@@ -93,7 +93,12 @@ namespace XH_Bill_SN
                             }
                         }
                         // If every number was rejected, no progress dialog or task starts. In that
-                        // case the collected SNErr text is not shown on this path.
+                        // case the collected SNErr text is shown here instead.
+                        if (addContext.Add_SN_New == "" && addContext.SNErr != "")
+                        {
+                            this.Holder.Activity.RunOnUiThread(new Action(this.Holder.Activity.ReportErrorBuzz));
+                            FunctionSet.MessgeError(this.Holder.Activity, null, addContext.SNErr, "", "", true);
+                        }
                         if (addContext.Add_SN_New != "")
                         {
                             this.Holder.Activity.UShowDialog = new FentaRix.User_ProgressBarDialog(this.Holder.Activity, Resource.Style.MyDialog);
