@@ -569,6 +569,7 @@ namespace XH_Bill_SN
                     EditText1.Text = _Ctrl.ShowText; //显示文本框
                 }
             };
+            Edittex1Dialog.Show();
 
         }
         #endregion
