@@ -529,13 +529,13 @@ namespace XH_Bill_SN
             {
                 try
                 {
-                    // Enter acts like the add button. Returning true consumes every key, so only
-                    // an exception lets a key through.
+                    // Enter acts like the add button. Only Enter is consumed, so other keys reach
+                    // the edit field.
                     if (Key_e.KeyCode == Keycode.Enter)
                     {
                         Btn_Enter.CallOnClick();
                     }
-                    return true;
+                    return Key_e.KeyCode == Keycode.Enter;
                 }
                 catch { }
                 return false;
