@@ -283,7 +283,7 @@ namespace XH_Bill_SN
                     item.TagString = billTags[i];
                     // Single quotes in the name are doubled so the name can sit inside a DataTable
                     // filter literal.
-                    if (dataSetCache.Tables[0].Select("Menu_Add_ListView1" + Name_str[i].Replace("'", "''") + "'", "").Length > 0)
+                    if (dataSetCache.Tables[0].Select("Menu_Add_ListView1 = '" + Name_str[i].Replace("'", "''") + "'", "").Length > 0)
                     {
                         item.CheckedValue = true;
                     }
@@ -307,7 +307,7 @@ namespace XH_Bill_SN
                     FentaRix.ListCheckData item = new FentaRix.ListCheckData();
                     item.CheckText = customNames[i];
                     item.TagString = customTags[i];
-                    if (dataSetCache.Tables[0].Select("Menu_Add_ListView1" + customNames[i].Replace("'", "''") + "'", "").Length > 0)
+                    if (dataSetCache.Tables[0].Select("Menu_Add_ListView1 = '" + customNames[i].Replace("'", "''") + "'", "").Length > 0)
                     {
                         item.CheckedValue = true;
                     }
@@ -328,7 +328,7 @@ namespace XH_Bill_SN
                     FentaRix.ListCheckData item = new FentaRix.ListCheckData();
                     item.CheckText = exNames[i];
                     item.TagString = exTypes[i];
-                    if (dataSetCache.Tables[0].Select("Menu_Add_ListView1" + exNames[i].Replace("'", "''") + "'", "").Length > 0)
+                    if (dataSetCache.Tables[0].Select("Menu_Add_ListView1 = '" + exNames[i].Replace("'", "''") + "'", "").Length > 0)
                     {
                         item.CheckedValue = true;
                     }
