@@ -136,9 +136,10 @@ namespace XH_Bill_SN
                 Builder.SetMessageView(LayoutUser);
                 Builder.SetButton3("取消修改", (s, args) =>
                 {
-                    // Cancelling only clears the editing flag; the row in D_DataTable is left as
+                    // Cancelling resets the inline editor; the row in D_DataTable is left as
                     // it was.
                     IsChangeGoodsRowIng = false;
+                    ResetDetailEditor();
                 });
                 Builder.SetButton1("查询", FinishGoodsRowChange);
                 Builder.SetButton2("保存", (s, args) =>
