@@ -45,15 +45,12 @@ namespace XH_Bill_SN
                     }
                     else
                     {
-                        // This gets the ID for a new bill from the local table. Only rows with a
-                        // null or zero pdadownload flag are counted, so downloaded rows do not
-                        // affect the value.
-                        SaveCommand.CommandText = "select max(" + M_ID_ColumnName + ") from " + M_TableName_CE
-                        + " where isnull(pdadownload,0)=0";
+                        // This gets the ID for a new bill from the local table: one more than
+                        // the highest ID of all its rows.
+                        SaveCommand.CommandText = "select ifnull(max(" + M_ID_ColumnName + "),0)+1 from " + M_TableName_CE;
 
                         // This "0" is the fallback when the max query throws, for example when the
-                        // table is missing. If the query returns without a value, ToString may
-                        // still throw, and the outer handler then reports the error.
+                        // table is missing.
                         M_Main_ID = "0";
 
                         try
