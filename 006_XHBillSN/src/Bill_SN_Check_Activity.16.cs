@@ -166,9 +166,9 @@ namespace XH_Bill_SN
                                     // The stored TabelQuery is expected to end with its own "where
                                     // " so that the id condition can be appended directly.
                                     if (string.IsNullOrWhiteSpace(M_TabelQuery))
-                                        M_TabelQuery = "select * from " + M_TableName_CE + " where ";
+                                        M_TabelQuery = M_TableName_CE + " where ";
                                     if (string.IsNullOrWhiteSpace(D_TabelQuery))
-                                        D_TabelQuery = "select * from " + D_TableName_CE + " where ";
+                                        D_TabelQuery = D_TableName_CE + " where ";
                                     string LookQuery = "select * from " + M_TabelQuery + "" + this.M_ID_ColumnName + "=" + Global_Variables.FunctionSet.SetSqliteValue(this.M_Main_ID, this.M_ID_ColumnType);
                                     string LD_LookQuery = "select * from " + D_TabelQuery + "" + this.D_M_ID_ColumnName + "=" + Global_Variables.FunctionSet.SetSqliteValue(this.M_Main_ID, this.M_ID_ColumnType);
 
@@ -192,9 +192,9 @@ namespace XH_Bill_SN
                                         string M_TabelQuery = M_SqlRow["TabelQuery"].ToString();
                                         string D_TabelQuery = D_SqlRow["TabelQuery"].ToString();
                                         if (string.IsNullOrWhiteSpace(M_TabelQuery))
-                                            M_TabelQuery = "select * from " + M_TableName_CE + " where ";
+                                            M_TabelQuery = M_TableName_CE + " where ";
                                         if (string.IsNullOrWhiteSpace(D_TabelQuery))
-                                            D_TabelQuery = "select * from " + D_TableName_CE + " where ";
+                                            D_TabelQuery = D_TableName_CE + " where ";
                                         LookQuery = "select * from " + M_TabelQuery + "" + this.M_ID_ColumnName + "=" + Global_Variables.FunctionSet.SetSqliteValue(this.M_Main_ID, this.M_ID_ColumnType);
                                         LD_LookQuery = "select * from " + D_TabelQuery + "" + this.D_M_ID_ColumnName + "=" + Global_Variables.FunctionSet.SetSqliteValue(this.M_Main_ID, this.M_ID_ColumnType);
 
@@ -366,9 +366,9 @@ namespace XH_Bill_SN
                             string M_TabelQuery = M_SqlRow["TabelQuery"].ToString();
                             string D_TabelQuery = D_SqlRow["TabelQuery"].ToString();
                             if (string.IsNullOrWhiteSpace(M_TabelQuery))
-                                M_TabelQuery = "select * from " + M_TableName_CE + " where ";
+                                M_TabelQuery = M_TableName_CE + " where ";
                             if (string.IsNullOrWhiteSpace(D_TabelQuery))
-                                D_TabelQuery = "select * from " + D_TableName_CE + " where ";
+                                D_TabelQuery = D_TableName_CE + " where ";
                             string LookQuery = "select * from " + M_TabelQuery + "" + this.M_ID_ColumnName + "=" + Global_Variables.FunctionSet.SetSqliteValue(this.M_Main_ID, this.M_ID_ColumnType);
                             string LD_LookQuery = "select * from " + D_TabelQuery + "" + this.D_M_ID_ColumnName + "=" + Global_Variables.FunctionSet.SetSqliteValue(this.M_Main_ID, this.M_ID_ColumnType);
 
@@ -389,9 +389,9 @@ namespace XH_Bill_SN
                                 string M_TabelQuery = M_SqlRow["TabelQuery"].ToString();
                                 string D_TabelQuery = D_SqlRow["TabelQuery"].ToString();
                                 if (string.IsNullOrWhiteSpace(M_TabelQuery))
-                                    M_TabelQuery = "select * from " + M_TableName_CE + " where ";
+                                    M_TabelQuery = M_TableName_CE + " where ";
                                 if (string.IsNullOrWhiteSpace(D_TabelQuery))
-                                    D_TabelQuery = "select * from " + D_TableName_CE + " where ";
+                                    D_TabelQuery = D_TableName_CE + " where ";
                                 LookQuery = "select * from " + M_TabelQuery + "" + this.M_ID_ColumnName + "=" + Global_Variables.FunctionSet.SetSqliteValue(this.M_Main_ID, this.M_ID_ColumnType);
                                 LD_LookQuery = "select * from " + D_TabelQuery + "" + this.D_M_ID_ColumnName + "=" + Global_Variables.FunctionSet.SetSqliteValue(this.M_Main_ID, this.M_ID_ColumnType);
 
