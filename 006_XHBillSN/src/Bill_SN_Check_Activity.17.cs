@@ -173,13 +173,13 @@ namespace XH_Bill_SN
                             // side.
                             if (IsDCtrl_ShowImage)
                             {
-                                CtrlRows = CommonVariable.DataSet_XML_Message.Tables["Ctrl"].Select("C_ID='" + sC_ID + "' and C_GUID='" + this.Bill_XMLID);
+                                CtrlRows = CommonVariable.DataSet_XML_Message.Tables["Ctrl"].Select("C_ID='" + sC_ID + "' and C_GUID='" + this.Bill_XMLID + "'");
                             }
                             else
                             {
                                 string sC_Column = this.D_CtrlRows[Index]["C_Column"].ToString();
 
-                                CtrlRows = CommonVariable.DataSet_XML_Message.Tables["Ctrl"].Select("C_Column='" + sC_Column + "' and C_GUID='" + this.Bill_XMLID);
+                                CtrlRows = CommonVariable.DataSet_XML_Message.Tables["Ctrl"].Select("C_Column='" + sC_Column + "' and C_GUID='" + this.Bill_XMLID + "'");
 
                                 // A pair is split back into a single field when exactly one of its
                                 // two members is visible. The lookup by C_ID then returns only the
@@ -190,7 +190,7 @@ namespace XH_Bill_SN
                                     if ((Convert.ToBoolean(CtrlRows[0]["C_Visible"]) && !Convert.ToBoolean(CtrlRows[1]["C_Visible"])) ||
                                         (!Convert.ToBoolean(CtrlRows[0]["C_Visible"]) && Convert.ToBoolean(CtrlRows[1]["C_Visible"])))
                                     {
-                                        CtrlRows = CommonVariable.DataSet_XML_Message.Tables["Ctrl"].Select("C_ID='" + sC_ID + "' and C_GUID='" + this.Bill_XMLID);
+                                        CtrlRows = CommonVariable.DataSet_XML_Message.Tables["Ctrl"].Select("C_ID='" + sC_ID + "' and C_GUID='" + this.Bill_XMLID + "'");
                                                     // 判断用何种方式产生控件
                                     }
                                 }
