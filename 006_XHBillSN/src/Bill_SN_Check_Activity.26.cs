@@ -55,17 +55,19 @@ namespace XH_Bill_SN
                     switch (Value.ToLower())
                     {
                         case "[启始日期~今天]":
-                            // The start date is formatted with a stored format string. The range
-                            // cases below append " ~ " and today's date in fixed yyyy-MM-dd, using
-                            // invariant culture so the device locale cannot change the separators.
-                            Data = CommonVariable.Bill_StartDate.ToString(ResourceStrings.ReadStoredString(6098));
+                            // The start date is formatted with a stored format string. This case
+                            // and the range cases below append " ~ " and an end date in fixed
+                            // yyyy-MM-dd, using invariant culture so the device locale cannot
+                            // change the separators.
+                            Data = CommonVariable.Bill_StartDate.ToString(ResourceStrings.ReadStoredString(6098)) + " ~ " + DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo);
                             break;
                         case "[启始日期~前1天]":
-                            // This case and the next build the same range text.
-                            Data = CommonVariable.Bill_StartDate.ToString(ResourceStrings.ReadStoredString(6098)) + " ~ " + DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo);
+                            // This case ends the range one day before today, and the next one day
+                            // after today.
+                            Data = CommonVariable.Bill_StartDate.ToString(ResourceStrings.ReadStoredString(6098)) + " ~ " + DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo);
                             break;
                         case "[启始日期~后1天]":
-                            Data = CommonVariable.Bill_StartDate.ToString(ResourceStrings.ReadStoredString(6098)) + " ~ " + DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo);
+                            Data = CommonVariable.Bill_StartDate.ToString(ResourceStrings.ReadStoredString(6098)) + " ~ " + DateTime.Now.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo);
                             break;
                         case "[今天]":
                             Data = DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo);
