@@ -65,13 +65,13 @@ namespace XH_Bill_SN
                                     {
                                         if (dFilter == "")
                                         {
-                                            // Example: Column_QTY "5" gives Col=('5','<all-goods
-                                            // text>'), a two-value list compared with '='.
-                                            dFilter = tCtrlMsg.Ctrl_DataRow["Column_Name"].ToString() + "=('" + txtQty + "','" + this.GetResoures(Resource.String.String_AllGoods) + "')";
+                                            // Example: Column_QTY "5" gives Col in ('5','<all-goods
+                                            // text>'), a two-value list matched with 'in'.
+                                            dFilter = tCtrlMsg.Ctrl_DataRow["Column_Name"].ToString() + " in ('" + txtQty + "','" + this.GetResoures(Resource.String.String_AllGoods) + "')";
                                         }
                                         else
                                         {
-                                            dFilter += " and " + tCtrlMsg.Ctrl_DataRow["Column_Name"].ToString() + "=('" + txtQty + "','" + this.GetResoures(Resource.String.String_AllGoods) + "')";
+                                            dFilter += " and " + tCtrlMsg.Ctrl_DataRow["Column_Name"].ToString() + " in ('" + txtQty + "','" + this.GetResoures(Resource.String.String_AllGoods) + "')";
                                         }
                                     }
                                     else
@@ -111,10 +111,9 @@ namespace XH_Bill_SN
                                     }
                                     else
                                     {
-                                        // This or-pair is unparenthesised only because it is the
-                                        // first term; later terms are parenthesised so the
+                                        // This or-pair is parenthesised, as later terms are, so the
                                         // following " and " does not bind to just one side.
-                                        dFilter = tCtrlMsg.Ctrl_DataRow["Column_Name"].ToString() + "=" + tx字段值 + " or " + tCtrlMsg.Ctrl_DataRow["Column_Name"].ToString() + "=-1";
+                                        dFilter = "(" + tCtrlMsg.Ctrl_DataRow["Column_Name"].ToString() + "=" + tx字段值 + " or " + tCtrlMsg.Ctrl_DataRow["Column_Name"].ToString() + "=-1)";
                                     }
                                 }
                                 else
