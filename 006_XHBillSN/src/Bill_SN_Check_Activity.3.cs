@@ -610,9 +610,10 @@ namespace XH_Bill_SN
                              return;
                          }
 
-                         // A non-numeric amount makes Convert.ToDecimal throw inside the click
-                         // handler. This check only rejects amounts of zero or less.
-                         if (Convert.ToDecimal(TextView_Money.Text) <= 0)
+                         // A non-numeric amount is rejected here, as are amounts of zero or
+                         // less.
+                         decimal inputMoney;
+                         if (!decimal.TryParse(TextView_Money.Text, out inputMoney) || inputMoney <= 0)
                          {
                              PromptShows("您输入的金额小于零，请输入后继续");
                              return;
