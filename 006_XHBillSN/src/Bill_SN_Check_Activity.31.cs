@@ -40,6 +40,8 @@ namespace XH_Bill_SN
                 {
                     // Fields that are DBNull, null or empty are skipped, so their controls keep
                     // whatever text they already had.
+                    if (!e.Table.Columns.Contains(M_CtrlList[i].Ctrl_DataRow["DataFieldID"].ToString()))
+                        continue;
                     if (e[M_CtrlList[i].Ctrl_DataRow["DataFieldID"].ToString()] == DBNull.Value || e[M_CtrlList[i].Ctrl_DataRow["DataFieldID"].ToString()] == null || e[M_CtrlList[i].Ctrl_DataRow["DataFieldID"].ToString()].ToString() == "")
                         continue;
                     switch (M_CtrlList[i].CtrlType.ToString().Trim())
@@ -221,9 +223,8 @@ namespace XH_Bill_SN
 
                 if ("<VND>".Equals(editText.Text))
                 {
-                    // The comparison is on the enum's ToString text, so it only matches when the
-                    // InputType is exactly these two flags and they print in this order.
-                    if ("Android.Text.InputTypes.NumberFlagSigned, Android.Text.InputTypes.ClassNumber".Equals(editText.InputType.ToString()))
+                    // The comparison only matches when the InputType is exactly these two flags.
+                    if (editText.InputType == (Android.Text.InputTypes.NumberFlagSigned | Android.Text.InputTypes.ClassNumber))
                     {
                         k.ShowText = "";
                         // Writing Text fires this event again; the inequality check stops the
