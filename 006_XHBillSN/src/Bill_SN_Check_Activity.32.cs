@@ -456,7 +456,7 @@ namespace XH_Bill_SN
 
                             Ctrl.Ctrl_DataRow["EVENTMSG"] = "Yes!";
 
-                            SelectIndex = SelectIndex + 1;
+                            SelectIndex = e1.Position;
                         }
 
 
@@ -472,10 +472,7 @@ namespace XH_Bill_SN
                                 EditText MyxEditxt1 = (EditText)Pview.GetChildAt(i);
                                 if (Convert.ToInt16(MyxEditxt1.Tag) == SendID_SN + 1)
                                 {
-                                    // On the first pass SelectIndex has already been moved
-                                    // forward, so this reads the item after the one chosen. The
-                                    // trailing "" slot keeps the last row's index + 1 within the
-                                    // array.
+                                    // On every pass this reads the item that was chosen.
                                     MyxEditxt1.Text = Ctrl.ComBox_Items[SelectIndex];
                                     // The filter is applied again using the sibling's value, so
                                     // the child bindings receive that value's rows.
