@@ -162,9 +162,9 @@ namespace XH_Bill
                         if (Ctrl_D_BatchNo_ProductDate != null)
                         {
                             // Dates are normalised to yyyy-MM-dd; a blank or unparsable production
-                            // date throws into the empty catch and leaves the field untouched,
-                            // without stopping the expiry date below.
-                            Ctrl_D_BatchNo_ProductDate.ReturnID = Convert.ToDateTime(Ctrl.Ctrl_SelectDataRow["生产日期"].ToString()).ToString("yyyy-MM-dd");
+                            // date clears the field.
+                            DateTime tmpProductDate;
+                            Ctrl_D_BatchNo_ProductDate.ReturnID = DateTime.TryParse(Ctrl.Ctrl_SelectDataRow["生产日期"].ToString(), out tmpProductDate) ? tmpProductDate.ToString("yyyy-MM-dd") : "";
                             Ctrl_D_BatchNo_ProductDate.ShowText = Ctrl_D_BatchNo_ProductDate.ReturnID;
                             if (((EditText)Ctrl_D_BatchNo_ProductDate.CtrlName).Text != Ctrl_D_BatchNo_ProductDate.ShowText)
                             {
@@ -179,7 +179,8 @@ namespace XH_Bill
                     {
                         if (Ctrl_D_BatchNo_ValidDate != null)
                         {
-                            Ctrl_D_BatchNo_ValidDate.ReturnID = Convert.ToDateTime(Ctrl.Ctrl_SelectDataRow["失效日期"].ToString()).ToString("yyyy-MM-dd");
+                            DateTime tmpValidDate;
+                            Ctrl_D_BatchNo_ValidDate.ReturnID = DateTime.TryParse(Ctrl.Ctrl_SelectDataRow["失效日期"].ToString(), out tmpValidDate) ? tmpValidDate.ToString("yyyy-MM-dd") : "";
                             Ctrl_D_BatchNo_ValidDate.ShowText = Ctrl_D_BatchNo_ValidDate.ReturnID;
                             if (((EditText)Ctrl_D_BatchNo_ValidDate.CtrlName).Text != Ctrl_D_BatchNo_ValidDate.ShowText)
                             {

@@ -1434,7 +1434,8 @@ namespace XH_Bill
                     {
                         if (ProduceDateCtrl != null)
                         {
-                            string ProduceDate = Convert.ToDateTime(NewCtrlMessage.Ctrl_SelectDataRow["生产日期"].ToString()).ToString("yyyy-MM-dd");
+                            DateTime tmpProduceDate;
+                            string ProduceDate = DateTime.TryParse(NewCtrlMessage.Ctrl_SelectDataRow["生产日期"].ToString(), out tmpProduceDate) ? tmpProduceDate.ToString("yyyy-MM-dd") : "";
                             ProduceDateCtrl.ShowText = ProduceDate;
                             ProduceDateCtrl.ReturnID = ProduceDate;
                             ((EditText)ProduceDateCtrl.CtrlName).Text = ProduceDate;
@@ -1445,7 +1446,8 @@ namespace XH_Bill
                     {
                         if (ExpireDateCtrl != null)
                         {
-                            string ExpireDate = Convert.ToDateTime(NewCtrlMessage.Ctrl_SelectDataRow["失效日期"].ToString()).ToString("yyyy-MM-dd");
+                            DateTime tmpExpireDate;
+                            string ExpireDate = DateTime.TryParse(NewCtrlMessage.Ctrl_SelectDataRow["失效日期"].ToString(), out tmpExpireDate) ? tmpExpireDate.ToString("yyyy-MM-dd") : "";
                             ExpireDateCtrl.ShowText = ExpireDate;
                             ExpireDateCtrl.ReturnID = ExpireDate;
                             ((EditText)ExpireDateCtrl.CtrlName).Text = ExpireDate;

@@ -266,10 +266,10 @@ namespace MelriVia
                                         {
                                             if (Activity.Ctrl_D_BatchNo_ProductDate != null)
                                             {
-                                                // Convert.ToDateTime throws on an empty or
-                                                // unparsable value; the field is then left
-                                                // unchanged.
-                                                Activity.Ctrl_D_BatchNo_ProductDate.ReturnID = Convert.ToDateTime(Activity.Ctrl_D_BatchNo.ComBoxDataTable.Rows[i]["生产日期"].ToString()).ToString("d");
+                                                // An empty or unparsable value clears the
+                                                // field.
+                                                DateTime tmpProductDate;
+                                                Activity.Ctrl_D_BatchNo_ProductDate.ReturnID = DateTime.TryParse(Activity.Ctrl_D_BatchNo.ComBoxDataTable.Rows[i]["生产日期"].ToString(), out tmpProductDate) ? tmpProductDate.ToString("d") : "";
                                                 Activity.Ctrl_D_BatchNo_ProductDate.ShowText = Activity.Ctrl_D_BatchNo_ProductDate.ReturnID;
 
                                                 if (((TextView)((EditText)Activity.Ctrl_D_BatchNo_ProductDate.CtrlName)).Text != Activity.Ctrl_D_BatchNo_ProductDate.ShowText)
@@ -286,7 +286,8 @@ namespace MelriVia
                                         {
                                             if (Activity.Ctrl_D_BatchNo_ValidDate != null)
                                             {
-                                                Activity.Ctrl_D_BatchNo_ValidDate.ReturnID = Convert.ToDateTime(Activity.Ctrl_D_BatchNo.ComBoxDataTable.Rows[i]["有效日期"].ToString()).ToString("d");
+                                                DateTime tmpValidDate;
+                                                Activity.Ctrl_D_BatchNo_ValidDate.ReturnID = DateTime.TryParse(Activity.Ctrl_D_BatchNo.ComBoxDataTable.Rows[i]["有效日期"].ToString(), out tmpValidDate) ? tmpValidDate.ToString("d") : "";
                                                 Activity.Ctrl_D_BatchNo_ValidDate.ShowText = Activity.Ctrl_D_BatchNo_ValidDate.ReturnID;
 
                                                 if (((TextView)((EditText)Activity.Ctrl_D_BatchNo_ValidDate.CtrlName)).Text != Activity.Ctrl_D_BatchNo_ValidDate.ShowText)

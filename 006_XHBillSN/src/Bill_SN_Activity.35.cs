@@ -336,15 +336,17 @@ namespace XH_Bill_SN
                                                                 ctrlmessage.ShowText = ctrlmessage.ComBoxDataTable.Rows[0]["批次号"].ToString();
                                                                 try {
                                                                     if (this.Ctrl_D_BatchNo_ProductDate != null) {
-                                                                        this.Ctrl_D_BatchNo_ProductDate.ShowText = Convert.ToDateTime(ctrlmessage.ComBoxDataTable.Rows[0]["生产日期"].ToString()).ToString("yyyy-MM-dd");
-                                                                        this.Ctrl_D_BatchNo_ProductDate.ReturnID = Convert.ToDateTime(ctrlmessage.ComBoxDataTable.Rows[0]["生产日期"].ToString()).ToString("yyyy-MM-dd");
+                                                                        DateTime tmpProductDate;
+                                                                        this.Ctrl_D_BatchNo_ProductDate.ShowText = DateTime.TryParse(ctrlmessage.ComBoxDataTable.Rows[0]["生产日期"].ToString(), out tmpProductDate) ? tmpProductDate.ToString("yyyy-MM-dd") : "";
+                                                                        this.Ctrl_D_BatchNo_ProductDate.ReturnID = this.Ctrl_D_BatchNo_ProductDate.ShowText;
                                                                     }
                                                                 }
                                                                 catch { }
                                                                 try {
                                                                     if (this.Ctrl_D_BatchNo_ValidDate != null) {
-                                                                        this.Ctrl_D_BatchNo_ValidDate.ShowText = Convert.ToDateTime(ctrlmessage.ComBoxDataTable.Rows[0]["有效期至"].ToString()).ToString("yyyy-MM-dd");
-                                                                        this.Ctrl_D_BatchNo_ValidDate.ReturnID = Convert.ToDateTime(ctrlmessage.ComBoxDataTable.Rows[0]["有效期至"].ToString()).ToString("yyyy-MM-dd");
+                                                                        DateTime tmpValidDate;
+                                                                        this.Ctrl_D_BatchNo_ValidDate.ShowText = DateTime.TryParse(ctrlmessage.ComBoxDataTable.Rows[0]["有效期至"].ToString(), out tmpValidDate) ? tmpValidDate.ToString("yyyy-MM-dd") : "";
+                                                                        this.Ctrl_D_BatchNo_ValidDate.ReturnID = this.Ctrl_D_BatchNo_ValidDate.ShowText;
                                                                     }
                                                                 }
                                                                 catch { }

@@ -220,9 +220,9 @@ namespace XH_Bill_SN
                         if (Ctrl_D_BatchNo_ProductDate != null)
                         {
                             // Dates are normalised to yyyy-MM-dd; an empty or unparsable 生产日期
-                            // throws and is swallowed, so the production date field keeps its old
-                            // value.
-                            Ctrl_D_BatchNo_ProductDate.ReturnID = Convert.ToDateTime(MyControlList.Ctrl_SelectDataRow["生产日期"].ToString()).ToString("yyyy-MM-dd");
+                            // clears the production date field.
+                            DateTime tmpProductDate;
+                            Ctrl_D_BatchNo_ProductDate.ReturnID = DateTime.TryParse(MyControlList.Ctrl_SelectDataRow["生产日期"].ToString(), out tmpProductDate) ? tmpProductDate.ToString("yyyy-MM-dd") : "";
                             Ctrl_D_BatchNo_ProductDate.ShowText = Ctrl_D_BatchNo_ProductDate.ReturnID;
                             if (((EditText)Ctrl_D_BatchNo_ProductDate.CtrlName).Text != Ctrl_D_BatchNo_ProductDate.ShowText)
                             {
@@ -235,9 +235,10 @@ namespace XH_Bill_SN
                     {
                         if (Ctrl_D_BatchNo_ValidDate != null)
                         {
-                            // Same handling for 有效期至: a failed conversion leaves the expiry date
-                            // field unchanged.
-                            Ctrl_D_BatchNo_ValidDate.ReturnID = Convert.ToDateTime(MyControlList.Ctrl_SelectDataRow["有效期至"].ToString()).ToString("yyyy-MM-dd");
+                            // Same handling for 有效期至: a failed conversion clears the expiry date
+                            // field.
+                            DateTime tmpValidDate;
+                            Ctrl_D_BatchNo_ValidDate.ReturnID = DateTime.TryParse(MyControlList.Ctrl_SelectDataRow["有效期至"].ToString(), out tmpValidDate) ? tmpValidDate.ToString("yyyy-MM-dd") : "";
                             Ctrl_D_BatchNo_ValidDate.ShowText = Ctrl_D_BatchNo_ValidDate.ReturnID;
                             if (((EditText)Ctrl_D_BatchNo_ValidDate.CtrlName).Text != Ctrl_D_BatchNo_ValidDate.ShowText)
                             {
