@@ -264,7 +264,7 @@ namespace XH_Bill_SN
                     {
                         case "EditText":
                         case "CheckBox":
-                            tempStr = ((CheckBox)Right_Menu_CtrlList[i]).Tag.ToString();
+                            tempStr = ((View)Right_Menu_CtrlList[i]).Tag.ToString();
                             if (TabStr == tempStr)
                             {
                                 Select_Index = i;
@@ -328,6 +328,7 @@ namespace XH_Bill_SN
                                 // The partner is saved by hand because setting Checked in code
                                 // does not raise Click.
                                 FunctionSet.SaveLoginSetValue(this, BillName + "_Check_Is_Taskname", "0", true);
+                                isInitialized = false;
                             }
                         }
                     }
