@@ -559,7 +559,7 @@ namespace XH_Bill_SN
                 User_Dialog dia = new User_Dialog(this, Resource.Style.MyDialog);
                 dia.SetMessage(ResourceStrings.ReadStoredString(15366));
                 dia.SetButton1(ResourceStrings.ReadStoredString(15392), ClickHandlers.Instance.StopAutoBill);
-                dia.SetButton1(ResourceStrings.ReadStoredString(15404), ClickHandlers.Instance.NoOpHandler08);
+                dia.SetButton2(ResourceStrings.ReadStoredString(15404), ClickHandlers.Instance.NoOpHandler08);
                 dia.Show();
             }
             catch { }
