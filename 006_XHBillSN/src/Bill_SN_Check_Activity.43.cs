@@ -170,17 +170,17 @@ namespace XH_Bill_SN
                         DataTable M_DT = new DataTable();
                         DataTable D_DT = new DataTable();
 
-                        // On a PDA the bill is read from the local Sqlite store, otherwise from
-                        // SQL Server. The query text is the same in both cases.
+                        // On a PDA the bill is read from the local Sqlite store's _CE tables,
+                        // otherwise from SQL Server's tables.
                         if (CommonVariable.System_IsPDA)
                         {
                             // PrintFields is inserted into the select list as it is. The main rows
                             // are matched on M_ID_ColumnName and the detail rows on
                             // D_M_ID_ColumnName, both against the same formatted bill ID.
                             string SortMain = "select a." + M_SqlRow["PrintFields"].ToString() +
-                                        " From a WHERE a." + M_ID_ColumnName + "" + FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType);
+                                        " From " + M_TableName_CE + " a WHERE a." + M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType);
                             string SortMain1 = "select a." + D_SqlRow["PrintFields"].ToString() +
-                                        " From a WHERE a." + D_M_ID_ColumnName + "" + FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType);
+                                        " From " + D_TableName_CE + " a WHERE a." + D_M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType);
 
                             M_DT = FunctionSet.Sqlite_ExecuteFill(this, ConnectionType.Is_NULL, SortMain);
                             D_DT = FunctionSet.Sqlite_ExecuteFill(this, ConnectionType.Is_NULL, SortMain1);
@@ -188,9 +188,9 @@ namespace XH_Bill_SN
                         else
                         {
                             string SortMain = "select a." + M_SqlRow["PrintFields"].ToString() +
-                                    " From a WHERE a." + M_ID_ColumnName + "" + FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType);
+                                    " From " + M_TableName + " a WHERE a." + M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType);
                             string SortMain1 = "select a." + D_SqlRow["PrintFields"].ToString() +
-                                    " From a WHERE a." + D_M_ID_ColumnName + "" + FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType);
+                                    " From " + D_TableName + " a WHERE a." + D_M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType);
                             M_DT = FunctionSet.SqlServer_ExecuteFill(this, null, SortMain);
                             D_DT = FunctionSet.SqlServer_ExecuteFill(this, null, SortMain1);
                         }
@@ -423,18 +423,18 @@ namespace XH_Bill_SN
 
                             if (SelectIndexOf == -1)
                             {
-                                // When the list ends with a comma, its last entry can also be
-                                // found with only a leading comma. An empty G_MaterialsIDs throws
+                                // When the list does not end with a comma, its last entry is
+                                // found by adding one. An empty G_MaterialsIDs throws
                                 // here, and the outer catch then clears the input.
                                 string SelectIndexOf2 = GoodsRow["G_MaterialsIDs"].ToString()[(GoodsRow["G_MaterialsIDs"].ToString().Length - 1)].ToString();
-                                if (SelectIndexOf2 == ",")
+                                if (SelectIndexOf2 != ",")
                                 {
-                                    SelectIndexOf = GoodsRow["G_MaterialsIDs"].ToString().IndexOf("," + Edit_Sn_BarCode.Text);
+                                    SelectIndexOf = (GoodsRow["G_MaterialsIDs"].ToString() + ",").IndexOf("," + Edit_Sn_BarCode.Text + ",");
                                 }
                             }
                             // The first entry has no leading comma, so a match at position 0
                             // counts as found.
-                            if (GoodsRow["G_MaterialsIDs"].ToString().IndexOf(Edit_Sn_BarCode.Text) == 0)
+                            if ((GoodsRow["G_MaterialsIDs"].ToString() + ",").IndexOf(Edit_Sn_BarCode.Text + ",") == 0)
                             {
                                 SelectIndexOf = 0;
                             }
