@@ -390,8 +390,8 @@ namespace XH_Bill_SN
                         if (Sourcedrs.Length > 0)
                         {
                             // The moved quantity is taken off the matching source row;
-                            // Convert.ToInt32 rounds away any fraction before the subtraction.
-                            double Qty = Convert.ToInt32(Host.D_DataTable.Rows[LongClickArgs.Position][Host.D_Qty_ColumnName]);
+                            // any fractional part is kept in the subtraction.
+                            double Qty = Convert.ToDouble(Host.D_DataTable.Rows[LongClickArgs.Position][Host.D_Qty_ColumnName]);
                             Sourcedrs[0][Host.D_Qty_ColumnName] = Convert.ToDouble(Sourcedrs[0][Host.D_Qty_ColumnName]) - Qty;
                         }
 
@@ -407,7 +407,7 @@ namespace XH_Bill_SN
                         if (Sourcedrs.Length > 0)
                         {
                             int Pos = Host.D_DataTable_Source.Rows.IndexOf(Sourcedrs[0]);
-                            double Qty = Convert.ToInt32(Host.D_DataTable.Rows[LongClickArgs.Position][Host.D_Qty_ColumnName]);
+                            double Qty = Convert.ToDouble(Host.D_DataTable.Rows[LongClickArgs.Position][Host.D_Qty_ColumnName]);
                             DataGridView_MultiLine_ItemAdapter SourceAdapter = (DataGridView_MultiLine_ItemAdapter)Host.GridView1_Old.DataGrid_ListView.Adapter;
                             // In grid mode the adapter row is updated first and its value is then
                             // copied back into the source DataTable, so both show the same
@@ -471,8 +471,8 @@ namespace XH_Bill_SN
                     if (Sourcedrs.Length > 0)
                     {
                         int Pos = Host.D_DataTable_Source.Rows.IndexOf(Sourcedrs[0]);
-                        double Qty = Convert.ToInt32(Host.D_DataTable.Rows[Position][Host.D_Qty_ColumnName]);
-                        // The removed row's quantity, rounded by Convert.ToInt32, is subtracted
+                        double Qty = Convert.ToDouble(Host.D_DataTable.Rows[Position][Host.D_Qty_ColumnName]);
+                        // The removed row's quantity, with any fractional part, is subtracted
                         // from the matching source row.
                         Host.D_DataTable_Source.Rows[Pos][Host.D_Qty_ColumnName] = Convert.ToDouble(Host.D_DataTable_Source.Rows[Pos][Host.D_Qty_ColumnName]) - Qty;
                         if (Global_Variables.Is_DataGridView)
