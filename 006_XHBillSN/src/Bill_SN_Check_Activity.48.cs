@@ -533,7 +533,7 @@ namespace XH_Bill_SN
 						{
 							// Unlike a scan, the range path skips unknown or duplicate serials
 							// silently and keeps going.
-							if (OwnerContext.AccurateCheck != "0" && SouceList.Contains(_Sn_List[i]) == false)
+							if (OwnerContext.AccurateCheck != "0" && SouceList.Count > 0 && SouceList.Contains(_Sn_List[i]) == false)
 							{
 								continue;
 							}
