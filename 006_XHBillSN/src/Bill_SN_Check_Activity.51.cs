@@ -432,13 +432,14 @@ namespace XH_Bill_SN
             {
                 try
                 {
-                    // Enter triggers the add button. True is returned for every key, so the box
-                    // consumes all key events. False is returned only when handling throws.
+                    // Enter triggers the add button and is consumed. Other keys return false so
+                    // the box still receives them.
                     if (Key_e.KeyCode == Keycode.Enter)
                     {
                         Btn_Enter.CallOnClick();
+                        return true;
                     }
-                    return true;
+                    return false;
                 }
                 catch { }
                 return false;
