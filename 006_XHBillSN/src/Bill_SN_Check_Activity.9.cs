@@ -166,8 +166,8 @@ namespace XH_Bill_SN
 				Check_Accurate_Check.Text="快速核验";
 				Check_Accurate_Check.SetTextColor(CommonVariable.EditTextColor);
 				// Check_Accurate_Check, Check_GoodsNumber_Enter, Check_Only_GoodsNumber,
-				// Seting_FastBarCode, Check_Bar_Code_SN and Check_Bar_Code_GoodsCode only read
-				// their stored values here; no handler in this method writes their changes back.
+				// Seting_FastBarCode, Check_Bar_Code_SN and Check_Bar_Code_GoodsCode read
+				// their stored values here; handlers below write their changes back.
 				Check_Accurate_Check.Checked=FunctionSet.ReadLoginSetValue(this,BillName+"->Check_Accurate_Check","").ToString()=="1"?true:false;
 				Check_Accurate_Check.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
 				Dialog_Seting_Child.AddView(LinLayout_Accurate,4);
@@ -248,13 +248,43 @@ namespace XH_Bill_SN
 						FunctionSet.WriteLoginSetValue(this,BillName+"->Check_Examine_Yrn",e1.IsChecked==true?"1":"0");	
 				};
 				
+				Check_Accurate_Check.CheckedChange+=delegate(object sender, CompoundButton.CheckedChangeEventArgs e1)
+				{
+						FunctionSet.WriteLoginSetValue(this,BillName+"->Check_Accurate_Check",e1.IsChecked==true?"1":"0");
+				};
+				
+				Check_GoodsNumber_Enter.CheckedChange+=delegate(object sender, CompoundButton.CheckedChangeEventArgs e1)
+				{
+						FunctionSet.WriteLoginSetValue(this,BillName+"->Check_GoodsNumber_Enter",e1.IsChecked==true?"1":"0");
+				};
+				
+				Check_Only_GoodsNumber.CheckedChange+=delegate(object sender, CompoundButton.CheckedChangeEventArgs e1)
+				{
+						FunctionSet.WriteLoginSetValue(this,BillName+"->Check_Only_GoodsNumber",e1.IsChecked==true?"1":"0");
+				};
+				
+				Seting_FastBarCode.CheckedChange+=delegate(object sender, CompoundButton.CheckedChangeEventArgs e1)
+				{
+						FunctionSet.WriteLoginSetValue(this,BillName+"->Alert_1",e1.IsChecked==true?"1":"0");
+				};
+				
+				Check_Bar_Code_SN.CheckedChange+=delegate(object sender, CompoundButton.CheckedChangeEventArgs e1)
+				{
+						FunctionSet.WriteLoginSetValue(this,BillName+"->Check_Bar_Code_SN_Enable",e1.IsChecked==true?"1":"0");
+				};
+				
+				Check_Bar_Code_GoodsCode.CheckedChange+=delegate(object sender, CompoundButton.CheckedChangeEventArgs e1)
+				{
+						FunctionSet.WriteLoginSetValue(this,BillName+"->Check_Bar_Code_GoodsCode",e1.IsChecked==true?"1":"0");
+				};
+				
 				// The examine table is removed for users without the bill-check privilege. When
-				// the privilege is present, billCheckHandler is called without a null check here,
-				// unlike the earlier call at line 127.
+				// the privilege is present, billCheckHandler is consulted only if it is set,
+				// as with the earlier call at line 127.
 				if(User_Privilege.IsBill_Check==false){
 					//不是验单员
 					Dialog_Seting_Child.RemoveView(Dialog_Seting_Examine);
-				}else if(billCheckHandler.IsBill_Check_Jurisdiction(this,BillName)==false){
+				}else if(billCheckHandler!=null&&billCheckHandler.IsBill_Check_Jurisdiction(this,BillName)==false){
 					//不是验单员
 					Dialog_Seting_Child.RemoveView(Dialog_Seting_Examine);
 				}
