@@ -188,22 +188,23 @@ namespace XH_Bill_SN
                 catch
                 {
                 }
-                // Each call to GetView adds another Click handler to the same CheckBox and
-                // ImageView, so a recycled row can run several handlers for one tap, and older
-                // ones capture an earlier position.
+                // Click handlers are added to the CheckBox and ImageView only when the row is
+                // first inflated; they read the current row position from Tag.
                 SN_ItemList_CheckBox.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
+                if (view1 != convertView)
                 SN_ItemList_CheckBox.Click += (s, e) =>
                     {
+                        int pos = Convert.ToInt32(((View)SN_ItemList_CheckBox).Tag);
                         // The new tick state is stored first; for a linked entry it is then
                         // reverted on both the box and the entry, so a linked entry's tick can
                         // never be changed by the user.
-                        this[position].TagObj1 = ((CheckBox)SN_ItemList_CheckBox).Checked;
+                        this[pos].TagObj1 = ((CheckBox)SN_ItemList_CheckBox).Checked;
                         try
                         {
-                            if (this[position].TagObj3.ToString() == "1")
+                            if (this[pos].TagObj3.ToString() == "1")
                             {
                                 ((CheckBox)SN_ItemList_CheckBox).Checked = !((CheckBox)SN_ItemList_CheckBox).Checked;
-                                this[position].TagObj1 = ((CheckBox)SN_ItemList_CheckBox).Checked;
+                                this[pos].TagObj1 = ((CheckBox)SN_ItemList_CheckBox).Checked;
                             }
                             else
                             {
@@ -222,6 +223,7 @@ namespace XH_Bill_SN
                 // The delete icon carries its row position in Tag, and the confirm handler reads
                 // that position back when the dialog button is pressed.
                 SN_ItemList_ImageView.Tag = position;
+                if (view1 != convertView)
                 SN_ItemList_ImageView.Click += (s, e) =>
                     {
                         User_Dialog my_dlg = new User_Dialog(context, Resource.Style.MyDialog);
