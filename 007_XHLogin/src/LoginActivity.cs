@@ -457,7 +457,7 @@ namespace XH_Login
 
                     if (User_ChangeClass.IsSISS_System())
                     {
-                        if ((PDA_Module.Tables.Count > 0 || PDA_Module.Tables.Contains((CommonVariable.PDAModule_Android_Name ?? ""))))
+                        if ((PDA_Module.Tables.Count > 0 && PDA_Module.Tables.Contains((CommonVariable.PDAModule_Android_Name ?? ""))))
                         {
                             CommonVariable.BillMessage_Table = PDA_Module.Tables[(CommonVariable.PDAModule_Android_Name ?? "")];
                             CommonVariable.BillMessage_Table.DefaultView.RowFilter = ResourceStrings.DecodeString(1528) + SqlText(CommonVariable.OpenID.Trim()) + "'";
@@ -485,7 +485,7 @@ namespace XH_Login
                     System.Data.DataTable dtPu_Module = new DataTable();
                     if (User_ChangeClass.IsSISS_System())
                     {
-                        if ((PDA_Module.Tables.Count > 0 || Esq_XH_HJM_init.Tables.Contains((CommonVariable.PDAPrice_Module_Name ?? ""))))
+                        if ((PDA_Module.Tables.Count > 0 && PDA_Module.Tables.Contains((CommonVariable.PDAPrice_Module_Name ?? ""))))
                         {
                             dtPu_Module = PDA_Module.Tables[(CommonVariable.PDAPrice_Module_Name ?? "")];
                             dtPu_Module.DefaultView.RowFilter = ResourceStrings.DecodeString(1528) + SqlText(CommonVariable.OpenID.Trim()) + "'";
@@ -522,7 +522,7 @@ namespace XH_Login
                     System.Data.DataTable dtPu_Module = new DataTable();
                     if (User_ChangeClass.IsSISS_System())
                     {
-                        if ((PDA_Module.Tables.Count > 0 || PDA_Module.Tables.Contains((CommonVariable.PDAPrice_Module2_Name ?? ""))))
+                        if ((PDA_Module.Tables.Count > 0 && PDA_Module.Tables.Contains((CommonVariable.PDAPrice_Module2_Name ?? ""))))
                         {
                             dtPu_Module = PDA_Module.Tables[(CommonVariable.PDAPrice_Module2_Name ?? "")];
                             dtPu_Module.DefaultView.RowFilter = ResourceStrings.DecodeString(1528) + SqlText(CommonVariable.OpenID.Trim()) + "'";
@@ -556,7 +556,7 @@ namespace XH_Login
                     System.Data.DataTable dtPu_Module = new DataTable();
                     if (User_ChangeClass.IsSISS_System())
                     {
-                        if ((PDA_Module.Tables.Count > 0 || PDA_Module.Tables.Contains((CommonVariable.PDAStore_Module_Name ?? ""))))
+                        if ((PDA_Module.Tables.Count > 0 && PDA_Module.Tables.Contains((CommonVariable.PDAStore_Module_Name ?? ""))))
                         {
                             dtPu_Module = PDA_Module.Tables[(CommonVariable.PDAStore_Module_Name ?? "")];
                             dtPu_Module.DefaultView.RowFilter = ResourceStrings.DecodeString(1528) + SqlText(CommonVariable.OpenID.Trim()) + "'";
@@ -2001,9 +2001,9 @@ namespace XH_Login
 
                 #endregion
             }
-            catch
+            catch (Exception ex)
             {
-
+                FunctionSet.MessgeError(this, ex, "", "", "", true);
             }
         }
         #endregion
