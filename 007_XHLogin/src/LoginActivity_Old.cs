@@ -928,7 +928,7 @@ namespace XH_Login
                 if (index >= 0 && Convert.ToInt16(FunctionSet.Sqlite_ExecuteScalar(this, ConnectionType.Default, "SELECT COUNT(*) FROM User_OldPassWord", false, 60, false, true)) > 0)
                 {
                     string key = DT_User.Rows[index][pwColumnName].ToString();
-                    string UserPw = FunctionSet.Sqlite_ExecuteScalar(this, ConnectionType.Default, "SELECT Old_PassWord FROM User_OldPassWord WHERE User_Code = '" + SqlText(key) + "'", false, 60, false, true).ToString();
+                    string UserPw = Convert.ToString(FunctionSet.Sqlite_ExecuteScalar(this, ConnectionType.Default, "SELECT Old_PassWord FROM User_OldPassWord WHERE User_Code = '" + SqlText(key) + "'", false, 60, false, true));
                     RunOnUiThread(() => {
                         ETxt_Pw.Text = UserPw;
                         this.ETxt_Pw.Selected = true;
