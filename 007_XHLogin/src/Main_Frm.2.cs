@@ -227,10 +227,10 @@ namespace XH_Login
                             {
                                 User_Dialog user_Dialog = new User_Dialog((Android.Content.Context)this, XH_Login.Resource.Style.MyDialog);
                                 user_Dialog.SetMessage("是否删除所有数据？（初始化权限设置,删除所有业务资料，仅剩基础资料，此操作不可恢复！）");
-                                user_Dialog.SetButton2("取消", new EventHandler(StartLoadTask));
-                                user_Dialog.SetButton1("确定", (s, ev) =>
+                                user_Dialog.SetButton2("取消", (s, ev) =>
                                 {
                                 });
+                                user_Dialog.SetButton1("确定", new EventHandler(StartLoadTask));
                                 ((Android.App.Dialog)user_Dialog).Show();
                             }
                         }
