@@ -236,7 +236,7 @@ namespace XH_Login
                 // switching out. An exception does the same.
                 if (Global_Variables.FunctionSet.Get_SystemValue("UserManage").ToString() == "True")
                 {
-                    ChangeUserCaption = ",ChangeUser";
+                    ChangeUserCaption = ",ChangeUser/0/0";
                 }
             }
             catch
@@ -251,7 +251,7 @@ namespace XH_Login
                 // Container info goes before ChangeUser, and fees go before both.
                 if (Global_Variables.FunctionSet.Get_DefValue_ID("Cl_P_ContainerCodeCount") != "")
                 {
-                    ChangeUserCaption = ",PAAContainerInfolist"+ChangeUserCaption;
+                    ChangeUserCaption = ",PAAContainerInfolist/0/0"+ChangeUserCaption;
                 }
             }
             catch
@@ -264,13 +264,13 @@ namespace XH_Login
             
                 if (BBillIsUse)
                 {
-                    ChangeUserCaption = "MaintenanceFees,"+ChangeUserCaption;
+                    ChangeUserCaption = ",MaintenanceFees/0/0"+ChangeUserCaption;
                 }
 
             // The "sep" item is added only when at least one extra item was added.
             if (ChangeUserCaption != "")
             {
-                ChangeUserCaption = "sep,"+ChangeUserCaption;
+                ChangeUserCaption = ",sep/0/0"+ChangeUserCaption;
             }
 
             systemset_list += ChangeUserCaption;
