@@ -170,6 +170,26 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void Menu_core_grid_shows_a_claim_request_tile_from_MenuJson()
+        {
+            BehindTheCheck.Ensure();
+            Directory.CreateDirectory(Application.Context.FilesDir.AbsolutePath);
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+            var menuJson = Path.Combine(Application.Context.FilesDir.AbsolutePath, "MenuJson.json.txt");
+            // A 报账申请 tile has its flag field blanked before the grid reads it.
+            File.WriteAllText(menuJson, "报账申请+报账单/0/0", System.Text.Encoding.GetEncoding("GB2312"));
+            try
+            {
+                var phone = Menu();
+                phone.Do("tap cycdpng");
+                var screen = phone.Screen();
+                Assert.Contains("row 0: 报账单", screen);
+                Assert.Contains("row 1: 常用功能", screen);
+            }
+            finally { File.Delete(menuJson); }
+        }
+
+        [Fact]
         public void Menu_back_warns_once_then_quits()
         {
             var phone = Menu();
