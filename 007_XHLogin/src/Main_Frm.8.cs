@@ -383,7 +383,7 @@ namespace XH_Login
                         // trim. The subquery receives count - 5000, so 6500 rows gives 1500.
                         if (count > 6000)
                         {
-                            command_bar.CommandText = "delete from Error_Log_Message where id not in (select top " + (count - 5000) + " id from Error_Log_Message order by id desc)";
+                            command_bar.CommandText = "delete from Error_Log_Message where id not in (select id from Error_Log_Message order by id desc limit " + (count - 5000) + ")";
                             command_bar.ExecuteNonQuery();
                         }
                         command_bar.Dispose();
@@ -407,8 +407,7 @@ namespace XH_Login
                         SqliteConnection SqliteCon_Read_Login = new SqliteConnection(@"Data Source=" + Global_Variables.CommonVariable.Sdcard_Path + "XH_Lence_Data.sqlite");
                         SqliteCon_Read_Login.Open();
                         SqliteCommand command_bar_Read_Login = new SqliteCommand("", SqliteCon_Read_Login);
-                        command_bar_Read_Login.CommandText = @"backup Database [main] to XHBak1 file = 'XH_Lence_Data_Bak.sqlite'";
-                        command_bar_Read_Login.ExecuteNonQuery();
+                        File.Copy(Global_Variables.CommonVariable.Sdcard_Path + "XH_Lence_Data.sqlite", Global_Variables.CommonVariable.Sdcard_Path + "XH_Lence_Data_Bak.sqlite", true);
                         // The connection is closed and disposed on success only. If an exception
                         // is thrown before this line, the catch below leaves the connection
                         // undisposed.
