@@ -198,7 +198,10 @@ namespace XH_Login
             DataEncrypt_Dialog = new User_ProgressBarDialog(this, Resource.Style.MyDialog);
             DataEncrypt_Dialog.IsShowBtn = false;
             DataEncrypt_Dialog.SetMessage("数据加密请等待(Data encryption, please wait。。。)");
-            DataEncrypt_Dialog.Show();
+            if (!Global_Variables.CommonVariable.IsED)
+            {
+                DataEncrypt_Dialog.Show();
+            }
             /*这块要在开线程之前,主要是因为databse已经扩充的Sqlite字段*/
             Global_Variables.CommonVariable.BillMessage_Table = Global_Variables.FunctionSet.ExecuteFill(this, "Select Distinct Bill_Number From " + Global_Variables.CommonVariable.PDAModule_Android_Name + " Where (IsReturn_Data_Business = 1 Or IsReturn_Data_Api = 1) And OpenID = '" + Global_Variables.CommonVariable.OpenID.Trim().Replace("'", "''") + "' ", null, false, false);
 
@@ -238,16 +241,16 @@ namespace XH_Login
             }
 
             string Obj = "";
-            if (Bill_Show_Str_1 != "") { Obj += "," + Bill_Show_Str_1 + ",-1/-2/-3,"; }
-            if (Bill_Show_Str_2 != "") { Obj += "," + Bill_Show_Str_2 + ",-1/-2/-3,"; }
-            if (Bill_Show_Str_3 != "") { Obj += "," + Bill_Show_Str_3 + ",-1/-2/-3,"; }
-            if (Bill_Show_Str_4 != "") { Obj += "," + Bill_Show_Str_4 + ",-1/-2/-3,"; }
-            if (Bill_Show_Str_5 != "") { Obj += "," + Bill_Show_Str_5 + ",-1/-2/-3,"; }
-            if (Bill_Show_Str_6 != "") { Obj += "," + Bill_Show_Str_6 + ",-1/-2/-3,"; }
-            if (Bill_Show_Str_7 != "") { Obj += "," + Bill_Show_Str_7 + ",-1/-2/-3,"; }
-            if (Bill_Show_Str_8 != "") { Obj += "," + Bill_Show_Str_8 + ",-1/-2/-3,"; }
-            if (Bill_Show_Str_9 != "") { Obj += "," + Bill_Show_Str_9 + ",-1/-2/-3,"; }
-            if (Bill_Show_Str_10 != "") { Obj += "," + Bill_Show_Str_10 + ",-1/-2/-3,"; }
+            if (Bill_Show_Str_1 != "") { Obj += "," + Bill_Show_Str_1 + "/-1/-2/-3,"; }
+            if (Bill_Show_Str_2 != "") { Obj += "," + Bill_Show_Str_2 + "/-1/-2/-3,"; }
+            if (Bill_Show_Str_3 != "") { Obj += "," + Bill_Show_Str_3 + "/-1/-2/-3,"; }
+            if (Bill_Show_Str_4 != "") { Obj += "," + Bill_Show_Str_4 + "/-1/-2/-3,"; }
+            if (Bill_Show_Str_5 != "") { Obj += "," + Bill_Show_Str_5 + "/-1/-2/-3,"; }
+            if (Bill_Show_Str_6 != "") { Obj += "," + Bill_Show_Str_6 + "/-1/-2/-3,"; }
+            if (Bill_Show_Str_7 != "") { Obj += "," + Bill_Show_Str_7 + "/-1/-2/-3,"; }
+            if (Bill_Show_Str_8 != "") { Obj += "," + Bill_Show_Str_8 + "/-1/-2/-3,"; }
+            if (Bill_Show_Str_9 != "") { Obj += "," + Bill_Show_Str_9 + "/-1/-2/-3,"; }
+            if (Bill_Show_Str_10 != "") { Obj += "," + Bill_Show_Str_10 + "/-1/-2/-3,"; }
 
             // The configured bills and the optional pay item are inserted just before the 盘点 entry
             // so they show ahead of it; without that entry they go at the end.
@@ -259,6 +262,7 @@ namespace XH_Login
             {
                 MainShow_List = MainShow_List + Obj + Temp_Value;
             }
+            MainShow_List = MainShow_List.Replace(",,", ",").Trim(',');
 
             // 盘点复盘 is shown under the name 盘点1 on the main menu.
             MainShow_List = MainShow_List.Replace("盘点复盘", "盘点1");
@@ -1202,12 +1206,12 @@ namespace XH_Login
         private void Main_AsynTask_Count()
         {
             // Main_AsynTask_Count is called from the four DataEncrypt threads.
-            AsynTask_Count = AsynTask_Count + 1;
+            int Curr_Count = Interlocked.Increment(ref AsynTask_Count);
 
             // This runs only when all four DataEncrypt threads have reported success. If any one
             // of them throws, the count stays below 4, and that thread's catch closes the wait
             // dialog instead, so the steps below are skipped.
-            if (AsynTask_Count == 4)
+            if (Curr_Count == 4)
             {
                 #region 设置物流内容
 
