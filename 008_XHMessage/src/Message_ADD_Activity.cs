@@ -1003,6 +1003,11 @@ namespace XH_Message {
 									EditText1.Text = (System.DateTime.Now.Hour < 10 ? "0" + System.DateTime.Now.Hour.ToString() : System.DateTime.Now.Hour.ToString()) + ":" + (System.DateTime.Now.Minute < 10 ? "0" + System.DateTime.Now.Minute.ToString() : System.DateTime.Now.Minute.ToString());
 									Curr_Ctrl.ShowText = EditText1.Text;
 								}));
+							} else {
+								Ud1.SetButton3("确定", new EventHandler((object s, EventArgs es) => {
+									EditText1.Text = NewDataPicker.DateTime.ToString("yyyy-MM-dd");
+									Curr_Ctrl.ShowText = EditText1.Text;
+								}));
 							}
 							Ud1.Show();
 						}

@@ -120,6 +120,30 @@ namespace AndroidSystem.Tests
             Assert.Equal("Wang", Server("SELECT cust_name FROM t_msg_cust WHERE cust_id='C002'"));
         }
 
+        [Fact]
+        public void Add_form_date_field_takes_the_date_picked()
+        {
+            BehindTheCheck.Ensure();
+            using var net = new Network();
+            BehindTheCheck.XmlTable("Message_Table", "Message_Name,ID_ColumnName,Table_Name,Is_ID_AutoID,Message_ID,ID_Type,Py_ColumnName",
+                new[] { "拜访信息", "cust_id", "t_msg_cust", "false", "909", "String", "py" });
+            BehindTheCheck.XmlTable("Message_Column", "Column_Info,Column_Value,CtrlName,ColumnName,ControlType,ColumnType,DataType,IsShow,DefaultValue,Ctrl_DefValue,CtrlName_Reads",
+                new[] { "Message_ID", "909", "visit_date", "visit_date", "Date", "", "String", "true", "", "", "k4" });
+            var phone = new Phone();
+            var b = new Bundle(); b.PutString("This_Obj1", "拜访信息"); b.PutBoolean("IsShowMenu_Obj1Choose", true); b.PutString("Ues_Obj1", "");
+            phone.Start(typeof(XH_Message.Message_ADD_Activity), b);
+            Global_Variables.CommonVariable.System_IsDialogState = false;   // no dialog open, as after the login
+            phone.Do("tap Ctrl_Layout_Edit");
+            Looper.MainLooper.Invoke(() =>
+            {
+                DatePicker picker = null;
+                void Walk(View v) { if (picker == null && v is DatePicker d) picker = d; else if (v is ViewGroup g) for (int i = 0; i < g.ChildCount; i++) Walk(g.GetChildAt(i)); }
+                lock (Host.Dialogs) Walk(Host.Dialogs.Last().Window.DecorView);
+                picker.DateTime = new DateTime(2024, 3, 5);
+            });
+            Assert.Contains("#Ctrl_Layout_Edit EditText \"2024-03-05\"", phone.Do("tap 确定"));
+        }
+
         static void ReportRows()
         {
             string today = DateTime.Today.ToString("yyyy-MM-dd");
