@@ -30,7 +30,7 @@ namespace XH_Message
         protected bool[] CheckedItems;
         protected int Select_RowCount = 50;
         protected string Temporary_TableName = "电子表格.AutoID";
-        protected string Temporary_AutoID = "电子表格.AutoID";
+        protected string Temporary_AutoID = "AutoID";
         protected string Select_TableName = "";
         protected string ReportName = "单据报表";
         protected string ReportID = "";
@@ -707,13 +707,13 @@ namespace XH_Message
             }
             if (!string.IsNullOrWhiteSpace(TimeFilter) && string.IsNullOrWhiteSpace(DateTime_ColumnName))
             {
-                index2 = 0;
+                index2 = -1;
                 DateTime_ColumnName = ((string)TimeFilter.Split(new char[] { '/' })[1]).ToString();
             }
             if (DateTime_ColumnName != "")
             {
-                Filer_Captions = new string[Filers.Length - 1];
-                CheckedItems = new bool[Filers.Length - 1];
+                Filer_Captions = new string[Filers.Length - (index2 == -1 ? 0 : 1)];
+                CheckedItems = new bool[Filers.Length - (index2 == -1 ? 0 : 1)];
             }
             else//不含时间，日期，显示的过滤字段可从小到大
             {
@@ -972,6 +972,7 @@ namespace XH_Message
                 Query_ProgressDialog.SetCancelable(false);
                 Query_ProgressDialog.Show();
                 //启动线程加载数据
+                IsQueryContinue = true;
                 if (Query_Thread != null)
                 {
                     if (Query_Thread.ThreadState != System.Threading.ThreadState.Running)
@@ -1969,12 +1970,12 @@ namespace XH_Message
                                         }
                                         catch { throw new Exception("Report_Control_DataRow获取控件行时出错"); }
                                     }
-                                    if (ComBoxDataRow == null) { return; }
+                                    if (ComBoxDataRow == null) { throw new Exception("未获取到控件行"); }
                                 }
                                 else
                                 {
-                                    if (ComBoxDataRow_List == null) { return; }
-                                    if (ComBoxDataRow_List.Length == 0) { return; }
+                                    if (ComBoxDataRow_List == null) { throw new Exception("未获取到控件行"); }
+                                    if (ComBoxDataRow_List.Length == 0) { throw new Exception("未获取到控件行"); }
                                     ComBoxDataRow = ComBoxDataRow_List[0];
                                 }
                                 FindCtrl.Ctrl_DataRow = ComBoxDataRow;
@@ -2094,7 +2095,7 @@ namespace XH_Message
                         #endregion
 
 
-                        FindCtrl.Obj3 = "";
+                        if (FindCtrl.Obj3 == null) { FindCtrl.Obj3 = ""; }
                         if (i == list.Length - 1)
                         {
                             //最后一行为查询按钮

@@ -191,6 +191,20 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void Report_with_the_time_filter_and_one_other_filter_offers_that_filter_and_runs()
+        {
+            BehindTheCheck.Ensure();
+            using var net = new Network();
+            ReportRows();
+            var report = Global_Variables.CommonVariable.DataSet_XML_Message.Tables["Report"];
+            report.Rows[0]["Filter"] = "日期/bill_date/Date,单号/bill_no/String";   // the time filter, then one filter without a date
+            var phone = StartReport();
+            Assert.Contains("(2 rows)", phone.Do("tap 选择"));
+            phone.Do("type Ctrl_Layout_Edit B2");
+            Assert.Contains("(1 rows)", phone.Do("tap 选择"));
+        }
+
+        [Fact]
         public void Report_row_drills_down_to_the_bill_then_its_goods()
         {
             BehindTheCheck.Ensure();
