@@ -307,6 +307,7 @@ namespace XH_Message
                         }
                         catch { }
                     });
+                    return;
                 }
                 else
                 {
