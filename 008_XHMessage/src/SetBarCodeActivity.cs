@@ -959,7 +959,7 @@ namespace XH_Message
                 else
                 {
 
-                    itemList.Clear();
+                    itemList = new List<GridViewType>();
                     for (int i = 0; i < GoodsListTable.Rows.Count; i++)
                     {
                         GridViewType TempItem = new GridViewType();

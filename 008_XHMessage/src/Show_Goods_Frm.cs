@@ -1090,7 +1090,7 @@ namespace XH_Message
                 {
                     // The list items are built on the worker thread, and only the adapter swap
                     // happens on the UI thread.
-                    List_Goods.Clear();
+                    List_Goods = new List<GridViewType>();
                     for (int K1 = 0; K1 < SelectTable.Rows.Count; K1++)
                     {
                         FentaRix.GridViewType Goods_Select = new FentaRix.GridViewType();
