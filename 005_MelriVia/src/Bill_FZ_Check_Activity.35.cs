@@ -53,7 +53,6 @@ namespace MelriVia
                 D_DataTable = FunctionSet.ExecuteFill(this, sql, null, true, false); 
 
 
-                D_DataTable.Columns.Add(CommonVariable.PDA_RowNum, typeof(int));
                 // The later code reads 序号 and 数量 by name, so these columns are added when the
                 // source table lacks them.
                 if (!D_DataTable.Columns.Contains("序号"))
