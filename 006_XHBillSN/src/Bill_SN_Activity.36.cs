@@ -336,7 +336,7 @@ namespace XH_Bill_SN
                         string ReadValue = ((ComboxItemAdapter)List_Barcode.Adapter).ListItem[0].ItemText.ToString();
                         ((Activity)context).RunOnUiThread(() =>
                         {
-                            try { List_Barcode.RemoveViewAt(0); }
+                            try { RemoveFirstBarcodeItem(); }
                             catch { }
                         });
 
@@ -372,16 +372,15 @@ namespace XH_Bill_SN
                             }
                         }
 
-                        // Each failure is inserted as a list header on the UI thread, so the
-                        // newest error is shown first.
+                        // Each failure is added to the error list on the UI thread, the
+                        // newest last.
                         if (ErrorBarcode != "")
                         {
                             ((Activity)context).RunOnUiThread(() =>
                             {
                                 try
                                 {
-                                    Layout_NewAdd ll = new Layout_NewAdd(context, ErrorBarcode);
-                                    List_Error.AddHeaderView(ll);
+                                    new BarcodeValidation { ErrorBarcode = ErrorBarcode, Activity = this }.AddErrorBarcodeItem();
                                 }
                                 catch { }
                             });

@@ -177,6 +177,36 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void Fast_scan_takes_each_barcode_off_its_list_once_and_lists_its_error()
+        {
+            using var edition = new SerialEdition();
+            var phone = SerialEdition.Menu();
+            SerialEdition.Open(phone, m => ((IMainActivity)m).GoTo_Bill_New(m, SerialEdition.Extras("BillName", "SN销售单")), "Bill_SN_Activity");
+            TestPhone.WaitFor(phone, "错误提示");
+            var bill = (XH_Bill_SN.Bill_SN_Activity)Host.Current;
+            FentaRix.ComboxItemAdapter codes = null, errors = null;
+            Looper.MainLooper.Invoke(() =>
+            {
+                // The fast-scan dialog's two lists (Bill_SN_Activity.36.cs): the scanned codes and the rejected ones.
+                codes = new FentaRix.ComboxItemAdapter(bill);
+                codes.ListItem.Add(new ComBoxItemData { ItemText = "NO-SUCH-CODE" });
+                errors = new FentaRix.ComboxItemAdapter(bill);
+                bill.List_Barcode = new Android.Widget.ListView(bill) { Adapter = codes };
+                bill.List_Error = new Android.Widget.ListView(bill) { Adapter = errors };
+            });
+            bill.Is_FastBarcode = true;
+            var worker = System.Threading.Tasks.Task.Run(() => bill.FastBarcode_Add(bill));
+            System.Threading.Thread.Sleep(1500);
+            bill.Is_FastBarcode = false;
+            Assert.True(worker.Wait(5000));
+            Host.WaitIdle();
+            // The code is looked up once: it leaves the list, and its one rejection is what the 确定 button reads.
+            Assert.Empty(codes.ListItem);
+            Assert.Single(errors.ListItem);
+            Assert.NotEqual("", errors.ListItem[0].ItemText);
+        }
+
+        [Fact]
         public void Timed_upload_run_stops_at_its_hidden_settings_table()
         {
             using var edition = new SerialEdition();
