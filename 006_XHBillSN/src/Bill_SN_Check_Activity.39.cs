@@ -77,7 +77,10 @@ namespace XH_Bill_SN
 
                 #region 添加行号列和验单列
 
-                D_DataTable.Columns.Add(FentaRix.Global_Variables.CommonVariable.PDA_RowNum, typeof(int));    //行号列
+                if (!D_DataTable.Columns.Contains(FentaRix.Global_Variables.CommonVariable.PDA_RowNum))
+                {
+                    D_DataTable.Columns.Add(FentaRix.Global_Variables.CommonVariable.PDA_RowNum, typeof(int));    //行号列
+                }
                 // Columns are added only when the source schema lacks them, so a source that
                 // already defines these names keeps its own column types.
                 if (!D_DataTable.Columns.Contains("QtyChkYanDan"))
