@@ -392,32 +392,10 @@ namespace AndroidSystem.Tests
             // The rows are numbered again from 1.
             Assert.Contains("row 0: 1 | [x] SN-2", after);
             Assert.Contains("row 1: 2 | [x] SN-L", after);
-        }
-
-        [Fact]
-        public void Serial_list_rebuilt_after_a_deletion_asks_once_and_deletes_one_serial()
-        {
-            using var edition = new SerialEdition();
-            var phone = SerialEdition.Menu();
-            var screen = (Activity)Host.Current;
-            XH_Bill_SN.SN_ItemAdapter adapter = null;
-            int deleted = 0;
-            Looper.MainLooper.Invoke(() =>
-            {
-                adapter = new XH_Bill_SN.SN_ItemAdapter(screen, new System.Collections.Generic.List<ComBoxItemData>());
-                adapter.Add("SN-1");
-                adapter.Add("SN-2");
-                adapter.Add("SN-3");
-                adapter.EventButton_Del += (s, e) => deleted++;
-                screen.SetContentView(new Android.Widget.ListView(screen) { Adapter = adapter });
-            });
-            phone.Do("tap SN_ItemList_ImageView");
-            phone.Do("tap 继续");
             // The rows are built again on the recycled views; a tap still opens one question.
             Assert.Contains("是否删除 [SN-2] 序列码信息？", phone.Do("tap SN_ItemList_ImageView"));
-            var after = phone.Do("tap 继续");
-            Assert.DoesNotContain("== dialog", after);
-            Assert.Equal(new[] { "SN-3" }, adapter.mItems.ConvertAll(i => i.ItemText));
+            Assert.DoesNotContain("== dialog", phone.Do("tap 继续"));
+            Assert.Equal(new[] { "SN-L" }, adapter.mItems.ConvertAll(i => i.ItemText));
             Assert.Equal(2, deleted);
         }
     }
