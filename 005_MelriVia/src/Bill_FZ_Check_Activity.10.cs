@@ -308,7 +308,7 @@ namespace MelriVia
                     // compare against upper-cased names.
                     foreach (string i_item in this.columnFilterText.Split(','))
                     {
-                        this.fFexvI6U8P.Add(i_item.ToUpper());
+                        this.columnFilterList.Add(i_item.ToUpper());
                     }
                 }
                 catch

@@ -357,16 +357,16 @@ namespace MelriVia
                                     try
                                     {
                                         // When the add replaces an existing line, each column
-                                        // named in fFexvI6U8P is copied from the old row. A column
+                                        // named in columnFilterList is copied from the old row. A column
                                         // missing from either row is skipped silently.
                                         if (ChangeRow != null)
                                         {
                                             try {
-                                                for (int i = 0; i < fFexvI6U8P.Count; i++) {
+                                                for (int i = 0; i < columnFilterList.Count; i++) {
                                                     try
                                                     {
 
-                                                        Add_GoodsRow[fFexvI6U8P[i].ToString()] = ChangeRow[fFexvI6U8P[i].ToString()];
+                                                        Add_GoodsRow[columnFilterList[i].ToString()] = ChangeRow[columnFilterList[i].ToString()];
                                                     }
                                                     catch { }
                                                 }
@@ -570,11 +570,11 @@ namespace MelriVia
                                         if (ChangeRow != null)
                                         {
                                             try {
-                                                for (int i = 0; i < fFexvI6U8P.Count; i++) {
+                                                for (int i = 0; i < columnFilterList.Count; i++) {
                                                     try
                                                     {
 
-                                                        Add_GoodsRow[fFexvI6U8P[i].ToString()] = ChangeRow[fFexvI6U8P[i].ToString()];
+                                                        Add_GoodsRow[columnFilterList[i].ToString()] = ChangeRow[columnFilterList[i].ToString()];
                                                     }
                                                     catch { }
                                                 }

@@ -23,7 +23,7 @@ namespace MelriVia
     {
         // ---- Fields and dialog handlers under their obfuscated names ----
         /// <summary>Column names of columnFilterText, upper-cased (.10.cs); the lines copy these columns from the old row (.22.cs).</summary>
-        protected List<string> fFexvI6U8P = new List<string>();
+        protected List<string> columnFilterList = new List<string>();
 
         /// <summary>Select column of the inquiry-object search; empty hides the inquiry checkbox (.3.cs) and turns the barcode search off (.19.cs).</summary>
         protected string CA0xZSUaml = "";
