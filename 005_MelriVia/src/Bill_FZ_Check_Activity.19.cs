@@ -81,9 +81,9 @@ namespace MelriVia
                 {
                     if (Current_BarCodeValue != "")
                     {
-                        if (barCodeSearchEnabled && CA0xZSUaml != "")
+                        if (barCodeSearchEnabled && Inquire_ColumnName != "")
                             BarCode_Table = User_ChangeClass.Select_GoodsMessage(null, BillName, M_CtrlList,CommonVariable.System_IsPDA, false,
-                            CA0xZSUaml, IBill_Function.GoodsID, Current_BarCodeValue, CommonVariable.System_ComputerNumber, ref BarCodeReturnValue);
+                            Inquire_ColumnName, IBill_Function.GoodsID, Current_BarCodeValue, CommonVariable.System_ComputerNumber, ref BarCodeReturnValue);
                         else
                             BarCode_Table = User_ChangeClass.Select_GoodsMessage(null, BillName, M_CtrlList, CommonVariable.System_IsPDA, true, 
                             Ctrl_D_BarCode.Ctrl_DataRow["Ctrl_Bind"].ToString(), Ctrl_D_BarCode.DataType, Current_BarCodeValue, CommonVariable.System_ComputerNumber, ref BarCodeReturnValue);
@@ -172,7 +172,7 @@ namespace MelriVia
                 //条码规则解释后条码为空但有编码值时，按编码值再查询一次
                 if (IsSelectBarCode && BarCodeReturnValue != null && SelectRow == null && BarCodeReturnValue.BarCodeValue == "" && BarCodeReturnValue.CodeValue != "")
                 {
-                    string SelectCtrlDataType = CA0xZSUaml;
+                    string SelectCtrlDataType = Inquire_ColumnName;
                     BarCode_Table = User_ChangeClass.Select_GoodsMessage(null, BillName, M_CtrlList, CommonVariable.System_IsPDA, false, SelectCtrlDataType, IBill_Function.GoodsID,
                            BarCodeReturnValue.CodeValue, CommonVariable.System_ComputerNumber, ref BarCodeReturnValue);
                     // SelectRow is reset because this retry replaces the earlier result. Only a

@@ -244,9 +244,9 @@ namespace MelriVia
                 linearLayout_Inquire_Line.SetBackgroundColor(Android.Graphics.Color.White);
                 ((ViewGroup.MarginLayoutParams)linearLayout_Inquire_Line.LayoutParameters).SetMargins(0, 8, 0, 8);
                 // The inquiry-object checkbox is shown, with its label replaced by sizeValue, only
-                // when CA0xZSUaml is non-empty. Otherwise it is set to Gone, so it takes no space
+                // when Inquire_ColumnName is non-empty. Otherwise it is set to Gone, so it takes no space
                 // in the row and the first checkbox keeps the row to itself.
-                if (CA0xZSUaml != "")
+                if (Inquire_ColumnName != "")
                 {
                     checkBox_Owe_Inquire_Name.Text = "查询对象：" + sizeValue;
                 }

@@ -26,7 +26,7 @@ namespace MelriVia
         protected List<string> columnFilterList = new List<string>();
 
         /// <summary>Select column of the inquiry-object search; empty hides the inquiry checkbox (.3.cs) and turns the barcode search off (.19.cs).</summary>
-        protected string CA0xZSUaml = "";
+        protected string Inquire_ColumnName = "";
 
         /// <summary>Set together with Is_FastBarcode when a fast-barcode run starts and cleared when a check run starts.</summary>
         protected bool Lsty009p3t = false;
