@@ -337,7 +337,7 @@ namespace MelriVia
                 // mode is turned off so its loop does not run at the same time.
                 IsThreadGO = true;
                 Is_FastBarcode = false;
-                Lsty009p3t = false;
+                Is_FastBarcodeRun = false;
                 // With no source rows there is nothing to check, so the user is told and no thread
                 // is started.
                 if (D_DataTable_Source.Rows.Count == 0)
@@ -448,7 +448,7 @@ namespace MelriVia
             }
             // These flags are reset even when the run fails, so later scans are not blocked.
             Is_FastBarcode = false;
-            Lsty009p3t = false;
+            Is_FastBarcodeRun = false;
         }
 
         /// <summary>

@@ -352,7 +352,7 @@ namespace MelriVia
                 // Both flags are set before the task starts, so the background run already sees
                 // fast mode.
                 Is_FastBarcode = true;
-                Lsty009p3t = true;
+                Is_FastBarcodeRun = true;
 
                 // The count shown is taken from D_DataTable_Source when the dialog opens, e.g. 12
                 // rows gives "共12款".

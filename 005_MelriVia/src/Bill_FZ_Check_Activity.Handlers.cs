@@ -29,7 +29,7 @@ namespace MelriVia
         protected string Inquire_ColumnName = "";
 
         /// <summary>Set together with Is_FastBarcode when a fast-barcode run starts and cleared when a check run starts.</summary>
-        protected bool Lsty009p3t = false;
+        protected bool Is_FastBarcodeRun = false;
 
         /// <summary>"Cancel" of the rename dialog of a header label (.38.cs): the keyboard that the dialog opened is toggled back.</summary>
         internal void f3A2tsVRwg(object sender, EventArgs e)
