@@ -399,7 +399,7 @@ namespace MelriVia
 					editHandler.Edit_Dialog.SetDialogType(1, true, InputTypes.Null);
 					editHandler.Edit_Dialog.IsPassWordType = false;
 					editHandler.Edit_Dialog.SetTitle("修改" + this.TitleContext.Lab_Text + "名称");
-					editHandler.Edit_Dialog.SetButton1("取消", new EventHandler(this.TitleContext.OwnerActivity.f3A2tsVRwg));
+					editHandler.Edit_Dialog.SetButton1("取消", new EventHandler(this.TitleContext.OwnerActivity.LabelEdit_Cancel));
 					editHandler.Edit_Dialog.SetButton2("确定", new EventHandler(editHandler.ApplyEditedText));
 					editHandler.Edit_Dialog.SetCancelable(false);
 					editHandler.Edit_Dialog.Show();

@@ -32,7 +32,7 @@ namespace MelriVia
         protected bool Is_FastBarcodeRun = false;
 
         /// <summary>"Cancel" of the rename dialog of a header label (.38.cs): the keyboard that the dialog opened is toggled back.</summary>
-        internal void f3A2tsVRwg(object sender, EventArgs e)
+        internal void LabelEdit_Cancel(object sender, EventArgs e)
         {
             try
             {
