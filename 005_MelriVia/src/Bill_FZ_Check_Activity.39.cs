@@ -176,7 +176,7 @@ namespace MelriVia
                 builder.SetTitle("颜色尺码数量");
                 builder.SetMessageView(Mycontrol);
 
-                builder.SetButton1(LookupStrings.StringLookup.NG7y7jFGA9(1010), new EventHandler(Form.w1A294iTQN));
+                builder.SetButton1(LookupStrings.StringLookup.NG7y7jFGA9(1010), new EventHandler(Form.ColorSizeQty_Cancel));
                 builder.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(4792), new EventHandler(confirm.ConfirmSizes));
 
                 // The dialog cannot be dismissed with Back; one of the two buttons must be chosen.

@@ -44,7 +44,7 @@ namespace MelriVia
         }
 
         /// <summary>"Cancel" of the colour/size quantity dialog (.39.cs): nothing is saved.</summary>
-        internal void w1A294iTQN(object sender, EventArgs e)
+        internal void ColorSizeQty_Cancel(object sender, EventArgs e)
         {
         }
 
