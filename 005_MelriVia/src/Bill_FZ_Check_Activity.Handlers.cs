@@ -21,7 +21,7 @@ namespace MelriVia
     /// </summary>
     public partial class Bill_FZ_Check_Activity : Activity
     {
-        // ---- Fields and dialog handlers under their obfuscated names ----
+        // ---- Fields and dialog handlers ----
         /// <summary>Column names of columnFilterText, upper-cased (.10.cs); the lines copy these columns from the old row (.22.cs).</summary>
         protected List<string> columnFilterList = new List<string>();
 
