@@ -161,16 +161,16 @@ namespace XH_Bill
                     }
                     catch { }
                     User_ChangeClass.SavePDA_D_Last(e, BillName, ref SqlCommand_PDA, ref M_Main_ID, FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType), M_ID_ColumnName, D_M_ID_ColumnName, M_TableName, D_TableName, Bill_TypeID, M_DataTable, D_DataTable, (BillDate == "" ? DateTime.Today : Convert.ToDateTime(BillDate)), false, FileCodes);
-                    if (enIwIRiViv != null)
+                    if (User_Change != null)
                     {
-                        enIwIRiViv.Save_ChangeOnline_After(e, ref SqlCommand_PDA, M_Main_ID, M_DataTable, D_DataTable);
+                        User_Change.Save_ChangeOnline_After(e, ref SqlCommand_PDA, M_Main_ID, M_DataTable, D_DataTable);
                     }
                     SqlCommand_PDA.Transaction.Commit();
                     SqlCommand_PDA.Dispose();
 
-                    if (enIwIRiViv != null)
+                    if (User_Change != null)
                     {
-                        enIwIRiViv.Save_ChangeOnline_Tran_After(e, ref SqlCommand_PDA, M_Main_ID, M_DataTable, D_DataTable);
+                        User_Change.Save_ChangeOnline_Tran_After(e, ref SqlCommand_PDA, M_Main_ID, M_DataTable, D_DataTable);
                     }
                     RunOnUiThread(delegate()
                     {

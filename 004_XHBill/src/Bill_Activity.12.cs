@@ -268,11 +268,11 @@ namespace XH_Bill
 
                     // Errors from this after-save hook are ignored, so the save still counts as
                     // done.
-                    if (enIwIRiViv != null)
+                    if (User_Change != null)
                     {
                         try
                         {
-                            enIwIRiViv.Save_NewOrder_After(_Activity, ref SqliteCommand, M_Main_ID, Table, DTable);
+                            User_Change.Save_NewOrder_After(_Activity, ref SqliteCommand, M_Main_ID, Table, DTable);
                         }
                         catch { }
                     }
@@ -331,9 +331,9 @@ namespace XH_Bill
                         "delete from " + D_TableName_CE + "_Last where 1=2 ",
                         false, 60, false, true);
 
-                    if (enIwIRiViv != null)
+                    if (User_Change != null)
                     {
-                        enIwIRiViv.Bill_TemporaryDel_Last(this, BillName, true);
+                        User_Change.Bill_TemporaryDel_Last(this, BillName, true);
                     }
 
                     SqliteCommand.Dispose();

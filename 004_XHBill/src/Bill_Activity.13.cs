@@ -70,15 +70,15 @@ namespace XH_Bill
                     try
                     {
                         // The approval step is shown only if the user holds the general approval
-                        // privilege. When enIwIRiViv is set, it must also allow approval for this
+                        // privilege. When User_Change is set, it must also allow approval for this
                         // bill.
                         Boolean IsShow = true;
                         if (!User_Privilege.IsBill_Check) { IsShow = false; }
                         else
                         {
-                            if (enIwIRiViv != null)
+                            if (User_Change != null)
                             {
-                                if (!enIwIRiViv.IsBill_Check_Jurisdiction(context, BillName)) { IsShow = false; }
+                                if (!User_Change.IsBill_Check_Jurisdiction(context, BillName)) { IsShow = false; }
                             }
                         }
 

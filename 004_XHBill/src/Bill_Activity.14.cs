@@ -446,11 +446,11 @@ namespace XH_Bill
         {
             try
             {
-                // The click does nothing when enIwIRiViv is null. Any exception from it is
+                // The click does nothing when User_Change is null. Any exception from it is
                 // swallowed.
-                if (enIwIRiViv != null)
+                if (User_Change != null)
                 {
-                    enIwIRiViv.GoodsNumber_Lable_OnClick(this);
+                    User_Change.GoodsNumber_Lable_OnClick(this);
                 }
             }
             catch { }

@@ -249,11 +249,11 @@ namespace XH_Bill
                         // The custom handler runs last, after layout and visibility are settled.
                         // Any exception it throws is swallowed so it cannot stop the rest of focus
                         // handling.
-                        if (enIwIRiViv != null)
+                        if (User_Change != null)
                         {
                             try
                             {
-                                enIwIRiViv.Edit_IsFocused(this, ctrl);
+                                User_Change.Edit_IsFocused(this, ctrl);
                             }
                             catch
                             {

@@ -488,7 +488,7 @@ namespace XH_Bill
                    {
                       // Runs off the UI thread. Errors are logged and an empty string is returned
                       // instead.
-                      return enIwIRiViv.BarCode_Find(this);
+                      return User_Change.BarCode_Find(this);
                    }
                    catch (Exception error)
                    {
@@ -530,7 +530,7 @@ namespace XH_Bill
                 {
                     try
                     {
-                        return enIwIRiViv.GoodsID_Find(this, Select_GoodsNumber, Bill_Select_DataRow);
+                        return User_Change.GoodsID_Find(this, Select_GoodsNumber, Bill_Select_DataRow);
                     }
                     catch (Exception error)
                     {
@@ -589,11 +589,11 @@ namespace XH_Bill
                             EText_Barcode.SetSelectAllOnFocus(true);
                             return true;
                         }
-                        if (enIwIRiViv != null)
+                        if (User_Change != null)
                         {
                             string ErrDetails = "";
                             //如果返回真正取值 否则只返回是否
-                            if (enIwIRiViv.Select_BarCode_Before(this, true, GLBWpNCwiS, ref ErrDetails))
+                            if (User_Change.Select_BarCode_Before(this, true, GLBWpNCwiS, ref ErrDetails))
                             {
                                 Select_BarCode(this);
                             }

@@ -129,15 +129,15 @@ namespace XH_Bill
                 //复选框，并列
                 bool Check = true;
                 // The approval row appears only if the user has the IsBill_Check privilege. When
-                // enIwIRiViv is set, it must also allow approval for BillName. When enIwIRiViv is
+                // User_Change is set, it must also allow approval for BillName. When User_Change is
                 // null, the privilege alone decides.
                 if (!User_Privilege.IsBill_Check)
                 {
                     Check = false;
                 }
-                else if (enIwIRiViv != null)
+                else if (User_Change != null)
                 {
-                    if (!enIwIRiViv.IsBill_Check_Jurisdiction(this, BillName))
+                    if (!User_Change.IsBill_Check_Jurisdiction(this, BillName))
                     {
                         Check = false;
                     }
@@ -355,23 +355,23 @@ namespace XH_Bill
                 Right_Menu_CheckBox_Add(this, "业务员", "EBIS_ID");
 
                 //添加自定义菜单
-                if (enIwIRiViv != null)
+                if (User_Change != null)
                 {
-                    // EVEw75TT19 is passed by ref so that enIwIRiViv can add its own rows directly
+                    // EVEw75TT19 is passed by ref so that User_Change can add its own rows directly
                     // into the menu.
-                    enIwIRiViv.IsAdd_Right_SetInge_View(this, ref EVEw75TT19);
+                    User_Change.IsAdd_Right_SetInge_View(this, ref EVEw75TT19);
                 }
 
                 //添加自定义按钮
                 try
                 {
-                    if (enIwIRiViv != null)
+                    if (User_Change != null)
                     {
                         string setinge_Name = "";
                         Button setInge_Button = new Button(this);
                         // setinge_Name comes back through ref. An empty name means no button is
                         // added, even though a Button was already created.
-                        enIwIRiViv.IsAdd_SetInge_Button(this, ref EVEw75TT19, ref setinge_Name, ref setInge_Button);
+                        User_Change.IsAdd_SetInge_Button(this, ref EVEw75TT19, ref setinge_Name, ref setInge_Button);
                         if (setinge_Name != "")
                         {
                             setInge_Button.Text = setinge_Name;

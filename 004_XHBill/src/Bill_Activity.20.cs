@@ -54,11 +54,11 @@ namespace XH_Bill {
                 if (!Currctrl.IsButtonSelete)
                     return;
                 //重新绑定客户设置
-                if (enIwIRiViv != null) {
+                if (User_Change != null) {
                     // This stores the raw tag, negative for body controls, before the callback
                     // runs, so the callback sees the control being picked.
                     ComBox_CtrlIndex = Convert.ToInt32(Btn.Tag);
-                    if (enIwIRiViv.Btn_SelectClick_OnClick(this, Currctrl) == false)
+                    if (User_Change.Btn_SelectClick_OnClick(this, Currctrl) == false)
                         return;
                 }
 
@@ -155,8 +155,8 @@ namespace XH_Bill {
                 //Code_Behind
                 bool I_IsCode = true;
                 Intent MyIntent = null;
-                if (enIwIRiViv != null) {
-                    enIwIRiViv.IsShowSelectFrm(this, ref Currctrl, ref MyIntent, ref I_IsCode);
+                if (User_Change != null) {
+                    User_Change.IsShowSelectFrm(this, ref Currctrl, ref MyIntent, ref I_IsCode);
                 }
 
                 Bundle bundle = new Bundle();
@@ -325,9 +325,9 @@ namespace XH_Bill {
                 DataRow DR = FindGoodsList();
                 //Code_Behind
                 bool IsCode;
-                if (enIwIRiViv != null) {
+                if (User_Change != null) {
                     IsCode = true;
-                    enIwIRiViv.AddGoodsList_Before(context, ref IsCode, DR, Old_ChangeRow, Old_Index);
+                    User_Change.AddGoodsList_Before(context, ref IsCode, DR, Old_ChangeRow, Old_Index);
                     // The callback can cancel the add; this returns empty text, which callers read
                     // as no error.
                     if (!IsCode)
@@ -415,8 +415,8 @@ namespace XH_Bill {
                         Clear_D_CtrlListText_Value(false, 0);
                     }
                     //Code_Behind
-                    if (enIwIRiViv != null) {
-                        enIwIRiViv.AddGoodsList_Last(context, AddState, DR1);
+                    if (User_Change != null) {
+                        User_Change.AddGoodsList_Last(context, AddState, DR1);
                     }
                 });
                 //末尾添加

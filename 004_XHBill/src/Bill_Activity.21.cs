@@ -384,8 +384,8 @@ namespace XH_Bill
                 #region 添加公式
 
                 // This hook may replace either row by ref before the formulas run.
-                if (enIwIRiViv != null)
-                    enIwIRiViv.GoodsList_Add_FormulaList_before(context, BillName, ref AddRow, ref Ctrl_Add_DataRow);
+                if (User_Change != null)
+                    User_Change.GoodsList_Add_FormulaList_before(context, BillName, ref AddRow, ref Ctrl_Add_DataRow);
 
 
                 //添加公式到数据源
@@ -451,8 +451,8 @@ namespace XH_Bill
                     AddRow[Global_Variables.CommonVariable.PDA_RowNum] = maxRowNum + 1;
                 }
 
-                if (enIwIRiViv != null)
-                    enIwIRiViv.GoodsList_Add_FormulaList_after(context, BillName, ref AddRow, ref Ctrl_Add_DataRow);
+                if (User_Change != null)
+                    User_Change.GoodsList_Add_FormulaList_after(context, BillName, ref AddRow, ref Ctrl_Add_DataRow);
                
                 if (Old_Index > -1 && IsChangeGoodsRowIng)
                 {

@@ -247,11 +247,11 @@ namespace XH_Bill
                 }
 
 
-                if (enIwIRiViv != null)
+                if (User_Change != null)
                 {
                     // Runs before the formulas and gets both rows by ref, so it can change the
                     // values the formulas read.
-                    this.enIwIRiViv.GoodsList_Update_FormulaList_before(context, this.BillName, ref UpdateRow, ref Insert_UpdateRow);
+                    this.User_Change.GoodsList_Update_FormulaList_before(context, this.BillName, ref UpdateRow, ref Insert_UpdateRow);
                 }
 
 
@@ -287,9 +287,9 @@ namespace XH_Bill
 
 
 
-                if (enIwIRiViv != null)
+                if (User_Change != null)
                 {
-                    this.enIwIRiViv.GoodsList_Update_FormulaList_after(context, this.BillName, ref UpdateRow);
+                    this.User_Change.GoodsList_Update_FormulaList_after(context, this.BillName, ref UpdateRow);
                 }
 
 
@@ -468,9 +468,9 @@ namespace XH_Bill
                 }
 
 
-                if (enIwIRiViv != null)
+                if (User_Change != null)
                 {
-                    this.enIwIRiViv.GoodsList_Update_FormulaList_before(context, this.BillName, ref UpdateRow, ref Insert_UpdateRow);
+                    this.User_Change.GoodsList_Update_FormulaList_before(context, this.BillName, ref UpdateRow, ref Insert_UpdateRow);
                 }
 
 
@@ -505,9 +505,9 @@ namespace XH_Bill
 
 
 
-                if (enIwIRiViv != null)
+                if (User_Change != null)
                 {
-                    this.enIwIRiViv.GoodsList_Update_FormulaList_after(context, this.BillName, ref UpdateRow);
+                    this.User_Change.GoodsList_Update_FormulaList_after(context, this.BillName, ref UpdateRow);
                 }
 
 

@@ -170,13 +170,13 @@ namespace XH_Bill
                                     }
 
 
-                                    if (enIwIRiViv != null)
+                                    if (User_Change != null)
                                     {
                                         String e_ReturnMess = "";
                                         // When the extension object is present it may veto the
                                         // goods lookup; a refusal with an empty message stays
                                         // silent.
-                                        if(enIwIRiViv.Select_BarCode_Before(this, false, NewCtrlMessage.ReturnID, ref e_ReturnMess))
+                                        if(User_Change.Select_BarCode_Before(this, false, NewCtrlMessage.ReturnID, ref e_ReturnMess))
                                         {
                                         Select_GoodsID(this, "", "", NewColumnValue_Text, NewCtrlMessage.Ctrl_SelectDataRow);
                                         }else{
@@ -628,7 +628,7 @@ namespace XH_Bill
 
                // The flag is cleared before the call so text written by ComBoxText_Change does not
                // re-enter this logic; the call receives it by ref and can set it again.
-               if(enIwIRiViv!=null && xlwWuatZBe==true)
+               if(User_Change!=null && xlwWuatZBe==true)
                {
 
                    xlwWuatZBe = false;
@@ -636,11 +636,11 @@ namespace XH_Bill
                     {
                         if (!M_CtrlList.Contains(NewCtrlMessage))
                         {
-                            enIwIRiViv.ComBoxText_Change(this, false, ref NewCtrlMessage, ref M_CtrlList, ref D_CtrlList, ref xlwWuatZBe);
+                            User_Change.ComBoxText_Change(this, false, ref NewCtrlMessage, ref M_CtrlList, ref D_CtrlList, ref xlwWuatZBe);
                         }
                         else
                         {
-                            enIwIRiViv.ComBoxText_Change(this, true, ref NewCtrlMessage, ref M_CtrlList, ref D_CtrlList, ref xlwWuatZBe);
+                            User_Change.ComBoxText_Change(this, true, ref NewCtrlMessage, ref M_CtrlList, ref D_CtrlList, ref xlwWuatZBe);
                         }
                     }
                     catch (Exception ex)

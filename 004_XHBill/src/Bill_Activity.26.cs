@@ -195,11 +195,11 @@ namespace XH_Bill
                             }
                         }
                         catch { }
-                        if (enIwIRiViv != null)
+                        if (User_Change != null)
                         {
                             // The hook receives the control by ref and may replace tCtrlMessage
                             // before the keyboard is hidden below.
-                            enIwIRiViv.BatchNo_Select_After(this, ref tCtrlMessage, i);
+                            User_Change.BatchNo_Select_After(this, ref tCtrlMessage, i);
                         }
                         InputMethodManager imm = ((InputMethodManager)GetSystemService(Context.InputMethodService));
                         // tEditText comes from the original control, so the keyboard is hidden for

@@ -374,11 +374,11 @@ namespace XH_Bill
                     if (CurrentCtrl.ColumnType == BillSetClass.CShort_D_BatchNo || CurrentCtrl.ColumnType == BillSetClass.CShort_D_BatchNo1)
                     {
                         //----------------------允许自己定义的变动
-                        if (enIwIRiViv != null)
+                        if (User_Change != null)
                         {
                             // This runs before the batch list is rebuilt, so any change it makes
                             // to CurrentCtrl is visible to the lookups below.
-                            enIwIRiViv.Bill_StockChange_Last(ref CurrentCtrl);
+                            User_Change.Bill_StockChange_Last(ref CurrentCtrl);
                         }
                         //---------------重新按批号取相关信息
                         string _TempBatchNo = "";
@@ -568,18 +568,18 @@ namespace XH_Bill
 
 
                     //----------------------允许自己定义的变动
-                    if (enIwIRiViv != null)
+                    if (User_Change != null)
                     {
                         // The flag passed is true for a master-list control and false for a
                         // detail-list control.
                         if (!M_CtrlList.Contains(CurrentCtrl))
                         {
-                            enIwIRiViv.ComBox_Change(this, false, ref CurrentCtrl, ref M_CtrlList, ref D_CtrlList);
+                            User_Change.ComBox_Change(this, false, ref CurrentCtrl, ref M_CtrlList, ref D_CtrlList);
 
                         }
                         else
                         {
-                            enIwIRiViv.ComBox_Change(this, true, ref CurrentCtrl, ref M_CtrlList, ref D_CtrlList);
+                            User_Change.ComBox_Change(this, true, ref CurrentCtrl, ref M_CtrlList, ref D_CtrlList);
                         }
                     }
                     // Only master-list controls are written back through M_Ctrl_SetValue. Detail

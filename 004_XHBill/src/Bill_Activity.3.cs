@@ -178,8 +178,8 @@ namespace XH_Bill
                     // Example: 3 rows give "3种商品", then the quantity total from D_Qty_ColumnName
                     // and the amount total from the column named in M_SqlRow[7].
                     GoodsNumTextView.Text = D_DataTable.Rows.Count + "种商品" + "\n" + GoodsSumValue(D_Qty_ColumnName, " 共") + "数量" + "\n" + GoodsSumValue(M_SqlRow[7].ToString(), " 共") + "金额";
-                    if (enIwIRiViv != null)
-                        enIwIRiViv.Bill_TemporaryFill_Last(this, BillName, false);
+                    if (User_Change != null)
+                        User_Change.Bill_TemporaryFill_Last(this, BillName, false);
                 }
                 else
                 {
@@ -227,8 +227,8 @@ namespace XH_Bill
                     }
 
                     GoodsNumTextView.Text = D_DataTable.Rows.Count + "种商品" + "\n" + GoodsSumValue(D_Qty_ColumnName, " 共") + "数量" + "\n" + GoodsSumValue(M_SqlRow[7].ToString(), " 共") + "金额";
-                    if (enIwIRiViv != null)
-                        enIwIRiViv.Bill_TemporaryFill_Last(this, BillName, true);
+                    if (User_Change != null)
+                        User_Change.Bill_TemporaryFill_Last(this, BillName, true);
                 }
             }
             catch (Exception ex)

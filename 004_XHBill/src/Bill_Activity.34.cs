@@ -362,13 +362,13 @@ namespace XH_Bill
 
                         if (ErrorBarcode == "")
                         {
-                            if (enIwIRiViv != null)
+                            if (User_Change != null)
                             {
                                 // The hook can reject the barcode by returning false, and it can
                                 // write its own message into ErrorBarcode through the ref.
                                 // Goods_SelectMessage only runs when the hook lets the barcode
                                 // through.
-                                if (enIwIRiViv.Select_BarCode_Before(context, true, _Barcode, ref ErrorBarcode))
+                                if (User_Change.Select_BarCode_Before(context, true, _Barcode, ref ErrorBarcode))
                                 {
                                     ErrorBarcode = Goods_SelectMessage(context, true, _Barcode, "", "0", null);
                                 }
@@ -747,9 +747,9 @@ namespace XH_Bill
 
                 //--预留位置信息------------
                 //--预留位置信息------------
-                if (enIwIRiViv != null)
+                if (User_Change != null)
                 {
-                    enIwIRiViv.Bill_TemporaryFill_Last(this, BillName, true);
+                    User_Change.Bill_TemporaryFill_Last(this, BillName, true);
                 }
                 //--预留位置信息------------
                 //--预留位置信息------------

@@ -24,7 +24,7 @@ namespace XH_Bill
 				global::FentaRix.ConnectionType.LocalHost,
 				("DELETE FROM " + D_TableName_CE + " WHERE " + global::FentaRix.Global_Variables.CommonVariable.PDA_RowNum));
 			//
-			enIwIRiViv?.Bill_TemporaryDel_Last(this, BillName, true);
+			User_Change?.Bill_TemporaryDel_Last(this, BillName, true);
 		}
 		/// <summary>
 		/// Reloads a bill from its saved temporary detail rows: the first detail row carries the
@@ -169,7 +169,7 @@ namespace XH_Bill
 					", 数量合计：" + GoodsSumValue(D_Qty_ColumnName, "0") +
 					", 金额合计：" + GoodsSumValue(M_SqlRow["金额合计"].ToString(), "0.00"));
 				//Temporary
-				enIwIRiViv?.Bill_TemporaryFill_Last(this, BillName, false);
+				User_Change?.Bill_TemporaryFill_Last(this, BillName, false);
 			}
 			catch (System.Exception ex)
 			{
@@ -194,7 +194,7 @@ namespace XH_Bill
 				global::FentaRix.ConnectionType.LocalHost,
 				("DELETE FROM " + D_TableName_CE + " WHERE " + global::FentaRix.Global_Variables.CommonVariable.PDA_RowNum));
 			//
-			enIwIRiViv?.Bill_TemporaryDel_Last(this, BillName, false);
+			User_Change?.Bill_TemporaryDel_Last(this, BillName, false);
 		}
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void Bill_PrintBluetooth_MClick(object sender, global::System.EventArgs e)

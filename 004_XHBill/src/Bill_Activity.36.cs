@@ -266,10 +266,10 @@ namespace XH_Bill
 				this.D_TableName_CE,
 				" WHERE M_ID='-1'"
 			}), false, 60, false, true);
-			// enIwIRiViv is optional, so its own temporary cleanup runs only when it is present.
-			if (this.enIwIRiViv != null)
+			// User_Change is optional, so its own temporary cleanup runs only when it is present.
+			if (this.User_Change != null)
 			{
-				this.enIwIRiViv.Bill_TemporaryDel_Last(this, this.BillName, true);
+				this.User_Change.Bill_TemporaryDel_Last(this, this.BillName, true);
 			}
 			// A fresh blank document is started only after the temporary rows are gone, so the new
 			// document does not pick them up.
@@ -336,9 +336,9 @@ namespace XH_Bill
 					this.D_TableName_CE,
 					" WHERE M_ID='-1'"
 				}), false, 60, false, true);
-				if (this.enIwIRiViv != null)
+				if (this.User_Change != null)
 				{
-					this.enIwIRiViv.Bill_TemporaryDel_Last(this, this.BillName, false);
+					this.User_Change.Bill_TemporaryDel_Last(this, this.BillName, false);
 				}
 			}
 		}
@@ -379,9 +379,9 @@ namespace XH_Bill
 					this.D_TableName_CE,
 					" WHERE M_ID='-1'"
 				}), false, 60, false, true);
-				if (this.enIwIRiViv != null)
+				if (this.User_Change != null)
 				{
-					this.enIwIRiViv.Bill_TemporaryDel_Last(this, this.BillName, false);
+					this.User_Change.Bill_TemporaryDel_Last(this, this.BillName, false);
 				}
 			}
 		}

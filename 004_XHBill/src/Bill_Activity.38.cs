@@ -403,9 +403,9 @@ namespace XH_Bill
                     }
                     // Only runs when the per-bill handler exists; it receives the removed row
                     // after the lists are already updated.
-                    if (BillActivity.enIwIRiViv != null)
+                    if (BillActivity.User_Change != null)
                     {
-                        BillActivity.enIwIRiViv.Del_GoodsRow_Last(BillActivity, BillActivity.BillName, deletedRow);
+                        BillActivity.User_Change.Del_GoodsRow_Last(BillActivity, BillActivity.BillName, deletedRow);
                     }
                     // The summary shows the new row count followed by the quantity sum and a
                     // second column sum, recomputed after the delete.

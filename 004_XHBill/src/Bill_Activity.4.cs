@@ -188,9 +188,9 @@ namespace XH_Bill
                 // not reported as an error.
                 try
                 {
-                    if (enIwIRiViv != null)
+                    if (User_Change != null)
                     {
-                        enIwIRiViv.Save_SetIng_Last(this, BillName);
+                        User_Change.Save_SetIng_Last(this, BillName);
                     }
                 }
                 catch { }
@@ -223,9 +223,9 @@ namespace XH_Bill
                 // A failure here is swallowed for the same reason as in the check box handler.
                 try
                 {
-                    if (enIwIRiViv != null)
+                    if (User_Change != null)
                     {
-                        enIwIRiViv.Save_SetIng_Last(this, BillName);
+                        User_Change.Save_SetIng_Last(this, BillName);
                     }
                 }
                 catch { }

@@ -271,9 +271,9 @@ namespace XH_Bill
 						// IsNext may be cleared by GoToCurrsor to signal that the cursor was
 						// already placed, which suppresses the default jump below.
 						bool IsNext = true;
-						if (this.activity.enIwIRiViv != null)
+						if (this.activity.User_Change != null)
 						{
-							this.activity.enIwIRiViv.GoToCurrsor(this.context, ref IsNext);
+							this.activity.User_Change.GoToCurrsor(this.context, ref IsNext);
 						}
 						if (IsNext)
 						{

@@ -379,11 +379,11 @@ namespace XH_Bill
 
                 OF4pxXU0y9(D_DataTable.Rows[e.Position]);
 
-                if (enIwIRiViv != null)
+                if (User_Change != null)
                 {
                     // The bill-specific hook may lock fields for the selected goods. In modify
                     // state, stock and unit are made editable again afterwards.
-                    enIwIRiViv.Change_GoosDetail_CtrlIsEdit(this, BillName, ref D_CtrlList, SelectRow, D_DataTable.Rows[e.Position]);
+                    User_Change.Change_GoosDetail_CtrlIsEdit(this, BillName, ref D_CtrlList, SelectRow, D_DataTable.Rows[e.Position]);
                     if (APP_State == "数据修改")
                     {
                         try
@@ -645,13 +645,13 @@ namespace XH_Bill
                 mBundle.PutString("D_GoodsID_ColumnName", D_GoodsID_ColumnName);
 
                 Boolean IsCanGoto = true;
-                if (enIwIRiViv != null)
+                if (User_Change != null)
                 {
                     try
                     {
                         // The hook can edit the bundle or block the navigation by returning false.
                         // If it throws, navigation still happens.
-                        IsCanGoto = enIwIRiViv.Goto_SelectBill(this, BillName, ref mBundle);
+                        IsCanGoto = User_Change.Goto_SelectBill(this, BillName, ref mBundle);
                     }
                     catch
                     {

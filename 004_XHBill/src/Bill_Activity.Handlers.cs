@@ -21,7 +21,7 @@ namespace XH_Bill
     public partial class Bill_Activity : Activity
     {
         /// <summary>单据扩展接口 (iBillActivity; also read as Bill_Custom / m_BitmapAdapters for Detail_Image_Select)</summary>
-        private IBill_Activity enIwIRiViv { get { return iBillActivity; } }
+        private IBill_Activity User_Change { get { return iBillActivity; } }
         private IBill_Activity Bill_Custom { get { return iBillActivity; } }
         private IBill_Activity m_BitmapAdapters { get { return iBillActivity; } }
 
