@@ -29,7 +29,7 @@ namespace XH_Bill
             {
                 // Clearing the container first lets this method run again without stacking a
                 // second copy of every row under the first.
-                EVEw75TT19.RemoveAllViews();
+                Right_Set_Layout.RemoveAllViews();
                 int CheckBox_Height = FunctionSet.GetAndroid_Height(Right_Menu_Ctrl_Height);
                 LinearLayout menu_ctrl;
                 CheckBox Menu_CheckBox, Menu_CheckBox2;
@@ -63,12 +63,12 @@ namespace XH_Bill
                 Menu_CheckBox2.SetTextColor(Color.White);
                 Menu_CheckBox.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 Menu_CheckBox2.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
-                this.EVEw75TT19.AddView(menu_ctrl);
+                this.Right_Set_Layout.AddView(menu_ctrl);
                 menu_ctrl.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 menu_ctrl.LayoutParameters.Height = ViewGroup.LayoutParams.WrapContent;
                 //添加按钮
                 Button Menu_Button = new Button(this);
-                this.EVEw75TT19.AddView(Menu_Button);
+                this.Right_Set_Layout.AddView(Menu_Button);
                 Menu_Button.Text = "打印/查看";
                 Menu_Button.SetTextColor(Color.White);
                 Menu_Button.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
@@ -77,7 +77,7 @@ namespace XH_Bill
                 Menu_Button.Click += Right_Menu_Button_Onclik;
                 //横线
                 LinearLayout menu_ctrl_space = new LinearLayout(this);
-                this.EVEw75TT19.AddView(menu_ctrl_space);
+                this.Right_Set_Layout.AddView(menu_ctrl_space);
                 menu_ctrl_space.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 menu_ctrl_space.LayoutParameters.Height = 2;
                 menu_ctrl_space.SetBackgroundColor(Color.White);
@@ -107,12 +107,12 @@ namespace XH_Bill
                 Menu_CheckBox2.SetTextColor(Color.White);
                 Menu_CheckBox.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 Menu_CheckBox2.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
-                this.EVEw75TT19.AddView(menu_ctrl);
+                this.Right_Set_Layout.AddView(menu_ctrl);
                 menu_ctrl.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 menu_ctrl.LayoutParameters.Height = ViewGroup.LayoutParams.WrapContent;
                 //添加普通打印按钮
                 Button Menu_Button2 = new Button(this);
-                this.EVEw75TT19.AddView(Menu_Button2);
+                this.Right_Set_Layout.AddView(Menu_Button2);
                 Menu_Button2.Text = PC_Print_BtnText;
                 Menu_Button2.SetTextColor(Color.White);
                 Menu_Button2.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
@@ -121,7 +121,7 @@ namespace XH_Bill
                 Menu_Button2.Click += Right_Menu_Button_Print_Onclik;
                 //横线
                 LinearLayout menu_ctrl_space2 = new LinearLayout(this);
-                this.EVEw75TT19.AddView(menu_ctrl_space2);
+                this.Right_Set_Layout.AddView(menu_ctrl_space2);
                 menu_ctrl_space2.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 menu_ctrl_space2.LayoutParameters.Height = 2;
                 menu_ctrl_space2.SetBackgroundColor(Color.White);
@@ -166,12 +166,12 @@ namespace XH_Bill
                     Menu_CheckBox2.SetTextColor(Color.White);
                     Menu_CheckBox.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                     Menu_CheckBox2.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
-                    this.EVEw75TT19.AddView(menu_ctrl);
+                    this.Right_Set_Layout.AddView(menu_ctrl);
                     menu_ctrl.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                     menu_ctrl.LayoutParameters.Height = ViewGroup.LayoutParams.WrapContent;
                     //添加按钮
                     Button Menu_Button_Check = new Button(this);
-                    this.EVEw75TT19.AddView(Menu_Button_Check);
+                    this.Right_Set_Layout.AddView(Menu_Button_Check);
                     Menu_Button_Check.Text = "审核/结账查看";
                     Menu_Button_Check.SetTextColor(Color.White);
                     Menu_Button_Check.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
@@ -180,7 +180,7 @@ namespace XH_Bill
                     Menu_Button_Check.Click += New_Check_Print;
                     //横线
                     LinearLayout space_check = new LinearLayout(this);
-                    this.EVEw75TT19.AddView(space_check);
+                    this.Right_Set_Layout.AddView(space_check);
                     space_check.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                     space_check.LayoutParameters.Height = 2;
                     space_check.SetBackgroundColor(Color.White);
@@ -188,7 +188,7 @@ namespace XH_Bill
                 }
                 //添加按钮
                 Button Menu_Button_Scanning = new Button(this);
-                this.EVEw75TT19.AddView(Menu_Button_Scanning);
+                this.Right_Set_Layout.AddView(Menu_Button_Scanning);
                 Menu_Button_Scanning.Text = "二维码扫描";
                 Menu_Button_Scanning.SetTextColor(Color.White);
                 Menu_Button_Scanning.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
@@ -197,13 +197,13 @@ namespace XH_Bill
                 Menu_Button_Scanning.Click += Right_Menu_Button_Scanning_Print_Onclik;
                 //横线
                 LinearLayout menu_ctrl_space_Scanning = new LinearLayout(this);
-                this.EVEw75TT19.AddView(menu_ctrl_space_Scanning);
+                this.Right_Set_Layout.AddView(menu_ctrl_space_Scanning);
                 menu_ctrl_space_Scanning.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 menu_ctrl_space_Scanning.LayoutParameters.Height = 2;
                 menu_ctrl_space_Scanning.SetBackgroundColor(Color.White);
                 ((ViewGroup.MarginLayoutParams)menu_ctrl_space_Scanning.LayoutParameters).SetMargins(0, 8, 0, 8);
                 CheckBox Menu_CheckBox_Back = new CheckBox(this);
-                this.EVEw75TT19.AddView(Menu_CheckBox_Back);
+                this.Right_Set_Layout.AddView(Menu_CheckBox_Back);
                 Menu_CheckBox_Back.SetTextColor(Color.White);
                 Menu_CheckBox_Back.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 Menu_CheckBox_Back.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
@@ -214,13 +214,13 @@ namespace XH_Bill
                 this.Right_Menu_CtrlList.Add(Menu_CheckBox_Back);
                 //横线
                 LinearLayout menu_ctrl_space3 = new LinearLayout(this);
-                this.EVEw75TT19.AddView(menu_ctrl_space3);
+                this.Right_Set_Layout.AddView(menu_ctrl_space3);
                 menu_ctrl_space3.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 menu_ctrl_space3.LayoutParameters.Height = 2;
                 menu_ctrl_space3.SetBackgroundColor(Color.White);
                 ((ViewGroup.MarginLayoutParams)menu_ctrl_space3.LayoutParameters).SetMargins(0, 8, 0, 8);
                 CheckBox Menu_CheckBox_ChengPin = new CheckBox(this);
-                this.EVEw75TT19.AddView(Menu_CheckBox_ChengPin);
+                this.Right_Set_Layout.AddView(Menu_CheckBox_ChengPin);
                 Menu_CheckBox_ChengPin.SetTextColor(Color.White);
                 Menu_CheckBox_ChengPin.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 Menu_CheckBox_ChengPin.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
@@ -231,7 +231,7 @@ namespace XH_Bill
                 this.Right_Menu_CtrlList.Add(Menu_CheckBox_ChengPin);
                 //横线
                 LinearLayout menu_ctrl_space5 = new LinearLayout(this);
-                this.EVEw75TT19.AddView(menu_ctrl_space5);
+                this.Right_Set_Layout.AddView(menu_ctrl_space5);
                 menu_ctrl_space5.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 menu_ctrl_space5.LayoutParameters.Height = 2;
                 menu_ctrl_space5.SetBackgroundColor(Color.White);
@@ -259,12 +259,12 @@ namespace XH_Bill
                 Menu_CheckBox2.SetTextColor(Color.White);
                 Menu_CheckBox.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 Menu_CheckBox2.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
-                this.EVEw75TT19.AddView(menu_ctrl);
+                this.Right_Set_Layout.AddView(menu_ctrl);
                 menu_ctrl.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 menu_ctrl.LayoutParameters.Height = ViewGroup.LayoutParams.WrapContent;
                 //横线
                 LinearLayout menu_ctrl_space4 = new LinearLayout(this);
-                this.EVEw75TT19.AddView(menu_ctrl_space4);
+                this.Right_Set_Layout.AddView(menu_ctrl_space4);
                 menu_ctrl_space4.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 menu_ctrl_space4.LayoutParameters.Height = 2;
                 menu_ctrl_space4.SetBackgroundColor(Color.White);
@@ -290,7 +290,7 @@ namespace XH_Bill
                 if (!Global_Variables.Is_ColorSize)
                 {
                     TextView tv = new TextView(this);
-                    this.EVEw75TT19.AddView(tv);
+                    this.Right_Set_Layout.AddView(tv);
                     tv.SetTextColor(Color.White);
                     tv.Text = "颜色尺码统一设置";
                     tv.LayoutParameters.Width = Android.Views.ViewGroup.LayoutParams.MatchParent;
@@ -327,12 +327,12 @@ namespace XH_Bill
                     Menu_CheckBox3.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                     Menu_CheckBox4.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                     Menu_CheckBox5.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
-                    this.EVEw75TT19.AddView(menu_ctrl);
+                    this.Right_Set_Layout.AddView(menu_ctrl);
                     menu_ctrl.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                     menu_ctrl.LayoutParameters.Height = ViewGroup.LayoutParams.WrapContent;
                     //横线
                     LinearLayout menu_ctrl_space9 = new LinearLayout(this);
-                    this.EVEw75TT19.AddView(menu_ctrl_space9);
+                    this.Right_Set_Layout.AddView(menu_ctrl_space9);
                     menu_ctrl_space9.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                     menu_ctrl_space9.LayoutParameters.Height = 2;
                     menu_ctrl_space9.SetBackgroundColor(Color.White);
@@ -357,9 +357,9 @@ namespace XH_Bill
                 //添加自定义菜单
                 if (User_Change != null)
                 {
-                    // EVEw75TT19 is passed by ref so that User_Change can add its own rows directly
+                    // Right_Set_Layout is passed by ref so that User_Change can add its own rows directly
                     // into the menu.
-                    User_Change.IsAdd_Right_SetInge_View(this, ref EVEw75TT19);
+                    User_Change.IsAdd_Right_SetInge_View(this, ref Right_Set_Layout);
                 }
 
                 //添加自定义按钮
@@ -371,7 +371,7 @@ namespace XH_Bill
                         Button setInge_Button = new Button(this);
                         // setinge_Name comes back through ref. An empty name means no button is
                         // added, even though a Button was already created.
-                        User_Change.IsAdd_SetInge_Button(this, ref EVEw75TT19, ref setinge_Name, ref setInge_Button);
+                        User_Change.IsAdd_SetInge_Button(this, ref Right_Set_Layout, ref setinge_Name, ref setInge_Button);
                         if (setinge_Name != "")
                         {
                             setInge_Button.Text = setinge_Name;

@@ -304,14 +304,14 @@ namespace XH_Bill
                 int Height = FunctionSet.GetAndroid_Height(Right_Menu_Ctrl_Height);
 
                 TextView Title_L = new TextView(this);
-                EVEw75TT19.AddView(Title_L);
+                Right_Set_Layout.AddView(Title_L);
                 Title_L.SetTextColor(Color.White);
                 Title_L.Text = Lab_Text;
                 Title_L.LayoutParameters.Width = -1;
                 Title_L.LayoutParameters.Height = -2;
 
                 EditText btn_E = new EditText(this);
-                EVEw75TT19.AddView(btn_E);
+                Right_Set_Layout.AddView(btn_E);
                 btn_E.Text = "";
                 btn_E.SetTextColor(Color.Blue);
                 btn_E.SetBackgroundResource(Resource.Drawable.bg_edittext);
@@ -319,7 +319,7 @@ namespace XH_Bill
                 btn_E.LayoutParameters.Width = -1;
                 btn_E.LayoutParameters.Height = Height;
                 LinearLayout line = new LinearLayout(this);
-                EVEw75TT19.AddView(line);
+                Right_Set_Layout.AddView(line);
                 line.LayoutParameters.Width = -1;
                 line.LayoutParameters.Height = 2;
                 line.SetBackgroundColor(Color.White);
@@ -355,14 +355,14 @@ namespace XH_Bill
                 int Height = FunctionSet.GetAndroid_Height(Right_Menu_Ctrl_Height);
 
                 Button btn = new Button(this);
-                EVEw75TT19.AddView(btn);
+                Right_Set_Layout.AddView(btn);
                 btn.Text = Button_Text;
                 btn.SetTextColor(Color.White);
                 btn.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
                 btn.LayoutParameters.Width = -1;
                 btn.LayoutParameters.Height = Height;
                 LinearLayout line = new LinearLayout(this);
-                EVEw75TT19.AddView(line);
+                Right_Set_Layout.AddView(line);
                 line.LayoutParameters.Width = -1;
                 line.LayoutParameters.Height = 2;
                 line.SetBackgroundColor(Color.White);
@@ -387,14 +387,14 @@ namespace XH_Bill
                 int Height = FunctionSet.GetAndroid_Height(Right_Menu_Ctrl_Height);
                 // LayoutParameters exist only after AddView, so adding comes before setting the
                 // width and height.
-                EVEw75TT19.AddView(_Btn);
+                Right_Set_Layout.AddView(_Btn);
                 _Btn.Text = Button_Text;
                 _Btn.SetTextColor(Color.White);
                 _Btn.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
                 _Btn.LayoutParameters.Width = -1;
                 _Btn.LayoutParameters.Height = Height;
                 LinearLayout line = new LinearLayout(this);
-                EVEw75TT19.AddView(line);
+                Right_Set_Layout.AddView(line);
                 line.LayoutParameters.Width = -1;
                 line.LayoutParameters.Height = 2;
                 line.SetBackgroundColor(Color.White);
@@ -417,7 +417,7 @@ namespace XH_Bill
             {
                 int Height = FunctionSet.GetAndroid_Height(Right_Menu_Ctrl_Height);
                 CheckBox btn = new CheckBox(this);
-                EVEw75TT19.AddView(btn);
+                Right_Set_Layout.AddView(btn);
                 btn.SetTextColor(Color.White);
                 btn.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 btn.LayoutParameters.Width = -1;
@@ -429,7 +429,7 @@ namespace XH_Bill
 
 
                 LinearLayout line = new LinearLayout(this);
-                EVEw75TT19.AddView(line);
+                Right_Set_Layout.AddView(line);
                 line.LayoutParameters.Width = -1;
                 line.LayoutParameters.Height = 2;
                 line.SetBackgroundColor(Color.White);

@@ -248,7 +248,7 @@ namespace XH_Bill
 
                 // Clears the menu first so calling this again rebuilds the buttons instead of
                 // duplicating them.
-                bvlwaecHKe.RemoveAllViews();
+                Left_Set_Layout.RemoveAllViews();
                 // Non-PDA devices get one extra leading button whose text and tag are the same
                 // string.
                 if (!CommonVariable.System_IsPDA)
@@ -309,7 +309,7 @@ namespace XH_Bill
                 // The button is added to its parent before LayoutParameters is touched, because
                 // the parent's AddView assigns default layout parameters. Reversing the order
                 // leaves them null.
-                bvlwaecHKe.AddView(btn);
+                Left_Set_Layout.AddView(btn);
                 btn.Text = Button_Text;
                 btn.SetTextColor(Android.Graphics.Color.White);
                 btn.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
@@ -320,7 +320,7 @@ namespace XH_Bill
                 // A 2-pixel white line with 8-pixel margins above and below separates each button.
                 // The margin cast needs the parent's default parameters to support margins.
                 LinearLayout La = new LinearLayout(this);
-                bvlwaecHKe.AddView(La);
+                Left_Set_Layout.AddView(La);
                 La.LayoutParameters.Width = -1;
                 ((ViewGroup.MarginLayoutParams)La.LayoutParameters).SetMargins(0, 8, 0, 8);
                 La.LayoutParameters.Height = 2;

@@ -28,9 +28,9 @@ namespace XH_Bill
         /// <summary>单据容器 (BillContainer, Resource.Id.BillContainer)</summary>
         private ref BillContainer POMwX6VQVd => ref BillFrmContent;
         /// <summary>右 设置容器 (Resource.Id.Bill_Right_Set; IsAdd_Right_SetInge_View adds to it)</summary>
-        private ref LinearLayout EVEw75TT19 => ref Bill_Right_LinearLayout;
+        private ref LinearLayout Right_Set_Layout => ref Bill_Right_LinearLayout;
         /// <summary>左 菜单容器 (Resource.Id.Bill_Left_Set; Left_Menu_Set fills it with buttons)</summary>
-        private ref LinearLayout bvlwaecHKe => ref Bill_Right_LinearLayout_D;
+        private ref LinearLayout Left_Set_Layout => ref Bill_Right_LinearLayout_D;
         /// <summary>单头布局 (Resource.Id.Bill_M_Layout; Fill_Ctrl_M fills it)</summary>
         private ref LinearLayout Main_Panel_M => ref Bill_M_Layout;
         /// <summary>单身布局 (Resource.Id.Bill_D_Layout; Fill_Ctrl_D fills it)</summary>
