@@ -640,16 +640,16 @@ namespace XH_Bill
                 // An x position of 0 on screen means the content is not shifted. In that case the
                 // open flags are reset, so the toggle below starts from a closed state.
                 int[] xy = new int[2];
-                POMwX6VQVd.MainContentView.GetLocationOnScreen(xy);
+                Bill_Container.MainContentView.GetLocationOnScreen(xy);
                 if (xy[0] == 0)
                 {
-                    POMwX6VQVd.rightOpened = false;
-                    POMwX6VQVd.leftOpened = false;
-                    POMwX6VQVd.contentX = 0;
+                    Bill_Container.rightOpened = false;
+                    Bill_Container.leftOpened = false;
+                    Bill_Container.contentX = 0;
                 }
             }
             catch { }
-            POMwX6VQVd.AnimatedLeftOpened = !POMwX6VQVd.AnimatedLeftOpened;
+            Bill_Container.AnimatedLeftOpened = !Bill_Container.AnimatedLeftOpened;
         }
 
         void RightMenu_Click(object e, EventArgs i)
@@ -665,16 +665,16 @@ namespace XH_Bill
             try
             {
                 int[] xy = new int[2];
-                POMwX6VQVd.MainContentView.GetLocationOnScreen(xy);
+                Bill_Container.MainContentView.GetLocationOnScreen(xy);
                 if (xy[0] == 0)
                 {
-                    POMwX6VQVd.rightOpened = false;
-                    POMwX6VQVd.leftOpened = false;
-                    POMwX6VQVd.contentX = 0;
+                    Bill_Container.rightOpened = false;
+                    Bill_Container.leftOpened = false;
+                    Bill_Container.contentX = 0;
                 }
             }
             catch { }
-            POMwX6VQVd.AnimatedRightOpened = !POMwX6VQVd.AnimatedRightOpened;
+            Bill_Container.AnimatedRightOpened = !Bill_Container.AnimatedRightOpened;
         }
 
         //=============Sqlite==Sqlite==Sqlite==Sqlite==Sqlite=========

@@ -103,8 +103,8 @@ namespace XH_Bill
                     Toast.MakeText(BillActivity, "菜单设置完成!", ToastLength.Short).Show();
                     // Closes the side menu by marking it shut and moving the content back to x = 0
                     // before the menu is rebuilt from the saved table.
-                    BillActivity.POMwX6VQVd.leftOpened = false;
-                    BillActivity.POMwX6VQVd.contentX = 0;
+                    BillActivity.Bill_Container.leftOpened = false;
+                    BillActivity.Bill_Container.contentX = 0;
                     BillActivity.Left_Menu_Set();
                 }
                 catch

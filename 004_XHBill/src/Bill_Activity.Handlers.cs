@@ -26,7 +26,7 @@ namespace XH_Bill
         private IBill_Activity m_BitmapAdapters { get { return iBillActivity; } }
 
         /// <summary>单据容器 (BillContainer, Resource.Id.BillContainer)</summary>
-        private ref BillContainer POMwX6VQVd => ref BillFrmContent;
+        private ref BillContainer Bill_Container => ref BillFrmContent;
         /// <summary>右 设置容器 (Resource.Id.Bill_Right_Set; IsAdd_Right_SetInge_View adds to it)</summary>
         private ref LinearLayout Right_Set_Layout => ref Bill_Right_LinearLayout;
         /// <summary>左 菜单容器 (Resource.Id.Bill_Left_Set; Left_Menu_Set fills it with buttons)</summary>
