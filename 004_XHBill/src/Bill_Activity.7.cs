@@ -685,13 +685,13 @@ namespace XH_Bill
                 Clear_D_CtrlListText_UI(false, 0);
                 try
                 {
-                    IBMwoN2ngo.RemoveAllViews();
+                    Main_Panel_D.RemoveAllViews();
                 }
                 catch
                 {
                 }
                 D_CtrlList.Clear();
-                Fill_Ctrl_D(ref IBMwoN2ngo, false);
+                Fill_Ctrl_D(ref Main_Panel_D, false);
                 if (SelectRow != null)
                 {
                     SelectRow = null;

@@ -355,7 +355,7 @@ namespace XH_Bill
             {
                 this.Check_Barcode.Checked = true;
                 this.D_ImageBtn1.SetImageResource(FentaRix.Resource.Drawable.Group1);
-                this.IBMwoN2ngo.Visibility = Android.Views.ViewStates.Gone;
+                this.Main_Panel_D.Visibility = Android.Views.ViewStates.Gone;
                 if (FentaRix.Global_Variables.Is_DataGridView)
                 {
                     this.GridView1.LayoutParameters.Height = FentaRix.Global_Variables.FunctionSet.GetAndroid_Height(545);
@@ -369,7 +369,7 @@ namespace XH_Bill
             {
                 this.Check_Barcode.Checked = false;
                 this.D_ImageBtn1.SetImageResource(FentaRix.Resource.Drawable.Group2);
-                this.IBMwoN2ngo.Visibility = Android.Views.ViewStates.Visible;
+                this.Main_Panel_D.Visibility = Android.Views.ViewStates.Visible;
                 if (FentaRix.Global_Variables.Is_DataGridView)
                 {
                     this.GridView1.LayoutParameters.Height = FentaRix.Global_Variables.FunctionSet.GetAndroid_Height(450);

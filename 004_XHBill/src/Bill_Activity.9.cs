@@ -196,7 +196,7 @@ namespace XH_Bill
                 // Order matters: the master and detail controls are filled from the rows set up
                 // above before the working tables are created.
                 Fill_Ctrl_M();
-                Fill_Ctrl_D(ref IBMwoN2ngo, false);
+                Fill_Ctrl_D(ref Main_Panel_D, false);
                 Create_DataTable();
             }
             catch (Exception e)

@@ -34,7 +34,7 @@ namespace XH_Bill
         /// <summary>单头布局 (Resource.Id.Bill_M_Layout; Fill_Ctrl_M fills it)</summary>
         private ref LinearLayout Main_Panel_M => ref Bill_M_Layout;
         /// <summary>单身布局 (Resource.Id.Bill_D_Layout; Fill_Ctrl_D fills it)</summary>
-        private ref LinearLayout IBMwoN2ngo => ref Bill_D_Layout;
+        private ref LinearLayout Main_Panel_D => ref Bill_D_Layout;
         /// <summary>扫描类型文字 (Resource.Id.Bill_D_Text1, shown beside the barcode box)</summary>
         private ref TextView IV8wh3UuGM => ref lab_Bill_D_Text1;
         private ref TextView Label_BarCode => ref lab_Bill_D_Text1;
