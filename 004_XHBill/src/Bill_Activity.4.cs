@@ -176,12 +176,12 @@ namespace XH_Bill
                 if (LIpwy4fIbl)
                 {
                     ((TextView)EText_Barcode).Hint = eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7726) + YPUw1OEoc5;
-                    IV8wh3UuGM.Text = YPUw1OEoc5 + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(3574);
+                    Lab_ScanType.Text = YPUw1OEoc5 + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(3574);
                 }
                 else
                 {
                     ((TextView)EText_Barcode).Hint = eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7734);
-                    IV8wh3UuGM.Text = eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7746);
+                    Lab_ScanType.Text = eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7746);
                 }
                 #endregion
                 // A failure in Save_SetIng_Last is ignored, so the setting already stored above is

@@ -36,7 +36,7 @@ namespace XH_Bill
         /// <summary>单身布局 (Resource.Id.Bill_D_Layout; Fill_Ctrl_D fills it)</summary>
         private ref LinearLayout Main_Panel_D => ref Bill_D_Layout;
         /// <summary>扫描类型文字 (Resource.Id.Bill_D_Text1, shown beside the barcode box)</summary>
-        private ref TextView IV8wh3UuGM => ref lab_Bill_D_Text1;
+        private ref TextView Lab_ScanType => ref lab_Bill_D_Text1;
         private ref TextView Label_BarCode => ref lab_Bill_D_Text1;
         /// <summary>条码扫描确认 计时</summary>
         private ref DateTime we1WQAMutm => ref Click_CompareWhen;
