@@ -47,7 +47,7 @@ namespace XH_Bill
 		public void OutDateTime1 (ref int isOutTime)
 		{		
 			// Polls every 100 ms until another caller sets isOutTime to 1 or three seconds have
-			// passed since we1WQAMutm. The loop blocks the calling thread, so running it on the UI
+			// passed since BarCode_ScanTime. The loop blocks the calling thread, so running it on the UI
 			// thread freezes the screen for up to three seconds.
 			while (true)
 			{
@@ -55,9 +55,9 @@ namespace XH_Bill
 				{
 					break;
 				}
-				// Example: if we1WQAMutm is 10:00:00.000, the first check at or after 10:00:03.000
+				// Example: if BarCode_ScanTime is 10:00:00.000, the first check at or after 10:00:03.000
 				// sets -1 and returns. A value of 1 set before that exits through break instead.
-				if (DateTime.Now.AddSeconds (-3) >= we1WQAMutm)
+				if (DateTime.Now.AddSeconds (-3) >= BarCode_ScanTime)
 				{
 			    	isOutTime = -1;
 			    	return;

@@ -39,7 +39,7 @@ namespace XH_Bill
         private ref TextView Lab_ScanType => ref lab_Bill_D_Text1;
         private ref TextView Label_BarCode => ref lab_Bill_D_Text1;
         /// <summary>条码扫描确认 计时</summary>
-        private ref DateTime we1WQAMutm => ref Click_CompareWhen;
+        private ref DateTime BarCode_ScanTime => ref Click_CompareWhen;
 
         /// <summary>当前单据 ID that the print steps of 1.1_Bill_Activity.cs use: the open bill's main ID.</summary>
         private ref string Select_SeedID => ref M_Main_ID;
