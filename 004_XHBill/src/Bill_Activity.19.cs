@@ -139,11 +139,11 @@ namespace XH_Bill
                     if (rulerBarCode != "")
                     {
                         // When both fields are set, the query runs on the column named in
-                        // ViPwZijT1I. Otherwise it runs on the column bound to the detail barcode
+                        // Scan_ColumnName. Otherwise it runs on the column bound to the detail barcode
                         // control, with that control's data type.
-                        if (LIpwy4fIbl && ViPwZijT1I != "")
+                        if (Is_Scan_Column && Scan_ColumnName != "")
                         {
-                            BarCode_Table = User_ChangeClass.Select_GoodsMessage(context, BillName, this.M_CtrlList, CommonVariable.System_IsPDA, false, ViPwZijT1I, "and", rulerBarCode, SelectValue, ref BarCodeReturnValue);
+                            BarCode_Table = User_ChangeClass.Select_GoodsMessage(context, BillName, this.M_CtrlList, CommonVariable.System_IsPDA, false, Scan_ColumnName, "and", rulerBarCode, SelectValue, ref BarCodeReturnValue);
                         }
                         else
                         {
@@ -180,9 +180,9 @@ namespace XH_Bill
                 if (IsSelectBarCode && BarCodeReturnValue != null && SelectRow == null && BarCodeReturnValue.BarCodeValue == "" && BarCodeReturnValue.CodeValue != "")
                 {
                     string ColumnName = Ctrl_D_BarCode.Ctrl_DataRow["Column_ColumnName"].ToString();
-                    if (ViPwZijT1I != "")
+                    if (Scan_ColumnName != "")
                     {
-                        ColumnName = ViPwZijT1I;
+                        ColumnName = Scan_ColumnName;
                     }
                     BarCode_Table = User_ChangeClass.Select_GoodsMessage(context, BillName, this.M_CtrlList, CommonVariable.System_IsPDA, false, ColumnName, "and", BarCodeReturnValue.CodeValue, "1", ref BarCodeReturnValue);
                     this.SelectRow = null;

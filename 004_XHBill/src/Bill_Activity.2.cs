@@ -271,12 +271,12 @@ namespace XH_Bill
                 ((ViewGroup.MarginLayoutParams)menu_ctrl_space4.LayoutParameters).SetMargins(0, 8, 0, 8);
 
                 //PC发布地址
-                if (this.ViPwZijT1I != "")
+                if (this.Scan_ColumnName != "")
                 {
                     // At this point Menu_CheckBox2 still refers to the "张数" box of the photo row.
                     // This branch relabels that box or hides it, so moving this block or adding
                     // another row before it would act on the wrong box.
-                    Menu_CheckBox2.Text = "发布到" + this.YPUw1OEoc5;
+                    Menu_CheckBox2.Text = "发布到" + this.Scan_ColumnText;
                 }
                 else
                 {

@@ -47,10 +47,10 @@ namespace XH_Bill
                 // own copy of every option.
                 FunctionSet.SaveLoginSetValue(this, BillName + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(462) + Name, Value, true, "");
                 // These two options are also mirrored into fields. This must happen before the
-                // scan-type display below, which reads LIpwy4fIbl.
+                // scan-type display below, which reads Is_Scan_Column.
                 if (Name == eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(6892))
                 {
-                    LIpwy4fIbl = obj_CheckBox.Checked;
+                    Is_Scan_Column = obj_CheckBox.Checked;
                 }
                 if (Name == eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(6862))
                 {
@@ -172,11 +172,11 @@ namespace XH_Bill
                 #region 显示扫描类型
                 // The scan-type hint and label are refreshed after every check box change, not
                 // only when the scan option itself changes. They always reflect the current
-                // LIpwy4fIbl.
-                if (LIpwy4fIbl)
+                // Is_Scan_Column.
+                if (Is_Scan_Column)
                 {
-                    ((TextView)EText_Barcode).Hint = eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7726) + YPUw1OEoc5;
-                    Lab_ScanType.Text = YPUw1OEoc5 + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(3574);
+                    ((TextView)EText_Barcode).Hint = eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7726) + Scan_ColumnText;
+                    Lab_ScanType.Text = Scan_ColumnText + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(3574);
                 }
                 else
                 {

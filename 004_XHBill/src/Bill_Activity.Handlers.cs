@@ -51,13 +51,13 @@ namespace XH_Bill
         /// <summary>条码查询字段 (the goods column a scan is looked up by) and its display name</summary>
         protected string Barcode_Char = "";
         protected string Barcode_Char_Name = "";
-        private ref string ViPwZijT1I => ref Barcode_Char;
-        private ref string YPUw1OEoc5 => ref Barcode_Char_Name;
+        private ref string Scan_ColumnName => ref Barcode_Char;
+        private ref string Scan_ColumnText => ref Barcode_Char_Name;
 
         /// <summary>左侧菜单 (XML menu read by Left_Menu_Set)</summary>
         private DataSet dMwWUyMBYS;
         /// <summary>扫描条码模式 / 条码规则 check boxes of the settings menu</summary>
-        private bool LIpwy4fIbl = false;
+        private bool Is_Scan_Column = false;
         private bool aSfwLZuoCX = false;
         /// <summary>当前扫描的条码</summary>
         private string GLBWpNCwiS = "";
