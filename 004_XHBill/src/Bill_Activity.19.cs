@@ -74,7 +74,7 @@ namespace XH_Bill
                 try
                 {
                     // 需要条码规则 而且点击的是读取按钮时 才有条码规则读取
-                    if (rulerBarCode != "" && IsSelectBarCode && aSfwLZuoCX)
+                    if (rulerBarCode != "" && IsSelectBarCode && Is_BarCode_Rule)
                     {
                         // The code rule may rewrite the scanned text. If it returns a non-empty
                         // BarCodeValue, that value becomes the search key; otherwise the raw scan

@@ -54,7 +54,7 @@ namespace XH_Bill
                 }
                 if (Name == eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(6862))
                 {
-                    aSfwLZuoCX = obj_CheckBox.Checked;
+                    Is_BarCode_Rule = obj_CheckBox.Checked;
                 }
                 //自动互斥
                 if (Name == eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7002))

@@ -58,7 +58,7 @@ namespace XH_Bill
         private DataSet dMwWUyMBYS;
         /// <summary>扫描条码模式 / 条码规则 check boxes of the settings menu</summary>
         private bool Is_Scan_Column = false;
-        private bool aSfwLZuoCX = false;
+        private bool Is_BarCode_Rule = false;
         /// <summary>当前扫描的条码</summary>
         private string GLBWpNCwiS = "";
         /// <summary>单头/单身 标识列 (M_SqlRow / D_SqlRow "记录列就是分隔呢")</summary>
