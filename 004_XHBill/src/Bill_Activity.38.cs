@@ -96,9 +96,9 @@ namespace XH_Bill
                     // The saved DataSet is expected to hold exactly one table; the old menu table
                     // at index 0 is dropped before the new one is added, so an empty DataSet
                     // throws here and the catch skips the save silently.
-                    BillActivity.dMwWUyMBYS.Tables.RemoveAt(0);
-                    BillActivity.dMwWUyMBYS.Tables.Add(dataTable);
-                    Global_Variables.FunctionSet.SaveXML(BillActivity.dMwWUyMBYS, "CustomList", "");
+                    BillActivity.Left_Menu_DataSet.Tables.RemoveAt(0);
+                    BillActivity.Left_Menu_DataSet.Tables.Add(dataTable);
+                    Global_Variables.FunctionSet.SaveXML(BillActivity.Left_Menu_DataSet, "CustomList", "");
 
                     Toast.MakeText(BillActivity, "菜单设置完成!", ToastLength.Short).Show();
                     // Closes the side menu by marking it shut and moving the content back to x = 0

@@ -255,30 +255,30 @@ namespace XH_Bill
                 {
                     Left_Menu_Button_Add(this, eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(22190), eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(22190));
                 }
-                dMwWUyMBYS = FunctionSet.ReadXML(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7780), "");
+                Left_Menu_DataSet = FunctionSet.ReadXML(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7780), "");
                 // A missing or unreadable XML file gives an empty set instead of aborting the
                 // menu.
-                if (dMwWUyMBYS == null)
+                if (Left_Menu_DataSet == null)
                 {
-                    dMwWUyMBYS = new DataSet();
+                    Left_Menu_DataSet = new DataSet();
                 }
                 // An empty set gets a three-column table, so Tables[0] below always exists and the
                 // loop runs zero times.
-                if (dMwWUyMBYS.Tables.Count == 0)
+                if (Left_Menu_DataSet.Tables.Count == 0)
                 {
                     DataTable obj_DataTable_Menu = new DataTable();
                     obj_DataTable_Menu.Columns.Add(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7814), typeof(string));
                     obj_DataTable_Menu.Columns.Add(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7834), typeof(string));
                     obj_DataTable_Menu.Columns.Add(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7854), typeof(string));
                     obj_DataTable_Menu.TableName = eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7868);
-                    dMwWUyMBYS.Tables.Add(obj_DataTable_Menu);
+                    Left_Menu_DataSet.Tables.Add(obj_DataTable_Menu);
                 }
-                for (int i = 0; i < dMwWUyMBYS.Tables[0].Rows.Count; i++)
+                for (int i = 0; i < Left_Menu_DataSet.Tables[0].Rows.Count; i++)
                 {
                     // The tag joins the second and third columns with a separator; the button text
                     // comes from the first column. A DBNull cell becomes an empty string.
-                    string Tag = dMwWUyMBYS.Tables[0].Rows[i][eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7834)].ToString() + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7326) + dMwWUyMBYS.Tables[0].Rows[i][eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7854)].ToString();
-                    Left_Menu_Button_Add(this, dMwWUyMBYS.Tables[0].Rows[i][eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7814)].ToString(), Tag);
+                    string Tag = Left_Menu_DataSet.Tables[0].Rows[i][eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7834)].ToString() + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7326) + Left_Menu_DataSet.Tables[0].Rows[i][eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7854)].ToString();
+                    Left_Menu_Button_Add(this, Left_Menu_DataSet.Tables[0].Rows[i][eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7814)].ToString(), Tag);
                 }
 
 

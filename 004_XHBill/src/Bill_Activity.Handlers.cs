@@ -55,7 +55,7 @@ namespace XH_Bill
         private ref string Scan_ColumnText => ref Barcode_Char_Name;
 
         /// <summary>左侧菜单 (XML menu read by Left_Menu_Set)</summary>
-        private DataSet dMwWUyMBYS;
+        private DataSet Left_Menu_DataSet;
         /// <summary>扫描条码模式 / 条码规则 check boxes of the settings menu</summary>
         private bool Is_Scan_Column = false;
         private bool Is_BarCode_Rule = false;
