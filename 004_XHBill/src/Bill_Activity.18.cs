@@ -579,9 +579,9 @@ namespace XH_Bill
                     if (EText_Barcode.Text.Trim() != "")
                     {
                         //上个条码数值
-                        GLBWpNCwiS = EText_Barcode.Text.Trim();
+                        Scan_BarCode = EText_Barcode.Text.Trim();
                         //如果已经添加过
-                        if (User_Privilege.IsBarCodeOnly && Add_BarCodeList.Contains(GLBWpNCwiS))
+                        if (User_Privilege.IsBarCodeOnly && Add_BarCodeList.Contains(Scan_BarCode))
                         {
                             FunctionSet.Play_Error_Sound(this, GetString(Resource.String.Bill_43Message));
                             FunctionSet.Start_Vibration(this);
@@ -593,7 +593,7 @@ namespace XH_Bill
                         {
                             string ErrDetails = "";
                             //如果返回真正取值 否则只返回是否
-                            if (User_Change.Select_BarCode_Before(this, true, GLBWpNCwiS, ref ErrDetails))
+                            if (User_Change.Select_BarCode_Before(this, true, Scan_BarCode, ref ErrDetails))
                             {
                                 Select_BarCode(this);
                             }

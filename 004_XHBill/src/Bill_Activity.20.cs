@@ -422,10 +422,10 @@ namespace XH_Bill {
                 //末尾添加
                 //重号检测集合记录数据
                 if (Bill_Activity.User_Privilege.IsBarCodeOnly)
-                    if (!Add_BarCodeList.Contains(GLBWpNCwiS))
-                        Add_BarCodeList.Add(GLBWpNCwiS);
+                    if (!Add_BarCodeList.Contains(Scan_BarCode))
+                        Add_BarCodeList.Add(Scan_BarCode);
                 //条码复位
-                GLBWpNCwiS = "";
+                Scan_BarCode = "";
                 //非批量解绑后继续绑定
                 if (IsClearGoodsCtrl && SelectRow != null)
                     SelectRow = null;

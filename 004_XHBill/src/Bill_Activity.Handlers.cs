@@ -60,7 +60,7 @@ namespace XH_Bill
         private bool Is_Scan_Column = false;
         private bool Is_BarCode_Rule = false;
         /// <summary>当前扫描的条码</summary>
-        private string GLBWpNCwiS = "";
+        private string Scan_BarCode = "";
         /// <summary>单头/单身 标识列 (M_SqlRow / D_SqlRow "记录列就是分隔呢")</summary>
         protected bool QZMwmrRat6 = false;
         protected bool MB1wkJukdH = false;
