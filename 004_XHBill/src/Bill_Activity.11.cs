@@ -24,7 +24,7 @@ namespace XH_Bill
             DataTable M_DataTable = this.M_DataTable;
             DataTable D_DataTable = this.D_DataTable;
             DataTable D_DataTable_old = this.D_DataTable;
-            if (!User_ChangeClass.Change_Bill_IsGotoRoutine(null, e, ref M_DataTable, ref D_DataTable, ref D_DataTable_old, Bill_XMLID, BillName, Bill_TypeID, Bill_TypeID_Type, M_BillNo_ColumnName, M_TableName, D_TableName, M_TableName_CE, D_TableName_CE, M_Main_ID, M_ID_ColumnName, M_ID_ColumnType, D_M_ID_ColumnName, D_ID_ColumnName, D_Index_ColumnName, M_Update_ColumnList, D_Insert_ColumnList, QZMwmrRat6, MB1wkJukdH, true, BillData_Column, false))
+            if (!User_ChangeClass.Change_Bill_IsGotoRoutine(null, e, ref M_DataTable, ref D_DataTable, ref D_DataTable_old, Bill_XMLID, BillName, Bill_TypeID, Bill_TypeID_Type, M_BillNo_ColumnName, M_TableName, D_TableName, M_TableName_CE, D_TableName_CE, M_Main_ID, M_ID_ColumnName, M_ID_ColumnType, D_M_ID_ColumnName, D_ID_ColumnName, D_Index_ColumnName, M_Update_ColumnList, D_Insert_ColumnList, M_IsIdentity, D_IsIdentity, true, BillData_Column, false))
             {
                 RunOnUiThread(delegate()
                 {
@@ -150,7 +150,7 @@ namespace XH_Bill
                         User_ChangeClass.Delete_GoodsList_After(e, ref SqlCommand_PDA, BillName, M_TableName, Bill_TypeID, M_Main_ID, D_TableName, D_M_ID_ColumnName, D_ID_ColumnName, M_DataTable, this.D_DataTable, this.D_DataTable_old, D_Index_ColumnName, M_TableName_CE, D_TableName_CE, M_CtrlList);
 
                         //调用通用类的保存商编销服单据表身信息
-                        Save_Bill_Class.Save_Order_GoodsList(UShowDialog, e, ref SqlCommand_PDA, BillName, M_TableName, Bill_TypeID, M_Main_ID, D_TableName, D_Insert_ColumnList, D_M_ID_ColumnName, D_ID_ColumnName, MB1wkJukdH, M_DataTable, D_DataTable, D_Index_ColumnName, false);
+                        Save_Bill_Class.Save_Order_GoodsList(UShowDialog, e, ref SqlCommand_PDA, BillName, M_TableName, Bill_TypeID, M_Main_ID, D_TableName, D_Insert_ColumnList, D_M_ID_ColumnName, D_ID_ColumnName, D_IsIdentity, M_DataTable, D_DataTable, D_Index_ColumnName, false);
                     }
 
                     //更新pda_d_last

@@ -386,8 +386,8 @@ namespace XH_Bill
                             Save_Bill_Class.Save_Order_UpData(UShowDialog, _Activity, Bill_XMLID,
                                 BillName, Bill_TypeID, Bill_TypeID_Type, M_BillNo_ColumnName, M_TableName, D_TableName, M_TableName_CE, D_TableName_CE,
                                 M_Main_ID, M_ID_ColumnName, M_ID_ColumnType, D_M_ID_ColumnName, D_ID_ColumnName,
-                                D_Index_ColumnName, M_Insert_ColumnList, D_Insert_ColumnList, QZMwmrRat6,
-                                MB1wkJukdH, true, BillData_Column, false, SaveComplete, SaveCancel);
+                                D_Index_ColumnName, M_Insert_ColumnList, D_Insert_ColumnList, M_IsIdentity,
+                                D_IsIdentity, true, BillData_Column, false, SaveComplete, SaveCancel);
                         }
                         else
                         {

@@ -637,8 +637,8 @@ namespace XH_Bill
                 mBundle.PutString("D_ID_ColumnName", D_ID_ColumnName);
                 mBundle.PutString("M_Insert_ColumnList", M_Insert_ColumnList);
                 mBundle.PutString("D_Insert_ColumnList", D_Insert_ColumnList);
-                mBundle.PutBoolean("IsUpdateMode", QZMwmrRat6);
-                mBundle.PutBoolean("IsStatisticsTable", MB1wkJukdH);
+                mBundle.PutBoolean("IsUpdateMode", M_IsIdentity);
+                mBundle.PutBoolean("IsStatisticsTable", D_IsIdentity);
                 mBundle.PutString("BillData_Column", BillData_Column);
                 // The master ID passed on is the first column of D_SqlRow.
                 mBundle.PutString("M_Main_ID", D_SqlRow[0].ToString());

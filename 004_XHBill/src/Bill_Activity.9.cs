@@ -139,8 +139,8 @@ namespace XH_Bill
                 }
                 // Convert.ToBoolean throws on a null or non-boolean value here, which aborts
                 // setup, unlike the optional columns around it.
-                QZMwmrRat6 = Convert.ToBoolean(M_SqlRow["记录列就是分隔呢"]);
-                MB1wkJukdH = Convert.ToBoolean(D_SqlRow["记录列就是分隔呢"]);
+                M_IsIdentity = Convert.ToBoolean(M_SqlRow["记录列就是分隔呢"]);
+                D_IsIdentity = Convert.ToBoolean(D_SqlRow["记录列就是分隔呢"]);
                 try
                 {
                     D_TableName_CE = D_SqlRow["扩展表"].ToString();

@@ -62,8 +62,8 @@ namespace XH_Bill
         /// <summary>当前扫描的条码</summary>
         private string Scan_BarCode = "";
         /// <summary>单头/单身 标识列 (M_SqlRow / D_SqlRow "记录列就是分隔呢")</summary>
-        protected bool QZMwmrRat6 = false;
-        protected bool MB1wkJukdH = false;
+        protected bool M_IsIdentity = false;
+        protected bool D_IsIdentity = false;
         /// <summary>修改后跳转的下一行设置 (M_SqlRow "UpdateNextLine")</summary>
         private string D2XwlpC5WX = "";
         /// <summary>单身关联字段 list (Check_Get_Relation_Column_List_D) and the upper-cased column names from it</summary>
