@@ -560,7 +560,7 @@ namespace XH_Bill
                 }
                 else
                 {
-                    if (D2XwlpC5WX != "")
+                    if (Update_NextLine != "")
                     {
                         // Re-reads the master row from the database to see its current state. If
                         // the query returns null, the in-memory first row is checked instead.
@@ -572,7 +572,7 @@ namespace XH_Bill
                         {
                             CheckRow = TempTable.Rows[0];
                         }
-                        if (User_ChangeClass.Check_Bill_State(this, CheckRow, BillName, D2XwlpC5WX) == false)
+                        if (User_ChangeClass.Check_Bill_State(this, CheckRow, BillName, Update_NextLine) == false)
                         {
                             FunctionSet.MessgeError(this, null, "当前单据已韍神八部改变，禁止修改！", "", "", true);
                             return;

@@ -79,7 +79,7 @@ namespace XH_Bill
                 catch
                 {
                 }
-                D2XwlpC5WX = M_SqlRow["UpdateNextLine"].ToString();
+                Update_NextLine = M_SqlRow["UpdateNextLine"].ToString();
                 M_Insert_ColumnList = M_SqlRow["插入SQL方法列明"].ToString();
                 D_Insert_ColumnList = D_SqlRow["插入SQL方法列明"].ToString();
                 M_Update_ColumnList = M_SqlRow["M_转换SQL方法"].ToString();

@@ -65,7 +65,7 @@ namespace XH_Bill
         protected bool M_IsIdentity = false;
         protected bool D_IsIdentity = false;
         /// <summary>修改后跳转的下一行设置 (M_SqlRow "UpdateNextLine")</summary>
-        private string D2XwlpC5WX = "";
+        private string Update_NextLine = "";
         /// <summary>单身关联字段 list (Check_Get_Relation_Column_List_D) and the upper-cased column names from it</summary>
         private string oXYwxBtbOT = "";
         private List<string> O5FwY4mocB = new List<string>();
