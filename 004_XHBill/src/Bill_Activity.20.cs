@@ -359,13 +359,13 @@ namespace XH_Bill {
                     }
                     //赋值原赋值数量
                     try {
-                        // This copies the columns named in O5FwY4mocB from the replaced row. A
+                        // This copies the columns named in Relation_Column_Upper from the replaced row. A
                         // column that fails to copy is skipped alone and does not stop the others.
                         if (Old_ChangeRow != null) {
                             try {
-                                for (int i = 0; i < O5FwY4mocB.Count; i++) {
+                                for (int i = 0; i < Relation_Column_Upper.Count; i++) {
                                     try {
-                                        DR1[O5FwY4mocB[i].ToString()] = Old_ChangeRow[O5FwY4mocB[i].ToString()];
+                                        DR1[Relation_Column_Upper[i].ToString()] = Old_ChangeRow[Relation_Column_Upper[i].ToString()];
                                     } catch { }
                                 }
                             } catch { }

@@ -154,10 +154,10 @@ namespace XH_Bill
                     D_TableName_CE = D_TableName + "_CE" + Bill_TypeID;
                 }
                 // Entries are stored upper-cased so later checks can ignore case.
-                string[] Array = oXYwxBtbOT.Split(',');
+                string[] Array = Relation_Column_List.Split(',');
                 for (int i = 0; i < Array.Length; i++)
                 {
-                    O5FwY4mocB.Add(Array[i].ToUpper());
+                    Relation_Column_Upper.Add(Array[i].ToUpper());
                 }
                 try
                 {

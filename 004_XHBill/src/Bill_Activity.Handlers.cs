@@ -67,8 +67,8 @@ namespace XH_Bill
         /// <summary>修改后跳转的下一行设置 (M_SqlRow "UpdateNextLine")</summary>
         private string Update_NextLine = "";
         /// <summary>单身关联字段 list (Check_Get_Relation_Column_List_D) and the upper-cased column names from it</summary>
-        private string oXYwxBtbOT = "";
-        private List<string> O5FwY4mocB = new List<string>();
+        private string Relation_Column_List = "";
+        private List<string> Relation_Column_Upper = new List<string>();
         /// <summary>单身控件 删除按钮 hidden while set</summary>
         private bool evywrKFve3 = false;
         /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>

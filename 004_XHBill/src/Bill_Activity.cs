@@ -443,7 +443,7 @@ namespace XH_Bill
                 Txt_Title.Text = base.Title;
                 // The detail relation column list is fetched once here, before the grid or list is
                 // built, because that build reads it.
-                oXYwxBtbOT = User_ChangeClass.Check_Get_Relation_Column_List_D(BillName);
+                Relation_Column_List = User_ChangeClass.Check_Get_Relation_Column_List_D(BillName);
 
                 ///创建标签页
                 ///单头，单身按钮控制
