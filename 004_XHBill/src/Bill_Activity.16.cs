@@ -113,7 +113,7 @@ namespace XH_Bill
                             if (ctrl.Ctrl_Button_Enter != null)
                                 ctrl.Ctrl_Button_Enter.Visibility = ViewStates.Visible;
 
-                            if ((evywrKFve3 == false) && (ctrl.Ctrl_Button_Del != null))
+                            if ((IsExistingBill == false) && (ctrl.Ctrl_Button_Del != null))
                                 ctrl.Ctrl_Button_Del.Visibility = ViewStates.Visible;
 
                             if (ctrl.Ctrl_Button != null)
@@ -157,7 +157,7 @@ namespace XH_Bill
 
                             // Number fields never show the enter button, so only Len3 is
                             // subtracted.
-                            if ((evywrKFve3 == false) && (ctrl.Ctrl_Button_Del != null))
+                            if ((IsExistingBill == false) && (ctrl.Ctrl_Button_Del != null))
                                 ctrl.Ctrl_Button_Del.Visibility = ViewStates.Visible;
 
                             if (ctrl.Ctrl_Button != null)
@@ -192,7 +192,7 @@ namespace XH_Bill
 
                             // Other field types show no side buttons, so only the margins are
                             // removed from the width.
-                            if ((evywrKFve3 == false) && (ctrl.Ctrl_Button_Del != null))
+                            if ((IsExistingBill == false) && (ctrl.Ctrl_Button_Del != null))
                                 ctrl.Ctrl_Button_Del.Visibility = ViewStates.Visible;
 
                             if ((string)ctrl.Obj5 == "1")
@@ -225,7 +225,7 @@ namespace XH_Bill
                         // the visibility those branches set.
                         if (ctrl.Equals(Ctrl_D_GoodsName))
                         {
-                            if (evywrKFve3 == true)
+                            if (IsExistingBill == true)
                             {
                                 // These lines call the buttons without null checks, so the
                                 // goods-name control must have all three buttons.

@@ -160,9 +160,9 @@ namespace XH_Bill
                 NewAdapter[RowIndex].SourceRow[this.D_Qty_ColumnName] = UpdateRow[this.D_Qty_ColumnName];
 
                 // Price, discount and tax are taken from the input fields only when the login
-                // setting for this bill is not "1" or evywrKFve3 is true. Otherwise the row keeps
+                // setting for this bill is not "1" or IsExistingBill is true. Otherwise the row keeps
                 // its stored values.
-                if ((Global_Variables.FunctionSet.ReadLoginSetValue(this, this.BillName + "不允许编辑价格", "").ToString() != "1") || evywrKFve3)
+                if ((Global_Variables.FunctionSet.ReadLoginSetValue(this, this.BillName + "不允许编辑价格", "").ToString() != "1") || IsExistingBill)
                 {
                     // Each field has its own try. Empty or non-numeric text leaves that column
                     // unchanged, and the next field is still tried.
@@ -382,7 +382,7 @@ namespace XH_Bill
                     (GridView1.DataGrid_ListView.Adapter as DataGridView_MultiLine_ItemAdapter)[RowIndex].SourceRow[this.D_Qty_ColumnName] = UpdateRow[this.D_Qty_ColumnName];
                 }
 
-                if ((Global_Variables.FunctionSet.ReadLoginSetValue(this, this.BillName + "不允许编辑价格", "").ToString() != "1") || evywrKFve3)
+                if ((Global_Variables.FunctionSet.ReadLoginSetValue(this, this.BillName + "不允许编辑价格", "").ToString() != "1") || IsExistingBill)
                 {
                     try
                     {

@@ -208,7 +208,7 @@ namespace XH_Bill
                         imm.Dispose();
                         // When this flag is set, the selection only fills the fields and neither
                         // adds goods nor updates the counted quantity.
-                        if (evywrKFve3)
+                        if (IsExistingBill)
                         {
                             return;
                         }

@@ -35,7 +35,7 @@ namespace XH_Bill
         {
             try
             {
-                if (evywrKFve3)
+                if (IsExistingBill)
                 {
                     // A tautological WHERE returns every row; the result is kept only for its
                     // schema, and it is replaced below by a clone of the backup table.

@@ -80,8 +80,8 @@ namespace XH_Bill
 						I = Math.Abs(I) - 100;
 						Item = D_CtrlList[I];
 					}
-					// The enter button is shown only while evywrKFve3 is false.
-					if (Item.Ctrl_Button_Enter != null && !evywrKFve3)
+					// The enter button is shown only while IsExistingBill is false.
+					if (Item.Ctrl_Button_Enter != null && !IsExistingBill)
 					{
 						Item.Ctrl_Button_Enter.Visibility = ViewStates.Visible;
 					}

@@ -284,7 +284,7 @@ namespace XH_Bill
 								D_Print = D_DataTable.Copy();
 								// If updating the header rows fails, printing stops without
 								// showing an error here.
-								if (!global::FentaRix.Global_Variables.FunctionSet.Update_MTable_RowsValue(this, evywrKFve3, BillName, ref M_CtrlList, ref M_Print, ref D_Print, ref M_CtrlRows, "")) { return; }
+								if (!global::FentaRix.Global_Variables.FunctionSet.Update_MTable_RowsValue(this, IsExistingBill, BillName, ref M_CtrlList, ref M_Print, ref D_Print, ref M_CtrlRows, "")) { return; }
 							}
 							else
 							{

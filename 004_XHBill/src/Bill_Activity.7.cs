@@ -375,7 +375,7 @@ namespace XH_Bill
                 }
                 // Marks that the detail controls now hold an existing row. Update_D sets this back
                 // to false.
-                evywrKFve3 = true;
+                IsExistingBill = true;
 
                 OF4pxXU0y9(D_DataTable.Rows[e.Position]);
 
@@ -679,7 +679,7 @@ namespace XH_Bill
         {
             try
             {
-                evywrKFve3 = false;
+                IsExistingBill = false;
                 IsChangeGoodsRowIng = false;
                 Clear_D_CtrlListText_Value(false, 0);
                 Clear_D_CtrlListText_UI(false, 0);

@@ -70,7 +70,7 @@ namespace XH_Bill
         private string Relation_Column_List = "";
         private List<string> Relation_Column_Upper = new List<string>();
         /// <summary>单身控件 删除按钮 hidden while set</summary>
-        private bool evywrKFve3 = false;
+        private bool IsExistingBill = false;
         /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>
         private bool xlwWuatZBe = false;
         /// <summary>新单据 flag set before saving, checked after</summary>
