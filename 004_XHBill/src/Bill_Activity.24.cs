@@ -628,19 +628,19 @@ namespace XH_Bill
 
                // The flag is cleared before the call so text written by ComBoxText_Change does not
                // re-enter this logic; the call receives it by ref and can set it again.
-               if(User_Change!=null && xlwWuatZBe==true)
+               if(User_Change!=null && IsChangeState==true)
                {
 
-                   xlwWuatZBe = false;
+                   IsChangeState = false;
                     try
                     {
                         if (!M_CtrlList.Contains(NewCtrlMessage))
                         {
-                            User_Change.ComBoxText_Change(this, false, ref NewCtrlMessage, ref M_CtrlList, ref D_CtrlList, ref xlwWuatZBe);
+                            User_Change.ComBoxText_Change(this, false, ref NewCtrlMessage, ref M_CtrlList, ref D_CtrlList, ref IsChangeState);
                         }
                         else
                         {
-                            User_Change.ComBoxText_Change(this, true, ref NewCtrlMessage, ref M_CtrlList, ref D_CtrlList, ref xlwWuatZBe);
+                            User_Change.ComBoxText_Change(this, true, ref NewCtrlMessage, ref M_CtrlList, ref D_CtrlList, ref IsChangeState);
                         }
                     }
                     catch (Exception ex)

@@ -155,7 +155,7 @@ namespace XH_Bill
         {
 			try
 			{
-				xlwWuatZBe = true;
+				IsChangeState = true;
 
 				AutoBillNumber = "";                                        //单据号
 				Add_BarCodeList.Clear();                                    //已扫描的条形码List
@@ -509,7 +509,7 @@ namespace XH_Bill
 				{
 				}
 
-				xlwWuatZBe = true;
+				IsChangeState = true;
 
 				if (TextView_Check_Number != null)
 				{

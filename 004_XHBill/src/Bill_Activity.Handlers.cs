@@ -72,7 +72,7 @@ namespace XH_Bill
         /// <summary>单身控件 删除按钮 hidden while set</summary>
         private bool IsExistingBill = false;
         /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>
-        private bool xlwWuatZBe = false;
+        private bool IsChangeState = false;
         /// <summary>新单据 flag set before saving, checked after</summary>
         private bool NuwWGeQIZu = false;
         /// <summary>View hidden when the goods entry dialog opens</summary>
