@@ -382,7 +382,7 @@ namespace XH_Bill
                             });
                             // This flag is cleared before the upload starts. The completion and
                             // cancel callbacks finish the flow.
-                            NuwWGeQIZu = false;
+                            IsSaveCancelRun = false;
                             Save_Bill_Class.Save_Order_UpData(UShowDialog, _Activity, Bill_XMLID,
                                 BillName, Bill_TypeID, Bill_TypeID_Type, M_BillNo_ColumnName, M_TableName, D_TableName, M_TableName_CE, D_TableName_CE,
                                 M_Main_ID, M_ID_ColumnName, M_ID_ColumnType, D_M_ID_ColumnName, D_ID_ColumnName,

@@ -383,11 +383,11 @@ namespace XH_Bill
         {
             // This flag makes SaveCancel run at most once per instance. The shown code never
             // resets it, so later calls return immediately.
-            if (NuwWGeQIZu)
+            if (IsSaveCancelRun)
             {
                 return;
             }
-            NuwWGeQIZu = true;
+            IsSaveCancelRun = true;
 
             Context context = null;
             try

@@ -74,7 +74,7 @@ namespace XH_Bill
         /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>
         private bool IsChangeState = false;
         /// <summary>新单据 flag set before saving, checked after</summary>
-        private bool NuwWGeQIZu = false;
+        private bool IsSaveCancelRun = false;
         /// <summary>View hidden when the goods entry dialog opens</summary>
         private View rlTWTypfcV;
         /// <summary>Reference view whose margins are subtracted from the control widths</summary>
