@@ -54,8 +54,8 @@ namespace XH_Bill
 
                 // Len1 is the combined horizontal margin of the reference view, subtracted from
                 // every width so the field fits beside it.
-                int Len1 = ((ViewGroup.MarginLayoutParams)xQLwEd9Jc8.LayoutParameters).LeftMargin +
-                      ((ViewGroup.MarginLayoutParams)xQLwEd9Jc8.LayoutParameters).RightMargin;
+                int Len1 = ((ViewGroup.MarginLayoutParams)Margin_Ref_View.LayoutParameters).LeftMargin +
+                      ((ViewGroup.MarginLayoutParams)Margin_Ref_View.LayoutParameters).RightMargin;
                 // The row is the edit's grandparent, so the edit must sit inside a container that
                 // is a direct child of a TableRow, or the cast throws.
                 TableRow tbrow = (TableRow)Edit.Parent.Parent; ;

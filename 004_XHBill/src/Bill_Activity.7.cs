@@ -74,9 +74,9 @@ namespace XH_Bill
                 ScrollView ScrollView_Bill_Goods = new ScrollView(this);
                 ScrollView_Bill_Goods.AddView(ListView_Goods_Add);
 
-                if (rlTWTypfcV != null)
+                if (GoodsAdd_Hide_View != null)
                 {
-                    rlTWTypfcV.Visibility = ViewStates.Gone;
+                    GoodsAdd_Hide_View.Visibility = ViewStates.Gone;
                 }
                 ((EditText)Ctrl_D_GoodsName.CtrlName).SetCursorVisible(false);
                 if (User_Privilege.IsNumberReadOnly == true && Ctrl_D_GoodsNumber != null)
@@ -167,9 +167,9 @@ namespace XH_Bill
 
                         try
                         {
-                            if (rlTWTypfcV != null)
+                            if (GoodsAdd_Hide_View != null)
                             {
-                                rlTWTypfcV.Visibility = ViewStates.Gone;
+                                GoodsAdd_Hide_View.Visibility = ViewStates.Gone;
                             }
                         }
                         catch
@@ -323,9 +323,9 @@ namespace XH_Bill
 
                             try
                             {
-                                if (rlTWTypfcV != null)
+                                if (GoodsAdd_Hide_View != null)
                                 {
-                                    rlTWTypfcV.Visibility = ViewStates.Gone;
+                                    GoodsAdd_Hide_View.Visibility = ViewStates.Gone;
                                 }
                             }
                             catch

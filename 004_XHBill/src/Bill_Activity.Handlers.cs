@@ -76,9 +76,9 @@ namespace XH_Bill
         /// <summary>新单据 flag set before saving, checked after</summary>
         private bool IsSaveCancelRun = false;
         /// <summary>View hidden when the goods entry dialog opens</summary>
-        private View rlTWTypfcV;
+        private View GoodsAdd_Hide_View;
         /// <summary>Reference view whose margins are subtracted from the control widths</summary>
-        private View xQLwEd9Jc8;
+        private View Margin_Ref_View;
 
         private sealed partial class gn
         {
