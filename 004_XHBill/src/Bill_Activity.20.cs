@@ -441,7 +441,7 @@ namespace XH_Bill {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected virtual void SumValue() {
             // The totals are computed on the UI thread because they update labels.
-            RunOnUiThread(new System.Action(this.a2WwF82Dut));
+            RunOnUiThread(new System.Action(this.SumValue_UI));
         }
 
         //获得物料标签合计:ColumnName 为传入的列名,LabText为替换标签文本

@@ -246,14 +246,14 @@ namespace XH_Bill
                         ref BillActivity.M_CtrlList, ref BillActivity.D_CtrlList, false, true, ref message))
                     {
                         Global_Variables.FunctionSet.MessgeError(BillActivity, (Exception) null, message, "", "", true);
-                        BillActivity.aeipBcfUMt();
+                        BillActivity.GoodsRow_UpdateCount();
                         BillActivity.IsChangeGoodsRowIng = false;
                         return;
                     }
                 }
                 catch (Exception ex)
                 {
-                    BillActivity.aeipBcfUMt();
+                    BillActivity.GoodsRow_UpdateCount();
                     BillActivity.IsChangeGoodsRowIng = false;
                     Global_Variables.FunctionSet.MessgeError(BillActivity, ex, "", "", "", true);
                     return;
@@ -327,11 +327,11 @@ namespace XH_Bill
                             .NotifyDataSetChanged();
                     }
                     BillActivity.AddGoodsList(BillActivity, oldRow, e.Position, true, rowNum);
-                    BillActivity.aeipBcfUMt();
+                    BillActivity.GoodsRow_UpdateCount();
                 }
                 catch (Exception ex)
                 {
-                    BillActivity.aeipBcfUMt();
+                    BillActivity.GoodsRow_UpdateCount();
                     Global_Variables.FunctionSet.MessgeError(BillActivity, ex, "", "", BillActivity.BillName + "", true);
                 }
                 // Reached after both success and a caught failure in the replace step, so the busy
@@ -351,7 +351,7 @@ namespace XH_Bill
                 dialog.Show();
                 // The busy flag is cleared as soon as the dialog is shown, not after the user
                 // answers; the actual deletion happens later in DeleteGoodsRow.
-                BillActivity.aeipBcfUMt();
+                BillActivity.GoodsRow_UpdateCount();
                 BillActivity.IsChangeGoodsRowIng = false;
             }
 

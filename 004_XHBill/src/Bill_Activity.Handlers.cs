@@ -155,7 +155,7 @@ namespace XH_Bill
         /// (GoodsRowRemover, Bill_Activity.38.cs): the same step as Update_Goods_Count, which nothing
         /// else calls.
         /// </summary>
-        private void aeipBcfUMt()
+        private void GoodsRow_UpdateCount()
         {
             Update_Goods_Count();
         }
@@ -287,7 +287,7 @@ namespace XH_Bill
         }
 
         /// <summary>合计 on the UI thread (SumValue): the goods-count line, as 005's copy runs UpdateGoodsCountWithPrice.</summary>
-        private void a2WwF82Dut()
+        private void SumValue_UI()
         {
             Update_Goods_Count();
         }
