@@ -203,7 +203,7 @@ namespace XH_Bill
                         FunctionSet.MessgeError(this, Err, "", "", BillName + "商品选定！", true);
                     }
                 });
-                MyDialog.SetButton1("取消", tYkp7mG3tF);
+                MyDialog.SetButton1("取消", GoodsRow_Cancel_Click);
                 // Delete is offered by default. If the bill-specific check throws, the button
                 // still appears.
                 var IsCanDelete = true;
@@ -377,7 +377,7 @@ namespace XH_Bill
                 // to false.
                 IsExistingBill = true;
 
-                OF4pxXU0y9(D_DataTable.Rows[e.Position]);
+                Show_GoodsRow_Detail(D_DataTable.Rows[e.Position]);
 
                 if (User_Change != null)
                 {

@@ -765,13 +765,13 @@ namespace XH_Bill
         }
 
         /// <summary>商品明细 of the long-pressed row (Bill_Activity.7.cs): the row's values into the detail controls.</summary>
-        private void OF4pxXU0y9(DataRow Output_DataRow)
+        private void Show_GoodsRow_Detail(DataRow Output_DataRow)
         {
             Fill_D_Ctrl_List_ShowText(Output_DataRow);
         }
 
         /// <summary>取消 of the goods-detail dialog (Bill_Activity.7.cs): the row is no longer being changed.</summary>
-        private void tYkp7mG3tF(object sender, EventArgs e)
+        private void GoodsRow_Cancel_Click(object sender, EventArgs e)
         {
             IsChangeGoodsRowIng = false;
         }
