@@ -552,7 +552,7 @@ namespace XH_Bill
                     CommonVariable.System_IsDialogState = true;
                     User_Dialog MyDialog = new User_Dialog(this, Resource.Style.MyDialog);
                     MyDialog.SetMessage("数据保存成功！\r\n是否继续录入一张新单？");
-                    MyDialog.SetButton2("继续录入", Y7ypauuHhO);
+                    MyDialog.SetButton2("继续录入", Continue_NewBill_Click);
                     MyDialog.SetButton1("退出", delegate(Object send1, EventArgs e1)
                     {
                     });
@@ -595,7 +595,7 @@ namespace XH_Bill
                         CommonVariable.System_IsDialogState = true;
                         User_Dialog MyDialog = new User_Dialog(this, Resource.Style.MyDialog);
                         MyDialog.SetMessage("是否及时修改单据明细，请立即选择是，会跳转到单据明细页！");
-                        MyDialog.SetButton2("继续修改", L5CwUfb8pm);
+                        MyDialog.SetButton2("继续修改", Continue_Modify_Click);
                         MyDialog.SetButton1("返回首页", delegate(Object send1, EventArgs e1)
                         {
                         });
@@ -727,7 +727,7 @@ namespace XH_Bill
                     MyDialog.SetButton1("取消", delegate(Object send1, EventArgs e1)
                     {
                     });
-                    MyDialog.SetButton2("确定", AjLwGygKjd);
+                    MyDialog.SetButton2("确定", NewBill_NoSave_Click);
                     MyDialog.Show();
                 }
                 else

@@ -777,13 +777,13 @@ namespace XH_Bill
         }
 
         /// <summary>继续录入 after the saved message (Bill_Activity.7.cs): a new bill (Enter_NewOrderBill).</summary>
-        private void Y7ypauuHhO(object sender, EventArgs e)
+        private void Continue_NewBill_Click(object sender, EventArgs e)
         {
             Enter_NewOrderBill();
         }
 
         /// <summary>继续修改 (Bill_Activity.7.cs): "会跳转到单据明细页", the detail tab of the screen.</summary>
-        private void L5CwUfb8pm(object sender, EventArgs e)
+        private void Continue_Modify_Click(object sender, EventArgs e)
         {
             TabHost tabhost = FindViewById<TabHost>(Resource.Id.tabHost1);
             if (tabhost != null)
@@ -793,7 +793,7 @@ namespace XH_Bill
         }
 
         /// <summary>确定 of "继续录入时不保存此单据" (Bill_Activity.7.cs OnBack): a new bill without saving this one.</summary>
-        private void AjLwGygKjd(object sender, EventArgs e)
+        private void NewBill_NoSave_Click(object sender, EventArgs e)
         {
             Enter_NewOrderBill();
         }
