@@ -17,15 +17,15 @@ namespace XH_Bill
 {
     public partial class Bill_Activity : Activity
     {
-        private sealed partial class ew
+        private sealed partial class EditDialogClosure
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal void EditDialog_Confirm(object e, EventArgs i)
             {
-                ((TextView) ajg.btn_E).Text = ((TextView) Edit_Dialog.InputEdit).Text;
+                ((TextView) target.btn_E).Text = ((TextView) Edit_Dialog.InputEdit).Text;
                 try
                 {
-                    ((InputMethodManager) ((Context) ajg.aje.ajd).GetSystemService("input_method")).
+                    ((InputMethodManager) ((Context) target.owner.context).GetSystemService("input_method")).
                         ToggleSoftInput(ShowFlags.Forced,
                             HideSoftInputFlags.None);
                 }

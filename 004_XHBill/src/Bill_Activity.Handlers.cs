@@ -316,24 +316,24 @@ namespace XH_Bill
         /// <summary>保存中,请稍候 dialog: the screen's progress dialog, made when first needed.</summary>
         private User_ProgressBarDialog ProgressDialog_Loading => UShowDialog ??= new User_ProgressBarDialog(this, FentaRix.Resource.Style.MyDialog);
 
-        /// <summary>The captured state of the edit dialog's 确认 handler (ew.EditDialog_Confirm, Bill_Activity.38.cs): the
+        /// <summary>The captured state of the edit dialog's 确认 handler (EditDialogClosure.EditDialog_Confirm, Bill_Activity.38.cs): the
         /// button whose text takes the typed value, the screen's context for the keyboard, and the dialog.</summary>
-        private sealed partial class ew
+        private sealed partial class EditDialogClosure
         {
-            internal EditTarget ajg;
+            internal EditTarget target;
             internal User_Dialog Edit_Dialog;
         }
 
-        /// <summary>The button the edit dialog writes back to (btn_E) and where its context comes from (aje.ajd).</summary>
+        /// <summary>The button the edit dialog writes back to (btn_E) and where its context comes from (owner.context).</summary>
         private sealed class EditTarget
         {
             internal View btn_E;
-            internal EditOwner aje;
+            internal EditOwner owner;
         }
 
         private sealed class EditOwner
         {
-            internal Context ajd;
+            internal Context context;
         }
 
         /// <summary>OK of the "执行成功，单据号：…" message after the save (Bill_Activity.11.cs): the bill is done, the screen closes.</summary>
