@@ -509,7 +509,7 @@ namespace XH_Bill
 		}
 
 		[CompilerGenerated]
-		private sealed partial class gv
+		private sealed partial class ErrorClosure
 		{
 			public Exception ex;
 
@@ -517,7 +517,7 @@ namespace XH_Bill
 		}
 
 		[CompilerGenerated]
-		private sealed partial class gn
+		private sealed partial class ComBoxSearchClosure
 		{
 			[CompilerGenerated]
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -527,25 +527,25 @@ namespace XH_Bill
 				{
 					try
 					{
-						InputMethodManager imm = (InputMethodManager)this.ant.activity.GetSystemService("input_method");
+						InputMethodManager imm = (InputMethodManager)this.ctrlClosure.activity.GetSystemService("input_method");
 						imm.HideSoftInputFromWindow(this.Dialog_Text.WindowToken, HideSoftInputFlags.None);
 						imm.Dispose();
 						List<string> strlist = new List<string>();
 						// An empty or whitespace-only search lists every item. Otherwise only the
 						// items containing the trimmed text are kept, with a case-sensitive
 						// substring match.
-						for (int i = 0; i < this.ant._Ctrl.ComBox_Items.Length; i++)
+						for (int i = 0; i < this.ctrlClosure._Ctrl.ComBox_Items.Length; i++)
 						{
 							if (this.Dialog_Text.Text.Trim() != "")
 							{
-								if (this.ant._Ctrl.ComBox_Items[i].ToString().Contains(this.Dialog_Text.Text.Trim()))
+								if (this.ctrlClosure._Ctrl.ComBox_Items[i].ToString().Contains(this.Dialog_Text.Text.Trim()))
 								{
-									strlist.Add(this.ant._Ctrl.ComBox_Items[i].ToString());
+									strlist.Add(this.ctrlClosure._Ctrl.ComBox_Items[i].ToString());
 								}
 							}
 							else
 							{
-								strlist.Add(this.ant._Ctrl.ComBox_Items[i].ToString());
+								strlist.Add(this.ctrlClosure._Ctrl.ComBox_Items[i].ToString());
 							}
 						}
 						List<ComBoxItemData> ItemList = new List<ComBoxItemData>();
@@ -556,7 +556,7 @@ namespace XH_Bill
 							SelectData.TagString = strlist[j].ToString();
 							ItemList.Add(SelectData);
 						}
-						ComboxItemAdapter adapter = new ComboxItemAdapter(this.ant.activity, ItemList);
+						ComboxItemAdapter adapter = new ComboxItemAdapter(this.ctrlClosure.activity, ItemList);
 						adapter.Text_Size += Global_Variables.CommonVariable.System_TextSize;
 						this.Dialog_ListView.Adapter = adapter;
 						// When nothing matches, the list is cleared and a toast is shown instead
@@ -564,7 +564,7 @@ namespace XH_Bill
 						if (strlist.Count == 0)
 						{
 							this.Dialog_ListView.Adapter = null;
-							Toast.MakeText(this.ant.activity, "ว๋ตฅป๗ตุพอะย์ผ ื๗ฝซตคมิ", ToastLength.Short).Show();
+							Toast.MakeText(this.ctrlClosure.activity, "ว๋ตฅป๗ตุพอะย์ผ ื๗ฝซตคมิ", ToastLength.Short).Show();
 						}
 					}
 					catch
@@ -586,9 +586,9 @@ namespace XH_Bill
 						// there is no match.
 						int i = 0;
 						ComBoxItemData m = ((ComboxItemAdapter)this.Dialog_ListView.Adapter)[ee.Position];
-						for (int j = 0; j < this.ant._Ctrl.ComBox_Items.Length; j++)
+						for (int j = 0; j < this.ctrlClosure._Ctrl.ComBox_Items.Length; j++)
 						{
-							if (this.ant._Ctrl.ComBox_Items[j].ToString() == m.ItemText)
+							if (this.ctrlClosure._Ctrl.ComBox_Items[j].ToString() == m.ItemText)
 							{
 								i = j;
 								break;
@@ -598,11 +598,11 @@ namespace XH_Bill
 						// The event args are rebuilt with the full-array index, so
 						// ComBox_ItemSelected sees the same position as an unfiltered click.
 						Android.Widget.AdapterView.ItemClickEventArgs mm = new Android.Widget.AdapterView.ItemClickEventArgs(ee.Parent, ee.View, i, ee.Id);
-						this.ant.activity.ComBox_ItemSelected(sender, mm);
+						this.ctrlClosure.activity.ComBox_ItemSelected(sender, mm);
 					}
 					catch (Exception ex)
 					{
-						Global_Variables.FunctionSet.MessgeError(this.ant.activity, ex, "", "ัก๑๑กา๗-", this.ant.activity.BillName, true);
+						Global_Variables.FunctionSet.MessgeError(this.ctrlClosure.activity, ex, "", "ัก๑๑กา๗-", this.ctrlClosure.activity.BillName, true);
 					}
 					// The list is dismissed even if the selection throws, after the error has been
 					// reported.
@@ -612,7 +612,7 @@ namespace XH_Bill
 		}
 
 		[CompilerGenerated]
-		private sealed class go
+		private sealed class ComBoxCtrlClosure
 		{
 			public FentaRix.Struct_Class.CtrlMessage _Ctrl;
 
@@ -620,7 +620,7 @@ namespace XH_Bill
 
 			[CompilerGenerated]
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public go()
+			public ComBoxCtrlClosure()
 			{
 			}
 		}
@@ -630,7 +630,7 @@ namespace XH_Bill
 		{
 			public EditText EditText1;
 
-			public Bill_Activity.go ctrlClosure;
+			public Bill_Activity.ComBoxCtrlClosure ctrlClosure;
 
 			[CompilerGenerated]
 			[MethodImpl(MethodImplOptions.NoInlining)]

@@ -80,10 +80,10 @@ namespace XH_Bill
         /// <summary>Reference view whose margins are subtracted from the control widths</summary>
         private View Margin_Ref_View;
 
-        private sealed partial class gn
+        private sealed partial class ComBoxSearchClosure
         {
             /// <summary>The combo-box closure: the screen and the control whose items are listed.</summary>
-            public go ant;
+            public ComBoxCtrlClosure ctrlClosure;
             /// <summary>查找框, result list and the dialog that holds them</summary>
             public EditText Dialog_Text;
             public ListView Dialog_ListView;
