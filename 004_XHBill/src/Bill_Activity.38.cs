@@ -713,20 +713,20 @@ namespace XH_Bill
             }
         }
 
-        private sealed partial class fj
+        private sealed partial class PrintConfirmClosure
         {
             public bool IsShowMessage;
             public string SeedID;
             public string NewOrder;
             public string PrintID;
-            public AutoBillUpdater ako;
+            public AutoBillUpdater autoBillUpdater;
             public EventHandler akp;
             public EventHandler akq;
             public EventHandler akr;
             public EventHandler aks;
             public EventHandler akt;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public fj() { }
+            public PrintConfirmClosure() { }
         }
     }
 }
