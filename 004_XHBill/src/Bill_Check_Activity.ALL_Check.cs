@@ -536,10 +536,10 @@ namespace XH_Bill
                         {
                             // A custom hook can act on the barcode first. It can fill in
                             // ErrorBarcode itself, and a false return skips the standard lookup.
-                            if (jMy97ydtnL != null)
+                            if (Bill_Check_Event != null)
                             {
                                 //自定义业务条码扫入
-                                if (jMy97ydtnL.Select_BarCode_Before(context, true, NowBarcode, ref ErrorBarcode))
+                                if (Bill_Check_Event.Select_BarCode_Before(context, true, NowBarcode, ref ErrorBarcode))
                                     ErrorBarcode =  Goods_SelectMessage(context, true, NowBarcode, "", "1", "", "", "", null);
                             }
                             else

@@ -73,10 +73,10 @@ namespace XH_Bill
                 bool IsAdds = false;//是否追加
 
 
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
                     bool is_run = true;
-                    jMy97ydtnL.AddGoodsList_Before(context, ref is_run, G_Row, IsReSetD_LayOut);
+                    Bill_Check_Event.AddGoodsList_Before(context, ref is_run, G_Row, IsReSetD_LayOut);
                     // The hook can cancel the add by setting is_run to false; the method then
                     // returns "" as if nothing failed.
                     if (is_run == false) return "";
@@ -143,9 +143,9 @@ namespace XH_Bill
                                     // The hook can set IsTips to false to skip the dialog and
                                     // split at once; an exception from it is swallowed and the
                                     // dialog is shown.
-                                    if (jMy97ydtnL != null)
+                                    if (Bill_Check_Event != null)
                                     {
-                                        jMy97ydtnL.Greater_Than_Source_Qty_IsTips(context, BillName, Source_BillName, SelectRow, S_number, sum, ref IsTips);
+                                        Bill_Check_Event.Greater_Than_Source_Qty_IsTips(context, BillName, Source_BillName, SelectRow, S_number, sum, ref IsTips);
                                     }
                                 }
                                 catch { };

@@ -341,9 +341,9 @@ namespace XH_Bill
                         bool Is_ShowDialog = true;
                         try
                         {
-                            if (jMy97ydtnL != null)
+                            if (Bill_Check_Event != null)
                             {
-                                jMy97ydtnL.Greater_Than_Source_Qty_IsTips(this, BillName, Source_BillName, SelectRow, Convert.ToDouble(Old_GoodsNumber + New_GoodsNumber), Convert.ToDouble(Source_GoodsNumber), ref  Is_ShowDialog);
+                                Bill_Check_Event.Greater_Than_Source_Qty_IsTips(this, BillName, Source_BillName, SelectRow, Convert.ToDouble(Old_GoodsNumber + New_GoodsNumber), Convert.ToDouble(Source_GoodsNumber), ref  Is_ShowDialog);
                             }
                         }
                         catch { }
@@ -417,9 +417,9 @@ namespace XH_Bill
                                                 SelectRow = null; //附空值
                                             }
                                         }
-                                        if (jMy97ydtnL != null)
+                                        if (Bill_Check_Event != null)
                                         {
-                                            jMy97ydtnL.AddGoodsList_Last(context, true);
+                                            Bill_Check_Event.AddGoodsList_Last(context, true);
                                         }
 
                                     });
@@ -457,9 +457,9 @@ namespace XH_Bill
                                             SelectRow = null; //附空值
                                         }
                                     }
-                                    if (jMy97ydtnL != null)
+                                    if (Bill_Check_Event != null)
                                     {
-                                        jMy97ydtnL.AddGoodsList_Last(context, true);
+                                        Bill_Check_Event.AddGoodsList_Last(context, true);
                                     }
                                     return;
                                 }
@@ -485,9 +485,9 @@ namespace XH_Bill
                         bool Is_ShowDialog = true;
                         try
                         {
-                            if (jMy97ydtnL != null)
+                            if (Bill_Check_Event != null)
                             {
-                                jMy97ydtnL.Greater_Than_Source_Qty_IsTips(this, BillName, Source_BillName, SelectRow, Convert.ToDouble(Old_GoodsNumber + New_GoodsNumber), Convert.ToDouble(Source_GoodsNumber), ref  Is_ShowDialog);
+                                Bill_Check_Event.Greater_Than_Source_Qty_IsTips(this, BillName, Source_BillName, SelectRow, Convert.ToDouble(Old_GoodsNumber + New_GoodsNumber), Convert.ToDouble(Source_GoodsNumber), ref  Is_ShowDialog);
                             }
                         }
                         catch { }
@@ -569,9 +569,9 @@ namespace XH_Bill
                                                 SelectRow = null; //附空值
                                             }
                                         }
-                                        if (jMy97ydtnL != null)
+                                        if (Bill_Check_Event != null)
                                         {
-                                            jMy97ydtnL.AddGoodsList_Last(context, false);
+                                            Bill_Check_Event.AddGoodsList_Last(context, false);
                                         }
 
                                     });
@@ -616,9 +616,9 @@ namespace XH_Bill
                                             SelectRow = null; //附空值
                                         }
                                     }
-                                    if (jMy97ydtnL != null)
+                                    if (Bill_Check_Event != null)
                                     {
-                                        jMy97ydtnL.AddGoodsList_Last(context, false);
+                                        Bill_Check_Event.AddGoodsList_Last(context, false);
                                     }
                                     return;
                                 }
@@ -687,9 +687,9 @@ namespace XH_Bill
                     Add_BarCodeList.Add(pKYpKuvBkB);
                 }
                 pKYpKuvBkB = "";
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
-                    jMy97ydtnL.AddGoodsList_Last(context, IsAdds);
+                    Bill_Check_Event.AddGoodsList_Last(context, IsAdds);
                 }
             }
         }

@@ -74,12 +74,12 @@ namespace XH_Bill
                 if (!CurrCtrl.IsButtonSelete) return;
                 // The user hook may take over the click entirely; a false return stops all default
                 // handling below.
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
                     // The raw Tag (not the decoded index) is stored, so the result handler can
                     // tell header from detail controls by sign.
                     ComBox_CtrlIndex = Convert.ToInt32(Btn_Scan.Tag);
-                    if (!jMy97ydtnL.Btn_SelectClick_OnClick(this, CurrCtrl))
+                    if (!Bill_Check_Event.Btn_SelectClick_OnClick(this, CurrCtrl))
                     { return; }
                 }
                 #region 判断是否是单价、批号
@@ -219,11 +219,11 @@ namespace XH_Bill
                 #endregion
                 Boolean IsSelectFrm = true;
                 Intent intent = null;
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
                     // The hook can clear IsSelectFrm or supply its own intent, which changes the
                     // choice of screen below.
-                    jMy97ydtnL.IsShowSelectFrm(this, ref CurrCtrl, ref intent, ref IsSelectFrm);
+                    Bill_Check_Event.IsShowSelectFrm(this, ref CurrCtrl, ref intent, ref IsSelectFrm);
                 }
                 Bundle bundle = new Bundle();
                 bundle.PutInt("CtrlIndex", Convert.ToInt16(Btn_Scan.Tag));//Index

@@ -336,11 +336,11 @@ namespace XH_Bill
 
                     #region 异形数据支持
                     // Errors here are swallowed and do not stop the save.
-                    if (jMy97ydtnL != null)
+                    if (Bill_Check_Event != null)
                     {
                         try
                         {
-                            jMy97ydtnL.Save_NewOrder_After(e, ref Cmd, M_Main_ID, Table, DTable);
+                            Bill_Check_Event.Save_NewOrder_After(e, ref Cmd, M_Main_ID, Table, DTable);
                         }
                         catch
                         {
@@ -393,9 +393,9 @@ namespace XH_Bill
                     FunctionSet.Sqlite_ExecuteNonQuery(null, ConnectionType.Other, "delete from " + M_TableName_CE + " ", false, 60, false, true);
                     FunctionSet.Sqlite_ExecuteNonQuery(null, ConnectionType.Other, "delete from " + D_TableName_CE + " ", false, 60, false, true);
                     FunctionSet.Sqlite_ExecuteNonQuery(null, ConnectionType.Other, "delete from " + D_TableName_CE + " ", false, 60, false, true);
-                    if (jMy97ydtnL != null)
+                    if (Bill_Check_Event != null)
                     {
-                        jMy97ydtnL.Bill_TemporaryDel_Last(this, BillName, true);
+                        Bill_Check_Event.Bill_TemporaryDel_Last(this, BillName, true);
                     }
                     #endregion
                     // The command is disposed at this point. Nothing after this line may use Cmd.

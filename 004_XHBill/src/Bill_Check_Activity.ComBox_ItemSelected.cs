@@ -488,11 +488,11 @@ namespace XH_Bill
                     #region 判断是否加载其它功能。
                     // 控件类型。
                     // 用户自定义功能插件 - 指定控件选中完成后执行.
-                    if (jMy97ydtnL != null)
+                    if (Bill_Check_Event != null)
                     {
                         // The plugin hook runs before the batch list is rebuilt, so any changes it
                         // makes to Ctrl_Parent are what the queries below see.
-                        jMy97ydtnL.Bill_StockChange_Last(ref Ctrl_Parent);
+                        Bill_Check_Event.Bill_StockChange_Last(ref Ctrl_Parent);
                     }
                     #endregion
 
@@ -755,16 +755,16 @@ namespace XH_Bill
                 #region 接口.
                 // The plugin receives true when the control belongs to the header list and false
                 // when it belongs to a body row.
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
                     // 判断Ctrl_M_List数组中是否仅包含当前控件。
                     if (M_CtrlList.Contains(Ctrl_Parent) == false)
                     {
-                        jMy97ydtnL.ComBox_Change(this, false, ref Ctrl_Parent, ref M_CtrlList, ref D_CtrlList);
+                        Bill_Check_Event.ComBox_Change(this, false, ref Ctrl_Parent, ref M_CtrlList, ref D_CtrlList);
                     }
                     else
                     {
-                        jMy97ydtnL.ComBox_Change(this, true, ref Ctrl_Parent, ref M_CtrlList, ref D_CtrlList);
+                        Bill_Check_Event.ComBox_Change(this, true, ref Ctrl_Parent, ref M_CtrlList, ref D_CtrlList);
                     }
                 }
                 #endregion

@@ -43,7 +43,7 @@ namespace XH_Bill
                 }
                 Ctrl_I.ShowText = Et_ComBox.Text;
 
-                if (jMy97ydtnL != null && aWRpfaR8cH)
+                if (Bill_Check_Event != null && aWRpfaR8cH)
                 {
                     // Cleared before the handler runs, so text changes the handler makes itself do
                     // not call it again. The handler gets the flag by ref and decides whether it
@@ -53,9 +53,9 @@ namespace XH_Bill
                     {
                         // The second argument is true only when the control belongs to M_CtrlList.
                         if (!M_CtrlList.Contains(Ctrl_I))
-                            jMy97ydtnL.ComBoxText_Change(this, false, ref Ctrl_I, ref M_CtrlList, ref D_CtrlList, ref aWRpfaR8cH);
+                            Bill_Check_Event.ComBoxText_Change(this, false, ref Ctrl_I, ref M_CtrlList, ref D_CtrlList, ref aWRpfaR8cH);
                         else
-                            jMy97ydtnL.ComBoxText_Change(this, true, ref Ctrl_I, ref M_CtrlList, ref D_CtrlList, ref aWRpfaR8cH);
+                            Bill_Check_Event.ComBoxText_Change(this, true, ref Ctrl_I, ref M_CtrlList, ref D_CtrlList, ref aWRpfaR8cH);
                     }
                     catch (Exception exp)
                     {

@@ -172,9 +172,9 @@ namespace XH_Bill
 
 
                 // Optional hook; when absent the last temporary fill is skipped.
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
-                    jMy97ydtnL.Bill_TemporaryFill_Last(this, BillName, false);
+                    Bill_Check_Event.Bill_TemporaryFill_Last(this, BillName, false);
                 }
             }
             catch (Exception ex)
@@ -262,13 +262,13 @@ namespace XH_Bill
                 bundle.PutString("M_BillNo_ColumnName", M_BillNo_ColumnName);
                 bundle.PutString("D_ID_ColumnName", D_ID_ColumnName);
                 bool IsBill = true;
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
                     try
                     {
                         // The hook may edit the bundle and can cancel navigation by returning
                         // false; if it throws, navigation goes ahead with the bundle as it stands.
-                        IsBill = jMy97ydtnL.Goto_SourceBill(this, BillName, ref bundle);
+                        IsBill = Bill_Check_Event.Goto_SourceBill(this, BillName, ref bundle);
                     }
                     catch
                     {

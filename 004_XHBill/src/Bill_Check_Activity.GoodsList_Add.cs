@@ -340,10 +340,10 @@ namespace XH_Bill
 
                 // The before hook runs on both rows ahead of the formulas, so the formulas see any
                 // values it sets.
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
                     //前置公式
-                    jMy97ydtnL.GoodsList_Add_FormulaList_before(context, BillName, ref AddRow, ref TemgoodsRow);
+                    Bill_Check_Event.GoodsList_Add_FormulaList_before(context, BillName, ref AddRow, ref TemgoodsRow);
                 }
                 // Formulas run in list order and each result is written back to TemgoodsRow, so a
                 // formula can use a column set by an earlier one. A null result leaves both rows
@@ -403,10 +403,10 @@ namespace XH_Bill
 
                 // The after hook runs after the carry-over, so it sees the copied values and can
                 // still change the line before it is added.
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
                     //后置公式
-                    jMy97ydtnL.GoodsList_Add_FormulaList_after(context, BillName, ref AddRow, ref TemgoodsRow);
+                    Bill_Check_Event.GoodsList_Add_FormulaList_after(context, BillName, ref AddRow, ref TemgoodsRow);
                 }
                 // The row number is the last row's number plus one, or 0 for an empty table. For
                 // example, if the last row is 4, the new row is 5. The number comes from the last

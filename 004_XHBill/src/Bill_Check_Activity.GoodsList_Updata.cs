@@ -245,11 +245,11 @@ namespace XH_Bill
                         }
                     }
                 }
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
                     // The before hook may replace UpdateRow or newRow through ref, and the formula
                     // loop uses whatever rows it leaves.
-                    jMy97ydtnL.GoodsList_Update_FormulaList_before(context, BillName, ref UpdateRow, ref newRow);
+                    Bill_Check_Event.GoodsList_Update_FormulaList_before(context, BillName, ref UpdateRow, ref newRow);
                 }
                 // Formulas run in list order and each result is written into newRow before the
                 // next one, so a later formula can use a column computed earlier but not one
@@ -273,9 +273,9 @@ namespace XH_Bill
                     }
                 }
                 GoodsItemRow_DataTable.Dispose();
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
-                    jMy97ydtnL.GoodsList_Update_FormulaList_after(context, BillName, ref UpdateRow);
+                    Bill_Check_Event.GoodsList_Update_FormulaList_after(context, BillName, ref UpdateRow);
                 }
                 (context as Activity).RunOnUiThread(() =>
                 {
@@ -451,9 +451,9 @@ namespace XH_Bill
                         }
                     }
                 }
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
-                    jMy97ydtnL.GoodsList_Update_FormulaList_before(context, BillName, ref UpdateRow, ref newRow);
+                    Bill_Check_Event.GoodsList_Update_FormulaList_before(context, BillName, ref UpdateRow, ref newRow);
                 }
                 // Formulas run in list order, and results feed later formulas.
                 for (int c = 0; c < FormulaList.Count; c++)
@@ -472,9 +472,9 @@ namespace XH_Bill
                     }
                 }
                 GoodsItemRow_DataTable.Dispose();
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
-                    jMy97ydtnL.GoodsList_Update_FormulaList_after(context, BillName, ref UpdateRow);
+                    Bill_Check_Event.GoodsList_Update_FormulaList_after(context, BillName, ref UpdateRow);
                 }
                 (context as Activity).RunOnUiThread(() =>
                 {

@@ -20,7 +20,7 @@ namespace XH_Bill
         /// <summary>
         /// 定义单据 接口变量 (set in OnCreate when the subclass implements IBill_Check_Activity; kept in m_bill_check_activity)
         /// </summary>
-        private IBill_Check_Activity jMy97ydtnL { get { return m_bill_check_activity; } set { m_bill_check_activity = value; } }
+        private IBill_Check_Activity Bill_Check_Event { get { return m_bill_check_activity; } set { m_bill_check_activity = value; } }
 
         /// <summary>Refer: the hook object (AddGoodsList_Last), the same as m_bill_check_activity</summary>
         private IBill_Check_Activity Refer { get { return m_bill_check_activity; } }

@@ -198,8 +198,8 @@ namespace XH_Bill
                     }
                     // The hook gets ctrM by ref, so it may replace the control record before the
                     // keyboard is closed and the goods step runs.
-                    if (jMy97ydtnL != null)
-                        jMy97ydtnL.BatchNo_Select_After(this, ref ctrM, item_position);
+                    if (Bill_Check_Event != null)
+                        Bill_Check_Event.BatchNo_Select_After(this, ref ctrM, item_position);
 
                     //===========================关闭键盘
                     InputMethodManager imm = (InputMethodManager)GetSystemService(Context.InputMethodService);

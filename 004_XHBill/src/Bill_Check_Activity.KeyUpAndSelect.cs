@@ -299,12 +299,12 @@ namespace XH_Bill
                         imm.HideSoftInputFromWindow(EText_Barcode.WindowToken, 0);
                         imm.Dispose();
                         #endregion
-                        if (jMy97ydtnL != null)
+                        if (Bill_Check_Event != null)
                         {
                             string SuccessStr = "";
                             // This hook can veto the lookup. When it refuses, its message is shown
                             // only if it set one.
-                            if (jMy97ydtnL.Select_BarCode_Before(this, true, EText_Barcode.Text, ref SuccessStr) == true)
+                            if (Bill_Check_Event.Select_BarCode_Before(this, true, EText_Barcode.Text, ref SuccessStr) == true)
                             {
                                 // Selecting the text lets the next scan replace it rather than
                                 // append to it.

@@ -181,8 +181,8 @@ private void Ctrl_Bill_Temporary_Click(object sender, EventArgs e)
             FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.留空, "DELETE FROM " + D_TableName_CE + " WHERE RowNum > 50000;");
             // The last temporary bill is cleared twice, once with false and once with true,
             // covering both kinds of temporary record.
-            if (jMy97ydtnL != null) { jMy97ydtnL.Bill_TemporaryDel_Last(this, BillName, false); }
-            if (jMy97ydtnL != null) { jMy97ydtnL.Bill_TemporaryDel_Last(this, BillName, true); }
+            if (Bill_Check_Event != null) { Bill_Check_Event.Bill_TemporaryDel_Last(this, BillName, false); }
+            if (Bill_Check_Event != null) { Bill_Check_Event.Bill_TemporaryDel_Last(this, BillName, true); }
         }
         //============
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -41,10 +41,10 @@ namespace XH_Bill
                 #region 事件实例化
 
                 // The hook object is this activity itself when the partial class implements
-                // IBill_Check_Activity. Otherwise jMy97ydtnL stays null and every hook call below
+                // IBill_Check_Activity. Otherwise Bill_Check_Event stays null and every hook call below
                 // is skipped.
                 if (this is IBill_Check_Activity)
-                { jMy97ydtnL = ((IBill_Check_Activity)this); }
+                { Bill_Check_Event = ((IBill_Check_Activity)this); }
 
                 ASCpWy3oWT = FindViewById<BillContainer>(Resource.Id.BillContainer);
                 ASCpWy3oWT.IsCheckBill = true;
@@ -75,22 +75,22 @@ namespace XH_Bill
                     // them is keyed by it. A missing extra gives null, which still concatenates
                     // into the title as an empty string.
                     BillName = Intent.GetStringExtra("BillName");
-                    if (jMy97ydtnL != null) { jMy97ydtnL.OnCreate_Before(this, BillName); }
+                    if (Bill_Check_Event != null) { Bill_Check_Event.OnCreate_Before(this, BillName); }
                 }
                 catch { }
 
                 try
                 {
-                    if (jMy97ydtnL != null)
+                    if (Bill_Check_Event != null)
                     {
-                        jMy97ydtnL.IsShow_Detail_Image(this, BillName, ref IsDCtrl_ShowImage);
+                        Bill_Check_Event.IsShow_Detail_Image(this, BillName, ref IsDCtrl_ShowImage);
                     }
                 }
                 catch { }
 
                 try
                 {
-                    if (jMy97ydtnL != null)
+                    if (Bill_Check_Event != null)
                     {
                         // The printer mode comes from setting "W119003": any value other than "1"
                         // selects network printing. The hook may then override both the flag and
@@ -106,7 +106,7 @@ namespace XH_Bill
                             PC_Print_BtnText = "蓝牙打印";
                         }
 
-                        jMy97ydtnL.IsBluetooth_BillPrint(this, BillName, ref IsPC_BillPrint, ref PC_Print_BtnText);
+                        Bill_Check_Event.IsBluetooth_BillPrint(this, BillName, ref IsPC_BillPrint, ref PC_Print_BtnText);
                     }
                 }
                 catch { }

@@ -292,9 +292,9 @@ namespace XH_Bill
         {
             try
             {
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
-                    jMy97ydtnL.GoodsNumber_Lable_OnClick(this);
+                    Bill_Check_Event.GoodsNumber_Lable_OnClick(this);
                 }
             }
             catch

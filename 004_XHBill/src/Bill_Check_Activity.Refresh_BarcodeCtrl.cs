@@ -319,11 +319,11 @@ namespace XH_Bill
                 }
                 //跳转到下一个控件
                 bool IsFocus = true;
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
                     // The custom control may move focus itself and clear IsFocus; only if it
                     // leaves focus free does the configured default apply.
-                    jMy97ydtnL.GoToCurrsor(context, ref IsFocus);
+                    Bill_Check_Event.GoToCurrsor(context, ref IsFocus);
                 }
                 if (IsFocus == true)
                 {

@@ -237,9 +237,9 @@ namespace XH_Bill
 
                 // This runs after both tables are bound, so it sees the imported available lines.
                 Update_UnCheckGridData();
-                if (this.jMy97ydtnL != null)
+                if (this.Bill_Check_Event != null)
                 {
-                    this.jMy97ydtnL.Bill_TemporaryFill_Last(this, this.BillName, false);
+                    this.Bill_Check_Event.Bill_TemporaryFill_Last(this, this.BillName, false);
                 }
             }
             catch (Exception ex)

@@ -151,7 +151,7 @@ namespace XH_Bill
                 {
                     isam_press = false;
                 }
-                else if (jMy97ydtnL != null && !jMy97ydtnL.IsBill_Check_Jurisdiction(this, BillName))
+                else if (Bill_Check_Event != null && !Bill_Check_Event.IsBill_Check_Jurisdiction(this, BillName))
                 {
                     isam_press = false;
                 }
@@ -411,16 +411,16 @@ namespace XH_Bill
                 }
 
 
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
                     // cibpTBPunb is passed by ref, so the extension can add views to the
                     // container. In principle it can also replace the container, and later steps
                     // then use whatever the field holds.
-                    jMy97ydtnL.IsAdd_Right_SetInge_View(this, ref cibpTBPunb);
+                    Bill_Check_Event.IsAdd_Right_SetInge_View(this, ref cibpTBPunb);
                 }
                 
                 //追加设置内容
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
                     try
                     {
@@ -428,7 +428,7 @@ namespace XH_Bill
                         // The button is created here so the extension can configure it. The
                         // extension can also swap in its own button through the ref.
                         Button btn_Check = new Button(this);
-                        jMy97ydtnL.IsAdd_SetInge_Button(this, ref cibpTBPunb, ref Menu_Name, ref btn_Check);
+                        Bill_Check_Event.IsAdd_SetInge_Button(this, ref cibpTBPunb, ref Menu_Name, ref btn_Check);
                         // An empty Menu_Name means the extension offered no button, so nothing is
                         // added and the created button is dropped.
                         if (Menu_Name != "")

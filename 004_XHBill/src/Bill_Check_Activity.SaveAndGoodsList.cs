@@ -351,11 +351,11 @@ namespace XH_Bill
                 // The hook receives the bundle by ref, so it can change the extras and can cancel
                 // navigation by returning false; its exceptions are ignored and navigation goes
                 // ahead.
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
                     try
                     {
-                        IsGoto = jMy97ydtnL.Goto_SelectBill(this, BillName, ref BillBundle);
+                        IsGoto = Bill_Check_Event.Goto_SelectBill(this, BillName, ref BillBundle);
                     }
                     catch { }
                 }
@@ -576,10 +576,10 @@ namespace XH_Bill
 
                 // The subclass hook decides which detail controls can be edited for this goods row
                 // and gets D_CtrlList by ref.
-                if (jMy97ydtnL != null)
+                if (Bill_Check_Event != null)
                 {
                     //调用子类的函数
-                    jMy97ydtnL.Change_GoosDetail_CtrlIsEdit(this, BillName, ref D_CtrlList, SelectRow, GoodsRow);
+                    Bill_Check_Event.Change_GoosDetail_CtrlIsEdit(this, BillName, ref D_CtrlList, SelectRow, GoodsRow);
 
 
 

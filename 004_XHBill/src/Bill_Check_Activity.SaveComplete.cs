@@ -81,8 +81,8 @@ namespace XH_Bill
                         }
                         else
                         {
-                            if (jMy97ydtnL != null
-                                && !jMy97ydtnL.IsBill_Check_Jurisdiction(context, BillName))
+                            if (Bill_Check_Event != null
+                                && !Bill_Check_Event.IsBill_Check_Jurisdiction(context, BillName))
                             {
                                 Is_PC_Check_Privilege = false;
                             }

@@ -169,9 +169,9 @@ namespace XH_Bill
 					// StrBillDate stays empty when BillData_Column is empty or its value is not a
 					// date; today's date is passed in that case.
 					User_ChangeClass.SavePDA_D_Last(e, BillName, ref cmd, ref M_Main_ID, FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType), M_ID_ColumnName, D_M_ID_ColumnName, M_TableName, D_TableName, Bill_TypeID, m_DataTable, d_DataTable, StrBillDate == "" ? DateTime.Today : Convert.ToDateTime(StrBillDate), false, BillNo);
-					if (jMy97ydtnL != null)
+					if (Bill_Check_Event != null)
 					{
-						jMy97ydtnL.Save_ChangeOnline_After(e, ref cmd, M_Main_ID, m_DataTable, d_DataTable);
+						Bill_Check_Event.Save_ChangeOnline_After(e, ref cmd, M_Main_ID, m_DataTable, d_DataTable);
 					}
 					// Header update, line replacement and all hooks share this one transaction, so
 					// they commit together or not at all.

@@ -104,9 +104,9 @@ namespace XH_Bill
 				global::FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, global::FentaRix.ConnectionType.None, eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(12098) + this.M_TableName_CE + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(20634), false, 60, false, true);
 				global::FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, global::FentaRix.ConnectionType.None, eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(12098) + this.D_TableName_CE + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(20670), false, 60, false, true);
 				global::FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, global::FentaRix.ConnectionType.None, eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(12098) + this.D_TableName_CE + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(20710), false, 60, false, true);
-				if (this.jMy97ydtnL != null)
+				if (this.Bill_Check_Event != null)
 				{
-					this.jMy97ydtnL.Bill_TemporaryDel_Last(this, this.BillName, false);
+					this.Bill_Check_Event.Bill_TemporaryDel_Last(this, this.BillName, false);
 				}
 			}
 			catch
@@ -151,9 +151,9 @@ namespace XH_Bill
 				global::FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, global::FentaRix.ConnectionType.None, eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(12098) + this.M_TableName_CE + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(20634), false, 60, false, true);
 				global::FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, global::FentaRix.ConnectionType.None, eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(12098) + this.D_TableName_CE + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(20670), false, 60, false, true);
 				global::FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, global::FentaRix.ConnectionType.None, eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(12098) + this.D_TableName_CE + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(20710), false, 60, false, true);
-				if (this.jMy97ydtnL != null)
+				if (this.Bill_Check_Event != null)
 				{
-					this.jMy97ydtnL.Bill_TemporaryDel_Last(this, this.BillName, false);
+					this.Bill_Check_Event.Bill_TemporaryDel_Last(this, this.BillName, false);
 				}
 			}
 			catch
