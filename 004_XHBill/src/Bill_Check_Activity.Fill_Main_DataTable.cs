@@ -304,7 +304,7 @@ namespace XH_Bill
             if (GroupState2)
             {
                 Check_Barcode.Checked = true;
-                t5opGxYTWq.SetImageResource(FentaRix.Resource.Drawable.Group1);
+                D_Btn_Group.SetImageResource(FentaRix.Resource.Drawable.Group1);
                 D_Layout.Visibility = ViewStates.Gone;
 
                 if (Global_Variables.Is_DataGridView)
@@ -320,7 +320,7 @@ namespace XH_Bill
             else
             {
                 Check_Barcode.Checked = false;
-                t5opGxYTWq.SetImageResource(FentaRix.Resource.Drawable.Group2);
+                D_Btn_Group.SetImageResource(FentaRix.Resource.Drawable.Group2);
                 D_Layout.Visibility = ViewStates.Visible;
                 if (Global_Variables.Is_DataGridView)
                 {

@@ -28,16 +28,16 @@ namespace XH_Bill
         // Views that OnCreate (Bill_Check_Activity.2.cs) looks up under these names; Bill_Check_Activity.cs declares
         // them under plain names in the same order (container, title, left/right buttons, right/left set layouts,
         // detail content layout).
-        private ref BillContainer ASCpWy3oWT => ref billContainer;
+        private ref BillContainer Bill_Container => ref billContainer;
         private ref BillContainer Slide_Layout => ref billContainer;
-        private ref TextView rXvp9p9xie => ref titleTextView;
-        private ref Button vKjppK67yn => ref button1;
-        private ref Button o7ppwRYrE4 => ref button2;
-        private ref LinearLayout cibpTBPunb => ref layout1;
-        private ref LinearLayout mlupuOkhII => ref layout2;
-        private ref LinearLayout O4MpROOafU => ref layout3;
+        private ref TextView Title_TextView => ref titleTextView;
+        private ref Button Btn_Left => ref button1;
+        private ref Button Btn_Right => ref button2;
+        private ref LinearLayout Right_Set_Layout => ref layout1;
+        private ref LinearLayout Left_Set_Layout => ref layout2;
+        private ref LinearLayout D_Content_Layout => ref layout3;
         /// <summary>选择商品 分组按钮 (Resource.Id.BillCheck_D_Btn)</summary>
-        private ImageButton t5opGxYTWq;
+        private ImageButton D_Btn_Group;
         /// <summary>单身 下拉/文本按钮 选择按钮 (set by Set_D_Ctrl_Edit)</summary>
         private Button d9GpeQDwh0;
         private Button dlWpvpEg0t;

@@ -28,18 +28,18 @@ private void Mainmenu_Click(object sender, EventArgs e)
                 // When the content view's left edge sits at x = 0 it is at rest, so the open flags
                 // and offset are reset before toggling; the toggle then always starts from the
                 // closed state, even if a drag left the flags out of step.
-                ASCpWy3oWT.MainContentView.GetLocationOnScreen(location);        //获取在屏幕中的绝对坐标
+                Bill_Container.MainContentView.GetLocationOnScreen(location);        //获取在屏幕中的绝对坐标
                 if (location[0] == 0)
                 {
-                    ASCpWy3oWT.rightOpened = false;
-                    ASCpWy3oWT.leftOpened = false;
-                    ASCpWy3oWT.contentX = 0;
+                    Bill_Container.rightOpened = false;
+                    Bill_Container.leftOpened = false;
+                    Bill_Container.contentX = 0;
                 }
             }
             catch { }
             // The toggle runs even if the position check threw, since that check is wrapped in its
             // own empty catch.
-            ASCpWy3oWT.AnimatedLeftOpened = !ASCpWy3oWT.AnimatedLeftOpened;
+            Bill_Container.AnimatedLeftOpened = !Bill_Container.AnimatedLeftOpened;
         }
         //============
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -51,16 +51,16 @@ private void Bill_Check_Activity_Click(object sender, EventArgs e)
                 int[] location = new int[2];
                 // Same rest-position check as the main menu handler, here before toggling the
                 // right-hand panel.
-                ASCpWy3oWT.MainContentView.GetLocationOnScreen(location);        //获取在屏幕中的绝对坐标
+                Bill_Container.MainContentView.GetLocationOnScreen(location);        //获取在屏幕中的绝对坐标
                 if (location[0] == 0)
                 {
-                    ASCpWy3oWT.rightOpened = false;
-                    ASCpWy3oWT.leftOpened = false;
-                    ASCpWy3oWT.contentX = 0;
+                    Bill_Container.rightOpened = false;
+                    Bill_Container.leftOpened = false;
+                    Bill_Container.contentX = 0;
                 }
             }
             catch { }
-            ASCpWy3oWT.AnimatedRightOpened = !ASCpWy3oWT.AnimatedRightOpened;
+            Bill_Container.AnimatedRightOpened = !Bill_Container.AnimatedRightOpened;
         }
         //============
 		[MethodImpl(MethodImplOptions.NoInlining)]

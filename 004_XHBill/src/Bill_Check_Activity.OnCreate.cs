@@ -46,24 +46,24 @@ namespace XH_Bill
                 if (this is IBill_Check_Activity)
                 { Bill_Check_Event = ((IBill_Check_Activity)this); }
 
-                ASCpWy3oWT = FindViewById<BillContainer>(Resource.Id.BillContainer);
-                ASCpWy3oWT.IsCheckBill = true;
+                Bill_Container = FindViewById<BillContainer>(Resource.Id.BillContainer);
+                Bill_Container.IsCheckBill = true;
 
                 FindViewById<TextView>(Resource.Id.Bill_Left_Title_Add).Click += Left_Menu_Add;
 
-                rXvp9p9xie = FindViewById<TextView>(Resource.Id.BillCheck_Title_TextView);
+                Title_TextView = FindViewById<TextView>(Resource.Id.BillCheck_Title_TextView);
                 Check_Barcode = FindViewById<CheckBox>(Resource.Id.BillCheck_D_CheckBox);
                 Bill_Btn_New = FindViewById<Button>(Resource.Id.BillCheck_Btn_New);
                 Bill_Btn_Select = FindViewById<Button>(Resource.Id.BillCheck_Btn_Select);
                 Bill_Btn_Save = FindViewById<Button>(Resource.Id.BillCheck_Btn_Save);
 
-                vKjppK67yn = FindViewById<Button>(Resource.Id.BillCheck_BtnLeft);
-                o7ppwRYrE4 = FindViewById<Button>(Resource.Id.BillCheck_BtnRight);
-                vKjppK67yn.Click += this.BtnLeft_Click;
-                o7ppwRYrE4.Click += this.BtnRight_Click;
+                Btn_Left = FindViewById<Button>(Resource.Id.BillCheck_BtnLeft);
+                Btn_Right = FindViewById<Button>(Resource.Id.BillCheck_BtnRight);
+                Btn_Left.Click += this.BtnLeft_Click;
+                Btn_Right.Click += this.BtnRight_Click;
 
-                cibpTBPunb = FindViewById<LinearLayout>(Resource.Id.Bill_Right_Set);
-                mlupuOkhII = FindViewById<LinearLayout>(Resource.Id.Bill_Left_Set);
+                Right_Set_Layout = FindViewById<LinearLayout>(Resource.Id.Bill_Right_Set);
+                Left_Set_Layout = FindViewById<LinearLayout>(Resource.Id.Bill_Left_Set);
 
                 #endregion
 
@@ -150,7 +150,7 @@ namespace XH_Bill
                         }
                     }
 
-                    rXvp9p9xie.Text = this.Title;
+                    Title_TextView.Text = this.Title;
 
                     tabhost = FindViewById<TabHost>(Resource.Id.tabHost1);
                     tabhost.Setup();
@@ -191,8 +191,8 @@ namespace XH_Bill
                     this.Bill_Btn_Save.Click += this.Save_Btn_Click;
 
                     EText_Barcode = FindViewById<EditText>(Resource.Id.BillCheck_D_BarCode);
-                    t5opGxYTWq = FindViewById<ImageButton>(Resource.Id.BillCheck_D_Btn);
-                    t5opGxYTWq.SetImageResource(Resource.Drawable.Group2);
+                    D_Btn_Group = FindViewById<ImageButton>(Resource.Id.BillCheck_D_Btn);
+                    D_Btn_Group.SetImageResource(Resource.Drawable.Group2);
 
                     GoodsNumTextView = FindViewById<TextView>(Resource.Id.BillCheck_BillFrm_TxtNum);
                     D_TextView1 = FindViewById<TextView>(Resource.Id.BillCheck_D_Text1);
@@ -202,7 +202,7 @@ namespace XH_Bill
                     M_Layout = FindViewById<LinearLayout>(Resource.Id.BillCheck_M_Layout);
                     D_Layout = FindViewById<LinearLayout>(Resource.Id.Bill_Check_Tabs_LayOut1);
 
-                    O4MpROOafU = FindViewById<LinearLayout>(Resource.Id.BillCheck_Content_LinearLayout_D);
+                    D_Content_Layout = FindViewById<LinearLayout>(Resource.Id.BillCheck_Content_LinearLayout_D);
                     LinearLayout Goods_LinearLayout2 =
                             FindViewById<LinearLayout>(Resource.Id.Bill_Check_Tabs_LayOut3);
                     LinearLayout Goods_LinearLayout3 =
@@ -229,7 +229,7 @@ namespace XH_Bill
                     {
                         GridView1 = new DataGridView_MultiLine(this);
                         GridView1.ParentScroll = Goods_ScrollView;
-                        O4MpROOafU.AddView(GridView1);
+                        D_Content_Layout.AddView(GridView1);
 
                         GridView1_Old = new DataGridView_MultiLine(this);
                         GridView1_Old.ParentScroll = Goods_ScrollView;
@@ -334,7 +334,7 @@ namespace XH_Bill
                         Goods_ListView_Source = new User_ListView(this, Goods_ScrollView);
                         Goods_ListView_Source2 = new User_ListView(this, Goods_ScrollView);
 
-                        O4MpROOafU.AddView(Goods_ListView);
+                        D_Content_Layout.AddView(Goods_ListView);
                         Goods_LinearLayout2.AddView(Goods_ListView_Source);
                         Goods_LinearLayout3.AddView(Goods_ListView_Source2);
 
@@ -407,7 +407,7 @@ namespace XH_Bill
                         catch { }
                     }
 
-                    t5opGxYTWq.Click += GroupClick2;
+                    D_Btn_Group.Click += GroupClick2;
                     D_TextView1.Click += GroupClick2;
 
                     // -100 is passed as the adjustment to ReSetView_TextSize for the whole frame
@@ -450,7 +450,7 @@ namespace XH_Bill
 
                 // The group icon is set again because this line is also reached after the layout
                 // block has already run once.
-                this.t5opGxYTWq.SetImageResource(Resource.Drawable.Group2);
+                this.D_Btn_Group.SetImageResource(Resource.Drawable.Group2);
 
                 Right_Menu_Set();
                 Left_Menu_Set();

@@ -438,7 +438,7 @@ namespace XH_Bill
                 int _Height = Global_Variables.FunctionSet.GetAndroid_Height(Right_Menu_Ctrl_Height);
                 //Text
                 TextView Lab1 = new TextView(this);
-                cibpTBPunb.AddView(Lab1);
+                Right_Set_Layout.AddView(Lab1);
                 Lab1.SetTextColor(Color.White);
                 Lab1.Text = Lab_Text;
                 // Width -1 is MATCH_PARENT and height -2 is WRAP_CONTENT. LayoutParameters only
@@ -447,7 +447,7 @@ namespace XH_Bill
                 Lab1.LayoutParameters.Height = -2;
                 //EditText
                 EditText Btn_1 = new EditText(this);
-                cibpTBPunb.AddView(Btn_1);
+                Right_Set_Layout.AddView(Btn_1);
                 Btn_1.Text = "";
                 Btn_1.SetTextColor(Color.Blue);
                 Btn_1.SetBackgroundResource(Resource.Drawable.bg_edittext);
@@ -455,7 +455,7 @@ namespace XH_Bill
                 Btn_1.LayoutParameters.Width = -1;
                 Btn_1.LayoutParameters.Height = _Height;
                 LinearLayout _LL_Line1 = new LinearLayout(this);
-                cibpTBPunb.AddView(_LL_Line1);
+                Right_Set_Layout.AddView(_LL_Line1);
                 _LL_Line1.LayoutParameters.Width = -1;
                 _LL_Line1.LayoutParameters.Height = 2;
                 _LL_Line1.SetBackgroundColor(Color.White);
@@ -490,14 +490,14 @@ namespace XH_Bill
                 int _Height = Global_Variables.FunctionSet.GetAndroid_Height(Right_Menu_Ctrl_Height);
 
                 Button _btn = new Button(this);
-                cibpTBPunb.AddView(_btn);
+                Right_Set_Layout.AddView(_btn);
                 _btn.Text = Button_Text;
                 _btn.SetTextColor(Color.White);
                 _btn.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
                 _btn.LayoutParameters.Width = -1;
                 _btn.LayoutParameters.Height = _Height;
                 LinearLayout Line1 = new LinearLayout(this);
-                cibpTBPunb.AddView(Line1);
+                Right_Set_Layout.AddView(Line1);
                 Line1.LayoutParameters.Width = -1;
                 Line1.LayoutParameters.Height = 2;
                 Line1.SetBackgroundColor(Color.White);
@@ -521,14 +521,14 @@ namespace XH_Bill
                 int _Height = Global_Variables.FunctionSet.GetAndroid_Height(Right_Menu_Ctrl_Height);
                 // The passed button is added to the menu and styled, but no click handler is
                 // attached here; the caller keeps whatever it already set.
-                cibpTBPunb.AddView(_Btn);
+                Right_Set_Layout.AddView(_Btn);
                 _Btn.Text = Button_Text;
                 _Btn.SetTextColor(Color.White);
                 _Btn.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
                 _Btn.LayoutParameters.Width = -1;
                 _Btn.LayoutParameters.Height = _Height;
                 LinearLayout Line1 = new LinearLayout(this);
-                cibpTBPunb.AddView(Line1);
+                Right_Set_Layout.AddView(Line1);
                 Line1.LayoutParameters.Width = -1;
                 Line1.LayoutParameters.Height = 2;
                 Line1.SetBackgroundColor(Color.White);
@@ -548,7 +548,7 @@ namespace XH_Bill
             {
                 int _Height = Global_Variables.FunctionSet.GetAndroid_Height(Right_Menu_Ctrl_Height);
                 CheckBox _cb = new CheckBox(this);
-                cibpTBPunb.AddView(_cb);
+                Right_Set_Layout.AddView(_cb);
                 _cb.SetTextColor(Color.White);
                 _cb.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 _cb.LayoutParameters.Width = -1;
@@ -560,7 +560,7 @@ namespace XH_Bill
                 _cb.Click += Right_Menu_CheckBox_Save;
                 Right_Menu_CtrlList.Add(_cb);
                 LinearLayout Line1 = new LinearLayout(this);
-                cibpTBPunb.AddView(Line1);
+                Right_Set_Layout.AddView(Line1);
                 Line1.LayoutParameters.Width = -1;
                 Line1.LayoutParameters.Height = 2;
                 Line1.SetBackgroundColor(Color.White);

@@ -28,7 +28,7 @@ namespace XH_Bill
                 // Clearing the container first lets the menu be rebuilt without stacking duplicate
                 // rows. Right_Menu_CtrlList is not cleared here, so every rebuild adds its check
                 // boxes to it again.
-                cibpTBPunb.RemoveAllViews();
+                Right_Set_Layout.RemoveAllViews();
                 // The configured height is converted once and reused, so every button and check
                 // box in the menu gets the same height.
                 int Btn_Right_Height = Global_Variables.FunctionSet.GetAndroid_Height(Right_Menu_Ctrl_Height);
@@ -66,14 +66,14 @@ namespace XH_Bill
 
                 // row1 gets its layout parameters from the menu container, so its width and height
                 // can only be set after this AddView.
-                this.cibpTBPunb.AddView(row1);
+                this.Right_Set_Layout.AddView(row1);
                 row1.LayoutParameters.Width = -1;
                 row1.LayoutParameters.Height = -2;
 
                 Button btn_Scan_A = new Button(this);
                 // The button is added before its size is set for the same reason: its
                 // LayoutParameters come from the container.
-                this.cibpTBPunb.AddView(btn_Scan_A);
+                this.Right_Set_Layout.AddView(btn_Scan_A);
                 btn_Scan_A.Text = "全部条码";
                 btn_Scan_A.SetTextColor(Android.Graphics.Color.White);
                 btn_Scan_A.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
@@ -82,7 +82,7 @@ namespace XH_Bill
                 btn_Scan_A.Click += Btn_Scan_A_Click;
 
                 LinearLayout row1_line = new LinearLayout(this);
-                this.cibpTBPunb.AddView(row1_line);
+                this.Right_Set_Layout.AddView(row1_line);
                 row1_line.LayoutParameters.Width = -1;
                 // This is a 2-pixel white separator line between groups.
                 row1_line.LayoutParameters.Height = 2;
@@ -119,12 +119,12 @@ namespace XH_Bill
                 checkBoxScan2.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 checkBoxBill2.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
 
-                this.cibpTBPunb.AddView(row2);
+                this.Right_Set_Layout.AddView(row2);
                 row2.LayoutParameters.Width = -1;
                 row2.LayoutParameters.Height = -2;
 
                 Button btn_Print_Label = new Button(this);
-                this.cibpTBPunb.AddView(btn_Print_Label);
+                this.Right_Set_Layout.AddView(btn_Print_Label);
                 // The print caption comes from a field rather than a fixed string, so it can
                 // differ between bills.
                 btn_Print_Label.Text = PC_Print_BtnText;
@@ -135,7 +135,7 @@ namespace XH_Bill
                 btn_Print_Label.Click += Btn_Print_Label_Click;
 
                 LinearLayout row2_line = new LinearLayout(this);
-                this.cibpTBPunb.AddView(row2_line);
+                this.Right_Set_Layout.AddView(row2_line);
                 row2_line.LayoutParameters.Width = -1;
                 row2_line.LayoutParameters.Height = 2;
                 row2_line.SetBackgroundColor(Android.Graphics.Color.White);
@@ -180,12 +180,12 @@ namespace XH_Bill
                     checkBoxScan3.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                     checkBoxBill3.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
 
-                    this.cibpTBPunb.AddView(row3);
+                    this.Right_Set_Layout.AddView(row3);
                     row3.LayoutParameters.Width = -1;
                     row3.LayoutParameters.Height = -2;
 
                     Button btn_Check_Pro = new Button(this);
-                    this.cibpTBPunb.AddView(btn_Check_Pro);
+                    this.Right_Set_Layout.AddView(btn_Check_Pro);
                     btn_Check_Pro.Text = NKWZLPCDSITfyQNXX6.vsHMfvwbmB(6698);
                     btn_Check_Pro.SetTextColor(Android.Graphics.Color.White);
                     btn_Check_Pro.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
@@ -194,7 +194,7 @@ namespace XH_Bill
                     btn_Check_Pro.Click += Btn_Check_Pro_Click;
 
                     LinearLayout row3_line = new LinearLayout(this);
-                    this.cibpTBPunb.AddView(row3_line);
+                    this.Right_Set_Layout.AddView(row3_line);
                     row3_line.LayoutParameters.Width = -1;
                     row3_line.LayoutParameters.Height = 2;
                     row3_line.SetBackgroundColor(Android.Graphics.Color.White);
@@ -205,7 +205,7 @@ namespace XH_Bill
 
                 // This button is always shown, whatever the user's rights.
                 Button btn_Check_Single = new Button(this);
-                this.cibpTBPunb.AddView(btn_Check_Single);
+                this.Right_Set_Layout.AddView(btn_Check_Single);
                 btn_Check_Single.Text = "条码选检";
                 btn_Check_Single.SetTextColor(Android.Graphics.Color.White);
                 btn_Check_Single.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
@@ -214,7 +214,7 @@ namespace XH_Bill
                 btn_Check_Single.Click += Btn_Check_Single_Click;
 
                 LinearLayout row4_line = new LinearLayout(this);
-                this.cibpTBPunb.AddView(row4_line);
+                this.Right_Set_Layout.AddView(row4_line);
                 row4_line.LayoutParameters.Width = -1;
                 row4_line.LayoutParameters.Height = 2;
                 row4_line.SetBackgroundColor(Android.Graphics.Color.White);
@@ -223,7 +223,7 @@ namespace XH_Bill
 
                 //选项反选
                 CheckBox checkBoxRight = new CheckBox(this);
-                this.cibpTBPunb.AddView(checkBoxRight);
+                this.Right_Set_Layout.AddView(checkBoxRight);
                 checkBoxRight.SetTextColor(Android.Graphics.Color.White);
                 checkBoxRight.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 checkBoxRight.LayoutParameters.Width = -1;
@@ -236,7 +236,7 @@ namespace XH_Bill
                 Right_Menu_CtrlList.Add(checkBoxRight);
 
                 LinearLayout row5_line = new LinearLayout(this);
-                this.cibpTBPunb.AddView(row5_line);
+                this.Right_Set_Layout.AddView(row5_line);
                 row5_line.LayoutParameters.Width = -1;
                 row5_line.LayoutParameters.Height = 2;
                 row5_line.SetBackgroundColor(Android.Graphics.Color.White);
@@ -245,7 +245,7 @@ namespace XH_Bill
 
                 //选项比色
                 CheckBox checkBoxColor = new CheckBox(this);                
-                this.cibpTBPunb.AddView(checkBoxColor);
+                this.Right_Set_Layout.AddView(checkBoxColor);
                 checkBoxColor.SetTextColor(Android.Graphics.Color.White);
                 checkBoxColor.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 checkBoxColor.LayoutParameters.Width = -1;
@@ -256,7 +256,7 @@ namespace XH_Bill
                 Right_Menu_CtrlList.Add(checkBoxColor);
 
                 LinearLayout row6_line = new LinearLayout(this);
-                this.cibpTBPunb.AddView(row6_line);
+                this.Right_Set_Layout.AddView(row6_line);
                 row6_line.LayoutParameters.Width = -1;
                 row6_line.LayoutParameters.Height = 2;
                 row6_line.SetBackgroundColor(Android.Graphics.Color.White);
@@ -289,12 +289,12 @@ namespace XH_Bill
                 checkBoxBatch1.Click += Right_Menu_CheckBox_Save;
                 checkBoxBatch2.Click += Right_Menu_CheckBox_Save;
 
-                this.cibpTBPunb.AddView(row7);
+                this.Right_Set_Layout.AddView(row7);
                 row7.LayoutParameters.Width = -1;
                 row7.LayoutParameters.Height = -2;
 
                 LinearLayout row7_line = new LinearLayout(this);
-                this.cibpTBPunb.AddView(row7_line);
+                this.Right_Set_Layout.AddView(row7_line);
                 row7_line.LayoutParameters.Width = -1;
                 row7_line.LayoutParameters.Height = 2;
                 row7_line.SetBackgroundColor(Android.Graphics.Color.White);
@@ -319,7 +319,7 @@ namespace XH_Bill
                 if (!Global_Variables.Is_ColorSize)
                 {
                     TextView textView1 = new TextView(this);
-                    this.cibpTBPunb.AddView(textView1);
+                    this.Right_Set_Layout.AddView(textView1);
                     textView1.SetTextColor(Android.Graphics.Color.White);
                     textView1.Text = NKWZLPCDSITfyQNXX6.vsHMfvwbmB(6942);
                     textView1.LayoutParameters.Width = -1;
@@ -360,12 +360,12 @@ namespace XH_Bill
                     checkBoxSize2.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                     checkBoxSize3.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
 
-                    this.cibpTBPunb.AddView(row8);
+                    this.Right_Set_Layout.AddView(row8);
                     row8.LayoutParameters.Width = -1;
                     row8.LayoutParameters.Height = -2;
 
                     LinearLayout row8_line = new LinearLayout(this);
-                    this.cibpTBPunb.AddView(row8_line);
+                    this.Right_Set_Layout.AddView(row8_line);
                     row8_line.LayoutParameters.Width = -1;
                     row8_line.LayoutParameters.Height = 2;
                     row8_line.SetBackgroundColor(Android.Graphics.Color.White);
@@ -413,10 +413,10 @@ namespace XH_Bill
 
                 if (Bill_Check_Event != null)
                 {
-                    // cibpTBPunb is passed by ref, so the extension can add views to the
+                    // Right_Set_Layout is passed by ref, so the extension can add views to the
                     // container. In principle it can also replace the container, and later steps
                     // then use whatever the field holds.
-                    Bill_Check_Event.IsAdd_Right_SetInge_View(this, ref cibpTBPunb);
+                    Bill_Check_Event.IsAdd_Right_SetInge_View(this, ref Right_Set_Layout);
                 }
                 
                 //追加设置内容
@@ -428,7 +428,7 @@ namespace XH_Bill
                         // The button is created here so the extension can configure it. The
                         // extension can also swap in its own button through the ref.
                         Button btn_Check = new Button(this);
-                        Bill_Check_Event.IsAdd_SetInge_Button(this, ref cibpTBPunb, ref Menu_Name, ref btn_Check);
+                        Bill_Check_Event.IsAdd_SetInge_Button(this, ref Right_Set_Layout, ref Menu_Name, ref btn_Check);
                         // An empty Menu_Name means the extension offered no button, so nothing is
                         // added and the created button is dropped.
                         if (Menu_Name != "")

@@ -37,7 +37,7 @@ namespace XH_Bill
 			{
 				global::FentaRix.Global_Variables.CommonVariable.System_IsPDA = true;
 				base.Title = base.Title.Replace(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(8490), eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(8498));
-				this.rXvp9p9xie.Text = base.Title;
+				this.Title_TextView.Text = base.Title;
 				return;
 			}
 			bool flag = false;
@@ -81,7 +81,7 @@ namespace XH_Bill
 				global::FentaRix.Global_Variables.CommonVariable.System_IsPDA = true;
 				global::FentaRix.Global_Variables.FunctionSet.MessgeError(this, null, eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(19072), eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(19100), "", true);
 			}
-			this.rXvp9p9xie.Text = base.Title;
+			this.Title_TextView.Text = base.Title;
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
