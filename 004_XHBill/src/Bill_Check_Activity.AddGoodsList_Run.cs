@@ -279,11 +279,11 @@ namespace XH_Bill
                                     }
 
                                     EText_Barcode.RequestFocus(); //光标到条码处 
-                                    if (User_Privilege.IsBarCodeOnly == true && !Add_BarCodeList.Contains(pKYpKuvBkB))
+                                    if (User_Privilege.IsBarCodeOnly == true && !Add_BarCodeList.Contains(Current_BarCode))
                                     {
-                                        Add_BarCodeList.Add(pKYpKuvBkB);
+                                        Add_BarCodeList.Add(Current_BarCode);
                                     }
-                                    pKYpKuvBkB = "";
+                                    Current_BarCode = "";
                                     user_d.Dispose();
                                     if (IsReSetD_LayOut == true)
                                     {
@@ -325,7 +325,7 @@ namespace XH_Bill
 
                                 }
                             }
-                            pKYpKuvBkB = "";
+                            Current_BarCode = "";
                             GoodsNumTextView.Text = this.D_DataTable.Rows.Count + "(" + GoodsSumValue(D_Qty_ColumnName, "H_L") + "," + GoodsSumValue(M_SqlRow["Bill_AllMoneyCtrl"].ToString(), "H2_H") + ")";
                         }
                     }
@@ -399,11 +399,11 @@ namespace XH_Bill
                                         //显示合计
                                         GoodsNumTextView.Text = this.D_DataTable.Rows.Count + "(" + GoodsSumValue(D_Qty_ColumnName, "H_L") + "," + GoodsSumValue(M_SqlRow["Bill_AllMoneyCtrl"].ToString(), "H2_H") + ")";
                                         EText_Barcode.RequestFocus(); //光标到条码处 
-                                        if (User_Privilege.IsBarCodeOnly == true && !Add_BarCodeList.Contains(pKYpKuvBkB))
+                                        if (User_Privilege.IsBarCodeOnly == true && !Add_BarCodeList.Contains(Current_BarCode))
                                         {
-                                            Add_BarCodeList.Add(pKYpKuvBkB);
+                                            Add_BarCodeList.Add(Current_BarCode);
                                         }
-                                        pKYpKuvBkB = "";
+                                        Current_BarCode = "";
                                         user_d.Dispose();
                                         if (IsReSetD_LayOut == true)
                                         {
@@ -439,11 +439,11 @@ namespace XH_Bill
                                     //显示合计
                                     GoodsNumTextView.Text = this.D_DataTable.Rows.Count + "(" + GoodsSumValue(D_Qty_ColumnName, "H_L") + "," + GoodsSumValue(M_SqlRow["Bill_AllMoneyCtrl"].ToString(), "H2_H") + ")";
                                     EText_Barcode.RequestFocus(); //光标到条码处
-                                    if (User_Privilege.IsBarCodeOnly == true && !Add_BarCodeList.Contains(pKYpKuvBkB))
+                                    if (User_Privilege.IsBarCodeOnly == true && !Add_BarCodeList.Contains(Current_BarCode))
                                     {
-                                        Add_BarCodeList.Add(pKYpKuvBkB);
+                                        Add_BarCodeList.Add(Current_BarCode);
                                     }
-                                    pKYpKuvBkB = "";
+                                    Current_BarCode = "";
 
                                     if (IsReSetD_LayOut == true)
                                     {
@@ -551,11 +551,11 @@ namespace XH_Bill
                                         //显示合计
                                         GoodsNumTextView.Text = GoodsNumTextView.Text = this.D_DataTable.Rows.Count + "(" + GoodsSumValue(D_Qty_ColumnName, "H_L") + "," + GoodsSumValue(M_SqlRow["Bill_AllMoneyCtrl"].ToString(), "H2_H") + ")";
                                         EText_Barcode.RequestFocus(); //光标到条码处 
-                                        if (User_Privilege.IsBarCodeOnly == true && !Add_BarCodeList.Contains(pKYpKuvBkB))
+                                        if (User_Privilege.IsBarCodeOnly == true && !Add_BarCodeList.Contains(Current_BarCode))
                                         {
-                                            Add_BarCodeList.Add(pKYpKuvBkB);
+                                            Add_BarCodeList.Add(Current_BarCode);
                                         }
-                                        pKYpKuvBkB = "";
+                                        Current_BarCode = "";
                                         user_d.Dispose();
                                         if (IsReSetD_LayOut == true)
                                         {
@@ -599,11 +599,11 @@ namespace XH_Bill
                                     //显示合计
                                     GoodsNumTextView.Text = this.D_DataTable.Rows.Count + "(" + GoodsSumValue(D_Qty_ColumnName, "H_L") + "," + GoodsSumValue(M_SqlRow["Bill_AllMoneyCtrl"].ToString(), "H2_H") + ")";
                                     EText_Barcode.RequestFocus(); //光标到条码处 
-                                    if (User_Privilege.IsBarCodeOnly == true && !Add_BarCodeList.Contains(pKYpKuvBkB))
+                                    if (User_Privilege.IsBarCodeOnly == true && !Add_BarCodeList.Contains(Current_BarCode))
                                     {
-                                        Add_BarCodeList.Add(pKYpKuvBkB);
+                                        Add_BarCodeList.Add(Current_BarCode);
                                     }
-                                    pKYpKuvBkB = "";
+                                    Current_BarCode = "";
                                     if (IsReSetD_LayOut == true)
                                     {
                                         //重新布局从表
@@ -682,11 +682,11 @@ namespace XH_Bill
                     //----------每次下推完菜叫到UI线程执行,优化从表显示-2017/7/13 end-------------------------------
                 });
                 //记录本次条码，在下次不再搜索该条码
-                if (User_Privilege.IsBarCodeOnly == true && pKYpKuvBkB != "" && !Add_BarCodeList.Contains(pKYpKuvBkB))
+                if (User_Privilege.IsBarCodeOnly == true && Current_BarCode != "" && !Add_BarCodeList.Contains(Current_BarCode))
                 {
-                    Add_BarCodeList.Add(pKYpKuvBkB);
+                    Add_BarCodeList.Add(Current_BarCode);
                 }
-                pKYpKuvBkB = "";
+                Current_BarCode = "";
                 if (Bill_Check_Event != null)
                 {
                     Bill_Check_Event.AddGoodsList_Last(context, IsAdds);

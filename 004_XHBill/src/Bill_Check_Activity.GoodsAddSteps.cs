@@ -221,9 +221,9 @@ namespace XH_Bill
                 {
                     // The barcode is recorded only when the privilege requires barcode-only entry.
                     // The Contains check keeps each barcode in the list once.
-                    if (!ads.Add_BarCodeList.Contains(ads.pKYpKuvBkB))
+                    if (!ads.Add_BarCodeList.Contains(ads.Current_BarCode))
                     {
-                        ads.Add_BarCodeList.Add(ads.pKYpKuvBkB);
+                        ads.Add_BarCodeList.Add(ads.Current_BarCode);
                     }
                 }
 
@@ -231,7 +231,7 @@ namespace XH_Bill
 
                 // The scan buffer must be cleared after it has been recorded above. Clearing it
                 // earlier would store an empty barcode.
-                ads.pKYpKuvBkB = "";
+                ads.Current_BarCode = "";
 
                 if (IsReSetD_LayOut)
                 {
@@ -414,7 +414,7 @@ namespace XH_Bill
                 }
 
                 // The scan buffer is cleared whether or not the layout was reset.
-                ads.pKYpKuvBkB = "";
+                ads.Current_BarCode = "";
 
                 ads.GoodsNumTextView.Text = ads.D_DataTable.Rows.Count + MyStr(1204) + ads.GoodsSumValue(ads.D_Qty_ColumnName, MyStr(6056)) + MyStr(1204) + ads.GoodsSumValue(ads.M_SqlRow[MyStr(2186)].ToString(), MyStr(6068));
             }
@@ -585,14 +585,14 @@ namespace XH_Bill
 
                 if (Bill_Check_Activity.User_Privilege.IsBarCodeOnly)
                 {
-                    // Keeps each barcode once, and must run before pKYpKuvBkB is cleared below.
-                    if (!ads.Add_BarCodeList.Contains(ads.pKYpKuvBkB))
+                    // Keeps each barcode once, and must run before Current_BarCode is cleared below.
+                    if (!ads.Add_BarCodeList.Contains(ads.Current_BarCode))
                     {
-                        ads.Add_BarCodeList.Add(ads.pKYpKuvBkB);
+                        ads.Add_BarCodeList.Add(ads.Current_BarCode);
                     }
                 }
 
-                ads.pKYpKuvBkB = "";
+                ads.Current_BarCode = "";
 
 
                 if (IsReSetD_LayOut)
@@ -635,7 +635,7 @@ namespace XH_Bill
                 }
 
 
-                ads.pKYpKuvBkB = "";
+                ads.Current_BarCode = "";
 
                 ads.GoodsNumTextView.Text = ads.D_DataTable.Rows.Count + MyStr(1204) + ads.GoodsSumValue(ads.D_Qty_ColumnName, MyStr(6056)) + MyStr(1204) + ads.GoodsSumValue(ads.M_SqlRow[MyStr(2186)].ToString(), MyStr(6068));
             }

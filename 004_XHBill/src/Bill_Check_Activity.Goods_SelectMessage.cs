@@ -64,9 +64,9 @@ namespace XH_Bill
                 #region 条码编码解析
                 try
                 {
-                    // The barcode rule runs only for non-empty scanned input while JLspUUTWI4 is
+                    // The barcode rule runs only for non-empty scanned input while IsBarCode_Rule is
                     // set. It parses the text box contents, not Select_BarCodeValue.
-                    if (Select_BarCodeValue != "" && IsSelectBarCode && JLspUUTWI4)
+                    if (Select_BarCodeValue != "" && IsSelectBarCode && IsBarCode_Rule)
                     {
                         BarCodeReturnValue = FentaRix.Global_Variables.FunctionSet.Bill_BarCodeRule(this, EText_Barcode.Text.Trim());
                         // Only a non-empty parsed value replaces the search value. The text box is
@@ -124,11 +124,11 @@ namespace XH_Bill
                     // selected and the not-found path runs.
                     if (Select_BarCodeValue != "")
                     {
-                        // When fNh9a6ldwm is set and mgB9XL20IN is non-empty, the search uses that
+                        // When IsBarCode_SelectByColumn is set and BarCode_SelectColumn is non-empty, the search uses that
                         // column. Otherwise it uses the barcode control's column and data type.
-                        if (fNh9a6ldwm && mgB9XL20IN != "")
+                        if (IsBarCode_SelectByColumn && BarCode_SelectColumn != "")
                         {
-                            BarCode_Table = User_ChangeClass.Select_GoodsMessage(context, BillName, M_CtrlList, FentaRix.Global_Variables.CommonVariable.System_IsPDA, false, mgB9XL20IN, "", Select_BarCodeValue, Return_StockType, ref BarCodeReturnValue, "", null);
+                            BarCode_Table = User_ChangeClass.Select_GoodsMessage(context, BillName, M_CtrlList, FentaRix.Global_Variables.CommonVariable.System_IsPDA, false, BarCode_SelectColumn, "", Select_BarCodeValue, Return_StockType, ref BarCodeReturnValue, "", null);
                         }
                         else
                         {
@@ -165,10 +165,10 @@ namespace XH_Bill
                 #region 判断是否异性条码（找不到则用原样码再匹配一次）
                 // A second try runs only for a scan that found nothing, where the barcode rule
                 // produced no value but kept a CodeValue. The raw code is then searched in the
-                // mgB9XL20IN column.
+                // BarCode_SelectColumn column.
                 if (IsSelectBarCode && BarCodeReturnValue != null && SelectRow == null && BarCodeReturnValue.BarCodeValue == "" && BarCodeReturnValue.CodeValue != "")
                 {
-                    string _Ctrl_D_BarCodeName = mgB9XL20IN;
+                    string _Ctrl_D_BarCodeName = BarCode_SelectColumn;
                     BarCode_Table = User_ChangeClass.Select_GoodsMessage(null, BillName, M_CtrlList, FentaRix.Global_Variables.CommonVariable.System_IsPDA, false, _Ctrl_D_BarCodeName, "", BarCodeReturnValue.CodeValue, "此商品无库存", ref BarCodeReturnValue, "", null);
                     SelectRow = null;
                     if (BarCode_Table != null && BarCode_Table.Rows.Count > 0)

@@ -46,13 +46,13 @@ namespace XH_Bill
         private Button Btn_Check_Remove;
 
         /// <summary>当前扫描的条码</summary>
-        private string pKYpKuvBkB = "";
+        private string Current_BarCode = "";
         /// <summary>条码查询字段 and its display name</summary>
-        private string mgB9XL20IN = "";
-        private string hHk9zmxH3s = "";
+        private string BarCode_SelectColumn = "";
+        private string BarCode_SelectColumnText = "";
         /// <summary>扫描条码模式 / 条码规则 / 字体设置 flags of the settings menu</summary>
-        private bool fNh9a6ldwm = false;
-        private bool JLspUUTWI4 = false;
+        private bool IsBarCode_SelectByColumn = false;
+        private bool IsBarCode_Rule = false;
         private bool aftptSHcsv = false;
         /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>
         private bool aWRpfaR8cH = false;

@@ -285,9 +285,9 @@ namespace XH_Bill
                     BarCodeReturnValue = null;
                     if (EText_Barcode.Text.Trim() != "")
                     {
-                        pKYpKuvBkB = EText_Barcode.Text.Trim();
+                        Current_BarCode = EText_Barcode.Text.Trim();
                         //只能扫重复码不允许扫描已经扫描过的条码
-                        if (Bill_Check_Activity.User_Privilege.IsBarCodeOnly == true && Add_BarCodeList.Contains(pKYpKuvBkB))
+                        if (Bill_Check_Activity.User_Privilege.IsBarCodeOnly == true && Add_BarCodeList.Contains(Current_BarCode))
                         {
                             FunctionSet.MessgeError(this, null, "条码在单据列表已存在\n请重新扫码！", "", "", true);
                             EText_Barcode.SetSelectAllOnFocus(true);

@@ -123,8 +123,8 @@ namespace XH_Bill
                         IsSetTextSize = FentaRix.Global_Variables.FunctionSet.ReadLoginSetValue(this, BillName + "ï", "").ToString();
 
                         // Only the stored value "1" turns the text-size option on. A read failure
-                        // leaves the previous value of JLspUUTWI4 unchanged.
-                        this.JLspUUTWI4 = IsSetTextSize == "1";
+                        // leaves the previous value of IsBarCode_Rule unchanged.
+                        this.IsBarCode_Rule = IsSetTextSize == "1";
                     }
                     catch { }
 

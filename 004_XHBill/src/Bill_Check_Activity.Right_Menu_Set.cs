@@ -301,12 +301,12 @@ namespace XH_Bill
                 LinearLayout.LayoutParams lp7 = (LinearLayout.LayoutParams)row7_line.LayoutParameters;
                 lp7.SetMargins(0, 8, 0, 8);
 
-                // The second batch option appears only when mgB9XL20IN is non-empty. Otherwise it
+                // The second batch option appears only when BarCode_SelectColumn is non-empty. Otherwise it
                 // is set to Gone, so it takes no space. It still stays in Right_Menu_CtrlList, so
                 // restoring saved values still reaches it.
-                if (mgB9XL20IN != "")
+                if (BarCode_SelectColumn != "")
                 {
-                    checkBoxBatch2.Text = NKWZLPCDSITfyQNXX6.vsHMfvwbmB(6934) + hHk9zmxH3s;
+                    checkBoxBatch2.Text = NKWZLPCDSITfyQNXX6.vsHMfvwbmB(6934) + BarCode_SelectColumnText;
                 }
                 else
                 {

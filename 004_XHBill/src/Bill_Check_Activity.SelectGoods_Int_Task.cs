@@ -280,7 +280,7 @@ namespace XH_Bill
                      // The barcode rule is applied only for a non-empty scanned value with the
                      // rule switch on; a non-empty parsed value replaces the raw one for the
                      // query.
-                     if (TBarCodeValue != "" && IsSelectBarCode && context.JLspUUTWI4)
+                     if (TBarCodeValue != "" && IsSelectBarCode && context.IsBarCode_Rule)
                      {
                         context.BarCodeReturnValue = FunctionSet.Bill_BarCodeRule(context, Select_BarCodeValue);        //处理返回条码规则
                         if (context.BarCodeReturnValue != null && context.BarCodeReturnValue.BarCodeValue != "")
@@ -327,9 +327,9 @@ namespace XH_Bill
                      {
                         // Uses the pick-up stock column when that option is on and its value is
                         // non-empty; otherwise queries the barcode control's configured table.
-                        if (context.fNh9a6ldwm && context.mgB9XL20IN != "")    //代表取货仓库控件有值
+                        if (context.IsBarCode_SelectByColumn && context.BarCode_SelectColumn != "")    //代表取货仓库控件有值
                         {
-                           Select_DataTable = User_ChangeClass.Select_GoodsMessage(context, context.BillName, context.M_CtrlList, CommonVariable.System_IsPDA, false, context.mgB9XL20IN,
+                           Select_DataTable = User_ChangeClass.Select_GoodsMessage(context, context.BillName, context.M_CtrlList, CommonVariable.System_IsPDA, false, context.BarCode_SelectColumn,
                               "P1", TBarCodeValue, BarCodeType, ref context.BarCodeReturnValue, "", null);
                         }
                         else
@@ -370,7 +370,7 @@ namespace XH_Bill
                      && context.BarCodeReturnValue.CodeValue != "")
                   {
                      #region"用SKU值检索"
-                     string D_GoodsID_ColumnName = context.mgB9XL20IN;
+                     string D_GoodsID_ColumnName = context.BarCode_SelectColumn;
 
                      Select_DataTable = User_ChangeClass.Select_GoodsMessage(null, context.BillName, context.M_CtrlList, CommonVariable.System_IsPDA, false, D_GoodsID_ColumnName,
                         "P1", context.BarCodeReturnValue.CodeValue, "4", ref context.BarCodeReturnValue, "", null);

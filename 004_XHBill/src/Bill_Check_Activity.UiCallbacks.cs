@@ -550,7 +550,7 @@ namespace XH_Bill
 				this.GoodsNumTextView.Text = this.D_DataTable.Rows.Count.ToString() + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(1204) + this.GoodsSumValue(this.D_Qty_ColumnName, eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(6056)) + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(1204) + this.GoodsSumValue(this.M_SqlRow[eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(2186)].ToString(), eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(6068));
 				// This is reset only after the summary is written. An exception above leaves it
 				// set.
-				this.pKYpKuvBkB = "";
+				this.Current_BarCode = "";
 			}
 			catch
 			{
