@@ -284,7 +284,7 @@ namespace XH_Bill
                 // scanning.
                 IsThreadGO = true;
                 Is_FastBarcode = false;
-                aftptSHcsv = false;
+                Is_CheckAllGoods = false;
                 // With no source lines there is nothing to compare against, so the user is asked
                 // to reference the upstream order first.
                 if (D_DataTable_Source.Rows.Count == 0)
@@ -364,7 +364,7 @@ namespace XH_Bill
             }
             // The flags are cleared whether the run succeeded or failed.
             Is_FastBarcode = false;
-            aftptSHcsv = false;
+            Is_CheckAllGoods = false;
         }
         /// <summary>
         /// 全部勾选之前清空控件的显示

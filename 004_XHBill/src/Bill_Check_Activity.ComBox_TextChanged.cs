@@ -43,19 +43,19 @@ namespace XH_Bill
                 }
                 Ctrl_I.ShowText = Et_ComBox.Text;
 
-                if (Bill_Check_Event != null && aWRpfaR8cH)
+                if (Bill_Check_Event != null && IsComBoxText_Change)
                 {
                     // Cleared before the handler runs, so text changes the handler makes itself do
                     // not call it again. The handler gets the flag by ref and decides whether it
                     // is set again.
-                    aWRpfaR8cH = false;
+                    IsComBoxText_Change = false;
                     try
                     {
                         // The second argument is true only when the control belongs to M_CtrlList.
                         if (!M_CtrlList.Contains(Ctrl_I))
-                            Bill_Check_Event.ComBoxText_Change(this, false, ref Ctrl_I, ref M_CtrlList, ref D_CtrlList, ref aWRpfaR8cH);
+                            Bill_Check_Event.ComBoxText_Change(this, false, ref Ctrl_I, ref M_CtrlList, ref D_CtrlList, ref IsComBoxText_Change);
                         else
-                            Bill_Check_Event.ComBoxText_Change(this, true, ref Ctrl_I, ref M_CtrlList, ref D_CtrlList, ref aWRpfaR8cH);
+                            Bill_Check_Event.ComBoxText_Change(this, true, ref Ctrl_I, ref M_CtrlList, ref D_CtrlList, ref IsComBoxText_Change);
                     }
                     catch (Exception exp)
                     {

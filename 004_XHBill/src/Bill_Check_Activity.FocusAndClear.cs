@@ -169,7 +169,7 @@ namespace XH_Bill
 
                 this.Add_BarCodeList.Clear();
 
-                this.aWRpfaR8cH = true;
+                this.IsComBoxText_Change = true;
 
                 GoodsNumTextView.Text = Global_Cl.Cl_static.GetString(21838);
 
@@ -608,7 +608,7 @@ namespace XH_Bill
                 }
 
                 // Same flag is set as in the header reset.
-                this.aWRpfaR8cH = true;
+                this.IsComBoxText_Change = true;
 
                 if (TextView_Check_Number != null)
                 {

@@ -53,11 +53,11 @@ namespace XH_Bill
         /// <summary>扫描条码模式 / 条码规则 / 字体设置 flags of the settings menu</summary>
         private bool IsBarCode_SelectByColumn = false;
         private bool IsBarCode_Rule = false;
-        private bool aftptSHcsv = false;
+        private bool Is_CheckAllGoods = false;
         /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>
-        private bool aWRpfaR8cH = false;
+        private bool IsComBoxText_Change = false;
         /// <summary>布局只初始化一次 (0: not yet)</summary>
-        private int YJ3pQnFjCj = 0;
+        private int Init_Layout_State = 0;
         /// <summary>验单菜单 (XML) read by the left menu</summary>
         private DataSet hQdpgee1jj;
         /// <summary>待加入的商品行 (moved into D_DataTable one at a time)</summary>

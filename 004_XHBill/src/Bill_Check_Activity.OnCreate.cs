@@ -111,10 +111,10 @@ namespace XH_Bill
                 }
                 catch { }
 
-                // The layout work runs only while YJ3pQnFjCj is 0. It is set to 1 after
+                // The layout work runs only while Init_Layout_State is 0. It is set to 1 after
                 // Init_Bill_Layout, so a second pass through here will not add tabs or views
                 // twice.
-                if (this.YJ3pQnFjCj == 0)
+                if (this.Init_Layout_State == 0)
                 {
                     //设置字体
                     try
@@ -213,7 +213,7 @@ namespace XH_Bill
                     // D_SqlRow, D_Qty_ColumnName and D_GoodsID_ColumnName, which are presumably
                     // populated there.
                     Init_Bill_Layout();
-                    this.YJ3pQnFjCj = 1;
+                    this.Init_Layout_State = 1;
 
                     bool Is_O = false;
                     // These are the defaults when Bill_SetShowImageGoodsColumn throws: no image

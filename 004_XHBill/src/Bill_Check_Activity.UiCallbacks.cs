@@ -507,7 +507,7 @@ namespace XH_Bill
 			{
 				// Both flags are set here and are not reset anywhere in this file.
 				this.Is_FastBarcode = true;
-				this.aftptSHcsv = true;
+				this.Is_CheckAllGoods = true;
 				// The dialog has no button, so this screen offers no way to cancel the check once
 				// it starts.
 				this.UShowDialog = new global::FentaRix.User_ProgressBarDialog(this, Resource.Style.MyDialog, eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(2498), eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(22134) + this.D_DataTable_Source.Rows.Count.ToString() + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(2556));
