@@ -59,7 +59,7 @@ namespace XH_Bill
         /// <summary>布局只初始化一次 (0: not yet)</summary>
         private int Init_Layout_State = 0;
         /// <summary>验单菜单 (XML) read by the left menu</summary>
-        private DataSet hQdpgee1jj;
+        private DataSet Left_Menu_DataSet;
         /// <summary>待加入的商品行 (moved into D_DataTable one at a time)</summary>
         private List<object> xJ9p4U0Lo2 = new List<object>();
         /// <summary>拆单 rows cut from the source list</summary>

@@ -281,7 +281,7 @@ namespace XH_Bill
                     // A bill is pre-checked when its name already exists in the referenced table.
                     // Single quotes are doubled to escape the DataTable.Select filter literal, so
                     // a'b is matched as 'a''b'.
-                    if (hQdpgee1jj.Tables[0].Select("单据名称=" + "'" + m_单据状态列表[i].Replace("'", "''") + "'").Length != 0)
+                    if (Left_Menu_DataSet.Tables[0].Select("单据名称=" + "'" + m_单据状态列表[i].Replace("'", "''") + "'").Length != 0)
                     {
                         mItem.CheckedValue = true;
                     }
@@ -306,7 +306,7 @@ namespace XH_Bill
                     mItem.CheckText = m_单据状态列表_tables1[i];
                     mItem.TagString = m_单据状态列表_tables2[i];
 
-                    if (hQdpgee1jj.Tables[0].Select("单据名称=" + "'" + m_单据状态列表_tables1[i].Replace("'", "''") + "'").Length != 0)
+                    if (Left_Menu_DataSet.Tables[0].Select("单据名称=" + "'" + m_单据状态列表_tables1[i].Replace("'", "''") + "'").Length != 0)
                     {
                         mItem.CheckedValue = true;
                     }
@@ -331,7 +331,7 @@ namespace XH_Bill
                     mItem.CheckText = m_单据状态列表_返审变更出单[i];
                     mItem.TagString = m_单据id类型_返审变更出单[i];
 
-                    if (hQdpgee1jj.Tables[0].Select("单据名称=" + "'" + m_单据状态列表_返审变更出单[i].Replace("'", "''") + "'").Length != 0)
+                    if (Left_Menu_DataSet.Tables[0].Select("单据名称=" + "'" + m_单据状态列表_返审变更出单[i].Replace("'", "''") + "'").Length != 0)
                     {
                         mItem.CheckedValue = true;
                     }
@@ -373,34 +373,34 @@ namespace XH_Bill
                     for (int i = 0; i < (menu_1.Adapter as FentaRix.ListCheckAdapter).mListCheckData.Count; i++)
                     {
                         tmp = (menu_1.Adapter as FentaRix.ListCheckAdapter).mListCheckData[i];
-                        if (tmp.CheckedValue && hQdpgee1jj.Tables[0].Select("单据名称=" + "'" + tmp.CheckText.Replace("'", "''") + "'").Length == 0)
+                        if (tmp.CheckedValue && Left_Menu_DataSet.Tables[0].Select("单据名称=" + "'" + tmp.CheckText.Replace("'", "''") + "'").Length == 0)
                         {
-                            dr = hQdpgee1jj.Tables[0].NewRow();
+                            dr = Left_Menu_DataSet.Tables[0].NewRow();
                             dr["单据名称"] = tmp.CheckText;
                             dr["单据id类型"] = System.Convert.ToInt16(tmp.TagString);
-                            hQdpgee1jj.Tables[0].Rows.Add(dr);
+                            Left_Menu_DataSet.Tables[0].Rows.Add(dr);
                         }
                     }
                     for (int i = 0; i < (menu_2.Adapter as FentaRix.ListCheckAdapter).mListCheckData.Count; i++)
                     {
                         tmp = (menu_2.Adapter as FentaRix.ListCheckAdapter).mListCheckData[i];
-                        if (tmp.CheckedValue && hQdpgee1jj.Tables[0].Select("单据名称=" + "'" + tmp.CheckText.Replace("'", "''") + "'").Length == 0)
+                        if (tmp.CheckedValue && Left_Menu_DataSet.Tables[0].Select("单据名称=" + "'" + tmp.CheckText.Replace("'", "''") + "'").Length == 0)
                         {
-                            dr = hQdpgee1jj.Tables[0].NewRow();
+                            dr = Left_Menu_DataSet.Tables[0].NewRow();
                             dr["单据名称"] = tmp.CheckText;
                             dr["单据id类型"] = System.Convert.ToInt16(tmp.TagString);
-                            hQdpgee1jj.Tables[0].Rows.Add(dr);
+                            Left_Menu_DataSet.Tables[0].Rows.Add(dr);
                         }
                     }
                     for (int i = 0; i < (menu_3.Adapter as FentaRix.ListCheckAdapter).mListCheckData.Count; i++)
                     {
                         tmp = (menu_3.Adapter as FentaRix.ListCheckAdapter).mListCheckData[i];
-                        if (tmp.CheckedValue && hQdpgee1jj.Tables[0].Select("单据名称=" + "'" + tmp.CheckText.Replace("'", "''") + "'").Length == 0)
+                        if (tmp.CheckedValue && Left_Menu_DataSet.Tables[0].Select("单据名称=" + "'" + tmp.CheckText.Replace("'", "''") + "'").Length == 0)
                         {
-                            dr = hQdpgee1jj.Tables[0].NewRow();
+                            dr = Left_Menu_DataSet.Tables[0].NewRow();
                             dr["单据名称"] = tmp.CheckText;
                             dr["单据id类型"] = System.Convert.ToInt16(tmp.TagString);
-                            hQdpgee1jj.Tables[0].Rows.Add(dr);
+                            Left_Menu_DataSet.Tables[0].Rows.Add(dr);
                         }
                     }
                 });
