@@ -37,7 +37,7 @@ namespace XH_Bill
         private sealed partial class dm
         {
             /// <summary>
-            /// Moves the single pending row from xJ9p4U0Lo2 into D_DataTable, then refreshes
+            /// Moves the single pending row from Add_GoodsRow_List into D_DataTable, then refreshes
             /// whichever list style is active. It only reads index 0, so any further pending
             /// entries are dropped by the Clear below. Any exception is swallowed, so a failure
             /// leaves the screen as it was.
@@ -48,11 +48,11 @@ namespace XH_Bill
                 //判断是否可以增加
                 try
                 {
-                    if (ads.xJ9p4U0Lo2.Count > 0)
+                    if (ads.Add_GoodsRow_List.Count > 0)
                     {
 
                         //更新字段
-                        DataRow drs = (DataRow)ads.xJ9p4U0Lo2[0];
+                        DataRow drs = (DataRow)ads.Add_GoodsRow_List[0];
 
                         // The values are copied through ItemArray rather than adding drs itself. A
                         // DataRow that already belongs to another table cannot be added to a
@@ -61,7 +61,7 @@ namespace XH_Bill
 
                         // Clearing the pending list here means each pending row is appended only
                         // once, even if this method runs again.
-                        ads.xJ9p4U0Lo2.Clear();
+                        ads.Add_GoodsRow_List.Clear();
 
                         //重置列表--显示的是只有该商品货号信息的列表
                         if (Is_DataGridView)
@@ -284,17 +284,17 @@ namespace XH_Bill
                             // Same steps as adx: copy the single pending row into D_DataTable,
                             // clear the pending list, then highlight the new row and merge its
                             // quantity into Old_GoodsRow.
-                            if (ads.xJ9p4U0Lo2.Count > 0)
+                            if (ads.Add_GoodsRow_List.Count > 0)
                             {
 
                                 //更新字段
-                                DataRow drs = (DataRow)ads.xJ9p4U0Lo2[0];
+                                DataRow drs = (DataRow)ads.Add_GoodsRow_List[0];
 
                                 // Copied through ItemArray because drs may belong to another
                                 // table.
                                 ads.D_DataTable.Rows.Add(drs.ItemArray);
 
-                                ads.xJ9p4U0Lo2.Clear();
+                                ads.Add_GoodsRow_List.Clear();
 
                                 //重置列表--显示的是只有该商品货号信息的列表
                                 if (Is_DataGridView)
@@ -428,17 +428,17 @@ namespace XH_Bill
                 //判断是否可以增加
                 try
                 {
-                    if (ads.xJ9p4U0Lo2.Count > 0)
+                    if (ads.Add_GoodsRow_List.Count > 0)
                     {
 
                         //更新字段
-                        DataRow drs = (DataRow)ads.xJ9p4U0Lo2[0];
+                        DataRow drs = (DataRow)ads.Add_GoodsRow_List[0];
 
                         // The row is copied through its values because one DataRow cannot belong
                         // to two tables.
                         ads.D_DataTable.Rows.Add(drs.ItemArray);
 
-                        ads.xJ9p4U0Lo2.Clear();
+                        ads.Add_GoodsRow_List.Clear();
 
                         //重置列表--显示的是只有该商品货号信息的列表
                         if (Is_DataGridView)

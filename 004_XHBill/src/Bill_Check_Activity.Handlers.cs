@@ -61,7 +61,7 @@ namespace XH_Bill
         /// <summary>验单菜单 (XML) read by the left menu</summary>
         private DataSet Left_Menu_DataSet;
         /// <summary>待加入的商品行 (moved into D_DataTable one at a time)</summary>
-        private List<object> xJ9p4U0Lo2 = new List<object>();
+        private List<object> Add_GoodsRow_List = new List<object>();
         /// <summary>拆单 rows cut from the source list</summary>
         private List<DataRow> D_DataTable_Source_CutList = new List<DataRow>();
 
