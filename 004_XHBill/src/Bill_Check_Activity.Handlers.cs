@@ -97,10 +97,10 @@ namespace XH_Bill
         public partial class SelectGoods_Int_Task
         {
             /// <summary>等待框 shown while the task runs (isWaitCtrl)</summary>
-            private ref bool sGtffmU71A => ref isWaitCtrl;
+            private ref bool IsShow_WaitCtrl => ref isWaitCtrl;
 
             /// <summary>等待框 cancel button: asks the task to stop (IsConnClose)</summary>
-            private void p7vfOOowUl(object sender, System.EventArgs e)
+            private void WaitDialog_Cancel_Click(object sender, System.EventArgs e)
             {
                 IsConnClose(sender, e);
             }

@@ -34,7 +34,7 @@ namespace XH_Bill
                   {
                      (context.EText_Barcode as TextView).Text = context.BarCodeReturnValue.BarCodeValue;
                   }
-                  else if (sGtffmU71A)
+                  else if (IsShow_WaitCtrl)
                   {
                      // The index is zero based, so values {0, 12} shows "第1条，一共12条".
                      int ProgressIndex = values[0];
@@ -215,7 +215,7 @@ namespace XH_Bill
                catch { }
                try
                {
-                  if (sGtffmU71A)
+                  if (IsShow_WaitCtrl)
                   {
                      if (U_ProgressBarDialog != null)
                      {

@@ -655,7 +655,7 @@ namespace XH_Bill
 						// way.
 						if (this.isCancelTask)
 						{
-							this.U_ProgressBarDialog.SetButton(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(2498), new global::System.EventHandler(this.p7vfOOowUl));
+							this.U_ProgressBarDialog.SetButton(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(2498), new global::System.EventHandler(this.WaitDialog_Cancel_Click));
 						}
 						this.U_ProgressBarDialog.SetCancelable(false);
 						this.U_ProgressBarDialog.Show();
