@@ -337,7 +337,7 @@ namespace XH_Bill
 
             // The totals refresh is posted to the UI thread so it may be called from background
             // work.
-            RunOnUiThread(yNj9s9PYW7);
+            RunOnUiThread(Show_SumValue_UI);
 
         }
 

@@ -714,7 +714,7 @@ namespace XH_Bill
         }
 
         /// <summary>总数 line (SumValue, UI thread): line count, quantity total and amount total.</summary>
-        private void yNj9s9PYW7()
+        private void Show_SumValue_UI()
         {
             try
             {
