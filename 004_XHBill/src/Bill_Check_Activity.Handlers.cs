@@ -39,8 +39,8 @@ namespace XH_Bill
         /// <summary>选择商品 分组按钮 (Resource.Id.BillCheck_D_Btn)</summary>
         private ImageButton D_Btn_Group;
         /// <summary>单身 下拉/文本按钮 选择按钮 (set by Set_D_Ctrl_Edit)</summary>
-        private Button d9GpeQDwh0;
-        private Button dlWpvpEg0t;
+        private Button ComBox_SelectBtn;
+        private Button TextButton_SelectBtn;
         /// <summary>引用 / 返回 buttons of the reference mode</summary>
         private Button btnChecking;
         private Button Btn_Check_Remove;

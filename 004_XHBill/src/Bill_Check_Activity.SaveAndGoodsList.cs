@@ -435,9 +435,9 @@ namespace XH_Bill
                 // The label width is widened by four text sizes and then scaled for the device.
                 int SetLabel_Width_ = FentaRix.Global_Variables.FunctionSet.GetAndroid_Width((SetLabel_Width + FentaRix.Global_Variables.CommonVariable.System_TextSize * 4));
 
-                if (d9GpeQDwh0 != null)
+                if (ComBox_SelectBtn != null)
                 {
-                    d9GpeQDwh0.Visibility = ViewStates.Gone;
+                    ComBox_SelectBtn.Visibility = ViewStates.Gone;
                 }
  
                 ((TextView)(EditText)(this.Ctrl_D_GoodsName.CtrlName)).SetCursorVisible(false);

@@ -116,7 +116,7 @@ namespace XH_Bill
 				//当控件类型是ComboBox时，拦截回车事件
 				//编辑框绑定回车点击事件
 				if (DRow [CNStr.c_TableLine_CtrlType].ToString().ToUpper () == CNStr.c_CtrlType_ComboBox.ToUpper ()) {
-					d9GpeQDwh0 = btn_select;
+					ComBox_SelectBtn = btn_select;
 					if (NewCtrl.Is_U_Button == false) {
 						FentaRix.EditTextKeyListener ed = new FentaRix.EditTextKeyListener ();
 						ed.KeyUpEvent += new FentaRix.KeyEventHander (SelectText_KeyUpEvent);
@@ -124,7 +124,7 @@ namespace XH_Bill
 					}
 				}
 				if (DRow [CNStr.c_TableLine_CtrlType].ToString().ToUpper () == CNStr.c_CtrlType_TextbuttonCtrl.ToUpper ()) {
-					dlWpvpEg0t = btn_select;
+					TextButton_SelectBtn = btn_select;
 					// Without the price-select right, the selector button is disabled but the
 					// field itself stays as configured.
 					if (User_Privilege.IsPriceSelect == false) {
