@@ -931,9 +931,9 @@ namespace XH_Bill
         }
 
         /// <summary>生成单据 task state (BuildBill): the screen the task reports its progress on.</summary>
-        private sealed class JMY92windretP_h
+        private sealed class BuildBill_State
         {
-            public Context jMy95SkUppK;
+            public Context context;
         }
 
         /// <summary>引用单据 loaded (Bill_Check_Activity.24.cs): the header fields take the referenced bill's header row (ShowValue).</summary>

@@ -348,11 +348,11 @@ namespace XH_Bill
         /// <summary>
         /// 生成单据
         /// </summary>
-        private void BuildBill(JMY92windretP_h Bill_Task)
+        private void BuildBill(BuildBill_State Bill_Task)
         {
             // i1 is never advanced here, so the message always reports record 1.
             int i1 = 0;
-                ((Activity)Bill_Task.jMy95SkUppK).RunOnUiThread(delegate ()
+                ((Activity)Bill_Task.context).RunOnUiThread(delegate ()
                     {
                         try
                         {
