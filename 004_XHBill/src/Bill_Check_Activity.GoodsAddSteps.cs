@@ -34,7 +34,7 @@ namespace XH_Bill
     public partial class Bill_Check_Activity : Activity
     {
 
-        private sealed partial class dm
+        private sealed partial class GoodsAdd_Steps
         {
             /// <summary>
             /// Moves the single pending row from Add_GoodsRow_List into D_DataTable, then refreshes
@@ -43,43 +43,43 @@ namespace XH_Bill
             /// leaves the screen as it was.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal void adx()
+            internal void Append_PendingRow()
             {
                 //判断是否可以增加
                 try
                 {
-                    if (ads.Add_GoodsRow_List.Count > 0)
+                    if (Owner.Add_GoodsRow_List.Count > 0)
                     {
 
                         //更新字段
-                        DataRow drs = (DataRow)ads.Add_GoodsRow_List[0];
+                        DataRow drs = (DataRow)Owner.Add_GoodsRow_List[0];
 
                         // The values are copied through ItemArray rather than adding drs itself. A
                         // DataRow that already belongs to another table cannot be added to a
                         // second one, and this copy gives D_DataTable its own new row.
-                        ads.D_DataTable.Rows.Add(drs.ItemArray);
+                        Owner.D_DataTable.Rows.Add(drs.ItemArray);
 
                         // Clearing the pending list here means each pending row is appended only
                         // once, even if this method runs again.
-                        ads.Add_GoodsRow_List.Clear();
+                        Owner.Add_GoodsRow_List.Clear();
 
                         //重置列表--显示的是只有该商品货号信息的列表
                         if (Is_DataGridView)
                         {
-                            ads.GridView1.Set_SourceDataTable(ads.D_DataTable, false);
+                            Owner.GridView1.Set_SourceDataTable(Owner.D_DataTable, false);
                             try
                             {
                                 // The new row was appended at the end, so Rows.Count - 1 is its
                                 // index. Selection and highlight both point at it.
-                                ads.GridView1.DataGrid_ListView.SetSelection(ads.D_DataTable.Rows.Count - 1);
+                                Owner.GridView1.DataGrid_ListView.SetSelection(Owner.D_DataTable.Rows.Count - 1);
 
-                                ads.GridView1.Highlight_List.Clear();
-                                ads.GridView1.Highlight_List.Add(ads.D_DataTable.Rows.Count - 1);
+                                Owner.GridView1.Highlight_List.Clear();
+                                Owner.GridView1.Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                ((DataGridView_MultiLine_ItemAdapter)ads.GridView1.DataGrid_ListView.Adapter).Highlight_List.Clear();
-                                ((DataGridView_MultiLine_ItemAdapter)ads.GridView1.DataGrid_ListView.Adapter).Highlight_List.Add(ads.D_DataTable.Rows.Count - 1);
+                                ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).Highlight_List.Clear();
+                                ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)ads.GridView1.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
+                                ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
 
                             }
                             catch
@@ -96,28 +96,28 @@ namespace XH_Bill
                                 // not in D_DataTable_Source; that makes the SetSelection and
                                 // highlight calls below use -1, and the inner catch absorbs any
                                 // error.
-                                int Position = ads.D_DataTable_Source.Rows.IndexOf(Old_GoodsRow);
+                                int Position = Owner.D_DataTable_Source.Rows.IndexOf(Old_GoodsRow);
 
                                 //将加上之前的数量
                                 Old_GoodsRow.BeginEdit();
-                                Old_GoodsRow[ads.D_Qty_ColumnName] = Convert.ToDouble(Old_GoodsRow[ads.D_Qty_ColumnName]) + Convert.ToDouble(drs[ads.D_Qty_ColumnName]);
+                                Old_GoodsRow[Owner.D_Qty_ColumnName] = Convert.ToDouble(Old_GoodsRow[Owner.D_Qty_ColumnName]) + Convert.ToDouble(drs[Owner.D_Qty_ColumnName]);
                                 Old_GoodsRow.EndEdit();
 
                                 // The grid is rebound to D_DataTable_Source so that the edited
                                 // quantity is shown.
-                                ads.GridView1_Old.Set_SourceDataTable(ads.D_DataTable_Source, false);
+                                Owner.GridView1_Old.Set_SourceDataTable(Owner.D_DataTable_Source, false);
 
                                 try
                                 {
-                                    ads.GridView1_Old.DataGrid_ListView.SetSelection(Position);
+                                    Owner.GridView1_Old.DataGrid_ListView.SetSelection(Position);
 
-                                    ads.GridView1_Old.Highlight_List.Clear();
-                                    ads.GridView1_Old.Highlight_List.Add(Position);
+                                    Owner.GridView1_Old.Highlight_List.Clear();
+                                    Owner.GridView1_Old.Highlight_List.Add(Position);
 
-                                    ((DataGridView_MultiLine_ItemAdapter)ads.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Clear();
-                                    ((DataGridView_MultiLine_ItemAdapter)ads.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Add(Position);
+                                    ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Clear();
+                                    ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Add(Position);
 
-                                    ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)ads.GridView1_Old.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
+                                    ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
 
                                 }
                                 catch
@@ -137,9 +137,9 @@ namespace XH_Bill
                             // drs row that was copied into D_DataTable.
                             GridType.SourceRow = drs;
                             GridType.CheckedValue = false;
-                            ads.NewAdapter.AddItem(GridType);
+                            Owner.NewAdapter.AddItem(GridType);
 
-                            ((BaseAdapter)(ads.NewAdapter)).NotifyDataSetChanged();
+                            ((BaseAdapter)(Owner.NewAdapter)).NotifyDataSetChanged();
 
 
                             try
@@ -147,12 +147,12 @@ namespace XH_Bill
                                 // The selection assumes the adapter and D_DataTable hold the same
                                 // number of rows, so that the last index matches the newly added
                                 // item.
-                                ads.Goods_ListView.SetSelection(ads.D_DataTable.Rows.Count - 1);
+                                Owner.Goods_ListView.SetSelection(Owner.D_DataTable.Rows.Count - 1);
 
-                                ads.NewAdapter.Highlight_List.Clear();
-                                ads.NewAdapter.Highlight_List.Add(ads.D_DataTable.Rows.Count - 1);
+                                Owner.NewAdapter.Highlight_List.Clear();
+                                Owner.NewAdapter.Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                ((BaseAdapter)(ads.NewAdapter)).NotifyDataSetInvalidated();
+                                ((BaseAdapter)(Owner.NewAdapter)).NotifyDataSetInvalidated();
 
                             }
                             catch
@@ -163,22 +163,22 @@ namespace XH_Bill
                             //重置主列表
                             if (Old_GoodsRow != null)
                             {
-                                int Position = ads.D_DataTable_Source.Rows.IndexOf(Old_GoodsRow);
+                                int Position = Owner.D_DataTable_Source.Rows.IndexOf(Old_GoodsRow);
 
                                 //将加上之前的数量
-                                Old_GoodsRow[ads.D_Qty_ColumnName] = Convert.ToDouble(Old_GoodsRow[ads.D_Qty_ColumnName]) + Convert.ToDouble(drs[ads.D_Qty_ColumnName]);
+                                Old_GoodsRow[Owner.D_Qty_ColumnName] = Convert.ToDouble(Old_GoodsRow[Owner.D_Qty_ColumnName]) + Convert.ToDouble(drs[Owner.D_Qty_ColumnName]);
 
                                 // The adapter item keeps its own SourceRow reference. The new
                                 // quantity is written through it so that the list shows the same
                                 // value as Old_GoodsRow. A Position of -1 throws here, and the
                                 // outer catch ends the update.
-                                ads.NewAdapter_Source[Position].SourceRow[ads.D_Qty_ColumnName] = Old_GoodsRow[ads.D_Qty_ColumnName];
+                                Owner.NewAdapter_Source[Position].SourceRow[Owner.D_Qty_ColumnName] = Old_GoodsRow[Owner.D_Qty_ColumnName];
 
 
-                                ads.NewAdapter_Source.Highlight_List.Clear();
-                                ads.NewAdapter_Source.Highlight_List.Add(Position);
+                                Owner.NewAdapter_Source.Highlight_List.Clear();
+                                Owner.NewAdapter_Source.Highlight_List.Add(Position);
 
-                                ((BaseAdapter)(ads.NewAdapter_Source)).NotifyDataSetChanged();
+                                ((BaseAdapter)(Owner.NewAdapter_Source)).NotifyDataSetChanged();
 
                             }
 
@@ -197,33 +197,33 @@ namespace XH_Bill
             /// refreshed, before the scan buffer is cleared.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal void ady(object e, EventArgs i)
+            internal void Goods_Added(object e, EventArgs i)
             {
                 // Adds the goods line, merging it into Old_GoodsRow when one is set.
-                ads.GoodsList_Add(context, Old_GoodsRow);
+                Owner.GoodsList_Add(context, Old_GoodsRow);
 
                 if (IsClearGoodsCtrl)
                 {
-                    ads.Clear_D_CtrlListText_Value(false);
+                    Owner.Clear_D_CtrlListText_Value(false);
 
-                    ads.Clear_D_CtrlListText_UI(false);
+                    Owner.Clear_D_CtrlListText_UI(false);
 
                 }
 
                 // The summary text is row count, quantity total, then the total of the column
                 // named by M_SqlRow, joined by the same separator. It is built after the add so
                 // that the totals include the new line.
-                ads.GoodsNumTextView.Text = ads.D_DataTable.Rows.Count + MyStr(1204) + ads.GoodsSumValue(ads.D_Qty_ColumnName, MyStr(6056)) + MyStr(1204) + ads.GoodsSumValue(ads.M_SqlRow[MyStr(2186)].ToString(), MyStr(6068));
+                Owner.GoodsNumTextView.Text = Owner.D_DataTable.Rows.Count + MyStr(1204) + Owner.GoodsSumValue(Owner.D_Qty_ColumnName, MyStr(6056)) + MyStr(1204) + Owner.GoodsSumValue(Owner.M_SqlRow[MyStr(2186)].ToString(), MyStr(6068));
 
-                ads.EText_Barcode.RequestFocus();
+                Owner.EText_Barcode.RequestFocus();
 
                 if (Bill_Check_Activity.User_Privilege.IsBarCodeOnly)
                 {
                     // The barcode is recorded only when the privilege requires barcode-only entry.
                     // The Contains check keeps each barcode in the list once.
-                    if (!ads.Add_BarCodeList.Contains(ads.Current_BarCode))
+                    if (!Owner.Add_BarCodeList.Contains(Owner.Current_BarCode))
                     {
-                        ads.Add_BarCodeList.Add(ads.Current_BarCode);
+                        Owner.Add_BarCodeList.Add(Owner.Current_BarCode);
                     }
                 }
 
@@ -231,27 +231,27 @@ namespace XH_Bill
 
                 // The scan buffer must be cleared after it has been recorded above. Clearing it
                 // earlier would store an empty barcode.
-                ads.Current_BarCode = "";
+                Owner.Current_BarCode = "";
 
                 if (IsReSetD_LayOut)
                 {
-                    ads.Set_D_LayOut();
+                    Owner.Set_D_LayOut();
                 }
 
                 //循环添加自动添加的商品
-                if (IsClearGoodsCtrl && ads.SelectRow != null)
+                if (IsClearGoodsCtrl && Owner.SelectRow != null)
                 {
                     // The selected row is released only when the controls are being cleared, so
                     // that the next automatic add starts without a selection.
-                    ads.SelectRow = null;
+                    Owner.SelectRow = null;
                 }
 
                 //将添加的商品无论是否为赠品先列入审核区
-                if (ads.Refer != null)
+                if (Owner.Refer != null)
                 {
-                    // Passes true here, while the update path in aeb passes false for the same
+                    // Passes true here, while the update path in Goods_Updated passes false for the same
                     // call.
-                    ads.Refer.AddGoodsList_Last(context, true);
+                    Owner.Refer.AddGoodsList_Last(context, true);
                 }
             }
 
@@ -260,13 +260,13 @@ namespace XH_Bill
             /// is reset does it queue the pending-row append on the UI thread.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal void adz(object e, EventArgs i)
+            internal void Goods_AddCancel(object e, EventArgs i)
             {
                 if (IsClearGoodsCtrl)
                 {
-                    ads.Clear_D_CtrlListText_Value(false);
+                    Owner.Clear_D_CtrlListText_Value(false);
 
-                    ads.Clear_D_CtrlListText_UI(false);
+                    Owner.Clear_D_CtrlListText_UI(false);
                 }
 
                 //判断无不是必须要重置布局
@@ -274,43 +274,43 @@ namespace XH_Bill
                 {
                     // The layout is rebuilt before the list changes are queued, so the queued work
                     // updates views of the rebuilt layout.
-                    ads.Set_D_LayOut();
+                    Owner.Set_D_LayOut();
 
                     ((Activity)context).RunOnUiThread(() =>
                     {
                         //判断是否可以增加
                         try
                         {
-                            // Same steps as adx: copy the single pending row into D_DataTable,
+                            // Same steps as Append_PendingRow: copy the single pending row into D_DataTable,
                             // clear the pending list, then highlight the new row and merge its
                             // quantity into Old_GoodsRow.
-                            if (ads.Add_GoodsRow_List.Count > 0)
+                            if (Owner.Add_GoodsRow_List.Count > 0)
                             {
 
                                 //更新字段
-                                DataRow drs = (DataRow)ads.Add_GoodsRow_List[0];
+                                DataRow drs = (DataRow)Owner.Add_GoodsRow_List[0];
 
                                 // Copied through ItemArray because drs may belong to another
                                 // table.
-                                ads.D_DataTable.Rows.Add(drs.ItemArray);
+                                Owner.D_DataTable.Rows.Add(drs.ItemArray);
 
-                                ads.Add_GoodsRow_List.Clear();
+                                Owner.Add_GoodsRow_List.Clear();
 
                                 //重置列表--显示的是只有该商品货号信息的列表
                                 if (Is_DataGridView)
                                 {
-                                    ads.GridView1.Set_SourceDataTable(ads.D_DataTable, false);
+                                    Owner.GridView1.Set_SourceDataTable(Owner.D_DataTable, false);
                                     try
                                     {
-                                        ads.GridView1.DataGrid_ListView.SetSelection(ads.D_DataTable.Rows.Count - 1);
+                                        Owner.GridView1.DataGrid_ListView.SetSelection(Owner.D_DataTable.Rows.Count - 1);
 
-                                        ads.GridView1.Highlight_List.Clear();
-                                        ads.GridView1.Highlight_List.Add(ads.D_DataTable.Rows.Count - 1);
+                                        Owner.GridView1.Highlight_List.Clear();
+                                        Owner.GridView1.Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                        ((DataGridView_MultiLine_ItemAdapter)ads.GridView1.DataGrid_ListView.Adapter).Highlight_List.Clear();
-                                        ((DataGridView_MultiLine_ItemAdapter)ads.GridView1.DataGrid_ListView.Adapter).Highlight_List.Add(ads.D_DataTable.Rows.Count - 1);
+                                        ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).Highlight_List.Clear();
+                                        ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                        ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)ads.GridView1.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
+                                        ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
 
                                     }
                                     catch
@@ -322,28 +322,28 @@ namespace XH_Bill
                                     //重置主列表
                                     if (Old_GoodsRow != null)
                                     {
-                                        int Position = ads.D_DataTable_Source.Rows.IndexOf(Old_GoodsRow);
+                                        int Position = Owner.D_DataTable_Source.Rows.IndexOf(Old_GoodsRow);
 
                                         //将加上之前的数量
                                         Old_GoodsRow.BeginEdit();
                                         // Adds the scanned quantity to the existing line. For
                                         // example, 2 plus 4 gives 6.
-                                        Old_GoodsRow[ads.D_Qty_ColumnName] = Convert.ToDouble(Old_GoodsRow[ads.D_Qty_ColumnName]) + Convert.ToDouble(drs[ads.D_Qty_ColumnName]);
+                                        Old_GoodsRow[Owner.D_Qty_ColumnName] = Convert.ToDouble(Old_GoodsRow[Owner.D_Qty_ColumnName]) + Convert.ToDouble(drs[Owner.D_Qty_ColumnName]);
                                         Old_GoodsRow.EndEdit();
 
-                                        ads.GridView1_Old.Set_SourceDataTable(ads.D_DataTable_Source, false);
+                                        Owner.GridView1_Old.Set_SourceDataTable(Owner.D_DataTable_Source, false);
 
                                         try
                                         {
-                                            ads.GridView1_Old.DataGrid_ListView.SetSelection(Position);
+                                            Owner.GridView1_Old.DataGrid_ListView.SetSelection(Position);
 
-                                            ads.GridView1_Old.Highlight_List.Clear();
-                                            ads.GridView1_Old.Highlight_List.Add(Position);
+                                            Owner.GridView1_Old.Highlight_List.Clear();
+                                            Owner.GridView1_Old.Highlight_List.Add(Position);
 
-                                            ((DataGridView_MultiLine_ItemAdapter)ads.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Clear();
-                                            ((DataGridView_MultiLine_ItemAdapter)ads.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Add(Position);
+                                            ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Clear();
+                                            ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Add(Position);
 
-                                            ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)ads.GridView1_Old.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
+                                            ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
 
                                         }
                                         catch
@@ -361,19 +361,19 @@ namespace XH_Bill
 
                                     GridType.SourceRow = drs;
                                     GridType.CheckedValue = false;
-                                    ads.NewAdapter.AddItem(GridType);
+                                    Owner.NewAdapter.AddItem(GridType);
 
-                                    ((BaseAdapter)(ads.NewAdapter)).NotifyDataSetChanged();
+                                    ((BaseAdapter)(Owner.NewAdapter)).NotifyDataSetChanged();
 
 
                                     try
                                     {
-                                        ads.Goods_ListView.SetSelection(ads.D_DataTable.Rows.Count - 1);
+                                        Owner.Goods_ListView.SetSelection(Owner.D_DataTable.Rows.Count - 1);
 
-                                        ads.NewAdapter.Highlight_List.Clear();
-                                        ads.NewAdapter.Highlight_List.Add(ads.D_DataTable.Rows.Count - 1);
+                                        Owner.NewAdapter.Highlight_List.Clear();
+                                        Owner.NewAdapter.Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                        ((BaseAdapter)(ads.NewAdapter)).NotifyDataSetInvalidated();
+                                        ((BaseAdapter)(Owner.NewAdapter)).NotifyDataSetInvalidated();
 
                                     }
                                     catch
@@ -384,20 +384,20 @@ namespace XH_Bill
                                     //重置主列表
                                     if (Old_GoodsRow != null)
                                     {
-                                        int Position = ads.D_DataTable_Source.Rows.IndexOf(Old_GoodsRow);
+                                        int Position = Owner.D_DataTable_Source.Rows.IndexOf(Old_GoodsRow);
 
                                         //将加上之前的数量
-                                        Old_GoodsRow[ads.D_Qty_ColumnName] = Convert.ToDouble(Old_GoodsRow[ads.D_Qty_ColumnName]) + Convert.ToDouble(drs[ads.D_Qty_ColumnName]);
+                                        Old_GoodsRow[Owner.D_Qty_ColumnName] = Convert.ToDouble(Old_GoodsRow[Owner.D_Qty_ColumnName]) + Convert.ToDouble(drs[Owner.D_Qty_ColumnName]);
 
                                         // Keeps the adapter item's row in step with the merged
                                         // quantity so the list displays it.
-                                        ads.NewAdapter_Source[Position].SourceRow[ads.D_Qty_ColumnName] = Old_GoodsRow[ads.D_Qty_ColumnName];
+                                        Owner.NewAdapter_Source[Position].SourceRow[Owner.D_Qty_ColumnName] = Old_GoodsRow[Owner.D_Qty_ColumnName];
 
 
-                                        ads.NewAdapter_Source.Highlight_List.Clear();
-                                        ads.NewAdapter_Source.Highlight_List.Add(Position);
+                                        Owner.NewAdapter_Source.Highlight_List.Clear();
+                                        Owner.NewAdapter_Source.Highlight_List.Add(Position);
 
-                                        ((BaseAdapter)(ads.NewAdapter_Source)).NotifyDataSetChanged();
+                                        ((BaseAdapter)(Owner.NewAdapter_Source)).NotifyDataSetChanged();
 
                                     }
 
@@ -414,47 +414,47 @@ namespace XH_Bill
                 }
 
                 // The scan buffer is cleared whether or not the layout was reset.
-                ads.Current_BarCode = "";
+                Owner.Current_BarCode = "";
 
-                ads.GoodsNumTextView.Text = ads.D_DataTable.Rows.Count + MyStr(1204) + ads.GoodsSumValue(ads.D_Qty_ColumnName, MyStr(6056)) + MyStr(1204) + ads.GoodsSumValue(ads.M_SqlRow[MyStr(2186)].ToString(), MyStr(6068));
+                Owner.GoodsNumTextView.Text = Owner.D_DataTable.Rows.Count + MyStr(1204) + Owner.GoodsSumValue(Owner.D_Qty_ColumnName, MyStr(6056)) + MyStr(1204) + Owner.GoodsSumValue(Owner.M_SqlRow[MyStr(2186)].ToString(), MyStr(6068));
             }
 
             /// <summary>
-            /// Same pending-row append as adx, for callers that need it without resetting controls.
+            /// Same pending-row append as Append_PendingRow, for callers that need it without resetting controls.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal void aea()
+            internal void Append_PendingRow_Only()
             {
                 //判断是否可以增加
                 try
                 {
-                    if (ads.Add_GoodsRow_List.Count > 0)
+                    if (Owner.Add_GoodsRow_List.Count > 0)
                     {
 
                         //更新字段
-                        DataRow drs = (DataRow)ads.Add_GoodsRow_List[0];
+                        DataRow drs = (DataRow)Owner.Add_GoodsRow_List[0];
 
                         // The row is copied through its values because one DataRow cannot belong
                         // to two tables.
-                        ads.D_DataTable.Rows.Add(drs.ItemArray);
+                        Owner.D_DataTable.Rows.Add(drs.ItemArray);
 
-                        ads.Add_GoodsRow_List.Clear();
+                        Owner.Add_GoodsRow_List.Clear();
 
                         //重置列表--显示的是只有该商品货号信息的列表
                         if (Is_DataGridView)
                         {
-                            ads.GridView1.Set_SourceDataTable(ads.D_DataTable, false);
+                            Owner.GridView1.Set_SourceDataTable(Owner.D_DataTable, false);
                             try
                             {
-                                ads.GridView1.DataGrid_ListView.SetSelection(ads.D_DataTable.Rows.Count - 1);
+                                Owner.GridView1.DataGrid_ListView.SetSelection(Owner.D_DataTable.Rows.Count - 1);
 
-                                ads.GridView1.Highlight_List.Clear();
-                                ads.GridView1.Highlight_List.Add(ads.D_DataTable.Rows.Count - 1);
+                                Owner.GridView1.Highlight_List.Clear();
+                                Owner.GridView1.Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                ((DataGridView_MultiLine_ItemAdapter)ads.GridView1.DataGrid_ListView.Adapter).Highlight_List.Clear();
-                                ((DataGridView_MultiLine_ItemAdapter)ads.GridView1.DataGrid_ListView.Adapter).Highlight_List.Add(ads.D_DataTable.Rows.Count - 1);
+                                ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).Highlight_List.Clear();
+                                ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)ads.GridView1.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
+                                ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
 
                             }
                             catch
@@ -466,27 +466,27 @@ namespace XH_Bill
                             //重置主列表
                             if (Old_GoodsRow != null)
                             {
-                                int Position = ads.D_DataTable_Source.Rows.IndexOf(Old_GoodsRow);
+                                int Position = Owner.D_DataTable_Source.Rows.IndexOf(Old_GoodsRow);
 
                                 //将加上之前的数量
                                 Old_GoodsRow.BeginEdit();
                                 // Example of the merge: an existing 10 plus a scanned 1 gives 11.
-                                Old_GoodsRow[ads.D_Qty_ColumnName] = Convert.ToDouble(Old_GoodsRow[ads.D_Qty_ColumnName]) + Convert.ToDouble(drs[ads.D_Qty_ColumnName]);
+                                Old_GoodsRow[Owner.D_Qty_ColumnName] = Convert.ToDouble(Old_GoodsRow[Owner.D_Qty_ColumnName]) + Convert.ToDouble(drs[Owner.D_Qty_ColumnName]);
                                 Old_GoodsRow.EndEdit();
 
-                                ads.GridView1_Old.Set_SourceDataTable(ads.D_DataTable_Source, false);
+                                Owner.GridView1_Old.Set_SourceDataTable(Owner.D_DataTable_Source, false);
 
                                 try
                                 {
-                                    ads.GridView1_Old.DataGrid_ListView.SetSelection(Position);
+                                    Owner.GridView1_Old.DataGrid_ListView.SetSelection(Position);
 
-                                    ads.GridView1_Old.Highlight_List.Clear();
-                                    ads.GridView1_Old.Highlight_List.Add(Position);
+                                    Owner.GridView1_Old.Highlight_List.Clear();
+                                    Owner.GridView1_Old.Highlight_List.Add(Position);
 
-                                    ((DataGridView_MultiLine_ItemAdapter)ads.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Clear();
-                                    ((DataGridView_MultiLine_ItemAdapter)ads.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Add(Position);
+                                    ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Clear();
+                                    ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Add(Position);
 
-                                    ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)ads.GridView1_Old.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
+                                    ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
 
                                 }
                                 catch
@@ -504,19 +504,19 @@ namespace XH_Bill
 
                             GridType.SourceRow = drs;
                             GridType.CheckedValue = false;
-                            ads.NewAdapter.AddItem(GridType);
+                            Owner.NewAdapter.AddItem(GridType);
 
-                            ((BaseAdapter)(ads.NewAdapter)).NotifyDataSetChanged();
+                            ((BaseAdapter)(Owner.NewAdapter)).NotifyDataSetChanged();
 
 
                             try
                             {
-                                ads.Goods_ListView.SetSelection(ads.D_DataTable.Rows.Count - 1);
+                                Owner.Goods_ListView.SetSelection(Owner.D_DataTable.Rows.Count - 1);
 
-                                ads.NewAdapter.Highlight_List.Clear();
-                                ads.NewAdapter.Highlight_List.Add(ads.D_DataTable.Rows.Count - 1);
+                                Owner.NewAdapter.Highlight_List.Clear();
+                                Owner.NewAdapter.Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                ((BaseAdapter)(ads.NewAdapter)).NotifyDataSetInvalidated();
+                                ((BaseAdapter)(Owner.NewAdapter)).NotifyDataSetInvalidated();
 
                             }
                             catch
@@ -527,20 +527,20 @@ namespace XH_Bill
                             //重置主列表
                             if (Old_GoodsRow != null)
                             {
-                                int Position = ads.D_DataTable_Source.Rows.IndexOf(Old_GoodsRow);
+                                int Position = Owner.D_DataTable_Source.Rows.IndexOf(Old_GoodsRow);
 
                                 //将加上之前的数量
-                                Old_GoodsRow[ads.D_Qty_ColumnName] = Convert.ToDouble(Old_GoodsRow[ads.D_Qty_ColumnName]) + Convert.ToDouble(drs[ads.D_Qty_ColumnName]);
+                                Old_GoodsRow[Owner.D_Qty_ColumnName] = Convert.ToDouble(Old_GoodsRow[Owner.D_Qty_ColumnName]) + Convert.ToDouble(drs[Owner.D_Qty_ColumnName]);
 
                                 // Writing through the adapter item's row makes the list show the
                                 // merged total.
-                                ads.NewAdapter_Source[Position].SourceRow[ads.D_Qty_ColumnName] = Old_GoodsRow[ads.D_Qty_ColumnName];
+                                Owner.NewAdapter_Source[Position].SourceRow[Owner.D_Qty_ColumnName] = Old_GoodsRow[Owner.D_Qty_ColumnName];
 
 
-                                ads.NewAdapter_Source.Highlight_List.Clear();
-                                ads.NewAdapter_Source.Highlight_List.Add(Position);
+                                Owner.NewAdapter_Source.Highlight_List.Clear();
+                                Owner.NewAdapter_Source.Highlight_List.Add(Position);
 
-                                ((BaseAdapter)(ads.NewAdapter_Source)).NotifyDataSetChanged();
+                                ((BaseAdapter)(Owner.NewAdapter_Source)).NotifyDataSetChanged();
 
                             }
 
@@ -559,58 +559,58 @@ namespace XH_Bill
             /// and the plain list picks GoodsList_Updata. Both receive the new row and the old row.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal void aeb(object e, EventArgs i)
+            internal void Goods_Updated(object e, EventArgs i)
             {
                 if (Is_DataGridView)
                 {
-                    ads.GoodsList_Updata2(context, GoodsRow, Old_GoodsRow);
+                    Owner.GoodsList_Updata2(context, GoodsRow, Old_GoodsRow);
                 }
                 else
                 {
-                    ads.GoodsList_Updata(context, GoodsRow, Old_GoodsRow);
+                    Owner.GoodsList_Updata(context, GoodsRow, Old_GoodsRow);
                 }
 
                 if (IsClearGoodsCtrl)
                 {
-                    ads.Clear_D_CtrlListText_Value(false);
+                    Owner.Clear_D_CtrlListText_Value(false);
 
-                    ads.Clear_D_CtrlListText_UI(false);
+                    Owner.Clear_D_CtrlListText_UI(false);
                 }
 
                 // Rebuilt after the update so that the count and both totals reflect the changed
                 // line.
-                ads.GoodsNumTextView.Text = ads.D_DataTable.Rows.Count + MyStr(1204) + ads.GoodsSumValue(ads.D_Qty_ColumnName, MyStr(6056)) + MyStr(1204) + ads.GoodsSumValue(ads.M_SqlRow[MyStr(2186)].ToString(), MyStr(6068));
+                Owner.GoodsNumTextView.Text = Owner.D_DataTable.Rows.Count + MyStr(1204) + Owner.GoodsSumValue(Owner.D_Qty_ColumnName, MyStr(6056)) + MyStr(1204) + Owner.GoodsSumValue(Owner.M_SqlRow[MyStr(2186)].ToString(), MyStr(6068));
 
-                ads.EText_Barcode.RequestFocus();
+                Owner.EText_Barcode.RequestFocus();
 
                 if (Bill_Check_Activity.User_Privilege.IsBarCodeOnly)
                 {
                     // Keeps each barcode once, and must run before Current_BarCode is cleared below.
-                    if (!ads.Add_BarCodeList.Contains(ads.Current_BarCode))
+                    if (!Owner.Add_BarCodeList.Contains(Owner.Current_BarCode))
                     {
-                        ads.Add_BarCodeList.Add(ads.Current_BarCode);
+                        Owner.Add_BarCodeList.Add(Owner.Current_BarCode);
                     }
                 }
 
-                ads.Current_BarCode = "";
+                Owner.Current_BarCode = "";
 
 
                 if (IsReSetD_LayOut)
                 {
-                    ads.Set_D_LayOut();
+                    Owner.Set_D_LayOut();
                 }
 
                 //循环添加自动添加的商品
-                if (IsClearGoodsCtrl && ads.SelectRow != null)
+                if (IsClearGoodsCtrl && Owner.SelectRow != null)
                 {
-                    ads.SelectRow = null;
+                    Owner.SelectRow = null;
                 }
 
                 //将添加的商品无论是否为赠品先列入审核区
-                if (ads.Refer != null)
+                if (Owner.Refer != null)
                 {
-                    // Passes false, whereas the add path in ady passes true.
-                    ads.Refer.AddGoodsList_Last(context, false);
+                    // Passes false, whereas the add path in Goods_Added passes true.
+                    Owner.Refer.AddGoodsList_Last(context, false);
                 }
             }
 
@@ -619,25 +619,25 @@ namespace XH_Bill
             /// the scan buffer, then refreshes the summary.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal void aec(object e, EventArgs i)
+            internal void Goods_AddEnd(object e, EventArgs i)
             {
                 if (IsClearGoodsCtrl)
                 {
-                    ads.Clear_D_CtrlListText_Value(false);
+                    Owner.Clear_D_CtrlListText_Value(false);
 
-                    ads.Clear_D_CtrlListText_UI(false);
+                    Owner.Clear_D_CtrlListText_UI(false);
                 }
 
                 //判断无不是必须要重置布局
                 if (IsReSetD_LayOut)
                 {
-                    ads.Set_D_LayOut();
+                    Owner.Set_D_LayOut();
                 }
 
 
-                ads.Current_BarCode = "";
+                Owner.Current_BarCode = "";
 
-                ads.GoodsNumTextView.Text = ads.D_DataTable.Rows.Count + MyStr(1204) + ads.GoodsSumValue(ads.D_Qty_ColumnName, MyStr(6056)) + MyStr(1204) + ads.GoodsSumValue(ads.M_SqlRow[MyStr(2186)].ToString(), MyStr(6068));
+                Owner.GoodsNumTextView.Text = Owner.D_DataTable.Rows.Count + MyStr(1204) + Owner.GoodsSumValue(Owner.D_Qty_ColumnName, MyStr(6056)) + MyStr(1204) + Owner.GoodsSumValue(Owner.M_SqlRow[MyStr(2186)].ToString(), MyStr(6068));
             }
 
             /// <summary>
@@ -645,21 +645,21 @@ namespace XH_Bill
             /// not their values.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal void aed()
+            internal void Refresh_GoodsSum()
             {
                 if (IsClearGoodsCtrl)
                 {
-                    ads.Clear_D_CtrlListText_UI(false);
+                    Owner.Clear_D_CtrlListText_UI(false);
                 }
 
-                ads.GoodsNumTextView.Text = ads.D_DataTable.Rows.Count + MyStr(1204) + ads.GoodsSumValue(ads.D_Qty_ColumnName, MyStr(6056)) + MyStr(1204) + ads.GoodsSumValue(ads.M_SqlRow[MyStr(2186)].ToString(), MyStr(6068));
+                Owner.GoodsNumTextView.Text = Owner.D_DataTable.Rows.Count + MyStr(1204) + Owner.GoodsSumValue(Owner.D_Qty_ColumnName, MyStr(6056)) + MyStr(1204) + Owner.GoodsSumValue(Owner.M_SqlRow[MyStr(2186)].ToString(), MyStr(6068));
 
-                ads.EText_Barcode.RequestFocus();
+                Owner.EText_Barcode.RequestFocus();
 
                 //判断无不是必须要重置布局
                 if (IsReSetD_LayOut)
                 {
-                    ads.Set_D_LayOut();
+                    Owner.Set_D_LayOut();
                 }
             }
         }

@@ -106,12 +106,12 @@ namespace XH_Bill
             }
         }
 
-        private sealed partial class dm
+        private sealed partial class GoodsAdd_Steps
         {
             /// <summary>
             /// The screen that the goods-adding steps work on.
             /// </summary>
-            public Bill_Check_Activity ads;
+            public Bill_Check_Activity Owner;
             public Context context;
             /// <summary>
             /// The goods row into which the new quantity is merged (null: a new line).
