@@ -669,18 +669,18 @@ namespace XH_Bill
         /// Holds what the error callbacks need: the context, the message, and the layout and clear
         /// flags that are read by later steps.
         /// </summary>
-        private sealed class dn
+        private sealed class GoodsAdd_Error
         {
             public Context context;
             public string Error_String;
             public bool IsReSetD_LayOut;
             public bool IsClearGoodsCtrl;
-            public Bill_Check_Activity aee;
+            public Bill_Check_Activity Owner;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public dn() { }
+            public GoodsAdd_Error() { }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal void aef()
+            internal void Show_Error()
             {
                 // Sound, vibration and message fire in this order, so the tone and vibration start
                 // before the message appears.
@@ -693,7 +693,7 @@ namespace XH_Bill
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal void aeg()
+            internal void Show_Error_Again()
             {
                 FunctionSet.Play_Error_Sound(context, MyStr(13190));
 
@@ -707,7 +707,7 @@ namespace XH_Bill
             /// cannot interrupt the caller.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal void aeh()
+            internal void Play_ErrorTone()
             {
                 try
                 {
@@ -764,10 +764,10 @@ namespace XH_Bill
                     {
                         // The open amount is the column read here minus the quantity already
                         // checked. For example, 12 minus 9 gives 3.
-                        double D_tmp = Convert.ToDouble(aej.No_Row[i_][MyStr(19468)]) - Convert.ToDouble(aej.No_Row[i_][aej.aei.ael.aee.D_Qty_ColumnName]);
+                        double D_tmp = Convert.ToDouble(aej.No_Row[i_][MyStr(19468)]) - Convert.ToDouble(aej.No_Row[i_][aej.aei.ael.Owner.D_Qty_ColumnName]);
                         // Looks up an existing goods line for this order line, so that
                         // AddGoodsList_Run can merge into it.
-                        DataRow Ds_tmp = aej.aei.ael.aee.FindGoodsList(aej.No_Row[i_][MyStr(20300)].ToString());
+                        DataRow Ds_tmp = aej.aei.ael.Owner.FindGoodsList(aej.No_Row[i_][MyStr(20300)].ToString());
 
                         if (S_number > 0)
                         {
@@ -775,11 +775,11 @@ namespace XH_Bill
                             // line's open amount.
                             if (i_ == aej.No_Row.Count - 1)
                             {
-                                aej.aei.ael.aee.Ctrl_D_GoodsNumber.ShowText = S_number.ToString();
+                                aej.aei.ael.Owner.Ctrl_D_GoodsNumber.ShowText = S_number.ToString();
                                 S_number = 0;
                                 // Passes true only on the call that uses up S_number. Earlier
                                 // calls pass false.
-                                aej.aei.ael.aee.AddGoodsList_Run(aej.aei.ael.context, aej.aei.ael.IsReSetD_LayOut, true, ref aej.aei.ael.Error_String, Ds_tmp, aej.No_Row[i_], aej.aei.IsAdds, false);
+                                aej.aei.ael.Owner.AddGoodsList_Run(aej.aei.ael.context, aej.aei.ael.IsReSetD_LayOut, true, ref aej.aei.ael.Error_String, Ds_tmp, aej.No_Row[i_], aej.aei.IsAdds, false);
 
                             }
                             else if (S_number > D_tmp)
@@ -787,17 +787,17 @@ namespace XH_Bill
                                 // The remainder is reduced before the partial amount is shown and
                                 // added, so the next line gets what is left.
                                 S_number = S_number - D_tmp;
-                                aej.aei.ael.aee.Ctrl_D_GoodsNumber.ShowText = D_tmp.ToString();
-                                aej.aei.ael.aee.AddGoodsList_Run(aej.aei.ael.context, aej.aei.ael.IsReSetD_LayOut, false, ref aej.aei.ael.Error_String, Ds_tmp, aej.No_Row[i_], aej.aei.IsAdds, false);
+                                aej.aei.ael.Owner.Ctrl_D_GoodsNumber.ShowText = D_tmp.ToString();
+                                aej.aei.ael.Owner.AddGoodsList_Run(aej.aei.ael.context, aej.aei.ael.IsReSetD_LayOut, false, ref aej.aei.ael.Error_String, Ds_tmp, aej.No_Row[i_], aej.aei.IsAdds, false);
 
                             }
                             else
                             {
                                 // S_number fits within this line's open amount. An equal amount
                                 // also lands here, so the split ends on this line.
-                                aej.aei.ael.aee.Ctrl_D_GoodsNumber.ShowText = S_number.ToString();
+                                aej.aei.ael.Owner.Ctrl_D_GoodsNumber.ShowText = S_number.ToString();
                                 S_number = 0;
-                                aej.aei.ael.aee.AddGoodsList_Run(aej.aei.ael.context, aej.aei.ael.IsReSetD_LayOut, true, ref aej.aei.ael.Error_String, Ds_tmp, aej.No_Row[i_], aej.aei.IsAdds, false);
+                                aej.aei.ael.Owner.AddGoodsList_Run(aej.aei.ael.context, aej.aei.ael.IsReSetD_LayOut, true, ref aej.aei.ael.Error_String, Ds_tmp, aej.No_Row[i_], aej.aei.IsAdds, false);
 
                             }
                         }
@@ -810,7 +810,7 @@ namespace XH_Bill
                     // Error_String keeps the exception text, and processing of further lines
                     // stops.
                     aej.aei.ael.Error_String = ex.Message;
-                    FentaRix.Global_Variables.FunctionSet.MessgeError(aej.aei.ael.context, ex, "", MyStr(21082), aej.aei.ael.aee.BillName + MyStr(21100), true);
+                    FentaRix.Global_Variables.FunctionSet.MessgeError(aej.aei.ael.context, ex, "", MyStr(21082), aej.aei.ael.Owner.BillName + MyStr(21100), true);
                 }
 
             }
@@ -823,7 +823,7 @@ namespace XH_Bill
             /// </summary>
             public bool IsAdds;
             public DataRow Old_GoodsRow;
-            public dn ael;
+            public GoodsAdd_Error ael;
             [MethodImpl(MethodImplOptions.NoInlining)]
             public ds() { }
         }
