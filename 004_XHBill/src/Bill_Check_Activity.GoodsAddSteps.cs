@@ -728,24 +728,24 @@ namespace XH_Bill
         /// <summary>
         /// Shares the open order lines (No_Row) with the quantity-split callback.
         /// </summary>
-        private sealed class dp
+        private sealed class OpenRows_State
         {
             public List<DataRow> No_Row;
-            public ds aei;
+            public Split_State Split;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public dp() { }
+            public OpenRows_State() { }
         }
 
         /// <summary>
         /// S_number is the scanned quantity still to be spread across the open order lines in
         /// No_Row.
         /// </summary>
-        private sealed class dq
+        private sealed class QtySplit_State
         {
             public double S_number;
-            public dp aej;
+            public OpenRows_State OpenRows;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public dq() { }
+            public QtySplit_State() { }
 
             /// <summary>
             /// Splits S_number across the lines in order. Each line receives up to its open amount,
@@ -756,30 +756,30 @@ namespace XH_Bill
             /// are skipped.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal void aek(object e, EventArgs i)
+            internal void Split_Qty_Click(object e, EventArgs i)
             {
                 try
                 {
-                    for (int i_ = 0; i_ < aej.No_Row.Count; i_++)
+                    for (int i_ = 0; i_ < OpenRows.No_Row.Count; i_++)
                     {
                         // The open amount is the column read here minus the quantity already
                         // checked. For example, 12 minus 9 gives 3.
-                        double D_tmp = Convert.ToDouble(aej.No_Row[i_][MyStr(19468)]) - Convert.ToDouble(aej.No_Row[i_][aej.aei.ael.Owner.D_Qty_ColumnName]);
+                        double D_tmp = Convert.ToDouble(OpenRows.No_Row[i_][MyStr(19468)]) - Convert.ToDouble(OpenRows.No_Row[i_][OpenRows.Split.ErrorState.Owner.D_Qty_ColumnName]);
                         // Looks up an existing goods line for this order line, so that
                         // AddGoodsList_Run can merge into it.
-                        DataRow Ds_tmp = aej.aei.ael.Owner.FindGoodsList(aej.No_Row[i_][MyStr(20300)].ToString());
+                        DataRow Ds_tmp = OpenRows.Split.ErrorState.Owner.FindGoodsList(OpenRows.No_Row[i_][MyStr(20300)].ToString());
 
                         if (S_number > 0)
                         {
                             // On the last line the whole remainder is used, regardless of that
                             // line's open amount.
-                            if (i_ == aej.No_Row.Count - 1)
+                            if (i_ == OpenRows.No_Row.Count - 1)
                             {
-                                aej.aei.ael.Owner.Ctrl_D_GoodsNumber.ShowText = S_number.ToString();
+                                OpenRows.Split.ErrorState.Owner.Ctrl_D_GoodsNumber.ShowText = S_number.ToString();
                                 S_number = 0;
                                 // Passes true only on the call that uses up S_number. Earlier
                                 // calls pass false.
-                                aej.aei.ael.Owner.AddGoodsList_Run(aej.aei.ael.context, aej.aei.ael.IsReSetD_LayOut, true, ref aej.aei.ael.Error_String, Ds_tmp, aej.No_Row[i_], aej.aei.IsAdds, false);
+                                OpenRows.Split.ErrorState.Owner.AddGoodsList_Run(OpenRows.Split.ErrorState.context, OpenRows.Split.ErrorState.IsReSetD_LayOut, true, ref OpenRows.Split.ErrorState.Error_String, Ds_tmp, OpenRows.No_Row[i_], OpenRows.Split.IsAdds, false);
 
                             }
                             else if (S_number > D_tmp)
@@ -787,17 +787,17 @@ namespace XH_Bill
                                 // The remainder is reduced before the partial amount is shown and
                                 // added, so the next line gets what is left.
                                 S_number = S_number - D_tmp;
-                                aej.aei.ael.Owner.Ctrl_D_GoodsNumber.ShowText = D_tmp.ToString();
-                                aej.aei.ael.Owner.AddGoodsList_Run(aej.aei.ael.context, aej.aei.ael.IsReSetD_LayOut, false, ref aej.aei.ael.Error_String, Ds_tmp, aej.No_Row[i_], aej.aei.IsAdds, false);
+                                OpenRows.Split.ErrorState.Owner.Ctrl_D_GoodsNumber.ShowText = D_tmp.ToString();
+                                OpenRows.Split.ErrorState.Owner.AddGoodsList_Run(OpenRows.Split.ErrorState.context, OpenRows.Split.ErrorState.IsReSetD_LayOut, false, ref OpenRows.Split.ErrorState.Error_String, Ds_tmp, OpenRows.No_Row[i_], OpenRows.Split.IsAdds, false);
 
                             }
                             else
                             {
                                 // S_number fits within this line's open amount. An equal amount
                                 // also lands here, so the split ends on this line.
-                                aej.aei.ael.Owner.Ctrl_D_GoodsNumber.ShowText = S_number.ToString();
+                                OpenRows.Split.ErrorState.Owner.Ctrl_D_GoodsNumber.ShowText = S_number.ToString();
                                 S_number = 0;
-                                aej.aei.ael.Owner.AddGoodsList_Run(aej.aei.ael.context, aej.aei.ael.IsReSetD_LayOut, true, ref aej.aei.ael.Error_String, Ds_tmp, aej.No_Row[i_], aej.aei.IsAdds, false);
+                                OpenRows.Split.ErrorState.Owner.AddGoodsList_Run(OpenRows.Split.ErrorState.context, OpenRows.Split.ErrorState.IsReSetD_LayOut, true, ref OpenRows.Split.ErrorState.Error_String, Ds_tmp, OpenRows.No_Row[i_], OpenRows.Split.IsAdds, false);
 
                             }
                         }
@@ -809,23 +809,23 @@ namespace XH_Bill
                 {
                     // Error_String keeps the exception text, and processing of further lines
                     // stops.
-                    aej.aei.ael.Error_String = ex.Message;
-                    FentaRix.Global_Variables.FunctionSet.MessgeError(aej.aei.ael.context, ex, "", MyStr(21082), aej.aei.ael.Owner.BillName + MyStr(21100), true);
+                    OpenRows.Split.ErrorState.Error_String = ex.Message;
+                    FentaRix.Global_Variables.FunctionSet.MessgeError(OpenRows.Split.ErrorState.context, ex, "", MyStr(21082), OpenRows.Split.ErrorState.Owner.BillName + MyStr(21100), true);
                 }
 
             }
         }
 
-        private sealed partial class ds
+        private sealed partial class Split_State
         {
             /// <summary>
             /// Passed through to AddGoodsList_Run on every split call.
             /// </summary>
             public bool IsAdds;
             public DataRow Old_GoodsRow;
-            public GoodsAdd_Error ael;
+            public GoodsAdd_Error ErrorState;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public ds() { }
+            public Split_State() { }
         }
 
     }
