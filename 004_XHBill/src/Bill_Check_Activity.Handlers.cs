@@ -261,25 +261,25 @@ namespace XH_Bill
 
         /// <summary>
         /// The compiler's holder of this class's capture-free button handlers (Bill_Check_Activity.35.cs
-        /// and .40.cs): xt is its one instance, yo/yp the cached delegates, zm..zr the handler bodies.
+        /// and .40.cs): Instance is its one instance, ImageClose_Handler/KeepRow_Handler the cached delegates, PrinterSelect_Ok_Click..KeepRow_Click the handler bodies.
         /// Each is the button of a dialog that only closes it (the image preview's close button, the
         /// "keep the row" button, the dismiss buttons of the print prompts, whose printing runs from the
         /// other button); having no captures, they reach no state, so their bodies are empty and the
         /// dialog closes itself on any button.
         /// </summary>
         [Serializable]
-        private sealed class bx
+        private sealed class Close_Handlers
         {
-            public static readonly bx xt = new bx();
-            public static EventHandler yo;
-            public static EventHandler yp;
+            public static readonly Close_Handlers Instance = new Close_Handlers();
+            public static EventHandler ImageClose_Handler;
+            public static EventHandler KeepRow_Handler;
 
-            internal void zm(object sender, EventArgs e) { }
-            internal void zn(object sender, EventArgs e) { }
-            internal void zo(object sender, EventArgs e) { }
-            internal void zp(object sender, EventArgs e) { }
-            internal void zq(object sender, EventArgs e) { }
-            internal void zr(object sender, EventArgs e) { }
+            internal void PrinterSelect_Ok_Click(object sender, EventArgs e) { }
+            internal void PrinterSelect_Cancel_Click(object sender, EventArgs e) { }
+            internal void BillPrint_Cancel_Click(object sender, EventArgs e) { }
+            internal void RecordPrint_Cancel_Click(object sender, EventArgs e) { }
+            internal void ImageClose_Click(object sender, EventArgs e) { }
+            internal void KeepRow_Click(object sender, EventArgs e) { }
         }
 
         protected partial class User_Privilege

@@ -206,8 +206,8 @@ namespace XH_Bill
                 selection.ShowList_P = new FentaRix.User_Dialog(Owner, Resource.Style.MyDialog);
                 selection.ShowList_P.SetTitle(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(82966));
                 selection.ShowList_P.SetListView_Multiselect(CommonVariable.PrintNumberList, selectedPrinters, selection.PrintNumbers_Click);
-                selection.ShowList_P.SetButton1(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(4276), bx.xt.zm);
-                selection.ShowList_P.SetButton2(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(2498), bx.xt.zn);
+                selection.ShowList_P.SetButton1(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(4276), Close_Handlers.Instance.PrinterSelect_Ok_Click);
+                selection.ShowList_P.SetButton2(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(2498), Close_Handlers.Instance.PrinterSelect_Cancel_Click);
                 selection.ShowList_P.Show();
             }
 
@@ -220,7 +220,7 @@ namespace XH_Bill
                 FentaRix.User_Dialog confirmDialog = new FentaRix.User_Dialog(context, FentaRix.Resource.Style.MyDialog);
                 confirmDialog.SetTitle(Android.Resource.String.DialogAlertTitle);
                 confirmDialog.SetMessage(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(83390));
-                confirmDialog.SetButton1(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(2498), bx.xt.zo);
+                confirmDialog.SetButton1(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(2498), Close_Handlers.Instance.BillPrint_Cancel_Click);
                 confirmDialog.SetButton2(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(4276), BluetoothPrint_Click);
                 confirmDialog.Show();
             }
@@ -307,7 +307,7 @@ namespace XH_Bill
                 FentaRix.User_Dialog confirmDialog = new FentaRix.User_Dialog(context, FentaRix.Resource.Style.MyDialog);
                 confirmDialog.SetTitle(Android.Resource.String.DialogAlertTitle);
                 confirmDialog.SetMessage(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(82984));
-                confirmDialog.SetButton1(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(2498), bx.xt.zp);
+                confirmDialog.SetButton1(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(2498), Close_Handlers.Instance.RecordPrint_Cancel_Click);
                 confirmDialog.SetButton2(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(4276), BluetoothPrint_Click);
                 confirmDialog.Show();
             }

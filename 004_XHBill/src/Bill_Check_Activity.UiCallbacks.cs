@@ -276,7 +276,7 @@ namespace XH_Bill
 					global::FentaRix.User_Dialog user_Dialog = new global::FentaRix.User_Dialog(this, Resource.Style.MyDialog);
 					user_Dialog.SetMessageView(imageView);
 					user_Dialog.SetTitle(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(22096));
-					user_Dialog.SetButton1(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(2498), new global::System.EventHandler(Bill_Check_Activity.bx.yo = (Bill_Check_Activity.bx.yo ?? new global::System.EventHandler(Bill_Check_Activity.bx.xt.zq))));
+					user_Dialog.SetButton1(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(2498), new global::System.EventHandler(Bill_Check_Activity.Close_Handlers.ImageClose_Handler = (Bill_Check_Activity.Close_Handlers.ImageClose_Handler ?? new global::System.EventHandler(Bill_Check_Activity.Close_Handlers.Instance.ImageClose_Click))));
 					user_Dialog.Show();
 					// The height is set after Show, so the image view already belongs to the
 					// dialog. Any exception, such as null layout parameters, is swallowed and the
@@ -305,7 +305,7 @@ namespace XH_Bill
 				global::FentaRix.User_Dialog user_Dialog = new global::FentaRix.User_Dialog(this, global::FentaRix.Resource.Style.MyDialog);
 				user_Dialog.SetTitle(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(2472));
 				user_Dialog.SetMessage(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(22112));
-				user_Dialog.SetButton1(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(6424), new global::System.EventHandler(Bill_Check_Activity.bx.yp = (Bill_Check_Activity.bx.yp ?? new global::System.EventHandler(Bill_Check_Activity.bx.xt.zr))));
+				user_Dialog.SetButton1(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(6424), new global::System.EventHandler(Bill_Check_Activity.Close_Handlers.KeepRow_Handler = (Bill_Check_Activity.Close_Handlers.KeepRow_Handler ?? new global::System.EventHandler(Bill_Check_Activity.Close_Handlers.Instance.KeepRow_Click))));
 				user_Dialog.SetButton2(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(6418), new global::System.EventHandler(this.ConfirmClearRow_Click));
 				user_Dialog.Show();
 			}
