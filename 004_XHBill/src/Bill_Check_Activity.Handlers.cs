@@ -289,9 +289,9 @@ namespace XH_Bill
         }
 
         /// <summary>What ErrorDisplay (Bill_Check_Activity.40.cs) reports for: the screen and the context its box shows on.</summary>
-        private sealed class cr
+        private sealed class ErrorContext
         {
-            public Bill_Check_Activity abn;
+            public Bill_Check_Activity Screen;
             public Context context;
         }
 

@@ -80,7 +80,7 @@ namespace XH_Bill
                         Struct_Print_Data.Bill_Print_SN = PC_Number_List;
                     }
 
-                    Bill_Check_Activity bill = acd.abq.abn;
+                    Bill_Check_Activity bill = acd.abq.Screen;
                     bool useDefaultPrint = true;
                     // The custom hook may clear useDefaultPrint to take over printing; the default
                     // PC print runs only while it stays true.
@@ -106,7 +106,7 @@ namespace XH_Bill
         private sealed class ErrorDisplay
         {
             public Exception ex;
-            public cr Owner;
+            public ErrorContext Owner;
 
             internal void ShowError()
             {
@@ -114,12 +114,12 @@ namespace XH_Bill
                 // failure here must not stop the error message.
                 try
                 {
-                    Owner.abn.UShowDialog.Dismiss();
+                    Owner.Screen.UShowDialog.Dismiss();
                 }
                 catch
                 {
                 }
-                FunctionSet.MessgeError(Owner.context, ex, ex.Message, eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(3380), Owner.abn.BillName ?? "", true);
+                FunctionSet.MessgeError(Owner.context, ex, ex.Message, eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(3380), Owner.Screen.BillName ?? "", true);
             }
         }
 
