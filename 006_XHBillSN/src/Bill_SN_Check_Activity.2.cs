@@ -156,7 +156,7 @@ namespace XH_Bill_SN
 				( (TextView)tabhost.TabWidget.GetChildAt ( 2 ).FindViewById ( Android.Resource.Id.Title ) ).SetTextColor ( CommonVariable.EditTextColor ) ;
 				#endregion
 				ColumnNamesCsv = User_ChangeClass.Check_Get_Relation_Column_List_D ( BillName ) ;
-				gTuscHQBUd = User_ChangeClass.Check_Get_Relation_Column_List_M ( BillName ) ;
+				M_RelationColumnList = User_ChangeClass.Check_Get_Relation_Column_List_M ( BillName ) ;
 
 				Bill_Btn_Select.Click += OpenBillSelector ;
 				Bill_Btn_New.Click += SelectSourceBill ;

@@ -507,7 +507,7 @@ namespace XH_Bill_SN
                 // Save_Bill_Before_Judge runs only if the master row update reports success. On
                 // failure nothing further happens here.
                 if (FentaRix.Global_Variables.FunctionSet.Update_MTable_RowsValue(this, Is_NewSave, BillName, ref M_CtrlList,
-                    ref M_DataTable, ref D_DataTable, ref M_CtrlRows, gTuscHQBUd))
+                    ref M_DataTable, ref D_DataTable, ref M_CtrlRows, M_RelationColumnList))
                 {
                     try
                     {

@@ -32,7 +32,7 @@ namespace XH_Bill_SN
         protected bool showKeyboardOnRefresh = false;
 
         /// <summary>Relation column list of the header, from User_ChangeClass.Check_Get_Relation_Column_List_M.</summary>
-        protected string gTuscHQBUd = "";
+        protected string M_RelationColumnList = "";
 
         /// <summary>Bill names whose SN tables were loaded (cleared with the bill).</summary>
         protected List<string> SNTable_BillNames = new List<string>();
