@@ -169,7 +169,7 @@ namespace XH_Bill_SN
 
 
 				GoodsNumTextView = FindViewById<TextView> ( Resource.Id.BillCheck_BillFrm_TxtNum ) ;
-				KeuiNdla3L = FindViewById<TextView> ( Resource.Id.BillCheck_D_Text1 ) ;
+				SaveCompareTextView = FindViewById<TextView> ( Resource.Id.BillCheck_D_Text1 ) ;
 				FindViewById<TextView> ( Resource.Id.textView1 ) ;
 				InputContainer = FindViewById<LinearLayout> ( Resource.Id.BillCheck_Main_Layout ) ;
 
@@ -332,7 +332,7 @@ namespace XH_Bill_SN
 					#endregion
 				}
 				barcodeButton.Click += ToggleGroupView ;
-				KeuiNdla3L.Click += ToggleGroupView ;
+				SaveCompareTextView.Click += ToggleGroupView ;
 
 				// Resizes every text view under the frame. The -100 argument is passed as the
 				// shown code supplies it.

@@ -526,12 +526,12 @@ namespace XH_Bill_SN
                 if (isInitialized)
 				{
                     EText_Barcode.Hint = "外箱号+" + LastFilterText;
-                    KeuiNdla3L.Text = LastFilterText + ":保存要比较:任务号,数量";
+                    SaveCompareTextView.Text = LastFilterText + ":保存要比较:任务号,数量";
 				}
 				else
 				{
                     EText_Barcode.Hint = "外箱号";
-                    KeuiNdla3L.Text = "保存要比较:任务单号,条码,数量";
+                    SaveCompareTextView.Text = "保存要比较:任务单号,条码,数量";
                 }
 
                 // This save has its own try block, so if it fails, the error message below is not

@@ -37,7 +37,7 @@ namespace XH_Bill_SN
         /// <summary>Bill names whose SN tables were loaded (cleared with the bill).</summary>
         protected List<string> SNTable_BillNames = new List<string>();
 
-        protected TextView KeuiNdla3L;
+        protected TextView SaveCompareTextView;
         protected TextView labelView1;
         protected TextView Lab_Barcode;
         protected TextView TextView_ScanRecord;
