@@ -102,9 +102,9 @@ namespace XH_Bill_SN
 				try
 				{
 					// autoFillSerial is true only when the stored "<BillName>_IsShowStockQty"
-					// setting equals Temporary_Login.F14iOxphsODG5dFn. A missing setting reads as
+					// setting equals Temporary_Login.Setting_On. A missing setting reads as
 					// "" and, like any read failure, leaves the field unchanged.
-					autoFillSerial = FunctionSet.ReadLoginSetValue ( this , BillName + "_IsShowStockQty" , "" ).ToString ( ) == Temporary_Login.F14iOxphsODG5dFn ? true : false ;
+					autoFillSerial = FunctionSet.ReadLoginSetValue ( this , BillName + "_IsShowStockQty" , "" ).ToString ( ) == Temporary_Login.Setting_On ? true : false ;
 				}
 				catch
 				{

@@ -446,7 +446,7 @@ namespace XH_Bill_SN
     /// </summary>
     internal static class Temporary_Login
     {
-        public const string F14iOxphsODG5dFn = "1";
+        public const string Setting_On = "1";
     }
 
     /// <summary>
