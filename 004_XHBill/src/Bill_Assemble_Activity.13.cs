@@ -447,12 +447,12 @@ namespace XH_Bill
                         InputMethodManager immLast = (InputMethodManager)GetSystemService(Android.Content.Context.InputMethodService);
                         immLast.HideSoftInputFromWindow(EText_Barcode.WindowToken, 0);
                         immLast.Dispose();
-                        if (p1MGuH9p5u != null)
+                        if (User_Change != null)
                         {
                             string ErrorMessage = "";
                             // The hook can veto the lookup; an empty ErrorMessage on veto means it
                             // fails silently.
-                            if (p1MGuH9p5u.Select_BarCode_Before(this, true, EText_Barcode.Text, ref ErrorMessage))
+                            if (User_Change.Select_BarCode_Before(this, true, EText_Barcode.Text, ref ErrorMessage))
                             {
                                 Select_BarCode(this);
                             }

@@ -80,10 +80,10 @@ namespace XH_Bill
                 if (CurrCtrl.IsButtonSelete == false) return;
 
                 //Btn,Ctrl双击事件接口
-                if (p1MGuH9p5u != null)
+                if (User_Change != null)
                 {
                     ComBox_CtrlIndex = Convert.ToInt32(Btn.Tag);
-                    if (p1MGuH9p5u.Btn_SelectClick_OnClick(this, CurrCtrl) == false) return;
+                    if (User_Change.Btn_SelectClick_OnClick(this, CurrCtrl) == false) return;
                 }
 
                 //如果Btn为价格Comb绑定Bind_SelectClick
@@ -245,9 +245,9 @@ namespace XH_Bill
 
                 // The extension hook may supply its own intent and clear Is_SelectOK to stop the
                 // default activity from replacing it.
-                if (p1MGuH9p5u != null)
+                if (User_Change != null)
                 {
-                    p1MGuH9p5u.IsShowSelectFrm(this,ref CurrCtrl, ref CurrentIntent, ref Is_SelectOK);
+                    User_Change.IsShowSelectFrm(this,ref CurrCtrl, ref CurrentIntent, ref Is_SelectOK);
                 }
 
                 Bundle bundle = new Bundle();
@@ -523,10 +523,10 @@ namespace XH_Bill
 
 
                 //多单据类型调用 - 增加后期处理
-                if (p1MGuH9p5u != null)
+                if (User_Change != null)
                 {
                     bool IsOK = true;
-                    p1MGuH9p5u.AddGoodsList_Before(context, ref IsOK, rowGoodsList, Old_ChangeRow, Old_Index);
+                    User_Change.AddGoodsList_Before(context, ref IsOK, rowGoodsList, Old_ChangeRow, Old_Index);
                     // A hook veto returns an empty string, so the caller treats it as no error.
                     if (IsOK == false)
                         return "";
@@ -649,8 +649,8 @@ namespace XH_Bill
                 }
 
                 //多单据类型调用 - 增加后期处理
-                if (p1MGuH9p5u != null)
-                    p1MGuH9p5u.AddGoodsList_Last(context, IsJump, rowChange);
+                if (User_Change != null)
+                    User_Change.AddGoodsList_Last(context, IsJump, rowChange);
 
             }
             catch (Exception er)

@@ -330,9 +330,9 @@ namespace XH_Bill
 
                 // Called only when set, before any formula runs. It receives both rows by
                 // reference.
-                if (p1MGuH9p5u != null)
+                if (User_Change != null)
                 {
-                    p1MGuH9p5u.GoodsList_Add_FormulaList_before(context, BillName, ref dr, ref NewRow);
+                    User_Change.GoodsList_Add_FormulaList_before(context, BillName, ref dr, ref NewRow);
                 }
 
                 // Each result is written back into NewRow straight away, so a later formula can
@@ -363,9 +363,9 @@ namespace XH_Bill
                     }
                 }
 
-                if (p1MGuH9p5u != null)
+                if (User_Change != null)
                 {
-                    p1MGuH9p5u.GoodsList_Add_FormulaList_after(context, BillName, ref dr, ref NewRow);
+                    User_Change.GoodsList_Add_FormulaList_after(context, BillName, ref dr, ref NewRow);
                 }
 
                 if (tabhost.TabWidget.GetChildAt(1).Selected)

@@ -286,9 +286,9 @@ namespace XH_Bill
                 }
 
                 // This hook may change or replace both rows by ref before the formulas run.
-                if (p1MGuH9p5u != null)
+                if (User_Change != null)
                 {
-                    p1MGuH9p5u.GoodsList_Update_FormulaList_before(context, BillName, ref UpdateRow, ref NewRow);
+                    User_Change.GoodsList_Update_FormulaList_before(context, BillName, ref UpdateRow, ref NewRow);
                 }
                 // Formulas run in D_CtrlRows order, and each result is written into NewRow before
                 // the next one is computed. This lets a later formula use an earlier result, but
@@ -324,9 +324,9 @@ namespace XH_Bill
                     }
                 }
                 NewTable.Dispose();
-                if (p1MGuH9p5u != null)
+                if (User_Change != null)
                 {
-                    p1MGuH9p5u.GoodsList_Update_FormulaList_after(context, BillName, ref UpdateRow);
+                    User_Change.GoodsList_Update_FormulaList_after(context, BillName, ref UpdateRow);
                 }
                 #endregion
                 // Both grids are refreshed at the same index even though only one table holds the

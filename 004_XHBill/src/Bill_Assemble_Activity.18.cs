@@ -153,7 +153,7 @@ namespace XH_Bill
                 // ShowText is updated before the handler is called, so the handler sees the newly
                 // typed text.
                 ctrl.ShowText = ((TextView)editText).Text;
-                if (p1MGuH9p5u != null)
+                if (User_Change != null)
                 {
                     // The flag is cleared before the handler runs, so text the handler writes into
                     // other fields does not call the handler again. It is passed by ref, so only
@@ -167,11 +167,11 @@ namespace XH_Bill
                             // (true) or the detail list (false).
                             if (!M_CtrlList.Contains(ctrl))//如果是表身要重新传回表身参数,如果是表身参数却要传回表头参数系统会出错
                             {
-                                p1MGuH9p5u.ComBoxText_Change(this, false, ref ctrl, ref M_CtrlList, ref D_CtrlList, ref gDjGodcubE);
+                                User_Change.ComBoxText_Change(this, false, ref ctrl, ref M_CtrlList, ref D_CtrlList, ref gDjGodcubE);
                             }
                             else
                             {
-                                p1MGuH9p5u.ComBoxText_Change(this, true, ref ctrl, ref M_CtrlList, ref D_CtrlList, ref gDjGodcubE);
+                                User_Change.ComBoxText_Change(this, true, ref ctrl, ref M_CtrlList, ref D_CtrlList, ref gDjGodcubE);
                             }
                         }
                         catch (Exception ex)

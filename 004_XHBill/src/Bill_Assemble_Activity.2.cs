@@ -134,15 +134,15 @@ namespace XH_Bill
                 //单据通过
                 if (Bill_Assemble_Activity.User_Privilege.IsBill_Check)
                 {
-                    // The approval group needs the user's IsBill_Check privilege. When p1MGuH9p5u
+                    // The approval group needs the user's IsBill_Check privilege. When User_Change
                     // is null, that privilege alone is enough. When it is set,
                     // IsBill_Check_Jurisdiction can still veto the group for this BillName.
                     bool IsBill_Check = true;
 
                     //单据通过权限.
-                    if (p1MGuH9p5u != null)
+                    if (User_Change != null)
                     {
-                        if (!p1MGuH9p5u.IsBill_Check_Jurisdiction(this, BillName))
+                        if (!User_Change.IsBill_Check_Jurisdiction(this, BillName))
                         {
                             // A veto hides the Disk12/Disk34 row, its button and its divider
                             // together.
@@ -351,14 +351,14 @@ namespace XH_Bill
                 Right_Menu_CheckBox_Add(this, "单据保存(PDA)", "IsSave_Go_Out");
 
                 ///扩展实现该方法-增加右上菜单的控件显示.
-                if (p1MGuH9p5u != null)
+                if (User_Change != null)
                 {
                     // The container is passed by ref, so the extension may add its own views here.
                     // It could also swap the container, and every view added afterwards would then
                     // go to the new one.
-                    p1MGuH9p5u.IsAdd_Right_SetInge_View(this, ref zDHG0mK9Iv);
+                    User_Change.IsAdd_Right_SetInge_View(this, ref zDHG0mK9Iv);
                 }
-                if (p1MGuH9p5u != null)
+                if (User_Change != null)
                 {
                     // Any failure inside the extension's button hook is swallowed here. That way
                     // the menu still finishes and Right_Menu_Ctrl_SetValue still runs.
@@ -368,7 +368,7 @@ namespace XH_Bill
                         // button is then discarded and never added.
                         string Value_2 = "";
                         Button Button_MeFist = new Button(this);
-                        p1MGuH9p5u.IsAdd_SetInge_Button(this, ref zDHG0mK9Iv, ref Value_2, ref Button_MeFist);
+                        User_Change.IsAdd_SetInge_Button(this, ref zDHG0mK9Iv, ref Value_2, ref Button_MeFist);
                         // The button is labelled and added only when the extension supplies
                         // non-empty text through Value_2.
                         if (Value_2 != "")

@@ -192,11 +192,11 @@ namespace XH_Bill
                     {
                     }
                     //************过账传值 ****************
-                    if (p1MGuH9p5u != null)
+                    if (User_Change != null)
                     {
                         // Runs after the batch fields are filled, so the handler sees the new
                         // selection; Ctrl is passed by ref and may be replaced.
-                        p1MGuH9p5u.BatchNo_Select_After(this, ref Ctrl, index);
+                        User_Change.BatchNo_Select_After(this, ref Ctrl, index);
                     }
 
                     // The keyboard is hidden before any follow-up action, and the manager wrapper

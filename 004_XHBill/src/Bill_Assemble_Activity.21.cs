@@ -370,9 +370,9 @@ namespace XH_Bill
                     // lookup and for the stock quantity.
                     if (_m.ColumnType == "b-Date" || _m.ColumnType == "b-Month")
                     {
-                        if (p1MGuH9p5u != null)
+                        if (User_Change != null)
                         {
-                            p1MGuH9p5u.Bill_StockChange_Last(ref _m);
+                            User_Change.Bill_StockChange_Last(ref _m);
                         }
 
                         string StockBatNo = "";
@@ -546,17 +546,17 @@ namespace XH_Bill
                     }
                     #endregion
 
-                    if (p1MGuH9p5u != null)
+                    if (User_Change != null)
                     {
                         // The boolean tells the handler whether the control belongs to the master
                         // list (true) or the detail list (false).
                         if (!M_CtrlList.Contains(_m))
                         {
-                            p1MGuH9p5u.ComBox_Change(this, false, ref _m, ref M_CtrlList, ref D_CtrlList);
+                            User_Change.ComBox_Change(this, false, ref _m, ref M_CtrlList, ref D_CtrlList);
                         }
                         else
                         {
-                            p1MGuH9p5u.ComBox_Change(this, true, ref _m, ref M_CtrlList, ref D_CtrlList);
+                            User_Change.ComBox_Change(this, true, ref _m, ref M_CtrlList, ref D_CtrlList);
                         }
                     }
 

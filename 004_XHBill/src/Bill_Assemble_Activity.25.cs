@@ -111,9 +111,9 @@ namespace XH_Bill
 
                 //***外挂处理***
                 D_DataTable2 = D_DataTable.Clone();
-                if (this.p1MGuH9p5u != null)
+                if (this.User_Change != null)
                 {
-                    p1MGuH9p5u.Create_DataTable_after(this, BillName, ref D_DataTable, ref D_DataTable2);
+                    User_Change.Create_DataTable_after(this, BillName, ref D_DataTable, ref D_DataTable2);
                 }
                 //-----
                 D_DataTable_old = D_DataTable.Clone();
@@ -499,13 +499,13 @@ namespace XH_Bill
                         //***获取物料信息***
                         if (ErrorBarcode == "")
                         {
-                            // When p1MGuH9p5u is set, the goods lookup runs only if
+                            // When User_Change is set, the goods lookup runs only if
                             // Select_BarCode_Before returns true. If it returns false,
                             // ErrorBarcode keeps whatever that call wrote into it, and that text
                             // is shown as the error.
-                            if (p1MGuH9p5u != null)
+                            if (User_Change != null)
                             {
-                                if (p1MGuH9p5u.Select_BarCode_Before(context, true, BarCode, ref ErrorBarcode) == true)
+                                if (User_Change.Select_BarCode_Before(context, true, BarCode, ref ErrorBarcode) == true)
                                 {
                                     ErrorBarcode = this.Goods_SelectMessage(context, true, BarCode, "", "0", null);
                                 }

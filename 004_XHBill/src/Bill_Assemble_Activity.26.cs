@@ -451,7 +451,7 @@ namespace XH_Bill
                 GridView1.Set_SourceDataTable(D_DataTable, false, "");
                 GridView2.Set_SourceDataTable(D_DataTable2, false, "");
                 //供外调用事件
-                if (p1MGuH9p5u != null) { p1MGuH9p5u.Bill_TemporaryFill_Last(this, BillName, true); }
+                if (User_Change != null) { User_Change.Bill_TemporaryFill_Last(this, BillName, true); }
             }
             catch (Exception ex)
             {
@@ -470,7 +470,7 @@ namespace XH_Bill
             // Def_M2, not just this device's row number.
             FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.SqliteConnOrderBill, "DELETE FROM " + D_TableName_CE + " WHERE Def_M2>0", false);
             FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.SqliteConnOrderBill, "DELETE FROM " + D_TableName_CE + "2" + " WHERE Def_M2>0", false);
-            if (p1MGuH9p5u != null) { p1MGuH9p5u.Bill_TemporaryDel_Last(this, BillName, true); }
+            if (User_Change != null) { User_Change.Bill_TemporaryDel_Last(this, BillName, true); }
         }
         /// <summary>
         /// 促销保存按钮事件
@@ -575,7 +575,7 @@ namespace XH_Bill
                     IsCheck_IsPDA = true;
                 }
                 ///供外调用事件
-                if (p1MGuH9p5u != null) { p1MGuH9p5u.Bill_TemporaryFill_Last(this, BillName, false); }
+                if (User_Change != null) { User_Change.Bill_TemporaryFill_Last(this, BillName, false); }
             }
             catch (Exception ex)
             {
@@ -593,7 +593,7 @@ namespace XH_Bill
             // then all of them are cleared.
             FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.SqliteConnOrderBill, "DELETE FROM " + D_TableName_CE + " WHERE Def_M2<0", false);
             FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.SqliteConnOrderBill, "DELETE FROM " + D_TableName_CE + "2" + " WHERE Def_M2<0", false);
-            if (p1MGuH9p5u != null) { p1MGuH9p5u.Bill_TemporaryDel_Last(this, BillName, false); }
+            if (User_Change != null) { User_Change.Bill_TemporaryDel_Last(this, BillName, false); }
         }
         /// <summary>
         /// 蓝牙打印按钮事件

@@ -396,9 +396,9 @@ namespace XH_Bill
             FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(null, (FentaRix.ConnectionType)(-1), "Delete from " + D_TableName_CE + "_4", false, 60, false, true);
             // The temporary bill is removed only when that object exists. The true argument
             // differs from the false used by the other clearing paths.
-            if (p1MGuH9p5u != null)
+            if (User_Change != null)
             {
-                p1MGuH9p5u.Bill_TemporaryDel_Last(this, BillName, true);
+                User_Change.Bill_TemporaryDel_Last(this, BillName, true);
             }
             Enter_NewOrderBill();
         }
@@ -425,9 +425,9 @@ namespace XH_Bill
                 FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, (FentaRix.ConnectionType)(-1), "Delete from " + D_TableName_CE + "_2", false, 60, false, true);
                 FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, (FentaRix.ConnectionType)(-1), "Delete from " + D_TableName_CE + "_3", false, 60, false, true);
                 FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, (FentaRix.ConnectionType)(-1), "Delete from " + D_TableName_CE + "_4", false, 60, false, true);
-                if (p1MGuH9p5u != null)
+                if (User_Change != null)
                 {
-                    p1MGuH9p5u.Bill_TemporaryDel_Last(this, BillName, false);
+                    User_Change.Bill_TemporaryDel_Last(this, BillName, false);
                 }
             }
         }
@@ -558,9 +558,9 @@ namespace XH_Bill
             FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, (FentaRix.ConnectionType)(-1), "Delete from " + this.D_TableName_CE + "_4", false, 60, false, true);
             // When this object is null, the tables are still cleared and only the temporary bill
             // removal is skipped.
-            if (this.p1MGuH9p5u == null)
+            if (this.User_Change == null)
                 return;
-            this.p1MGuH9p5u.Bill_TemporaryDel_Last(this, this.BillName, false);
+            this.User_Change.Bill_TemporaryDel_Last(this, this.BillName, false);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Set_LoadingMessage()

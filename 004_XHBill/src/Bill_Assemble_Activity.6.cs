@@ -157,9 +157,9 @@ namespace XH_Bill
                         // Addrow_Click sets it back to false when starting a new row.
                         ChangeDetailToEdit_Fill(D_DataTable.Rows[e.Position]);
 
-                        if (p1MGuH9p5u != null)
+                        if (User_Change != null)
                         {
-                            p1MGuH9p5u.Change_GoosDetail_CtrlIsEdit(this,BillName,ref D_CtrlList,SelectRow, D_DataTable.Rows[e.Position]);
+                            User_Change.Change_GoosDetail_CtrlIsEdit(this,BillName,ref D_CtrlList,SelectRow, D_DataTable.Rows[e.Position]);
                         }
                     }
                     catch (System.Exception ex)
@@ -251,9 +251,9 @@ namespace XH_Bill
                 HmSGBRtC4F = true;
                 ChangeDetailToEdit_Fill(D_DataTable.Rows[e.Position]);
 
-                if (p1MGuH9p5u != null)
+                if (User_Change != null)
                 {
-                    p1MGuH9p5u.Change_GoosDetail_CtrlIsEdit(this,BillName,ref D_CtrlList, SelectRow, D_DataTable.Rows[e.Position]);
+                    User_Change.Change_GoosDetail_CtrlIsEdit(this,BillName,ref D_CtrlList, SelectRow, D_DataTable.Rows[e.Position]);
                 }
 
             }
@@ -375,9 +375,9 @@ namespace XH_Bill
                         HmSGBRtC4F = true;
                         ChangeDetailToEdit_Fill(D_DataTable2.Rows[e.Position]);
 
-                        if (p1MGuH9p5u != null)
+                        if (User_Change != null)
                         {
-                            p1MGuH9p5u.Change_GoosDetail_CtrlIsEdit(this,BillName,ref D_CtrlList, SelectRow, D_DataTable2.Rows[e.Position]);
+                            User_Change.Change_GoosDetail_CtrlIsEdit(this,BillName,ref D_CtrlList, SelectRow, D_DataTable2.Rows[e.Position]);
                         }
                     }
                     catch (System.Exception ex)
@@ -454,9 +454,9 @@ namespace XH_Bill
                 HmSGBRtC4F = true;
                 ChangeDetailToEdit_Fill(D_DataTable2.Rows[e.Position]);
 
-                if (p1MGuH9p5u != null)
+                if (User_Change != null)
                 {
-                    p1MGuH9p5u.Change_GoosDetail_CtrlIsEdit(this,BillName,ref D_CtrlList, SelectRow, D_DataTable2.Rows[e.Position]);
+                    User_Change.Change_GoosDetail_CtrlIsEdit(this,BillName,ref D_CtrlList, SelectRow, D_DataTable2.Rows[e.Position]);
                 }
 
             }
@@ -781,11 +781,11 @@ namespace XH_Bill
                 bool IsCheck1 = true;
                 // The helper can add to the bundle or veto opening the screen by returning false.
                 // If it throws, IsCheck1 stays true and the screen still opens.
-                if (p1MGuH9p5u != null)
+                if (User_Change != null)
                 {
                     try
                     {
-                        IsCheck1 = p1MGuH9p5u.Goto_SelectBill(this, BillName, ref local_bundle_1);
+                        IsCheck1 = User_Change.Goto_SelectBill(this, BillName, ref local_bundle_1);
                     }
                     catch
                     {

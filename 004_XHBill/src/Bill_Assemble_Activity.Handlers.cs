@@ -22,7 +22,7 @@ namespace XH_Bill
         /// <summary>
         /// 单据扩展接口 (the hook object kept in Edit_Bill2, set in OnCreate when the subclass implements IBill2_Activity)
         /// </summary>
-        private IBill2_Activity p1MGuH9p5u { get { return Edit_Bill2; } }
+        private IBill2_Activity User_Change { get { return Edit_Bill2; } }
 
         /// <summary>侧滑容器 (Resource.Id.BillContainer)</summary>
         private ref BillContainer cyUGPZVuWH => ref Bill_Container;

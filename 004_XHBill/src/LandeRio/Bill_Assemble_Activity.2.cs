@@ -218,7 +218,7 @@ namespace XH_Bill
 
                     User_ChangeClass.SavePDA_D_Last(context, BillName, ref SqlCmd, ref M_Main_ID, FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType), M_ID_ColumnName, D_M_ID_ColumnName, M_TableName, D_TableName, Bill_TypeID, M_DataTable_New, D_DataTable_New, (dd == "" ? DateTime.Today : Convert.ToDateTime(dd)), false, BillNo_Value);
 
-                    if (p1MGuH9p5u != null) { p1MGuH9p5u.Save_ChangeOnline_After(context, ref SqlCmd, M_Main_ID, M_DataTable_New, D_DataTable_New, D_DataTable_New2); }
+                    if (User_Change != null) { User_Change.Save_ChangeOnline_After(context, ref SqlCmd, M_Main_ID, M_DataTable_New, D_DataTable_New, D_DataTable_New2); }
 
                     SqlCmd.Transaction.Commit(); SqlCmd.Dispose();
                     this.RunOnUiThread(() =>

@@ -50,8 +50,8 @@ namespace XH_Bill
                 {
                     try
                     {
-                        // Approval needs both the global privilege and, when p1MGuH9p5u is
-                        // present, its per-bill check. With p1MGuH9p5u null, the global privilege
+                        // Approval needs both the global privilege and, when User_Change is
+                        // present, its per-bill check. With User_Change null, the global privilege
                         // alone decides.
                         bool Check_Flag = true;
                         if (!User_Privilege.IsBill_Check)
@@ -60,9 +60,9 @@ namespace XH_Bill
                         }
                         else
                         {
-                            if (this.p1MGuH9p5u != null)
+                            if (this.User_Change != null)
                             {
-                                if (!this.p1MGuH9p5u.IsBill_Check_Jurisdiction(context, BillName))
+                                if (!this.User_Change.IsBill_Check_Jurisdiction(context, BillName))
                                 {
                                     Check_Flag = false;
                                 }
@@ -499,11 +499,11 @@ namespace XH_Bill
         {
             try
             {
-                // When p1MGuH9p5u is null, the click does nothing. Any exception from its handler
+                // When User_Change is null, the click does nothing. Any exception from its handler
                 // is swallowed.
-                if (this.p1MGuH9p5u != null)
+                if (this.User_Change != null)
                 {
-                    this.p1MGuH9p5u.GoodsNumber_Lable_OnClick(this);
+                    this.User_Change.GoodsNumber_Lable_OnClick(this);
                 }
             }
             catch { }

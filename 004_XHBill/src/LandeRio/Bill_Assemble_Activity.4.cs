@@ -169,12 +169,12 @@ namespace XH_Bill
                                     {
                                         BarCodeStr = "MATE";
                                     }
-                                    // When p1MGuH9p5u is set, Select_BarCode_Before can veto
+                                    // When User_Change is set, Select_BarCode_Before can veto
                                     // adding the line. A veto with an empty ErrStr is silent.
-                                    if (p1MGuH9p5u != null)
+                                    if (User_Change != null)
                                     {
                                         string ErrStr = "";
-                                        if (p1MGuH9p5u.Select_BarCode_Before(this,false, CtrlMessage.ReturnID, ref ErrStr))
+                                        if (User_Change.Select_BarCode_Before(this,false, CtrlMessage.ReturnID, ref ErrStr))
                                         {
                                             // The picked row is passed along so the new goods line
                                             // can be filled from the record the user chose.
@@ -325,11 +325,11 @@ namespace XH_Bill
                             M_DataTable = FentaRix.Global_Variables.FunctionSet.SqlServer_ExecuteFill(this, null, "Select * From (" + BillView_Select_SqlStr_ + ") SqlafTable1 Where " + M_ID_ColumnName + "=" + FentaRix.Global_Variables.FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType) + "", true, "", 60, false);
                             D_DataTable = FentaRix.Global_Variables.FunctionSet.SqlServer_ExecuteFill(this, null, "Select * From (" + D_SqlStr + ") SqlafTable1 Where " + D_M_ID_ColumnName + "=" + FentaRix.Global_Variables.FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType) + "", true, "", 60, false);
                             D_DataTable2 = D_DataTable2 != null ? D_DataTable2.Clone() : new DataTable();
-                            if (p1MGuH9p5u != null)
+                            if (User_Change != null)
                             {
                                 // The server-side hook runs right after the server tables are
                                 // filled and before column types are adjusted.
-                                p1MGuH9p5u.SelectBill_Server(this, BillName);
+                                User_Change.SelectBill_Server(this, BillName);
                             }
                         }
 
@@ -489,11 +489,11 @@ namespace XH_Bill
                                 FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.PrintStockGlobal_Data, "Delete From  " + D_TableName_CE + "_EditdOld", false, 60, false, true);
                                 FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.PrintStockGlobal_Data, "Delete From  " + D_TableName_CE + "_EditdB", false, 60, false, true);
                                 FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.PrintStockGlobal_Data, "Delete From  " + D_TableName_CE + "_EditdBOld", false, 60, false, true);
-                                if (p1MGuH9p5u != null)
+                                if (User_Change != null)
                                 {
                                     // The hook is asked to clear its own last temporary data for
                                     // this order.
-                                    p1MGuH9p5u.Bill_TemporaryDel_Last(this, BillName, false); //--每次打开是否需要清除
+                                    User_Change.Bill_TemporaryDel_Last(this, BillName, false); //--每次打开是否需要清除
                                 }
 
                                 #endregion
@@ -511,14 +511,14 @@ namespace XH_Bill
                         }
                         #endregion
 
-                        if (p1MGuH9p5u != null)
+                        if (User_Change != null)
                         {
                             try
                             {
                                 // The after-load hooks run only after both grids are bound and
                                 // backed up. They receive the header row and may change the
                                 // control lists by ref.
-                                p1MGuH9p5u.Chnage_Bill_SelecAfter(this, BillName, ref M_CtrlList, ref D_CtrlList, M_DataTable.Rows[0]);
+                                User_Change.Chnage_Bill_SelecAfter(this, BillName, ref M_CtrlList, ref D_CtrlList, M_DataTable.Rows[0]);
                             }
                             catch (Exception ex)
                             {
@@ -528,11 +528,11 @@ namespace XH_Bill
                                 throw new Exception("界面[Change_Bill_SelecAfter]异常:" + ex.Message, ex);
                             }
                         }
-                        if (p1MGuH9p5u != null)
+                        if (User_Change != null)
                         {
                             try
                             {
-                                p1MGuH9p5u.Chnage_Bill_CtrlIsEdit(this, BillName, ref M_CtrlList, M_DataTable.Rows[0]);
+                                User_Change.Chnage_Bill_CtrlIsEdit(this, BillName, ref M_CtrlList, M_DataTable.Rows[0]);
                             }
                             catch (Exception ex)
                             {

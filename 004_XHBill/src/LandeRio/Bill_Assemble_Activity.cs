@@ -161,9 +161,9 @@ namespace XH_Bill
                             }
                         }
                         #endregion
-                        if (p1MGuH9p5u != null)
+                        if (User_Change != null)
                         {
-                            p1MGuH9p5u.Bill_TemporaryFill_Last(this, this.BillName, false);
+                            User_Change.Bill_TemporaryFill_Last(this, this.BillName, false);
                         }
                         #endregion
                     }
@@ -199,11 +199,11 @@ namespace XH_Bill
                         this.D_DataTable2 = wd.Tables[0];
                         GridView1.Set_SourceDataTable(this.D_DataTable, false, "", 0, 0, 0, "", "");
                         GridView2.Set_SourceDataTable(this.D_DataTable2, false, "", 0, 0, 0, "", "");
-                        if (p1MGuH9p5u != null)
+                        if (User_Change != null)
                         {
                             // The last argument tells Bill_TemporaryFill_Last whether the document
                             // was started as new: true here, false on the restore path.
-                            p1MGuH9p5u.Bill_TemporaryFill_Last(this, this.BillName, true);
+                            User_Change.Bill_TemporaryFill_Last(this, this.BillName, true);
                         }
                         #endregion
                     }
