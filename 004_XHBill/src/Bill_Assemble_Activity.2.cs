@@ -27,7 +27,7 @@ namespace XH_Bill
             try
             {
                 //清空右菜单.
-                zDHG0mK9Iv.RemoveAllViews();
+                Right_Set_Layout.RemoveAllViews();
 
                 // Every checkbox and button row shares this one converted height. Layout rows use
                 // -2 (wrap content) instead, so they grow to fit the checkboxes inside them.
@@ -66,12 +66,12 @@ namespace XH_Bill
                 // The horizontal row is added to the menu only after its children are set up. Its
                 // own width and height are set after this call for the same LayoutParameters
                 // reason.
-                zDHG0mK9Iv.AddView(Layout_Adisk);
+                Right_Set_Layout.AddView(Layout_Adisk);
                 Layout_Adisk.LayoutParameters.Width = -1;
                 Layout_Adisk.LayoutParameters.Height = -2;
 
                 Button Button_Adisk = new Button(this);
-                zDHG0mK9Iv.AddView(Button_Adisk);
+                Right_Set_Layout.AddView(Button_Adisk);
                 Button_Adisk.Text = "Button_1";
                 Button_Adisk.SetTextColor(Color.White);
                 Button_Adisk.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
@@ -82,7 +82,7 @@ namespace XH_Bill
                 // This divider is a 2 px tall, white, empty LinearLayout. It gets an 8 px margin
                 // above and below.
                 LinearLayout line_0_0 = new LinearLayout(this);
-                zDHG0mK9Iv.AddView(line_0_0);
+                Right_Set_Layout.AddView(line_0_0);
                 line_0_0.LayoutParameters.Width = -1;
                 line_0_0.LayoutParameters.Height = 2;
                 line_0_0.SetBackgroundColor(Color.White);
@@ -111,12 +111,12 @@ namespace XH_Bill
                 BdiskIn.SetTextColor(Color.White);
                 BdiskOut.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 BdiskIn.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
-                zDHG0mK9Iv.AddView(Layout_Bdisk);
+                Right_Set_Layout.AddView(Layout_Bdisk);
                 Layout_Bdisk.LayoutParameters.Width = -1;
                 Layout_Bdisk.LayoutParameters.Height = -2;
 
                 Button Button_Bdisk = new Button(this);
-                zDHG0mK9Iv.AddView(Button_Bdisk);
+                Right_Set_Layout.AddView(Button_Bdisk);
                 Button_Bdisk.Text = "Button_2";
                 Button_Bdisk.SetTextColor(Color.White);
                 Button_Bdisk.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
@@ -125,7 +125,7 @@ namespace XH_Bill
                 Button_Bdisk.Click += EbiQn8DYCI;
 
                 LinearLayout line_0_1 = new LinearLayout(this);
-                zDHG0mK9Iv.AddView(line_0_1);
+                Right_Set_Layout.AddView(line_0_1);
                 line_0_1.LayoutParameters.Width = -1;
                 line_0_1.LayoutParameters.Height = 2;
                 line_0_1.SetBackgroundColor(Color.White);
@@ -174,12 +174,12 @@ namespace XH_Bill
                         Disk34.SetTextColor(Color.White);
                         Disk12.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                         Disk34.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
-                        zDHG0mK9Iv.AddView(Layout_Disk);
+                        Right_Set_Layout.AddView(Layout_Disk);
                         Layout_Disk.LayoutParameters.Width = -1;
                         Layout_Disk.LayoutParameters.Height = -2;
 
                         Button Button_Disk = new Button(this);
-                        zDHG0mK9Iv.AddView(Button_Disk);
+                        Right_Set_Layout.AddView(Button_Disk);
                         Button_Disk.Text = "Button_3";
                         Button_Disk.SetTextColor(Color.White);
                         Button_Disk.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
@@ -188,7 +188,7 @@ namespace XH_Bill
                         Button_Disk.Click += LWQQ6GmHHk;
 
                         LinearLayout line_3_3 = new LinearLayout(this);
-                        zDHG0mK9Iv.AddView(line_3_3);
+                        Right_Set_Layout.AddView(line_3_3);
                         line_3_3.LayoutParameters.Width = -1;
                         line_3_3.LayoutParameters.Height = 2;
                         line_3_3.SetBackgroundColor(Color.White);
@@ -200,7 +200,7 @@ namespace XH_Bill
                 CheckBox TheRound2 = new CheckBox(this);
                 // Unlike the paired rows, this single checkbox goes straight into the menu
                 // container. That is why its width is -1 and it takes the full menu width.
-                zDHG0mK9Iv.AddView(TheRound2);
+                Right_Set_Layout.AddView(TheRound2);
                 TheRound2.SetTextColor(Color.White);
                 TheRound2.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 TheRound2.LayoutParameters.Width = -1;
@@ -212,14 +212,14 @@ namespace XH_Bill
 
 
                 LinearLayout line_3_4 = new LinearLayout(this);
-                zDHG0mK9Iv.AddView(line_3_4);
+                Right_Set_Layout.AddView(line_3_4);
                 line_3_4.LayoutParameters.Width = -1;
                 line_3_4.LayoutParameters.Height = 2;
                 line_3_4.SetBackgroundColor(Color.White);
                 (line_3_4.LayoutParameters as ViewGroup.MarginLayoutParams).SetMargins(0, 8, 0, 8);
 
                 CheckBox CheckBox_1 = new CheckBox(this);
-                zDHG0mK9Iv.AddView(CheckBox_1);
+                Right_Set_Layout.AddView(CheckBox_1);
                 CheckBox_1.SetTextColor(Color.White);
                 CheckBox_1.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 CheckBox_1.LayoutParameters.Width = -1;
@@ -230,7 +230,7 @@ namespace XH_Bill
                 Right_Menu_CtrlList.Add(CheckBox_1);
 
                 LinearLayout line_3_6 = new LinearLayout(this);
-                zDHG0mK9Iv.AddView(line_3_6);
+                Right_Set_Layout.AddView(line_3_6);
                 line_3_6.LayoutParameters.Width = -1;
                 line_3_6.LayoutParameters.Height = 2;
                 line_3_6.SetBackgroundColor(Color.White);
@@ -260,12 +260,12 @@ namespace XH_Bill
                 TheRound2_CtrlType.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 TheRound2_CtrlSamelayer.Click += Right_Menu_CheckBox_Save;
                 TheRound2_CtrlType.Click += Right_Menu_CheckBox_Save;
-                zDHG0mK9Iv.AddView(Layout_TheRound2);
+                Right_Set_Layout.AddView(Layout_TheRound2);
                 Layout_TheRound2.LayoutParameters.Width = -1;
                 Layout_TheRound2.LayoutParameters.Height = -2;
 
                 LinearLayout line_3_5 = new LinearLayout(this);
-                zDHG0mK9Iv.AddView(line_3_5);
+                Right_Set_Layout.AddView(line_3_5);
                 line_3_5.LayoutParameters.Width = -1;
                 line_3_5.LayoutParameters.Height = 2;
                 line_3_5.SetBackgroundColor(Color.White);
@@ -293,7 +293,7 @@ namespace XH_Bill
                     // views or their divider exist, and their tags never reach
                     // Right_Menu_CtrlList.
                     TextView _TextView = new TextView(this);
-                    zDHG0mK9Iv.AddView(_TextView);
+                    Right_Set_Layout.AddView(_TextView);
                     _TextView.SetTextColor(Color.White);
                     _TextView.Text = "颜色与尺码";
                     _TextView.LayoutParameters.Width = -1;
@@ -333,12 +333,12 @@ namespace XH_Bill
                     IsColorSize_True.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                     IsColorSize_False.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                     IsColorSize_Display.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
-                    zDHG0mK9Iv.AddView(Layout_ColorSize);
+                    Right_Set_Layout.AddView(Layout_ColorSize);
                     Layout_ColorSize.LayoutParameters.Width = -1;
                     Layout_ColorSize.LayoutParameters.Height = -2;
 
                     LinearLayout line_3_1 = new LinearLayout(this);
-                    zDHG0mK9Iv.AddView(line_3_1);
+                    Right_Set_Layout.AddView(line_3_1);
                     line_3_1.LayoutParameters.Width = -1;
                     line_3_1.LayoutParameters.Height = 2;
                     line_3_1.SetBackgroundColor(Color.White);
@@ -356,7 +356,7 @@ namespace XH_Bill
                     // The container is passed by ref, so the extension may add its own views here.
                     // It could also swap the container, and every view added afterwards would then
                     // go to the new one.
-                    User_Change.IsAdd_Right_SetInge_View(this, ref zDHG0mK9Iv);
+                    User_Change.IsAdd_Right_SetInge_View(this, ref Right_Set_Layout);
                 }
                 if (User_Change != null)
                 {
@@ -368,7 +368,7 @@ namespace XH_Bill
                         // button is then discarded and never added.
                         string Value_2 = "";
                         Button Button_MeFist = new Button(this);
-                        User_Change.IsAdd_SetInge_Button(this, ref zDHG0mK9Iv, ref Value_2, ref Button_MeFist);
+                        User_Change.IsAdd_SetInge_Button(this, ref Right_Set_Layout, ref Value_2, ref Button_MeFist);
                         // The button is labelled and added only when the extension supplies
                         // non-empty text through Value_2.
                         if (Value_2 != "")

@@ -324,17 +324,17 @@ namespace XH_Bill
                 // When the content view sits at screen x = 0, no side menu is visually open. The
                 // open flags are reset so the toggle below opens the menu again instead of closing
                 // an already-closed one.
-                cyUGPZVuWH.MainContentView.GetLocationOnScreen(mLocation);
+                Slide_Container.MainContentView.GetLocationOnScreen(mLocation);
                 if (mLocation[0] == 0)
                 {
-                    cyUGPZVuWH.rightOpened = false;
-                    cyUGPZVuWH.leftOpened = false;
-                    cyUGPZVuWH.contentX = 0;
+                    Slide_Container.rightOpened = false;
+                    Slide_Container.leftOpened = false;
+                    Slide_Container.contentX = 0;
                 }
             }
             catch { }
             //开关菜单
-            cyUGPZVuWH.AnimatedLeftOpened = !cyUGPZVuWH.AnimatedLeftOpened;
+            Slide_Container.AnimatedLeftOpened = !Slide_Container.AnimatedLeftOpened;
         }
         /// <summary>
         /// 右侧控制区按钮关闭后返回事件
@@ -356,17 +356,17 @@ namespace XH_Bill
                 int[] mLocation = new int[2];
                 // This is the same reset as in the left-menu handler, so the right menu toggle
                 // starts from a closed state.
-                cyUGPZVuWH.MainContentView.GetLocationOnScreen(mLocation);
+                Slide_Container.MainContentView.GetLocationOnScreen(mLocation);
                 if (mLocation[0] == 0)
                 {
-                    cyUGPZVuWH.rightOpened = false;
-                    cyUGPZVuWH.leftOpened = false;
-                    cyUGPZVuWH.contentX = 0;
+                    Slide_Container.rightOpened = false;
+                    Slide_Container.leftOpened = false;
+                    Slide_Container.contentX = 0;
                 }
             }
             catch { }
             //开关菜单
-            cyUGPZVuWH.AnimatedRightOpened = !cyUGPZVuWH.AnimatedRightOpened;
+            Slide_Container.AnimatedRightOpened = !Slide_Container.AnimatedRightOpened;
         }
         /// <summary>
         /// 返回按钮事件

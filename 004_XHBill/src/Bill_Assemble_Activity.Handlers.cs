@@ -25,9 +25,9 @@ namespace XH_Bill
         private IBill2_Activity User_Change { get { return Edit_Bill2; } }
 
         /// <summary>侧滑容器 (Resource.Id.BillContainer)</summary>
-        private ref BillContainer cyUGPZVuWH => ref Bill_Container;
+        private ref BillContainer Slide_Container => ref Bill_Container;
         /// <summary>右 设置菜单 (Resource.Id.Bill_Right_Set)</summary>
-        private ref LinearLayout zDHG0mK9Iv => ref Right_Menu_Layout;
+        private ref LinearLayout Right_Set_Layout => ref Right_Menu_Layout;
         /// <summary>单据标题 (Resource.Id.BillCheck_Title_TextView)</summary>
         private ref TextView L8GGDvNPXU => ref Title_TextView;
         /// <summary>选择商品 分组按钮 (Resource.Id.BillCheck_D_Btn)</summary>
@@ -524,7 +524,7 @@ namespace XH_Bill
         /// <summary>"是否设置单据信息?" confirmed (.5): opens the right-hand settings menu of the bill.</summary>
         private void UserDialogOnClick(object sender, EventArgs e)
         {
-            cyUGPZVuWH.AnimatedRightOpened = true;
+            Slide_Container.AnimatedRightOpened = true;
         }
 
         /// <summary>确认 of the device-mode notice (.5, PDA模式提示 / 普通模式提示): the notice only informs; the dialog closes.</summary>

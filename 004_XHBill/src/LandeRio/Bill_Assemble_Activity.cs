@@ -281,14 +281,14 @@ namespace XH_Bill
                 int Android_Height = FunctionSet.GetAndroid_Height(Right_Menu_Ctrl_Height);
                 //标签
                 TextView Lab_Text_Ctrl = new TextView(this);
-                zDHG0mK9Iv.AddView(Lab_Text_Ctrl);
+                Right_Set_Layout.AddView(Lab_Text_Ctrl);
                 Lab_Text_Ctrl.SetTextColor(Android.Graphics.Color.White);
                 Lab_Text_Ctrl.Text = Lab_Text;
                 Lab_Text_Ctrl.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 Lab_Text_Ctrl.LayoutParameters.Height = ViewGroup.LayoutParams.WrapContent;
                 //编辑框
                 EditText btn_E = new EditText(this);
-                zDHG0mK9Iv.AddView(btn_E);
+                Right_Set_Layout.AddView(btn_E);
                 btn_E.Text = "";
                 btn_E.SetTextColor(Android.Graphics.Color.Blue);
                 btn_E.SetBackgroundResource(Resource.Drawable.bg_edittext);
@@ -300,7 +300,7 @@ namespace XH_Bill
                 btn_E.TextChanged += this.Right_Menu_Edit_Save; //编辑框保存 
                 //分隔线,
                 LinearLayout wt = new LinearLayout(this);
-                zDHG0mK9Iv.AddView(wt);
+                Right_Set_Layout.AddView(wt);
                 wt.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 wt.LayoutParameters.Height = 2;
                 wt.SetBackgroundColor(Android.Graphics.Color.White);
@@ -324,7 +324,7 @@ namespace XH_Bill
                 int Android_Height = FunctionSet.GetAndroid_Height(Right_Menu_Ctrl_Height);
                 //按钮
                 Button Right_Btn = new Button(this);
-                zDHG0mK9Iv.AddView(Right_Btn);
+                Right_Set_Layout.AddView(Right_Btn);
                 Right_Btn.Text = Button_Text;
                 Right_Btn.SetTextColor(Android.Graphics.Color.White);
                 Right_Btn.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
@@ -332,7 +332,7 @@ namespace XH_Bill
                 Right_Btn.LayoutParameters.Height = Android_Height;
                 //分隔线,
                 LinearLayout wt = new LinearLayout(this);
-                zDHG0mK9Iv.AddView(wt);
+                Right_Set_Layout.AddView(wt);
                 wt.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 wt.LayoutParameters.Height = 2;
                 wt.SetBackgroundColor(Android.Graphics.Color.White);
@@ -350,7 +350,7 @@ namespace XH_Bill
             {
                 int Android_Height = FunctionSet.GetAndroid_Height(Right_Menu_Ctrl_Height);
                 //按钮
-                zDHG0mK9Iv.AddView(_Btn);
+                Right_Set_Layout.AddView(_Btn);
                 _Btn.Text = Button_Text;
                 _Btn.SetTextColor(Android.Graphics.Color.White);
                 _Btn.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
@@ -358,7 +358,7 @@ namespace XH_Bill
                 _Btn.LayoutParameters.Height = Android_Height;
                 //分隔线,
                 LinearLayout wt = new LinearLayout(this);
-                zDHG0mK9Iv.AddView(wt);
+                Right_Set_Layout.AddView(wt);
                 wt.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 wt.LayoutParameters.Height = 2;
                 wt.SetBackgroundColor(Android.Graphics.Color.White);
@@ -376,7 +376,7 @@ namespace XH_Bill
                 int Android_Height = FunctionSet.GetAndroid_Height(Right_Menu_Ctrl_Height);
                 //按钮
                 CheckBox mn_ck = new CheckBox(this);
-                zDHG0mK9Iv.AddView(mn_ck);
+                Right_Set_Layout.AddView(mn_ck);
                 mn_ck.SetTextColor(Android.Graphics.Color.White);
                 mn_ck.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 mn_ck.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
@@ -387,7 +387,7 @@ namespace XH_Bill
                 this.Right_Menu_CtrlList.Add(mn_ck);
                 //分隔线,
                 LinearLayout wt = new LinearLayout(this);
-                zDHG0mK9Iv.AddView(wt);
+                Right_Set_Layout.AddView(wt);
                 wt.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
                 wt.LayoutParameters.Height = 2;
                 wt.SetBackgroundColor(Android.Graphics.Color.White);
