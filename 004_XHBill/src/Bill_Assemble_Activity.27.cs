@@ -232,7 +232,7 @@ namespace XH_Bill
                 // The offline label replaces the online one inside the title. If the title does
                 // not contain the online text, it stays unchanged.
                 Title = Title.Replace(GetString(FentaRix.Resource.String.Bill_OnLine), GetString(FentaRix.Resource.String.Bill_OffLine));//共享库内容
-                L8GGDvNPXU.Text = Title;
+                Bill_Title.Text = Title;
             }
             else
             {
@@ -275,7 +275,7 @@ namespace XH_Bill
                     FentaRix.Global_Variables.FunctionSet.MessgeError(this, null, GetString(FentaRix.Resource.String.Bill_SwitchExIP), GetString(FentaRix.Resource.String.Function_SwitchError), "", true);
                 }
                 // The title label is refreshed on both outcomes, success or failure.
-                L8GGDvNPXU.Text = Title;
+                Bill_Title.Text = Title;
             }
         }
         

@@ -466,7 +466,7 @@ namespace XH_Bill
                 if (GroupState2 == true)
                 {
                     Check_Barcode.Checked = true;
-                    BFXGCjc24H.SetImageResource(Resource.Drawable.Group1);
+                    Btn_Group.SetImageResource(Resource.Drawable.Group1);
                     QgQG8Fn8k9.Visibility = ViewStates.Gone;
                     GridView1.LayoutParameters.Height = FunctionSet.GetAndroid_Height(545);
                     GridView2.LayoutParameters.Height = FunctionSet.GetAndroid_Height(545);
@@ -474,7 +474,7 @@ namespace XH_Bill
                 else
                 {
                     Check_Barcode.Checked = false;
-                    BFXGCjc24H.SetImageResource(Resource.Drawable.Group2);
+                    Btn_Group.SetImageResource(Resource.Drawable.Group2);
                     QgQG8Fn8k9.Visibility = ViewStates.Visible;
                     GridView1.LayoutParameters.Height = FunctionSet.GetAndroid_Height(450);
                     GridView2.LayoutParameters.Height = FunctionSet.GetAndroid_Height(450);

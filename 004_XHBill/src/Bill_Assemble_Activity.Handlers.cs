@@ -29,9 +29,9 @@ namespace XH_Bill
         /// <summary>右 设置菜单 (Resource.Id.Bill_Right_Set)</summary>
         private ref LinearLayout Right_Set_Layout => ref Right_Menu_Layout;
         /// <summary>单据标题 (Resource.Id.BillCheck_Title_TextView)</summary>
-        private ref TextView L8GGDvNPXU => ref Title_TextView;
+        private ref TextView Bill_Title => ref Title_TextView;
         /// <summary>选择商品 分组按钮 (Resource.Id.BillCheck_D_Btn)</summary>
-        private ref ImageButton BFXGCjc24H => ref btnBarcode;
+        private ref ImageButton Btn_Group => ref btnBarcode;
 
         /// <summary>序列号 controls of the detail (null unless the bill's layout has serial-number fields)</summary>
         protected Struct_Class.CtrlMessage Ctrl_D_SeriesNo, Ctrl_D_SeriesNo_ProductDate, Ctrl_D_SeriesNo_ValidDate;
