@@ -385,15 +385,15 @@ namespace XH_Bill
                 // Tab 1 and tab 2 share one grid and one table layout. On each switch they are
                 // moved into the selected tab's container. Each is removed from the other parent
                 // before it is added, because a view with a parent can't be added again. Adding at
-                // index 0 twice leaves tableLayout1 above QgQG8Fn8k9.
+                // index 0 twice leaves tableLayout1 above Main_Panel_D.
                 if (tabhost.TabWidget.GetChildAt(1).Selected)
                 {
                     TableLayout tableLayout1 = FindViewById<TableLayout>(Resource.Id.tableLayout1);
                     LinearLayout BillCheck_Content_D = FindViewById<LinearLayout>(Resource.Id.BillCheck_Content_LinearLayout_D);
                     LinearLayout BillCheck_Content_D2 = FindViewById<LinearLayout>(Resource.Id.BillCheck_Content_LinearLayout_D2);
-                    BillCheck_Content_D2.RemoveView(QgQG8Fn8k9);
+                    BillCheck_Content_D2.RemoveView(Main_Panel_D);
                     BillCheck_Content_D2.RemoveView(tableLayout1);
-                    BillCheck_Content_D.AddView(QgQG8Fn8k9, 0);
+                    BillCheck_Content_D.AddView(Main_Panel_D, 0);
                     BillCheck_Content_D.AddView(tableLayout1, 0);
                 }
                 else if (tabhost.TabWidget.GetChildAt(2).Selected)
@@ -401,9 +401,9 @@ namespace XH_Bill
                     TableLayout tableLayout1 = FindViewById<TableLayout>(Resource.Id.tableLayout1);
                     LinearLayout BillCheck_Content_D = FindViewById<LinearLayout>(Resource.Id.BillCheck_Content_LinearLayout_D);
                     LinearLayout BillCheck_Content_D2 = FindViewById<LinearLayout>(Resource.Id.BillCheck_Content_LinearLayout_D2);
-                    BillCheck_Content_D.RemoveView(QgQG8Fn8k9);
+                    BillCheck_Content_D.RemoveView(Main_Panel_D);
                     BillCheck_Content_D.RemoveView(tableLayout1);
-                    BillCheck_Content_D2.AddView(QgQG8Fn8k9, 0);
+                    BillCheck_Content_D2.AddView(Main_Panel_D, 0);
                     BillCheck_Content_D2.AddView(tableLayout1, 0);
                 }
             }

@@ -129,12 +129,12 @@ namespace XH_Bill
 
                 // The third button searches again by the goods ID in the pressed row. A row with
                 // no match is reported and left unchanged. Before the search, the inline entry
-                // area QgQG8Fn8k9 is emptied so only the dialog's controls stay in use.
+                // area Main_Panel_D is emptied so only the dialog's controls stay in use.
                 Add_Dialog.SetButton3(GetStringByXID("Bill_AssembleChangeSearch"), delegate
                 {
                     try
                     {
-                        QgQG8Fn8k9.RemoveAllViews();
+                        Main_Panel_D.RemoveAllViews();
 
                         DataTable Return_D_Table = new DataTable();
                         //扫描
@@ -356,7 +356,7 @@ namespace XH_Bill
                 {
                     try
                     {
-                        QgQG8Fn8k9.RemoveAllViews();
+                        Main_Panel_D.RemoveAllViews();
 
                         DataTable Return_D_Table = new DataTable();
                         //扫描
@@ -834,7 +834,7 @@ namespace XH_Bill
                 //清空输入框明细列表
                 try
                 {
-                    QgQG8Fn8k9.RemoveAllViews();
+                    Main_Panel_D.RemoveAllViews();
                 }
                 catch
                 {
@@ -844,7 +844,7 @@ namespace XH_Bill
                 // list does not keep entries for views that were removed.
                 D_CtrlList.Clear();
                 //创建新的列表
-                Fill_Ctrl_D(ref QgQG8Fn8k9, false);
+                Fill_Ctrl_D(ref Main_Panel_D, false);
                 // Barcode mode is switched off for the new line.
                 Check_Barcode.Checked = false;
                 if (SelectRow != null)

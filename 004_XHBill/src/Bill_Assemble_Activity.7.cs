@@ -467,7 +467,7 @@ namespace XH_Bill
                 {
                     Check_Barcode.Checked = true;
                     Btn_Group.SetImageResource(Resource.Drawable.Group1);
-                    QgQG8Fn8k9.Visibility = ViewStates.Gone;
+                    Main_Panel_D.Visibility = ViewStates.Gone;
                     GridView1.LayoutParameters.Height = FunctionSet.GetAndroid_Height(545);
                     GridView2.LayoutParameters.Height = FunctionSet.GetAndroid_Height(545);
                 }
@@ -475,7 +475,7 @@ namespace XH_Bill
                 {
                     Check_Barcode.Checked = false;
                     Btn_Group.SetImageResource(Resource.Drawable.Group2);
-                    QgQG8Fn8k9.Visibility = ViewStates.Visible;
+                    Main_Panel_D.Visibility = ViewStates.Visible;
                     GridView1.LayoutParameters.Height = FunctionSet.GetAndroid_Height(450);
                     GridView2.LayoutParameters.Height = FunctionSet.GetAndroid_Height(450);
                 }

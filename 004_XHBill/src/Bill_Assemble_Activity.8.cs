@@ -235,7 +235,7 @@ namespace XH_Bill
                 // Header controls are built before line controls. The data table is created only
                 // after both.
                 Fill_Ctrl_M();
-                Fill_Ctrl_D(ref QgQG8Fn8k9, false);
+                Fill_Ctrl_D(ref Main_Panel_D, false);
                 #endregion
 
                 // Create the DataTable.
