@@ -36,8 +36,8 @@ namespace XH_Bill
         /// <summary>序列号 controls of the detail (null unless the bill's layout has serial-number fields)</summary>
         protected Struct_Class.CtrlMessage Ctrl_D_SeriesNo, Ctrl_D_SeriesNo_ProductDate, Ctrl_D_SeriesNo_ValidDate;
         /// <summary>页签名称 (OnCreate_Before may rename the two tabs)</summary>
-        private string qVAGWeXLMt = "";
-        private string JErGT5m0Kh = "";
+        private string Tab_Two_Text = "";
+        private string Tab_Three_Text = "";
         /// <summary>左侧菜单 (XML menu)</summary>
         private DataSet nAPGZCujx8;
         /// <summary>当前扫描的条码</summary>

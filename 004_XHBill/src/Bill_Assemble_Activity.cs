@@ -159,7 +159,7 @@ namespace XH_Bill
                     // Both values are passed by ref so the implementing activity can set them
                     // before the tabs are built. They are later used as the indicator text of the
                     // second and third tabs.
-                    Edit_Bill2.OnCreate_Before(this, BillName, ref qVAGWeXLMt, ref JErGT5m0Kh);
+                    Edit_Bill2.OnCreate_Before(this, BillName, ref Tab_Two_Text, ref Tab_Three_Text);
                 }
             }
             catch { }
@@ -217,9 +217,9 @@ namespace XH_Bill
                 tabhost.Setup();
                 TabHost.TabSpec tab_One = tabhost.NewTabSpec("one").SetIndicator("单据").SetContent(Resource.Id.BillCheck_Main_Layout);
                 tabhost.AddTab(tab_One);
-                TabHost.TabSpec tab_Two = tabhost.NewTabSpec("Two").SetIndicator(qVAGWeXLMt).SetContent(Resource.Id.BillCheck_Content_LinearLayout_Tab_D);
+                TabHost.TabSpec tab_Two = tabhost.NewTabSpec("Two").SetIndicator(Tab_Two_Text).SetContent(Resource.Id.BillCheck_Content_LinearLayout_Tab_D);
                 tabhost.AddTab(tab_Two);
-                TabHost.TabSpec tab_Three = tabhost.NewTabSpec("Three").SetIndicator(JErGT5m0Kh).SetContent(Resource.Id.BillCheck_Content_LinearLayout_Tab_D2);
+                TabHost.TabSpec tab_Three = tabhost.NewTabSpec("Three").SetIndicator(Tab_Three_Text).SetContent(Resource.Id.BillCheck_Content_LinearLayout_Tab_D2);
                 tabhost.AddTab(tab_Three);
                 ((TextView)tabhost.TabWidget.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).TextSize = 18;
                 ((TextView)((ViewGroup)tabhost.TabWidget).GetChildAt(1).FindViewById(Android.Resource.Id.Title)).TextSize = 18;
