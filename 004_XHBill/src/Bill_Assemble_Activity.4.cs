@@ -248,7 +248,7 @@ namespace XH_Bill
                 catch
                 {
                 }
-                // An item starts checked when nAPGZCujx8.Tables[0] already has at least one row
+                // An item starts checked when Left_Menu_DataSet.Tables[0] already has at least one row
                 // whose Menu_Name equals its text. Duplicates in that table still show as a single
                 // checked item.
                 List<ListCheckData> ListCheckDataLS1 = new List<ListCheckData>();
@@ -257,7 +257,7 @@ namespace XH_Bill
                     ListCheckData data = new ListCheckData();
                     data.CheckText = str_content[i];
                     data.TagString = str_TagName[i];
-                    if (nAPGZCujx8.Tables[0].Select("Menu_Name='" + str_content[i] + "'").Length != 0)
+                    if (Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + str_content[i] + "'").Length != 0)
                     {
                         data.CheckedValue = true;
                     }
@@ -280,7 +280,7 @@ namespace XH_Bill
                     ListCheckData data = new ListCheckData();
                     data.CheckText = str_content1[i];
                     data.TagString = str_TagName1[i];
-                    if (nAPGZCujx8.Tables[0].Select("Menu_Name='" + str_content1[i] + "'").Length != 0)
+                    if (Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + str_content1[i] + "'").Length != 0)
                     {
                         data.CheckedValue = true;
                     }
@@ -300,7 +300,7 @@ namespace XH_Bill
                     ListCheckData data = new ListCheckData();
                     data.CheckText = str_content2[i];
                     data.TagString = str_content3[i];
-                    if (nAPGZCujx8.Tables[0].Select("Menu_Name='" + str_content2[i] + "'").Length != 0)
+                    if (Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + str_content2[i] + "'").Length != 0)
                     {
                         data.CheckedValue = true;
                     }
@@ -324,7 +324,7 @@ namespace XH_Bill
                 builder.SetButton2("取消", (s, ee) =>
                 {
 
-                    // Each tab's check state is synced into nAPGZCujx8.Tables[0]. A checked item
+                    // Each tab's check state is synced into Left_Menu_DataSet.Tables[0]. A checked item
                     // with no matching Menu_Name row gets a new row; an unchecked item has its
                     // matching rows marked deleted. For_Sign records the source tab: "普通" for tab
                     // 1, "轻量" for tab 2 and "插件" for tab 3.
@@ -335,22 +335,22 @@ namespace XH_Bill
                         {
                             // This existence check keeps a second check of the same name from
                             // adding a duplicate row.
-                            if (nAPGZCujx8.Tables[0].Select("Menu_Name='" + ListItemCount[i].CheckText + "'").Length == 0)
+                            if (Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + ListItemCount[i].CheckText + "'").Length == 0)
                             {
-                                DataRow row = nAPGZCujx8.Tables[0].NewRow();
+                                DataRow row = Left_Menu_DataSet.Tables[0].NewRow();
                                 row["Menu_Name"] = ListItemCount[i].CheckText;
                                 row["Menu_Content"] = ListItemCount[i].TagString;
                                 row["For_Sign"] = "普通";
-                                nAPGZCujx8.Tables[0].Rows.Add(row);
+                                Left_Menu_DataSet.Tables[0].Rows.Add(row);
                             }
                         }
                         else
                         {
-                            if (nAPGZCujx8.Tables[0].Select("Menu_Name='" + ListItemCount[i].CheckText + "'").Length > 0)
+                            if (Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + ListItemCount[i].CheckText + "'").Length > 0)
                             {
-                                for (int j = 0; j < nAPGZCujx8.Tables[0].Select("Menu_Name='" + ListItemCount[i].CheckText + "'").Length; j++)
+                                for (int j = 0; j < Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + ListItemCount[i].CheckText + "'").Length; j++)
                                 {
-                                    nAPGZCujx8.Tables[0].Select("Menu_Name='" + ListItemCount[i].CheckText + "'")[j].Delete();
+                                    Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + ListItemCount[i].CheckText + "'")[j].Delete();
                                 }
                             }
                         }
@@ -361,22 +361,22 @@ namespace XH_Bill
                     {
                         if ((Menu_Add_ListView2.Adapter as ListCheckAdapter).DataList[i].CheckedValue == true)
                         {
-                            if (nAPGZCujx8.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView2.Adapter as ListCheckAdapter).DataList[i].CheckText + "'").Length == 0)
+                            if (Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView2.Adapter as ListCheckAdapter).DataList[i].CheckText + "'").Length == 0)
                             {
-                                DataRow row = nAPGZCujx8.Tables[0].NewRow();
+                                DataRow row = Left_Menu_DataSet.Tables[0].NewRow();
                                 row["Menu_Name"] = (Menu_Add_ListView2.Adapter as ListCheckAdapter).DataList[i].CheckText;
                                 row["Menu_Content"] = (Menu_Add_ListView2.Adapter as ListCheckAdapter).DataList[i].TagString;
                                 row["For_Sign"] = "轻量";
-                                nAPGZCujx8.Tables[0].Rows.Add(row);
+                                Left_Menu_DataSet.Tables[0].Rows.Add(row);
                             }
                         }
                         else
                         {
-                            if (nAPGZCujx8.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView2.Adapter as ListCheckAdapter).DataList[i].CheckText + "'").Length > 0)
+                            if (Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView2.Adapter as ListCheckAdapter).DataList[i].CheckText + "'").Length > 0)
                             {
-                                for (int j = 0; j < nAPGZCujx8.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView2.Adapter as ListCheckAdapter).DataList[i].CheckText + "'").Length; j++)
+                                for (int j = 0; j < Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView2.Adapter as ListCheckAdapter).DataList[i].CheckText + "'").Length; j++)
                                 {
-                                    nAPGZCujx8.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView2.Adapter as ListCheckAdapter).DataList[i].CheckText + "'")[j].Delete();
+                                    Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView2.Adapter as ListCheckAdapter).DataList[i].CheckText + "'")[j].Delete();
                                 }
                             }
                         }
@@ -387,22 +387,22 @@ namespace XH_Bill
                     {
                         if ((Menu_Add_ListView3.Adapter as ListCheckAdapter).DataList[i].CheckedValue == true)
                         {
-                            if (nAPGZCujx8.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView3.Adapter as ListCheckAdapter).DataList[i].CheckText + "'").Length == 0)
+                            if (Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView3.Adapter as ListCheckAdapter).DataList[i].CheckText + "'").Length == 0)
                             {
-                                DataRow row = nAPGZCujx8.Tables[0].NewRow();
+                                DataRow row = Left_Menu_DataSet.Tables[0].NewRow();
                                 row["Menu_Name"] = (Menu_Add_ListView3.Adapter as ListCheckAdapter).DataList[i].CheckText;
                                 row["Menu_Content"] = (Menu_Add_ListView3.Adapter as ListCheckAdapter).DataList[i].TagString;
                                 row["For_Sign"] = "插件";
-                                nAPGZCujx8.Tables[0].Rows.Add(row);
+                                Left_Menu_DataSet.Tables[0].Rows.Add(row);
                             }
                         }
                         else
                         {
-                            if (nAPGZCujx8.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView3.Adapter as ListCheckAdapter).DataList[i].CheckText + "'").Length > 0)
+                            if (Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView3.Adapter as ListCheckAdapter).DataList[i].CheckText + "'").Length > 0)
                             {
-                                for (int j = 0; j < nAPGZCujx8.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView3.Adapter as ListCheckAdapter).DataList[i].CheckText + "'").Length; j++)
+                                for (int j = 0; j < Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView3.Adapter as ListCheckAdapter).DataList[i].CheckText + "'").Length; j++)
                                 {
-                                    nAPGZCujx8.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView3.Adapter as ListCheckAdapter).DataList[i].CheckText + "'")[j].Delete();
+                                    Left_Menu_DataSet.Tables[0].Select("Menu_Name='" + (Menu_Add_ListView3.Adapter as ListCheckAdapter).DataList[i].CheckText + "'")[j].Delete();
                                 }
                             }
                         }

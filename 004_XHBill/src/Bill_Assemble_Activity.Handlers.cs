@@ -39,7 +39,7 @@ namespace XH_Bill
         private string Tab_Two_Text = "";
         private string Tab_Three_Text = "";
         /// <summary>左侧菜单 (XML menu)</summary>
-        private DataSet nAPGZCujx8;
+        private DataSet Left_Menu_DataSet;
         /// <summary>当前扫描的条码</summary>
         private string CTsGmMLqKa = "";
         /// <summary>条码查询字段 and the scan-mode flags of the settings menu</summary>
