@@ -434,9 +434,9 @@ namespace XH_Bill
                     Clear_D_CtrlListText_UI(false, 1);
                     if (EText_Barcode.Text.Trim() != "")
                     {
-                        CTsGmMLqKa = EText_Barcode.Text.Trim();
+                        Scan_BarCode = EText_Barcode.Text.Trim();
                         //条码是否唯一
-                        if (User_Privilege.IsBarCodeOnly && Add_BarCodeList.Contains(CTsGmMLqKa))
+                        if (User_Privilege.IsBarCodeOnly && Add_BarCodeList.Contains(Scan_BarCode))
                         {
                             FentaRix.Global_Variables.FunctionSet.Play_Error_Sound(this, "条码重复");
                             FentaRix.Global_Variables.FunctionSet.Start_Vibration(this);

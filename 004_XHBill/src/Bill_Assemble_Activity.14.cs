@@ -634,10 +634,10 @@ namespace XH_Bill
                 if (User_Privilege.IsBarCodeOnly)
                 {
                     // Each scanned code is recorded once, for barcode-only users.
-                    if (Add_BarCodeList.Contains(CTsGmMLqKa) == false)
-                        Add_BarCodeList.Add(CTsGmMLqKa);
+                    if (Add_BarCodeList.Contains(Scan_BarCode) == false)
+                        Add_BarCodeList.Add(Scan_BarCode);
                 }
-                CTsGmMLqKa = "";
+                Scan_BarCode = "";
                 // SelectRow is kept when the goods controls are not cleared, so the same selection
                 // can be added again.
                 if (IsClearGoodsCtrl)

@@ -487,7 +487,7 @@ namespace XH_Bill
                         {
                             ((ComboxItemAdapter)((ListView)List_Barcode).Adapter).ListItem.Remove(BarItem);
                         });
-                        CTsGmMLqKa = BarCode;
+                        Scan_BarCode = BarCode;
 
                         //***判断是否已存在条码***
                         if (User_Privilege.IsBarCodeOnly && this.Add_BarCodeList.Contains(BarCode))

@@ -41,7 +41,7 @@ namespace XH_Bill
         /// <summary>左侧菜单 (XML menu)</summary>
         private DataSet Left_Menu_DataSet;
         /// <summary>当前扫描的条码</summary>
-        private string CTsGmMLqKa = "";
+        private string Scan_BarCode = "";
         /// <summary>条码查询字段 and the scan-mode flags of the settings menu</summary>
         private string JlCGKVPf0K = "";
         private bool GLcGva73pH = false;
