@@ -271,9 +271,9 @@ namespace XH_Bill
                 line_3_5.SetBackgroundColor(Color.White);
                 (line_3_5.LayoutParameters as ViewGroup.MarginLayoutParams).SetMargins(0, 8, 0, 8);
 
-                // The type box is shown only when JlCGKVPf0K is non-empty. Its label then shows
+                // The type box is shown only when Scan_ColumnName is non-empty. Its label then shows
                 // Tc7GiqdDyR instead of the text set earlier.
-                if (JlCGKVPf0K != "")
+                if (Scan_ColumnName != "")
                 {
                     TheRound2_CtrlType.Text = "Value: " + Tc7GiqdDyR;
                 }

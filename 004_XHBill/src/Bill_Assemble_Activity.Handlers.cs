@@ -43,9 +43,9 @@ namespace XH_Bill
         /// <summary>当前扫描的条码</summary>
         private string Scan_BarCode = "";
         /// <summary>条码查询字段 and the scan-mode flags of the settings menu</summary>
-        private string JlCGKVPf0K = "";
-        private bool GLcGva73pH = false;
-        private bool FHYGOd7EiI = false;
+        private string Scan_ColumnName = "";
+        private bool Is_Scan_Column = false;
+        private bool Is_BarCode_Rule = false;
         /// <summary>价格计算进行中 (stops the recursive call)</summary>
         private bool HmSGBRtC4F = false;
         /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>

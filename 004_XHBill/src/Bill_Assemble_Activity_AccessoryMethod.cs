@@ -65,10 +65,10 @@ namespace XH_Bill
 
                 try
                 {
-                    // The barcode rule only runs for a non-empty scan while FHYGOd7EiI is set. If
+                    // The barcode rule only runs for a non-empty scan while Is_BarCode_Rule is set. If
                     // the rule returns a non-empty BarCodeValue, that value replaces the scanned
                     // code for the rest of the lookup.
-                    if (Next_BarCode != "" & IsSelectBarCode == true && FHYGOd7EiI == true)
+                    if (Next_BarCode != "" & IsSelectBarCode == true && Is_BarCode_Rule == true)
                     {
                         BarCodeReturnValue = FunctionSet.Bill_BarCodeRule(this, Select_BarCodeValue);
 
@@ -152,10 +152,10 @@ namespace XH_Bill
 
                     if (Next_BarCode != "")
                     {
-                        // When GLcGva73pH is set and JlCGKVPf0K is non-empty, JlCGKVPf0K is used
+                        // When Is_Scan_Column is set and Scan_ColumnName is non-empty, Scan_ColumnName is used
                         // as the column to search. Otherwise the search uses the column and data
                         // type of the barcode control.
-                        if (GLcGva73pH && JlCGKVPf0K != "")
+                        if (Is_Scan_Column && Scan_ColumnName != "")
                         {
                             BarCode_Table = User_ChangeClass.Select_GoodsMessage(
                             context,
@@ -163,7 +163,7 @@ namespace XH_Bill
                             M_CtrlList, 
                             CommonVariable.System_IsPDA, 
                             false, 
-                            JlCGKVPf0K, 
+                            Scan_ColumnName, 
                             "And", 
                             Next_BarCode, 
                             IsOrano,
@@ -222,12 +222,12 @@ namespace XH_Bill
                         if (SelectRow == null)
                         {
                             // Second try for scans: if the rule gave no barcode but did give a
-                            // code value, the goods are searched by that code. It uses JlCGKVPf0K,
-                            // or the barcode control's column when JlCGKVPf0K is empty.
+                            // code value, the goods are searched by that code. It uses Scan_ColumnName,
+                            // or the barcode control's column when Scan_ColumnName is empty.
                             if (BarCodeReturnValue.BarCodeValue == "" & BarCodeReturnValue.CodeValue != "")
                             {
-                                string CodeColumnName = JlCGKVPf0K;
-                                if (JlCGKVPf0K == "")
+                                string CodeColumnName = Scan_ColumnName;
+                                if (Scan_ColumnName == "")
                                 {
                                     CodeColumnName = Ctrl_D_BarCode.Ctrl_DataRow["ColumnName"].ToString();
                                 }
