@@ -160,8 +160,8 @@ namespace XH_Bill
                 DataRow NewRow;
 
                 // Price, discount and tax are copied from the input controls only when the
-                // "PriceIsValue" login setting is not "(启用)" or when HmSGBRtC4F is set.
-                if (FunctionSet.ReadLoginSetValue(this, BillName + "PriceIsValue", "").ToString() != "(启用)" || HmSGBRtC4F)
+                // "PriceIsValue" login setting is not "(启用)" or when IsEditGoodsRow is set.
+                if (FunctionSet.ReadLoginSetValue(this, BillName + "PriceIsValue", "").ToString() != "(启用)" || IsEditGoodsRow)
                 {
                     // Each of the price, discount and tax blocks swallows its own errors, so a
                     // blank or non-numeric entry leaves that field unchanged and processing goes

@@ -206,7 +206,7 @@ namespace XH_Bill
                     inputManager.Dispose();
                     // When this flag is set, the method stops here so the goods-line and
                     // book-stock steps below are not repeated.
-                    if (HmSGBRtC4F) return;//循环调用
+                    if (IsEditGoodsRow) return;//循环调用
 
                     // In barcode mode the chosen batch adds the goods line directly; otherwise
                     // only the book stock is shown.

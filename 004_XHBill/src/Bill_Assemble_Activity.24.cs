@@ -67,7 +67,7 @@ namespace XH_Bill
                         _CM = D_CtrlList[_Index1];
                     }
 
-                    if (_CM.Ctrl_Button_Enter != null && !HmSGBRtC4F)
+                    if (_CM.Ctrl_Button_Enter != null && !IsEditGoodsRow)
                     {
                         _CM.Ctrl_Button_Enter.Visibility = ViewStates.Visible;
                     }

@@ -152,8 +152,8 @@ namespace XH_Bill
                             return;
                         }
 
-                        HmSGBRtC4F = true;
-                        // HmSGBRtC4F is set to true before the row is loaded into the controls.
+                        IsEditGoodsRow = true;
+                        // IsEditGoodsRow is set to true before the row is loaded into the controls.
                         // Addrow_Click sets it back to false when starting a new row.
                         ChangeDetailToEdit_Fill(D_DataTable.Rows[e.Position]);
 
@@ -248,7 +248,7 @@ namespace XH_Bill
                 }
 
 
-                HmSGBRtC4F = true;
+                IsEditGoodsRow = true;
                 ChangeDetailToEdit_Fill(D_DataTable.Rows[e.Position]);
 
                 if (User_Change != null)
@@ -372,7 +372,7 @@ namespace XH_Bill
                             return;
                         }
 
-                        HmSGBRtC4F = true;
+                        IsEditGoodsRow = true;
                         ChangeDetailToEdit_Fill(D_DataTable2.Rows[e.Position]);
 
                         if (User_Change != null)
@@ -451,7 +451,7 @@ namespace XH_Bill
                 }
 
 
-                HmSGBRtC4F = true;
+                IsEditGoodsRow = true;
                 ChangeDetailToEdit_Fill(D_DataTable2.Rows[e.Position]);
 
                 if (User_Change != null)
@@ -818,7 +818,7 @@ namespace XH_Bill
             {
                 // Both flags are cleared so that the next long press opens the edit dialog instead
                 // of being swallowed by the toggle.
-                HmSGBRtC4F = false;
+                IsEditGoodsRow = false;
                 IsChangeGoodsRowIng = false;
 
                 //退出软键盘

@@ -47,7 +47,7 @@ namespace XH_Bill
         private bool Is_Scan_Column = false;
         private bool Is_BarCode_Rule = false;
         /// <summary>价格计算进行中 (stops the recursive call)</summary>
-        private bool HmSGBRtC4F = false;
+        private bool IsEditGoodsRow = false;
         /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>
         private bool gDjGodcubE = false;
         /// <summary>单头/单身 "IgInsertOnly" settings</summary>

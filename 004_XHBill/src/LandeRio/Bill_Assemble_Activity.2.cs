@@ -50,7 +50,7 @@ namespace XH_Bill
                         if (Select_CtrlMessage.CtrlType.ToUpper() == "EditText".ToUpper())
                         {
                             if (Select_CtrlMessage.Ctrl_Button_Enter != null) { Select_CtrlMessage.Ctrl_Button_Enter.Visibility = ViewStates.Visible; }
-                            if ((HmSGBRtC4F == false) && (Select_CtrlMessage.Ctrl_Button_Del != null)) { Select_CtrlMessage.Ctrl_Button_Del.Visibility = ViewStates.Visible; }
+                            if ((IsEditGoodsRow == false) && (Select_CtrlMessage.Ctrl_Button_Del != null)) { Select_CtrlMessage.Ctrl_Button_Del.Visibility = ViewStates.Visible; }
                             if (Select_CtrlMessage.Ctrl_Button != null) { Select_CtrlMessage.Ctrl_Button.Visibility = ViewStates.Visible; }
 
                             if ((string)Select_CtrlMessage.Obj5 == "FullScreen") { New_Edit_Control.LayoutParameters.Width = CommonVariable.Android_ScreenWidth - Margins - ButtonEnter - ButtonOne - 5; }
@@ -66,7 +66,7 @@ namespace XH_Bill
                         }
                         else if (Select_CtrlMessage.CtrlType.ToUpper() == "Spinner".ToUpper() || Select_CtrlMessage.CtrlType.ToUpper() == "AutoCompleteTextView".ToUpper())
                         {
-                            if ((HmSGBRtC4F == false) && (Select_CtrlMessage.Ctrl_Button_Del != null)) { Select_CtrlMessage.Ctrl_Button_Del.Visibility = ViewStates.Visible; }
+                            if ((IsEditGoodsRow == false) && (Select_CtrlMessage.Ctrl_Button_Del != null)) { Select_CtrlMessage.Ctrl_Button_Del.Visibility = ViewStates.Visible; }
                             if (Select_CtrlMessage.Ctrl_Button != null) { Select_CtrlMessage.Ctrl_Button.Visibility = ViewStates.Visible; }
 
                             if ((string)Select_CtrlMessage.Obj5 == "FullScreen") { New_Edit_Control.LayoutParameters.Width = CommonVariable.Android_ScreenWidth - Margins - ButtonOne - 5; }
@@ -82,7 +82,7 @@ namespace XH_Bill
                         }
                         else
                         {
-                            if ((HmSGBRtC4F == false) && (Select_CtrlMessage.Ctrl_Button_Del != null)) { Select_CtrlMessage.Ctrl_Button_Del.Visibility = ViewStates.Visible; }
+                            if ((IsEditGoodsRow == false) && (Select_CtrlMessage.Ctrl_Button_Del != null)) { Select_CtrlMessage.Ctrl_Button_Del.Visibility = ViewStates.Visible; }
                             if ((string)Select_CtrlMessage.Obj5 == "FullScreen") { New_Edit_Control.LayoutParameters.Width = CommonVariable.Android_ScreenWidth - Margins; }
                             else
                             {
@@ -94,7 +94,7 @@ namespace XH_Bill
                                 }
                             }
                         }
-                        if ((Select_CtrlMessage.Equals(Ctrl_D_GoodsName)) && (HmSGBRtC4F == true))
+                        if ((Select_CtrlMessage.Equals(Ctrl_D_GoodsName)) && (IsEditGoodsRow == true))
                         {
                             Select_CtrlMessage.Ctrl_Button_Del.Visibility = ViewStates.Gone; Select_CtrlMessage.Ctrl_Button_Enter.Visibility = ViewStates.Gone;
                             Select_CtrlMessage.Ctrl_Button.Visibility = ViewStates.Gone;

@@ -23,7 +23,7 @@ namespace XH_Bill
                 try
                 {
                     //读取最后个没有完成的单据
-                    if (HmSGBRtC4F)
+                    if (IsEditGoodsRow)
                     {
                         #region 补全
                         DataSet ds = FunctionSet.ReadXML(D_TableName_CE + "_Last.xml", "");
