@@ -158,20 +158,20 @@ namespace XH_Bill
                     // The flag is cleared before the handler runs, so text the handler writes into
                     // other fields does not call the handler again. It is passed by ref, so only
                     // the handler can set it back to true.
-                    if (gDjGodcubE)
+                    if (IsChangeState)
                     {
-                        gDjGodcubE = false;
+                        IsChangeState = false;
                         try
                         {
                             // The bool tells the handler whether the control is in the header list
                             // (true) or the detail list (false).
                             if (!M_CtrlList.Contains(ctrl))//如果是表身要重新传回表身参数,如果是表身参数却要传回表头参数系统会出错
                             {
-                                User_Change.ComBoxText_Change(this, false, ref ctrl, ref M_CtrlList, ref D_CtrlList, ref gDjGodcubE);
+                                User_Change.ComBoxText_Change(this, false, ref ctrl, ref M_CtrlList, ref D_CtrlList, ref IsChangeState);
                             }
                             else
                             {
-                                User_Change.ComBoxText_Change(this, true, ref ctrl, ref M_CtrlList, ref D_CtrlList, ref gDjGodcubE);
+                                User_Change.ComBoxText_Change(this, true, ref ctrl, ref M_CtrlList, ref D_CtrlList, ref IsChangeState);
                             }
                         }
                         catch (Exception ex)

@@ -141,7 +141,7 @@ namespace XH_Bill
             try
             {
 
-                gDjGodcubE = true;
+                IsChangeState = true;
 
 
                 AutoBillNumber = "";
@@ -443,7 +443,7 @@ namespace XH_Bill
             try
             {
 
-                gDjGodcubE = true;
+                IsChangeState = true;
 
                 if (oexGVAmna1 != null)
                 {

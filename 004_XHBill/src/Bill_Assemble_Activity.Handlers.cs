@@ -49,7 +49,7 @@ namespace XH_Bill
         /// <summary>价格计算进行中 (stops the recursive call)</summary>
         private bool IsEditGoodsRow = false;
         /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>
-        private bool gDjGodcubE = false;
+        private bool IsChangeState = false;
         /// <summary>单头/单身 "IgInsertOnly" settings</summary>
         protected bool G0GGf2xjEU = false;
         protected bool woFGMOoal8 = false;
