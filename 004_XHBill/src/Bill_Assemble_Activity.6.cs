@@ -764,8 +764,8 @@ namespace XH_Bill
                 local_bundle_1.PutString("M_Insert_ColumnList", M_Insert_ColumnList);
                 local_bundle_1.PutString("D_Insert_ColumnList", D_Insert_ColumnList);
 
-                local_bundle_1.PutBoolean("IsManager", G0GGf2xjEU);
-                local_bundle_1.PutBoolean("IsStockPrice", woFGMOoal8);
+                local_bundle_1.PutBoolean("IsManager", M_IsIdentity);
+                local_bundle_1.PutBoolean("IsStockPrice", D_IsIdentity);
 
 
                 //单据类型存放值

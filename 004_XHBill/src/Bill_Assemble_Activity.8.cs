@@ -163,8 +163,8 @@ namespace XH_Bill
 
                 // Unlike the optional settings, a missing or non-boolean IgInsertOnly value throws
                 // here and aborts the setup.
-                G0GGf2xjEU = Convert.ToBoolean(M_SqlRow["IgInsertOnly"]);
-                woFGMOoal8 = Convert.ToBoolean(D_SqlRow["IgInsertOnly"]);
+                M_IsIdentity = Convert.ToBoolean(M_SqlRow["IgInsertOnly"]);
+                D_IsIdentity = Convert.ToBoolean(D_SqlRow["IgInsertOnly"]);
 
 
                 try

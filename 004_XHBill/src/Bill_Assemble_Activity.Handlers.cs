@@ -51,8 +51,8 @@ namespace XH_Bill
         /// <summary>下拉文本变化 hook flag (ComBoxText_Change)</summary>
         private bool IsChangeState = false;
         /// <summary>单头/单身 "IgInsertOnly" settings</summary>
-        protected bool G0GGf2xjEU = false;
-        protected bool woFGMOoal8 = false;
+        protected bool M_IsIdentity = false;
+        protected bool D_IsIdentity = false;
         /// <summary>保存进行中</summary>
         private bool ofjG15BASG = false;
         /// <summary>单身/单头 关联字段 lists and the upper-cased detail columns from them</summary>
@@ -329,8 +329,8 @@ namespace XH_Bill
 
         /// <summary>Upload flags of the save (.10): the header and detail identity flags (IgInsertOnly, read in .8),
         /// passed where Bill_Check_Activity passes M_Identity and D_Identity.</summary>
-        private bool IsAllUpdate { get { return G0GGf2xjEU; } }
-        private bool IsDetailsMust { get { return woFGMOoal8; } }
+        private bool IsAllUpdate { get { return M_IsIdentity; } }
+        private bool IsDetailsMust { get { return D_IsIdentity; } }
 
         /// <summary>Set while a bill is being uploaded (.10 clears it when the upload is handed over).</summary>
         private bool IsUpDataIng = false;

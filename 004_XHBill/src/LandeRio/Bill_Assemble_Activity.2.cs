@@ -139,7 +139,7 @@ namespace XH_Bill
                 Bill_XMLID, BillName, Bill_TypeID, Bill_TypeID_Type,
                 M_BillNo_ColumnName, M_TableName, D_TableName, M_TableName_CE, D_TableName_CE, M_Main_ID,
                 M_ID_ColumnName, M_ID_ColumnType, D_M_ID_ColumnName, D_ID_ColumnName, D_Index_ColumnName, M_Update_ColumnList, D_Insert_ColumnList, 
-                G0GGf2xjEU, woFGMOoal8, true, BillData_Column, false))
+                M_IsIdentity, D_IsIdentity, true, BillData_Column, false))
             {
                 this.RunOnUiThread(() =>
                 {
@@ -208,9 +208,9 @@ namespace XH_Bill
                     User_ChangeClass.Delete_GoodsList_After(context, ref SqlCmd, BillName, M_TableName, Bill_TypeID, M_Main_ID, D_TableName, D_M_ID_ColumnName, D_ID_ColumnName, M_DataTable_New, D_DataTable, D_DataTable_old, D_Index_ColumnName, M_TableName_CE, D_TableName_CE, M_CtrlList);
                     
                     Save_Bill_Class.Save_Order_GoodsList(UShowDialog, context, ref SqlCmd, BillName, M_TableName, Bill_TypeID, M_Main_ID,
-                        D_TableName, D_Insert_ColumnList, D_M_ID_ColumnName, D_ID_ColumnName, woFGMOoal8, M_DataTable_New, D_DataTable_New, D_Index_ColumnName,false);
+                        D_TableName, D_Insert_ColumnList, D_M_ID_ColumnName, D_ID_ColumnName, D_IsIdentity, M_DataTable_New, D_DataTable_New, D_Index_ColumnName,false);
                     Save_Bill_Class.Save_Order_GoodsList(UShowDialog, context, ref SqlCmd, BillName, M_TableName, Bill_TypeID, M_Main_ID,
-                        D_TableName, D_Insert_ColumnList, D_M_ID_ColumnName, D_ID_ColumnName, woFGMOoal8, M_DataTable_New, D_DataTable_New2, D_Index_ColumnName,false);
+                        D_TableName, D_Insert_ColumnList, D_M_ID_ColumnName, D_ID_ColumnName, D_IsIdentity, M_DataTable_New, D_DataTable_New2, D_Index_ColumnName,false);
 
                     string BillNo_Value = "";
                     try { BillNo_Value = Ctrl_Bill_Number.ShowText; }
