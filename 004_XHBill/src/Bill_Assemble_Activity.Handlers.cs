@@ -54,7 +54,7 @@ namespace XH_Bill
         protected bool M_IsIdentity = false;
         protected bool D_IsIdentity = false;
         /// <summary>保存进行中</summary>
-        private bool ofjG15BASG = false;
+        private bool IsSaveCancelRun = false;
         /// <summary>单身/单头 关联字段 lists and the upper-cased detail columns from them</summary>
         private string jhtGRyyXxC = "";
         private string VxfGgqN4PC = "";

@@ -77,7 +77,7 @@ namespace XH_Bill
                             {
                                 Check_Print = true;
                                 IsShowMessage = false;
-                                RunOnUiThread(() => Bill_Assemble_Activity_Print_DisSave.Bill_Check(context, BillName, M_TableName, D_TableName, Bill_TypeID, PrintID, ofjG15BASG));
+                                RunOnUiThread(() => Bill_Assemble_Activity_Print_DisSave.Bill_Check(context, BillName, M_TableName, D_TableName, Bill_TypeID, PrintID, IsSaveCancelRun));
                             }
                             else if (FunctionSet.ReadLoginSetValue(context, BillName + "Bill_IsCheckBill_Modify_Ask", "").ToString() == "1")//分拣出库单保存时会自动弹出审核框
                             {
@@ -452,13 +452,13 @@ namespace XH_Bill
         /// <param name="sender"></param>
         protected virtual void SaveCancel(params object[] sender)
         {
-            // The ofjG15BASG flag makes a second cancel return at once while one is still in
+            // The IsSaveCancelRun flag makes a second cancel return at once while one is still in
             // progress. It is set before any work, and this method never clears it.
-            if (ofjG15BASG)//保存过程操作未终止时停止进入异步线程
+            if (IsSaveCancelRun)//保存过程操作未终止时停止进入异步线程
             {
                 return;
             }
-            ofjG15BASG = true;
+            IsSaveCancelRun = true;
 
             Context context = null;
             try
