@@ -569,11 +569,11 @@ namespace XH_Bill
                         {
                             // In edit mode the listed columns are copied back from the original
                             // row; columns missing from either row are skipped one by one.
-                            for (int i = 0; i < vN6G4djIoF.Count; i++)
+                            for (int i = 0; i < Relation_Column_Upper.Count; i++)
                             {
                                 try
                                 {
-                                    rowChange[vN6G4djIoF[i].ToString()] = Old_ChangeRow[vN6G4djIoF[i].ToString()];
+                                    rowChange[Relation_Column_Upper[i].ToString()] = Old_ChangeRow[Relation_Column_Upper[i].ToString()];
                                 }
                                 catch
                                 {

@@ -184,10 +184,10 @@ namespace XH_Bill
 
                 // Column names are stored in upper case, so later lookups must also compare in
                 // upper case.
-                String[] arrColumns = jhtGRyyXxC.Split(',');
+                String[] arrColumns = Relation_Column_List.Split(',');
                 for (int i = 0; i < arrColumns.Length; i++)
                 {
-                    vN6G4djIoF.Add(arrColumns[i].ToUpper());
+                    Relation_Column_Upper.Add(arrColumns[i].ToUpper());
                 }
 
                 try

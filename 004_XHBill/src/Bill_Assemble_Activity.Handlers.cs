@@ -56,9 +56,9 @@ namespace XH_Bill
         /// <summary>保存进行中</summary>
         private bool IsSaveCancelRun = false;
         /// <summary>单身/单头 关联字段 lists and the upper-cased detail columns from them</summary>
-        private string jhtGRyyXxC = "";
-        private string VxfGgqN4PC = "";
-        private List<string> vN6G4djIoF = new List<string>();
+        private string Relation_Column_List = "";
+        private string Relation_Column_List_M = "";
+        private List<string> Relation_Column_Upper = new List<string>();
         /// <summary>单据状态字段 (M_SqlRow "UId_Columns")</summary>
         private string dklGtnjiAI = "";
         /// <summary>账存库存 label</summary>

@@ -227,12 +227,12 @@ namespace XH_Bill
                 ((TextView)tabhost.TabWidget.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).SetTextColor(Global_Variables.CommonVariable.EditTextColor);
                 ((TextView)((ViewGroup)tabhost.TabWidget).GetChildAt(1).FindViewById(Android.Resource.Id.Title)).SetTextColor(Global_Variables.CommonVariable.EditTextColor);
                 ((TextView)((ViewGroup)tabhost.TabWidget).GetChildAt(2).FindViewById(Android.Resource.Id.Title)).SetTextColor(Global_Variables.CommonVariable.EditTextColor);
-                jhtGRyyXxC = User_ChangeClass.Check_Get_Relation_Column_List_D(BillName);
+                Relation_Column_List = User_ChangeClass.Check_Get_Relation_Column_List_D(BillName);
 
                 Check_Barcode = this.FindViewById<CheckBox>(FentaRix.Resource.Id.BillCheck_D_CheckBox);
 
-                jhtGRyyXxC = User_ChangeClass.Check_Get_Relation_Column_List_D(BillName);
-                VxfGgqN4PC = User_ChangeClass.Check_Get_Relation_Column_List_M(BillName);//表头
+                Relation_Column_List = User_ChangeClass.Check_Get_Relation_Column_List_D(BillName);
+                Relation_Column_List_M = User_ChangeClass.Check_Get_Relation_Column_List_M(BillName);//表头
 
                 Check_Barcode.Click += Check_Barcode_Click;
                 Bill_Btn_Select.Click += Bill_Btn_Select_Click;
