@@ -662,7 +662,7 @@ namespace XH_Bill
                 {
 
                     //如果是回写功能要判断单据是否已经更改
-                    if (dklGtnjiAI != "")
+                    if (Bill_State_Column != "")
                     {
                         // The header row is reloaded from the database by the main ID, so the
                         // state check sees what is stored rather than the copy being edited. If
@@ -674,7 +674,7 @@ namespace XH_Bill
                             RowNow = IReturn.Rows[0];
                         }
 
-                        if (User_ChangeClass.Check_Bill_State(this,RowNow, BillName, dklGtnjiAI) == false)
+                        if (User_ChangeClass.Check_Bill_State(this,RowNow, BillName, Bill_State_Column) == false)
                         {
                             FunctionSet.MessgeError(this, null, GetStringByXID("Bill_Error_Save_State"), "", "", true);
                             return;

@@ -90,7 +90,7 @@ namespace XH_Bill
                 #region xml数据库语句集
                 //XML数据库语句集 M_SqlRow  D_SqlRow
 
-                dklGtnjiAI = M_SqlRow["UId_Columns"].ToString();
+                Bill_State_Column = M_SqlRow["UId_Columns"].ToString();
 
                 //M表
                 M_Insert_ColumnList = M_SqlRow["M_Insert_ColumnList"].ToString();

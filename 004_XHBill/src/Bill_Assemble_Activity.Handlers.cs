@@ -60,7 +60,7 @@ namespace XH_Bill
         private string Relation_Column_List_M = "";
         private List<string> Relation_Column_Upper = new List<string>();
         /// <summary>单据状态字段 (M_SqlRow "UId_Columns")</summary>
-        private string dklGtnjiAI = "";
+        private string Bill_State_Column = "";
         /// <summary>账存库存 label</summary>
         private TextView oexGVAmna1;
         /// <summary>单身 下拉/文本按钮 选择按钮 (set while building the detail controls)</summary>
