@@ -223,17 +223,17 @@ namespace XH_Bill
                             {
                                 try
                                 {
-                                    if (oexGVAmna1 != null)
+                                    if (Lab_StockNum != null)
                                     {
                                         DataRow xq = FindGoodsList();
                                         if (xq != null)
                                         {
-                                            oexGVAmna1.Text = "账存库存:" + DecmailToString(xq[D_Qty_ColumnName].ToString());
+                                            Lab_StockNum.Text = "账存库存:" + DecmailToString(xq[D_Qty_ColumnName].ToString());
                                         }
                                         else
                                         {
                                             // No matching goods line shows a book stock of zero.
-                                            oexGVAmna1.Text = "账存库存:0";
+                                            Lab_StockNum.Text = "账存库存:0";
                                         }
                                     }
                                 }

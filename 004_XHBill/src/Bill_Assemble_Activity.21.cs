@@ -520,17 +520,17 @@ namespace XH_Bill
                             {
                                 try
                                 {
-                                    if (oexGVAmna1 != null)
+                                    if (Lab_StockNum != null)
                                     {
 
                                         DataRow ClickRow = FindGoodsList();
                                         if (ClickRow != null)
                                         {
-                                            oexGVAmna1.Text = "玥色库存：" + FentaRix.Global_Variables.FunctionSet.DecmailToString(ClickRow[D_Qty_ColumnName].ToString());
+                                            Lab_StockNum.Text = "玥色库存：" + FentaRix.Global_Variables.FunctionSet.DecmailToString(ClickRow[D_Qty_ColumnName].ToString());
                                         }
                                         else
                                         {
-                                            oexGVAmna1.Text = "玥色库存：无";
+                                            Lab_StockNum.Text = "玥色库存：无";
                                         }
 
                                     }

@@ -445,9 +445,9 @@ namespace XH_Bill
 
                 IsChangeState = true;
 
-                if (oexGVAmna1 != null)
+                if (Lab_StockNum != null)
                 {
-                    oexGVAmna1.Text = "￥0";
+                    Lab_StockNum.Text = "￥0";
                 }
 
                 if (IsBarCodeOrName == 0)

@@ -373,7 +373,7 @@ namespace XH_Bill
                 {
                     try
                     {
-                        if (oexGVAmna1 != null)
+                        if (Lab_StockNum != null)
                         {
                             //搜索结果集
                             DataRow Row = FindGoodsList();
@@ -395,7 +395,7 @@ namespace XH_Bill
                             {
                                 // The total shows the quantity of the row found for the current
                                 // entry, and "总数量：0" is shown when no row matches.
-                                oexGVAmna1.Text = "总数量：" + FunctionSet.DecmailToString(Row[D_Qty_ColumnName].ToString());
+                                Lab_StockNum.Text = "总数量：" + FunctionSet.DecmailToString(Row[D_Qty_ColumnName].ToString());
 
                                 /**********2019.06.07加：高亮选择的行**********/
                                 try
@@ -420,7 +420,7 @@ namespace XH_Bill
                             }
                             else
                             {
-                                oexGVAmna1.Text = "总数量：0";
+                                Lab_StockNum.Text = "总数量：0";
                             }
 
 

@@ -62,7 +62,7 @@ namespace XH_Bill
         /// <summary>单据状态字段 (M_SqlRow "UId_Columns")</summary>
         private string Bill_State_Column = "";
         /// <summary>账存库存 label</summary>
-        private TextView oexGVAmna1;
+        private TextView Lab_StockNum;
         /// <summary>单身 下拉/文本按钮 选择按钮 (set while building the detail controls)</summary>
         private Button YZkGdHgSVb;
         private Button J7PGLV8lHf;
