@@ -213,7 +213,7 @@ namespace XH_Bill
 
                 if (DRow["ColumnType"].ToString().ToUpper() == ColName.WareHouseSelectControl.ToUpper())
                 {
-                    YZkGdHgSVb = btn_select;
+                    Btn_WareHouse_Select = btn_select;
                     if (!NewCtrl.Is_U_Button)
                     {
                         // A warehouse field without Is_U_Button handles key-up through
@@ -226,7 +226,7 @@ namespace XH_Bill
 
                 if (DRow["ColumnType"].ToString().ToUpper() == ColType.ClassType.ToUpper())
                 {
-                    J7PGLV8lHf = btn_select;
+                    Btn_ClassType_Select = btn_select;
                     // When Is_Discount is false, the select button is disabled but the field
                     // itself is still set up.
                     if (!Is_Discount)

@@ -74,9 +74,9 @@ namespace XH_Bill
                 HsBox_Main.AddView(Boxline);
 
                 //干掉确定修改按钮
-                if (YZkGdHgSVb != null)
+                if (Btn_WareHouse_Select != null)
                 {
-                    YZkGdHgSVb.Visibility = ViewStates.Gone;
+                    Btn_WareHouse_Select.Visibility = ViewStates.Gone;
                 }
 
                 ((TextView)Ctrl_D_GoodsName.CtrlName).SetCursorVisible(false);
@@ -303,9 +303,9 @@ namespace XH_Bill
                 HsBox_Main.AddView(Boxline);
 
                 //干掉确定修改按钮
-                if (YZkGdHgSVb != null)
+                if (Btn_WareHouse_Select != null)
                 {
-                    YZkGdHgSVb.Visibility = ViewStates.Gone;
+                    Btn_WareHouse_Select.Visibility = ViewStates.Gone;
                 }
 
                 ((TextView)Ctrl_D_GoodsName.CtrlName).SetCursorVisible(false);

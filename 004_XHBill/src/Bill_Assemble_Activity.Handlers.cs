@@ -64,8 +64,8 @@ namespace XH_Bill
         /// <summary>账存库存 label</summary>
         private TextView Lab_StockNum;
         /// <summary>单身 下拉/文本按钮 选择按钮 (set while building the detail controls)</summary>
-        private Button YZkGdHgSVb;
-        private Button J7PGLV8lHf;
+        private Button Btn_WareHouse_Select;
+        private Button Btn_ClassType_Select;
         /// <summary>单身控件区 (moved between the two detail tabs): the layout OnCreate finds as layout_2 (Bill_Check_Tabs_LayOut1)</summary>
         private ref LinearLayout Main_Panel_D => ref layout_2;
         /// <summary>Reference view whose margins are subtracted from the control widths</summary>
