@@ -69,7 +69,7 @@ namespace XH_Bill
         /// <summary>单身控件区 (moved between the two detail tabs): the layout OnCreate finds as layout_2 (Bill_Check_Tabs_LayOut1)</summary>
         private ref LinearLayout Main_Panel_D => ref layout_2;
         /// <summary>Reference view whose margins are subtracted from the control widths</summary>
-        private View SSmGYlerxt;
+        private View Margin_Ref_View;
         /// <summary>圆整方式 value shown in the settings</summary>
         private string Tc7GiqdDyR = "";
 

@@ -35,7 +35,7 @@ namespace XH_Bill
                     Ctrl_Index = System.Math.Abs(Ctrl_Index) - 100;
                     Select_CtrlMessage = D_CtrlList[Ctrl_Index];
                 }
-                int Margins = ((ViewGroup.MarginLayoutParams)SSmGYlerxt.LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)SSmGYlerxt.LayoutParameters).RightMargin;
+                int Margins = ((ViewGroup.MarginLayoutParams)Margin_Ref_View.LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)Margin_Ref_View.LayoutParameters).RightMargin;
                 TableRow M_TableRow = (TableRow)New_Edit_Control.Parent.Parent;
                 if (New_Edit_Control.IsFocused == true)
                 {
