@@ -272,10 +272,10 @@ namespace XH_Bill
                 (line_3_5.LayoutParameters as ViewGroup.MarginLayoutParams).SetMargins(0, 8, 0, 8);
 
                 // The type box is shown only when Scan_ColumnName is non-empty. Its label then shows
-                // Tc7GiqdDyR instead of the text set earlier.
+                // TheRound2_TypeValue instead of the text set earlier.
                 if (Scan_ColumnName != "")
                 {
-                    TheRound2_CtrlType.Text = "Value: " + Tc7GiqdDyR;
+                    TheRound2_CtrlType.Text = "Value: " + TheRound2_TypeValue;
                 }
                 else
                 {

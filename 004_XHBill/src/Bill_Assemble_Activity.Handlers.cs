@@ -71,7 +71,7 @@ namespace XH_Bill
         /// <summary>Reference view whose margins are subtracted from the control widths</summary>
         private View Margin_Ref_View;
         /// <summary>圆整方式 value shown in the settings</summary>
-        private string Tc7GiqdDyR = "";
+        private string TheRound2_TypeValue = "";
 
 
         /// <summary>显示等待框 (等待：正在处理单据数据……) while the saved bill is checked and printed.</summary>
