@@ -549,7 +549,7 @@ namespace XH_Bill
                     // may replace both tables through ref.
                     User_ChangeClass.Set_Select_M_Table(this, false, BillName, ref M_DataTable, ref D_DataTable, ref M_CtrlList, ref D_CtrlList, false);
                 }
-                tcvQRsjkEj(M_DataTable.Rows[0]);
+                Fill_M_Ctrl(M_DataTable.Rows[0]);
                 GridView1.Set_SourceDataTable(D_DataTable, false, "");
                 D_DataTable2 = FunctionSet.Sqlite_ExecuteFill(this, ConnectionType.SqliteConnOrderBill, "SELECT * FROM " + D_TableName_CE + "2" + " WHERE Def_M2=-" + CommonVariable.PDA_RowNum, true);
                 // The second detail table may lack these columns, so a failed removal is ignored

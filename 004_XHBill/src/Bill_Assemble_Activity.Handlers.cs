@@ -228,7 +228,7 @@ namespace XH_Bill
 
         /// <summary>Shows the loaded header row in the header fields (Bill_Assemble_Activity.26.cs): DefaultToEditText,
         /// the screen's bridge from a data row to the fields, which nothing else calls.</summary>
-        private void tcvQRsjkEj(DataRow row)
+        private void Fill_M_Ctrl(DataRow row)
         {
             DefaultToEditText(row);
         }
@@ -449,7 +449,7 @@ namespace XH_Bill
             Finish();
         }
 
-        /// <summary>Shows the loaded header row in the header fields (LandeRio halves), as tcvQRsjkEj does.</summary>
+        /// <summary>Shows the loaded header row in the header fields (LandeRio halves), as Fill_M_Ctrl does.</summary>
         private void DataRowToClass(DataRow row)
         {
             DefaultToEditText(row);
