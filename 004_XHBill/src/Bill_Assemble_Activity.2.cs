@@ -77,7 +77,7 @@ namespace XH_Bill
                 Button_Adisk.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
                 Button_Adisk.LayoutParameters.Width = -1;
                 Button_Adisk.LayoutParameters.Height = Height;
-                Button_Adisk.Click += onwQDYtMwG;
+                Button_Adisk.Click += Button_Adisk_Click;
 
                 // This divider is a 2 px tall, white, empty LinearLayout. It gets an 8 px margin
                 // above and below.
@@ -122,7 +122,7 @@ namespace XH_Bill
                 Button_Bdisk.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
                 Button_Bdisk.LayoutParameters.Width = -1;
                 Button_Bdisk.LayoutParameters.Height = Height;
-                Button_Bdisk.Click += EbiQn8DYCI;
+                Button_Bdisk.Click += Button_Bdisk_Click;
 
                 LinearLayout line_0_1 = new LinearLayout(this);
                 Right_Set_Layout.AddView(line_0_1);
@@ -185,7 +185,7 @@ namespace XH_Bill
                         Button_Disk.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
                         Button_Disk.LayoutParameters.Width = -1;
                         Button_Disk.LayoutParameters.Height = Height;
-                        Button_Disk.Click += LWQQ6GmHHk;
+                        Button_Disk.Click += Button_Disk_Click;
 
                         LinearLayout line_3_3 = new LinearLayout(this);
                         Right_Set_Layout.AddView(line_3_3);

@@ -592,15 +592,15 @@ namespace XH_Bill
         /// <summary>The three buttons of the right menu (.2), "Button_1" under 现货-调出/调入, "Button_2" under the B-disk pair
         /// and "Button_3" under A/B盘-单据过账: placeholders of the menu whose action the project gives nowhere; a tap
         /// does nothing.</summary>
-        private void onwQDYtMwG(object sender, EventArgs e)
+        private void Button_Adisk_Click(object sender, EventArgs e)
         {
         }
 
-        private void EbiQn8DYCI(object sender, EventArgs e)
+        private void Button_Bdisk_Click(object sender, EventArgs e)
         {
         }
 
-        private void LWQQ6GmHHk(object sender, EventArgs e)
+        private void Button_Disk_Click(object sender, EventArgs e)
         {
         }
 
