@@ -9,10 +9,10 @@ public partial class Global_Variables
 	public partial class FunctionSet
 	{
 		/// <summary>
-		/// Closure state of the Bluetooth reconnect handler gr: the Bluetooth_Conn arguments and
-		/// the cached delegate of gs.
+		/// Closure state of the Bluetooth reconnect handler ResetAdapterAndConnect: the Bluetooth_Conn arguments and
+		/// the cached delegate of RunBluetoothConn.
 		/// </summary>
-		internal sealed partial class ao
+		internal sealed partial class BluetoothReconnectHandler
 		{
 			public Context _Activity;
 
@@ -28,7 +28,7 @@ public partial class Global_Variables
 
 			public string OtherType;
 
-			public Action gl;
+			public Action RunBluetoothConnAction;
 		}
 	}
 }

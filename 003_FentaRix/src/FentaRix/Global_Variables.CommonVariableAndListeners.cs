@@ -54,9 +54,9 @@ public partial class Global_Variables
 			public bool isLine;
 		}
 
-		internal sealed partial class ao
+		internal sealed partial class BluetoothReconnectHandler
 		{
-			internal void gr(object sender, EventArgs e)
+			internal void ResetAdapterAndConnect(object sender, EventArgs e)
 			{
 				try
 				{
@@ -151,15 +151,15 @@ public partial class Global_Variables
 					}
 					// The print job runs on a worker thread after reconnecting. It runs even when
 					// the reconnect failed, because the errors above are swallowed. The delegate
-					// is cached in gl so it is built only once.
-					Task.Factory.StartNew(gl ?? (gl = new Action(gs)));
+					// is cached in RunBluetoothConnAction so it is built only once.
+					Task.Factory.StartNew(RunBluetoothConnAction ?? (RunBluetoothConnAction = new Action(RunBluetoothConn)));
 				}
 				catch
 				{
 				}
 			}
 
-			internal void gs()
+			internal void RunBluetoothConn()
 			{
 				Global_Variables.FunctionSet.Bluetooth_Conn(_Activity, BillName, XML_BillID, M_Table, D_Table, GoodsID_Column, OtherType);
 			}
