@@ -166,7 +166,7 @@ public partial class Global_Variables
 		}
 
 		[CompilerGenerated]
-		internal sealed class ap
+		internal sealed class PriceTagHandler
 		{
 			public Context context;
 
@@ -196,14 +196,14 @@ public partial class Global_Variables
 
 			public int _int;
 
-			internal void gt()
+			internal void RunPriceTag()
 			{
 				Global_Variables.FunctionSet.Bluetooth_Price_Tag(context, Goods_DataRow, BarCode_Value, GoodsCode_Value, GoodsMessageTable, PriceTable, StockTable, Goods_LabColumn, Goods_ValueColumn, Price_LabColumn, Price_ValueColumn, Stock_LabColumn, Stock_ValueColumn, _int);
 			}
 		}
 
 		[CompilerGenerated]
-		internal sealed class aq
+		internal sealed class PriceTagPrintHandler
 		{
 			public Context context;
 
@@ -233,7 +233,7 @@ public partial class Global_Variables
 
 			public int _int;
 
-			internal void gu()
+			internal void PrintPriceTags()
 			{
 				try
 				{
