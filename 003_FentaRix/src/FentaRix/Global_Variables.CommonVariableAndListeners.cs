@@ -274,13 +274,13 @@ public partial class Global_Variables
 		}
 
 		[CompilerGenerated]
-		internal sealed class ar
+		internal sealed class SendFileHandler
 		{
 			public Context context;
 
 			public string filepath;
 
-			internal void gv()
+			internal void StartSending()
 			{
 				Global_Variables.FunctionSet.StartSendingFile((Activity)(object)context, filepath);
 			}
