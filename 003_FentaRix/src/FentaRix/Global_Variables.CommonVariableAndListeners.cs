@@ -287,16 +287,16 @@ public partial class Global_Variables
 		}
 
 		[CompilerGenerated]
-		internal sealed class at
+		internal sealed class ToastHandler
 		{
 			public Context context;
 
-			internal void gw()
+			internal void ShowToast1()
 			{
 				Toast.MakeText(context, LocalizationHelper.CurrentCulture.Getloc_Value(84638), ToastLength.Short).Show();
 			}
 
-			internal void gx()
+			internal void ShowToast2()
 			{
 				Toast.MakeText(context, LocalizationHelper.CurrentCulture.Getloc_Value(84590), ToastLength.Short).Show();
 			}
