@@ -192,13 +192,13 @@ namespace FentaRix
 					{
 						if (Get_Data1 == Global_Variables.FunctionSet.szs29pLHAL(10690))
 						{ Get_Data1 = r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10840)].ToString(); }
-						String vlFH0123 = Global_Variables.FunctionSet.szs29pLHAL(8186);
+						String NewLine_Indent = Global_Variables.FunctionSet.szs29pLHAL(8186);
 						if (Get_Data1 != r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10840)].ToString())
 						{
 							Get_Data1 = r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10840)].ToString();
 							M_TempString03 = M_TempString03 + Global_Variables.FunctionSet.szs29pLHAL(8334);
 							i_NumX++;
-							try { if (bln1) { vlFH0123 = Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_LengY); } }
+							try { if (bln1) { NewLine_Indent = Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_LengY); } }
 							catch { }
 						}
 						int i_CharNum31 = 0;
@@ -278,8 +278,8 @@ namespace FentaRix
 							{
 								if (ia2 == 0)
 								{
-									M_TempString03 = M_TempString03 + vlFH0123 + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_CharNum31) + listA1[ia2];
-									i_Num44 = Global_Variables.FunctionSet.StringByteLength(vlFH0123) + Convert.ToInt32(r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10716)].ToString().Trim());
+									M_TempString03 = M_TempString03 + NewLine_Indent + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_CharNum31) + listA1[ia2];
+									i_Num44 = Global_Variables.FunctionSet.StringByteLength(NewLine_Indent) + Convert.ToInt32(r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10716)].ToString().Trim());
 								}
 								else { M_TempString03 = M_TempString03 + Global_Variables.FunctionSet.szs29pLHAL(8334) + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_Length1) + listA1[ia2]; }
 								// After the last chunk, i_Num44 holds the padding that puts the
@@ -302,7 +302,7 @@ namespace FentaRix
 								{ M_TempString03 = M_TempString03 + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_Num44) + ss11111; }
 							}
 							else if (i_NumX < 2)
-							{ M_TempString03 = M_TempString03 + vlFH0123 + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_CharNum31) + ss11111; }
+							{ M_TempString03 = M_TempString03 + NewLine_Indent + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_CharNum31) + ss11111; }
 							else
 							{ M_TempString03 = M_TempString03 + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_CharNum31) + ss11111; }
 							i_Num44 = -1;
