@@ -340,13 +340,13 @@ namespace FentaRix
 								ss999999 = ss999999 == null ? Global_Variables.FunctionSet.szs29pLHAL(8186) : ss999999;
 								if (ss999999 != Global_Variables.FunctionSet.szs29pLHAL(8186))
 								{
-									double sdfsadsad = 0;
+									double Column_Sum = 0;
 									for (int K_i = 0; K_i < dt_DetailData.Rows.Count; K_i++)
 									{
-										try { sdfsadsad = sdfsadsad + Convert.ToDouble(dt_DetailData.Rows[K_i][ss999999]); }
+										try { Column_Sum = Column_Sum + Convert.ToDouble(dt_DetailData.Rows[K_i][ss999999]); }
 										catch { }
 									}
-									ss11111 = Global_Variables.FunctionSet.DecmailToString(sdfsadsad.ToString());
+									ss11111 = Global_Variables.FunctionSet.DecmailToString(Column_Sum.ToString());
 									try
 									{ if (r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim() != Global_Variables.FunctionSet.szs29pLHAL(8186)) { ss11111 = Global_Variables.FunctionSet.Math_Round(Convert.ToDouble(ss11111), Convert.ToInt32(r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim())).ToString(); ss11111 = Global_Variables.FunctionSet.Double_Zero(ss11111, Convert.ToInt32(r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim())); } }
 									catch { }
