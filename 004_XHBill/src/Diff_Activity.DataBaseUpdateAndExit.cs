@@ -410,8 +410,8 @@ namespace XH_Bill
 			if (this.BUtRpd4YjV == true) {
 				#region  - 操作终止，设置退出状态  - 
 
-				XqfRGSGLPw.Text = "退出";
-				XqfRGSGLPw.Enabled = true;
+				Btn_Diff.Text = "退出";
+				Btn_Diff.Enabled = true;
 				this.BUtRpd4YjV = false;
 				this.MjWRQvDR4a = DiffStat.Exit;
 				return;
@@ -423,7 +423,7 @@ namespace XH_Bill
 				// showing any dialog.
 				if (z4fRvliNTd) {
 					z4fRvliNTd = false;
-					XqfRGSGLPw.Text = "退出";
+					Btn_Diff.Text = "退出";
 					return;
 				}
 
@@ -506,8 +506,8 @@ namespace XH_Bill
 
 					// The button is disabled while DiffData runs so that no exit click can be made
 					// during processing.
-					XqfRGSGLPw.Text = "正在处理";
-					XqfRGSGLPw.Enabled = false;
+					Btn_Diff.Text = "正在处理";
+					Btn_Diff.Enabled = false;
 
 					#endregion
 
@@ -523,23 +523,23 @@ namespace XH_Bill
 
 		void UnEnableButton ()
 		{
-			XqfRGSGLPw.Text = "正在处理";
+			Btn_Diff.Text = "正在处理";
 		}
 		void btn_EnableButton ()
 		{
-			XqfRGSGLPw.Text = "正在处理";
+			Btn_Diff.Text = "正在处理";
 		}
 		void btn_ExitButton ()
 		{
-			XqfRGSGLPw.Text = "退出";
+			Btn_Diff.Text = "退出";
 		}
 		void btn_ExitButtonText ()
 		{
-			XqfRGSGLPw.Text = "退出";
+			Btn_Diff.Text = "退出";
 		}
 		void btn_ExitButtonReset ()
 		{
-			XqfRGSGLPw.Text = "退出";
+			Btn_Diff.Text = "退出";
 		}
 	}
 }

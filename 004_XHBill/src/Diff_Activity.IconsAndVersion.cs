@@ -26,10 +26,10 @@ namespace XH_Bill
 
         private void Diff_Icon_Ready()
         {
-            XqfRGSGLPw.Text = "开始比对";
+            Btn_Diff.Text = "开始比对";
             // The button stays disabled while the worker runs so a second tap cannot start another
             // comparison thread; EnableDiffButton, ResetUI and Diff_Icon_Finish turn it back on.
-            XqfRGSGLPw.Enabled = false;
+            Btn_Diff.Enabled = false;
             BUtRpd4YjV = true;
             z4fRvliNTd = false;
             // The comparison runs in RunDoWork on a new thread; anything it changes on screen has
@@ -96,13 +96,13 @@ namespace XH_Bill
 
         private void Diff_Icon_Finish()
         {
-            XqfRGSGLPw.Text = "开始比对";
-            XqfRGSGLPw.Enabled = true;
+            Btn_Diff.Text = "开始比对";
+            Btn_Diff.Enabled = true;
         }
 
         private void ShowProgressBar()
         {
-            XqfRGSGLPw.Text = "比对中，请稍等...";
+            Btn_Diff.Text = "比对中，请稍等...";
             this.bBsRW12XaV = new User_ProgressBarDialog(this, Resource.Style.MyDialog);
             this.bBsRW12XaV.IsShowBtn = false;
             bBsRW12XaV.SetMessage(MultiLanguages.LanguageDatas.GetLangTitle(32944));
@@ -125,7 +125,7 @@ namespace XH_Bill
 
         private void ShowConnBad()
         {
-            XqfRGSGLPw.Text = "开始比对";
+            Btn_Diff.Text = "开始比对";
         }
 
         private void DiffCompleted()
@@ -170,13 +170,13 @@ namespace XH_Bill
 
         private void Diff_Icon_Complete()
         {
-            XqfRGSGLPw.Text = "重新比对";
-            XqfRGSGLPw.Enabled = true;
+            Btn_Diff.Text = "重新比对";
+            Btn_Diff.Enabled = true;
         }
 
         private void Diff_Icon_Stop()
         {
-            XqfRGSGLPw.Text = "重新比对";
+            Btn_Diff.Text = "重新比对";
             // Stopping also closes any open progress dialog, but leaves the button's enabled state
             // unchanged.
             if (this.bBsRW12XaV != null)
@@ -188,7 +188,7 @@ namespace XH_Bill
 
         private void EnableDiffButton()
         {
-            XqfRGSGLPw.Enabled = true;
+            Btn_Diff.Enabled = true;
         }
 
 
@@ -225,7 +225,7 @@ namespace XH_Bill
 
         private void ResetUI()
         {
-            this.XqfRGSGLPw.Enabled = true;
+            this.Btn_Diff.Enabled = true;
             // After the exit state the button is re-enabled but no prompt is shown.
             if (this.MjWRQvDR4a == DiffStat.Exit)
             { return; }

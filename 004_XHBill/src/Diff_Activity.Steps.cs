@@ -15,7 +15,7 @@ namespace XH_Bill
     public partial class Diff_Activity : Activity
     {
         /// <summary>比对按钮 (Resource.Id.DiffFrm_Btn_Diff): 开始比对 / 正在处理 / 退出</summary>
-        private ref Button XqfRGSGLPw => ref btnDiff;
+        private ref Button Btn_Diff => ref btnDiff;
         private ref Button PbDiffExit => ref btnDiff;
         /// <summary>进度对话框</summary>
         private ref User_ProgressBarDialog bBsRW12XaV => ref progressDialog;
