@@ -483,9 +483,9 @@ namespace XH_Bill
 		{
 			// The field is cleared after Dismiss, so a repeated call does not dismiss the same
 			// dialog twice.
-			if (this.bBsRW12XaV != null) {
-				bBsRW12XaV.Dismiss ();
-				bBsRW12XaV = null;
+			if (this.UDialog != null) {
+				UDialog.Dismiss ();
+				UDialog = null;
 			}
 		}
 

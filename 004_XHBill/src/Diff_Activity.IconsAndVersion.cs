@@ -103,11 +103,11 @@ namespace XH_Bill
         private void ShowProgressBar()
         {
             Btn_Diff.Text = "比对中，请稍等...";
-            this.bBsRW12XaV = new User_ProgressBarDialog(this, Resource.Style.MyDialog);
-            this.bBsRW12XaV.IsShowBtn = false;
-            bBsRW12XaV.SetMessage(MultiLanguages.LanguageDatas.GetLangTitle(32944));
-            bBsRW12XaV.SetCancelable(false);
-            bBsRW12XaV.Show();
+            this.UDialog = new User_ProgressBarDialog(this, Resource.Style.MyDialog);
+            this.UDialog.IsShowBtn = false;
+            UDialog.SetMessage(MultiLanguages.LanguageDatas.GetLangTitle(32944));
+            UDialog.SetCancelable(false);
+            UDialog.Show();
 
         }
 
@@ -116,10 +116,10 @@ namespace XH_Bill
         /// </summary>
         private void HideProgressBar()
         {
-            if (this.bBsRW12XaV != null)
+            if (this.UDialog != null)
             {
-                this.bBsRW12XaV.Dismiss();
-                this.bBsRW12XaV = null;
+                this.UDialog.Dismiss();
+                this.UDialog = null;
             }
         }
 
@@ -179,10 +179,10 @@ namespace XH_Bill
             Btn_Diff.Text = "重新比对";
             // Stopping also closes any open progress dialog, but leaves the button's enabled state
             // unchanged.
-            if (this.bBsRW12XaV != null)
+            if (this.UDialog != null)
             {
-                this.bBsRW12XaV.Dismiss();
-                this.bBsRW12XaV = null;
+                this.UDialog.Dismiss();
+                this.UDialog = null;
             }
         }
 

@@ -18,7 +18,7 @@ namespace XH_Bill
         private ref Button Btn_Diff => ref btnDiff;
         private ref Button PbDiffExit => ref btnDiff;
         /// <summary>进度对话框</summary>
-        private ref User_ProgressBarDialog bBsRW12XaV => ref progressDialog;
+        private ref User_ProgressBarDialog UDialog => ref progressDialog;
         /// <summary>比对线程</summary>
         private ref Thread vEqRw0DmOW => ref workThread;
         /// <summary>比对进行中: set when the comparison starts, cleared by the stop button; the worker returns when it
