@@ -513,8 +513,8 @@ namespace XH_Bill
 
 					#region  - 启动线程  - 
 
-					vEqRw0DmOW = new System.Threading.Thread (DiffData);
-					vEqRw0DmOW.Start ();
+					DiffThread = new System.Threading.Thread (DiffData);
+					DiffThread.Start ();
 
 					#endregion
 				}

@@ -35,8 +35,8 @@ namespace XH_Bill
             // The comparison runs in RunDoWork on a new thread; anything it changes on screen has
             // to go through RunOnUiThread or the handler, since Android views accept changes only
             // from the UI thread.
-            vEqRw0DmOW = new Thread(new ThreadStart(RunDoWork));
-            vEqRw0DmOW.Start();
+            DiffThread = new Thread(new ThreadStart(RunDoWork));
+            DiffThread.Start();
         }
 
         private void OnDiffIconClick_Type2(object sender, System.EventArgs e)

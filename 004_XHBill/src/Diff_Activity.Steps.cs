@@ -20,7 +20,7 @@ namespace XH_Bill
         /// <summary>进度对话框</summary>
         private ref User_ProgressBarDialog UDialog => ref progressDialog;
         /// <summary>比对线程</summary>
-        private ref Thread vEqRw0DmOW => ref workThread;
+        private ref Thread DiffThread => ref workThread;
         /// <summary>比对进行中: set when the comparison starts, cleared by the stop button; the worker returns when it
         /// is cleared (Threadflag)</summary>
         private ref bool BUtRpd4YjV => ref isBusy;
