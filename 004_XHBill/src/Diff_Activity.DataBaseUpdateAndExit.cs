@@ -407,12 +407,12 @@ namespace XH_Bill
 		private void Btn_Exit_Click (object sender, EventArgs e)
 		{
 			//判断操作是否启动
-			if (this.BUtRpd4YjV == true) {
+			if (this.IsDiffRun == true) {
 				#region  - 操作终止，设置退出状态  - 
 
 				Btn_Diff.Text = "退出";
 				Btn_Diff.Enabled = true;
-				this.BUtRpd4YjV = false;
+				this.IsDiffRun = false;
 				this.MjWRQvDR4a = DiffStat.Exit;
 				return;
 
@@ -495,9 +495,9 @@ namespace XH_Bill
 		private void Btn_Stop_Click (object sender, EventArgs e)
 		{
 			//判断操作是否启动
-			if (this.BUtRpd4YjV == false) {
+			if (this.IsDiffRun == false) {
 				//设置操作状态
-				this.BUtRpd4YjV = true;
+				this.IsDiffRun = true;
 
 				// When z4fRvliNTd is set, the state is marked as started but no thread is launched
 				// and the button is left unchanged.

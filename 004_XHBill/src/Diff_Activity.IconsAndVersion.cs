@@ -30,7 +30,7 @@ namespace XH_Bill
             // The button stays disabled while the worker runs so a second tap cannot start another
             // comparison thread; EnableDiffButton, ResetUI and Diff_Icon_Finish turn it back on.
             Btn_Diff.Enabled = false;
-            BUtRpd4YjV = true;
+            IsDiffRun = true;
             z4fRvliNTd = false;
             // The comparison runs in RunDoWork on a new thread; anything it changes on screen has
             // to go through RunOnUiThread or the handler, since Android views accept changes only

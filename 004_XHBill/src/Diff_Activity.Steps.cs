@@ -23,7 +23,7 @@ namespace XH_Bill
         private ref Thread DiffThread => ref workThread;
         /// <summary>比对进行中: set when the comparison starts, cleared by the stop button; the worker returns when it
         /// is cleared (Threadflag)</summary>
-        private ref bool BUtRpd4YjV => ref isBusy;
+        private ref bool IsDiffRun => ref isBusy;
         private ref bool Threadflag => ref isBusy;
         private ref bool is_Diff => ref isBusy;
         /// <summary>比对结果状态</summary>
