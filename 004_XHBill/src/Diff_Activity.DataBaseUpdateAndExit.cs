@@ -413,7 +413,7 @@ namespace XH_Bill
 				Btn_Diff.Text = "退出";
 				Btn_Diff.Enabled = true;
 				this.IsDiffRun = false;
-				this.MjWRQvDR4a = DiffStat.Exit;
+				this.DiffStatus = DiffStat.Exit;
 				return;
 
 				#endregion

@@ -227,7 +227,7 @@ namespace XH_Bill
         {
             this.Btn_Diff.Enabled = true;
             // After the exit state the button is re-enabled but no prompt is shown.
-            if (this.MjWRQvDR4a == DiffStat.Exit)
+            if (this.DiffStatus == DiffStat.Exit)
             { return; }
 
             // With LBTRg6n5eP set, the prompt offers only quitting the process; otherwise its

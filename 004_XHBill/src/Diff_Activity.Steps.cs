@@ -27,7 +27,7 @@ namespace XH_Bill
         private ref bool Threadflag => ref isBusy;
         private ref bool is_Diff => ref isBusy;
         /// <summary>比对结果状态</summary>
-        private ref DiffStat MjWRQvDR4a => ref diffState;
+        private ref DiffStat DiffStatus => ref diffState;
         private ref DiffStat DiffState => ref diffState;
         private ref DiffStat diff_stat => ref diffState;
         /// <summary>待比对的单据列表</summary>
