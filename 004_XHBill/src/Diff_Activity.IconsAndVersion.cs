@@ -41,9 +41,9 @@ namespace XH_Bill
 
         private void OnDiffIconClick_Type2(object sender, System.EventArgs e)
         {
-            // With LBTRg6n5eP set, the button does not close the screen; it shows the quit prompt
+            // With IsAutoDiff set, the button does not close the screen; it shows the quit prompt
             // instead.
-            if (this.LBTRg6n5eP)
+            if (this.IsAutoDiff)
             {
                 RunOnUiThread(() => ShowNewEditionMessage_Type2());
                 return;
@@ -153,9 +153,9 @@ namespace XH_Bill
                     sc.ExecuteNonQuery();
                 }
                 Toast.MakeText(this, MultiLanguages.LanguageDatas.GetLangTitle(32566), ToastLength.Short).Show();
-                // When LBTRg6n5eP is set, the screen closes itself only after the version is
+                // When IsAutoDiff is set, the screen closes itself only after the version is
                 // saved; otherwise it stays open for the user.
-                if (this.LBTRg6n5eP)
+                if (this.IsAutoDiff)
                 {
                     this.Finish();
                 }
@@ -230,9 +230,9 @@ namespace XH_Bill
             if (this.DiffStatus == DiffStat.Exit)
             { return; }
 
-            // With LBTRg6n5eP set, the prompt offers only quitting the process; otherwise its
+            // With IsAutoDiff set, the prompt offers only quitting the process; otherwise its
             // button does nothing.
-            if (this.LBTRg6n5eP)
+            if (this.IsAutoDiff)
             {
                 RunOnUiThread(() => CheckNewVersion_Type1());
             }

@@ -38,7 +38,7 @@ namespace XH_Bill
         private ref DateTime? firstTime => ref startTime;
 
         /// <summary>自动开始比较 (Intent extra)</summary>
-        private bool LBTRg6n5eP = false;
+        private bool IsAutoDiff = false;
         /// <summary>比对已停止，下一次点击只恢复按钮</summary>
         private bool z4fRvliNTd = false;
         private bool is_Warm = false;

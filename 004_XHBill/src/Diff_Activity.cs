@@ -38,7 +38,7 @@ namespace XH_Bill
 				try
 				{
 					//标记是否自动开始比较
-					LBTRg6n5eP = Intent.GetBooleanExtra(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(32640), false);
+					IsAutoDiff = Intent.GetBooleanExtra(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(32640), false);
 				}
 				catch
 				{
@@ -473,7 +473,7 @@ namespace XH_Bill
 			//添加开始事件监听
 			btnDiff.Click += eRL4Z05ClH;
 		    //标记自动开始
-			if (LBTRg6n5eP)
+			if (IsAutoDiff)
 			{
 				// The automatic start runs on yet another thread. It begins only after the list is
 				// complete, and the posted AddView calls may still be pending.
