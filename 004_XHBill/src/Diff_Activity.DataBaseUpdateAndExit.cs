@@ -419,10 +419,10 @@ namespace XH_Bill
 				#endregion
 			} else {
 
-				// When z4fRvliNTd is set, the first click clears it and resets the text without
+				// When IsDiffStop is set, the first click clears it and resets the text without
 				// showing any dialog.
-				if (z4fRvliNTd) {
-					z4fRvliNTd = false;
+				if (IsDiffStop) {
+					IsDiffStop = false;
 					Btn_Diff.Text = "退出";
 					return;
 				}
@@ -499,9 +499,9 @@ namespace XH_Bill
 				//设置操作状态
 				this.IsDiffRun = true;
 
-				// When z4fRvliNTd is set, the state is marked as started but no thread is launched
+				// When IsDiffStop is set, the state is marked as started but no thread is launched
 				// and the button is left unchanged.
-				if (z4fRvliNTd == false) {
+				if (IsDiffStop == false) {
 					#region  - 使退出按钮不可触发  - 
 
 					// The button is disabled while DiffData runs so that no exit click can be made

@@ -31,7 +31,7 @@ namespace XH_Bill
             // comparison thread; EnableDiffButton, ResetUI and Diff_Icon_Finish turn it back on.
             Btn_Diff.Enabled = false;
             IsDiffRun = true;
-            z4fRvliNTd = false;
+            IsDiffStop = false;
             // The comparison runs in RunDoWork on a new thread; anything it changes on screen has
             // to go through RunOnUiThread or the handler, since Android views accept changes only
             // from the UI thread.

@@ -40,7 +40,7 @@ namespace XH_Bill
         /// <summary>自动开始比较 (Intent extra)</summary>
         private bool IsAutoDiff = false;
         /// <summary>比对已停止，下一次点击只恢复按钮</summary>
-        private bool z4fRvliNTd = false;
+        private bool IsDiffStop = false;
         private bool is_Warm = false;
         /// <summary>完成的步骤计数 (Interlocked)</summary>
         private int P1KRuynU8G = 0;
