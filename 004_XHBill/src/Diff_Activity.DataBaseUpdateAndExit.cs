@@ -204,7 +204,7 @@ namespace XH_Bill
 		private void breakpoint ()
 		{
 			//转至下一线程
-			if (Interlocked.Increment (ref this.P1KRuynU8G) == 3) {
+			if (Interlocked.Increment (ref this.BreakpointCount) == 3) {
 				//更新本地数据
 				UpdateLocalData ();
 			}

@@ -43,7 +43,7 @@ namespace XH_Bill
         private bool IsDiffStop = false;
         private bool is_Warm = false;
         /// <summary>完成的步骤计数 (Interlocked)</summary>
-        private int P1KRuynU8G = 0;
+        private int BreakpointCount = 0;
         /// <summary>执行过的语句 (for the failure report)</summary>
         private string Strerr = "";
 
