@@ -73,7 +73,7 @@ namespace XH_Bill
         // exactly one of Diff_DataOptimizeBill, Diff_DataOptimizeEnd or an error step, so currentIndex names the
         // bill whose bar the count steps belong to.
         /// <summary>Base text size of the bill rows; the user's system text size is added to it (16, as the bill screens' Ctrl_TextSize).</summary>
-        private int X3d4XJ7m1G = 16;
+        private int Ctrl_TextSize = 16;
 
         /// <summary>取消 button (DiffFrm_Btn_Cancel): stop a running comparison or confirm leaving.</summary>
         private void Y2M4Ib54IF(object sender, EventArgs e)

@@ -124,7 +124,7 @@ namespace XH_Bill
 						dfData.State = "";
 						// The font size is the screen's own offset added to the user's system text
 						// size. For example, an offset of 2 with a system size of 16 gives 18.
-						dfData.FontSize = X3d4XJ7m1G + FentaRix.Global_Variables.CommonVariable.System_TextSize;
+						dfData.FontSize = Ctrl_TextSize + FentaRix.Global_Variables.CommonVariable.System_TextSize;
 						dfData.M_TableName = ZbName;
 						// The key has one substring replaced before it is passed to DiffSelectSQL,
 						// and every query on this screen does the same.
@@ -176,7 +176,7 @@ namespace XH_Bill
 						dfData.BillID = strID;
 						dfData.BillName = strT6Name;
 						dfData.State = "";
-						dfData.FontSize = X3d4XJ7m1G + FentaRix.Global_Variables.CommonVariable.System_TextSize;
+						dfData.FontSize = Ctrl_TextSize + FentaRix.Global_Variables.CommonVariable.System_TextSize;
 						dfData.M_TableName = ZbName;
 						dfData.M_SQL = global::XH_Bill.User_ChangeClass.DiffSelectSQL(this, dfData.BillName, dfData.M_TableName,eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(32708), strKEY.Replace(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(26288), eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(1204)));
 
@@ -229,7 +229,7 @@ namespace XH_Bill
 						dfData.BillID = strID;
 						dfData.BillName = strT6Name;
 						dfData.State = "";
-						dfData.FontSize = X3d4XJ7m1G + FentaRix.Global_Variables.CommonVariable.System_TextSize;
+						dfData.FontSize = Ctrl_TextSize + FentaRix.Global_Variables.CommonVariable.System_TextSize;
 						dfData.M_TableName = ZbName;
 						dfData.M_SQL = global::XH_Bill.User_ChangeClass.DiffSelectSQL(this, dfData.BillName, dfData.M_TableName, eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(32754), strKEY.Replace(eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(26288), eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(1204)));
 
@@ -303,7 +303,7 @@ namespace XH_Bill
 					dfData.BillID = key;
 					dfData.BillName = dicBill[key];
 					dfData.State = "";
-					dfData.FontSize = X3d4XJ7m1G + FentaRix.Global_Variables.CommonVariable.System_TextSize;
+					dfData.FontSize = Ctrl_TextSize + FentaRix.Global_Variables.CommonVariable.System_TextSize;
 					string table = "";
 					string table2 = "";
 					// The key is joined straight into the Select filter expression, and only the
