@@ -76,13 +76,13 @@ namespace XH_Bill
         private int Ctrl_TextSize = 16;
 
         /// <summary>取消 button (DiffFrm_Btn_Cancel): stop a running comparison or confirm leaving.</summary>
-        private void Y2M4Ib54IF(object sender, EventArgs e)
+        private void Btn_Cancel_Click(object sender, EventArgs e)
         {
             Btn_Exit_Click(sender, e);
         }
 
         /// <summary>比对 button (DiffFrm_Btn_Diff): start the comparison thread when none is running.</summary>
-        private void eRL4Z05ClH(object sender, EventArgs e)
+        private void Btn_Diff_Click(object sender, EventArgs e)
         {
             Btn_Stop_Click(sender, e);
         }

@@ -54,7 +54,7 @@ namespace XH_Bill
 				diffDataList = new System.Collections.Generic.List<FentaRix.DiffData> ();
 				((global::Android.Views.View)((global::Android.Views.View)tableMain).Parent).SetBackgroundColor (global::Android.Graphics.Color.White);
                 //取消
-				((global::Android.Views.View) 	btnCancel ).Click += Y2M4Ib54IF;
+				((global::Android.Views.View) 	btnCancel ).Click += Btn_Cancel_Click;
 				//声明进度对话框
 				progressDialog = new FentaRix.User_ProgressBarDialog (this, Resource.Style.MyDialog) { IsShowBtn = false };
 				
@@ -471,7 +471,7 @@ namespace XH_Bill
 				progressDialog.Dismiss ();
 			});
 			//添加开始事件监听
-			btnDiff.Click += eRL4Z05ClH;
+			btnDiff.Click += Btn_Diff_Click;
 		    //标记自动开始
 			if (IsAutoDiff)
 			{
