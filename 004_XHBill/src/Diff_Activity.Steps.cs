@@ -88,7 +88,7 @@ namespace XH_Bill
         }
 
         /// <summary>Automatic start (Intent extra): starts the comparison once the list is built.</summary>
-        private void Dde46Wnmjx()
+        private void AutoDiffStart()
         {
             RunOnUiThread(() => { Diff_Icon_Ready(); });
         }

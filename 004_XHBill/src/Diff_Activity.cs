@@ -477,7 +477,7 @@ namespace XH_Bill
 			{
 				// The automatic start runs on yet another thread. It begins only after the list is
 				// complete, and the posted AddView calls may still be pending.
-				new System.Threading.Thread(new System.Threading.ThreadStart(Dde46Wnmjx)).Start();
+				new System.Threading.Thread(new System.Threading.ThreadStart(AutoDiffStart)).Start();
 			}
 		}
 	}
