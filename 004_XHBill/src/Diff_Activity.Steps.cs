@@ -239,7 +239,7 @@ namespace XH_Bill
 
         /// <summary>The other list loader (used when the cloud marker file exists). Both carry the comment
         /// "启动线程异步加载列表" and fill the same list; the screen's one loader is LoadDiffList.</summary>
-        private void J3a4cqgwHl()
+        private void LoadDiffList_Cloud()
         {
             LoadDiffList();
         }

@@ -73,7 +73,7 @@ namespace XH_Bill
 				if (bol_useCloud)
 				{
 					//启动线程异步加载列表
-					new System.Threading.Thread (new System.Threading.ThreadStart (J3a4cqgwHl)).Start ();
+					new System.Threading.Thread (new System.Threading.ThreadStart (LoadDiffList_Cloud)).Start ();
 				}
 				else
 				{
