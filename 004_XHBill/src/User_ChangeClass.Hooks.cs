@@ -15,7 +15,7 @@ namespace XH_Bill
         /// <summary>
         /// 客户定制接口 (the handler kept in i_User_Change, set by the initialisation in User_ChangeClass.cs)
         /// </summary>
-        private static I_User_Change tJ2eL4ufRw { get { return i_User_Change; } }
+        private static I_User_Change User_Change { get { return i_User_Change; } }
 
         /// <summary>
         /// 图标 hook asked by GetImageIndex when no table gives an icon: the same customer handler (I_User_Change.GetImageIndex).

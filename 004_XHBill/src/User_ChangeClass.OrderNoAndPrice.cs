@@ -16,11 +16,11 @@ namespace XH_Bill
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static public int VerionLogoImageID()
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.VerionLogoImageID();
+                return User_Change.VerionLogoImageID();
             }
-            // -1 is the value returned when tJ2eL4ufRw is null.
+            // -1 is the value returned when User_Change is null.
             return -1;
         }
 
@@ -49,9 +49,9 @@ namespace XH_Bill
                 // duplicate rows.
                 if (FentaRix.Global_Variables.CommonVariable.DtSoftType.Rows.Count == 0)
                 {
-                    if (tJ2eL4ufRw != null)
+                    if (User_Change != null)
                     {
-                        tJ2eL4ufRw.IniDicSoftType(ref FentaRix.Global_Variables.CommonVariable.DtSoftType);
+                        User_Change.IniDicSoftType(ref FentaRix.Global_Variables.CommonVariable.DtSoftType);
                     }
                 }
             }
@@ -63,9 +63,9 @@ namespace XH_Bill
         static public bool Bill_Number_IsZero(string BillName)
         {
             //生成作业单据单号前解析单号时是否将单号数字前面的0去掉
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.Bill_Number_IsZero(BillName);
+                return User_Change.Bill_Number_IsZero(BillName);
             }
             // Without a plug-in, leading zeros are kept when the number is parsed.
             return false;
@@ -109,9 +109,9 @@ namespace XH_Bill
             try
             {
                 //用户自定义
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.Set_AccountMessage(ref FentaRix.Global_Variables.CommonVariable.AccountDB_Name, ref FentaRix.Global_Variables.CommonVariable.AccountDB_TableName, ref FentaRix.Global_Variables.CommonVariable.AccountDB_SelectSql);
+                    User_Change.Set_AccountMessage(ref FentaRix.Global_Variables.CommonVariable.AccountDB_Name, ref FentaRix.Global_Variables.CommonVariable.AccountDB_TableName, ref FentaRix.Global_Variables.CommonVariable.AccountDB_SelectSql);
                 }
             }
             catch { }
@@ -135,9 +135,9 @@ namespace XH_Bill
             try
             {
                 //用户自定义
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.Set_DefaultFrm_Message(ref FentaRix.Global_Variables.CommonVariable.DefaultFrm_SupplierSql, ref FentaRix.Global_Variables.CommonVariable.DefaultFrm_ClientSql, ref FentaRix.Global_Variables.CommonVariable.DefaultFrm_sqlesmanSql, ref FentaRix.Global_Variables.CommonVariable.DefaultFrm_storeSql, ref FentaRix.Global_Variables.CommonVariable.DownFrm_StoreTableList);
+                    User_Change.Set_DefaultFrm_Message(ref FentaRix.Global_Variables.CommonVariable.DefaultFrm_SupplierSql, ref FentaRix.Global_Variables.CommonVariable.DefaultFrm_ClientSql, ref FentaRix.Global_Variables.CommonVariable.DefaultFrm_sqlesmanSql, ref FentaRix.Global_Variables.CommonVariable.DefaultFrm_storeSql, ref FentaRix.Global_Variables.CommonVariable.DownFrm_StoreTableList);
                 }
             }
             catch { }
@@ -151,9 +151,9 @@ namespace XH_Bill
             #region  价格是否隐藏
             // This call is not wrapped in try, unlike most hooks here, so plug-in exceptions reach
             // the caller. Without a plug-in both column strings stay unchanged.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Ctrl_D_Price_IsHide(context, ref Android_DataGridColumn, ref Android_DataGridColumn2);
+                User_Change.Ctrl_D_Price_IsHide(context, ref Android_DataGridColumn, ref Android_DataGridColumn2);
             }
             #endregion
         }
@@ -168,9 +168,9 @@ namespace XH_Bill
             #region FTP
             // Without a plug-in, DownList and the other ref values in these FTP hooks are left
             // untouched.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.FTP_Other_DownList(ref DownList, _Type);
+                User_Change.FTP_Other_DownList(ref DownList, _Type);
             }
             #endregion
         }
@@ -179,9 +179,9 @@ namespace XH_Bill
         static public void FTP_IsDef_AccountTable(ref bool IsDef)
         {
             #region FTP断网下载断网中 
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.FTP_IsDef_AccountTable(ref IsDef);
+                User_Change.FTP_IsDef_AccountTable(ref IsDef);
             }
             #endregion
         }
@@ -190,11 +190,11 @@ namespace XH_Bill
         static public string FTP_Other()
         {
             #region FTP断网下载断网中 
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.FTP_Other();
+                return User_Change.FTP_Other();
             }
-            // "" is returned when tJ2eL4ufRw is null. FTP_Other_ConnStr and FTP_Other_SelectSql
+            // "" is returned when User_Change is null. FTP_Other_ConnStr and FTP_Other_SelectSql
             // follow the same rule.
             return "";
             #endregion
@@ -204,9 +204,9 @@ namespace XH_Bill
         static public void FTP_ReSet_MessageTable_SelectSql(string TableName, ref string SelectSql)
         {
             #region FTP_ReSet_MessageTable_SelectSql
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.FTP_ReSet_MessageTable_SelectSql(TableName, ref SelectSql);
+                User_Change.FTP_ReSet_MessageTable_SelectSql(TableName, ref SelectSql);
             }
             #endregion
         }
@@ -215,9 +215,9 @@ namespace XH_Bill
         static public void FTP_Conn_DB_IsMaster(ref bool IsDef, ref string _Sql_DataBase, ref string _AccountDB_Name, ref string _AccountDB_TableName)
         {
             #region FTP_Conn_DB_IsMaster
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.FTP_Conn_DB_IsMaster(ref IsDef, ref _Sql_DataBase, ref _AccountDB_Name, ref _AccountDB_TableName);
+                User_Change.FTP_Conn_DB_IsMaster(ref IsDef, ref _Sql_DataBase, ref _AccountDB_Name, ref _AccountDB_TableName);
             }
             #endregion
         }
@@ -226,9 +226,9 @@ namespace XH_Bill
         static public string FTP_Other_ConnStr()
         {
             #region  //FTP_Other_ConnStr
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.FTP_Other_ConnStr();
+                return User_Change.FTP_Other_ConnStr();
             }
             return "";
             #endregion
@@ -238,9 +238,9 @@ namespace XH_Bill
         static public string FTP_Other_SelectSql()
         {
             #region FTP_Other_SelectSql
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.FTP_Other_SelectSql();
+                return User_Change.FTP_Other_SelectSql();
             }
             return "";
             #endregion
@@ -251,9 +251,9 @@ namespace XH_Bill
         static public void Diff_IsBill_GO(Android.Content.Context context, string BillName, ref bool IsTrue)
         {
             #region 单据前后关联
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Diff_IsBill_GO(context,BillName, ref IsTrue);
+                User_Change.Diff_IsBill_GO(context,BillName, ref IsTrue);
             }
             #endregion
         }
@@ -276,9 +276,9 @@ namespace XH_Bill
 
             // This runs after the try above, so a failure in reading VersionID.txt never skips the
             // plug-in call. The call's own exceptions are not caught.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Diff_Completed(context);
+                User_Change.Diff_Completed(context);
             }
             #endregion
         }
@@ -289,9 +289,9 @@ namespace XH_Bill
         {
             #region 判断认是否是批次
 
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.IsBatchonType(context, BIll_Name, _SelectRow, GoodsID, ref CurrCtrl);
+                return User_Change.IsBatchonType(context, BIll_Name, _SelectRow, GoodsID, ref CurrCtrl);
             }
             // With no plug-in, no goods are treated as batch-tracked.
             return false;
@@ -343,11 +343,11 @@ namespace XH_Bill
                 #endregion
 
                 #region 用户自定义
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
                     // The plug-in gets the already-resolved IsWork and Bill_Date, not the raw
                     // _IsPDA and Bill_Date arguments.
-                    MaxNo = tJ2eL4ufRw.NewOrderNo(context, ref IsAutoDate, BillSameList, BillName, BillTypeID, Bill_NumberColumn, _TableName, _TableName_PDA, SqlComm, IsWork, Bill_Date, IsAdd, obj1, obj2, obj3, obj4, obj5);
+                    MaxNo = User_Change.NewOrderNo(context, ref IsAutoDate, BillSameList, BillName, BillTypeID, Bill_NumberColumn, _TableName, _TableName_PDA, SqlComm, IsWork, Bill_Date, IsAdd, obj1, obj2, obj3, obj4, obj5);
                 }
                 #endregion
 
@@ -421,10 +421,10 @@ namespace XH_Bill
         {
             #region 相同已存在的单号
             System.Collections.Generic.List<string> IDList = new System.Collections.Generic.List<string>();
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
                 // IsAdd is not passed on here; false is always sent.
-                IDList = tJ2eL4ufRw.SelectSub(context, BillName, BillTypeID, BillDate, SqlComm, false);
+                IDList = User_Change.SelectSub(context, BillName, BillTypeID, BillDate, SqlComm, false);
             }
             return IDList;
             #endregion
@@ -439,9 +439,9 @@ namespace XH_Bill
             string StockNumber = "";
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    StockNumber = tJ2eL4ufRw.SelectStockNum( context,  Bill_Name, _SelectRow,  GoodsID,  BatchNo,  StockID,  Stock_LocationID,  URate ,  SizeID, ColorID,  PlaceID, FAuxPropID);
+                    StockNumber = User_Change.SelectStockNum( context,  Bill_Name, _SelectRow,  GoodsID,  BatchNo,  StockID,  Stock_LocationID,  URate ,  SizeID, ColorID,  PlaceID, FAuxPropID);
                 }
             }
             catch { } 
@@ -466,9 +466,9 @@ namespace XH_Bill
 
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.GoodsUnitList(context, ref dt, Bill_Name, SelectRow, GoodsID);
+                    User_Change.GoodsUnitList(context, ref dt, Bill_Name, SelectRow, GoodsID);
                 }
             }
             catch { }
@@ -486,9 +486,9 @@ namespace XH_Bill
             DataTable dt = new DataTable();
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.GoodssAuxiliaryList(context,ref dt,Bill_Name, SelectRow,  GoodsID);
+                    User_Change.GoodssAuxiliaryList(context,ref dt,Bill_Name, SelectRow,  GoodsID);
                 }
             }
             catch { } 
@@ -504,11 +504,11 @@ namespace XH_Bill
             DataTable dtStoreType = new DataTable();
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
                     // This reads DefaultFrm_storeSql, so Set_DefaultFrm_Message has to run first
                     // or the plug-in receives "".
-                    dtStoreType = tJ2eL4ufRw.GetStoreType(context,FentaRix.Global_Variables.CommonVariable.DefaultFrm_storeSql);
+                    dtStoreType = User_Change.GetStoreType(context,FentaRix.Global_Variables.CommonVariable.DefaultFrm_storeSql);
                 }
             }
             catch { }
@@ -527,9 +527,9 @@ namespace XH_Bill
             System.Collections.Generic.List<string> PriceList = new System.Collections.Generic.List<string>();
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    PriceList = tJ2eL4ufRw.GetPriceType( );
+                    PriceList = User_Change.GetPriceType( );
                 }
             }
             catch { }
@@ -544,9 +544,9 @@ namespace XH_Bill
             #region 获取商品折扣 
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    return tJ2eL4ufRw.DiscountFollow(context, Bill_Name, GoodsID, ClientID, UnitID);
+                    return User_Change.DiscountFollow(context, Bill_Name, GoodsID, ClientID, UnitID);
                 }
             }
             catch { }
@@ -567,9 +567,9 @@ namespace XH_Bill
             dtPrice.Columns.Add("Price_Type", typeof(string));//价格类型
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.PriceFollow(context, ref dtPrice, Bill_Name, M_TableName, M_TableName_CE, D_TableName, D_TableName_CE, Bill_TypeID,  Client,  SelectRow,  GoodsID,  UnitID,  UnitName,  URate,  Stock,  IsBarCode,  BatchNo,  VipCardID,  MCtrlList,  DCtrlList);
+                    User_Change.PriceFollow(context, ref dtPrice, Bill_Name, M_TableName, M_TableName_CE, D_TableName, D_TableName_CE, Bill_TypeID,  Client,  SelectRow,  GoodsID,  UnitID,  UnitName,  URate,  Stock,  IsBarCode,  BatchNo,  VipCardID,  MCtrlList,  DCtrlList);
                 }
             }
             catch { }
@@ -583,9 +583,9 @@ namespace XH_Bill
         public static string PricePlan(Android.Content.Context context, string BillName, FentaRix.Struct_Class.CtrlMessage Client, FentaRix.Struct_Class.CtrlMessage PriceName, ref double Discount, string VipCardID = "")
         {
             #region  价格策略返回前算法 
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return  tJ2eL4ufRw.PricePlan(context, BillName, Client,PriceName,ref Discount, VipCardID); 
+                return  User_Change.PricePlan(context, BillName, Client,PriceName,ref Discount, VipCardID); 
             }
             // Without a plug-in the result is "" and Discount is left as the caller passed it.
             return "";
@@ -596,9 +596,9 @@ namespace XH_Bill
         public static bool ReadPrice(Android.Content.Context context, string BillName, FentaRix.Struct_Class.CtrlMessage Client, FentaRix.Struct_Class.CtrlMessage PriceName, string VipCardID,  ref FentaRix.Struct_Class.CtrlMessage Price, ref FentaRix.Struct_Class.CtrlMessage Stock, ref FentaRix.Struct_Class.CtrlMessage Ctrl_D_Discount)
         {
             #region  自定义价格
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.ReadPrice(context,BillName,Client, PriceName, VipCardID,  ref Price, ref Stock, ref Ctrl_D_Discount );
+                return User_Change.ReadPrice(context,BillName,Client, PriceName, VipCardID,  ref Price, ref Stock, ref Ctrl_D_Discount );
             }
             // This hook defaults to true rather than false, and plug-in exceptions are not caught.
             return true;
@@ -624,9 +624,9 @@ namespace XH_Bill
 
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.BatchNoFollow(context,ref BatchNo, Bill_Name,SelectRow,GoodsID, StockID,Stock_LocationID,D_Table, Obj1, Obj2, Obj3, Obj4, Obj5);
+                    User_Change.BatchNoFollow(context,ref BatchNo, Bill_Name,SelectRow,GoodsID, StockID,Stock_LocationID,D_Table, Obj1, Obj2, Obj3, Obj4, Obj5);
                 }
             }
             catch { }
@@ -645,9 +645,9 @@ namespace XH_Bill
             // Without a plug-in or when it throws, IsDel keeps the caller's value.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.IsDeleteAndroidBill(context, BillName, ref IsDel);
+                    User_Change.IsDeleteAndroidBill(context, BillName, ref IsDel);
                 }
             }
             catch { }
@@ -662,9 +662,9 @@ namespace XH_Bill
         {
             #region 商品信息
             System.Data.DataTable TempDataTable = null;
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                TempDataTable = tJ2eL4ufRw.Select_GoodsMessage(context, BillName, M_CtrlList, IsPDA, IsBarCode, SelectColumn,  DataType, SelectValue, Model, ref BarCodeRule, RowFiler, GoodsRow);
+                TempDataTable = User_Change.Select_GoodsMessage(context, BillName, M_CtrlList, IsPDA, IsBarCode, SelectColumn,  DataType, SelectValue, Model, ref BarCodeRule, RowFiler, GoodsRow);
             }
             // Without a plug-in this returns null, not an empty table, so callers must test for
             // null.
@@ -680,9 +680,9 @@ namespace XH_Bill
             #region 条码信息
             // Without a plug-in the check fails.
             bool IsTrue = false;
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                IsTrue = tJ2eL4ufRw.SelectGoodsCheck(context, BillName, SourceBillName, IsBill, Is_FastBarcode, IsSelectBarCode, ref SelectRow, D_Table, Three_Table, Client, Stock, Select_GoodsNumber, CompleteEvent, CancelEvent);
+                IsTrue = User_Change.SelectGoodsCheck(context, BillName, SourceBillName, IsBill, Is_FastBarcode, IsSelectBarCode, ref SelectRow, D_Table, Three_Table, Client, Stock, Select_GoodsNumber, CompleteEvent, CancelEvent);
             }
 
             return IsTrue;
@@ -696,9 +696,9 @@ namespace XH_Bill
             #region 删除前数据检查
             // Without a plug-in every bill is reported as not modifiable.
             bool CanMODIFY = false;
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                CanMODIFY = tJ2eL4ufRw.Check_Bill_State(context,Data_Row, BillName, CheckerColumn);
+                CanMODIFY = User_Change.Check_Bill_State(context,Data_Row, BillName, CheckerColumn);
             }
 
             return CanMODIFY;
@@ -716,9 +716,9 @@ namespace XH_Bill
             // plug-in had already assigned.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.Set_Select_M_Table(context, IsPDA_Bill, BillName, ref MTable, ref DTable, ref M_CtrlList, ref D_CtrlList, IsCheck);
+                    User_Change.Set_Select_M_Table(context, IsPDA_Bill, BillName, ref MTable, ref DTable, ref M_CtrlList, ref D_CtrlList, IsCheck);
                 }
             }
             catch { }
@@ -735,9 +735,9 @@ namespace XH_Bill
             #region 查询单身 资料
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.Set_Select_D_Table(context, IsPDA_Bill, BillName, ref MTable, ref DTable, ref M_CtrlList, ref D_CtrlList, IsCheck, M_BillID);
+                    User_Change.Set_Select_D_Table(context, IsPDA_Bill, BillName, ref MTable, ref DTable, ref M_CtrlList, ref D_CtrlList, IsCheck, M_BillID);
                 }
             }
             catch { }
@@ -754,9 +754,9 @@ namespace XH_Bill
             #region 查询明细 资料
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.Set_Select_D_Table_Detail(context, IsPDA_Bill, BillName, ref MTable, ref DTable, ref DTable_Detail, ref M_CtrlList, ref D_CtrlList, IsCheck);
+                    User_Change.Set_Select_D_Table_Detail(context, IsPDA_Bill, BillName, ref MTable, ref DTable, ref DTable_Detail, ref M_CtrlList, ref D_CtrlList, IsCheck);
                 }
             }
             catch { }
@@ -776,9 +776,9 @@ namespace XH_Bill
             // parameters from earlier statements on the same command. A null SqliteComm throws
             // here because nothing is caught.
             SqliteComm.Parameters.Clear();
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.SavePDA_M_Last(context, BillName, ref SqliteComm, M_ID,   MID_ColumnName,  M_TableName_CE,  D_TableName_CE,  Bill_TypeID, M_Table, ref D_Table, M_CtrlList);
+                User_Change.SavePDA_M_Last(context, BillName, ref SqliteComm, M_ID,   MID_ColumnName,  M_TableName_CE,  D_TableName_CE,  Bill_TypeID, M_Table, ref D_Table, M_CtrlList);
 
             }
 

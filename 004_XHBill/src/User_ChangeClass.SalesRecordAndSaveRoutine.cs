@@ -34,9 +34,9 @@ namespace XH_Bill
         {
             // IsGoCtrl is written only by the hook. With no hook it keeps the caller's value, and
             // the result is an empty DataTable with no columns.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.CustomerSalesRecord_Handle(context, BillName, M_TableName, D_TableName, M_KeyColumn, D_KeyColumn, D_M_KeyColumn, KeyColumn_DataType, CustomerID, CustomerColumn, DateColumn, LastDate, GoodsIDColumn, Other_OnlyColumn, Other_Condition, ref IsGoCtrl);
+                return User_Change.CustomerSalesRecord_Handle(context, BillName, M_TableName, D_TableName, M_KeyColumn, D_KeyColumn, D_M_KeyColumn, KeyColumn_DataType, CustomerID, CustomerColumn, DateColumn, LastDate, GoodsIDColumn, Other_OnlyColumn, Other_Condition, ref IsGoCtrl);
             }
             // A new DataTable has no columns, so a caller must not index into it by column name
             // without checking first.
@@ -47,9 +47,9 @@ namespace XH_Bill
         /// </summary>
         public static DataTable CustomerSalesRecord_Last(Context context, string M_TableName, string M_KeyColumn, string D_M_KeyColumn, string CustomerID, string CustomerColumn, string DateColumn, string Other_Condition)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.CustomerSalesRecord_Last(context, M_TableName, M_KeyColumn, D_M_KeyColumn, CustomerID, CustomerColumn, DateColumn, Other_Condition);
+                return User_Change.CustomerSalesRecord_Last(context, M_TableName, M_KeyColumn, D_M_KeyColumn, CustomerID, CustomerColumn, DateColumn, Other_Condition);
             }
             // An empty DataTable with no columns stands for no last sale when there is no hook.
             return new DataTable();
@@ -60,9 +60,9 @@ namespace XH_Bill
         /// </summary>
         public static DataTable CustomerSalesRecord(Context context, string TableName, string KeyColumn, string KeyColumn_DataType, string CustomerID, string CustomerColumn, string DateColumn, DateTime LastDate, string GoodsIDColumn, string Other_OnlyColumn, string Other_Condition)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.CustomerSalesRecord(context, TableName, KeyColumn, KeyColumn_DataType,CustomerID, CustomerColumn, DateColumn, LastDate, GoodsIDColumn, Other_OnlyColumn, Other_Condition);
+                return User_Change.CustomerSalesRecord(context, TableName, KeyColumn, KeyColumn_DataType,CustomerID, CustomerColumn, DateColumn, LastDate, GoodsIDColumn, Other_OnlyColumn, Other_Condition);
             }
             // An empty DataTable with no columns is the default. LastDate and the column names are
             // never used without a hook.
@@ -76,9 +76,9 @@ namespace XH_Bill
         public static string PD_Unit_Number(Context context, string BillName, ref DataRow SelectRow, string GoodsID, ref CtrlMessage UnitCtrl)
         {
             // SelectRow and UnitCtrl may be replaced by the hook, because they are passed by ref.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.PD_Unit_Number(context, BillName, ref SelectRow, GoodsID, ref UnitCtrl);
+                return User_Change.PD_Unit_Number(context, BillName, ref SelectRow, GoodsID, ref UnitCtrl);
             }
             // The empty string means no custom unit, which matches the returns note above.
             return "";
@@ -94,9 +94,9 @@ namespace XH_Bill
         /// <returns></returns>
         public static bool Bill_DataGrid_IsSumRow(Context context, string BillName, bool IsCheck)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.Bill_DataGrid_IsSumRow(context, BillName, IsCheck);
+                return User_Change.Bill_DataGrid_IsSumRow(context, BillName, IsCheck);
             }
             // The default is false, so no sum row is added unless the hook asks for it.
             return false;
@@ -110,9 +110,9 @@ namespace XH_Bill
             // it failed keeps that partial change, because nothing here restores it.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.Check_All_CheckTable(context, BillName, Ctrl_Client, Ctrl_Stock, ref M_CtrlList, ref D_CtrlList, ref SelectRow, ref Source_Row);
+                    User_Change.Check_All_CheckTable(context, BillName, Ctrl_Client, Ctrl_Stock, ref M_CtrlList, ref D_CtrlList, ref SelectRow, ref Source_Row);
                 }
             }
             catch
@@ -128,9 +128,9 @@ namespace XH_Bill
         {
             // With no hook nothing is saved here. The caller's SqliteCommand and MTable come back
             // untouched.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Save_PDA_MaterTable(context, ref _SqliteComm, BillName, ref M_CtrlList, ref MTable, M_TableName_CE, D_TableName_CE);
+                User_Change.Save_PDA_MaterTable(context, ref _SqliteComm, BillName, ref M_CtrlList, ref MTable, M_TableName_CE, D_TableName_CE);
             }
         }
 
@@ -142,9 +142,9 @@ namespace XH_Bill
         {
             // With no hook this does nothing. Any transaction on _SqlComm stays under the caller's
             // control.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Save_SqlServer_GOTO_Detail_Last(context, ref _SqlComm, BillName, ref MTable, ref DTable, M_TableName, D_TableName, MID_ColumnName);
+                User_Change.Save_SqlServer_GOTO_Detail_Last(context, ref _SqlComm, BillName, ref MTable, ref DTable, M_TableName, D_TableName, MID_ColumnName);
             }
         }
 
@@ -155,9 +155,9 @@ namespace XH_Bill
         /// <param name="context"></param>
         public static bool Save_SqlServer_GOTO_Detail(Context context, string BillName)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.Save_SqlServer_GOTO_Detail(context, BillName);
+                return User_Change.Save_SqlServer_GOTO_Detail(context, BillName);
             }
             // The default is false, so the free-form server save is used only when the hook turns
             // it on.
@@ -170,13 +170,13 @@ namespace XH_Bill
         /// <param name="context"></param>
         public static bool Save_SqlServer_Not_Detail(Context context, ref SqlCommand _SqlComm, string BillName, ref DataTable MTable, ref DataTable DTable, string M_TableName, string D_TableName, string D_MID_ColumnName, int D_Index, string MID, string Bill_TypeID)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.Save_SqlServer_Not_Detail(context, ref _SqlComm, BillName, ref MTable, ref DTable, M_TableName, D_TableName, D_MID_ColumnName, D_Index, MID, Bill_TypeID);
+                return User_Change.Save_SqlServer_Not_Detail(context, ref _SqlComm, BillName, ref MTable, ref DTable, M_TableName, D_TableName, D_MID_ColumnName, D_Index, MID, Bill_TypeID);
             }
             // The default is true, so without a hook this step counts as passed and the server
             // save goes on with its own detail handling. A false result only ever comes from
-            // tJ2eL4ufRw.
+            // User_Change.
             return true;
         }
 
@@ -213,9 +213,9 @@ namespace XH_Bill
         /// <returns></returns>
         public static bool Save_Bill_IsGotoRoutine(ref List<string> ReturnList, User_ProgressBarDialog UDialog, Context context, ref DataTable MTable, ref DataTable DTable, ref DataTable STable, string Bill_XMLID, string BillName, string Bill_TypeID, string Bill_Type_Type, string NumberName, string M_TableName, string D_TableName, string M_TableName_CE, string D_TableName_CE, string MID, string MID_ColumnName, string MID_Type, string D_MID_ColumnName, string DID_ColumnName, string D_Index_Column, string M_InsertStr, string D_InsertStr, bool M_IsIdentity, bool D_IsIdentity, bool IsMsg = true, string BillData_Column = null, bool IsAutoUpData = false, CompleteHandlers CompleteEvent = null, CompleteHandlers CancelEvent = null)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.Save_Bill_IsGotoRoutine(ref ReturnList, UDialog, context, ref MTable, ref DTable, ref STable, Bill_XMLID, BillName, Bill_TypeID, Bill_Type_Type, NumberName,
+                return User_Change.Save_Bill_IsGotoRoutine(ref ReturnList, UDialog, context, ref MTable, ref DTable, ref STable, Bill_XMLID, BillName, Bill_TypeID, Bill_Type_Type, NumberName,
                                                               M_TableName, D_TableName, M_TableName_CE, D_TableName_CE, MID, MID_ColumnName, MID_Type, D_MID_ColumnName,
                                                               DID_ColumnName, D_Index_Column, M_InsertStr, D_InsertStr, M_IsIdentity, D_IsIdentity, IsMsg, BillData_Column, IsAutoUpData, CompleteEvent, CancelEvent);
             }
@@ -255,14 +255,14 @@ namespace XH_Bill
         /// <returns></returns>
         public static bool Change_Bill_IsGotoRoutine(User_ProgressBarDialog UDialog, Context context, ref DataTable MTable, ref DataTable DTable, ref DataTable STable, string Bill_XMLID, string BillName, string Bill_TypeID, string Bill_Type_Type, string NumberName, string M_TableName, string D_TableName, string M_TableName_CE, string D_TableName_CE, string MID, string MID_ColumnName, string MID_Type, string D_MID_ColumnName, string DID_ColumnName, string D_Index_Column, string M_InsertStr, string D_InsertStr, bool M_IsIdentity, bool D_IsIdentity, bool IsMsg = true, string BillData_Column = null, bool IsAutoUpData = false)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.Change_Bill_IsGotoRoutine(UDialog, context, ref MTable, ref DTable, ref STable, Bill_XMLID, BillName, Bill_TypeID, Bill_Type_Type, NumberName,
+                return User_Change.Change_Bill_IsGotoRoutine(UDialog, context, ref MTable, ref DTable, ref STable, Bill_XMLID, BillName, Bill_TypeID, Bill_Type_Type, NumberName,
                                                               M_TableName, D_TableName, M_TableName_CE, D_TableName_CE, MID, MID_ColumnName, MID_Type, D_MID_ColumnName,
                                                               DID_ColumnName, D_Index_Column, M_InsertStr, D_InsertStr, M_IsIdentity, D_IsIdentity, IsMsg, BillData_Column, IsAutoUpData);
             }
             // The default is true, as in Save_Bill_IsGotoRoutine. The ref tables come back
-            // unchanged when tJ2eL4ufRw is null.
+            // unchanged when User_Change is null.
             return true;
         }
         
@@ -274,9 +274,9 @@ namespace XH_Bill
         public static void DefaultFrm_Add_Value(Context context, ref List<string[]> Add_List)
         {
             // Add_List is changed only by the hook.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.DefaultFrm_Add_Value(context, ref Add_List);
+                User_Change.DefaultFrm_Add_Value(context, ref Add_List);
             }
         }
         /// <summary>
@@ -286,9 +286,9 @@ namespace XH_Bill
         /// <returns></returns>
         public static string Show_Goods_Frm_SelectName(Context context)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.Show_Goods_Frm_SelectName(context);
+                return User_Change.Show_Goods_Frm_SelectName(context);
             }
             // An empty name means no custom goods search.
             return "";
@@ -300,9 +300,9 @@ namespace XH_Bill
         {
             // The three ref strings keep the caller's values when there is no hook, so the
             // standard goods query is used.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Show_Goods_Frm_SelectSql(ref SelectSql, ref BarCodeColumn, ref BarCode_String, IsSelectBarCode);
+                User_Change.Show_Goods_Frm_SelectSql(ref SelectSql, ref BarCodeColumn, ref BarCode_String, IsSelectBarCode);
             }
         }
         /// <summary> 
@@ -311,9 +311,9 @@ namespace XH_Bill
         public static void Show_Goods_Frm_SelectSql_FindStr(bool IsSelectBarCode, ref string FindStr)
         {
             // FindStr is changed only by the hook.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Show_Goods_Frm_SelectSql_FindStr(IsSelectBarCode, ref FindStr);
+                User_Change.Show_Goods_Frm_SelectSql_FindStr(IsSelectBarCode, ref FindStr);
             }
         }
 
@@ -323,9 +323,9 @@ namespace XH_Bill
         public static void Message_Add_New(Context context, string Add_Name, ref List<CtrlMessage> CtrlList, ref CtrlMessage Ctrl_D_GoodsClass, ref CtrlMessage Ctrl_D_Code, ref ImageView GoodsIamge_Ctrl)
         {
             // The ref controls and the image view may be replaced by the hook.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Message_Add_New(context, Add_Name, ref CtrlList, ref Ctrl_D_GoodsClass, ref Ctrl_D_Code, ref GoodsIamge_Ctrl);
+                User_Change.Message_Add_New(context, Add_Name, ref CtrlList, ref Ctrl_D_GoodsClass, ref Ctrl_D_Code, ref GoodsIamge_Ctrl);
             }
         }
 
@@ -335,9 +335,9 @@ namespace XH_Bill
         public static void Message_ClearValue(Context context, string Add_Name, ref List<CtrlMessage> CtrlList, ref bool IsClear)
         {
             // IsClear keeps the caller's value when there is no hook.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Message_ClearValue(context, Add_Name, ref CtrlList, ref IsClear);
+                User_Change.Message_ClearValue(context, Add_Name, ref CtrlList, ref IsClear);
             }
         } 
         /// <summary>
@@ -346,9 +346,9 @@ namespace XH_Bill
         /// <param name="CtrlList"></param>
         public static void Message_Add_GoodsClass_Change(Context context, string Add_Name, ref List<CtrlMessage> CtrlList, ref CtrlMessage Ctrl_D_GoodsClass, ref CtrlMessage Ctrl_D_Code)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Message_Add_GoodsClass_Change(context, Add_Name, ref CtrlList, ref Ctrl_D_GoodsClass, ref Ctrl_D_Code);
+                User_Change.Message_Add_GoodsClass_Change(context, Add_Name, ref CtrlList, ref Ctrl_D_GoodsClass, ref Ctrl_D_Code);
             }
         } 
         /// <summary>
@@ -357,9 +357,9 @@ namespace XH_Bill
         /// <param name="CtrlList"></param>
         public static void Message_Add_EditText_Enter_After(Context context, string Add_Name, ref List<CtrlMessage> CtrlList, ref CtrlMessage Ctrl_D_GoodsClass, ref CtrlMessage Ctrl_D_Code, ref CtrlMessage Curr_Ctrl)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Message_Add_EditText_Enter_After(context, Add_Name, ref CtrlList, ref Ctrl_D_GoodsClass, ref Ctrl_D_Code, ref Curr_Ctrl);
+                User_Change.Message_Add_EditText_Enter_After(context, Add_Name, ref CtrlList, ref Ctrl_D_GoodsClass, ref Ctrl_D_Code, ref Curr_Ctrl);
             }
         }
 
@@ -372,14 +372,14 @@ namespace XH_Bill
             // hook therefore looks the same as no hook and gives the default of true.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    return tJ2eL4ufRw.Save_Is_Deatil(BillName);
+                    return User_Change.Save_Is_Deatil(BillName);
                 }
             }
             catch { }
             // The default is true, which tells the save code that the bill has detail rows. It is
-            // returned both when tJ2eL4ufRw is null and when the hook throws, because the empty
+            // returned both when User_Change is null and when the hook throws, because the empty
             // catch above falls through to this line. A bill that really has no detail rows is
             // only recognised when the hook answers false.
             return true;
@@ -395,9 +395,9 @@ namespace XH_Bill
             // index if the hook adds to both together.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.Set_SaveBill_Parameters_M(context, ref Comm, BillName, M_TableName, D_TableName, ref MTable, ref DTable, ref ListParName, ref ParValue);
+                    User_Change.Set_SaveBill_Parameters_M(context, ref Comm, BillName, M_TableName, D_TableName, ref MTable, ref DTable, ref ListParName, ref ParValue);
                 }
             }
             catch { }
@@ -411,9 +411,9 @@ namespace XH_Bill
             // unchanged and is never checked here against the rows of DTable.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.Set_SaveBill_Parameters_D(context, ref Comm, BillName, M_TableName, D_TableName, ref MTable, ref DTable, ref ListParName, ref ParValue, Index);
+                    User_Change.Set_SaveBill_Parameters_D(context, ref Comm, BillName, M_TableName, D_TableName, ref MTable, ref DTable, ref ListParName, ref ParValue, Index);
                 }
             }
             catch { }
@@ -431,9 +431,9 @@ namespace XH_Bill
         /// <returns></returns>
         public static string Bill_Select_SqlStr(Context context, bool IsCheck, string BillName, string SourceBill, string SelectSql, string FilerStr, bool IsOnLine, Dictionary<string, string> Filters, ref string OrderStr, bool isChange)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.Bill_Select_SqlStr(context, IsCheck, BillName, SourceBill, SelectSql, FilerStr, IsOnLine, Filters, ref OrderStr, isChange);
+                return User_Change.Bill_Select_SqlStr(context, IsCheck, BillName, SourceBill, SelectSql, FilerStr, IsOnLine, Filters, ref OrderStr, isChange);
             }
             // An empty string is the default for no custom bill query. OrderStr is left as passed
             // in. These calls are not wrapped in try, so exceptions from the hook reach the
@@ -450,9 +450,9 @@ namespace XH_Bill
         /// <returns></returns>
         public static string Bill_Select_SqlStr_D(Context context, bool IsCheck, string BillName, string SourceBill, string SelectSql, string M_ID)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.Bill_Select_SqlStr_D(context, IsCheck, BillName, SourceBill, SelectSql, M_ID);
+                return User_Change.Bill_Select_SqlStr_D(context, IsCheck, BillName, SourceBill, SelectSql, M_ID);
             }
             // An empty string is the default for no custom detail query.
             return "";
@@ -467,9 +467,9 @@ namespace XH_Bill
         /// <returns></returns>
         public static string Bill_Select_SqlStr_D_D(Context context, bool IsCheck, string BillName, string SourceBill, string SelectSql, string M_ID)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.Bill_Select_SqlStr_D_D(context, IsCheck, BillName, SourceBill, SelectSql, M_ID);
+                return User_Change.Bill_Select_SqlStr_D_D(context, IsCheck, BillName, SourceBill, SelectSql, M_ID);
             }
             // An empty string is the default for no custom master-detail query.
             return "";
@@ -481,9 +481,9 @@ namespace XH_Bill
         {
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    return tJ2eL4ufRw.DatatDown_SelectStr(context, ref TableName, SelectStr);
+                    return User_Change.DatatDown_SelectStr(context, ref TableName, SelectStr);
                 }
             }
             catch { }
@@ -500,9 +500,9 @@ namespace XH_Bill
             // An exception from the hook is swallowed, and _Filter keeps any partial change.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.Bill_FindGoodsList_Filter(context, BillName, ref _Filter, IsCheck, SourceBill, IsSource, IsContinuity, Ctrl_GoodsNumber);
+                    User_Change.Bill_FindGoodsList_Filter(context, BillName, ref _Filter, IsCheck, SourceBill, IsSource, IsContinuity, Ctrl_GoodsNumber);
                 }
             }
             catch { }
@@ -514,9 +514,9 @@ namespace XH_Bill
         {
             // Not wrapped in try, so errors from the hook reach the caller. ErrorMessage is
             // changed only by the hook.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.ManualUpdateAfter(context, BillName, Bill_TypeID, M_TableName, D_TableName, M_ID_ColumnName, M_ID_ColumnType, Main_ID, BillCode, D_ID_ColumnName, D_GoodsID_ColumnName, Xml_ID, ref ErrorMessage, utype, IsAutoUpData);
+                User_Change.ManualUpdateAfter(context, BillName, Bill_TypeID, M_TableName, D_TableName, M_ID_ColumnName, M_ID_ColumnType, Main_ID, BillCode, D_ID_ColumnName, D_GoodsID_ColumnName, Xml_ID, ref ErrorMessage, utype, IsAutoUpData);
             }
         }
         /// <summary>
@@ -524,9 +524,9 @@ namespace XH_Bill
         /// </summary>
         public static string CustomRoot()
         {
-            if(tJ2eL4ufRw!=null)
+            if(User_Change!=null)
             {
-                return tJ2eL4ufRw.CustomRoot();
+                return User_Change.CustomRoot();
             }
             return "";
         }
@@ -537,9 +537,9 @@ namespace XH_Bill
         public static string CustomCursor()
         {
             // Returns an empty string when there is no hook.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.CustomCursor();
+                return User_Change.CustomCursor();
             }
             return "";
         }
@@ -557,9 +557,9 @@ namespace XH_Bill
         public static void Save_Bill_Android_After_IsUpdate(Context context, string BillName, string Bill_XMLID, string M_Bill_ID, string D_GoodsID_ColumnName, DataTable M_Table, DataTable D_Table, bool IsCheck, ref bool IsUpdate, bool Is_BillSave)
         {
             // IsUpdate keeps the caller's value when there is no hook.
-            if(tJ2eL4ufRw != null)
+            if(User_Change != null)
             {
-                tJ2eL4ufRw.Save_Bill_Android_After_IsUpdate(context, BillName, Bill_XMLID, M_Bill_ID, D_GoodsID_ColumnName, M_Table, D_Table, IsCheck, ref IsUpdate, Is_BillSave);
+                User_Change.Save_Bill_Android_After_IsUpdate(context, BillName, Bill_XMLID, M_Bill_ID, D_GoodsID_ColumnName, M_Table, D_Table, IsCheck, ref IsUpdate, Is_BillSave);
             }
         }
       
@@ -577,9 +577,9 @@ namespace XH_Bill
         {
             // IsAdd keeps the caller's value when there is no hook. This call is not guarded by
             // try.
-            if(tJ2eL4ufRw != null)
+            if(User_Change != null)
             {
-                tJ2eL4ufRw.CheckBill_GoodsNotSource_IsTrue(contxt,  BillName,  Source_BillName,  GoodsID,  D_CtrlList,  _DTable,  Source_DTable,  _DTable_S,  Source_DTable_S, IsChange,ref IsAdd);
+                User_Change.CheckBill_GoodsNotSource_IsTrue(contxt,  BillName,  Source_BillName,  GoodsID,  D_CtrlList,  _DTable,  Source_DTable,  _DTable_S,  Source_DTable_S, IsChange,ref IsAdd);
             }
         }
 
@@ -593,9 +593,9 @@ namespace XH_Bill
         public static void SN_CheckBill_GoodsToSourceNum_IsTrue(Context contxt, string BillName, string Source_BillName, ref bool _IsGoodsNumAdd)
         {
             // _IsGoodsNumAdd is changed only by the hook.
-            if(tJ2eL4ufRw != null)
+            if(User_Change != null)
             {
-                tJ2eL4ufRw.SN_CheckBill_GoodsToSourceNum_IsTrue(contxt, BillName, Source_BillName, ref _IsGoodsNumAdd);
+                User_Change.SN_CheckBill_GoodsToSourceNum_IsTrue(contxt, BillName, Source_BillName, ref _IsGoodsNumAdd);
             }
         }
 
@@ -612,9 +612,9 @@ namespace XH_Bill
         public static void CheckBill_Goods_InSource_IsTrue(Context contxt, string BillName, string Source_BillName, string GoodsID, List<CtrlMessage> D_CtrlList, DataTable _DTable, DataTable Source_DTable, DataTable _DTable_S, DataTable Source_DTable_S, bool IsChange, ref bool IsAdd, ref bool IsClearCtrl)
         {
             // IsAdd and IsClearCtrl keep the caller's values when there is no hook.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.CheckBill_Goods_InSource_IsTrue(contxt, BillName, Source_BillName, GoodsID, D_CtrlList, _DTable, Source_DTable, _DTable_S, Source_DTable_S, IsChange, ref  IsAdd, ref IsClearCtrl);
+                User_Change.CheckBill_Goods_InSource_IsTrue(contxt, BillName, Source_BillName, GoodsID, D_CtrlList, _DTable, Source_DTable, _DTable_S, Source_DTable_S, IsChange, ref  IsAdd, ref IsClearCtrl);
             }
         }
 
@@ -627,9 +627,9 @@ namespace XH_Bill
             // isSelect is left as passed in when there is no hook or when the hook throws.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.SetSqlDataBase_IsSelect(ref isSelect);
+                    User_Change.SetSqlDataBase_IsSelect(ref isSelect);
                 }
             }
             catch { }
@@ -644,9 +644,9 @@ namespace XH_Bill
             // hook is swallowed.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.Preset_IsShow(context, BillName, ref IsShow);
+                    User_Change.Preset_IsShow(context, BillName, ref IsShow);
                 }
             }
             catch { }
@@ -659,9 +659,9 @@ namespace XH_Bill
             // IsNavchar is changed only by the hook. An exception from the hook is swallowed.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.Preset_GoodsID_IsNavchar(context, ref IsNavchar);
+                    User_Change.Preset_GoodsID_IsNavchar(context, ref IsNavchar);
                 }
             }
             catch { }
@@ -675,9 +675,9 @@ namespace XH_Bill
             // is.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.Preset_Goods_SetRow(context, BillName, ref NewRow, GoodsRow);
+                    User_Change.Preset_Goods_SetRow(context, BillName, ref NewRow, GoodsRow);
                 }
             }
             catch { }
@@ -696,9 +696,9 @@ namespace XH_Bill
             // swallowed.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.Del_Sqlite_Bill_Last(context, XMLID, BillName, MID);
+                    User_Change.Del_Sqlite_Bill_Last(context, XMLID, BillName, MID);
                 }
             }
             catch { }
@@ -711,9 +711,9 @@ namespace XH_Bill
             // An exception from the hook is swallowed, so the existing coefficients stay in use.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.ReSetCtrl_Android_Coefficient();
+                    User_Change.ReSetCtrl_Android_Coefficient();
                 }
             }
             catch { }
@@ -730,9 +730,9 @@ namespace XH_Bill
             // current screen.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.GoTo_AddMessage(context, Send_Bundle, AddName);
+                    User_Change.GoTo_AddMessage(context, Send_Bundle, AddName);
                 }
             }
             catch { }
@@ -747,9 +747,9 @@ namespace XH_Bill
             // An exception from the hook is swallowed, as in GoTo_AddMessage.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.GoTo_Report_Data(context, Send_Bundle, ReportName);
+                    User_Change.GoTo_Report_Data(context, Send_Bundle, ReportName);
                 }
             }
             catch { }
@@ -767,9 +767,9 @@ namespace XH_Bill
             // IsRadio keeps the caller's value when there is no hook or when the hook throws.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.CheckBill_IsRadio(context, BillName, SourceName,ref IsRadio);
+                    User_Change.CheckBill_IsRadio(context, BillName, SourceName,ref IsRadio);
                 }
             }
             catch { }
@@ -788,9 +788,9 @@ namespace XH_Bill
             // ReturnValue keeps the caller's value when there is no hook or when the hook throws.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.CheckBill_Multiselect_Validity(context, BillName, SourceName, IsRadio, SelectRows, ref ReturnValue);
+                    User_Change.CheckBill_Multiselect_Validity(context, BillName, SourceName, IsRadio, SelectRows, ref ReturnValue);
                 }
             }
             catch { }
@@ -809,9 +809,9 @@ namespace XH_Bill
             // ReturnRow is left as passed in, which may be null, unless the hook sets it.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.CheckBill_Multiselect_MasterRow(context, BillName, SourceName, IsRadio, SelectRows, ref ReturnRow);
+                    User_Change.CheckBill_Multiselect_MasterRow(context, BillName, SourceName, IsRadio, SelectRows, ref ReturnRow);
                 }
             }
             catch { }
@@ -828,9 +828,9 @@ namespace XH_Bill
             // IsShowImage is changed only by the hook.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.MessageAdd_IsShowImage(context, Add_Name, ref IsShowImage);
+                    User_Change.MessageAdd_IsShowImage(context, Add_Name, ref IsShowImage);
                 }
             }
             catch { }
@@ -845,9 +845,9 @@ namespace XH_Bill
             // An exception from the hook is swallowed, so the download still counts as successful.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.DownData_Success(context);
+                    User_Change.DownData_Success(context);
                 }
             }
             catch { }
@@ -865,9 +865,9 @@ namespace XH_Bill
             // clears it.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.Andriod_To_PC_Print_IsDef(context, BillName, M_ID_ColumnName, M_ID_Value, D_ID_ColumnName, D_ID_Value, Xml_ID, Order_Number,ref IsDef);
+                    User_Change.Andriod_To_PC_Print_IsDef(context, BillName, M_ID_ColumnName, M_ID_Value, D_ID_ColumnName, D_ID_Value, Xml_ID, Order_Number,ref IsDef);
                 }
             }catch { }
         }
@@ -879,9 +879,9 @@ namespace XH_Bill
             // IsShow is left as passed in when there is no hook or when the hook throws.
             try
             {
-                if (tJ2eL4ufRw!=null)
+                if (User_Change!=null)
                 {
-                    tJ2eL4ufRw.IsShow_Pay(ref IsShow);
+                    User_Change.IsShow_Pay(ref IsShow);
                 }
             }
             catch { }
@@ -895,9 +895,9 @@ namespace XH_Bill
             // swallowed.
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    tJ2eL4ufRw.IsSave_Bill_PayComplete(contxt, ref IsSaveBill, BillName, Pay_Total, Pay_result, ref MCtrlList, isCheck);
+                    User_Change.IsSave_Bill_PayComplete(contxt, ref IsSaveBill, BillName, Pay_Total, Pay_result, ref MCtrlList, isCheck);
                 }
             }
             catch { }

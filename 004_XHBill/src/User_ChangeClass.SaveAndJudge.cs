@@ -38,8 +38,8 @@ namespace XH_Bill
             // parameters left by the previous statement never reach the handler's SQL.
             SqliteComm.Parameters.Clear();
             // With no handler set, the hook does nothing beyond clearing parameters.
-            if (tJ2eL4ufRw != null)
-                tJ2eL4ufRw.SavePDA_D_OnRow(context, BillName, ref SqliteComm, M_ID, MID_ColumnName, D_TableName_CE, Bill_TypeID, M_Table, D_Table, D_Index);
+            if (User_Change != null)
+                User_Change.SavePDA_D_OnRow(context, BillName, ref SqliteComm, M_ID, MID_ColumnName, D_TableName_CE, Bill_TypeID, M_Table, D_Table, D_Index);
         }
 
         /// <summary>
@@ -48,8 +48,8 @@ namespace XH_Bill
         public static void SavePDA_D_Last(Context context, string BillName, ref SqliteCommand SqliteComm, string M_ID, string MID_ColumnName, string M_TableName_CE, string D_TableName_CE, string Bill_TypeID, DataTable M_Table, DataTable D_Table)
         {
             SqliteComm.Parameters.Clear();
-            if (tJ2eL4ufRw != null)
-                tJ2eL4ufRw.SavePDA_D_Last(context, BillName, ref SqliteComm, M_ID, MID_ColumnName, M_TableName_CE, D_TableName_CE, Bill_TypeID, M_Table, D_Table);
+            if (User_Change != null)
+                User_Change.SavePDA_D_Last(context, BillName, ref SqliteComm, M_ID, MID_ColumnName, M_TableName_CE, D_TableName_CE, Bill_TypeID, M_Table, D_Table);
         }
 
 
@@ -70,9 +70,9 @@ namespace XH_Bill
         {
             SqlComm.Parameters.Clear();
             // The handler's result is ignored.
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.ZeroOnhand_Check(context, BillName, ref SqlComm, GoodsID, StockID, GoodsName, BatchNo, Qty);
+                User_Change.ZeroOnhand_Check(context, BillName, ref SqlComm, GoodsID, StockID, GoodsName, BatchNo, Qty);
             }
             // Always returns false, which by the contract above means the stock check passes
             // without further checking, whether or not a handler exists.
@@ -86,9 +86,9 @@ namespace XH_Bill
         public static void Change_MTable_Before(Context context, ref SqlCommand SqlComm, string BillName, string M_TableName, string Bill_TypeID, string Main_ID, DataTable MTable, DataTable MTable_Old)
         {
             SqlComm.Parameters.Clear();
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Change_MTable_Before(context, ref SqlComm, BillName, M_TableName, Bill_TypeID, Main_ID, MTable, MTable_Old);
+                User_Change.Change_MTable_Before(context, ref SqlComm, BillName, M_TableName, Bill_TypeID, Main_ID, MTable, MTable_Old);
             }
         }
 
@@ -101,8 +101,8 @@ namespace XH_Bill
         public static void Delete_GoodsList_Before(Context context, ref SqlCommand SqlComm, string BillName, string M_TableName, string Bill_TypeID, string Main_ID, string D_TableName, string D_MID_ColumnName, string DID_ColumnName, DataTable MTable, DataTable DTable, DataTable ODTable, string D_IndexColumn, ref bool isDel_Goods, DataTable Size_Table = null, SN_Class SN_Privilege = null, DataTable SN_Table = null)
         {
             SqlComm.Parameters.Clear();
-            if (tJ2eL4ufRw != null)
-                tJ2eL4ufRw.Delete_GoodsList_Before(context, ref SqlComm, BillName, M_TableName, Bill_TypeID, Main_ID, D_TableName, D_MID_ColumnName, DID_ColumnName, MTable, DTable, ODTable, D_IndexColumn, ref isDel_Goods, Size_Table, SN_Privilege, SN_Table);
+            if (User_Change != null)
+                User_Change.Delete_GoodsList_Before(context, ref SqlComm, BillName, M_TableName, Bill_TypeID, Main_ID, D_TableName, D_MID_ColumnName, DID_ColumnName, MTable, DTable, ODTable, D_IndexColumn, ref isDel_Goods, Size_Table, SN_Privilege, SN_Table);
         }
 
 
@@ -113,8 +113,8 @@ namespace XH_Bill
         public static void Delete_GoodsList_After(Context context, ref SqlCommand SqlComm, string BillName, string M_TableName, string Bill_TypeID, string Main_ID, string D_TableName, string D_MID_ColumnName, string DID_ColumnName, DataTable MTable, DataTable DTable, DataTable ODTable, string D_IndexColumn, string M_TableNameCE, string D_TableNameCE, List<CtrlMessage> M_CtrlList)
         {
             SqlComm.Parameters.Clear();
-            if (tJ2eL4ufRw != null)
-                tJ2eL4ufRw.Delete_GoodsList_After(context, ref SqlComm, BillName, M_TableName, Bill_TypeID, Main_ID, D_TableName, D_MID_ColumnName, DID_ColumnName, MTable, DTable, ODTable, D_IndexColumn, M_TableNameCE, D_TableNameCE, M_CtrlList);
+            if (User_Change != null)
+                User_Change.Delete_GoodsList_After(context, ref SqlComm, BillName, M_TableName, Bill_TypeID, Main_ID, D_TableName, D_MID_ColumnName, DID_ColumnName, MTable, DTable, ODTable, D_IndexColumn, M_TableNameCE, D_TableNameCE, M_CtrlList);
         }
 
 
@@ -128,8 +128,8 @@ namespace XH_Bill
             // The summary marks this hook as required for the SQL Server save path; clearing
             // parameters first gives the handler an empty parameter list.
             SqlComm.Parameters.Clear();
-            if (tJ2eL4ufRw != null)
-                tJ2eL4ufRw.SaveSqlServer_MTable_Last(context, BillName, ref SqlComm, MID, MID_ColumnName, M_TableName, Bill_TypeID, MTable, DTable, PDA_MID);
+            if (User_Change != null)
+                User_Change.SaveSqlServer_MTable_Last(context, BillName, ref SqlComm, MID, MID_ColumnName, M_TableName, Bill_TypeID, MTable, DTable, PDA_MID);
         }
 
         /// <summary>
@@ -138,8 +138,8 @@ namespace XH_Bill
         public static void SaveSqlServer_D_OnRow(Context context, string BillName, ref SqlCommand SqlComm, string M_ID, string D_ID_Value, string D_TableName, string Bill_TypeID, DataTable M_Table, DataTable D_Table, int D_Index)
         {
             SqlComm.Parameters.Clear();
-            if (tJ2eL4ufRw != null)
-                tJ2eL4ufRw.SaveSqlServer_D_OnRow(context, BillName, ref SqlComm, M_ID, D_ID_Value, D_TableName, Bill_TypeID, M_Table, D_Table, D_Index);
+            if (User_Change != null)
+                User_Change.SaveSqlServer_D_OnRow(context, BillName, ref SqlComm, M_ID, D_ID_Value, D_TableName, Bill_TypeID, M_Table, D_Table, D_Index);
         }
 
 
@@ -197,8 +197,8 @@ namespace XH_Bill
             // The handler runs after the configured deletes, so it sees the detail table already
             // trimmed. It may rewrite M_ID_Old through ref, and that value is the one passed on
             // below.
-            if (tJ2eL4ufRw != null)
-                tJ2eL4ufRw.SaveSqlServer_D_Last(context, BillName, ref SqlComm, ref M_ID_Old, M_ID, MID_ColumnName, D_MID_ColumnName, M_TableName, D_TableName, Bill_TypeID, M_Table, D_Table, Bill_Date, IsAdd, NewOrder);
+            if (User_Change != null)
+                User_Change.SaveSqlServer_D_Last(context, BillName, ref SqlComm, ref M_ID_Old, M_ID, MID_ColumnName, D_MID_ColumnName, M_TableName, D_TableName, Bill_TypeID, M_Table, D_Table, Bill_Date, IsAdd, NewOrder);
 
             #endregion
 
@@ -218,9 +218,9 @@ namespace XH_Bill
         /// </summary>
         public static void SaveSqlServer_Last(Context context, string BillName, string PDA_MID, string M_ID, string MID_ColumnName, string D_MID_ColumnName, string M_TableName, string D_TableName, string Bill_TypeID, DataTable M_Table, DataTable D_Table, DateTime Bill_Date, bool IsAdd, string NewOrder)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Save_Sql_Server_Last(context, BillName, PDA_MID, M_ID, MID_ColumnName, D_MID_ColumnName, M_TableName, D_TableName, Bill_TypeID, M_Table, D_Table, Bill_Date, IsAdd, NewOrder);
+                User_Change.Save_Sql_Server_Last(context, BillName, PDA_MID, M_ID, MID_ColumnName, D_MID_ColumnName, M_TableName, D_TableName, Bill_TypeID, M_Table, D_Table, Bill_Date, IsAdd, NewOrder);
             }
         }
 
@@ -236,9 +236,9 @@ namespace XH_Bill
         public static void Save_ADD_OrderNumberMax(Context context, ref SqlCommand SqlComm, string BillName, string Bill_TypeID, string MainID, DateTime Bill_Date, string NewOrder, bool IsRepeat, bool IsSave_after)
         {
             SqlComm.Parameters.Clear();
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Save_ADD_OrderNumberMax(context, ref SqlComm, BillName, Bill_TypeID, MainID, Bill_Date, NewOrder, IsRepeat, IsSave_after);
+                User_Change.Save_ADD_OrderNumberMax(context, ref SqlComm, BillName, Bill_TypeID, MainID, Bill_Date, NewOrder, IsRepeat, IsSave_after);
             }
         }
 
@@ -258,9 +258,9 @@ namespace XH_Bill
             string MID = "";
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    MID = tJ2eL4ufRw.Return_Bill_MaxID(context, ref SqlComm, BillName, Bill_TypeID, MID_ColumnName, M_ID, TableName, IsM);
+                    MID = User_Change.Return_Bill_MaxID(context, ref SqlComm, BillName, Bill_TypeID, MID_ColumnName, M_ID, TableName, IsM);
                 }
                 return MID;
             }
@@ -293,9 +293,9 @@ namespace XH_Bill
         {
             // With no handler a barcode is never reported as repeated.
             bool IsRepeat = false;
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                IsRepeat = tJ2eL4ufRw.Check_BarCode_Repeat(context, GoodsID, UnitID, NewBarCode, OldBarCode, BarCodeTableName, GoodIDColumnName, BarCodeColumnName, UnitIDColumnName);
+                IsRepeat = User_Change.Check_BarCode_Repeat(context, GoodsID, UnitID, NewBarCode, OldBarCode, BarCodeTableName, GoodIDColumnName, BarCodeColumnName, UnitIDColumnName);
             }
             return IsRepeat;
         }
@@ -327,9 +327,9 @@ namespace XH_Bill
             // This form variant defaults to true when no handler exists, unlike Set_BarCode below,
             // which defaults to false.
             bool HaveBarCode = true;
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                HaveBarCode = tJ2eL4ufRw.Set_BarCode_Form(context, SelectRow, GoodsID, UnitID, NewBarCode, OldBarCode, BarCodeTableName, GoodIDColumnName, BarCodeColumnName, UnitIDColumnName, UnitName, ChangeIndex, Complete, Cancel);
+                HaveBarCode = User_Change.Set_BarCode_Form(context, SelectRow, GoodsID, UnitID, NewBarCode, OldBarCode, BarCodeTableName, GoodIDColumnName, BarCodeColumnName, UnitIDColumnName, UnitName, ChangeIndex, Complete, Cancel);
             }
             return HaveBarCode;
         }
@@ -347,9 +347,9 @@ namespace XH_Bill
         {
             // Defaults to false when there is no handler.
             bool HaveBarCode = false;
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                HaveBarCode = tJ2eL4ufRw.Set_BarCode(context, SelectRow, GoodsID, UnitID, NewBarCode, OldBarCode, BarCodeTableName, GoodIDColumnName, BarCodeColumnName, UnitIDColumnName, UnitName);
+                HaveBarCode = User_Change.Set_BarCode(context, SelectRow, GoodsID, UnitID, NewBarCode, OldBarCode, BarCodeTableName, GoodIDColumnName, BarCodeColumnName, UnitIDColumnName, UnitName);
             }
             return HaveBarCode;
         }
@@ -398,9 +398,9 @@ namespace XH_Bill
 
 
 
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    return tJ2eL4ufRw.Add_Goods_Before_Judge(context, BillName, Bill_Type, D_Table, Three_Table, Add_Three_Table, SelectRow, ref M_CtrlList, ref D_CtrlList, isCheck, IsChange, ref Error_String);
+                    return User_Change.Add_Goods_Before_Judge(context, BillName, Bill_Type, D_Table, Three_Table, Add_Three_Table, SelectRow, ref M_CtrlList, ref D_CtrlList, isCheck, IsChange, ref Error_String);
                 }
             }
             catch (Exception ex)
@@ -442,9 +442,9 @@ namespace XH_Bill
         /// <returns></returns>
         public static bool Save_Bill_Before_Judge(Context context, string BillName, string Bill_Type, ref DataTable M_Table, ref DataTable D_Table, ref DataTable S_Table, DataTable Source_DTable, DataTable S_Source_DTable, bool IsChange, bool isCheck, CompleteHandler CompleteEvnt, CompleteHandler CompleteEvnt_Clear, ref bool IsClear)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.Save_Bill_Before_Judge(context, BillName, Bill_Type, ref M_Table, ref D_Table, ref S_Table, Source_DTable, S_Source_DTable, IsChange, isCheck, CompleteEvnt, CompleteEvnt_Clear, ref IsClear);
+                return User_Change.Save_Bill_Before_Judge(context, BillName, Bill_Type, ref M_Table, ref D_Table, ref S_Table, Source_DTable, S_Source_DTable, IsChange, isCheck, CompleteEvnt, CompleteEvnt_Clear, ref IsClear);
             }
             // With no handler, the save check always passes.
             return true;
@@ -463,8 +463,8 @@ namespace XH_Bill
         /// <param name="isCheck"></param>
         public static void Bill_New_After_Judge(Context context, string BillName, string Bill_Type, ref List<CtrlMessage> M_CtrlList, ref List<CtrlMessage> D_CtrlList, bool isCheck)
         {
-            if (tJ2eL4ufRw != null)
-                tJ2eL4ufRw.Bill_New_After_Judge(context, BillName, Bill_Type, ref M_CtrlList, ref D_CtrlList, isCheck);
+            if (User_Change != null)
+                User_Change.Bill_New_After_Judge(context, BillName, Bill_Type, ref M_CtrlList, ref D_CtrlList, isCheck);
         }
 
 
@@ -479,8 +479,8 @@ namespace XH_Bill
         /// <param name="_EditObj2"></param>
         public static void Save_SqlServerSet(Context context, ref bool IsRun, EditText EditIP, EditText EditPort, EditText _EditObj1, EditText _EditObj2)
         {
-            if (tJ2eL4ufRw != null)
-                tJ2eL4ufRw.Save_SqlServerSet(context, ref IsRun, EditIP, EditPort, _EditObj1, _EditObj2);
+            if (User_Change != null)
+                User_Change.Save_SqlServerSet(context, ref IsRun, EditIP, EditPort, _EditObj1, _EditObj2);
         }
 
 
@@ -506,9 +506,9 @@ namespace XH_Bill
                 // Defaults to the caller's selection string, so without a handler the selection
                 // passes through unchanged.
                 string _ReturnValue = CurrSelectString;
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    _ReturnValue = tJ2eL4ufRw.Bill_Select_Before_Judge(context, BillName, Bill_Type, ref M_CtrlList, ref D_CtrlList, ref CurrCtrl, CurrSelectString, IsCheck, SelectRow);
+                    _ReturnValue = User_Change.Bill_Select_Before_Judge(context, BillName, Bill_Type, ref M_CtrlList, ref D_CtrlList, ref CurrCtrl, CurrSelectString, IsCheck, SelectRow);
                 }
                 return _ReturnValue;
                 #endregion
@@ -530,9 +530,9 @@ namespace XH_Bill
         /// <returns></returns>
         public static string Check_Get_Relation_Column_List_D(string BillName)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.Check_Get_Relation_Column_List_D(BillName);
+                return User_Change.Check_Get_Relation_Column_List_D(BillName);
             }
             // An empty string means no extra relation clause is added.
             return "";
@@ -544,9 +544,9 @@ namespace XH_Bill
         /// <returns></returns>
         public static string Check_Get_Relation_Column_List_M(string BillName)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.Check_Get_Relation_Column_List_M(BillName);
+                return User_Change.Check_Get_Relation_Column_List_M(BillName);
             }
             return "";
         }
@@ -564,9 +564,9 @@ namespace XH_Bill
         {
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    return tJ2eL4ufRw.Check_Is_SourceGoods_Filer(context, BillName, SourceBillName, ColumnName, Value);
+                    return User_Change.Check_Is_SourceGoods_Filer(context, BillName, SourceBillName, ColumnName, Value);
                 }
                 // With no handler, and also when the handler throws, the value is treated as
                 // searchable (true).
@@ -591,9 +591,9 @@ namespace XH_Bill
         /// <param name="UnitCtrl"></param>
         public static void Bill_UnitChange_Before_Judge(Context context, string BillName, string Bill_Type, ref List<CtrlMessage> M_CtrlList, ref List<CtrlMessage> D_CtrlList, ref CtrlMessage UnitCtrl, Double Change_before_URate)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Bill_UnitChange_Before_Judge(context, BillName, Bill_Type, ref M_CtrlList, ref D_CtrlList, ref UnitCtrl, Change_before_URate);
+                User_Change.Bill_UnitChange_Before_Judge(context, BillName, Bill_Type, ref M_CtrlList, ref D_CtrlList, ref UnitCtrl, Change_before_URate);
             }
         }
 
@@ -607,9 +607,9 @@ namespace XH_Bill
         /// <param name="UnitCtrl"></param>
         public static void Bill_UnitChange_After_Judge(Context context, string BillName, string Bill_Type, ref List<CtrlMessage> M_CtrlList, ref List<CtrlMessage> D_CtrlList, ref CtrlMessage UnitCtrl, Double Change_before_URate)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Bill_UnitChange_After_Judge(context, BillName, Bill_Type, ref M_CtrlList, ref D_CtrlList, ref UnitCtrl, Change_before_URate);
+                User_Change.Bill_UnitChange_After_Judge(context, BillName, Bill_Type, ref M_CtrlList, ref D_CtrlList, ref UnitCtrl, Change_before_URate);
             }
         }
 
@@ -629,8 +629,8 @@ namespace XH_Bill
         /// <param name="New_ID"></param>
         public static void Bill_Check(Context context, string BillName, string M_TableName, string D_TableName, string Bill_Type, string M_ID, bool IsSave, ref string New_ID)
         {
-            if (tJ2eL4ufRw != null)
-                tJ2eL4ufRw.Bill_Check(context, BillName, M_TableName, D_TableName, Bill_Type, M_ID, IsSave, ref New_ID);
+            if (User_Change != null)
+                User_Change.Bill_Check(context, BillName, M_TableName, D_TableName, Bill_Type, M_ID, IsSave, ref New_ID);
         }
 
         /// <summary>
@@ -649,9 +649,9 @@ namespace XH_Bill
                 {
                     return false;
                 }
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    return tJ2eL4ufRw.Bill_Selected_AutoShowBatch(BillName, IsCheck, ref SelectRow, ref IsNoStockShow);
+                    return User_Change.Bill_Selected_AutoShowBatch(BillName, IsCheck, ref SelectRow, ref IsNoStockShow);
                 }
             }
             catch { }
@@ -675,9 +675,9 @@ namespace XH_Bill
         public static bool IsReadStockNum(string BillName, bool IsCheck)
         {
             #region  用户自定义读取库存
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.IsReadStockNum(BillName, IsCheck);
+                return User_Change.IsReadStockNum(BillName, IsCheck);
             }
             // Stock quantities are not read unless a handler says to.
             return false;
@@ -694,8 +694,8 @@ namespace XH_Bill
         {
 
             #region
-            if (tJ2eL4ufRw != null)
-                return tJ2eL4ufRw.DiffSelectSQL(context, BillName, TableName, SQLType, SQL);
+            if (User_Change != null)
+                return User_Change.DiffSelectSQL(context, BillName, TableName, SQLType, SQL);
             // Without a handler the SQL is returned unchanged.
             return SQL;
             #endregion
@@ -710,9 +710,9 @@ namespace XH_Bill
         /// </summary>
         public static bool OffLine_Inventory_TO_OnLine(string PDANO)
         {
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.OffLine_Inventory_TO_OnLine(PDANO);
+                return User_Change.OffLine_Inventory_TO_OnLine(PDANO);
             }
             // Returns true with no handler; per the summary, true and false both lead to the
             // default method.
@@ -729,9 +729,9 @@ namespace XH_Bill
 
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    return tJ2eL4ufRw.Repeat_Upload();
+                    return User_Change.Repeat_Upload();
                 }
             }
             catch
@@ -758,9 +758,9 @@ namespace XH_Bill
 
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    return tJ2eL4ufRw.Get_PriceTag_BarCode(Goods_DataRow);
+                    return User_Change.Get_PriceTag_BarCode(Goods_DataRow);
                 }
             }
             catch
@@ -783,9 +783,9 @@ namespace XH_Bill
 
             try
             {
-                if (tJ2eL4ufRw != null)
+                if (User_Change != null)
                 {
-                    return tJ2eL4ufRw.Get_PriceTag_GoodsCode(Goods_DataRow);
+                    return User_Change.Get_PriceTag_GoodsCode(Goods_DataRow);
                 }
             }
             catch
@@ -803,9 +803,9 @@ namespace XH_Bill
         public static bool Add_NewMessage(Context context, string Add_Name, bool IsAdd, string Key_ID_Column, bool Key_ID_IsAuto, string Key_ID_Value, string Key_ID_Type, string TableName, string Add_MessageName, string Py_ColumnName, List<CtrlMessage> CtrlList, DataTable D_Table, bool IsShowImage, ref ImageView ImageCtrl, Bitmap _Bitmap, byte[] Bitmap_buffer, string ImageFilePath)
         {
 
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                return tJ2eL4ufRw.Add_NewMessage(context, Add_Name, IsAdd, Key_ID_Column, Key_ID_IsAuto, Key_ID_Value, Key_ID_Type, TableName, Add_MessageName, Py_ColumnName, CtrlList, D_Table, IsShowImage, ref ImageCtrl, _Bitmap, Bitmap_buffer, ImageFilePath);
+                return User_Change.Add_NewMessage(context, Add_Name, IsAdd, Key_ID_Column, Key_ID_IsAuto, Key_ID_Value, Key_ID_Type, TableName, Add_MessageName, Py_ColumnName, CtrlList, D_Table, IsShowImage, ref ImageCtrl, _Bitmap, Bitmap_buffer, ImageFilePath);
             }
             // Without a handler nothing is added and false is returned.
             return false;
@@ -819,9 +819,9 @@ namespace XH_Bill
         public static void Add_NewMessage_SelectTableName(Context context, string Add_Name, string LabName, ref string SelectTableName)
         {
 
-            if (tJ2eL4ufRw != null)
+            if (User_Change != null)
             {
-                tJ2eL4ufRw.Add_NewMessage_SelectTableName(context, Add_Name, LabName, ref SelectTableName);
+                User_Change.Add_NewMessage_SelectTableName(context, Add_Name, LabName, ref SelectTableName);
 
             }
 
@@ -836,8 +836,8 @@ namespace XH_Bill
             // The format is reset to an empty string first, so a missing handler never leaves an
             // earlier value in place. The two methods below follow the same pattern.
             CommonVariable.SalesRecord_Def_Format = "";
-            if (tJ2eL4ufRw != null)
-                CommonVariable.SalesRecord_Def_Format = tJ2eL4ufRw.SalesRecord_Set_Def_Format();
+            if (User_Change != null)
+                CommonVariable.SalesRecord_Def_Format = User_Change.SalesRecord_Set_Def_Format();
         }
 
         /// <summary>
@@ -846,8 +846,8 @@ namespace XH_Bill
         public static void SalesRecord_Set_Now_Format()
         {
             CommonVariable.SalesRecord_Now_Format = "";
-            if (tJ2eL4ufRw != null)
-                CommonVariable.SalesRecord_Now_Format = tJ2eL4ufRw.SalesRecord_Set_Now_Format();
+            if (User_Change != null)
+                CommonVariable.SalesRecord_Now_Format = User_Change.SalesRecord_Set_Now_Format();
         }
 
 
@@ -857,8 +857,8 @@ namespace XH_Bill
         public static void SalesRecord_Set_SqlSelectString()
         {
             CommonVariable.SalesRecord_SqlSelectString = "";
-            if (tJ2eL4ufRw != null)
-                CommonVariable.SalesRecord_SqlSelectString = tJ2eL4ufRw.SalesRecord_Set_SqlSelectString();
+            if (User_Change != null)
+                CommonVariable.SalesRecord_SqlSelectString = User_Change.SalesRecord_Set_SqlSelectString();
         }
     }
 }

@@ -13,45 +13,45 @@ namespace XH_Bill
 	public partial class User_ChangeClass
 	{
 		/// <summary>
-		/// Each wrapper forwards to tJ2eL4ufRw through ?., so when it is null the call does nothing
+		/// Each wrapper forwards to User_Change through ?., so when it is null the call does nothing
 		/// and every ref argument keeps the value the caller passed in. Callers must set their
 		/// defaults before calling.
 		/// </summary>
 		public static void SelectBill_Open_Last(Context context, string BillName, ref List<CtrlMessage> FCtrlList)
 		{
-			tJ2eL4ufRw?.SelectBill_Open_Last(context, BillName, ref FCtrlList);
+			User_Change?.SelectBill_Open_Last(context, BillName, ref FCtrlList);
 		}
 		public static void Select_Fill_Filter_Last(Context context, string BIllName, string BindColumn, string LabText, ref EditText _Edit)
 		{
-			tJ2eL4ufRw?.Select_Fill_Filter_Last(context, BIllName, BindColumn, LabText, ref _Edit);
+			User_Change?.Select_Fill_Filter_Last(context, BIllName, BindColumn, LabText, ref _Edit);
 		}
 		public static void BillSelect_IsDefCheckBox(Context context, string BillName, ref Boolean IsOnLine)
 		{
 
-			tJ2eL4ufRw?.BillSelect_IsDefCheckBox(context, BillName, ref  IsOnLine);
+			User_Change?.BillSelect_IsDefCheckBox(context, BillName, ref  IsOnLine);
 		}
 		public static void BillSelect_Def_CtrlValue(Context context, string BillName, ref List<CtrlMessage> FilerList)
 		{
 
-			tJ2eL4ufRw?.BillSelect_Def_CtrlValue(context, BillName, ref  FilerList);
+			User_Change?.BillSelect_Def_CtrlValue(context, BillName, ref  FilerList);
 		}
 		public static void SelectGoods_Image_Format(Context context, string BillName, ref Boolean IsShowDataImage, ref string Image_GoodsPriceName, ref string Image_GoodsStoreName, ref string Image_Goods_Format, Boolean IsCheckBill)
 		{
 
-			tJ2eL4ufRw?.SelectGoods_Image_Format(context, BillName, ref  IsShowDataImage, ref  Image_GoodsPriceName, ref Image_GoodsStoreName, ref Image_Goods_Format, IsCheckBill);
+			User_Change?.SelectGoods_Image_Format(context, BillName, ref  IsShowDataImage, ref  Image_GoodsPriceName, ref Image_GoodsStoreName, ref Image_Goods_Format, IsCheckBill);
 		}
 		public static void Bill_SetShowImageGoodsColumn(Context context, string BillName, ref Boolean IsShow, ref int RowHeight)
 		{
 
-			tJ2eL4ufRw?.Bill_SetShowImageGoodsColumn(context, BillName, ref  IsShow, ref RowHeight);
+			User_Change?.Bill_SetShowImageGoodsColumn(context, BillName, ref  IsShow, ref RowHeight);
 		}
 		/// <summary>
 		/// The caller's isDef, column, table, filter and bitmap values reach back unchanged unless
-		/// tJ2eL4ufRw is set and assigns them.
+		/// User_Change is set and assigns them.
 		/// </summary>
 		public static void SelectGoods_Image_Data(Context context, ref Boolean isDef, ref string Image_ColumnName, ref string Image_Goods_TableName, ref string Filter, string BillName, string GoodsID, ref Android.Graphics.Bitmap _Bitmap)
 		{
-			tJ2eL4ufRw?.SelectGoods_Image_Data(context, ref isDef, ref Image_ColumnName, ref Image_Goods_TableName, ref Filter, BillName, GoodsID, ref _Bitmap);
+			User_Change?.SelectGoods_Image_Data(context, ref isDef, ref Image_ColumnName, ref Image_Goods_TableName, ref Filter, BillName, GoodsID, ref _Bitmap);
 		}
 		/// <summary>
 		/// There is no context parameter here, unlike the other wrappers, and exceptions pass
@@ -60,17 +60,17 @@ namespace XH_Bill
 		public static void Update_SS_Remark_ALLBillName(string BillName, string TableName, ref string RemarkColumn)
 		{
 
-			tJ2eL4ufRw?.Update_SS_Remark_ALLBillName(BillName, TableName, ref RemarkColumn);
+			User_Change?.Update_SS_Remark_ALLBillName(BillName, TableName, ref RemarkColumn);
 		}
 		public static void Select_IsShow_NewMessage(Context context, string SelectName, ref string AddMessageName)
 		{
 
-			tJ2eL4ufRw?.Select_IsShow_NewMessage(context, SelectName, ref AddMessageName);
+			User_Change?.Select_IsShow_NewMessage(context, SelectName, ref AddMessageName);
 		}
 		public static void Select_IsShow_SelectType(Context context, string SelectName, ref string Sql_Type, ref string Type_ColumnName)
 		{
 
-			tJ2eL4ufRw?.Select_IsShow_SelectType(context, SelectName, ref Sql_Type, ref Type_ColumnName);
+			User_Change?.Select_IsShow_SelectType(context, SelectName, ref Sql_Type, ref Type_ColumnName);
 		}
 
 		/// <summary>
@@ -81,7 +81,7 @@ namespace XH_Bill
 		{
 			try
 			{
-				tJ2eL4ufRw?.Bill_ListView_LongClick_IsDelete(context, BillName, SelectRow, ref isDel);
+				User_Change?.Bill_ListView_LongClick_IsDelete(context, BillName, SelectRow, ref isDel);
 
 
 			}
@@ -98,7 +98,7 @@ namespace XH_Bill
 		{
 			try
 			{
-				tJ2eL4ufRw?.Login_SetSqlServer_IsTest(context, ref IsTest);
+				User_Change?.Login_SetSqlServer_IsTest(context, ref IsTest);
 			}
 			catch
 			{
