@@ -8,7 +8,7 @@ using Android.Widget;
 namespace XH_Bill
 {
     /// <summary>
-    /// The list of a header field's rows (Bill_Activity.10.cs, the bill-number choice): one line per row of the view,
+    /// The list of a header field's rows (Bill_Activity.Fill_Ctrl_M.cs, the bill-number choice): one line per row of the view,
     /// its values after the first three (id, order, mode) joined by spaces. View_Hold keeps the caption of the list.
     /// </summary>
     public class Adapter_ComboBox : BaseAdapter

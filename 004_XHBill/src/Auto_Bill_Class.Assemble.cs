@@ -3,7 +3,7 @@ using Android.Content;
 
 namespace XH_Bill
 {
-    // Members of Auto_Bill_Class for the assembly bill (Bill_Assemble_Activity.27.cs): its print-and-upload pass and the
+    // Members of Auto_Bill_Class for the assembly bill (Bill_Assemble_Activity.ClickHandlers.cs): its print-and-upload pass and the
     // stop request of the automatic upload; and the app's context, for reading string resources from the background pass.
     public partial class Auto_Bill_Class
     {

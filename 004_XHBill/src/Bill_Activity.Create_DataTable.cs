@@ -17,7 +17,7 @@ namespace XH_Bill
 #endif
     public partial class Bill_Activity : Activity
     {
-#if REPEATED_MEMBER // declared in Bill_Activity.cs and Bill_Activity.34.cs
+#if REPEATED_MEMBER // declared in Bill_Activity.cs and Bill_Activity.FastBarcodeAndMenus.cs
         protected FentaRix.Struct_Class.CtrlMessage Ctrl_Bill_Client;
         protected FentaRix.Struct_Class.CtrlMessage Ctrl_D_BarCode;
         public Android.Net.Wifi.WifiManager.WifiLock mWifiLock;

@@ -41,7 +41,7 @@ namespace XH_Bill
         /// <summary>条码扫描确认 计时</summary>
         private ref DateTime BarCode_ScanTime => ref Click_CompareWhen;
 
-        /// <summary>当前单据 ID that the print steps of 1.1_Bill_Activity.cs use: the open bill's main ID.</summary>
+        /// <summary>当前单据 ID that the print steps of Bill_Activity.SocketPrint.cs use: the open bill's main ID.</summary>
         private ref string Select_SeedID => ref M_Main_ID;
         /// <summary>The screen as the context of the print steps.</summary>
         private Android.Content.Context context { get { return this; } }
@@ -144,15 +144,15 @@ namespace XH_Bill
             Goto_BillDetail(sender, e);
         }
 
-        /// <summary>核对数量 row (Bill_Activity.15.cs Fill_Ctrl_D): its 完成核对 and 选择产品 buttons.</summary>
+        /// <summary>核对数量 row (Bill_Activity.Fill_Ctrl_D.cs Fill_Ctrl_D): its 完成核对 and 选择产品 buttons.</summary>
         protected Button Button_Check_EnterValue, Button_Check_SelectValue;
 
-        /// <summary>单据扩展接口 as Bill_Activity.41.cs names it (iBillActivity, the IBill_Activity hook).</summary>
+        /// <summary>单据扩展接口 as Bill_Activity.GoodsListHighlight.cs names it (iBillActivity, the IBill_Activity hook).</summary>
         private IBill_Activity Select_Bill_Interface { get { return iBillActivity; } }
 
         /// <summary>
         /// Refreshes the goods-count line after a long-click change or delete of a goods row
-        /// (GoodsRowRemover, Bill_Activity.38.cs): the same step as Update_Goods_Count, which nothing
+        /// (GoodsRowRemover, Bill_Activity.HandlerClosures.cs): the same step as Update_Goods_Count, which nothing
         /// else calls.
         /// </summary>
         private void GoodsRow_UpdateCount()
@@ -161,7 +161,7 @@ namespace XH_Bill
         }
 
         /// <summary>
-        /// Reloads the detail view after a row was added or deleted (Bill_Activity.7.cs): the list
+        /// Reloads the detail view after a row was added or deleted (Bill_Activity.SaveAndGoodsList.cs): the list
         /// adapter and the count line, as UI_RefashCount does.
         /// </summary>
         private void ReLoad_D()
@@ -170,8 +170,8 @@ namespace XH_Bill
         }
 
         /// <summary>
-        /// Shows the customer's sales record found by SalesRecord_Thread (Bill_Activity.32.cs): the
-        /// dialog built by the compiler closure SalesRecordClosure (Bill_Activity.42.cs), whose fields
+        /// Shows the customer's sales record found by SalesRecord_Thread (Bill_Activity.Create_DataTable.cs): the
+        /// dialog built by the compiler closure SalesRecordClosure (Bill_Activity.SelectClosures.cs), whose fields
         /// are this call's arguments.
         /// </summary>
         private void SalesRecord_Show(DataTable Sale_Table, bool IsGoCtrl)
@@ -206,7 +206,7 @@ namespace XH_Bill
         }
 
         /// <summary>
-        /// Buttons of the prompts that SaveComplete (Bill_Activity.13.cs) shows after a save; the code
+        /// Buttons of the prompts that SaveComplete (Bill_Activity.SaveComplete.cs) shows after a save; the code
         /// names the prompt and the pressed button tells yes from no:
         /// 0 approval prompt ("是": approve the bill with User_ChangeClass.Bill_Check, as the direct
         ///   "_IsCheck" path does, taking a returned bill number as the one to print; either button then
@@ -292,7 +292,7 @@ namespace XH_Bill
             Update_Goods_Count();
         }
 
-        /// <summary>实体机回车键 on a detail field (Bill_Activity.17.cs): 回车转换, EditText_KeyUpEvent.</summary>
+        /// <summary>实体机回车键 on a detail field (Bill_Activity.Set_D_Ctrl_Edit.cs): 回车转换, EditText_KeyUpEvent.</summary>
         private bool LConFirm_KeyUp(View v, KeyEvent e)
         {
             return EditText_KeyUpEvent(v, e);
@@ -310,13 +310,13 @@ namespace XH_Bill
             Show_M_CtrlList_Data(myrow);
         }
 
-        /// <summary>The screen whose waiting dialog the save step (Bill_Activity.13.cs) shows and dismisses: this one.</summary>
+        /// <summary>The screen whose waiting dialog the save step (Bill_Activity.SaveComplete.cs) shows and dismisses: this one.</summary>
         private Bill_Activity listfileActivity => this;
 
         /// <summary>保存中,请稍候 dialog: the screen's progress dialog, made when first needed.</summary>
         private User_ProgressBarDialog ProgressDialog_Loading => UShowDialog ??= new User_ProgressBarDialog(this, FentaRix.Resource.Style.MyDialog);
 
-        /// <summary>The captured state of the edit dialog's 确认 handler (EditDialogClosure.EditDialog_Confirm, Bill_Activity.38.cs): the
+        /// <summary>The captured state of the edit dialog's 确认 handler (EditDialogClosure.EditDialog_Confirm, Bill_Activity.HandlerClosures.cs): the
         /// button whose text takes the typed value, the screen's context for the keyboard, and the dialog.</summary>
         private sealed partial class EditDialogClosure
         {
@@ -336,13 +336,13 @@ namespace XH_Bill
             internal Context context;
         }
 
-        /// <summary>OK of the "执行成功，单据号：…" message after the save (Bill_Activity.11.cs): the bill is done, the screen closes.</summary>
+        /// <summary>OK of the "执行成功，单据号：…" message after the save (Bill_Activity.Save_Update_Bill.cs): the bill is done, the screen closes.</summary>
         private void FinishClick(object sender, EventArgs e)
         {
             Finish();
         }
 
-        #region Bill_Activity.10.cs (Fill_Ctrl_M)
+        #region Bill_Activity.Fill_Ctrl_M.cs (Fill_Ctrl_M)
         /// <summary>This screen, as the header's dialogs are built on it.</summary>
         private Context BillContext => this;
 
@@ -408,7 +408,7 @@ namespace XH_Bill
         }
         #endregion
 
-        #region Bill_Activity.24.cs (OnActivityResult)
+        #region Bill_Activity.OnActivityResult.cs (OnActivityResult)
         /// <summary>The 关闭 button of the 写入原列名数据 dialog (header fields): stops the work (the dialog closes itself).</summary>
         private void CancelM(object sender, EventArgs e)
         {
@@ -523,7 +523,7 @@ namespace XH_Bill
         private LinearLayout MyView => Bill_DLayout;
         #endregion
 
-        #region Bill_Activity.25.cs (ComBox_OnClick)
+        #region Bill_Activity.ComBox_OnClick.cs (ComBox_OnClick)
         /// <summary>单头布局</summary>
         private LinearLayout MasterLayout => Bill_M_Layout;
 
@@ -531,7 +531,7 @@ namespace XH_Bill
         private LinearLayout DetailLayout => Bill_D_Layout;
         #endregion
 
-        #region Bill_Activity.40.cs
+        #region Bill_Activity.BarCodeInput.cs
         /// <summary>The progress dialog of the print and copy steps.</summary>
         private ProgressDialog Dialog_Bill;
 
@@ -562,7 +562,7 @@ namespace XH_Bill
         }
         #endregion
 
-        #region 1.1_Bill_Activity.cs
+        #region Bill_Activity.SocketPrint.cs
         /// <summary>还未提交或审核: whether the bill is not yet saved (a new bill).</summary>
         private bool CheckBill_SubmitOrAudit()
         {
@@ -636,41 +636,41 @@ namespace XH_Bill
         }
         #endregion
 
-        /// <summary>单据扩展接口 as LandeRio/Bill_Activity.cs names it (iBillActivity, the IBill_Activity hook).</summary>
+        /// <summary>单据扩展接口 as Bill_Activity.ProgressSteps.cs names it (iBillActivity, the IBill_Activity hook).</summary>
         private IBill_Activity BillCommand { get { return iBillActivity; } }
 
-        /// <summary>逐数打印 (Bill_Activity.39.cs): prints the current bill, as the print button does (Print).</summary>
+        /// <summary>逐数打印 (Bill_Activity.BluetoothPrint.cs): prints the current bill, as the print button does (Print).</summary>
         private void PrintBill()
         {
             Print();
         }
 
-        /// <summary>明细统计 (Bill_Activity.41.cs): the column's total without a label (GoodsSumValue with an empty label).</summary>
+        /// <summary>明细统计 (Bill_Activity.GoodsListHighlight.cs): the column's total without a label (GoodsSumValue with an empty label).</summary>
         private string GoodsSumValue(string ColumnName)
         {
             return GoodsSumValue(ColumnName, "");
         }
 
-        /// <summary>界面数据赋值 of a loaded bill (Bill_Activity.35.cs): the header row into the header controls.</summary>
+        /// <summary>界面数据赋值 of a loaded bill (Bill_Activity.MenuClicks.cs): the header row into the header controls.</summary>
         private void DisplayInfo_M(DataRow myrow)
         {
             Show_M_CtrlList_Data(myrow);
         }
 
-        /// <summary>单据管理 (Bill_Activity.36.cs, under the "正在管理单据中" wait dialog): saves the bill (Save_NewOrder).</summary>
+        /// <summary>单据管理 (Bill_Activity.ButtonClicks.cs, under the "正在管理单据中" wait dialog): saves the bill (Save_NewOrder).</summary>
         private void Bill_Add(Activity _Activity)
         {
             Save_NewOrder(_Activity);
         }
 
-        /// <summary>自动新单 (Bill_Activity.36.cs Auto_Order_Click): starts a new bill (Enter_NewOrderBill).</summary>
+        /// <summary>自动新单 (Bill_Activity.ButtonClicks.cs Auto_Order_Click): starts a new bill (Enter_NewOrderBill).</summary>
         private void Auto_IntOrder()
         {
             Enter_NewOrderBill();
         }
 
         /// <summary>
-        /// 左侧菜单 (Bill_Activity.5.cs): the saved left-menu items (columns LeftMenu, LeftID, LeftType) kept in
+        /// 左侧菜单 (Bill_Activity.Left_Menu_Add.cs): the saved left-menu items (columns LeftMenu, LeftID, LeftType) kept in
         /// Config/Left_File.dll, read from there when first used.
         /// </summary>
         private DataSet dataset_left
@@ -711,7 +711,7 @@ namespace XH_Bill
 
         private DataSet dataset_leftValue;
 
-        /// <summary>提示 of the barcode steps (Bill_Activity.28.cs): a short message on this screen.</summary>
+        /// <summary>提示 of the barcode steps (Bill_Activity.Fill_DCtrl_Last.cs): a short message on this screen.</summary>
         private MultiTip User_MultiTip_ChangeClass { get { return new MultiTip(this); } }
 
         private sealed class MultiTip
@@ -729,7 +729,7 @@ namespace XH_Bill
             }
         }
 
-        /// <summary>系统消息 box of the save step (Bill_Activity.12.cs): title, message and an OK button that runs Complete.</summary>
+        /// <summary>系统消息 box of the save step (Bill_Activity.Save_NewOrder.cs): title, message and an OK button that runs Complete.</summary>
         private static class Custom_Android_Message
         {
             public static void ShowMessage(string Title, string Message, Context context, CompleteHandlers Complete, CompleteHandlers Cancel,
@@ -759,30 +759,30 @@ namespace XH_Bill
             }
         }
 
-        /// <summary>确定 of the "保存失败" message (Bill_Activity.12.cs): the save has already ended; the box closes.</summary>
+        /// <summary>确定 of the "保存失败" message (Bill_Activity.Save_NewOrder.cs): the save has already ended; the box closes.</summary>
         private void IsYes(params object[] sender)
         {
         }
 
-        /// <summary>商品明细 of the long-pressed row (Bill_Activity.7.cs): the row's values into the detail controls.</summary>
+        /// <summary>商品明细 of the long-pressed row (Bill_Activity.SaveAndGoodsList.cs): the row's values into the detail controls.</summary>
         private void Show_GoodsRow_Detail(DataRow Output_DataRow)
         {
             Fill_D_Ctrl_List_ShowText(Output_DataRow);
         }
 
-        /// <summary>取消 of the goods-detail dialog (Bill_Activity.7.cs): the row is no longer being changed.</summary>
+        /// <summary>取消 of the goods-detail dialog (Bill_Activity.SaveAndGoodsList.cs): the row is no longer being changed.</summary>
         private void GoodsRow_Cancel_Click(object sender, EventArgs e)
         {
             IsChangeGoodsRowIng = false;
         }
 
-        /// <summary>继续录入 after the saved message (Bill_Activity.7.cs): a new bill (Enter_NewOrderBill).</summary>
+        /// <summary>继续录入 after the saved message (Bill_Activity.SaveAndGoodsList.cs): a new bill (Enter_NewOrderBill).</summary>
         private void Continue_NewBill_Click(object sender, EventArgs e)
         {
             Enter_NewOrderBill();
         }
 
-        /// <summary>继续修改 (Bill_Activity.7.cs): "会跳转到单据明细页", the detail tab of the screen.</summary>
+        /// <summary>继续修改 (Bill_Activity.SaveAndGoodsList.cs): "会跳转到单据明细页", the detail tab of the screen.</summary>
         private void Continue_Modify_Click(object sender, EventArgs e)
         {
             TabHost tabhost = FindViewById<TabHost>(Resource.Id.tabHost1);
@@ -792,19 +792,19 @@ namespace XH_Bill
             }
         }
 
-        /// <summary>确定 of "继续录入时不保存此单据" (Bill_Activity.7.cs OnBack): a new bill without saving this one.</summary>
+        /// <summary>确定 of "继续录入时不保存此单据" (Bill_Activity.SaveAndGoodsList.cs OnBack): a new bill without saving this one.</summary>
         private void NewBill_NoSave_Click(object sender, EventArgs e)
         {
             Enter_NewOrderBill();
         }
 
-        /// <summary>The loaded bill's header row (Bill_Activity.7.cs checks that its id is still stored).</summary>
+        /// <summary>The loaded bill's header row (Bill_Activity.SaveAndGoodsList.cs checks that its id is still stored).</summary>
         private DataRow DataReturnValue
         {
             get { return M_DataTable.Rows[0]; }
         }
 
-        /// <summary>The detail rows of the given goods (Bill_Activity.7.cs, for the empty-or-zero check before a save).</summary>
+        /// <summary>The detail rows of the given goods (Bill_Activity.SaveAndGoodsList.cs, for the empty-or-zero check before a save).</summary>
         private DataRow[] User_Get_D_CtrlRows_ForGoodsID(string GoodsID)
         {
             System.Collections.Generic.List<DataRow> Rows = new System.Collections.Generic.List<DataRow>();
@@ -819,7 +819,7 @@ namespace XH_Bill
         }
 
         /// <summary>
-        /// 物联明细选择后 (Bill_Activity.19.cs Goods_SelectMessageComplete, "the overload that takes bool, bool, string"):
+        /// 物联明细选择后 (Bill_Activity.Goods_SelectMessage.cs Goods_SelectMessageComplete, "the overload that takes bool, bool, string"):
         /// fills the detail controls from the picked goods (Fill_DCtrl_Last, which has no other caller); in fast-scan mode
         /// it adds the line at once and returns its message.
         /// </summary>
@@ -828,19 +828,19 @@ namespace XH_Bill
             return Fill_DCtrl_Last(context, IsReadDetail, IsExecuteBarcode, StrPD_UnitName);
         }
 
-        /// <summary>Shows the picked goods in the detail controls (Bill_Activity.19.cs, normal mode, on the UI thread).</summary>
+        /// <summary>Shows the picked goods in the detail controls (Bill_Activity.Goods_SelectMessage.cs, normal mode, on the UI thread).</summary>
         private void Show_ItemInfo()
         {
             Fill_DCtrl_Last(this, false);
         }
 
-        /// <summary>旨在标记点击的此商品数据操作 (Bill_Activity.19.cs): set while the clicked goods is being handled.</summary>
+        /// <summary>旨在标记点击的此商品数据操作 (Bill_Activity.Goods_SelectMessage.cs): set while the clicked goods is being handled.</summary>
         public bool GoodsOnSelficeClickFlag = false;
 
-        /// <summary>The operation the screen passes to the goods-click hook (Bill_Activity.19.cs); nothing sets one.</summary>
+        /// <summary>The operation the screen passes to the goods-click hook (Bill_Activity.Goods_SelectMessage.cs); nothing sets one.</summary>
         public string OperateActionS = "";
 
-        /// <summary>After the goods fill (Bill_Activity.28.cs): the goods list and its count line again (UI_RefashCount).</summary>
+        /// <summary>After the goods fill (Bill_Activity.Fill_DCtrl_Last.cs): the goods list and its count line again (UI_RefashCount).</summary>
         private void DD_H_Bind(Context context)
         {
             UI_RefashCount();
@@ -905,7 +905,7 @@ namespace XH_Bill
             Import_incomplete_data(this);
         }
 
-        // ---- Bill_Activity.2.cs (right menu and WeChat pay) ----
+        // ---- Bill_Activity.Right_Menu_Set.cs (right menu and WeChat pay) ----
 
         /// <summary>打印/查看: the bill printed on the handheld's printer (Bill_PrintBluetooth_MClick).</summary>
         private void Right_Menu_Button_Onclik(object sender, EventArgs e)
@@ -983,7 +983,7 @@ namespace XH_Bill
             RunOnUiThread(() => Toast.MakeText(this, sender == null ? "" : sender.ToString(), ToastLength.Short).Show());
         }
 
-        // ---- Bill_Activity.34.cs (fast barcode entry) ----
+        // ---- Bill_Activity.FastBarcodeAndMenus.cs (fast barcode entry) ----
 
         /// <summary>The scan loop of the fast barcode entry, run on its own task (FastBarcode_Add).</summary>
         private void Add_BarCode_And_GoodsList()
@@ -1054,8 +1054,8 @@ namespace XH_Bill
         }
 
         /// <summary>
-        /// After a stored bill is read again (Bill_Activity.41.cs): its header row into the header controls
-        /// (Show_M_CtrlList_Data), as Bill_Activity.35.cs does with DisplayInfo_M at the same step of its load.
+        /// After a stored bill is read again (Bill_Activity.GoodsListHighlight.cs): its header row into the header controls
+        /// (Show_M_CtrlList_Data), as Bill_Activity.MenuClicks.cs does with DisplayInfo_M at the same step of its load.
         /// </summary>
         private void Set_UnitCalculate(DataRow myrow)
         {
@@ -1063,7 +1063,7 @@ namespace XH_Bill
         }
 
         /// <summary>
-        /// 预览并打印 (Bill_Activity.34.cs, the 80 mm and 58 mm menu items, run off the UI thread under the "正在导出数据"
+        /// 预览并打印 (Bill_Activity.FastBarcodeAndMenus.cs, the 80 mm and 58 mm menu items, run off the UI thread under the "正在导出数据"
         /// dialog): the open bill is turned into its printer text (Lib_System.GetBillData) and shown; "打印" sends it to the
         /// PC's printer (Socket_Print) with the paper width as the print number. Cancel of the waiting dialog
         /// (IsThreadGO false) stops before anything is shown.

@@ -285,7 +285,7 @@ namespace XH_Bill
                 }
             }
         }
-#if REPEATED_MEMBER // declared in Bill_Activity.34.cs
+#if REPEATED_MEMBER // declared in Bill_Activity.FastBarcodeAndMenus.cs
         protected List<CtrlMessage> M_CtrlList;
         protected List<CtrlMessage> D_CtrlList;
         protected string BillName;

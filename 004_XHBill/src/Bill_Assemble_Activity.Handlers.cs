@@ -143,17 +143,17 @@ namespace XH_Bill
         }
 
         /// <summary>
-        /// Hidden-string accessor by key ("Sys_…", Bill_Assemble_Activity.6.cs): the key names an entry of
+        /// Hidden-string accessor by key ("Sys_…", Bill_Assemble_Activity.SaveAndGoodsList.cs): the key names an entry of
         /// the app's hidden string table, which is not in the project; it reads the marker of that key.
         /// </summary>
         private static string GetStringByXID(string xid) => HiddenStrings.HiddenStringTable.Get(xid);
 
-        /// <summary>单据扩展接口 as Bill_Assemble_Activity.10.cs names it (Edit_Bill2, the IBill2_Activity hook).</summary>
+        /// <summary>单据扩展接口 as Bill_Assemble_Activity.Save_Bill.cs names it (Edit_Bill2, the IBill2_Activity hook).</summary>
         private IBill2_Activity ClassActivity { get { return Edit_Bill2; } }
 
         /// <summary>
-        /// Loads a detail line into the entry fields for editing (Bill_Assemble_Activity.6.cs, after the
-        /// line's goods were looked up into SelectRow): the step Fill_D_Ctrl (Bill_Assemble_Activity.23.cs)
+        /// Loads a detail line into the entry fields for editing (Bill_Assemble_Activity.SaveAndGoodsList.cs, after the
+        /// line's goods were looked up into SelectRow): the step Fill_D_Ctrl (Bill_Assemble_Activity.Fill_D_Ctrl.cs)
         /// does, which fills each detail field from the line and nothing else calls.
         /// </summary>
         private void ChangeDetailToEdit_Fill(DataRow row)
@@ -161,7 +161,7 @@ namespace XH_Bill
             Fill_D_Ctrl(row);
         }
 
-        // Quantity-total row and multi-entry barcode state of Fill_Ctrl_D (Bill_Assemble_Activity.11.cs).
+        // Quantity-total row and multi-entry barcode state of Fill_Ctrl_D (Bill_Assemble_Activity.Fill_Ctrl_D.cs).
         /// <summary>数量统计 row: its text box and its two buttons.</summary>
         protected EditText N_Edit_Number;
         protected Button btn_Number, Btn_Number_Select;
@@ -174,7 +174,7 @@ namespace XH_Bill
         private TextView tvMultiInputHint;
 
         /// <summary>
-        /// Columns of a detail settings row that the goods match of Bill_Assemble_Activity.16.cs reads by
+        /// Columns of a detail settings row that the goods match of Bill_Assemble_Activity.GoodsList_Updata2.cs reads by
         /// .Name: the detail column the field fills, the "find goods by this field" flag and the tolerance.
         /// No other file names these columns; each name is its own.
         /// </summary>
@@ -185,7 +185,7 @@ namespace XH_Bill
         private static class h_name { public const string Name = "h_name"; }
 
         /// <summary>
-        /// One detail field being built by Fill_Ctrl_D (Bill_Assemble_Activity.11.cs): the holder of its
+        /// One detail field being built by Fill_Ctrl_D (Bill_Assemble_Activity.Fill_Ctrl_D.cs): the holder of its
         /// CtrlMessage, as Bill_Activity's nested CtrlList_D is for the same method there.
         /// </summary>
         protected class NewControl
@@ -194,9 +194,9 @@ namespace XH_Bill
         }
 
         /// <summary>
-        /// Handlers of the pick-list dialog that a text field opens (Bill_Assemble_Activity.19.cs): the
+        /// Handlers of the pick-list dialog that a text field opens (Bill_Assemble_Activity.ComBox_OnClick.cs): the
         /// dialog's button and its list. As in the serial-number copy of the same dialog
-        /// (006 Bill_SN_Activity.27.cs), picking a row puts its text into the field and closes the
+        /// (006 Bill_SN_Activity.ComBox_OnClick.cs), picking a row puts its text into the field and closes the
         /// dialog; the button changes nothing on screen. The field and the dialog are handed over when
         /// the dialog is built.
         /// </summary>
@@ -226,15 +226,15 @@ namespace XH_Bill
             }
         }
 
-        /// <summary>Shows the loaded header row in the header fields (Bill_Assemble_Activity.26.cs): DefaultToEditText,
+        /// <summary>Shows the loaded header row in the header fields (Bill_Assemble_Activity.FieldsAndTemporarySave.cs): DefaultToEditText,
         /// the screen's bridge from a data row to the fields, which nothing else calls.</summary>
         private void Fill_M_Ctrl(DataRow row)
         {
             DefaultToEditText(row);
         }
 
-        /// <summary>The first button of the quantity-total row (Bill_Assemble_Activity.11.cs). The bill screen's copy of
-        /// the same row (Bill_Activity.15.cs, 完成核对 / 选择产品) gives both its buttons empty handlers; the total
+        /// <summary>The first button of the quantity-total row (Bill_Assemble_Activity.Fill_Ctrl_D.cs). The bill screen's copy of
+        /// the same row (Bill_Activity.Fill_Ctrl_D.cs, 完成核对 / 选择产品) gives both its buttons empty handlers; the total
         /// itself is read-only (InputTypes.Null), so there is nothing for a tap to change.</summary>
         private void btn_Number_Click(object sender, EventArgs e)
         {
@@ -246,7 +246,7 @@ namespace XH_Bill
         }
 
         /// <summary>
-        /// Buttons of the date dialog that ComBox_OnClick (Bill_Assemble_Activity.19.cs) opens for a date field: 确认
+        /// Buttons of the date dialog that ComBox_OnClick (Bill_Assemble_Activity.ComBox_OnClick.cs) opens for a date field: 确认
         /// writes the picked date into the field, "<<" clears it, 取消 leaves it. The field is the one that was tapped
         /// (it has the focus); the picker is the dialog's. Dates are written as this screen writes its date defaults
         /// (XH_Date.DateFormatString.YMD). The dialog closes itself after the button.
@@ -271,7 +271,7 @@ namespace XH_Bill
         }
 
         /// <summary>
-        /// Buttons of the time dialog (Bill_Assemble_Activity.19.cs): 确认 writes the picked time into the tapped field,
+        /// Buttons of the time dialog (Bill_Assemble_Activity.ComBox_OnClick.cs): 确认 writes the picked time into the tapped field,
         /// 缺省 (default) writes the current time, as a new time field gets it (DateTime.Now when empty). Hours and
         /// minutes as 24-hour "HH:mm", the picker's own view.
         /// </summary>
@@ -311,7 +311,7 @@ namespace XH_Bill
             return null;
         }
 
-        /// <summary>单据扩展接口 as the halves .23/.29/.30/.31/MyClass2 name it (Edit_Bill2, the IBill2_Activity hook).</summary>
+        /// <summary>单据扩展接口 as the halves .Fill_D_Ctrl/.LongDelAndPCSave/.HandlerBuilders/.Show_RefreshCtrl/MyClass2 name it (Edit_Bill2, the IBill2_Activity hook).</summary>
         private IBill2_Activity IBase { get { return Edit_Bill2; } }
         private IBill2_Activity UserClass { get { return Edit_Bill2; } }
         private IBill2_Activity Cursor_Handler { get { return Edit_Bill2; } }
@@ -321,38 +321,38 @@ namespace XH_Bill
         /// <summary>表头 layout that Fill_Ctrl_M fills (Resource.Id.BillCheck_M_Layout, kept in layout_1).</summary>
         private LinearLayout LnrLay_Body { get { return layout_1; } }
 
-        /// <summary>数量 control of the detail (Ctrl_D_GoodsNumber) as .12 names it.</summary>
+        /// <summary>数量 control of the detail (Ctrl_D_GoodsNumber) as .Set_D_Ctrl_Edit names it.</summary>
         private CtrlMessage Ctrl_GoodsNumber { get { return Ctrl_D_GoodsNumber; } }
 
-        /// <summary>Second detail table (票号 tab, D_DataTable2): the first detail table's name with "_2", as .14 builds it.</summary>
+        /// <summary>Second detail table (票号 tab, D_DataTable2): the first detail table's name with "_2", as .SelectClickAndAddGoods builds it.</summary>
         protected string D_TableName2_CE { get { return D_TableName_CE + "_2"; } }
 
-        /// <summary>Upload flags of the save (.10): the header and detail identity flags (IgInsertOnly, read in .8),
+        /// <summary>Upload flags of the save (.Save_Bill): the header and detail identity flags (IgInsertOnly, read in .Get_Colums),
         /// passed where Bill_Check_Activity passes M_Identity and D_Identity.</summary>
         private bool IsAllUpdate { get { return M_IsIdentity; } }
         private bool IsDetailsMust { get { return D_IsIdentity; } }
 
-        /// <summary>Set while a bill is being uploaded (.10 clears it when the upload is handed over).</summary>
+        /// <summary>Set while a bill is being uploaded (.Save_Bill clears it when the upload is handed over).</summary>
         private bool IsUpDataIng = false;
 
-        /// <summary>折扣 may be chosen (.12): the 类别 select button is enabled only then.</summary>
+        /// <summary>折扣 may be chosen (.Set_D_Ctrl_Edit): the 类别 select button is enabled only then.</summary>
         private bool Is_Discount = true;
 
-        /// <summary>Progress labels of the local save (.10): "n/total" of the first and second detail table. The save
+        /// <summary>Progress labels of the local save (.Save_Bill): "n/total" of the first and second detail table. The save
         /// screen has no such labels; they stay unattached views until a layout gives them a place.</summary>
         private TextView _Detailed1_Title_lable, _Detailed2_Title_lable;
         private TextView Detailed1_Title_lable { get { return _Detailed1_Title_lable ?? (_Detailed1_Title_lable = new TextView(this)); } }
         private TextView Detailed2_Title_lable { get { return _Detailed2_Title_lable ?? (_Detailed2_Title_lable = new TextView(this)); } }
 
-        /// <summary>已录数量 label of the scanned goods (.30). Null: the Assemble layout has none, so .30 skips it.</summary>
+        /// <summary>已录数量 label of the scanned goods (.HandlerBuilders). Null: the Assemble layout has none, so .HandlerBuilders skips it.</summary>
         private TextView Text_Goods_Qty = null;
 
-        /// <summary>The row the SelectText_chick/del/HideKeyboard handlers (.29) act on: the focused header field.</summary>
+        /// <summary>The row the SelectText_chick/del/HideKeyboard handlers (.LongDelAndPCSave) act on: the focused header field.</summary>
         private EditText N_Edit { get { return (ComBox_CtrlIndex >= 0 && ComBox_CtrlIndex < M_CtrlList.Count) ? M_CtrlList[ComBox_CtrlIndex].CtrlName as EditText : null; } }
         private CtrlMessage NewCtrl { get { return (ComBox_CtrlIndex >= 0 && ComBox_CtrlIndex < M_CtrlList.Count) ? M_CtrlList[ComBox_CtrlIndex] : null; } }
         private TextView N_Lab { get { return N_Edit; } }
 
-        /// <summary>删除 button of a header row (.9): clears that field; its Tag is the index in M_CtrlList.</summary>
+        /// <summary>删除 button of a header row (.Fill_Ctrl_M): clears that field; its Tag is the index in M_CtrlList.</summary>
         private void Btn_DelCtrlClick(object sender, EventArgs e)
         {
             try
@@ -365,7 +365,7 @@ namespace XH_Bill
             catch { }
         }
 
-        /// <summary>回车 button of a 标题栏 header row (.9): the same as Enter in its field.</summary>
+        /// <summary>回车 button of a 标题栏 header row (.Fill_Ctrl_M): the same as Enter in its field.</summary>
         private void Btn_EnterClick(object sender, EventArgs e)
         {
             try
@@ -375,7 +375,7 @@ namespace XH_Bill
             catch { }
         }
 
-        /// <summary>Focus on a header field (.9): it becomes the current control (ComBox_CtrlIndex).</summary>
+        /// <summary>Focus on a header field (.Fill_Ctrl_M): it becomes the current control (ComBox_CtrlIndex).</summary>
         private void mEdit_FocusChange(object sender, View.FocusChangeEventArgs e)
         {
             if (e.HasFocus)
@@ -384,7 +384,7 @@ namespace XH_Bill
             }
         }
 
-        /// <summary>Tap on a header label (.9): puts the focus into that row's field.</summary>
+        /// <summary>Tap on a header label (.Fill_Ctrl_M): puts the focus into that row's field.</summary>
         private void Btn_labelClick(object sender, EventArgs e)
         {
             try
@@ -394,7 +394,7 @@ namespace XH_Bill
             catch { }
         }
 
-        /// <summary>自动数量 (.6): after a line is shown again, the focus goes to the detail control at Index.</summary>
+        /// <summary>自动数量 (.SaveAndGoodsList): after a line is shown again, the focus goes to the detail control at Index.</summary>
         private void SetCtrlListFocus(int Index)
         {
             if (Index >= 0 && Index < D_CtrlList.Count && D_CtrlList[Index].CtrlName != null)
@@ -403,7 +403,7 @@ namespace XH_Bill
             }
         }
 
-        /// <summary>Shows the header controls' values again (.6); ColumnType "" means all of them.</summary>
+        /// <summary>Shows the header controls' values again (.SaveAndGoodsList); ColumnType "" means all of them.</summary>
         private void Refresh_Ctrl_M(ref List<CtrlMessage> CtrlList, string ColumnType)
         {
             foreach (CtrlMessage ctrl in CtrlList)
@@ -449,7 +449,7 @@ namespace XH_Bill
             Finish();
         }
 
-        /// <summary>Shows the loaded header row in the header fields (LandeRio halves), as Fill_M_Ctrl does.</summary>
+        /// <summary>Shows the loaded header row in the header fields (Bill_Assemble_Activity.OnActivityResult.cs), as Fill_M_Ctrl does.</summary>
         private void DataRowToClass(DataRow row)
         {
             DefaultToEditText(row);
@@ -460,7 +460,7 @@ namespace XH_Bill
             DefaultToEditText(row);
         }
 
-        /// <summary>The edit box of a control and the input method manager (.12), to move the focus there and open the
+        /// <summary>The edit box of a control and the input method manager (.Set_D_Ctrl_Edit), to move the focus there and open the
         /// soft keyboard.</summary>
         private void Get_Edits(TextView Ctrl, out EditText Edit, out Android.Views.InputMethods.InputMethodManager inputMethodManager)
         {
@@ -474,7 +474,7 @@ namespace XH_Bill
             ((Activity)context).RunOnUiThread(() => Refresh_Ctrl_M(ref D_CtrlList, ""));
         }
 
-        /// <summary>After a line was added (.15): both detail grids and the totals are shown again.</summary>
+        /// <summary>After a line was added (.GoodsList_Add): both detail grids and the totals are shown again.</summary>
         private void _w_UpDataTv_Connet()
         {
             try
@@ -489,7 +489,7 @@ namespace XH_Bill
             catch { }
         }
 
-        /// <summary>电脑端保存 (.29 PC_Save_Thread): the bill goes to the server by Save_Change_Online, which writes the
+        /// <summary>电脑端保存 (.LongDelAndPCSave PC_Save_Thread): the bill goes to the server by Save_Change_Online, which writes the
         /// screen's header and detail tables (the ones PC_Save_Thread is given).</summary>
         private void PC_Save_Thread_Action(DataTable DTable, DataTable DTable2, bool Is_BillNo, string NewNO)
         {
@@ -516,18 +516,18 @@ namespace XH_Bill
             }
         }
 
-        /// <summary>取消 of a prompt (.5): the dialog closes itself; nothing else is done.</summary>
+        /// <summary>取消 of a prompt (.LeftBtnAndGoodsItemClick): the dialog closes itself; nothing else is done.</summary>
         private void Button_OnClick(object sender, EventArgs e)
         {
         }
 
-        /// <summary>"是否设置单据信息?" confirmed (.5): opens the right-hand settings menu of the bill.</summary>
+        /// <summary>"是否设置单据信息?" confirmed (.LeftBtnAndGoodsItemClick): opens the right-hand settings menu of the bill.</summary>
         private void UserDialogOnClick(object sender, EventArgs e)
         {
             Slide_Container.AnimatedRightOpened = true;
         }
 
-        /// <summary>确认 of the device-mode notice (.5, PDA模式提示 / 普通模式提示): the notice only informs; the dialog closes.</summary>
+        /// <summary>确认 of the device-mode notice (.LeftBtnAndGoodsItemClick, PDA模式提示 / 普通模式提示): the notice only informs; the dialog closes.</summary>
         private void DeviceMode_OnClick(object sender, EventArgs e)
         {
         }
@@ -589,7 +589,7 @@ namespace XH_Bill
             }
         }
 
-        /// <summary>The three buttons of the right menu (.2), "Button_1" under 现货-调出/调入, "Button_2" under the B-disk pair
+        /// <summary>The three buttons of the right menu (.Right_Menu_Set), "Button_1" under 现货-调出/调入, "Button_2" under the B-disk pair
         /// and "Button_3" under A/B盘-单据过账: placeholders of the menu whose action the project gives nowhere; a tap
         /// does nothing.</summary>
         private void Button_Adisk_Click(object sender, EventArgs e)
@@ -611,7 +611,7 @@ namespace XH_Bill
             Get_Colums();
         }
 
-        /// <summary>收集数据（单据） 本机 (.27 UpdateLocally_Click, on a worker task): one pass of the automatic bill generation
+        /// <summary>收集数据（单据） 本机 (.ClickHandlers UpdateLocally_Click, on a worker task): one pass of the automatic bill generation
         /// from the scan records on this phone, then the wait dialog that the click showed is closed.</summary>
         private void Get_DateList_ToCollectBill_Locally(Context context)
         {
@@ -626,7 +626,7 @@ namespace XH_Bill
             RunOnUiThread(Dismiss_UShowDialog);
         }
 
-        /// <summary>正在处理单据数据 (.27 labView_Sorting_Debug_Click, on a worker task): the detail lines are ordered by goods, so
+        /// <summary>正在处理单据数据 (.ClickHandlers labView_Sorting_Debug_Click, on a worker task): the detail lines are ordered by goods, so
         /// that lines of one goods stand together, and shown again; then the wait dialog is closed.</summary>
         private void Order_Sorting_List_Group(Context context)
         {

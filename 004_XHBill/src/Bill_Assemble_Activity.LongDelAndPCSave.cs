@@ -250,7 +250,7 @@ namespace XH_Bill
         #endregion
 
         #region===主控件的控件事件,3种事件模式
-#if REPEATED_MEMBER // kept: Bill_Assemble_Activity.24.cs (the one the FocusChange registrations in .9/.12 compile against; this copy reads a row's locals)
+#if REPEATED_MEMBER // kept: Bill_Assemble_Activity.FocusChangeAndClear.cs (the one the FocusChange registrations in .Fill_Ctrl_M/.Set_D_Ctrl_Edit compile against; this copy reads a row's locals)
         /// <summary>
         /// Only the focused field shows its buttons; its width shrinks by the widths of the visible
         /// buttons so the row still fits the screen width.
@@ -337,7 +337,7 @@ namespace XH_Bill
         #endregion
 
         #region  ============主控件事件实际逻辑，需保留旧的兼容==============
-#if REPEATED_MEMBER // SaveComplete(params object[]) in LandeRio/Bill_Assemble_Activity.3.cs is the fuller version
+#if REPEATED_MEMBER // SaveComplete(params object[]) in Bill_Assemble_Activity.SaveCompleteAndPrint.cs is the fuller version
         /// <summary>
         /// 对话型窗口，单据保存完成后的回报，如果自由发挥可以屏蔽，替代类里面有处理，这样做就是为了兼容旧程序版本
         /// 保存完成后直接切换到主控件行，弹出打印选项框，关闭页面！
@@ -414,7 +414,7 @@ namespace XH_Bill
                      Auto_Bill_Class.Auto_UpdateBill(context, true);
                  });
         }
-#if REPEATED_MEMBER // Print_Bill_PC in LandeRio/Bill_Assemble_Activity.3.cs is the fuller version
+#if REPEATED_MEMBER // Print_Bill_PC in Bill_Assemble_Activity.SaveCompleteAndPrint.cs is the fuller version
         /// <summary>
         ///打印事件
         /// </summary>

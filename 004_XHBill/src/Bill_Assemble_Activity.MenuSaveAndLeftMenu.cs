@@ -51,7 +51,7 @@ namespace XH_Bill
         /// </summary>
         private string BillNumber;
          
-#if REPEATED_MEMBER // declared in Bill_Assemble_Activity.26.cs
+#if REPEATED_MEMBER // declared in Bill_Assemble_Activity.FieldsAndTemporarySave.cs
         protected string BillName;
         /// <summary>
         /// 设置右菜单高度
@@ -61,7 +61,7 @@ namespace XH_Bill
 
         #region 右菜单变量
 
-#if REPEATED_MEMBER // declared in Bill_Assemble_Activity.26.cs
+#if REPEATED_MEMBER // declared in Bill_Assemble_Activity.FieldsAndTemporarySave.cs
         public List<object> Right_Menu_CtrlList;
 #endif
 

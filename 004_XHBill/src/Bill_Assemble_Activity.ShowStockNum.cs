@@ -28,7 +28,7 @@ namespace XH_Bill
     {
         #region 变量
 
-#if REPEATED_MEMBER // declared in Bill_Assemble_Activity.cs and Bill_Assemble_Activity.26.cs
+#if REPEATED_MEMBER // declared in Bill_Assemble_Activity.cs and Bill_Assemble_Activity.FieldsAndTemporarySave.cs
         // 单别编号
         protected CtrlMessage Ctrl_Bill_Stock;
         // 单位名

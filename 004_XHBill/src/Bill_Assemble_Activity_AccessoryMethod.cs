@@ -649,7 +649,7 @@ namespace XH_Bill
                     RunOnUiThread(() =>
                     {
                         CommonVariable.Select_XHDialog(this, BillName, M_CtrlList);
-                        // The goods found go on as .30's Select_BarCode_Action takes them (defined for this step, started
+                        // The goods found go on as Bill_Assemble_Activity.HandlerBuilders.cs's Select_BarCode_Action takes them (defined for this step, started
                         // nowhere): the wait dialog closed, a picker for several rows, else the goods check and the fill.
                         Select_BarCode_Action(BarCode_Table, Bill_Select_DataRow, IsSelectBarCode, Select_GoodsNumber)();
                     });

@@ -3,7 +3,7 @@ using Android.Content;
 namespace XH_Bill
 {
     /// <summary>
-    /// 保存后直接审核 (LandeRio/Bill_Assemble_Activity.3.cs, setting Bill_IsCheckBill_Modify): the bill check of the saved
+    /// 保存后直接审核 (Bill_Assemble_Activity.SaveCompleteAndPrint.cs, setting Bill_IsCheckBill_Modify): the bill check of the saved
     /// bill, as the setting's Ask variant does through User_ChangeClass.Bill_Check; IsCancelling (a cancel of the save is
     /// still running) skips it.
     /// </summary>

@@ -25,7 +25,7 @@ namespace XH_Bill
         /// <summary>Refer: the hook object (AddGoodsList_Last), the same as m_bill_check_activity</summary>
         private IBill_Check_Activity Refer { get { return m_bill_check_activity; } }
 
-        // Views that OnCreate (Bill_Check_Activity.2.cs) looks up under these names; Bill_Check_Activity.cs declares
+        // Views that OnCreate (Bill_Check_Activity.OnCreate.cs) looks up under these names; Bill_Check_Activity.cs declares
         // them under plain names in the same order (container, title, left/right buttons, right/left set layouts,
         // detail content layout).
         private ref BillContainer Bill_Container => ref billContainer;
@@ -65,7 +65,7 @@ namespace XH_Bill
         /// <summary>拆单 rows cut from the source list</summary>
         private List<DataRow> D_DataTable_Source_CutList = new List<DataRow>();
 
-        // 批量验单 (Bill_Check_Activity.39.cs): the bill IDs to check, the counts and the failed IDs of the run, the
+        // 批量验单 (Bill_Check_Activity.Check_Bill_Click.cs): the bill IDs to check, the counts and the failed IDs of the run, the
         // last error text, and the bill printed afterwards.
         private string[] M_IDList = new string[0];
         private List<string> Error_M_IDList = new List<string>();
@@ -76,7 +76,7 @@ namespace XH_Bill
         private bool IsShowMessage = true;
         private string PrintID = "";
 
-        /// <summary>The date/time field that the EditText1_* handlers (Bill_Check_Activity.43.cs) set, and its control.</summary>
+        /// <summary>The date/time field that the EditText1_* handlers (Bill_Check_Activity.LoadTask.cs) set, and its control.</summary>
         private EditText EditText1;
         private Struct_Class.CtrlMessage _Ctrl;
         /// <summary>查找框 and result list of the pick dialog that ComBoxMyItemsFindEventHandler filters.</summary>
@@ -174,7 +174,7 @@ namespace XH_Bill
             Btn_SelectBill_Click(sender, e);
         }
 
-        // Columns of the detail control settings rows that Fill_Ctrl_D reads (Bill_Check_Activity.15.cs).
+        // Columns of the detail control settings rows that Fill_Ctrl_D reads (Bill_Check_Activity.Fill_Ctrl_D.cs).
         // The same method names most of them as literals elsewhere: the rows are selected by
         // "OrderNameID_1" and "DSK_Difference_D" from the values read through Ctrl_ID and Ctrl_SortID,
         // a pair stays together by "ZX_DZAction" (then read through Ctrl_BillIsShow), the column read
@@ -194,8 +194,8 @@ namespace XH_Bill
         private bool isDeleteAfterPrint = false;
 
         /// <summary>
-        /// 重新布局从表 (Bill_Check_Activity.19.cs, after goods were added): the detail entry panel is
-        /// rebuilt as the screen does after loading a bill (Bill_Check_Activity.4.cs): control list
+        /// 重新布局从表 (Bill_Check_Activity.AddGoodsList_Run.cs, after goods were added): the detail entry panel is
+        /// rebuilt as the screen does after loading a bill (Bill_Check_Activity.Fill_Main_DataTable.cs): control list
         /// cleared, then Fill_Ctrl_D into D_Layout.
         /// </summary>
         private void ResetD_LayOut()
@@ -206,7 +206,7 @@ namespace XH_Bill
 
         /// <summary>
         /// Resets the goods entry after a goods-row change was refused, confirmed or handed to its
-        /// dialog (Bill_Check_Activity.37.cs): the detail entry fields are cleared as after an add and
+        /// dialog (Bill_Check_Activity.DeleteRows.cs): the detail entry fields are cleared as after an add and
         /// the barcode box takes the focus (the steps Clear_D_CtrlListText_UI and EText_Barcode.RequestFocus
         /// that the screen uses for this elsewhere).
         /// </summary>
@@ -223,7 +223,7 @@ namespace XH_Bill
         }
 
         /// <summary>
-        /// Ends the screen after a finished print or operation (Bill_Check_Activity.14.cs): the message
+        /// Ends the screen after a finished print or operation (Bill_Check_Activity.Print_Bill.cs): the message
         /// ("…,2秒后退出") is shown, and the screen closes two seconds later, as it says.
         /// </summary>
         private void ActivityClose_Success(string message)
@@ -236,14 +236,14 @@ namespace XH_Bill
             }).Start();
         }
 
-        /// <summary>Key listener of the detail text fields (Bill_Check_Activity_1.cs): the screen's EditKeyUpEvent.</summary>
+        /// <summary>Key listener of the detail text fields (Bill_Check_Activity.Set_D_Ctrl_Edit.cs): the screen's EditKeyUpEvent.</summary>
         private bool EditText_KeyUpEvent(View v, KeyEvent e)
         {
             return EditKeyUpEvent(v, e);
         }
 
         /// <summary>
-        /// The field's enter button imitating an Enter key-up (Bill_Check_Activity_1.cs passes the
+        /// The field's enter button imitating an Enter key-up (Bill_Check_Activity.Set_D_Ctrl_Edit.cs passes the
         /// screen, the Enter key code and -1): EditKeyUpEvent with no key event, which it reads as
         /// Enter, for the field that has the focus.
         /// </summary>
@@ -253,15 +253,15 @@ namespace XH_Bill
             return EditKeyUpEvent(v, null);
         }
 
-        /// <summary>The same step as Bill_Check_Activity.41.cs names it on the screen object.</summary>
+        /// <summary>The same step as Bill_Check_Activity.GoodsAddSteps.cs names it on the screen object.</summary>
         internal void Set_D_LayOut()
         {
             ResetD_LayOut();
         }
 
         /// <summary>
-        /// The compiler's holder of this class's capture-free button handlers (Bill_Check_Activity.35.cs
-        /// and .40.cs): Instance is its one instance, ImageClose_Handler/KeepRow_Handler the cached delegates, PrinterSelect_Ok_Click..KeepRow_Click the handler bodies.
+        /// The compiler's holder of this class's capture-free button handlers (Bill_Check_Activity.UiCallbacks.cs
+        /// and .PrintStates.cs): Instance is its one instance, ImageClose_Handler/KeepRow_Handler the cached delegates, PrinterSelect_Ok_Click..KeepRow_Click the handler bodies.
         /// Each is the button of a dialog that only closes it (the image preview's close button, the
         /// "keep the row" button, the dismiss buttons of the print prompts, whose printing runs from the
         /// other button); having no captures, they reach no state, so their bodies are empty and the
@@ -284,18 +284,18 @@ namespace XH_Bill
 
         protected partial class User_Privilege
         {
-            /// <summary>The unit id of the goods row just picked (Bill_Check_Activity.17.cs), kept for the save.</summary>
+            /// <summary>The unit id of the goods row just picked (Bill_Check_Activity.Goods_SelectMessage.cs), kept for the save.</summary>
             public static string Save_TempUnitID = "";
         }
 
-        /// <summary>What ErrorDisplay (Bill_Check_Activity.40.cs) reports for: the screen and the context its box shows on.</summary>
+        /// <summary>What ErrorDisplay (Bill_Check_Activity.PrintStates.cs) reports for: the screen and the context its box shows on.</summary>
         private sealed class ErrorContext
         {
             public Bill_Check_Activity Screen;
             public Context context;
         }
 
-        /// <summary>The state dh (Bill_Check_Activity.40.cs) carries; nothing reads it.</summary>
+        /// <summary>The state dh (Bill_Check_Activity.PrintStates.cs) carries; nothing reads it.</summary>
         private sealed class di
         {
         }
@@ -308,7 +308,7 @@ namespace XH_Bill
 
         private readonly LoadState M_LoadDataRead = new LoadState();
 
-        /// <summary>The message helper Bill_Check_Activity.17.cs calls: a message box with a title.</summary>
+        /// <summary>The message helper Bill_Check_Activity.Goods_SelectMessage.cs calls: a message box with a title.</summary>
         private static class Comm
         {
             public static void ShowMessage(Context context, string message, string title)
@@ -317,7 +317,7 @@ namespace XH_Bill
             }
         }
 
-        /// <summary>"无引用录单" in the no-shipment-number prompt (Bill_Check_Activity.10.cs): the entry goes on on this
+        /// <summary>"无引用录单" in the no-shipment-number prompt (Bill_Check_Activity.Left_Btn_Click.cs): the entry goes on on this
         /// screen; the dialog closes itself.</summary>
         private void Button1_Click(object sender, EventArgs e)
         {
@@ -328,20 +328,20 @@ namespace XH_Bill
         {
         }
 
-        /// <summary>Key listener of the header text fields (Bill_Check_Activity.6.cs): the screen's EditKeyUpEvent.</summary>
+        /// <summary>Key listener of the header text fields (Bill_Check_Activity.Fill_Ctrl_M.cs): the screen's EditKeyUpEvent.</summary>
         private bool Text_KeyUpEvent(View v, KeyEvent e)
         {
             return EditKeyUpEvent(v, e);
         }
 
-        /// <summary>Tap on the bill-number field (Bill_Check_Activity.6.cs): Num_ClcikToCode, which lets the number be
+        /// <summary>Tap on the bill-number field (Bill_Check_Activity.Fill_Ctrl_M.cs): Num_ClcikToCode, which lets the number be
         /// typed (005's copy of this screen does the same as EnableBillNumberInput).</summary>
         private void Ctrl_Bill_Number_Click(object sender, EventArgs e)
         {
             Num_ClcikToCode(sender, e);
         }
 
-        /// <summary>启用主表镜像 (Bill_Check_Activity.4.cs): shows the loaded header row in the header fields, the screen's
+        /// <summary>启用主表镜像 (Bill_Check_Activity.Fill_Main_DataTable.cs): shows the loaded header row in the header fields, the screen's
         /// ShowValue, which nothing else calls (the bill screens do the same with Show_M_CtrlList_Data / DefaultToEditText).</summary>
         private void About_MainMirror(DataRow dr)
         {
@@ -355,27 +355,27 @@ namespace XH_Bill
             Change_Fill_D_Ctrl(SelectRow);
         }
 
-        /// <summary>Paging of the goods summary (Bill_Check_Activity.36.cs resets it before a picked goods is added):
+        /// <summary>Paging of the goods summary (Bill_Check_Activity.SelectGoods_Int_Task.cs resets it before a picked goods is added):
         /// whether the summary page is showing, its page and its rows. Nothing else in the project pages the summary,
         /// so it stays off.</summary>
         private bool bill_IsSumPage;
         private int bill_PageIndex;
         private readonly List<DataRow> Bill_SumList = new List<DataRow>();
 
-        /// <summary>重新布局从表 as Bill_Check_Activity.42.cs names it: ResetD_LayOut.</summary>
+        /// <summary>重新布局从表 as Bill_Check_Activity.Bill_Except.cs names it: ResetD_LayOut.</summary>
         private void ReSet_D_LayOut()
         {
             ResetD_LayOut();
         }
 
-        /// <summary>Goods rows waiting to be added after the detail panel is rebuilt (Bill_Check_Activity.42.cs adds the
+        /// <summary>Goods rows waiting to be added after the detail panel is rebuilt (Bill_Check_Activity.Bill_Except.cs adds the
         /// first and clears the list); nothing else in the project queues one.</summary>
         private readonly System.Collections.ArrayList Pending_GoodsRows = new System.Collections.ArrayList();
 
-        /// <summary>The goods code being entered, cleared once a line is done (Bill_Check_Activity.42.cs).</summary>
+        /// <summary>The goods code being entered, cleared once a line is done (Bill_Check_Activity.Bill_Except.cs).</summary>
         private string Input_Goods_Code = "";
 
-        #region Bill_Check_Activity.13.cs (SaveComplete)
+        #region Bill_Check_Activity.SaveComplete.cs (SaveComplete)
         /// <summary>
         /// A list of the check screen as SaveComplete refreshes it: the grid's rows (its adapter), and a refresh that
         /// redraws them after their saved state changed.
@@ -473,7 +473,7 @@ namespace XH_Bill
         }
         #endregion
 
-        #region Bill_Check_Activity.38.cs
+        #region Bill_Check_Activity.UserLinearLayout.cs
         /// <summary>The screen's hook object (IBill_Check_Activity), kept in m_bill_check_activity.</summary>
         private IBill_Check_Activity Bill_Event => m_bill_check_activity;
 
@@ -523,7 +523,7 @@ namespace XH_Bill
         private string Lab_Text => Title;
         #endregion
 
-        #region Bill_Check_Activity.43.cs
+        #region Bill_Check_Activity.LoadTask.cs
         /// <summary>A new background task on this screen (Bill_Check_Activity_Task runs one per load).</summary>
         private Generic_Int_Task LoadTask => new Generic_Int_Task(this);
 
@@ -593,7 +593,7 @@ namespace XH_Bill
             }
         }
 
-        /// <summary>单据明细 dialog OK (Bill_Check_Activity.3.cs): the edited quantity and price go back into the line
+        /// <summary>单据明细 dialog OK (Bill_Check_Activity.SaveAndGoodsList.cs): the edited quantity and price go back into the line
         /// at that position, which is then redrawn and highlighted.</summary>
         private void Update_D_DataTable(int Position)
         {
@@ -923,7 +923,7 @@ namespace XH_Bill
             catch { }
         }
 
-        /// <summary>超出源单最大数量 split (Bill_Check_Activity.20.cs): while the lines are added one by one the screen
+        /// <summary>超出源单最大数量 split (Bill_Check_Activity.AddGoodsList.cs): while the lines are added one by one the screen
         /// is marked as in a dialog step (CommonVariable.System_IsDialogState), and released afterwards.</summary>
         private void path_safety_check(bool IsBegin = true)
         {
@@ -936,7 +936,7 @@ namespace XH_Bill
             public Context context;
         }
 
-        /// <summary>引用单据 loaded (Bill_Check_Activity.24.cs): the header fields take the referenced bill's header row (ShowValue).</summary>
+        /// <summary>引用单据 loaded (Bill_Check_Activity.OnActivityResult.cs): the header fields take the referenced bill's header row (ShowValue).</summary>
         private void Btn_Select_After_Tag(DataRow MRow)
         {
             ShowValue(MRow);
@@ -980,27 +980,27 @@ namespace XH_Bill
 
         /// <summary>
         /// Column of the barcode field's control row that holds the detail print setting "name/title"
-        /// (Fill_Ctrl_D, Bill_Check_Activity.15.cs). Named nowhere else, so it takes its own name, as
+        /// (Fill_Ctrl_D, Bill_Check_Activity.Fill_Ctrl_D.cs). Named nowhere else, so it takes its own name, as
         /// Ctrl_Hint and Ctrl_DataType do.
         /// </summary>
         private const string Ctrl_ID_D = "Ctrl_ID_D";
 
         /// <summary>
         /// Flag carried through the load of a referenced bill (OnActivityResult, requestCode 1,
-        /// Bill_Check_Activity.24.cs): read before the background work and put back after it.
+        /// Bill_Check_Activity.OnActivityResult.cs): read before the background work and put back after it.
         /// </summary>
         private bool IsShowDataFinishBeforeInto_OrIsNot = false;
 
         /// <summary>
-        /// 固定引用的单据: the bill types a referenced bill must belong to (Bill_Check_Activity.24.cs).
+        /// 固定引用的单据: the bill types a referenced bill must belong to (Bill_Check_Activity.OnActivityResult.cs).
         /// Null or empty puts no restriction; nothing fills it.
         /// </summary>
         private List<string> BillCheckTypeList = null;
 
-        // Names that Bill_Check_Activity.21.cs uses to build a detail row from the detail control settings. Where
+        // Names that Bill_Check_Activity.GoodsList_Add.cs uses to build a detail row from the detail control settings. Where
         // another file fixes a value it is used (CtrlType as CNStr.c_TableLine_CtrlType, DefaultValue as
         // Bill_Check_Activity_ST.cs reads it); the other column names and kinds are their own names, the way the
-        // screen names its control kinds elsewhere ("CtrlType_Btn_2", "CtrlType_Combox" in .23), so that a setting
+        // screen names its control kinds elsewhere ("CtrlType_Btn_2", "CtrlType_Combox" in .M_Ctrl_SetValue), so that a setting
         // written with the same name is found. The message captions are absent texts and read their markers.
         // columns of a detail control settings row
         private const string SqlItem_Long = "SqlItem_Long";

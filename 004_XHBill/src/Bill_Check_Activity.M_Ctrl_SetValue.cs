@@ -18,7 +18,7 @@ namespace XH_Bill {
     [Activity(Label = "验单引用", Icon = "@drawable/CheckBill")]
 #endif
     public partial class Bill_Check_Activity : Activity {
-#if REPEATED_MEMBER // declared in Bill_Check_Activity.cs and Bill_Check_Activity.33.cs
+#if REPEATED_MEMBER // declared in Bill_Check_Activity.cs and Bill_Check_Activity.ALL_Check.cs
         /// <summary>
         /// 数量控件
         /// </summary>
@@ -38,7 +38,7 @@ namespace XH_Bill {
 #endif
 
         #region 继承父类验单的变量及函数
-#if REPEATED_MEMBER // declared in Bill_Check_Activity.33.cs
+#if REPEATED_MEMBER // declared in Bill_Check_Activity.ALL_Check.cs
         /// <summary>
         /// 存储主表控件信息列表
         /// </summary>

@@ -35,7 +35,7 @@ namespace XH_Bill
         //保存面板声明
         private LinearLayout Left_Menu_Ctrl_View;
         private string IDValue;
-#if REPEATED_MEMBER // declared in Bill_Check_Activity.33.cs
+#if REPEATED_MEMBER // declared in Bill_Check_Activity.ALL_Check.cs
         public string BillName;
         public int Right_Menu_Ctrl_Height;
         public List<object> Right_Menu_CtrlList;

@@ -247,7 +247,7 @@ namespace XH_Bill
                 FunctionSet.MessgeError(this, er, "", "拆单不发起", this.BillName + "");
             }
         }
-#if REPEATED_MEMBER // Left_Menu_Set() in Bill_Check_Activity.9.cs is the one the screen's flow uses (XML BillSet menu, Left_Menu_Button_Add/Left_Btn_Click, as in Bill_Activity.4.cs)
+#if REPEATED_MEMBER // Left_Menu_Set() in Bill_Check_Activity.MenuSave.cs is the one the screen's flow uses (XML BillSet menu, Left_Menu_Button_Add/Left_Btn_Click, as in Bill_Activity.Right_Menu_CheckBox_Save.cs)
         private EventHandler Left_Menu_Save_Handler;
         /// <summary>
         /// 加载本地菜单

@@ -3,11 +3,11 @@ using Android.Content;
 
 namespace XH_Bill
 {
-    /// <summary>数据集工具 of the assembly bill's drop-downs (Bill_Assemble_Activity.14).</summary>
+    /// <summary>数据集工具 of the assembly bill's drop-downs (Bill_Assemble_Activity.SelectClickAndAddGoods).</summary>
     public static class Cls_Data
     {
         /// <summary>The items of a drop-down from its rows: the display column (the second, or the only one) of each row and a
-        /// last empty item to clear the choice, as Bill_Assemble_Activity.17 lays out ComBox_Items.</summary>
+        /// last empty item to clear the choice, as Bill_Assemble_Activity.M_Ctrl_SetValue lays out ComBox_Items.</summary>
         public static string[] GetList_DataTable(Context context, ref DataTable Table)
         {
             if (Table == null)

@@ -4,7 +4,7 @@ using FentaRix;
 namespace XH_Bill
 {
     /// <summary>
-    /// 屏幕尺寸 for the quick-scan dialog of Bill_Assemble_Activity.31.cs: the screen width the app measured
+    /// 屏幕尺寸 for the quick-scan dialog of Bill_Assemble_Activity.Show_RefreshCtrl.cs: the screen width the app measured
     /// at start (CommonVariable.Android_ScreenWidth).
     /// </summary>
     public class CountSizeHelper

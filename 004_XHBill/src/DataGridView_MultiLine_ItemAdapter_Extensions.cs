@@ -3,7 +3,7 @@ using FentaRix;
 
 namespace XH_Bill
 {
-    // All_Select_Row of the sales-record grid's adapter (Bill_Activity.33.cs). FentaRix's
+    // All_Select_Row of the sales-record grid's adapter (Bill_Activity.SalesRecord_AddGoodsList_Thread.cs). FentaRix's
     // DataGridView_MultiLine_ItemAdapter is not a partial class and belongs to the 003 part, so the member the bill
     // screen sets is an extension property here, kept per adapter.
     internal static class DataGridView_MultiLine_ItemAdapter_Extensions

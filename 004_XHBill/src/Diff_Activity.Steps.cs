@@ -66,10 +66,10 @@ namespace XH_Bill
             DiffThreadFunction();
         }
 
-        // Most steps are the screen's own UI steps that Diff_Activity.4.cs/.5.cs hold under other names and that
+        // Most steps are the screen's own UI steps that Diff_Activity.DataBaseUpdateAndExit.cs/.IconsAndVersion.cs hold under other names and that
         // nothing else calls (ShowProgressBar, HideProgressBar, DiffCompleted, Diff_Icon_*, ResetUI, Btn_Stop_Click,
         // Btn_Exit_Click); these names forward to them. The per-bill progress follows the worker
-        // (Diff_Activity.3.cs DiffThreadFunction): phase 2 takes the bills in list order and ends each one with
+        // (Diff_Activity.DiffThreadFunction.cs DiffThreadFunction): phase 2 takes the bills in list order and ends each one with
         // exactly one of Diff_DataOptimizeBill, Diff_DataOptimizeEnd or an error step, so currentIndex names the
         // bill whose bar the count steps belong to.
         /// <summary>Base text size of the bill rows; the user's system text size is added to it (16, as the bill screens' Ctrl_TextSize).</summary>
@@ -250,7 +250,7 @@ namespace XH_Bill
             DataBaseUpdate();
         }
 
-        /// <summary>The message helper as Diff_Activity.4.cs names it: its boxes show on this screen.</summary>
+        /// <summary>The message helper as Diff_Activity.DataBaseUpdateAndExit.cs names it: its boxes show on this screen.</summary>
         private Diff_Activity XH_User_Message => this;
 
         /// <summary>Shows the error a decrypt step caught, as the app's other error boxes do.</summary>

@@ -4,7 +4,7 @@ using Android.Content;
 namespace XH_Bill
 {
     /// <summary>
-    /// 审核单据的 SQL (Bill_Check_Activity.39, batch check): the statement text is not in the project, like the
+    /// 审核单据的 SQL (Bill_Check_Activity.Check_Bill_Click, batch check): the statement text is not in the project, like the
     /// app's other SQL, so it comes from the hidden-string stand-in and the caller's own error handling reports
     /// the bill as not checked. New_ID is left as it is.
     /// </summary>

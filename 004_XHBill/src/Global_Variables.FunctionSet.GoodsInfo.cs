@@ -10,7 +10,7 @@ namespace FentaRix
         public partial class FunctionSet
         {
             /// <summary>
-            /// 商品资料 (Bill_Check_Activity.3, the goods button of the scanned row): opens the goods screen through the
+            /// 商品资料 (Bill_Check_Activity.SaveAndGoodsList, the goods button of the scanned row): opens the goods screen through the
             /// main menu's hook, as the bill screens' "商品资料" button does, with the row's goods id and name.
             /// </summary>
             public static void Start_Goods_Info_Web(Context context, string BillName, Struct_Class.CtrlMessage Ctrl, object[] Values, System.Collections.Generic.List<Struct_Class.CtrlMessage> M_CtrlList, string NetID, bool IsPDA)

@@ -5,7 +5,7 @@ using FentaRix;
 namespace XH_Bill
 {
     /// <summary>
-    /// Sound-and-toast prompt of the stock-check upload (Bill_Check_Activity.20.cs): a prompt sound (error or
+    /// Sound-and-toast prompt of the stock-check upload (Bill_Check_Activity.AddGoodsList.cs): a prompt sound (error or
     /// message), then a voice prompt, then the text as a toast. The sounds are files in the app's data folder played
     /// the way FunctionSet.Play_Error_Sound plays its error sound (a missing file is skipped).
     /// </summary>

@@ -44,7 +44,7 @@ namespace XH_Bill
         {
         }
 
-        // Customer hooks of the bill screen (Bill_Activity.7.cs, .19.cs): neither I_User_Change nor the app's IUser_Change
+        // Customer hooks of the bill screen (Bill_Activity.SaveAndGoodsList.cs, .Goods_SelectMessage.cs): neither I_User_Change nor the app's IUser_Change
         // has a matching member, so no hook is present and each answers as the bill screen goes on without one.
         /// <summary>检查是否要添加控件为空或零 before a goods row of the detail dialog is saved: true lets the save go on.</summary>
         public static bool Class_Bill_CheckControlIsNotNULLOrZero(Context context, string BillName, string Bill_TypeID,
@@ -83,14 +83,14 @@ namespace XH_Bill
             }
         }
 
-        /// <summary>执行点击一行商品 (Bill_Activity.19.cs, after a goods pick): the customer's own step for the picked goods; none without a hook.</summary>
+        /// <summary>执行点击一行商品 (Bill_Activity.Goods_SelectMessage.cs, after a goods pick): the customer's own step for the picked goods; none without a hook.</summary>
         public static void Bill_GoodsOnSelfClick(Context context, string BillName, string Bill_TypeID, DataRow SelectRow,
             ref List<CtrlMessage> M_CtrlList, ref List<CtrlMessage> D_CtrlList, string OperateAction)
         {
         }
 
         /// <summary>
-        /// 解锁控件 after a failed save (Bill_Check_Activity.12.cs). The customer interface (I_User_Change) and the
+        /// 解锁控件 after a failed save (Bill_Check_Activity.CheckBill.cs). The customer interface (I_User_Change) and the
         /// app's IUser_Change have no such step, so the handler's own UnLockMaster is called when it has one.
         /// </summary>
         public static void UnLockMaster(Context context, string BillName, List<CtrlMessage> M_CtrlList, DataTable M_DataTable)
@@ -109,8 +109,8 @@ namespace XH_Bill
 
         // The assembly bill's steps (Bill_Assemble_Activity).
         /// <summary>
-        /// 刷新数据 of a drop-down (Bill_Assemble_Activity.14, the list dialog's refresh button): the control's rows read
-        /// again, as its first fill does (Bill_Assemble_Activity.17): its query ("Requester"), as Bill_Select_Before_Judge
+        /// 刷新数据 of a drop-down (Bill_Assemble_Activity.SelectClickAndAddGoods, the list dialog's refresh button): the control's rows read
+        /// again, as its first fill does (Bill_Assemble_Activity.M_Ctrl_SetValue): its query ("Requester"), as Bill_Select_Before_Judge
         /// gives it for the bill, run through ExecuteFill. CtrlIndex is the control's Tag: a header control's index, or
         /// -(100 + index) for a detail control.
         /// </summary>
@@ -145,7 +145,7 @@ namespace XH_Bill
         }
 
         /// <summary>
-        /// 自动选择商品调出序列号界面 (Bill_Assemble_Activity.31.cs), the serial-number counterpart of
+        /// 自动选择商品调出序列号界面 (Bill_Assemble_Activity.Show_RefreshCtrl.cs), the serial-number counterpart of
         /// Bill_Selected_AutoShowBatch. The customer interface has no such member, so without a row or a handler the
         /// serial-number screen is not opened automatically.
         /// </summary>
@@ -155,7 +155,7 @@ namespace XH_Bill
         }
 
         /// <summary>
-        /// 更新数据表 (LandeRio/Bill_Assemble_Activity.2.cs): after the save hook handed back changed tables, the screen's
+        /// 更新数据表 (Bill_Assemble_Activity.FocusAndSaveOnline.cs): after the save hook handed back changed tables, the screen's
         /// table takes their rows, so the grids bound to it show them.
         /// </summary>
         public static void Change_UpdateDataTable(DataTable OldTable, DataTable NewTable)
@@ -174,7 +174,7 @@ namespace XH_Bill
         // The FZ screens' steps (005).
         /// <summary>
         /// ColumnType values of the line and header controls that the FZ check screen tells apart
-        /// (005 Bill_FZ_Check_Activity.26.cs): size, and the store, department, attribute and staff
+        /// (005 Bill_FZ_Check_Activity.FindOldGoodsAndSetValue.cs): size, and the store, department, attribute and staff
         /// lists that are limited to the operator's permitted stores. The names are those the bill
         /// screens switch on (001 Bill_Activity.ComBox_Change: "仓库", "部门", "业务员").
         /// </summary>
@@ -185,7 +185,7 @@ namespace XH_Bill
         public const string StaffFlag = "业务员";
 
         /// <summary>
-        /// 客户定制：按销售记录设置控件颜色 (005 Bill_FZ_Activity.32.cs, after the client's sales record
+        /// 客户定制：按销售记录设置控件颜色 (005 Bill_FZ_Activity.DataTableAndLifecycle.cs, after the client's sales record
         /// was read). The customer handler (I_User_Change) has no colour step, so the controls keep
         /// their colours.
         /// </summary>

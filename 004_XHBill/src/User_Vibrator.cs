@@ -4,7 +4,7 @@ using FentaRix;
 namespace XH_Bill
 {
     /// <summary>
-    /// 手机振动提示 after a failed save (Bill_Check_Activity.11.cs: User_Vibrator.Start(context)):
+    /// 手机振动提示 after a failed save (Bill_Check_Activity.Save_Bill.cs: User_Vibrator.Start(context)):
     /// FunctionSet.Start_Vibration.
     /// </summary>
     public static class User_Vibrator

@@ -5,7 +5,7 @@ using FentaRix;
 namespace XH_Bill
 {
     /// <summary>
-    /// 控件尺寸 for the quick-scan dialog of Bill_Assemble_Activity.31.cs: a view in the dialog's row gets
+    /// 控件尺寸 for the quick-scan dialog of Bill_Assemble_Activity.Show_RefreshCtrl.cs: a view in the dialog's row gets
     /// Width percent of the given width unit and the height of Height design pixels; the view is returned for the row.
     /// </summary>
     public static class ViewSizeHelper

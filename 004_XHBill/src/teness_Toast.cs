@@ -3,7 +3,7 @@ using Android.Content;
 namespace XH_Bill
 {
     /// <summary>
-    /// The toast that shows a custom view while a combo list is filtered (Bill_Activity.25.cs). The two
+    /// The toast that shows a custom view while a combo list is filtered (Bill_Activity.ComBox_OnClick.cs). The two
     /// switches say whether showing it again restarts its display time and re-applies its gravity;
     /// the screen turns both off.
     /// </summary>

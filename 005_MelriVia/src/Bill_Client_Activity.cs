@@ -5,7 +5,7 @@ using Android.Widget;
 namespace MelriVia
 {
     /// <summary>
-    /// 客户单据 (Bill_FZ_Check_Activity.35.cs, started when the check screen is left): shows the
+    /// 客户单据 (Bill_FZ_Check_Activity.AutoCheckAndFastBarcode.cs, started when the check screen is left): shows the
     /// header values the check screen passed on, so the user sees them again after the exit.
     /// </summary>
     [Activity(Label = "客户单据")]

@@ -14,7 +14,7 @@ namespace MelriVia
     /// <summary>
     /// Fields, handlers and steps of the FZ bill screen that its halves call by name: the column names, flags and views
     /// of the detail settings; the save-result, header-field, list and dialog handlers; the save, print and scan steps
-    /// that run the objects of .38.cs-.40.cs; and the line editor, colour/size dialog, PC print and the stored-bill and
+    /// that run the objects of .DeleteAndSaveHelpers.cs, .PrintHelpers.cs and .ClearAndBarCodeHandlers.cs; and the line editor, colour/size dialog, PC print and the stored-bill and
     /// goods picks. Each follows what the sibling copy of the same code does (004 Bill_Activity / Bill_Check_Activity,
     /// 006 Bill_SN_Activity), or what the calling code and its comments say.
     /// </summary>
@@ -54,8 +54,8 @@ namespace MelriVia
         protected bool IsGo = true;
 
         // ---- Handlers of the save result, the header fields and the line list ----
-        /// <summary>The online change was committed (.12.cs): close the wait dialog and say so
-        /// (004 Bill_Activity.11.cs shows "执行成功" at the same point).</summary>
+        /// <summary>The online change was committed (.SaveBillSqlServer.cs): close the wait dialog and say so
+        /// (004 Bill_Activity.Save_Update_Bill.cs shows "执行成功" at the same point).</summary>
         private void OnSave_Success()
         {
             if (UShowDialog != null)
@@ -65,8 +65,8 @@ namespace MelriVia
             Toast.MakeText(this, "执行成功。", ToastLength.Short).Show();
         }
 
-        /// <summary>The save failed before a transaction was begun (.12.cs): nothing was written
-        /// (004 Bill_Activity.11.cs shows "操作失败" at the same point).</summary>
+        /// <summary>The save failed before a transaction was begun (.SaveBillSqlServer.cs): nothing was written
+        /// (004 Bill_Activity.Save_Update_Bill.cs shows "操作失败" at the same point).</summary>
         private void OnSave_NoTransaction()
         {
             if (UShowDialog != null)
@@ -76,25 +76,25 @@ namespace MelriVia
             Toast.MakeText(this, "操作失败。", ToastLength.Short).Show();
         }
 
-        /// <summary>Delete button of a header field (.11.cs). The button starts hidden; the sibling
-        /// copy of this builder (004 Bill_Check_Activity.6.cs) gives it an empty handler.</summary>
+        /// <summary>Delete button of a header field (.Fill_Ctrl_M.cs). The button starts hidden; the sibling
+        /// copy of this builder (004 Bill_Check_Activity.Fill_Ctrl_M.cs) gives it an empty handler.</summary>
         private void Check_Del(EditText N_Edit, Button N_btn_Enter, Button N_btn_Select, Button N_btn_del, TextView N_Lab)
         {
         }
 
-        /// <summary>Enter button of a combo header field (.11.cs). The sibling copy (004
-        /// Bill_Check_Activity.6.cs) does nothing on this click.</summary>
+        /// <summary>Enter button of a combo header field (.Fill_Ctrl_M.cs). The sibling copy (004
+        /// Bill_Check_Activity.Fill_Ctrl_M.cs) does nothing on this click.</summary>
         private void Btn_Enter_Click(object sender)
         {
         }
 
-        /// <summary>Focus change of a header field after the buttons were resized (.11.cs). The
-        /// sibling copy (004 Bill_Check_Activity.6.cs) leaves this handler empty.</summary>
+        /// <summary>Focus change of a header field after the buttons were resized (.Fill_Ctrl_M.cs). The
+        /// sibling copy (004 Bill_Check_Activity.Fill_Ctrl_M.cs) leaves this handler empty.</summary>
         private void Draw_Control_FocusChange(object sender, View.FocusChangeEventArgs e, EditText N_Edit, Button N_btn_Enter, Button N_btn_Select, Button N_btn_del, TextView N_Lab)
         {
         }
 
-        /// <summary>"A tap on the label is forwarded as a click on this control's edit box" (.11.cs).</summary>
+        /// <summary>"A tap on the label is forwarded as a click on this control's edit box" (.Fill_Ctrl_M.cs).</summary>
         private void Event_Click(object CtrlName)
         {
             if (CtrlName is View view)
@@ -103,41 +103,41 @@ namespace MelriVia
             }
         }
 
-        /// <summary>The line list after an add (.22.cs), when no data grid is used: its rows again from D_DataTable.</summary>
+        /// <summary>The line list after an add (.AddGoodsList.cs), when no data grid is used: its rows again from D_DataTable.</summary>
         private void Bill_GoodsList_Refresh(Context context)
         {
             Fill_Adapter_DataTable(null, "", true);
         }
 
-        /// <summary>"已完成单据" of the bill-list choice (.6.cs): the stored bills, as the bill
-        /// select button shows them (.8.cs OpenBillSelect).</summary>
+        /// <summary>"已完成单据" of the bill-list choice (.LeftBtnAndGoodsListClick.cs): the stored bills, as the bill
+        /// select button shows them (.SaveAndGoodsList.cs OpenBillSelect).</summary>
         private void OpenCompleteBillList(object sender, EventArgs e)
         {
             OpenBillSelect(sender, e);
         }
 
-        /// <summary>A step of the barcode look-up failed (.19.cs): the user is told which step and
+        /// <summary>A step of the barcode look-up failed (.Goods_SelectMessage.cs): the user is told which step and
         /// which scanned text.</summary>
         private void UI_RunExcep(string Step, string Value)
         {
             Global_Variables.FunctionSet.MessgeError(this, null, Step + "失败：" + Value, "", BillName ?? "", true);
         }
 
-        /// <summary>What SaleRowCursor (.42.cs) points into: the sale upload of Save_Sale (.43.cs),
+        /// <summary>What SaleRowCursor (.ControlStateAndSalesRecord.cs) points into: the sale upload of Save_Sale (.Save_Sale.cs),
         /// whose rows it walks by RowIndex. No member of it is read.</summary>
         private sealed class SaleState
         {
         }
 
-        /// <summary>Posted before each sales-record line is copied (.33.cs). The sibling copy of
-        /// this loop (004 Bill_Activity.33.cs) posts an empty action at the same place.</summary>
+        /// <summary>Posted before each sales-record line is copied (.SalesRecord_AddGoodsList_Thread.cs). The sibling copy of
+        /// this loop (004 Bill_Activity.SalesRecord_AddGoodsList_Thread.cs) posts an empty action at the same place.</summary>
         private void Set_IsEdit_Value(bool IsEdit)
         {
         }
 
         // ---- "Cancel" handlers of the confirmation dialogs. User_Dialog closes itself after a button's handler; the
-        // dialogs opened under CommonVariable.System_IsDialogState (.8.cs) clear that flag again, as the other buttons
-        // of those dialogs do (.21.cs) ----
+        // dialogs opened under CommonVariable.System_IsDialogState (.SaveAndGoodsList.cs) clear that flag again, as the other buttons
+        // of those dialogs do (.Add_Goods_Enter_Click.cs) ----
         /// <summary>"取 消" of "save the bill to the main table?": the bill is not saved.</summary>
         private void SaveBeforeCheckAfter_Save(object sender, EventArgs e)
         {
@@ -161,8 +161,8 @@ namespace MelriVia
         {
         }
 
-        // ---- The steps that SaveComplete and SaveCancel (.14.cs) call by name. The dialogs and prints themselves are
-        // the objects of .38.cs/.39.cs (PrintHelper, AutoUpdateHelper, SaveErrorContext); these methods fill one with
+        // ---- The steps that SaveComplete and SaveCancel (.SaveCompleteAndPrint.cs) call by name. The dialogs and prints themselves are
+        // the objects of .DeleteAndSaveHelpers.cs/.PrintHelpers.cs (PrintHelper, AutoUpdateHelper, SaveErrorContext); these methods fill one with
         // the values of the call and run it ----
         private PrintHelper NewPrintHelper(Context context, string PrintID, string SeedID, string NewOrder)
         {
@@ -259,8 +259,8 @@ namespace MelriVia
             this.Enter_NewOrderBill();
         }
 
-        // ---- The look-ups that Select_BarCode and Select_GoodsID (.18.cs) run on a worker task; the work is done by
-        // BarCodeTask and GoodsMessageProvider of .40.cs ----
+        // ---- The look-ups that Select_BarCode and Select_GoodsID (.KeyUpEvents.cs) run on a worker task; the work is done by
+        // BarCodeTask and GoodsMessageProvider of .ClearAndBarCodeHandlers.cs ----
         private string Get_Barcode_Message(Context context)
         {
             BarCodeTask task = new BarCodeTask();
@@ -279,7 +279,7 @@ namespace MelriVia
 
         // ---- The line editor, the colour/size dialog, the PC print and the connection state ----
         /// <summary>
-        /// One colour/size cell of the quantity dialog (.21.cs) added as its own line: the cell's
+        /// One colour/size cell of the quantity dialog (.Add_Goods_Enter_Click.cs) added as its own line: the cell's
         /// colour, size and quantity go into the detail controls and the line is added as the
         /// single-line path of AddGoodsList adds the current control values. A blank colour or size
         /// is the one the dialog has just saved in SizeColor_Privilege (its first cell). The goods stay
@@ -297,7 +297,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// "取消" of the quantity dialog of a changed line (.37.cs): nothing is saved and the
+        /// "取消" of the quantity dialog of a changed line (.GoodsSizeHelpers.cs): nothing is saved and the
         /// dialog closes; "确认" goes through GoodsSizeSaver.SaveGoodsSizes.
         /// </summary>
         internal void CheckYes(object sender, EventArgs e)
@@ -309,7 +309,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// "更多" of the line editor (.8.cs): the values in the editor's detail controls are added
+        /// "更多" of the line editor (.SaveAndGoodsList.cs): the values in the editor's detail controls are added
         /// as a line at the edited line's place, taking the edited line's other columns along.
         /// </summary>
         private void ChangeAndInsertDetail(int Position)
@@ -318,7 +318,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// "确 认" of the line editor (.8.cs): the editor closes and the list and its totals are
+        /// "确 认" of the line editor (.SaveAndGoodsList.cs): the editor closes and the list and its totals are
         /// shown again with the line as it now stands.
         /// </summary>
         private void ConfirmDetailEdit(object sender, EventArgs e)
@@ -329,9 +329,9 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// Shows D_DataTable again after a line was removed from the store (.8.cs "删 行"). In
+        /// Shows D_DataTable again after a line was removed from the store (.SaveAndGoodsList.cs "删 行"). In
         /// "Single" mode the given line is first taken out of D_DataTable. The grid or the list
-        /// adapter is refilled from the table as the draft load (.34.cs) does.
+        /// adapter is refilled from the table as the draft load (.TempBillAndPrintHandlers.cs) does.
         /// </summary>
         private void Fill_Adapter_DataTable(DataRow Row, string Mode, bool IsRefresh)
         {
@@ -363,7 +363,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// A detail field was removed from the line panel (.15.cs); its place is passed along.
+        /// A detail field was removed from the line panel (.Fill_Ctrl_D.cs); its place is passed along.
         /// The panel's count line and totals are shown again for the fields that are left.
         /// </summary>
         private void ChangeGoodsMessage(bool isChangeGoodsMessage, float X, float Y)
@@ -375,7 +375,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// The delete button of a paired detail field (.15.cs): the field of that control type
+        /// The delete button of a paired detail field (.Fill_Ctrl_D.cs): the field of that control type
         /// loses its helper buttons and the soft keyboard is put away.
         /// </summary>
         private void control(string CtrlType, View sender)
@@ -387,7 +387,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// Focus of the item-count field of the line panel (.15.cs): the + and 删除 buttons beside
+        /// Focus of the item-count field of the line panel (.Fill_Ctrl_D.cs): the + and 删除 buttons beside
         /// it are shown while it has the focus.
         /// </summary>
         private void AddCtrl_FocusChange(object sender, View.FocusChangeEventArgs e)
@@ -398,7 +398,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// 是配送单时, "确　定" (.34.cs): the delivery note is sent to the PC print service, which
+        /// 是配送单时, "确　定" (.TempBillAndPrintHandlers.cs): the delivery note is sent to the PC print service, which
         /// splits it; the phone sends the same request as for the whole bill.
         /// </summary>
         private void Loging_Bill_Check()
@@ -407,8 +407,8 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// Sends the bill to the PC print service (.34.cs), on the printers picked (PC_Number_List,
-        /// comma-separated) when any were picked, as PrinterSelection.SendSelectedPrint (.39.cs) does.
+        /// Sends the bill to the PC print service (.TempBillAndPrintHandlers.cs), on the printers picked (PC_Number_List,
+        /// comma-separated) when any were picked, as PrinterSelection.SendSelectedPrint (.PrintHelpers.cs) does.
         /// </summary>
         private void PRINT_PC_PID_FZ(string SeedID, string PC_Number_List)
         {
@@ -432,7 +432,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// Opens the colour/size quantity dialog of the picked goods (.7.cs), once its size and
+        /// Opens the colour/size quantity dialog of the picked goods (.GoodsSizeColor.cs), once its size and
         /// colour lists are read (or the user chose to go on without them): the lists are read
         /// as Goods_ListView_ItemClick_ShowColorSize reads them and ColorSizeContext2 shows them.
         /// </summary>
@@ -461,7 +461,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// Shows the server's current time beside the connection icon (.32.cs, when the
+        /// Shows the server's current time beside the connection icon (.DataTableAndLifecycle.cs, when the
         /// connection is back).
         /// </summary>
         private void GetServerTime()
@@ -478,7 +478,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// The sales-record hook asked not to go on to the entry controls (.32.cs, IsGo cleared):
+        /// The sales-record hook asked not to go on to the entry controls (.DataTableAndLifecycle.cs, IsGo cleared):
         /// the goods list goes back to its first line.
         /// </summary>
         private void Page_Index()
@@ -490,7 +490,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// The end of a goods look-up (.28.cs, after the detail fields were filled or a fast-barcode
+        /// The end of a goods look-up (.FillControlValues.cs, after the detail fields were filled or a fast-barcode
         /// line added): the scan's wait dialog closes, the fields show their filled values (as the
         /// check screen's ShowSet) and the goods list is refilled from D_DataTable.
         /// </summary>
@@ -503,13 +503,13 @@ namespace MelriVia
             });
         }
 
-        /// <summary>Shows the bill's line count and totals again (.28.cs after a fast-barcode add).</summary>
+        /// <summary>Shows the bill's line count and totals again (.FillControlValues.cs after a fast-barcode add).</summary>
         private void FillBill_GoodsList()
         {
             UpdateGoodsCountWithPrice();
         }
 
-        // ---- Steps of the stored-bill and goods picks (OnActivityResult, _______.axml.cs) ----
+        // ---- Steps of the stored-bill and goods picks (OnActivityResult, Bill_FZ_Activity.OnActivityResult.axml.cs) ----
 
         /// <summary>The bill's line list.</summary>
         private ListView LVGoods
@@ -669,7 +669,7 @@ namespace MelriVia
             public const string Android1930 = "1930";
         }
 
-        /// <summary>The yes/no question of the colour/size picker (.7.cs), shown on this screen.</summary>
+        /// <summary>The yes/no question of the colour/size picker (.GoodsSizeColor.cs), shown on this screen.</summary>
         private FZ_MessageBox MessageBox_Class
         {
             get { return new FZ_MessageBox(this); }

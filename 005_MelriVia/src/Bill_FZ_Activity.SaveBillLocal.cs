@@ -434,7 +434,7 @@ namespace MelriVia
                     {
                         Ac.RunOnUiThread(() =>
                               {
-                                // As in the sibling copy (004 Bill_Activity.12.cs), the PDA save ends by closing the
+                                // As in the sibling copy (004 Bill_Activity.Save_NewOrder.cs), the PDA save ends by closing the
                                 // progress dialog and the screen.
                                 if (UShowDialog != null)
                                 {
@@ -482,7 +482,7 @@ namespace MelriVia
                         {
                             Ac.RunOnUiThread(() =>
                             {
-                                // As in the sibling copy (004 Bill_Activity.12.cs), the PDA save ends by closing the
+                                // As in the sibling copy (004 Bill_Activity.Save_NewOrder.cs), the PDA save ends by closing the
                                 // progress dialog and the screen.
                                 if (UShowDialog != null)
                                 {

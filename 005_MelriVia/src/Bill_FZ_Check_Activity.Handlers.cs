@@ -16,22 +16,22 @@ namespace MelriVia
     /// <summary>
     /// Fields, handlers and steps of the FZ check screen that its halves call by name: column names, values and flags;
     /// the delete, dialog and right-menu handlers; the colour/size display, save and print steps that run the objects
-    /// of .38.cs-.41.cs; and the header look-up, line picks and save results. Each does what the code around it and
+    /// of .ButtonHandlers.cs, .ColorSizeDialog.cs, .LongClickAndSaveHandlers.cs and .PrintAndControlHandlers.cs; and the header look-up, line picks and save results. Each does what the code around it and
     /// its comments say.
     /// </summary>
     public partial class Bill_FZ_Check_Activity : Activity
     {
         // ---- Fields and dialog handlers ----
-        /// <summary>Column names of columnFilterText, upper-cased (.10.cs); the lines copy these columns from the old row (.22.cs).</summary>
+        /// <summary>Column names of columnFilterText, upper-cased (.LoadBillData.cs); the lines copy these columns from the old row (.AddGoodsList.cs).</summary>
         protected List<string> columnFilterList = new List<string>();
 
-        /// <summary>Select column of the inquiry-object search; empty hides the inquiry checkbox (.3.cs) and turns the barcode search off (.19.cs).</summary>
+        /// <summary>Select column of the inquiry-object search; empty hides the inquiry checkbox (.RightMenuSet.cs) and turns the barcode search off (.GoodsSelectMessage.cs).</summary>
         protected string Inquire_ColumnName = "";
 
         /// <summary>Set together with Is_FastBarcode when a fast-barcode run starts and cleared when a check run starts.</summary>
         protected bool Is_FastBarcodeRun = false;
 
-        /// <summary>"Cancel" of the rename dialog of a header label (.38.cs): the keyboard that the dialog opened is toggled back.</summary>
+        /// <summary>"Cancel" of the rename dialog of a header label (.ButtonHandlers.cs): the keyboard that the dialog opened is toggled back.</summary>
         internal void LabelEdit_Cancel(object sender, EventArgs e)
         {
             try
@@ -43,7 +43,7 @@ namespace MelriVia
             { }
         }
 
-        /// <summary>"Cancel" of the colour/size quantity dialog (.39.cs): nothing is saved.</summary>
+        /// <summary>"Cancel" of the colour/size quantity dialog (.ColorSizeDialog.cs): nothing is saved.</summary>
         internal void ColorSizeQty_Cancel(object sender, EventArgs e)
         {
         }
@@ -105,17 +105,17 @@ namespace MelriVia
 
         protected partial class User_Privilege
         {
-            /// <summary>Columns summed for the quantity and amount totals of the tool bar (.22.cs); empty until the rights are read.</summary>
+            /// <summary>Columns summed for the quantity and amount totals of the tool bar (.AddGoodsList.cs); empty until the rights are read.</summary>
             public static string SumAmont_Column = "";
             public static string SumCount_Column = "";
 
-            /// <summary>Whether the price look-up searches outgoing prices (.36.cs).</summary>
+            /// <summary>Whether the price look-up searches outgoing prices (.FieldsAndMenuClicks.cs).</summary>
             public static bool SqlSearch_IsPrice_out = false;
         }
 
         // ---- Handlers ----
-        /// <summary>"是" of "delete this bill?" (.7.cs, shown while the bill has no lines): the
-        /// bill's temporary rows are deleted, as the save prompt's "取消" does (.37.cs), and the
+        /// <summary>"是" of "delete this bill?" (.LeftBtnClick.cs, shown while the bill has no lines): the
+        /// bill's temporary rows are deleted, as the save prompt's "取消" does (.PrivilegeAndSteps.cs), and the
         /// form starts over.</summary>
         private void DeleteBill()
         {
@@ -128,8 +128,8 @@ namespace MelriVia
         {
         }
 
-        // ---- The colour/size display that a tap on a goods line (.8.cs) runs on a worker task; the work is done by
-        // GoodsItemClickState of .38.cs/.39.cs ----
+        // ---- The colour/size display that a tap on a goods line (.SaveCheckAndGoodsList.cs) runs on a worker task; the work is done by
+        // GoodsItemClickState of .ButtonHandlers.cs/.ColorSizeDialog.cs ----
         private void ShowColorSizeFromDataGrid(AdapterView.ItemClickEventArgs e)
         {
             GoodsItemClickState state = new GoodsItemClickState();
@@ -146,7 +146,7 @@ namespace MelriVia
             state.ShowColorSizeFromList();
         }
 
-        // ---- Steps that SaveComplete/SaveCancel (.14.cs) post to the UI thread by name ----
+        // ---- Steps that SaveComplete/SaveCancel (.SaveCompleteAndPrint.cs) post to the UI thread by name ----
         /// <summary>Resets the form after a save, as SaveComplete does directly on the UI thread.</summary>
         private void Clear_Bill_Interface()
         {
@@ -188,8 +188,8 @@ namespace MelriVia
             Global_Variables.FunctionSet.MessgeError(this, ex, "", "", BillName ?? "", true);
         }
 
-        // ---- The print steps that SaveComplete, Print_Bill_PC and Print_Bill_PDA (.14.cs) call by name. The dialogs
-        // themselves are PrintDialogHandler's (.40.cs/.41.cs), as Bill_FZ_Activity's are its PrintHelper's; these fill a
+        // ---- The print steps that SaveComplete, Print_Bill_PC and Print_Bill_PDA (.SaveCompleteAndPrint.cs) call by name. The dialogs
+        // themselves are PrintDialogHandler's (.LongClickAndSaveHandlers.cs/.PrintAndControlHandlers.cs), as Bill_FZ_Activity's are its PrintHelper's; these fill a
         // handler with the values of the call and run it. The caller has just cleared its IsShowMessage, because the
         // dialog takes over ----
         private PrintDialogHandler NewPrintDialogHandler(Context context, string PrintID, string SeedID, string NewOrder)
@@ -225,14 +225,14 @@ namespace MelriVia
         }
 
         // ---- The header look-up, the line picks, the right menu and the save results ----
-        /// <summary>The bill's header table, whose local copy (+ "_Temp") a header look-up reads (.11.cs).</summary>
+        /// <summary>The bill's header table, whose local copy (+ "_Temp") a header look-up reads (.FillCtrlM.cs).</summary>
         private string BillTable
         {
             get { return M_TableName; }
         }
 
         /// <summary>
-        /// The bill's header ("底单") that a header look-up (.11.cs) copies its found row into:
+        /// The bill's header ("底单") that a header look-up (.FillCtrlM.cs) copies its found row into:
         /// M_DataTable, in its DataSet.
         /// </summary>
         private DataSet ReturnRow
@@ -249,14 +249,14 @@ namespace MelriVia
             }
         }
 
-        /// <summary>The line list's adapter (.22.cs refreshes it after an add).</summary>
+        /// <summary>The line list's adapter (.AddGoodsList.cs refreshes it after an add).</summary>
         private GridViewAdapter GoodsImageTextAdapter
         {
             get { return NewAdapter; }
         }
 
         /// <summary>
-        /// Save steps called after the local save (.13.cs): the PDA save ends the screen, an upload
+        /// Save steps called after the local save (.SaveBillToDatabase.cs): the PDA save ends the screen, an upload
         /// shows its state.
         /// </summary>
         private static class getbillData
@@ -274,7 +274,7 @@ namespace MelriVia
             /// <summary>
             /// State of the upload after the local save: 2 the upload starts (the progress says
             /// so); 3 the update check stopped it, so only the local save stands and the screen
-            /// closes, as the FZ bill screen does at the same point (Bill_FZ_Activity.13.cs).
+            /// closes, as the FZ bill screen does at the same point (Bill_FZ_Activity.SaveBillLocal.cs).
             /// </summary>
             internal static void SenParameters(Bill_FZ_Check_Activity activity, int State, string Message)
             {
@@ -292,27 +292,27 @@ namespace MelriVia
             }
         }
 
-        /// <summary>"设置为1秒内连续点击两次无效" of the right menu (.3.cs): saved as this bill's setting.</summary>
+        /// <summary>"设置为1秒内连续点击两次无效" of the right menu (.RightMenuSet.cs): saved as this bill's setting.</summary>
         private void Button_1TimeClick_Click(object sender, EventArgs e)
         {
             FunctionSet.SaveLoginSetValue(this, BillName + "_" + "1TimeClick", "是", true, "");
             Toast.MakeText(this, ((Button)sender).Text, ToastLength.Short).Show();
         }
 
-        /// <summary>"设置为检查隔位不打印" of the right menu (.3.cs): saved as this bill's setting.</summary>
+        /// <summary>"设置为检查隔位不打印" of the right menu (.RightMenuSet.cs): saved as this bill's setting.</summary>
         private void Button_Skip_Set_Click(object sender, EventArgs e)
         {
             FunctionSet.SaveLoginSetValue(this, BillName + "_" + "Skip_Set", "是", true, "");
             Toast.MakeText(this, ((Button)sender).Text, ToastLength.Short).Show();
         }
 
-        /// <summary>A scanned colour or size did not match (.32.cs): the colour/size picker of the goods opens.</summary>
+        /// <summary>A scanned colour or size did not match (.FillCtrlValues.cs): the colour/size picker of the goods opens.</summary>
         private void SelectSizeColor(Context context)
         {
             Goods_ListView_ItemClick_ShowColorSize(context, SelectRow);
         }
 
-        /// <summary>Shows the filled line values in their fields (.32.cs, outside fast-barcode mode): the end of
+        /// <summary>Shows the filled line values in their fields (.FillCtrlValues.cs, outside fast-barcode mode): the end of
         /// a look-up, so the scan's wait dialog closes.</summary>
         private void ShowSet(Context context)
         {
@@ -320,8 +320,8 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// The colour/size quantities of a source line (.7.cs), shown as the colour/size
-        /// availability dialog (ColorSizeHandler, .38.cs) shows them.
+        /// The colour/size quantities of a source line (.LeftBtnClick.cs), shown as the colour/size
+        /// availability dialog (ColorSizeHandler, .ButtonHandlers.cs) shows them.
         /// </summary>
         private void Show_GoodsSizeDialog(Context context, DataTable Curr_ColorTable, DataTable Curr_SizeTable, bool IsTwoColumn, int ColCounns, DataTable DTable, DataRow Goods_SelectRow)
         {
@@ -335,7 +335,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// Whether the picked line is a catalogue category rather than goods (.7.cs): a row that
+        /// Whether the picked line is a catalogue category rather than goods (.LeftBtnClick.cs): a row that
         /// carries no goods ID.
         /// </summary>
         private bool JudgmentIf_Exist_NoListCategory()
@@ -345,7 +345,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// The colour/size quantity dialog of a line (.8.cs), shown by ColorSizeHandler (.38.cs)
+        /// The colour/size quantity dialog of a line (.SaveCheckAndGoodsList.cs), shown by ColorSizeHandler (.ButtonHandlers.cs)
         /// with the goods' lists and the size check setting.
         /// </summary>
         private sealed class Search_GoodsSizeColorDialog
@@ -374,7 +374,7 @@ namespace MelriVia
             }
         }
 
-        /// <summary>The text box of a right-menu setting (.4.cs): typed in a dialog, written back to the box.</summary>
+        /// <summary>The text box of a right-menu setting (.MenuControls.cs): typed in a dialog, written back to the box.</summary>
         private static class Select_IB
         {
             internal static void ShowInputBox(EditText Target, Context context)
@@ -390,7 +390,7 @@ namespace MelriVia
             }
         }
 
-        /// <summary>The fixed message for a goods row without the goods column (.36.cs).</summary>
+        /// <summary>The fixed message for a goods row without the goods column (.FieldsAndMenuClicks.cs).</summary>
         private static class Address
         {
             public const string Error_IndexOutOfRange = "商品资料中没有所需的列！";

@@ -33,7 +33,7 @@ namespace MelriVia
 
     /// <summary>
     /// Suffixes of the per-bill "after save" settings (BillName + suffix, value "是"), as the plain bill
-    /// screen reads them (004 Bill_Activity.13.cs): ask before auditing / audit, then the direct PC
+    /// screen reads them (004 Bill_Activity.SaveComplete.cs): ask before auditing / audit, then the direct PC
     /// print and the direct Bluetooth print. The FZ code uses ctlsfz_zhxs for all three "ask first"
     /// settings; it keeps the first of them.
     /// </summary>
@@ -97,7 +97,7 @@ namespace MelriVia
         public const string Memo = "Memo";
     }
 
-    /// <summary>Values of the CheckFunctionIndex column ("1" is the plain check; see Bill_FZ_Check_Activity.23.cs).</summary>
+    /// <summary>Values of the CheckFunctionIndex column ("1" is the plain check; see Bill_FZ_Check_Activity.GoodsListAdd.cs).</summary>
     internal enum BillFZ_CFI
     {
         CheckFunctionIndex_XZZS = 2,
@@ -128,13 +128,13 @@ namespace MelriVia
         public static bool IsCheck_IsPDA = false;
     }
 
-    /// <summary>Control type name of the auto-complete detail field (as 004 LandeRio compares it).</summary>
+    /// <summary>Control type name of the auto-complete detail field (as 004 Bill_Assemble_Activity.FocusAndSaveOnline.cs compares it).</summary>
     internal static class UserCtrl_AutoCompleteTextView
     {
         public const string AutoCompleteTextView_NameStatic = "AutoCompleteTextView";
     }
 
-    /// <summary>Control type name of the message button field (as 006 Bill_SN_Activity.33.cs compares it).</summary>
+    /// <summary>Control type name of the message button field (as 006 Bill_SN_Activity.FocusChangeAndClear.cs compares it).</summary>
     internal static class UserCtrl_Button
     {
         public const string UserCtrl_ButtonToMsg_NameStatic = "U_BUTTON";
@@ -146,13 +146,13 @@ namespace MelriVia
         public const string BillNo_ColumName_ = "BillNo_ColumName_";
     }
 
-    /// <summary>Control type of the total (金额合计/数量合计) line fields (Bill_FZ_Check_Activity.17.cs).</summary>
+    /// <summary>Control type of the total (金额合计/数量合计) line fields (Bill_FZ_Check_Activity.FillCtrlD.cs).</summary>
     internal static class Bill_FZ_PRC_Check_Activity
     {
         public const string SUMTotal = "SUMTotal";
     }
 
-    /// <summary>Copies a found row into the bill's header (Bill_FZ_Check_Activity.11.cs).</summary>
+    /// <summary>Copies a found row into the bill's header (Bill_FZ_Check_Activity.FillCtrlM.cs).</summary>
     internal static class StockBCLass
     {
         internal static class FunctionFZ
@@ -180,7 +180,7 @@ namespace MelriVia
         }
     }
 
-    /// <summary>Waits before a dialog call goes on (Bill_FZ_Activity.7.cs: Delay_Millisecond(500).Dismiss()).</summary>
+    /// <summary>Waits before a dialog call goes on (Bill_FZ_Activity.GoodsSizeColor.cs: Delay_Millisecond(500).Dismiss()).</summary>
     internal static class DialogDelayExtensions
     {
         public static T Delay_Millisecond<T>(this T dialog, int Millisecond) where T : Dialog

@@ -6,7 +6,7 @@ using Android.Widget;
 namespace FentaRix.Ctrl_SizeColor
 {
     /// <summary>
-    /// 尺码颜色明细窗口 (005 Bill_FZ_Activity.28.cs, opened after a fast-barcode add): the lines of the
+    /// 尺码颜色明细窗口 (005 Bill_FZ_Activity.FillControlValues.cs, opened after a fast-barcode add): the lines of the
     /// bill that hold the added goods, one per colour/size, read from the bill's local line table.
     /// </summary>
     public class Ctrl_SizeColorList_Activity

@@ -6,7 +6,7 @@ using FentaRix;
 namespace MelriVia
 {
     /// <summary>
-    /// Server writes of the sale upload (Bill_FZ_Activity.43.cs Save_Sale): one sale row is written
+    /// Server writes of the sale upload (Bill_FZ_Activity.Save_Sale.cs Save_Sale): one sale row is written
     /// to its source table, updated when a row with its identity value is there already and
     /// inserted otherwise.
     /// </summary>

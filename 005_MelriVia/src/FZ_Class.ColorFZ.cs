@@ -9,7 +9,7 @@ namespace MelriVia
     /// The colour/size cells taken from the grid for the current line (the grid of Get_ColorSizeView
     /// clears them; its keypad sets a cell), keyed by the cell's colour and size IDs
     /// (Color_FZ lists the keys in order; the three dictionaries give the colour ID, the size ID and
-    /// the quantity of each key). Read by the line dialog of Bill_FZ_Activity.21.cs.
+    /// the quantity of each key). Read by the line dialog of Bill_FZ_Activity.Add_Goods_Enter_Click.cs.
     /// </summary>
     public partial class FZ_Class
     {

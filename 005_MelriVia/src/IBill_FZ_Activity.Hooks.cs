@@ -4,7 +4,7 @@ namespace MelriVia
     public partial interface IBill_FZ_Activity
     {
         /// <summary>
-        /// 编辑前：a stored line was tapped and is about to be edited (_______.axml.cs). The hook sees
+        /// 编辑前：a stored line was tapped and is about to be edited (Bill_FZ_Activity.OnActivityResult.axml.cs). The hook sees
         /// the snapshot of the header controls and the line and can change it; by default nothing
         /// is changed.
         /// </summary>

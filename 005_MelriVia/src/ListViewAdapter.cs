@@ -6,7 +6,7 @@ using Android.Widget;
 namespace MelriVia
 {
     /// <summary>
-    /// One row of a text list: the text shown (Bill_FZ_Activity_1.cs fills Value1 with the
+    /// One row of a text list: the text shown (Bill_FZ_Activity.FastBarcodeAndFields.cs fills Value1 with the
     /// "column : value" pairs of a stock row).
     /// </summary>
     public class ListViewData

@@ -4,8 +4,8 @@ using Android.Widget;
 namespace MelriVia
 {
     /// <summary>
-    /// Short notices of the FZ check screen. Where the FZ bill screen (Bill_FZ_Activity.22.cs) shows
-    /// the same add-line refusal as a long toast, the check screen (Bill_FZ_Check_Activity.22.cs)
+    /// Short notices of the FZ check screen. Where the FZ bill screen (Bill_FZ_Activity.AddGoodsList.cs) shows
+    /// the same add-line refusal as a long toast, the check screen (Bill_FZ_Check_Activity.AddGoodsList.cs)
     /// shows it through this class.
     /// </summary>
     internal class NoticeTools

@@ -5,7 +5,7 @@ using Android.Widget;
 namespace MelriVia
 {
     /// <summary>
-    /// Field kinds of the line panel that the line clear (Bill_FZ_Check_Activity.35.cs) tells
+    /// Field kinds of the line panel that the line clear (Bill_FZ_Check_Activity.AutoCheckAndFastBarcode.cs) tells
     /// apart: a text box, a spin box, an auto-complete box and a pick list. Each is an EditText.
     /// </summary>
     internal class User_TextBox : EditText

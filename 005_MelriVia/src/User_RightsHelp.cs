@@ -6,7 +6,7 @@ using Android.Widget;
 namespace MelriVia
 {
     /// <summary>
-    /// 帮助浏览 (Bill_FZ_Activity.6.cs): the first box lists the help entries (first column of the
+    /// 帮助浏览 (Bill_FZ_Activity.LeftBtnAndGoodsListClick.cs): the first box lists the help entries (first column of the
     /// help table), the second box shows the picked entry's text (second column) and scrolls.
     /// </summary>
     internal class User_RightsHelp : Dialog

@@ -17,7 +17,7 @@ namespace MelriVia
         public const string Parameter_ShowText = "ShowText";
         public const string Parameter_Visible = "Visible";
         public const string Parameter_ReadOnly = "ReadOnly";
-        // caption endings: "[x]:" style marks, as the SN copy strips "[", "]" and ":" (Bill_SN_Activity.11.cs)
+        // caption endings: "[x]:" style marks, as the SN copy strips "[", "]" and ":" (Bill_SN_Activity.Fill_Ctrl_M.cs)
         public const string Parameter_BillEndNULL = "[";
         public const string Parameter_BillEnd = "]";
         public const string Parameter_BillEndQuestion = ":";
@@ -25,7 +25,7 @@ namespace MelriVia
 
     /// <summary>
     /// Control kinds of a header control settings row (the CtrlType column) and the hint text of a
-    /// choice field. Values as the parallel header builder of 004 (Bill_Activity.10.cs Fill_Ctrl_M)
+    /// choice field. Values as the parallel header builder of 004 (Bill_Activity.Fill_Ctrl_M.cs Fill_Ctrl_M)
     /// compares them.
     /// </summary>
     internal static class BillDataType
@@ -51,7 +51,7 @@ namespace MelriVia
 
     /// <summary>
     /// Column types of the bill header fields (the ColumnType column), and the two data types that
-    /// pick a number keyboard. Values as the parallel header builder of 004 (Bill_Activity.10.cs
+    /// pick a number keyboard. Values as the parallel header builder of 004 (Bill_Activity.Fill_Ctrl_M.cs
     /// Fill_Ctrl_M) switches on, matched through the Ctrl_Bill_* field each case fills.
     /// </summary>
     internal static class BillColumnType

@@ -4,7 +4,7 @@ namespace MelriVia
     /// Column names and values of the bill's detail-control settings rows (the XML control table that
     /// Set_D_Ctrl_Edit reads): the control-type column and its kinds, the read-only and attribute
     /// columns, and the column types of the detail fields. The values are the ones the serial-number
-    /// copy of the same method (006 Bill_SN_Activity.17.cs Set_D_Ctrl_Edit) compares with.
+    /// copy of the same method (006 Bill_SN_Activity.Set_D_Ctrl_Edit.cs Set_D_Ctrl_Edit) compares with.
     /// </summary>
     internal static class lp
     {

@@ -3,7 +3,7 @@ namespace XH_Bill_SN
     /// <summary>
     /// Indexed text pieces of the SN bill screen: SQL fragments (ct_Btn_sql_Event) and messages
     /// (ct_sysMessage). Only the entries the screen reads are filled: the SQL fragments are the ones
-    /// the check screen writes out at the same places (Bill_SN_Check_Activity.10.cs builds
+    /// the check screen writes out at the same places (Bill_SN_Check_Activity.ShowSN.cs builds
     /// SNSelectstr as D_GoodsID_ColumnName + " = '" + id + "'"), the messages the ones the sibling
     /// screens (004, 005) show in the same situations.
     /// </summary>

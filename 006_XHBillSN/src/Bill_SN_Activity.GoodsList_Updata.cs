@@ -21,7 +21,7 @@ namespace XH_Bill_SN
 #endif
 	public partial class Bill_SN_Activity : Activity
 	{
-#if REPEATED_MEMBER // declared again in Bill_SN_Activity.cs / .36.cs (kept there)
+#if REPEATED_MEMBER // declared again in Bill_SN_Activity.cs / .Fields.cs (kept there)
 		/// <summary>
 		/// 单据接口
 		/// </summary>

@@ -22,7 +22,7 @@ namespace XH_Bill_SN
     public partial class Bill_SN_Activity : Activity
     {
         // ---- Fields and the string accessor. The edit fields of the general bill layout that SaveComplete clears
-        // (.14.cs) and the serial box Edit_SN_Add (.22.cs) are not in the SN layout; nothing looks them up, so they
+        // (.SaveComplete.cs) and the serial box Edit_SN_Add (.AddGoodsList.cs) are not in the SN layout; nothing looks them up, so they
         // stay null and those steps end in their own try/catch ----
         protected EditText Edit_SN_Add;
         protected AutoCompleteTextView M_Goods_ID_AutoCompleteTextView;
@@ -32,7 +32,7 @@ namespace XH_Bill_SN
         protected EditText D_SN_MaterialEditText;
         protected EditText D_Remarks_EditText;
 
-        /// <summary>The serial last taken from the serial box, so the same scan is not added twice (.22.cs).</summary>
+        /// <summary>The serial last taken from the serial box, so the same scan is not added twice (.AddGoodsList.cs).</summary>
         protected string SN_Barcode = "";
 
         /// <summary>ControlName of the detail field that gets the focus back after a line is reset ("" = none).</summary>
@@ -59,17 +59,17 @@ namespace XH_Bill_SN
             return GetString(ResId);
         }
 
-        // The fields of the scope object that PostToUiThread (.29.cs) fills before RefreshScanState (.48.cs) runs.
+        // The fields of the scope object that PostToUiThread (.ComBox_ItemSelected.cs) fills before RefreshScanState (.SalesRecordHandlers.cs) runs.
         private sealed partial class ActivityScope
         {
             public Bill_SN_Activity Owner;
             public Android.Content.Context context;
         }
 
-        // ---- Steps of the header-field builder (.11.cs), a copy of 004 Bill_Activity.10.cs: each does what the code at
+        // ---- Steps of the header-field builder (.Fill_Ctrl_M.cs), a copy of 004 Bill_Activity.Fill_Ctrl_M.cs: each does what the code at
         // the same place there does, or what the comment at the call says ----
         /// <summary>The delete button of a header field takes its row off the header layout (004
-        /// Bill_Activity.10.cs: the row's views are removed and the row detached).</summary>
+        /// Bill_Activity.Fill_Ctrl_M.cs: the row's views are removed and the row detached).</summary>
         private void Function_Array_Remove(ViewGroup Layout, ref TableRow Row)
         {
             Row.RemoveAllViews();
@@ -83,7 +83,7 @@ namespace XH_Bill_SN
             }
         }
 
-        /// <summary>"It offers the delete button only while the field is empty" (.11.cs): the
+        /// <summary>"It offers the delete button only while the field is empty" (.Fill_Ctrl_M.cs): the
         /// caller checks the text; the button shows while the field has the focus.</summary>
         private void ShowDeleteButton(object sender, View.FocusChangeEventArgs e, ref Button N_btn_del)
         {
@@ -92,20 +92,20 @@ namespace XH_Bill_SN
 
         // ---- The goods editor, the serial dialog, the quantity box and the sales records ----
         /// <summary>
-        /// The serial-number façade as the goods editor (.8.cs) reaches it ("not set
+        /// The serial-number façade as the goods editor (.SaveAndGoodsList.cs) reaches it ("not set
         /// SN_ChangeClass"); a member of the class's own type, so the static calls
         /// SN_ChangeClass.X elsewhere keep binding to the class.
         /// </summary>
         protected SN_ChangeClass SN_ChangeClass = new SN_ChangeClass();
 
-        /// <summary>Set when the goods editor (.8.cs) changed a line of the bill.</summary>
+        /// <summary>Set when the goods editor (.SaveAndGoodsList.cs) changed a line of the bill.</summary>
         public bool IsNewBill_InfoChange = false;
 
-        /// <summary>Rights the PC privilege refresh (.14.cs) passes on: 单据翻页 and 欠款收款 (off unless granted).</summary>
+        /// <summary>Rights the PC privilege refresh (.SaveComplete.cs) passes on: 单据翻页 and 欠款收款 (off unless granted).</summary>
         protected bool IsBillUpDown = false;
         protected bool IsBillOweCollection = false;
 
-        #region 表头按钮（.11.cs）
+        #region 表头按钮（.Fill_Ctrl_M.cs）
         /// <summary>The Enter button of a header pick field runs the given click handler for it.</summary>
         private void Function_LeftKeyUp(EventHandler Handler, object sender, EventArgs e)
         {
@@ -116,7 +116,7 @@ namespace XH_Bill_SN
         }
 
         /// <summary>The Enter button confirms the field: the soft keyboard is hidden, as the
-        /// plain header builder's Enter button does (004 Bill_Activity.10.cs).</summary>
+        /// plain header builder's Enter button does (004 Bill_Activity.Fill_Ctrl_M.cs).</summary>
         private void Button_OnClick(object sender, EventArgs e)
         {
             if (Window.PeekDecorView() != null)
@@ -126,14 +126,14 @@ namespace XH_Bill_SN
         }
         #endregion
 
-        /// <summary>"The scan button replays an Enter key-up through the PDA key monitor" (.17.cs):
+        /// <summary>"The scan button replays an Enter key-up through the PDA key monitor" (.Set_D_Ctrl_Edit.cs):
         /// the goods-number field's key listener (HandleEnterKey).</summary>
         private bool KeyMonitor_KeyUpEvent(View v, KeyEvent e)
         {
             return HandleEnterKey(v, e);
         }
 
-        #region 序列号对话框（.8.cs, .22.cs）
+        #region 序列号对话框（.SaveAndGoodsList.cs, .AddGoodsList.cs）
         /// <summary>The line's quantity was set to its SN count: the grid and totals are redrawn.</summary>
         private void Refreh_ListViewNumber(int Goods_Index, int Number)
         {
@@ -173,7 +173,7 @@ namespace XH_Bill_SN
         }
         #endregion
 
-        #region 长按修改明细（.8.cs）
+        #region 长按修改明细（.SaveAndGoodsList.cs）
         /// <summary>Cancel of the goods editor: the detail fields are cleared and no line is being edited.</summary>
         private void ResetMac()
         {
@@ -204,7 +204,7 @@ namespace XH_Bill_SN
 
         /// <summary>
         /// "更新表格": the edited detail values go into the bill line of the edited goods (the
-        /// first line with SelectRow's goods ID, as 004 Bill_Activity.7.cs finds Row_Exists), and
+        /// first line with SelectRow's goods ID, as 004 Bill_Activity.SaveAndGoodsList.cs finds Row_Exists), and
         /// the grid and totals are redrawn.
         /// </summary>
         private bool UpdateGoodsRow(ref string errorMsg)
@@ -241,7 +241,7 @@ namespace XH_Bill_SN
         }
         #endregion
 
-        #region 右侧菜单数量框（.4.cs）
+        #region 右侧菜单数量框（.ImportAndRightMenu.cs）
         /// <summary>Puts the cursor of the box at the given position (within its text).</summary>
         private void Set_CursorPos(EditText Edit, int Position)
         {
@@ -249,7 +249,7 @@ namespace XH_Bill_SN
         }
 
         /// <summary>
-        /// "Input goes through Set_Soft_Keyboard when the box is clicked" (.4.cs): the app's number
+        /// "Input goes through Set_Soft_Keyboard when the box is clicked" (.ImportAndRightMenu.cs): the app's number
         /// keypad opens and its number is written into the box. Type 2 allows a sign.
         /// </summary>
         private void Set_Soft_Keyboard(EditText Edit, int Type, bool IsDouble)
@@ -272,15 +272,15 @@ namespace XH_Bill_SN
         }
         #endregion
 
-        /// <summary>The sales-record thread's error (.34.cs), shown with the step's name.</summary>
+        /// <summary>The sales-record thread's error (.DataTableAndLifecycle.cs), shown with the step's name.</summary>
         private void ErrorMessageBox(string Step, Exception ex, object Tag)
         {
             FunctionSet.MessgeError(this, ex, "", Step, BillName, true);
         }
 
-        // ---- The bill copy after the local save (.13.cs) and the rights of the print/new-bill step (.14.cs) ----
+        // ---- The bill copy after the local save (.SaveBillOrder.cs) and the rights of the print/new-bill step (.SaveComplete.cs) ----
         /// <summary>
-        /// "保存后复制单据" (.13.cs, after StartNewOrder when the wait dialog's IsBillCopy is set): the
+        /// "保存后复制单据" (.SaveBillOrder.cs, after StartNewOrder when the wait dialog's IsBillCopy is set): the
         /// new bill keeps the saved bill's lines (Enter_NewOrderBill leaves D_DataTable as it is);
         /// the grid and totals show them under the new bill.
         /// </summary>
@@ -296,7 +296,7 @@ namespace XH_Bill_SN
 
         protected partial class User_Privilege
         {
-            /// <summary>Rights the PC privilege refresh (.14.cs) passes on: bill paging and collecting debts.</summary>
+            /// <summary>Rights the PC privilege refresh (.SaveComplete.cs) passes on: bill paging and collecting debts.</summary>
             public static bool IsBillUpDown = false;
             public static bool IsBillOweCollection = false;
 

@@ -380,7 +380,7 @@ namespace XH_Bill_SN
                             Title = this.BillName + ResourceStrings.ReadStoredString(13428);
                         }
                         //根据表头表体主键在后台获取数据，渲染单据数据
-#if REPEATED_MEMBER // the same load (header, lines and serials in the background, then the screen) is LoadBill in .47.cs
+#if REPEATED_MEMBER // the same load (header, lines and serials in the background, then the screen) is LoadBill in .Listers.cs
                         loadState._task = new Generic_Int_Task(this, true, false, "");
                         loadState._task.Event_RunInBackground += loadState.FillTables;
                         loadState._task.Event_PostExecute_Event += loadState.ApplyLoadedData;

@@ -28,7 +28,7 @@ namespace XH_Bill_SN
     public partial class Bill_SN_Check_Activity : Activity
     {
         #region 全局变量
-#if REPEATED_MEMBER // declared again in Bill_SN_Check_Activity.cs / .40.cs (kept there)
+#if REPEATED_MEMBER // declared again in Bill_SN_Check_Activity.cs / .Fields.cs (kept there)
         protected string CheckerColumnName = "";
         private IBill_SN_Check_Activity billCheckHandler = null;
 

@@ -21,7 +21,7 @@ namespace XH_Bill_SN
 #endif
     public partial class Bill_SN_Check_Activity : Activity
     {
-#if REPEATED_MEMBER // declared again in Bill_SN_Check_Activity.cs / .40.cs (kept there)
+#if REPEATED_MEMBER // declared again in Bill_SN_Check_Activity.cs / .Fields.cs (kept there)
         IBill_SN_Check_Activity billCheckHandler;
         public List<CtrlMessage> M_CtrlList;
         public List<CtrlMessage> D_CtrlList;

@@ -28,7 +28,7 @@ namespace XH_Bill_SN
         /// <summary>Barcodes already recorded in barcode-only mode, so each is taken once.</summary>
         protected List<string> scannedBarcodes = new List<string>();
 
-        /// <summary>Set when the next refresh should force the soft keyboard open (.49.cs).</summary>
+        /// <summary>Set when the next refresh should force the soft keyboard open (.SnListAndGoodsContexts.cs).</summary>
         protected bool showKeyboardOnRefresh = false;
 
         /// <summary>Relation column list of the header, from User_ChangeClass.Check_Get_Relation_Column_List_M.</summary>
@@ -54,16 +54,16 @@ namespace XH_Bill_SN
             return GetString(ResId);
         }
 
-        // The three device-model texts on which GoToCurrsors (.35.cs) forces the soft keyboard open.
-        // The SN bill screen's copy of GoToCurrsors (Bill_SN_Activity.29.cs) reads the same three
+        // The three device-model texts on which GoToCurrsors (.GoToCurrsors.cs) forces the soft keyboard open.
+        // The SN bill screen's copy of GoToCurrsors (Bill_SN_Activity.ComBox_ItemSelected.cs) reads the same three
         // from the hidden string table.
         private static readonly string SLOCALE = ResourceStrings.ReadStoredString(14004);
         private static readonly string SLOCALE_EN = ResourceStrings.ReadStoredString(14018);
         private static readonly string SLOCALE_JA = ResourceStrings.ReadStoredString(14032);
 
         // ---- Table names of the bill settings in CommonVariable.DataSet_XML_Message that the check screen reads as
-        // static members (.12.cs). They are the tables its sibling, the SN bill, reads in the same load
-        // (Bill_SN_Activity.10.cs LoadBillData): the bill list (#0), the header/detail SQL rows (#6424/#1268), the
+        // static members (.LoadBillData.cs). They are the tables its sibling, the SN bill, reads in the same load
+        // (Bill_SN_Activity.LoadBillData.cs LoadBillData): the bill list (#0), the header/detail SQL rows (#6424/#1268), the
         // header/detail control rows (#6446/#6478) and the SN settings (#80), all named by hidden strings ----
         internal static readonly string BillMessage = ResourceStrings.ReadStoredString(0x0);
         internal static readonly string Ctrl_MasterDataRow = ResourceStrings.ReadStoredString(0x192E);
@@ -83,8 +83,8 @@ namespace XH_Bill_SN
         /// <summary>Fallback text of the "several bills" checkbox.</summary>
         protected const string Bill_checkIsMultiple_Write = "多单设置";
 
-        // The state of the serial-number dialog of one goods line that the handlers in .44.cs share
-        // (the same values the dialog builder in .10.cs keeps as locals).
+        // The state of the serial-number dialog of one goods line that the handlers in .KeyAndLongClickHandlers.cs share
+        // (the same values the dialog builder in .ShowSN.cs keeps as locals).
         private sealed partial class CheckContext
         {
             internal Bill_SN_Check_Activity Activity;
@@ -173,9 +173,9 @@ namespace XH_Bill_SN
         }
 
         /// <summary>
-        /// The printer choice of PrintWithPrinterSelect (.40.cs): the bill to print and the printers
+        /// The printer choice of PrintWithPrinterSelect (.Fields.cs): the bill to print and the printers
         /// picked so far. Printing is the same PC print the save flow does, so it goes through
-        /// PrintConfirmState/PrintPcState of .46.cs (no new order number on this path).
+        /// PrintConfirmState/PrintPcState of .PrintAndEditStates.cs (no new order number on this path).
         /// </summary>
         private sealed class PrintSelectionState
         {
@@ -220,11 +220,11 @@ namespace XH_Bill_SN
             }
         }
 
-        // ---- Handlers that the halves attach by name. The header-field builder (.13.cs) is a copy of 004
-        // Bill_Check_Activity.6.cs / Bill_Activity.10.cs; each handler does what the handler at the same place there
+        // ---- Handlers that the halves attach by name. The header-field builder (.Fill_Ctrl_M.cs) is a copy of 004
+        // Bill_Check_Activity.Fill_Ctrl_M.cs / Bill_Activity.Fill_Ctrl_M.cs; each handler does what the handler at the same place there
         // does ----
         /// <summary>Delete button of a header field; it starts hidden. The sibling copy (004
-        /// Bill_Check_Activity.6.cs) gives it an empty handler.</summary>
+        /// Bill_Check_Activity.Fill_Ctrl_M.cs) gives it an empty handler.</summary>
         private void N_btn_del_Click(object sender, EventArgs e)
         {
         }
@@ -241,7 +241,7 @@ namespace XH_Bill_SN
         {
         }
 
-        /// <summary>A tap on a field's label hides the soft keyboard (004 Bill_Activity.38.cs
+        /// <summary>A tap on a field's label hides the soft keyboard (004 Bill_Activity.HandlerClosures.cs
         /// Label_Click).</summary>
         private void Label_Click(TextView N_Lab)
         {
@@ -263,21 +263,21 @@ namespace XH_Bill_SN
             Global_Variables.FunctionSet.Play_Error_Sound(this);
         }
 
-        /// <summary>"测试过账提示音" of the check settings dialog (.9.cs): plays the prompt sound.</summary>
+        /// <summary>"测试过账提示音" of the check settings dialog (.GoodsItemClick.cs): plays the prompt sound.</summary>
         private void Dialog_ButtonBill_Setting_Seting_2_Click(object sender, EventArgs e)
         {
             PlaySound();
         }
 
-        /// <summary>"确实要判单" of the "post the bill without lines?" question (.7.cs). Posting is
+        /// <summary>"确实要判单" of the "post the bill without lines?" question (.LeftBtnAndSave.cs). Posting is
         /// not implemented for this menu item, as the same case says when the bill has lines.</summary>
         private void Button1_ClickEvent(object sender, EventArgs e)
         {
             Global_Variables.FunctionSet.MessgeError(this, null, "暂时未实现此功能", "", "", true);
         }
 
-        /// <summary>Posted just before the saved bill is uploaded (.15.cs). The sibling copy of this
-        /// save (004 Bill_Activity.12.cs) says "已完成..." in the wait dialog at the same point.</summary>
+        /// <summary>Posted just before the saved bill is uploaded (.SaveBillWithSerialNumbers.cs). The sibling copy of this
+        /// save (004 Bill_Activity.Save_NewOrder.cs) says "已完成..." in the wait dialog at the same point.</summary>
         private void PrepareUpload()
         {
             if (progressDialog != null)
@@ -291,14 +291,14 @@ namespace XH_Bill_SN
         {
         }
 
-        /// <summary>Short notice of the WeChat-pay dialog (.3.cs), shown as a toast as the FZ copy does.</summary>
+        /// <summary>Short notice of the WeChat-pay dialog (.RightMenuSet.cs), shown as a toast as the FZ copy does.</summary>
         private void PromptShows(string Message)
         {
             Toast.MakeText(this, Message, ToastLength.Long).Show();
         }
 
-        // ---- The grid steps that adding a line (.25.cs) posts to the UI thread; the work itself is done by
-        // AddRowHandler of .49.cs, filled here with the values of the call ----
+        // ---- The grid steps that adding a line (.GoodsList_Add.cs) posts to the UI thread; the work itself is done by
+        // AddRowHandler of .SnListAndGoodsContexts.cs, filled here with the values of the call ----
         private AddRowHandler NewAddRowHandler(DataRow AddRow, DataRow Old_GoodsRow, string Goods_Add_Number)
         {
             AddRowContext context = new AddRowContext();
@@ -325,7 +325,7 @@ namespace XH_Bill_SN
 
         // ---- The line editor, the auto check, the settings buttons, the serial generation and the header picks ----
         /// <summary>
-        /// "修改行数据" of the line editor (.11.cs): the edited values of the detail controls go
+        /// "修改行数据" of the line editor (.LongItemClick.cs): the edited values of the detail controls go
         /// back into the line's columns and the grid is redrawn.
         /// </summary>
         private void Change_GoosDetail_Save(DataRow LVItemRow)
@@ -353,8 +353,8 @@ namespace XH_Bill_SN
         }
 
         /// <summary>
-        /// The goods picked in the goods field (.30.cs) are looked up with the picked quantity,
-        /// as the auto check does for a line (.39.cs RunAutoCheck: Goods_SelectMessage with the
+        /// The goods picked in the goods field (.OnActivityResult.cs) are looked up with the picked quantity,
+        /// as the auto check does for a line (.DataTableAndBatchCheck.cs RunAutoCheck: Goods_SelectMessage with the
         /// goods ID and quantity).
         /// </summary>
         private string Bill_D_CtrlList_SelectAfter_Task(string GoodsNumber)
@@ -363,8 +363,8 @@ namespace XH_Bill_SN
         }
 
         /// <summary>
-        /// End of RunAutoCheck (.39.cs), on the UI thread: the detail controls are cleared in
-        /// full (as the FZ copy does there) and the loading dialog (.42.cs) is closed.
+        /// End of RunAutoCheck (.DataTableAndBatchCheck.cs), on the UI thread: the detail controls are cleared in
+        /// full (as the FZ copy does there) and the loading dialog (.FastBarcode.cs) is closed.
         /// </summary>
         private void FinishAutoCheck()
         {
@@ -381,7 +381,7 @@ namespace XH_Bill_SN
         }
 
         /// <summary>
-        /// The Enter button of the fast-scan window (.39.cs): the typed barcode joins the end of
+        /// The Enter button of the fast-scan window (.DataTableAndBatchCheck.cs): the typed barcode joins the end of
         /// the fast-scan queue that FastBarcode_Add works through, and the field is cleared.
         /// </summary>
         private void Barcode_Component_Send(Context context, EditText Edit_Barcode, ref string currentBarcode)
@@ -397,8 +397,8 @@ namespace XH_Bill_SN
             Edit_Barcode.Text = "";
         }
 
-        #region 验单参数设置的按钮（.9.cs）
-        /// <summary>"蓝牙打印设置": the Bluetooth printer screen, as the right menu's "蓝牙打印机" (.7.cs).</summary>
+        #region 验单参数设置的按钮（.GoodsItemClick.cs）
+        /// <summary>"蓝牙打印设置": the Bluetooth printer screen, as the right menu's "蓝牙打印机" (.LeftBtnAndSave.cs).</summary>
         private void Seting_Bluetooth_Print_Click(object sender, EventArgs e)
         {
             Bundle bundle = new Bundle();
@@ -410,7 +410,7 @@ namespace XH_Bill_SN
             }
         }
 
-        /// <summary>"串口标签打印设置": the print settings screen, as the right menu's "商品标签打印" (.7.cs).</summary>
+        /// <summary>"串口标签打印设置": the print settings screen, as the right menu's "商品标签打印" (.LeftBtnAndSave.cs).</summary>
         private void Seting_PC_Print_Click(object sender, EventArgs e)
         {
             Bundle bundle = new Bundle();
@@ -422,7 +422,7 @@ namespace XH_Bill_SN
             }
         }
 
-        /// <summary>"局域网验单设置": the basic settings screen, as the right menu's "基础设置" (.7.cs).</summary>
+        /// <summary>"局域网验单设置": the basic settings screen, as the right menu's "基础设置" (.LeftBtnAndSave.cs).</summary>
         private void Seting_Examine_Click(object sender, EventArgs e)
         {
             Bundle bundle = new Bundle();
@@ -434,14 +434,14 @@ namespace XH_Bill_SN
             }
         }
 
-        /// <summary>The grid setting button stores the grid's current column layout (SaveGridSettings, .40.cs).</summary>
+        /// <summary>The grid setting button stores the grid's current column layout (SaveGridSettings, .Fields.cs).</summary>
         private void Seting_Grid_Click(object sender, EventArgs e)
         {
             SaveGridSettings(sender, e);
         }
         #endregion
 
-        #region 序列号生成对话框（.23.cs）
+        #region 序列号生成对话框（.Add_Goods_Enter_Click.cs）
         /// <summary>Enter in the dialog's barcode box acts as its "新建" button (as KeyEnterHandler does for the SN input dialog).</summary>
         private bool SN_Check_Create_KeyUpEvent(View v, KeyEvent e)
         {
@@ -593,13 +593,13 @@ namespace XH_Bill_SN
         }
         #endregion
 
-        /// <summary>The bill type the SN records are written with (.43.cs): the bill's type ID.</summary>
+        /// <summary>The bill type the SN records are written with (.SetSN.cs): the bill's type ID.</summary>
         public string Bill_Type
         {
             get { return Bill_TypeID; }
         }
 
-        /// <summary>The Enter handler of the SN input box (.43.cs) given as a key-up handler.</summary>
+        /// <summary>The Enter handler of the SN input box (.SetSN.cs) given as a key-up handler.</summary>
         private sealed partial class KeyEnterHandler : EditTextKeyListener
         {
             public KeyEnterHandler()
@@ -612,7 +612,7 @@ namespace XH_Bill_SN
             }
         }
 
-        #region 表头选择框（.32.cs）
+        #region 表头选择框（.ComBox_OnClick.cs）
         /// <summary>
         /// "ComBoxBind 逻辑处理": the header fields bound to a picked pick-list value, each first
         /// reset (0) and then filled from the picked rows. None is bound unless one is added.

@@ -7,7 +7,7 @@ using FentaRix;
 namespace XH_Bill_SN
 {
     /// <summary>
-    /// The list of packing modes in the SN check screen's create dialog (Bill_SN_Check_Activity.23.cs
+    /// The list of packing modes in the SN check screen's create dialog (Bill_SN_Check_Activity.Add_Goods_Enter_Click.cs
     /// "请选择盛装方式"): ticked text entries as the SN list shows them (SN_ItemAdapter), and the list
     /// view it is shown in (GetListView), which the picker's OK button reads; an entry is handed out
     /// as its text ("xs4", ...).

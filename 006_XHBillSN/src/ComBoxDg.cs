@@ -7,7 +7,7 @@ using FentaRix;
 namespace XH_Bill_SN
 {
     /// <summary>
-    /// The list dialog of the sales-record picker (Bill_SN_Activity.34.cs): the rows of a table as lines, single or
+    /// The list dialog of the sales-record picker (Bill_SN_Activity.DataTableAndLifecycle.cs): the rows of a table as lines, single or
     /// multiple choice, with a cancel button.
     /// </summary>
     public class ComBoxDg

@@ -1,6 +1,6 @@
 namespace XH_Bill_SN
 {
-    /// <summary>Progress record of the local save (Bill_SN_Activity.13.cs, written every 50th row): the latest values.</summary>
+    /// <summary>Progress record of the local save (Bill_SN_Activity.SaveBillOrder.cs, written every 50th row): the latest values.</summary>
     public class CompareDataSetClass
     {
         public static CompareDataSetClass CDS = new CompareDataSetClass();

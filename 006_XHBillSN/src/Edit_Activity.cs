@@ -11,7 +11,7 @@ using FentaRix;
 namespace XH_Bill_SN
 {
     /// <summary>
-    /// "新增" of a header pick-list (Bill_SN_Activity.21.cs): a form for a new entry of the list's
+    /// "新增" of a header pick-list (Bill_SN_Activity.SelectClick.cs): a form for a new entry of the list's
     /// table. The caller sends the table (Ctrl_TableName), the fields as "column/caption" pairs
     /// (ShowCtrl_Exce; "noshow" ones are sent after the shown ones) and the fields that must be
     /// filled (Ctrl_MustFields). 保存 inserts the entry into the table on the server (values as

@@ -5,7 +5,7 @@ using Android.Content;
 namespace XH_Bill_SN
 {
     /// <summary>
-    /// Optional hooks that the SN bill screen calls on its handler (Bill_SN_Activity.8/.13/.15/.22.cs). A handler that
+    /// Optional hooks that the SN bill screen calls on its handler (Bill_SN_Activity.SaveAndGoodsList/.SaveBillOrder/.PrintAndSaveCancel/.AddGoodsList.cs). A handler that
     /// does not provide them leaves the screen's own behaviour unchanged, so each default does nothing.
     /// </summary>
     public partial interface IBill_SN_Activity

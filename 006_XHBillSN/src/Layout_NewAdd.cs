@@ -3,7 +3,7 @@ using Android.Widget;
 
 namespace XH_Bill_SN
 {
-    /// <summary>A failed fast-scan barcode as a header row of the error list (Bill_SN_Activity.36.cs).</summary>
+    /// <summary>A failed fast-scan barcode as a header row of the error list (Bill_SN_Activity.Fields.cs).</summary>
     public class Layout_NewAdd : LinearLayout
     {
         public Layout_NewAdd(Context context, string ErrorText) : base(context)

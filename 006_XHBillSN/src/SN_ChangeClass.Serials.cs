@@ -7,8 +7,8 @@ using static FentaRix.Global_Variables;
 namespace XH_Bill_SN
 {
     /// <summary>
-    /// Serial-number steps of the SN façade that the SN screens call (Bill_SN_Activity.8.cs,
-    /// Bill_SN_Check_Activity.23.cs): the add check, the stored serial rows of a line, the dynamic-scan
+    /// Serial-number steps of the SN façade that the SN screens call (Bill_SN_Activity.SaveAndGoodsList.cs,
+    /// Bill_SN_Check_Activity.Add_Goods_Enter_Click.cs): the add check, the stored serial rows of a line, the dynamic-scan
     /// flag and the range written into a source line. They work on the data handed over; the
     /// serial-number rules object (ISN) is asked only whether it is set.
     /// </summary>

@@ -30,7 +30,7 @@ namespace XH_Bill_SN
 
     /// <summary>
     /// Column types of the bill header fields (the ColumnType column of the header control settings).
-    /// Values as the plain bill header builder (004 Bill_Activity.10.cs Fill_Ctrl_M) switches on,
+    /// Values as the plain bill header builder (004 Bill_Activity.Fill_Ctrl_M.cs Fill_Ctrl_M) switches on,
     /// matched through the Ctrl_Bill_* field each case fills.
     /// </summary>
     internal static class DataBaseSpecialColumnsName
@@ -139,7 +139,7 @@ namespace XH_Bill_SN
 
     /// <summary>
     /// Control kinds of a header settings row and the control type given to a button field. Values
-    /// as the plain header builder (004 Bill_Activity.10.cs) compares at the same places.
+    /// as the plain header builder (004 Bill_Activity.Fill_Ctrl_M.cs) compares at the same places.
     /// </summary>
     internal static class CtrlMessage_OType
     {
@@ -259,7 +259,7 @@ namespace XH_Bill_SN
 
     /// <summary>
     /// Suffixes of the per-bill "after save" settings (BillName + suffix, value "是"), as the plain
-    /// bill screen reads them (004 Bill_Activity.13.cs): ask before auditing / audit, ask before the
+    /// bill screen reads them (004 Bill_Activity.SaveComplete.cs): ask before auditing / audit, ask before the
     /// PC print / print directly, ask before the Bluetooth print / print directly.
     /// </summary>
     internal static partial class Sqlite_CommonFunction
@@ -272,8 +272,8 @@ namespace XH_Bill_SN
         public const string Printable = "_IsBluetooth_Direct";
 
         /// <summary>
-        /// The "ask before printing" prompt after a check bill was saved (Bill_SN_Check_Activity.16.cs,
-        /// as 004 Bill_Activity.13.cs asks "是否要打印{0}？"): 打印 prints the bill.
+        /// The "ask before printing" prompt after a check bill was saved (Bill_SN_Check_Activity.SaveCompleteAndPrint.cs,
+        /// as 004 Bill_Activity.SaveComplete.cs asks "是否要打印{0}？"): 打印 prints the bill.
         /// </summary>
         public static void Sqlite_Bill_Print_Update(Context context)
         {
@@ -440,9 +440,9 @@ namespace XH_Bill_SN
     }
 
     /// <summary>
-    /// The "on" value a per-bill login setting is compared with (Bill_SN_Check_Activity.2.cs
-    /// "<BillName>_IsShowStockQty"). The sibling settings of this kind (Bill_SN_Activity.16.cs
-    /// "_IsAutoLo", 005 Bill_FZ_Check_Activity.17.cs "_IsShowCodeAndName") compare with "1".
+    /// The "on" value a per-bill login setting is compared with (Bill_SN_Check_Activity.OnCreate.cs
+    /// "<BillName>_IsShowStockQty"). The sibling settings of this kind (Bill_SN_Activity.Fill_Ctrl_D.cs
+    /// "_IsAutoLo", 005 Bill_FZ_Check_Activity.FillCtrlD.cs "_IsShowCodeAndName") compare with "1".
     /// </summary>
     internal static class Temporary_Login
     {
@@ -450,7 +450,7 @@ namespace XH_Bill_SN
     }
 
     /// <summary>
-    /// Key action of a key code in the SN dialog (Bill_SN_Activity.22.cs): "Only a key that
+    /// Key action of a key code in the SN dialog (Bill_SN_Activity.AddGoodsList.cs): "Only a key that
     /// ReadKeyCode maps to 1 acts as confirm" — Enter (and the D-pad centre a scanner may send).
     /// </summary>
     internal static class ReadKeyCodeAction
@@ -465,7 +465,7 @@ namespace XH_Bill_SN
         }
     }
 
-    /// <summary>The PC store-focus flag of the print/new-bill step (Bill_SN_Activity.14.cs).</summary>
+    /// <summary>The PC store-focus flag of the print/new-bill step (Bill_SN_Activity.SaveComplete.cs).</summary>
     internal static class User_Store
     {
         public static bool UserStore_IsFocus = false;

@@ -13,7 +13,7 @@ namespace XH_Bill_SN
             get { return ListItem; }
         }
 
-        /// <summary>Adds a serial number as a ticked entry, as the dialog builders add them (Bill_SN_Check_Activity.10.cs), and redraws the list.</summary>
+        /// <summary>Adds a serial number as a ticked entry, as the dialog builders add them (Bill_SN_Check_Activity.ShowSN.cs), and redraws the list.</summary>
         public void Add(string SerialNumber)
         {
             if (ListItem == null)

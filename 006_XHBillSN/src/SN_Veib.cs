@@ -6,7 +6,7 @@ using FentaRix;
 namespace XH_Bill_SN
 {
     /// <summary>
-    /// One serial-number record of the SN check input (Bill_SN_Check_Activity.43.cs, "新版本 采购出库
+    /// One serial-number record of the SN check input (Bill_SN_Check_Activity.SetSN.cs, "新版本 采购出库
     /// 验货"): the SN, its goods, bill and state code ("状态码为0为能用状态"), kept in the server table
     /// SN_Veib ("在SN_Veib表里添加数据"); scan errors go to SN_ErrorStats ("SN错误记录表"). Values are
     /// passed as parameters.

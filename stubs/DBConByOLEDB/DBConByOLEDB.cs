@@ -1,5 +1,5 @@
 // Stand-in for DBConByOLEDB, the client of the vendor's web service that keeps each device's
-// home-screen layout (007 Main_Frm.10 "自定义首页" save). The service can't be had here: the
+// home-screen layout (007 Main_Frm.Shortcut_Menu_Add "自定义首页" save). The service can't be had here: the
 // layout handed over is kept in memory and sending it always fails with a plain message, so the
 // app shows that message and keeps its local save, as it does when the server is unreachable.
 using System.Collections.Generic;

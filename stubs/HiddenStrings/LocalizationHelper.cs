@@ -1,5 +1,5 @@
 // Stand-in for the hidden-string accessor LocalizationHelper, called as LocalizationHelper.CurrentCulture.Getloc_Value(n)
-// in 003 (FentaRix, Global_Variables.10).
+// in 003 (FentaRix, Global_Variables.CommonVariableAndListeners).
 public static class LocalizationHelper
 {
     public static class CurrentCulture

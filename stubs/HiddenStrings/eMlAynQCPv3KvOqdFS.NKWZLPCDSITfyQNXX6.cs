@@ -1,4 +1,4 @@
-// Stand-in for the hidden-string accessor eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6 of 004 (XH_Bill, LandeRio).
+// Stand-in for the hidden-string accessor eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6 of 004 (XH_Bill).
 // Called qualified, under `using eMlAynQCPv3KvOqdFS;`, and through a using alias NKWZLPCDSITfyQNXX6.
 namespace eMlAynQCPv3KvOqdFS
 {

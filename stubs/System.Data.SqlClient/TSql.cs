@@ -157,7 +157,7 @@ namespace System.Data.SqlClient
                     }
                 }
                 if (k.Kind == K.Var && variables.TryGetValue(k.Text, out string inlined)) { Replace(t, i, i, inlined); continue; }
-                // [dbo].Table and dbo.Table ("Create Table [dbo].[XH_Andriod_Print]" in Global_Variables.5): one schema here.
+                // [dbo].Table and dbo.Table ("Create Table [dbo].[XH_Andriod_Print]" in Global_Variables.BitmapAndPCPrint): one schema here.
                 if ((k.IsWord("dbo") || (k.Kind == K.Ident && k.Text.Equals("[dbo]", StringComparison.OrdinalIgnoreCase))) && i + 1 < t.Count && t[i + 1].IsSym("."))
                 { t.RemoveRange(i, 2); i--; continue; }
                 // sys.objects as sysobjects ("select count(*) from sys.objects where name=..." in GPS_Activity).
@@ -395,7 +395,7 @@ namespace System.Data.SqlClient
         }
 
         // An IF statement (one that FirstStatement gave) as IF <condition> <statement> [ELSE <statement>] ("IF EXISTS(SELECT*
-        // FROM SYSOBJECTS WHERE NAME = 'XH_Andriod_Print') SELECT 1 ELSE SELECT 0" in Global_Variables.5, "IF NOT EXISTS
+        // FROM SYSOBJECTS WHERE NAME = 'XH_Andriod_Print') SELECT 1 ELSE SELECT 0" in Global_Variables.BitmapAndPCPrint, "IF NOT EXISTS
         // (SELECT * FROM SYSOBJECTS ...) CREATE TABLE" and "IF COL_LENGTH(...) IS NULL SELECT 0 ELSE SELECT 1" in
         // FTP_Down_Activity, "IF OBJECT_ID(..) IS NULL CREATE TABLE" in Diff_Activity): SQLite has no IF, so the condition
         // is asked first and the chosen branch runs. Returns false when the statement is not an IF.

@@ -361,7 +361,7 @@ namespace AndroidSystem.Tests
             Global_Variables.Is_DataGridView = false;
             Server("IF OBJECT_ID('t_pickgoods') IS NULL CREATE TABLE t_pickgoods (goods_id nvarchar(20), goods_name nvarchar(40))",
                 "DELETE FROM t_pickgoods", "INSERT INTO t_pickgoods VALUES ('GA','红苹果')", "INSERT INTO t_pickgoods VALUES ('GB','青香蕉')");
-            // As a bill's pick button sets them (Bill_Activity.18: Struct_SelectData, then Select_Activity).
+            // As a bill's pick button sets them (Bill_Activity.KeyUpEvents: Struct_SelectData, then Select_Activity).
             Global_Variables.Struct_SelectData.FilerList = "编码/goods_id,名称/goods_name";
             Global_Variables.Struct_SelectData.SqlString = "select goods_id, goods_name from t_pickgoods";
             Global_Variables.Struct_SelectData.ShowColumnList = Global_Variables.FunctionSet.Get_ShowColumnList(null, "编码/goods_id/100/String/-1/1|名称/goods_name/100/String/-1/1", false);
@@ -405,7 +405,7 @@ namespace AndroidSystem.Tests
             using var online = new Online();
             Server("IF OBJECT_ID('t_pickgoods') IS NULL CREATE TABLE t_pickgoods (goods_id nvarchar(20), goods_name nvarchar(40))",
                 "DELETE FROM t_pickgoods", "INSERT INTO t_pickgoods VALUES ('GA','红苹果')", "INSERT INTO t_pickgoods VALUES ('GB','青香蕉')");
-            // As Bill_Activity.20 sets them for the goods field, then starts Select_Image_Activity.
+            // As Bill_Activity.SelectAndAddGoods sets them for the goods field, then starts Select_Image_Activity.
             Global_Variables.Struct_SelectData.FilerList = "名称/goods_name";   // one filter: with more, the caption entry it adds first has no "/" and the filter build fails
             Global_Variables.Struct_SelectData.SqlString = "select goods_id, goods_name from t_pickgoods";
             Global_Variables.Struct_SelectData.ShowColumnList = Global_Variables.FunctionSet.Get_ShowColumnList(null, "编码/goods_id/100/String/-1/1|名称/goods_name/100/String/-1/1", false);

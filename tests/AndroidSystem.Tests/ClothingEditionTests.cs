@@ -59,7 +59,7 @@ namespace AndroidSystem.Tests
             Global_Variables.Is_ColorSize = true;
             Global_Variables.Is_OpenSN = false;
             var bundle = new Bundle();
-            bundle.PutString("BillName", tileText);   // what the tile puts (007 Main_Frm.2.cs)
+            bundle.PutString("BillName", tileText);   // what the tile puts (007 Main_Frm.ItemClick.cs)
             Looper.MainLooper.Invoke(() => hook(new MainActivity(), bundle));
             Host.WaitIdle();
             return phone;
@@ -731,7 +731,7 @@ namespace AndroidSystem.Tests
         [Fact]
         public void The_colour_x_size_grid_takes_a_cells_quantity_from_the_keypad()
         {
-            // A bill's lines screen to hold the grid, which the bill screen (Bill_FZ_Activity.21) opens in a dialog.
+            // A bill's lines screen to hold the grid, which the bill screen (Bill_FZ_Activity.Add_Goods_Enter_Click) opens in a dialog.
             FzClothingScreenTests.Server("DROP TABLE IF EXISTS FZT_K", "CREATE TABLE FZT_K (MID int, GoodsID nvarchar(20), Qty decimal(18,2))");
             Global_Variables.Is_ColorSize = true;
             var phone = new Phone();

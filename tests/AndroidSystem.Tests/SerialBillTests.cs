@@ -88,7 +88,7 @@ namespace AndroidSystem.Tests
             Assert.Contains("== AndroidSystem.Type_SN.Bill_SN_Check_Activity", screen);
             Assert.Contains("\"业务验单[SN销售单]\"", screen);
             Assert.Contains("#android:Title TextView \"验单\"", screen);
-            // LoadBillData (.12.cs:35) reads the bill settings table that the SN bill names by hidden #0: the app's error dialog.
+            // LoadBillData (Bill_SN_Check_Activity.LoadBillData.cs:35) reads the bill settings table that the SN bill names by hidden #0: the app's error dialog.
             Assert.Contains("== dialog \"Splash_Message4\"", TestPhone.WaitFor(phone, "Splash_Message4"));
         }
 
@@ -187,7 +187,7 @@ namespace AndroidSystem.Tests
             FentaRix.ComboxItemAdapter codes = null, errors = null;
             Looper.MainLooper.Invoke(() =>
             {
-                // The fast-scan dialog's two lists (Bill_SN_Activity.36.cs): the scanned codes and the rejected ones.
+                // The fast-scan dialog's two lists (Bill_SN_Activity.Fields.cs): the scanned codes and the rejected ones.
                 codes = new FentaRix.ComboxItemAdapter(bill);
                 codes.ListItem.Add(new ComBoxItemData { ItemText = "NO-SUCH-CODE" });
                 errors = new FentaRix.ComboxItemAdapter(bill);
@@ -377,7 +377,7 @@ namespace AndroidSystem.Tests
             int deleted = 0;
             Looper.MainLooper.Invoke(() =>
             {
-                // The line's serial list as the SN bill's serial dialog builds it (Bill_SN_Activity.8.cs).
+                // The line's serial list as the SN bill's serial dialog builds it (Bill_SN_Activity.SaveAndGoodsList.cs).
                 adapter = new XH_Bill_SN.SN_ItemAdapter(screen, new System.Collections.Generic.List<ComBoxItemData>());
                 adapter.Add("SN-1");
                 adapter.Add("SN-2");

@@ -1,7 +1,7 @@
 namespace FentaRix
 {
     /// <summary>
-    /// 颜色: the colours the choice dialogs give their rows (Bill_Activity.40.cs passes them to
+    /// 颜色: the colours the choice dialogs give their rows (Bill_Activity.BarCodeInput.cs passes them to
     /// User_Dialog.ShowDialog_Show), as colour strings; each name spells its colour.
     /// </summary>
     public static class Color_ColorImage_Class

@@ -5,7 +5,7 @@ using Android.Widget;
 namespace FentaRix
 {
     /// <summary>
-    /// A field bound to another field's pick-list (006 Bill_SN_Check_Activity.32.cs: "ComBoxBind 逻辑处理",
+    /// A field bound to another field's pick-list (006 Bill_SN_Check_Activity.ComBox_OnClick.cs: "ComBoxBind 逻辑处理",
     /// CtrlMessage.SetMessage and the screen's SetFatherMessage): each binding is first reset (0) and
     /// then filled from the first picked row's column.
     /// </summary>

@@ -55,7 +55,7 @@ namespace FentaRix
             }
         }
 
-        /// <summary>The entry at the position, as the SN check screen's pick-list reads it (006 Bill_SN_Check_Activity.32.cs).</summary>
+        /// <summary>The entry at the position, as the SN check screen's pick-list reads it (006 Bill_SN_Check_Activity.ComBox_OnClick.cs).</summary>
         public new ComBoxItemData GetItem(int position)
         {
             return this[position];

@@ -1,4 +1,4 @@
-// The string table that Global_Variables.2 reads by key as EncryptionSystem.EncryptA23("n") (SQL,
+// The string table that Global_Variables.BarCodeRuleAndUpdateDB reads by key as EncryptionSystem.EncryptA23("n") (SQL,
 // messages, default values) is not in the project: each key goes to the hidden-string stand-in,
 // which answers with a marker naming it ("#n"), never with text.
 namespace FentaRix

@@ -283,7 +283,7 @@ public partial class Global_Variables
 
 		/// <summary>
 		/// Columns of a stored bill line that the FZ bill screen reads when a line is tapped
-		/// (005 _______.axml.cs): its XML bill ID, its data (show-format) string, and the input
+		/// (005 Bill_FZ_Activity.OnActivityResult.axml.cs): its XML bill ID, its data (show-format) string, and the input
 		/// flag of the goods-name control's settings row. Like the other CommonVariable column
 		/// names, they come from the hidden string table.
 		/// </summary>
@@ -327,7 +327,7 @@ public partial class Global_Variables
 		/// <summary>
 		/// 商品选择完成 outside the quick scan (Bill_Assemble_Activity_AccessoryMethod.Goods_SelectMessage, on the UI thread):
 		/// the goods found already stand in the detail fields, for the user to confirm; the wait dialog of
-		/// the look-up is closed, as Bill_Activity.19 does on the same branch.
+		/// the look-up is closed, as Bill_Activity.Goods_SelectMessage does on the same branch.
 		/// </summary>
 		public static void Select_XHDialog(Context context, string BillName, List<Struct_Class.CtrlMessage> M_CtrlList)
 		{
@@ -335,7 +335,7 @@ public partial class Global_Variables
 		}
 
 		/// <summary>
-		/// 带提示的消息框 (004 Bill_Check_Activity.12.cs, after a failed save: WithItMessageBox(context, message,
+		/// 带提示的消息框 (004 Bill_Check_Activity.CheckBill.cs, after a failed save: WithItMessageBox(context, message,
 		/// "操作失败:" + message, Alert_item.MSG_false)): the app's error dialog with the title line and the message.
 		/// </summary>
 		public static void WithItMessageBox(Context context, string Message, string Title, Alert_item Item)

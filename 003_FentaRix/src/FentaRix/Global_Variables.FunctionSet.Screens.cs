@@ -560,7 +560,7 @@ namespace FentaRix
             }
 
             /// <summary>
-            /// Sets a line control's value and shows it in its field (005 Bill_FZ_Activity.22.cs clears
+            /// Sets a line control's value and shows it in its field (005 Bill_FZ_Activity.AddGoodsList.cs clears
             /// the price, batch and stock fields after an add with "").
             /// </summary>
             public static void SelectView(Context context, ref Struct_Class.CtrlMessage Ctrl, string Value)
@@ -597,7 +597,7 @@ namespace FentaRix
 
             /// <summary>
             /// Puts Items in the list the adapter shows (ListItems), refreshes it and keeps the
-            /// first line at Position (005 Bill_FZ_Check_Activity.22.cs after an add).
+            /// first line at Position (005 Bill_FZ_Check_Activity.AddGoodsList.cs after an add).
             /// </summary>
             public static void RefreshListView_Focus(List<GridViewType> Items, int Position, int Top, List<GridViewType> ListItems, GridViewAdapter Adapter)
             {
@@ -614,7 +614,7 @@ namespace FentaRix
 
             /// <summary>
             /// Prints a receipt text on the connected Bluetooth printer, Count times: the title line,
-            /// then the text (005 Bill_FZ_Check_Activity.3.cs, the WeChat pay receipt). Without a
+            /// then the text (005 Bill_FZ_Check_Activity.RightMenuSet.cs, the WeChat pay receipt). Without a
             /// connected printer nothing is printed and, when IsShowError, the user is told.
             /// </summary>
             public static bool AppPrint(Context context, int Count, string Title, string Text, bool IsShowError, bool IsDebug)
@@ -652,7 +652,7 @@ namespace FentaRix
 
             /// <summary>
             /// Sends the bill SeedID to the PC print service on the printers of PC_Number_List (005
-            /// Bill_FZ_Check_Activity.36.cs) and answers the printer (IP:端口) of the request, "" when
+            /// Bill_FZ_Check_Activity.FieldsAndMenuClicks.cs) and answers the printer (IP:端口) of the request, "" when
             /// the service did not name one.
             /// </summary>
             public static string Bluetooth_P_ShowQR(Context context, string BillName, string XML_BillID, string SeedID, string PC_Number_List)
@@ -664,7 +664,7 @@ namespace FentaRix
 
             /// <summary>
             /// A blank spacer of the given height (and width, when not 0) in the HTML-like markup that
-            /// the FZ screens put between SpanScript_Start and SpanScript_End (005 Bill_FZ_Activity_1.cs:
+            /// the FZ screens put between SpanScript_Start and SpanScript_End (005 Bill_FZ_Activity.FastBarcodeAndFields.cs:
             /// the line breaks of the stock list and of the wait message).
             /// </summary>
             public static string HTTP_Get_Height(int Height, int Width)
@@ -672,7 +672,7 @@ namespace FentaRix
                 return "<div style=\"height:" + Height + "px" + (Width > 0 ? ";width:" + Width + "px" : "") + "\"></div>";
             }
             /// <summary>
-            /// Reads Columns of Table where Where holds (005 _______.axml.cs, the header look-up of a
+            /// Reads Columns of Table where Where holds (005 Bill_FZ_Activity.OnActivityResult.axml.cs, the header look-up of a
             /// stored bill) and answers the result as bytes (the table's XML with its schema), null
             /// when the read fails. Mode "Select" reads; Top below 1 reads every row.
             /// ConnString names the connection of the control's setting; the bill's connection is used.
@@ -722,7 +722,7 @@ namespace FentaRix
             }
 
             /// <summary>
-            /// 对话框字体：the settings dialog's save button (006 Bill_SN_Check_Activity.9.cs) applies
+            /// 对话框字体：the settings dialog's save button (006 Bill_SN_Check_Activity.GoodsItemClick.cs) applies
             /// the system text size (ReSetView_TextSize) to the dialog the pressed button is on.
             /// </summary>
             public static void System_SetDialogFontSize(object sender)
@@ -743,7 +743,7 @@ namespace FentaRix
             }
 
             /// <summary>
-            /// 等待元件：0 hides the shared waiting dialog (006 Bill_SN_Activity.35.cs hides it on
+            /// 等待元件：0 hides the shared waiting dialog (006 Bill_SN_Activity.SalesRecord.cs hides it on
             /// failure with 0); any other value shows it again.
             /// </summary>
             public static void UI_Wait_ShowORHide(int Show = 1)
@@ -760,7 +760,7 @@ namespace FentaRix
 
             /// <summary>
             /// Opens the shared waiting dialog while the bill screen starts its next bill off the UI
-            /// thread (006 Bill_SN_Activity.14.cs); CancelMyProgressDialog closes it.
+            /// thread (006 Bill_SN_Activity.SaveComplete.cs); CancelMyProgressDialog closes it.
             /// </summary>
             public static void OpenDialog(Context context)
             {
@@ -819,7 +819,7 @@ namespace FentaRix
             }
 
             /// <summary>
-            /// 006 Bill_SN_Check_Activity.43.cs: "SNAudit decides whether a mismatch is only reported
+            /// 006 Bill_SN_Check_Activity.SetSN.cs: "SNAudit decides whether a mismatch is only reported
             /// (true) or is also written to the error records (false)". An empty scan has nothing to
             /// record, so it is only reported.
             /// </summary>
@@ -862,7 +862,7 @@ namespace FentaRix
 
             /// <summary>
             /// 下级仓库数据: the rows of the bill kind's lower-warehouse table ("Sm_Lower_" + the table's CE name, as
-            /// Bill_Activity.40.cs names it when it re-keys them) for the bill, given as "CE|CN|BillID". The rows whose
+            /// Bill_Activity.BarCodeInput.cs names it when it re-keys them) for the bill, given as "CE|CN|BillID". The rows whose
             /// columns hold BillID are kept when any do; Data is left as it was when the table can't be read.
             /// </summary>
             public static void Get_LowerWareHouse_Data(Context context, ConnectionType ConnType, string TableAndID, ref DataTable Data, bool IsShowError)
@@ -951,7 +951,7 @@ namespace FentaRix
             }
 
             /// <summary>
-            /// 继续打印 (Bill_Activity.35.cs, PC print with or without the lock): keeps the printers chosen in the list and
+            /// 继续打印 (Bill_Activity.MenuClicks.cs, PC print with or without the lock): keeps the printers chosen in the list and
             /// sends the bill's header and lines to the network printer with the print button's layout (Socket_Print).
             /// </summary>
             public static bool Socket_Print_PC_Login(Context context, string BillName, DataTable M_Table, DataTable D_Table, string PrintNum, bool[] PrintSelect)
@@ -960,14 +960,14 @@ namespace FentaRix
                 return Socket_Print(context, BillName, M_Table, D_Table, PrintNum);
             }
 
-            /// <summary>Closes the progress display of the save-and-print step on the given screen (Bill_Activity.14.cs).</summary>
+            /// <summary>Closes the progress display of the save-and-print step on the given screen (Bill_Activity.PrintBill.cs).</summary>
             public static void ClosedPrint(Context context)
             {
                 CloseProcessDialog(context);
             }
 
             /// <summary>
-            /// 退出系统 (Bill_Activity.6.cs, "是" of the exit question): the screen closes and the app's process ends, as the
+            /// 退出系统 (Bill_Activity.Left_Btn_Click.cs, "是" of the exit question): the screen closes and the app's process ends, as the
             /// login and start screens end it.
             /// </summary>
             public static void Close_System(Context context)
@@ -981,7 +981,7 @@ namespace FentaRix
             }
 
             /// <summary>
-            /// 跳过 of the WeChat pay form (Bill_Activity.2.cs): closes the pay step's waiting display; no pay page
+            /// 跳过 of the WeChat pay form (Bill_Activity.Right_Menu_Set.cs): closes the pay step's waiting display; no pay page
             /// outside the app is opened by the pay client here, so there is nothing else to close.
             /// </summary>
             public static void ExplorerAppClose()
@@ -990,7 +990,7 @@ namespace FentaRix
             }
 
             /// <summary>
-            /// 提示音 (Bill_Assemble_Activity.16.cs, User_ChangeClass.PDASound): SoundType 0 is the error prompt, played from
+            /// 提示音 (Bill_Assemble_Activity.GoodsList_Updata2.cs, User_ChangeClass.PDASound): SoundType 0 is the error prompt, played from
             /// the sound file the app keeps (Play_Error_Sound); other types have no sound file and stay silent.
             /// </summary>
             public static void ShowSound(Context context, int SoundType)

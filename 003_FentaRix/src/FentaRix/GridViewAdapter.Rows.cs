@@ -42,7 +42,7 @@ namespace FentaRix
             }
         }
 
-        /// <summary>列数: how many columns a row is laid out in (Bill_Activity.24.cs sets it from the stored LineCount).</summary>
+        /// <summary>列数: how many columns a row is laid out in (Bill_Activity.OnActivityResult.cs sets it from the stored LineCount).</summary>
         public int ColumnCount { get; set; }
 
         private DataTable sourceTable;
@@ -120,7 +120,7 @@ namespace FentaRix
     }
 
     /// <summary>
-    /// A row click of the bill's line list as the FZ bill screen reads it (005 _______.axml.cs):
+    /// A row click of the bill's line list as the FZ bill screen reads it (005 Bill_FZ_Activity.OnActivityResult.axml.cs):
     /// IsC the row was ticked, Message and Message_long the row's position in the list's table.
     /// </summary>
     public class Data_LablClickEvent

@@ -15,8 +15,8 @@ namespace FentaRix
         public string Sn_KeyDataType = "";//串码键数据类型的列名
         public string Sn_Keys = "";//串码键列名
         public string Check_ControlName = "";//审核控件类型名
-        public string Spinner_ControlName = "Spinner";//下拉控件类型名（Bill_SN_Activity.20.cs）
-        public string Spinner_Column_Unit = "Unit";//下拉控件中单位的列类型（Bill_SN_Activity.20.cs）
-        public string Flag = "";//不可动态扫描时写入生成数量的列名（Bill_SN_Check_Activity.23.cs）
+        public string Spinner_ControlName = "Spinner";//下拉控件类型名（Bill_SN_Activity.Goods_SelectMessage.cs）
+        public string Spinner_Column_Unit = "Unit";//下拉控件中单位的列类型（Bill_SN_Activity.Goods_SelectMessage.cs）
+        public string Flag = "";//不可动态扫描时写入生成数量的列名（Bill_SN_Check_Activity.Add_Goods_Enter_Click.cs）
     }
 }

@@ -5,7 +5,7 @@ using Android.Content;
 namespace FentaRix
 {
     /// <summary>
-    /// A plain message box (006 Bill_SN_Activity.13.cs: "单据保存成功", "单据保存失败:..."): title,
+    /// A plain message box (006 Bill_SN_Activity.SaveBillOrder.cs: "单据保存成功", "单据保存失败:..."): title,
     /// message and 确定; with a time (ms, from User_ProgressBarDialog.MessageTime) above 0 it also
     /// closes by itself after that time.
     /// </summary>

@@ -4,7 +4,7 @@ using Android.Content;
 namespace FentaRix
 {
     /// <summary>
-    /// 保存失败的提示（004 LandeRio Bill_Assemble_Activity 保存时的回滚后调用）
+    /// 保存失败的提示（004 Bill_Assemble_Activity 保存时的回滚后调用）
     /// </summary>
     public static class User_MessageBoxReturn
     {

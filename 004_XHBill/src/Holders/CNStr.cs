@@ -2,8 +2,8 @@ namespace XH_Bill
 {
     /// <summary>
     /// Column names and values of the detail control settings rows that Set_D_Ctrl_Edit reads
-    /// (Bill_Check_Activity_1.cs). Values as the serial-number copy of the same method compares with
-    /// at the same places (006 Bill_SN_Activity.17.cs Set_D_Ctrl_Edit): the control-type, read-only
+    /// (Bill_Check_Activity.Set_D_Ctrl_Edit.cs). Values as the serial-number copy of the same method compares with
+    /// at the same places (006 Bill_SN_Activity.Set_D_Ctrl_Edit.cs Set_D_Ctrl_Edit): the control-type, read-only
     /// and attribute columns, the control kinds, the two hints and the column types of the detail
     /// fields. The two stock names that 006 matches against hidden strings need constants for the
     /// case labels here, so they follow the D_ naming.
@@ -74,7 +74,7 @@ namespace XH_Bill
 
     /// <summary>
     /// Column types of the detail fields as the assembly bill's Set_D_Ctrl_Edit switches on
-    /// (Bill_Assemble_Activity.12.cs): the same values as CNStr (006 Set_D_Ctrl_Edit), plus the two
+    /// (Bill_Assemble_Activity.Set_D_Ctrl_Edit.cs): the same values as CNStr (006 Set_D_Ctrl_Edit), plus the two
     /// selector kinds it compares the settings row's ColumnType with ("Select_Text" where 006 has it;
     /// the salesman selector is its own name).
     /// </summary>

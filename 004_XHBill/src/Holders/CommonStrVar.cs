@@ -1,7 +1,7 @@
 namespace FentaRix
 {
     /// <summary>
-    /// SQL texts of the BCP data tables that Diff_Activity.4.cs reads through
+    /// SQL texts of the BCP data tables that Diff_Activity.DataBaseUpdateAndExit.cs reads through
     /// CommonStrVar.SourceData_Zaltalix.getInstance(). No file gives them; they are the app's hidden
     /// strings, so each reads the marker of its name from HiddenStrings.HiddenStringTable.
     /// </summary>

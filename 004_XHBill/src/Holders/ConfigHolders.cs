@@ -7,7 +7,7 @@ namespace XH_Bill
     // that keys stay distinct and a setting written with the same name is found; where another file
     // fixes it at the same place, that value is used and named in the class comment.
 
-    /// <summary>Column names of a header control settings row (Bill_Activity.25.cs, combo and date fields).</summary>
+    /// <summary>Column names of a header control settings row (Bill_Activity.ComBox_OnClick.cs, combo and date fields).</summary>
     internal static class DB_Ctrl_Caption
     {
         public const string CtrlName = "CtrlName";
@@ -17,7 +17,7 @@ namespace XH_Bill
         public const string Table_Name = "Table_Name";
     }
 
-    /// <summary>Column names of a header control settings row (Bill_Activity.10.cs Fill_Ctrl_M).</summary>
+    /// <summary>Column names of a header control settings row (Bill_Activity.Fill_Ctrl_M.cs Fill_Ctrl_M).</summary>
     internal static class ViewFormField
     {
         public const string Advanced = "Advanced";
@@ -30,7 +30,7 @@ namespace XH_Bill
         public const string btfields_new = "btfields_new";
     }
 
-    /// <summary>Combo-box control kinds of detail fields (Bill_Activity.28.cs).</summary>
+    /// <summary>Combo-box control kinds of detail fields (Bill_Activity.Fill_DCtrl_Last.cs).</summary>
     internal static class D_Ctrl_Table
     {
         public const string BankComBox = "BankComBox";
@@ -41,7 +41,7 @@ namespace XH_Bill
         public const string TaxCodeComBox = "TaxCodeComBox";
     }
 
-    /// <summary>Column types of the detail fields switched on in Bill_Activity.28.cs, and two column names of their settings rows.</summary>
+    /// <summary>Column types of the detail fields switched on in Bill_Activity.Fill_DCtrl_Last.cs, and two column names of their settings rows.</summary>
     internal static class D_ColumnDetail
     {
         public const string AuxiliaryID = "AuxiliaryID";
@@ -66,14 +66,14 @@ namespace XH_Bill
         public const string Unit_SelectSql = "Unit_SelectSql";
     }
 
-    /// <summary>Text column types that Bill_Activity.28.cs handles together.</summary>
+    /// <summary>Text column types that Bill_Activity.Fill_DCtrl_Last.cs handles together.</summary>
     internal static class D_ColumnValue
     {
         public const string NText = "NText";
         public const string Text = "Text";
     }
 
-    /// <summary>Default-value keywords of a detail field (Bill_Activity.28.cs).</summary>
+    /// <summary>Default-value keywords of a detail field (Bill_Activity.Fill_DCtrl_Last.cs).</summary>
     internal static class D_Static_FPrompt
     {
         public const string Current_Month = "Current_Month";
@@ -81,7 +81,7 @@ namespace XH_Bill
         public const string New_Time = "New_Time";
     }
 
-    /// <summary>Column names and column types used by the detail combo binding of Bill_Activity.27.cs.</summary>
+    /// <summary>Column names and column types used by the detail combo binding of Bill_Activity.ComBox_ItemSelected.cs.</summary>
     internal static class BillSetClass
     {
         public const string CShort_BarcodeMSg = "CShort_BarcodeMSg";
@@ -97,7 +97,7 @@ namespace XH_Bill
         public const string FKey_DisplayColumns = "FKey_DisplayColumns";
     }
 
-    /// <summary>Column types compared in Bill_Check_Activity.28.cs and Bill_UpLoad_Center_Activity.cs (the D_ ones are the names 006 Set_D_Ctrl_Edit uses).</summary>
+    /// <summary>Column types compared in Bill_Check_Activity.ComBox_ItemSelected.cs and Bill_UpLoad_Center_Activity.cs (the D_ ones are the names 006 Set_D_Ctrl_Edit uses).</summary>
     internal static class Column_Type
     {
         public const string D_BatchNo = "D_BatchNo";
@@ -110,7 +110,7 @@ namespace XH_Bill
         public const string M_SupplierID_Name = "M_SupplierID_Name";
     }
 
-    /// <summary>Date kinds of a date field (Bill_Activity.25.cs).</summary>
+    /// <summary>Date kinds of a date field (Bill_Activity.ComBox_OnClick.cs).</summary>
     internal static class ctl_DateType
     {
         public const string Date = "Date";
@@ -118,14 +118,14 @@ namespace XH_Bill
         public const string Time = "Time";
     }
 
-    /// <summary>Input kinds of a header field (Bill_Activity.25.cs).</summary>
+    /// <summary>Input kinds of a header field (Bill_Activity.ComBox_OnClick.cs).</summary>
     internal static class ctl_InputType
     {
         public const string DatePicker = "DatePicker";
         public const string Spinner = "Spinner";
     }
 
-    /// <summary>SQL column types that need no source table (Bill_Activity.25.cs).</summary>
+    /// <summary>SQL column types that need no source table (Bill_Activity.ComBox_OnClick.cs).</summary>
     internal static class ColumnType
     {
         public const string Boolean = "Boolean";
@@ -137,14 +137,14 @@ namespace XH_Bill
         public const string VarChar = "VarChar";
     }
 
-    /// <summary>Columns of the source-bill rows (Bill_Check_Activity.20.cs).</summary>
+    /// <summary>Columns of the source-bill rows (Bill_Check_Activity.AddGoodsList.cs).</summary>
     internal static class CommonField
     {
         public const string PK_InvDetail = "PK_InvDetail";
         public const string Quantity = "Quantity";
     }
 
-    /// <summary>Configuration table and column names read by User_ChangeClass.4.cs.</summary>
+    /// <summary>Configuration table and column names read by User_ChangeClass.SaveAndJudge.cs.</summary>
     internal static class User_Bill_Message
     {
         public const string Bill_Name_ColumnName = "Bill_Name_ColumnName";
@@ -157,14 +157,14 @@ namespace XH_Bill
         public const string Setting_tableName_ColumnName = "Setting_tableName_ColumnName";
     }
 
-    /// <summary>Configuration table names read by LandeRio/FTP_Down_Activity.cs.</summary>
+    /// <summary>Configuration table names read by FTP_Down_Activity.cs.</summary>
     internal static class Translate
     {
         public const string Sys_AmendTable_Name = "Sys_AmendTable_Name";
         public const string Sys_ZdTable_Name = "Sys_ZdTable_Name";
     }
 
-    /// <summary>Column names and column types of Set_D_Ctrl_Edit in Bill_Activity.17.cs (the same switch has "StockNumber" etc. as literals).</summary>
+    /// <summary>Column names and column types of Set_D_Ctrl_Edit in Bill_Activity.Set_D_Ctrl_Edit.cs (the same switch has "StockNumber" etc. as literals).</summary>
     internal static class Field_Class
     {
         public const string BarCode = "BarCode";
@@ -174,7 +174,7 @@ namespace XH_Bill
         public const string StockNumber = "StockNumber";
     }
 
-    /// <summary>Column types of the detail fields in Bill_Activity.17.cs: plain names, as the literal cases of the same switch ("Stock", "Color", "AllocationPrice").</summary>
+    /// <summary>Column types of the detail fields in Bill_Activity.Set_D_Ctrl_Edit.cs: plain names, as the literal cases of the same switch ("Stock", "Color", "AllocationPrice").</summary>
     internal static class XH_Library
     {
         internal static class ColumnDateType
@@ -194,8 +194,8 @@ namespace XH_Bill
     }
 
     /// <summary>
-    /// Suffix of the per-field selection tables in Goods_Select_DataSet: Bill_Activity.19.cs names them
-    /// TableName + "选择数据集", and Bill_Activity.28.cs looks them up as strConfigID + this suffix.
+    /// Suffix of the per-field selection tables in Goods_Select_DataSet: Bill_Activity.Goods_SelectMessage.cs names them
+    /// TableName + "选择数据集", and Bill_Activity.Fill_DCtrl_Last.cs looks them up as strConfigID + this suffix.
     /// </summary>
     internal static class D_DataTableDataSet
     {
@@ -203,8 +203,8 @@ namespace XH_Bill
     }
 
     /// <summary>
-    /// Table-name suffixes of the check bill's backup copies (Bill_Check_Activity.22.cs). The same
-    /// class's .37 file passes the same two suffixes to the same calls as hidden strings 19976 (the
+    /// Table-name suffixes of the check bill's backup copies (Bill_Check_Activity.GoodsList_Updata.cs). The same
+    /// class's DeleteRows file passes the same two suffixes to the same calls as hidden strings 19976 (the
     /// row's own copy) and 19938 (the source-row copy), so these read the hidden table there.
     /// </summary>
     internal static class DataName
@@ -213,7 +213,7 @@ namespace XH_Bill
         public static string CheckBill_HList => HiddenStrings.HiddenStringTable.Get(19938);
     }
 
-    /// <summary>Intent action that LandeRio/FTP_Down_Activity.cs broadcasts before a download (no receiver in the project).</summary>
+    /// <summary>Intent action that FTP_Down_Activity.cs broadcasts before a download (no receiver in the project).</summary>
     internal static class BF09
     {
         public const string broadcast = "BF09.broadcast";
@@ -234,14 +234,14 @@ namespace XH_Bill
         public const string Qutotes = "STRING";
     }
 
-    /// <summary>Column of the one-cell stock table that Bill_Activity.19.cs adds to the goods pick data.</summary>
+    /// <summary>Column of the one-cell stock table that Bill_Activity.Goods_SelectMessage.cs adds to the goods pick data.</summary>
     internal static class Bill_SQL_Public
     {
         public const string BarCdoe_Stock_ColumnName = "BarCdoe_Stock_ColumnName";
     }
 
     /// <summary>
-    /// Column names of the control setting rows (Ctrl_DataRow) read by the check screen (Bill_Check_Activity.33.cs):
+    /// Column names of the control setting rows (Ctrl_DataRow) read by the check screen (Bill_Check_Activity.ALL_Check.cs):
     /// 修改 is the column that says whether the field may be edited.
     /// </summary>
     public static class Drix_38_ColumnName
@@ -250,15 +250,15 @@ namespace XH_Bill
     }
 
     /// <summary>
-    /// Names shared by the bill screens (Bill_Check_Activity.15.cs): the barcode field's column name, which the
-    /// bill screens read from goods and control rows as "BarCode" (Bill_Activity.24.cs, Bill_Check_Activity.28.cs).
+    /// Names shared by the bill screens (Bill_Check_Activity.Fill_Ctrl_D.cs): the barcode field's column name, which the
+    /// bill screens read from goods and control rows as "BarCode" (Bill_Activity.OnActivityResult.cs, Bill_Check_Activity.ComBox_ItemSelected.cs).
     /// </summary>
     public static class PublicVariable
     {
         public const string App_Activity_BarCode_FieldName = "BarCode";
     }
 
-    /// <summary>条码 column names of the serial-number pick table (Bill_Assemble_Activity.31.cs), named as the batch pick
+    /// <summary>条码 column names of the serial-number pick table (Bill_Assemble_Activity.Show_RefreshCtrl.cs), named as the batch pick
     /// table's "BatchNo" column.</summary>
     public static class Function_Barcode
     {

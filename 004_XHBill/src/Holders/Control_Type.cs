@@ -6,7 +6,7 @@ namespace XH_Bill
 {
     /// <summary>
     /// Control kinds of the assembly bill's detail fields, compared by their description text
-    /// (Bill_Assemble_Activity.16.cs: G_Enum.EnumDescription(Control_Type.X)). No description is given
+    /// (Bill_Assemble_Activity.GoodsList_Updata2.cs: G_Enum.EnumDescription(Control_Type.X)). No description is given
     /// anywhere in the project, so each kind reads as its own name.
     /// </summary>
     internal enum Control_Type

@@ -15,7 +15,7 @@ namespace XH_Bill
         }
     }
 
-    /// <summary>Tips shown when a colour or size list is empty (Bill_Activity.28.cs).</summary>
+    /// <summary>Tips shown when a colour or size list is empty (Bill_Activity.Fill_DCtrl_Last.cs).</summary>
     internal static class Language
     {
         public static string Language_Tip_ColorNull => HiddenStrings.HiddenStringTable.Get("Language.Language_Tip_ColorNull");
@@ -23,7 +23,7 @@ namespace XH_Bill
         public static string Language_Tip_Bind_Last => HiddenStrings.HiddenStringTable.Get("Language.Language_Tip_Bind_Last");
     }
 
-    /// <summary>Text of the WeChat pay form's "next" button (Bill_Activity.2.cs).</summary>
+    /// <summary>Text of the WeChat pay form's "next" button (Bill_Activity.Right_Menu_Set.cs).</summary>
     internal static class YH_Order_ClassSet
     {
         public static string ToNext_BtnText => HiddenStrings.HiddenStringTable.Get("YH_Order_ClassSet.ToNext_BtnText");

@@ -4,7 +4,7 @@ using FentaRix;
 namespace XH_Bill
 {
     /// <summary>
-    /// Text-by-language look-ups of Bill_Activity.11.cs and .13.cs. The caller passes the text in the
+    /// Text-by-language look-ups of Bill_Activity.Save_Update_Bill.cs and .SaveComplete.cs. The caller passes the text in the
     /// app's own language (Chinese); no other language pack is in the project, so the text given is
     /// the text shown.
     /// </summary>
@@ -26,7 +26,7 @@ namespace XH_Bill
         }
     }
 
-    /// <summary>Message box of the save-and-update step (Bill_Activity.11.cs): the app's message dialog.</summary>
+    /// <summary>Message box of the save-and-update step (Bill_Activity.Save_Update_Bill.cs): the app's message dialog.</summary>
     internal static class User_My_iphone_style
     {
         public static void Messagebox(Context context, string message)
@@ -34,7 +34,7 @@ namespace XH_Bill
             Global_Variables.FunctionSet.MessgeError(context, null, message, "", "", true);
         }
 
-        /// <summary>The same message with an OK button that runs the given step (Bill_Activity.11.cs passes FinishClick).</summary>
+        /// <summary>The same message with an OK button that runs the given step (Bill_Activity.Save_Update_Bill.cs passes FinishClick).</summary>
         public static void Messagebox(Context context, string message, System.EventHandler onOk)
         {
             User_Dialog dialog = new User_Dialog(context, FentaRix.Resource.Style.MyDialog);

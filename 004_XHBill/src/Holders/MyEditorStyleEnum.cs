@@ -1,7 +1,7 @@
 namespace XH_Bill
 {
     /// <summary>
-    /// Editor kinds that Bill_Activity.25.cs compares with a view's ControlStyleTag field. No file sets
+    /// Editor kinds that Bill_Activity.ComBox_OnClick.cs compares with a view's ControlStyleTag field. No file sets
     /// that field or numbers the kinds, so they are numbered in order.
     /// </summary>
     internal enum MyEditorStyleEnum

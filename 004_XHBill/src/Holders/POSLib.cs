@@ -1,7 +1,7 @@
 namespace XH_Bill
 {
     /// <summary>
-    /// Table, column and kind names of the header control settings that Bill_Check_Activity.6.cs
+    /// Table, column and kind names of the header control settings that Bill_Check_Activity.Fill_Ctrl_M.cs
     /// (Fill_Ctrl_M) reads from CommonVariable.DataSet_XML_Message. That configuration comes from the
     /// server and no other file names these columns, so each name is its own member name (without the
     /// Tn_/F_ prefix); the row kinds and control kinds are enums whose names are compared as text.

@@ -1,12 +1,12 @@
 namespace XH_Bill
 {
     /// <summary>
-    /// Names used by the assembly bill's detail-field builder (Bill_Assemble_Activity.11.cs Fill_Ctrl_D):
+    /// Names used by the assembly bill's detail-field builder (Bill_Assemble_Activity.Fill_Ctrl_D.cs Fill_Ctrl_D):
     /// columns of the detail control settings rows, control kinds, and the position flags kept in
     /// CtrlMessage.Obj4/Obj5. Values as the same class's other files read them: the rows come from the
-    /// "Ctrl_Attributes" table keyed by "XMLID" (.8 Get_Colums), "ColumnType" is the column .12 reads,
-    /// "EditText" the text control kind .19 compares, and "FullScreen"/"Left" the Obj4/Obj5 values
-    /// LandeRio/Bill_Assemble_Activity.2.cs lays fields out by. Other column and key names are their
+    /// "Ctrl_Attributes" table keyed by "XMLID" (.Get_Colums), "ColumnType" is the column .Set_D_Ctrl_Edit reads,
+    /// "EditText" the text control kind .ComBox_OnClick compares, and "FullScreen"/"Left" the Obj4/Obj5 values
+    /// Bill_Assemble_Activity.FocusAndSaveOnline.cs lays fields out by. Other column and key names are their
     /// own member names. Texts shown to the user are not in the project: they read as hidden-table
     /// markers (by name).
     /// </summary>

@@ -17,10 +17,10 @@ namespace Android.Telecom { static class NamespaceMarker { } }
 namespace Android.Accounts { static class NamespaceMarker { } }
 namespace Android.Appwidget { static class NamespaceMarker { } }
 namespace Android.Service.Wallpapers { static class NamespaceMarker { } }
-// The ZJ Bluetooth printer SDK binding: 003's BluetoothChat.5 names it in a using, but prints through the
+// The ZJ Bluetooth printer SDK binding: 003's BluetoothChat.ZJ_800_Print names it in a using, but prints through the
 // app's own BluetoothChatService over Android.Bluetooth, so none of its types is used.
 namespace Com.Zj.Btsdk { static class NamespaceMarker { } }
-// The voice-recording-visualizer library binding: 004's Bill_Activity.19 names it in a using and uses none of its types.
+// The voice-recording-visualizer library binding: 004's Bill_Activity.Goods_SelectMessage names it in a using and uses none of its types.
 namespace Com.Tyorikan.Voicerecordingvisualizer { internal static class NamespaceMarker { } }
 
 // Classes that the app names only in `using static` directives or a using alias (no member is used).

@@ -5,7 +5,7 @@ namespace FentaRix.Controls
 {
     /// <summary>
     /// 下拉框: a text field with a list of items to pick, as the refresh button of the list dialog in
-    /// Bill_Assemble_Activity.14 uses it: its items, whether the list shows check boxes, the adapter of the list
+    /// Bill_Assemble_Activity.SelectClickAndAddGoods uses it: its items, whether the list shows check boxes, the adapter of the list
     /// and the picked item.
     /// </summary>
     public class ComboBox : EditText
