@@ -33,12 +33,12 @@ namespace MelriVia
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void Set_D_Ctrl_Edit(System.Data.DataRow DRow, EditText N_Edit, TextView N_Lab, Button btn_enter, Button btn_select, ref CtrlMessage NewCtrl)
         {
-            if (DRow[lp.ControlType].ToString().ToUpper() == lp.TextBox.ToUpper() || DRow[lp.ControlType].ToString().ToUpper() == lp.NumberBox.ToUpper())
+            if (DRow[D_CtrlSetting.ControlType].ToString().ToUpper() == D_CtrlSetting.TextBox.ToUpper() || DRow[D_CtrlSetting.ControlType].ToString().ToUpper() == D_CtrlSetting.NumberBox.ToUpper())
             {
                 // Text and number fields are kept to one line so the enter key reaches the key
                 // listener instead of adding a new line.
                 N_Edit.SetSingleLine();
-                if (Convert.ToBoolean(DRow[lp.IsReadOnly]))
+                if (Convert.ToBoolean(DRow[D_CtrlSetting.IsReadOnly]))
                 {
 
                     N_Edit.SetCursorVisible(false);
@@ -50,7 +50,7 @@ namespace MelriVia
                 else
                 {
 
-                    if (DRow[lp.ControlType].ToString().ToUpper() == lp.NumberBox.ToUpper())
+                    if (DRow[D_CtrlSetting.ControlType].ToString().ToUpper() == D_CtrlSetting.NumberBox.ToUpper())
                     {
                        
                         N_Edit.InputType = Android.Text.InputTypes.NumberFlagDecimal | Android.Text.InputTypes.ClassNumber;
@@ -59,17 +59,17 @@ namespace MelriVia
                     // For a TextBox, the Attribute column picks the keyboard. AttrValue allows
                     // decimals and AttrInt allows whole numbers only. Later assignments overwrite
                     // earlier ones.
-                    if (DRow[lp.ControlType].ToString().ToUpper() == lp.TextBox.ToUpper() && DRow[lp.Attribute].ToString().ToUpper() == lp.AttrValue.ToUpper())
+                    if (DRow[D_CtrlSetting.ControlType].ToString().ToUpper() == D_CtrlSetting.TextBox.ToUpper() && DRow[D_CtrlSetting.Attribute].ToString().ToUpper() == D_CtrlSetting.AttrValue.ToUpper())
                     {
                         N_Edit.InputType = Android.Text.InputTypes.NumberFlagDecimal | Android.Text.InputTypes.ClassNumber;
                     }
-                    if (DRow[lp.ControlType].ToString().ToUpper() == lp.TextBox.ToUpper() && DRow[lp.Attribute].ToString().ToUpper() == lp.AttrInt.ToUpper())
+                    if (DRow[D_CtrlSetting.ControlType].ToString().ToUpper() == D_CtrlSetting.TextBox.ToUpper() && DRow[D_CtrlSetting.Attribute].ToString().ToUpper() == D_CtrlSetting.AttrInt.ToUpper())
                     {
                         N_Edit.InputType = Android.Text.InputTypes.ClassNumber;
                     }
                     // Inside this branch the control type is TextBox or NumberBox, so a Date field
                     // is handled by the multi-line branch below, where it opens by click.
-                    if (DRow[lp.ControlType].ToString().ToUpper() == lp.Date.ToUpper())
+                    if (DRow[D_CtrlSetting.ControlType].ToString().ToUpper() == D_CtrlSetting.Date.ToUpper())
                     {
                         N_Edit.InputType = Android.Text.InputTypes.ClassDatetime;
                     }
@@ -81,7 +81,7 @@ namespace MelriVia
                 N_Edit.TextChanged += ComBox_TextChanged;
                 // Only the item-number field gets an enter button that shows goods info. All other
                 // text fields just get the enter-key dispatch.
-                if (NewCtrl.ColumnType == lp.GoodsNumber)       //货号
+                if (NewCtrl.ColumnType == D_CtrlSetting.GoodsNumber)       //货号
                 {
                     EditTextKeyListener el_BarCode = new EditTextKeyListener();
                     el_BarCode.KeyUpEvent += new KeyEventHander(DispatchEnterKey);
@@ -104,7 +104,7 @@ namespace MelriVia
                 }
 
                 //服装专用
-                if (NewCtrl.ColumnType == lp.StockNumber)
+                if (NewCtrl.ColumnType == D_CtrlSetting.StockNumber)
                 {
                     // The stock-quantity field also reacts to a tap, in addition to the key and
                     // focus handlers above.
@@ -112,7 +112,7 @@ namespace MelriVia
                 }
 
             }
-            else if (DRow[lp.ControlType].ToString().ToUpper() == lp.MultiText.ToUpper() || DRow[lp.ControlType].ToString().ToUpper() == lp.Date.ToUpper())
+            else if (DRow[D_CtrlSetting.ControlType].ToString().ToUpper() == D_CtrlSetting.MultiText.ToUpper() || DRow[D_CtrlSetting.ControlType].ToString().ToUpper() == D_CtrlSetting.Date.ToUpper())
             {
                 // Multi-line and date fields never take typed input. They open through
                 // ComBox_OnClick and use SelectText_FocusChange instead of Edit_FocusChange.
@@ -124,23 +124,23 @@ namespace MelriVia
                 N_Edit.FocusChange += SelectText_FocusChange;
                 // A read-only multi-line field keeps its click handler. Only the IsReadOnly flag
                 // and the cleared hint mark it.
-                if (Convert.ToBoolean(DRow[lp.IsReadOnly]))
+                if (Convert.ToBoolean(DRow[D_CtrlSetting.IsReadOnly]))
                 {
                     NewCtrl.IsReadOnly = true;
                     N_Edit.Hint = "";
                 }
             }
-            else if (NewCtrl.CtrlType.ToUpper() == lp.ComboBox.ToUpper() || NewCtrl.CtrlType.ToUpper() == lp.SelectText.ToUpper() || NewCtrl.CtrlType.ToUpper() == lp.ImageSelect.ToUpper())
+            else if (NewCtrl.CtrlType.ToUpper() == D_CtrlSetting.ComboBox.ToUpper() || NewCtrl.CtrlType.ToUpper() == D_CtrlSetting.SelectText.ToUpper() || NewCtrl.CtrlType.ToUpper() == D_CtrlSetting.ImageSelect.ToUpper())
             {
 
-                if (Convert.ToBoolean(DRow[lp.IsReadOnly]))
+                if (Convert.ToBoolean(DRow[D_CtrlSetting.IsReadOnly]))
                 {
 
                     N_Edit.SetCursorVisible(false);
                     N_Edit.InputType = Android.Text.InputTypes.Null;
                     NewCtrl.IsReadOnly = true;
                 }
-                else if (DRow[lp.ControlType].ToString().ToUpper() == lp.ImageSelect.ToUpper())
+                else if (DRow[D_CtrlSetting.ControlType].ToString().ToUpper() == D_CtrlSetting.ImageSelect.ToUpper())
                 {
                     N_Edit.InputType = Android.Text.InputTypes.NumberFlagDecimal | Android.Text.InputTypes.ClassNumber;
                 }
@@ -149,7 +149,7 @@ namespace MelriVia
 
                 // A ComboBox field gets no TextChanged handler. Its enter button looks up goods
                 // info from the trimmed text instead.
-                if (DRow[lp.ControlType].ToString().ToUpper() != lp.ComboBox.ToUpper()) N_Edit.TextChanged += ComBox_TextChanged;
+                if (DRow[D_CtrlSetting.ControlType].ToString().ToUpper() != D_CtrlSetting.ComboBox.ToUpper()) N_Edit.TextChanged += ComBox_TextChanged;
                 else if (btn_enter != null)
                 {
                     btn_enter.Click += (s, e) =>
@@ -170,7 +170,7 @@ namespace MelriVia
                 {
                     btn_select.Click += Btn_Edit_SelectClick;
                 }
-                if (DRow[lp.ControlType].ToString().ToUpper() == lp.ComboBox.ToUpper())
+                if (DRow[D_CtrlSetting.ControlType].ToString().ToUpper() == D_CtrlSetting.ComboBox.ToUpper())
                 {
                     // The ComboBox select button is kept in goodsAddButton. The select-text key
                     // handler is only attached when the field does not use the U button.
@@ -182,7 +182,7 @@ namespace MelriVia
                         N_Edit.SetOnKeyListener(listener); 
                     }
                 }
-                if (DRow[lp.ControlType].ToString().ToUpper() == lp.ImageSelect.ToUpper())
+                if (DRow[D_CtrlSetting.ControlType].ToString().ToUpper() == D_CtrlSetting.ImageSelect.ToUpper())
                 {
                     extraButton = btn_select;
                     // Without the price-select permission, the image selector's button stays
@@ -199,13 +199,13 @@ namespace MelriVia
             // checks below override a field that its configuration made editable.
             switch (NewCtrl.ColumnType)
             {
-                case lp.BarCode:        //条码
+                case D_CtrlSetting.BarCode:        //条码
                     Ctrl_D_BarCode = NewCtrl;
                     break;
-                case lp.GoodsName:      //商品名称
+                case D_CtrlSetting.GoodsName:      //商品名称
                     Ctrl_D_GoodsName = NewCtrl;
                     break;
-                case lp.Price:          //单价
+                case D_CtrlSetting.Price:          //单价
                     Ctrl_D_Price = NewCtrl;
                     // The price permission only makes the field read-only. It never makes a field
                     // editable that was configured as read-only.
@@ -216,19 +216,19 @@ namespace MelriVia
                         Ctrl_D_Price.IsReadOnly = true;
                     }
                     break;
-                case lp.UnitName:       //当前计量单位
+                case D_CtrlSetting.UnitName:       //当前计量单位
                     Ctrl_D_UnitName = NewCtrl;
                     break;
-                case lp.UnitRate:       //当前计量换算率
+                case D_CtrlSetting.UnitRate:       //当前计量换算率
                     Ctrl_D_UnitRate = NewCtrl;
                     break;
-                case lp.Discount:       //折扣
+                case D_CtrlSetting.Discount:       //折扣
                     Ctrl_D_Discount = NewCtrl;
                     break;
-                case lp.Tax:            //税率
+                case D_CtrlSetting.Tax:            //税率
                     Ctrl_D_Tax = NewCtrl;
                     break;
-                case lp.GoodsNumber:    //货号  并绑定查看商品信息事件
+                case D_CtrlSetting.GoodsNumber:    //货号  并绑定查看商品信息事件
                     // Removing before adding keeps the label from running GoodsNumber_LableOnClick
                     // twice if this method is called again with the same label.
                     N_Lab.Click -= GoodsNumber_LableOnClick;
@@ -252,90 +252,90 @@ namespace MelriVia
                     }
                     catch { }
                     break;
-                case lp.BatchNo:       //批号  
+                case D_CtrlSetting.BatchNo:       //批号  
                     Ctrl_D_BatchNo = NewCtrl;
                     break;
-                case lp.BatchNo_ProductDate:
+                case D_CtrlSetting.BatchNo_ProductDate:
                     Ctrl_D_BatchNo_ProductDate = NewCtrl;
                     break;
-                case lp.BatchNo_ValidDate:
+                case D_CtrlSetting.BatchNo_ValidDate:
                     Ctrl_D_BatchNo_ValidDate = NewCtrl;
                     break;
-                case lp.IsGift:           //赠品标识
+                case D_CtrlSetting.IsGift:           //赠品标识
                     Ctrl_D_IsGift = NewCtrl;
                     break;
 
                 // Both stock column names fill the same slot, so if both are configured, the one
                 // registered last is kept.
-                case lp.Stock:          //仓库
-                case lp.StockName:
+                case D_CtrlSetting.Stock:          //仓库
+                case D_CtrlSetting.StockName:
                     Ctrl_D_Stock = NewCtrl;
                     break;
-                case lp.Stock_Position:             //库位
+                case D_CtrlSetting.Stock_Position:             //库位
                     Ctrl_D_Stock_Position = NewCtrl;
                     break;
-                case lp.OutInStock:                 //调入仓
-                case lp.OutInStockName:
+                case D_CtrlSetting.OutInStock:                 //调入仓
+                case D_CtrlSetting.OutInStockName:
                     Ctrl_D_OutInStock = NewCtrl;
                     break;
-                case lp.OutInStock_Position:        //调入库位
+                case D_CtrlSetting.OutInStock_Position:        //调入库位
                     Ctrl_D_OutInStock_Position = NewCtrl;
                     break;
-                case lp.StockNumber:                 //库存数量
+                case D_CtrlSetting.StockNumber:                 //库存数量
                     Ctrl_D_StockNumber = NewCtrl;
                     break;
-                case lp.Goods_Color:           //颜色
+                case D_CtrlSetting.Goods_Color:           //颜色
                     Ctrl_D_Color = NewCtrl;
                     break;
-                case lp.Goods_Size:           //尺码
+                case D_CtrlSetting.Goods_Size:           //尺码
                     Ctrl_D_Size = NewCtrl;
                     break;
-                case lp.Auxiliary:      //辅助资料
+                case D_CtrlSetting.Auxiliary:      //辅助资料
                     Ctrl_D_Auxiliary = NewCtrl;
                     break;
-                case lp.Obj1:           //商品对象1
+                case D_CtrlSetting.Obj1:           //商品对象1
                     Ctrl_D_Obj1 = NewCtrl;
                     break;
-                case lp.Obj2:           //商品对象2
+                case D_CtrlSetting.Obj2:           //商品对象2
                     Ctrl_D_Obj2 = NewCtrl;
                     break;
-                case lp.Obj3:           //商品对象3
+                case D_CtrlSetting.Obj3:           //商品对象3
                     Ctrl_D_Obj3 = NewCtrl;
                     break;
-                case lp.Obj4:           //商品对象4
+                case D_CtrlSetting.Obj4:           //商品对象4
                     Ctrl_D_Obj4 = NewCtrl;
                     break;
-                case lp.Obj5:           //商品对象5
+                case D_CtrlSetting.Obj5:           //商品对象5
                     Ctrl_D_Obj5 = NewCtrl;
                     break;
-                case lp.AllocationPrice:    //调拨价
+                case D_CtrlSetting.AllocationPrice:    //调拨价
                     Ctrl_D_AllocationPrice = NewCtrl;
                     break;
-                case lp.LargeUnit:     //大单位
+                case D_CtrlSetting.LargeUnit:     //大单位
                     Ctrl_D_LargeUnit = NewCtrl;
                     break;
-                case lp.LargeQty:      //大单位数量
+                case D_CtrlSetting.LargeQty:      //大单位数量
                     Ctrl_D_LargeQty = NewCtrl;
                     break;
-                case lp.MediumUnit:    //中单位
+                case D_CtrlSetting.MediumUnit:    //中单位
                     Ctrl_D_MediumUnit = NewCtrl;
                     break;
-                case lp.MediumQty:    //中单位数量
+                case D_CtrlSetting.MediumQty:    //中单位数量
                     Ctrl_D_MediumQty = NewCtrl;
                     break;
-                case lp.DiscountPrice:    //折扣价
+                case D_CtrlSetting.DiscountPrice:    //折扣价
                     Ctrl_D_DiscountPrice = NewCtrl;
                     break;
-                case lp.OriginalPrice:    //原价
+                case D_CtrlSetting.OriginalPrice:    //原价
                     Ctrl_D_OriginalPrice = NewCtrl;
                     break;
-                case lp.CostPrice:    //成本价
+                case D_CtrlSetting.CostPrice:    //成本价
                     Ctrl_D_CostPrice = NewCtrl;
                     break;
-                case lp.GiftQty:    //赠送数量
+                case D_CtrlSetting.GiftQty:    //赠送数量
                     Ctrl_D_GiftQty = NewCtrl;
                     break;
-                case lp.TaxPrice:    //税后单价
+                case D_CtrlSetting.TaxPrice:    //税后单价
                     Ctrl_D_TaxPrice = NewCtrl;
                     break;
                 // Columns without a standard slot go to the overridable hook. The false marks them

@@ -49,7 +49,7 @@ namespace MelriVia
         }
 
         // ---- Column names, values and flags; the ColumnType values of the line-info controls follow the detail column
-        // types of lp ----
+        // types of D_CtrlSetting ----
         /// <summary>Name of the table of the left-menu settings file, and the prefix stripped from column names for SQL parameters.</summary>
         protected const string Bill_TableName = "Bill_Table";
         /// <summary>Separator of the GuidColumns list.</summary>
@@ -76,14 +76,14 @@ namespace MelriVia
         protected const string URate_ColumnDesc = "URate_ColumnDesc";
 
         // ColumnType values of the line-info controls
-        protected const string InfoType_Unit = lp.UnitName;
-        protected const string InfoType_GoodsNumber = lp.GoodsNumber;
-        protected const string InfoType_Stock = lp.Stock;
-        protected const string InfoType_Location = lp.Stock_Position;
+        protected const string InfoType_Unit = D_CtrlSetting.UnitName;
+        protected const string InfoType_GoodsNumber = D_CtrlSetting.GoodsNumber;
+        protected const string InfoType_Stock = D_CtrlSetting.Stock;
+        protected const string InfoType_Location = D_CtrlSetting.Stock_Position;
         protected const string InfoType_Stock_Shelf = "D_Stock_Shelf";
-        protected const string InfoType_Color = lp.Goods_Color;
-        protected const string InfoType_Size = lp.Goods_Size;
-        protected const string InfoType_BatchNo = lp.BatchNo;
+        protected const string InfoType_Color = D_CtrlSetting.Goods_Color;
+        protected const string InfoType_Size = D_CtrlSetting.Goods_Size;
+        protected const string InfoType_BatchNo = D_CtrlSetting.BatchNo;
         protected const string InfoType_Specialty = "D_Specialty";
 
         /// <summary>Line number of a source line, in the source table and in the goods row.</summary>

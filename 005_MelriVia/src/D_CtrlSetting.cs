@@ -6,7 +6,7 @@ namespace MelriVia
     /// columns, and the column types of the detail fields. The values are the ones the serial-number
     /// copy of the same method (006 Bill_SN_Activity.Set_D_Ctrl_Edit.cs Set_D_Ctrl_Edit) compares with.
     /// </summary>
-    internal static class lp
+    internal static class D_CtrlSetting
     {
         // columns of a control settings row
         public const string ControlType = "CtrlType";
