@@ -182,7 +182,7 @@ namespace XH_Bill
 				this.D_DataTable = new System.Data.DataTable();
 				if (Select_IsPDA)
 				{
-					D_DataTable = FunctionSet.Sqlite_ExecuteFill(this, (FentaRix.ConnectionType)(-1), SelectSql, true, "",60,false, true);
+					D_DataTable = FunctionSet.Sqlite_ExecuteFill(this, FentaRix.ConnectionType.NULL, SelectSql, true, "",60,false, true);
 				}
 				else
 				{

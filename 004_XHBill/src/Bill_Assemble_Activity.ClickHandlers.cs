@@ -390,10 +390,10 @@ namespace XH_Bill
             // The offline scan records live in four tables: the base name plus the suffixes _2, _3
             // and _4. All four are emptied before a new bill is started, so no old scan rows carry
             // over.
-            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(null, (FentaRix.ConnectionType)(-1), "Delete from " + D_TableName_CE, false, 60, false, true); //清除表数据
-            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(null, (FentaRix.ConnectionType)(-1), "Delete from " + D_TableName_CE + "_2", false, 60, false, true);
-            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(null, (FentaRix.ConnectionType)(-1), "Delete from " + D_TableName_CE + "_3", false, 60, false, true);
-            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(null, (FentaRix.ConnectionType)(-1), "Delete from " + D_TableName_CE + "_4", false, 60, false, true);
+            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(null, FentaRix.ConnectionType.NULL, "Delete from " + D_TableName_CE, false, 60, false, true); //清除表数据
+            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(null, FentaRix.ConnectionType.NULL, "Delete from " + D_TableName_CE + "_2", false, 60, false, true);
+            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(null, FentaRix.ConnectionType.NULL, "Delete from " + D_TableName_CE + "_3", false, 60, false, true);
+            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(null, FentaRix.ConnectionType.NULL, "Delete from " + D_TableName_CE + "_4", false, 60, false, true);
             // The temporary bill is removed only when that object exists. The true argument
             // differs from the false used by the other clearing paths.
             if (User_Change != null)
@@ -421,10 +421,10 @@ namespace XH_Bill
                 // The new bill is entered first, and the temporary tables are emptied afterwards.
                 Enter_NewOrderBill();
                 //当客户端没有任何数据时，要删除TemporarySQLite文件所有表的数据
-                FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, (FentaRix.ConnectionType)(-1), "Delete from " + D_TableName_CE + "", false, 60, false, true); //清除表数据
-                FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, (FentaRix.ConnectionType)(-1), "Delete from " + D_TableName_CE + "_2", false, 60, false, true);
-                FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, (FentaRix.ConnectionType)(-1), "Delete from " + D_TableName_CE + "_3", false, 60, false, true);
-                FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, (FentaRix.ConnectionType)(-1), "Delete from " + D_TableName_CE + "_4", false, 60, false, true);
+                FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.NULL, "Delete from " + D_TableName_CE + "", false, 60, false, true); //清除表数据
+                FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.NULL, "Delete from " + D_TableName_CE + "_2", false, 60, false, true);
+                FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.NULL, "Delete from " + D_TableName_CE + "_3", false, 60, false, true);
+                FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.NULL, "Delete from " + D_TableName_CE + "_4", false, 60, false, true);
                 if (User_Change != null)
                 {
                     User_Change.Bill_TemporaryDel_Last(this, BillName, false);
@@ -552,10 +552,10 @@ namespace XH_Bill
                 return;
             this.Enter_NewOrderBill();
             //当客户端没有任何数据时，要删除TemporarySQLite文件所有表的数据
-            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, (FentaRix.ConnectionType)(-1), "Delete from " + this.D_TableName_CE, false, 60, false, true); //清除表数据
-            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, (FentaRix.ConnectionType)(-1), "Delete from " + this.D_TableName_CE + "_2", false, 60, false, true);
-            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, (FentaRix.ConnectionType)(-1), "Delete from " + this.D_TableName_CE + "_3", false, 60, false, true);
-            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, (FentaRix.ConnectionType)(-1), "Delete from " + this.D_TableName_CE + "_4", false, 60, false, true);
+            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.NULL, "Delete from " + this.D_TableName_CE, false, 60, false, true); //清除表数据
+            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.NULL, "Delete from " + this.D_TableName_CE + "_2", false, 60, false, true);
+            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.NULL, "Delete from " + this.D_TableName_CE + "_3", false, 60, false, true);
+            FentaRix.Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.NULL, "Delete from " + this.D_TableName_CE + "_4", false, 60, false, true);
             // When this object is null, the tables are still cleared and only the temporary bill
             // removal is skipped.
             if (this.User_Change == null)

@@ -216,10 +216,10 @@ namespace XH_Bill
                                                 + @" Where " + D_M_ID_ColumnName + @"=" + FunctionSet.SetSqliteValue(M_Main_ID, this.M_ID_ColumnType);
                                             Bill_Main = FunctionSet
                                                 .Sqlite_ExecuteFill(context,
-                                                    (ConnectionType)(-1), Mian_SQL);
+                                                    ConnectionType.NULL, Mian_SQL);
                                             Bill_Detail = FunctionSet
                                                 .Sqlite_ExecuteFill(context,
-                                                (ConnectionType)(-1), Detail_SQL);
+                                                ConnectionType.NULL, Detail_SQL);
                                         }
                                         else if (SeedID != "")
                                         {
@@ -255,10 +255,10 @@ namespace XH_Bill
                                                     + @" Where " + D_M_ID_ColumnName + @"=" + FunctionSet.SetSqliteValue(M_Main_ID, this.M_ID_ColumnType);
                                                 Bill_Main = FunctionSet
                                                     .Sqlite_ExecuteFill(context,
-                                                        (ConnectionType)(-1), Mian_SQL);
+                                                        ConnectionType.NULL, Mian_SQL);
                                                 Bill_Detail = FunctionSet
                                                     .Sqlite_ExecuteFill(context,
-                                                        (ConnectionType)(-1), Detail_SQL);
+                                                        ConnectionType.NULL, Detail_SQL);
                                             }
                                         }
                                         // The button text is passed on the pre-print path. The
@@ -316,10 +316,10 @@ namespace XH_Bill
                                         + @" Where " + D_M_ID_ColumnName + @"=" + FunctionSet.SetSqliteValue(M_Main_ID, this.M_ID_ColumnType);
                                     Bill_Main = FunctionSet
                                         .Sqlite_ExecuteFill(context,
-                                        (ConnectionType)(-1), Mian_SQL);
+                                        ConnectionType.NULL, Mian_SQL);
                                     Bill_Detail = FunctionSet
                                         .Sqlite_ExecuteFill(context,
-                                        (ConnectionType)(-1), Detail_SQL);
+                                        ConnectionType.NULL, Detail_SQL);
                                 }
                                 else if (SeedID != "")
                                 {
@@ -360,10 +360,10 @@ namespace XH_Bill
                                             + @" Where " + D_M_ID_ColumnName + @"=" + FunctionSet.SetSqliteValue(M_Main_ID, this.M_ID_ColumnType);
                                         Bill_Main = FunctionSet
                                         .Sqlite_ExecuteFill(context,
-                                        (ConnectionType)(-1), Mian_SQL);
+                                        ConnectionType.NULL, Mian_SQL);
                                         Bill_Detail = FunctionSet
                                             .Sqlite_ExecuteFill(context,
-                                            (ConnectionType)(-1), Detail_SQL);
+                                            ConnectionType.NULL, Detail_SQL);
                                     }
                                 }
                                 FunctionSet.Bluetooth_Bill_Print(context,

@@ -780,8 +780,8 @@ namespace MelriVia
             try
             {
                 Enter_NewOrderBill();
-                D_DataTable = Global_Variables.FunctionSet.Sqlite_ExecuteFill(this, unchecked((ConnectionType)(-1)), "select * from " + D_TableName_CE + " where " + "itype is null" + Global_Variables.CommonVariable.PDA_RowNum, true, "", 60, false, true);
-                SizeColor_Privilege.GoodsSize_Table = Global_Variables.FunctionSet.Sqlite_ExecuteFill(this, unchecked((ConnectionType)(-1)), "select * from " + SizeColor_Privilege.SizeTableName_CE + " where " + "itype is null" + Global_Variables.CommonVariable.PDA_RowNum, true, "", 60, false, true);
+                D_DataTable = Global_Variables.FunctionSet.Sqlite_ExecuteFill(this, ConnectionType.NULL, "select * from " + D_TableName_CE + " where " + "itype is null" + Global_Variables.CommonVariable.PDA_RowNum, true, "", 60, false, true);
+                SizeColor_Privilege.GoodsSize_Table = Global_Variables.FunctionSet.Sqlite_ExecuteFill(this, ConnectionType.NULL, "select * from " + SizeColor_Privilege.SizeTableName_CE + " where " + "itype is null" + Global_Variables.CommonVariable.PDA_RowNum, true, "", 60, false, true);
                 try
                 {
                     // The ckey and ikey columns are dropped so they do not reach the grid or
@@ -852,12 +852,12 @@ namespace MelriVia
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SaveTemporaryTables(object e, EventArgs i)
         {
-            Global_Variables.FunctionSet.SaveXML(Global_Variables.FunctionSet.Sqlite_ExecuteFill(this, unchecked((ConnectionType)(-1)), "select * from " + D_TableName_CE + " where " + "itype is null" + Global_Variables.CommonVariable.PDA_RowNum, true, "", 60, false, true), D_TableName_CE + "备份", "");
-            Global_Variables.FunctionSet.SaveXML(Global_Variables.FunctionSet.Sqlite_ExecuteFill(this, unchecked((ConnectionType)(-1)), "select * from " + SizeColor_Privilege.SizeTableName_CE + " where " + "itype is null" + Global_Variables.CommonVariable.PDA_RowNum, true, "", 60, false, true), SizeColor_Privilege.SizeTableName_CE + "备份", "");
+            Global_Variables.FunctionSet.SaveXML(Global_Variables.FunctionSet.Sqlite_ExecuteFill(this, ConnectionType.NULL, "select * from " + D_TableName_CE + " where " + "itype is null" + Global_Variables.CommonVariable.PDA_RowNum, true, "", 60, false, true), D_TableName_CE + "备份", "");
+            Global_Variables.FunctionSet.SaveXML(Global_Variables.FunctionSet.Sqlite_ExecuteFill(this, ConnectionType.NULL, "select * from " + SizeColor_Privilege.SizeTableName_CE + " where " + "itype is null" + Global_Variables.CommonVariable.PDA_RowNum, true, "", 60, false, true), SizeColor_Privilege.SizeTableName_CE + "备份", "");
             // Runs only after both backups are written; if a backup throws, nothing is deleted
             // because the method has no catch.
-            Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, unchecked((ConnectionType)(-1)), "Delete from " + D_TableName_CE + " where 1=1", false, 60, false, true);
-            Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, unchecked((ConnectionType)(-1)), "Delete from " + SizeColor_Privilege.SizeTableName_CE + " where 1=1", false, 60, false, true);
+            Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.NULL, "Delete from " + D_TableName_CE + " where 1=1", false, 60, false, true);
+            Global_Variables.FunctionSet.Sqlite_ExecuteNonQuery(this, ConnectionType.NULL, "Delete from " + SizeColor_Privilege.SizeTableName_CE + " where 1=1", false, 60, false, true);
             if (billExtension != null)
             {
                 billExtension.Bill_TemporaryDel_Last(this, BillName, true);

@@ -48,8 +48,8 @@ namespace MelriVia
                     string M_SQL = "Select * from " + M_Table + " where " + activity.M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, activity.M_ID_ColumnType);
                     string D_SQL = "Select * from " + D_Table + " where " + activity.D_M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, activity.M_ID_ColumnType);
 
-                    M_Data = FunctionSet.Sqlite_ExecuteFill(Owner.context, ((ConnectionType)(-1)), M_SQL, false, "", 60, false, true);
-                    D_Data = FunctionSet.Sqlite_ExecuteFill(Owner.context, ((ConnectionType)(-1)), D_SQL, false, "", 60, false, true);
+                    M_Data = FunctionSet.Sqlite_ExecuteFill(Owner.context, ConnectionType.NULL, M_SQL, false, "", 60, false, true);
+                    D_Data = FunctionSet.Sqlite_ExecuteFill(Owner.context, ConnectionType.NULL, D_SQL, false, "", 60, false, true);
                 }
                 else if (SeedID != "")
                 {
@@ -74,8 +74,8 @@ namespace MelriVia
                         M_SQL = "Select * from " + M_Table + " where " + activity.M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, activity.M_ID_ColumnType);
                         D_SQL = "Select * from " + D_Table + " where " + activity.D_M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, activity.M_ID_ColumnType);
 
-                        M_Data = FunctionSet.Sqlite_ExecuteFill(Owner.context, ((ConnectionType)(-1)), M_SQL, false, "", 60, false, true);
-                        D_Data = FunctionSet.Sqlite_ExecuteFill(Owner.context, ((ConnectionType)(-1)), D_SQL, false, "", 60, false, true);
+                        M_Data = FunctionSet.Sqlite_ExecuteFill(Owner.context, ConnectionType.NULL, M_SQL, false, "", 60, false, true);
+                        D_Data = FunctionSet.Sqlite_ExecuteFill(Owner.context, ConnectionType.NULL, D_SQL, false, "", 60, false, true);
                     }
                 }
                 // When the device is not a PDA and SeedID is empty, no query runs and both tables
@@ -413,8 +413,8 @@ namespace MelriVia
                     string M_SQL = "Select * from " + M_Table + " where " + Activity.M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, Activity.M_ID_ColumnType);
                     string D_SQL = "Select * from " + D_Table + " where " + Activity.D_M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, Activity.M_ID_ColumnType);
 
-                    M_Data = FunctionSet.Sqlite_ExecuteFill(context, ((ConnectionType)(-1)), M_SQL, false, "", 60, false, true);
-                    D_Data = FunctionSet.Sqlite_ExecuteFill(context, ((ConnectionType)(-1)), D_SQL, false, "", 60, false, true);
+                    M_Data = FunctionSet.Sqlite_ExecuteFill(context, ConnectionType.NULL, M_SQL, false, "", 60, false, true);
+                    D_Data = FunctionSet.Sqlite_ExecuteFill(context, ConnectionType.NULL, D_SQL, false, "", 60, false, true);
                 }
                 else
                 {
@@ -437,8 +437,8 @@ namespace MelriVia
                         M_SQL = "Select * from " + M_Table + " where " + Activity.M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, Activity.M_ID_ColumnType);
                         D_SQL = "Select * from " + D_Table + " where " + Activity.D_M_ID_ColumnName + "=" + FunctionSet.SetSqliteValue(PrintID, Activity.M_ID_ColumnType);
 
-                        M_Data = FunctionSet.Sqlite_ExecuteFill(context, ((ConnectionType)(-1)), M_SQL, false, "", 60, false, true);
-                        D_Data = FunctionSet.Sqlite_ExecuteFill(context, ((ConnectionType)(-1)), D_SQL, false, "", 60, false, true);
+                        M_Data = FunctionSet.Sqlite_ExecuteFill(context, ConnectionType.NULL, M_SQL, false, "", 60, false, true);
+                        D_Data = FunctionSet.Sqlite_ExecuteFill(context, ConnectionType.NULL, D_SQL, false, "", 60, false, true);
                     }
                 }
                 FunctionSet.Bluetooth_Bill_Print(context, Activity.BillName, Activity.Bill_XMLID, M_Data, D_Data, Activity.D_GoodsID_ColumnName, "");

@@ -48,15 +48,15 @@ namespace XH_Bill_SN
                     // The temporary detail rows are cleared only when there are no unsaved lines.
                     // Otherwise the decision is left to the dialog, where "否" routes to the
                     // temporary-delete handler.
-                    FunctionSet.Sqlite_ExecuteNonQuery(null, (ConnectionType)(-1), @"DELETE FROM " + D_TableName_CE + Licensing.Core.ResourceStrings.ReadStoredString(5884), false, 60, false, true);
-                    FunctionSet.Sqlite_ExecuteNonQuery(null, (ConnectionType)(-1), @"DELETE FROM " + D_TableName_CE + Licensing.Core.ResourceStrings.ReadStoredString(5904), false, 60, false, true);
+                    FunctionSet.Sqlite_ExecuteNonQuery(null, ConnectionType.NULL, @"DELETE FROM " + D_TableName_CE + Licensing.Core.ResourceStrings.ReadStoredString(5884), false, 60, false, true);
+                    FunctionSet.Sqlite_ExecuteNonQuery(null, ConnectionType.NULL, @"DELETE FROM " + D_TableName_CE + Licensing.Core.ResourceStrings.ReadStoredString(5904), false, 60, false, true);
 
                     // The serial-number temp table is cleared only when serial tracking is on
                     // (SN_Type not 0) and a table name is configured. An empty name would produce
                     // an invalid DELETE.
                     if (SN_Privilege != null && SN_Privilege.SN_Type != 0 && SN_Privilege.SN_TableName_CE != "")
                     {
-                        FunctionSet.Sqlite_ExecuteNonQuery(null, (ConnectionType)(-1), @"DELETE FROM " + SN_Privilege.SN_TableName_CE + Licensing.Core.ResourceStrings.ReadStoredString(5884), false, 60, false, true);
+                        FunctionSet.Sqlite_ExecuteNonQuery(null, ConnectionType.NULL, @"DELETE FROM " + SN_Privilege.SN_TableName_CE + Licensing.Core.ResourceStrings.ReadStoredString(5884), false, 60, false, true);
                     }
 
                     Enter_NewOrderBill(); // 新增单据

@@ -531,8 +531,8 @@ namespace XH_Message
             Edit_Date1 = FindViewById<EditText>(Resource.Id.ReportFrm_EditText_Date1);
             Edit_Date2 = FindViewById<EditText>(Resource.Id.ReportFrm_EditText_Date2);
 
-            Edit_Date1.SetCursorVisible(false); Edit_Date1.InputType = (Android.Text.InputTypes)0;
-            Edit_Date2.SetCursorVisible(false); Edit_Date2.InputType = (Android.Text.InputTypes)0;
+            Edit_Date1.SetCursorVisible(false); Edit_Date1.InputType = Android.Text.InputTypes.Null;
+            Edit_Date2.SetCursorVisible(false); Edit_Date2.InputType = Android.Text.InputTypes.Null;
 
             Edit_Date1.FocusChange += new EventHandler<View.FocusChangeEventArgs>(DateTime_FocusChange);
             Edit_Date1.Click += new EventHandler(DateTime_OnClick);
@@ -1899,7 +1899,7 @@ namespace XH_Message
 
                         if (((string)ListFis2[2]).ToString().ToUpper() == ("Date").ToUpper())
                         {
-                            EText.SetCursorVisible(false); EText.InputType = (Android.Text.InputTypes)0;
+                            EText.SetCursorVisible(false); EText.InputType = Android.Text.InputTypes.Null;
                             EText.Click += new EventHandler(DateTime_OnClick);
                             EText.Text = DateTime.Now.ToString("yyyy-MM-dd");
                         }
@@ -1984,7 +1984,7 @@ namespace XH_Message
                                 if (((string)ComBoxDataRow["ControlType"].ToString()).ToUpper() == ("Combox").ToUpper())
                                 {
                                     ((View)EText).Click += new EventHandler(ComBox_OnClick);
-                                    ((TextView)EText).InputType = (Android.Text.InputTypes)0;
+                                    ((TextView)EText).InputType = Android.Text.InputTypes.Null;
                                     ((TextView)EText).SetCursorVisible(false);
 
                                     FindCtrl.CtrlType = "Combox";
