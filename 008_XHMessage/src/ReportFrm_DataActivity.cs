@@ -1981,7 +1981,7 @@ namespace XH_Message
                                 FindCtrl.Ctrl_DataRow = ComBoxDataRow;
 
 
-                                if (((string)ComBoxDataRow["ControlType"].ToString()).ToUpper() == ("Combox").ToUpper())
+                                if (ComBoxDataRow["ControlType"].ToString().ToUpper() == ("Combox").ToUpper())
                                 {
                                     ((View)EText).Click += new EventHandler(ComBox_OnClick);
                                     ((TextView)EText).InputType = Android.Text.InputTypes.Null;
@@ -1992,7 +1992,7 @@ namespace XH_Message
                                     FindCtrl.ColumnType = "";
 
                                 }
-                                if (((string)ComBoxDataRow["ControlType"].ToString()).ToUpper() == ("Time").ToUpper())
+                                if (ComBoxDataRow["ControlType"].ToString().ToUpper() == ("Time").ToUpper())
                                 {
                                     FindCtrl.CtrlType = "Time";
                                     FindCtrl.DataType = DataType;
