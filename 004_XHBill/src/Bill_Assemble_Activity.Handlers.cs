@@ -311,7 +311,7 @@ namespace XH_Bill
             return null;
         }
 
-        /// <summary>单据扩展接口 as the halves .Fill_D_Ctrl/.LongDelAndPCSave/.HandlerBuilders/.Show_RefreshCtrl/MyClass2 name it (Edit_Bill2, the IBill2_Activity hook).</summary>
+        /// <summary>单据扩展接口 as the halves .Fill_D_Ctrl/.LongDelAndPCSave/.HandlerBuilders/.Show_RefreshCtrl/.ControlAssemble name it (Edit_Bill2, the IBill2_Activity hook).</summary>
         private IBill2_Activity IBase { get { return Edit_Bill2; } }
         private IBill2_Activity UserClass { get { return Edit_Bill2; } }
         private IBill2_Activity Cursor_Handler { get { return Edit_Bill2; } }
@@ -468,7 +468,7 @@ namespace XH_Bill
             inputMethodManager = (Android.Views.InputMethods.InputMethodManager)GetSystemService(Context.InputMethodService);
         }
 
-        /// <summary>Shows the filled detail controls' values (MyClass2, outside quick scan) on the UI thread.</summary>
+        /// <summary>Shows the filled detail controls' values (ControlAssemble, outside quick scan) on the UI thread.</summary>
         private void FormData(Context context)
         {
             ((Activity)context).RunOnUiThread(() => Refresh_Ctrl_M(ref D_CtrlList, ""));
