@@ -172,14 +172,14 @@ namespace AndroidSystem.Frm_Axml
                                 // 100 = 80.
                                 Ctrl_D_Discount.ShowText = (Convert.ToDouble(price) / Convert.ToDouble(originalPrice) * 100).ToString(); ;
 
-                                ((TextView)((EditText)Ctrl_D_Discount.CtrlName)).Text
+                                ((EditText)Ctrl_D_Discount.CtrlName).Text
                                      = Ctrl_D_Discount.ShowText;
                             }
                             else
                             {
                                 Ctrl_D_Discount.ShowText = "100";
 
-                                ((TextView)((EditText)Ctrl_D_Discount.CtrlName)).Text
+                                ((EditText)Ctrl_D_Discount.CtrlName).Text
                                      = Ctrl_D_Discount.ShowText;
                             }
                         }
@@ -207,7 +207,7 @@ namespace AndroidSystem.Frm_Axml
                                 // yyyy-MM-dd. A blank production date is first set to today.
                                 Ctrl_D_BatchNo_ValidDate.ShowText = Convert.ToDateTime(Ctrl_D_BatchNo_ProductDate.ShowText).AddDays(Convert.ToDouble(VData)).ToString("yyyy-MM-dd");
 
-                                ((TextView)((EditText)Ctrl_D_BatchNo_ValidDate.CtrlName)).Text = Ctrl_D_BatchNo_ValidDate.ShowText;
+                                ((EditText)Ctrl_D_BatchNo_ValidDate.CtrlName).Text = Ctrl_D_BatchNo_ValidDate.ShowText;
                             }
                             catch { }
                         }
@@ -229,7 +229,7 @@ namespace AndroidSystem.Frm_Axml
                                 // original price is zero or empty.
                                 Ctrl_D_Price.ShowText = (Convert.ToDouble(originalPrice) * Convert.ToDouble(discount) / 100).ToString();
 
-                                ((TextView)((EditText)Ctrl_D_Price.CtrlName)).Text
+                                ((EditText)Ctrl_D_Price.CtrlName).Text
                                          = Ctrl_D_Price.ShowText;
                             }
                         }
@@ -399,7 +399,7 @@ namespace AndroidSystem.Frm_Axml
                     if (Ctrl_D_BatchNo_ProductDate.ShowText == "") Ctrl_D_BatchNo_ProductDate.ShowText = System.DateTime.Now.ToString("yyyy-MM-dd");
                     Ctrl_D_BatchNo_ValidDate.ShowText = Convert.ToDateTime(Ctrl_D_BatchNo_ProductDate.ShowText).AddDays(Convert.ToDouble(VData)).ToString("yyyy-MM-dd");
 
-                    ((TextView)((EditText)Ctrl_D_BatchNo_ValidDate.CtrlName)).Text = Ctrl_D_BatchNo_ValidDate.ShowText;
+                    ((EditText)Ctrl_D_BatchNo_ValidDate.CtrlName).Text = Ctrl_D_BatchNo_ValidDate.ShowText;
                 }
                 catch { }
             }
@@ -432,9 +432,9 @@ namespace AndroidSystem.Frm_Axml
 
                 // The text is assigned only when it differs, so no extra change event fires for an
                 // identical number.
-                if (((TextView)((EditText)Ctrl_Bill_Number.CtrlName)).Text != Ctrl_Bill_Number.ShowText)
+                if (((EditText)Ctrl_Bill_Number.CtrlName).Text != Ctrl_Bill_Number.ShowText)
                 {
-                    ((TextView)((EditText)Ctrl_Bill_Number.CtrlName)).Text = Ctrl_Bill_Number.ShowText;
+                    ((EditText)Ctrl_Bill_Number.CtrlName).Text = Ctrl_Bill_Number.ShowText;
                 }
             }
         }

@@ -134,7 +134,7 @@ namespace AndroidSystem.SoftCode
                 for (int i_D = 0; i_D < D_CtrlList.Count; i_D++)
                 {
                     string BindColumn = D_CtrlList[i_D].Ctrl_DataRow["BindColumn"].ToString();
-                    CtrlMessage NowCtrlM = (CtrlMessage)D_CtrlList[i_D];
+                    CtrlMessage NowCtrlM = D_CtrlList[i_D];
 
                     switch (NowCtrlM.ColumnType.ToString().Trim())
                     {
@@ -147,8 +147,8 @@ namespace AndroidSystem.SoftCode
                             {
                                 if (Source_Row[Convert.ToString(NowCtrlM.Ctrl_DataRow["BindColumn"])] != null)
                                 {
-                                    NowCtrlM.ReturnID = ((DataRow)Source_Row)[Convert.ToString(NowCtrlM.Ctrl_DataRow["BindColumn"])].ToString();
-                                    NowCtrlM.ShowText = ((DataRow)Source_Row)[Convert.ToString(NowCtrlM.Ctrl_DataRow["ShowColumn"])].ToString();
+                                    NowCtrlM.ReturnID = Source_Row[Convert.ToString(NowCtrlM.Ctrl_DataRow["BindColumn"])].ToString();
+                                    NowCtrlM.ShowText = Source_Row[Convert.ToString(NowCtrlM.Ctrl_DataRow["ShowColumn"])].ToString();
                                 }
                             }
                             catch { }
@@ -161,7 +161,7 @@ namespace AndroidSystem.SoftCode
                             #region 绑定文本内容
                             try
                             {
-                                NowCtrlM.ShowText = ((DataRow)Source_Row)[Convert.ToString(NowCtrlM.Ctrl_DataRow["BindColumn"])].ToString();
+                                NowCtrlM.ShowText = Source_Row[Convert.ToString(NowCtrlM.Ctrl_DataRow["BindColumn"])].ToString();
                             }
                             catch { }
                             #endregion
@@ -322,7 +322,7 @@ namespace AndroidSystem.SoftCode
                 int D_List_Count = D_CtrlList.Count;
                 for (int i = 0; i < D_List_Count; i++)
                 {
-                    CtrlMessage currCtrlM = (CtrlMessage)D_CtrlList[i];
+                    CtrlMessage currCtrlM = D_CtrlList[i];
                     switch (currCtrlM.ColumnType)
                     {
                         case "批号":
@@ -562,7 +562,7 @@ namespace AndroidSystem.SoftCode
                             {
                                 string AccountName_SelectSql = AccountCtrl.Ctrl_DataRow["SelectSql"].ToString();
                                 AccountName_SelectSql = SelectUtils.Bill_Select_Before_Judge(context, BillName, "", ref M_CtrlList, ref D_CtrlList, ref AccountCtrl, AccountName_SelectSql, false, null);
-                                AccountCtrl.ComBoxDataTable = (DataTable)FunctionSet.ExecuteFill(context, AccountName_SelectSql);
+                                AccountCtrl.ComBoxDataTable = FunctionSet.ExecuteFill(context, AccountName_SelectSql);
 
                                 if (CommonVariable.Store_Jurisdiction.Count > 0)
                                 {
@@ -581,12 +581,12 @@ namespace AndroidSystem.SoftCode
                                     AccountCtrl.ComBoxDataTable.DefaultView.RowFilter = " " + AccountCtrl.Ctrl_DataRow["SelectValue"].ToString().Split(',')[1].ToString() + " in (" + temp + ")";
                                     AccountCtrl.ComBoxDataTable = AccountCtrl.ComBoxDataTable.DefaultView.ToTable();
                                 }
-                                AccountCtrl.ComBox_Items = new string[((DataTable)AccountCtrl.ComBoxDataTable).Rows.Count + 1];
+                                AccountCtrl.ComBox_Items = new string[AccountCtrl.ComBoxDataTable.Rows.Count + 1];
                                 for (int i = 0; i < AccountCtrl.ComBoxDataTable.Rows.Count; i++)
                                 {
                                     AccountCtrl.ComBox_Items[i] = AccountCtrl.ComBoxDataTable.Rows[i][AccountCtrl.Ctrl_DataRow["SelectValue"].ToString().Split(',')[1].ToString()].ToString();
                                 }
-                                AccountCtrl.ComBox_Items[((DataTable)AccountCtrl.ComBoxDataTable).Rows.Count] = "";
+                                AccountCtrl.ComBox_Items[AccountCtrl.ComBoxDataTable.Rows.Count] = "";
                             }
                             #endregion
 
@@ -685,7 +685,7 @@ namespace AndroidSystem.SoftCode
                 for (int i = 0; i < D_List_Count; i++)
                 {
                     string BindColumn = D_CtrlList[i].Ctrl_DataRow["BindColumn"].ToString();
-                    CtrlMessage varController = (CtrlMessage)D_CtrlList[i];
+                    CtrlMessage varController = D_CtrlList[i];
                     switch (varController.ColumnType.ToString().Trim())
                     {
                         case "查询":

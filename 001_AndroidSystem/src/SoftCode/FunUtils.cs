@@ -82,7 +82,7 @@ namespace AndroidSystem.SoftCode
             }
             else if (Ctrl.CtrlName is View)
             {
-                ((View)Ctrl.CtrlName).Enabled = !IsReadOnly;
+                Ctrl.CtrlName.Enabled = !IsReadOnly;
             }
             if (Ctrl.Ctrl_Button != null)
             {
@@ -111,7 +111,7 @@ namespace AndroidSystem.SoftCode
                 return;
             }
             ViewStates state = IsVisible ? ViewStates.Visible : ViewStates.Gone;
-            View view = (View)Ctrl.CtrlName;
+            View view = Ctrl.CtrlName;
             if (IsRow && view.Parent is View)
             {
                 ((View)view.Parent).Visibility = state;
@@ -143,7 +143,7 @@ namespace AndroidSystem.SoftCode
             }
             if (Ctrl.CtrlName is TextView)
             {
-                ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText ?? "";
+                Ctrl.CtrlName.Text = Ctrl.ShowText ?? "";
             }
         }
 

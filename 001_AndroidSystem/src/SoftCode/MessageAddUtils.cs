@@ -66,7 +66,7 @@ namespace AndroidSystem.SoftCode
                     // same value whichever of the two it uses.
                     Ctrl.ReturnID = Ctrl.Ctrl_DataRow["DefaultValue"].ToString();
                     Ctrl.ShowText = Ctrl.Ctrl_DataRow["DefaultValue"].ToString();
-                    ((TextView)Ctrl.CtrlName).Text = Ctrl.Ctrl_DataRow["DefaultValue"].ToString();
+                    Ctrl.CtrlName.Text = Ctrl.Ctrl_DataRow["DefaultValue"].ToString();
                 }
             }
 
@@ -95,7 +95,7 @@ namespace AndroidSystem.SoftCode
                         // PadLeft only adds zeros, so a result longer than six digits is shown
                         // unchanged.
                         Ctrl_D_Code.ShowText = PBarde.ToString().PadLeft(6, '0');
-                        ((TextView)Ctrl_D_Code.CtrlName).Text = Ctrl_D_Code.ShowText;
+                        Ctrl_D_Code.CtrlName.Text = Ctrl_D_Code.ShowText;
                     }
                     break;
             }
@@ -213,9 +213,9 @@ namespace AndroidSystem.SoftCode
                                     Ctrl.ShowText = Ctrl.ComBoxDataTable.Rows[j][Ctrl.Ctrl_DataRow["SelectValue"].ToString().Split(',')[1]].ToString();
                                     Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[j];
                                     Ctrl.ComBoxItem_Index = j;
-                                    if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                    if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                     {
-                                        ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                        Ctrl.CtrlName.Text = Ctrl.ShowText;
                                     }
                                     // The first match wins, so duplicate display texts select the
                                     // earliest row.
@@ -237,9 +237,9 @@ namespace AndroidSystem.SoftCode
                             Ctrl.ShowText = Ctrl.ComBoxDataTable.Rows[0][Ctrl.Ctrl_DataRow["SelectValue"].ToString().Split(',')[1]].ToString();
                             Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[0];
                             Ctrl.ComBoxItem_Index = 0;
-                            if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                            if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                             {
-                                ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                Ctrl.CtrlName.Text = Ctrl.ShowText;
                             }
                         }
                     }
@@ -354,7 +354,7 @@ namespace AndroidSystem.SoftCode
                                     if (ColumnName.ToUpper() == CtrlList[j].Ctrl_DataRow["ColumnName"].ToString().ToUpper())
                                     {
                                         IsInCtrlList = true;
-                                        string SelectText = ((TextView)CtrlList[j].CtrlName).Text.Trim();
+                                        string SelectText = CtrlList[j].CtrlName.Text.Trim();
                                         // A blank control falls back to the configured default.
                                         if (SelectText == "")
                                         {
