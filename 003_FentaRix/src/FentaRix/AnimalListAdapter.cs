@@ -74,7 +74,7 @@ namespace FentaRix
             set {
                 // Color is a struct, so the cast only restates the declared type and copies the
                 // value.
-                Lab_Color = (Color)value;
+                Lab_Color = value;
             }
         }
         public int Lab_TextSize
@@ -86,7 +86,7 @@ namespace FentaRix
             }
             set
             {
-                _Lab_TextSize = (int)value;
+                _Lab_TextSize = value;
             }
         }
         public override int Count

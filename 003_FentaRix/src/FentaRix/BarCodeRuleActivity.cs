@@ -51,7 +51,7 @@ namespace FentaRix
 				tabHost.AddTab(tabSpec);
 				// TabWidget is cast to ViewGroup so each tab's indicator view can be reached by
 				// position and its title text resized and recoloured.
-				ViewGroup tabHostGroup = (ViewGroup)tabHost.TabWidget;
+				ViewGroup tabHostGroup = tabHost.TabWidget;
 				((TextView)tabHostGroup.GetChildAt(0).FindViewById(16908310)).TextSize = 20f;
 				((TextView)tabHostGroup.GetChildAt(1).FindViewById(16908310)).TextSize = 20f;
 				((TextView)tabHostGroup.GetChildAt(2).FindViewById(16908310)).TextSize = 20f;

@@ -457,7 +457,7 @@ namespace FentaRix
                     {
                         if (j > 0)
                         {
-                            Java.Lang.Thread.Sleep((long)500);
+                            Java.Lang.Thread.Sleep(500);
                         }
                         this.ESC_PrinterReset();
                         int lattice = 0;
@@ -593,9 +593,9 @@ namespace FentaRix
                             }
                             // The pauses around the 50-dot feed give the printer time to finish
                             // the data before the feed and before the next copy.
-                            Java.Lang.Thread.Sleep((long)400);
+                            Java.Lang.Thread.Sleep(400);
                             this.PaperSkip_Other(50);
-                            Java.Lang.Thread.Sleep((long)600);
+                            Java.Lang.Thread.Sleep(600);
                         }
                         catch
                         {
@@ -604,14 +604,14 @@ namespace FentaRix
                     }
                     if (j > 0)
                     {
-                        Java.Lang.Thread.Sleep((long)500);
+                        Java.Lang.Thread.Sleep(500);
                     }
                     this.ESC_PrinterReset();
                     // The SP300 path needs pauses between commands. Each wait loop sleeps in 10 ms
                     // steps until it reaches or passes the target, so a target of 95 waits 100 ms.
-                    Java.Lang.Thread.Sleep((long)400);
+                    Java.Lang.Thread.Sleep(400);
                     this.SP300_StrVHU(1);
-                    Java.Lang.Thread.Sleep((long)400);
+                    Java.Lang.Thread.Sleep(400);
                     if (BarCode_Value != "")
                     {
                         if (str2 != "" && str2[str2.Length - 1].ToString() == "\n")
@@ -630,7 +630,7 @@ namespace FentaRix
                         while (num5 < timeOut)
                         {
                             num5 += 10;
-                            Java.Lang.Thread.Sleep((long)10);
+                            Java.Lang.Thread.Sleep(10);
                         }
                         str8 = new Java.Lang.String(BarCode_Value);
                         // The barcode is fixed at type 0x34, height 80, width 1 with readable text
@@ -642,7 +642,7 @@ namespace FentaRix
                         while (num5 < timeOut)
                         {
                             num5 += 10;
-                            Java.Lang.Thread.Sleep((long)10);
+                            Java.Lang.Thread.Sleep(10);
                         }
                         if (str4 != "")
                         {
@@ -653,7 +653,7 @@ namespace FentaRix
                             while (num5 < timeOut)
                             {
                                 num5 += 10;
-                                Java.Lang.Thread.Sleep((long)10);
+                                Java.Lang.Thread.Sleep(10);
                             }
                         }
                     }
@@ -666,12 +666,12 @@ namespace FentaRix
                         while (num8 < num7)
                         {
                             num8 += 10;
-                            Java.Lang.Thread.Sleep((long)10);
+                            Java.Lang.Thread.Sleep(10);
                         }
                     }
-                    Java.Lang.Thread.Sleep((long)400);
+                    Java.Lang.Thread.Sleep(400);
                     this.PaperSkip_Other(50);
-                    Java.Lang.Thread.Sleep((long)600);
+                    Java.Lang.Thread.Sleep(600);
                 }
                 FunctionSet.MessgeError(null, null, "打印成功！", "", "打印状态", false);
                 return true;

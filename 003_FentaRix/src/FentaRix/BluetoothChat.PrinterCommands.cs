@@ -38,7 +38,7 @@ namespace FentaRix
                 {
                     switch (msg.What)
                     {
-                        case (int)Loli_Message.MESSAGE_STATE_CHANGE:
+                        case Loli_Message.MESSAGE_STATE_CHANGE:
                             Log.Info(TAG, "MESSAGE_STATE_CHANGE: " + msg.Arg1);
                             switch ((bluetooth_state)msg.Arg1)
                             {
@@ -55,7 +55,7 @@ namespace FentaRix
                                 case bluetooth_state.STATE_NONE: break;
                             }
                             break;
-                        case (int)Loli_Message.MESSAGE_READ:
+                        case Loli_Message.MESSAGE_READ:
                             // Only the first Arg1 bytes of the shared buffer are valid, so the
                             // length has to come from Arg1 and not from the array's length.
                             // Decoding uses the platform's default charset.
@@ -72,7 +72,7 @@ namespace FentaRix
                                 Global_Variables.CommonVariable.Bluetooth_Print.readMessage_ALL = readMessage;
                             }
                             break;
-                        case (int)Loli_Message.MESSAGE_DEVICE_NAME:
+                        case Loli_Message.MESSAGE_DEVICE_NAME:
                             // The connected flag is set only when the device name arrives, not on
                             // STATE_CONNECTED, so code that tests IsConnectState sees a connection
                             // only after this message.
@@ -81,7 +81,7 @@ namespace FentaRix
                                 Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState = true;
                             Toast.MakeText(Android.App.Application.Context, "Connected to " + chat.connectedDeviceName, ToastLength.Short).Show();
                             break;
-                        case (int)Loli_Message.MESSAGE_TOAST:
+                        case Loli_Message.MESSAGE_TOAST:
                             Toast.MakeText(Android.App.Application.Context, msg.Data.GetString(Loli_Message.TOAST), ToastLength.Short).Show();
                             break;
                         default: break;

@@ -223,8 +223,8 @@ namespace FentaRix
 						// given, or the value is not numeric, it goes through DecmailToString
 						// instead.
 						try
-						{ if (r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim() != Global_Variables.FunctionSet.szs29pLHAL(8186)) { ss11111 = Global_Variables.FunctionSet.Math_Round(Convert.ToDouble(ss11111), Convert.ToInt32(r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim())).ToString(); } else { ss11111 = Global_Variables.FunctionSet.DecmailToString(((object)ss11111).ToString()); } }
-						catch { ss11111 = Global_Variables.FunctionSet.DecmailToString(((object)ss11111).ToString()); }
+						{ if (r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim() != Global_Variables.FunctionSet.szs29pLHAL(8186)) { ss11111 = Global_Variables.FunctionSet.Math_Round(Convert.ToDouble(ss11111), Convert.ToInt32(r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim())).ToString(); } else { ss11111 = Global_Variables.FunctionSet.DecmailToString(ss11111.ToString()); } }
+						catch { ss11111 = Global_Variables.FunctionSet.DecmailToString(ss11111.ToString()); }
 						// Values shorter than 4 characters are padded on the right to 4, so "12"
 						// becomes "12" plus two spaces. Values of 5 or 6 characters pull their
 						// leading indent left by the overflow, so "12345" loses one space of

@@ -205,7 +205,7 @@ namespace FentaRix
             try
             {
                 CheckBox CBox = (CheckBox)((TextView)b).Tag;
-                int position = Convert.ToInt32(((CheckBox)CBox).Tag);
+                int position = Convert.ToInt32(CBox.Tag);
 
                 CBox.Checked = !CBox.Checked;
                 this[position].IsSelect = CBox.Checked;
@@ -305,7 +305,7 @@ namespace FentaRix
                                     Selected = new CheckBox(context);
                                     linear2.AddView(Selected);
 
-                                    Selected.TextSize = (float)Text_Size;
+                                    Selected.TextSize = Text_Size;
                                     Selected.SetTextColor(Text_Color);
                                     Selected.Gravity = DataRowHeader.SingleRow_GravityFlags;
                                     Selected.Text = "";
@@ -370,7 +370,7 @@ namespace FentaRix
                                     TextView Label1 = new TextView(context);
                                     linear2.AddView(Label1);
                                     Label1.Focusable = false;
-                                    Label1.TextSize = (float)Text_Size;
+                                    Label1.TextSize = Text_Size;
                                     Label1.SetTextColor(Text_Color);
                                     Label1.Gravity = DataRowHeader.SingleRow_GravityFlags;
                                     Label1.Text = "";

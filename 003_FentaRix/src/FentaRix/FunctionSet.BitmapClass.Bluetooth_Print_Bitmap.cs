@@ -426,7 +426,7 @@ namespace FentaRix
                                                         // This image is placed half a line above the text
                                                         // baseline.
                                                         Canvas_Bitmap(ref myCanvas, BmpcodeString, Canvas_X + Draw_Value_s1.Length * 10,
-                                                            Canvas_Y - ((int)Loak_Right_X / 2));
+                                                            Canvas_Y - (Loak_Right_X / 2));
                                                     }
                                                 }
 
@@ -487,7 +487,7 @@ namespace FentaRix
                                                     if (BmpcodeString != null)
                                                     {
                                                         Canvas_Bitmap(ref myCanvas, BmpcodeString, Canvas_X + 5,
-                                                            Canvas_Y - ((int)Loak_Right_X / 2));
+                                                            Canvas_Y - (Loak_Right_X / 2));
                                                     }
                                                 }
                                             }
@@ -569,7 +569,7 @@ namespace FentaRix
                                                         if (BmpcodeString != null)
                                                         {
                                                             Canvas_Bitmap(ref myCanvas, BmpcodeString, Canvas_X + 3,
-                                                                Goods_Y - ((int)Loak_Right_X / 2));
+                                                                Goods_Y - (Loak_Right_X / 2));
                                                         }
                                                     }
                                                 }
@@ -746,7 +746,7 @@ namespace FentaRix
                                             if (BmpcodeString != null)
                                             {
                                                 Canvas_Bitmap(ref myCanvas, BmpcodeString, TitleCol_NoCount + Show_Text.Length * 10,
-                                                    Draw_Size_YCount - ((int)Loak_Right_X / 2));
+                                                    Draw_Size_YCount - (Loak_Right_X / 2));
                                             }
                                         }
 
@@ -766,8 +766,8 @@ namespace FentaRix
                                 // exist.
                                 if (HLargetChar_Count != 0)
                                 {
-                                    Canvas_Line(ref myCanvas, TitleCol_NoCount, Draw_Size_YCount + (int)Loak_Right_X / 4,
-                                        Print_Width - 10, Draw_Size_YCount + (int)Loak_Right_X / 4, 1);
+                                    Canvas_Line(ref myCanvas, TitleCol_NoCount, Draw_Size_YCount + Loak_Right_X / 4,
+                                        Print_Width - 10, Draw_Size_YCount + Loak_Right_X / 4, 1);
                                 }
                             }
 
@@ -858,7 +858,7 @@ namespace FentaRix
                                                 if (BmpcodeString != null)
                                                 {
                                                     Canvas_Bitmap(ref myCanvas, BmpcodeString, Canvas_X + Voice.Length * 10,
-                                                        Canvas_Y - ((int)Loak_Right_X / 2));
+                                                        Canvas_Y - (Loak_Right_X / 2));
                                                 }
                                             }
 
@@ -909,7 +909,7 @@ namespace FentaRix
                                                 if (BmpcodeString != null)
                                                 {
                                                     Canvas_Bitmap(ref myCanvas, BmpcodeString, Canvas_X + 5,
-                                                        Canvas_Y - ((int)Loak_Right_X / 2));
+                                                        Canvas_Y - (Loak_Right_X / 2));
                                                 }
                                             }
                                         }
@@ -1020,7 +1020,7 @@ namespace FentaRix
                                                 if (BmpcodeString != null)
                                                 {
                                                     Canvas_Bitmap(ref myCanvas, BmpcodeString, Canvas_X + Voice.Length * 10,
-                                                        Canvas_Y - ((int)Loak_Right_X / 2));
+                                                        Canvas_Y - (Loak_Right_X / 2));
                                                 }
                                             }
 
@@ -1071,7 +1071,7 @@ namespace FentaRix
                                                 if (BmpcodeString != null)
                                                 {
                                                     Canvas_Bitmap(ref myCanvas, BmpcodeString, Canvas_X + 5,
-                                                        Canvas_Y - ((int)Loak_Right_X / 2));
+                                                        Canvas_Y - (Loak_Right_X / 2));
                                                 }
                                             }
                                         }
@@ -1129,7 +1129,7 @@ namespace FentaRix
                                                     if (BmpcodeString != null)
                                                     {
                                                         Canvas_Bitmap(ref myCanvas, BmpcodeString, Canvas_X + 3,
-                                                            Goods_Y - ((int)Loak_Right_X / 2));
+                                                            Goods_Y - (Loak_Right_X / 2));
                                                     }
                                                 }
                                             }

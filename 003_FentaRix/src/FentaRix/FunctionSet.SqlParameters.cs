@@ -306,20 +306,20 @@ namespace FentaRix
                             {
                                 if (_DataType.ToUpper() == "DateTime".ToUpper())
                                 {
-                                   ((DbParameter) (SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.DateTime))).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd HH:mm:ss"); 
+                                   SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.DateTime).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd HH:mm:ss"); 
                                 }
                                 else
                                 {
-                                    ((DbParameter)(SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.DateTime))).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd");
+                                    SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.DateTime).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd");
                                 }
                             }
                             else if (strTemp.ToUpper()== "VARCHAR".ToUpper())
                             {
-                               ((DbParameter)( SqlComm.Parameters.Add("@"  + _ColumnName, System.Data.SqlDbType.NVarChar))).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd HH:mm:ss"); 
+                               SqlComm.Parameters.Add("@"  + _ColumnName, System.Data.SqlDbType.NVarChar).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd HH:mm:ss"); 
                             }
                             else
                             {
-                                ((DbParameter)(SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.NVarChar))).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd");
+                                SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.NVarChar).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd");
                             }                           
                         }
                     }else if (_DataType == "STRING".ToUpper())
@@ -336,7 +336,7 @@ namespace FentaRix
                         }
                         else
                         {
-                            ((DbParameter)(SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.NVarChar))).Value = _Value;
+                            SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.NVarChar).Value = _Value;
                         }
                         
                     }
@@ -352,7 +352,7 @@ namespace FentaRix
                             bBack = false;
                         }else
                         {
-                            ((DbParameter)SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.NVarChar)).Value = _Value.ToString();
+                            SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.NVarChar).Value = _Value.ToString();
                         }                         
                     }
                     else if (_DataType == "北大GUID")
@@ -365,7 +365,7 @@ namespace FentaRix
                         }
                         else
                         {
-                            ((DbParameter)(SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.Decimal))).Value = System.Convert.ToDouble(_Value);
+                            SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.Decimal).Value = System.Convert.ToDouble(_Value);
                         }
                     }
                     
@@ -395,12 +395,12 @@ namespace FentaRix
                 if (_DataType == "INT64".ToUpper() || _DataType == "INT32".ToUpper()
                             || _DataType == "INT16".ToUpper() || _DataType == "INT8".ToUpper() || _DataType == "BOOLEAN".ToUpper())
                 {
-                    ((DbParameter)(SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.Int64))).Value = _Value;
+                    SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.Int64).Value = _Value;
                    
                 }else if (_DataType == "FLOAT".ToUpper() || _DataType == "DECIMAL".ToUpper() ||
                           _DataType == "DOUBLE".ToUpper() || _DataType == "NUMERIC".ToUpper())
                 {
-                    ((DbParameter)(SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.Double))).Value = _Value;
+                    SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.Double).Value = _Value;
                 }
                 else if (_DataType == "STRING".ToUpper())
                 {
@@ -408,16 +408,16 @@ namespace FentaRix
                     // out.
                     if (_Value == null || _Value == System.DBNull.Value)
                     {
-                        ((DbParameter)(SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.String))).Value = System.DBNull.Value;
+                        SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.String).Value = System.DBNull.Value;
                     }
                     else
                     {
-                        ((DbParameter)(SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.String))).Value = _Value;
+                        SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.String).Value = _Value;
                     }
                 }
                 else if (_DataType == "BYTE[]".ToUpper())
                 {
-                    ((DbParameter)(SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.Binary))).Value = DBNull.Value;
+                    SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.Binary).Value = DBNull.Value;
                 }
                 else if (_DataType == "DATETIME".ToUpper() || _DataType == "DATE".ToUpper())
                 {
@@ -425,7 +425,7 @@ namespace FentaRix
                     // the SQL Server version is bound as an ordinary date.
                     if (_Value == null || _Value == System.DBNull.Value || _Value.ToString() == "0001/1/1 0:00:00")
                     {
-                        ((DbParameter)(SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.String))).Value = DBNull.Value;
+                        SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.String).Value = DBNull.Value;
                     }
                     else
                     {
@@ -448,34 +448,34 @@ namespace FentaRix
                         {
                             if (_DataType.ToUpper() == "DateTime".ToUpper())
                             {
-                                ((DbParameter)(SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.DateTime))).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd HH:mm:ss");
+                                SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.DateTime).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd HH:mm:ss");
                             }
                             else
                             {
-                                ((DbParameter)(SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.DateTime))).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd");
+                                SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.DateTime).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd");
                             }
                         }
                         else if (strTemp.ToUpper() == "VARCHAR".ToUpper())
                         {
-                            ((DbParameter)(SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.String))).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd HH:mm:ss");
+                            SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.String).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd HH:mm:ss");
                         }
                         else
                         {
-                            ((DbParameter)(SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.String))).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd");
+                            SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.String).Value = Convert.ToDateTime(_Value).ToString("yyyy/MM/dd");
                         }
                     }                                        
                 }
                 else if (_DataType == "BOOLEAN".ToUpper())
                 {
-                    ((DbParameter)(SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.Boolean))).Value = _Value;
+                    SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.Boolean).Value = _Value;
                 }
                 else if (_DataType == "strGUID".ToUpper())
                 {
-                    ((DbParameter)(SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.String))).Value = _Value.ToString();
+                    SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.String).Value = _Value.ToString();
                 }
                 else if (_DataType == "北大GUID")
                 {
-                    ((DbParameter)(SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.Object))).Value = _Value;
+                    SqliteComm.Parameters.Add("@" + _ColumnName.Trim(), DbType.Object).Value = _Value;
                 }
             }
         }

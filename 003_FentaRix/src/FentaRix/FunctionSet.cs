@@ -452,13 +452,13 @@ namespace FentaRix
                         string[] DataBase_SqlValue = CommonVariable.DataSet_XML_Message
                             .Tables["DataRuse"].Rows[0]["DataBase_Sql"].ToString().Split('/');
 
-                        CommonVariable.DataBase_IDName = ((object)DataBase_SqlValue[1]).ToString();
-                        CommonVariable.DataBase_ColumnName = ((object)DataBase_SqlValue[0]).ToString();
+                        CommonVariable.DataBase_IDName = DataBase_SqlValue[1].ToString();
+                        CommonVariable.DataBase_ColumnName = DataBase_SqlValue[0].ToString();
                         // Without a third part the display name falls back to the column name, for
                         // example "Code/ID" shows "Code".
                         if (DataBase_SqlValue.Length > 2)
                         {
-                            CommonVariable.DataBase_ShowName = ((object)DataBase_SqlValue[2]).ToString();
+                            CommonVariable.DataBase_ShowName = DataBase_SqlValue[2].ToString();
                         }
                         else
                         {

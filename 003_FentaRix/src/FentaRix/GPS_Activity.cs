@@ -179,10 +179,10 @@ namespace FentaRix
                   
                 TabWidget tabWidget = tabhost.TabWidget;
 
-                ((TextView)((ViewGroup)tabWidget).GetChildAt(0).FindViewById(Android.Resource.Id.Title)).TextSize = 20;
-                ((TextView)((ViewGroup)tabWidget).GetChildAt(1).FindViewById(Android.Resource.Id.Title)).TextSize = 20;
-                ((TextView)((ViewGroup)tabWidget).GetChildAt(0).FindViewById(Android.Resource.Id.Title)).SetTextColor (Global_Variables.CommonVariable.EditTextColor);
-                ((TextView)((ViewGroup)tabWidget).GetChildAt(1).FindViewById(Android.Resource.Id.Title)).SetTextColor (Global_Variables.CommonVariable.EditTextColor);
+                ((TextView)tabWidget.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).TextSize = 20;
+                ((TextView)tabWidget.GetChildAt(1).FindViewById(Android.Resource.Id.Title)).TextSize = 20;
+                ((TextView)tabWidget.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).SetTextColor (Global_Variables.CommonVariable.EditTextColor);
+                ((TextView)tabWidget.GetChildAt(1).FindViewById(Android.Resource.Id.Title)).SetTextColor (Global_Variables.CommonVariable.EditTextColor);
 
                     //签到客户
                 EditText_Client = FindViewById<EditText>(Resource.Id.GPS_Edit_Client);
@@ -195,7 +195,7 @@ namespace FentaRix
                 {
                     if (ChangeTag == false) { return; }
                     if (IsChangeTag) { return; }
-                    if (((ViewGroup)tabWidget).GetChildAt(0).Selected == false)
+                    if (tabWidget.GetChildAt(0).Selected == false)
                     {
                         ChangeTag = false;                       
                         User_Dialog Module_Dialog = new User_Dialog(this,Resource.Style.MyDialog);
@@ -483,7 +483,7 @@ namespace FentaRix
                 };
                 Dialog_ListView.ItemClick += (ss, ee) =>
                 {
-                    ComBoxItemData Item = (ComBoxItemData)((ComboxItemAdapter)Dialog_ListView.Adapter)[ee.Position];
+                    ComBoxItemData Item = ((ComboxItemAdapter)Dialog_ListView.Adapter)[ee.Position];
                     EditText_Client.Text = Item.ItemText;
                     EditText_Client.Tag = Item.TagString;
                     ShowList.Dismiss();

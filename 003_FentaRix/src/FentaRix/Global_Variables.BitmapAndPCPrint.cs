@@ -456,7 +456,7 @@ namespace FentaRix
                         var enumerator = resolveInfos.Values.GetEnumerator();
                         if (enumerator.MoveNext())
                         {
-                            thisActivityInfo = (ActivityInfo)enumerator.Current;
+                            thisActivityInfo = enumerator.Current;
                         }
                     }
 

@@ -348,7 +348,7 @@ namespace FentaRix
                     string[] s1 = _str.Split(',');
                     for (int i = 0; i < s1.Length; i++)
                     {
-                        if (((System.Object)(s1[i])).ToString() != "")
+                        if (s1[i].ToString() != "")
                         {
                             string l1 = Chr(Convert.ToInt32(s1[i]) - S);
                             s = s + System.Convert.ToString(l1);
@@ -426,7 +426,7 @@ namespace FentaRix
                 if (character.Length == 1)
                 {
                     System.Text.ASCIIEncoding asciiEncoding = new System.Text.ASCIIEncoding();
-                    int intAsciiCode = (int)asciiEncoding.GetBytes(character)[0];
+                    int intAsciiCode = asciiEncoding.GetBytes(character)[0];
                     return (intAsciiCode);
                 }
                 else

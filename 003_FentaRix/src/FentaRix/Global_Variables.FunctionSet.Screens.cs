@@ -434,7 +434,7 @@ namespace FentaRix
                     }
                     string value = !string.IsNullOrEmpty(ctrl.ReturnID) ? ctrl.ReturnID : ctrl.ShowText;
                     DataColumn column = D_DataTable.Columns[ctrl.ColumnName];
-                    row[column] = string.IsNullOrEmpty(value) ? (object)DBNull.Value : Convert.ChangeType(value, column.DataType);
+                    row[column] = string.IsNullOrEmpty(value) ? DBNull.Value : Convert.ChangeType(value, column.DataType);
                 }
                 return true;
             }

@@ -152,7 +152,7 @@ namespace FentaRix
 			this.GoodsList[position].CheckedValue = Value;
 			try
 			{
-                ((CheckBox)this[position].Ctrl_CheckBox).Checked = Value;
+                this[position].Ctrl_CheckBox.Checked = Value;
 			}
 			catch { }
 		}
@@ -444,7 +444,7 @@ namespace FentaRix
                         {
                             if (this.IsSelectIndex > -1)
                             {
-                                ((CheckBox)this[this.IsSelectIndex].Ctrl_CheckBox).Checked = false;
+                                this[this.IsSelectIndex].Ctrl_CheckBox.Checked = false;
                                 this[this.IsSelectIndex].CheckedValue = false;
                             }
                             if (NewCheckBox.Checked)
@@ -486,7 +486,7 @@ namespace FentaRix
                         {
                             if (this.IsSelectIndex > -1)
                             {
-                                ((CheckBox)this[this.IsSelectIndex].Ctrl_CheckBox).Checked = false;
+                                this[this.IsSelectIndex].Ctrl_CheckBox.Checked = false;
                                 this[this.IsSelectIndex].CheckedValue = false;
                             }
                             if (NewCheckBox.Checked)

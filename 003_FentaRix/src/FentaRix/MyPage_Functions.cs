@@ -148,7 +148,7 @@ namespace FentaRix
                 CheckBox1.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 CheckBox1.Text = "  " + this[position].CheckText;
 
-                CheckBox1.TextSize = ((float)Lab_TextSize);
+                CheckBox1.TextSize = Lab_TextSize;
                 CheckBox1.SetTextColor(Global_Variables.CommonVariable.LabTextColor);
                 // Zero or less keeps the check box at its default height.
                 if (ItemHeight > 0)

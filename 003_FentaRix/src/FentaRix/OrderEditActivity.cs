@@ -66,7 +66,7 @@ namespace FentaRix
             //设置主窗体的布局
             SetContentView(Resource.Layout.OrderEditFrm);
 
-            RequestedOrientation = (Android.Content.PM.ScreenOrientation)Android.Content.PM.ScreenOrientation.Portrait;
+            RequestedOrientation = Android.Content.PM.ScreenOrientation.Portrait;
 
             m_FontSizeValue = 20.0f;
 
@@ -90,9 +90,9 @@ namespace FentaRix
             this.m_SlaveListView.SetSelector(Resource.Drawable.CSS_ListView_Selector);
 
             //获取控件
-            TabHost tabHost = (TabHost)FindViewById<TabHost>(Resource.Id.OrderEditFrmTabHost);
-            LinearLayout linearLayout1 = (LinearLayout)FindViewById<LinearLayout>(Resource.Id.OrderEditFrmMasterLinearLayout);
-            LinearLayout linearLayout2 = (LinearLayout)FindViewById<LinearLayout>(Resource.Id.OrderEditFrmSalveLinearLayout);
+            TabHost tabHost = FindViewById<TabHost>(Resource.Id.OrderEditFrmTabHost);
+            LinearLayout linearLayout1 = FindViewById<LinearLayout>(Resource.Id.OrderEditFrmMasterLinearLayout);
+            LinearLayout linearLayout2 = FindViewById<LinearLayout>(Resource.Id.OrderEditFrmSalveLinearLayout);
 
             //其他设置
             tabHost.Setup();
@@ -105,7 +105,7 @@ namespace FentaRix
             tabHost.AddTab(tabs1);
 
             //设置标头的文字大小
-            ViewGroup tw = (ViewGroup)tabHost.TabWidget;
+            ViewGroup tw = tabHost.TabWidget;
             ((TextView)tw.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).SetTextSize(ComplexUnitType.Sp, 18);
             ((TextView)tw.GetChildAt(1).FindViewById(Android.Resource.Id.Title)).SetTextSize(ComplexUnitType.Sp, 18);
             ((TextView)tw.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).SetTextColor(Global_Variables.CommonVariable.EditTextColor);
@@ -275,12 +275,12 @@ namespace FentaRix
         {
             // Looks up the clicked item by position in the adapter's m_ArrayTitles and passes it
             // as the sender, so the list position must match that array's order.
-            OnOrderEditItemClick(((DragListAdapter)((ListView)m_MasterListView).Adapter).m_ArrayTitles[e.Position], null);
+            OnOrderEditItemClick(((DragListAdapter)m_MasterListView.Adapter).m_ArrayTitles[e.Position], null);
         }
 
         private void SlaveList_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
-            OnOrderEditItemClick(((DragListAdapter)((ListView)m_SlaveListView).Adapter).m_ArrayTitles[e.Position], null);
+            OnOrderEditItemClick(((DragListAdapter)m_SlaveListView.Adapter).m_ArrayTitles[e.Position], null);
         }
 
         private void DialogSure_Click(object sender, System.EventArgs e)
@@ -306,14 +306,14 @@ namespace FentaRix
         {
             if (m_MasterListView.IsChange)
             {
-                List<OrderEditData> items = ((DragListAdapter)((ListView)m_MasterListView).Adapter).Items;
+                List<OrderEditData> items = ((DragListAdapter)m_MasterListView.Adapter).Items;
                 SaveOrder(items);
             }
             // The two lists are saved separately, each with its own transactions, so a failure in
             // the line-item list does not undo the header list.
             if (m_SlaveListView.IsChange)
             {
-                List<OrderEditData> items = ((DragListAdapter)((ListView)m_SlaveListView).Adapter).Items;
+                List<OrderEditData> items = ((DragListAdapter)m_SlaveListView.Adapter).Items;
                 SaveOrder(items);
             }
         }

@@ -121,7 +121,7 @@ namespace FentaRix
                 _TabHost.AddTab(_TabHost.NewTabSpec("three").SetIndicator("采购单打印").SetContent(Resource.Id.New_PrintFormat_linearLayout_Tab3));
                 // The title size and color are set by child index 0..2, which matches the order
                 // the three tabs are added above.
-                ViewGroup vg = (ViewGroup)_TabHost.TabWidget;
+                ViewGroup vg = _TabHost.TabWidget;
                 ((TextView)vg.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).TextSize = 16;
                 ((TextView)vg.GetChildAt(1).FindViewById(Android.Resource.Id.Title)).TextSize = 16;
                 ((TextView)vg.GetChildAt(2).FindViewById(Android.Resource.Id.Title)).TextSize = 16;
@@ -447,11 +447,11 @@ namespace FentaRix
                 string _Type = "";
                 // Tab selection is read from the widget children: index 0 gives FormData, 1 gives
                 // RowColumn, and anything else falls back to StatusZPL.
-                if (((ViewGroup)_TabHost.TabWidget).GetChildAt(0).Selected == true)
+                if (_TabHost.TabWidget.GetChildAt(0).Selected == true)
                 {
                     _Type = "FormData";//表格打印页面
                 }
-                else if (((ViewGroup)_TabHost.TabWidget).GetChildAt(1).Selected == true)
+                else if (_TabHost.TabWidget.GetChildAt(1).Selected == true)
                 {
                     _Type = "RowColumn";
                 }

@@ -194,7 +194,7 @@ namespace FentaRix
                 tabHost1.AddTab(tabHost1.NewTabSpec("t2").SetIndicator("上传").SetContent(Resource.Id.New_PrintFrm_linearLayout_Tab2));
                 // The tab indicators are children 0 and 1 in the order the tabs were added above.
                 // Adding or reordering tabs shifts these indexes.
-                ViewGroup viewgroup = (ViewGroup)tabHost1.TabWidget;
+                ViewGroup viewgroup = tabHost1.TabWidget;
                 ((TextView)viewgroup.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).TextSize = 20;
                 ((TextView)viewgroup.GetChildAt(1).FindViewById(Android.Resource.Id.Title)).TextSize = 20;
                 ((TextView)viewgroup.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).SetTextColor(Global_Variables.CommonVariable.EditTextColor);//20181024

@@ -208,7 +208,7 @@ namespace FentaRix
                     }
                     else if (mListHead != null)
                     {
-                        curScreenWidth -= ((ViewGroup)mListHead).GetChildAt(0).MeasuredWidth;
+                        curScreenWidth -= mListHead.GetChildAt(0).MeasuredWidth;
                     }
                 }
                 return curScreenWidth;
@@ -332,7 +332,7 @@ namespace FentaRix
                         // midpoints go toward zero. With bit 2, -1.235 gives -1.23, -1.234 gives
                         // -1.23 and -1.239 gives -1.24. Positive values round away from zero, so
                         // 1.235 gives 1.24.
-                        decimal scale = (decimal)Math.Pow(10.0, (double)bit);
+                        decimal scale = (decimal)Math.Pow(10.0, bit);
                         value = Math.Floor(Convert.ToDecimal(value) * scale + 0.5m) / scale;
                     }
                     else

@@ -662,7 +662,7 @@ namespace FentaRix
                     case 0:
                         #region 一个按钮
                         button1.SetTextColor(buttonTextColor);
-                        button1.TextSize = (float)buttonTextSize;
+                        button1.TextSize = buttonTextSize;
                         button1.Text = Global_Variables.XHConfigClass.ReadAttributeValue(Global_Variables.XHConfigClass.Global_Message_OK_XPath);
                         button1.Click += DefaultButton_Click;
                         button1.LayoutParameters.Width = ViewGroup.LayoutParams.MatchParent;
@@ -684,7 +684,7 @@ namespace FentaRix
                         {
                             button1.Visibility = ViewStates.Visible;
                             button1.SetTextColor(buttonTextColor);
-                            button1.TextSize = (float)buttonTextSize;
+                            button1.TextSize = buttonTextSize;
                             button1.Text = button1Text;
                             button1.Click += Button1_Click;
                             button1.SetBackgroundResource(Resource.Drawable.CSS_Dialog_Button_XML);
@@ -694,7 +694,7 @@ namespace FentaRix
                         {
                             button2.Visibility = ViewStates.Visible;
                             button2.SetTextColor(buttonTextColor);
-                            button2.TextSize = (float)buttonTextSize;
+                            button2.TextSize = buttonTextSize;
                             button2.Text = button2Text;
                             button2.Click += Button2_Click;
                             button2.SetBackgroundResource(Resource.Drawable.CSS_Dialog_Button_XML);
@@ -704,7 +704,7 @@ namespace FentaRix
                         {
                             button3.Visibility = ViewStates.Visible;
                             button3.SetTextColor(buttonTextColor);
-                            button3.TextSize = (float)buttonTextSize;
+                            button3.TextSize = buttonTextSize;
                             button3.Text = button3Text;
                             button3.Click += Button3_Click;
                             button3.SetBackgroundResource(Resource.Drawable.CSS_Dialog_Button_XML);
@@ -714,7 +714,7 @@ namespace FentaRix
                         {
                             button4.Visibility = ViewStates.Visible;
                             button4.SetTextColor(buttonTextColor);
-                            button4.TextSize = (float)buttonTextSize;
+                            button4.TextSize = buttonTextSize;
                             button4.Text = button4Text;
                             button4.Click += Button4_Click;
                             button4.SetBackgroundResource(Resource.Drawable.CSS_Dialog_Button_XML);
@@ -739,7 +739,7 @@ namespace FentaRix
                         {
                             button1.Visibility = ViewStates.Visible;
                             button1.SetTextColor(buttonTextColor);
-                            button1.TextSize = (float)buttonTextSize;
+                            button1.TextSize = buttonTextSize;
                             button1.Text = button1Text;
                             button1.Click += Button1_Click;
                             button1.SetBackgroundResource(Resource.Drawable.CSS_Dialog_Button1_XML);
@@ -754,7 +754,7 @@ namespace FentaRix
                         {
                             button2.Visibility = ViewStates.Visible;
                             button2.SetTextColor(buttonTextColor);
-                            button2.TextSize = (float)buttonTextSize;
+                            button2.TextSize = buttonTextSize;
                             button2.Text = button2Text;
                             button2.Click += Button2_Click;
 
@@ -775,7 +775,7 @@ namespace FentaRix
                         {
                             button3.Visibility = ViewStates.Visible;
                             button3.SetTextColor(buttonTextColor);
-                            button3.TextSize = (float)buttonTextSize;
+                            button3.TextSize = buttonTextSize;
                             button3.Text = button3Text;
                             button3.Click += Button3_Click;
                             if (ISSetLine)
@@ -795,7 +795,7 @@ namespace FentaRix
                         {
                             button4.Visibility = ViewStates.Visible;
                             button4.SetTextColor(buttonTextColor);
-                            button4.TextSize = (float)buttonTextSize;
+                            button4.TextSize = buttonTextSize;
                             button4.Text = button4Text;
                             button4.Click += Button4_Click;
                             button4.SetBackgroundResource(Resource.Drawable.CSS_Dialog_Button3_XML);
@@ -824,11 +824,11 @@ namespace FentaRix
                 }
                 textview_Title.Text = titleText;
                 textview_Title.SetTextColor(titleColor);
-                textview_Title.TextSize = (float)titleSize;
+                textview_Title.TextSize = titleSize;
                
                 InputEdit.Text =messageText ;
                 InputEdit.SetTextColor(messageColor);
-                InputEdit.TextSize = (float)messageSize;
+                InputEdit.TextSize = messageSize;
                 // This input type applies to every mode. In mode 1 it may be overridden below by
                 // the type given to SetDialogType.
                 InputEdit.InputType = editInputType;
@@ -890,7 +890,7 @@ namespace FentaRix
                             //设置布局，直接将其附上editText的布局
                             messageTextView.Text = messageText;
                             messageTextView.SetTextColor(messageColor);
-                            messageTextView.TextSize = (float)messageSize;
+                            messageTextView.TextSize = messageSize;
                             try
                             {
                                 // The message height is capped at 500 px, so a long message cannot

@@ -66,7 +66,7 @@ namespace FentaRix.OrderEdit
             {
                 convertView = context.LayoutInflater.Inflate(Resource.Layout.OrderEditItem, parent, false);
             }
-            RelativeLayout layitem = (RelativeLayout)convertView.FindViewById<RelativeLayout>(Resource.Id.OrderEditItem_RelativeLayout11);
+            RelativeLayout layitem = convertView.FindViewById<RelativeLayout>(Resource.Id.OrderEditItem_RelativeLayout11);
             layitem.SetBackgroundResource(Resource.Drawable.Layout_ALL);
 
             TextView goodsText = convertView.FindViewById<TextView>(Resource.Id.OrderEditItemText);
@@ -132,7 +132,7 @@ namespace FentaRix.OrderEdit
         public void ExChange(int startPosition, int endPosition)
         {
             // Take the item before the list changes, because the insert shifts indexes.
-            OrderEditData item = (OrderEditData)this[startPosition];
+            OrderEditData item = this[startPosition];
             //数据源的顺序
             if (startPosition < endPosition)
             {

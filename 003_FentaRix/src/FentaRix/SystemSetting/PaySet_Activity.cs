@@ -30,7 +30,7 @@ namespace FentaRix.SystemSetting
                 tabhost.Setup();
                 tabhost.AddTab(tabhost.NewTabSpec("TabSpec1").SetIndicator("微信支付接口").SetContent(Resource.Id.Pay_Layout1));
                 tabhost.AddTab(tabhost.NewTabSpec("TabSpec2").SetIndicator("富邦通（拨拉米）支付接口").SetContent(Resource.Id.Pay_Layout2));
-                ViewGroup views = (ViewGroup)tabhost.TabWidget;
+                ViewGroup views = tabhost.TabWidget;
                 ((TextView)(((ViewGroup)views.GetChildAt(0)).FindViewById(Android.Resource.Id.Title))).TextSize = 20;
                 ((TextView)(((ViewGroup)views.GetChildAt(1)).FindViewById(Android.Resource.Id.Title))).TextSize = 20;
                 ((TextView)(((ViewGroup)views.GetChildAt(0)).FindViewById(Android.Resource.Id.Title))).SetTextColor(Global_Variables.CommonVariable.EditTextColor);

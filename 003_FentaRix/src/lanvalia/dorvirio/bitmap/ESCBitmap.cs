@@ -72,8 +72,8 @@ namespace lanvalia.dorvirio.bitmap
 			// gives blocks 256 and 44.
 			int num3 = mWidth % n;
 			int num4 = mHeight % n2;
-			int num5 = (int)Math.Ceiling((float)mWidth / (float)n);
-			int num6 = (int)Math.Ceiling((float)mHeight / (float)n2);
+			int num5 = (int)Math.Ceiling(mWidth / (float)n);
+			int num6 = (int)Math.Ceiling(mHeight / (float)n2);
 			Array.Fill(mBlockWidthArray = new int[num5], n);
 			if (num3 != 0)
 			{

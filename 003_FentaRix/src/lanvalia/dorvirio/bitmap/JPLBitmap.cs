@@ -66,7 +66,7 @@ namespace lanvalia.dorvirio.bitmap
 			mLineWidth = mPrintWidth + mBitmapWidth;
 			// Block heights: 800 each with the remainder last, e.g. height 1700 gives 800, 800 and
 			// 100.
-			mBitmapWidth = (int)Math.Ceiling((float)mHeight / 800f);
+			mBitmapWidth = (int)Math.Ceiling(mHeight / 800f);
 			n = mHeight % 800;
 			Arrays.Fill(mBlockHeightArray = new int[mBitmapWidth], 800);
 			if (n != 0)
@@ -103,7 +103,7 @@ namespace lanvalia.dorvirio.bitmap
 				num2 = 8 - mPrintWidth % 8;
 			}
 			mLineWidth = mPrintWidth + num2;
-			int num3 = (int)Math.Ceiling((float)mHeight / 800f);
+			int num3 = (int)Math.Ceiling(mHeight / 800f);
 			int num4 = mHeight % 800;
 			Arrays.Fill(mBlockHeightArray = new int[num3], 800);
 			if (num4 != 0)
@@ -160,7 +160,7 @@ namespace lanvalia.dorvirio.bitmap
 				return null;
 			}
 			int num = mBlockHeightArray[mBlockCounter];
-			int num2 = (int)Math.Ceiling((float)num / 10f);
+			int num2 = (int)Math.Ceiling(num / 10f);
 			int num3 = mLineWidth / 8;
 			// Bytes per block: 11 per 10-line chunk, 12 for the header, the rows, and 3 for the
 			// trailer; e.g. 100 lines at 63 bytes per row gives 110+12+6300+3.

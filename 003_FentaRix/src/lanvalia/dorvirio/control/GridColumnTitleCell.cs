@@ -86,7 +86,7 @@ namespace lanvalia.dorvirio.control
 					// With Align.Center the x coordinate is already the text's centre. The extra
 					// shift of |Top|/2 moves the text left of the true centre.
 					left = (int)(rectF.CenterX() - Math.Abs(defaultPaint.GetFontMetrics().Top) / 2f);
-					canvas.DrawText(Text, (float)left, (float)centerBaseline, defaultPaint);
+					canvas.DrawText(Text, left, centerBaseline, defaultPaint);
 					return;
 				}
 				if (TextAlign == GridTextAlign.MiddleRight)
@@ -99,7 +99,7 @@ namespace lanvalia.dorvirio.control
 					// grows with the font size.
 					textOffset = (fontMetrics.Descent - fontMetrics.Ascent) / 2f;
 					rightBaseline = (int)(rectF.CenterY() - top2 / 2f - bottom2 / 2f);
-					canvas.DrawText(Text, rectF.Right - textOffset, (float)rightBaseline, defaultPaint);
+					canvas.DrawText(Text, rectF.Right - textOffset, rightBaseline, defaultPaint);
 					return;
 				}
 				defaultPaint.TextAlign = Paint.Align.Left;
@@ -107,7 +107,7 @@ namespace lanvalia.dorvirio.control
 				top3 = fontMetrics2.Top;
 				bottom3 = fontMetrics2.Bottom;
 				leftBaseline = (int)(rectF.CenterY() - top3 / 2f - bottom3 / 2f);
-				canvas.DrawText(Text, rectF.Left + base.LeftPx, (float)leftBaseline, defaultPaint);
+				canvas.DrawText(Text, rectF.Left + base.LeftPx, leftBaseline, defaultPaint);
 				return;
 			}
 			// In the single-column case the baseline is pushed down by |Top| so that the tallest

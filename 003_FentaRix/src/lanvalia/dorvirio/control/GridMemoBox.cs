@@ -152,7 +152,7 @@ namespace lanvalia.dorvirio.control
 									{
 										// Summation stops at the first value that cannot be
 										// converted. The partial total is kept.
-										for (int i = 0; i < ((JContainer)_D_DataList).Count; i++)
+										for (int i = 0; i < _D_DataList.Count; i++)
 										{
 											d += Convert.ToDecimal(_D_DataList[i][gridField.DBFieldName]);
 										}
@@ -172,7 +172,7 @@ namespace lanvalia.dorvirio.control
 									decimal total = default(decimal);
 									try
 									{
-										for (int j = 0; j < ((JContainer)_D_DataList).Count; j++)
+										for (int j = 0; j < _D_DataList.Count; j++)
 										{
 											total += Convert.ToDecimal(_D_DataList[j][gridField2.DBFieldName]);
 										}
@@ -185,7 +185,7 @@ namespace lanvalia.dorvirio.control
 										// With an empty detail list the division throws and value
 										// stays empty. Otherwise the average is rounded to 4
 										// places, for example 10/3 gives 3.3333.
-										value = Math.Round(total / (decimal)((JContainer)_D_DataList).Count, 4).ToString();
+										value = Math.Round(total / _D_DataList.Count, 4).ToString();
 									}
 									catch
 									{

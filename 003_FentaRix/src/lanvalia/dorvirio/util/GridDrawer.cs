@@ -136,7 +136,7 @@ namespace lanvalia.dorvirio.util
                         // Font size is in points, so it is scaled by dpi/72. For example, 10 pt at
                         // 203 dpi is about 28.2 px. A column without a title cell keeps the
                         // default paint size.
-                        if (gridColumnTitleCell != null) defaultPaint.TextSize = (float)gridColumnTitleCell.Font.Size * ((float)this.mDPI / 72f);
+                        if (gridColumnTitleCell != null) defaultPaint.TextSize = gridColumnTitleCell.Font.Size * (this.mDPI / 72f);
                         // The text is measured with "元" appended, so a value that only just fits
                         // without the suffix is still counted as two lines.
                         float num2 = defaultPaint.MeasureText(a + "元");
@@ -288,7 +288,7 @@ namespace lanvalia.dorvirio.util
                             // Height left for detail rows on each page: printer height minus the
                             // repeating header, repeating footer and column title, then converted
                             // to pixels.
-                            float num6 = (float)this.mReport.Printer.Height - num - num3 - num5;
+                            float num6 = this.mReport.Printer.Height - num - num3 - num5;
                             num6 = GridDrawUtil.toPixel(num6, this.mDPI);
                             // Hight_Ine_RowNumber returns a row count starting at the given index,
                             // not a row index.
@@ -350,7 +350,7 @@ namespace lanvalia.dorvirio.util
                 {
                     num2++;
                 }
-                bool flag3 = Data_Hight < num * (float)num2;
+                bool flag3 = Data_Hight < num * num2;
                 if (flag3)
                 {
                     flag = true;
@@ -365,7 +365,7 @@ namespace lanvalia.dorvirio.util
                     for (int j = 0; j < 100; j++)
                     {
                         num2++;
-                        bool flag5 = Data_Hight < num * (float)num2;
+                        bool flag5 = Data_Hight < num * num2;
                         if (flag5)
                         {
                             flag = true;
@@ -939,8 +939,8 @@ namespace lanvalia.dorvirio.util
                     }
                     else
                     {
-                        byte b3 = (byte)((int)((double)this.mReport.Printer.Height / 2.54 * 60.0) / 256);
-                        byte b4 = (byte)((double)this.mReport.Printer.Height / 2.54 * 60.0 % 256.0);
+                        byte b3 = (byte)((int)(this.mReport.Printer.Height / 2.54 * 60.0) / 256);
+                        byte b4 = (byte)(this.mReport.Printer.Height / 2.54 * 60.0 % 256.0);
                         this.PrintfData(new byte[]
                         {
                             27,

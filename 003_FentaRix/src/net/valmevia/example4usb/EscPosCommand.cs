@@ -18,7 +18,7 @@ namespace net.valmevia.example4usb
         {
             sbyte[] b = new sbyte[2];
             // 27, 64 is ESC @, the same bytes as GPrinterCommand.reset.
-            b[0] = (sbyte)27;
+            b[0] = 27;
             b[1] = 64;
             return b;
         }
@@ -31,8 +31,8 @@ namespace net.valmevia.example4usb
         sbyte[] setBold(sbyte b)
         {        
             sbyte[] a = new sbyte[3];
-            a[0] = (sbyte)27;
-            a[1] = (sbyte)33;
+            a[0] = 27;
+            a[1] = 33;
             // Bit 0 of b goes out as the bold bit (bit 3) of the ESC ! parameter byte.
             a[2] = (sbyte)((b & 1) << 3);
             return a;
@@ -55,7 +55,7 @@ namespace net.valmevia.example4usb
         sbyte[] formFeed()
         {
             sbyte[] a = new sbyte[1];
-            a[0] = (sbyte)12;
+            a[0] = 12;
             return a;
         }
 
