@@ -53,7 +53,7 @@ namespace XH_Bill
 
 				RequestedOrientation =  Android.Content.PM.ScreenOrientation.Portrait ;
 
-				Button FindLabel =  (Button)this.FindViewById<Button>(Resource.Id.BillGoods_BtnLeft);
+				Button FindLabel =  this.FindViewById<Button>(Resource.Id.BillGoods_BtnLeft);
 				if (FindLabel !=  null) 
 				{                  
 					FindLabel.Click += delegate(object sender, EventArgs e) {	
@@ -171,10 +171,10 @@ namespace XH_Bill
 
 				this.Title = "明细：" + M_OrderNumber;
 
-				TextView Lab_TopText = (TextView)this.FindViewById<TextView>(Resource.Id.BillGoods_TextView);
-				List_Goods = (ListView)this.FindViewById<ListView>(Resource.Id.BillGoods_ListView);
-				Button HKBtn = (Button)this.FindViewById<Button>(Resource.Id.BillGoods_Btn);				
-				LinearLayout layoutlistview = (LinearLayout)this.FindViewById<LinearLayout>(Resource.Id.BillGoods_Layout_ListView);
+				TextView Lab_TopText = this.FindViewById<TextView>(Resource.Id.BillGoods_TextView);
+				List_Goods = this.FindViewById<ListView>(Resource.Id.BillGoods_ListView);
+				Button HKBtn = this.FindViewById<Button>(Resource.Id.BillGoods_Btn);				
+				LinearLayout layoutlistview = this.FindViewById<LinearLayout>(Resource.Id.BillGoods_Layout_ListView);
 
 				List_Goods.SetSelector (Resource.Drawable.CSS_ListView_Selector);
 

@@ -141,7 +141,7 @@ namespace XH_Bill
                 {
                     try
                     {
-                        ((Dialog)UShowDialog).Dismiss();
+                        UShowDialog.Dismiss();
                     }
                     catch { }
                 }));
@@ -239,7 +239,7 @@ namespace XH_Bill
                 {
                     try
                     {
-                        ((Dialog)UShowDialog).Dismiss();
+                        UShowDialog.Dismiss();
                     }
                     catch { }
                     FunctionSet.MessgeError(context, ex, "" + ex.Message, "", BillName ?? "", true);
@@ -368,12 +368,12 @@ namespace XH_Bill
                         {
                             try
                             {
-                                ((Dialog)UShowDialog).Dismiss();
+                                UShowDialog.Dismiss();
                             }
                             catch { }
                         }));
 
-                ((Dialog)UShowDialog).Show();
+                UShowDialog.Show();
                 Focus_Clean();
                 // Blocks the calling thread for half a second after showing the small dialog and
                 // clearing focus. Because this is a key handler, that thread is the UI thread.
@@ -480,7 +480,7 @@ namespace XH_Bill
                                     Ctrl_D_Stock.KW_ColumnValue = Ctrl_Bill_Stock.KW_ID;
                                     Ctrl_D_Stock.UnitID = Ctrl_Bill_Stock.UnitID;
                                     Ctrl_D_Stock.SelectDataRow = Ctrl_Bill_Stock.SelectDataRow;
-                                    ((Dialog)ShowList.UShowDialog).Dismiss();
+                                    ShowList.UShowDialog.Dismiss();
                                 }
                                 #endregion
                             }),
@@ -495,7 +495,7 @@ namespace XH_Bill
                              Ctrl_Bill_Stock.ColumnName = "";
                              Ctrl_Bill_Stock.ReturnID = "";
                              Ctrl_Bill_Stock.ShowText = "";
-                             ((Dialog)ShowList.UShowDialog).Dismiss();
+                             ShowList.UShowDialog.Dismiss();
                          }));
 
                         // These assignments run right after the dialog is created, not after a
@@ -583,7 +583,7 @@ namespace XH_Bill
                                     Ctrl_D_Stock.KW_ColumnValue = Ctrl_Bill_PD_Number.KW_ID;
                                     Ctrl_D_Stock.UnitID = Ctrl_Bill_PD_Number.UnitID;
                                     Ctrl_D_Stock.SelectDataRow = Ctrl_Bill_PD_Number.SelectDataRow;
-                                    ((Dialog)ShowList.UShowDialog).Dismiss();
+                                    ShowList.UShowDialog.Dismiss();
                                 }
                                 #endregion
                             }),
@@ -601,7 +601,7 @@ namespace XH_Bill
                                  Ctrl_Bill_Stock.ReturnID = "";
                                  Ctrl_Bill_Stock.ShowText = "";
                              }
-                             ((Dialog)ShowList.UShowDialog).Dismiss();
+                             ShowList.UShowDialog.Dismiss();
                          }));
 
                         CurrCtrl.ColumnName = Ctrl_D_Stock.KW_ColumnName;
@@ -640,7 +640,7 @@ namespace XH_Bill
                         Goods_Select_DataSet.Dispose();
                         if (UShowDialog != null)
                         {
-                            ((Dialog)UShowDialog).Dismiss();
+                            UShowDialog.Dismiss();
                         }
                         Fast_ErrorStr = ex.Message;
                         if (!Is_FastBarcode && ex.Message != "货品信息表暂无数据，或去服务器校验失败,请检查")
@@ -698,7 +698,7 @@ namespace XH_Bill
                 {
                     try
                     {
-                        ((Dialog)UShowDialog).Dismiss();
+                        UShowDialog.Dismiss();
                     }
                     catch { }
 
@@ -748,7 +748,7 @@ namespace XH_Bill
                                 Goods_Select_DataSet.Dispose();
                                 if (UShowDialog != null)
                                 {
-                                    ((Dialog)UShowDialog).Dismiss();
+                                    UShowDialog.Dismiss();
                                 }
                                 Fast_ErrorStr = ex.Message;
                                 if (!Is_FastBarcode && ex.Message != "货品信息表暂无数据，或去服务器校验失败,请检查")
@@ -776,7 +776,7 @@ namespace XH_Bill
                             Goods_Select_DataSet.Dispose();
                             if (UShowDialog != null)
                             {
-                                ((Dialog)UShowDialog).Dismiss();
+                                UShowDialog.Dismiss();
                             }
                             Fast_ErrorStr = ex.Message;
                             if (!Is_FastBarcode && ex.Message != "货品信息表暂无数据，或去服务器校验失败,请检查")
@@ -810,7 +810,7 @@ namespace XH_Bill
                         Goods_Select_DataSet.Dispose();
                         if (UShowDialog != null)
                         {
-                            ((Dialog)UShowDialog).Dismiss();
+                            UShowDialog.Dismiss();
                         }
                         if (!Is_FastBarcode && ee.Message != "货品信息表暂无数据，或去服务器校验失败,请检查")
                         {

@@ -537,9 +537,9 @@ namespace XH_Bill
 			// have been made unfocusable elsewhere.
 			if (this.Ctrl_D_BarCode != null)
 			{
-				((TextView)this.Ctrl_D_BarCode.CtrlName).Focusable = true;
-				((TextView)this.Ctrl_D_BarCode.CtrlName).FocusableInTouchMode = true;
-				((TextView)this.Ctrl_D_BarCode.CtrlName).RequestFocus();
+				this.Ctrl_D_BarCode.CtrlName.Focusable = true;
+				this.Ctrl_D_BarCode.CtrlName.FocusableInTouchMode = true;
+				this.Ctrl_D_BarCode.CtrlName.RequestFocus();
 			}
 		}
 
@@ -554,9 +554,9 @@ namespace XH_Bill
 			}
 			if (this.Ctrl_D_BarCode != null)
 			{
-				((TextView)this.Ctrl_D_BarCode.CtrlName).Focusable = true;
-				((TextView)this.Ctrl_D_BarCode.CtrlName).FocusableInTouchMode = true;
-				((TextView)this.Ctrl_D_BarCode.CtrlName).RequestFocus();
+				this.Ctrl_D_BarCode.CtrlName.Focusable = true;
+				this.Ctrl_D_BarCode.CtrlName.FocusableInTouchMode = true;
+				this.Ctrl_D_BarCode.CtrlName.RequestFocus();
 			}
 		}
 

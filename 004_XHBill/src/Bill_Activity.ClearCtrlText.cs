@@ -32,7 +32,7 @@ namespace XH_Bill
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public void SelectText_FocusChange(Object sender, View.FocusChangeEventArgs e)//货品档案选择是控件焦点选中事件
         {
-			if (((object)sender) == null)
+			if (sender == null)
 			{
 				return;
 			}
@@ -45,7 +45,7 @@ namespace XH_Bill
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Edit_FocusChange(Object sender, View.FocusChangeEventArgs e)
 		{
-			if (((object)sender) == null)
+			if (sender == null)
 			{
 				return;
 			}

@@ -128,7 +128,7 @@ namespace XH_Bill
                                 // and may depend on the current bill state.
                                 var CtrlListStr = User_ChangeClass.Bill_Select_Before_Judge(this, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList, ref _Ctrl,
                                     _Ctrl.Ctrl_DataRow[DB_Ctrl_Caption.Table_Name].ToString(), false,
-                                    (DataRow)SelectRow);
+                                    SelectRow);
                                 //下拉选项存DataTable中
                                 _Ctrl.ComBoxDataTable = FunctionSet.ExecuteFill(this, CtrlListStr, null, true, false);
                                 //对BillMaster单子进行角色权限缩小检索范围
@@ -143,11 +143,11 @@ namespace XH_Bill
                                         // never starts with one.
                                         if (i == 0)
                                         {
-                                            RoleWhere = "'" + ((string)FentaRix.Global_Variables.CommonVariable.Store_Jurisdiction[i]).ToString() + "'";
+                                            RoleWhere = "'" + FentaRix.Global_Variables.CommonVariable.Store_Jurisdiction[i].ToString() + "'";
                                         }
                                         else
                                         {
-                                            RoleWhere += ",'" + ((string)FentaRix.Global_Variables.CommonVariable.Store_Jurisdiction[i]).ToString() + "'";
+                                            RoleWhere += ",'" + FentaRix.Global_Variables.CommonVariable.Store_Jurisdiction[i].ToString() + "'";
                                         }
                                     }
                                     //加载门店权限
@@ -215,7 +215,7 @@ namespace XH_Bill
                                 // filter.
                                 var CtrlListStr = User_ChangeClass.Bill_Select_Before_Judge(this, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList, ref _Ctrl,
                                     _Ctrl.Ctrl_DataRow[DB_Ctrl_Caption.Table_Name].ToString(), false,
-                                    (DataRow)SelectRow);
+                                    SelectRow);
                                 //下拉选项存DataTable中
                                 _Ctrl.ComBoxDataTable = FunctionSet.ExecuteFill(this, CtrlListStr, null, true, false);
                                 #region --判断显示值和实际值得名称是否一致--
@@ -484,7 +484,7 @@ namespace XH_Bill
                             // _Ctrl_Row rather than through _Ctrl, so the adapter must carry the
                             // row tag of the field that opened the dialog.
                             var CtrlItemAdapter = (ComboxItemAdapter)((ListView)sender1).Adapter;
-                            var TextValue_Str = ((TextView)e1.View.FindViewById<TextView>(Resource.Id.ItemTextView)).Text;
+                            var TextValue_Str = e1.View.FindViewById<TextView>(Resource.Id.ItemTextView).Text;
                             //因为之前从数据库获取下拉选项的类型已经确定，所以只用判断控件类型即可
                             var CurTextView = (CtrlItemAdapter._Ctrl_IsDetail ? DetailLayout : MasterLayout).FindViewWithTag(CtrlItemAdapter._Ctrl_Row);
                             // The editor kind is read by reflection from a public field named
@@ -589,14 +589,14 @@ namespace XH_Bill
                                     int yeat = NewDataPicker.DateTime.Year;
                                     int month = NewDataPicker.DateTime.Month;
                                     int day = NewDataPicker.DateTime.Day;
-                                    ((TextView)_Ctrl.CtrlName).Text = yeat + "-" + month + "-" + day + "";
-                                    string Get_Text = ((TextView)_Ctrl.CtrlName).Text;
+                                    _Ctrl.CtrlName.Text = yeat + "-" + month + "-" + day + "";
+                                    string Get_Text = _Ctrl.CtrlName.Text;
                                     // The string built above always contains digits and dashes, so
                                     // this fallback branch does not run when the confirm button is
                                     // used.
                                     if (Get_Text == "")
                                     {
-                                        ((TextView)_Ctrl.CtrlName).Text = (new DateTime(2008, 12, 29)).ToString("yyyy-MM-dd");
+                                        _Ctrl.CtrlName.Text = (new DateTime(2008, 12, 29)).ToString("yyyy-MM-dd");
                                     }
                                 }
                                 catch
@@ -609,7 +609,7 @@ namespace XH_Bill
                             {
                                 try
                                 {
-                                    ((TextView)_Ctrl.CtrlName).Text = "";
+                                    _Ctrl.CtrlName.Text = "";
                                 }
                                 catch
                                 {
@@ -666,11 +666,11 @@ namespace XH_Bill
                                 // The time is written without padding, so 9:05 is stored as "9:5".
                                 int hour = NewTimePicker.CurrentHour.IntValue();
                                 int miunte = NewTimePicker.CurrentMinute.IntValue();
-                                ((TextView)_Ctrl.CtrlName).Text = hour + ":" + miunte + "";
-                                string Get_Text = ((TextView)_Ctrl.CtrlName).Text;
+                                _Ctrl.CtrlName.Text = hour + ":" + miunte + "";
+                                string Get_Text = _Ctrl.CtrlName.Text;
                                 if (Get_Text == "")
                                 {
-                                    ((TextView)_Ctrl.CtrlName).Text = (new DateTime(2008, 12, 29)).ToString("yyyy-MM-dd");
+                                    _Ctrl.CtrlName.Text = (new DateTime(2008, 12, 29)).ToString("yyyy-MM-dd");
                                 }
                             }));
                             // On this dialog the button order differs from the date dialog: button
@@ -679,7 +679,7 @@ namespace XH_Bill
                             {
                                 try
                                 {
-                                    ((TextView)_Ctrl.CtrlName).Text = "";
+                                    _Ctrl.CtrlName.Text = "";
                                 }
                                 catch
                                 {

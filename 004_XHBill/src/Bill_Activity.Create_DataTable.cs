@@ -283,7 +283,7 @@ namespace XH_Bill
                 string filterStr = "";
                 // Builds a filter of the form "column = value", with the value formatted by
                 // SetSqliteValue according to Bill_TypeID_Type.
-                filterStr = "" + this.Bill_TypeColumnName + " = " + FunctionSet.SetSqliteValue((object) this.Bill_TypeID, this.Bill_TypeID_Type);
+                filterStr = "" + this.Bill_TypeColumnName + " = " + FunctionSet.SetSqliteValue(this.Bill_TypeID, this.Bill_TypeID_Type);
                 // isGoCtrl is passed by ref, so the handler may change it before it is passed on
                 // to SalesRecord_Show.
                 DataTable saleTable = User_ChangeClass.CustomerSalesRecord_Handle(context, this.BillName, this.M_TableName, this.D_TableName, this.M_ID_ColumnName, this.D_ID_ColumnName, this.D_M_ID_ColumnName, this.M_ID_ColumnType, userID, userName, this.BillData_Column, Convert.ToDateTime("1900-01-01"), this.D_GoodsID_ColumnName, "", filterStr, ref isGoCtrl);

@@ -431,7 +431,7 @@ namespace XH_Bill
                     string _GoodsNo = FentaRix.Global_Variables.Struct_SelectData.SelectDataTable.Rows[i]["款号"].ToString();
                     ((Android.App.Activity)context).RunOnUiThread(() =>
                     {
-                        ((User_ProgressBarDialog)BarDialog).SetMessage("正在加载款号:" + _GoodsNo);
+                        BarDialog.SetMessage("正在加载款号:" + _GoodsNo);
                     });
 
                     // The goods key is the first name in the comma-separated Ctrl_Column list of
@@ -473,7 +473,7 @@ namespace XH_Bill
 
                 ((Android.App.Activity)context).RunOnUiThread(() =>
                 {
-                    ((User_ProgressBarDialog)BarDialog).Close();
+                    BarDialog.Close();
                 }
                 );
             }
@@ -482,7 +482,7 @@ namespace XH_Bill
                 FentaRix.Global_Variables.FunctionSet.MessgeError(context, ex, "", "", "多款添加,线程错误!", true);
                 ((Android.App.Activity)context).RunOnUiThread(() =>
                 {
-                    ((User_ProgressBarDialog)BarDialog).Close();
+                    BarDialog.Close();
                 });
             }
 
@@ -733,7 +733,7 @@ namespace XH_Bill
                     for (int i2 = 0; i2 < D_DataTable.Rows.Count; i2++)
                     {
                         GridViewType GTypeT = new GridViewType();
-                        GTypeT.SourceRow = (DataRow)D_DataTable.Rows[i2];
+                        GTypeT.SourceRow = D_DataTable.Rows[i2];
                         GTypeT.CheckedValue = false;
                         NewAdapter.AddItem(GTypeT);
                     }

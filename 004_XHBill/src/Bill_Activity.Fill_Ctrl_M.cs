@@ -48,8 +48,8 @@ namespace XH_Bill
 
                 // Label width and minimum row height grow by four times the system text size
                 // before FunctionSet converts them for the device.
-                int Header_Width = FunctionSet.GetAndroid_Width((int)SetLabel_Width + CommonVariable.System_TextSize * 4);
-                int H0 = FunctionSet.GetAndroid_Height((int)Ctrl_Hight + CommonVariable.System_TextSize * 4);
+                int Header_Width = FunctionSet.GetAndroid_Width(SetLabel_Width + CommonVariable.System_TextSize * 4);
+                int H0 = FunctionSet.GetAndroid_Height(Ctrl_Hight + CommonVariable.System_TextSize * 4);
 
                 int m_i = 0;
                 DataRow[] DR_Views = null;
@@ -178,11 +178,11 @@ namespace XH_Bill
                         N_Edit.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
                         // Left padding is the label width set below plus 5, so typed text starts
                         // after the label.
-                        N_Edit.SetPadding((int)Header_Width+5, 0, 43, 0);
+                        N_Edit.SetPadding(Header_Width+5, 0, 43, 0);
                         N_Edit.SetSingleLine(false);// SetLines: EditText's internal maxLines cannot be less than position 1 : 1
                         N_Edit.SetMinHeight(H0);
 
-                        N_Lab.LayoutParameters.Width = (int)Header_Width;
+                        N_Lab.LayoutParameters.Width = Header_Width;
                         N_Lab.Text = M_CtrlRows[k_Rows][ViewFormField.Configure].ToString();
 
                         N_Lab.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
@@ -214,7 +214,7 @@ namespace XH_Bill
                         int N_btn_Select_Width = ((ViewGroup.MarginLayoutParams)N_btn_Select.LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)N_btn_Select.LayoutParameters).RightMargin + N_btn_Select.LayoutParameters.Width;
                         // The edit spans the screen width less the left and right margins of
                         // xLayout_LeftWarp.
-                        N_Edit.LayoutParameters.Width = (int)CommonVariable.Android_ScreenWidth - w1;
+                        N_Edit.LayoutParameters.Width = CommonVariable.Android_ScreenWidth - w1;
 
                         // The delete button starts hidden. On click it detaches the row and drops
                         // this control from M_CtrlList.

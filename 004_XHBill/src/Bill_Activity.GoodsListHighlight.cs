@@ -57,9 +57,9 @@ namespace XH_Bill
                 }
             }
             // Only write the control text when it differs, which avoids a needless text update.
-            if (((TextView)CurrCtrl.CtrlName).Text != CurrCtrl.ShowText)
+            if (CurrCtrl.CtrlName.Text != CurrCtrl.ShowText)
             {
-                ((TextView)CurrCtrl.CtrlName).Text = CurrCtrl.ShowText;
+                CurrCtrl.CtrlName.Text = CurrCtrl.ShowText;
             }
             // The dialog is dismissed before any list or focus work below. This happens even if no
             // value was taken from it.

@@ -703,12 +703,12 @@ namespace XH_Bill
                 CtrlMessage Ctrl_Tmp;
                 if (ComBox_Index >= 0)
                 {
-                    Ctrl_Tmp = (CtrlMessage)M_CtrlList[ComBox_Index];
+                    Ctrl_Tmp = M_CtrlList[ComBox_Index];
                 }
                 else
                 {
                     ComBox_Index = System.Math.Abs(ComBox_Index) - 100;
-                    Ctrl_Tmp = (CtrlMessage)D_CtrlList[ComBox_Index];
+                    Ctrl_Tmp = D_CtrlList[ComBox_Index];
                 }
                 //内置值 数据集 构成
                 string Tmp_Value = User_ChangeClass.Bill_Select_Before_Judge(null, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList, ref Ctrl_Tmp, Ctrl_Tmp.Ctrl_DataRow["Column_BuildInValues"].ToString(), false, SelectRow);

@@ -22,10 +22,10 @@ namespace XH_Bill
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal void EditDialog_Confirm(object e, EventArgs i)
             {
-                ((TextView) target.btn_E).Text = ((TextView) Edit_Dialog.InputEdit).Text;
+                ((TextView) target.btn_E).Text = Edit_Dialog.InputEdit.Text;
                 try
                 {
-                    ((InputMethodManager) ((Context) target.owner.context).GetSystemService("input_method")).
+                    ((InputMethodManager) target.owner.context.GetSystemService("input_method")).
                         ToggleSoftInput(ShowFlags.Forced,
                             HideSoftInputFlags.None);
                 }
@@ -63,7 +63,7 @@ namespace XH_Bill
                     dataTable.TableName = "CustomList";
 
                     List<ListCheckData> mEventsList1 =
-                        ((ListCheckAdapter) ((AdapterView<IListAdapter>) Menu_Add_ListView1).Adapter).ListCheck;
+                        ((ListCheckAdapter) Menu_Add_ListView1.Adapter).ListCheck;
                     for (int k = 0; k < mEventsList1.Count; k++)
                     {
                         if (mEventsList1[k].CheckedValue)
@@ -75,7 +75,7 @@ namespace XH_Bill
                         }
                     }
                     List<ListCheckData> mEventsList2 =
-                        ((ListCheckAdapter) ((AdapterView<IListAdapter>) Menu_Add_ListView2).Adapter).ListCheck;
+                        ((ListCheckAdapter) Menu_Add_ListView2.Adapter).ListCheck;
                     for (int k = 0; k < mEventsList2.Count; k++)
                     {
                         if (mEventsList2[k].CheckedValue)
@@ -85,7 +85,7 @@ namespace XH_Bill
                     }
 
                     List<ListCheckData> mEventsList3 =
-                        ((ListCheckAdapter) ((AdapterView<IListAdapter>) Menu_Add_ListView3).Adapter).ListCheck;
+                        ((ListCheckAdapter) Menu_Add_ListView3.Adapter).ListCheck;
                     for (int k = 0; k < mEventsList3.Count; k++)
                     {
                         if (mEventsList3[k].CheckedValue)
@@ -529,7 +529,7 @@ namespace XH_Bill
             {
                 try
                 {
-                    ((Dialog) BillActivity.UShowDialog).Dismiss();
+                    BillActivity.UShowDialog.Dismiss();
                 }
                 catch
                 {
@@ -588,7 +588,7 @@ namespace XH_Bill
                 }
                 try
                 {
-                    ((Dialog) BillActivity.UShowDialog).Dismiss();
+                    BillActivity.UShowDialog.Dismiss();
                 }
                 catch
                 {
@@ -637,7 +637,7 @@ namespace XH_Bill
                     // run behind an open progress dialog.
                     if (BillActivity.UShowDialog != null)
                     {
-                        ((Dialog) BillActivity.UShowDialog).Dismiss();
+                        BillActivity.UShowDialog.Dismiss();
                     }
                 }
                 catch
@@ -660,7 +660,7 @@ namespace XH_Bill
             {
                 try
                 {
-                    ((Dialog) Completion.BillActivity.UShowDialog).Dismiss();
+                    Completion.BillActivity.UShowDialog.Dismiss();
                 }
                 catch
                 {
@@ -682,7 +682,7 @@ namespace XH_Bill
             {
                 try
                 {
-                    ((Dialog) BillActivity.UShowDialog).Dismiss();
+                    BillActivity.UShowDialog.Dismiss();
                 }
                 catch
                 {

@@ -199,7 +199,7 @@ namespace XH_Bill
                         // handler can tell a header field from a detail field again.
                         bundle.PutInt(GetString(XH_Bill.Resource.String.ComBox_CtrlIndex), Convert.ToInt16(v.Tag));
                         bundle.PutString(GetString(XH_Bill.Resource.String.ReturnID), Ctrl_List.Ctrl_DataRow[GetString(XH_Bill.Resource.String.ret_t_Text)].ToString().Trim().Replace(GetString(XH_Bill.Resource.String.LP), "").Replace(GetString(XH_Bill.Resource.String.RP), ""));
-                        bundle.PutString(GetString(XH_Bill.Resource.String.Title), ((TextView)Ctrl_List.CtrlName).Text);
+                        bundle.PutString(GetString(XH_Bill.Resource.String.Title), Ctrl_List.CtrlName.Text);
                         bundle.PutBoolean(GetString(XH_Bill.Resource.String.IsBill), true);
 
                         //带出返回结果
@@ -232,7 +232,7 @@ namespace XH_Bill
                             {
                                 // The per-bill saved login setting overrides the checkbox flag
                                 // read from the field settings.
-                                if (((string)FunctionSet.ReadLoginSetValue(this, BillName + "CheckBox", "")).ToString() == "Yes")
+                                if (FunctionSet.ReadLoginSetValue(this, BillName + "CheckBox", "").ToString() == "Yes")
                                     Struct_SelectData.IsShowCheckBox = true;
                                 else
                                     Struct_SelectData.IsShowCheckBox = false;
@@ -326,7 +326,7 @@ namespace XH_Bill
                 if (keyCode == Keycode.Enter)
                 {
                     //是否已经进行商品变更了,如果没有,则强制保存一行
-                    if (!IsChangeGoodsRowIng && ((string)FunctionSet.ReadLoginSetValue(this, BillName + "NoSelectGo", "")).ToString() != "No")
+                    if (!IsChangeGoodsRowIng && FunctionSet.ReadLoginSetValue(this, BillName + "NoSelectGo", "").ToString() != "No")
                     {
                         AddGoodsList(this, null, -1, true, "");
                         return true;
@@ -417,10 +417,10 @@ namespace XH_Bill
                     int index = M_CtrlList.IndexOf(CurrentCtrl);
                     for (int i = index + 1; i < M_CtrlList.Count; ++i)
                     {
-                        if (!M_CtrlList[i].IsReadOnly && ((TextView)M_CtrlList[i].CtrlName).Parent.Parent.Parent != null
-                            && ((View)((TextView)M_CtrlList[i].CtrlName).Parent.Parent.Parent).Visibility == ViewStates.Visible
+                        if (!M_CtrlList[i].IsReadOnly && M_CtrlList[i].CtrlName.Parent.Parent.Parent != null
+                            && ((View)M_CtrlList[i].CtrlName.Parent.Parent.Parent).Visibility == ViewStates.Visible
                             //过滤只读
-                            && ((TextView)M_CtrlList[i].CtrlName).InputType != InputTypes.Null)
+                            && M_CtrlList[i].CtrlName.InputType != InputTypes.Null)
                         {
                             CtrlMessage ChNEXT = M_CtrlList[i];
                             GoToCurrsors(context, ref ChNEXT, true);
@@ -434,10 +434,10 @@ namespace XH_Bill
                     int index = D_CtrlList.IndexOf(CurrentCtrl);
                     for (int i = index + 1; i < D_CtrlList.Count; ++i)
                     {
-                        if (!D_CtrlList[i].IsReadOnly && ((TextView)D_CtrlList[i].CtrlName).Parent.Parent.Parent != null
-                            && ((View)((TextView)D_CtrlList[i].CtrlName).Parent.Parent.Parent).Visibility == ViewStates.Visible
+                        if (!D_CtrlList[i].IsReadOnly && D_CtrlList[i].CtrlName.Parent.Parent.Parent != null
+                            && ((View)D_CtrlList[i].CtrlName.Parent.Parent.Parent).Visibility == ViewStates.Visible
                             //过滤只读
-                            && ((TextView)D_CtrlList[i].CtrlName).InputType != InputTypes.Null)
+                            && D_CtrlList[i].CtrlName.InputType != InputTypes.Null)
                         {
                             CtrlMessage ChNEXT = D_CtrlList[i];
                             GoToCurrsors(context, ref ChNEXT, true);

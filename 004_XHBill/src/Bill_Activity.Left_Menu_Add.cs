@@ -48,12 +48,12 @@ namespace XH_Bill
                 tabSpec2.SetContent(Resource.Id.Menu_Add_linearLayout_Tab3);
                 tabs.AddTab(tabSpec2);
 
-                ((TextView)((ViewGroup)tabs.TabWidget).GetChildAt(0).FindViewById(Android.Resource.Id.Title)).TextSize = 15;
-                ((TextView)((ViewGroup)tabs.TabWidget).GetChildAt(1).FindViewById(Android.Resource.Id.Title)).TextSize = 15;
-                ((TextView)((ViewGroup)tabs.TabWidget).GetChildAt(2).FindViewById(Android.Resource.Id.Title)).TextSize = 15;
-                ((TextView)((ViewGroup)tabs.TabWidget).GetChildAt(0).FindViewById(Android.Resource.Id.Title)).SetTextColor(CommonVariable.EditTextColor);
-                ((TextView)((ViewGroup)tabs.TabWidget).GetChildAt(1).FindViewById(Android.Resource.Id.Title)).SetTextColor(CommonVariable.EditTextColor);
-                ((TextView)((ViewGroup)tabs.TabWidget).GetChildAt(2).FindViewById(Android.Resource.Id.Title)).SetTextColor(CommonVariable.EditTextColor);
+                ((TextView)tabs.TabWidget.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).TextSize = 15;
+                ((TextView)tabs.TabWidget.GetChildAt(1).FindViewById(Android.Resource.Id.Title)).TextSize = 15;
+                ((TextView)tabs.TabWidget.GetChildAt(2).FindViewById(Android.Resource.Id.Title)).TextSize = 15;
+                ((TextView)tabs.TabWidget.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).SetTextColor(CommonVariable.EditTextColor);
+                ((TextView)tabs.TabWidget.GetChildAt(1).FindViewById(Android.Resource.Id.Title)).SetTextColor(CommonVariable.EditTextColor);
+                ((TextView)tabs.TabWidget.GetChildAt(2).FindViewById(Android.Resource.Id.Title)).SetTextColor(CommonVariable.EditTextColor);
 
                 ListView menu_Add_ListView1 = view1.FindViewById<ListView>(Resource.Id.Menu_Add_ListView1);
                 ListView menu_Add_ListView2 = view1.FindViewById<ListView>(Resource.Id.Menu_Add_ListView2);

@@ -87,9 +87,9 @@ namespace XH_Bill
                                     Ctrl.Ctrl_SelectDataRow = null;
                                     Ctrl.ReturnID = "";
                                     Ctrl.ShowText = "";
-                                    if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                    if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                     {
-                                        ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                        Ctrl.CtrlName.Text = Ctrl.ShowText;
                                     }
                                 }
                                 // The cached list is reused unless it was never loaded or the
@@ -165,9 +165,9 @@ namespace XH_Bill
                                             Ctrl.ComBoxItem_Index = k;
                                             Ctrl.ReturnID = Ctrl.ComBoxDataTable.Rows[k][Field1].ToString();
                                             Ctrl.ShowText = Ctrl.ComBoxDataTable.Rows[k][Field2].ToString();
-                                            if (((TextView)Ctrl.CtrlName).Text != Ctrl.ComBoxDataTable.Rows[k][Field2].ToString())
+                                            if (Ctrl.CtrlName.Text != Ctrl.ComBoxDataTable.Rows[k][Field2].ToString())
                                             {
-                                                ((TextView)Ctrl.CtrlName).Text = Ctrl.ComBoxDataTable.Rows[k][Field2].ToString();
+                                                Ctrl.CtrlName.Text = Ctrl.ComBoxDataTable.Rows[k][Field2].ToString();
                                             }
                                             // Passes the new selection on to the controls linked
                                             // to this one.
@@ -188,11 +188,11 @@ namespace XH_Bill
                             string TypeName = _Ctrl.Ctrl_SelectDataRow.Table.Columns[Ctrl.Ctrl_DataRow["KeyField"].ToString()].DataType.Name;
                             if ((TypeName == "Decimal" || TypeName == "int32" || TypeName == "DateTime" || TypeName == "Int32"))
                             {
-                                ((TextView)Ctrl.CtrlName).Text = FunctionSet.DecmailToString(_Ctrl.Ctrl_SelectDataRow[Ctrl.Ctrl_DataRow["KeyField"].ToString()].ToString());
+                                Ctrl.CtrlName.Text = FunctionSet.DecmailToString(_Ctrl.Ctrl_SelectDataRow[Ctrl.Ctrl_DataRow["KeyField"].ToString()].ToString());
                             }
                             else
                             {
-                                ((TextView)Ctrl.CtrlName).Text = _Ctrl.Ctrl_SelectDataRow[Ctrl.Ctrl_DataRow["KeyField"].ToString()].ToString();
+                                Ctrl.CtrlName.Text = _Ctrl.Ctrl_SelectDataRow[Ctrl.Ctrl_DataRow["KeyField"].ToString()].ToString();
                             }
                         }
                         // Dates are shown as yyyy-MM-dd. A value that cannot be parsed leaves the
@@ -201,7 +201,7 @@ namespace XH_Bill
                         {
                             try
                             {
-                                ((TextView)Ctrl.CtrlName).Text = Convert.ToDateTime(_Ctrl.Ctrl_SelectDataRow[Ctrl.Ctrl_DataRow["KeyField"].ToString()].ToString()).ToString("yyyy-MM-dd");
+                                Ctrl.CtrlName.Text = Convert.ToDateTime(_Ctrl.Ctrl_SelectDataRow[Ctrl.Ctrl_DataRow["KeyField"].ToString()].ToString()).ToString("yyyy-MM-dd");
                             }
                             catch (Exception e)
                             {
@@ -229,9 +229,9 @@ namespace XH_Bill
                                     Ctrl.Ctrl_SelectDataRow = null;
                                     Ctrl.ReturnID = "";
                                     Ctrl.ShowText = "";
-                                    if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                    if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                     {
-                                        ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                        Ctrl.CtrlName.Text = Ctrl.ShowText;
                                     }
                                 }
                                 // The hook runs after the key filters are added, so it sees the
@@ -270,9 +270,9 @@ namespace XH_Bill
                                     // ReturnID is the parent's key value, not a value read from
                                     // the found row.
                                     Ctrl.ReturnID = IntID;
-                                    if (((TextView)Ctrl.CtrlName).Text != Ctrl.Ctrl_SelectDataRow[Field2].ToString())
+                                    if (Ctrl.CtrlName.Text != Ctrl.Ctrl_SelectDataRow[Field2].ToString())
                                     {
-                                        ((TextView)Ctrl.CtrlName).Text = Ctrl.Ctrl_SelectDataRow[Field2].ToString();
+                                        Ctrl.CtrlName.Text = Ctrl.Ctrl_SelectDataRow[Field2].ToString();
                                     }
                                     M_Ctrl_SetValue(Ctrl, ref SelCtrlList);
                                 }

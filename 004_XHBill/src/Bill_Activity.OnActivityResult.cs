@@ -342,7 +342,7 @@ namespace XH_Bill
                                 // The stored LineCount sets how many columns the detail adapter
                                 // lays out.
                                 NewAdapter.ColumnCount = Convert.ToInt16(D_SqlRow["LineCount"]);
-                                ((BaseAdapter)NewAdapter).NotifyDataSetChanged();
+                                NewAdapter.NotifyDataSetChanged();
 
                                 if (GroupState2 == true)
                                 {
@@ -423,7 +423,7 @@ namespace XH_Bill
 
                         GoodsShowCSS = FunctionSet.Get_ShowColumnList(this, NewShowCSS, false);
                         NewAdapter.ShowColumnCSS = GoodsShowCSS;
-                        ((BaseAdapter)NewAdapter).NotifyDataSetChanged();
+                        NewAdapter.NotifyDataSetChanged();
 
 
                         FunctionSet.MessgeError(this, null, "修改列已保存", "", "", true);

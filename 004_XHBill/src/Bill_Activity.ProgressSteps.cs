@@ -25,12 +25,12 @@ namespace XH_Bill
         /// <summary>
         /// A failed dismiss is ignored so the error message is still shown.
         /// </summary>
-        private void ShowStateError(Exception ex){try{((Dialog)UShowDialog).Dismiss();}catch{}FunctionSet.MessgeError(this, ex, "", "", "下一收货状态设置出错...Bill_Activity.cs" + BillName, true);}
+        private void ShowStateError(Exception ex){try{UShowDialog.Dismiss();}catch{}FunctionSet.MessgeError(this, ex, "", "", "下一收货状态设置出错...Bill_Activity.cs" + BillName, true);}
 		/// <summary>
 		/// A is zero-based, so row 0 of 5 shows as 1/5.
 		/// </summary>
 		private void ShowQueryProgress(DataTable Sale_Table, int A){try{UShowDialog.SetMessage("正在查询明细,请稍等..." + (A+1).ToString() + "/" + Sale_Table.Rows.Count.ToString() + "...");}catch{}}
-		private void ShowDetailError(Exception ex){try{((Dialog)UShowDialog).Dismiss();}catch{}FunctionSet.MessgeError(this, ex, "", "", "下一收货状态设置出错...Bill_Activity.cs" + BillName, true);}
+		private void ShowDetailError(Exception ex){try{UShowDialog.Dismiss();}catch{}FunctionSet.MessgeError(this, ex, "", "", "下一收货状态设置出错...Bill_Activity.cs" + BillName, true);}
 		/// <summary>
 		/// D is zero-based, so row 0 of 5 shows as 1/5.
 		/// </summary>
@@ -81,12 +81,12 @@ namespace XH_Bill
         /// i is zero-based and the total comes from the selected-data table.
         /// </summary>
         private void ShowSelectProgress(User_ProgressBarDialog BarDialog, int i){try{string Msg = "正在添加明细行,请稍等..." + (i + 1).ToString() + "/" + Global_Variables.Struct_SelectData.SelectDataTable.Rows.Count.ToString() + "...";BarDialog.SetMessage(Msg);}catch{}}
-        private void DismissBarDialog(User_ProgressBarDialog BarDialog){try{((Dialog)BarDialog).Dismiss();}catch{}}
+        private void DismissBarDialog(User_ProgressBarDialog BarDialog){try{BarDialog.Dismiss();}catch{}}
         /// <summary>
         /// Each step has its own try so a failed dismiss, clear or refresh still lets the later
         /// steps run. The inputs are cleared only when isc is true, and BillCommand runs last.
         /// </summary>
-        private void AddRows_Finish(User_ProgressBarDialog BarDialog, Context context, bool isc){try{((Dialog)BarDialog).Dismiss();}catch{}try{if(isc){try{Clear_D_CtrlListText_Value(true, 0);Clear_D_CtrlListText_UI(true, 0);}catch{}}try{if(Global_Variables.Is_DataGridView){GridView1.Set_SourceDataTable(D_DataTable, false, "", 0, 0, 0, "", "");}else {Goods_ListView.Adapter = NewAdapter;NewAdapter.NotifyDataSetChanged();}}catch{}}catch{}try{if(BillCommand != null){BillCommand.Multi_AddGoodsRow_Last(context, BillName);}}catch{}}
+        private void AddRows_Finish(User_ProgressBarDialog BarDialog, Context context, bool isc){try{BarDialog.Dismiss();}catch{}try{if(isc){try{Clear_D_CtrlListText_Value(true, 0);Clear_D_CtrlListText_UI(true, 0);}catch{}}try{if(Global_Variables.Is_DataGridView){GridView1.Set_SourceDataTable(D_DataTable, false, "", 0, 0, 0, "", "");}else {Goods_ListView.Adapter = NewAdapter;NewAdapter.NotifyDataSetChanged();}}catch{}}catch{}try{if(BillCommand != null){BillCommand.Multi_AddGoodsRow_Last(context, BillName);}}catch{}}
         /// <summary>
         /// true opens preset goods entry.
         /// </summary>
@@ -108,7 +108,7 @@ namespace XH_Bill
         {
             try
             {
-                ((Dialog)PBar).Dismiss();
+                PBar.Dismiss();
             }
             catch
             {

@@ -77,7 +77,7 @@ namespace XH_Bill
 			try
 			{
 				((FentaRix.ComboxItemAdapter)this.List_Barcode.Adapter).ListItem.RemoveAt(0);
-				((BaseAdapter)((FentaRix.ComboxItemAdapter)this.List_Barcode.Adapter)).NotifyDataSetChanged();
+				((FentaRix.ComboxItemAdapter)this.List_Barcode.Adapter).NotifyDataSetChanged();
 			}
 			catch (Exception _Error)
 			{

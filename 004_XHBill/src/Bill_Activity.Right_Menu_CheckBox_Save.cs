@@ -175,12 +175,12 @@ namespace XH_Bill
                 // Is_Scan_Column.
                 if (Is_Scan_Column)
                 {
-                    ((TextView)EText_Barcode).Hint = eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7726) + Scan_ColumnText;
+                    EText_Barcode.Hint = eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7726) + Scan_ColumnText;
                     Lab_ScanType.Text = Scan_ColumnText + eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(3574);
                 }
                 else
                 {
-                    ((TextView)EText_Barcode).Hint = eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7734);
+                    EText_Barcode.Hint = eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7734);
                     Lab_ScanType.Text = eMlAynQCPv3KvOqdFS.NKWZLPCDSITfyQNXX6.vsHMfvwbmB(7746);
                 }
                 #endregion

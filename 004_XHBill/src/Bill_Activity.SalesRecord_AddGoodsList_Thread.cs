@@ -79,7 +79,7 @@ namespace XH_Bill
                                 {
                                     CtrlMessage ctrl = D_CtrlList[k];
 
-                                    switch (((CtrlMessage)D_CtrlList[k]).ColumnType.ToString().Trim())
+                                    switch (D_CtrlList[k].ColumnType.ToString().Trim())
                                     {
                                         case "箱规":
                                         case "数量别名":
@@ -135,12 +135,12 @@ namespace XH_Bill
                                                 // stock control's ReturnID. 部分１ takes its default
                                                 // ID. 出入库类型 takes the in/out-stock control's
                                                 // ReturnID. ColumnPUB has no default.
-                                                if (((CtrlMessage)D_CtrlList[k]).ColumnType.ToString().Trim() != "ColumnPUB")
+                                                if (D_CtrlList[k].ColumnType.ToString().Trim() != "ColumnPUB")
                                                 {
-                                                    if (((CtrlMessage)D_CtrlList[k]).ColumnType.ToString().Trim() == "箱规" || ((CtrlMessage)D_CtrlList[k]).ColumnType.ToString().Trim() == "数量别名")
+                                                    if (D_CtrlList[k].ColumnType.ToString().Trim() == "箱规" || D_CtrlList[k].ColumnType.ToString().Trim() == "数量别名")
                                                     {
                                                         ID = FunctionSet.Get_DefValue("箱规");
-                                                        if (((CtrlMessage)D_CtrlList[k]).ColumnType.ToString().Trim() == "数量别名")
+                                                        if (D_CtrlList[k].ColumnType.ToString().Trim() == "数量别名")
                                                         {
                                                             ID = Ctrl_Bill_Stock.ReturnID;
                                                         }
@@ -148,7 +148,7 @@ namespace XH_Bill
                                                     else
                                                     {
                                                         ID = FunctionSet.Get_DefValue_ID("部分１");
-                                                        if (((CtrlMessage)D_CtrlList[k]).ColumnType.ToString().Trim() == "出入库类型")
+                                                        if (D_CtrlList[k].ColumnType.ToString().Trim() == "出入库类型")
                                                         {
                                                             ID = Ctrl_Bill_InOutStock.ReturnID;
                                                         }
@@ -347,7 +347,7 @@ namespace XH_Bill
                                                     // Batch-follow runs only on a new bill, that is,
                                                     // when M_Main_ID is empty, and only when
                                                     // IsBatchonType accepts the goods.
-                                                    if (M_Main_ID == "" && ((CtrlMessage)D_CtrlList[k]).ColumnType.ToString().Trim() == "批号跟随")
+                                                    if (M_Main_ID == "" && D_CtrlList[k].ColumnType.ToString().Trim() == "批号跟随")
                                                     {
                                                         ctrl.ComBoxDataTable = null;
                                                         if (User_ChangeClass.IsBatchonType(this, BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), ref ctrl))
@@ -427,7 +427,7 @@ namespace XH_Bill
                                                             }
                                                         }
                                                     }
-                                                    else if (M_Main_ID != "" || (((CtrlMessage)D_CtrlList[k]).ColumnType.ToString().Trim() != "新单据时间" && ((CtrlMessage)D_CtrlList[k]).ColumnType.ToString().Trim() != "新单据时间(小时)"))
+                                                    else if (M_Main_ID != "" || (D_CtrlList[k].ColumnType.ToString().Trim() != "新单据时间" && D_CtrlList[k].ColumnType.ToString().Trim() != "新单据时间(小时)"))
                                                     {
                                                         if (ctrl.CtrlType == "Button按钮")
                                                         {

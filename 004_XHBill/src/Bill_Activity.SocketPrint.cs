@@ -159,7 +159,7 @@ namespace XH_Bill
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Socket_IsPDA(object sender, EventArgs e)
         {
-            Socket_Print((Context)this, BillName, Select_SeedID, Select_SeedID);
+            Socket_Print(this, BillName, Select_SeedID, Select_SeedID);
         }
         /// <summary>
         /// Prints one bill by its key. If the "IsPDA" user setting is exactly "TRUE", header and

@@ -519,7 +519,7 @@ namespace XH_Bill
 
                 // Text size is reset across the whole header frame. The second argument is passed
                 // as is and is not interpreted here.
-                FentaRix.Global_Variables.FunctionSet.ReSetView_TextSize((ViewGroup)FindViewById<FrameLayout>(Resource.Id.Bill_M_frameLayout1), -100);
+                FentaRix.Global_Variables.FunctionSet.ReSetView_TextSize(FindViewById<FrameLayout>(Resource.Id.Bill_M_frameLayout1), -100);
 
                 Android.Widget.ScrollView scrollView2 = FindViewById<Android.Widget.ScrollView>(Resource.Id.Bill_Content_scrollView2);
                 // This must run before the detail grid or list is created; the scroll view found

@@ -162,9 +162,9 @@ namespace XH_Bill
                             {
                                 EditText ctrlEditText = (EditText)Ctrl_D_BarCode.CtrlName;
                                 ctrlEditText.SelectAll();
-                                ((View)ctrlEditText).Focusable = true;
-                                ((View)ctrlEditText).FocusableInTouchMode = true;
-                                ((View)ctrlEditText).RequestFocus();
+                                ctrlEditText.Focusable = true;
+                                ctrlEditText.FocusableInTouchMode = true;
+                                ctrlEditText.RequestFocus();
                             }
                         }
                     }
@@ -430,7 +430,7 @@ namespace XH_Bill
                     // The button text is compared with its initial caption. If it still matches,
                     // IsThreadGO is cleared and stops loops that read it; any other caption keeps
                     // them running.
-                    if (((Button)Dialog_Fast_Barcode.GetButton1()).Text == "轨迹条码处理完毕")
+                    if (Dialog_Fast_Barcode.GetButton1().Text == "轨迹条码处理完毕")
                     {
                         IsThreadGO = false;
                     }
@@ -478,14 +478,14 @@ namespace XH_Bill
                         break;
                     }
                     //***获取条码并储存***
-                    if (((ComboxItemAdapter)((ListView)List_Barcode).Adapter).ListItem.Count > 0)
+                    if (((ComboxItemAdapter)List_Barcode.Adapter).ListItem.Count > 0)
                     {
-                        ComBoxItemData BarItem = ((ComboxItemAdapter)((ListView)List_Barcode).Adapter).ListItem[0];
+                        ComBoxItemData BarItem = ((ComboxItemAdapter)List_Barcode.Adapter).ListItem[0];
                         string BarCode = BarItem.ItemText.ToString();
                         string ErrorBarcode = "";
                         ((Activity)context).RunOnUiThread(() =>
                         {
-                            ((ComboxItemAdapter)((ListView)List_Barcode).Adapter).ListItem.Remove(BarItem);
+                            ((ComboxItemAdapter)List_Barcode.Adapter).ListItem.Remove(BarItem);
                         });
                         Scan_BarCode = BarCode;
 
@@ -522,7 +522,7 @@ namespace XH_Bill
                         {
                             ((Activity)context).RunOnUiThread(() =>
                             {
-                                ComboxItemAdapter SetErrorAdapter = (ComboxItemAdapter)((ListView)List_Error).Adapter;
+                                ComboxItemAdapter SetErrorAdapter = (ComboxItemAdapter)List_Error.Adapter;
                                 SetErrorAdapter.ListItem.Insert(0, new ComBoxItemData(ErrorBarcode));
                                 // The error list grows 55 units per entry so that every message
                                 // stays visible. For example, 3 errors give 3 × 55 converted to

@@ -152,7 +152,7 @@ namespace XH_Bill
                 }
                 // ShowText is updated before the handler is called, so the handler sees the newly
                 // typed text.
-                ctrl.ShowText = ((TextView)editText).Text;
+                ctrl.ShowText = editText.Text;
                 if (User_Change != null)
                 {
                     // The flag is cleared before the handler runs, so text the handler writes into
@@ -184,14 +184,14 @@ namespace XH_Bill
                 }
                 // This check runs after the handler, so it reads the text the handler may have
                 // written.
-                if ("<<转换类型>>" == ((TextView)editText).Text)
+                if ("<<转换类型>>" == editText.Text)
                 {
-                    if (Android.Text.InputTypes.ClassText == ((TextView)editText).InputType)
+                    if (Android.Text.InputTypes.ClassText == editText.InputType)
                     {
                         ctrl.ShowText = "";
-                        if (((TextView)editText).Text != ctrl.ShowText)
+                        if (editText.Text != ctrl.ShowText)
                         {
-                            ((TextView)editText).Text = ctrl.ShowText;
+                            editText.Text = ctrl.ShowText;
                         }
                     }
                 }

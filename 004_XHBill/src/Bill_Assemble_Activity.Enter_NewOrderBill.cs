@@ -107,10 +107,10 @@ namespace XH_Bill
                     //自动生成单据编号
                     Ctrl_Bill_Number.ShowText = User_ChangeClass.NewOrderNo(this, BillName, Bill_TypeID, M_BillNo_ColumnName, M_TableName, M_TableName_CE);
 
-                    ((TextView)Ctrl_Bill_Number.CtrlName).Selected = true;
-                    if (((TextView)Ctrl_Bill_Number.CtrlName).Text != Ctrl_Bill_Number.ShowText)
+                    Ctrl_Bill_Number.CtrlName.Selected = true;
+                    if (Ctrl_Bill_Number.CtrlName.Text != Ctrl_Bill_Number.ShowText)
                     {
-                        ((TextView)Ctrl_Bill_Number.CtrlName).Text = Ctrl_Bill_Number.ShowText;
+                        Ctrl_Bill_Number.CtrlName.Text = Ctrl_Bill_Number.ShowText;
                     }
                 }
 
@@ -120,25 +120,25 @@ namespace XH_Bill
                     if (Ctrl_Bill_DateTime.Ctrl_DataRow["FieldType"].ToString().ToUpper() == "DATETIME")
                     {
                         Ctrl_Bill_DateTime.ShowText = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                        if (((TextView)Ctrl_Bill_DateTime.CtrlName).Text != Ctrl_Bill_DateTime.ShowText)
+                        if (Ctrl_Bill_DateTime.CtrlName.Text != Ctrl_Bill_DateTime.ShowText)
                         {
-                            ((TextView)Ctrl_Bill_DateTime.CtrlName).Text = Ctrl_Bill_DateTime.ShowText;
+                            Ctrl_Bill_DateTime.CtrlName.Text = Ctrl_Bill_DateTime.ShowText;
                         }
                     }
                     else if (Ctrl_Bill_DateTime.Ctrl_DataRow["FieldType"].ToString().ToUpper() == "DATETIME2")
                     {
                         Ctrl_Bill_DateTime.ShowText = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
-                        if (((TextView)Ctrl_Bill_DateTime.CtrlName).Text != Ctrl_Bill_DateTime.ShowText)
+                        if (Ctrl_Bill_DateTime.CtrlName.Text != Ctrl_Bill_DateTime.ShowText)
                         {
-                            ((TextView)Ctrl_Bill_DateTime.CtrlName).Text = Ctrl_Bill_DateTime.ShowText;
+                            Ctrl_Bill_DateTime.CtrlName.Text = Ctrl_Bill_DateTime.ShowText;
                         }
                     }
                     else
                     {
                         Ctrl_Bill_DateTime.ShowText = DateTime.Today.ToString("yyyy-MM-dd");
-                        if (((TextView)Ctrl_Bill_DateTime.CtrlName).Text != Ctrl_Bill_DateTime.ShowText)
+                        if (Ctrl_Bill_DateTime.CtrlName.Text != Ctrl_Bill_DateTime.ShowText)
                         {
-                            ((TextView)Ctrl_Bill_DateTime.CtrlName).Text = Ctrl_Bill_DateTime.ShowText;
+                            Ctrl_Bill_DateTime.CtrlName.Text = Ctrl_Bill_DateTime.ShowText;
                         }
                     }
                 }
@@ -148,9 +148,9 @@ namespace XH_Bill
                 {
                     //赋值
                     Ctrl_Bill_Creater.ShowText = CommonVariable.OpenName;
-                    if (((TextView)Ctrl_Bill_Creater.CtrlName).Text != Ctrl_Bill_Creater.ShowText)
+                    if (Ctrl_Bill_Creater.CtrlName.Text != Ctrl_Bill_Creater.ShowText)
                     {
-                        ((TextView)Ctrl_Bill_Creater.CtrlName).Text = Ctrl_Bill_Creater.ShowText;
+                        Ctrl_Bill_Creater.CtrlName.Text = Ctrl_Bill_Creater.ShowText;
                     }
                 }
 
@@ -196,9 +196,9 @@ namespace XH_Bill
                                 Ctrl_Bill_Supplier.ReturnID = TempSupplier_ID;
                                 Ctrl_Bill_Supplier.ShowText = TempSupplier_Name;
                                 Ctrl_Bill_Supplier.Ctrl_SelectDataRow = Temp_DataTable.Rows[0];
-                                if (((TextView)Ctrl_Bill_Supplier.CtrlName).Text != TempSupplier_Name)
+                                if (Ctrl_Bill_Supplier.CtrlName.Text != TempSupplier_Name)
                                 {
-                                    ((TextView)Ctrl_Bill_Supplier.CtrlName).Text = TempSupplier_Name;
+                                    Ctrl_Bill_Supplier.CtrlName.Text = TempSupplier_Name;
                                 }
                             }
                             else
@@ -208,9 +208,9 @@ namespace XH_Bill
                                 Ctrl_Bill_Supplier.ShowText = TempSupplier_Name;
                                 Ctrl_Bill_Supplier.ReturnID = TempSupplier_ID;
                                 Ctrl_Bill_Supplier.Ctrl_SelectDataRow = null;
-                                if (((TextView)Ctrl_Bill_Supplier.CtrlName).Text != TempSupplier_Name)
+                                if (Ctrl_Bill_Supplier.CtrlName.Text != TempSupplier_Name)
                                 {
-                                    ((TextView)Ctrl_Bill_Supplier.CtrlName).Text = TempSupplier_Name;
+                                    Ctrl_Bill_Supplier.CtrlName.Text = TempSupplier_Name;
                                 }
                             }
                         }
@@ -265,9 +265,9 @@ namespace XH_Bill
                                 Ctrl_Bill_Client.ReturnID = TempClient_ID;
                                 Ctrl_Bill_Client.ShowText = TempClient_Name;
                                 Ctrl_Bill_Client.Ctrl_SelectDataRow = Temp_DataTable.Rows[0];
-                                if (((TextView)Ctrl_Bill_Client.CtrlName).Text != TempClient_Name)
+                                if (Ctrl_Bill_Client.CtrlName.Text != TempClient_Name)
                                 {
-                                    ((TextView)Ctrl_Bill_Client.CtrlName).Text = TempClient_Name;
+                                    Ctrl_Bill_Client.CtrlName.Text = TempClient_Name;
                                 }
                             }
                             else
@@ -277,9 +277,9 @@ namespace XH_Bill
                                 Ctrl_Bill_Client.ReturnID = TempClient_ID;
                                 Ctrl_Bill_Client.ShowText = TempClient_Name;
                                 Ctrl_Bill_Client.Ctrl_SelectDataRow = null;
-                                if (((TextView)Ctrl_Bill_Client.CtrlName).Text != TempClient_Name)
+                                if (Ctrl_Bill_Client.CtrlName.Text != TempClient_Name)
                                 {
-                                    ((TextView)Ctrl_Bill_Client.CtrlName).Text = TempClient_Name;
+                                    Ctrl_Bill_Client.CtrlName.Text = TempClient_Name;
                                 }
                             }
                         }
@@ -340,9 +340,9 @@ namespace XH_Bill
                                 Ctrl_Bill_Emp.ReturnID = TempEmp_ID;
                                 Ctrl_Bill_Emp.ShowText = TempEmp_Name;
                                 Ctrl_Bill_Emp.Ctrl_SelectDataRow = Temp_DataTable.Rows[0];
-                                if (((TextView)Ctrl_Bill_Emp.CtrlName).Text != TempEmp_Name)
+                                if (Ctrl_Bill_Emp.CtrlName.Text != TempEmp_Name)
                                 {
-                                    ((TextView)Ctrl_Bill_Emp.CtrlName).Text = TempEmp_Name;
+                                    Ctrl_Bill_Emp.CtrlName.Text = TempEmp_Name;
                                 }
                             }
                             else
@@ -352,9 +352,9 @@ namespace XH_Bill
                                 Ctrl_Bill_Emp.ShowText = TempEmp_Name;
                                 Ctrl_Bill_Emp.ReturnID = TempEmp_ID;
                                 Ctrl_Bill_Emp.Ctrl_SelectDataRow = null;
-                                if (((TextView)Ctrl_Bill_Emp.CtrlName).Text != TempEmp_Name)
+                                if (Ctrl_Bill_Emp.CtrlName.Text != TempEmp_Name)
                                 {
-                                    ((TextView)Ctrl_Bill_Emp.CtrlName).Text = TempEmp_Name;
+                                    Ctrl_Bill_Emp.CtrlName.Text = TempEmp_Name;
                                 }
                             }
                         }
@@ -408,9 +408,9 @@ namespace XH_Bill
                                 Ctrl_Bill_Stock.ReturnID = TempStock_ID;
                                 Ctrl_Bill_Stock.ShowText = TempStock_Name;
                                 Ctrl_Bill_Stock.Ctrl_SelectDataRow = Temp_DataTable.Rows[0];
-                                if (((TextView)Ctrl_Bill_Stock.CtrlName).Text != TempStock_Name)
+                                if (Ctrl_Bill_Stock.CtrlName.Text != TempStock_Name)
                                 {
-                                    ((TextView)Ctrl_Bill_Stock.CtrlName).Text = TempStock_Name;
+                                    Ctrl_Bill_Stock.CtrlName.Text = TempStock_Name;
                                 }
                             }
                             else
@@ -420,9 +420,9 @@ namespace XH_Bill
                                 Ctrl_Bill_Stock.ShowText = TempStock_Name;
                                 Ctrl_Bill_Stock.ReturnID = TempStock_ID;
                                 Ctrl_Bill_Stock.Ctrl_SelectDataRow = null;
-                                if (((TextView)Ctrl_Bill_Stock.CtrlName).Text != TempStock_Name)
+                                if (Ctrl_Bill_Stock.CtrlName.Text != TempStock_Name)
                                 {
-                                    ((TextView)Ctrl_Bill_Stock.CtrlName).Text = TempStock_Name;
+                                    Ctrl_Bill_Stock.CtrlName.Text = TempStock_Name;
                                 }
                             }
                         }

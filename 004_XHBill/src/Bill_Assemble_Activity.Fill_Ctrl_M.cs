@@ -42,7 +42,7 @@ namespace XH_Bill
 		{
 			try
 			{
-				((ViewGroup)LnrLay_Body).RemoveAllViews();
+				LnrLay_Body.RemoveAllViews();
 				// Without clearing both, a rebuild would leave duplicate inputs and stale indexes
 				// in M_CtrlList.
 				M_CtrlList.Clear();
@@ -157,39 +157,39 @@ namespace XH_Bill
 						Button button = (Button)(object)view.FindViewById(Resource.Id.Ctrl_Layout_Del);
 						Button button2 = (Button)(object)view.FindViewById(Resource.Id.Ctrl_Layout_BtnEnter);
 						Button button3 = (Button)(object)view.FindViewById(Resource.Id.Ctrl_Layout_Btn_Select);
-						((View)button2).Visibility = ViewStates.Gone;
-						((View)button3).Visibility = ViewStates.Gone;
-						((View)button).Visibility = ViewStates.Gone;
-						((TextView)mEdit).SetHintTextColor(HintTextColor);
-						((TextView)mEdit).TextSize = Ctrl_TextSize + global::FentaRix.Global_Variables.CommonVariable.System_TextSize;
-						((View)mEdit).SetPadding(num + 5, 0, 43, 0);
-						((TextView)mEdit).SetSingleLine(false);
-						((TextView)mEdit).SetMinHeight(num2);
-						((View)textView_Name).LayoutParameters.Width = num;
+						button2.Visibility = ViewStates.Gone;
+						button3.Visibility = ViewStates.Gone;
+						button.Visibility = ViewStates.Gone;
+						mEdit.SetHintTextColor(HintTextColor);
+						mEdit.TextSize = Ctrl_TextSize + global::FentaRix.Global_Variables.CommonVariable.System_TextSize;
+						mEdit.SetPadding(num + 5, 0, 43, 0);
+						mEdit.SetSingleLine(false);
+						mEdit.SetMinHeight(num2);
+						textView_Name.LayoutParameters.Width = num;
 						textView_Name.Text = M_CtrlRows[num7][39].ToString();
 						textView_Name.TextSize = Ctrl_TextSize + global::FentaRix.Global_Variables.CommonVariable.System_TextSize;
-						((TextView)button2).TextSize = Ctrl_TextSize + global::FentaRix.Global_Variables.CommonVariable.System_TextSize;
-						((TextView)button3).TextSize = Ctrl_TextSize + global::FentaRix.Global_Variables.CommonVariable.System_TextSize;
+						button2.TextSize = Ctrl_TextSize + global::FentaRix.Global_Variables.CommonVariable.System_TextSize;
+						button3.TextSize = Ctrl_TextSize + global::FentaRix.Global_Variables.CommonVariable.System_TextSize;
 						// Column 27 decides only whether the row is shown. Unshown rows still join
 						// M_CtrlList and can still take a role in the switch below.
 						if (Convert.ToBoolean(M_CtrlRows[num7][27]))
 						{
-							((ViewGroup)LnrLay_Body).AddView(view);
+							LnrLay_Body.AddView(view);
 						}
 
-						((View)mEdit).Tag = (Java.Lang.Object)num3;
-						((View)button2).Tag = (Java.Lang.Object)num3;
-						((View)button3).Tag = (Java.Lang.Object)num3;
+						mEdit.Tag = (Java.Lang.Object)num3;
+						button2.Tag = (Java.Lang.Object)num3;
+						button3.Tag = (Java.Lang.Object)num3;
 						NewCtrl.CtrlName = mEdit;
 
 						// The edit box spans the screen width minus the row template's left and
 						// right margins.
-						int marginRow1 = ((ViewGroup.MarginLayoutParams)(object)((View)tableRow).LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)(object)((View)tableRow).LayoutParameters).RightMargin;
-						int N_btn_Enter_Width = ((ViewGroup.MarginLayoutParams)(object)((View)button2).LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)(object)((View)button2).LayoutParameters).RightMargin + ((View)button2).LayoutParameters.Width;
-						int N_btn_Select_Width = ((ViewGroup.MarginLayoutParams)(object)((View)button3).LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)(object)((View)button3).LayoutParameters).RightMargin + ((View)button3).LayoutParameters.Width;
+						int marginRow1 = ((ViewGroup.MarginLayoutParams)(object)tableRow.LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)(object)tableRow.LayoutParameters).RightMargin;
+						int N_btn_Enter_Width = ((ViewGroup.MarginLayoutParams)(object)button2.LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)(object)button2.LayoutParameters).RightMargin + button2.LayoutParameters.Width;
+						int N_btn_Select_Width = ((ViewGroup.MarginLayoutParams)(object)button3.LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)(object)button3.LayoutParameters).RightMargin + button3.LayoutParameters.Width;
 
-						((View)mEdit).LayoutParameters.Width = global::FentaRix.Global_Variables.CommonVariable.Android_ScreenWidth - marginRow1;
-						((View)button).Click += new EventHandler(Btn_DelCtrlClick);
+						mEdit.LayoutParameters.Width = global::FentaRix.Global_Variables.CommonVariable.Android_ScreenWidth - marginRow1;
+						button.Click += new EventHandler(Btn_DelCtrlClick);
 
 						if (M_CtrlRows[num7][2].ToString().ToUpper() == "标签和编辑框+按钮支持提前录入".ToUpper())
 						{
@@ -197,8 +197,8 @@ namespace XH_Bill
 							// input type stop the soft keyboard from opening.
 							if (Convert.ToBoolean(M_CtrlRows[num7][52]))
 							{
-								((TextView)mEdit).SetCursorVisible(false);
-								((TextView)mEdit).InputType = InputTypes.Null;
+								mEdit.SetCursorVisible(false);
+								mEdit.InputType = InputTypes.Null;
 								NewCtrl.IsReadOnly = true;
 							}
 							else
@@ -207,69 +207,69 @@ namespace XH_Bill
 								// Other data types keep the layout's input type.
 								if (M_CtrlRows[num7][30].ToString().ToUpper() == "文本".ToUpper())
 								{
-									((TextView)mEdit).SetSingleLine(true);
-									((TextView)mEdit).InputType = InputTypes.ClassText;
+									mEdit.SetSingleLine(true);
+									mEdit.InputType = InputTypes.ClassText;
 								}
 
 								if (M_CtrlRows[num7][30].ToString().ToUpper() == "整数".ToUpper())
 								{
-									((TextView)mEdit).SetSingleLine(true);
-									((TextView)mEdit).InputType = InputTypes.ClassNumber;
+									mEdit.SetSingleLine(true);
+									mEdit.InputType = InputTypes.ClassNumber;
 								}
 							}
 
-							((View)mEdit).FocusChange += new EventHandler<View.FocusChangeEventArgs>(Edit_FocusChange);
-							((TextView)mEdit).TextChanged += new EventHandler<TextChangedEventArgs>(ComBox_TextChanged);
+							mEdit.FocusChange += new EventHandler<View.FocusChangeEventArgs>(Edit_FocusChange);
+							mEdit.TextChanged += new EventHandler<TextChangedEventArgs>(ComBox_TextChanged);
 							EditTextKeyListener editTextKeyListener = new EditTextKeyListener();
 							editTextKeyListener.KeyUpEvent += new KeyEventHander(EditText_KeyUpEvent);
-							((View)mEdit).SetOnKeyListener((View.IOnKeyListener)editTextKeyListener);
+							mEdit.SetOnKeyListener((View.IOnKeyListener)editTextKeyListener);
 						}
 						else if ((M_CtrlRows[num7][2].ToString().ToUpper() == "编辑框+按钮支持提前录入".ToUpper()) || (M_CtrlRows[num7][2].ToString().ToUpper() == "编辑框+扫描按钮支持提前录入".ToUpper()))
 						{
-							((TextView)mEdit).Hint = "在" + M_CtrlRows[num7][39].ToString().Replace("扫描录入", "").Replace("数字", "").Replace("选择", "") + "栏不为空时可使用扫描";
-							((TextView)mEdit).SetCursorVisible(false);
-							((TextView)mEdit).InputType = InputTypes.Null;
-							((View)mEdit).Click += new EventHandler(ComBox_OnClick);
-							((TextView)mEdit).TextChanged += new EventHandler<TextChangedEventArgs>(ComBox_TextChanged);
-							((View)mEdit).FocusChange += new EventHandler<View.FocusChangeEventArgs>(SelectText_FocusChange);
+							mEdit.Hint = "在" + M_CtrlRows[num7][39].ToString().Replace("扫描录入", "").Replace("数字", "").Replace("选择", "") + "栏不为空时可使用扫描";
+							mEdit.SetCursorVisible(false);
+							mEdit.InputType = InputTypes.Null;
+							mEdit.Click += new EventHandler(ComBox_OnClick);
+							mEdit.TextChanged += new EventHandler<TextChangedEventArgs>(ComBox_TextChanged);
+							mEdit.FocusChange += new EventHandler<View.FocusChangeEventArgs>(SelectText_FocusChange);
 							// Input is already null for this type, so read-only here only sets the
 							// flag and the hint.
 							if (Convert.ToBoolean(M_CtrlRows[num7][52]))
 							{
 								NewCtrl.IsReadOnly = true;
-								((TextView)mEdit).Hint = "此栏只读";
+								mEdit.Hint = "此栏只读";
 							}
 						}
 						else if (NewCtrl.CtrlType.ToUpper() == "标题栏".ToUpper())
 						{
 							if (Convert.ToBoolean(M_CtrlRows[num7][52]))
 							{
-								((TextView)mEdit).SetCursorVisible(false);
-								((TextView)mEdit).InputType = InputTypes.Null;
+								mEdit.SetCursorVisible(false);
+								mEdit.InputType = InputTypes.Null;
 								NewCtrl.IsReadOnly = true;
 							}
 
-							((View)mEdit).FocusChange += new EventHandler<View.FocusChangeEventArgs>(Edit_FocusChange);
+							mEdit.FocusChange += new EventHandler<View.FocusChangeEventArgs>(Edit_FocusChange);
 							if (!NewCtrl.Is_U_Button)
 							{
 								EditTextKeyListener editTextKeyListener2 = new EditTextKeyListener();
 								editTextKeyListener2.KeyUpEvent += new KeyEventHander(SelectText_KeyUpEvent);
-								((View)mEdit).SetOnKeyListener((View.IOnKeyListener)editTextKeyListener2);
+								mEdit.SetOnKeyListener((View.IOnKeyListener)editTextKeyListener2);
 							}
 
-							((View)button2).Click += new EventHandler(Btn_EnterClick);
+							button2.Click += new EventHandler(Btn_EnterClick);
 							NewCtrl.Ctrl_Button_Enter = button2;
 							if (!NewCtrl.Is_U_Button)
 							{
-								((View)button3).Click += new EventHandler(Btn_SelectClick);
+								button3.Click += new EventHandler(Btn_SelectClick);
 							}
 							else
 							{
-								((View)button3).Click += new EventHandler(Btn_Edit_SelectClick);
+								button3.Click += new EventHandler(Btn_Edit_SelectClick);
 							}
 						}
 
-						((View)mEdit).FocusChange += new EventHandler<View.FocusChangeEventArgs>(mEdit_FocusChange);
+						mEdit.FocusChange += new EventHandler<View.FocusChangeEventArgs>(mEdit_FocusChange);
 						// Column 40 assigns this control to a named role field. If two rows share
 						// a column type, the later one in the order wins. Unlisted types go to
 						// BindSpecialControl, which may replace NewCtrl through ref.
@@ -284,9 +284,9 @@ namespace XH_Bill
 									// rest of the form still builds.
 									if (!Convert.ToBoolean(Ctrl_Bill_Number.Ctrl_DataRow[52]))
 									{
-										((TextView)(EditText)Ctrl_Bill_Number.CtrlName).SetCursorVisible(false);
-										((TextView)(EditText)Ctrl_Bill_Number.CtrlName).InputType = InputTypes.Null;
-										((View)(EditText)Ctrl_Bill_Number.CtrlName).Click += new EventHandler(ComBox_OnClick);
+										((EditText)Ctrl_Bill_Number.CtrlName).SetCursorVisible(false);
+										((EditText)Ctrl_Bill_Number.CtrlName).InputType = InputTypes.Null;
+										((EditText)Ctrl_Bill_Number.CtrlName).Click += new EventHandler(ComBox_OnClick);
 									}
 								}
 								catch
@@ -406,7 +406,7 @@ namespace XH_Bill
 								break;
 						}
 
-						((View)textView_Name).Click += new EventHandler(Btn_labelClick);
+						textView_Name.Click += new EventHandler(Btn_labelClick);
 						// num3 advances only for controls added to M_CtrlList, so the Tag values
 						// set above stay equal to each control's index in that list.
 						num3++;

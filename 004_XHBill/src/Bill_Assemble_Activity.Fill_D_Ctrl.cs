@@ -138,9 +138,9 @@ namespace XH_Bill
                                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["显示列"].ToString()].ToString();
                                                 Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[j];
                                                 Ctrl.ComBoxItem_Index = j;
-                                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                                 {
-                                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                                 }
                                             }
                                         }
@@ -163,9 +163,9 @@ namespace XH_Bill
                                             Ctrl.ShowText = Ctrl.ComBoxDataTable.Rows[0][Ctrl.Ctrl_DataRow["查找列"].ToString().Split(',')[1]].ToString();
                                             Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[0];
                                             Ctrl.ComBoxItem_Index = 0;
-                                            if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                            if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                             {
-                                                ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                Ctrl.CtrlName.Text = Ctrl.ShowText;
                                             }
                                         }
                                     }
@@ -180,9 +180,9 @@ namespace XH_Bill
                                 // For non-pick-list types, the value is shown as stored, with no
                                 // lookup.
                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["控件ID"].ToString()].ToString();
-                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                 {
-                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                 }
                                 continue;
                             case "部门":
@@ -237,9 +237,9 @@ namespace XH_Bill
                                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["显示列"].ToString()].ToString();
                                                 Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[j];
                                                 Ctrl.ComBoxItem_Index = j;
-                                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                                 {
-                                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                                 }
                                             }
                                         }
@@ -257,9 +257,9 @@ namespace XH_Bill
                                             Ctrl.ShowText = Ctrl.ComBoxDataTable.Rows[0][Ctrl.Ctrl_DataRow["查找列"].ToString().Split(',')[1]].ToString();
                                             Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[0];
                                             Ctrl.ComBoxItem_Index = 0;
-                                            if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                            if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                             {
-                                                ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                Ctrl.CtrlName.Text = Ctrl.ShowText;
                                             }
                                         }
                                     }
@@ -270,9 +270,9 @@ namespace XH_Bill
                                     continue;
                                 }
                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["控件ID"].ToString()].ToString();
-                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                 {
-                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                 }
                                 continue;
                             case "往来单位":
@@ -327,9 +327,9 @@ namespace XH_Bill
                                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["显示列"].ToString()].ToString();
                                                 Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[j];
                                                 Ctrl.ComBoxItem_Index = j;
-                                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                                 {
-                                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                                 }
                                             }
                                         }
@@ -347,9 +347,9 @@ namespace XH_Bill
                                             Ctrl.ShowText = Ctrl.ComBoxDataTable.Rows[0][Ctrl.Ctrl_DataRow["查找列"].ToString().Split(',')[1]].ToString();
                                             Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[0];
                                             Ctrl.ComBoxItem_Index = 0;
-                                            if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                            if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                             {
-                                                ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                Ctrl.CtrlName.Text = Ctrl.ShowText;
                                             }
                                         }
                                     }
@@ -360,9 +360,9 @@ namespace XH_Bill
                                     continue;
                                 }
                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["控件ID"].ToString()].ToString();
-                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                 {
-                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                 }
                                 continue;
                             case "操作员":
@@ -417,9 +417,9 @@ namespace XH_Bill
                                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["显示列"].ToString()].ToString();
                                                 Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[j];
                                                 Ctrl.ComBoxItem_Index = j;
-                                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                                 {
-                                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                                 }
                                             }
                                         }
@@ -437,9 +437,9 @@ namespace XH_Bill
                                             Ctrl.ShowText = Ctrl.ComBoxDataTable.Rows[0][Ctrl.Ctrl_DataRow["查找列"].ToString().Split(',')[1]].ToString();
                                             Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[0];
                                             Ctrl.ComBoxItem_Index = 0;
-                                            if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                            if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                             {
-                                                ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                Ctrl.CtrlName.Text = Ctrl.ShowText;
                                             }
                                         }
                                     }
@@ -450,9 +450,9 @@ namespace XH_Bill
                                     continue;
                                 }
                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["控件ID"].ToString()].ToString();
-                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                 {
-                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                 }
                                 continue;
                             case "客户类别":
@@ -490,9 +490,9 @@ namespace XH_Bill
                                                     Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["显示列"].ToString()].ToString();
                                                     Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[j];
                                                     Ctrl.ComBoxItem_Index = j;
-                                                    if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                                    if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                                     {
-                                                        ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                        Ctrl.CtrlName.Text = Ctrl.ShowText;
                                                     }
                                                 }
                                             }
@@ -510,18 +510,18 @@ namespace XH_Bill
                                             Ctrl.ShowText = Ctrl.ComBoxDataTable.Rows[0][Ctrl.Ctrl_DataRow["查找列"].ToString().Split(',')[1]].ToString();
                                             Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[0];
                                             Ctrl.ComBoxItem_Index = 0;
-                                            if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                            if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                             {
-                                                ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                Ctrl.CtrlName.Text = Ctrl.ShowText;
                                             }
                                         }
                                     }
                                     continue;
                                 }
                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["控件ID"].ToString()].ToString();
-                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                 {
-                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                 }
                                 continue;
                             case "职员类别":
@@ -559,9 +559,9 @@ namespace XH_Bill
                                                     Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["显示列"].ToString()].ToString();
                                                     Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[j];
                                                     Ctrl.ComBoxItem_Index = j;
-                                                    if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                                    if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                                     {
-                                                        ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                        Ctrl.CtrlName.Text = Ctrl.ShowText;
                                                     }
                                                 }
                                             }
@@ -577,18 +577,18 @@ namespace XH_Bill
                                             Ctrl.ShowText = Ctrl.ComBoxDataTable.Rows[0][Ctrl.Ctrl_DataRow["查找列"].ToString().Split(',')[1]].ToString();
                                             Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[0];
                                             Ctrl.ComBoxItem_Index = 0;
-                                            if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                            if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                             {
-                                                ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                Ctrl.CtrlName.Text = Ctrl.ShowText;
                                             }
                                         }
                                     }
                                     continue;
                                 }
                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["控件ID"].ToString()].ToString();
-                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                 {
-                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                 }
                                 continue;
                             case "单位名称":
@@ -626,9 +626,9 @@ namespace XH_Bill
                                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["显示列"].ToString()].ToString();
                                                 Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[j];
                                                 Ctrl.ComBoxItem_Index = j;
-                                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                                 {
-                                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                                 }
                                             }
                                         }
@@ -646,9 +646,9 @@ namespace XH_Bill
                                             Ctrl.ShowText = Ctrl.ComBoxDataTable.Rows[0][Ctrl.Ctrl_DataRow["查找列"].ToString().Split(',')[1]].ToString();
                                             Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[0];
                                             Ctrl.ComBoxItem_Index = 0;
-                                            if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                            if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                             {
-                                                ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                Ctrl.CtrlName.Text = Ctrl.ShowText;
                                             }
                                         }
                                     }
@@ -669,9 +669,9 @@ namespace XH_Bill
                                     continue;
                                 }
                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["控件ID"].ToString()].ToString();
-                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                 {
-                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                 }
                                 continue;
                             case "规格型号":
@@ -713,9 +713,9 @@ namespace XH_Bill
                                                     Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["显示列"].ToString()].ToString();
                                                     Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[j];
                                                     Ctrl.ComBoxItem_Index = j;
-                                                    if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                                    if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                                     {
-                                                        ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                        Ctrl.CtrlName.Text = Ctrl.ShowText;
                                                     }
                                                 }
                                             }
@@ -733,9 +733,9 @@ namespace XH_Bill
                                                 Ctrl.ShowText = Ctrl.ComBoxDataTable.Rows[0][Ctrl.Ctrl_DataRow["查找列"].ToString().Split(',')[1]].ToString();
                                                 Ctrl.Ctrl_SelectDataRow = Ctrl.ComBoxDataTable.Rows[0];
                                                 Ctrl.ComBoxItem_Index = 0;
-                                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                                 {
-                                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                                 }
                                             }
                                         }
@@ -747,9 +747,9 @@ namespace XH_Bill
                                     continue;
                                 }
                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["控件ID"].ToString()].ToString();
-                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                 {
-                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                 }
                                 continue;
                             case "数量":
@@ -759,17 +759,17 @@ namespace XH_Bill
                                     // The quantity is formatted through DecmailToString. A missing
                                     // column or a formatting error shows "控件默认值" instead.
                                     Ctrl.ShowText = FunctionSet.DecmailToString(Ctrl.ShowText.Trim());
-                                    if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                    if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                     {
-                                        ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                        Ctrl.CtrlName.Text = Ctrl.ShowText;
                                     }
                                 }
                                 catch
                                 {
                                     Ctrl.ShowText = Ctrl.Ctrl_DataRow["控件默认值"].ToString();
-                                    if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                    if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                     {
-                                        ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                        Ctrl.CtrlName.Text = Ctrl.ShowText;
                                     }
 
 
@@ -781,9 +781,9 @@ namespace XH_Bill
                                 // controls and the IBase hook.
                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["控件ID"].ToString()].ToString();
                                 Ctrl.ShowText = FunctionSet.DecmailToString(Ctrl.ShowText.Trim());
-                                if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                 {
-                                    ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                    Ctrl.CtrlName.Text = Ctrl.ShowText;
                                 }
                                 continue;
                             case "备注":
@@ -792,17 +792,17 @@ namespace XH_Bill
                                     // A missing remark column leaves an empty text instead of
                                     // raising an error.
                                     Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["控件ID"].ToString()].ToString();
-                                    if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                    if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                     {
-                                        ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                        Ctrl.CtrlName.Text = Ctrl.ShowText;
                                     }
                                 }
                                 catch
                                 {
                                     Ctrl.ShowText = "";
-                                    if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                    if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                     {
-                                        ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                        Ctrl.CtrlName.Text = Ctrl.ShowText;
                                     }
                                 }
                                 continue;
@@ -822,9 +822,9 @@ namespace XH_Bill
                                             // Only the date part is shown, so any time part,
                                             // including for "时间" columns, is dropped.
                                             Ctrl.ShowText = Convert.ToDateTime(dr[Ctrl.Ctrl_DataRow["显示列"].ToString()].ToString()).ToString("yyyy-MM-dd");
-                                            if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                            if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                             {
-                                                ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                                Ctrl.CtrlName.Text = Ctrl.ShowText;
                                             }
                                         }
                                         continue;
@@ -846,17 +846,17 @@ namespace XH_Bill
                                     if (type == "Double" || type == "Decimal" || type == "Single" || type == "Int32")
                                     {
                                         Ctrl.ShowText = FunctionSet.DecmailToString(dr[ColumnName_].ToString());
-                                        if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                        if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                         {
-                                            ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                            Ctrl.CtrlName.Text = Ctrl.ShowText;
                                         }
                                     }
                                     else
                                     {
                                         Ctrl.ShowText = dr[ColumnName_].ToString();
-                                        if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                        if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                         {
-                                            ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                            Ctrl.CtrlName.Text = Ctrl.ShowText;
                                         }
                                     }
 
@@ -882,9 +882,9 @@ namespace XH_Bill
                                     // Any error in this branch, including in IsBatchonType, falls
                                     // back to the configured default value.
                                     Ctrl.ShowText = Ctrl.Ctrl_DataRow["控件默认值"].ToString();
-                                    if (((TextView)Ctrl.CtrlName).Text != Ctrl.ShowText)
+                                    if (Ctrl.CtrlName.Text != Ctrl.ShowText)
                                     {
-                                        ((TextView)Ctrl.CtrlName).Text = Ctrl.ShowText;
+                                        Ctrl.CtrlName.Text = Ctrl.ShowText;
 
                                     }
                                 }

@@ -179,9 +179,9 @@ namespace XH_Bill
                     if (_CM.CtrlType.ToUpper() == "EditText".ToUpper() && Convert.ToBoolean(_CM.Ctrl_DataRow["_IsNoEmptyDefValue"]) == false && !string.Equals(_CM.Ctrl_DataRow["_DefValue"].ToString(), "NULL"))
                     {
                         _CM.ShowText = _CM.Ctrl_DataRow["_DefValue"].ToString();
-                        if (((TextView)_CM.CtrlName).Text != _CM.ShowText)
+                        if (_CM.CtrlName.Text != _CM.ShowText)
                         {
-                            ((TextView)_CM.CtrlName).Text = _CM.ShowText;
+                            _CM.CtrlName.Text = _CM.ShowText;
                         }
                     }
 
@@ -190,22 +190,22 @@ namespace XH_Bill
                         if (_CM.ShowText == null)
                             _CM.ShowText = "";
 
-                        if (((TextView)_CM.CtrlName).Text != _CM.ShowText)
+                        if (_CM.CtrlName.Text != _CM.ShowText)
                         {
-                            ((TextView)_CM.CtrlName).Text = _CM.ShowText;
+                            _CM.CtrlName.Text = _CM.ShowText;
                         }
 
                         //单据日期
                         if (_CM.ColumnType == "_Date")
                         {
-                            if (((TextView)_CM.CtrlName).Text == "" || Convert.ToBoolean(_CM.Ctrl_DataRow["_IsNoEmptyDefValue"]) == false)
+                            if (_CM.CtrlName.Text == "" || Convert.ToBoolean(_CM.Ctrl_DataRow["_IsNoEmptyDefValue"]) == false)
                             {
                                 _CM.ShowText = Global_Variables.FunctionSet.Get_DefValue("_Date"); ;
                                 _CM.ReturnID = Global_Variables.FunctionSet.Get_DefValue_ID("_Date"); ;
 
-                                if (((TextView)_CM.CtrlName).Text != _CM.ShowText)
+                                if (_CM.CtrlName.Text != _CM.ShowText)
                                 {
-                                    ((TextView)_CM.CtrlName).Text = _CM.ShowText;
+                                    _CM.CtrlName.Text = _CM.ShowText;
                                 }
 
                                 if (_CM.ReturnID != "")
@@ -216,14 +216,14 @@ namespace XH_Bill
                         //经手人-受检人
                         if (_CM.ColumnType == "_Ope")
                         {
-                            if (((TextView)_CM.CtrlName).Text == "" || Convert.ToBoolean(_CM.Ctrl_DataRow["_IsNoEmptyDefValue"]) == false)
+                            if (_CM.CtrlName.Text == "" || Convert.ToBoolean(_CM.Ctrl_DataRow["_IsNoEmptyDefValue"]) == false)
                             {
                                 _CM.ShowText = Global_Variables.FunctionSet.Get_DefValue("_Ope"); ;
                                 _CM.ReturnID = Global_Variables.FunctionSet.Get_DefValue_ID("_Ope"); ;
 
-                                if (((TextView)_CM.CtrlName).Text != _CM.ShowText)
+                                if (_CM.CtrlName.Text != _CM.ShowText)
                                 {
-                                    ((TextView)_CM.CtrlName).Text = _CM.ShowText;
+                                    _CM.CtrlName.Text = _CM.ShowText;
                                 }
 
                                 if (_CM.ReturnID != "")
@@ -234,7 +234,7 @@ namespace XH_Bill
                         //'库房
                         if (_CM.ColumnType == "_Store")
                         {
-                            if (((TextView)_CM.CtrlName).Text == "" || Convert.ToBoolean(_CM.Ctrl_DataRow["_IsNoEmptyDefValue"]) == false)
+                            if (_CM.CtrlName.Text == "" || Convert.ToBoolean(_CM.Ctrl_DataRow["_IsNoEmptyDefValue"]) == false)
                             {
                                 string _Store0 = Global_Variables.FunctionSet.Get_DefValue("_Store");
                                 if (Global_Variables.CommonVariable.Store_Jurisdiction.Count > 0)
@@ -247,9 +247,9 @@ namespace XH_Bill
                                     _CM.ShowText = _Store0;
                                     _CM.ReturnID = Global_Variables.FunctionSet.Get_DefValue_ID("_Store");
 
-                                    if (((TextView)_CM.CtrlName).Text != _CM.ShowText)
+                                    if (_CM.CtrlName.Text != _CM.ShowText)
                                     {
-                                        ((TextView)_CM.CtrlName).Text = _CM.ShowText;
+                                        _CM.CtrlName.Text = _CM.ShowText;
                                     }
 
                                     if (_CM.ReturnID != "")
@@ -268,9 +268,9 @@ namespace XH_Bill
                         _CM.ComBoxItem_Index = -1;
                         _CM.Ctrl_SelectDataRow = null;
 
-                        if (((TextView)_CM.CtrlName).Text != _CM.ShowText)
+                        if (_CM.CtrlName.Text != _CM.ShowText)
                         {
-                            ((TextView)_CM.CtrlName).Text = _CM.ShowText;
+                            _CM.CtrlName.Text = _CM.ShowText;
                         }
 
                         if (_CM.Ctrl_DataRow["_DefValue"].ToString() != "" && _CM.Ctrl_DataRow["_DefValue"].ToString() != "NULL")
@@ -320,9 +320,9 @@ namespace XH_Bill
                                             _CM.ShowText = _CM.ComBoxDataTable.Rows[tmp][_CM.Ctrl_DataRow["_SqlList"].ToString().Split(',')[1].ToString()].ToString();
                                             _CM.ReturnID = _CM.ComBoxDataTable.Rows[tmp][_CM.Ctrl_DataRow["_SqlList"].ToString().Split(',')[0].ToString()].ToString();
 
-                                            if (((TextView)_CM.CtrlName).Text != _CM.ShowText)
+                                            if (_CM.CtrlName.Text != _CM.ShowText)
                                             {
-                                                ((TextView)_CM.CtrlName).Text = _CM.ShowText;
+                                                _CM.CtrlName.Text = _CM.ShowText;
                                             }
 
                                             break;
@@ -340,35 +340,35 @@ namespace XH_Bill
                         if (_CM.ShowText == null)
                             _CM.ShowText = "";
 
-                        if (((TextView)_CM.CtrlName).Text != _CM.ShowText)
+                        if (_CM.CtrlName.Text != _CM.ShowText)
                         {
-                            ((TextView)_CM.CtrlName).Text = _CM.ShowText;
+                            _CM.CtrlName.Text = _CM.ShowText;
                         }
 
                         //单据日期
                         if (_CM.ColumnType == "_DateTime")
                         {
-                            if (((TextView)_CM.CtrlName).Text == "" || Convert.ToBoolean(_CM.Ctrl_DataRow["_IsNoEmptyDefValue"]) == false)
+                            if (_CM.CtrlName.Text == "" || Convert.ToBoolean(_CM.Ctrl_DataRow["_IsNoEmptyDefValue"]) == false)
                             {
                                 _CM.ShowText = Global_Variables.FunctionSet.Get_DefValue("_DateTime"); ;
                                 _CM.ReturnID = Global_Variables.FunctionSet.Get_DefValue_ID("_DateTime"); ;
 
-                                if (((TextView)_CM.CtrlName).Text != _CM.ShowText)
+                                if (_CM.CtrlName.Text != _CM.ShowText)
                                 {
-                                    ((TextView)_CM.CtrlName).Text = _CM.ShowText;
+                                    _CM.CtrlName.Text = _CM.ShowText;
                                 }
                             }
                         }
                         else if (_CM.ColumnType == "_Date_SP")
                         {
-                            if (((TextView)_CM.CtrlName).Text == "" || Convert.ToBoolean(_CM.Ctrl_DataRow["_IsNoEmptyDefValue"]) == false)
+                            if (_CM.CtrlName.Text == "" || Convert.ToBoolean(_CM.Ctrl_DataRow["_IsNoEmptyDefValue"]) == false)
                             {
                                 _CM.ShowText = Global_Variables.FunctionSet.Get_DefValue("_Date_SP"); ;
                                 _CM.ReturnID = Global_Variables.FunctionSet.Get_DefValue_ID("_Date_SP"); ;
 
-                                if (((TextView)_CM.CtrlName).Text != _CM.ShowText)
+                                if (_CM.CtrlName.Text != _CM.ShowText)
                                 {
-                                    ((TextView)_CM.CtrlName).Text = _CM.ShowText;
+                                    _CM.CtrlName.Text = _CM.ShowText;
                                 }
                             }
                         }
@@ -378,9 +378,9 @@ namespace XH_Bill
                                 _CM.ShowText = "";
                                 _CM.ReturnID = "";
 
-                                if (((TextView)_CM.CtrlName).Text != _CM.ShowText)
+                                if (_CM.CtrlName.Text != _CM.ShowText)
                                 {
-                                    ((TextView)_CM.CtrlName).Text = _CM.ShowText;
+                                    _CM.CtrlName.Text = _CM.ShowText;
                                 }
                             }
                     }
@@ -390,9 +390,9 @@ namespace XH_Bill
                         _CM.ShowText = "";
                         _CM.ReturnID = "";
 
-                        if (((TextView)_CM.CtrlName).Text != _CM.ShowText)
+                        if (_CM.CtrlName.Text != _CM.ShowText)
                         {
-                            ((TextView)_CM.CtrlName).Text = _CM.ShowText;
+                            _CM.CtrlName.Text = _CM.ShowText;
                         }
 
                         if (_CM.Ctrl_DataRow["_DefValue"].ToString() != "" && _CM.Ctrl_DataRow["_DefValue"].ToString() != "NULL")
@@ -411,9 +411,9 @@ namespace XH_Bill
                             }
                         }
 
-                        if (((TextView)_CM.CtrlName).Text != _CM.ShowText)
+                        if (_CM.CtrlName.Text != _CM.ShowText)
                         {
-                            ((TextView)_CM.CtrlName).Text = _CM.ShowText;
+                            _CM.CtrlName.Text = _CM.ShowText;
                         }
                     }
                 }
@@ -486,9 +486,9 @@ namespace XH_Bill
                         _CM.ReturnID = "";
                         _CM.ShowText = "";
 
-                        if (((TextView)_CM.CtrlName).Text != _CM.ShowText)
+                        if (_CM.CtrlName.Text != _CM.ShowText)
                         {
-                            ((TextView)_CM.CtrlName).Text = _CM.ShowText;
+                            _CM.CtrlName.Text = _CM.ShowText;
                         }
                     }
                 }

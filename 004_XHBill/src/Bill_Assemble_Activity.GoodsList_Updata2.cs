@@ -126,7 +126,7 @@ namespace XH_Bill
                 // The selected tab decides which table (D_DataTable or D_DataTable2) and which
                 // grid (GridView1 or GridView2) UpdateRow belongs to. The same check is repeated
                 // below, so the tab must not change while this method runs.
-                if (((ViewGroup)tabhost.TabWidget).GetChildAt(1).Selected)
+                if (tabhost.TabWidget.GetChildAt(1).Selected)
                 {
                     // IndexOf returns -1 if the row is not in the chosen table, and the adapter
                     // lookups below would then fail.
@@ -146,7 +146,7 @@ namespace XH_Bill
                 // updated.
                 if (!Is_FastBarcode)
                 {
-                    if (((ViewGroup)tabhost.TabWidget).GetChildAt(1).Selected)
+                    if (tabhost.TabWidget.GetChildAt(1).Selected)
                     {
                         ((DataGridView_MultiLine_ItemAdapter)GridView1.DataGrid_ListView.Adapter)[TheIndex].SourceRow[D_Qty_ColumnName] = UpdateRow[D_Qty_ColumnName];
                     }
@@ -178,7 +178,7 @@ namespace XH_Bill
 
                             if (!Is_FastBarcode)
                             {
-                                if (((ViewGroup)tabhost.TabWidget).GetChildAt(1).Selected)
+                                if (tabhost.TabWidget.GetChildAt(1).Selected)
                                 {
                                     ((DataGridView_MultiLine_ItemAdapter)GridView1.DataGrid_ListView.Adapter)[TheIndex].SourceRow[D_Price_ColumnName] = UpdateRow[D_Price_ColumnName];
                                 }
@@ -204,7 +204,7 @@ namespace XH_Bill
 
                             if (!Is_FastBarcode)
                             {
-                                if (((ViewGroup)tabhost.TabWidget).GetChildAt(1).Selected)
+                                if (tabhost.TabWidget.GetChildAt(1).Selected)
                                 {
                                     ((DataGridView_MultiLine_ItemAdapter)GridView1.DataGrid_ListView.Adapter)[TheIndex].SourceRow[discount_fieldname] = UpdateRow[discount_fieldname];
                                 }
@@ -228,7 +228,7 @@ namespace XH_Bill
                             UpdateRow[discount_fieldname] = Convert.ToDouble(Ctrl_D_Tax.ShowText);
                             if (!Is_FastBarcode)
                             {
-                                if (((ViewGroup)tabhost.TabWidget).GetChildAt(1).Selected)
+                                if (tabhost.TabWidget.GetChildAt(1).Selected)
                                 {
                                     ((DataGridView_MultiLine_ItemAdapter)GridView1.DataGrid_ListView.Adapter)[TheIndex].SourceRow[discount_fieldname] = UpdateRow[discount_fieldname];
                                 }
@@ -247,7 +247,7 @@ namespace XH_Bill
 
                 // The row is copied into an empty clone of its table so that DataTable.Compute can
                 // evaluate each formula against this single row only.
-                if (((ViewGroup)tabhost.TabWidget).GetChildAt(1).Selected)
+                if (tabhost.TabWidget.GetChildAt(1).Selected)
                 {
                     NewTable = D_DataTable.Clone();
                     NewRow = NewTable.NewRow();
@@ -306,7 +306,7 @@ namespace XH_Bill
                         UpdateRow[MyStr[0]] = Result;
                         if (!Is_FastBarcode)
                         {
-                            if (((ViewGroup)tabhost.TabWidget).GetChildAt(1).Selected)
+                            if (tabhost.TabWidget.GetChildAt(1).Selected)
                             {
                                 ((DataGridView_MultiLine_ItemAdapter)GridView1.DataGrid_ListView.Adapter)[TheIndex].SourceRow[MyStr[0]] = Result;
                             }
@@ -454,7 +454,7 @@ namespace XH_Bill
                 User_ChangeClass.Bill_FindGoodsList_Filter(null, BillName, ref filterstr, false, "", false, Check_Barcode.Checked, Ctrl_D_GoodsNumber);
                 if (filterstr != "")
                 {
-                    if (((ViewGroup)tabhost.TabWidget).GetChildAt(1).Selected)
+                    if (tabhost.TabWidget.GetChildAt(1).Selected)
                     {
                         DataRow[] S_Rows = D_DataTable.Select(filterstr);
                         if (S_Rows.Length > 0)

@@ -281,7 +281,7 @@ namespace XH_Bill
                     {
                         // Matching compares references between the view and each stored control;
                         // master controls are searched before detail ones.
-                        if ((Android.Views.View)M_Ctrl.CtrlName == v)
+                        if (M_Ctrl.CtrlName == v)
                         {
                             Ctrl_CurrentStruct = M_Ctrl;
                             IsM = true;
@@ -292,7 +292,7 @@ namespace XH_Bill
                     {
                         foreach (CtrlMessage D_Ctrl in D_CtrlList)
                         {
-                            if ((Android.Views.View)D_Ctrl.CtrlName == v)
+                            if (D_Ctrl.CtrlName == v)
                             {
                                 Ctrl_CurrentStruct = D_Ctrl;
                                 IsM = false;

@@ -464,11 +464,11 @@ namespace XH_Bill
                     // Single quotes are doubled so the name is safe inside the DataTable filter.
                     // For example, A'B becomes codeName='A''B'. If no row matches, the [0] index
                     // throws, and the outer catch drops the click.
-                    string guids = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["system_ReportManage"].Select("codeName='" + ((TextView)menuButton).Text.Trim().Replace("'", "''") + "'")[0]["Guid"].ToString();
+                    string guids = FentaRix.Global_Variables.CommonVariable.DataSet_XML_Message.Tables["system_ReportManage"].Select("codeName='" + menuButton.Text.Trim().Replace("'", "''") + "'")[0]["Guid"].ToString();
                     Bundle report_Data = new Bundle();
-                    report_Data.PutString("ReportMange_Name", ((TextView)menuButton).Text.Trim());
+                    report_Data.PutString("ReportMange_Name", menuButton.Text.Trim());
                     report_Data.PutString("Guid", guids);
-                    User_ChangeClass.GoTo_Report_Data(this, report_Data, ((TextView)menuButton).Text.Trim());
+                    User_ChangeClass.GoTo_Report_Data(this, report_Data, menuButton.Text.Trim());
                 }
             }
             catch { }

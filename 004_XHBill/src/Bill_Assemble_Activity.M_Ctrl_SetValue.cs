@@ -81,9 +81,9 @@ namespace XH_Bill
                                     CurrCtrl.Ctrl_SelectDataRow = null;
                                     CurrCtrl.ReturnID = "";
                                     CurrCtrl.ShowText = "";
-                                    if (((TextView)CurrCtrl.CtrlName).Text != CurrCtrl.ShowText)
+                                    if (CurrCtrl.CtrlName.Text != CurrCtrl.ShowText)
                                     {
-                                        ((TextView)CurrCtrl.CtrlName).Text = (CurrCtrl.ShowText);
+                                        CurrCtrl.CtrlName.Text = (CurrCtrl.ShowText);
                                     }
                                 }
                                 // The table is cached per control. It is refetched only when it
@@ -164,9 +164,9 @@ namespace XH_Bill
                                             CurrCtrl.ComBoxItem_Index = D;
                                             CurrCtrl.ReturnID = CurrCtrl.ComBoxDataTable.Rows[D][Ret_Col].ToString();
                                             CurrCtrl.ShowText = CurrCtrl.ComBoxDataTable.Rows[D][Show_Col].ToString();
-                                            if (((TextView)CurrCtrl.CtrlName).Text != CurrCtrl.ComBoxDataTable.Rows[D][Show_Col].ToString())
+                                            if (CurrCtrl.CtrlName.Text != CurrCtrl.ComBoxDataTable.Rows[D][Show_Col].ToString())
                                             {
-                                                ((TextView)CurrCtrl.CtrlName).Text = (CurrCtrl.ComBoxDataTable.Rows[D][Show_Col].ToString());
+                                                CurrCtrl.CtrlName.Text = (CurrCtrl.ComBoxDataTable.Rows[D][Show_Col].ToString());
                                             }
                                             // Recursion carries the cascade one level further, so
                                             // a chain A→B→C fills in one pass. It runs only after
@@ -192,7 +192,7 @@ namespace XH_Bill
                                 // not from the label that receives the value.
                                 if (_Ctrl.Ctrl_DataRow["Ctrl_Tag"].ToString().ToLower() == "money")
                                 {
-                                    ((TextView)CurrCtrl.CtrlName).Text = FunctionSet.DecmailToMoneyString(_Ctrl.Ctrl_SelectDataRow[CurrCtrl.Ctrl_DataRow["SelField"].ToString()].ToString(), _Ctrl.Ctrl_DataRow["DecPoint"].ToString());
+                                    CurrCtrl.CtrlName.Text = FunctionSet.DecmailToMoneyString(_Ctrl.Ctrl_SelectDataRow[CurrCtrl.Ctrl_DataRow["SelField"].ToString()].ToString(), _Ctrl.Ctrl_DataRow["DecPoint"].ToString());
                                 }
                                 else
                                 {
@@ -203,20 +203,20 @@ namespace XH_Bill
                                     {
                                         DecPoint = _Ctrl.Ctrl_DataRow["DecPoint"].ToString();
                                     }
-                                    ((TextView)CurrCtrl.CtrlName).Text = FunctionSet.DecmailToString(_Ctrl.Ctrl_SelectDataRow[CurrCtrl.Ctrl_DataRow["SelField"].ToString()].ToString(), DecPoint);
+                                    CurrCtrl.CtrlName.Text = FunctionSet.DecmailToString(_Ctrl.Ctrl_SelectDataRow[CurrCtrl.Ctrl_DataRow["SelField"].ToString()].ToString(), DecPoint);
                                         
                                 }
                             }
                             else
                             {
-                                ((TextView)CurrCtrl.CtrlName).Text = _Ctrl.Ctrl_SelectDataRow[CurrCtrl.Ctrl_DataRow["SelField"].ToString()].ToString();
+                                CurrCtrl.CtrlName.Text = _Ctrl.Ctrl_SelectDataRow[CurrCtrl.Ctrl_DataRow["SelField"].ToString()].ToString();
                             }
                         }
                         if (CurrCtrl.CtrlType.ToUpper() == "DATETIME")
                         {
                             try
                             {
-                                ((TextView)CurrCtrl.CtrlName).Text = Convert.ToDateTime(_Ctrl.Ctrl_SelectDataRow[CurrCtrl.Ctrl_DataRow["SelField"].ToString()].ToString()).ToString("yyyy-MM-dd");
+                                CurrCtrl.CtrlName.Text = Convert.ToDateTime(_Ctrl.Ctrl_SelectDataRow[CurrCtrl.Ctrl_DataRow["SelField"].ToString()].ToString()).ToString("yyyy-MM-dd");
                             }
                             catch { }
                         }
@@ -243,9 +243,9 @@ namespace XH_Bill
                                     CurrCtrl.Ctrl_SelectDataRow = null;
                                     CurrCtrl.ReturnID = "";
                                     CurrCtrl.ShowText = "";
-                                    if (((TextView)CurrCtrl.CtrlName).Text != CurrCtrl.ShowText)
+                                    if (CurrCtrl.CtrlName.Text != CurrCtrl.ShowText)
                                     {
-                                        ((TextView)CurrCtrl.CtrlName).Text = (CurrCtrl.ShowText);
+                                        CurrCtrl.CtrlName.Text = (CurrCtrl.ShowText);
                                     }
                                 }
                                 // The hook runs after the WHERE clause is built, so it can rewrite
@@ -289,9 +289,9 @@ namespace XH_Bill
                                     // from the row. These are equal because the query filters on
                                     // that column.
                                     CurrCtrl.ReturnID = ReturnID;
-                                    if (((TextView)CurrCtrl.CtrlName).Text != CurrCtrl.Ctrl_SelectDataRow[Show_Col].ToString())
+                                    if (CurrCtrl.CtrlName.Text != CurrCtrl.Ctrl_SelectDataRow[Show_Col].ToString())
                                     {
-                                        ((TextView)CurrCtrl.CtrlName).Text = (CurrCtrl.Ctrl_SelectDataRow[Show_Col].ToString());
+                                        CurrCtrl.CtrlName.Text = (CurrCtrl.Ctrl_SelectDataRow[Show_Col].ToString());
                                     }
                                     M_Ctrl_SetValue(CurrCtrl, ref SelCtrlList);
                                 }

@@ -41,7 +41,7 @@ namespace XH_Bill
                     M_CtrlIndex = System.Math.Abs(ComBox_CtrlIndex) - 100;
                     Ctrl = D_CtrlList[M_CtrlIndex];
                 }
-                int index = (int)e.Position;  // the index of the item tapped.
+                int index = e.Position;  // the index of the item tapped.
                 try
                 {
                     if (sender != null)
@@ -92,7 +92,7 @@ namespace XH_Bill
             int index = -1;
             // With no event arguments, as when called from code, the first row is selected.
             if (sender == null && e == null) { index = 0; } else if (e == null) { index = 0; }
-            else { index = (int)e.Position; }
+            else { index = e.Position; }
             try
             {
                 int M_CtrlIndex;

@@ -165,7 +165,7 @@ namespace XH_Bill
             try
             {
                 ((ComboxItemAdapter)List_Barcode.Adapter).ListItem.RemoveAt(0);
-                ((BaseAdapter)(ComboxItemAdapter)List_Barcode.Adapter).NotifyDataSetChanged();
+                ((ComboxItemAdapter)List_Barcode.Adapter).NotifyDataSetChanged();
             }
             catch (Exception e2)
             {

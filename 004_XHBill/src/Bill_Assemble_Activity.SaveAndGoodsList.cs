@@ -79,13 +79,13 @@ namespace XH_Bill
                     Btn_WareHouse_Select.Visibility = ViewStates.Gone;
                 }
 
-                ((TextView)Ctrl_D_GoodsName.CtrlName).SetCursorVisible(false);
+                Ctrl_D_GoodsName.CtrlName.SetCursorVisible(false);
                 // Read-only quantity is applied after Fill_Ctrl_D because that call creates new
                 // controls. Applying it earlier would set it on controls that are no longer shown.
                 if (User_Privilege.IsNumberReadOnly && Ctrl_D_GoodsNumber != null)
                 {
-                    ((TextView)Ctrl_D_GoodsNumber.CtrlName).SetCursorVisible(false);
-                    ((TextView)Ctrl_D_GoodsNumber.CtrlName).InputType = InputTypes.Null;
+                    Ctrl_D_GoodsNumber.CtrlName.SetCursorVisible(false);
+                    Ctrl_D_GoodsNumber.CtrlName.InputType = InputTypes.Null;
                     Ctrl_D_GoodsNumber.IsReadOnly = true;
                 }
                 //数量符号
@@ -97,29 +97,29 @@ namespace XH_Bill
                     // for that field and 205 otherwise.
                     if ((string)Ctrl_D_GoodsNumber.Obj5 == GetStringByXID("Sys_Space10"))
                     {
-                        ((TextView)Ctrl_D_GoodsNumber.CtrlName).SetPadding(LeftPadding - 40+5, 0, 5, 0);
+                        Ctrl_D_GoodsNumber.CtrlName.SetPadding(LeftPadding - 40+5, 0, 5, 0);
                     }
                     else
                     {
-                        ((TextView)Ctrl_D_GoodsNumber.CtrlName).SetPadding(LeftPadding+5, 0, 5, 0);
+                        Ctrl_D_GoodsNumber.CtrlName.SetPadding(LeftPadding+5, 0, 5, 0);
                     }
                 }
                 if (Ctrl_D_Price != null)
                 {
                     if ((string)Ctrl_D_Price.Obj5 == GetStringByXID("Sys_Space10"))
                     {
-                        ((TextView)Ctrl_D_Price.CtrlName).SetPadding(LeftPadding - 40+5, 0, 5, 0);
+                        Ctrl_D_Price.CtrlName.SetPadding(LeftPadding - 40+5, 0, 5, 0);
                     }
                     else
                     {
-                        ((TextView)Ctrl_D_Price.CtrlName).SetPadding(LeftPadding+5, 0, 5, 0);
+                        Ctrl_D_Price.CtrlName.SetPadding(LeftPadding+5, 0, 5, 0);
                     }
                 }
                 //单价只读
                 if (User_Privilege.IsPriceReadOnly && Ctrl_D_Price != null)
                 {
-                    ((TextView)Ctrl_D_Price.CtrlName).SetCursorVisible(false);
-                    ((TextView)Ctrl_D_Price.CtrlName).InputType = InputTypes.Null;
+                    Ctrl_D_Price.CtrlName.SetCursorVisible(false);
+                    Ctrl_D_Price.CtrlName.InputType = InputTypes.Null;
                     Ctrl_D_Price.IsReadOnly = true;
                 }
 
@@ -308,11 +308,11 @@ namespace XH_Bill
                     Btn_WareHouse_Select.Visibility = ViewStates.Gone;
                 }
 
-                ((TextView)Ctrl_D_GoodsName.CtrlName).SetCursorVisible(false);
+                Ctrl_D_GoodsName.CtrlName.SetCursorVisible(false);
                 if (User_Privilege.IsNumberReadOnly && Ctrl_D_GoodsNumber != null)
                 {
-                    ((TextView)Ctrl_D_GoodsNumber.CtrlName).SetCursorVisible(false);
-                    ((TextView)Ctrl_D_GoodsNumber.CtrlName).InputType = InputTypes.Null;
+                    Ctrl_D_GoodsNumber.CtrlName.SetCursorVisible(false);
+                    Ctrl_D_GoodsNumber.CtrlName.InputType = InputTypes.Null;
                     Ctrl_D_GoodsNumber.IsReadOnly = true;
                 }
                 //数量符号
@@ -321,29 +321,29 @@ namespace XH_Bill
                 {
                     if ((string)Ctrl_D_GoodsNumber.Obj5 == GetStringByXID("Sys_Space10"))
                     {
-                        ((TextView)Ctrl_D_GoodsNumber.CtrlName).SetPadding(LeftPadding - 40+5, 0, 5, 0);
+                        Ctrl_D_GoodsNumber.CtrlName.SetPadding(LeftPadding - 40+5, 0, 5, 0);
                     }
                     else
                     {
-                        ((TextView)Ctrl_D_GoodsNumber.CtrlName).SetPadding(LeftPadding+5, 0, 5, 0);
+                        Ctrl_D_GoodsNumber.CtrlName.SetPadding(LeftPadding+5, 0, 5, 0);
                     }
                 }
                 if (Ctrl_D_Price != null)
                 {
                     if ((string)Ctrl_D_Price.Obj5 == GetStringByXID("Sys_Space10"))
                     {
-                        ((TextView)Ctrl_D_Price.CtrlName).SetPadding(LeftPadding - 40+5, 0, 5, 0);
+                        Ctrl_D_Price.CtrlName.SetPadding(LeftPadding - 40+5, 0, 5, 0);
                     }
                     else
                     {
-                        ((TextView)Ctrl_D_Price.CtrlName).SetPadding(LeftPadding+5, 0, 5, 0);
+                        Ctrl_D_Price.CtrlName.SetPadding(LeftPadding+5, 0, 5, 0);
                     }
                 }
                 //单价只读
                 if (User_Privilege.IsPriceReadOnly && Ctrl_D_Price != null)
                 {
-                    ((TextView)Ctrl_D_Price.CtrlName).SetCursorVisible(false);
-                    ((TextView)Ctrl_D_Price.CtrlName).InputType = InputTypes.Null;
+                    Ctrl_D_Price.CtrlName.SetCursorVisible(false);
+                    Ctrl_D_Price.CtrlName.InputType = InputTypes.Null;
                     Ctrl_D_Price.IsReadOnly = true;
                 }
 

@@ -251,7 +251,7 @@ namespace XH_Bill
                 }
 
                 Bundle bundle = new Bundle();
-                bundle.PutInt("Ctrl_Index", (Int16)Convert.ToInt16(Btn.Tag));
+                bundle.PutInt("Ctrl_Index", Convert.ToInt16(Btn.Tag));
                 // Both "GOTO" markers are stripped from the table name; "[GOTO]" is removed first,
                 // so no "[]" is left behind.
                 bundle.PutString("Select_TableName", CurrCtrl.Ctrl_DataRow["Select_TableName"].ToString().Trim().Replace("[GOTO]", "").Replace("GOTO", ""));

@@ -37,9 +37,9 @@ namespace XH_Bill
             // are not reassigned on every refresh.
             for (int k = 0; k < D_CtrlList.Count; k++)                       //遍历控件列表
             {
-                if (((TextView)D_CtrlList[k].CtrlName).Text != D_CtrlList[k].ShowText)   //若不等于显示文本，则赋值
+                if (D_CtrlList[k].CtrlName.Text != D_CtrlList[k].ShowText)   //若不等于显示文本，则赋值
                 {
-                    ((TextView)D_CtrlList[k].CtrlName).Text = D_CtrlList[k].ShowText;
+                    D_CtrlList[k].CtrlName.Text = D_CtrlList[k].ShowText;
                 }
             }
 
@@ -112,9 +112,9 @@ namespace XH_Bill
                                             Ctrl_D_StockNumber.ShowText = Ctrl_D_StockNumber.ReturnID;
 
 
-                                            if (((TextView)Ctrl_D_StockNumber.CtrlName).Text != Ctrl_D_StockNumber.ShowText)
+                                            if (Ctrl_D_StockNumber.CtrlName.Text != Ctrl_D_StockNumber.ShowText)
                                             {
-                                                ((TextView)Ctrl_D_StockNumber.CtrlName).Text = Ctrl_D_StockNumber.ShowText;
+                                                Ctrl_D_StockNumber.CtrlName.Text = Ctrl_D_StockNumber.ShowText;
                                             }
                                         }
                                     }
@@ -134,9 +134,9 @@ namespace XH_Bill
                                             Ctrl_D_BatchNo_ProductDate.ShowText = Ctrl_D_BatchNo_ProductDate.ReturnID;
 
 
-                                            if (((TextView)Ctrl_D_BatchNo_ProductDate.CtrlName).Text != Ctrl_D_BatchNo_ProductDate.ShowText)
+                                            if (Ctrl_D_BatchNo_ProductDate.CtrlName.Text != Ctrl_D_BatchNo_ProductDate.ShowText)
                                             {
-                                                ((TextView)Ctrl_D_BatchNo_ProductDate.CtrlName).Text = Ctrl_D_BatchNo_ProductDate.ShowText;
+                                                Ctrl_D_BatchNo_ProductDate.CtrlName.Text = Ctrl_D_BatchNo_ProductDate.ShowText;
                                             }
                                         }
                                     }
@@ -152,9 +152,9 @@ namespace XH_Bill
                                             Ctrl_D_BatchNo_ValidDate.ShowText = Ctrl_D_BatchNo_ValidDate.ReturnID;
 
 
-                                            if (((TextView)Ctrl_D_BatchNo_ValidDate.CtrlName).Text != Ctrl_D_BatchNo_ValidDate.ShowText)
+                                            if (Ctrl_D_BatchNo_ValidDate.CtrlName.Text != Ctrl_D_BatchNo_ValidDate.ShowText)
                                             {
-                                                ((TextView)Ctrl_D_BatchNo_ValidDate.CtrlName).Text = Ctrl_D_BatchNo_ValidDate.ShowText;
+                                                Ctrl_D_BatchNo_ValidDate.CtrlName.Text = Ctrl_D_BatchNo_ValidDate.ShowText;
                                             }
                                         }
                                     }
@@ -296,9 +296,9 @@ namespace XH_Bill
                                                 Ctrl_D_SeriesNo_ProductDate.ReturnID = Convert.ToDateTime(Ctrl_D_SeriesNo.ComBoxDataTable.Rows[i_Series]["ProductDate"].ToString()).ToString("yyyy-MM-dd");
                                                 Ctrl_D_SeriesNo_ProductDate.ShowText = Ctrl_D_SeriesNo_ProductDate.ReturnID;
 
-                                                if (((TextView)Ctrl_D_SeriesNo_ProductDate.CtrlName).Text != Ctrl_D_SeriesNo_ProductDate.ShowText)
+                                                if (Ctrl_D_SeriesNo_ProductDate.CtrlName.Text != Ctrl_D_SeriesNo_ProductDate.ShowText)
                                                 {
-                                                    ((TextView)Ctrl_D_SeriesNo_ProductDate.CtrlName).Text = Ctrl_D_SeriesNo_ProductDate.ShowText;
+                                                    Ctrl_D_SeriesNo_ProductDate.CtrlName.Text = Ctrl_D_SeriesNo_ProductDate.ShowText;
                                                 }
                                             }
                                         }
@@ -313,9 +313,9 @@ namespace XH_Bill
                                                 Ctrl_D_SeriesNo_ValidDate.ReturnID = Convert.ToDateTime(Ctrl_D_SeriesNo.ComBoxDataTable.Rows[i_Series]["ValidDate"].ToString()).ToString("yyyy-MM-dd");
                                                 Ctrl_D_SeriesNo_ValidDate.ShowText = Ctrl_D_SeriesNo_ValidDate.ReturnID;
 
-                                                if (((TextView)Ctrl_D_SeriesNo_ValidDate.CtrlName).Text != Ctrl_D_SeriesNo_ValidDate.ShowText)
+                                                if (Ctrl_D_SeriesNo_ValidDate.CtrlName.Text != Ctrl_D_SeriesNo_ValidDate.ShowText)
                                                 {
-                                                    ((TextView)Ctrl_D_SeriesNo_ValidDate.CtrlName).Text = Ctrl_D_SeriesNo_ValidDate.ShowText;
+                                                    Ctrl_D_SeriesNo_ValidDate.CtrlName.Text = Ctrl_D_SeriesNo_ValidDate.ShowText;
                                                 }
                                             }
                                         }

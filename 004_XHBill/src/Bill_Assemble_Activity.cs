@@ -222,11 +222,11 @@ namespace XH_Bill
                 TabHost.TabSpec tab_Three = tabhost.NewTabSpec("Three").SetIndicator(Tab_Three_Text).SetContent(Resource.Id.BillCheck_Content_LinearLayout_Tab_D2);
                 tabhost.AddTab(tab_Three);
                 ((TextView)tabhost.TabWidget.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).TextSize = 18;
-                ((TextView)((ViewGroup)tabhost.TabWidget).GetChildAt(1).FindViewById(Android.Resource.Id.Title)).TextSize = 18;
-                ((TextView)((ViewGroup)tabhost.TabWidget).GetChildAt(2).FindViewById(Android.Resource.Id.Title)).TextSize = 18;
+                ((TextView)tabhost.TabWidget.GetChildAt(1).FindViewById(Android.Resource.Id.Title)).TextSize = 18;
+                ((TextView)tabhost.TabWidget.GetChildAt(2).FindViewById(Android.Resource.Id.Title)).TextSize = 18;
                 ((TextView)tabhost.TabWidget.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).SetTextColor(Global_Variables.CommonVariable.EditTextColor);
-                ((TextView)((ViewGroup)tabhost.TabWidget).GetChildAt(1).FindViewById(Android.Resource.Id.Title)).SetTextColor(Global_Variables.CommonVariable.EditTextColor);
-                ((TextView)((ViewGroup)tabhost.TabWidget).GetChildAt(2).FindViewById(Android.Resource.Id.Title)).SetTextColor(Global_Variables.CommonVariable.EditTextColor);
+                ((TextView)tabhost.TabWidget.GetChildAt(1).FindViewById(Android.Resource.Id.Title)).SetTextColor(Global_Variables.CommonVariable.EditTextColor);
+                ((TextView)tabhost.TabWidget.GetChildAt(2).FindViewById(Android.Resource.Id.Title)).SetTextColor(Global_Variables.CommonVariable.EditTextColor);
                 Relation_Column_List = User_ChangeClass.Check_Get_Relation_Column_List_D(BillName);
 
                 Check_Barcode = this.FindViewById<CheckBox>(FentaRix.Resource.Id.BillCheck_D_CheckBox);
@@ -256,7 +256,7 @@ namespace XH_Bill
 
                 tabhost.TabChanged += TabChange;
                 //字体调整
-                Global_Variables.FunctionSet.ReSetView_TextSize((ViewGroup)this.FindViewById<FrameLayout>(FentaRix.Resource.Id.Bill_M_frameLayout1), -100);
+                Global_Variables.FunctionSet.ReSetView_TextSize(this.FindViewById<FrameLayout>(FentaRix.Resource.Id.Bill_M_frameLayout1), -100);
 
                 //判断系统是否启动系统参数
                 backSys();

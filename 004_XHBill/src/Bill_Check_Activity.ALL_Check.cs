@@ -377,7 +377,7 @@ namespace XH_Bill
                 _FUnitRate = 1;
                 for (int i = 0; i < D_CtrlList.Count; i++)
                 {
-                    FentaRix.Struct_Class.CtrlMessage Ctrl = (FentaRix.Struct_Class.CtrlMessage)D_CtrlList[i];
+                    FentaRix.Struct_Class.CtrlMessage Ctrl = D_CtrlList[i];
                     //不可编辑的状态的情况
                     if (!Convert.ToBoolean(Ctrl.Ctrl_DataRow[XH_Bill.Drix_38_ColumnName.修改]))
                     {

@@ -318,10 +318,10 @@ namespace XH_Bill
                     ListView Dialog_ListView = DialogView.FindViewById<ListView>(Resource.Id.Dialog_NameSelect_ListView);
                     TextView Dialog_textView1 = DialogView.FindViewById<TextView>(Resource.Id.textView4);
                     ((View)Dialog_textView1.Parent).SetBackgroundResource(Resource.Drawable.Layout_ALL);
-                    ((View)Dialog_textView1.Parent).LayoutParameters.Height = FentaRix.Global_Variables.FunctionSet.GetAndroid_Height((int)40);
+                    ((View)Dialog_textView1.Parent).LayoutParameters.Height = FentaRix.Global_Variables.FunctionSet.GetAndroid_Height(40);
                     Layout.SetBackgroundColor(Android.Graphics.Color.White);
                     Dialog_Btn.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
-                    Dialog_Btn.LayoutParameters.Width = FentaRix.Global_Variables.FunctionSet.GetAndroid_Width((int)120);
+                    Dialog_Btn.LayoutParameters.Width = FentaRix.Global_Variables.FunctionSet.GetAndroid_Width(120);
                     Dialog_Text.SetBackgroundResource(Resource.Drawable.EditText_CSS);
                     Dialog_Text.SetTextColor(FentaRix.Global_Variables.CommonVariable.EditTextColor);
                     Dialog_textView1.SetTextColor(FentaRix.Global_Variables.CommonVariable.LabTextColor);

@@ -110,9 +110,9 @@ namespace XH_Bill
                                         // left unchanged.
                                         if (FieldType == "int32")
                                         {
-                                            if (dt.ToString().Length == 8) dt = new DateTime((Int32)Convert.ToInt32(dt.ToString().Substring(0, 4)), (Int32)Convert.ToInt32(dt.ToString().Substring(4, 2)), (Int32)Convert.ToInt32(dt.ToString().Substring(6, 2)));
-                                            else if (dt.ToString().Length == 6) dt = new DateTime((Int32)Convert.ToInt32(dt.ToString().Substring(0, 4)), (Int32)Convert.ToInt32(dt.ToString().Substring(4, 2)), 1);
-                                            else if (dt.ToString().Length == 4) dt = new DateTime((Int32)Convert.ToInt32(dt), 1, 1);
+                                            if (dt.ToString().Length == 8) dt = new DateTime(Convert.ToInt32(dt.ToString().Substring(0, 4)), Convert.ToInt32(dt.ToString().Substring(4, 2)), Convert.ToInt32(dt.ToString().Substring(6, 2)));
+                                            else if (dt.ToString().Length == 6) dt = new DateTime(Convert.ToInt32(dt.ToString().Substring(0, 4)), Convert.ToInt32(dt.ToString().Substring(4, 2)), 1);
+                                            else if (dt.ToString().Length == 4) dt = new DateTime(Convert.ToInt32(dt), 1, 1);
                                         }
                                         M_CtrlList[i].ShowText = Convert.ToDateTime(dt).ToString("yyyy-MM-dd");
                                         try
@@ -127,8 +127,8 @@ namespace XH_Bill
                                         }
                                         // Text is assigned only when it differs, so no needless
                                         // text-change event is raised.
-                                        if (((TextView)M_CtrlList[i].CtrlName).Text != M_CtrlList[i].ShowText)
-                                            ((TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
+                                        if (M_CtrlList[i].CtrlName.Text != M_CtrlList[i].ShowText)
+                                            M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
                                     }
                                 }
                                 catch { }
@@ -141,8 +141,8 @@ namespace XH_Bill
                                     // updated but the text is not.
                                     M_CtrlList[i].ReturnID = dr[M_CtrlList[i].Ctrl_DataRow["DataTableRowName"].ToString()].ToString();
                                     M_CtrlList[i].ShowText = dr[M_CtrlList[i].Ctrl_DataRow["AssistantRowName"].ToString()].ToString();
-                                    if (((TextView)M_CtrlList[i].CtrlName).Text != M_CtrlList[i].ShowText)
-                                        ((TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
+                                    if (M_CtrlList[i].CtrlName.Text != M_CtrlList[i].ShowText)
+                                        M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
                                 }
                                 catch { }
                                 break;
@@ -155,14 +155,14 @@ namespace XH_Bill
                                     if (valueType == "Int32" || valueType == "Decimal" || valueType == "Single" || valueType == "Double")
                                     {
                                         M_CtrlList[i].ShowText = FunctionSet.DecmailToString(dr[M_CtrlList[i].Ctrl_DataRow["DataTableRowName"].ToString()].ToString());
-                                        if (((TextView)M_CtrlList[i].CtrlName).Text != M_CtrlList[i].ShowText)
-                                            ((TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
+                                        if (M_CtrlList[i].CtrlName.Text != M_CtrlList[i].ShowText)
+                                            M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
                                     }
                                     else
                                     {
                                         M_CtrlList[i].ShowText = dr[M_CtrlList[i].Ctrl_DataRow["DataTableRowName"].ToString()].ToString();
-                                        if (((TextView)M_CtrlList[i].CtrlName).Text != M_CtrlList[i].ShowText)
-                                            ((TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
+                                        if (M_CtrlList[i].CtrlName.Text != M_CtrlList[i].ShowText)
+                                            M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
                                     }
                                 }
                                 catch { }

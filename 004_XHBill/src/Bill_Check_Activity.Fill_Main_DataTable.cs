@@ -91,20 +91,20 @@ namespace XH_Bill
                     //	1.单号控件值
                     if (Ctrl_Bill_Number != null)
                     {
-                        ((TextView)Ctrl_Bill_Number.CtrlName).Text = User_ChangeClass.NewOrderNo(this, BillName, Bill_TypeID, M_BillNo_ColumnName, M_TableName, M_TableName_CE, null, null, null, false, null, null, null, null, null);
+                        Ctrl_Bill_Number.CtrlName.Text = User_ChangeClass.NewOrderNo(this, BillName, Bill_TypeID, M_BillNo_ColumnName, M_TableName, M_TableName_CE, null, null, null, false, null, null, null, null, null);
                         // ShowText is kept equal to the displayed text so later change checks
                         // compare like with like.
-                        Ctrl_Bill_Number.ShowText = ((TextView)Ctrl_Bill_Number.CtrlName).Text;
-                        ((View)Ctrl_Bill_Number.CtrlName).Selected = true;
+                        Ctrl_Bill_Number.ShowText = Ctrl_Bill_Number.CtrlName.Text;
+                        Ctrl_Bill_Number.CtrlName.Selected = true;
                     }
                     else
                     {
                         // With no dedicated number control, the first header control is assumed to
                         // hold the order number.
                         CtrlMessage Ctrl_BillNo = M_CtrlList[0]; //目前只支持单号作为一表头第一个控件的情况
-                        ((TextView)Ctrl_BillNo.CtrlName).Text = User_ChangeClass.NewOrderNo(this, BillName, Bill_TypeID, M_BillNo_ColumnName, M_TableName, M_TableName_CE, null, null, null, false, null, null, null, null, null);
-                        Ctrl_BillNo.ShowText = ((TextView)Ctrl_BillNo.CtrlName).Text;
-                        ((View)Ctrl_BillNo.CtrlName).Selected = true;
+                        Ctrl_BillNo.CtrlName.Text = User_ChangeClass.NewOrderNo(this, BillName, Bill_TypeID, M_BillNo_ColumnName, M_TableName, M_TableName_CE, null, null, null, false, null, null, null, null, null);
+                        Ctrl_BillNo.ShowText = Ctrl_BillNo.CtrlName.Text;
+                        Ctrl_BillNo.CtrlName.Selected = true;
                     }
 
                     //  2.制单日期
@@ -113,13 +113,13 @@ namespace XH_Bill
                         // "D" is the long date pattern of the current culture, so the stored text
                         // varies with device locale.
                         Ctrl_Bill_DateTime.ShowText = DateTime.Today.ToString("D");
-                        ((TextView)Ctrl_Bill_DateTime.CtrlName).Text = DateTime.Today.ToString("D");
+                        Ctrl_Bill_DateTime.CtrlName.Text = DateTime.Today.ToString("D");
                     }
                     //  3.制单人
                     if (Ctrl_Bill_Creater != null)
                     {
                         Ctrl_Bill_Creater.ShowText = Global_Variables.CommonVariable.OpenName;
-                        ((TextView)Ctrl_Bill_Creater.CtrlName).Text = Global_Variables.CommonVariable.OpenName;
+                        Ctrl_Bill_Creater.CtrlName.Text = Global_Variables.CommonVariable.OpenName;
                     }
                 }
                 else//老单

@@ -79,7 +79,7 @@ namespace XH_Bill
                                 ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).Highlight_List.Clear();
                                 ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
+                                ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).NotifyDataSetInvalidated();
 
                             }
                             catch
@@ -117,7 +117,7 @@ namespace XH_Bill
                                     ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Clear();
                                     ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Add(Position);
 
-                                    ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
+                                    ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).NotifyDataSetInvalidated();
 
                                 }
                                 catch
@@ -139,7 +139,7 @@ namespace XH_Bill
                             GridType.CheckedValue = false;
                             Owner.NewAdapter.AddItem(GridType);
 
-                            ((BaseAdapter)(Owner.NewAdapter)).NotifyDataSetChanged();
+                            Owner.NewAdapter.NotifyDataSetChanged();
 
 
                             try
@@ -152,7 +152,7 @@ namespace XH_Bill
                                 Owner.NewAdapter.Highlight_List.Clear();
                                 Owner.NewAdapter.Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                ((BaseAdapter)(Owner.NewAdapter)).NotifyDataSetInvalidated();
+                                Owner.NewAdapter.NotifyDataSetInvalidated();
 
                             }
                             catch
@@ -178,7 +178,7 @@ namespace XH_Bill
                                 Owner.NewAdapter_Source.Highlight_List.Clear();
                                 Owner.NewAdapter_Source.Highlight_List.Add(Position);
 
-                                ((BaseAdapter)(Owner.NewAdapter_Source)).NotifyDataSetChanged();
+                                Owner.NewAdapter_Source.NotifyDataSetChanged();
 
                             }
 
@@ -310,7 +310,7 @@ namespace XH_Bill
                                         ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).Highlight_List.Clear();
                                         ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                        ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
+                                        ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).NotifyDataSetInvalidated();
 
                                     }
                                     catch
@@ -343,7 +343,7 @@ namespace XH_Bill
                                             ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Clear();
                                             ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Add(Position);
 
-                                            ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
+                                            ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).NotifyDataSetInvalidated();
 
                                         }
                                         catch
@@ -363,7 +363,7 @@ namespace XH_Bill
                                     GridType.CheckedValue = false;
                                     Owner.NewAdapter.AddItem(GridType);
 
-                                    ((BaseAdapter)(Owner.NewAdapter)).NotifyDataSetChanged();
+                                    Owner.NewAdapter.NotifyDataSetChanged();
 
 
                                     try
@@ -373,7 +373,7 @@ namespace XH_Bill
                                         Owner.NewAdapter.Highlight_List.Clear();
                                         Owner.NewAdapter.Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                        ((BaseAdapter)(Owner.NewAdapter)).NotifyDataSetInvalidated();
+                                        Owner.NewAdapter.NotifyDataSetInvalidated();
 
                                     }
                                     catch
@@ -397,7 +397,7 @@ namespace XH_Bill
                                         Owner.NewAdapter_Source.Highlight_List.Clear();
                                         Owner.NewAdapter_Source.Highlight_List.Add(Position);
 
-                                        ((BaseAdapter)(Owner.NewAdapter_Source)).NotifyDataSetChanged();
+                                        Owner.NewAdapter_Source.NotifyDataSetChanged();
 
                                     }
 
@@ -454,7 +454,7 @@ namespace XH_Bill
                                 ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).Highlight_List.Clear();
                                 ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
+                                ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).NotifyDataSetInvalidated();
 
                             }
                             catch
@@ -486,7 +486,7 @@ namespace XH_Bill
                                     ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Clear();
                                     ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).Highlight_List.Add(Position);
 
-                                    ((BaseAdapter)((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
+                                    ((DataGridView_MultiLine_ItemAdapter)Owner.GridView1_Old.DataGrid_ListView.Adapter).NotifyDataSetInvalidated();
 
                                 }
                                 catch
@@ -506,7 +506,7 @@ namespace XH_Bill
                             GridType.CheckedValue = false;
                             Owner.NewAdapter.AddItem(GridType);
 
-                            ((BaseAdapter)(Owner.NewAdapter)).NotifyDataSetChanged();
+                            Owner.NewAdapter.NotifyDataSetChanged();
 
 
                             try
@@ -516,7 +516,7 @@ namespace XH_Bill
                                 Owner.NewAdapter.Highlight_List.Clear();
                                 Owner.NewAdapter.Highlight_List.Add(Owner.D_DataTable.Rows.Count - 1);
 
-                                ((BaseAdapter)(Owner.NewAdapter)).NotifyDataSetInvalidated();
+                                Owner.NewAdapter.NotifyDataSetInvalidated();
 
                             }
                             catch
@@ -540,7 +540,7 @@ namespace XH_Bill
                                 Owner.NewAdapter_Source.Highlight_List.Clear();
                                 Owner.NewAdapter_Source.Highlight_List.Add(Position);
 
-                                ((BaseAdapter)(Owner.NewAdapter_Source)).NotifyDataSetChanged();
+                                Owner.NewAdapter_Source.NotifyDataSetChanged();
 
                             }
 

@@ -105,7 +105,7 @@ namespace XH_Bill
                 }
                 if (ColumnType.ToUpper() == "VarChar".ToUpper())
                 {
-                    ReturnObj = ((Object)Value).ToString();
+                    ReturnObj = Value.ToString();
                 }
             }
             catch (System.Exception ex)

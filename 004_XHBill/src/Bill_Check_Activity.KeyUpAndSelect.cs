@@ -156,7 +156,7 @@ namespace XH_Bill
                     {
                         // Matches by reference identity between the stored control and the view
                         // that raised the event.
-                        if ((object)ctrl.CtrlName == (object)v)
+                        if (ctrl.CtrlName == v)
                         {
                             Ctrl = ctrl;
                             IsM = true;
@@ -169,7 +169,7 @@ namespace XH_Bill
                     {
                         foreach (CtrlMessage ctrl in D_CtrlList)
                         {
-                            if ((object)ctrl.CtrlName == (object)v)
+                            if (ctrl.CtrlName == v)
                             {
                                 Ctrl = ctrl;
                                 IsM = false;

@@ -364,9 +364,9 @@ namespace XH_Bill
                     DataRow dr;
                     ListCheckData tmp;
 
-                    ((Android.Widget.AbsListView.IOnScrollListener)(Android.Widget.IListAdapter)menu_1.Adapter).OnScroll(menu_1, 0, 0, 0);
-                    ((Android.Widget.AbsListView.IOnScrollListener)(Android.Widget.IListAdapter)menu_2.Adapter).OnScroll(menu_2, 0, 0, 0);
-                    ((Android.Widget.AbsListView.IOnScrollListener)(Android.Widget.IListAdapter)menu_3.Adapter).OnScroll(menu_3, 0, 0, 0);
+                    ((Android.Widget.AbsListView.IOnScrollListener)menu_1.Adapter).OnScroll(menu_1, 0, 0, 0);
+                    ((Android.Widget.AbsListView.IOnScrollListener)menu_2.Adapter).OnScroll(menu_2, 0, 0, 0);
+                    ((Android.Widget.AbsListView.IOnScrollListener)menu_3.Adapter).OnScroll(menu_3, 0, 0, 0);
 
                     // Every checked item not yet in the table is appended as a new row, with its
                     // type id parsed from TagString as Int16.

@@ -195,8 +195,8 @@ namespace XH_Bill {
                                     CurrCtrl.Ctrl_SelectDataRow = null;
                                     CurrCtrl.ReturnID = "";
                                     CurrCtrl.ShowText = "";
-                                    if (((TextView)((EditText)CurrCtrl.CtrlName)).Text != CurrCtrl.ShowText) {
-                                        ((TextView)(EditText)CurrCtrl.CtrlName).Text = CurrCtrl.ShowText;
+                                    if (((EditText)CurrCtrl.CtrlName).Text != CurrCtrl.ShowText) {
+                                        ((EditText)CurrCtrl.CtrlName).Text = CurrCtrl.ShowText;
                                     }
                                 }
                                 // The lookup table is cached on the control. It is reloaded only
@@ -258,8 +258,8 @@ namespace XH_Bill {
                                             CurrCtrl.ComBoxItem_Index = k;
                                             CurrCtrl.ReturnID = CurrCtrl.ComBoxDataTable.Rows[k][ReturnCol].ToString();
                                             CurrCtrl.ShowText = CurrCtrl.ComBoxDataTable.Rows[k][ShowCol].ToString();
-                                            if (((TextView)((EditText)CurrCtrl.CtrlName)).Text != CurrCtrl.ComBoxDataTable.Rows[k][ShowCol].ToString()) {
-                                                ((TextView)((EditText)CurrCtrl.CtrlName)).Text = CurrCtrl.ComBoxDataTable.Rows[k][ShowCol].ToString();
+                                            if (((EditText)CurrCtrl.CtrlName).Text != CurrCtrl.ComBoxDataTable.Rows[k][ShowCol].ToString()) {
+                                                ((EditText)CurrCtrl.CtrlName).Text = CurrCtrl.ComBoxDataTable.Rows[k][ShowCol].ToString();
                                             }
                                             //这里有一个递归，当上一级控件的值变化了，下面的控件值也会跟着变化，直到没有下级控件为止
                                             M_Ctrl_SetValue(CurrCtrl, ref SelCtrlList);
@@ -277,10 +277,10 @@ namespace XH_Bill {
                             // other type is shown as its plain string form.
                             string _typename = _Ctrl.Ctrl_SelectDataRow.Table.Columns[CurrCtrl.Ctrl_DataRow["Ctrl_SourceFindCol"].ToString()].DataType.Name;
                             if (_typename == "Decimal" || _typename == "System.Decimal" || _typename == "float" || _typename == "double") {
-                                ((TextView)((EditText)CurrCtrl.CtrlName)).Text = FunctionSet.DecmailToString(_Ctrl.Ctrl_SelectDataRow[CurrCtrl.Ctrl_DataRow["Ctrl_SourceFindCol"].ToString()].ToString());
+                                ((EditText)CurrCtrl.CtrlName).Text = FunctionSet.DecmailToString(_Ctrl.Ctrl_SelectDataRow[CurrCtrl.Ctrl_DataRow["Ctrl_SourceFindCol"].ToString()].ToString());
                             }
                             else {
-                                ((TextView)((EditText)CurrCtrl.CtrlName)).Text = _Ctrl.Ctrl_SelectDataRow[CurrCtrl.Ctrl_DataRow["Ctrl_SourceFindCol"].ToString()].ToString();
+                                ((EditText)CurrCtrl.CtrlName).Text = _Ctrl.Ctrl_SelectDataRow[CurrCtrl.Ctrl_DataRow["Ctrl_SourceFindCol"].ToString()].ToString();
                             }
                         }
 
@@ -288,7 +288,7 @@ namespace XH_Bill {
                         // and no error is shown.
                         if (CurrCtrl.CtrlType.ToUpper() == "CtrlType_Date".ToUpper()) {
                             try {
-                                ((TextView)((EditText)CurrCtrl.CtrlName)).Text = Convert.ToDateTime(_Ctrl.Ctrl_SelectDataRow[CurrCtrl.Ctrl_DataRow["Ctrl_SourceFindCol"].ToString()].ToString()).ToString("yyyy-MM-dd");
+                                ((EditText)CurrCtrl.CtrlName).Text = Convert.ToDateTime(_Ctrl.Ctrl_SelectDataRow[CurrCtrl.Ctrl_DataRow["Ctrl_SourceFindCol"].ToString()].ToString()).ToString("yyyy-MM-dd");
                             }
                             catch {
                             }
@@ -315,8 +315,8 @@ namespace XH_Bill {
                                     CurrCtrl.Ctrl_SelectDataRow = null;
                                     CurrCtrl.ReturnID = "";
                                     CurrCtrl.ShowText = "";
-                                    if (((TextView)((EditText)CurrCtrl.CtrlName)).Text != CurrCtrl.ShowText) {
-                                        ((TextView)(EditText)CurrCtrl.CtrlName).Text = CurrCtrl.ShowText;
+                                    if (((EditText)CurrCtrl.CtrlName).Text != CurrCtrl.ShowText) {
+                                        ((EditText)CurrCtrl.CtrlName).Text = CurrCtrl.ShowText;
                                     }
                                 }
 
@@ -353,8 +353,8 @@ namespace XH_Bill {
                                     // ReturnID takes the parent's source value directly rather
                                     // than a value read back from the returned row.
                                     CurrCtrl.ReturnID = _Value;
-                                    if (((TextView)((EditText)CurrCtrl.CtrlName)).Text != CurrCtrl.Ctrl_SelectDataRow[ShowCol].ToString()) {
-                                        ((TextView)((EditText)CurrCtrl.CtrlName)).Text = CurrCtrl.Ctrl_SelectDataRow[ShowCol].ToString();
+                                    if (((EditText)CurrCtrl.CtrlName).Text != CurrCtrl.Ctrl_SelectDataRow[ShowCol].ToString()) {
+                                        ((EditText)CurrCtrl.CtrlName).Text = CurrCtrl.Ctrl_SelectDataRow[ShowCol].ToString();
                                     }
                                     // The cascade continues from this dependent down to its own
                                     // dependents.

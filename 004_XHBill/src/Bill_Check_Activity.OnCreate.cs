@@ -412,7 +412,7 @@ namespace XH_Bill
 
                     // -100 is passed as the adjustment to ReSetView_TextSize for the whole frame
                     // layout.
-                    FentaRix.Global_Variables.FunctionSet.ReSetView_TextSize((ViewGroup)FindViewById<FrameLayout>(Resource.Id.BillCheck_frameLayout1),
+                    FentaRix.Global_Variables.FunctionSet.ReSetView_TextSize(FindViewById<FrameLayout>(Resource.Id.BillCheck_frameLayout1),
                         -100);
                 }
 

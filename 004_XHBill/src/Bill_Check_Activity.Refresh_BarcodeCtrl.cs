@@ -48,9 +48,9 @@ namespace XH_Bill
                 //刷新所有控件文本
                 for (int i1 = 0; i1 < D_CtrlList.Count; i1++)
                 {
-                    if (((TextView)D_CtrlList[i1].CtrlName).Text != D_CtrlList[i1].ShowText)
+                    if (D_CtrlList[i1].CtrlName.Text != D_CtrlList[i1].ShowText)
                     {
-                        ((TextView)D_CtrlList[i1].CtrlName).Text = D_CtrlList[i1].ShowText;
+                        D_CtrlList[i1].CtrlName.Text = D_CtrlList[i1].ShowText;
                     }
                 }
 
@@ -125,9 +125,9 @@ namespace XH_Bill
                                                 //显示值
                                                 Ctrl_D_StockNumber.ShowText = Ctrl_D_StockNumber.ReturnID;
                                                 //显示Text
-                                                if (((TextView)Ctrl_D_StockNumber.CtrlName).Text != Ctrl_D_StockNumber.ShowText)
+                                                if (Ctrl_D_StockNumber.CtrlName.Text != Ctrl_D_StockNumber.ShowText)
                                                 {
-                                                    ((TextView)Ctrl_D_StockNumber.CtrlName).Text = Ctrl_D_StockNumber.ShowText;
+                                                    Ctrl_D_StockNumber.CtrlName.Text = Ctrl_D_StockNumber.ShowText;
                                                 }
                                             }
                                         }
@@ -148,9 +148,9 @@ namespace XH_Bill
                                                 //显示值
                                                 Ctrl_D_BatchNo_ProductDate.ShowText = Ctrl_D_BatchNo_ProductDate.ReturnID;
                                                 //显示Text
-                                                if (((TextView)Ctrl_D_BatchNo_ProductDate.CtrlName).Text != Ctrl_D_BatchNo_ProductDate.ShowText)
+                                                if (Ctrl_D_BatchNo_ProductDate.CtrlName.Text != Ctrl_D_BatchNo_ProductDate.ShowText)
                                                 {
-                                                    ((TextView)Ctrl_D_BatchNo_ProductDate.CtrlName).Text = Ctrl_D_BatchNo_ProductDate.ShowText;
+                                                    Ctrl_D_BatchNo_ProductDate.CtrlName.Text = Ctrl_D_BatchNo_ProductDate.ShowText;
                                                 }
                                             }
                                         }
@@ -168,9 +168,9 @@ namespace XH_Bill
                                                 //显示值
                                                 Ctrl_D_BatchNo_ValidDate.ShowText = Ctrl_D_BatchNo_ValidDate.ReturnID;
                                                 //显示Text
-                                                if (((TextView)Ctrl_D_BatchNo_ValidDate.CtrlName).Text != Ctrl_D_BatchNo_ValidDate.ShowText)
+                                                if (Ctrl_D_BatchNo_ValidDate.CtrlName.Text != Ctrl_D_BatchNo_ValidDate.ShowText)
                                                 {
-                                                    ((TextView)Ctrl_D_BatchNo_ValidDate.CtrlName).Text = Ctrl_D_BatchNo_ValidDate.ShowText;
+                                                    Ctrl_D_BatchNo_ValidDate.CtrlName.Text = Ctrl_D_BatchNo_ValidDate.ShowText;
                                                 }
                                             }
                                         }

@@ -440,15 +440,15 @@ namespace XH_Bill
                     ComBox_SelectBtn.Visibility = ViewStates.Gone;
                 }
  
-                ((TextView)(EditText)(this.Ctrl_D_GoodsName.CtrlName)).SetCursorVisible(false);
+                ((EditText)(this.Ctrl_D_GoodsName.CtrlName)).SetCursorVisible(false);
 
 
                 // Setting InputType to Null keeps the soft keyboard from opening, and IsReadOnly
                 // records the state on the control.
                 if (User_Privilege.IsNumberReadOnly && this.Ctrl_D_GoodsNumber != null)
                 {
-                    ((TextView)(EditText)(this.Ctrl_D_GoodsNumber.CtrlName)).SetCursorVisible(false);
-                    ((TextView)(EditText)(this.Ctrl_D_GoodsNumber.CtrlName)).InputType = Android.Text.InputTypes.Null;
+                    ((EditText)(this.Ctrl_D_GoodsNumber.CtrlName)).SetCursorVisible(false);
+                    ((EditText)(this.Ctrl_D_GoodsNumber.CtrlName)).InputType = Android.Text.InputTypes.Null;
                     this.Ctrl_D_GoodsNumber.IsReadOnly = true;
                 }
 
@@ -484,8 +484,8 @@ namespace XH_Bill
 
                 if (User_Privilege.IsPriceReadOnly && this.Ctrl_D_Price != null)
                 {
-                    ((TextView)(EditText)(this.Ctrl_D_Price.CtrlName)).SetCursorVisible(false);
-                    ((TextView)(EditText)(this.Ctrl_D_Price.CtrlName)).InputType = Android.Text.InputTypes.Null;
+                    ((EditText)(this.Ctrl_D_Price.CtrlName)).SetCursorVisible(false);
+                    ((EditText)(this.Ctrl_D_Price.CtrlName)).InputType = Android.Text.InputTypes.Null;
                     this.Ctrl_D_Price.IsReadOnly = true;
                 }
 

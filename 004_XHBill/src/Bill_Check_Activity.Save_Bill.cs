@@ -101,19 +101,19 @@ namespace XH_Bill
 					Sql_M = Sql_M + " WHERE ";
 					Sql_M = Sql_M + M_ID_ColumnName + "=@" + M_ID_ColumnName;
 					//赋予修改的值
-					if (((DbParameterCollection)cmd.Parameters).Contains("@" + M_ID_ColumnName))
+					if (cmd.Parameters.Contains("@" + M_ID_ColumnName))
 					{
-						((DbParameter)cmd.Parameters["@" + M_ID_ColumnName]).Value = M_Main_ID;
+						cmd.Parameters["@" + M_ID_ColumnName].Value = M_Main_ID;
 					}
 					else
 					{
 						if (M_ID_ColumnType.ToUpper() == "VARCHAR")
 						{
-							((DbParameter)cmd.Parameters.Add("@" + M_ID_ColumnName, SqlDbType.NVarChar)).Value = M_Main_ID;
+							cmd.Parameters.Add("@" + M_ID_ColumnName, SqlDbType.NVarChar).Value = M_Main_ID;
 						}
 						else
 						{
-							((DbParameter)cmd.Parameters.Add("@" + M_ID_ColumnName, SqlDbType.Int)).Value = M_Main_ID;
+							cmd.Parameters.Add("@" + M_ID_ColumnName, SqlDbType.Int).Value = M_Main_ID;
 						}
 					}
 					string StrBillDate = "";
@@ -141,9 +141,9 @@ namespace XH_Bill
 					{
 						cmd.CommandText = "DELETE FROM " + D_TableName + " WHERE " + D_M_ID_ColumnName + "=@" + D_M_ID_ColumnName;
 						SqlParameter D_M_ID_Param = null;
-						if (((DbParameterCollection)cmd.Parameters).Contains("@" + D_M_ID_ColumnName))
+						if (cmd.Parameters.Contains("@" + D_M_ID_ColumnName))
 						{
-							((DbParameter)cmd.Parameters["@" + D_M_ID_ColumnName]).Value = M_Main_ID;
+							cmd.Parameters["@" + D_M_ID_ColumnName].Value = M_Main_ID;
 						}
 						else if (M_ID_ColumnType.ToUpper() == "VARCHAR")
 						{

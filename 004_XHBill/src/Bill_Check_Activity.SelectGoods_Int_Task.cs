@@ -596,7 +596,7 @@ namespace XH_Bill
                                     // Stock is read when the barcode check box is off or the bill
                                     // is set to read stock, and only when there is no detail stock
                                     // control.
-                                    if (((CheckBox)context.Check_Barcode).Checked == false || User_ChangeClass.IsReadStockNum(context.BillName, false))       //如果读到存储的库存需要输入的值
+                                    if (context.Check_Barcode.Checked == false || User_ChangeClass.IsReadStockNum(context.BillName, false))       //如果读到存储的库存需要输入的值
                                     {
                                        if (context.Ctrl_D_Stock == null)            //如果不存在就自动返回库存值
                                        {

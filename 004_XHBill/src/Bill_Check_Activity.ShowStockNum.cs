@@ -61,9 +61,9 @@ namespace XH_Bill
                     // Only the field's stored text is updated when IsThread is true; the EditText
                     // is touched just on the calling thread path, and only when its text differs.
                     if (!IsThread)
-                    if (((TextView)(EditText)(object)Ctrl_D_StockNumber.CtrlName).Text != Ctrl_D_StockNumber.ShowText)
+                    if (((EditText)(object)Ctrl_D_StockNumber.CtrlName).Text != Ctrl_D_StockNumber.ShowText)
                     {
-                        ((TextView)(EditText)(object)Ctrl_D_StockNumber.CtrlName).Text = Ctrl_D_StockNumber.ShowText;
+                        ((EditText)(object)Ctrl_D_StockNumber.CtrlName).Text = Ctrl_D_StockNumber.ShowText;
                     }
                 }
             }

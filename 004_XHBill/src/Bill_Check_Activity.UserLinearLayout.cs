@@ -688,7 +688,7 @@ namespace XH_Bill
                     {
                         try
                         {
-                            ((EditText)N_Edit).Text = "";
+                            N_Edit.Text = "";
                             ctrlmessage.ShowText = "";
                             ctrlmessage.ReturnID = "";
                         }
@@ -721,8 +721,8 @@ namespace XH_Bill
                     {
                         try
                         {
-                            int xx = (int)((EditText)N_Edit).Tag;
-                            if (((EditText)N_Edit).IsFocused)
+                            int xx = (int)N_Edit.Tag;
+                            if (N_Edit.IsFocused)
                             {
                                 tableRow1.SetBackgroundResource(Resource.Drawable.bg_edittext_focused);
                                 //没有经过锁控状态才显示按钮
@@ -734,12 +734,12 @@ namespace XH_Bill
                                         N_btn_Select.Visibility = ViewStates.Visible;
                                         N_btn_del.Visibility = ViewStates.Visible;
                                         //edittext长度
-                                        ((EditText)N_Edit).LayoutParameters.Width = (CommonVariable.Android_ScreenWidth - LinearLayoutLeft.Width - LinearLayoutRight.Width - N_Lab.Width - N_btn_Enter.Width - N_btn_Select.Width) - 5;
+                                        N_Edit.LayoutParameters.Width = (CommonVariable.Android_ScreenWidth - LinearLayoutLeft.Width - LinearLayoutRight.Width - N_Lab.Width - N_btn_Enter.Width - N_btn_Select.Width) - 5;
                                     }
                                     else
                                     {
                                         N_btn_del.Visibility = ViewStates.Visible;
-                                        ((EditText)N_Edit).LayoutParameters.Width = (CommonVariable.Android_ScreenWidth - LinearLayoutLeft.Width - LinearLayoutRight.Width - N_Lab.Width);
+                                        N_Edit.LayoutParameters.Width = (CommonVariable.Android_ScreenWidth - LinearLayoutLeft.Width - LinearLayoutRight.Width - N_Lab.Width);
                                     }
                                 }
                             }

@@ -708,7 +708,7 @@ namespace XH_Bill
             userProgressBarDialog.Show();
 
             DownActV4.Enabled = false;
-            ((Android.Widget.Button)DownActV4).Text = "下载中";
+            DownActV4.Text = "下载中";
             DataDownOldCount = 0;
             IsDownFinished = false;
             DataSet_XML.Tables.Clear();
@@ -730,7 +730,7 @@ namespace XH_Bill
                     BarText_2.Text = DataDownOldCount.ToString() + "/" + DataDownOldCount.ToString();
                     BarText_3.Text = DataDownOldCount.ToString() + "/" + DataDownOldCount.ToString();
                     DownActV4.Enabled = true;
-                    ((Android.Widget.Button)DownActV4).Text = "开始";
+                    DownActV4.Text = "开始";
                     Toast.MakeText(_InsertTask.context, "数据操作完毕！", ToastLength.Long).Show();
 
                     ReleaseLock();
@@ -740,7 +740,7 @@ namespace XH_Bill
                     IsKill = false;
 
                     DownActV4.Enabled = true;
-                    ((Android.Widget.Button)DownActV4).Text = "开始";
+                    DownActV4.Text = "开始";
 
                     if (!_InsertTask.ErrorStr.Contains("您终止了数据下载操作，请保留失败前的界面截屏并反馈给技术人员！"))
                     {
@@ -798,7 +798,7 @@ namespace XH_Bill
             BarText_2.Text = DataDownOldCount.ToString() + "/" + DataDownOldCount.ToString();
             BarText_3.Text = DataDownOldCount.ToString() + "/" + DataDownOldCount.ToString();
             DownActV4.Enabled = true;
-            ((Android.Widget.Button)DownActV4).Text = "开始";
+            DownActV4.Text = "开始";
             ReleaseLock();
         }
 
@@ -904,7 +904,7 @@ namespace XH_Bill
                 RunOnUiThread(() =>
                 {
                     DownActV4.Enabled = true;
-                    ((Android.Widget.Button)DownActV4).Text = "开始";
+                    DownActV4.Text = "开始";
                     if (!ex.Message.Contains("您终止了数据下载操作，请保留失败前的界面截屏并反馈给技术人员！"))
                     {
                         FentaRix.Global_Variables.FunctionSet.MessgeError(this, null, "错误：" + ex.Message, "下载数据提示", "错误提示", true);
@@ -1076,7 +1076,7 @@ namespace XH_Bill
                 RunOnUiThread(() =>
                 {
                     DownActV4.Enabled = true;
-                    ((Android.Widget.Button)DownActV4).Text = "开始";
+                    DownActV4.Text = "开始";
                     FentaRix.Global_Variables.FunctionSet.MessgeError(this, ex, "", "下载数据提示", "错误提示", true);
                     ReleaseLock();
                 });
@@ -1836,7 +1836,7 @@ namespace XH_Bill
                     IsStopDown = true;
                     IsStopInsert = true;
                     DownActV4.Enabled = true;
-                    ((Android.Widget.Button)DownActV4).Text = "开始";
+                    DownActV4.Text = "开始";
                     if (!ex.Message.Contains("您终止了数据下载操作，请保留失败前的界面截屏并反馈给技术人员！"))
                     {
                         FentaRix.Global_Variables.FunctionSet.MessgeError(context, null, "下载数据失败，请检查网络后重试！", "下载数据提示", "错误提示", true);

@@ -696,7 +696,7 @@ namespace XH_Bill
                                             // fills the picker. When it is missing or null,
                                             // S_Ctrl_Select stays empty and the search button does
                                             // nothing.
-                                            string[] S_Tag = (string[])((View)default_Other_obj_Edit_Other).Tag;
+                                            string[] S_Tag = (string[])default_Other_obj_Edit_Other.Tag;
 
                                             string S_Ctrl_Select = "";
                                             try
@@ -809,7 +809,7 @@ namespace XH_Bill
                                         {
                                             try
                                             {
-                                                string[] S_Tag = (string[])((View)default_Other_obj_Edit_Other).Tag;
+                                                string[] S_Tag = (string[])default_Other_obj_Edit_Other.Tag;
 
                                                 string S_Ctrl_Select = "";
                                                 try

@@ -52,9 +52,9 @@ namespace XH_Bill
 				// Column 2 is marked stretchable again after all columns were stretched.
 				tableMain.SetColumnStretchable (2, true);
 				diffDataList = new System.Collections.Generic.List<FentaRix.DiffData> ();
-				((global::Android.Views.View)((global::Android.Views.View)tableMain).Parent).SetBackgroundColor (global::Android.Graphics.Color.White);
+				((global::Android.Views.View)tableMain.Parent).SetBackgroundColor (global::Android.Graphics.Color.White);
                 //取消
-				((global::Android.Views.View) 	btnCancel ).Click += Btn_Cancel_Click;
+				btnCancel.Click += Btn_Cancel_Click;
 				//声明进度对话框
 				progressDialog = new FentaRix.User_ProgressBarDialog (this, Resource.Style.MyDialog) { IsShowBtn = false };
 				

@@ -114,16 +114,16 @@ namespace XH_Bill
             {
                 this.FindViewById<Button>(Resource.Id.FTP_Down_BtnLeft).Click += new EventHandler(FTP_Down_BtnLeft_Click);
                 sDownFilePath = CommonVariable.Sdcard_Path + "/" + PackageName + "/" + "DOWN";
-                mLoadApk_Btn = (Button)this.FindViewById<Button>(Resource.Id.FTP_Down_Btn);
-                mLoadApk_EditIp = (EditText)this.FindViewById<EditText>(Resource.Id.FTP_Down_Edit_IP);
-                mLoadApk_EditText1_Port = (EditText)this.FindViewById<EditText>(Resource.Id.FTP_Down_Edit_Port);
-                mLoadApk_EditText2_User = (EditText)this.FindViewById<EditText>(Resource.Id.FTP_Down_Edit_User);
-                mLoadApk_EditText3_Password = (EditText)this.FindViewById<EditText>(Resource.Id.FTP_Down_Edit_Pw);
-                mFTP_Frm_IsZip = (CheckBox)this.FindViewById<CheckBox>(Resource.Id.FTP_Frm_IsZip);
+                mLoadApk_Btn = this.FindViewById<Button>(Resource.Id.FTP_Down_Btn);
+                mLoadApk_EditIp = this.FindViewById<EditText>(Resource.Id.FTP_Down_Edit_IP);
+                mLoadApk_EditText1_Port = this.FindViewById<EditText>(Resource.Id.FTP_Down_Edit_Port);
+                mLoadApk_EditText2_User = this.FindViewById<EditText>(Resource.Id.FTP_Down_Edit_User);
+                mLoadApk_EditText3_Password = this.FindViewById<EditText>(Resource.Id.FTP_Down_Edit_Pw);
+                mFTP_Frm_IsZip = this.FindViewById<CheckBox>(Resource.Id.FTP_Frm_IsZip);
                 mFTP_Frm_IsZip.SetButtonDrawable(Resource.Drawable.CSS_Checkbox_Style);
                 try
                 {
-                    mLoadApk_EditText02 = (EditText)this.FindViewById<EditText>(Resource.Id.FTP_Down_Edit_FTP_Code);
+                    mLoadApk_EditText02 = this.FindViewById<EditText>(Resource.Id.FTP_Down_Edit_FTP_Code);
                 }
                 catch { }
 
@@ -627,7 +627,7 @@ namespace XH_Bill
                                     // RichTextBoxMsg when state 005 began, times 100. For example
                                     // 512000 of 1024000 gives 50. A zero or non-numeric size
                                     // throws here and the catch leaves the bar as it was.
-                                    mPDialog_Down.Progress = (int)((float)Convert.ToInt64(_Table.Rows[0]["ProgressBarCurrentStep"].ToString()) / (float)Convert.ToInt64(Convert.ToInt64(mMsgContext)) * 100);
+                                    mPDialog_Down.Progress = (int)(Convert.ToInt64(_Table.Rows[0]["ProgressBarCurrentStep"].ToString()) / (float)Convert.ToInt64(Convert.ToInt64(mMsgContext)) * 100);
                                 }
                                 catch { }
                                 break;

@@ -497,7 +497,7 @@ namespace XH_Bill
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public override long GetItemId(int position)
 			{
-				return (long)position;
+				return position;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -574,8 +574,8 @@ namespace XH_Bill
 					this._Refresh = true;
 				};
 				this._Refresh = true;
-				textView.TextSize = (float)this.ItemTextSize;
-				moduleusertemplet_userenable.TextSize = (float)this.ItemTextSize;
+				textView.TextSize = this.ItemTextSize;
+				moduleusertemplet_userenable.TextSize = this.ItemTextSize;
 				return convertView;
 			}
 

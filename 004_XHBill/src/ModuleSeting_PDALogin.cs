@@ -76,7 +76,7 @@ namespace XH_Bill
             lv.SetSelector(Resource.Drawable.CSS_ListView_Selector);
 
             //字体大小 全局
-            FunctionSet.ReSetView_TextSize((ViewGroup)FindViewById<LinearLayout>(Resource.Id.New_ModuleSeting_linearLayout10), -100);
+            FunctionSet.ReSetView_TextSize(FindViewById<LinearLayout>(Resource.Id.New_ModuleSeting_linearLayout10), -100);
 
             CommonVariable.Jurisdiction_CopyID = "";
 
@@ -128,7 +128,7 @@ namespace XH_Bill
                                 item.ItemText = Module_Dialog.InputEdit.Text.Trim();
                                 item.TagString = "";
                                 ((FentaRix.ComboxItemAdapter)lv.Adapter).ListItem.Add(item);
-                                ((BaseAdapter)((FentaRix.ComboxItemAdapter)lv.Adapter)).NotifyDataSetChanged();
+                                ((FentaRix.ComboxItemAdapter)lv.Adapter).NotifyDataSetChanged();
 
                             }
                             catch (Exception Err)
@@ -168,7 +168,7 @@ namespace XH_Bill
                                 item.ItemText = CommonVariable.Android_Number;
                                 item.TagString = "";
                                 ((FentaRix.ComboxItemAdapter)lv.Adapter).ListItem.Add(item);
-                                ((BaseAdapter)((FentaRix.ComboxItemAdapter)lv.Adapter)).NotifyDataSetChanged();
+                                ((FentaRix.ComboxItemAdapter)lv.Adapter).NotifyDataSetChanged();
 
                             }
                             catch (Exception Err)
@@ -213,7 +213,7 @@ namespace XH_Bill
                             dtUser.Rows.Clear();
 
                             ((FentaRix.ComboxItemAdapter)lv.Adapter).ListItem.Clear();
-                            ((BaseAdapter)((FentaRix.ComboxItemAdapter)lv.Adapter)).NotifyDataSetChanged();
+                            ((FentaRix.ComboxItemAdapter)lv.Adapter).NotifyDataSetChanged();
                         }
                         catch
                         {
@@ -253,7 +253,7 @@ namespace XH_Bill
                                 // positions stay aligned.
                                 dtUser.Rows.RemoveAt(e.Position);
                                 ((FentaRix.ComboxItemAdapter)lv.Adapter).ListItem.RemoveAt(e.Position);
-                                ((BaseAdapter)((FentaRix.ComboxItemAdapter)lv.Adapter)).NotifyDataSetChanged();
+                                ((FentaRix.ComboxItemAdapter)lv.Adapter).NotifyDataSetChanged();
                             }
                             catch
                             {

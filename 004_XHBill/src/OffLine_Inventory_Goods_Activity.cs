@@ -389,7 +389,7 @@ namespace XH_Bill
         void Confirm_DeleteGoods(int Position)
         {
             User_Dialog AlertS = new User_Dialog(this, Resource.Style.MyDialog);
-            ((Dialog)AlertS).SetTitle(Android.Resource.String.DialogAlertTitle);
+            AlertS.SetTitle(Android.Resource.String.DialogAlertTitle);
             AlertS.SetMessage("确认删除命令！");
             AlertS.SetButton2("确定", delegate
             {

@@ -350,7 +350,7 @@ namespace XH_Bill
                     EditText ui_Variable1_a2 = new EditText(this); ui_Variable1_aline.AddView(ui_Variable1_a2);
                     // The Tag value selects the data source in Combox_Bind, and Tag-1 is this
                     // control's index in Table_c_ctrl.
-                    ui_Variable1_a2.TextSize = (float)((Ctrl_TextSize + CommonVariable.System_TextSize)); ui_Variable1_a2.LayoutParameters.Height = -1; ui_Variable1_a2.LayoutParameters.Width = -1; ui_Variable1_a2.Tag = 1; ui_Variable1_a2.SetSingleLine(true); ui_Variable1_a2.Hint = StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code59708, StrControl.Key1); ui_Variable1_a2.Background = null;
+                    ui_Variable1_a2.TextSize = (Ctrl_TextSize + CommonVariable.System_TextSize); ui_Variable1_a2.LayoutParameters.Height = -1; ui_Variable1_a2.LayoutParameters.Width = -1; ui_Variable1_a2.Tag = 1; ui_Variable1_a2.SetSingleLine(true); ui_Variable1_a2.Hint = StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code59708, StrControl.Key1); ui_Variable1_a2.Background = null;
                     // Input is disabled and the cursor hidden, so the field can only be filled
                     // through the picker dialog.
                     ui_Variable1_a2.SetCursorVisible(false); ui_Variable1_a2.SetTextColor(CommonVariable.EditTextColor); ui_Variable1_a2.InputType = InputTypes.Null; ui_Variable1_a2.Click += Combox_Bind;
@@ -366,7 +366,7 @@ namespace XH_Bill
                     ui_Variable1_1.Text = StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code59740, StrControl.Key1); ui_Variable1_1.Gravity = GravityFlags.Center; ui_Variable1_1.LayoutParameters.Height = -1; ui_Variable1_1.SetWidth(120);
                     ui_Variable1_1.SetTextColor(CommonVariable.LabTextColor);
                     EditText ui_Variable1_2 = new EditText(this); ui_Variable1_line.AddView(ui_Variable1_2);
-                    ui_Variable1_2.TextSize = (float)((Ctrl_TextSize + CommonVariable.System_TextSize)); ui_Variable1_2.LayoutParameters.Height = -1; ui_Variable1_2.LayoutParameters.Width = -1; ui_Variable1_2.Tag = 2; ui_Variable1_2.SetSingleLine(true); ui_Variable1_2.Hint = StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code59756, StrControl.Key1); ui_Variable1_2.Background = null;
+                    ui_Variable1_2.TextSize = (Ctrl_TextSize + CommonVariable.System_TextSize); ui_Variable1_2.LayoutParameters.Height = -1; ui_Variable1_2.LayoutParameters.Width = -1; ui_Variable1_2.Tag = 2; ui_Variable1_2.SetSingleLine(true); ui_Variable1_2.Hint = StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code59756, StrControl.Key1); ui_Variable1_2.Background = null;
                     ui_Variable1_2.SetCursorVisible(false); ui_Variable1_2.SetTextColor(CommonVariable.EditTextColor); ui_Variable1_2.InputType = InputTypes.Null; ui_Variable1_2.Click += Combox_Bind;
                     ui_Variable1_2.SetBackgroundResource(Resource.Drawable.EditText_CSS);
                     ui_mainmessage.CtrlName = ui_Variable1_2; ui_mainmessage.ColumnType = StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code59778, StrControl.Key1);
@@ -385,7 +385,7 @@ namespace XH_Bill
                     ui_Variable1_11.Text = StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code59788, StrControl.Key1); ui_Variable1_11.Gravity = GravityFlags.Center; ui_Variable1_11.LayoutParameters.Height = -1; ui_Variable1_11.SetWidth(120);
                     ui_Variable1_11.SetTextColor(CommonVariable.LabTextColor);
                     EditText ui_Variable1_12 = new EditText(this); HanderID1line.AddView(ui_Variable1_12);
-                    ui_Variable1_12.TextSize = (float)((Ctrl_TextSize + CommonVariable.System_TextSize)); ui_Variable1_12.LayoutParameters.Height = -1; ui_Variable1_12.LayoutParameters.Width = -1; ui_Variable1_12.Tag = 3; ui_Variable1_12.SetSingleLine(true); ui_Variable1_12.Hint = StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code59800, StrControl.Key1); ui_Variable1_12.Background = null;
+                    ui_Variable1_12.TextSize = (Ctrl_TextSize + CommonVariable.System_TextSize); ui_Variable1_12.LayoutParameters.Height = -1; ui_Variable1_12.LayoutParameters.Width = -1; ui_Variable1_12.Tag = 3; ui_Variable1_12.SetSingleLine(true); ui_Variable1_12.Hint = StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code59800, StrControl.Key1); ui_Variable1_12.Background = null;
                     ui_Variable1_12.SetCursorVisible(false); ui_Variable1_12.SetTextColor(CommonVariable.EditTextColor); ui_Variable1_12.InputType = InputTypes.Null; ui_Variable1_12.Click += Combox_Bind;
                     ui_Variable1_12.SetBackgroundResource(Resource.Drawable.EditText_CSS);
                     uimainmessage1.CtrlName = ui_Variable1_12; uimainmessage1.ColumnType = StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code59788, StrControl.Key1);
@@ -403,7 +403,7 @@ namespace XH_Bill
                     ui_Variable1_11c.Text = StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code59824, StrControl.Key1); ui_Variable1_11c.Gravity = GravityFlags.Center; ui_Variable1_11c.LayoutParameters.Height = -1; ui_Variable1_11c.SetWidth(120);
                     ui_Variable1_11c.SetTextColor(CommonVariable.LabTextColor);
                     EditText EndTimeCombox = new EditText(this); uiVariableclinec.AddView(EndTimeCombox);
-                    EndTimeCombox.TextSize = (float)((Ctrl_TextSize + CommonVariable.System_TextSize)); EndTimeCombox.LayoutParameters.Height = -1; EndTimeCombox.LayoutParameters.Width = -1; EndTimeCombox.Tag = 4; EndTimeCombox.SetSingleLine(true); EndTimeCombox.Hint = StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code59836, StrControl.Key1); EndTimeCombox.Background = null;
+                    EndTimeCombox.TextSize = (Ctrl_TextSize + CommonVariable.System_TextSize); EndTimeCombox.LayoutParameters.Height = -1; EndTimeCombox.LayoutParameters.Width = -1; EndTimeCombox.Tag = 4; EndTimeCombox.SetSingleLine(true); EndTimeCombox.Hint = StrControl.Decrypt(BrushCount_Code.BrushCount_ExecuteScalar_Code59836, StrControl.Key1); EndTimeCombox.Background = null;
                     // The date field is prefilled with today's date in yyyy-MM-dd form.
                     // DateTime_OnClick needs parsable text to open its picker.
                     EndTimeCombox.SetCursorVisible(false); EndTimeCombox.SetTextColor(CommonVariable.EditTextColor); EndTimeCombox.InputType = InputTypes.Null; EndTimeCombox.Text = DateTime.Today.ToString("yyyy-MM-dd"); EndTimeCombox.Click += DateTime_OnClick;

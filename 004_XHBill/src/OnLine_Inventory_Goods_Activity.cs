@@ -264,7 +264,7 @@ namespace XH_Bill
                 Ctrl_Message1.ColumnType = "System.String";
 
                 LinearLayout1.AddView(V1);
-                V1.LayoutParameters.Height =(int) DialogCtrl_Hight;
+                V1.LayoutParameters.Height =DialogCtrl_Hight;
 
                 Struct_Class.CtrlMessage Ctrl_Message2 = new Struct_Class.CtrlMessage();
 
@@ -295,7 +295,7 @@ namespace XH_Bill
                 Ctrl_Message2.ColumnType = "System.Decimal";
 
                 LinearLayout1.AddView(V2);
-                V2.LayoutParameters.Height =(int) DialogCtrl_Hight;
+                V2.LayoutParameters.Height =DialogCtrl_Hight;
 
                 scroll.AddView(LinearLayout1);
 

@@ -224,9 +224,9 @@ namespace XH_Bill
                             if ((M_IsIdentity && MTable.Columns[i].ColumnName.ToUpper() != MID_ColumnName.ToUpper()) || !M_IsIdentity)
                             {
                                 if (MTable.Columns[i].ColumnName.ToUpper() != "LEAKINSERT".ToUpper() && MTable.Columns[i].ColumnName.ToUpper() != "ExceptLeak".ToUpper()
-                                    && ((System.Type)MTable.Columns[i].DataType).Name.ToUpper() != "DATAROWVIEW".ToUpper() && ((System.Type)MTable.Columns[i].DataType).Name.ToUpper() != "HexBinary".ToUpper())
+                                    && MTable.Columns[i].DataType.Name.ToUpper() != "DATAROWVIEW".ToUpper() && MTable.Columns[i].DataType.Name.ToUpper() != "HexBinary".ToUpper())
                                 {
-                                    string ValueType = ((System.Type)MTable.Columns[i].DataType).Name.ToUpper();
+                                    string ValueType = MTable.Columns[i].DataType.Name.ToUpper();
                                     object ColumnValue = MTable.Rows[0][i];
 
                                     if (ValueType == "String".ToUpper() || ValueType == "Byte".ToUpper() || ValueType == "Boolean".ToUpper() || ValueType == "Int32".ToUpper() || ValueType == "Int64".ToUpper()
@@ -475,7 +475,7 @@ namespace XH_Bill
                     {
                         if (DTable.Rows[i][D_MID_ColumnName] == null || DTable.Rows[i][D_MID_ColumnName] == DBNull.Value)
                         {
-                            string ParameValueType = ((System.Type)DTable.Columns[D_MID_ColumnName].DataType).Name.ToUpper();
+                            string ParameValueType = DTable.Columns[D_MID_ColumnName].DataType.Name.ToUpper();
                             if (ParameValueType == "String".ToUpper() || ParameValueType == "Byte".ToUpper() || ParameValueType == "Boolean".ToUpper()
                                             || ParameValueType == "Int32".ToUpper() || ParameValueType == "Int64".ToUpper() || ParameValueType == "DateTime".ToUpper()
                                             || ParameValueType == "Single".ToUpper() || ParameValueType == "Double".ToUpper() || ParameValueType == "Decimal".ToUpper())
@@ -563,14 +563,14 @@ namespace XH_Bill
                             }
                         }
 
-                        if (((System.Type)DTable.Columns[J].DataType).Name.ToUpper() != "DATAROWVIEW".ToUpper()
-                            && ((System.Type)DTable.Columns[J].DataType).Name.ToUpper() != "HexBinary".ToUpper()
+                        if (DTable.Columns[J].DataType.Name.ToUpper() != "DATAROWVIEW".ToUpper()
+                            && DTable.Columns[J].DataType.Name.ToUpper() != "HexBinary".ToUpper()
                             && DTable.Columns[J].ColumnName.ToUpper() != CommonVariable.PDA_RowNum.ToUpper())
                         {
                             if ((D_IsIdentity && DTable.Columns[J].ColumnName.ToUpper() != DID_ColumnName.ToUpper()) || !D_IsIdentity)
                             {
 
-                                string ValueType = ((System.Type)DTable.Columns[J].DataType).Name.ToUpper();
+                                string ValueType = DTable.Columns[J].DataType.Name.ToUpper();
 
                                 if (ValueType == "String".ToUpper() || ValueType == "Byte".ToUpper() || ValueType == "Boolean".ToUpper() || ValueType == "Int32".ToUpper() || ValueType == "Int64".ToUpper()
                                         || ValueType == "DateTime".ToUpper() || ValueType == "Single".ToUpper() || ValueType == "Double".ToUpper() || ValueType == "Decimal".ToUpper())

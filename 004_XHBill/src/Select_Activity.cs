@@ -236,7 +236,7 @@ namespace XH_Bill
                     // In grid mode the plain ListView is hidden and the multi-line grid is added
                     // to its container in its place.
                     searchLv.Visibility = ViewStates.Gone;
-                    LinearLayout ListView1 = (LinearLayout)FindViewById<LinearLayout>(Resource.Id.Select_LinearLayout_ListView1);
+                    LinearLayout ListView1 = FindViewById<LinearLayout>(Resource.Id.Select_LinearLayout_ListView1);
                     gridViewControl = new DataGridView_MultiLine(this);
                     ListView1.AddView(gridViewControl);
                     gridViewControl.LayoutParameters.Height = LinearLayout.LayoutParams.MatchParent;
@@ -434,7 +434,7 @@ namespace XH_Bill
                     FindCtrlButton.CallOnClick();
                 }
                 //设置字体大小
-                FentaRix.Global_Variables.FunctionSet.ReSetView_TextSize((ViewGroup)FindViewById<LinearLayout>(Resource.Id.Select_LinearLayout_ListView1), -100);
+                FentaRix.Global_Variables.FunctionSet.ReSetView_TextSize(FindViewById<LinearLayout>(Resource.Id.Select_LinearLayout_ListView1), -100);
             }
             catch { }
         }
@@ -647,7 +647,7 @@ namespace XH_Bill
                         }
                         //修改宽度
                         N_btn_Select.LayoutParameters.Width = N_btn_Select.LayoutParameters.Width + 20;
-                        LinearLayout NLayoutLinear = (LinearLayout)FindViewById<LinearLayout>(Resource.Id.Select_LinearLayout_ListView1);
+                        LinearLayout NLayoutLinear = FindViewById<LinearLayout>(Resource.Id.Select_LinearLayout_ListView1);
                         int LayoutLinearMargin = (NLayoutLinear.LayoutParameters as ViewGroup.MarginLayoutParams).LeftMargin + (NLayoutLinear.LayoutParameters as ViewGroup.MarginLayoutParams).RightMargin;
                         int BtnSelectMargin = (N_btn_Select.LayoutParameters as ViewGroup.MarginLayoutParams).LeftMargin + (N_btn_Select.LayoutParameters as ViewGroup.MarginLayoutParams).RightMargin + N_btn_Select.LayoutParameters.Width;
                         // By default the edit box spans the screen width minus the container

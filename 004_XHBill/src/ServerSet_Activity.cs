@@ -764,7 +764,7 @@ namespace XH_Bill
 
             }
             //判断服务器IP有效性 当前读取无效，点击保存后再进行判断
-            if ((bool)Tf == true)
+            if (Tf == true)
             {
                 if (FentaRix.Global_Variables.FunctionSet.Ping_IP(SqlServer_IP.Text, SqlServer_Port.Text, false) == false)
                 {
@@ -784,7 +784,7 @@ namespace XH_Bill
             FentaRix.Global_Variables.DataBaseConnection.SqlConn = new SqlConnection(FentaRix.Global_Variables.FunctionSet.ReturnConnect_String(FentaRix.Global_Variables.Struct_SqlMessage.Sql_DataBase, null, null, null, null, true));
             try
             {
-                if ((bool)Tf == true)
+                if (Tf == true)
                 {
                     FentaRix.Global_Variables.DataBaseConnection.SqlConn.Open();
                 }

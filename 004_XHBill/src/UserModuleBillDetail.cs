@@ -53,7 +53,7 @@ namespace XH_Bill
                 this.Title = "管理[" + OpenID + "]权限";
                 TextView Tv = this.FindViewById<TextView>(Resource.Id.New_UserModuleBillDetail_Title_TextView);
                 Tv.Text = "管理[" + OpenID + "]权限";
-                Global_Variables.FunctionSet.ReSetView_TextSize((ViewGroup)FindViewById<FrameLayout>(Resource.Id.UserModuleBillDetail_LinearLayout1), -100);
+                Global_Variables.FunctionSet.ReSetView_TextSize(FindViewById<FrameLayout>(Resource.Id.UserModuleBillDetail_LinearLayout1), -100);
 
                 listview = this.FindViewById<ListView>(Resource.Id.UserModuleBillDetail_ListView1);
                 listview.SetBackgroundResource(Resource.Drawable.Layout_Center);

@@ -71,7 +71,7 @@ namespace XH_Bill.Preset_Goods
             try
             {
 
-                ((TextView)btn_AddGoods).Text = "添加商品";
+                btn_AddGoods.Text = "添加商品";
                 btn_AddGoods.Click += new EventHandler(btn_AddGoods_Click);
                 btn_Confirm.Click += new EventHandler(btn_Confirm_Click);
 

@@ -149,9 +149,9 @@ namespace XH_Bill.Preset_Goods
                 // below reads the fields by their position in ShowCtrlList, not by this name.
                 NewCtrl.ColumnType = "Zhijie_Machine"; //控件指向列
                 ShowCtrlList.Add(NewCtrl);
-                ((ViewGroup)Ctrl_All).AddView(NewView);
+                Ctrl_All.AddView(NewView);
                 //设置布局显示参数
-                NewView.LayoutParameters.Height = (int)(Ctrl_Hight);
+                NewView.LayoutParameters.Height = Ctrl_Hight;
 
                 //编码
                 NewCtrl = new CtrlMessage();
@@ -178,12 +178,12 @@ namespace XH_Bill.Preset_Goods
                 NewCtrl.CtrlName = NewTextView_ed;
                 NewCtrl.ColumnType = "Pro_Code"; //控件指向列
                 ShowCtrlList.Add(NewCtrl);
-                ((ViewGroup)Ctrl_All).AddView(NewView);
+                Ctrl_All.AddView(NewView);
                 //设置布局显示参数
-                NewView.LayoutParameters.Height = (int)(Ctrl_Hight);
+                NewView.LayoutParameters.Height = Ctrl_Hight;
 
 
-                ((ViewGroup)ShowListView).AddView(Ctrl_All);
+                ShowListView.AddView(Ctrl_All);
 
                 //打开窗口
                 User_Dialog ShowDialog = new User_Dialog(this, Resource.Style.MyDialog);
@@ -261,7 +261,7 @@ namespace XH_Bill.Preset_Goods
                 EditText Combox_EditText = (EditText)sender;
                 // Tag was set to 1 or 2 when the field was built. The value is read here, but the
                 // choice list is the same for both fields.
-                int index = ToInt16(((EditText)Combox_EditText).Tag);
+                int index = ToInt16(Combox_EditText.Tag);
                 // The offered choices are the fixed all-products entry and the bill class passed
                 // in when this screen was opened.
                 string[] SList = new string[] { "所有商品", Par_Code };
