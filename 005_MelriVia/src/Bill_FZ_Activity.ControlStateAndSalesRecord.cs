@@ -28,9 +28,9 @@ namespace MelriVia
 
                 // Text is only assigned when it differs, because assigning it fires text-change
                 // listeners and moves the cursor even when the value is the same.
-                if (((TextView)EditText1).Text != ComboContext._Ctrl.ShowText)
+                if (EditText1.Text != ComboContext._Ctrl.ShowText)
                 {
-                    ((TextView)EditText1).Text = ComboContext._Ctrl.ShowText;
+                    EditText1.Text = ComboContext._Ctrl.ShowText;
                 }
             }
 
@@ -41,9 +41,9 @@ namespace MelriVia
                 ComboContext._Ctrl.ShowText = ((System.DateTime.Now.Hour < 10) ? "0" + System.DateTime.Now.Hour.ToString() : System.DateTime.Now.Hour.ToString()) + ":" +
                                       ((System.DateTime.Now.Minute < 10) ? "0" + System.DateTime.Now.Minute.ToString() : System.DateTime.Now.Minute.ToString());
 
-                if (((TextView)EditText1).Text != ComboContext._Ctrl.ShowText)
+                if (EditText1.Text != ComboContext._Ctrl.ShowText)
                 {
-                    ((TextView)EditText1).Text = ComboContext._Ctrl.ShowText;
+                    EditText1.Text = ComboContext._Ctrl.ShowText;
                 }
             }
         }
@@ -65,17 +65,17 @@ namespace MelriVia
                     // The picked date is joined with the current clock time, for example the short
                     // date followed by " 14:07"; the picker only supplies the date.
                     TextUpdater.ComboContext._Ctrl.ShowText = NewDataPicker.DateTime.ToString("d") + " " + System.DateTime.Now.ToString("HH:mm");
-                    if (((TextView)TextUpdater.EditText1).Text != TextUpdater.ComboContext._Ctrl.ShowText)
+                    if (TextUpdater.EditText1.Text != TextUpdater.ComboContext._Ctrl.ShowText)
                     {
-                        ((TextView)TextUpdater.EditText1).Text = TextUpdater.ComboContext._Ctrl.ShowText;
+                        TextUpdater.EditText1.Text = TextUpdater.ComboContext._Ctrl.ShowText;
                     }
                 }
                 else
                 {
                     TextUpdater.ComboContext._Ctrl.ShowText = NewDataPicker.DateTime.ToString("d");
-                    if (((TextView)TextUpdater.EditText1).Text != TextUpdater.ComboContext._Ctrl.ShowText)
+                    if (TextUpdater.EditText1.Text != TextUpdater.ComboContext._Ctrl.ShowText)
                     {
-                        ((TextView)TextUpdater.EditText1).Text = TextUpdater.ComboContext._Ctrl.ShowText;
+                        TextUpdater.EditText1.Text = TextUpdater.ComboContext._Ctrl.ShowText;
                     }
 
                 }
@@ -97,9 +97,9 @@ namespace MelriVia
                 TextUpdater.ComboContext._Ctrl.ShowText = ((Convert.ToInt32(NewTimePicker.CurrentHour) < 10) ? "0" + NewTimePicker.CurrentHour.ToString() : NewTimePicker.CurrentHour.ToString()) + ":" +
                                       ((Convert.ToInt32(NewTimePicker.CurrentMinute) < 10) ? "0" + NewTimePicker.CurrentMinute.ToString() : NewTimePicker.CurrentMinute.ToString());
 
-                if (((TextView)TextUpdater.EditText1).Text != TextUpdater.ComboContext._Ctrl.ShowText)
+                if (TextUpdater.EditText1.Text != TextUpdater.ComboContext._Ctrl.ShowText)
                 {
-                    ((TextView)TextUpdater.EditText1).Text = TextUpdater.ComboContext._Ctrl.ShowText;
+                    TextUpdater.EditText1.Text = TextUpdater.ComboContext._Ctrl.ShowText;
                 }
             }
         }
@@ -145,25 +145,25 @@ namespace MelriVia
                         // class.
                         if (Activity.Ctrl_D_GoodsNumber.Ctrl_DataRow["CtrlType"].ToString().ToUpper() == "TEXT")
                         {
-                            ((TextView)(EditText)Activity.Ctrl_D_GoodsNumber.CtrlName).InputType = InputTypes.ClassNumber | InputTypes.NumberFlagDecimal;
+                            ((EditText)Activity.Ctrl_D_GoodsNumber.CtrlName).InputType = InputTypes.ClassNumber | InputTypes.NumberFlagDecimal;
                         }
 
                         if ((Activity.Ctrl_D_GoodsNumber.Ctrl_DataRow["CtrlType"].ToString().ToUpper() == "ID") && (Activity.Ctrl_D_GoodsNumber.Ctrl_DataRow["CtrlDataType"].ToString().ToUpper() == "NUMERIC"))
                         {
-                            ((TextView)(EditText)Activity.Ctrl_D_GoodsNumber.CtrlName).InputType = InputTypes.ClassNumber | InputTypes.NumberFlagDecimal;
+                            ((EditText)Activity.Ctrl_D_GoodsNumber.CtrlName).InputType = InputTypes.ClassNumber | InputTypes.NumberFlagDecimal;
                         }
 
                         if ((Activity.Ctrl_D_GoodsNumber.Ctrl_DataRow["CtrlType"].ToString().ToUpper() == "ID") && (Activity.Ctrl_D_GoodsNumber.Ctrl_DataRow["CtrlDataType"].ToString().ToUpper() == "CHARACTER"))
                         {
-                            ((TextView)(EditText)Activity.Ctrl_D_GoodsNumber.CtrlName).InputType = InputTypes.ClassNumber;
+                            ((EditText)Activity.Ctrl_D_GoodsNumber.CtrlName).InputType = InputTypes.ClassNumber;
                         }
 
                         if (Activity.Ctrl_D_GoodsNumber.Ctrl_DataRow["CtrlType"].ToString().ToUpper() == "CALC")
                         {
-                            ((TextView)(EditText)Activity.Ctrl_D_GoodsNumber.CtrlName).InputType = InputTypes.ClassDatetime;
+                            ((EditText)Activity.Ctrl_D_GoodsNumber.CtrlName).InputType = InputTypes.ClassDatetime;
                         }
 
-                        ((TextView)(EditText)Activity.Ctrl_D_GoodsNumber.CtrlName).SetCursorVisible(true);
+                        ((EditText)Activity.Ctrl_D_GoodsNumber.CtrlName).SetCursorVisible(true);
                         Activity.Ctrl_D_GoodsNumber.IsReadOnly = false;
                     }
                     else
@@ -181,9 +181,9 @@ namespace MelriVia
                 // EditText stops the refresh here.
                 for (int i = 0; i < Activity.D_CtrlList.Count; i++)
                 {
-                    if (((TextView)((EditText)Activity.D_CtrlList[i].CtrlName)).Text != Activity.D_CtrlList[i].ShowText)
+                    if (((EditText)Activity.D_CtrlList[i].CtrlName).Text != Activity.D_CtrlList[i].ShowText)
                     {
-                        ((TextView)((EditText)Activity.D_CtrlList[i].CtrlName)).Text = Activity.D_CtrlList[i].ShowText;
+                        ((EditText)Activity.D_CtrlList[i].CtrlName).Text = Activity.D_CtrlList[i].ShowText;
                     }
                 }
 
@@ -252,9 +252,9 @@ namespace MelriVia
                                                 Activity.Ctrl_D_StockNumber.ReturnID = Activity.Ctrl_D_BatchNo.ComBoxDataTable.Rows[i]["仓位编码"].ToString();
                                                 Activity.Ctrl_D_StockNumber.ShowText = Activity.Ctrl_D_StockNumber.ReturnID;
 
-                                                if (((TextView)((EditText)Activity.Ctrl_D_StockNumber.CtrlName)).Text != Activity.Ctrl_D_StockNumber.ShowText)
+                                                if (((EditText)Activity.Ctrl_D_StockNumber.CtrlName).Text != Activity.Ctrl_D_StockNumber.ShowText)
                                                 {
-                                                    ((TextView)((EditText)Activity.Ctrl_D_StockNumber.CtrlName)).Text = Activity.Ctrl_D_StockNumber.ShowText;
+                                                    ((EditText)Activity.Ctrl_D_StockNumber.CtrlName).Text = Activity.Ctrl_D_StockNumber.ShowText;
                                                 }
                                             }
                                         }
@@ -272,9 +272,9 @@ namespace MelriVia
                                                 Activity.Ctrl_D_BatchNo_ProductDate.ReturnID = DateTime.TryParse(Activity.Ctrl_D_BatchNo.ComBoxDataTable.Rows[i]["生产日期"].ToString(), out tmpProductDate) ? tmpProductDate.ToString("d") : "";
                                                 Activity.Ctrl_D_BatchNo_ProductDate.ShowText = Activity.Ctrl_D_BatchNo_ProductDate.ReturnID;
 
-                                                if (((TextView)((EditText)Activity.Ctrl_D_BatchNo_ProductDate.CtrlName)).Text != Activity.Ctrl_D_BatchNo_ProductDate.ShowText)
+                                                if (((EditText)Activity.Ctrl_D_BatchNo_ProductDate.CtrlName).Text != Activity.Ctrl_D_BatchNo_ProductDate.ShowText)
                                                 {
-                                                    ((TextView)((EditText)Activity.Ctrl_D_BatchNo_ProductDate.CtrlName)).Text = Activity.Ctrl_D_BatchNo_ProductDate.ShowText;
+                                                    ((EditText)Activity.Ctrl_D_BatchNo_ProductDate.CtrlName).Text = Activity.Ctrl_D_BatchNo_ProductDate.ShowText;
                                                 }
                                             }
                                         }
@@ -290,9 +290,9 @@ namespace MelriVia
                                                 Activity.Ctrl_D_BatchNo_ValidDate.ReturnID = DateTime.TryParse(Activity.Ctrl_D_BatchNo.ComBoxDataTable.Rows[i]["有效日期"].ToString(), out tmpValidDate) ? tmpValidDate.ToString("d") : "";
                                                 Activity.Ctrl_D_BatchNo_ValidDate.ShowText = Activity.Ctrl_D_BatchNo_ValidDate.ReturnID;
 
-                                                if (((TextView)((EditText)Activity.Ctrl_D_BatchNo_ValidDate.CtrlName)).Text != Activity.Ctrl_D_BatchNo_ValidDate.ShowText)
+                                                if (((EditText)Activity.Ctrl_D_BatchNo_ValidDate.CtrlName).Text != Activity.Ctrl_D_BatchNo_ValidDate.ShowText)
                                                 {
-                                                    ((TextView)((EditText)Activity.Ctrl_D_BatchNo_ValidDate.CtrlName)).Text = Activity.Ctrl_D_BatchNo_ValidDate.ShowText;
+                                                    ((EditText)Activity.Ctrl_D_BatchNo_ValidDate.CtrlName).Text = Activity.Ctrl_D_BatchNo_ValidDate.ShowText;
                                                 }
                                             }
                                         }

@@ -34,14 +34,14 @@ namespace MelriVia
         protected  void GoToCurrsors(Context context, ref CtrlMessage CurrentCtrl, bool IsShowPrint = true)
         {
             // Does nothing for a null control or one whose InputType is Null.
-            if (CurrentCtrl != null && ((Android.Widget.TextView)CurrentCtrl.CtrlName).InputType != InputTypes.Null)
+            if (CurrentCtrl != null && CurrentCtrl.CtrlName.InputType != InputTypes.Null)
             {
                 InputMethodManager inputMethodManager = (InputMethodManager)GetSystemService(LifecycleState.InputMethodService);  //得到输入管理对象
-                ((Android.Widget.TextView)CurrentCtrl.CtrlName).Focusable = true;
-                ((Android.Widget.TextView)CurrentCtrl.CtrlName).FocusableInTouchMode = true;
+                CurrentCtrl.CtrlName.Focusable = true;
+                CurrentCtrl.CtrlName.FocusableInTouchMode = true;
                 // Focusable flags are set first, because Android refuses focus to a view that is
                 // not focusable.
-                ((Android.Widget.TextView)CurrentCtrl.CtrlName).RequestFocus();
+                CurrentCtrl.CtrlName.RequestFocus();
                 if (IsShowPrint)
                 {
                     // Only these three device models get the keyboard forced open; all others have
@@ -51,7 +51,7 @@ namespace MelriVia
                         inputMethodManager.ToggleSoftInput(ShowFlags.Forced, HideSoftInputFlags.NotAlways);
                     }
                     else
-                        inputMethodManager.HideSoftInputFromWindow(((Android.Widget.TextView)CurrentCtrl.CtrlName).WindowToken, 0);
+                        inputMethodManager.HideSoftInputFromWindow(CurrentCtrl.CtrlName.WindowToken, 0);
                 }
                 else
                 {

@@ -73,9 +73,9 @@ namespace MelriVia
                 {
                     try
                     {
-                        string text4 = ((TextView)edit_Barcode).Text;
+                        string text4 = edit_Barcode.Text;
                         text4 = text4.Trim();
-                        ((TextView)edit_Barcode).Text = "";
+                        edit_Barcode.Text = "";
                         if (text4 != "")
                         {
                             Barcode_Adapter.ListItem.Add(new ComBoxItemData(text4));
@@ -113,7 +113,7 @@ namespace MelriVia
                     }
                     return false;
                 };
-                ((View)edit_Barcode).SetOnKeyListener(editTextKeyListener);
+                edit_Barcode.SetOnKeyListener(editTextKeyListener);
                 User_Dialog Dialog_Fast_Barcode = new User_Dialog(this, Resource.Style.MyDialog);
                 Dialog_Fast_Barcode.SetMessageView(view);
                 Dialog_Fast_Barcode.SetTitle(Encoding.Default.GetString(Convert.FromBase64String("5b+r6YCf5ZCE56CB")));
@@ -132,10 +132,10 @@ namespace MelriVia
                         IsThreadGO = false;
                         Is_FastBarcode = false;
                     }
-                    ((Dialog)Dialog_Fast_Barcode).Dismiss();
+                    Dialog_Fast_Barcode.Dismiss();
                 });
-                ((Dialog)Dialog_Fast_Barcode).SetCancelable(false);
-                ((Dialog)Dialog_Fast_Barcode).Show();
+                Dialog_Fast_Barcode.SetCancelable(false);
+                Dialog_Fast_Barcode.Show();
                 // The queue is drained on a pool thread so lookups and the 300 ms sleeps do not
                 // block the UI thread.
                 Task.Factory.StartNew(delegate
@@ -199,7 +199,7 @@ namespace MelriVia
                                 // returns false, result stays empty and no message is shown for
                                 // this code. It is handed the text of EText_Barcode, not the
                                 // dequeued code.
-                                if (billExtension.Select_BarCode_Before(context, true, ((TextView)EText_Barcode).Text, ref result))
+                                if (billExtension.Select_BarCode_Before(context, true, EText_Barcode.Text, ref result))
                                 {
                                     result = Goods_SelectMessage(context, true, val, "", "1326");
                                 }
@@ -229,7 +229,7 @@ namespace MelriVia
                                 {
                                 }
                             });
-                            ((Dialog)user_Dialog).Show();
+                            user_Dialog.Show();
                         });
                         }
                     }
@@ -332,7 +332,7 @@ namespace MelriVia
                 {
                     if (BarDialog != null)
                     {
-                        ((Dialog)BarDialog).Dismiss();
+                        BarDialog.Dismiss();
                     }
                 });
             }
@@ -343,7 +343,7 @@ namespace MelriVia
                 {
                     if (BarDialog != null)
                     {
-                        ((Dialog)BarDialog).Dismiss();
+                        BarDialog.Dismiss();
                     }
                 });
             }
@@ -404,7 +404,7 @@ namespace MelriVia
                     }
                     UShowDialog = new User_ProgressBarDialog(this, Resource.Style.MyDialog);
                     IsThreadGO = true;
-                    ((Dialog)UShowDialog).SetTitle("加载...");
+                    UShowDialog.SetTitle("加载...");
                     UShowDialog.SetMessage("正在获取有效库存...");
                     // Cancel only clears IsThreadGO; the worker checks it before and after the
                     // query and then skips showing the result.
@@ -421,8 +421,8 @@ namespace MelriVia
                             Global_Variables.CommonVariable.System_IsDialogState = false;
                         }
                     });
-                    ((Dialog)UShowDialog).SetCancelable(false);
-                    ((Dialog)UShowDialog).Show();
+                    UShowDialog.SetCancelable(false);
+                    UShowDialog.Show();
                     // A new worker starts only when the previous one is not Running, so repeated
                     // taps do not run two stock queries at once.
                     if (backgroundThread != null)
@@ -509,11 +509,11 @@ namespace MelriVia
                                     Value1 = text
                                 });
                             }
-                            ((Dialog)UShowDialog).Dismiss();
+                            UShowDialog.Dismiss();
                             listView.Adapter = listViewAdapter;
-                            ((View)listView).ScrollBarSize = 5;
-                            ((View)listView).IsScrollContainer = true;
-                            ((View)listView).ScrollBarStyle = ScrollbarStyles.InsideInset;
+                            listView.ScrollBarSize = 5;
+                            listView.IsScrollContainer = true;
+                            listView.ScrollBarStyle = ScrollbarStyles.InsideInset;
                             User_Dialog stockDialog = new User_Dialog(this, Resource.Style.MyDialog)
                             {
                                 DialogMessage = view,
@@ -521,9 +521,9 @@ namespace MelriVia
                             };
                             stockDialog.SetButton("返回", delegate (object sender, DialogClickEventArgs args)
                             {
-                                ((Dialog)stockDialog).Dismiss();
+                                stockDialog.Dismiss();
                             });
-                            ((Dialog)stockDialog).Show();
+                            stockDialog.Show();
                             // Reset only after the result dialog is shown, so the next tap reopens
                             // the query rather than just clearing the flag.
                             Global_Variables.CommonVariable.System_IsDialogState = false;

@@ -365,8 +365,8 @@ namespace MelriVia
                                     // is swallowed, so the field keeps its setup from above.
                                     if (!System.Convert.ToBoolean(Ctrl_Bill_Number.Ctrl_DataRow[XMLFunction.Parameter_ReadOnly]))
                                     {
-                                        ((Android.Widget.TextView)Ctrl_Bill_Number.CtrlName).SetCursorVisible(false);
-                                        ((Android.Widget.TextView)Ctrl_Bill_Number.CtrlName).InputType = Android.Text.InputTypes.Null;
+                                        Ctrl_Bill_Number.CtrlName.SetCursorVisible(false);
+                                        Ctrl_Bill_Number.CtrlName.InputType = Android.Text.InputTypes.Null;
                                         ((EditText)Ctrl_Bill_Number.CtrlName).Click += new EventHandler(this.EnableBillNumberInput);
                                     }
                                 }

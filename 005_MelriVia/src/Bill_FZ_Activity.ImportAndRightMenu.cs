@@ -494,7 +494,7 @@ namespace MelriVia
                             Button User_ClewBtn1 = User_layout.FindViewById<Button>(Resource.Id.User_Dialog_ClewBtn1);
                             Button User_ClewBtn2 = User_layout.FindViewById<Button>(Resource.Id.User_Dialog_ClewBtn2);
 
-                            ((TextView)User_edit).Text = btn_E.Text.ToString();
+                            User_edit.Text = btn_E.Text.ToString();
                             User_title.Text = Lab_Text;
                             User_title.SetTextSize(Android.Util.ComplexUnitType.Fraction, 15);
                             User_edit.RequestFocus();

@@ -218,7 +218,7 @@ namespace MelriVia
                     CtrlMessage CurrentCtrl = null;
                     foreach (CtrlMessage m1 in M_CtrlList)
                     {
-                        if ((object)m1.CtrlName == e)
+                        if (m1.CtrlName == e)
                         {
                             CurrentCtrl = m1;
                             IsM = true;
@@ -229,7 +229,7 @@ namespace MelriVia
                     {
                         foreach (CtrlMessage m2 in D_CtrlList)
                         {
-                            if ((object)m2.CtrlName == e)
+                            if (m2.CtrlName == e)
                             {
                                 CurrentCtrl = m2;
                                 IsM = false;

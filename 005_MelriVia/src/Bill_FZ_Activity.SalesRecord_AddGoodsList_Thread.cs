@@ -81,7 +81,7 @@ namespace MelriVia
 											// A missing column throws, which the empty catch turns
 											// into an empty value, so the default path below is
 											// taken instead.
-											str_Value = ((DataRow)SelectSalesRecordDataRow)[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
+											str_Value = SelectSalesRecordDataRow[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
 										}
 										catch { }
 										// The option table is loaded only once per control and
@@ -187,7 +187,7 @@ namespace MelriVia
 										string str_StockID = "";
 										try
 										{
-											str_StockID = ((DataRow)SelectSalesRecordDataRow)[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
+											str_StockID = SelectSalesRecordDataRow[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
 										}
 										catch { }
 										D_CtrlList[i].ComBoxDataTable = null;
@@ -195,7 +195,7 @@ namespace MelriVia
 										{
 											// The unit list depends on the current product, so it
 											// is built again for every line.
-											D_CtrlList[i].ComBoxDataTable = XH_Bill.User_ChangeClass.GoodsUnitList(this, BillName, SelectRow, ((DataRow)SelectRow)[D_GoodsID_ColumnName].ToString());
+											D_CtrlList[i].ComBoxDataTable = XH_Bill.User_ChangeClass.GoodsUnitList(this, BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString());
 											D_CtrlList[i].ComBox_Items = new string[1];
 											if (D_CtrlList[i].ComBoxDataTable.Rows.Count > 0)
 											{
@@ -212,7 +212,7 @@ namespace MelriVia
 											// Starts from the product row's default and is
 											// replaced by the sales line's unit when one is
 											// stored.
-											string str_UnitName = ((DataRow)SelectRow)[ColorColumnName].ToString();
+											string str_UnitName = SelectRow[ColorColumnName].ToString();
 											if (str_StockID != "")
 											{
 												str_UnitName = str_StockID;
@@ -254,7 +254,7 @@ namespace MelriVia
 										{
 											// The rate is read from the selected unit row. If no
 											// unit is selected, the previous _FUnitRate is kept.
-											_FUnitRate = Convert.ToDouble(((DataRow)D_CtrlList[i].Ctrl_SelectDataRow)[PriceColumnName]);
+											_FUnitRate = Convert.ToDouble(D_CtrlList[i].Ctrl_SelectDataRow[PriceColumnName]);
 										}
 										catch
 										{
@@ -266,7 +266,7 @@ namespace MelriVia
 										string str_datastr = LookupStrings.StringLookup.NG7y7jFGA9(1652);
 										try
 										{
-											str_datastr = ((DataRow)SelectSalesRecordDataRow)[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
+											str_datastr = SelectSalesRecordDataRow[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
 										}
 										catch { }
 										// An empty stored value falls back to the same fallback
@@ -284,7 +284,7 @@ namespace MelriVia
 										string str_datastr = LookupStrings.StringLookup.NG7y7jFGA9(1652);
 										try
 										{
-											str_datastr = Convert.ToDouble(((DataRow)SelectSalesRecordDataRow)[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()]).ToString();
+											str_datastr = Convert.ToDouble(SelectSalesRecordDataRow[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()]).ToString();
 										}
 										catch { }
 										if (str_datastr == "")
@@ -303,7 +303,7 @@ namespace MelriVia
 											if (((M_Main_ID == "") && ((D_CtrlList[i].ColumnType).ToString().Trim() == LookupStrings.StringLookup.NG7y7jFGA9(9662))))
 											{
 												Ctrl_Item.ComBoxDataTable = null;
-												if (User_ChangeClass.IsBatchonType(this, BillName, SelectRow, ((DataRow)SelectRow)[D_GoodsID_ColumnName].ToString(), ref Ctrl_Item) == true)
+												if (User_ChangeClass.IsBatchonType(this, BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), ref Ctrl_Item) == true)
 												{
 													if (D_CtrlList[i].ComBoxDataTable == null)
 													{
@@ -323,7 +323,7 @@ namespace MelriVia
 														{
 															StockPositionID = Ctrl_D_Stock_Position.ReturnID;
 														}
-														D_CtrlList[i].ComBoxDataTable = User_ChangeClass.BatchNoFollow(this, BillName, SelectRow, ((DataRow)SelectRow)[D_GoodsID_ColumnName].ToString(), StockID, StockPositionID, D_DataTable, "", "", "", "", "");
+														D_CtrlList[i].ComBoxDataTable = User_ChangeClass.BatchNoFollow(this, BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), StockID, StockPositionID, D_DataTable, "", "", "", "", "");
 														D_CtrlList[i].ComBox_Items = new string[1];
 														if (D_CtrlList[i].ComBoxDataTable.Rows.Count > 0)
 														{
@@ -377,7 +377,7 @@ namespace MelriVia
 													string str_DataVlaue = "";
 													try
 													{
-														str_DataVlaue = ((DataRow)SelectSalesRecordDataRow)[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
+														str_DataVlaue = SelectSalesRecordDataRow[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
 													}
 													catch { }
 													if (str_DataVlaue != "")
@@ -412,12 +412,12 @@ namespace MelriVia
 													{
 														// The ID and the display text are read separately,
 														// so either one can end up empty on its own.
-														ReturnID = ((DataRow)SelectSalesRecordDataRow)[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
+														ReturnID = SelectSalesRecordDataRow[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
 													}
 													catch { }
 													try
 													{
-														ShowText = ((DataRow)SelectSalesRecordDataRow)[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(5992)].ToString().Split(',')[1]].ToString();
+														ShowText = SelectSalesRecordDataRow[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(5992)].ToString().Split(',')[1]].ToString();
 													}
 													catch { }
 													D_CtrlList[i].ShowText = ShowText;
@@ -427,18 +427,18 @@ namespace MelriVia
 												{
 													try
 													{
-														D_CtrlList[i].ReturnID = ((DataRow)SelectSalesRecordDataRow)[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
+														D_CtrlList[i].ReturnID = SelectSalesRecordDataRow[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
 													}
 													catch { }
-													D_CtrlList[i].ShowText = ((DataRow)SelectSalesRecordDataRow)[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4558)].ToString()].ToString();
+													D_CtrlList[i].ShowText = SelectSalesRecordDataRow[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4558)].ToString()].ToString();
 												}
 												else if (M_Main_ID != "" || Convert.ToBoolean(D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(14148)]))
 												{
-													D_CtrlList[i].ShowText = ((DataRow)SelectSalesRecordDataRow)[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
+													D_CtrlList[i].ShowText = SelectSalesRecordDataRow[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4470)].ToString()].ToString();
 												}
 												else
 												{
-													D_CtrlList[i].ShowText = ((DataRow)SelectRow)[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4558)].ToString()].ToString();
+													D_CtrlList[i].ShowText = SelectRow[D_CtrlList[i].Ctrl_DataRow[LookupStrings.StringLookup.NG7y7jFGA9(4558)].ToString()].ToString();
 												}
 											}
 										}
@@ -619,7 +619,7 @@ namespace MelriVia
 													{
 														if (D_CtrlRows[j][LookupStrings.StringLookup.NG7y7jFGA9(4558)].ToString() != "")
 														{
-															TempDataRow[ColumnName_DataRow] = Get_Ctrl_DefValue(str_DefValueMethod, ((DataRow)SelectRow)[D_CtrlRows[j][LookupStrings.StringLookup.NG7y7jFGA9(4558)].ToString()].ToString());
+															TempDataRow[ColumnName_DataRow] = Get_Ctrl_DefValue(str_DefValueMethod, SelectRow[D_CtrlRows[j][LookupStrings.StringLookup.NG7y7jFGA9(4558)].ToString()].ToString());
 														}
 													}
 													// The price column is taken from the selected unit
@@ -627,7 +627,7 @@ namespace MelriVia
 													// the plain default, so it overrides it.
 													if (D_CtrlRows[j][LookupStrings.StringLookup.NG7y7jFGA9(7490)].ToString() == LookupStrings.StringLookup.NG7y7jFGA9(9634) && Ctrl_D_UnitName != null)
 													{
-														TempDataRow[ColumnName_DataRow] = Get_Ctrl_DefValue(str_DefValueMethod, ((DataRow)Ctrl_D_UnitName.Ctrl_SelectDataRow)[PriceColumnName].ToString());
+														TempDataRow[ColumnName_DataRow] = Get_Ctrl_DefValue(str_DefValueMethod, Ctrl_D_UnitName.Ctrl_SelectDataRow[PriceColumnName].ToString());
 													}
 												}
 
@@ -654,7 +654,7 @@ namespace MelriVia
 										Temp_DataTable.Rows.Add(TempDataRow);
 										for (int j = 0; j < FormulaList.Count; j++)
 										{
-											string[] arr_Formula = (string[])FormulaList[j];
+											string[] arr_Formula = FormulaList[j];
 											// Formulas run in list order, and each result is
 											// written back into TempDataRow, so a later formula
 											// can use an earlier one's result.
@@ -756,7 +756,7 @@ namespace MelriVia
 										}
 										for (int j = 0; j < FormulaList.Count; j++)
 										{
-											string[] arr_Formula = (string[])FormulaList[j];
+											string[] arr_Formula = FormulaList[j];
 											object obj_Formula = Temp_DataTable.Compute(arr_Formula[2].ToString(), "");
 											if (obj_Formula == null)
 											{
@@ -930,7 +930,7 @@ namespace MelriVia
 								}
 								for (int i = 0; i < FormulaList.Count; i++)
 								{
-									string[] arr_Formula = (string[])FormulaList[i];
+									string[] arr_Formula = FormulaList[i];
 									object obj_Formula = Temp_DataTable.Compute(arr_Formula[2].ToString(), "");
 									// Unlike the other two merge paths, a null result here is
 									// assigned as it is.

@@ -172,7 +172,7 @@ namespace MelriVia
                 bundle.PutInt("CurrCtrlTag", Convert.ToInt16(CurrButton.Tag));
                 // '%' and '\'' are stripped from the bill name before it is passed on.
                 bundle.PutString("CurrBillNo", CurrCtrl.Ctrl_DataRow["BillName"].ToString().Trim().Replace("%", "").Replace("'", ""));//选择界面需要知道是来自那个单据的点击
-                bundle.PutString("CurrCtrlText", ((Android.Widget.TextView)CurrCtrl.CtrlName).Text);//选择界面修改主表时需要用到
+                bundle.PutString("CurrCtrlText", CurrCtrl.CtrlName.Text);//选择界面修改主表时需要用到
                 try
                 { bundle.PutString("CurrCtrlWhere", CurrCtrl.Ctrl_DataRow["FiledCollects"].ToString().Trim()); }//单据选择在线口子配置需要用到，必须是原生值，不是经过处理的值
                 catch { /*防止上面列，未自定义*/ }
@@ -299,7 +299,7 @@ namespace MelriVia
                     // is routed by it.
                     bundle.PutInt("CurrCtrlTag", SelectedItemIndex);
                     bundle.PutString("CurrBillNo", CurrCtrl.Ctrl_DataRow["BillName"].ToString().Trim().Replace("%", "").Replace("'", ""));
-                    bundle.PutString("CurrCtrlText", ((Android.Widget.TextView)CurrCtrl.CtrlName).Text);//选择界面修改主表时需要用到
+                    bundle.PutString("CurrCtrlText", CurrCtrl.CtrlName.Text);//选择界面修改主表时需要用到
                     bundle.PutString("CurrCtrlWhere", CurrCtrl.Ctrl_DataRow["FiledCollects"].ToString().Trim());
                     bundle.PutBoolean("IsM", false);
                     bundle.PutString("M_Other", CurrCtrl.Ctrl_DataRow["XH_Other"].ToString());

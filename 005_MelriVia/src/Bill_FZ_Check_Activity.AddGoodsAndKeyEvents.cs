@@ -444,7 +444,7 @@ namespace MelriVia
                     // MType is false.
                     foreach (CtrlMessage tempCtrl in M_CtrlList)
                     {
-                        if ((View)tempCtrl.CtrlName == e)
+                        if (tempCtrl.CtrlName == e)
                         {
                             CurrentCtrl = tempCtrl;
                             MType = true;
@@ -455,7 +455,7 @@ namespace MelriVia
                     {
                         foreach (CtrlMessage tempCtrl in D_CtrlList)
                         {
-                            if ((View)tempCtrl.CtrlName == e)
+                            if (tempCtrl.CtrlName == e)
                             {
                                 CurrentCtrl = tempCtrl;
                                 MType = false;

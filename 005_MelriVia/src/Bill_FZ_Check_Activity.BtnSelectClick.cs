@@ -222,11 +222,11 @@ namespace MelriVia
                 Bundle bundle=new Bundle();
                 // The signed tag goes into the bundle, so the receiver can still tell master
                 // controls from detail controls.
-                bundle.PutInt(LookupStrings.StringLookup.Get(10160), (int)System.Convert.ToInt16(CurrBtn.Tag));
+                bundle.PutInt(LookupStrings.StringLookup.Get(10160), System.Convert.ToInt16(CurrBtn.Tag));
                 bundle.PutString(LookupStrings.StringLookup.Get(10184), Currctrl.Ctrl_DataRow[LookupStrings.StringLookup.Get(7514)].ToString().Trim().Replace(LookupStrings.StringLookup.Get(7656), "").Replace(LookupStrings.StringLookup.Get(7662), ""));
                 // The control must be an EditText, or the cast throws and the error dialog is
                 // shown.
-                bundle.PutString(LookupStrings.StringLookup.Get(10210), ((TextView)(EditText)Currctrl.CtrlName).Text);
+                bundle.PutString(LookupStrings.StringLookup.Get(10210), ((EditText)Currctrl.CtrlName).Text);
 
                 try
                 {

@@ -304,20 +304,20 @@ namespace MelriVia
 					var ListView = view.FindViewById<ListView>(Resource.Id.Dialog_NameSelect_ListView);
 					TextView textLab = view.FindViewById<TextView>(Resource.Id.textView4);
 
-					((View)(((View)textLab).Parent)).SetBackgroundResource(Resource.Drawable.Layout_ALL);
-					((View)(((View)textLab).Parent)).LayoutParameters.Height = FunctionSet.GetAndroid_Height(40);
+					((View)(textLab.Parent)).SetBackgroundResource(Resource.Drawable.Layout_ALL);
+					((View)(textLab.Parent)).LayoutParameters.Height = FunctionSet.GetAndroid_Height(40);
 
 
 					linearLayout1.SetBackgroundColor(Color.White);
 					btn.SetBackgroundResource(Resource.Drawable.Btn_ClickColor);
 					btn.LayoutParameters.Width = FunctionSet.GetAndroid_Width(120);
-					((View)Dialog_Text).SetBackgroundResource(Resource.Drawable.EditText_CSS);
-					((TextView)Dialog_Text).SetTextColor(CommonVariable.EditTextColor);
+					Dialog_Text.SetBackgroundResource(Resource.Drawable.EditText_CSS);
+					Dialog_Text.SetTextColor(CommonVariable.EditTextColor);
 
 					textLab.SetTextColor(CommonVariable.LabTextColor);
 
-					((TextView)Dialog_Text).TextSize = FunctionSet.TextSize_PX_TO_DB(((TextView)Dialog_Text).TextSize) + CommonVariable.System_TextSize;
-					((TextView)btn).TextSize = FunctionSet.TextSize_PX_TO_DB(((TextView)btn).TextSize) + CommonVariable.System_TextSize;
+					Dialog_Text.TextSize = FunctionSet.TextSize_PX_TO_DB(Dialog_Text.TextSize) + CommonVariable.System_TextSize;
+					btn.TextSize = FunctionSet.TextSize_PX_TO_DB(btn.TextSize) + CommonVariable.System_TextSize;
 					textLab.TextSize = FunctionSet.TextSize_PX_TO_DB(textLab.TextSize) + CommonVariable.System_TextSize;
 
 
@@ -329,7 +329,7 @@ namespace MelriVia
 					Dialog1.SetButton1("退出", (x, y) => { });
 					Dialog1.Show();
 
-					((TextView)btn).TextSize = 12f;
+					btn.TextSize = 12f;
 					((ViewGroup.MarginLayoutParams)btn.LayoutParameters).SetMargins(5, 5, 5, 8);
 
 

@@ -68,7 +68,7 @@ namespace MelriVia
         /// <summary>
         /// The control height is kept as a short value. With the default of 52, the cast is exact.
         /// </summary>
-        public short Ctrl_Hight = (short)52;  // 默认52
+        public short Ctrl_Hight = 52;  // 默认52
         // 注意两个界面的列表的顺序要一致才可以
         public List<CtrlMessage> M_CtrlList = new List<CtrlMessage>();
         public List<CtrlMessage> D_CtrlList = new List<CtrlMessage>();

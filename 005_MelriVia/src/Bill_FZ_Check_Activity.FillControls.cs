@@ -85,9 +85,9 @@ namespace MelriVia
                                         catch { }
                                         // Text is written only when it differs, so an unchanged
                                         // value does not raise the text-change handlers again.
-                                        if (((TextView)M_CtrlList[i].CtrlName).Text != M_CtrlList[i].ShowText)
+                                        if (M_CtrlList[i].CtrlName.Text != M_CtrlList[i].ShowText)
                                         {
-                                            ((TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
+                                            M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
                                         }
                                     }
                                 }
@@ -101,9 +101,9 @@ namespace MelriVia
                                     // text comes from the column named in SqlText_Field.
                                     M_CtrlList[i].ReturnID = e[M_CtrlList[i].Ctrl_DataRow["Column_Name"].ToString()].ToString();
                                     M_CtrlList[i].ShowText = e[M_CtrlList[i].Ctrl_DataRow["SqlText_Field"].ToString()].ToString();
-                                    if (((TextView)M_CtrlList[i].CtrlName).Text != M_CtrlList[i].ShowText)
+                                    if (M_CtrlList[i].CtrlName.Text != M_CtrlList[i].ShowText)
                                     {
-                                        ((TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
+                                        M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
                                      }
                                 }
                                 catch { }
@@ -118,17 +118,17 @@ namespace MelriVia
                                     if (CtrlType == "Decimal" || CtrlType == "Double" || CtrlType == "Single" || CtrlType == "Int32")
                                     {
                                         M_CtrlList[i].ShowText = FunctionSet.DecmailToString(e[M_CtrlList[i].Ctrl_DataRow["Column_Name"].ToString()].ToString());
-                                        if (((TextView)M_CtrlList[i].CtrlName).Text != M_CtrlList[i].ShowText)
+                                        if (M_CtrlList[i].CtrlName.Text != M_CtrlList[i].ShowText)
                                         {
-                                            ((TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
+                                            M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
                                         }
                                     }
                                     else
                                     {
                                         M_CtrlList[i].ShowText = e[M_CtrlList[i].Ctrl_DataRow["Column_Name"].ToString()].ToString();
-                                        if (((TextView)M_CtrlList[i].CtrlName).Text != M_CtrlList[i].ShowText)
+                                        if (M_CtrlList[i].CtrlName.Text != M_CtrlList[i].ShowText)
                                         {
-                                            ((TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
+                                            M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
                                         }
                                     }
                                 }

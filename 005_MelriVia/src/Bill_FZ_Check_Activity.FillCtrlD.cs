@@ -322,15 +322,15 @@ namespace MelriVia
                                 #endregion
 
                                 #region "文本框样式"
-                                ((TextView)Ctrl_Edit).SetHintTextColor(HintTextColor);
-                                ((TextView)Ctrl_Edit).TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
+                                Ctrl_Edit.SetHintTextColor(HintTextColor);
+                                Ctrl_Edit.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
 
                                 // The left padding is the label width plus 5. The right 43 leaves
                                 // room beside the text. Label width and this padding are changed
                                 // together everywhere, including the paired-row and note branches.
                                 Ctrl_Edit.SetPadding(D_Label_Width + 5, 0, 43, 0);
-                                ((TextView)Ctrl_Edit).SetSingleLine(false);
-                                ((TextView)Ctrl_Edit).SetMinHeight(D_Ctrl_Hight);
+                                Ctrl_Edit.SetSingleLine(false);
+                                Ctrl_Edit.SetMinHeight(D_Ctrl_Hight);
 
                                 #endregion
 
@@ -341,8 +341,8 @@ namespace MelriVia
                                 #endregion
 
                                 //右侧按钮样式
-                                ((TextView)Ctrl_Button_Enter).TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
-                                ((TextView)Ctrl_Button_Select).TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
+                                Ctrl_Button_Enter.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
+                                Ctrl_Button_Select.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
 
                                 // Hidden fields skip only AddView. They still get tags, handlers
                                 // and a D_CtrlList entry.
@@ -480,11 +480,11 @@ namespace MelriVia
                                 Ctrl_Button_Select1.Visibility = ViewStates.Gone;
                                 Ctrl_Button_Select2.Visibility = ViewStates.Gone;
 
-                                ((TextView)Ctrl_Edit1).SetHintTextColor(HintTextColor);
-                                ((TextView)Ctrl_Edit2).SetHintTextColor(HintTextColor);
+                                Ctrl_Edit1.SetHintTextColor(HintTextColor);
+                                Ctrl_Edit2.SetHintTextColor(HintTextColor);
 
-                                ((TextView)Ctrl_Edit1).TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
-                                ((TextView)Ctrl_Edit2).TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
+                                Ctrl_Edit1.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
+                                Ctrl_Edit2.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
 
                                 Ctrl_Edit1.SetPadding(D_Label_Width + 5, 0, 43, 0);
                                 // The second column of a pair uses a label 40 narrower, with
@@ -492,11 +492,11 @@ namespace MelriVia
                                 // back to full width.
                                 Ctrl_Edit2.SetPadding(D_Label_Width - 40 + 5, 0, 43, 0);
 
-                                ((TextView)Ctrl_Edit1).SetSingleLine(true);
-                                ((TextView)Ctrl_Edit2).SetSingleLine(true);
+                                Ctrl_Edit1.SetSingleLine(true);
+                                Ctrl_Edit2.SetSingleLine(true);
 
-                                ((TextView)Ctrl_Edit1).SetMinHeight(D_Ctrl_Hight);
-                                ((TextView)Ctrl_Edit2).SetMinHeight(D_Ctrl_Hight);
+                                Ctrl_Edit1.SetMinHeight(D_Ctrl_Hight);
+                                Ctrl_Edit2.SetMinHeight(D_Ctrl_Hight);
 
                                 S_Label.LayoutParameters.Width = D_Label_Width;
                                 S_Label2.LayoutParameters.Width = D_Label_Width -40;
@@ -507,8 +507,8 @@ namespace MelriVia
                                 S_Label.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
                                 S_Label2.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
 
-                                ((TextView)Ctrl_Button_Select1).TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
-                                ((TextView)Ctrl_Button_Select2).TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
+                                Ctrl_Button_Select1.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
+                                Ctrl_Button_Select2.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
 
                                 #region "控制文本框可见性--布局显示控制,两列全部不可见时,不添加布局"
                                 // When both columns are hidden, the paired layout is not added,
@@ -677,22 +677,22 @@ namespace MelriVia
                     Ctrl_Button_Del.Visibility = ViewStates.Gone;
 
 
-                    ((TextView)DStructure.N_Edit_Number).TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
+                    DStructure.N_Edit_Number.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
                     DStructure.N_Edit_Number.SetPadding(D_Label_Width + 5, 0, 43, 0);
-                    ((TextView)DStructure.N_Edit_Number).SetSingleLine(false);
+                    DStructure.N_Edit_Number.SetSingleLine(false);
 
-                    ((TextView)DStructure.N_Edit_Number).InputType = Android.Text.InputTypes.Null;
-                    ((TextView)DStructure.N_Edit_Number).SetMinHeight(D_Ctrl_Hight);
+                    DStructure.N_Edit_Number.InputType = Android.Text.InputTypes.Null;
+                    DStructure.N_Edit_Number.SetMinHeight(D_Ctrl_Hight);
 
                     Ctrl_S_Label.LayoutParameters.Width = D_Label_Width;
                     Ctrl_S_Label.Text = VoucherNoteText;
                     Ctrl_S_Label.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
 
-                    ((TextView)Ctrl_Button_Enter).TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
-                    ((TextView)Ctrl_Button_Select).TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
+                    Ctrl_Button_Enter.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
+                    Ctrl_Button_Select.TextSize = Ctrl_TextSize + CommonVariable.System_TextSize;
 
                     Ctrl_S_Label.SetTextColor(Color.Red);
-                    ((TextView)DStructure.N_Edit_Number).SetTextColor(Color.Red);
+                    DStructure.N_Edit_Number.SetTextColor(Color.Red);
 
                     New_D_Layout.AddView(New_CtrlLayout);
 

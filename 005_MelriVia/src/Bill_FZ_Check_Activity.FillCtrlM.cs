@@ -28,7 +28,7 @@ namespace MelriVia
             try
             {
                 //删除控件
-                ((ViewGroup)masterLayout).RemoveAllViews();
+                masterLayout.RemoveAllViews();
                 // Views and M_CtrlList are cleared together so list positions match the nRow tags
                 // given to new rows.
                 M_CtrlList.Clear();
@@ -205,7 +205,7 @@ namespace MelriVia
                         //--是否显示该控件
                         if (Convert.ToBoolean(M_CtrlRows[TempIndex]["是否显示"]))
                         {
-                            ((ViewGroup)masterLayout).AddView(v);
+                            masterLayout.AddView(v);
                         }
 
                         // nRow is this control's index in M_CtrlList, because both advance only
@@ -232,7 +232,7 @@ namespace MelriVia
                         N_btn_del.Click += (sender, e) =>
                         {
 
-                            ((Android.Widget.TextView)NewCtrl.CtrlName).Text = "";
+                            NewCtrl.CtrlName.Text = "";
                             NewCtrl.ReturnID = "";
 
                         };
@@ -342,27 +342,27 @@ namespace MelriVia
                                 // to a ReturnID, and only for a non U_Button row. It calls the key
                                 // handler directly with null event args, so that handler must
                                 // accept null.
-                                if (((Android.Widget.TextView)NewCtrl.CtrlName).Text.Trim() != "" && NewCtrl.ReturnID == "" && (!NewCtrl.Is_U_Button))
+                                if (NewCtrl.CtrlName.Text.Trim() != "" && NewCtrl.ReturnID == "" && (!NewCtrl.Is_U_Button))
                                 {
                                     // This reads the read-only flag of the row being confirmed.
                                     if (Convert.ToBoolean(NewCtrl.Ctrl_DataRow["只读"]))
                                     {
-                                        ((Android.Widget.TextView)NewCtrl.CtrlName).SetCursorVisible(false);
-                                        ((Android.Widget.TextView)NewCtrl.CtrlName).InputType = Android.Text.InputTypes.Null;
-                                        ((Android.Widget.TextView)NewCtrl.CtrlName).Click += Btn_SelectClick;
+                                        NewCtrl.CtrlName.SetCursorVisible(false);
+                                        NewCtrl.CtrlName.InputType = Android.Text.InputTypes.Null;
+                                        NewCtrl.CtrlName.Click += Btn_SelectClick;
 
 
                                         NewCtrl.IsReadOnly = true;
                                     }
-                                    SelectText_KeyUpEvent((Android.Views.View)NewCtrl.CtrlName, null);
+                                    SelectText_KeyUpEvent(NewCtrl.CtrlName, null);
                                 }
                                 else
                                 {
                                     if (NewCtrl.Ctrl_DataRow["SelectSQL"].ToString().Trim() != "" && NewCtrl.Is_U_Button)
                                     {
-                                        ((TextView)NewCtrl.CtrlName).TextChanged += ComBox_TextChanged;
+                                        NewCtrl.CtrlName.TextChanged += ComBox_TextChanged;
 
-                                        if (((Android.Widget.TextView)NewCtrl.CtrlName).Text.Trim() != "")
+                                        if (NewCtrl.CtrlName.Text.Trim() != "")
                                         {
 
 

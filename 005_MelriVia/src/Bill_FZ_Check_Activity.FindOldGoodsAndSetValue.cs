@@ -59,7 +59,7 @@ namespace MelriVia
                       
 				 // Only fields that this check accepts for this bill and source bill take part in
 				 // the match; the rest are skipped entirely.
-				 if (!User_ChangeClass.Check_Is_SourceGoods_Filer((Context)this, BillName, Source_BillName, ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString(), querywhere)){continue;}
+				 if (!User_ChangeClass.Check_Is_SourceGoods_Filer(this, BillName, Source_BillName, ctrl.Ctrl_DataRow["Ctrl_DataField"].ToString(), querywhere)){continue;}
                         // Single quotes are doubled so the entered text stays inside the quoted
                         // literal of the DataTable filter expression. This happens after the check
                         // above, so that check sees the raw text.
@@ -202,7 +202,7 @@ namespace MelriVia
             {
                 // Errors are reported and null is returned, which the caller cannot tell apart
                 // from "no matching source line".
-                FunctionSet.MessgeError((Context)this, Err, "", Application.Context.GetString(Resource.String.Query_Fail), "HandScanBarcode" + this.BillName, true);
+                FunctionSet.MessgeError(this, Err, "", Application.Context.GetString(Resource.String.Query_Fail), "HandScanBarcode" + this.BillName, true);
                 return null;
             }
              
@@ -273,7 +273,7 @@ namespace MelriVia
                                 // missing or when it was just narrowed.
                                 if (ctrl.ComBoxDataTable == null || rebindTable)
                                 {
-                                    ctrl.ComBoxDataTable = FunctionSet.ExecuteFill((Context)this, strSql, null, true, false);
+                                    ctrl.ComBoxDataTable = FunctionSet.ExecuteFill(this, strSql, null, true, false);
                                 }
                                 //判断是否根据操作员权限读取数据
                                 if (ctrl.ColumnType == User_ChangeClass.StoreFlag || ctrl.ColumnType == User_ChangeClass.DepartFlag
@@ -363,7 +363,7 @@ namespace MelriVia
                         {
                             // Numeric values go through DecmailToString for display; other values
                             // are shown as their raw text.
-                            string CtrlType = ((System.Data.DataRow)_Ctrl.Ctrl_SelectDataRow).Table.Columns[ctrl.Ctrl_DataRow["Ctrl_FieldMapping"].ToString()].DataType.Name;
+                            string CtrlType = _Ctrl.Ctrl_SelectDataRow.Table.Columns[ctrl.Ctrl_DataRow["Ctrl_FieldMapping"].ToString()].DataType.Name;
                             if (CtrlType == "System.Decimal" || CtrlType == "Decimal" || CtrlType == "System.Double" || CtrlType == "Double")
                             {
                                 ((EditText)ctrl.CtrlName).Text = FunctionSet.DecmailToString(_Ctrl.Ctrl_SelectDataRow[ctrl.Ctrl_DataRow["Ctrl_FieldMapping"].ToString()].ToString());
@@ -428,7 +428,7 @@ namespace MelriVia
                                 // runs, unlike the ComboBox branch, which rewrites the declared
                                 // query first.
                                 strSql = User_ChangeClass.Bill_Select_Before_Judge((Context)null, BillName, this.Bill_TypeID, ref this.M_CtrlList, ref this.D_CtrlList, ref ctrl, strSql, true, this.SelectRow);
-                                DataTable TemDtblen = FunctionSet.ExecuteFill((Context)this, strSql, null, false, false);
+                                DataTable TemDtblen = FunctionSet.ExecuteFill(this, strSql, null, false, false);
 
                                 if (ctrl.ColumnType == User_ChangeClass.StoreFlag || ctrl.ColumnType == User_ChangeClass.DepartFlag
                                       || ctrl.ColumnType == User_ChangeClass.AttributeFlag || ctrl.ColumnType == User_ChangeClass.StaffFlag)

@@ -46,13 +46,13 @@ namespace MelriVia
             {
                 // A field with InputTypes.Null takes no text, so it gets no focus and no keyboard
                 // change.
-                if (((Android.Widget.TextView)CurrentCtrl.CtrlName).InputType != InputTypes.Null)
+                if (CurrentCtrl.CtrlName.InputType != InputTypes.Null)
                 {
                     // Both flags are set before RequestFocus because a view that can't take focus
                     // turns the request down.
-                    ((Android.Widget.TextView)CurrentCtrl.CtrlName).Focusable = true;
-                    ((Android.Widget.TextView)CurrentCtrl.CtrlName).FocusableInTouchMode = true;
-                    ((Android.Widget.TextView)CurrentCtrl.CtrlName).RequestFocus();
+                    CurrentCtrl.CtrlName.Focusable = true;
+                    CurrentCtrl.CtrlName.FocusableInTouchMode = true;
+                    CurrentCtrl.CtrlName.RequestFocus();
 
                     InputMethodManager imm = (InputMethodManager)GetSystemService(Context.InputMethodService);
 
@@ -68,7 +68,7 @@ namespace MelriVia
                         }
                         else
                         {
-                            imm.HideSoftInputFromWindow(((Android.Widget.TextView)CurrentCtrl.CtrlName).WindowToken, HideSoftInputFlags.None);
+                            imm.HideSoftInputFromWindow(CurrentCtrl.CtrlName.WindowToken, HideSoftInputFlags.None);
                         }
                     }
                     else

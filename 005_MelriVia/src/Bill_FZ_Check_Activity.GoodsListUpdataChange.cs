@@ -44,7 +44,7 @@ namespace MelriVia
                 // The quantity is written before the copy below, so every formula sees the new
                 // SumNumber.
                 UpdateRow[this.D_Qty_ColumnName] = SumNumber;
-                ((GridViewAdapter) this.NewAdapter)[index].SourceRow[this.D_Qty_ColumnName] = UpdateRow[this.D_Qty_ColumnName];
+                this.NewAdapter[index].SourceRow[this.D_Qty_ColumnName] = UpdateRow[this.D_Qty_ColumnName];
                 // Clone copies only the schema. Filling it with one copy of UpdateRow lets Compute
                 // evaluate each formula against this row alone. With one row, an aggregate such as
                 // Sum(x) just gives that row's x.
@@ -92,7 +92,7 @@ namespace MelriVia
                         // results.
                         row[strArray2[0]] = obj2;
                         UpdateRow[strArray2[0]] = obj2;
-                        ((GridViewAdapter) this.NewAdapter)[index].SourceRow[strArray2[0]] = obj2;
+                        this.NewAdapter[index].SourceRow[strArray2[0]] = obj2;
                         continue;
                     }
                     catch (Exception exception)

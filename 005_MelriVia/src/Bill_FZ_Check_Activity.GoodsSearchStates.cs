@@ -223,7 +223,7 @@ namespace MelriVia
                             GridViewType Model = new GridViewType();
                             // Each match wraps its source DataRow so the adapter can show the
                             // configured columns.
-                            Model.SourceRow = (DataRow)BarCode_Table.Rows[i];
+                            Model.SourceRow = BarCode_Table.Rows[i];
                             gridViewTypeList.Add(Model);
                         }
 
@@ -385,7 +385,7 @@ namespace MelriVia
                 {
                     // The chosen row becomes the activity's current selection, and it is passed by
                     // ref to SelectGoodsCheck, which may replace it.
-                    State.Activity.SelectRow = (DataRow)BarCode_Table.Rows[e1.Which];
+                    State.Activity.SelectRow = BarCode_Table.Rows[e1.Which];
 
                     /////////////判断往来单位
                     FentaRix.Struct_Class.CtrlMessage CurrCtrl_Client = null;

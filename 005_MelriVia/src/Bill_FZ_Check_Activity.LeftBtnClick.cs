@@ -729,7 +729,7 @@ namespace MelriVia
                                              Curr_SizeTable,
                                              iIsTwoColumn,
                                              iColCounns,
-                                             (DataTable)D_DataTable,
+                                             D_DataTable,
                                              Goods_SelectRow);                                                                  //显示当前商品属性的窗体
                                         });
                                         dialog.SetButton2("取消", delegate
@@ -750,7 +750,7 @@ namespace MelriVia
                         {
                             Show_GoodsSizeDialog(this, Curr_ColorTable, Curr_SizeTable,            //显示当前商品属性的窗体
                                 iIsTwoColumn, iColCounns,
-                                (DataTable)D_DataTable, Goods_SelectRow);
+                                D_DataTable, Goods_SelectRow);
                         });
                         #endregion
                     }

@@ -41,9 +41,9 @@ namespace MelriVia
                 mytabhost.AddTab(mytabhost.NewTabSpec("tab3").SetIndicator("已发单据").SetContent(Resource.Id.Menu_Add_linearLayout_Tab3));
                 // Title views are fetched by child index 0..2, so this order must match the AddTab
                 // order above.
-                TextView tv1 = ((TextView)((ViewGroup)mytabhost.TabWidget).GetChildAt(0).FindViewById(Android.Resource.Id.Title));
-                TextView tv2 = ((TextView)((ViewGroup)mytabhost.TabWidget).GetChildAt(1).FindViewById(Android.Resource.Id.Title));
-                TextView tv3 = ((TextView)((ViewGroup)mytabhost.TabWidget).GetChildAt(2).FindViewById(Android.Resource.Id.Title));
+                TextView tv1 = ((TextView)mytabhost.TabWidget.GetChildAt(0).FindViewById(Android.Resource.Id.Title));
+                TextView tv2 = ((TextView)mytabhost.TabWidget.GetChildAt(1).FindViewById(Android.Resource.Id.Title));
+                TextView tv3 = ((TextView)mytabhost.TabWidget.GetChildAt(2).FindViewById(Android.Resource.Id.Title));
 
                 //  控件文字显示大小、颜色
                 tv1.TextSize = 15;

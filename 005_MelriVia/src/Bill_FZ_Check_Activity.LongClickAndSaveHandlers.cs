@@ -463,7 +463,7 @@ namespace MelriVia
                 dialog.SetButton1(LookupStrings.StringLookup.NG7y7jFGA9(1010), ConfirmHandler ?? (ConfirmHandler = new EventHandler(PrintBothBills)));
                 dialog.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(2678), SkipHandler ?? (SkipHandler = new EventHandler(CheckAndPrintBill)));
                 dialog.SetCancelable(false);
-                ((Dialog)dialog).Show();
+                dialog.Show();
             }
 
             internal void PrintBothBills(object sender, EventArgs e)
@@ -504,7 +504,7 @@ namespace MelriVia
                 state.ShowList_P.SetListView_Multiselect(CommonVariable.PrintNumberList, printerSelect, new EventHandler(state.OnConfirmSelection));
                 state.ShowList_P.SetButton1(LookupStrings.StringLookup.NG7y7jFGA9(1010), ButtonHandlers.ActionHandler13 ?? (ButtonHandlers.ActionHandler13 = new EventHandler(ButtonHandlers.Instance.OnAction13)));
                 state.ShowList_P.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(2678), ButtonHandlers.ActionHandler14 ?? (ButtonHandlers.ActionHandler14 = new EventHandler(ButtonHandlers.Instance.OnAction14)));
-                ((Dialog)state.ShowList_P).Show();
+                state.ShowList_P.Show();
             }
 
             /// <summary>
@@ -517,7 +517,7 @@ namespace MelriVia
                 dialog.SetMessage(LookupStrings.StringLookup.NG7y7jFGA9(18892));
                 dialog.SetButton1(LookupStrings.StringLookup.NG7y7jFGA9(1010), ButtonHandlers.ActionHandler15 ?? (ButtonHandlers.ActionHandler15 = new EventHandler(ButtonHandlers.Instance.OnAction15)));
                 dialog.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(2678), CloseHandler ?? (CloseHandler = new EventHandler(OnPrintBill)));
-                ((Dialog)dialog).Show();
+                dialog.Show();
             }
         }
     }

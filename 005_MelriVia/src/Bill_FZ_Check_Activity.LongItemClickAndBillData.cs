@@ -69,8 +69,8 @@ namespace MelriVia
                     //不显示 【颜色】
                     if (Ctrl_D_Color != null)
                     {
-                        ((TextView)Ctrl_D_Color.CtrlName).SetCursorVisible(false);
-                        ((TextView)Ctrl_D_Color.CtrlName).InputType = Android.Text.InputTypes.Null;
+                        Ctrl_D_Color.CtrlName.SetCursorVisible(false);
+                        Ctrl_D_Color.CtrlName.InputType = Android.Text.InputTypes.Null;
                         // The colour text can no longer be typed into, but IsReadOnly stays false
                         // while its picker buttons are hidden. This is unlike the quantity and
                         // price controls below.
@@ -91,7 +91,7 @@ namespace MelriVia
                     //不显示 【尺码】
                     if (Ctrl_D_Size != null)
                     {
-                        ((TableLayout)((TextView)Ctrl_D_Size.CtrlName).Parent.Parent.Parent).Visibility = ViewStates.Gone;
+                        ((TableLayout)Ctrl_D_Size.CtrlName.Parent.Parent.Parent).Visibility = ViewStates.Gone;
                     }
                 }
                 else
@@ -107,19 +107,19 @@ namespace MelriVia
                         if ((String)Ctrl_D_Color.Obj5 == LookupStrings.StringLookup.GetString(1326) && Ctrl_D_Size.Obj5 == LookupStrings.StringLookup.GetString(3762)
                          || (String)Ctrl_D_Color.Obj5 == LookupStrings.StringLookup.GetString(3762) && (String)Ctrl_D_Size.Obj5 == LookupStrings.StringLookup.GetString(1326))
                         {
-                            ((LinearLayout)(((TextView)Ctrl_D_Color.CtrlName).Parent.Parent.Parent).Parent).Visibility = ViewStates.Gone;
+                            ((LinearLayout)(Ctrl_D_Color.CtrlName.Parent.Parent.Parent).Parent).Visibility = ViewStates.Gone;
                         }
                         else
                         {
                             if (Ctrl_D_Color != null)
                             {
-                                ((TableLayout)(((TextView)Ctrl_D_Color.CtrlName).Parent.Parent.Parent)).Visibility = ViewStates.Gone;
+                                ((TableLayout)(Ctrl_D_Color.CtrlName.Parent.Parent.Parent)).Visibility = ViewStates.Gone;
                             }
 
                             //不显示 【尺码】
                             if (Ctrl_D_Size != null)
                             {
-                                ((TableLayout)(((TextView)Ctrl_D_Size.CtrlName).Parent.Parent.Parent)).Visibility = ViewStates.Gone;
+                                ((TableLayout)(Ctrl_D_Size.CtrlName.Parent.Parent.Parent)).Visibility = ViewStates.Gone;
                             }
                         }
                     }
@@ -138,8 +138,8 @@ namespace MelriVia
                 //数量 --> 不可编辑
                 if (Ctrl_D_GoodsNumber != null)
                 {
-                    ((TextView)Ctrl_D_GoodsNumber.CtrlName).SetCursorVisible(false);
-                    ((TextView)Ctrl_D_GoodsNumber.CtrlName).InputType = Android.Text.InputTypes.Null;
+                    Ctrl_D_GoodsNumber.CtrlName.SetCursorVisible(false);
+                    Ctrl_D_GoodsNumber.CtrlName.InputType = Android.Text.InputTypes.Null;
                     // The quantity is always read-only in this dialog, whatever the user's
                     // privilege. The privilege check below repeats the same settings.
                     Ctrl_D_GoodsNumber.IsReadOnly = true;
@@ -148,11 +148,11 @@ namespace MelriVia
                 {
                     actionButton.Visibility = ViewStates.Gone;
                 }
-                ((TextView)Ctrl_D_GoodsName.CtrlName).SetCursorVisible(false);
+                Ctrl_D_GoodsName.CtrlName.SetCursorVisible(false);
                 if (User_Privilege.IsNumberReadOnly == true && Ctrl_D_GoodsNumber != null)
                 {
-                    ((TextView)Ctrl_D_GoodsNumber.CtrlName).SetCursorVisible(false);
-                    ((TextView)Ctrl_D_GoodsNumber.CtrlName).InputType = Android.Text.InputTypes.Null;
+                    Ctrl_D_GoodsNumber.CtrlName.SetCursorVisible(false);
+                    Ctrl_D_GoodsNumber.CtrlName.InputType = Android.Text.InputTypes.Null;
                     Ctrl_D_GoodsNumber.IsReadOnly = true;
                 }
 
@@ -163,30 +163,30 @@ namespace MelriVia
                     // example, with w_LabelWidth = 200 the padding is 165 instead of 205.
                     if ((String)Ctrl_D_GoodsNumber.Obj5 == LookupStrings.StringLookup.GetString(3762))
                     {
-                        ((TextView)Ctrl_D_GoodsNumber.CtrlName).SetPadding(w_LabelWidth - 40 + 5, 0, 5, 0);
+                        Ctrl_D_GoodsNumber.CtrlName.SetPadding(w_LabelWidth - 40 + 5, 0, 5, 0);
                     }
                     else
                     {
-                        ((TextView)Ctrl_D_GoodsNumber.CtrlName).SetPadding(w_LabelWidth + 5, 0, 5, 0);
+                        Ctrl_D_GoodsNumber.CtrlName.SetPadding(w_LabelWidth + 5, 0, 5, 0);
                     }
                 }
                 if (Ctrl_D_Price != null)
                 {
                     if ((String)Ctrl_D_Price.Obj5 == LookupStrings.StringLookup.GetString(3762))
                     {
-                        ((TextView)Ctrl_D_Price.CtrlName).SetPadding(w_LabelWidth - 40 + 5, 0, 5, 0);
+                        Ctrl_D_Price.CtrlName.SetPadding(w_LabelWidth - 40 + 5, 0, 5, 0);
                     }
                     else
                     {
-                        ((TextView)Ctrl_D_Price.CtrlName).SetPadding(w_LabelWidth + 5, 0, 5, 0);
+                        Ctrl_D_Price.CtrlName.SetPadding(w_LabelWidth + 5, 0, 5, 0);
                     }
                 }
 
                 // The price becomes read-only only when the user lacks price edit rights.
                 if (User_Privilege.IsPriceReadOnly == true && Ctrl_D_Price != null)
                 {
-                    ((TextView)Ctrl_D_Price.CtrlName).SetCursorVisible(false);
-                    ((TextView)Ctrl_D_Price.CtrlName).InputType = Android.Text.InputTypes.Null;
+                    Ctrl_D_Price.CtrlName.SetCursorVisible(false);
+                    Ctrl_D_Price.CtrlName.InputType = Android.Text.InputTypes.Null;
                     Ctrl_D_Price.IsReadOnly = true;
                 }
 
@@ -535,7 +535,7 @@ namespace MelriVia
                 catch { }
                 D_CtrlList.Clear();
                 Fill_Ctrl_D(ref detailContainer, false);
-                ((CheckBox)Check_Barcode).Checked = false;
+                Check_Barcode.Checked = false;
                 // SelectRow is cleared so a later confirm does not reuse the previous goods
                 // record.
                 if (SelectRow != null)

@@ -151,7 +151,7 @@ namespace MelriVia
 			{
 				try
 				{
-					((Dialog)Owner.Owner.progressDialog).Dismiss();
+					Owner.Owner.progressDialog.Dismiss();
 				}
 				catch
 				{
@@ -229,7 +229,7 @@ namespace MelriVia
 				handler.ShowList_P.SetListView_Multiselect(FentaRix.Global_Variables.CommonVariable.PrintNumberList, printerChecked, new EventHandler(handler.OnPrinterSelected));
 				handler.ShowList_P.SetButton1(LookupStrings.StringLookup.NG7y7jFGA9(2678), new EventHandler(ButtonHandlers.Instance.OnAction16));
 				handler.ShowList_P.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(1010), new EventHandler(ButtonHandlers.Instance.OnAction17));
-				((Dialog)handler.ShowList_P).Show();
+				handler.ShowList_P.Show();
 			}
 		}
 
@@ -243,13 +243,13 @@ namespace MelriVia
 			internal void ShowConfirmDialog()
 			{
 				User_Dialog dialog = new User_Dialog(context, FentaRix.Resource.Style.MyDialog);
-				((Dialog)dialog).SetTitle(Android.Resource.String.DialogAlertTitle);
+				dialog.SetTitle(Android.Resource.String.DialogAlertTitle);
 				dialog.SetMessage(LookupStrings.StringLookup.NG7y7jFGA9(18892));
 				dialog.SetButton1(LookupStrings.StringLookup.NG7y7jFGA9(1010), new EventHandler(ButtonHandlers.Instance.OnAction18));
 				// The confirm handler is created once and cached in OkHandler, so every showing
 				// reuses the same delegate.
 				dialog.SetButton2(LookupStrings.StringLookup.NG7y7jFGA9(2678), OkHandler ?? (OkHandler = new EventHandler(OnConfirmPrint)));
-				((Dialog)dialog).Show();
+				dialog.Show();
 			}
 
 			/// <summary>
@@ -335,7 +335,7 @@ namespace MelriVia
 			{
 				try
 				{
-					((Dialog)State.Owner.progressDialog).Dismiss();
+					State.Owner.progressDialog.Dismiss();
 				}
 				catch
 				{
@@ -458,13 +458,13 @@ namespace MelriVia
 			{
 				try
 				{
-					if (((View)N_Edit_Number).IsFocused)
+					if (N_Edit_Number.IsFocused)
 					{
-						((View)tableRow_Number).SetBackgroundResource(Resource.Drawable.bg_edittext_focused);
+						tableRow_Number.SetBackgroundResource(Resource.Drawable.bg_edittext_focused);
 					}
 					else
 					{
-						((View)tableRow_Number).SetBackgroundResource(Resource.Drawable.bg_edittext_normal);
+						tableRow_Number.SetBackgroundResource(Resource.Drawable.bg_edittext_normal);
 					}
 				}
 				catch

@@ -476,7 +476,7 @@ namespace MelriVia
         {
             // The barcode is trimmed, so leading or trailing spaces from a scanner do not change
             // the lookup.
-            return Goods_SelectMessage(this, true, ((TextView)EText_Barcode).Text.Trim(), "", "Look");
+            return Goods_SelectMessage(this, true, EText_Barcode.Text.Trim(), "", "Look");
         }
 
         private void ClearThreadFlagOnDismiss(object e, EventArgs i)
@@ -500,7 +500,7 @@ namespace MelriVia
 
         private string GetGoodsSelectMessageForBarcode()
         {
-            return Goods_SelectMessage(this, true, ((TextView)EText_Barcode).Text.Trim(), "", "Look");
+            return Goods_SelectMessage(this, true, EText_Barcode.Text.Trim(), "", "Look");
         }
 
         private void PlayErrorFeedback()
@@ -518,7 +518,7 @@ namespace MelriVia
 
             GoodsNumTextView.Text = D_DataTable.Rows.Count.ToString() + "款；" + GoodsSumText + "件；" + GoodsSumValue(M_SqlRow["Bill_No"].ToString(), "编号") + "；" + GoodsSumValue("金额", "元");
 
-            ((TextView)EText_Barcode).RequestFocus();
+            EText_Barcode.RequestFocus();
 
             // ToggleSoftInput flips the keyboard state. isReady limits the forced open to one
             // refresh, so later refreshes do not toggle the keyboard closed again.

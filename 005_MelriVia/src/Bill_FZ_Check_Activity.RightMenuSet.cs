@@ -429,7 +429,7 @@ namespace MelriVia
                         }
                         // The Agent_Company_ID argument is true only when that ID is empty. The
                         // description passed along is built from MLsh of the first row.
-                        if (FentaRix.WxPayApi.Pay_Main(this, ((View)Money_Edit), Pay_TypeArr, ((View)PayCode_Edit),
+                        if (FentaRix.WxPayApi.Pay_Main(this, Money_Edit, Pay_TypeArr, PayCode_Edit,
                                 FentaRix.WxPayConfig.APPID, FentaRix.WxPayConfig.MCHID, "", FentaRix.WxPayConfig.KEY, true,
                                 (FentaRix.WxPayConfig.Agent_Company_ID == "") ? true : false,
                                 "业务单号:" + D_DataTable.Rows[0]["MLsh"].ToString(),

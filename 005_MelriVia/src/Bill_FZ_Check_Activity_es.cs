@@ -547,7 +547,7 @@ namespace MelriVia
                         {
                             ((EditText)this.Ctrl_Bill_Number.CtrlName).Text = XH_Bill.User_ChangeClass.NewOrderNo(this, this.BillName, Bill_TypeID, M_BillNo_ColumnName, (M_TableName), (M_TableName_CE));
                             this.Ctrl_Bill_Number.ShowText = ((EditText)this.Ctrl_Bill_Number.CtrlName).Text;
-                            ((Android.Widget.TextView)this.Ctrl_Bill_Number.CtrlName).Selected = true;
+                            this.Ctrl_Bill_Number.CtrlName.Selected = true;
                         }
 
                         if (this.Ctrl_Bill_DateTime != null)
@@ -595,7 +595,7 @@ namespace MelriVia
                             {
                                 this.Ctrl_Bill_Number.ShowText = XH_Bill.User_ChangeClass.NewOrderNo(this, this.BillName, Bill_TypeID, M_BillNo_ColumnName, (M_TableName), (M_TableName_CE));
 
-                                ((Android.Widget.TextView)this.Ctrl_Bill_Number.CtrlName).Selected = true;
+                                this.Ctrl_Bill_Number.CtrlName.Selected = true;
                                 if (((EditText)this.Ctrl_Bill_Number.CtrlName).Text != this.Ctrl_Bill_Number.ShowText)
                                 {
                                     ((EditText)this.Ctrl_Bill_Number.CtrlName).Text = this.Ctrl_Bill_Number.ShowText;

@@ -731,7 +731,7 @@ namespace MelriVia
 					Paint fillPaint;
 
 					fillPaint = new Paint();
-					fillPaint.SetARGB((int)Top_Color.A, (int)Top_Color.R, (int)Top_Color.G, (int)Top_Color.B);
+					fillPaint.SetARGB(Top_Color.A, Top_Color.R, Top_Color.G, Top_Color.B);
 					fillPaint.AntiAlias = true;
 					fillPaint.SetStyle(Paint.Style.Fill);
 					// The upper-left triangle has vertices (origin,origin), (origin,bottomY) and
@@ -744,7 +744,7 @@ namespace MelriVia
 					canvas.DrawPath(path, fillPaint);
 
 					fillPaint = new Paint();
-					fillPaint.SetARGB((int)Bottom_Color.A, (int)Bottom_Color.R, (int)Bottom_Color.G, (int)Bottom_Color.B);
+					fillPaint.SetARGB(Bottom_Color.A, Bottom_Color.R, Bottom_Color.G, Bottom_Color.B);
 					fillPaint.AntiAlias = true;
 					fillPaint.SetStyle(Paint.Style.Fill);
 					// The lower-right triangle shares the diagonal from (origin,bottomY) to
@@ -757,7 +757,7 @@ namespace MelriVia
 					canvas.DrawPath(path2, fillPaint);
 
 					Paint paint = new Paint();
-					paint.SetARGB((int)Top_TextColor.A, (int)Top_TextColor.R, (int)Top_TextColor.G, (int)Top_TextColor.B);
+					paint.SetARGB(Top_TextColor.A, Top_TextColor.R, Top_TextColor.G, Top_TextColor.B);
 					paint.TextSize = TextSize * (float)CommonVariable.Android_ScreenHeight_Coefficient;
 					paint.AntiAlias = true;
 					paint.SetStyle(Paint.Style.Fill);
@@ -792,7 +792,7 @@ namespace MelriVia
 								break;
 						}
 
-						paint.SetARGB((int)Bottom_TextColor.A, (int)Bottom_TextColor.R, (int)Bottom_TextColor.G, (int)Bottom_TextColor.B);
+						paint.SetARGB(Bottom_TextColor.A, Bottom_TextColor.R, Bottom_TextColor.G, Bottom_TextColor.B);
 						canvas.DrawText(str, 60 * (float)CommonVariable.Android_ScreenHeight_Coefficient, 50 * (float)CommonVariable.Android_ScreenHeight_Coefficient, paint);
 					}
 				}
@@ -912,11 +912,11 @@ namespace MelriVia
 				DataGridView_Head_First_TextView.SetBackgroundResource(Resource.Drawable.CSS_GridData_Head1);
 				DataGridView_Head_First_TextView.LayoutParameters.Width = colorColumnWidth;
 				DataGridView_Head_First_TextView.SetSingleLine(true);
-				DataGridView_Head_First_TextView.TextSize = (float)textSize;
+				DataGridView_Head_First_TextView.TextSize = textSize;
 				for (int i = 0; i < SizeList.Rows.Count; i++)
 				{
 					TextView textView = new TextView(context);
-					textView.TextSize = (float)textSize;
+					textView.TextSize = textSize;
 					textView.SetSingleLine(true);
 					headLayout.AddView(textView);
 					textView.LayoutParameters.Width = androidWidth;
@@ -931,7 +931,7 @@ namespace MelriVia
 				for (int j = 0; j < ColorList.Rows.Count; j++)
 				{
 					TextView textView = new TextView(context);
-					textView.TextSize = (float)textSize;
+					textView.TextSize = textSize;
 					textView.SetSingleLine(true);
 					colorLayout.AddView(textView);
 					textView.LayoutParameters.Width = colorColumnWidth;
@@ -952,7 +952,7 @@ namespace MelriVia
 						// handler splits on the comma to find the row and column again, so the
 						// format must stay in sync with it.
 						Value_TextView.Tag = j.ToString() + "," + k.ToString();
-						Value_TextView.TextSize = (float)textSize;
+						Value_TextView.TextSize = textSize;
 						Value_TextView.SetSingleLine(true);
 						// Disables the system keyboard, so values can only be entered through the
 						// keypad dialog.
@@ -1282,11 +1282,11 @@ namespace MelriVia
 				DataGridView_Head_First_TextView.SetBackgroundResource(Resource.Drawable.CSS_GridData_Head1);
 				DataGridView_Head_First_TextView.LayoutParameters.Width = colorColumnWidth;
 				DataGridView_Head_First_TextView.SetSingleLine(true);
-				DataGridView_Head_First_TextView.TextSize = (float)textSize;
+				DataGridView_Head_First_TextView.TextSize = textSize;
 				for (int i = 0; i < SizeList.Rows.Count; i++)
 				{
 					TextView textView = new TextView(context);
-					textView.TextSize = (float)textSize;
+					textView.TextSize = textSize;
 					textView.SetSingleLine(true);
 					headLayout.AddView(textView);
 					textView.LayoutParameters.Width = androidWidth;
@@ -1301,7 +1301,7 @@ namespace MelriVia
 				for (int j = 0; j < ColorList.Rows.Count; j++)
 				{
 					TextView textView = new TextView(context);
-					textView.TextSize = (float)textSize;
+					textView.TextSize = textSize;
 					textView.SetSingleLine(true);
 					colorLayout.AddView(textView);
 					textView.LayoutParameters.Width = colorColumnWidth;
