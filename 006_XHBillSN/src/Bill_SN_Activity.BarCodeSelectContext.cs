@@ -330,12 +330,12 @@ namespace XH_Bill_SN
                 if (IsOldData)
                 {
                     if (ShowList.SelectText != null)
-                        CurrCtrl.ShowText = ((TextView)ShowList.SelectText).Text;
+                        CurrCtrl.ShowText = ShowList.SelectText.Text;
                 }
                 else
                 {
                     if (ShowList.InputEdit != null)
-                        CurrCtrl.ShowText = ((TextView)ShowList.InputEdit).Text;
+                        CurrCtrl.ShowText = ShowList.InputEdit.Text;
                 }
 
                 // Assigning only when the text differs avoids raising the EditText text-changed

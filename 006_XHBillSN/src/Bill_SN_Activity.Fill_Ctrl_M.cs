@@ -32,7 +32,7 @@ namespace XH_Bill_SN
             // this again never leaves stale rows or duplicate entries.
             try
             {
-                ((ViewGroup)barcodeLayout).RemoveAllViews();
+                barcodeLayout.RemoveAllViews();
                 M_CtrlList.Clear();
 
                 // Label width in device units, widened by four times the user's extra text size so
@@ -177,7 +177,7 @@ namespace XH_Bill_SN
                         // the list by position still finds them.
                         if (Convert.ToBoolean(M_CtrlRows[TempIndex][DataBaseTableColumnsName.Ctrl_IsView]) == true)
                         {
-                            ((ViewGroup)barcodeLayout).AddView(View1);//生成动态Label控件
+                            barcodeLayout.AddView(View1);//生成动态Label控件
                         }
                         // The Tag carries the control's position in M_CtrlList; shared event
                         // handlers read it back to find which field raised the event.

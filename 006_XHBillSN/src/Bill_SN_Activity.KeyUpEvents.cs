@@ -71,7 +71,7 @@ namespace XH_Bill_SN
                             if ((string)TempCurrentCtrl.Obj5 == "n")
                             {
                                 //是否只是显示图片
-                                if (IsDCtrl_ShowImage && ((Object)TempCurrentCtrl.Obj6).ToString() == "y")
+                                if (IsDCtrl_ShowImage && TempCurrentCtrl.Obj6.ToString() == "y")
                                 {
                                     edit.LayoutParameters.Width = Global_Variables.FunctionSet.GetAndroid_Width(350) - ctrlLAR - ctrlBEW - ctrlBW - 5;
                                 }
@@ -104,7 +104,7 @@ namespace XH_Bill_SN
                             if ((string)TempCurrentCtrl.Obj5 == "n")
                             {
                                 //是否只是显示图片
-                                if (IsDCtrl_ShowImage && ((Object)TempCurrentCtrl.Obj6).ToString() == "y")
+                                if (IsDCtrl_ShowImage && TempCurrentCtrl.Obj6.ToString() == "y")
                                 {
                                     edit.LayoutParameters.Width = Global_Variables.FunctionSet.GetAndroid_Width(350) - ctrlLAR - ctrlBW - 5;
                                 }
@@ -136,7 +136,7 @@ namespace XH_Bill_SN
                             if ((string)TempCurrentCtrl.Obj5 == "n")
                             {
                                 //是否只是显示图片
-                                if (IsDCtrl_ShowImage && ((Object)TempCurrentCtrl.Obj6).ToString() == "y")
+                                if (IsDCtrl_ShowImage && TempCurrentCtrl.Obj6.ToString() == "y")
                                 {
                                     edit.LayoutParameters.Width = Global_Variables.FunctionSet.GetAndroid_Width(350) - ctrlLAR;
                                 }
@@ -190,7 +190,7 @@ namespace XH_Bill_SN
                     if ((string)TempCurrentCtrl.Obj5 == "n")
                     {
                         //是否只是显示图片
-                        if (IsDCtrl_ShowImage && ((Object)TempCurrentCtrl.Obj6).ToString() == "y")
+                        if (IsDCtrl_ShowImage && TempCurrentCtrl.Obj6.ToString() == "y")
                         {
                             edit.LayoutParameters.Width = Global_Variables.FunctionSet.GetAndroid_Width(350) - ctrlLAR;
                         }
@@ -268,7 +268,7 @@ namespace XH_Bill_SN
                         imm.HideSoftInputFromWindow(EditSelect.WindowToken, HideSoftInputFlags.None);
                         imm.Dispose();
 
-                        String ExtensionTable = ((String)TempCurrentCtrl.Ctrl_DataRow["TableList"].ToString().Split(',')[1]).ToString();
+                        String ExtensionTable = TempCurrentCtrl.Ctrl_DataRow["TableList"].ToString().Split(',')[1].ToString();
                         String ExtensionColumns = TempCurrentCtrl.Ctrl_DataRow["ExtensionColumns"].ToString();
                         string[] ExtensionColumns_Arry = ExtensionColumns.Split(',');
                         String OtherFile = "";
@@ -366,7 +366,7 @@ namespace XH_Bill_SN
                         Bundle b = new Bundle();
                         b.PutInt("CurrentCtrlID", Convert.ToInt16(EditSelect.Tag));
                         b.PutString("OldText", TempCurrentCtrl.Ctrl_DataRow["Obj9"].ToString().Trim().Replace("(", "").Replace(")", ""));//如果是用到缓存
-                        b.PutString("FocusName", ((TextView)(EditText)TempCurrentCtrl.CtrlName).Text);
+                        b.PutString("FocusName", ((EditText)TempCurrentCtrl.CtrlName).Text);
                         //标记来自新的EditText_New
                         b.PutBoolean("NEW_EditText", true);
                         try
@@ -441,7 +441,7 @@ namespace XH_Bill_SN
 
                     foreach (CtrlMessage CM in this.M_CtrlList)
                     {
-                        if ((View)CM.CtrlName == e)
+                        if (CM.CtrlName == e)
                         {
                             TempCurrentCtrl = CM;
                             IsMorD = true;
@@ -451,7 +451,7 @@ namespace XH_Bill_SN
                     if (!IsMorD)
                         foreach (CtrlMessage CM in this.D_CtrlList)
                         {
-                            if ((View)CM.CtrlName == e)
+                            if (CM.CtrlName == e)
                             {
                                 TempCurrentCtrl = CM;
                                 IsMorD = false;

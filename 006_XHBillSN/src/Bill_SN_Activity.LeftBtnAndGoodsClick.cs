@@ -27,7 +27,7 @@ namespace XH_Bill_SN
 
                 // The button caption is used as the bill key. If a row comes back with an empty
                 // UserName, the click stops here, before any other branch runs, including "查询".
-                DataRow _Row = Global_Variables.FunctionSet.Open_Bill(((TextView)Btn).Text.Trim());
+                DataRow _Row = Global_Variables.FunctionSet.Open_Bill(Btn.Text.Trim());
                 if (_Row != null)
                 {
                     // An empty UserName is treated as the bill being held by another terminal, so
@@ -41,7 +41,7 @@ namespace XH_Bill_SN
 
                 // "查询" is handled before the Tag is parsed, so this button needs no Tag.
                 // Confirming the dialog calls ResetSqlServerConnection; cancelling does nothing.
-                if (((TextView)Btn).Text == "查询")
+                if (Btn.Text == "查询")
                 {
                     try
                     {
@@ -61,14 +61,14 @@ namespace XH_Bill_SN
                 }
 
                 //  右边按钮的权限检查
-                String Split_RightColumn = ((Object)Btn.Tag).ToString();
+                String Split_RightColumn = Btn.Tag.ToString();
                 // The Tag must be a string of the form "P1,P2". If it has no comma, the [1] index
                 // throws, the outer catch swallows the exception, and the tap silently does
                 // nothing.
-                String Split_RightColumn_P1 = ((Object)Split_RightColumn.Split(new Char[] { ',' })[0]).ToString();
+                String Split_RightColumn_P1 = Split_RightColumn.Split(new Char[] { ',' })[0].ToString();
                 // P2 limits which device may use the button, and P1 picks how the tap is
                 // dispatched below. The two parts are read independently.
-                String Split_RightColumn_P2 = ((Object)Split_RightColumn.Split(new Char[] { ',' })[1]).ToString();
+                String Split_RightColumn_P2 = Split_RightColumn.Split(new Char[] { ',' })[1].ToString();
                 // "不限制" skips the device check altogether. Any other P2 value that matches neither
                 // branch below also passes.
                 if(Split_RightColumn_P2 != "不限制")
@@ -96,7 +96,7 @@ namespace XH_Bill_SN
                 //  右边按钮的事件响应   
                 if (Split_RightColumn_P1 == "PC上可用") 
                 {
-                    switch (((TextView)Btn).Text.Trim())
+                    switch (Btn.Text.Trim())
                     {
                         case "采集订货":
                             try
@@ -425,10 +425,10 @@ namespace XH_Bill_SN
                     if (Global_Variables.IMain != null)
                     {
                         Bundle extras = new Bundle();
-                        extras.PutString("BillName", ((TextView)Btn).Text.Trim());
+                        extras.PutString("BillName", Btn.Text.Trim());
                         extras.PutBoolean("IS_Button", true);
                         extras.PutString("Table_ID", "");
-                        User_ChangeClass.GoTo_AddMessage(this, extras, ((TextView)Btn).Text.Trim());
+                        User_ChangeClass.GoTo_AddMessage(this, extras, Btn.Text.Trim());
                     }
                 }
                 else if (Split_RightColumn_P1 == "不限制")
@@ -436,11 +436,11 @@ namespace XH_Bill_SN
                     // The report SQL is looked up by caption in bm_pubreport1. Single quotes are
                     // doubled so a caption containing ' stays a valid DataTable.Select literal. If
                     // no row matches, [0] throws and the outer catch swallows it.
-                    string vls_Sql = Global_Variables.CommonVariable.DataSet_XML_Message.Tables["bm_pubreport1"].Select(" A_Name = '" + ((TextView)Btn).Text.Trim().Replace("'", "''") + "' ")[0]["Sql"].ToString();
+                    string vls_Sql = Global_Variables.CommonVariable.DataSet_XML_Message.Tables["bm_pubreport1"].Select(" A_Name = '" + Btn.Text.Trim().Replace("'", "''") + "' ")[0]["Sql"].ToString();
                     Bundle extras_ = new Bundle();
-                    extras_.PutString("BillName", ((TextView)Btn).Text.Trim());
+                    extras_.PutString("BillName", Btn.Text.Trim());
                     extras_.PutString("Sql", vls_Sql);
-                    User_ChangeClass.GoTo_Report_Data(this, extras_, ((TextView)Btn).Text.Trim());
+                    User_ChangeClass.GoTo_Report_Data(this, extras_, Btn.Text.Trim());
                 }
             }
             catch

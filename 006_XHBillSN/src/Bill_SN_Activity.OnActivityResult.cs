@@ -167,7 +167,7 @@ namespace XH_Bill_SN
                             }
                             #endregion
                             //获取当前控件，并赋值
-                            TextView myMyEditText = (TextView)g_CtrlMessage.CtrlName;
+                            TextView myMyEditText = g_CtrlMessage.CtrlName;
                             // The text is compared before it is assigned, so that setting the same
                             // text does not raise TextChanged again and re-enter
                             // ComBox_TextChanged.
@@ -546,10 +546,10 @@ namespace XH_Bill_SN
                                 M_CtrlList[i].ShowText =
                                     Convert.ToDateTime(ObjDataTime)
                                         .ToString("yyyy-MM-dd HH:mm:ss");
-                                if (((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text !=
+                                if (M_CtrlList[i].CtrlName.Text !=
                                     M_CtrlList[i].ShowText)
                                 {
-                                    ((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
+                                    M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
                                 }
                             }
                         }
@@ -576,9 +576,9 @@ namespace XH_Bill_SN
                                 .Ctrl_DataRow["NoTextBoxField"].ToString()].ToString();
                             M_CtrlList[i].ShowText = objRow[M_CtrlList[i]
                                 .Ctrl_DataRow["NoName_NoTextBoxField"].ToString()].ToString();
-                            if (((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text != M_CtrlList[i].ShowText)
+                            if (M_CtrlList[i].CtrlName.Text != M_CtrlList[i].ShowText)
                             {
-                                ((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
+                                M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
                             }
                         }
                         catch
@@ -610,10 +610,10 @@ namespace XH_Bill_SN
                                             M_CtrlList[i]
                                                 .Ctrl_DataRow["NoTextBoxField"]
                                                 .ToString()].ToString());
-                                if (((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text !=
+                                if (M_CtrlList[i].CtrlName.Text !=
                                     M_CtrlList[i].ShowText)
                                 {
-                                    ((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
+                                    M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
                                 }
                             }
                             else
@@ -621,10 +621,10 @@ namespace XH_Bill_SN
                                 M_CtrlList[i].ShowText = objRow[
                                     M_CtrlList[i].Ctrl_DataRow["NoTextBoxField"].ToString()]
                                     .ToString();
-                                if (((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text !=
+                                if (M_CtrlList[i].CtrlName.Text !=
                                     M_CtrlList[i].ShowText)
                                 {
-                                    ((Android.Widget.TextView)M_CtrlList[i].CtrlName).Text = M_CtrlList[i].ShowText;
+                                    M_CtrlList[i].CtrlName.Text = M_CtrlList[i].ShowText;
                                 }
                             }
                         }

@@ -169,7 +169,7 @@ namespace XH_Bill_SN
 
                         tabHost.AddTab(tabHost.NewTabSpec("Detail").SetIndicator("明细").SetContent(Resource.Id.Bill_Content_LinearLayout_Tab_D));
                         tabHost.AddTab(tabHost.NewTabSpec("Master").SetIndicator("单头").SetContent(Resource.Id.Bill_Content_LinearLayout_Tab_M));
-                        ((ViewGroup)tabHost.TabWidget).GetChildAt(1).Visibility = Android.Views.ViewStates.Gone;
+                        tabHost.TabWidget.GetChildAt(1).Visibility = Android.Views.ViewStates.Gone;
                     }
                     //單頭
                     else
@@ -182,10 +182,10 @@ namespace XH_Bill_SN
                 catch
                 { }
 
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(0).FindViewById(Android.Resource.Id.Title)).TextSize = 18;
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(1).FindViewById(Android.Resource.Id.Title)).TextSize = 18;
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(0).FindViewById(Android.Resource.Id.Title)).SetTextColor(FentaRix.Global_Variables.CommonVariable.EditTextColor);
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(1).FindViewById(Android.Resource.Id.Title)).SetTextColor(FentaRix.Global_Variables.CommonVariable.EditTextColor);
+                ((TextView)tabHost.TabWidget.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).TextSize = 18;
+                ((TextView)tabHost.TabWidget.GetChildAt(1).FindViewById(Android.Resource.Id.Title)).TextSize = 18;
+                ((TextView)tabHost.TabWidget.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).SetTextColor(FentaRix.Global_Variables.CommonVariable.EditTextColor);
+                ((TextView)tabHost.TabWidget.GetChildAt(1).FindViewById(Android.Resource.Id.Title)).SetTextColor(FentaRix.Global_Variables.CommonVariable.EditTextColor);
                 #endregion
 
 

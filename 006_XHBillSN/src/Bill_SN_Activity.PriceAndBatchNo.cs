@@ -166,8 +166,8 @@ namespace XH_Bill_SN
                             string vStockNumber = FentaRix.Global_Variables.FunctionSet.DecmailToString(MyCurrCtrl.Ctrl_SelectDataRow["StockNumber"].ToString());// 存储号
                             Ctrl_D_StockNumber.ShowText = vStockNumber;
                             Ctrl_D_StockNumber.ReturnID = vStockNumber;
-                            if ((((TextView)((EditText)Ctrl_D_StockNumber.CtrlName)).Text) != Ctrl_D_StockNumber.ShowText)
-                            { ((TextView)((EditText)Ctrl_D_StockNumber.CtrlName)).Text = Ctrl_D_StockNumber.ShowText; }
+                            if ((((EditText)Ctrl_D_StockNumber.CtrlName).Text) != Ctrl_D_StockNumber.ShowText)
+                            { ((EditText)Ctrl_D_StockNumber.CtrlName).Text = Ctrl_D_StockNumber.ShowText; }
                         }
                         catch { }
                     }
@@ -180,8 +180,8 @@ namespace XH_Bill_SN
                             // stored format string, so shown text and ReturnID share one format.
                             Ctrl_D_BatchNo_ProductDate.ReturnID = Convert.ToDateTime(MyCurrCtrl.Ctrl_SelectDataRow["ProductDate"].ToString()).ToString(Licensing.Core.ResourceStrings.ReadStoredString(6098));// 生产日期
                             Ctrl_D_BatchNo_ProductDate.ShowText = Ctrl_D_BatchNo_ProductDate.ReturnID;// 生产日期
-                            if (((((TextView)((EditText)Ctrl_D_BatchNo_ProductDate.CtrlName)).Text) != Ctrl_D_BatchNo_ProductDate.ShowText))
-                            { ((TextView)((EditText)Ctrl_D_BatchNo_ProductDate.CtrlName)).Text = Ctrl_D_BatchNo_ProductDate.ShowText; }
+                            if (((((EditText)Ctrl_D_BatchNo_ProductDate.CtrlName).Text) != Ctrl_D_BatchNo_ProductDate.ShowText))
+                            { ((EditText)Ctrl_D_BatchNo_ProductDate.CtrlName).Text = Ctrl_D_BatchNo_ProductDate.ShowText; }
                         }
                     }
                     catch { }
@@ -191,8 +191,8 @@ namespace XH_Bill_SN
                         {
                             Ctrl_D_BatchNo_ValidDate.ReturnID = Convert.ToDateTime(MyCurrCtrl.Ctrl_SelectDataRow["ValidDate"].ToString()).ToString(Licensing.Core.ResourceStrings.ReadStoredString(6098));// 失效日期
                             Ctrl_D_BatchNo_ValidDate.ShowText = Ctrl_D_BatchNo_ValidDate.ReturnID;// 失效日期
-                            if (((((TextView)((EditText)Ctrl_D_BatchNo_ValidDate.CtrlName)).Text) != Ctrl_D_BatchNo_ValidDate.ShowText))
-                            { ((TextView)((EditText)Ctrl_D_BatchNo_ValidDate.CtrlName)).Text = Ctrl_D_BatchNo_ValidDate.ShowText; }
+                            if (((((EditText)Ctrl_D_BatchNo_ValidDate.CtrlName).Text) != Ctrl_D_BatchNo_ValidDate.ShowText))
+                            { ((EditText)Ctrl_D_BatchNo_ValidDate.CtrlName).Text = Ctrl_D_BatchNo_ValidDate.ShowText; }
                         }
                     }
                     catch { }

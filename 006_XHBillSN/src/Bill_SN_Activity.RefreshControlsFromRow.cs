@@ -794,7 +794,7 @@ namespace XH_Bill_SN
 
                                         // Formatting depends on the .NET type of the detail table
                                         // column, not on the configured ColumnType.
-                                        string BackColumnName_DateType = ((Type)e.Table.Columns[BackColumnName].DataType).Name;
+                                        string BackColumnName_DateType = e.Table.Columns[BackColumnName].DataType.Name;
 
                                         // Decimal and Double columns drop trailing zeros. For
                                         // example, 12.500 would be shown without the trailing

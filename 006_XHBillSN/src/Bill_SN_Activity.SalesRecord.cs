@@ -300,7 +300,7 @@ namespace XH_Bill_SN
                                                 // no main ID.
                                                 if (M_Main_ID == "" && D_CtrlList[i].ColumnType.ToString().Trim() == "D_批次号") {
                                                     ctrlmessage.ComBoxDataTable = null;
-                                                    if (User_ChangeClass.IsBatchonType((Context)this, BillName, this.SelectRow, this.SelectRow[D_GoodsID_ColumnName].ToString(), ref ctrlmessage)) {
+                                                    if (User_ChangeClass.IsBatchonType(this, BillName, this.SelectRow, this.SelectRow[D_GoodsID_ColumnName].ToString(), ref ctrlmessage)) {
                                                         if (ctrlmessage.ComBoxDataTable == null) {
                                                             string StockID = "";
                                                             if (Ctrl_Bill_Stock != null) {
@@ -316,7 +316,7 @@ namespace XH_Bill_SN
                                                             if (Ctrl_D_Stock_Position != null) {
                                                                 Stock_PositionID = Ctrl_D_Stock_Position.ReturnID;
                                                             }
-                                                            ctrlmessage.ComBoxDataTable = User_ChangeClass.BatchNoFollow((Context)this, BillName, this.SelectRow, this.SelectRow[D_GoodsID_ColumnName].ToString(), StockID, Stock_PositionID, this.D_DataTable);
+                                                            ctrlmessage.ComBoxDataTable = User_ChangeClass.BatchNoFollow(this, BillName, this.SelectRow, this.SelectRow[D_GoodsID_ColumnName].ToString(), StockID, Stock_PositionID, this.D_DataTable);
                                                             ctrlmessage.ComBox_Items = new string[1];
                                                             if (ctrlmessage.ComBoxDataTable.Rows.Count > 0) {
                                                                 // Unlike the other lists, the batch list has no

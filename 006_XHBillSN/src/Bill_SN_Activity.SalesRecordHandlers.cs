@@ -33,9 +33,9 @@ namespace XH_Bill_SN
                 {
                     // The text is written only when it differs, so unchanged fields do not trigger
                     // change handlers again.
-                    if (((TextView)Owner.D_CtrlList[i].CtrlName).Text != Owner.D_CtrlList[i].ShowText)
+                    if (Owner.D_CtrlList[i].CtrlName.Text != Owner.D_CtrlList[i].ShowText)
                     {
-                        ((TextView)Owner.D_CtrlList[i].CtrlName).Text = Owner.D_CtrlList[i].ShowText;
+                        Owner.D_CtrlList[i].CtrlName.Text = Owner.D_CtrlList[i].ShowText;
                     }
                 }
                 //操作带批号
@@ -100,9 +100,9 @@ namespace XH_Bill_SN
                                             {
                                                 Owner.Ctrl_D_StockNumber.ReturnID = Owner.Ctrl_D_BatchNo.ComBoxDataTable.Rows[i]["H_StockNumber"].ToString();
                                                 Owner.Ctrl_D_StockNumber.ShowText = Owner.Ctrl_D_StockNumber.ReturnID;
-                                                if (((TextView)Owner.Ctrl_D_StockNumber.CtrlName).Text != Owner.Ctrl_D_StockNumber.ShowText)
+                                                if (Owner.Ctrl_D_StockNumber.CtrlName.Text != Owner.Ctrl_D_StockNumber.ShowText)
                                                 {
-                                                    ((TextView)Owner.Ctrl_D_StockNumber.CtrlName).Text = Owner.Ctrl_D_StockNumber.ShowText;
+                                                    Owner.Ctrl_D_StockNumber.CtrlName.Text = Owner.Ctrl_D_StockNumber.ShowText;
                                                 }
                                             }
                                         }
@@ -117,9 +117,9 @@ namespace XH_Bill_SN
                                                 // swallows, so the old date stays.
                                                 Owner.Ctrl_D_BatchNo_ProductDate.ReturnID = Convert.ToDateTime(Owner.Ctrl_D_BatchNo.ComBoxDataTable.Rows[i]["ProductDate"].ToString()).ToString("yyyy-MM-dd");
                                                 Owner.Ctrl_D_BatchNo_ProductDate.ShowText = Owner.Ctrl_D_BatchNo_ProductDate.ReturnID;
-                                                if (((TextView)Owner.Ctrl_D_BatchNo_ProductDate.CtrlName).Text != Owner.Ctrl_D_BatchNo_ProductDate.ShowText)
+                                                if (Owner.Ctrl_D_BatchNo_ProductDate.CtrlName.Text != Owner.Ctrl_D_BatchNo_ProductDate.ShowText)
                                                 {
-                                                    ((TextView)Owner.Ctrl_D_BatchNo_ProductDate.CtrlName).Text = Owner.Ctrl_D_BatchNo_ProductDate.ShowText;
+                                                    Owner.Ctrl_D_BatchNo_ProductDate.CtrlName.Text = Owner.Ctrl_D_BatchNo_ProductDate.ShowText;
                                                 }
                                             }
                                         }
@@ -133,9 +133,9 @@ namespace XH_Bill_SN
                                                 // does not stop the rest of the batch fill.
                                                 Owner.Ctrl_D_BatchNo_ValidDate.ReturnID = Convert.ToDateTime(Owner.Ctrl_D_BatchNo.ComBoxDataTable.Rows[i]["ValidDate"].ToString()).ToString("yyyy-MM-dd");
                                                 Owner.Ctrl_D_BatchNo_ValidDate.ShowText = Owner.Ctrl_D_BatchNo_ValidDate.ReturnID;
-                                                if (((TextView)Owner.Ctrl_D_BatchNo_ValidDate.CtrlName).Text != Owner.Ctrl_D_BatchNo_ValidDate.ShowText)
+                                                if (Owner.Ctrl_D_BatchNo_ValidDate.CtrlName.Text != Owner.Ctrl_D_BatchNo_ValidDate.ShowText)
                                                 {
-                                                    ((TextView)Owner.Ctrl_D_BatchNo_ValidDate.CtrlName).Text = Owner.Ctrl_D_BatchNo_ValidDate.ShowText;
+                                                    Owner.Ctrl_D_BatchNo_ValidDate.CtrlName.Text = Owner.Ctrl_D_BatchNo_ValidDate.ShowText;
                                                 }
                                             }
                                         }
@@ -297,7 +297,7 @@ namespace XH_Bill_SN
                     handlers.SalesRecord_ListView.LayoutParameters.Width = LinearLayout.LayoutParams.MatchParent;
                     handlers.SalesRecord_ListView.IsShow_RowSN = true;
                     handlers.SalesRecord_ListView.SetRowSelect_Format(true, 45, "行", false, 30);
-                    Global_Variables.CommonVariable.SalesRecord_Now_Format = Global_Variables.FunctionSet.ReadLoginSetValue((Context)Activity, ResourceStrings.ReadStoredString(19792), "");
+                    Global_Variables.CommonVariable.SalesRecord_Now_Format = Global_Variables.FunctionSet.ReadLoginSetValue(Activity, ResourceStrings.ReadStoredString(19792), "");
                     // The default format is taken from the bill definition only once and then
                     // reused as the reset target.
                     if (Global_Variables.CommonVariable.SalesRecord_Def_Format == "")
@@ -346,7 +346,7 @@ namespace XH_Bill_SN
             {
                 try
                 {
-                    Global_Variables.FunctionSet.SaveLoginSetValue((Context)SalesClosure.Activity, ResourceStrings.ReadStoredString(19792), SalesRecord_ListView.Def_Set_String, true, "");
+                    Global_Variables.FunctionSet.SaveLoginSetValue(SalesClosure.Activity, ResourceStrings.ReadStoredString(19792), SalesRecord_ListView.Def_Set_String, true, "");
                 }
                 catch { }
             }
@@ -355,7 +355,7 @@ namespace XH_Bill_SN
             {
                 try
                 {
-                    Global_Variables.FunctionSet.SaveLoginSetValue((Context)SalesClosure.Activity, ResourceStrings.ReadStoredString(19792), Global_Variables.CommonVariable.SalesRecord_Def_Format, true, "");
+                    Global_Variables.FunctionSet.SaveLoginSetValue(SalesClosure.Activity, ResourceStrings.ReadStoredString(19792), Global_Variables.CommonVariable.SalesRecord_Def_Format, true, "");
                     Global_Variables.CommonVariable.SalesRecord_Now_Format = Global_Variables.CommonVariable.SalesRecord_Def_Format;
                     SalesRecord_ListView.SetDataGroidColumn(Global_Variables.CommonVariable.SalesRecord_Def_Format);
                     // The source is rebound after the columns are reset so the rows take the new

@@ -458,12 +458,12 @@ namespace XH_Bill_SN
                     lookupButton.Visibility = Android.Views.ViewStates.Gone;
              
 
-                ((TextView)Ctrl_D_GoodsName.CtrlName).SetCursorVisible(false);
+                Ctrl_D_GoodsName.CtrlName.SetCursorVisible(false);
                 
                 if (User_Privilege.IsNumberReadOnly && Ctrl_D_GoodsNumber != null)
                 {
-                    ((TextView)Ctrl_D_GoodsNumber.CtrlName).SetCursorVisible(false);
-                    ((TextView)Ctrl_D_GoodsNumber.CtrlName).InputType = Android.Text.InputTypes.Null;
+                    Ctrl_D_GoodsNumber.CtrlName.SetCursorVisible(false);
+                    Ctrl_D_GoodsNumber.CtrlName.InputType = Android.Text.InputTypes.Null;
 
                     Ctrl_D_GoodsNumber.IsReadOnly = true;
                 }
@@ -475,11 +475,11 @@ namespace XH_Bill_SN
                 {
                     if ((string)Ctrl_D_GoodsNumber.Obj5 == ValueMode_Int)
                     {
-                        ((TextView)Ctrl_D_GoodsNumber.CtrlName).SetPadding(TotallyWidth - 40 + 5, 0, 5, 0);
+                        Ctrl_D_GoodsNumber.CtrlName.SetPadding(TotallyWidth - 40 + 5, 0, 5, 0);
                     }
                     else
                     {
-                        ((TextView)Ctrl_D_GoodsNumber.CtrlName).SetPadding(TotallyWidth + 5, 0, 5, 0);
+                        Ctrl_D_GoodsNumber.CtrlName.SetPadding(TotallyWidth + 5, 0, 5, 0);
 
                     }
                 }
@@ -490,19 +490,19 @@ namespace XH_Bill_SN
                 {
                     if ((string)Ctrl_D_Price.Obj5 == ValueMode_Int)
                     {
-                        ((TextView)Ctrl_D_Price.CtrlName).SetPadding(TotallyWidth - 40 + 5, 0, 5, 0);
+                        Ctrl_D_Price.CtrlName.SetPadding(TotallyWidth - 40 + 5, 0, 5, 0);
                     }
                     else
                     {
-                        ((TextView)Ctrl_D_Price.CtrlName).SetPadding(TotallyWidth + 5, 0, 5, 0);
+                        Ctrl_D_Price.CtrlName.SetPadding(TotallyWidth + 5, 0, 5, 0);
                     }
                 }
 
 
                 if (User_Privilege.IsPriceReadOnly && Ctrl_D_Price != null)
                 {
-                    ((TextView)Ctrl_D_Price.CtrlName).SetCursorVisible(false);
-                    ((TextView)Ctrl_D_Price.CtrlName).InputType = Android.Text.InputTypes.Null;
+                    Ctrl_D_Price.CtrlName.SetCursorVisible(false);
+                    Ctrl_D_Price.CtrlName.InputType = Android.Text.InputTypes.Null;
 
                     Ctrl_D_Price.IsReadOnly = true;
                 }
@@ -524,20 +524,20 @@ namespace XH_Bill_SN
                                 if (Ctrl_D_BatchNo != null)
                                 {
                                     Ctrl_D_BatchNo.IsReadOnly = true;
-                                    ((TextView)Ctrl_D_BatchNo.CtrlName).SetCursorVisible(false);
-                                    ((TextView)Ctrl_D_BatchNo.CtrlName).InputType = Android.Text.InputTypes.Null;
+                                    Ctrl_D_BatchNo.CtrlName.SetCursorVisible(false);
+                                    Ctrl_D_BatchNo.CtrlName.InputType = Android.Text.InputTypes.Null;
                                 }
                                 if (Ctrl_D_BatchNo_ProductDate != null)
                                 {
                                     Ctrl_D_BatchNo_ProductDate.IsReadOnly = true;
-                                    ((TextView)Ctrl_D_BatchNo_ProductDate.CtrlName).SetCursorVisible(false);
-                                    ((TextView)Ctrl_D_BatchNo_ProductDate.CtrlName).InputType = Android.Text.InputTypes.Null;
+                                    Ctrl_D_BatchNo_ProductDate.CtrlName.SetCursorVisible(false);
+                                    Ctrl_D_BatchNo_ProductDate.CtrlName.InputType = Android.Text.InputTypes.Null;
                                 }
                                 if (Ctrl_D_BatchNo_ValidDate != null)
                                 {
                                     Ctrl_D_BatchNo_ValidDate.IsReadOnly = true;
-                                    ((TextView)Ctrl_D_BatchNo_ValidDate.CtrlName).SetCursorVisible(false);
-                                    ((TextView)Ctrl_D_BatchNo_ValidDate.CtrlName).InputType = Android.Text.InputTypes.Null;
+                                    Ctrl_D_BatchNo_ValidDate.CtrlName.SetCursorVisible(false);
+                                    Ctrl_D_BatchNo_ValidDate.CtrlName.InputType = Android.Text.InputTypes.Null;
                                 }
                             }
                             catch
@@ -550,8 +550,8 @@ namespace XH_Bill_SN
                             IsSN = true;
                             if (Ctrl_D_GoodsNumber != null)
                             {
-                                ((TextView)Ctrl_D_GoodsNumber.CtrlName).SetCursorVisible(false);
-                                ((TextView)Ctrl_D_GoodsNumber.CtrlName).InputType = Android.Text.InputTypes.Null;
+                                Ctrl_D_GoodsNumber.CtrlName.SetCursorVisible(false);
+                                Ctrl_D_GoodsNumber.CtrlName.InputType = Android.Text.InputTypes.Null;
 
                                 Ctrl_D_GoodsNumber.IsReadOnly = true;
                             }

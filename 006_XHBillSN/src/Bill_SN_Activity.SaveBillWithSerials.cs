@@ -172,7 +172,7 @@ namespace XH_Bill_SN
                     }
                     if (oknext)
                     {
-                        Cmd.CommandText = "Delete From [" + D_TableName + "] Where [" + D_M_ID_ColumnName + "]=" + Global_Variables.FunctionSet.SetSqliteValue((object)M_Main_ID, M_ID_ColumnType);
+                        Cmd.CommandText = "Delete From [" + D_TableName + "] Where [" + D_M_ID_ColumnName + "]=" + Global_Variables.FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType);
                         Cmd.ExecuteNonQuery();
                     }
                     User_ChangeClass.Delete_GoodsList_After(e, ref Cmd, BillName, M_TableName, Bill_TypeID, M_Main_ID, D_TableName, D_M_ID_ColumnName, D_ID_ColumnName, Saving_M_Datatable, D_DataTable, D_DataTable_old, D_Index_ColumnName, M_TableName_CE, D_TableName_CE, M_CtrlList);
@@ -184,7 +184,7 @@ namespace XH_Bill_SN
                     }
                     catch { }
                     User_ChangeClass.SavePDA_D_Last(e, BillName, ref Cmd, ref M_Main_ID,
-                                                     Global_Variables.FunctionSet.SetSqliteValue((object)M_Main_ID, M_ID_ColumnType),
+                                                     Global_Variables.FunctionSet.SetSqliteValue(M_Main_ID, M_ID_ColumnType),
                                                      M_ID_ColumnName, D_M_ID_ColumnName, M_TableName, D_TableName, Bill_TypeID, Saving_M_Datatable,
                                                      Saving_D_Datatable, BillDateTime == "" ? DateTime.Today : Convert.ToDateTime(BillDateTime), false, Number_Bill);
 

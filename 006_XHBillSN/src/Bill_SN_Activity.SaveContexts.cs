@@ -540,7 +540,7 @@ namespace XH_Bill_SN
                 if (checkedID != "")
                 {
                     PrintID = checkedID;
-                    SeedID = FentaRix.Global_Variables.FunctionSet.SetSqliteValue((object)PrintID, Context.Owner.M_ID_ColumnType);
+                    SeedID = FentaRix.Global_Variables.FunctionSet.SetSqliteValue(PrintID, Context.Owner.M_ID_ColumnType);
                 }
                 Context.Owner.Print_Bill_PC(Context.Owner, IsShowMessage, SeedID, NewOrder);
                 Context.Owner.Print_Bill_PDA(Context.Owner, IsShowMessage, PrintID, NewOrder);

@@ -465,7 +465,7 @@ namespace XH_Bill_SN
 
                 BundleMain.PutString("Text", CurrCtrl.Ctrl_DataRow["Ctrl_Name"].ToString().Trim().Replace("*", "").Replace("|", ""));
 
-                BundleMain.PutString("ControlsName", ((Android.Widget.TextView)CurrCtrl.CtrlName).Text);
+                BundleMain.PutString("ControlsName", CurrCtrl.CtrlName.Text);
 
                 try
                 {

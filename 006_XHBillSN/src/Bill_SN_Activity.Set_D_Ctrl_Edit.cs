@@ -207,8 +207,8 @@ namespace XH_Bill_SN
                     // editable.
                     if (User_Privilege.IsPriceReadOnly == true)
                     {
-                        ((Android.Widget.TextView)Ctrl_D_Price.CtrlName).SetCursorVisible(false);
-                        ((Android.Widget.TextView)Ctrl_D_Price.CtrlName).InputType = Android.Text.InputTypes.Null;
+                        Ctrl_D_Price.CtrlName.SetCursorVisible(false);
+                        Ctrl_D_Price.CtrlName.InputType = Android.Text.InputTypes.Null;
                         Ctrl_D_Price.IsReadOnly = true;
                     }
                     break;
@@ -235,8 +235,8 @@ namespace XH_Bill_SN
                     Ctrl_D_GoodsNumber = NewCtrl;
                     if (User_Privilege.IsNumberReadOnly == true)
                     {
-                        ((Android.Widget.TextView)Ctrl_D_GoodsNumber.CtrlName).SetCursorVisible(false);
-                        ((Android.Widget.TextView)Ctrl_D_GoodsNumber.CtrlName).InputType = Android.Text.InputTypes.Null;
+                        Ctrl_D_GoodsNumber.CtrlName.SetCursorVisible(false);
+                        Ctrl_D_GoodsNumber.CtrlName.InputType = Android.Text.InputTypes.Null;
                         Ctrl_D_GoodsNumber.IsReadOnly = true;
                     }
                     // Failures while attaching the quantity key listener are swallowed, so the row
@@ -248,7 +248,7 @@ namespace XH_Bill_SN
                         // This replaces any key listener set in the Edit branch above, since a
                         // view holds one key listener. For D_GoodsNumber, Enter is therefore
                         // handled by GoodsNumber_KeyUpEvent, not HandleEnterKey.
-                        ((Android.Widget.TextView)Ctrl_D_GoodsNumber.CtrlName).SetOnKeyListener(c1_EditKey);
+                        Ctrl_D_GoodsNumber.CtrlName.SetOnKeyListener(c1_EditKey);
                     }
                     catch { }
                     break;

@@ -266,7 +266,7 @@ namespace XH_Bill_SN
             {
                 try
                 {
-                    ((BaseAdapter)(SN_ItemAdapter)this.LView_SN.Adapter).NotifyDataSetChanged();
+                    ((SN_ItemAdapter)this.LView_SN.Adapter).NotifyDataSetChanged();
                 }
                 catch
                 {
@@ -312,7 +312,7 @@ namespace XH_Bill_SN
             internal void CheckItemAndRefresh()
             {
                 this.ListContext.SNList.SetCheckValue(this.Index, true);
-                ((BaseAdapter)(SN_ItemAdapter)this.ListContext.Error.LView_SN.Adapter).NotifyDataSetChanged();
+                ((SN_ItemAdapter)this.ListContext.Error.LView_SN.Adapter).NotifyDataSetChanged();
             }
         }
 
@@ -352,7 +352,7 @@ namespace XH_Bill_SN
             internal void AddItem()
             {
                 ((SN_ItemAdapter)this.Holder.Error.LView_SN.Adapter).ListItem.Add(this.NewItem);
-                ((BaseAdapter)(SN_ItemAdapter)this.Holder.Error.LView_SN.Adapter).NotifyDataSetChanged();
+                ((SN_ItemAdapter)this.Holder.Error.LView_SN.Adapter).NotifyDataSetChanged();
             }
         }
 
@@ -414,7 +414,7 @@ namespace XH_Bill_SN
                             this.RowState.Activity.GridView1.Highlight_List.Add(sIndex);
                             ((FentaRix.DataGridView_MultiLine_ItemAdapter)this.RowState.Activity.GridView1.DataGrid_ListView.Adapter).Highlight_List.Clear();
                             ((FentaRix.DataGridView_MultiLine_ItemAdapter)this.RowState.Activity.GridView1.DataGrid_ListView.Adapter).Highlight_List.Add(sIndex);
-                            ((BaseAdapter)((FentaRix.DataGridView_MultiLine_ItemAdapter)this.RowState.Activity.GridView1.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
+                            ((FentaRix.DataGridView_MultiLine_ItemAdapter)this.RowState.Activity.GridView1.DataGrid_ListView.Adapter).NotifyDataSetInvalidated();
                         }
                         catch
                         {
@@ -429,13 +429,13 @@ namespace XH_Bill_SN
                         if (this.RowState.Old_Index > -1)
                         {
                             this.RowState.Activity.NewAdapter.AddItem(newItem, this.RowState.Old_Index);
-                            ((BaseAdapter)this.RowState.Activity.NewAdapter).NotifyDataSetChanged();
+                            this.RowState.Activity.NewAdapter.NotifyDataSetChanged();
                             try
                             {
                                 this.RowState.Activity.Goods_ListView.SetSelection(this.RowState.Old_Index);
                                 this.RowState.Activity.NewAdapter.Highlight_List.Clear();
                                 this.RowState.Activity.NewAdapter.Highlight_List.Add(this.RowState.Old_Index);
-                                ((BaseAdapter)this.RowState.Activity.NewAdapter).NotifyDataSetInvalidated();
+                                this.RowState.Activity.NewAdapter.NotifyDataSetInvalidated();
                             }
                             catch
                             {
@@ -444,7 +444,7 @@ namespace XH_Bill_SN
                         else
                         {
                             this.RowState.Activity.NewAdapter.AddItem(newItem);
-                            ((BaseAdapter)this.RowState.Activity.NewAdapter).NotifyDataSetChanged();
+                            this.RowState.Activity.NewAdapter.NotifyDataSetChanged();
                             try
                             {
                                 // This assumes NewAdapter and D_DataTable have the same row count
@@ -452,7 +452,7 @@ namespace XH_Bill_SN
                                 this.RowState.Activity.Goods_ListView.SetSelection(this.RowState.Activity.D_DataTable.Rows.Count - 1);
                                 this.RowState.Activity.NewAdapter.Highlight_List.Clear();
                                 this.RowState.Activity.NewAdapter.Highlight_List.Add(this.RowState.Activity.D_DataTable.Rows.Count - 1);
-                                ((BaseAdapter)this.RowState.Activity.NewAdapter).NotifyDataSetInvalidated();
+                                this.RowState.Activity.NewAdapter.NotifyDataSetInvalidated();
                             }
                             catch { }
                         }
@@ -480,7 +480,7 @@ namespace XH_Bill_SN
                 // The adapter is reattached before the refresh, so the list shows NewAdapter even
                 // if another adapter was set.
                 this.Activity.Goods_ListView.Adapter = this.Activity.NewAdapter;
-                ((BaseAdapter)this.Activity.NewAdapter).NotifyDataSetChanged();
+                this.Activity.NewAdapter.NotifyDataSetChanged();
                 try
                 {
                     // IndexOf returns -1 when the row is not in the table. Any exception from
@@ -489,7 +489,7 @@ namespace XH_Bill_SN
                     this.Activity.Goods_ListView.SetSelection(_index);
                     this.Activity.NewAdapter.Highlight_List.Clear();
                     this.Activity.NewAdapter.Highlight_List.Add(_index);
-                    ((BaseAdapter)this.Activity.NewAdapter).NotifyDataSetInvalidated();
+                    this.Activity.NewAdapter.NotifyDataSetInvalidated();
                 }
                 catch { }
             }
@@ -504,7 +504,7 @@ namespace XH_Bill_SN
             {
                 try
                 {
-                    ((BaseAdapter)(FentaRix.DataGridView_MultiLine_ItemAdapter)this.Activity.GridView1.DataGrid_ListView.Adapter).NotifyDataSetChanged();
+                    ((FentaRix.DataGridView_MultiLine_ItemAdapter)this.Activity.GridView1.DataGrid_ListView.Adapter).NotifyDataSetChanged();
                     try
                     {
                         int _index = this.Activity.D_DataTable.Rows.IndexOf(this.UpdateRow);
@@ -513,7 +513,7 @@ namespace XH_Bill_SN
                         this.Activity.GridView1.Highlight_List.Add(_index);
                         ((FentaRix.DataGridView_MultiLine_ItemAdapter)this.Activity.GridView1.DataGrid_ListView.Adapter).Highlight_List.Clear();
                         ((FentaRix.DataGridView_MultiLine_ItemAdapter)this.Activity.GridView1.DataGrid_ListView.Adapter).Highlight_List.Add(_index);
-                        ((BaseAdapter)((FentaRix.DataGridView_MultiLine_ItemAdapter)this.Activity.GridView1.DataGrid_ListView.Adapter)).NotifyDataSetInvalidated();
+                        ((FentaRix.DataGridView_MultiLine_ItemAdapter)this.Activity.GridView1.DataGrid_ListView.Adapter).NotifyDataSetInvalidated();
                     }
                     catch
                     {

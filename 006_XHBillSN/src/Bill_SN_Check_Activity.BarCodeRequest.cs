@@ -319,9 +319,9 @@ namespace XH_Bill_SN
                         CurrCtrl.ShowText = ShowList.InputEdit.Text;
                     }
                 }
-                if (((Android.Widget.TextView)CurrCtrl.CtrlName).Text != CurrCtrl.ShowText)
+                if (CurrCtrl.CtrlName.Text != CurrCtrl.ShowText)
                 {
-                    ((Android.Widget.TextView)CurrCtrl.CtrlName).Text = CurrCtrl.ShowText;
+                    CurrCtrl.CtrlName.Text = CurrCtrl.ShowText;
                 }
 
                 ShowList.Dismiss();
@@ -359,7 +359,7 @@ namespace XH_Bill_SN
                                                 ((FentaRix.DataGridView_MultiLine_ItemAdapter)Activity.GridView1.DataGrid_ListView.Adapter).Highlight_List.Clear();
                                                 ((FentaRix.DataGridView_MultiLine_ItemAdapter)Activity.GridView1.DataGrid_ListView.Adapter).Highlight_List.Add(new_1);
 
-                                                ((BaseAdapter)(FentaRix.DataGridView_MultiLine_ItemAdapter)Activity.GridView1.DataGrid_ListView.Adapter).NotifyDataSetInvalidated();
+                                                ((FentaRix.DataGridView_MultiLine_ItemAdapter)Activity.GridView1.DataGrid_ListView.Adapter).NotifyDataSetInvalidated();
                                             }
                                             else
                                             {
@@ -367,7 +367,7 @@ namespace XH_Bill_SN
                                                 Activity.Goods_ListView.SetSelection(_Goods_Index);
                                                 Activity.NewAdapter.Highlight_List.Clear();
                                                 Activity.NewAdapter.Highlight_List.Add(_Goods_Index);
-                                                ((BaseAdapter)Activity.NewAdapter).NotifyDataSetInvalidated();
+                                                Activity.NewAdapter.NotifyDataSetInvalidated();
                                             }
                                         }
                                         catch
@@ -524,7 +524,7 @@ namespace XH_Bill_SN
                                 if (!addFlag)
                                 {
                                     ((SN_ItemAdapter)LView_SN.Adapter).ListItem.Add(new ComBoxItemData() { ItemText = SN_List[j], TagObj1 = false });
-                                    ((BaseAdapter)(SN_ItemAdapter)LView_SN.Adapter).NotifyDataSetChanged();
+                                    ((SN_ItemAdapter)LView_SN.Adapter).NotifyDataSetChanged();
                                 }
                             }
                         }

@@ -41,9 +41,9 @@ namespace XH_Bill_SN
 
                 // The EditText is written only when the text differs, so an unchanged time does
                 // not trigger the control's text change handling again.
-                if (((TextView)EditText1).Text != ControlInfo._Ctrl.ShowText)
+                if (EditText1.Text != ControlInfo._Ctrl.ShowText)
                 {
-                    ((TextView)EditText1).Text = ControlInfo._Ctrl.ShowText;
+                    EditText1.Text = ControlInfo._Ctrl.ShowText;
                 }
             }
         }
@@ -65,18 +65,18 @@ namespace XH_Bill_SN
                     // With the flag set, the picked date is joined with the current clock time,
                     // giving the "yyyy-MM-dd HH:mm" pattern.
                     ClockOwner.ControlInfo._Ctrl.ShowText = NewDataPicker.DateTime.ToString("yyyy-MM-dd") + " " + System.DateTime.Now.ToString("HH:mm");
-                    if (((TextView)ClockOwner.EditText1).Text != ClockOwner.ControlInfo._Ctrl.ShowText)
+                    if (ClockOwner.EditText1.Text != ClockOwner.ControlInfo._Ctrl.ShowText)
                     {
-                        ((TextView)ClockOwner.EditText1).Text = ClockOwner.ControlInfo._Ctrl.ShowText;
+                        ClockOwner.EditText1.Text = ClockOwner.ControlInfo._Ctrl.ShowText;
                     }
                 }
                 else
                 {
                     // Without the flag, only the date part "yyyy-MM-dd" is kept.
                     ClockOwner.ControlInfo._Ctrl.ShowText = NewDataPicker.DateTime.ToString("yyyy-MM-dd");
-                    if (((TextView)ClockOwner.EditText1).Text != ClockOwner.ControlInfo._Ctrl.ShowText)
+                    if (ClockOwner.EditText1.Text != ClockOwner.ControlInfo._Ctrl.ShowText)
                     {
-                        ((TextView)ClockOwner.EditText1).Text = ClockOwner.ControlInfo._Ctrl.ShowText;
+                        ClockOwner.EditText1.Text = ClockOwner.ControlInfo._Ctrl.ShowText;
                     }
                 }
             }
@@ -98,9 +98,9 @@ namespace XH_Bill_SN
                                 + ":"
                                 + (Convert.ToInt32(NewTimePicker.CurrentMinute) < 10 ? "0" + NewTimePicker.CurrentMinute.ToString() : NewTimePicker.CurrentMinute.ToString());
 
-                if (((TextView)ClockOwner.EditText1).Text != ClockOwner.ControlInfo._Ctrl.ShowText)
+                if (ClockOwner.EditText1.Text != ClockOwner.ControlInfo._Ctrl.ShowText)
                 {
-                    ((TextView)ClockOwner.EditText1).Text = ClockOwner.ControlInfo._Ctrl.ShowText;
+                    ClockOwner.EditText1.Text = ClockOwner.ControlInfo._Ctrl.ShowText;
                 }
             }
         }
@@ -305,7 +305,7 @@ namespace XH_Bill_SN
                                             Owner.GridView1.Highlight_List.Add(theIndex);
                                             ((FentaRix.DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).Highlight_List.Clear();
                                             ((FentaRix.DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).Highlight_List.Add(theIndex);
-                                            ((BaseAdapter)(FentaRix.DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).NotifyDataSetInvalidated();
+                                            ((FentaRix.DataGridView_MultiLine_ItemAdapter)Owner.GridView1.DataGrid_ListView.Adapter).NotifyDataSetInvalidated();
                                         }
                                         else
                                         {
@@ -416,13 +416,13 @@ namespace XH_Bill_SN
                 {
                     // Input that is only whitespace is ignored. A non-blank entry is stored
                     // untrimmed, and the box is then cleared for the next scan.
-                    if (((TextView)Edit_Barcode).Text.Trim() != "")
+                    if (Edit_Barcode.Text.Trim() != "")
                     {
                         FentaRix.ComBoxItemData itemData = new FentaRix.ComBoxItemData();
-                        itemData.ItemText = ((TextView)Edit_Barcode).Text;
+                        itemData.ItemText = Edit_Barcode.Text;
                         Barcode_Adapter.ListItem.Add(itemData);
-                        ((BaseAdapter)Barcode_Adapter).NotifyDataSetChanged();
-                        ((TextView)Edit_Barcode).Text = "";
+                        Barcode_Adapter.NotifyDataSetChanged();
+                        Edit_Barcode.Text = "";
                     }
                 }
                 catch { }
@@ -483,7 +483,7 @@ namespace XH_Bill_SN
                 FentaRix.ComBoxItemData itemData = new FentaRix.ComBoxItemData();
                 itemData.ItemText = ErrorBarcode;
                 ((FentaRix.ComboxItemAdapter)Owner.List_Error.Adapter).ListItem.Add(itemData);
-                ((BaseAdapter)(FentaRix.ComboxItemAdapter)Owner.List_Error.Adapter).NotifyDataSetChanged();
+                ((FentaRix.ComboxItemAdapter)Owner.List_Error.Adapter).NotifyDataSetChanged();
             }
         }
 

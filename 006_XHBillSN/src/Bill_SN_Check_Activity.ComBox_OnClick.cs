@@ -320,10 +320,10 @@ namespace XH_Bill_SN
 
                     LinearLayout myStyle = new LinearLayout(this);
                     View MyDialog_View = LayoutInflater.Inflate(Resource.Layout.Dialog_NameSelect, myStyle, false);
-                    Button ClickButton = (Button)MyDialog_View.FindViewById<Button>(Resource.Id.Dialog_NameSelect_Btn);
-                    EditText Dialog_Text = (EditText)MyDialog_View.FindViewById<EditText>(Resource.Id.Dialog_NameSelect_Text);
-                    ListView Dialog_ListView = (ListView)MyDialog_View.FindViewById<ListView>(Resource.Id.Dialog_NameSelect_ListView);
-                    TextView Dialog_Faltxt = (TextView)MyDialog_View.FindViewById<TextView>(Resource.Id.textView4);
+                    Button ClickButton = MyDialog_View.FindViewById<Button>(Resource.Id.Dialog_NameSelect_Btn);
+                    EditText Dialog_Text = MyDialog_View.FindViewById<EditText>(Resource.Id.Dialog_NameSelect_Text);
+                    ListView Dialog_ListView = MyDialog_View.FindViewById<ListView>(Resource.Id.Dialog_NameSelect_ListView);
+                    TextView Dialog_Faltxt = MyDialog_View.FindViewById<TextView>(Resource.Id.textView4);
 
                     ((View)Dialog_Faltxt.Parent).SetBackgroundResource(Resource.Drawable.Layout_ALL);
                     ((View)Dialog_Faltxt.Parent).LayoutParameters.Height = Global_Variables.FunctionSet.GetAndroid_Height(40);
@@ -359,7 +359,7 @@ namespace XH_Bill_SN
 
                     // The button's text size is set after Show, so this value replaces the scaled
                     // size set above.
-                    ClickButton.TextSize = (float)(12);
+                    ClickButton.TextSize = 12;
                     ((ViewGroup.MarginLayoutParams)ClickButton.LayoutParameters).SetMargins(5, 5, 5, 8);
                     // The button rebuilds the adapter from the complete ComBox_Items, including
                     // the trailing "" entry.

@@ -343,7 +343,7 @@ namespace XH_Bill_SN
                                 N_Button_Del.Visibility = ViewStates.Gone;
 
                                 N_Edit.SetHintTextColor(HintTextColor);
-                                N_Edit.TextSize = (float)(this.Ctrl_TextSize + CommonVariable.System_TextSize);
+                                N_Edit.TextSize = (this.Ctrl_TextSize + CommonVariable.System_TextSize);
                                 // The left padding of ctrlWidth + 5 leaves room for the caption,
                                 // which is drawn over the same row with width ctrlWidth. The right
                                 // padding of 43 leaves room for the inline delete button.
@@ -352,9 +352,9 @@ namespace XH_Bill_SN
                                 N_Edit.SetMinHeight(ctrlHeight);
                                 N_Caption.LayoutParameters.Width = ctrlWidth;
                                 N_Caption.Text = CtrlRows[0]["C_Caption"].ToString();
-                                N_Caption.TextSize = (float)(this.Ctrl_TextSize + CommonVariable.System_TextSize);
-                                N_Button_Enter.TextSize = (float)(Ctrl_TextSize + CommonVariable.System_TextSize);
-                                N_Button_Select.TextSize = (float)(Ctrl_TextSize + CommonVariable.System_TextSize);
+                                N_Caption.TextSize = (this.Ctrl_TextSize + CommonVariable.System_TextSize);
+                                N_Button_Enter.TextSize = (Ctrl_TextSize + CommonVariable.System_TextSize);
+                                N_Button_Select.TextSize = (Ctrl_TextSize + CommonVariable.System_TextSize);
 
                                 // An invisible field is still fully wired and kept in D_CtrlList;
                                 // it is simply never attached to New_D_Layout.
@@ -484,8 +484,8 @@ namespace XH_Bill_SN
                                 N_Edit1.SetHintTextColor(HintTextColor);
                                 N_Edit2.SetHintTextColor(HintTextColor);
 
-                                N_Edit1.TextSize = (float)(this.Ctrl_TextSize + CommonVariable.System_TextSize);
-                                N_Edit2.TextSize = (float)(this.Ctrl_TextSize + CommonVariable.System_TextSize);
+                                N_Edit1.TextSize = (this.Ctrl_TextSize + CommonVariable.System_TextSize);
+                                N_Edit2.TextSize = (this.Ctrl_TextSize + CommonVariable.System_TextSize);
 
                                 N_Edit1.SetPadding(ctrlWidth + 5, 0, 43, 0);
                                 // In the second half of a pair, both the caption and the edit text
@@ -504,11 +504,11 @@ namespace XH_Bill_SN
                                 N_Caption1.Text = CtrlRows[0]["C_Caption"].ToString();
                                 N_Caption2.Text = CtrlRows[1]["C_Caption"].ToString();
 
-                                N_Caption1.TextSize = (float)(this.Ctrl_TextSize + CommonVariable.System_TextSize);
-                                N_Caption2.TextSize = (float)(this.Ctrl_TextSize + CommonVariable.System_TextSize);
+                                N_Caption1.TextSize = (this.Ctrl_TextSize + CommonVariable.System_TextSize);
+                                N_Caption2.TextSize = (this.Ctrl_TextSize + CommonVariable.System_TextSize);
 
-                                N_Button_Select1.TextSize = (float)(Ctrl_TextSize + CommonVariable.System_TextSize);
-                                N_Button_Select2.TextSize = (float)(Ctrl_TextSize + CommonVariable.System_TextSize);
+                                N_Button_Select1.TextSize = (Ctrl_TextSize + CommonVariable.System_TextSize);
+                                N_Button_Select2.TextSize = (Ctrl_TextSize + CommonVariable.System_TextSize);
 
                                 if ((Convert.ToBoolean(CtrlRows[0]["C_Visible"])) || (Convert.ToBoolean(CtrlRows[1]["C_Visible"])))
                                 {
@@ -677,7 +677,7 @@ namespace XH_Bill_SN
                     N_Button_Del.Visibility = ViewStates.Gone;
 
 
-                    N_Edit_Number.TextSize = (float)(this.Ctrl_TextSize + CommonVariable.System_TextSize);
+                    N_Edit_Number.TextSize = (this.Ctrl_TextSize + CommonVariable.System_TextSize);
                     N_Edit_Number.SetPadding(ctrlWidth + 5, 0, 43, 0);
                     N_Edit_Number.SetSingleLine(false);
                     N_Edit_Number.InputType = Android.Text.InputTypes.Null;
@@ -685,10 +685,10 @@ namespace XH_Bill_SN
 
                     N_Caption_Number.LayoutParameters.Width = ctrlWidth;
                     N_Caption_Number.Text = "订货数量";
-                    N_Caption_Number.TextSize = (float)(this.Ctrl_TextSize + CommonVariable.System_TextSize);
+                    N_Caption_Number.TextSize = (this.Ctrl_TextSize + CommonVariable.System_TextSize);
 
-                    N_Button_Enter.TextSize = (float)(Ctrl_TextSize + CommonVariable.System_TextSize);
-                    N_Button_Select.TextSize = (float)(Ctrl_TextSize + CommonVariable.System_TextSize);
+                    N_Button_Enter.TextSize = (Ctrl_TextSize + CommonVariable.System_TextSize);
+                    N_Button_Select.TextSize = (Ctrl_TextSize + CommonVariable.System_TextSize);
 
                     N_Caption_Number.SetTextColor(Android.Graphics.Color.Red);
                     N_Edit_Number.SetTextColor(Android.Graphics.Color.Red);

@@ -33,7 +33,7 @@ namespace XH_Bill_SN
                 string dFilter = "";
                 for (int i = 0; i < D_CtrlList.Count; i++)
                 {
-                    CtrlMessage tCtrlMsg = (CtrlMessage)D_CtrlList[i];
+                    CtrlMessage tCtrlMsg = D_CtrlList[i];
                     if (Convert.ToBoolean(tCtrlMsg.Ctrl_DataRow["Ctrl_ShowFilter"]))
                     {
                         string txtQty = tCtrlMsg.Ctrl_DataRow["Column_QTY"].ToString();

@@ -41,13 +41,13 @@ namespace XH_Bill_SN
         {
             // Does nothing when the control is null or its input type is InputTypes.Null, so
             // read-only fields never take focus or raise the keyboard.
-            if (CurrentCtrl != null && ((Android.Widget.TextView)CurrentCtrl.CtrlName).InputType != InputTypes.Null)
+            if (CurrentCtrl != null && CurrentCtrl.CtrlName.InputType != InputTypes.Null)
             {
                 // Both focusable flags are set before RequestFocus, because a view that cannot
                 // take focus ignores the request.
-                ((Android.Widget.TextView)CurrentCtrl.CtrlName).Focusable = true;
-                ((Android.Widget.TextView)CurrentCtrl.CtrlName).FocusableInTouchMode = true;
-                ((Android.Widget.TextView)CurrentCtrl.CtrlName).RequestFocus();
+                CurrentCtrl.CtrlName.Focusable = true;
+                CurrentCtrl.CtrlName.FocusableInTouchMode = true;
+                CurrentCtrl.CtrlName.RequestFocus();
                 //显示出键盘
                 InputMethodManager inputManager = (InputMethodManager)GetSystemService(Context.InputMethodService);                
                 if (IsShowPrint == true)
@@ -63,7 +63,7 @@ namespace XH_Bill_SN
                     }
                     else
                     {
-                        inputManager.HideSoftInputFromWindow(((Android.Widget.TextView)CurrentCtrl.CtrlName).WindowToken, 0);
+                        inputManager.HideSoftInputFromWindow(CurrentCtrl.CtrlName.WindowToken, 0);
                     }
                 }
                 else

@@ -135,7 +135,7 @@ namespace XH_Bill_SN
                 #region 文本控件默认值
                 if (ColumnType.ToUpper() == ("String").ToUpper())
                 {
-                    Data = (object)Value;
+                    Data = Value;
                     Data = Data.ToString();
                 }
                 #endregion
@@ -321,7 +321,7 @@ namespace XH_Bill_SN
                         // A failing formula aborts the update and is reported as a whole. Results
                         // of earlier formulas have already been written to the row and the
                         // adapter.
-                        throw new System.Exception("控件[" + Formula[0] + "]的默认值公式执行错误." + System.Environment.NewLine + "控件名称：" + Formula[1] + ResourceStrings.ReadStoredString(11044) + System.Environment.NewLine + "表达式：" + Formula[2] + ResourceStrings.ReadStoredString(11044) + System.Environment.NewLine + "错误原因：" + error_message.Message, (System.Exception)error_message);
+                        throw new System.Exception("控件[" + Formula[0] + "]的默认值公式执行错误." + System.Environment.NewLine + "控件名称：" + Formula[1] + ResourceStrings.ReadStoredString(11044) + System.Environment.NewLine + "表达式：" + Formula[2] + ResourceStrings.ReadStoredString(11044) + System.Environment.NewLine + "错误原因：" + error_message.Message, error_message);
                     }
                 }
                 V_DataTable.Dispose();
@@ -539,7 +539,7 @@ namespace XH_Bill_SN
                     }
                     catch (System.Exception error_message)
                     {
-                        throw new System.Exception("控件[" + Formula[0] + "]的默认值公式执行错误." + System.Environment.NewLine + "控件名称：" + Formula[1] + ResourceStrings.ReadStoredString(11044) + System.Environment.NewLine + "表达式：" + Formula[2] + ResourceStrings.ReadStoredString(11044) + System.Environment.NewLine + "错误原因：" + error_message.Message, (System.Exception)error_message);
+                        throw new System.Exception("控件[" + Formula[0] + "]的默认值公式执行错误." + System.Environment.NewLine + "控件名称：" + Formula[1] + ResourceStrings.ReadStoredString(11044) + System.Environment.NewLine + "表达式：" + Formula[2] + ResourceStrings.ReadStoredString(11044) + System.Environment.NewLine + "错误原因：" + error_message.Message, error_message);
                     }
                 }
                 V_DataTable.Dispose();

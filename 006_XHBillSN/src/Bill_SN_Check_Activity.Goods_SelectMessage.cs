@@ -68,7 +68,7 @@ namespace XH_Bill_SN
 				        // autoFillSerial on.
 				        if (物料参数集.BarCode_String != "" && 物料参数集.Owner.IsSelectBarCode == true && autoFillSerial == true)
 					{
-						barCodeMessage = FunctionSet.Bill_BarCodeRule(this, ((TextView)EText_Barcode).Text.Trim());
+						barCodeMessage = FunctionSet.Bill_BarCodeRule(this, EText_Barcode.Text.Trim());
 						if (barCodeMessage != null && barCodeMessage.BarCodeValue != "")
 						{
 							物料参数集.BarCode_String = barCodeMessage.BarCodeValue;
@@ -519,7 +519,7 @@ namespace XH_Bill_SN
 									// Batch follow is skipped for items that are not batch-managed
 									// and when there is no header warehouse. In those cases the
 									// control gets no cache table.
-									if (User_ChangeClass.IsBatchonType((Context)this,  this.BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), ref DataControl_OnD_CtrlList) == false)
+									if (User_ChangeClass.IsBatchonType(this,  this.BillName, SelectRow, SelectRow[D_GoodsID_ColumnName].ToString(), ref DataControl_OnD_CtrlList) == false)
 									{
 										continue;
 									}

@@ -26,7 +26,7 @@ namespace XH_Bill_SN
             try
             {
                 Button left_Button = (Button)sender;
-                DataRow M_Row = FunctionSet.Open_Bill(((TextView)left_Button).Text.Trim());
+                DataRow M_Row = FunctionSet.Open_Bill(left_Button.Text.Trim());
                 // A bill is refused only when Open_Bill returns a row and its IsJudge column is an
                 // empty string. A null row, or any non-empty IsJudge value, lets the button go on
                 // to its function.
@@ -38,7 +38,7 @@ namespace XH_Bill_SN
                 // The button Tag must hold at least two comma-separated parts, "menu tag,language
                 // id". With fewer parts the Split index throws, and the outer catch swallows it,
                 // so the click does nothing and shows no message.
-                string left_tag = ((Java.Lang.Object)left_Button.Tag).ToString();
+                string left_tag = left_Button.Tag.ToString();
                 string tag = ((Java.Lang.Object)left_tag.Split(',')[0]).ToString();
                 string langID = ((Java.Lang.Object)left_tag.Split(',')[1]).ToString();
                 // The version check runs only when the button's id differs from
@@ -69,7 +69,7 @@ namespace XH_Bill_SN
                 {
                     // Button text is first mapped through Get_MenuText, so several captions can
                     // reach the same case label. Text with no alias is matched as it stands.
-                    switch (Get_MenuText(((TextView)left_Button).Text.Trim()))
+                    switch (Get_MenuText(left_Button.Text.Trim()))
                     {
                         case "报损单": //报损单
                             try
@@ -367,12 +367,12 @@ namespace XH_Bill_SN
                             // Text that matches no case label is handled only when it equals the
                             // stored string 4534. That string opens the mode dialog, whose message
                             // depends on whether this is a PDA build.
-                            if (((TextView)left_Button).Text.Trim() == ResourceStrings.ReadStoredString(4534))
+                            if (left_Button.Text.Trim() == ResourceStrings.ReadStoredString(4534))
                             {
                                 try
                                 {
                                     FentaRix.User_Dialog mode_Dialog = new FentaRix.User_Dialog(this, Resource.Style.MyDialog);
-                                    ((Dialog)mode_Dialog).SetTitle(Android.Resource.String.DialogAlertTitle);
+                                    mode_Dialog.SetTitle(Android.Resource.String.DialogAlertTitle);
                                     if (CommonVariable.System_IsPDA)
                                     {
                                         mode_Dialog.SetMessage(ResourceStrings.ReadStoredString(4652));
@@ -399,10 +399,10 @@ namespace XH_Bill_SN
                     if (Global_Variables.IMain != null)
                     {
                         Bundle bundle = new Bundle();
-                        bundle.PutString("Finish_Message", ((TextView)left_Button).Text.Trim());
+                        bundle.PutString("Finish_Message", left_Button.Text.Trim());
                         bundle.PutBoolean("IsBlueTooth", true);
                         bundle.PutString("Sender_Name", "");
-                        XH_Bill.User_ChangeClass.GoTo_AddMessage(this, bundle, ((TextView)left_Button).Text.Trim());
+                        XH_Bill.User_ChangeClass.GoTo_AddMessage(this, bundle, left_Button.Text.Trim());
                     }
                 }
                 else if (tag == "2") //查询报表
@@ -411,12 +411,12 @@ namespace XH_Bill_SN
                     // string literal. If no UserReport row matches, indexing [0] throws and the
                     // outer catch swallows it silently.
                     string reportPath = CommonVariable.DataSet_XML_Message.Tables["UserReport"].Select("Report_Name" + "='" +
-                        ((TextView)left_Button).Text.Trim().Replace("'", "''") +
+                        left_Button.Text.Trim().Replace("'", "''") +
                         "'")[0]["Report_Code"].ToString();
                     Bundle reportBundle = new Bundle();
-                    reportBundle.PutString("Finish_Message", ((TextView)left_Button).Text.Trim());
+                    reportBundle.PutString("Finish_Message", left_Button.Text.Trim());
                     reportBundle.PutString("Report_Code", reportPath);
-                    XH_Bill.User_ChangeClass.GoTo_Report_Data(this, reportBundle, ((TextView)left_Button).Text.Trim());
+                    XH_Bill.User_ChangeClass.GoTo_Report_Data(this, reportBundle, left_Button.Text.Trim());
                 }
             }
             catch

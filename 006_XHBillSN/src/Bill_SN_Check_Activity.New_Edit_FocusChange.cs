@@ -185,7 +185,7 @@ namespace XH_Bill_SN
 
 
                         //商品名称
-                        if (((object)M_CtrlMessage).Equals(Ctrl_D_GoodsName))
+                        if (M_CtrlMessage.Equals(Ctrl_D_GoodsName))
                         {
                             // This check runs after the per-type branches, so it overrides them.
                             // When no source bill is allowed, the goods name field shows no
@@ -199,7 +199,7 @@ namespace XH_Bill_SN
                         }
 
                         //价格
-                        if (((object)M_CtrlMessage).Equals(Ctrl_D_Price) && Ctrl_D_Price != null)
+                        if (M_CtrlMessage.Equals(Ctrl_D_Price) && Ctrl_D_Price != null)
                         {
                             // This check also runs after the per-type branches. The price field
                             // never shows the clear button, and it keeps the pick button only when

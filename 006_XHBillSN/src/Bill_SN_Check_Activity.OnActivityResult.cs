@@ -556,34 +556,34 @@ namespace XH_Bill_SN
                         SN_Privilege.SN_Table = SN_Privilege.SN_Table_Check.Clone();
                         if (Ctrl_Bill_Number != null)
                         {
-                            ((TextView)Ctrl_Bill_Number.CtrlName).Text = XH_Bill.User_ChangeClass.NewOrderNo(this, BillName, Bill_TypeID, M_BillNo_ColumnName, M_TableName, M_TableName_CE, null);
-                            Ctrl_Bill_Number.ShowText = ((TextView)Ctrl_Bill_Number.CtrlName).Text;
-                            ((Android.Widget.TextView)Ctrl_Bill_Number.CtrlName).Selected = true;
+                            Ctrl_Bill_Number.CtrlName.Text = XH_Bill.User_ChangeClass.NewOrderNo(this, BillName, Bill_TypeID, M_BillNo_ColumnName, M_TableName, M_TableName_CE, null);
+                            Ctrl_Bill_Number.ShowText = Ctrl_Bill_Number.CtrlName.Text;
+                            Ctrl_Bill_Number.CtrlName.Selected = true;
                         }
                         if (Ctrl_Bill_DateTime != null)
                         {
                             if (Ctrl_Bill_DateTime.Ctrl_DataRow["Content"].ToString().ToUpper() == "DATETIME")
                             {
                                 Ctrl_Bill_DateTime.ShowText = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                                if (((TextView)Ctrl_Bill_DateTime.CtrlName).Text != System.DateTime.Today.ToString("yyyy-MM-dd"))
+                                if (Ctrl_Bill_DateTime.CtrlName.Text != System.DateTime.Today.ToString("yyyy-MM-dd"))
                                 {
-                                    ((TextView)Ctrl_Bill_DateTime.CtrlName).Text = System.DateTime.Today.ToString("yyyy-MM-dd");
+                                    Ctrl_Bill_DateTime.CtrlName.Text = System.DateTime.Today.ToString("yyyy-MM-dd");
                                 }
                             }
                             else if (Ctrl_Bill_DateTime.Ctrl_DataRow["Content"].ToString().ToUpper() == "TOTABLE")
                             {
                                 Ctrl_Bill_DateTime.ShowText = System.DateTime.Now.ToString("HH:mm:ss");
-                                if (((TextView)Ctrl_Bill_DateTime.CtrlName).Text != System.DateTime.Today.ToString("yyyy-MM-dd"))
+                                if (Ctrl_Bill_DateTime.CtrlName.Text != System.DateTime.Today.ToString("yyyy-MM-dd"))
                                 {
-                                    ((TextView)Ctrl_Bill_DateTime.CtrlName).Text = System.DateTime.Today.ToString("yyyy-MM-dd");
+                                    Ctrl_Bill_DateTime.CtrlName.Text = System.DateTime.Today.ToString("yyyy-MM-dd");
                                 }
                             }
                             else
                             {
                                 Ctrl_Bill_DateTime.ShowText = System.DateTime.Today.ToString("yyyy-MM-dd");
-                                if (((TextView)Ctrl_Bill_DateTime.CtrlName).Text != System.DateTime.Today.ToString("yyyy-MM-dd"))
+                                if (Ctrl_Bill_DateTime.CtrlName.Text != System.DateTime.Today.ToString("yyyy-MM-dd"))
                                 {
-                                    ((TextView)Ctrl_Bill_DateTime.CtrlName).Text = System.DateTime.Today.ToString("yyyy-MM-dd");
+                                    Ctrl_Bill_DateTime.CtrlName.Text = System.DateTime.Today.ToString("yyyy-MM-dd");
                                 }
                             }
                         }
@@ -592,9 +592,9 @@ namespace XH_Bill_SN
                         {
                             Ctrl_Bill_Creater.ShowText = CommonVariable.OpenName;
                             //改动
-                            if (((TextView)Ctrl_Bill_Creater.CtrlName).Text != Ctrl_Bill_Creater.ShowText)
+                            if (Ctrl_Bill_Creater.CtrlName.Text != Ctrl_Bill_Creater.ShowText)
                             {
-                                ((TextView)Ctrl_Bill_Creater.CtrlName).Text = Ctrl_Bill_Creater.ShowText;
+                                Ctrl_Bill_Creater.CtrlName.Text = Ctrl_Bill_Creater.ShowText;
                             }
                         }
 
@@ -603,10 +603,10 @@ namespace XH_Bill_SN
                             if (Ctrl_Bill_Number != null)
                             {
                                 Ctrl_Bill_Number.ShowText = XH_Bill.User_ChangeClass.NewOrderNo(this, BillName, Bill_TypeID, M_BillNo_ColumnName, M_TableName, M_TableName_CE, null);
-                                ((Android.Widget.TextView)Ctrl_Bill_Number.CtrlName).Selected = true;
-                                if (((TextView)Ctrl_Bill_Number.CtrlName).Text != Ctrl_Bill_Number.ShowText)
+                                Ctrl_Bill_Number.CtrlName.Selected = true;
+                                if (Ctrl_Bill_Number.CtrlName.Text != Ctrl_Bill_Number.ShowText)
                                 {
-                                    ((TextView)Ctrl_Bill_Number.CtrlName).Text = Ctrl_Bill_Number.ShowText;
+                                    Ctrl_Bill_Number.CtrlName.Text = Ctrl_Bill_Number.ShowText;
                                 }
                             }
 

@@ -430,7 +430,7 @@ namespace XH_Bill_SN
             internal string GetGoodsSelectMessage()
             {
                 // Scanned barcode text is trimmed before the goods lookup.
-                return Activity.Goods_SelectMessage(context, true, ((TextView)Activity.EText_Barcode).Text.Trim(), "", ResourceStrings.ReadStoredString(1338));
+                return Activity.Goods_SelectMessage(context, true, Activity.EText_Barcode.Text.Trim(), "", ResourceStrings.ReadStoredString(1338));
             }
         }
 
@@ -461,8 +461,8 @@ namespace XH_Bill_SN
                 FunctionSet.Start_Vibration(activity);
                 // The scanned text is placed between two stored fragments in the error message.
                 FunctionSet.MessgeError(activity, null, ResourceStrings.ReadStoredString(4546) + BarCode_String + ResourceStrings.ReadStoredString(10758), "", "", true);
-                ((TextView)activity.EText_Barcode).Text = "";
-                ((TextView)activity.EText_Barcode).SetSelectAllOnFocus(true);
+                activity.EText_Barcode.Text = "";
+                activity.EText_Barcode.SetSelectAllOnFocus(true);
             }
         }
     }

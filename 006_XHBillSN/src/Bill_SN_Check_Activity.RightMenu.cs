@@ -322,9 +322,9 @@ namespace XH_Bill_SN
                         {
                             // The partner is cleared only if it is currently checked. This avoids
                             // writing an unneeded "0".
-                            if (((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
+                            if (((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
                             {
-                                ((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
+                                ((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
                                 // The partner is saved by hand because setting Checked in code
                                 // does not raise Click.
                                 FunctionSet.SaveLoginSetValue(this, BillName + "_Check_Is_Taskname", "0", true);
@@ -340,9 +340,9 @@ namespace XH_Bill_SN
                     {
                         if (temp_CheckBox.Checked)
                         {
-                            if (((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
+                            if (((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
                             {
-                                ((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
+                                ((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
                                 FunctionSet.SaveLoginSetValue(this, BillName + ResourceStrings.ReadStoredString(3046), "0", true);
                             }
                         }
@@ -355,9 +355,9 @@ namespace XH_Bill_SN
                     {
                         if (temp_CheckBox.Checked)
                         {
-                            if (((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
+                            if (((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
                             {
-                                ((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
+                                ((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
                                 FunctionSet.SaveLoginSetValue(this, BillName + ResourceStrings.ReadStoredString(3076), "0", true);
                             }
                         }
@@ -367,9 +367,9 @@ namespace XH_Bill_SN
                     {
                         if (temp_CheckBox.Checked)
                         {
-                            if (((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
+                            if (((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
                             {
-                                ((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
+                                ((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
                                 FunctionSet.SaveLoginSetValue(this, BillName + ResourceStrings.ReadStoredString(3104), "0", true);
                             }
                         }
@@ -382,9 +382,9 @@ namespace XH_Bill_SN
                     {
                         if (temp_CheckBox.Checked)
                         {
-                            if (((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
+                            if (((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
                             {
-                                ((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
+                                ((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
                                 FunctionSet.SaveLoginSetValue(this, BillName + ResourceStrings.ReadStoredString(3134), "0", true);
                             }
                         }
@@ -394,9 +394,9 @@ namespace XH_Bill_SN
                     {
                         if (temp_CheckBox.Checked)
                         {
-                            if (((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
+                            if (((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
                             {
-                                ((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
+                                ((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
                                 FunctionSet.SaveLoginSetValue(this, BillName + ResourceStrings.ReadStoredString(3104), "0", true);
                             }
                         }
@@ -409,9 +409,9 @@ namespace XH_Bill_SN
                     {
                         if (temp_CheckBox.Checked)
                         {
-                            if (((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
+                            if (((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
                             {
-                                ((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
+                                ((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
                                 FunctionSet.SaveLoginSetValue(this, BillName + ResourceStrings.ReadStoredString(3134), "0", true);
                             }
                         }
@@ -421,9 +421,9 @@ namespace XH_Bill_SN
                     {
                         if (temp_CheckBox.Checked)
                         {
-                            if (((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
+                            if (((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
                             {
-                                ((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
+                                ((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
                                 FunctionSet.SaveLoginSetValue(this, BillName + ResourceStrings.ReadStoredString(3076), "0", true);
                             }
                         }
@@ -436,9 +436,9 @@ namespace XH_Bill_SN
                     {
                         if (temp_CheckBox.Checked)
                         {
-                            if (((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
+                            if (((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
                             {
-                                ((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
+                                ((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
                                 FunctionSet.SaveLoginSetValue(this, BillName + ResourceStrings.ReadStoredString(3160), "0", true);
                             }
                         }
@@ -451,9 +451,9 @@ namespace XH_Bill_SN
                     {
                         if (temp_CheckBox.Checked)
                         {
-                            if (((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
+                            if (((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
                             {
-                                ((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
+                                ((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
                                 FunctionSet.SaveLoginSetValue(this, BillName + ResourceStrings.ReadStoredString(3182), "0", true);
                             }
                         }
@@ -466,9 +466,9 @@ namespace XH_Bill_SN
                     {
                         if (temp_CheckBox.Checked)
                         {
-                            if (((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
+                            if (((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
                             {
-                                ((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
+                                ((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
                                 FunctionSet.SaveLoginSetValue(this, BillName + ResourceStrings.ReadStoredString(3204), "0", true);
                             }
                         }
@@ -481,9 +481,9 @@ namespace XH_Bill_SN
                     {
                         if (temp_CheckBox.Checked)
                         {
-                            if (((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
+                            if (((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
                             {
-                                ((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
+                                ((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
                                 FunctionSet.SaveLoginSetValue(this, BillName + ResourceStrings.ReadStoredString(3226), "0", true);
                             }
                         }
@@ -496,9 +496,9 @@ namespace XH_Bill_SN
                     {
                         if (temp_CheckBox.Checked)
                         {
-                            if (((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
+                            if (((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
                             {
-                                ((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
+                                ((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
                                 FunctionSet.SaveLoginSetValue(this, BillName + ResourceStrings.ReadStoredString(3248), "0", true);
                             }
                         }
@@ -511,9 +511,9 @@ namespace XH_Bill_SN
                     {
                         if (temp_CheckBox.Checked)
                         {
-                            if (((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
+                            if (((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked)
                             {
-                                ((CheckBox)(CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
+                                ((CheckBox)Right_Menu_CtrlList[Select_CheckBoxIndex]).Checked = false;
                                 FunctionSet.SaveLoginSetValue(this, BillName + ResourceStrings.ReadStoredString(3270), "0", true);
                             }
                         }

@@ -76,10 +76,10 @@ namespace XH_Bill_SN
             {
                 // The cursor and text input are switched on only while the input type is Null, so
                 // a field that is already editable is left alone; any cast failure is swallowed.
-                if (((TextView)Ctrl_Bill_Number.CtrlName).InputType == InputTypes.Null)
+                if (Ctrl_Bill_Number.CtrlName.InputType == InputTypes.Null)
                 {
-                    ((TextView)Ctrl_Bill_Number.CtrlName).SetCursorVisible(true);
-                    ((TextView)Ctrl_Bill_Number.CtrlName).InputType = InputTypes.ClassText;
+                    Ctrl_Bill_Number.CtrlName.SetCursorVisible(true);
+                    Ctrl_Bill_Number.CtrlName.InputType = InputTypes.ClassText;
                 }
             }
             catch { }
@@ -127,9 +127,9 @@ namespace XH_Bill_SN
             // fails on a view that cannot take focus.
             if (Ctrl_D_BarCode != null)
             {
-                ((TextView)Ctrl_D_BarCode.CtrlName).Focusable = true;
-                ((TextView)Ctrl_D_BarCode.CtrlName).FocusableInTouchMode = true;
-                ((TextView)Ctrl_D_BarCode.CtrlName).RequestFocus();
+                Ctrl_D_BarCode.CtrlName.Focusable = true;
+                Ctrl_D_BarCode.CtrlName.FocusableInTouchMode = true;
+                Ctrl_D_BarCode.CtrlName.RequestFocus();
             }
         }
 

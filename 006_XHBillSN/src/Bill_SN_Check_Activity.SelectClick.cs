@@ -347,7 +347,7 @@ namespace XH_Bill_SN
                 // Comparison signs are stripped from the filter type, so "=code" and ">code" are
                 // both sent as "code".
                 bundle.PutString("value", NowCtrl.Ctrl_DataRow["C_FilterType"].ToString().Trim().Replace("=", "").Replace(">", ""));
-                bundle.PutString("Name", ((Android.Widget.TextView)NowCtrl.CtrlName).Text);
+                bundle.PutString("Name", NowCtrl.CtrlName.Text);
 
                 try
                 {
@@ -493,7 +493,7 @@ namespace XH_Bill_SN
                         // Both the stored ShowText and the visible label are cleared, otherwise
                         // the input would keep showing its old value after deselecting.
                         CurrCtrl.ShowText = "";
-                        ((Android.Widget.TextView)CurrCtrl.CtrlName).Text = "";
+                        CurrCtrl.CtrlName.Text = "";
                     }
                     catch (Exception exp)
                     {

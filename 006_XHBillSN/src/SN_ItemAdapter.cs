@@ -194,17 +194,17 @@ namespace XH_Bill_SN
                 if (view1 != convertView)
                 SN_ItemList_CheckBox.Click += (s, e) =>
                     {
-                        int pos = Convert.ToInt32(((View)SN_ItemList_CheckBox).Tag);
+                        int pos = Convert.ToInt32(SN_ItemList_CheckBox.Tag);
                         // The new tick state is stored first; for a linked entry it is then
                         // reverted on both the box and the entry, so a linked entry's tick can
                         // never be changed by the user.
-                        this[pos].TagObj1 = ((CheckBox)SN_ItemList_CheckBox).Checked;
+                        this[pos].TagObj1 = SN_ItemList_CheckBox.Checked;
                         try
                         {
                             if (this[pos].TagObj3.ToString() == "1")
                             {
-                                ((CheckBox)SN_ItemList_CheckBox).Checked = !((CheckBox)SN_ItemList_CheckBox).Checked;
-                                this[pos].TagObj1 = ((CheckBox)SN_ItemList_CheckBox).Checked;
+                                SN_ItemList_CheckBox.Checked = !SN_ItemList_CheckBox.Checked;
+                                this[pos].TagObj1 = SN_ItemList_CheckBox.Checked;
                             }
                             else
                             {
@@ -229,7 +229,7 @@ namespace XH_Bill_SN
                         User_Dialog my_dlg = new User_Dialog(context, Resource.Style.MyDialog);
                         // The prompt shows the entry text so the user confirms which serial number
                         // is removed.
-                        my_dlg.SetMessage("是否删除 [" + ListItem[Convert.ToInt32(((View)SN_ItemList_ImageView).Tag)].ItemText + "] 序列码信息？");
+                        my_dlg.SetMessage("是否删除 [" + ListItem[Convert.ToInt32(SN_ItemList_ImageView.Tag)].ItemText + "] 序列码信息？");
                         // Cancel closes the dialog without changing the list.
                         my_dlg.SetButton1("取消", (e1, s1) => { });
                         my_dlg.SetButton2("继续", (e1, s1) =>
@@ -239,7 +239,7 @@ namespace XH_Bill_SN
                                     // The entry is removed from the shared ListItem list itself,
                                     // so the caller's list loses the item as well, and the adapter
                                     // is then refreshed so positions shift down.
-                                    ListItem.RemoveAt(Convert.ToInt32(((View)SN_ItemList_ImageView).Tag));
+                                    ListItem.RemoveAt(Convert.ToInt32(SN_ItemList_ImageView.Tag));
                                     base.NotifyDataSetChanged();
                                     if (EventButton_Del != null)
                                     {
