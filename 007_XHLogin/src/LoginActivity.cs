@@ -1564,7 +1564,7 @@ namespace XH_Login
 
                 Dialog_ListView.ItemClick += (ss, ee) =>
                 {
-                    ComBoxItemData item = (ComBoxItemData)((ComboxItemAdapter)Dialog_ListView.Adapter)[ee.Position];
+                    ComBoxItemData item = ((ComboxItemAdapter)Dialog_ListView.Adapter)[ee.Position];
                     Main_ETxt_User.Text = item.ItemText;
                     try
                     {

@@ -571,7 +571,7 @@ namespace XH_Login
                 Read_Android_Books();   //  進入畫面時，直接將Android端帳號設定讀出並放置edittext
 
                 //全畫面文字放大縮小設定
-                FunctionSet.ReSetView_TextSize((ViewGroup)this.FindViewById<LinearLayout>(Resource.Id.remember_layout000), -100);
+                FunctionSet.ReSetView_TextSize(this.FindViewById<LinearLayout>(Resource.Id.remember_layout000), -100);
             }
             catch (Exception ex)
             {
@@ -1528,7 +1528,7 @@ namespace XH_Login
             Dialog_ListView.ItemClick += delegate (object ss, AdapterView.ItemClickEventArgs ee)
             {
                 //取出物件
-                ComBoxItemData CB_Item = (ComBoxItemData)(((ComboxItemAdapter)Dialog_ListView.Adapter)[ee.Position]);
+                ComBoxItemData CB_Item = ((ComboxItemAdapter)Dialog_ListView.Adapter)[ee.Position];
 
                 Main_ETxt_User.Text = CB_Item.ItemText;
                 try

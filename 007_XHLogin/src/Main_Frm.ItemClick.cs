@@ -43,7 +43,7 @@ namespace XH_Login
                 }
                 else if (animal.Obj1 == "-1")
                 {
-                    Shortcut_Menu_Add((Android.Content.Context)this);
+                    Shortcut_Menu_Add(this);
                     return;
                 }
                 // The OutOrIn rule: 1 is refused when System_IsPDA is true, and 2 is refused when
@@ -52,7 +52,7 @@ namespace XH_Login
                 {
                     if (animal.OutOrIn == 1)
                     {
-                        FunctionSet.MessgeError((Android.Content.Context)this, (System.Exception)null, "该功能不允许PC端操作！", "", "", true);
+                        FunctionSet.MessgeError(this, (System.Exception)null, "该功能不允许PC端操作！", "", "", true);
                         return;
                     }
                 }
@@ -60,7 +60,7 @@ namespace XH_Login
                 {
                     if (animal.OutOrIn == 2)
                     {
-                        FunctionSet.MessgeError((Android.Content.Context)this, (System.Exception)null, "该功能不允许PDA端操作！", "", "", true);
+                        FunctionSet.MessgeError(this, (System.Exception)null, "该功能不允许PDA端操作！", "", "", true);
                         return;
                     }
                 }
@@ -72,7 +72,7 @@ namespace XH_Login
                     {
                         global::Android.OS.Bundle bundle = new Android.OS.Bundle();
                         bundle.PutString("BillName", animal.LabText);
-                        FentaRix.Global_Variables.IMain.GoTo_Bill_New((Android.Content.Context)this, bundle);
+                        FentaRix.Global_Variables.IMain.GoTo_Bill_New(this, bundle);
                     }
                 }
                 else if (obj1 == "单据查询")
@@ -81,7 +81,7 @@ namespace XH_Login
                     {
                         global::Android.OS.Bundle bundle2 = new Android.OS.Bundle();
                         bundle2.PutString("BillName", animal.LabText);
-                        FentaRix.Global_Variables.IMain.GoTo_Bill_Check((Android.Content.Context)this, bundle2);
+                        FentaRix.Global_Variables.IMain.GoTo_Bill_Check(this, bundle2);
                     }
                 }
                 else if (obj1 == "信息相关")
@@ -91,7 +91,7 @@ namespace XH_Login
                         if (FentaRix.Global_Variables.IMain != null)
                         {
                             global::Android.OS.Bundle bundle3 = new Android.OS.Bundle();
-                            FentaRix.Global_Variables.IMain.GoTo_GoodsMessage((Android.Content.Context)this, bundle3);
+                            FentaRix.Global_Variables.IMain.GoTo_GoodsMessage(this, bundle3);
                         }
                     }
                     else
@@ -104,16 +104,16 @@ namespace XH_Login
                         bundle4.PutString("Ues_Obj1", "");
                         if (FentaRix.Global_Variables.IMain != null)
                         {
-                            if (!FentaRix.Global_Variables.IMain.GoTo_AddMessage((Android.Content.Context)this, bundle4))
+                            if (!FentaRix.Global_Variables.IMain.GoTo_AddMessage(this, bundle4))
                             {
-                                global::Android.Content.Intent intent = new global::Android.Content.Intent((Android.Content.Context)this, typeof(global::XH_Message.Message_ADD_Activity));
+                                global::Android.Content.Intent intent = new global::Android.Content.Intent(this, typeof(global::XH_Message.Message_ADD_Activity));
                                 intent.PutExtras(bundle4);
                                 this.StartActivity(intent);
                             }
                         }
                         else
                         {
-                            global::Android.Content.Intent intent2 = new global::Android.Content.Intent((Android.Content.Context)this, typeof(global::XH_Message.Message_ADD_Activity));
+                            global::Android.Content.Intent intent2 = new global::Android.Content.Intent(this, typeof(global::XH_Message.Message_ADD_Activity));
                             intent2.PutExtras(bundle4);
                             this.StartActivity(intent2);
                         }
@@ -127,7 +127,7 @@ namespace XH_Login
                     {
                         try
                         {
-                            FentaRix.Global_Variables.IMain.GoTo_Obj1((Android.Content.Context)this, this.ExtraMenuItem1);
+                            FentaRix.Global_Variables.IMain.GoTo_Obj1(this, this.ExtraMenuItem1);
                         }
                         catch
                         {
@@ -137,7 +137,7 @@ namespace XH_Login
                     {
                         try
                         {
-                            FentaRix.Global_Variables.IMain.GoTo_Obj2((Android.Content.Context)this, this.ExtraMenuItem2);
+                            FentaRix.Global_Variables.IMain.GoTo_Obj2(this, this.ExtraMenuItem2);
                         }
                         catch
                         {
@@ -147,7 +147,7 @@ namespace XH_Login
                     {
                         try
                         {
-                            FentaRix.Global_Variables.IMain.GoTo_Obj3((Android.Content.Context)this, this.ExtraMenuItem3);
+                            FentaRix.Global_Variables.IMain.GoTo_Obj3(this, this.ExtraMenuItem3);
                         }
                         catch
                         {
@@ -157,7 +157,7 @@ namespace XH_Login
                     {
                         try
                         {
-                            FentaRix.Global_Variables.IMain.GoTo_Obj4((Android.Content.Context)this, this.ExtraMenuItem4);
+                            FentaRix.Global_Variables.IMain.GoTo_Obj4(this, this.ExtraMenuItem4);
                         }
                         catch
                         {
@@ -167,7 +167,7 @@ namespace XH_Login
                     {
                         try
                         {
-                            FentaRix.Global_Variables.IMain.GoTo_Obj5((Android.Content.Context)this, this.ExtraMenuItem5);
+                            FentaRix.Global_Variables.IMain.GoTo_Obj5(this, this.ExtraMenuItem5);
                         }
                         catch
                         {
@@ -177,7 +177,7 @@ namespace XH_Login
                     {
                         try
                         {
-                            FentaRix.Global_Variables.IMain.GoTo_Obj6((Android.Content.Context)this, this.ExtraMenuItem6);
+                            FentaRix.Global_Variables.IMain.GoTo_Obj6(this, this.ExtraMenuItem6);
                         }
                         catch
                         {
@@ -187,7 +187,7 @@ namespace XH_Login
                     {
                         try
                         {
-                            FentaRix.Global_Variables.IMain.GoTo_Obj7((Android.Content.Context)this, this.ExtraMenuItem7);
+                            FentaRix.Global_Variables.IMain.GoTo_Obj7(this, this.ExtraMenuItem7);
                         }
                         catch
                         {
@@ -197,7 +197,7 @@ namespace XH_Login
                     {
                         try
                         {
-                            FentaRix.Global_Variables.IMain.GoTo_Obj8((Android.Content.Context)this, this.ExtraMenuItem8);
+                            FentaRix.Global_Variables.IMain.GoTo_Obj8(this, this.ExtraMenuItem8);
                         }
                         catch
                         {
@@ -207,7 +207,7 @@ namespace XH_Login
                     {
                         try
                         {
-                            FentaRix.Global_Variables.IMain.GoTo_Obj9((Android.Content.Context)this, this.ExtraMenuItem9);
+                            FentaRix.Global_Variables.IMain.GoTo_Obj9(this, this.ExtraMenuItem9);
                         }
                         catch
                         {
@@ -221,17 +221,17 @@ namespace XH_Login
                             // the label is already known.
                             if (FentaRix.Global_Variables.CommonVariable.System_IsPDA)
                             {
-                                FunctionSet.MessgeError((Android.Content.Context)this, (System.Exception)null, "该功能不允许PC端操作！", "", "", true);
+                                FunctionSet.MessgeError(this, (System.Exception)null, "该功能不允许PC端操作！", "", "", true);
                             }
                             else
                             {
-                                User_Dialog user_Dialog = new User_Dialog((Android.Content.Context)this, XH_Login.Resource.Style.MyDialog);
+                                User_Dialog user_Dialog = new User_Dialog(this, XH_Login.Resource.Style.MyDialog);
                                 user_Dialog.SetMessage("是否删除所有数据？（初始化权限设置,删除所有业务资料，仅剩基础资料，此操作不可恢复！）");
                                 user_Dialog.SetButton2("取消", (s, ev) =>
                                 {
                                 });
                                 user_Dialog.SetButton1("确定", new EventHandler(StartLoadTask));
-                                ((Android.App.Dialog)user_Dialog).Show();
+                                user_Dialog.Show();
                             }
                         }
                         catch
@@ -255,23 +255,23 @@ namespace XH_Login
                     {
                         if (FentaRix.Global_Variables.IMain != null)
                         {
-                            if (!FentaRix.Global_Variables.IMain.GoTo_ReportFrm_Message((Android.Content.Context)this, bundle5))
+                            if (!FentaRix.Global_Variables.IMain.GoTo_ReportFrm_Message(this, bundle5))
                             {
-                                global::Android.Content.Intent intent3 = new global::Android.Content.Intent((Android.Content.Context)this, typeof(global::XH_Message.ReportFrm_DataActivity));
+                                global::Android.Content.Intent intent3 = new global::Android.Content.Intent(this, typeof(global::XH_Message.ReportFrm_DataActivity));
                                 intent3.PutExtras(bundle5);
                                 this.StartActivity(intent3);
                             }
                         }
                         else
                         {
-                            global::Android.Content.Intent intent4 = new global::Android.Content.Intent((Android.Content.Context)this, typeof(global::XH_Message.ReportFrm_DataActivity));
+                            global::Android.Content.Intent intent4 = new global::Android.Content.Intent(this, typeof(global::XH_Message.ReportFrm_DataActivity));
                             intent4.PutExtras(bundle5);
                             this.StartActivity(intent4);
                         }
                     }
                     catch
                     {
-                        global::Android.Content.Intent intent5 = new global::Android.Content.Intent((Android.Content.Context)this, typeof(global::XH_Message.ReportFrm_DataActivity));
+                        global::Android.Content.Intent intent5 = new global::Android.Content.Intent(this, typeof(global::XH_Message.ReportFrm_DataActivity));
                         intent5.PutExtras(bundle5);
                         this.StartActivity(intent5);
                     }
@@ -282,7 +282,7 @@ namespace XH_Login
             {
                 // Errors from the sync calls or the adapter lookup end up here and are shown to
                 // the user.
-                FentaRix.Global_Variables.FunctionSet.MessgeError((Android.Content.Context)this, ex, "", "", "", true);
+                FentaRix.Global_Variables.FunctionSet.MessgeError(this, ex, "", "", "", true);
             }
         }
 
@@ -644,7 +644,7 @@ namespace XH_Login
                 {
                     if (animal.OutOrIn == 1)
                     {
-                        FunctionSet.MessgeError((Android.Content.Context)this, (System.Exception)null, "该功能不允许PC端操作！", "", "", true);
+                        FunctionSet.MessgeError(this, (System.Exception)null, "该功能不允许PC端操作！", "", "", true);
                         return;
                     }
                 }
@@ -652,7 +652,7 @@ namespace XH_Login
                 {
                     if (animal.OutOrIn == 2)
                     {
-                        FunctionSet.MessgeError((Android.Content.Context)this, (System.Exception)null, "该功能不允许PDA端操作！", "", "", true);
+                        FunctionSet.MessgeError(this, (System.Exception)null, "该功能不允许PDA端操作！", "", "", true);
                         return;
                     }
                 }
@@ -662,7 +662,7 @@ namespace XH_Login
             }
             catch (System.Exception ex)
             {
-                FentaRix.Global_Variables.FunctionSet.MessgeError((Android.Content.Context)this, ex, "", "", "", true);
+                FentaRix.Global_Variables.FunctionSet.MessgeError(this, ex, "", "", "", true);
             }
         }
 

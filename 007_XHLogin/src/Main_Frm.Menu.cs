@@ -493,7 +493,7 @@ namespace XH_Login
                                     j.ImageIndex = User_ChangeClass.GetImageIndex((showlist_single[0].ToString()), imageindex);
                                     j.Name = showlist_single[0].ToString();
                                     j.LabText = showlist_single[0].ToString();
-                                    j.OutOrIn = showlist_single[2] == "" ? 0 : (int)Convert.ToInt16(showlist_single[2].ToString());
+                                    j.OutOrIn = showlist_single[2] == "" ? 0 : Convert.ToInt16(showlist_single[2].ToString());
                                     j.Obj1 = menuname;
                                     j.IsLower = 0;
                                     j.SetID = showlist_single[1].ToString();

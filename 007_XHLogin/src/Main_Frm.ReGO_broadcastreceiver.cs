@@ -241,8 +241,8 @@ namespace XH_Login
                 {
                     
                     SqlDataAdapter sda = new SqlDataAdapter(DecodeString(16698), DataBaseConnection.SqlConn);
-                    ((SqlDataAdapter)sda).SelectCommand.CommandTimeout = 3;
-                    ((SqlDataAdapter)sda).Fill(dt);
+                    sda.SelectCommand.CommandTimeout = 3;
+                    sda.Fill(dt);
                     
 
                 }
@@ -258,7 +258,7 @@ namespace XH_Login
                 }
                 // No rows is treated as a lost connection: the connection is reset and the same
                 // 3-second query is tried once more before giving up.
-                if (((DataTable)dt).Rows.Count == 0)
+                if (dt.Rows.Count == 0)
                 {
                     ((Activity)this.activeTask.context).RunOnUiThread(new Action(this.ShowReconnectingToast));
 
@@ -266,8 +266,8 @@ namespace XH_Login
                     try
                     {
                         SqlDataAdapter sda = new SqlDataAdapter(DecodeString(16698), DataBaseConnection.SqlConn);
-                        ((SqlDataAdapter)sda).SelectCommand.CommandTimeout = 3;
-                        ((SqlDataAdapter)sda).Fill(dt);
+                        sda.SelectCommand.CommandTimeout = 3;
+                        sda.Fill(dt);
 
 
                     }
@@ -279,7 +279,7 @@ namespace XH_Login
                     {
                         dt = new DataTable();
                     }
-                    if (((DataTable)dt).Rows.Count == 0)
+                    if (dt.Rows.Count == 0)
                     {
                         // Throwing here makes the task report an error, which ShowTaskErrorToast
                         // then shows through ErrorStr.
@@ -429,9 +429,9 @@ namespace XH_Login
                         // The file must contain at least three comma-separated fields; fewer
                         // throws an index error, which the catch swallows.
                         string[] Strs = KeySn_File.Split(',');
-                        WxPayConfig.APPID = ((object)Strs[0]).ToString();
-                        WxPayConfig.MCHID = ((object)Strs[1]).ToString();
-                        WxPayConfig.KEY = ((object)Strs[2]).ToString();
+                        WxPayConfig.APPID = Strs[0].ToString();
+                        WxPayConfig.MCHID = Strs[1].ToString();
+                        WxPayConfig.KEY = Strs[2].ToString();
                     }
                 }
                 catch
@@ -445,17 +445,17 @@ namespace XH_Login
                     if (KeySn_File != "")
                     {
                         string[] Strs = KeySn_File.Split(',');
-                        CommonVariable.Pay_APPID = ((object)Strs[0]).ToString();
-                        CommonVariable.Pay_MCHID = ((object)Strs[1]).ToString();
-                        CommonVariable.Pay_MCHKEY = ((object)Strs[2]).ToString();
+                        CommonVariable.Pay_APPID = Strs[0].ToString();
+                        CommonVariable.Pay_MCHID = Strs[1].ToString();
+                        CommonVariable.Pay_MCHKEY = Strs[2].ToString();
                     }
                 }
                 catch
                 {
                 }
-                Owner.MainShow_List = ((object)FunctionSet.Get_SystemValue(DecodeString(15304))).ToString();
+                Owner.MainShow_List = FunctionSet.Get_SystemValue(DecodeString(15304)).ToString();
 
-                Owner.SystemSet_List = ((object)FunctionSet.Get_SystemValue(DecodeString(15332))).ToString();
+                Owner.SystemSet_List = FunctionSet.Get_SystemValue(DecodeString(15332)).ToString();
 
                 // Empty menu or settings lists abort the load with an exception, because the menu
                 // cannot be built without them.
@@ -484,7 +484,7 @@ namespace XH_Login
                 }
                 try
                 {
-                    if (((object)FunctionSet.Sqlite_ExecuteScalar(_Task.context, ConnectionType.System_DB, DecodeString(15586), false, 60)).ToString() == DecodeString(2376))
+                    if (FunctionSet.Sqlite_ExecuteScalar(_Task.context, ConnectionType.System_DB, DecodeString(15586), false, 60).ToString() == DecodeString(2376))
                     {
                         FDataEncrypt.IsNewSqlite_PWType = true;
                     }

@@ -67,18 +67,18 @@ ExtraMenuItem10 = "";
                 tabHost.AddTab(tabHost.NewTabSpec("tab2").SetIndicator("设置2").SetContent(FentaRix.Resource.Id.Menu_Add_linearLayout_Tab2));
                 tabHost.AddTab(tabHost.NewTabSpec("tab3").SetIndicator("设置3").SetContent(FentaRix.Resource.Id.Menu_Add_linearLayout_Tab3));
                 tabHost.AddTab(tabHost.NewTabSpec("tab4").SetIndicator("设置4").SetContent(FentaRix.Resource.Id.Menu_Add_linearLayout_Tab4));
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(0).FindViewById(Android.Resource.Id.Title)).TextSize = 15f;
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(1).FindViewById(Android.Resource.Id.Title)).TextSize = 15f;
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(2).FindViewById(Android.Resource.Id.Title)).TextSize = 15f;
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(3).FindViewById(Android.Resource.Id.Title)).TextSize = 15f;
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(0).FindViewById(Android.Resource.Id.Title)).Gravity = GravityFlags.Center;
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(1).FindViewById(Android.Resource.Id.Title)).Gravity = GravityFlags.Center;
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(2).FindViewById(Android.Resource.Id.Title)).Gravity = GravityFlags.Center;
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(3).FindViewById(Android.Resource.Id.Title)).Gravity = GravityFlags.Center;
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(0).FindViewById(Android.Resource.Id.Title)).SetTextColor(CommonVariable.EditTextColor);
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(1).FindViewById(Android.Resource.Id.Title)).SetTextColor(CommonVariable.EditTextColor);
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(2).FindViewById(Android.Resource.Id.Title)).SetTextColor(CommonVariable.EditTextColor);
-                ((TextView)((ViewGroup)tabHost.TabWidget).GetChildAt(3).FindViewById(Android.Resource.Id.Title)).SetTextColor(CommonVariable.EditTextColor);
+                ((TextView)tabHost.TabWidget.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).TextSize = 15f;
+                ((TextView)tabHost.TabWidget.GetChildAt(1).FindViewById(Android.Resource.Id.Title)).TextSize = 15f;
+                ((TextView)tabHost.TabWidget.GetChildAt(2).FindViewById(Android.Resource.Id.Title)).TextSize = 15f;
+                ((TextView)tabHost.TabWidget.GetChildAt(3).FindViewById(Android.Resource.Id.Title)).TextSize = 15f;
+                ((TextView)tabHost.TabWidget.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).Gravity = GravityFlags.Center;
+                ((TextView)tabHost.TabWidget.GetChildAt(1).FindViewById(Android.Resource.Id.Title)).Gravity = GravityFlags.Center;
+                ((TextView)tabHost.TabWidget.GetChildAt(2).FindViewById(Android.Resource.Id.Title)).Gravity = GravityFlags.Center;
+                ((TextView)tabHost.TabWidget.GetChildAt(3).FindViewById(Android.Resource.Id.Title)).Gravity = GravityFlags.Center;
+                ((TextView)tabHost.TabWidget.GetChildAt(0).FindViewById(Android.Resource.Id.Title)).SetTextColor(CommonVariable.EditTextColor);
+                ((TextView)tabHost.TabWidget.GetChildAt(1).FindViewById(Android.Resource.Id.Title)).SetTextColor(CommonVariable.EditTextColor);
+                ((TextView)tabHost.TabWidget.GetChildAt(2).FindViewById(Android.Resource.Id.Title)).SetTextColor(CommonVariable.EditTextColor);
+                ((TextView)tabHost.TabWidget.GetChildAt(3).FindViewById(Android.Resource.Id.Title)).SetTextColor(CommonVariable.EditTextColor);
                 
                 ListView Menu_Add_ListView1 = view.FindViewById<ListView>(FentaRix.Resource.Id.Menu_Add_ListView1);
                 ListView Menu_Add_ListView2 = view.FindViewById<ListView>(FentaRix.Resource.Id.Menu_Add_ListView2);
@@ -375,16 +375,16 @@ ExtraMenuItem10 = "";
                 // entries, and the save handler walks over this combined list.
                 for (int i = 0; i < lcdlist1.Count; i++)
                     lcdlist.Add(lcdlist1[i]);
-                ((ListView)Menu_Add_ListView1).Adapter = new CheckListViewAdapter(context, lcdlist, CommonVariable.LabTextColor);
+                Menu_Add_ListView1.Adapter = new CheckListViewAdapter(context, lcdlist, CommonVariable.LabTextColor);
 
                 // The print entries are likewise appended into lcdlist2, which then feeds the
                 // second tab.
                 for (int i = 0; i < lcdlist3.Count; i++)
                     lcdlist2.Add(lcdlist3[i]);
-                ((ListView)Menu_Add_ListView2).Adapter = new CheckListViewAdapter(context, lcdlist2, CommonVariable.LabTextColor);
+                Menu_Add_ListView2.Adapter = new CheckListViewAdapter(context, lcdlist2, CommonVariable.LabTextColor);
 
-                ((ListView)Menu_Add_ListView3).Adapter = new CheckListViewAdapter(context, lcdlist4, CommonVariable.LabTextColor);
-                ((ListView)Menu_Add_ListView4).Adapter = new CheckListViewAdapter(context, lcdlist5, CommonVariable.LabTextColor);
+                Menu_Add_ListView3.Adapter = new CheckListViewAdapter(context, lcdlist4, CommonVariable.LabTextColor);
+                Menu_Add_ListView4.Adapter = new CheckListViewAdapter(context, lcdlist5, CommonVariable.LabTextColor);
 
                 // The adapters share the ListCheckData objects, so ticking a checkbox changes
                 // CheckedValue in the same objects the save handler reads.
