@@ -1038,12 +1038,12 @@ namespace XH_Message {
 							}));
 							Ud1.SetButton3("确定", new EventHandler((object s, EventArgs es) => {
 								EditText1.Text = (Convert.ToInt32(NewTimePicker.CurrentHour) < 10
-									? ("0" + ((object)(NewTimePicker.CurrentHour)).ToString())
-									: ((object)(NewTimePicker.CurrentHour)).ToString())
+									? ("0" + NewTimePicker.CurrentHour.ToString())
+									: NewTimePicker.CurrentHour.ToString())
 									+ ":"
 									+ (Convert.ToInt32(NewTimePicker.CurrentMinute) < 10
-									? ("0" + ((object)(NewTimePicker.CurrentMinute)).ToString())
-									: ((object)(NewTimePicker.CurrentMinute)).ToString());
+									? ("0" + NewTimePicker.CurrentMinute.ToString())
+									: NewTimePicker.CurrentMinute.ToString());
 								Curr_Ctrl.ShowText = EditText1.Text;
 							}));
 							Ud1.Show();

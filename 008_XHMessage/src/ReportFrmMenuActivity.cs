@@ -135,7 +135,7 @@ namespace XH_Message
                     // check and goes on.
                     if (drData["Sel_FBillNoH"].ToString() == "")
                     {
-                        FentaRix.Global_Variables.FunctionSet.MessgeError((Context)this, null, "您输入的单号不存在", "", "", true);
+                        FentaRix.Global_Variables.FunctionSet.MessgeError(this, null, "您输入的单号不存在", "", "", true);
                         return;
                     }
                 }
@@ -147,7 +147,7 @@ namespace XH_Message
                     // on both.
                     if (Animal_Tag.OutOrIn == 1)
                     {
-                        FentaRix.Global_Variables.FunctionSet.MessgeError((Context)this, null, "本单据无法在PDA端进行远程联机处理。", "", "", true);
+                        FentaRix.Global_Variables.FunctionSet.MessgeError(this, null, "本单据无法在PDA端进行远程联机处理。", "", "", true);
                         return;
                     }
 
@@ -156,7 +156,7 @@ namespace XH_Message
                 {
                     if (Animal_Tag.OutOrIn == 2)
                     {
-                        FentaRix.Global_Variables.FunctionSet.MessgeError((Context)this, null, "本单据无法在网络版进行远程联机处理。", "", "", true);
+                        FentaRix.Global_Variables.FunctionSet.MessgeError(this, null, "本单据无法在网络版进行远程联机处理。", "", "", true);
                         return;
                     }
                 }

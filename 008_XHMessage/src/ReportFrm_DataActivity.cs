@@ -197,7 +197,7 @@ namespace XH_Message
                 FentaRix.Struct_Class.CtrlMessage Ctrl_Null = new FentaRix.Struct_Class.CtrlMessage();
                 string SqlString = XH_Bill.User_ChangeClass.Bill_Select_Before_Judge(this, ReportName + "_" + ctrlName, "", ref Judge_CtrlList, ref Judge_TimeCtrlList, ref Ctrl_Null, ctrl_select["SourceSQL"].ToString(), false);
 
-                DataTable ComBoxDataTable = FentaRix.Global_Variables.FunctionSet.ExecuteFill(this, (string)SqlString);//联合查询,关联单据;
+                DataTable ComBoxDataTable = FentaRix.Global_Variables.FunctionSet.ExecuteFill(this, SqlString);//联合查询,关联单据;
                 string[] ComBox_Items = new string[1];
                 string[] ComBox_ItemsID = new string[1];
                 if (ComBoxDataTable.Rows.Count > 0)
@@ -208,8 +208,8 @@ namespace XH_Message
 
                 for (int i = 0; i < ComBoxDataTable.Rows.Count; i++)
                 {
-                    ComBox_Items[i] = ComBoxDataTable.Rows[i][((string)(ctrl_select["ResultSQL"].ToString().Split(new char[] { ',' }))[1]).ToString()].ToString();
-                    ComBox_ItemsID[i] = ComBoxDataTable.Rows[i][((string)(ctrl_select["ResultSQL"].ToString().Split(new char[] { ',' }))[0]).ToString()].ToString();
+                    ComBox_Items[i] = ComBoxDataTable.Rows[i][(ctrl_select["ResultSQL"].ToString().Split(new char[] { ',' }))[1].ToString()].ToString();
+                    ComBox_ItemsID[i] = ComBoxDataTable.Rows[i][(ctrl_select["ResultSQL"].ToString().Split(new char[] { ',' }))[0].ToString()].ToString();
                 }
                 ComBox_Items[ComBoxDataTable.Rows.Count] = "";
                 ComBox_ItemsID[ComBoxDataTable.Rows.Count] = "";
@@ -247,12 +247,12 @@ namespace XH_Message
                     {
                         try
                         {
-                            Ctrl_Null.ReturnID = ((string)ComBox_ItemsID[ee.Position]).ToString();
-                            Ctrl_Null.ShowText = ((string)ComBox_Items[ee.Position]).ToString();
-                            Ctrl_Null.Ctrl_SelectDataRow = (DataRow)ComBoxDataTable.Rows[ee.Position];
+                            Ctrl_Null.ReturnID = ComBox_ItemsID[ee.Position].ToString();
+                            Ctrl_Null.ShowText = ComBox_Items[ee.Position].ToString();
+                            Ctrl_Null.Ctrl_SelectDataRow = ComBoxDataTable.Rows[ee.Position];
                         }
                         catch { }
-                        ((EditText)sender).Text = ((string)ComBox_Items[ee.Position]).ToString();
+                        ((EditText)sender).Text = ComBox_Items[ee.Position].ToString();
 
                         if (Report_Interface != null)
                         {
@@ -290,7 +290,7 @@ namespace XH_Message
                 string QueryType = list3[3];
                 string InputMode = list3[4];
                 string DataSource = list3[5];
-                int ctrl_index = Convert.ToInt32(((string)list3[list3.Length - 1]).ToString());
+                int ctrl_index = Convert.ToInt32(list3[list3.Length - 1].ToString());
                 string SourceSQL1 = "";
 
                 DataRow[] ctrl_list = null;
@@ -617,7 +617,7 @@ namespace XH_Message
             #region 列表显示为组合菜单方式
             FindViewById<ListView>(Resource.Id.ReportFrm_ListView).Visibility = ViewStates.Gone;
             Main_Layout = FindViewById<LinearLayout>(Resource.Id.ReportFrm_Main_Layout);
-            ((ViewGroup.MarginLayoutParams)((View)Main_Layout).LayoutParameters).SetMargins(((ViewGroup.MarginLayoutParams)((View)Main_Layout).LayoutParameters).LeftMargin, ((ViewGroup.MarginLayoutParams)((View)Main_Layout).LayoutParameters).TopMargin, ((ViewGroup.MarginLayoutParams)((View)Main_Layout).LayoutParameters).RightMargin, 0);
+            ((ViewGroup.MarginLayoutParams)Main_Layout.LayoutParameters).SetMargins(((ViewGroup.MarginLayoutParams)Main_Layout.LayoutParameters).LeftMargin, ((ViewGroup.MarginLayoutParams)Main_Layout.LayoutParameters).TopMargin, ((ViewGroup.MarginLayoutParams)Main_Layout.LayoutParameters).RightMargin, 0);
             if (IsSelectRow)
             {
                 GridViewMultiLine = new FentaRix.DataGridView_MultiLine(this);
@@ -692,10 +692,10 @@ namespace XH_Message
                             continue;//含创建临时表的 跳过
                         }
                     }
-                    if (((string)((string)((string)Filers[i])).ToString().Split(new char[] { '/' })[2]).ToString().ToUpper() == ("Date").ToUpper())
+                    if (Filers[i].ToString().Split(new char[] { '/' })[2].ToString().ToUpper() == ("Date").ToUpper())
                     {
                         index2 = i;
-                        DateTime_ColumnName = ((string)((string)((string)Filers[i])).ToString().Split(new char[] { '/' })[1]).ToString();
+                        DateTime_ColumnName = Filers[i].ToString().Split(new char[] { '/' })[1].ToString();
                     }
                 }
                 catch
@@ -708,7 +708,7 @@ namespace XH_Message
             if (!string.IsNullOrWhiteSpace(TimeFilter) && string.IsNullOrWhiteSpace(DateTime_ColumnName))
             {
                 index2 = -1;
-                DateTime_ColumnName = ((string)TimeFilter.Split(new char[] { '/' })[1]).ToString();
+                DateTime_ColumnName = TimeFilter.Split(new char[] { '/' })[1].ToString();
             }
             if (DateTime_ColumnName != "")
             {
@@ -730,7 +730,7 @@ namespace XH_Message
                 if (index2 == -1 || index2 != i)
                 {
                     Item_Num++;
-                    string[] list2 = ((string)Filers[i]).ToString().Split(new char[] { '/' });
+                    string[] list2 = Filers[i].ToString().Split(new char[] { '/' });
                     Filer_Captions[Item_Num] = list2[0].ToString();//显示项目
 
                     if (!FentaRix.Global_Variables.CommonVariable.System_IsPDA)
@@ -1032,26 +1032,26 @@ namespace XH_Message
                 string FindStr = "";
                 if (DateTime_ColumnName != "")//设置表头查询条件
                 {
-                    string BeginDateText = (Convert.ToDateTime(((TextView)Edit_Date1).Text)).ToString("yyyy-MM-dd");
+                    string BeginDateText = (Convert.ToDateTime(Edit_Date1.Text)).ToString("yyyy-MM-dd");
                     if (DateTime_ColumnName.Contains("Date"))
                     {
-                        FindStr = " and " + DateTime_ColumnName + ">='" + BeginDateText + "' and " + DateTime_ColumnName + "<'" + (Convert.ToDateTime(((TextView)Edit_Date2).Text)).AddDays(1).ToString("yyyy-MM-dd") + "' ";
+                        FindStr = " and " + DateTime_ColumnName + ">='" + BeginDateText + "' and " + DateTime_ColumnName + "<'" + (Convert.ToDateTime(Edit_Date2.Text)).AddDays(1).ToString("yyyy-MM-dd") + "' ";
                     }
                     else
                     {
-                        FindStr = " and " + DateTime_ColumnName + ">='" + BeginDateText + "' and " + DateTime_ColumnName + "<'" + (Convert.ToDateTime(((TextView)Edit_Date2).Text)).AddDays(1).ToString("yyyy-MM-dd") + "' ";
+                        FindStr = " and " + DateTime_ColumnName + ">='" + BeginDateText + "' and " + DateTime_ColumnName + "<'" + (Convert.ToDateTime(Edit_Date2.Text)).AddDays(1).ToString("yyyy-MM-dd") + "' ";
                     }
                     MFilters.Add("Begin_" + DateTime_ColumnName, BeginDateText);
-                    MFilters.Add("End_" + DateTime_ColumnName, (Convert.ToDateTime(((TextView)Edit_Date2).Text)).AddDays(1).ToString("yyyy-MM-dd"));
+                    MFilters.Add("End_" + DateTime_ColumnName, (Convert.ToDateTime(Edit_Date2.Text)).AddDays(1).ToString("yyyy-MM-dd"));
                     if (!MFilters.ContainsKey("Filter_" + DateTime_ColumnName))
                     {
                         if (DateTime_ColumnName.Contains("Date"))
                         {
-                            MFilters.Add("Where_" + DateTime_ColumnName, DateTime_ColumnName + ">='" + BeginDateText + "' and " + DateTime_ColumnName + "<'" + (Convert.ToDateTime(((TextView)Edit_Date2).Text)).AddDays(1).ToString("yyyy-MM-dd") + "'");
+                            MFilters.Add("Where_" + DateTime_ColumnName, DateTime_ColumnName + ">='" + BeginDateText + "' and " + DateTime_ColumnName + "<'" + (Convert.ToDateTime(Edit_Date2.Text)).AddDays(1).ToString("yyyy-MM-dd") + "'");
                         }
                         else
                         {
-                            MFilters.Add("Where_" + DateTime_ColumnName, DateTime_ColumnName + ">='" + BeginDateText + "' and " + DateTime_ColumnName + "<'" + (Convert.ToDateTime(((TextView)Edit_Date2).Text)).AddDays(1).ToString("yyyy-MM-dd") + "'");
+                            MFilters.Add("Where_" + DateTime_ColumnName, DateTime_ColumnName + ">='" + BeginDateText + "' and " + DateTime_ColumnName + "<'" + (Convert.ToDateTime(Edit_Date2.Text)).AddDays(1).ToString("yyyy-MM-dd") + "'");
                         }
                     }
                 }
@@ -1090,11 +1090,11 @@ namespace XH_Message
 
                 for (int i = 0; i < Find_CtrlList.Count; i++)
                 {
-                    FentaRix.Struct_Class.CtrlMessage findctrl = (FentaRix.Struct_Class.CtrlMessage)Find_CtrlList[i];
+                    FentaRix.Struct_Class.CtrlMessage findctrl = Find_CtrlList[i];
 
-                    if (((TextView)(EditText)(findctrl.CtrlName)).Text.Trim() != "")
+                    if (((EditText)(findctrl.CtrlName)).Text.Trim() != "")
                     {
-                        string FindText = ((TextView)(EditText)(findctrl.CtrlName)).Text.Trim().Replace("'", "''");
+                        string FindText = ((EditText)(findctrl.CtrlName)).Text.Trim().Replace("'", "''");
                         string sqlstr = "";
                         switch (Select_Type)
                         {
@@ -1113,7 +1113,7 @@ namespace XH_Message
                         }
                         if (!MFilters.ContainsKey(findctrl.Obj1.ToString()))
                         {
-                            MFilters.Add(findctrl.Obj1.ToString(), ((TextView)(EditText)(findctrl.CtrlName)).Text.Trim());
+                            MFilters.Add(findctrl.Obj1.ToString(), ((EditText)(findctrl.CtrlName)).Text.Trim());
                         }
                         if (!MFilters.ContainsKey("Where_" + findctrl.Obj1.ToString()))
                         {
@@ -1146,8 +1146,8 @@ namespace XH_Message
                     {
                         if (Report_Select_SqlStr.ToUpper().Contains("create table".ToUpper()) || Report_Select_SqlStr.ToUpper().Contains("Create #temp".ToUpper()))
                         {
-                            string CtrlValue = ((TextView)(EditText)(findctrl.CtrlName)).Text.Trim();
-                            if (((TextView)(EditText)(findctrl.CtrlName)).Text.Trim() == "")
+                            string CtrlValue = ((EditText)(findctrl.CtrlName)).Text.Trim();
+                            if (((EditText)(findctrl.CtrlName)).Text.Trim() == "")
                             {
                                 try
                                 {
@@ -1269,7 +1269,7 @@ namespace XH_Message
                         m = m + 1;//参数下标
                         string s_Name = kvp.Key;
                         string s_Value = kvp.Value;
-                        string s_Type = ((string)SelectCtrlData_TypeList[m]).ToUpper();
+                        string s_Type = SelectCtrlData_TypeList[m].ToUpper();
                         switch (s_Type)
                         {
                             case "NVARCHAR":
@@ -1346,11 +1346,11 @@ namespace XH_Message
                             string[] list = (Report_SumColumn1).Split(new char[] { '/' });
                             if (New_Sqlstr != "")
                             {
-                                Report_SumColumn1_Value = Convert.ToDouble(FentaRix.Global_Variables.FunctionSet.ExecuteScalar(this, "SELECT SUM(" + ((string)list[1]).ToString() + ") FROM (" + New_Sqlstr + ")  AS SearchTable where 1=1"));
+                                Report_SumColumn1_Value = Convert.ToDouble(FentaRix.Global_Variables.FunctionSet.ExecuteScalar(this, "SELECT SUM(" + list[1].ToString() + ") FROM (" + New_Sqlstr + ")  AS SearchTable where 1=1"));
                             }
                             else
                             {
-                                Report_SumColumn1_Value = Convert.ToDouble(FentaRix.Global_Variables.FunctionSet.ExecuteScalar(this, "SELECT SUM(" + ((string)list[1]).ToString() + ") FROM (" + SqlStr + ")  AS SearchTable where 1=1" + FindStr));
+                                Report_SumColumn1_Value = Convert.ToDouble(FentaRix.Global_Variables.FunctionSet.ExecuteScalar(this, "SELECT SUM(" + list[1].ToString() + ") FROM (" + SqlStr + ")  AS SearchTable where 1=1" + FindStr));
                             }
                         }
                     }
@@ -1362,11 +1362,11 @@ namespace XH_Message
                             string[] list = (Report_SumColumn2).Split(new char[] { '/' });
                             if (New_Sqlstr != "")
                             {
-                                Report_SumColumn2_Value = Convert.ToDouble(FentaRix.Global_Variables.FunctionSet.ExecuteScalar(this, "SELECT SUM(" + ((string)list[1]).ToString() + ") FROM (" + New_Sqlstr + ")  AS SearchTable"));
+                                Report_SumColumn2_Value = Convert.ToDouble(FentaRix.Global_Variables.FunctionSet.ExecuteScalar(this, "SELECT SUM(" + list[1].ToString() + ") FROM (" + New_Sqlstr + ")  AS SearchTable"));
                             }
                             else
                             {
-                                Report_SumColumn2_Value = Convert.ToDouble(FentaRix.Global_Variables.FunctionSet.ExecuteScalar(this, "SELECT SUM(" + ((string)list[1]).ToString() + ") FROM (" + SqlStr + ")  AS SearchTable where 1=1" + FindStr));
+                                Report_SumColumn2_Value = Convert.ToDouble(FentaRix.Global_Variables.FunctionSet.ExecuteScalar(this, "SELECT SUM(" + list[1].ToString() + ") FROM (" + SqlStr + ")  AS SearchTable where 1=1" + FindStr));
                             }
                         }
                     }
@@ -1405,7 +1405,7 @@ namespace XH_Message
                             }
                             else
                             {
-                                IDName = (string)FentaRix.Global_Variables.FunctionSet.ExecuteScalar(this, "SELECT name FROM syscolumns WHERE id = OBJECT_ID('" + Select_TableName + "') AND COLUMNPROPERTY(id, name, 'IsIdentity') = 1", null, false, false).ToString();
+                                IDName = FentaRix.Global_Variables.FunctionSet.ExecuteScalar(this, "SELECT name FROM syscolumns WHERE id = OBJECT_ID('" + Select_TableName + "') AND COLUMNPROPERTY(id, name, 'IsIdentity') = 1", null, false, false).ToString();
                                 //当结果集粒度大时，重建新表来执行
                                 if (IDName != "")
                                 {
@@ -1593,7 +1593,7 @@ namespace XH_Message
                         else
                         {
                             string[] list = (Report_SumColumn1).Split(new char[] { '/' });
-                            SumTitleOne.Text = ((string)list[0] + ":");
+                            SumTitleOne.Text = (list[0] + ":");
                             SumValueOne.Text = FentaRix.Global_Variables.FunctionSet.DecmailToString(Report_SumColumn1_Value.ToString());
                         }
                         IsShowSum = true;
@@ -1612,7 +1612,7 @@ namespace XH_Message
                             else
                             {
                                 string[] list = (Report_SumColumn2).Split(new char[] { '/' });
-                                SumTitleTwo.Text = ((string)list[0] + ":");
+                                SumTitleTwo.Text = (list[0] + ":");
                                 SumValueTwo.Text = FentaRix.Global_Variables.FunctionSet.DecmailToString(Report_SumColumn2_Value.ToString());
                             }
                         }
@@ -1626,7 +1626,7 @@ namespace XH_Message
                             else
                             {
                                 string[] list = (Report_SumColumn1).Split(new char[] { '/' });
-                                SumTitleOne.Text = ((string)list[0] + ":");
+                                SumTitleOne.Text = (list[0] + ":");
                                 SumValueOne.Text = FentaRix.Global_Variables.FunctionSet.DecmailToString(Report_SumColumn1_Value.ToString());
                             }
                         }
@@ -1707,10 +1707,10 @@ namespace XH_Message
                     {
                         FentaRix.Struct_Class.CtrlMessage ctrl1 = TimeCtrlList[0];
                         FentaRix.Struct_Class.CtrlMessage ctrl2 = TimeCtrlList[1];
-                        if (((TextView)(EditText)(ctrl1.CtrlName)).Text.Trim() != "" && ((TextView)(EditText)(ctrl2.CtrlName)).Text.Trim() != "")
+                        if (((EditText)(ctrl1.CtrlName)).Text.Trim() != "" && ((EditText)(ctrl2.CtrlName)).Text.Trim() != "")
                         {
-                            DateTime StartTime = DateTime.Parse((((TextView)(EditText)(ctrl1.CtrlName)).Text).ToString());
-                            if (DateTime.Parse((((TextView)(EditText)(ctrl2.CtrlName)).Text).ToString()) < StartTime)
+                            DateTime StartTime = DateTime.Parse((((EditText)(ctrl1.CtrlName)).Text).ToString());
+                            if (DateTime.Parse((((EditText)(ctrl2.CtrlName)).Text).ToString()) < StartTime)
                             {
                                 FentaRix.Global_Variables.FunctionSet.MessgeError(this, null, "会话报表查询时，起始日期不能大于结束日期。", "", "", true);
                             }
@@ -1743,7 +1743,7 @@ namespace XH_Message
                         int index = -1;
                         for (int j = 0; j < Filers.Length; j++)
                         {
-                            string[] list2 = ((string)Filers[j]).ToString().Split(new char[] { '/' });
+                            string[] list2 = Filers[j].ToString().Split(new char[] { '/' });
                             if (Filer_Captions[i].ToUpper() == list2[0].ToUpper())
                             {
                                 index = j;
@@ -1769,7 +1769,7 @@ namespace XH_Message
                 {
                     for (int j = 0; j < Filers.Length; j++)
                     {
-                        string[] list2 = ((string)Filers[j]).ToString().Split(new char[] { '/' });
+                        string[] list2 = Filers[j].ToString().Split(new char[] { '/' });
                         if (Filer_Captions[0].ToUpper() == list2[0].ToUpper())
                         {
                             ShowList.ListItemChecked[0] = true;
@@ -1805,7 +1805,7 @@ namespace XH_Message
                 string[] list = Last_SelectFiler.Split(new char[] { ',' });
                 for (int j = 0; j < Filer_Captions.Length; j++)
                 {
-                    if (Last_SelectFiler.Contains(((string)Filer_Captions[j]).ToString()))
+                    if (Last_SelectFiler.Contains(Filer_Captions[j].ToString()))
                     {
                         CheckedItems[j] = true;
                     }
@@ -1897,7 +1897,7 @@ namespace XH_Message
                         EText.Tag = list[i].ToString();
                         EText.SetSingleLine(true);
 
-                        if (((string)ListFis2[2]).ToString().ToUpper() == ("Date").ToUpper())
+                        if (ListFis2[2].ToString().ToUpper() == ("Date").ToUpper())
                         {
                             EText.SetCursorVisible(false); EText.InputType = Android.Text.InputTypes.Null;
                             EText.Click += new EventHandler(DateTime_OnClick);
@@ -1921,7 +1921,7 @@ namespace XH_Message
                         catch { }
 
 
-                        if (((string)ColumnName).ToString() == ("启用"))
+                        if (ColumnName.ToString() == ("启用"))
                         {
                             EText.Enabled = false;
                         }
@@ -1983,9 +1983,9 @@ namespace XH_Message
 
                                 if (ComBoxDataRow["ControlType"].ToString().ToUpper() == ("Combox").ToUpper())
                                 {
-                                    ((View)EText).Click += new EventHandler(ComBox_OnClick);
-                                    ((TextView)EText).InputType = Android.Text.InputTypes.Null;
-                                    ((TextView)EText).SetCursorVisible(false);
+                                    EText.Click += new EventHandler(ComBox_OnClick);
+                                    EText.InputType = Android.Text.InputTypes.Null;
+                                    EText.SetCursorVisible(false);
 
                                     FindCtrl.CtrlType = "Combox";
                                     FindCtrl.DataType = DataType;
@@ -2022,37 +2022,37 @@ namespace XH_Message
                             try
                             {
                                 LinearLayout MainLayout = FindViewById<LinearLayout>(Resource.Id.ReportFrm_Main_Layout);
-                                int Layout_Margin = ((ViewGroup.MarginLayoutParams)((View)MainLayout).LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)((View)MainLayout).LayoutParameters).RightMargin;
+                                int Layout_Margin = ((ViewGroup.MarginLayoutParams)MainLayout.LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)MainLayout.LayoutParameters).RightMargin;
                                 int Button_Width = 0;
                                 if (FindCtrl.Ctrl_Button != null)
                                 {
-                                    Button_Width = ((ViewGroup.MarginLayoutParams)((View)FindCtrl.Ctrl_Button).LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)((View)FindCtrl.Ctrl_Button).LayoutParameters).RightMargin + ((View)FindCtrl.Ctrl_Button).LayoutParameters.Width;
+                                    Button_Width = ((ViewGroup.MarginLayoutParams)FindCtrl.Ctrl_Button.LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)FindCtrl.Ctrl_Button.LayoutParameters).RightMargin + FindCtrl.Ctrl_Button.LayoutParameters.Width;
                                 }
                                 if (EText.IsFocused)
                                 {
                                     U_TableRow.SetBackgroundResource(Resource.Drawable.bg_edittext_focused);
-                                    if (FindCtrl.Ctrl_Button_Enter != null) { ((View)FindCtrl.Ctrl_Button_Enter).Visibility = ViewStates.Gone; }
-                                    if (FindCtrl.Ctrl_Button_Del != null) { ((View)FindCtrl.Ctrl_Button_Del).Visibility = ViewStates.Gone; }
-                                    if (FindCtrl.Ctrl_Button != null) { ((View)FindCtrl.Ctrl_Button).Visibility = ViewStates.Gone; }
+                                    if (FindCtrl.Ctrl_Button_Enter != null) { FindCtrl.Ctrl_Button_Enter.Visibility = ViewStates.Gone; }
+                                    if (FindCtrl.Ctrl_Button_Del != null) { FindCtrl.Ctrl_Button_Del.Visibility = ViewStates.Gone; }
+                                    if (FindCtrl.Ctrl_Button != null) { FindCtrl.Ctrl_Button.Visibility = ViewStates.Gone; }
                                     if (FindCtrl.CtrlType.ToUpper() == ("Time").ToUpper())
                                     {
-                                        if (FindCtrl.Ctrl_Button_Del != null) { ((View)FindCtrl.Ctrl_Button_Del).Visibility = ViewStates.Visible; }
-                                        if (FindCtrl.Ctrl_Button != null) { ((View)FindCtrl.Ctrl_Button).Visibility = ViewStates.Visible; }
+                                        if (FindCtrl.Ctrl_Button_Del != null) { FindCtrl.Ctrl_Button_Del.Visibility = ViewStates.Visible; }
+                                        if (FindCtrl.Ctrl_Button != null) { FindCtrl.Ctrl_Button.Visibility = ViewStates.Visible; }
                                         EText.LayoutParameters.Width = FentaRix.Global_Variables.CommonVariable.Android_ScreenWidth - Layout_Margin - Button_Width - 5;
                                     }
                                     else if (FindCtrl.CtrlType.ToUpper() == ("Select").ToUpper() || FindCtrl.CtrlType.ToUpper() == ("Button").ToUpper())
                                     {
-                                        if (FindCtrl.Ctrl_Button_Del != null) { ((View)FindCtrl.Ctrl_Button_Del).Visibility = ViewStates.Visible; }
-                                        if (FindCtrl.Ctrl_Button != null) { ((View)FindCtrl.Ctrl_Button).Visibility = ViewStates.Visible; }
+                                        if (FindCtrl.Ctrl_Button_Del != null) { FindCtrl.Ctrl_Button_Del.Visibility = ViewStates.Visible; }
+                                        if (FindCtrl.Ctrl_Button != null) { FindCtrl.Ctrl_Button.Visibility = ViewStates.Visible; }
                                         EText.LayoutParameters.Width = FentaRix.Global_Variables.CommonVariable.Android_ScreenWidth - Layout_Margin - Button_Width - 5;
                                     }
                                     else
                                     {
-                                        if (FindCtrl.Ctrl_Button_Del != null) { ((View)FindCtrl.Ctrl_Button_Del).Visibility = ViewStates.Visible; }
+                                        if (FindCtrl.Ctrl_Button_Del != null) { FindCtrl.Ctrl_Button_Del.Visibility = ViewStates.Visible; }
                                         EText.LayoutParameters.Width = FentaRix.Global_Variables.CommonVariable.Android_ScreenWidth - Layout_Margin;
                                         if ((string)FindCtrl.Obj3 == "条幅插入")
                                         {
-                                            ((View)FindCtrl.Ctrl_Button).Visibility = ViewStates.Visible;
+                                            FindCtrl.Ctrl_Button.Visibility = ViewStates.Visible;
                                             EText.LayoutParameters.Width = FentaRix.Global_Variables.CommonVariable.Android_ScreenWidth - Layout_Margin - Button_Width - 5;
                                         }
                                     }
@@ -2060,12 +2060,12 @@ namespace XH_Message
                                 else
                                 {
                                     U_TableRow.SetBackgroundResource(Resource.Drawable.bg_edittext_normal);
-                                    if (FindCtrl.Ctrl_Button_Enter != null) { ((View)FindCtrl.Ctrl_Button_Enter).Visibility = ViewStates.Gone; }
-                                    if (FindCtrl.Ctrl_Button_Del != null) { ((View)FindCtrl.Ctrl_Button_Del).Visibility = ViewStates.Gone; }
-                                    if (FindCtrl.Ctrl_Button != null) { ((View)FindCtrl.Ctrl_Button).Visibility = ViewStates.Gone; }
+                                    if (FindCtrl.Ctrl_Button_Enter != null) { FindCtrl.Ctrl_Button_Enter.Visibility = ViewStates.Gone; }
+                                    if (FindCtrl.Ctrl_Button_Del != null) { FindCtrl.Ctrl_Button_Del.Visibility = ViewStates.Gone; }
+                                    if (FindCtrl.Ctrl_Button != null) { FindCtrl.Ctrl_Button.Visibility = ViewStates.Gone; }
                                     if ((string)FindCtrl.Obj3 == "条幅插入")
                                     {
-                                        ((View)FindCtrl.Ctrl_Button).Visibility = ViewStates.Visible;
+                                        FindCtrl.Ctrl_Button.Visibility = ViewStates.Visible;
                                         EText.LayoutParameters.Width = FentaRix.Global_Variables.CommonVariable.Android_ScreenWidth - Layout_Margin - Button_Width - 5;
                                     }
                                     else

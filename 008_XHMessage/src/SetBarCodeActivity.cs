@@ -1119,7 +1119,7 @@ namespace XH_Message
                 InputEdit.SetTextColor(FentaRix.Global_Variables.CommonVariable.EditTextColor);
 
                 PanelMessage.AddView(MyPanel);
-                MyPanel.LayoutParameters.Height = FentaRix.Global_Variables.FunctionSet.GetAndroid_Height((int)this.Ctrl_Hight);
+                MyPanel.LayoutParameters.Height = FentaRix.Global_Variables.FunctionSet.GetAndroid_Height(this.Ctrl_Hight);
 
 
                 MyPanel = new LinearLayout(this);
@@ -1178,7 +1178,7 @@ namespace XH_Message
                 InputEdit.SetTextColor(FentaRix.Global_Variables.CommonVariable.EditTextColor);
 
                 PanelMessage.AddView(MyPanel);
-                MyPanel.LayoutParameters.Height = FentaRix.Global_Variables.FunctionSet.GetAndroid_Height((int)this.Ctrl_Hight);
+                MyPanel.LayoutParameters.Height = FentaRix.Global_Variables.FunctionSet.GetAndroid_Height(this.Ctrl_Hight);
 
                 MyPanel = new LinearLayout(this);
                 MyPanel.SetBackgroundResource(Resource.Drawable.Layout_ALL);
@@ -1208,7 +1208,7 @@ namespace XH_Message
                 NewDialog.EditMessage = PanelMessageEdit;
 
                 PanelMessage.AddView(MyPanel);
-                MyPanel.LayoutParameters.Height = FentaRix.Global_Variables.FunctionSet.GetAndroid_Height((int)this.Ctrl_Hight);
+                MyPanel.LayoutParameters.Height = FentaRix.Global_Variables.FunctionSet.GetAndroid_Height(this.Ctrl_Hight);
 
                 User_Dialog ShowDialog = new User_Dialog(this, Resource.Style.MyDialog);
 
@@ -1308,7 +1308,7 @@ namespace XH_Message
 
             if (obj != null)
             {
-                object[] tmpobj = (object[])obj;
+                object[] tmpobj = obj;
 
                 if (tmpobj.Length > 1)
                 {

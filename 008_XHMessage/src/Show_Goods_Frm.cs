@@ -203,7 +203,7 @@ namespace XH_Message
                 }
                 catch { }
 
-                FentaRix.Global_Variables.FunctionSet.ReSetView_TextSize((ViewGroup)FindViewById<FrameLayout>(Resource.Id.SGF_frameLayout), -100);         //遍历字体大小
+                FentaRix.Global_Variables.FunctionSet.ReSetView_TextSize(FindViewById<FrameLayout>(Resource.Id.SGF_frameLayout), -100);         //遍历字体大小
 
                 VagueListView = FindViewById<ListView>(Resource.Id.SGF_ListView);
                 VagueListView.SetSelector(Resource.Drawable.CSS_ListView_Selector);
@@ -757,7 +757,7 @@ namespace XH_Message
                     {
                         for (int i = 0; i < Find_CtrlList.Count; i++)
                         {
-                            CtrlMessage Ctrl2 = (CtrlMessage)Find_CtrlList[i];
+                            CtrlMessage Ctrl2 = Find_CtrlList[i];
                             if (((EditText)Ctrl2.CtrlName).Text.Trim() != "")
                             {
                                 if (((EditText)Ctrl2.CtrlName).Text.Contains('\''))
@@ -828,7 +828,7 @@ namespace XH_Message
                 {
                     for (int i = 0; i < Find_CtrlList.Count; i++)
                     {
-                        CtrlMessage Ctrl2 = (CtrlMessage)Find_CtrlList[i];
+                        CtrlMessage Ctrl2 = Find_CtrlList[i];
                         if (((EditText)Ctrl2.CtrlName).Text.Trim() != "")
                         {
                             string Input_Text = ((EditText)Ctrl2.CtrlName).Text.Trim().Replace("'", "''");
@@ -1020,7 +1020,7 @@ namespace XH_Message
                                 // the next scan starts empty.
                                 for (int i = 0; i < Find_CtrlList.Count; i++)
                                 {
-                                    CtrlMessage Ctrl2 = (CtrlMessage)Find_CtrlList[i];
+                                    CtrlMessage Ctrl2 = Find_CtrlList[i];
                                     Ctrl2.ShowText = "";
                                     ((EditText)Ctrl2.CtrlName).Text = "";
                                 }
@@ -1111,7 +1111,7 @@ namespace XH_Message
                             {
                                 for (int i = 0; i < Find_CtrlList.Count; i++)
                                 {
-                                    CtrlMessage Ctrl2 = (CtrlMessage)Find_CtrlList[i];
+                                    CtrlMessage Ctrl2 = Find_CtrlList[i];
                                     Ctrl2.ShowText = "";
                                     ((EditText)Ctrl2.CtrlName).Text = "";
                                 }

@@ -357,7 +357,7 @@ namespace AndroidSystem
                 string LocalColumnList = "";
                 for (int g = 0; g < mDataGrid_HorizontalScrollView.DataGroidColumnList.Count; g++)
                 {
-                    DataGridColumn _DataColumn = (DataGridColumn)mDataGrid_HorizontalScrollView.DataGroidColumnList[g];
+                    DataGridColumn _DataColumn = mDataGrid_HorizontalScrollView.DataGroidColumnList[g];
                     if (_DataColumn.DataColumn_BindColumn != "")
                     {
                         if (!string.IsNullOrWhiteSpace(LocalColumnList))
