@@ -128,8 +128,7 @@ namespace lanvalia.dorvirio.util
                 foreach (GridColumn current in this.mReport.DetailGrid.ColumnList)
                 {
                     string a = this.Get_BindValue(current, i);
-                    bool flag = a != "";
-                    if (flag)
+                    if (a != "")
                     {
                         Paint defaultPaint = GridDrawUtil.getDefaultPaint(this.m_typeface);
                         GridColumnTitleCell gridColumnTitleCell = this.mReport.DetailGrid.ColumnTitle?.findCellByName(current.Name);
@@ -163,8 +162,7 @@ namespace lanvalia.dorvirio.util
         {
             try
             {
-                bool flag = this.mDetail_DataList == null;
-                if (flag)
+                if (this.mDetail_DataList == null)
                 {
                     this.PageMessage.Add(new int[]
                     {
@@ -345,13 +343,11 @@ namespace lanvalia.dorvirio.util
             for (int i = RowIndex; i < this.DataRow_HightNumber.Count; i++)
             {
                 num2++;
-                bool flag2 = this.DataRow_HightNumber[i] == 2;
-                if (flag2)
+                if (this.DataRow_HightNumber[i] == 2)
                 {
                     num2++;
                 }
-                bool flag3 = Data_Hight < num * num2;
-                if (flag3)
+                if (Data_Hight < num * num2)
                 {
                     flag = true;
                     break;
@@ -365,8 +361,7 @@ namespace lanvalia.dorvirio.util
                     for (int j = 0; j < 100; j++)
                     {
                         num2++;
-                        bool flag5 = Data_Hight < num * num2;
-                        if (flag5)
+                        if (Data_Hight < num * num2)
                         {
                             flag = true;
                             break;
@@ -394,8 +389,7 @@ namespace lanvalia.dorvirio.util
             try
             {
                 GridColumnContentCell gridColumnContentCell = this.mReport.DetailGrid.ColumnContent.findCellByName(gridColumn.Name);
-                bool flag = gridColumnContentCell != null && !CList.isNullOrEmpty(gridColumnContentCell.ControlList) && gridColumnContentCell.ControlList.Count == 1;
-                if (flag)
+                if (gridColumnContentCell != null && !CList.isNullOrEmpty(gridColumnContentCell.ControlList) && gridColumnContentCell.ControlList.Count == 1)
                 {
                     // A lone Label control holds fixed text, so it has no bound value.
                     bool flag2 = gridColumnContentCell.ControlList[0].CtrlType == "Label";
@@ -423,8 +417,7 @@ namespace lanvalia.dorvirio.util
                 {
                     GridField gridField2 = this.mReport.DetailGrid.RecordSet.findFieldByName(gridColumnContentCell.DataField);
                     string name2 = "";
-                    bool flag5 = gridField2 != null;
-                    if (flag5)
+                    if (gridField2 != null)
                     {
                         name2 = gridField2.DBFieldName;
                     }
@@ -446,14 +439,12 @@ namespace lanvalia.dorvirio.util
             bool has_dispose = this._has_dispose;
             if (!has_dispose)
             {
-                bool flag = this.TSC_Price_Data != null;
-                if (flag)
+                if (this.TSC_Price_Data != null)
                 {
                     this.TSC_Price_Data.Clear();
                     this.TSC_Price_Data = null;
                 }
-                bool flag2 = this.TSC_Price_Data_ALL != null;
-                if (flag2)
+                if (this.TSC_Price_Data_ALL != null)
                 {
                     this.TSC_Price_Data_ALL.Clear();
                     this.TSC_Price_Data_ALL = null;
@@ -481,8 +472,7 @@ namespace lanvalia.dorvirio.util
             bool has_dispose = this._has_dispose;
             if (!has_dispose)
             {
-                bool flag = this.mReport == null;
-                if (flag)
+                if (this.mReport == null)
                 {
                     // The message means setReport must be called first.
                     throw new Exception("没有先执行setReport");
@@ -519,8 +509,7 @@ namespace lanvalia.dorvirio.util
                 {
                     // Only the first section's headers and footers are marked.
                     GridSection gridSection = this.mReport.SectionList[0];
-                    bool flag2 = !CList.isNullOrEmpty(gridSection.HeaderList);
-                    if (flag2)
+                    if (!CList.isNullOrEmpty(gridSection.HeaderList))
                     {
                         for (int m = 0; m < gridSection.HeaderList.Count; m++)
                         {
@@ -538,8 +527,7 @@ namespace lanvalia.dorvirio.util
                 try
                 {
                     GridSection gridSection2 = this.mReport.SectionList[0];
-                    bool flag3 = !CList.isNullOrEmpty(gridSection2.FooterList);
-                    if (flag3)
+                    if (!CList.isNullOrEmpty(gridSection2.FooterList))
                     {
                         for (int num = 0; num < gridSection2.FooterList.Count; num++)
                         {
@@ -560,8 +548,7 @@ namespace lanvalia.dorvirio.util
                     // Price-tag mode: each label is drawn and sent on its own, with no pagination
                     // and no header or footer drawers.
                     this.PrintData_start();
-                    bool flag4 = this.PrintType == "tag";
-                    if (flag4)
+                    if (this.PrintType == "tag")
                     {
                         for (int num3 = 0; num3 < this.PrintNum; num3++)
                         {
@@ -691,18 +678,15 @@ namespace lanvalia.dorvirio.util
                 this.Computing_Pagination();
                 for (int i = 0; i < this.PrintNum; i++)
                 {
-                    bool flag16 = this.mHeaderDrawer.BitmapInfoList != null;
-                    if (flag16)
+                    if (this.mHeaderDrawer.BitmapInfoList != null)
                     {
                         this.mHeaderDrawer.BitmapInfoList.Clear();
                     }
-                    bool flag17 = this.mCellDrawer.BitmapInfoList != null;
-                    if (flag17)
+                    if (this.mCellDrawer.BitmapInfoList != null)
                     {
                         this.mCellDrawer.BitmapInfoList.Clear();
                     }
-                    bool flag18 = this.mFooterDrawer.BitmapInfoList != null;
-                    if (flag18)
+                    if (this.mFooterDrawer.BitmapInfoList != null)
                     {
                         this.mFooterDrawer.BitmapInfoList.Clear();
                     }
@@ -713,8 +697,7 @@ namespace lanvalia.dorvirio.util
                     {
                         this.PrintData_start();
                         this.mHeaderDrawer.draw(true, 1, 1, 0, this.mDetail_DataList == null ? -1 : this.mDetail_DataList.Count - 1);
-                        bool flag20 = !CList.isNullOrEmpty(this.mHeaderDrawer.BitmapInfoList);
-                        if (flag20)
+                        if (!CList.isNullOrEmpty(this.mHeaderDrawer.BitmapInfoList))
                         {
                             for (int j = 0; j < this.mHeaderDrawer.BitmapInfoList.Count; j++)
                             {
@@ -722,8 +705,7 @@ namespace lanvalia.dorvirio.util
                             }
                         }
                         this.mColumnDrawer.draw(this.IsDrawingLine);
-                        bool flag21 = this.mColumnDrawer.BitmapInfo != null;
-                        if (flag21)
+                        if (this.mColumnDrawer.BitmapInfo != null)
                         {
                             // The title is printed unless it is a multi-column "tag" report that
                             // is not a price tag and has a title.
@@ -739,8 +721,7 @@ namespace lanvalia.dorvirio.util
                         if (flag23)
                         {
                             this.mCellDrawer.draw(this.DataRow_HightNumber, this.IsDrawingLine, 0, this.mDetail_DataList == null ? -1 : this.mDetail_DataList.Count - 1, 1, false);
-                            bool flag24 = !CList.isNullOrEmpty(this.mCellDrawer.BitmapInfoList);
-                            if (flag24)
+                            if (!CList.isNullOrEmpty(this.mCellDrawer.BitmapInfoList))
                             {
                                 for (int k = 0; k < this.mCellDrawer.BitmapInfoList.Count; k++)
                                 {
@@ -752,15 +733,13 @@ namespace lanvalia.dorvirio.util
                         {
                             for (int l = 0; l < this.PageMessage.Count; l++)
                             {
-                                bool flag25 = this.mCellDrawer.BitmapInfoList != null;
-                                if (flag25)
+                                if (this.mCellDrawer.BitmapInfoList != null)
                                 {
                                     this.mCellDrawer.BitmapInfoList.Clear();
                                 }
                                 int[] array = this.PageMessage[l];
                                 this.mCellDrawer.draw(this.DataRow_HightNumber, this.IsDrawingLine, array[0], array[1], l + 1, false);
-                                bool flag26 = !CList.isNullOrEmpty(this.mCellDrawer.BitmapInfoList);
-                                if (flag26)
+                                if (!CList.isNullOrEmpty(this.mCellDrawer.BitmapInfoList))
                                 {
                                     for (int m = 0; m < this.mCellDrawer.BitmapInfoList.Count; m++)
                                     {
@@ -770,8 +749,7 @@ namespace lanvalia.dorvirio.util
                             }
                         }
                         this.mFooterDrawer.draw(false, 1, 1, 0, this.mDetail_DataList == null ? -1 : this.mDetail_DataList.Count - 1);
-                        bool flag27 = !CList.isNullOrEmpty(this.mFooterDrawer.BitmapInfoList);
-                        if (flag27)
+                        if (!CList.isNullOrEmpty(this.mFooterDrawer.BitmapInfoList))
                         {
                             for (int n = 0; n < this.mFooterDrawer.BitmapInfoList.Count; n++)
                             {
@@ -787,24 +765,20 @@ namespace lanvalia.dorvirio.util
                         {
                             this.PrintData_start();
                             int[] array2 = this.PageMessage[num];
-                            bool flag28 = this.mHeaderDrawer.BitmapInfoList != null;
-                            if (flag28)
+                            if (this.mHeaderDrawer.BitmapInfoList != null)
                             {
                                 this.mHeaderDrawer.BitmapInfoList.Clear();
                             }
-                            bool flag29 = this.mCellDrawer.BitmapInfoList != null;
-                            if (flag29)
+                            if (this.mCellDrawer.BitmapInfoList != null)
                             {
                                 this.mCellDrawer.BitmapInfoList.Clear();
                             }
-                            bool flag30 = this.mFooterDrawer.BitmapInfoList != null;
-                            if (flag30)
+                            if (this.mFooterDrawer.BitmapInfoList != null)
                             {
                                 this.mFooterDrawer.BitmapInfoList.Clear();
                             }
                             this.mHeaderDrawer.draw(true, num + 1, this.PageMessage.Count, array2[0], array2[1]);
-                            bool flag31 = !CList.isNullOrEmpty(this.mHeaderDrawer.BitmapInfoList);
-                            if (flag31)
+                            if (!CList.isNullOrEmpty(this.mHeaderDrawer.BitmapInfoList))
                             {
                                 for (int num2 = 0; num2 < this.mHeaderDrawer.BitmapInfoList.Count; num2++)
                                 {
@@ -817,8 +791,7 @@ namespace lanvalia.dorvirio.util
                             {
                                 this.mColumnDrawer.draw(this.IsDrawingLine);
                             }
-                            bool flag33 = this.mColumnDrawer.BitmapInfo != null;
-                            if (flag33)
+                            if (this.mColumnDrawer.BitmapInfo != null)
                             {
                                 bool flag34 = this.PrintType != "tag" || this.PriceTagPrinting || this.mReport.DetailGrid.ColumnList.Count <= 1 || this.mReport.DetailGrid.ColumnTitle == null;
                                 if (flag34)
@@ -827,8 +800,7 @@ namespace lanvalia.dorvirio.util
                                 }
                             }
                             this.mCellDrawer.draw(this.DataRow_HightNumber, this.IsDrawingLine, array2[0], array2[1], num + 1, false);
-                            bool flag35 = !CList.isNullOrEmpty(this.mCellDrawer.BitmapInfoList);
-                            if (flag35)
+                            if (!CList.isNullOrEmpty(this.mCellDrawer.BitmapInfoList))
                             {
                                 for (int num3 = 0; num3 < this.mCellDrawer.BitmapInfoList.Count; num3++)
                                 {
@@ -836,8 +808,7 @@ namespace lanvalia.dorvirio.util
                                 }
                             }
                             this.mFooterDrawer.draw(false, num + 1, this.PageMessage.Count, array2[0], array2[1]);
-                            bool flag36 = !CList.isNullOrEmpty(this.mFooterDrawer.BitmapInfoList);
-                            if (flag36)
+                            if (!CList.isNullOrEmpty(this.mFooterDrawer.BitmapInfoList))
                             {
                                 for (int num4 = 0; num4 < this.mFooterDrawer.BitmapInfoList.Count; num4++)
                                 {
@@ -860,8 +831,7 @@ namespace lanvalia.dorvirio.util
             try
             {
                 this.mCellDrawer.draw(DataRow_HightNumber, IsDrawingLine, start_Index, End_Index, PageNumber, PriceTagPrinting);
-                bool flag = this.mCellDrawer.BitmapInfoList != null && this.mCellDrawer.BitmapInfoList.Count > 0;
-                if (flag)
+                if (this.mCellDrawer.BitmapInfoList != null && this.mCellDrawer.BitmapInfoList.Count > 0)
                 {
                     byte[] item = this.TSC_GET_ByteData(this.mCellDrawer.BitmapInfoList[0], this.PrinterSize);
                     // Removed at once so the next label's bitmap becomes index 0.
@@ -893,8 +863,7 @@ namespace lanvalia.dorvirio.util
             bool isDebugType = this.IsDebugType;
             if (!isDebugType)
             {
-                bool flag = this.PrintType == "tag";
-                if (flag)
+                if (this.PrintType == "tag")
                 {
                     this.PrintfData(new byte[]
                     {
@@ -976,8 +945,7 @@ namespace lanvalia.dorvirio.util
             bool isDebugType = this.IsDebugType;
             if (!isDebugType)
             {
-                bool flag = this.PrintType == "tag";
-                if (flag)
+                if (this.PrintType == "tag")
                 {
                     bool flag2 = this.PrintType == "tsc";
                 }
@@ -989,8 +957,7 @@ namespace lanvalia.dorvirio.util
             bool isDebugType = this.IsDebugType;
             if (!isDebugType)
             {
-                bool flag = this.PrintType == "tag";
-                if (flag)
+                if (this.PrintType == "tag")
                 {
                     bool flag2 = this.PrintType == "tsc";
                 }
@@ -1005,8 +972,7 @@ namespace lanvalia.dorvirio.util
             bool isDebugType = this.IsDebugType;
             if (!isDebugType)
             {
-                bool flag = this.PrintType == "tag";
-                if (flag)
+                if (this.PrintType == "tag")
                 {
                     bool printerSize = this.PrinterSize;
                     if (printerSize)
@@ -1059,8 +1025,7 @@ namespace lanvalia.dorvirio.util
             int num = 0;
             for (int j = 0; j < array.Length; j++)
             {
-                bool flag = num == 1024;
-                if (flag)
+                if (num == 1024)
                 {
                     num = 0;
                     this.PrintfData(array2);
@@ -1089,8 +1054,7 @@ namespace lanvalia.dorvirio.util
                 int num2 = 0;
                 for (int k = 0; k < array.Length; k++)
                 {
-                    bool flag = num2 == num;
-                    if (flag)
+                    if (num2 == num)
                     {
                         num2 = 0;
                         CommonVariable.BlueTooth_chatService.Write(array2);
@@ -1098,8 +1062,7 @@ namespace lanvalia.dorvirio.util
                     array2[num2] = array[k];
                     num2++;
                 }
-                bool flag2 = num2 != 0;
-                if (flag2)
+                if (num2 != 0)
                 {
                     byte[] array3 = new byte[num2];
                     for (int l = 0; l < num2; l++)
@@ -1149,8 +1112,7 @@ namespace lanvalia.dorvirio.util
                 {
                     10
                 };
-                bool flag = this.PrintType == "tag";
-                if (flag)
+                if (this.PrintType == "tag")
                 {
                     A8Bitmap a8Bitmap = new A8Bitmap(_GridBitmapInfo);
                     int num = 1;
@@ -1251,8 +1213,7 @@ namespace lanvalia.dorvirio.util
                 }
                 try
                 {
-                    bool flag14 = this.IsDebugType || _GridBitmapInfo.FilePath.Contains("Temporary_Files");
-                    if (!flag14)
+                    if (!(this.IsDebugType || _GridBitmapInfo.FilePath.Contains("Temporary_Files")))
                     {
                         File.Delete(_GridBitmapInfo.FilePath);
                     }
