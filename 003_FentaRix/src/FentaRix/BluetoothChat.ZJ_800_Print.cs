@@ -89,11 +89,11 @@ namespace FentaRix
 							{ vlstring = System.DateTime.Now.ToString(Global_Variables.FunctionSet.szs29pLHAL(10760)); }
 							else
 							{
-								String ss999999 = Global_Variables.FunctionSet.Sqlite_ExecuteScalar(null,ConnectionType.SqliteConnPrint, Global_Variables.FunctionSet.szs29pLHAL(10788) + printBillType + Global_Variables.FunctionSet.szs29pLHAL(9910) + r_dt_MainHeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10714)].ToString() + Global_Variables.FunctionSet.szs29pLHAL(9956), false, 60, false, true).ToString();
+								String Detail_ColumnName = Global_Variables.FunctionSet.Sqlite_ExecuteScalar(null,ConnectionType.SqliteConnPrint, Global_Variables.FunctionSet.szs29pLHAL(10788) + printBillType + Global_Variables.FunctionSet.szs29pLHAL(9910) + r_dt_MainHeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10714)].ToString() + Global_Variables.FunctionSet.szs29pLHAL(9956), false, 60, false, true).ToString();
 								// The scalar query maps the template field to a column name in
 								// dt_MainData. Only row 0 of the main data is read.
-								ss999999 = ss999999 == null ? Global_Variables.FunctionSet.szs29pLHAL(8186) : ss999999; if (ss999999 != Global_Variables.FunctionSet.szs29pLHAL(8186))
-								{ vlstring = dt_MainData.Rows[0][ss999999].ToString(); }
+								Detail_ColumnName = Detail_ColumnName == null ? Global_Variables.FunctionSet.szs29pLHAL(8186) : Detail_ColumnName; if (Detail_ColumnName != Global_Variables.FunctionSet.szs29pLHAL(8186))
+								{ vlstring = dt_MainData.Rows[0][Detail_ColumnName].ToString(); }
 								try
 								{
 									if (Global_Variables.FunctionSet.IsNumberic(vlstring))
@@ -204,18 +204,18 @@ namespace FentaRix
 						int i_CharNum31 = 0;
 						try { i_CharNum31 = Convert.ToInt32(r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10716)].ToString().Trim()); }
 						catch { }
-						String ss11111 = Global_Variables.FunctionSet.szs29pLHAL(8186);
+						String Cell_Value = Global_Variables.FunctionSet.szs29pLHAL(8186);
 						try
 						{
 							// Header label 14346 prints the 1-based detail row number instead of a
 							// data field.
 							if (r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10848)].ToString().Trim() == Global_Variables.FunctionSet.szs29pLHAL(14346))
-							{ ss11111 = (i_mn + 1).ToString(); }
+							{ Cell_Value = (i_mn + 1).ToString(); }
 							else if (r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10714)].ToString().Trim() != Global_Variables.FunctionSet.szs29pLHAL(8186))
 							{
-								String ss999999 = Global_Variables.FunctionSet.Sqlite_ExecuteScalar(null,ConnectionType.SqliteConnPrint, Global_Variables.FunctionSet.szs29pLHAL(14354) + printBillType + Global_Variables.FunctionSet.szs29pLHAL(9910) + r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10714)].ToString() + Global_Variables.FunctionSet.szs29pLHAL(9956), false, 60, false, true).ToString();
-								ss999999 = ss999999 == null ? Global_Variables.FunctionSet.szs29pLHAL(8186) : ss999999; if (ss999999 != Global_Variables.FunctionSet.szs29pLHAL(8186))
-								{ ss11111 = dt_DetailData.Rows[i_mn][ss999999].ToString(); }
+								String Detail_ColumnName = Global_Variables.FunctionSet.Sqlite_ExecuteScalar(null,ConnectionType.SqliteConnPrint, Global_Variables.FunctionSet.szs29pLHAL(14354) + printBillType + Global_Variables.FunctionSet.szs29pLHAL(9910) + r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10714)].ToString() + Global_Variables.FunctionSet.szs29pLHAL(9956), false, 60, false, true).ToString();
+								Detail_ColumnName = Detail_ColumnName == null ? Global_Variables.FunctionSet.szs29pLHAL(8186) : Detail_ColumnName; if (Detail_ColumnName != Global_Variables.FunctionSet.szs29pLHAL(8186))
+								{ Cell_Value = dt_DetailData.Rows[i_mn][Detail_ColumnName].ToString(); }
 							}
 						}
 						catch { }
@@ -223,16 +223,16 @@ namespace FentaRix
 						// given, or the value is not numeric, it goes through DecmailToString
 						// instead.
 						try
-						{ if (r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim() != Global_Variables.FunctionSet.szs29pLHAL(8186)) { ss11111 = Global_Variables.FunctionSet.Math_Round(Convert.ToDouble(ss11111), Convert.ToInt32(r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim())).ToString(); } else { ss11111 = Global_Variables.FunctionSet.DecmailToString(ss11111.ToString()); } }
-						catch { ss11111 = Global_Variables.FunctionSet.DecmailToString(ss11111.ToString()); }
+						{ if (r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim() != Global_Variables.FunctionSet.szs29pLHAL(8186)) { Cell_Value = Global_Variables.FunctionSet.Math_Round(Convert.ToDouble(Cell_Value), Convert.ToInt32(r_dt_HeadData.Rows[i_pz][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim())).ToString(); } else { Cell_Value = Global_Variables.FunctionSet.DecmailToString(Cell_Value.ToString()); } }
+						catch { Cell_Value = Global_Variables.FunctionSet.DecmailToString(Cell_Value.ToString()); }
 						// Values shorter than 4 characters are padded on the right to 4, so "12"
 						// becomes "12" plus two spaces. Values of 5 or 6 characters pull their
 						// leading indent left by the overflow, so "12345" loses one space of
 						// indent. Values of 7 or more characters are left as they are.
-						if (ss11111.Length < 4)
-						{ ss11111 = ss11111 + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), 4 - ss11111.Length); }
-						else if (ss11111.Length == 5 || ss11111.Length == 6)
-						{ i_CharNum31 = i_CharNum31 - (ss11111.Length - 4); }
+						if (Cell_Value.Length < 4)
+						{ Cell_Value = Cell_Value + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), 4 - Cell_Value.Length); }
+						else if (Cell_Value.Length == 5 || Cell_Value.Length == 6)
+						{ i_CharNum31 = i_CharNum31 - (Cell_Value.Length - 4); }
 						// This is the wrapping branch for flagged columns on a single-line header.
 						// The value is cut into chunks whose byte length equals i_Length2, which
 						// is this label's width plus the next column's indent, minus 2.
@@ -260,9 +260,9 @@ namespace FentaRix
 							int i_Length2 = Global_Variables.FunctionSet.StringByteLength(Strings_Right1) - 2;
 							System.Collections.Generic.List<string> listA1 = new System.Collections.Generic.List<string>();
 							String Strings11 = Global_Variables.FunctionSet.szs29pLHAL(8186);
-							for (int i_sb = 0; i_sb < ss11111.Length; i_sb++)
+							for (int i_sb = 0; i_sb < Cell_Value.Length; i_sb++)
 							{
-								Strings11 = Strings11 + ss11111[i_sb].ToString();
+								Strings11 = Strings11 + Cell_Value[i_sb].ToString();
 								int i_Length3 = Global_Variables.FunctionSet.StringByteLength(Strings11);
 								if (i_Length2 == i_Length3)
 								{
@@ -297,14 +297,14 @@ namespace FentaRix
 							if (i_Num44 > 0)
 							{
 								if (Global_Variables.Struct_Print_Data.Printer_Width == Global_Variables.FunctionSet.szs29pLHAL(11344))
-								{ M_TempString03 = M_TempString03 + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_Num44 - 6) + ss11111; }
+								{ M_TempString03 = M_TempString03 + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_Num44 - 6) + Cell_Value; }
 								else
-								{ M_TempString03 = M_TempString03 + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_Num44) + ss11111; }
+								{ M_TempString03 = M_TempString03 + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_Num44) + Cell_Value; }
 							}
 							else if (i_NumX < 2)
-							{ M_TempString03 = M_TempString03 + NewLine_Indent + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_CharNum31) + ss11111; }
+							{ M_TempString03 = M_TempString03 + NewLine_Indent + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_CharNum31) + Cell_Value; }
 							else
-							{ M_TempString03 = M_TempString03 + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_CharNum31) + ss11111; }
+							{ M_TempString03 = M_TempString03 + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_CharNum31) + Cell_Value; }
 							i_Num44 = -1;
 						}
 					}
@@ -320,45 +320,45 @@ namespace FentaRix
 				Get_Data1 = Global_Variables.FunctionSet.szs29pLHAL(10690);
 				for (int i_docs = 0; i_docs < r_dt_BottomData.Rows.Count; i_docs++)
 				{
-					String ss11111 = Global_Variables.FunctionSet.szs29pLHAL(8186);
+					String Cell_Value = Global_Variables.FunctionSet.szs29pLHAL(8186);
 					//自动计算项目时||字段包含函数
 					try
 					{
 						// A bottom label containing 14444 prints the count of all detail rows,
 						// with no filtering applied.
 						if (r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10848)].ToString().Contains(Global_Variables.FunctionSet.szs29pLHAL(14444)))
-						{ ss11111 = dt_DetailData.Rows.Count.ToString(); }
+						{ Cell_Value = dt_DetailData.Rows.Count.ToString(); }
 						else if (r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10714)].ToString().Trim() != Global_Variables.FunctionSet.szs29pLHAL(8186))
 						{
 							if (r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10714)].ToString().Trim() == Global_Variables.FunctionSet.szs29pLHAL(10736))
-							{ ss11111 = System.DateTime.Now.ToString(Global_Variables.FunctionSet.szs29pLHAL(10042)); }
+							{ Cell_Value = System.DateTime.Now.ToString(Global_Variables.FunctionSet.szs29pLHAL(10042)); }
 							else if (r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10714)].ToString().Trim() == Global_Variables.FunctionSet.szs29pLHAL(10748))
-							{ ss11111 = System.DateTime.Now.ToString(Global_Variables.FunctionSet.szs29pLHAL(10760)); }
+							{ Cell_Value = System.DateTime.Now.ToString(Global_Variables.FunctionSet.szs29pLHAL(10760)); }
 							else if (Convert.ToBoolean(r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(14452)]) == true)
 							{
-								string ss999999 = Global_Variables.FunctionSet.Sqlite_ExecuteScalar(null,ConnectionType.SqliteConnPrint, Global_Variables.FunctionSet.szs29pLHAL(14354) + printBillType + Global_Variables.FunctionSet.szs29pLHAL(9910) + r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10714)].ToString() + Global_Variables.FunctionSet.szs29pLHAL(9956), false, 60, false, true).ToString();
-								ss999999 = ss999999 == null ? Global_Variables.FunctionSet.szs29pLHAL(8186) : ss999999;
-								if (ss999999 != Global_Variables.FunctionSet.szs29pLHAL(8186))
+								string Detail_ColumnName = Global_Variables.FunctionSet.Sqlite_ExecuteScalar(null,ConnectionType.SqliteConnPrint, Global_Variables.FunctionSet.szs29pLHAL(14354) + printBillType + Global_Variables.FunctionSet.szs29pLHAL(9910) + r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10714)].ToString() + Global_Variables.FunctionSet.szs29pLHAL(9956), false, 60, false, true).ToString();
+								Detail_ColumnName = Detail_ColumnName == null ? Global_Variables.FunctionSet.szs29pLHAL(8186) : Detail_ColumnName;
+								if (Detail_ColumnName != Global_Variables.FunctionSet.szs29pLHAL(8186))
 								{
 									double Column_Sum = 0;
 									for (int K_i = 0; K_i < dt_DetailData.Rows.Count; K_i++)
 									{
-										try { Column_Sum = Column_Sum + Convert.ToDouble(dt_DetailData.Rows[K_i][ss999999]); }
+										try { Column_Sum = Column_Sum + Convert.ToDouble(dt_DetailData.Rows[K_i][Detail_ColumnName]); }
 										catch { }
 									}
-									ss11111 = Global_Variables.FunctionSet.DecmailToString(Column_Sum.ToString());
+									Cell_Value = Global_Variables.FunctionSet.DecmailToString(Column_Sum.ToString());
 									try
-									{ if (r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim() != Global_Variables.FunctionSet.szs29pLHAL(8186)) { ss11111 = Global_Variables.FunctionSet.Math_Round(Convert.ToDouble(ss11111), Convert.ToInt32(r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim())).ToString(); ss11111 = Global_Variables.FunctionSet.Double_Zero(ss11111, Convert.ToInt32(r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim())); } }
+									{ if (r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim() != Global_Variables.FunctionSet.szs29pLHAL(8186)) { Cell_Value = Global_Variables.FunctionSet.Math_Round(Convert.ToDouble(Cell_Value), Convert.ToInt32(r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim())).ToString(); Cell_Value = Global_Variables.FunctionSet.Double_Zero(Cell_Value, Convert.ToInt32(r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim())); } }
 									catch { }
 								}
 							}
 							else
 							{
-								String ss999999 = Global_Variables.FunctionSet.Sqlite_ExecuteScalar(null,ConnectionType.SqliteConnPrint, Global_Variables.FunctionSet.szs29pLHAL(10788) + printBillType + Global_Variables.FunctionSet.szs29pLHAL(9910) + r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10714)].ToString() + Global_Variables.FunctionSet.szs29pLHAL(9956), false, 60, false, true).ToString();
-								ss999999 = ss999999 == null ? Global_Variables.FunctionSet.szs29pLHAL(8186) : ss999999; if (ss999999 != Global_Variables.FunctionSet.szs29pLHAL(8186))
+								String Detail_ColumnName = Global_Variables.FunctionSet.Sqlite_ExecuteScalar(null,ConnectionType.SqliteConnPrint, Global_Variables.FunctionSet.szs29pLHAL(10788) + printBillType + Global_Variables.FunctionSet.szs29pLHAL(9910) + r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10714)].ToString() + Global_Variables.FunctionSet.szs29pLHAL(9956), false, 60, false, true).ToString();
+								Detail_ColumnName = Detail_ColumnName == null ? Global_Variables.FunctionSet.szs29pLHAL(8186) : Detail_ColumnName; if (Detail_ColumnName != Global_Variables.FunctionSet.szs29pLHAL(8186))
 								{
-									ss11111 = dt_MainData.Rows[0][ss999999].ToString();
-									try { if (Global_Variables.FunctionSet.IsNumberic(ss11111)) { if (r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim() != Global_Variables.FunctionSet.szs29pLHAL(8186) && r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim() != Global_Variables.FunctionSet.szs29pLHAL(9686)) { ss11111 = Global_Variables.FunctionSet.Math_Round(Convert.ToDouble(ss11111), Convert.ToInt32(r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim())).ToString(); ss11111 = Global_Variables.FunctionSet.Double_Zero(ss11111, Convert.ToInt32(r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim())); } else { ss11111 = Global_Variables.FunctionSet.DecmailToString(ss11111); } } }
+									Cell_Value = dt_MainData.Rows[0][Detail_ColumnName].ToString();
+									try { if (Global_Variables.FunctionSet.IsNumberic(Cell_Value)) { if (r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim() != Global_Variables.FunctionSet.szs29pLHAL(8186) && r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim() != Global_Variables.FunctionSet.szs29pLHAL(9686)) { Cell_Value = Global_Variables.FunctionSet.Math_Round(Convert.ToDouble(Cell_Value), Convert.ToInt32(r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim())).ToString(); Cell_Value = Global_Variables.FunctionSet.Double_Zero(Cell_Value, Convert.ToInt32(r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10824)].ToString().Trim())); } else { Cell_Value = Global_Variables.FunctionSet.DecmailToString(Cell_Value); } } }
 									catch { }
 								}
 							}
@@ -375,7 +375,7 @@ namespace FentaRix
 					int i_CharNum31 = 0;
 					try { i_CharNum31 = Convert.ToInt32(r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10716)].ToString().Trim()); }
 					catch { }
-					String_Temporary03 = String_Temporary03 + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_CharNum31) + r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10848)].ToString().Trim() + ss11111;
+					String_Temporary03 = String_Temporary03 + Global_Variables.FunctionSet.CharNum(Global_Variables.FunctionSet.szs29pLHAL(8108), i_CharNum31) + r_dt_BottomData.Rows[i_docs][Global_Variables.FunctionSet.szs29pLHAL(10848)].ToString().Trim() + Cell_Value;
 				}
 				String_Temporary03 = String_Temporary03 + Global_Variables.FunctionSet.szs29pLHAL(8334);
 				if (Global_Variables.Struct_Print_Data.Ending1 != Global_Variables.FunctionSet.szs29pLHAL(8186))
