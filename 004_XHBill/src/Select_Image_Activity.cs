@@ -643,25 +643,25 @@ namespace XH_Bill
                 {
 
 
-                    string ADSASDBBBB = "";
+                    string Query_Fields_Text = "";
 
                     for (int i = 0; i < filplist.Length; i++)
                     {
                         string[] aa2 = filplist[i].ToString().Split(new char[] { '/' });
 
-                        if (ADSASDBBBB == "")
+                        if (Query_Fields_Text == "")
                         {
-                            ADSASDBBBB = aa2[1].ToString();
+                            Query_Fields_Text = aa2[1].ToString();
                         }
                         else
                         {
-                            ADSASDBBBB = ADSASDBBBB + "、" + aa2[1].ToString();
+                            Query_Fields_Text = Query_Fields_Text + "、" + aa2[1].ToString();
                         }
                     }
 
-                    ADSASDBBBB = "●查询字段：" + ADSASDBBBB;
+                    Query_Fields_Text = "●查询字段：" + Query_Fields_Text;
 
-                    Old_Struct_SelectData.FilerList = ADSASDBBBB + "," + Old_Struct_SelectData.FilerList; ;
+                    Old_Struct_SelectData.FilerList = Query_Fields_Text + "," + Old_Struct_SelectData.FilerList; ;
 
                     filplist = Old_Struct_SelectData.FilerList.Split(new char[] { ',' });
 
@@ -1838,14 +1838,14 @@ namespace XH_Bill
                         Btn_Select.LayoutParameters.Width = Btn_Select.LayoutParameters.Width + 20;
 
                         LinearLayout Select_LinearLayout_ListView1Vf = FindViewById<LinearLayout>(Resource.Id.Select_LinearLayout_ListView1);
-                        int sfdsdfsdf = ((ViewGroup.MarginLayoutParams)Select_LinearLayout_ListView1Vf.LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)Select_LinearLayout_ListView1Vf.LayoutParameters).RightMargin;
+                        int Margin_Width = ((ViewGroup.MarginLayoutParams)Select_LinearLayout_ListView1Vf.LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)Select_LinearLayout_ListView1Vf.LayoutParameters).RightMargin;
 
                         int xx = ((ViewGroup.MarginLayoutParams)Btn_Select.LayoutParameters).LeftMargin + ((ViewGroup.MarginLayoutParams)Btn_Select.LayoutParameters).RightMargin + Btn_Select.LayoutParameters.Width;
 
 
                         // The edit fills the screen width minus the list margins. The last row
                         // also gives up room for the query button plus 15.
-                        N_Edit.LayoutParameters.Width = FentaRix.Global_Variables.CommonVariable.Android_ScreenWidth - sfdsdfsdf;
+                        N_Edit.LayoutParameters.Width = FentaRix.Global_Variables.CommonVariable.Android_ScreenWidth - Margin_Width;
 
                         N_Lab.Click += delegate
                         {
@@ -1867,7 +1867,7 @@ namespace XH_Bill
                         if (i == filterList.Length - 1)
                         {
                             Btn_Select.Visibility = ViewStates.Visible;
-                            N_Edit.LayoutParameters.Width = FentaRix.Global_Variables.CommonVariable.Android_ScreenWidth - sfdsdfsdf - xx - 15;
+                            N_Edit.LayoutParameters.Width = FentaRix.Global_Variables.CommonVariable.Android_ScreenWidth - Margin_Width - xx - 15;
                             _queryButton = Btn_Select;
 
 
