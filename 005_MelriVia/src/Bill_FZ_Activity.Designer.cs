@@ -72,21 +72,21 @@ namespace MelriVia
 
                     try
                     {
-                        string DBString54 = Ctrl_Temp.Ctrl_DataRow["ComBox_DataValueText"].ToString();
-                        string DBString55 = Ctrl_Temp.Ctrl_DataRow["TableName"].ToString();
-                        string DBString56 = Ctrl_Temp.Ctrl_DataRow["Ctrl_Layout"].ToString();
-                        if (string.IsNullOrWhiteSpace(DBString54)) throw new Exception(LookupStrings.StringLookup.NG7y7jFGA9(10788) + DBString55 + LookupStrings.StringLookup.NG7y7jFGA9(4628) + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10798) + DBString56 + LookupStrings.StringLookup.NG7y7jFGA9(4628)
+                        string DataValueText = Ctrl_Temp.Ctrl_DataRow["ComBox_DataValueText"].ToString();
+                        string Bind_TableName = Ctrl_Temp.Ctrl_DataRow["TableName"].ToString();
+                        string Bind_Layout = Ctrl_Temp.Ctrl_DataRow["Ctrl_Layout"].ToString();
+                        if (string.IsNullOrWhiteSpace(DataValueText)) throw new Exception(LookupStrings.StringLookup.NG7y7jFGA9(10788) + Bind_TableName + LookupStrings.StringLookup.NG7y7jFGA9(4628) + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10798) + Bind_Layout + LookupStrings.StringLookup.NG7y7jFGA9(4628)
 
                             + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10900));
-                        if (DBString54.Split(',').Length != 2) throw new Exception(LookupStrings.StringLookup.NG7y7jFGA9(10788) + DBString55 + LookupStrings.StringLookup.NG7y7jFGA9(4628) + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10798) + DBString56 + LookupStrings.StringLookup.NG7y7jFGA9(4628)
+                        if (DataValueText.Split(',').Length != 2) throw new Exception(LookupStrings.StringLookup.NG7y7jFGA9(10788) + Bind_TableName + LookupStrings.StringLookup.NG7y7jFGA9(4628) + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10798) + Bind_Layout + LookupStrings.StringLookup.NG7y7jFGA9(4628)
 
-                            + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10926) + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10954) + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10986) + DBString54 + LookupStrings.StringLookup.NG7y7jFGA9(4628));
-                        if (!Ctrl_Temp.ComBoxDataTable.Columns.Contains(DBString54.Split(',')[0].ToString())) throw new Exception(LookupStrings.StringLookup.NG7y7jFGA9(10788) + DBString55 + LookupStrings.StringLookup.NG7y7jFGA9(4628) + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10798) + DBString56 + LookupStrings.StringLookup.NG7y7jFGA9(4628)
+                            + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10926) + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10954) + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10986) + DataValueText + LookupStrings.StringLookup.NG7y7jFGA9(4628));
+                        if (!Ctrl_Temp.ComBoxDataTable.Columns.Contains(DataValueText.Split(',')[0].ToString())) throw new Exception(LookupStrings.StringLookup.NG7y7jFGA9(10788) + Bind_TableName + LookupStrings.StringLookup.NG7y7jFGA9(4628) + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10798) + Bind_Layout + LookupStrings.StringLookup.NG7y7jFGA9(4628)
 
-                                + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(11602) + DBString54.Split(',')[0].ToString() + LookupStrings.StringLookup.NG7y7jFGA9(4628));
-                        if (!Ctrl_Temp.ComBoxDataTable.Columns.Contains(DBString54.Split(',')[1].ToString())) throw new Exception(LookupStrings.StringLookup.NG7y7jFGA9(10788) + DBString55 + LookupStrings.StringLookup.NG7y7jFGA9(4628) + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10798) + DBString56 + LookupStrings.StringLookup.NG7y7jFGA9(4628)
+                                + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(11602) + DataValueText.Split(',')[0].ToString() + LookupStrings.StringLookup.NG7y7jFGA9(4628));
+                        if (!Ctrl_Temp.ComBoxDataTable.Columns.Contains(DataValueText.Split(',')[1].ToString())) throw new Exception(LookupStrings.StringLookup.NG7y7jFGA9(10788) + Bind_TableName + LookupStrings.StringLookup.NG7y7jFGA9(4628) + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(10798) + Bind_Layout + LookupStrings.StringLookup.NG7y7jFGA9(4628)
 
-                            + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(11602) + DBString54.Split(',')[1].ToString() + LookupStrings.StringLookup.NG7y7jFGA9(4628));
+                            + System.Environment.NewLine + LookupStrings.StringLookup.NG7y7jFGA9(11602) + DataValueText.Split(',')[1].ToString() + LookupStrings.StringLookup.NG7y7jFGA9(4628));
                     }
                     catch (Exception error_T)
                     {
