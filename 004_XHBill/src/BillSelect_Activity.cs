@@ -1445,8 +1445,8 @@ namespace XH_Bill
 				CheckBox_ALLSelect.LayoutParameters.Height = ViewGroup.LayoutParams.FillParent;
 				CheckBox_ALLSelect.Text = "全选";
 				CheckBox_ALLSelect.SetTextColor(FentaRix.Global_Variables.CommonVariable.LabTextColor);
-				ViewGroup.MarginLayoutParams Margi1111 = CheckBox_ALLSelect.LayoutParameters as ViewGroup.MarginLayoutParams;
-				Margi1111.SetMargins(10, 0, 0, 0);
+				ViewGroup.MarginLayoutParams SelectAll_Margin = CheckBox_ALLSelect.LayoutParameters as ViewGroup.MarginLayoutParams;
+				SelectAll_Margin.SetMargins(10, 0, 0, 0);
 				CheckBox_ALLSelect.CheckedChange += (SS, EE) =>
 				{
 					try
