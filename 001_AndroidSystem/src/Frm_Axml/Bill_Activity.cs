@@ -954,7 +954,7 @@ namespace AndroidSystem.Frm_Axml
             base.OnCreateOptionsMenu(menu);
             int groupId = 1;
             menu.AddSubMenu(groupId, groupId + 1, 0, "【新增货商档案】");
-            menu.AddSubMenu(groupId, groupId + 2, 0, "【新增客户档案】").SetIcon(2130837749);
+            menu.AddSubMenu(groupId, groupId + 2, 0, "【新增客户档案】").SetIcon(Resource.Drawable.SelectGoods);
             return true;
         }
 
@@ -1120,7 +1120,7 @@ namespace AndroidSystem.Frm_Axml
             {
                 ((Activity)context).RunOnUiThread(() =>
                 {
-                    User_Dialog Dialog = new User_Dialog(context, 2131099648);
+                    User_Dialog Dialog = new User_Dialog(context, Resource.Style.MyDialog);
                     Dialog.SetMessage("商品[" + message + "]，是否继续？");
                     Dialog.SetButton1("确定",
                     (s, t) =>
