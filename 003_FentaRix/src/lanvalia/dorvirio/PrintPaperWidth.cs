@@ -13,10 +13,10 @@ namespace lanvalia.dorvirio
 		/// Shares the 58 mm label resource and width factor with W_58, so both convert lengths
 		/// identically.
 		/// </summary>
-		public static readonly PrintPaperWidth JQ_JLP352_W_MAX = new PrintPaperWidth(le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(0), InnerEnum.JQ_JLP352_W_MAX, 2131165304, 4.8f);
-		public static readonly PrintPaperWidth W_58 = new PrintPaperWidth(le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(34), InnerEnum.W_58, 2131165304, 4.8f);
-		public static readonly PrintPaperWidth W_76 = new PrintPaperWidth(le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(46), InnerEnum.W_76, 2131165305, 6.4f);
-		public static readonly PrintPaperWidth W_80 = new PrintPaperWidth(le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(58), InnerEnum.W_80, 2131165306, 7.2f);
+		public static readonly PrintPaperWidth JQ_JLP352_W_MAX = new PrintPaperWidth(le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(0), InnerEnum.JQ_JLP352_W_MAX, R.@string.item_PaperWidth_58, 4.8f);
+		public static readonly PrintPaperWidth W_58 = new PrintPaperWidth(le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(34), InnerEnum.W_58, R.@string.item_PaperWidth_58, 4.8f);
+		public static readonly PrintPaperWidth W_76 = new PrintPaperWidth(le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(46), InnerEnum.W_76, R.@string.item_PaperWidth_76, 6.4f);
+		public static readonly PrintPaperWidth W_80 = new PrintPaperWidth(le4viLpgdpvkrbBtOh.eEuLqLX3Xb4PrKUDj7.swSa8eg5Gr(58), InnerEnum.W_80, R.@string.item_PaperWidth_80, 7.2f);
 
 		/// <summary>
 		/// Populated in the static constructor after the instance fields above are initialised, so
