@@ -41,7 +41,7 @@ namespace XH_Bill
         /// <summary>条码扫描确认 计时</summary>
         private ref DateTime BarCode_ScanTime => ref Click_CompareWhen;
 
-        /// <summary>当前单据 ID that the print steps of Bill_Activity.SocketPrint.cs use: the open bill's main ID.</summary>
+        /// <summary>当前单据 ID that the print steps of Bill_Activity.Socket_Print.cs use: the open bill's main ID.</summary>
         private ref string Select_SeedID => ref M_Main_ID;
         /// <summary>The screen as the context of the print steps.</summary>
         private Android.Content.Context context { get { return this; } }
@@ -562,7 +562,7 @@ namespace XH_Bill
         }
         #endregion
 
-        #region Bill_Activity.SocketPrint.cs
+        #region Bill_Activity.Socket_Print.cs
         /// <summary>还未提交或审核: whether the bill is not yet saved (a new bill).</summary>
         private bool CheckBill_SubmitOrAudit()
         {

@@ -25,7 +25,7 @@ namespace MelriVia
         /// <summary>Column names of columnFilterText, upper-cased (.LoadBillData.cs); the lines copy these columns from the old row (.AddGoodsList.cs).</summary>
         protected List<string> columnFilterList = new List<string>();
 
-        /// <summary>Select column of the inquiry-object search; empty hides the inquiry checkbox (.RightMenuSet.cs) and turns the barcode search off (.GoodsSelectMessage.cs).</summary>
+        /// <summary>Select column of the inquiry-object search; empty hides the inquiry checkbox (.Right_Menu_Set.cs) and turns the barcode search off (.Goods_SelectMessage.cs).</summary>
         protected string Inquire_ColumnName = "";
 
         /// <summary>Set together with Is_FastBarcode when a fast-barcode run starts and cleared when a check run starts.</summary>
@@ -114,7 +114,7 @@ namespace MelriVia
         }
 
         // ---- Handlers ----
-        /// <summary>"是" of "delete this bill?" (.LeftBtnClick.cs, shown while the bill has no lines): the
+        /// <summary>"是" of "delete this bill?" (.Left_Btn_Click.cs, shown while the bill has no lines): the
         /// bill's temporary rows are deleted, as the save prompt's "取消" does (.PrivilegeAndSteps.cs), and the
         /// form starts over.</summary>
         private void DeleteBill()
@@ -225,14 +225,14 @@ namespace MelriVia
         }
 
         // ---- The header look-up, the line picks, the right menu and the save results ----
-        /// <summary>The bill's header table, whose local copy (+ "_Temp") a header look-up reads (.FillCtrlM.cs).</summary>
+        /// <summary>The bill's header table, whose local copy (+ "_Temp") a header look-up reads (.Fill_Ctrl_M.cs).</summary>
         private string BillTable
         {
             get { return M_TableName; }
         }
 
         /// <summary>
-        /// The bill's header ("底单") that a header look-up (.FillCtrlM.cs) copies its found row into:
+        /// The bill's header ("底单") that a header look-up (.Fill_Ctrl_M.cs) copies its found row into:
         /// M_DataTable, in its DataSet.
         /// </summary>
         private DataSet ReturnRow
@@ -292,14 +292,14 @@ namespace MelriVia
             }
         }
 
-        /// <summary>"设置为1秒内连续点击两次无效" of the right menu (.RightMenuSet.cs): saved as this bill's setting.</summary>
+        /// <summary>"设置为1秒内连续点击两次无效" of the right menu (.Right_Menu_Set.cs): saved as this bill's setting.</summary>
         private void Button_1TimeClick_Click(object sender, EventArgs e)
         {
             FunctionSet.SaveLoginSetValue(this, BillName + "_" + "1TimeClick", "是", true, "");
             Toast.MakeText(this, ((Button)sender).Text, ToastLength.Short).Show();
         }
 
-        /// <summary>"设置为检查隔位不打印" of the right menu (.RightMenuSet.cs): saved as this bill's setting.</summary>
+        /// <summary>"设置为检查隔位不打印" of the right menu (.Right_Menu_Set.cs): saved as this bill's setting.</summary>
         private void Button_Skip_Set_Click(object sender, EventArgs e)
         {
             FunctionSet.SaveLoginSetValue(this, BillName + "_" + "Skip_Set", "是", true, "");
@@ -320,7 +320,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// The colour/size quantities of a source line (.LeftBtnClick.cs), shown as the colour/size
+        /// The colour/size quantities of a source line (.Left_Btn_Click.cs), shown as the colour/size
         /// availability dialog (ColorSizeHandler, .ButtonHandlers.cs) shows them.
         /// </summary>
         private void Show_GoodsSizeDialog(Context context, DataTable Curr_ColorTable, DataTable Curr_SizeTable, bool IsTwoColumn, int ColCounns, DataTable DTable, DataRow Goods_SelectRow)
@@ -335,7 +335,7 @@ namespace MelriVia
         }
 
         /// <summary>
-        /// Whether the picked line is a catalogue category rather than goods (.LeftBtnClick.cs): a row that
+        /// Whether the picked line is a catalogue category rather than goods (.Left_Btn_Click.cs): a row that
         /// carries no goods ID.
         /// </summary>
         private bool JudgmentIf_Exist_NoListCategory()

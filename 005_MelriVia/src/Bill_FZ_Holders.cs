@@ -97,7 +97,7 @@ namespace MelriVia
         public const string Memo = "Memo";
     }
 
-    /// <summary>Values of the CheckFunctionIndex column ("1" is the plain check; see Bill_FZ_Check_Activity.GoodsListAdd.cs).</summary>
+    /// <summary>Values of the CheckFunctionIndex column ("1" is the plain check; see Bill_FZ_Check_Activity.GoodsList_Add.cs).</summary>
     internal enum BillFZ_CFI
     {
         CheckFunctionIndex_XZZS = 2,
@@ -146,13 +146,13 @@ namespace MelriVia
         public const string BillNo_ColumName_ = "BillNo_ColumName_";
     }
 
-    /// <summary>Control type of the total (金额合计/数量合计) line fields (Bill_FZ_Check_Activity.FillCtrlD.cs).</summary>
+    /// <summary>Control type of the total (金额合计/数量合计) line fields (Bill_FZ_Check_Activity.Fill_Ctrl_D.cs).</summary>
     internal static class Bill_FZ_PRC_Check_Activity
     {
         public const string SUMTotal = "SUMTotal";
     }
 
-    /// <summary>Copies a found row into the bill's header (Bill_FZ_Check_Activity.FillCtrlM.cs).</summary>
+    /// <summary>Copies a found row into the bill's header (Bill_FZ_Check_Activity.Fill_Ctrl_M.cs).</summary>
     internal static class StockBCLass
     {
         internal static class FunctionFZ

@@ -291,7 +291,7 @@ namespace XH_Bill_SN
         {
         }
 
-        /// <summary>Short notice of the WeChat-pay dialog (.RightMenuSet.cs), shown as a toast as the FZ copy does.</summary>
+        /// <summary>Short notice of the WeChat-pay dialog (.Right_Menu_Set.cs), shown as a toast as the FZ copy does.</summary>
         private void PromptShows(string Message)
         {
             Toast.MakeText(this, Message, ToastLength.Long).Show();

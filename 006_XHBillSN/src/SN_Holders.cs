@@ -442,7 +442,7 @@ namespace XH_Bill_SN
     /// <summary>
     /// The "on" value a per-bill login setting is compared with (Bill_SN_Check_Activity.OnCreate.cs
     /// "<BillName>_IsShowStockQty"). The sibling settings of this kind (Bill_SN_Activity.Fill_Ctrl_D.cs
-    /// "_IsAutoLo", 005 Bill_FZ_Check_Activity.FillCtrlD.cs "_IsShowCodeAndName") compare with "1".
+    /// "_IsAutoLo", 005 Bill_FZ_Check_Activity.Fill_Ctrl_D.cs "_IsShowCodeAndName") compare with "1".
     /// </summary>
     internal static class Temporary_Login
     {

@@ -614,7 +614,7 @@ namespace FentaRix
 
             /// <summary>
             /// Prints a receipt text on the connected Bluetooth printer, Count times: the title line,
-            /// then the text (005 Bill_FZ_Check_Activity.RightMenuSet.cs, the WeChat pay receipt). Without a
+            /// then the text (005 Bill_FZ_Check_Activity.Right_Menu_Set.cs, the WeChat pay receipt). Without a
             /// connected printer nothing is printed and, when IsShowError, the user is told.
             /// </summary>
             public static bool AppPrint(Context context, int Count, string Title, string Text, bool IsShowError, bool IsDebug)
