@@ -654,7 +654,7 @@ namespace XH_Message {
 		protected override void OnActivityResult(int requestCode, Result resultCode, Intent data) {
 			CommonVariable.System_IsDialogState = false;
 			try {
-				if (requestCode == 11 && (int)resultCode == -1) {
+				if (requestCode == 11 && resultCode == Result.Ok) {
 					try {
 						Goods_Bitmap = null;
 						Goods_Bitmap = GetLocalBitmap(CommonVariable.CE_FileAddress_Path + "cyriVex.jpg");
