@@ -927,7 +927,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_in_price,0.000000) [Price],'进价' [PriceType],'进价:' " + jh + " cast(cast(isnull(item_in_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)=0),0)=0";
 
                             }
                             else
@@ -1020,7 +1020,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_pf_price,0.000000) [Price],'批发价' [PriceType],'批发价:' " + jh + " cast(cast(isnull(item_pf_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)=0),0)=0";
 
                             }
                             else
@@ -1049,7 +1049,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_sale_price,0.000000) [Price],'零售价' [PriceType],'零售价:' " + jh + " cast(cast(isnull(item_sale_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)=0),0)=0";
                             }
                             else
                             {
@@ -1076,7 +1076,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_vip_price,0.000000) [Price],'会员价' [PriceType],'会员价:' " + jh + " cast(cast(isnull(item_vip_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)=0),0)=0";
                             }
                             else
                             {
@@ -1168,7 +1168,7 @@ namespace AndroidSystem.SoftCode
                                                       " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z" + iP + "_price,0.000000)<>0";
                                             strSQL += " union ";
                                             strSQL += " select isnull(item_z" + iP + "_price,0.000000) [Price],'" + zPRice + "' [PriceType],'" + zPRice + ":' " + jh + " cast(cast(isnull(item_z" + iP + @"_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                                      " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z" + iP + "_price,0.000000)=0)=0";
+                                                      " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z" + iP + "_price,0.000000)=0),0)=0";
                                         }
                                         else
                                         {
@@ -1200,7 +1200,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z1_price,0.000000)<>0";
                                     strSQL += " union ";
                                     strSQL += " select isnull(item_z1_price,0.000000) [Price],'客户批发价1' [PriceType],'客户批发价1:' " + jh + " cast(cast(isnull(item_z1_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                              " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z1_price,0.000000)=0)=0";
+                                              " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z1_price,0.000000)=0),0)=0";
                                 }
                                 else
                                 {
@@ -1225,7 +1225,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z2_price,0.000000)<>0";
                                     strSQL += " union ";
                                     strSQL += " select isnull(item_z2_price,0.000000) [Price],'客户批发价2' [PriceType],'客户批发价2:' " + jh + " cast(cast(isnull(item_z2_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                              " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z2_price,0.000000)=0)=0";
+                                              " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z2_price,0.000000)=0),0)=0";
                                 }
                                 else
                                 {
@@ -1250,7 +1250,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z2_price,0.000000)<>0";
                                     strSQL += " union ";
                                     strSQL += " select isnull(item_z3_price,0.000000) [Price],'客户批发价3' [PriceType],'客户批发价3:' " + jh + " cast(cast(isnull(item_z3_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                              " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z3_price,0.000000)=0)=0";
+                                              " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z3_price,0.000000)=0),0)=0";
                                 }
                                 else
                                 {
@@ -1336,7 +1336,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_pf_price,0.000000) [Price],'批发价' [PriceType],'批发价:' " + jh + " cast(cast(isnull(item_pf_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)=0),0)=0";
                             }
                             else
                             {
@@ -1362,7 +1362,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_sale_price,0.000000) [Price],'零售价' [PriceType],'零售价:' " + jh + " cast(cast(isnull(item_sale_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)=0),0)=0";
 
                             }
                             else
@@ -1390,7 +1390,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_in_price,0.000000) [Price],'进价' [PriceType],'进价:' " + jh + " cast(cast(isnull(item_in_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)=0),0)=0";
                             }
                             else
                             {
@@ -1455,7 +1455,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_pf_price,0.000000) [Price],'批发价' [PriceType],'批发价:' " + jh + " cast(cast(isnull(item_pf_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)=0),0)=0";
                             }
                             else
                             {
@@ -1481,7 +1481,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_sale_price,0.000000) [Price],'零售价' [PriceType],'零售价:' " + jh + " cast(cast(isnull(item_sale_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)=0),0)=0";
                             }
                             else
                             {
@@ -1508,7 +1508,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_vip_price,0.000000) [Price],'会员价' [PriceType],'会员价:' " + jh + " cast(cast(isnull(item_vip_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)=0),0)=0";
 
                             }
                             else
@@ -1535,7 +1535,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_in_price,0.000000) [Price],'进价' [PriceType],'进价:' " + jh + " cast(cast(isnull(item_in_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)=0),0)=0";
                             }
                             else
                             {
@@ -1621,7 +1621,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_pf_price,0.000000) [Price],'批发价' [PriceType],'批发价:' " + jh + " cast(cast(isnull(item_pf_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)=0),0)=0";
                             }
                             else
                             {
@@ -1647,7 +1647,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_sale_price,0.000000) [Price],'零售价' [PriceType],'零售价:' " + jh + " cast(cast(isnull(item_sale_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)=0),0)=0";
                             }
                             else
                             {
@@ -1674,7 +1674,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_vip_price,0.000000) [Price],'会员价' [PriceType],'会员价:' " + jh + " cast(cast(isnull(item_vip_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)=0),0)=0";
 
                             }
                             else
@@ -1701,7 +1701,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_in_price,0.000000) [Price],'进价' [PriceType],'进价:' " + jh + " cast(cast(isnull(item_in_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)=0),0)=0";
                             }
                             else
                             {
@@ -1774,7 +1774,7 @@ namespace AndroidSystem.SoftCode
                                           " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)<>0";
                             strSQL += " union ";
                             strSQL += " select isnull(item_pf_price,0.000000) [Price],'批发价' [PriceType],'批发价:' " + jh + " cast(cast(isnull(item_pf_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                      " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)=0)=0";
+                                      " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)=0),0)=0";
                         }
                         else
                         {
@@ -1795,7 +1795,7 @@ namespace AndroidSystem.SoftCode
                                           " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)<>0";
                             strSQL += " union ";
                             strSQL += " select isnull(item_sale_price,0.000000) [Price],'零售价' [PriceType],'零售价:' " + jh + " cast(cast(isnull(item_sale_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                      " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)=0)=0";
+                                      " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)=0),0)=0";
                         }
                         else
                         {
@@ -1817,7 +1817,7 @@ namespace AndroidSystem.SoftCode
                                           " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)<>0";
                             strSQL += " union ";
                             strSQL += " select isnull(item_vip_price,0.000000) [Price],'会员价' [PriceType],'会员价:' " + jh + " cast(cast(isnull(item_vip_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                      " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)=0)=0";
+                                      " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)=0),0)=0";
                         }
                         else
                         {
@@ -1840,7 +1840,7 @@ namespace AndroidSystem.SoftCode
                                           " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)<>0";
                             strSQL += " union ";
                             strSQL += " select isnull(item_in_price,0.000000) [Price],'进价' [PriceType],'进价:' " + jh + " cast(cast(isnull(item_in_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)=0),0)=0";
                         }
                         else
                         {
@@ -1874,7 +1874,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_sale_price,0.000000) [Price],'零售价' [PriceType],'零售价:' " + jh + " cast(cast(isnull(item_sale_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)=0),0)=0";
                             }
                             else
                             {
@@ -1901,7 +1901,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_vip_price,0.000000) [Price],'会员价' [PriceType],'会员价:' " + jh + " cast(cast(isnull(item_vip_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)=0),0)=0";
 
                             }
                             else
@@ -1950,7 +1950,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_pf_price,0.000000) [Price],'批发价' [PriceType],'批发价:' " + jh + " cast(cast(isnull(item_pf_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_pf_price,0.000000)=0),0)=0";
 
                             }
                             else
@@ -1977,7 +1977,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_sale_price,0.000000) [Price],'零售价' [PriceType],'零售价:' " + jh + " cast(cast(isnull(item_sale_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_sale_price,0.000000)=0),0)=0";
 
                             }
                             else
@@ -2004,7 +2004,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_vip_price,0.000000) [Price],'会员价' [PriceType],'会员价:' " + jh + " cast(cast(isnull(item_vip_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_vip_price,0.000000)=0),0)=0";
 
                             }
                             else
@@ -2031,7 +2031,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)<>0";
                                 strSQL += " union ";
                                 strSQL += " select isnull(item_in_price,0.000000) [Price],'进价' [PriceType],'进价:' " + jh + " cast(cast(isnull(item_in_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)=0)=0";
+                                          " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_in_price,0.000000)=0),0)=0";
                             }
                             else
                             {
@@ -2096,7 +2096,7 @@ namespace AndroidSystem.SoftCode
                                                       " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z" + iP + "_price,0.000000)<>0";
                                             strSQL += " union ";
                                             strSQL += " select isnull(item_z" + iP + "_price,0.000000) [Price],'" + zPRice + "' [PriceType],'" + zPRice + ":' " + jh + " cast(cast(isnull(item_z" + iP + @"_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                                      " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z" + iP + "_price,0.000000)=0)=0";
+                                                      " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z" + iP + "_price,0.000000)=0),0)=0";
                                         }
                                         else
                                         {
@@ -2128,7 +2128,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z1_price,0.000000)<>0";
                                     strSQL += " union ";
                                     strSQL += " select isnull(item_z1_price,0.000000) [Price],'客户批发价1' [PriceType],'客户批发价1:' " + jh + " cast(cast(isnull(item_z1_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                              " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z1_price,0.000000)=0)=0";
+                                              " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z1_price,0.000000)=0),0)=0";
                                 }
                                 else
                                 {
@@ -2153,7 +2153,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z2_price,0.000000)<>0";
                                     strSQL += " union ";
                                     strSQL += " select isnull(item_z2_price,0.000000) [Price],'客户批发价2' [PriceType],'客户批发价2:' " + jh + " cast(cast(isnull(item_z2_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                              " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z2_price,0.000000)=0)=0";
+                                              " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z2_price,0.000000)=0),0)=0";
                                 }
                                 else
                                 {
@@ -2178,7 +2178,7 @@ namespace AndroidSystem.SoftCode
                                               " from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z2_price,0.000000)<>0";
                                     strSQL += " union ";
                                     strSQL += " select isnull(item_z3_price,0.000000) [Price],'客户批发价3' [PriceType],'客户批发价3:' " + jh + " cast(cast(isnull(item_z3_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
-                                              " from t_item_unit where item_no='" + GoodsID + "' and isnull(select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z3_price,0.000000)=0)=0";
+                                              " from t_item_unit where item_no='" + GoodsID + "' and isnull((select count(*) leg from t_item_price where branch_no='" + CommonVariable.OpenID + "' and  item_no='" + GoodsID + "' and isnull(item_z3_price,0.000000)=0),0)=0";
                                 }
                                 else
                                 {
