@@ -179,6 +179,49 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void New_bill_unit_change_lists_the_goods_prices_and_keeps_the_default_unit_setting_on()
+        {
+            BehindTheCheck.Ensure();
+            var rights = Global_Variables.CommonVariable.BillMessage_Table;
+            // The user's rights (the login's BillMessage_Table): the default unit is on.
+            var table = new DataTable();
+            table.Columns.Add("BillType"); table.Columns.Add("IsBill");
+            table.Rows.Add("默认单位", "√");
+            Global_Variables.CommonVariable.BillMessage_Table = table;
+            Global_Variables.CommonVariable.Price_Jurisdiction ??= new System.Collections.Generic.List<string>();   // as the login sets it: no price rights
+            string branch = Global_Variables.CommonVariable.OpenID;
+            // Goods G1 in unit 1 has a branch price row, so its purchase price comes from the branch's row.
+            BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_item_price", "DROP TABLE IF EXISTS t_item_unit", "DROP TABLE IF EXISTS t_branch_stock", "DROP TABLE IF EXISTS t_sup_price",
+                "CREATE TABLE t_item_price (branch_no text, item_no text, unit_type int, item_in_price real)", "CREATE TABLE t_item_unit (item_no text, unit_type int, item_in_price real)",
+                "CREATE TABLE t_branch_stock (item_no text, branch_no text, cost_price real)",
+                "CREATE TABLE t_sup_price (item_no text, sup_no text, unit_type int, sup_price real, last_price real, upper_price real, lower_price real)",
+                "INSERT INTO t_item_price VALUES ('" + branch + "','G1',1,7.5)", "INSERT INTO t_item_unit VALUES ('G1',1,6)");
+            try
+            {
+                using (BehindTheCheck.OnHandheld())
+                {
+                    var bill = new AndroidSystem.Frm_Axml.Bill_Activity();
+                    var unit = new FentaRix.Struct_Class.CtrlMessage("件") { ReturnID = "1", ColumnType = "单位" };
+                    var price = new FentaRix.Struct_Class.CtrlMessage("0");
+                    var goods = new DataTable(); goods.Columns.Add("item_no"); goods.Rows.Add("G1");
+                    void Set(string field, object value) => typeof(XH_Bill.Bill_Activity).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(bill, value);
+                    Set("BillName", "采购订单"); Set("Ctrl_D_UnitName", unit); Set("Ctrl_D_Price", price); Set("D_GoodsID_ColumnName", "item_no"); Set("SelectRow", goods.Rows[0]);
+                    var m = new System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage>();
+                    var d = new System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage> { unit, price };
+                    // The bill screen's hook on a list change (Bill_Activity.ComBox_ItemSelected: User_Change.ComBox_Change).
+                    Looper.MainLooper.Invoke(() => bill.ComBox_Change(Application.Context, false, ref unit, ref m, ref d));
+                    Assert.Contains(price.ComBoxDataTable.Rows.Cast<DataRow>(), r => r["PriceType"].ToString() == "进价" && Convert.ToDouble(r["Price"]) == 7.5);
+                    Assert.Equal("√", table.Rows[0]["IsBill"]);
+                    // A unit change whose pricing fails (no goods line) leaves the setting on for the next change.
+                    Set("SelectRow", null);
+                    Looper.MainLooper.Invoke(() => bill.ComBox_Change(Application.Context, false, ref unit, ref m, ref d));
+                    Assert.Equal("√", table.Rows[0]["IsBill"]);
+                }
+            }
+            finally { Global_Variables.CommonVariable.BillMessage_Table = rights; }
+        }
+
+        [Fact]
         public void Check_source_bill_picker_reads_its_extras_under_hidden_keys_and_stops()
         {
             BehindTheCheck.Ensure();

@@ -332,8 +332,8 @@ namespace AndroidSystem.Frm_Axml
                     {
                         // The flag on the shared "默认单位" setting row is cleared while pricing runs,
                         // so that control changes raised inside this block do not re-enter it. It
-                        // is set back at the end. If an exception is thrown in between, the catch
-                        // swallows it and the flag stays cleared.
+                        // is set back at the end, and by the catch when an exception is thrown in
+                        // between.
                         DRow["IsBill"] = "";   //确保程序只运行一次
                         try
                         {
@@ -393,7 +393,7 @@ namespace AndroidSystem.Frm_Axml
                             }
                             DRow["IsBill"] = "√";   //确保其它产生改变时还会触发改方法
                         }
-                        catch { }
+                        catch { DRow["IsBill"] = "√"; }
                     }
 
                     break;
