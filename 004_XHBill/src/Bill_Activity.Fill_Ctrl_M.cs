@@ -54,7 +54,7 @@ namespace XH_Bill
                 int m_i = 0;
                 DataRow[] DR_Views = null;
                 //btfields_new=用户自定义字段顺序控制，根据btfields顺序进行控制
-                DR_Views = CommonVariable.DataSet_XML_Message.Tables[Tables.Table_View].Select("PrgID='" + Bill_XMLID + "' order by btfields_new");
+                DR_Views = CommonVariable.DataSet_XML_Message.Tables[Tables.Table_View].Select("PrgID='" + Bill_XMLID + "'", "btfields_new");
                 int[] Orders;
                 int[] Orders_Sort;
 
@@ -92,7 +92,7 @@ namespace XH_Bill
                 // Same rows again, this time selected in Sys_Order order and then sorted by
                 // btfields_new below, so ties between equal btfields_new values fall in Sys_Order
                 // order.
-                DR_Views = CommonVariable.DataSet_XML_Message.Tables[Tables.Table_View].Select("PrgID='" + Bill_XMLID + "' order by Sys_Order");
+                DR_Views = CommonVariable.DataSet_XML_Message.Tables[Tables.Table_View].Select("PrgID='" + Bill_XMLID + "'", "Sys_Order");
                 int[] Orders1 = new int[DR_Views.Length];
                 int[] Orders_Sort1 = new int[DR_Views.Length];
                 for (int j = 0; j < DR_Views.Length; j++)
@@ -117,11 +117,10 @@ namespace XH_Bill
                 }
 
                 //Orders=用Orders_Sort排序的Orders
-                int[] MergeArray = new int[Orders.Length + Orders1.Length];
-                // Orders comes first, then Orders1. Controls are built in this combined order, one
-                // per entry that finds a row.
-                Orders.CopyTo(MergeArray, 0);
-                Orders1.CopyTo(MergeArray, Orders.Length);
+                int[] MergeArray = new int[Orders1.Length];
+                // Controls are built in Orders1 order (btfields_new, ties in Sys_Order order), one
+                // per entry that finds a row, so each field is built once.
+                Orders1.CopyTo(MergeArray, 0);
 
                 for (int i = 0; i < MergeArray.Length; i++)
                 {
