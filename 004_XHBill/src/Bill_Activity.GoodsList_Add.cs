@@ -188,12 +188,12 @@ namespace XH_Bill
                                     if (Show_Value != "")
                                     {
                                         string formater = Def_ValueType.ToLower();
-                                        // The switch runs only when formater is "datefull", and
-                                        // none of its cases match "datefull". Show_Value therefore
-                                        // reaches Get_Ctrl_DefValue unchanged.
+                                        // For a "datefull" value type the default names the format
+                                        // (year, month, day, mmdd, hh, mm, hhmm) that Show_Value is
+                                        // reformatted to; any other default leaves it unchanged.
                                         if (formater == "datefull" && !string.IsNullOrWhiteSpace(Def_Value))
                                         {
-                                            formater = Def_ValueType.ToLower();
+                                            formater = Def_Value.ToLower();
                                             switch (formater)
                                             {
                                                 case "year":
