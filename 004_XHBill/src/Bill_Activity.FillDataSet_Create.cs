@@ -40,7 +40,7 @@ namespace XH_Bill
                 // matching row: every right keeps its prior value.
                 try
                 {
-                    Select_Rows = FentaRix.Global_Variables.CommonVariable.BillMessage_Table.Select("用户名='" + BillName + "'");
+                    Select_Rows = FentaRix.Global_Variables.CommonVariable.BillMessage_Table.Select("单据名称='" + BillName + "'");
                 }
                 catch
                 {
