@@ -237,10 +237,10 @@ namespace MelriVia
                 User_Dialog dialog = new User_Dialog(this, Resource.Style.MyDialog);
                 dialog.SetTitle("可添加的指令单据");
                 dialog.SetMessageView(view);
-                dialog.SetButton1("确定", (s, e1) =>
+                dialog.SetButton1("取消", (s, e1) =>
                 {
                 });
-                dialog.SetButton2("取消", (s, e1) =>
+                dialog.SetButton2("确定", (s, e1) =>
                 {
                     spareDataSet.Tables[0].Clear();
                     for (int i = 0; i < ((ListCheckAdapter)listview1.Adapter).List_Data.Count; i++)
