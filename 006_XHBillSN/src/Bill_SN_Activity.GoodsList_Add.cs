@@ -163,19 +163,19 @@ namespace XH_Bill_SN
                                             switch (ColumnType2)
                                             {
                                                 case "date":
-                                                    CtrlText = Convert.ToDateTime(CtrlText).ToString("date");
+                                                    CtrlText = Convert.ToDateTime(CtrlText).ToString("yyyy-MM-dd");
                                                     break;
                                                 case "datetime":
-                                                    CtrlText = Convert.ToDateTime(CtrlText).ToString("datetime");
+                                                    CtrlText = Convert.ToDateTime(CtrlText).ToString("yyyy-MM-dd HH:mm:ss");
                                                     break;
                                                 case "time":
                                                     CtrlText = Convert.ToDateTime(CtrlText).ToString("HH:mm:ss");
                                                     break;
                                                 case "d":
-                                                    CtrlText = Convert.ToDateTime(CtrlText).ToString("date");
+                                                    CtrlText = Convert.ToDateTime(CtrlText).ToString("yyyy-MM-dd");
                                                     break;
                                                 case "dt":
-                                                    CtrlText = Convert.ToDateTime(CtrlText).ToString("datetime");
+                                                    CtrlText = Convert.ToDateTime(CtrlText).ToString("yyyy-MM-dd HH:mm:ss");
                                                     break;
                                                 case "t":
                                                     CtrlText = Convert.ToDateTime(CtrlText).ToString("HH:mm:ss");
@@ -416,16 +416,16 @@ namespace XH_Bill_SN
                     switch (Value.ToLower())
                     {
                         case "[系统开始日期]":
-                            result = Global_Variables.CommonVariable.Bill_StartDate.ToString("date");
+                            result = Global_Variables.CommonVariable.Bill_StartDate.ToString("yyyy-MM-dd");
                             break;
                         case "[系统开始日期]-[系统当前日期]":
-                            result = Global_Variables.CommonVariable.Bill_StartDate.ToString("date") + "-" + DateTime.Now.ToString("date");
+                            result = Global_Variables.CommonVariable.Bill_StartDate.ToString("yyyy-MM-dd") + "-" + DateTime.Now.ToString("yyyy-MM-dd");
                             break;
                         case "[系统开始日期]-[单据制单日期]":
-                            result = Global_Variables.CommonVariable.Bill_StartDate.ToString("date") + "-" + DateTime.Now.ToString("datetime");
+                            result = Global_Variables.CommonVariable.Bill_StartDate.ToString("yyyy-MM-dd") + "-" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                             break;
                         case "[单据制单日期]":
-                            result = DateTime.Now.ToString("date");
+                            result = DateTime.Now.ToString("yyyy-MM-dd");
                             break;
                         case "":
                             result = DBNull.Value;
