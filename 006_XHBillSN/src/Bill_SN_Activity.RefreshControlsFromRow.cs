@@ -349,52 +349,50 @@ namespace XH_Bill_SN
                                         }
 
                                         D_CtrlMessage.ComBox_Items[D_CtrlMessage.ComBoxDataTable.Rows.Count] = "";
-                                        // Matching and the first-row fallback sit inside the load
-                                        // block. They run only on the refresh that first loads the
-                                        // list; later refreshes leave ReturnID, ShowText and the
-                                        // selection as they were.
-                                        try
-                                        {
-                                            string Detail_ComBox_ID = "";
-                                            Detail_ComBox_ID = e[D_CtrlMessage.Ctrl_DataRow["BackColumnName"].ToString()].ToString();
+                                    }
+                                    // Matching and the first-row fallback run on every refresh,
+                                    // against the list loaded once above.
+                                    try
+                                    {
+                                        string Detail_ComBox_ID = "";
+                                        Detail_ComBox_ID = e[D_CtrlMessage.Ctrl_DataRow["BackColumnName"].ToString()].ToString();
 
-                                            for (int cm_i = 0; cm_i < D_CtrlMessage.ComBoxDataTable.Rows.Count; cm_i++)
+                                        for (int cm_i = 0; cm_i < D_CtrlMessage.ComBoxDataTable.Rows.Count; cm_i++)
+                                        {
+                                            if (Detail_ComBox_ID.Trim().ToUpper() == D_CtrlMessage.ComBoxDataTable.Rows[cm_i][(D_CtrlMessage.Ctrl_DataRow["ComBoxShowText"].ToString().Split(new Char[] { ',' })[0]).ToString()].ToString().Trim().ToUpper())
                                             {
-                                                if (Detail_ComBox_ID.Trim().ToUpper() == D_CtrlMessage.ComBoxDataTable.Rows[cm_i][(D_CtrlMessage.Ctrl_DataRow["ComBoxShowText"].ToString().Split(new Char[] { ',' })[0]).ToString()].ToString().Trim().ToUpper())
+                                                D_CtrlMessage.ReturnID = Detail_ComBox_ID;
+                                                D_CtrlMessage.ShowText = e[D_CtrlMessage.Ctrl_DataRow["ColumnName"].ToString()].ToString();
+                                                D_CtrlMessage.Ctrl_SelectDataRow = D_CtrlMessage.ComBoxDataTable.Rows[cm_i];
+                                                D_CtrlMessage.ComBoxItem_Index = cm_i;
+                                                if (((EditText)D_CtrlMessage.CtrlName).Text != D_CtrlMessage.ShowText)
                                                 {
-                                                    D_CtrlMessage.ReturnID = Detail_ComBox_ID;
-                                                    D_CtrlMessage.ShowText = e[D_CtrlMessage.Ctrl_DataRow["ColumnName"].ToString()].ToString();
-                                                    D_CtrlMessage.Ctrl_SelectDataRow = D_CtrlMessage.ComBoxDataTable.Rows[cm_i];
-                                                    D_CtrlMessage.ComBoxItem_Index = cm_i;
-                                                    if (((EditText)D_CtrlMessage.CtrlName).Text != D_CtrlMessage.ShowText)
-                                                    {
-                                                        ((EditText)D_CtrlMessage.CtrlName).Text = D_CtrlMessage.ShowText;
-                                                    }
-
+                                                    ((EditText)D_CtrlMessage.CtrlName).Text = D_CtrlMessage.ShowText;
                                                 }
+
                                             }
                                         }
-                                        catch
+                                    }
+                                    catch
+                                    {
+
+                                    }
+                                    // This fallback is not wrapped in its own try. An
+                                    // exception here reaches the outer catch, which reports
+                                    // the error and stops filling the remaining controls.
+                                    if (D_CtrlMessage.ShowText == "" && D_CtrlMessage.ComBoxDataTable.Rows.Count > 0)
+                                    {
+
+                                        //没有设置不可编辑时给第一项赋值
+                                        D_CtrlMessage.ReturnID = D_CtrlMessage.ComBoxDataTable.Rows[0][(D_CtrlMessage.Ctrl_DataRow["ComBoxShowText"].ToString().Split(new Char[] { ',' })[0]).ToString()].ToString();
+                                        D_CtrlMessage.ShowText = D_CtrlMessage.ComBoxDataTable.Rows[0][(D_CtrlMessage.Ctrl_DataRow["ComBoxShowText"].ToString().Split(new Char[] { ',' })[1]).ToString()].ToString();
+                                        D_CtrlMessage.Ctrl_SelectDataRow = D_CtrlMessage.ComBoxDataTable.Rows[0];
+                                        D_CtrlMessage.ComBoxItem_Index = 0;
+                                        if (((EditText)D_CtrlMessage.CtrlName).Text != D_CtrlMessage.ShowText)
                                         {
-
+                                            ((EditText)D_CtrlMessage.CtrlName).Text = D_CtrlMessage.ShowText;
                                         }
-                                        // This fallback is not wrapped in its own try. An
-                                        // exception here reaches the outer catch, which reports
-                                        // the error and stops filling the remaining controls.
-                                        if (D_CtrlMessage.ShowText == "" && D_CtrlMessage.ComBoxDataTable.Rows.Count > 0)
-                                        {
 
-                                            //没有设置不可编辑时给第一项赋值
-                                            D_CtrlMessage.ReturnID = D_CtrlMessage.ComBoxDataTable.Rows[0][(D_CtrlMessage.Ctrl_DataRow["ComBoxShowText"].ToString().Split(new Char[] { ',' })[0]).ToString()].ToString();
-                                            D_CtrlMessage.ShowText = D_CtrlMessage.ComBoxDataTable.Rows[0][(D_CtrlMessage.Ctrl_DataRow["ComBoxShowText"].ToString().Split(new Char[] { ',' })[1]).ToString()].ToString();
-                                            D_CtrlMessage.Ctrl_SelectDataRow = D_CtrlMessage.ComBoxDataTable.Rows[0];
-                                            D_CtrlMessage.ComBoxItem_Index = 0;
-                                            if (((EditText)D_CtrlMessage.CtrlName).Text != D_CtrlMessage.ShowText)
-                                            {
-                                                ((EditText)D_CtrlMessage.CtrlName).Text = D_CtrlMessage.ShowText;
-                                            }
-
-                                        }
                                     }
                                     if (Convert.ToBoolean(D_CtrlMessage.Ctrl_DataRow["Editable"]) == true)
                                     {
