@@ -395,11 +395,11 @@ namespace XH_Bill_SN
                                 // TogglePdaMode, and cancelling leaves the mode unchanged.
                                 if (Global_Variables.CommonVariable.System_IsPDA)
                                 {
-                                    Builder.SetMessage("当前软件不是工房管家PDA版本，是否切换为工房管家PDA版本上使用？");
+                                    Builder.SetMessage("当前软件不是工房管家电脑版本，是否切换为工房管家电脑版本上使用？");
                                 }
                                 else
                                 {
-                                    Builder.SetMessage("当前软件不是工房管家电脑版本，是否切换为工房管家电脑版本上使用？");
+                                    Builder.SetMessage("当前软件不是工房管家PDA版本，是否切换为工房管家PDA版本上使用？");
                                 }
                                 Builder.SetButton2("确定", TogglePdaMode);
                                 Builder.SetButton1("取消", (S, E) => { return; });
