@@ -183,20 +183,19 @@ namespace XH_Bill
                                 {
                                     if (Is_ComBox_CtrlType(G.CtrlType))
                                     {
-                                        // For these types the row match and the default-first
-                                        // choice run only when the list is first loaded, not on
-                                        // later lines.
+                                        // For these types the list is loaded once; the row match
+                                        // and the default-first choice run on every line.
                                         if (G.ComBoxDataTable == null)      //加载下拉框列表
                                         {
                                             G.ComBoxDataTable = FunctionSet.ExecuteFill(this, User_ChangeClass.Bill_Select_Before_Judge(this, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList, ref G, G.Ctrl_DataRow["ForeignKey"].ToString(), false, SelectRow), null, true, false);
                                             Fill_ComBox_Items(ref G);
+                                        }
                                             try
                                             {
                                                 Select_ComBox_Row(ref G, Output_DataRow);
                                             }
                                             catch { }
                                             Select_ComBox_First(ref G);
-                                        }
                                         if (Convert.ToBoolean(G.Ctrl_DataRow["IsRead_Only"])) { break; }
                                     }
                                     else

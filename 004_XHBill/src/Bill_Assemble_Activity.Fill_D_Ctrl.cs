@@ -459,9 +459,8 @@ namespace XH_Bill
                                 if (Ctrl.CtrlType.ToUpper() == "SEARCH".ToUpper() || Ctrl.CtrlType.ToUpper() == "COMMON".ToUpper() || Ctrl.CtrlType.ToUpper() == "SEARCH_MAINTAIN".ToUpper() || Ctrl.CtrlType.ToUpper() == "SEARCH2_MAINTAIN".ToUpper() || Ctrl.CtrlType.ToUpper() == "SEARCH3_MAINTAIN".ToUpper())
                                 {
 
-                                    // This branch has no permission filter. The match and the
-                                    // default run only on the call that loads the table, so later
-                                    // fills leave ReturnID and ShowText unchanged.
+                                    // This branch has no permission filter. The table is loaded
+                                    // once; the match and the default run on every fill.
                                     if (Ctrl.ComBoxDataTable == null)
                                     {
                                         string SqlSelect = User_ChangeClass.Bill_Select_Before_Judge(this, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList, ref Ctrl, Ctrl.Ctrl_DataRow["查找信息"].ToString(), false, SelectRow);
@@ -476,6 +475,7 @@ namespace XH_Bill
                                             Ctrl.ComBox_Items[j] = Ctrl.ComBoxDataTable.Rows[j][Convert.ToString(Ctrl.Ctrl_DataRow["查找列"]).Split(',')[1]].ToString();
                                         }
                                         Ctrl.ComBox_Items[Ctrl.ComBoxDataTable.Rows.Count] = "";
+                                    }
 
                                         try
                                         {
@@ -515,7 +515,6 @@ namespace XH_Bill
                                                 Ctrl.CtrlName.Text = Ctrl.ShowText;
                                             }
                                         }
-                                    }
                                     continue;
                                 }
                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["控件ID"].ToString()].ToString();
@@ -529,8 +528,7 @@ namespace XH_Bill
                                 {
 
                                     // This branch works like the one above: no permission filter,
-                                    // and match and default run only when the table is first
-                                    // loaded.
+                                    // and match and default run on every fill.
                                     if (Ctrl.ComBoxDataTable == null)
                                     {
                                         string SqlSelect = User_ChangeClass.Bill_Select_Before_Judge(this, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList, ref Ctrl, Ctrl.Ctrl_DataRow["查找信息"].ToString(), false, SelectRow);
@@ -545,6 +543,7 @@ namespace XH_Bill
                                             Ctrl.ComBox_Items[j] = Ctrl.ComBoxDataTable.Rows[j][Convert.ToString(Ctrl.Ctrl_DataRow["查找列"]).Split(',')[1]].ToString();
                                         }
                                         Ctrl.ComBox_Items[Ctrl.ComBoxDataTable.Rows.Count] = "";
+                                    }
 
                                         try
                                         {
@@ -582,7 +581,6 @@ namespace XH_Bill
                                                 Ctrl.CtrlName.Text = Ctrl.ShowText;
                                             }
                                         }
-                                    }
                                     continue;
                                 }
                                 Ctrl.ShowText = dr[Ctrl.Ctrl_DataRow["控件ID"].ToString()].ToString();

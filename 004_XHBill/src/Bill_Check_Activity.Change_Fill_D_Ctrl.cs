@@ -305,10 +305,9 @@ namespace XH_Bill
                             case "颜色":
                                 if (NewCtrlList.CtrlType.ToUpper() == "EDITTEXT".ToUpper() || NewCtrlList.CtrlType.ToUpper() == "EditSendKey".ToUpper() || NewCtrlList.CtrlType.ToUpper() == "EditText_Check".ToUpper() || NewCtrlList.CtrlType.ToUpper() == "MultiEditTexts".ToUpper() || NewCtrlList.CtrlType.ToUpper() == "MultiEditTexts_Check".ToUpper())
                                 {
-                                    // Unlike CLASS, colours get no store filter. Matching and the
-                                    // first-row default run only inside this first-load block, so
-                                    // once the table is cached, later calls leave the colour
-                                    // control unchanged.
+                                    // Unlike CLASS, colours get no store filter. The table is
+                                    // loaded once; matching and the first-row default run on every
+                                    // call.
                                     if (NewCtrlList.ComBoxDataTable == null)
                                     {
                                         NewCtrlList.ComBoxDataTable = FentaRix.Global_Variables.FunctionSet.ExecuteFill(this, User_ChangeClass.Bill_Select_Before_Judge(this, BillName, Bill_TypeID, ref M_CtrlList, ref D_CtrlList, ref NewCtrlList, NewCtrlList.Ctrl_DataRow["订单过滤"].ToString(), false, SelectRow), null);
@@ -323,6 +322,7 @@ namespace XH_Bill
                                         // The trailing blank entry is added the same way as in the
                                         // other lists, and 0 rows give the single item "".
                                         NewCtrlList.ComBox_Items[NewCtrlList.ComBoxDataTable.Rows.Count] = "";
+                                    }
                                         try
                                         {
                                             string sourceValue = "";
@@ -353,7 +353,6 @@ namespace XH_Bill
                                             if (((EditText)NewCtrlList.CtrlName).Text != NewCtrlList.ShowText) ((EditText)NewCtrlList.CtrlName).Text = NewCtrlList.ShowText;
                                         }
 
-                                    }
                                     if (Convert.ToBoolean(NewCtrlList.Ctrl_DataRow["是否默认绑定ID"])) { }
 
                                 }

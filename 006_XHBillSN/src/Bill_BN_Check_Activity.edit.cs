@@ -279,9 +279,8 @@ namespace XH_Bill_SN
                             case "CheckBox":
                             if (ctrlD.CtrlType.ToUpper() == "CheckBox".ToUpper() || ctrlD.CtrlType.ToUpper() == "ComBox".ToUpper() || ctrlD.CtrlType.ToUpper() == ResourceStrings.ReadStoredString(7492).ToUpper() || ctrlD.CtrlType.ToUpper() == ResourceStrings.ReadStoredString(7312).ToUpper() || ctrlD.CtrlType.ToUpper() == ResourceStrings.ReadStoredString(9680).ToUpper())
                             {
-                                // Here the lookup, the matching and the default row all sit inside
-                                // the null check. Once the table is cached, later calls leave the
-                                // selection as it is and do not refresh it from the new row.
+                                // Only the lookup sits inside the null check. The matching and
+                                // the default row run on every call, from the new row.
                                 if (ctrlD.ComBoxDataTable == null)
                                 {
                                     String sql_BoolNoExist = "";
@@ -301,6 +300,7 @@ namespace XH_Bill_SN
                                         ctrlD.ComBox_Items[j] = ctrlD.ComBoxDataTable.Rows[j][ctrlD.Ctrl_DataRow["Colums_Zhi"].ToString().Split(',')[1]].ToString();
                                     }
                                     ctrlD.ComBox_Items[ctrlD.ComBoxDataTable.Rows.Count] = "";
+                                }
 
                                     try
                                     {
@@ -343,7 +343,6 @@ namespace XH_Bill_SN
                                             ((EditText)ctrlD.CtrlName).Text = ctrlD.ShowText;
                                         }
                                     }
-                                }
                             }
                             else
                             {
