@@ -147,10 +147,10 @@ namespace MelriVia
 
 					User_Dialog dialog = new User_Dialog(this, Resource.Style.MyDialog);
 					dialog.SetMessage(CommonVariable.LangValue46); //是否确定保存单据！
-					dialog.SetButton2(CommonVariable.LangValue40, AutoUpdate_Click); //取消
-					// This button only clears the shared dialog flag so that the next save attempt
-					// can open a new confirmation.
-					dialog.SetButton1(CommonVariable.LangValue39, (a, e) => { CommonVariable.System_IsDialogState = false; });
+					// Cancel only clears the shared dialog flag so that the next save attempt can
+					// open a new confirmation.
+					dialog.SetButton2(CommonVariable.LangValue40, (a, e) => { CommonVariable.System_IsDialogState = false; }); //取消
+					dialog.SetButton1(CommonVariable.LangValue39, AutoUpdate_Click);
 					dialog.Show();
 				}
 				else
@@ -197,8 +197,8 @@ namespace MelriVia
 
 						User_Dialog dialog = new User_Dialog(this, Resource.Style.MyDialog);
 						dialog.SetMessage(CommonVariable.LangValue48); //是否确定修改单据！
-						dialog.SetButton2(CommonVariable.LangValue40, StartBackgroundCheck); //取消
-						dialog.SetButton1(CommonVariable.LangValue39, (a, e) => { CommonVariable.System_IsDialogState = false; });
+						dialog.SetButton2(CommonVariable.LangValue40, (a, e) => { CommonVariable.System_IsDialogState = false; }); //取消
+						dialog.SetButton1(CommonVariable.LangValue39, StartBackgroundCheck);
 						dialog.Show();
 					}
 					#endregion
