@@ -657,10 +657,9 @@ namespace XH_Bill_SN
                                             _Bill_Goods_SN_DataTable.Rows[XBCGoodsSetlect]["CodeNumber"] = Convert.ToInt32(Set1) - 1;
                                             Sn_Item.Add(Edit_Sn_BarCode.Text.ToString());
                                             FunctionSet.MessgeError(this, null, "扫描成功", "", "Btn_Sn_BarCodeAdd", true);
-                                            this.TextView_ScanRecord.Text = FunctionSet.NullToStringReturnZore(TextView_ScanRecord.Text) + 1;
+                                            this.TextView_ScanRecord.Text = (Convert.ToInt32(FunctionSet.NullToStringReturnZore(TextView_ScanRecord.Text)) + 1).ToString();
                                             Edit_Sn_BarCode.Text = "";
                                             //判断必扫描对比量，如果不相同则报错
-                                            this.TextView_Bill_BarCode.Text = FunctionSet.NullToStringReturnZore(TextView_Bill_BarCode.Text) + 1;
                                             // When the scanned count reaches the required count,
                                             // the dialog is closed through Btn_Quit.
                                             if (FunctionSet.NullToStringReturnZore(this.TextView_ScanRecord.Text) == FunctionSet.NullToStringReturnZore(this.TextView_Bill_BarCode.Text))
