@@ -132,12 +132,13 @@ namespace XH_Bill_SN
 
                     User_Dialog m_Dialog = new User_Dialog(this, Resource.Style.MyDialog);
                     m_Dialog.SetMessage("是否要打开单据选择？");
+                    // "否" saves the new bill as it stands (StopAutoUpdateAndSync); "是" clears the
+                    // guard flag and opens the bill selection.
                     m_Dialog.SetButton2("否", StopAutoUpdateAndSync);
-                    // The "是" button only clears the guard flag. Only the "否" button is wired to
-                    // StopAutoUpdateAndSync.
                     m_Dialog.SetButton1("是", delegate
                     {
                         CommonVariable.System_IsDialogState = false;
+                        OpenBillSelector(null, null);
                     });
 
                     m_Dialog.Show();
@@ -191,13 +192,13 @@ namespace XH_Bill_SN
 
                         User_Dialog m_Dialog = new User_Dialog(this, Resource.Style.MyDialog);
                         m_Dialog.SetMessage("是否把单据替换成验单的单据？");
-                        // The "不替换" button is the one wired to StartUploadWithProgress. The "替换"
-                        // button only clears the guard flag.
-                        m_Dialog.SetButton2("不替换", StartUploadWithProgress);
-                        m_Dialog.SetButton1("替换", delegate
+                        // "替换" runs StartUploadWithProgress, which writes the checked bill over the
+                        // stored one; "不替换" only clears the guard flag.
+                        m_Dialog.SetButton2("不替换", delegate
                         {
                             CommonVariable.System_IsDialogState = false;
                         });
+                        m_Dialog.SetButton1("替换", StartUploadWithProgress);
 
                         m_Dialog.Show();
                     }
