@@ -259,8 +259,7 @@ namespace XH_Bill_SN
 					#endregion
 					sqlcmd.Transaction.Commit();
                     sqlcmd.Dispose();//提交事务
-                    // HandleLoadFailure also runs after a successful commit.
-                    RunOnUiThread(new Action(HandleLoadFailure));
+                    RunOnUiThread(new Action(ShowSaveSuccess));
                 }
                 catch (Exception ex)
                 {

@@ -49,7 +49,7 @@ namespace XH_Bill_SN
             FunctionSet.Sqlite_ExecuteNonQuery(this, FentaRix.ConnectionType.Default,
                 ResourceStrings.ReadStoredString(5854) + D_TableName_CE + ResourceStrings.ReadStoredString(16872), false, 60, false, true);
             // Temporary rows are removed for both flag values on billCheckHandler, while
-            // ResetAllInputs and HandleLoadFailure remove them only for false.
+            // ResetAllInputs and ShowSaveSuccess remove them only for false.
             if (billCheckHandler != null)
             {
                 billCheckHandler.Bill_TemporaryDel_Last(this, BillName, true);
@@ -308,7 +308,7 @@ namespace XH_Bill_SN
             catch { }
         }
 
-        void HandleLoadFailure()
+        void ShowSaveSuccess()
         {
             try
             {
@@ -316,8 +316,9 @@ namespace XH_Bill_SN
             }
             catch { }
 
-            // The error is shown first; the temporary tables from the failed load are then removed
-            // and the master and detail controls cleared, so no partial bill is left.
+            // After a committed save (SaveBillChanges) the success message is shown first, as the SN
+            // bill's ResetBillData shows it; the temporary tables of the saved bill are then removed
+            // and the master and detail controls cleared for the next bill.
             FunctionSet.MessgeError(this, null, ResourceStrings.ReadStoredString(15434), "", "", true);
             try
             {
