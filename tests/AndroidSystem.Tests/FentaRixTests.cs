@@ -712,6 +712,41 @@ namespace AndroidSystem.Tests
             }
         }
 
+        /// <summary>The same bill on the label driver (Other_Print): its fields are the Print_Set rows of the bill's name
+        /// (Printer_BleTooth_Name set: head, empty: goods), their value columns looked up in List_Table / List_Bill_Detail.</summary>
+        [Fact]
+        public void Bill_print_on_the_label_driver_sends_the_fields_of_Print_Set()
+        {
+            BehindTheCheck.Ensure();
+            const string set = "(ID, IsPrint, PrinterName, ISSYNC, Printer_Width, T1, Title1, SetTitle1_Position, T2, Title2, SetTitle2_Position, DataSize, IsPrint_BillName, PrintType, " +
+                "Printer_BleTooth_Name, Print_Number, Printer_XY, Printer_GoRowNum, TitleSize, Name, Row_Index, Data_Columns, Decimal_Num, Space_Num, Print_Title, Print_Kind, IsSum)";
+            BehindTheCheck.Local("PRINT.db", "DROP TABLE IF EXISTS Print_Set", "DROP TABLE IF EXISTS List_Table", "DROP TABLE IF EXISTS List_Bill_Detail",
+                "CREATE TABLE Print_Set " + set, "CREATE TABLE List_Table (Table_Index, Columns_Name, Search_ColumnsName)", "CREATE TABLE List_Bill_Detail (Bill_Index, Columns_Name, Search_ColumnsName)",
+                "INSERT INTO Print_Set " + set + " VALUES (1,'TRUE','','TRUE',58,'','','','','','',0,'FALSE','','BT-Printer',1,'',0,0,'测试单','1','单号','','0','单号:','','FALSE')," +
+                "(2,'TRUE','','TRUE',58,'','','','','','',0,'FALSE','','',1,'',0,0,'测试单','1','商品','','0','商品','','FALSE')",
+                "INSERT INTO List_Table VALUES ('测试单','单号','BillNo')", "INSERT INTO List_Bill_Detail VALUES ('测试单','商品','GoodsName')");
+            using (BehindTheCheck.OnHandheld())
+            {
+                var phone = TestPhone.Start("FentaRix.BlueToothActivity");
+                phone.Do("pick Bluetooth_Paired_devices 0");
+                Assert.Contains("Connected to BT-Printer", phone.Do("tap 仍要继续重连"));
+                Global_Variables.Struct_Print_Data.PrintType = "Other";
+                var m = new System.Data.DataTable(); m.Columns.Add("BillNo"); m.Rows.Add("NO-0003");
+                var d = new System.Data.DataTable(); d.Columns.Add("GoodsID"); d.Columns.Add("GoodsName"); d.Rows.Add("G1", "苹果");
+                phone = TestPhone.Start("FentaRix.OpenImage_Activity");
+                var activity = Host.Current;
+                long before = Sent;
+                Android.OS.Looper.MainLooper.Invoke(() => Global_Variables.FunctionSet.Bluetooth_Bill_Print(activity, "测试单", "1", m, d, "GoodsID", ""));
+                for (int i = 0; i < 50 && Sent == before; i++) System.Threading.Thread.Sleep(100);
+                System.Threading.Thread.Sleep(500);
+                Assert.True(Sent > before, "nothing sent to the printer");
+                var text = System.Text.Encoding.GetEncoding("GB18030").GetString(File.ReadAllBytes(PrinterFile).Skip((int)before).ToArray());
+                Assert.Contains("单号:NO-0003\n", text);
+                Assert.Contains("商品\n苹果", text);
+                Global_Variables.Struct_Print_Data.PrintType = "";
+            }
+        }
+
         /// <summary>The same bill on the SP540 driver (SP300_Print): its layout is zw_smallbill_d of the bill's XML id
         /// (UpID; PrintFlag 1 = goods columns), a goods column's value column looked up by its colName_o.</summary>
         [Fact]
