@@ -425,6 +425,41 @@ namespace AndroidSystem.Tests
             }
         }
 
+        /// <summary>The multi-line grid's column settings (表格栏位配置, a long press on its header) on the goods search in
+        /// the grid style: confirmed as shown, each field keeps its change flag, sum flag and alignment.</summary>
+        [Fact]
+        public void Grid_column_settings_confirmed_as_shown_keep_each_fields_flags()
+        {
+            BehindTheCheck.Ensure();
+            bool style = Global_Variables.Is_DataGridView;
+            // title/column/width/type/decimals/change flag (2: a changeable column)/sum flag/alignment (1 left, 2 right)
+            const string columns = "编码/item_no/100/String/-1/1/0/2|售价/price/100/NUM/2/2/1/1";
+            using var tables = new BehindTheCheck.SettingsTables();
+            tables.Table("Wboss_Goats_CE", "ShowGoodsFrmSQL,GoodsShowColumn,GoodsShowColumn2,GoodsShowColumnName", new object[] { "t_goods", "", columns, "编码/item_no" });
+            tables.Table("UserSetList", "GoodsShowColumn2", new object[] { "" });
+            try
+            {
+                Global_Variables.Is_DataGridView = true;   // the lists' grid style, a login setting
+                var phone = Open("AndroidSystem.SelectMessage.Show_Goods_Frm");
+                DataGridView_MultiLine grid = null;
+                Android.OS.Looper.MainLooper.Invoke(() =>
+                {
+                    void Walk(Android.Views.View v) { if (grid == null && v is DataGridView_MultiLine g) grid = g; else if (v is Android.Views.ViewGroup p) for (int i = 0; i < p.ChildCount; i++) Walk(p.GetChildAt(i)); }
+                    Walk(Host.Current.Window.DecorView);
+                    grid.Title_TextView_List[0].PerformLongClick();
+                });
+                Assert.Contains("表格栏位配置", phone.Screen());
+                phone.Do("tap 确定");
+                Assert.Equal(columns, Global_Variables.CommonVariable.DataSet_XML_Message.Tables["UserSetList"].Rows[0]["GoodsShowColumn2"]);
+                var fields = grid.DataGroidColumnList.SelectMany(c => c.DataGridColumns.SelectMany(r => r)).ToList();
+                var price = fields.Single(f => f.SingleRow_BindColumn == "price");
+                Assert.Equal(1, price.Column_IsChange);
+                Assert.True(price.SingleRow_IsSumData);
+                Assert.Equal(Android.Views.GravityFlags.Right | Android.Views.GravityFlags.CenterVertical, fields.Single(f => f.SingleRow_BindColumn == "item_no").SingleRow_GravityFlags);
+            }
+            finally { Global_Variables.Is_DataGridView = style; }
+        }
+
         static string Rows(string file, string sql)
         {
             using var conn = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(BehindTheCheck.AppFolder, file));

@@ -1710,9 +1710,13 @@ namespace FentaRix
                             EditText_FiledWidth.Text = FiledLine_Item_Array[2].ToString();
                             EditText_FiledWidth.Tag = FiledLine_Item_Array[3].ToString();
                             EditText_DefaultWidth.Text = "0";
+                            // The tag keeps the change flag (1, or 2), which the dialog does not
+                            // show, so it is written back as it was.
+                            EditText_DefaultWidth.Tag = "1";
                             try
                             {
                                 EditText_DefaultWidth.Text = FiledLine_Item_Array[4].ToString();
+                                EditText_DefaultWidth.Tag = FiledLine_Item_Array[5].ToString();
                             }
                             catch
                             {
@@ -1938,15 +1942,15 @@ namespace FentaRix
                             }
                             newSet += "/" + EditText_Total[5].Text.ToString();
                             // Image fields are written with change flag 0, so the parser skips
-                            // them on the next rebuild. Every other field gets 1, which also drops
-                            // any earlier sum mark of 2.
+                            // them on the next rebuild. Every other field keeps its own change
+                            // flag (1, or 2).
                             if (EditText_Total[3].Text.ToUpper() == "Image_Button".ToUpper())
                             {
-                                newSet += "/0/0";
+                                newSet += "/0";
                             }
                             else
                             {
-                                newSet += "/1/0";
+                                newSet += "/" + EditText_Total[5].Tag.ToString();
                             }
                             if (EditText_Total[6].Text == "")
                             {
