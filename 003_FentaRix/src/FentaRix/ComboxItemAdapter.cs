@@ -42,8 +42,8 @@ namespace FentaRix
             set { gravityType = value; }
         }
         /// <summary>
-        /// Clears and drops ListItem on dispose. The caller's list is emptied too, because the
-        /// adapter holds the same list instance.
+        /// Drops ListItem on dispose. The adapter holds the caller's list instance, so it is let
+        /// go, not emptied.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
@@ -51,7 +51,6 @@ namespace FentaRix
             {
                 if (ListItem != null)
                 {
-                    ListItem.Clear();
                     ListItem = null;
                 }
             }

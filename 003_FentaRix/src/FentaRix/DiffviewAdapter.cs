@@ -21,8 +21,8 @@ namespace FentaRix
         private int _SelectIndex;
 
         /// <summary>
-        /// Clears the caller's list in place, so any other holder of that same List also sees it
-        /// emptied; Count throws after this.
+        /// Lets go of the caller's list without emptying it, so any other holder of that same List
+        /// keeps its entries; Count throws after this.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
@@ -30,7 +30,6 @@ namespace FentaRix
             {
                 if (DiffList != null)
                 {
-                    DiffList.Clear();
                     DiffList=null;
                 }
             }

@@ -63,8 +63,8 @@ namespace FentaRix
         private String Column2 = "";
 
         /// <summary>
-        /// Empties and releases both lists before the base dispose. Errors while clearing are
-        /// ignored so the base dispose always runs.
+        /// Releases both lists before the base dispose. They are the caller's lists, so they are
+        /// let go, not emptied.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
@@ -72,7 +72,6 @@ namespace FentaRix
             {
                 if (GoodsList != null)
                 {
-                    GoodsList.Clear();
                     GoodsList = null;
                 }
             }
@@ -82,7 +81,6 @@ namespace FentaRix
             {
                 if (ShowColumnCSS != null)
                 {
-                    ShowColumnCSS.Clear();
                     ShowColumnCSS = null;
                 }
             }

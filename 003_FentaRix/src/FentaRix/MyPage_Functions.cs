@@ -70,9 +70,8 @@ namespace FentaRix
             {
                 if (ListCheck != null)
                 {
-                    // This is the list given to the constructor, so the caller's list is emptied
-                    // too.
-                    ListCheck.Clear();
+                    // This is the list given to the constructor: it is only let go, so the caller
+                    // and a newer adapter over the same list keep its entries.
                     ListCheck = null;
                 }
             }
