@@ -233,13 +233,18 @@ namespace FentaRix.OrderEdit
                         return true;
                     case DragAction.Exited:
                         return true;
-                    // The swap is done on Drop; Ended only refreshes, so a drag released outside
-                    // the list leaves the data unchanged.
+                    // The swap is done on Drop; Ended shows the dragged row again and refreshes, so
+                    // a drag released outside the list leaves the data unchanged.
                     case DragAction.Drop:	// 放下拖拽项时会调用此事件
                         if (IsLock == false) StopDrag();
                         return true;
                     case DragAction.Ended:	// 当拖拽结束后会调用此事件
-                        if (IsLock == false) ((DragListAdapter)Adapter).NotifyDataSetChanged();
+                        if (IsLock == false)
+                        {
+                            ((DragListAdapter)Adapter).SetInvisiblePosition(ListView.InvalidPosition);
+                            ((DragListAdapter)Adapter).ShowDropItem(true);
+                            ((DragListAdapter)Adapter).NotifyDataSetChanged();
+                        }
                         return true;
                     // Location events land here: each one first auto-scrolls, then slides rows
                     // toward the finger's row, and marks the order as changed.
