@@ -27,8 +27,8 @@ namespace XH_Bill_SN
     {
 
         /// <summary>
-        /// Empties and drops the item list before the base dispose. The list is the one passed by
-        /// the caller, so the caller's list is cleared as well.
+        /// Drops the item list before the base dispose. The list is the one passed by the caller,
+        /// so it is let go, not emptied.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
@@ -36,7 +36,6 @@ namespace XH_Bill_SN
             {
                 if (ListItem != null)
                 {
-                    ListItem.Clear();
                     ListItem = null;
                 }
             }
