@@ -299,18 +299,21 @@ namespace XH_Bill
                                 return;
                             }
                             Module_Dialog.IsColse = true;
+                            // The line keeps the time written here, which a later merge of the same
+                            // barcode matches on.
+                            string editTime = DateTime.Now.ToString( "yyyy-MM-dd HH:mm:ss" );
                             sSelect = "Update QRCollectPriceTag_Data Set " + Environment.NewLine;
                             // The edited quantity has to be an integer. Input that does not parse
                             // throws and is reported by the catch below.
                             sSelect += "QRCollectPriceTag_Number=" + Convert.ToInt32( Module_Dialog.InputEdit.Text.Trim() ).ToString() + "," + Environment.NewLine;
-                            sSelect += "QRCollectPriceTag_updateTime='" + DateTime.Now.ToString( "yyyy-MM-dd HH:mm:ss" ) + "'" + Environment.NewLine;
+                            sSelect += "QRCollectPriceTag_updateTime='" + editTime + "'" + Environment.NewLine;
                             sSelect += "Where QRCollectPriceTag_Barcode='" + SqlText( dr["QRCollectPriceTag_Barcode"].ToString() ) + "'" + Environment.NewLine;
-                            // Matches by barcode and a Convert(...,121) expression on the update
-                            // time. The delete uses the rowid instead.
-                            sSelect += "And Convert(Nvarchar(10),QRCollectPriceTag_updateTime,121)='" + SqlText( dr["QRCollectPriceTag_updateTime"].ToString() ) + "'" + Environment.NewLine;
+                            // Matches by barcode and the line's rowid alias, as the delete does.
+                            sSelect += "And rowid=" + dr["QRCollectPriceTag_Serial"].ToString() + Environment.NewLine;
                             FunctionSet.Sqlite_ExecuteNonQuery( this,  ConnectionType.DataBase, sSelect, true, 60, false, true );
 
                             dr["QRCollectPriceTag_Number"] = Convert.ToInt32( Module_Dialog.InputEdit.Text.Trim() );
+                            dr["QRCollectPriceTag_updateTime"] = editTime;
 
                             myDataGridView.SourceData = m_mDataTable;
                             ( (DataGridView_MultiLine_ItemAdapter) myDataGridView.DataGrid_ListView.Adapter ).Grid_DataTable = m_mDataTable;

@@ -297,6 +297,15 @@ namespace AndroidSystem.Tests
 
     public class PriceTagTests
     {
+        static FentaRix.User_ListView Lines(Android.Views.View v)
+        {
+            if (v is FentaRix.User_ListView list) return list;
+            if (v is Android.Views.ViewGroup g)
+                for (int i = 0; i < g.ChildCount; i++)
+                    if (Lines(g.GetChildAt(i)) is FentaRix.User_ListView found) return found;
+            return null;
+        }
+
         [Fact]
         public void Price_tags_are_collected_locally_and_uploaded_to_the_server_kept_or_anew()
         {
@@ -318,6 +327,19 @@ namespace AndroidSystem.Tests
                 phone.Do("type collectpricetag_barcode 6901234567891");
                 Assert.Contains("(2 rows)", phone.Do("tap collectpricetag_add"));
                 Assert.Equal(3.0, ServerData.LocalScalar("DB_INFO.db", "SELECT SUM(QRCollectPriceTag_Number) FROM QRCollectPriceTag_Data"));
+                // A tap on a line (the grid has no id: its list is the screen's User_ListView) and 修改 store the new
+                // quantity in that line's row; a later scan of that barcode adds to it (a second on, so the edit's time
+                // differs from the add's).
+                System.Threading.Thread.Sleep(1100);
+                var grid = Lines(Android.App.Host.Current.Window.DecorView);
+                Android.OS.Looper.MainLooper.Invoke(() => grid.PerformItemClick(0));
+                phone.Do("type CSS_Dialog_EditText_Value 5");
+                phone.Do("tap 修改");
+                Assert.Equal(5.0, ServerData.LocalScalar("DB_INFO.db", "SELECT QRCollectPriceTag_Number FROM QRCollectPriceTag_Data WHERE QRCollectPriceTag_Barcode='6901234567891'"));
+                phone.Do("type collectpricetag_number 1");
+                phone.Do("type collectpricetag_barcode 6901234567891");
+                phone.Do("tap collectpricetag_add");
+                Assert.Equal(6.0, ServerData.LocalScalar("DB_INFO.db", "SELECT QRCollectPriceTag_Number FROM QRCollectPriceTag_Data WHERE QRCollectPriceTag_Barcode='6901234567891'"));
                 // On a PDA the upload is refused (the PC fetches the data); the login's network mode is not a PDA.
                 Assert.Contains("请到PC端上操作", phone.Do("tap collectpricetag_update"));
                 phone.Do("tap 确定");
@@ -338,7 +360,7 @@ namespace AndroidSystem.Tests
                 Assert.Equal(2, Android.App.Host.OpenDialogs.Count);
                 Assert.Equal(2L, ServerData.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Time_Server"));
                 Assert.Equal(2L, ServerData.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Barcode_Server WHERE QRCollectPriceTag_Barcode='6901234567890' AND QRCollectPriceTag_Number=1"));
-                Assert.Equal(3L, ServerData.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Barcode_Server"));
+                Assert.Equal(8L, ServerData.ServerScalar("SELECT COUNT(*) FROM QRCollectPriceTag_Barcode_Server"));
                 // The closing USE names the settings' catalog, which is not there: the app shows the refusal, and the
                 // shared connection stays on its catalog.
                 Assert.Contains("Database '' does not exist", phone.Screen());
