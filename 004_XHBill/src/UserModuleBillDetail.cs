@@ -17,7 +17,9 @@ namespace XH_Bill
     [Activity(Label = "单据权限")]
     public class UserModuleBillDetail : Activity
     {
-        public string ALL_Jurisdiction = "打印单据";
+        // Entries are "text/column"; the columns are those under which the bill screen
+        // (Bill_Activity.FillDataSet_Create) reads these rights.
+        public string ALL_Jurisdiction = "打印单据/打印单据";
         private string M_BillID = "";
         private string OpenID = "";
         private Button btn_save;
@@ -45,7 +47,7 @@ namespace XH_Bill
                 {
                     // Approval is offered only while bill checking is switched on globally. It is
                     // appended as a further comma-separated entry for the split below.
-                    ALL_Jurisdiction = ALL_Jurisdiction + ",审核单据";
+                    ALL_Jurisdiction = ALL_Jurisdiction + ",审核单据/审核单据";
                 }
 
                 M_BillID = Intent.GetStringExtra("ID");
