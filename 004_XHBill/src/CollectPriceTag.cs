@@ -740,11 +740,13 @@ namespace XH_Bill
                                 string str = "";
                                 foreach ( DataRow dr in m_UploadDataTable.Rows )
                                 {
-                                    // If the upload is cancelled partway, the loop stops but the
-                                    // transaction still commits. The server then holds only the
-                                    // rows sent so far, and this device's earlier rows are gone.
+                                    // If the upload is cancelled partway, the transaction is
+                                    // rolled back, so the server keeps this device's earlier rows.
                                     if ( IsLoop == false )
-                                        break;
+                                    {
+                                        mCommand.Transaction.Rollback();
+                                        return;
+                                    }
 
                                     // (4) 上传
                                     mCommand.CommandText = "Insert Into QRCollectPriceTag_Data_Server Values ('" + CommonVariable.Android_Number +
