@@ -709,6 +709,26 @@ namespace AndroidSystem.Tests
 
         static long Sent => File.Exists(PrinterFile) ? new FileInfo(PrinterFile).Length : 0;
 
+        /// <summary>Connects the paired printer, prints bill 测试单 (XML id 1: head BillNo = billNo, one goods line G1 苹果)
+        /// on the given driver as the bill screens print it, and returns the bytes the printer got.</summary>
+        static byte[] PrintBill(string printType, string billNo)
+        {
+            var phone = TestPhone.Start("FentaRix.BlueToothActivity");
+            phone.Do("pick Bluetooth_Paired_devices 0");
+            Assert.Contains("Connected to BT-Printer", phone.Do("tap 仍要继续重连"));
+            Global_Variables.Struct_Print_Data.PrintType = printType;
+            var m = new System.Data.DataTable(); m.Columns.Add("BillNo"); m.Rows.Add(billNo);
+            var d = new System.Data.DataTable(); d.Columns.Add("GoodsID"); d.Columns.Add("GoodsName"); d.Rows.Add("G1", "苹果");
+            TestPhone.Start("FentaRix.OpenImage_Activity");
+            var activity = Host.Current;
+            long before = Sent;
+            Android.OS.Looper.MainLooper.Invoke(() => Global_Variables.FunctionSet.Bluetooth_Bill_Print(activity, "测试单", "1", m, d, "GoodsID", ""));
+            for (int i = 0; i < 50 && Sent == before; i++) System.Threading.Thread.Sleep(100);
+            System.Threading.Thread.Sleep(500);
+            Global_Variables.Struct_Print_Data.PrintType = "";
+            return File.ReadAllBytes(PrinterFile).Skip((int)before).ToArray();
+        }
+
         /// <summary>A bill printed as the bill screens print it (FunctionSet.Bluetooth_Bill_Print) on the ESC driver
         /// of the print settings (ESC_Other), with its layout rows in the Print store (Print_Set).</summary>
         [Fact]
@@ -722,19 +742,7 @@ namespace AndroidSystem.Tests
                 "('测试单','1','1','2','Goods','商品','Goods','GoodsName','','','0')");
             using (BehindTheCheck.OnHandheld())
             {
-                var phone = TestPhone.Start("FentaRix.BlueToothActivity");
-                phone.Do("pick Bluetooth_Paired_devices 0");
-                Assert.Contains("Connected to BT-Printer", phone.Do("tap 仍要继续重连"));
-                Global_Variables.Struct_Print_Data.PrintType = "ESC_Other";
-                var m = new System.Data.DataTable(); m.Columns.Add("BillNo"); m.Rows.Add("NO-0001");
-                var d = new System.Data.DataTable(); d.Columns.Add("GoodsID"); d.Columns.Add("GoodsName"); d.Rows.Add("G1", "苹果");
-                phone = TestPhone.Start("FentaRix.OpenImage_Activity");
-                var activity = Host.Current;
-                long before = Sent;
-                Android.OS.Looper.MainLooper.Invoke(() => Global_Variables.FunctionSet.Bluetooth_Bill_Print(activity, "测试单", "1", m, d, "GoodsID", ""));
-                for (int i = 0; i < 50 && Sent == before; i++) System.Threading.Thread.Sleep(100);
-                System.Threading.Thread.Sleep(500);
-                var bytes = File.ReadAllBytes(PrinterFile).Skip((int)before).ToArray();
+                var bytes = PrintBill("ESC_Other", "NO-0001");
                 var text = System.Text.Encoding.GetEncoding("GB18030").GetString(bytes);
                 // ESC @ (reset), the bill name centred (ESC a 1), the head column, the goods column and its row,
                 // then the paper fed out (ESC J 100).
@@ -743,7 +751,6 @@ namespace AndroidSystem.Tests
                 Assert.Contains("\u001Ba\u0000\u001D!\u0000单号:NO-0001\r\n", text);
                 Assert.Contains("商品\r\n苹果\r\n", text);
                 Assert.Equal(new byte[] { 0x1B, 0x4A, 100 }, bytes.TakeLast(3).ToArray());
-                Global_Variables.Struct_Print_Data.PrintType = "";
             }
         }
 
@@ -762,23 +769,11 @@ namespace AndroidSystem.Tests
                 "INSERT INTO List_Table VALUES ('测试单','单号','BillNo')", "INSERT INTO List_Bill_Detail VALUES ('测试单','商品','GoodsName')");
             using (BehindTheCheck.OnHandheld())
             {
-                var phone = TestPhone.Start("FentaRix.BlueToothActivity");
-                phone.Do("pick Bluetooth_Paired_devices 0");
-                Assert.Contains("Connected to BT-Printer", phone.Do("tap 仍要继续重连"));
-                Global_Variables.Struct_Print_Data.PrintType = "Other";
-                var m = new System.Data.DataTable(); m.Columns.Add("BillNo"); m.Rows.Add("NO-0003");
-                var d = new System.Data.DataTable(); d.Columns.Add("GoodsID"); d.Columns.Add("GoodsName"); d.Rows.Add("G1", "苹果");
-                phone = TestPhone.Start("FentaRix.OpenImage_Activity");
-                var activity = Host.Current;
-                long before = Sent;
-                Android.OS.Looper.MainLooper.Invoke(() => Global_Variables.FunctionSet.Bluetooth_Bill_Print(activity, "测试单", "1", m, d, "GoodsID", ""));
-                for (int i = 0; i < 50 && Sent == before; i++) System.Threading.Thread.Sleep(100);
-                System.Threading.Thread.Sleep(500);
-                Assert.True(Sent > before, "nothing sent to the printer");
-                var text = System.Text.Encoding.GetEncoding("GB18030").GetString(File.ReadAllBytes(PrinterFile).Skip((int)before).ToArray());
+                var bytes = PrintBill("Other", "NO-0003");
+                Assert.NotEmpty(bytes);
+                var text = System.Text.Encoding.GetEncoding("GB18030").GetString(bytes);
                 Assert.Contains("单号:NO-0003\n", text);
                 Assert.Contains("商品\n苹果", text);
-                Global_Variables.Struct_Print_Data.PrintType = "";
             }
         }
 
