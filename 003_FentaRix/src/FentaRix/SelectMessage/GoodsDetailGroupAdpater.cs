@@ -200,10 +200,13 @@ namespace FentaRix.SelectMessage
                         TextView text1 = view.FindViewById<TextView>(Resource.Id.GD_textView_Name);
                         TextView text2 = view.FindViewById<TextView>(Resource.Id.GD_textView_Value);
                         text1.LayoutParameters.Height = Global_Variables.FunctionSet.GetAndroid_Height(45);
-                        // Values of 11 characters or less are held at the fixed row height; longer
-                        // values keep the layout's height so they can wrap.
-                        if (item.ValueText.Length <= 11)
+                        // Values of 11 characters or less (a null value counts as empty) are held at
+                        // the fixed row height; longer values get the layout's wrap height back, also
+                        // on a recycled row, so they can wrap.
+                        if (("" + item.ValueText).Length <= 11)
                             text2.LayoutParameters.Height = Global_Variables.FunctionSet.GetAndroid_Height(45);
+                        else
+                            text2.LayoutParameters.Height = ViewGroup.LayoutParams.WrapContent;
                         // The fallbacks are written back into the item, so the defaults remain on
                         // it after the first draw.
                         if(item.FontSize<=0)
