@@ -108,8 +108,7 @@ namespace XH_Bill_SN
                     if (SNC.SN_Type != 0)
                     {
                         // Takes the first SN_Message row for this Bill_XMLID; if there is none,
-                        // indexing [0] throws and the catch below ends the upload with an empty
-                        // list.
+                        // indexing [0] throws and the catch below hands the error to the caller.
                         SNC.SN_DataRow = Global_Variables.CommonVariable.DataSet_XML_Message.Tables["SN_Message"].Select(
                             "[Bill_XMLID] = " + Bill_XMLID)[0];
 
@@ -147,8 +146,12 @@ namespace XH_Bill_SN
                     _List = _List1;
                 }
             }
-            catch
-            { }
+            catch (Exception er)
+            {
+                // As the normal upload (Save_Bill_Class.Save_Order_UpData) does, a failure is
+                // handed to the caller, which reports it, instead of passing for a bill skipped.
+                throw new Exception(er.Message, er);
+            }
 
             return _List;
         }

@@ -271,8 +271,7 @@ namespace AndroidSystem.Tests
             edition.Settings("Bill_REG_Scheme_Column", "Bill_Cls_No,Column_Name,Column_Type", new object[] { "901", "M_ID", "int" });
             // The bill's serial settings (UpLoad_SN): outbound flag and SN_Type (2: serials by line), and where its serials are kept.
             edition.Settings("BillMessage", "Bill_Name,Is_Out,SN_Type", new object[] { "序列号入库", "", "2" });
-            edition.Settings("SN_Message", "Bill_XMLID,SN_TableName,SN_TableName_CE,Sn_SerialNumberColumn,SN_SelectSql,SN_SNColumn,MID_Column,QtyColumn,GoodIDColumn,KeyColumn",
-                new object[] { "901", "SNB_billflow", "SNB_S", "sncode", "SNB_billflow", "sncode", "billid", "Qty", "MaterialID", "billid" });
+            edition.Settings("SN_Message", "Bill_XMLID,SN_TableName,SN_TableName_CE,Sn_SerialNumberColumn,SN_SelectSql,SN_SNColumn,MID_Column,QtyColumn,GoodIDColumn,KeyColumn");   // its row: after the first try below
             edition.Settings("Column_M_Table_Message", "XML_ID,Column_Name,IsIntoData");
             // The bill list and its single settings (004 User_Bill_Message names), read after the lines are saved.
             edition.Settings("S_Bill_List_DataTable", "Bill_Name_ColumnName,Setting_tableName_ColumnName", new object[] { "序列号入库", "901" });
@@ -308,6 +307,11 @@ namespace AndroidSystem.Tests
                     Assert.Contains("row 0: 1 | [ ] w | [单号:SN-005]", screen);
                     // Tick the bill, 上传, confirm: the upload thread runs the SN centre's UpLoad_SN for it.
                     Assert.Contains("row 0: 1 | [x] w", phone.Do("tap w"));
+                    // With no SN_Message row for the bill, its SN_Message[0] fails, and the failure is reported.
+                    phone.Do("tap 上传"); phone.Do("tap 确定");
+                    Assert.Contains("Index was outside the bounds of the array", TestPhone.WaitFor(phone, "错误提示"));
+                    phone.Do("tap 确定");
+                    Global_Variables.CommonVariable.DataSet_XML_Message.Tables["SN_Message"].Rows.Add(new object[] { "901", "SNB_billflow", "SNB_S", "sncode", "SNB_billflow", "sncode", "billid", "Qty", "MaterialID", "billid" });
                     Assert.Contains("\"确认上传单据吗？\"", phone.Do("tap 上传"));
                     phone.Do("tap 确定");
                     Assert.Contains("成功重传单据：1张单据", TestPhone.WaitFor(phone, "成功重传单据"));
