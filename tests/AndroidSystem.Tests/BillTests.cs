@@ -179,6 +179,44 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void New_bill_weighing_barcode_without_a_layout_setting_reads_the_amount_and_derives_the_quantity()
+        {
+            BehindTheCheck.Ensure();
+            var rights = Global_Variables.CommonVariable.BillMessage_Table;
+            var (code, sbra) = (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra);
+            var table = new DataTable();
+            table.Columns.Add("BillType"); table.Columns.Add("IsBill");
+            table.Rows.Add("可扫称重码", "√");
+            Global_Variables.CommonVariable.BillMessage_Table = table;
+            using var online = new Online();
+            try
+            {
+                // Goods G1 sold by weight, and no barcode layout in the server's parameters: the default layout (amount in hundredths).
+                Server("IF OBJECT_ID('t_item_info') IS NULL CREATE TABLE t_item_info (item_no nvarchar(20), item_subno nvarchar(20), item_barcode nvarchar(20), item_SaleMode nvarchar(4))",
+                    "DELETE FROM t_item_info WHERE item_no='G1'", "INSERT INTO t_item_info VALUES ('G1','G1','6901','2')",
+                    "IF OBJECT_ID('t_sys_param') IS NULL CREATE TABLE t_sys_param (param_id nvarchar(50), param_data nvarchar(200))",
+                    "DELETE FROM t_sys_param WHERE param_id='scale_barcode_case'");
+                (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra) = ("21000010125000000", true);
+                var bill = new AndroidSystem.Frm_Axml.Bill_Activity();
+                var goods = new FentaRix.Struct_Class.CtrlMessage("G1") { ReturnID = "G1" };
+                var price = new FentaRix.Struct_Class.CtrlMessage("5");
+                var number = new FentaRix.Struct_Class.CtrlMessage("1");
+                void Set(string field, object value) => typeof(XH_Bill.Bill_Activity).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(bill, value);
+                Set("Ctrl_D_GoodsName", goods); Set("Ctrl_D_Price", price); Set("Ctrl_D_GoodsNumber", number);
+                var m = new System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage>();
+                var d = new System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage> { goods, price, number };
+                DataRow row = null;
+                Looper.MainLooper.Invoke(() => bill.Fill_Ctrl_Last(Application.Context, ref m, ref d, ref row));
+                Assert.Equal(2.5, Convert.ToDouble(number.ShowText));   // 12.50 at 5
+            }
+            finally
+            {
+                Global_Variables.CommonVariable.BillMessage_Table = rights;
+                (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra) = (code, sbra);
+            }
+        }
+
+        [Fact]
         public void New_bill_unit_change_lists_the_goods_prices_and_keeps_the_default_unit_setting_on()
         {
             BehindTheCheck.Ensure();

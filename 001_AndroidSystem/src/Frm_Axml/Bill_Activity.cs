@@ -545,9 +545,8 @@ namespace AndroidSystem.Frm_Axml
                         {
                             scaleCase_obj = scaleCase_obj.ToString();
                         }
-                        // A null scalar here throws a NullReferenceException before the switch is
-                        // reached, because nothing replaces it with a default.
-                        switch (scaleCase_obj.ToString())
+                        // A missing setting (null scalar) reads as "" and takes the default case.
+                        switch (Convert.ToString(scaleCase_obj))
                         {
                             case "2":
                                 quo_1 = 1000;
