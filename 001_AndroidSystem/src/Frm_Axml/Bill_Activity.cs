@@ -699,11 +699,9 @@ namespace AndroidSystem.Frm_Axml
                 {
                     stock_id = Ctrl_Bill_Stock.ReturnID;
                 }
-                if (Ctrl_Bill_Emp != null)
+                if (Ctrl_Bill_DateTime != null)
                 {
-                    // bill_date is taken from the employee control's ReturnID, the same value as
-                    // emp_id.
-                    bill_date = Ctrl_Bill_Emp.ReturnID;
+                    bill_date = Ctrl_Bill_DateTime.ShowText;
                 }
 
 
