@@ -426,14 +426,15 @@ namespace AndroidSystem.Tests
         }
 
         /// <summary>The multi-line grid's column settings (表格栏位配置, a long press on its header) on the goods search in
-        /// the grid style: confirmed as shown, each field keeps its change flag, sum flag and alignment.</summary>
+        /// the grid style: confirmed as shown, each field keeps its change flag, sum flag and alignment, and a column of
+        /// ten fields keeps its order.</summary>
         [Fact]
         public void Grid_column_settings_confirmed_as_shown_keep_each_fields_flags()
         {
             BehindTheCheck.Ensure();
             bool style = Global_Variables.Is_DataGridView;
             // title/column/width/type/decimals/change flag (2: a changeable column)/sum flag/alignment (1 left, 2 right)
-            const string columns = "编码/item_no/100/String/-1/1/0/2|售价/price/100/NUM/2/2/1/1";
+            string columns = "编码/item_no/100/String/-1/1/0/2" + string.Concat(Enumerable.Range(1, 9).Select(i => ",字段" + i + "/x" + i + "/50/String/-1/1/0/1")) + "|售价/price/100/NUM/2/2/1/1";
             using var tables = new BehindTheCheck.SettingsTables();
             tables.Table("Wboss_Goats_CE", "ShowGoodsFrmSQL,GoodsShowColumn,GoodsShowColumn2,GoodsShowColumnName", new object[] { "t_goods", "", columns, "编码/item_no" });
             tables.Table("UserSetList", "GoodsShowColumn2", new object[] { "" });
@@ -456,6 +457,9 @@ namespace AndroidSystem.Tests
                 Assert.Equal(1, price.Column_IsChange);
                 Assert.True(price.SingleRow_IsSumData);
                 Assert.Equal(Android.Views.GravityFlags.Right | Android.Views.GravityFlags.CenterVertical, fields.Single(f => f.SingleRow_BindColumn == "item_no").SingleRow_GravityFlags);
+                // With the picture column on (as the bill screens set it), redraws such as a width change keep one picture column.
+                Android.OS.Looper.MainLooper.Invoke(() => { grid.SetImageColumn_Format(true, "item_no", 60); grid.ReShowDataGroid(); grid.ReShowDataGroid(); });
+                Assert.Single(grid.DataGroidColumnList, c => c.DataGridColumns.Any(r => r.Any(f => f.SingleRow_BindColumn == "Image_Button")));
             }
             finally { Global_Variables.Is_DataGridView = style; }
         }

@@ -379,6 +379,13 @@ namespace FentaRix
                 catch
                 {
                 }
+                try
+                {
+                    Image_Format.IsRowShow = false;
+                }
+                catch
+                {
+                }
 
                 // The settings string is nested: '|' separates columns, '&' separates the stacked
                 // rows inside a column, ',' separates the fields in a row, and '/' separates a
@@ -1187,10 +1194,9 @@ namespace FentaRix
                     DataGroidColumnList.Insert(0, RowSelect_Format);
                 }
 
-                // The image column has no IsRowShow guard, so every call to DrawGridStruct inserts
-                // it again at the front.
-                if (IsShow_Image == true && Image_Format.Grid_ColumnName != "")
+                if (IsShow_Image == true && Image_Format.Grid_ColumnName != "" && Image_Format.IsRowShow == false)
                 {
+                    Image_Format.IsRowShow = true;
                     DataGroidColumnList.Insert(0, Image_Format);
                 }
                 // The columns are inserted at index 0 in this order, so the final left-to-right
@@ -1881,9 +1887,9 @@ namespace FentaRix
                                 {
                                     Edit6.Text = "0";
                                 }
-                                string Asc_1 = Edit1.Text + Edit2.Text + Edit3.Text;
-                                string Asc_2 = Edit4.Text + Edit5.Text + Edit6.Text;
-                                if (Convert.ToInt32(Asc_1) > Convert.ToInt32(Asc_2))
+                                var Asc_1 = (Convert.ToInt32(Edit1.Text), Convert.ToInt32(Edit2.Text), Convert.ToInt32(Edit3.Text));
+                                var Asc_2 = (Convert.ToInt32(Edit4.Text), Convert.ToInt32(Edit5.Text), Convert.ToInt32(Edit6.Text));
+                                if (Asc_1.CompareTo(Asc_2) > 0)
                                 {
                                     List<EditText> temp_1 = CtrlList_Edit[j];
                                     CtrlList_Edit[j] = CtrlList_Edit[j + 1];
