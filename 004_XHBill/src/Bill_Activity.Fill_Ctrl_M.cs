@@ -230,7 +230,8 @@ namespace XH_Bill
                         if (M_CtrlRows[k_Rows][ViewFormField.Show].ToString().ToUpper() == "COMBOX")
                         {
                              // Read-only combo fields get no cursor and no keyboard. Editable ones
-                             // with a numeric data type switch to a single-line numeric keyboard.
+                             // switch to a single-line keyboard: whole numbers for INI (integer),
+                             // with a decimal point for FLO (float).
                              if (Convert.ToBoolean(M_CtrlRows[k_Rows]["IsReadOnly"]))
                             {
                                 N_Edit.SetCursorVisible(false);
@@ -242,12 +243,12 @@ namespace XH_Bill
                                 if (M_CtrlRows[k_Rows][ViewFormField.DataType].ToString().ToUpper() == "INI")
                                 {
                                     N_Edit.SetSingleLine(true);
-                                    N_Edit.InputType = (Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagDecimal);
+                                    N_Edit.InputType = (Android.Text.InputTypes.ClassNumber);
                                 }
                                 if (M_CtrlRows[k_Rows][ViewFormField.DataType].ToString().ToUpper() == "FLO")
                                 {
                                     N_Edit.SetSingleLine(true);
-                                    N_Edit.InputType = (Android.Text.InputTypes.ClassNumber);
+                                    N_Edit.InputType = (Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagDecimal);
                                 }
                             }
 

@@ -56,8 +56,8 @@ namespace MelriVia
     /// </summary>
     internal static class BillColumnType
     {
-        public const string TextNoNULL = "INI";
-        public const string IntNoNULL = "FLO";
+        public const string TextNoNULL = "FLO";
+        public const string IntNoNULL = "INI";
         public const string Number = "SBM";
         public const string DateTime = "RQ";
         public const string Client = "KHK";

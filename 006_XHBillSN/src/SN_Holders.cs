@@ -153,8 +153,8 @@ namespace XH_Bill_SN
     /// <summary>Data types that give a header text box a number keyboard (004: "INI", "FLO").</summary>
     internal static class CtrlMessage_ColumnTypeName
     {
-        public const string Text = "INI";
-        public const string Number = "FLO";
+        public const string Text = "FLO";
+        public const string Number = "INI";
     }
 
     /// <summary>Kinds of SQL text of the SN screens.</summary>
