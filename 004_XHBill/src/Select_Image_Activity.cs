@@ -2204,7 +2204,7 @@ namespace XH_Bill
                                     SelectWhere = " LIKE '%" + filterText + "%'";
                                     break;
                                 case SelectType.Op_SartToEnd:
-                                    SelectWhere = " LIKE '%" + filterText + "'";
+                                    SelectWhere = " LIKE '" + filterText + "%'";
                                     break;
                                 case SelectType.Op_Contain:
                                     SelectWhere = " LIKE '%" + filterText + "%'";
