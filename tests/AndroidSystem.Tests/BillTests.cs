@@ -432,6 +432,16 @@ namespace AndroidSystem.Tests
             Assert.Contains("== XH_Bill.Preset_Goods.Preset_GoodsList_Activity \"备用商品设置\"", screen);
             Assert.DoesNotContain("== dialog", screen);
             Assert.Equal("951", Host.Current.Intent.GetStringExtra("Par_Seid"));
+            // An administrator's long press offers to delete a class with its goods: 取消 keeps it, 确定 deletes it.
+            phone = Start(typeof(XH_Bill.Preset_Goods.Preset_Goods_Activity), ("MyMainVariable", true));
+            TestPhone.WaitFor(phone, "(1 rows)");
+            var list = Host.Current.FindViewById<Android.Widget.ListView>(FentaRix.Resource.Id.Preset_Goods_ListView);
+            Looper.MainLooper.Invoke(() => list.PerformItemLongClick(0));
+            phone.Do("tap 取消");
+            Assert.Equal(2L, ServerData.ServerScalar("SELECT count(*) FROM Product_ClassRVW WHERE Pro_ID LIKE 'PC-%'"));
+            Looper.MainLooper.Invoke(() => list.PerformItemLongClick(0));
+            phone.Do("tap 确定");
+            Assert.Equal(1L, ServerData.ServerScalar("SELECT count(*) FROM Product_ClassRVW WHERE Pro_ID LIKE 'PC-%'"));
         }
 
         [Fact]

@@ -448,11 +448,11 @@ namespace XH_Bill.Preset_Goods
                     //弹出窗口确定删除此类及其下所有商品
                     User_Dialog ShowDialog = new User_Dialog(this, FentaRix.Resource.Style.MyDialog);
                     ShowDialog.SetMessage("是否要删除此类下所有商品");
-                    ShowDialog.SetButton1("确定", (caller, arg) =>
+                    ShowDialog.SetButton1("取消", (caller, arg) =>
                     {
 
                     });
-                    ShowDialog.SetButton2("取消", (caller, arg) =>
+                    ShowDialog.SetButton2("确定", (caller, arg) =>
                     {
                         try
                         {
