@@ -30,6 +30,7 @@ namespace MelriVia
             string Text_Insert_2 = "";
             string Text_Insert_3 = "";
             string NewNo = "";
+            SqliteTransaction SqliteTran = null;
             try
             {
                 var MTable = M_DataTable;
@@ -55,6 +56,10 @@ namespace MelriVia
                 // One command object is reused for every delete and insert below. Its Parameters
                 // collection carries over between statements until it is cleared.
                 var Parameters_Source = new SqliteCommand("", Global_Variables.DataBaseConnection.SqliteConn);
+                // The deletes and inserts below run in one transaction, as in the sibling copy
+                // (004 Bill_Activity.Save_NewOrder.cs), so a failing step leaves the earlier rows.
+                SqliteTran = Global_Variables.DataBaseConnection.SqliteConn.BeginTransaction();
+                Parameters_Source.Transaction = SqliteTran;
                 #region Ú¬¢5ó˙■8
                 // The row ID is resolved only for a bill that has none yet. When the ID column is
                 // the bill-number column, the new bill number serves as the ID.
@@ -360,6 +365,9 @@ namespace MelriVia
                         {
                         }
                     }
+                    SqliteTran.Commit();
+                    SqliteTran = null;
+                    Parameters_Source.Transaction = null;
                     try
                     {
                         #region ç˝¿ã
@@ -495,6 +503,11 @@ namespace MelriVia
                 }
                 catch (Exception er)
                 {
+                    if (SqliteTran != null)
+                    {
+                        SqliteTran.Rollback();
+                        SqliteTran = null;
+                    }
                     Ac.RunOnUiThread(() =>
                     {
                         if (UShowDialog != null)
@@ -509,6 +522,10 @@ namespace MelriVia
             }
             catch (Exception er)
             {
+                if (SqliteTran != null)
+                {
+                    SqliteTran.Rollback();
+                }
                 Ac.RunOnUiThread(() =>
                 {
                     if (UShowDialog != null)

@@ -204,6 +204,7 @@ namespace AndroidSystem.Tests
                 // The store that the user picks in the header's store field (with none the bill is refused, "单据往来仓位不能与单据仓位相同").
                 var store = (FentaRix.Struct_Class.CtrlMessage)typeof(MelriVia.Bill_FZ_Activity).GetField("Ctrl_Bill_Stock", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Host.Current);
                 (store.ReturnID, store.ShowText) = ("1", "总仓");
+                var bill = Host.Current;
                 screen = phone.Do("tap 保存");
                 Assert.Contains("是否需要把单据保存到主表", screen);
                 // The handheld edition saves on the phone (header, lines, size rows) and closes the bill.
@@ -216,6 +217,12 @@ namespace AndroidSystem.Tests
                 // built from BILL_XMLINFO_DTL, so no pair is found. The goods, colours, sizes and quantities are in the size rows.
                 Assert.Equal("1:1::1.0:0.0 2:1::1.0:0.0", ServerData.LocalScalar("DB_INFO.db", "SELECT group_concat(ID || ':' || MID || ':' || GoodsID || ':' || Qty || ':' || Price, ' ') FROM FZ_SALE_D_CE"));
                 Assert.Equal("1:G1:1:2:2.0 1:G1:2:3:3.0", ServerData.LocalScalar("DB_INFO.db", "SELECT group_concat(VchCode || ':' || PtypeID || ':' || ColorID || ':' || SizeID || ':' || Qty, ' ') FROM FZ_SALE_S_CE"));
+                // A re-save of that bill that fails on its way (a bill-type column that its header lacks) leaves its saved rows.
+                var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                typeof(MelriVia.Bill_FZ_Activity).GetField("M_Main_ID", flags).SetValue(bill, "1");
+                typeof(MelriVia.Bill_FZ_Activity).GetField("Bill_TypeColumnName", flags).SetValue(bill, "BillType");
+                typeof(MelriVia.Bill_FZ_Activity).GetMethod("SaveBill", flags, new[] { typeof(Activity) }).Invoke(bill, new object[] { bill });
+                Assert.Equal("1 2 2", ServerData.LocalScalar("DB_INFO.db", "SELECT (SELECT count(*) FROM FZ_SALE_M_CE) || ' ' || (SELECT count(*) FROM FZ_SALE_D_CE) || ' ' || (SELECT count(*) FROM FZ_SALE_S_CE)"));
             }
             finally { Global_Variables.Is_DataGridView = grid; Global_Variables.CommonVariable.BillMessage_Table = rights; Global_Variables.CommonVariable.OpenID = user; }
         }
