@@ -255,7 +255,7 @@ namespace MelriVia
                             else
                             {
                                 //--小数类型
-                                if (M_CtrlRows[TempIndex]["数据类型"].ToString().ToUpper() == "String".ToUpper())
+                                if (M_CtrlRows[TempIndex]["数据类型"].ToString().ToUpper() == "Decimal".ToUpper())
                                 {
                                     N_Edit.SetSingleLine(true);
                                     N_Edit.InputType = Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagDecimal;
