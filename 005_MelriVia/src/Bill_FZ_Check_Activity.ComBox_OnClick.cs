@@ -468,6 +468,12 @@ namespace MelriVia
 						{//退出
 							CommonVariable.System_IsDialogState = false;
 						});
+						Dialog1.SetButton4("确定", (x, y) =>
+						{//确定: the picked date, written as "现在" writes it
+							EditText1.Text = NewDataPicker.DateTime.ToString("yyyy-MM-dd");
+							EditText1.Tag = EditText1.Text;
+							CommonVariable.System_IsDialogState = false;
+						});
 						Dialog1.Show();
 					}
 
