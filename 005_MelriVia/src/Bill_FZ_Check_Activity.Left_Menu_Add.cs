@@ -145,7 +145,8 @@ namespace MelriVia
                                 {
                                     AddAllowList_IsSend.Add(BillNo);
                                     string BillType = CommonVariable.DataSet_XML_Message.Tables["国外指令单号待引用"].Rows[i]["leixing"].ToString();
-                                    // A label is appended only for RK, XX and YK.
+                                    // RK, XX and YK get their label; any other type is labelled
+                                    // with its own code, so the two lists stay index-aligned.
                                     if (BillType == "RK")
                                     {
                                         AddAllowList_IsSend_Describe.Add("入库收货");
@@ -157,6 +158,10 @@ namespace MelriVia
                                     else if (BillType == "YK")
                                     {
                                         AddAllowList_IsSend_Describe.Add("移库");
+                                    }
+                                    else
+                                    {
+                                        AddAllowList_IsSend_Describe.Add(BillType);
                                     }
                                 }
                             }
