@@ -743,7 +743,10 @@ namespace MelriVia
                                 }
                             }
                         }
-                        if (!IsThreadGO) { throw new Exception(LoadInterface.StopStr); }
+                        // This runs on the UI thread, outside the catch below. After a stop, the Stop
+                        // button has already closed the progress dialog, so the size dialog is not
+                        // opened.
+                        if (!IsThreadGO) { return; }
                         // This post is queued behind the current UI block, so the size dialog
                         // opens after the code below has run.
                         RunOnUiThread(() =>
