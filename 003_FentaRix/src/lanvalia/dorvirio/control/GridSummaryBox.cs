@@ -86,27 +86,28 @@ namespace lanvalia.dorvirio.control
 						{
 							case "AVG":
 								{
-									try
+									// A value that fails to convert is skipped, and the average
+									// is taken over the rows that converted.
+									int _count = 0;
+									for (int i = 0; i < _D_DataList.Count; i++)
 									{
-										// A value that fails to convert stops the loop; the rows
-										// summed so far are kept, and for AVG they are still
-										// divided by the full row count.
-										for (int i = 0; i < _D_DataList.Count; i++)
+										try
 										{
 											_value += Convert.ToDouble(_D_DataList[i][_field.DBFieldName]);
+											_count++;
 										}
-									}
-									catch
-									{
+										catch
+										{
+										}
 									}
 
 									try
 									{
-										// With no rows the average stays 0 instead of dividing by
-										// zero.
-										if (_D_DataList.Count > 0)
+										// With no such rows the average stays 0 instead of
+										// dividing by zero.
+										if (_count > 0)
 										{
-											_value = Math.Round(_value / _D_DataList.Count, 4);
+											_value = Math.Round(_value / _count, 4);
 										}
 									}
 									catch
@@ -117,35 +118,36 @@ namespace lanvalia.dorvirio.control
 
 							case "GROUPSUM":
 								{
-									try
+									for (int i = stateIndex; i <= EndIndex; i++)
 									{
-										for (int i = stateIndex; i <= EndIndex; i++)
+										// EndIndex may run past the last row; those indexes
+										// are skipped rather than thrown, as is a value that
+										// fails to convert.
+										try
 										{
-											// EndIndex may run past the last row; those indexes
-											// are skipped rather than thrown.
 											if (i < _D_DataList.Count)
 											{
 												_value += Convert.ToDouble(_D_DataList[i][_field.DBFieldName]);
 											}
 										}
-									}
-									catch
-									{
+										catch
+										{
+										}
 									}
 								}
 								break;
 
 							default:
 								{
-									try
+									for (int i = 0; i < _D_DataList.Count; i++)
 									{
-										for (int i = 0; i < _D_DataList.Count; i++)
+										try
 										{
 											_value += Convert.ToDouble(_D_DataList[i][_field.DBFieldName]);
 										}
-									}
-									catch
-									{
+										catch
+										{
+										}
 									}
 								}
 								break;
