@@ -532,15 +532,13 @@ namespace MelriVia
 								if (selectedIndex >= 0)
 								{
 									var X = FunctionSet.GetCurr_DateTime(_Ctrl_DataType, date2.ToString());
-									// "hh" is the 12-hour specifier, so 15:30:00 becomes
-									// "03:30:00" with no AM/PM marker.
-									EditText1.Text = X.ToString("hh:mm:ss");
-									EditText1.Tag = X.ToString("hh:mm:ss");
+									EditText1.Text = X.ToString("HH:mm:ss");
+									EditText1.Tag = X.ToString("HH:mm:ss");
 								}
 								else
 								{
 									var X = FunctionSet.GetCurr_DateTime(_Ctrl_DataType, date2.ToString());
-									EditText1.Text = X.ToString("hh:mm:ss");
+									EditText1.Text = X.ToString("HH:mm:ss");
 								}
 							}
 							else
@@ -551,13 +549,13 @@ namespace MelriVia
 								if (selectedIndex >= 0)
 								{
 									var X = FunctionSet.GetCurr_DateTime(_Ctrl_DataType, date2.ToString());
-									EditText1.Text = X.ToString("hh:mm:ss");
-									EditText1.Tag = X.ToString("hh:mm:ss");
+									EditText1.Text = X.ToString("HH:mm:ss");
+									EditText1.Tag = X.ToString("HH:mm:ss");
 								}
 								else
 								{
 									var X = FunctionSet.GetCurr_DateTime(_Ctrl_DataType, date2.ToString());
-									EditText1.Text = X.ToString("hh:mm:ss");
+									EditText1.Text = X.ToString("HH:mm:ss");
 								}
 							}
 
@@ -565,6 +563,15 @@ namespace MelriVia
 						});
 						Dialog1.SetButton3("退出", (x, y) =>
 						{//退出
+							CommonVariable.System_IsDialogState = false;
+						});
+						Dialog1.SetButton4("确定", (x, y) =>
+						{//确定: the picked time, written as "现在" writes it
+							EditText1.Text = NewTimePicker.CurrentHour.IntValue().ToString("00") + ":" + NewTimePicker.CurrentMinute.IntValue().ToString("00") + ":00";
+							if (selectedIndex >= 0)
+							{
+								EditText1.Tag = EditText1.Text;
+							}
 							CommonVariable.System_IsDialogState = false;
 						});
 						Dialog1.Show();
