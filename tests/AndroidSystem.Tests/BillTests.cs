@@ -136,13 +136,16 @@ namespace AndroidSystem.Tests
             Assert.False(phone.Crashed);
         }
 
-        [Fact]
-        public void Check_bill_weighing_barcode_with_quantity_and_amount_gives_the_line_amount_over_quantity_as_its_price()
+        /// <summary>A bill screen's line hook after a weighing barcode's scan (its Fill_Ctrl_Last, given as fill), with the
+        /// user's right to scan them (the login's BillMessage_Table): goods G1 sold by weight (sale mode 2), the server's
+        /// barcode layout (null: none set), the scanned code as SelectUtils keeps it and the price the line shows. Gives the
+        /// line's quantity and price after the hook.</summary>
+        static (double qty, double price) WeighingScan(object screen, System.Type fieldsOf, string layout, string code, string shownPrice,
+            Action<System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage>, System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage>> fill)
         {
             BehindTheCheck.Ensure();
             var rights = Global_Variables.CommonVariable.BillMessage_Table;
-            var (code, sbra) = (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra);
-            // The user's rights (the login's BillMessage_Table): weighing barcodes may be scanned.
+            var (was, sbra) = (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra);
             var table = new DataTable();
             table.Columns.Add("BillType"); table.Columns.Add("IsBill");
             table.Rows.Add("可扫称重码", "√");
@@ -150,70 +153,47 @@ namespace AndroidSystem.Tests
             using var online = new Online();
             try
             {
-                // Goods G1 sold by weight (sale mode 2); the barcode layout 3: quantity, then amount, each in hundredths.
                 Server("IF OBJECT_ID('t_item_info') IS NULL CREATE TABLE t_item_info (item_no nvarchar(20), item_subno nvarchar(20), item_barcode nvarchar(20), item_SaleMode nvarchar(4))",
                     "DELETE FROM t_item_info WHERE item_no='G1'", "INSERT INTO t_item_info VALUES ('G1','G1','6901','2')",
                     "IF OBJECT_ID('t_sys_param') IS NULL CREATE TABLE t_sys_param (param_id nvarchar(50), param_data nvarchar(200))",
-                    "DELETE FROM t_sys_param WHERE param_id='scale_barcode_case'", "INSERT INTO t_sys_param VALUES ('scale_barcode_case','3')");
-                // The scanned code (as SelectUtils keeps it): 2.50 of the goods for 12.50.
-                (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra) = ("21000010025001250", true);
-                var check = new AndroidSystem.Frm_Axml.Bill_Check_Activity();
+                    "DELETE FROM t_sys_param WHERE param_id='scale_barcode_case'");
+                if (layout != null) Server("INSERT INTO t_sys_param VALUES ('scale_barcode_case','" + layout + "')");
+                (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra) = (code, true);
                 var goods = new FentaRix.Struct_Class.CtrlMessage("G1") { ReturnID = "G1" };
-                var price = new FentaRix.Struct_Class.CtrlMessage("9.90");
+                var price = new FentaRix.Struct_Class.CtrlMessage(shownPrice);
                 var number = new FentaRix.Struct_Class.CtrlMessage("1");
-                void Set(string field, object value) => typeof(XH_Bill.Bill_Check_Activity).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(check, value);
-                Set("Ctrl_D_GoodsName", goods); Set("Ctrl_D_Price", price); Set("Ctrl_D_GoodsNumber", number);
-                // The check screen's hook after a line's controls are filled (Bill_Check_Activity: DCtrl_ShowImage.Fill_Ctrl_Last).
-                var m = new System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage>();
-                var d = new System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage> { goods, price, number };
-                DataRow row = null;
-                Looper.MainLooper.Invoke(() => check.Fill_Ctrl_Last(Application.Context, ref m, ref d, ref row));
-                Assert.Equal(2.5, Convert.ToDouble(number.ShowText));
-                Assert.Equal(5.0, Convert.ToDouble(price.ShowText));
+                foreach (var (field, value) in new[] { ("Ctrl_D_GoodsName", goods), ("Ctrl_D_Price", price), ("Ctrl_D_GoodsNumber", number) })
+                    fieldsOf.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(screen, value);
+                Looper.MainLooper.Invoke(() => fill(new System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage>(), new System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage> { goods, price, number }));
+                return (Convert.ToDouble(number.ShowText), Convert.ToDouble(price.ShowText));
             }
             finally
             {
                 Global_Variables.CommonVariable.BillMessage_Table = rights;
-                (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra) = (code, sbra);
+                (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra) = (was, sbra);
             }
+        }
+
+        [Fact]
+        public void Check_bill_weighing_barcode_with_quantity_and_amount_gives_the_line_amount_over_quantity_as_its_price()
+        {
+            // The check screen's hook after a line's controls are filled (Bill_Check_Activity: DCtrl_ShowImage.Fill_Ctrl_Last);
+            // the barcode layout 3: quantity, then amount, each in hundredths. The code: 2.50 of the goods for 12.50.
+            var check = new AndroidSystem.Frm_Axml.Bill_Check_Activity();
+            var (qty, price) = WeighingScan(check, typeof(XH_Bill.Bill_Check_Activity), "3", "21000010025001250", "9.90",
+                (m, d) => { DataRow row = null; check.Fill_Ctrl_Last(Application.Context, ref m, ref d, ref row); });
+            Assert.Equal(2.5, qty);
+            Assert.Equal(5.0, price);
         }
 
         [Fact]
         public void New_bill_weighing_barcode_without_a_layout_setting_reads_the_amount_and_derives_the_quantity()
         {
-            BehindTheCheck.Ensure();
-            var rights = Global_Variables.CommonVariable.BillMessage_Table;
-            var (code, sbra) = (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra);
-            var table = new DataTable();
-            table.Columns.Add("BillType"); table.Columns.Add("IsBill");
-            table.Rows.Add("可扫称重码", "√");
-            Global_Variables.CommonVariable.BillMessage_Table = table;
-            using var online = new Online();
-            try
-            {
-                // Goods G1 sold by weight, and no barcode layout in the server's parameters: the default layout (amount in hundredths).
-                Server("IF OBJECT_ID('t_item_info') IS NULL CREATE TABLE t_item_info (item_no nvarchar(20), item_subno nvarchar(20), item_barcode nvarchar(20), item_SaleMode nvarchar(4))",
-                    "DELETE FROM t_item_info WHERE item_no='G1'", "INSERT INTO t_item_info VALUES ('G1','G1','6901','2')",
-                    "IF OBJECT_ID('t_sys_param') IS NULL CREATE TABLE t_sys_param (param_id nvarchar(50), param_data nvarchar(200))",
-                    "DELETE FROM t_sys_param WHERE param_id='scale_barcode_case'");
-                (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra) = ("21000010125000000", true);
-                var bill = new AndroidSystem.Frm_Axml.Bill_Activity();
-                var goods = new FentaRix.Struct_Class.CtrlMessage("G1") { ReturnID = "G1" };
-                var price = new FentaRix.Struct_Class.CtrlMessage("5");
-                var number = new FentaRix.Struct_Class.CtrlMessage("1");
-                void Set(string field, object value) => typeof(XH_Bill.Bill_Activity).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(bill, value);
-                Set("Ctrl_D_GoodsName", goods); Set("Ctrl_D_Price", price); Set("Ctrl_D_GoodsNumber", number);
-                var m = new System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage>();
-                var d = new System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage> { goods, price, number };
-                DataRow row = null;
-                Looper.MainLooper.Invoke(() => bill.Fill_Ctrl_Last(Application.Context, ref m, ref d, ref row));
-                Assert.Equal(2.5, Convert.ToDouble(number.ShowText));   // 12.50 at 5
-            }
-            finally
-            {
-                Global_Variables.CommonVariable.BillMessage_Table = rights;
-                (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra) = (code, sbra);
-            }
+            // No layout: the default, the amount in hundredths (12.50), the quantity at the line's price (5).
+            var bill = new AndroidSystem.Frm_Axml.Bill_Activity();
+            var (qty, _) = WeighingScan(bill, typeof(XH_Bill.Bill_Activity), null, "21000010125000000", "5",
+                (m, d) => { DataRow row = null; bill.Fill_Ctrl_Last(Application.Context, ref m, ref d, ref row); });
+            Assert.Equal(2.5, qty);
         }
 
         [Fact]
