@@ -29,11 +29,9 @@ namespace AndroidSystem.Tests
             {
                 var phone = TestPhone.Start("FentaRix.GPS_Activity");
                 Scalar(settings, table);
-                // A new catalog: the app creates its table 用户设置 there on each check-in while the server has no
-                // sp_MyMobile_SaveSignMessage, which fails once the table stands.
+                // A new catalog without the check-in table: the app creates it.
                 Directory.CreateDirectory(Path.GetDirectoryName(server));
                 File.Delete(server);
-                Scalar(server, table);
                 phone.Do("type GPS_Edit_ServerIP localhost");
                 phone.Do("type GPS_Edit_ServerUser sa");
                 phone.Do("type GPS_Edit_Time 10");

@@ -742,11 +742,11 @@ namespace FentaRix
                     Cmd.Dispose();
                     Con.Dispose();
 
-                    SqlCommand MsSQL = new SqlCommand("select count(*) from sys.objects where name='sp_MyMobile_SaveSignMessage'", Sql_Con);
+                    SqlCommand MsSQL = new SqlCommand("select count(*) from sys.objects where name='用户签到记录'", Sql_Con);
                     int Resus_Number = System.Convert.ToInt32(MsSQL.ExecuteScalar());
                     if (Resus_Number == 0)
                     {
-                        MsSQL.CommandText = "CREATE TABLE 用户设置 (" + "用户编码 TEXT (50) NOT NULL, " + "签到备注 TEXT (50), " + "签到客户 TEXT (50))";
+                        MsSQL.CommandText = "CREATE TABLE 用户签到记录 (" + "用户编码 nvarchar(50) NOT NULL, " + "签到时间 datetime, " + "备注 nvarchar(50), " + "照片 image, " + "是否上传 int, " + "经度 nvarchar(50), " + "纬度 nvarchar(50), " + "签到客户 nvarchar(50))";
                         MsSQL.ExecuteNonQuery();
                     }
                     MsSQL.CommandText = "INSERT INTO 用户签到记录 (用户编码,签到时间,备注,照片, 是否上传 ,经度, 纬度, 签到客户)" +
