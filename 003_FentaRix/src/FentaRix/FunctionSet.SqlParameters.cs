@@ -269,7 +269,7 @@ namespace FentaRix
                         }
                         else
                         {
-                            SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.NVarChar).Value  = _Value;
+                            SqlComm.Parameters.Add("@" + _ColumnName, System.Data.SqlDbType.Image).Value  = _Value;
                         }
                     }
                     else if (_DataType == "DATETIME".ToUpper() || _DataType == "DATE".ToUpper())
