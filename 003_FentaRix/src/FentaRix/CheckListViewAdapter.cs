@@ -107,14 +107,15 @@ namespace FentaRix
                             false);
                     }
 
+                    // The handler is detached while the row takes its new position and check
+                    // state, so restoring a recycled row does not write a stale value back into
+                    // the list.
+                    ((CheckBox) row).CheckedChange -= checkBox_Click;
                     ((CheckBox) row).Tag = position;
                     ((CheckBox) row).Checked = false;
 
-                    // Check state is set before the handler is re-attached, so restoring a
-                    // recycled row does not write a stale value back into the list.
                     if (nData.CheckedValue == true) { ((CheckBox) row).Checked = true; }
 
-                    ((CheckBox) row).CheckedChange -= checkBox_Click;
                     ((CheckBox) row).CheckedChange += checkBox_Click;
                     ((CheckBox) row).SetTextColor(LabTextColor);
                     ((CheckBox) row).TextSize = Lab_TextSize;
