@@ -633,10 +633,10 @@ namespace FentaRix
                                 System.Threading.Thread.Sleep(1000);
                             }
                         }
-                        else if (Show_One == true)
+                        else if (Show_One == true && HLargetChar_Count != 0)
                         {
-                            // In single-line mode, all records go into one image, each on its own
-                            // block of lines.
+                            // In single-line mode (table columns that all start at one X), all
+                            // records go into one image, each on its own block of lines.
                             Global_Variables.CommonVariable.Bluetooth_Print.ESC_PrinterReset();
 
                             //創建圖片內容（保存的區域）
