@@ -566,8 +566,10 @@ namespace FentaRix
         }
         void ListCtrl_ItemClick(object b, Android.Widget.AdapterView.ItemClickEventArgs c)
         {
-            // The position refers to the adapter currently shown. After filtering it can differ
-            // from the item's index in ListItems.
+            // The position refers to the adapter currently shown. A filtered row carries its index
+            // in ListItems in its TagString, and that index is handed on.
+            string itemIndex = ((ComboxItemAdapter)ListCtrl.Adapter)[c.Position].TagString;
+            if (itemIndex != "") { c = new Android.Widget.AdapterView.ItemClickEventArgs(c.Parent, c.View, System.Convert.ToInt32(itemIndex), c.Id); }
             ListItemSelectIndex = c.Position;
             if (ListItem_Click != null)
             {
@@ -1144,7 +1146,7 @@ namespace FentaRix
                         {
                             ComBoxItemData ComBoxItem = new ComBoxItemData();
                             ComBoxItem.ItemText = this.ListItems[i].ToString();
-                            ComBoxItem.TagString = "";
+                            ComBoxItem.TagString = i.ToString();
                             xxx.Add(ComBoxItem);
                             int X1 = this.ListItems[i].ToString().Split(new char[] { '\n' }).Length;
                             if (lineMax < X1)
@@ -1198,10 +1200,10 @@ namespace FentaRix
                     {
                         if (ListCtrl.Adapter != null && ListCtrl.Adapter.Count == 1)
                         {
-                            // Index 0 refers to the filtered adapter, not to ListItems, so callers
-                            // must read the item from the adapter rather than from
-                            // ListItems[ListItemSelectIndex].
-                            ListItemSelectIndex = 0;
+                            // The one row left is handed on by its index in ListItems (its TagString
+                            // after filtering).
+                            string itemIndex = ((ComboxItemAdapter)ListCtrl.Adapter)[0].TagString;
+                            ListItemSelectIndex = itemIndex == "" ? 0 : System.Convert.ToInt32(itemIndex);
                             if(ListItem_Click!=null)
                             {
                                  // Event args are null here, unlike a tap, so handlers must not
