@@ -32,7 +32,7 @@ namespace MelriVia
 		public void ComBox_OnClick(object sender, EventArgs e)
 		{
 			// Set before the try, so selectedIndex stays -1 if the Tag cannot be read. The time
-			// picker's "现在" button later checks it to decide whether Tag is written as well.
+			// picker's "现在" button later checks it.
 			selectedIndex = -1;
 
 			try
@@ -448,11 +448,11 @@ namespace MelriVia
 						Dialog1.SetTitle("字段【" + _Ctrl.Ctrl_DataRow["显示名称"].ToString().Trim().Replace("：", "").Replace("：", "")
 							+ "】日期选择界面");
 						Dialog1.SetMessageView(NewDataPicker);
-						// Clearing sets Tag to the integer -1, while "现在" stores a string in Tag.
+						// The buttons write only the text: Tag keeps the control index that this
+						// handler reads on the next tap.
 						Dialog1.SetButton1("清空", (x, y) =>
 						{//清空日期
 							EditText1.Text = "";
-							EditText1.Tag = -1;
 							CommonVariable.System_IsDialogState = false;
 						});
 						Dialog1.SetButton2("现在", (x, y) =>
@@ -461,7 +461,6 @@ namespace MelriVia
 							var X = FunctionSet.GetCurr_DateTime(null, date2.ToString());
 							// Written as yyyy-MM-dd even when the field's format is YYYYMMDD.
 							EditText1.Text = X.ToString("yyyy-MM-dd");
-							EditText1.Tag = X.ToString("yyyy-MM-dd");
 							CommonVariable.System_IsDialogState = false;
 						});
 						Dialog1.SetButton3("退出", (x, y) =>
@@ -471,7 +470,6 @@ namespace MelriVia
 						Dialog1.SetButton4("确定", (x, y) =>
 						{//确定: the picked date, written as "现在" writes it
 							EditText1.Text = NewDataPicker.DateTime.ToString("yyyy-MM-dd");
-							EditText1.Tag = EditText1.Text;
 							CommonVariable.System_IsDialogState = false;
 						});
 						Dialog1.Show();
@@ -526,14 +524,12 @@ namespace MelriVia
 								string _Ctrl_DataType;
 								_Ctrl_DataType = "L_Time";
 								var date2 = DateTime.Now;
-								// selectedIndex is read when the button is pressed. Only
-								// M_CtrlList controls (index 0 or more) also get their Tag
-								// updated.
+								// Both branches write only the text: Tag keeps the control
+								// index that this handler reads on the next tap.
 								if (selectedIndex >= 0)
 								{
 									var X = FunctionSet.GetCurr_DateTime(_Ctrl_DataType, date2.ToString());
 									EditText1.Text = X.ToString("HH:mm:ss");
-									EditText1.Tag = X.ToString("HH:mm:ss");
 								}
 								else
 								{
@@ -550,7 +546,6 @@ namespace MelriVia
 								{
 									var X = FunctionSet.GetCurr_DateTime(_Ctrl_DataType, date2.ToString());
 									EditText1.Text = X.ToString("HH:mm:ss");
-									EditText1.Tag = X.ToString("HH:mm:ss");
 								}
 								else
 								{
@@ -568,10 +563,6 @@ namespace MelriVia
 						Dialog1.SetButton4("确定", (x, y) =>
 						{//确定: the picked time, written as "现在" writes it
 							EditText1.Text = NewTimePicker.CurrentHour.IntValue().ToString("00") + ":" + NewTimePicker.CurrentMinute.IntValue().ToString("00") + ":00";
-							if (selectedIndex >= 0)
-							{
-								EditText1.Tag = EditText1.Text;
-							}
 							CommonVariable.System_IsDialogState = false;
 						});
 						Dialog1.Show();

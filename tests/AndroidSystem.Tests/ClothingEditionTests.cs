@@ -337,12 +337,24 @@ namespace AndroidSystem.Tests
             using (BehindTheCheck.OnHandheld())
             try
             {
+                // A date field in the header.
+                var set = Global_Variables.CommonVariable.DataSet_XML_Message;
+                set.Tables[4].Columns.Add("Other元素特性"); set.Tables[4].Columns.Add("显示名称");
+                set.Tables[4].Rows.Add("72", "2", "CMK_EditDate", "String", "", "到货日期", "False", "True", "", "", "到货日期");
+                set.Tables["Bill_Defined"].Rows.Add("72", "2", "2");
                 var phone = FromMenu((m, b) => m.GoTo_Bill_Check(Application.Context, b), "FZ验单");
                 var screen = phone.Screen();
                 Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Check_Activity \"查看FZ验单 - PDA\"", screen);
                 Assert.Contains("#Ctrl_Layout_Text TextView \"单号\"", screen);   // the header from Bill_Defined's order
                 Assert.Contains("toast: \"所有功能已激活！\"", screen);   // the lock dialog helper, unlocked in this build
                 Assert.DoesNotContain("== dialog", screen);
+                // The date field's 现在 writes today's date; the field opens its picker again on the next tap.
+                phone.Do("tap 到货日期");
+                screen = phone.Do("tap 现在");
+                Assert.Contains("EditText \"" + DateTime.Today.ToString("yyyy-MM-dd") + "\"", screen);
+                Assert.DoesNotContain("== dialog", screen);
+                Assert.Contains("TextView \"字段【到货日期】日期选择界面\"", phone.Do("tap 到货日期"));
+                phone.Do("tap 退出");
                 Looper.MainLooper.Invoke(() => ((Activity)Host.Current).FindViewById<Android.Widget.TabHost>(AndroidSystem.Resource.Id.tabHost1).CurrentTab = 1);
                 phone.Do("type BillCheck_D_BarCode 6901");
                 phone.Do("key Enter");
