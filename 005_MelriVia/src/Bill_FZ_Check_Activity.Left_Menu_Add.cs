@@ -75,14 +75,12 @@ namespace MelriVia
                 List<string> Bill_Nos = new List<string>();
                 List<string> Bill_Nos_Describe = new List<string>();
                 // Get and Send numbers are merged into one pass, so a number present in both
-                // fields appears twice.
-                foreach (string checkno in bill_nos1.Split(',').Concat(bill_nos2.Split(',')))
+                // fields appears twice. Empty entries (an empty Get or Send field) are skipped.
+                foreach (string checkno in bill_nos1.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Concat(bill_nos2.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)))
                 {
                     string[] parts = checkno.Split('/');
                     // Each comma entry must split on '/' into at least three fields with a numeric
-                    // third field. An empty Get or Send field still yields one empty entry, which
-                    // throws here, so the whole picker is dropped by the outer catch. A third
-                    // field of -1 leaves the entry out.
+                    // third field. A third field of -1 leaves the entry out.
                     if (Convert.ToInt16(parts[2]) != -1)
                     {
                         // The bill number is the text before the first "SEPARATOR". If an entry

@@ -337,11 +337,13 @@ namespace AndroidSystem.Tests
             using (BehindTheCheck.OnHandheld())
             try
             {
-                // A date field in the header.
+                // A date field in the header, and the bill-number lists of the "+" picker, none sent yet.
                 var set = Global_Variables.CommonVariable.DataSet_XML_Message;
                 set.Tables[4].Columns.Add("Other元素特性"); set.Tables[4].Columns.Add("显示名称");
                 set.Tables[4].Rows.Add("72", "2", "CMK_EditDate", "String", "", "到货日期", "False", "True", "", "", "到货日期");
                 set.Tables["Bill_Defined"].Rows.Add("72", "2", "2");
+                set.Tables.Add("采购验单").Columns.AddRange(new[] { new DataColumn("Bill_Get_No"), new DataColumn("Bill_Send_No") });
+                set.Tables["采购验单"].Rows.Add("", "");
                 var phone = FromMenu((m, b) => m.GoTo_Bill_Check(Application.Context, b), "FZ验单");
                 var screen = phone.Screen();
                 Assert.Contains("== AndroidSystem.Type_FZ.BillFZ_Check_Activity \"查看FZ验单 - PDA\"", screen);
@@ -355,6 +357,9 @@ namespace AndroidSystem.Tests
                 Assert.DoesNotContain("== dialog", screen);
                 Assert.Contains("TextView \"字段【到货日期】日期选择界面\"", phone.Do("tap 到货日期"));
                 phone.Do("tap 退出");
+                // "+" opens the picker of bills to add, empty while no bill numbers are listed.
+                Assert.Contains("TextView \"可添加的指令单据\"", phone.Do("tap Bill_Left_Title_Add"));
+                phone.Do("tap 取消");
                 Looper.MainLooper.Invoke(() => ((Activity)Host.Current).FindViewById<Android.Widget.TabHost>(AndroidSystem.Resource.Id.tabHost1).CurrentTab = 1);
                 phone.Do("type BillCheck_D_BarCode 6901");
                 phone.Do("key Enter");
