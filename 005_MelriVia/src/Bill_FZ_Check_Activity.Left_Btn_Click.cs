@@ -486,7 +486,7 @@ namespace MelriVia
                         // Single quotes in the caption are doubled so that the text cannot break
                         // the Select filter. If no bill row has this FormText, [0] throws and the
                         // click ends silently.
-                        var row_ = CommonVariable.DataSet_XML_Message.Tables[Struct_Class.mfield_Bill].Select($"if(FormText='{ sender_button.Text.Trim().Replace("'", "''")}',True,False)")[0];
+                        var row_ = CommonVariable.DataSet_XML_Message.Tables[Struct_Class.mfield_Bill].Select($"FormText='{ sender_button.Text.Trim().Replace("'", "''")}'")[0];
                         string TableID = row_[Struct_Class.mfield_TableID].ToString();
 
                         Bundle bundle_1 = new Bundle();
