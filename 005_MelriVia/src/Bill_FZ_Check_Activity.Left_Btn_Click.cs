@@ -527,8 +527,8 @@ namespace MelriVia
                     progressDialog.SetTitle("双击商品 ListView的行…");                                    //设置标题
                     progressDialog.SetMessage("Click 双击…");                                             //设置信息
                     progressDialog.SetButton("停止", (sender_, e_) => { IsThreadGO = false;CommonVariable.System_IsDialogState =false; progressDialog.Close(); });                //设置按钮
-                    // The progress dialog can't be dismissed by the back button. Only Stop or the
-                    // worker's error path closes it.
+                    // The progress dialog can't be dismissed by the back button. Stop, the worker's
+                    // error path or the end of its UI step closes it.
                     progressDialog.SetCancelable(false);
                     progressDialog.Show();                                                                                  //显示窗体
 
@@ -759,8 +759,9 @@ namespace MelriVia
                     }
 
                     // The flag is cleared here so that the next tap on a goods line counts as a
-                    // new one.
+                    // new one, and the progress dialog is closed.
                     CommonVariable.System_IsDialogState = false;                                //提交数据后执行
+                    progressDialog.Close();
                     // The category warning uses a floating style, so it can show together with the
                     // size dialog.
                     if (JudgmentIf_Exist_NoListCategory())
