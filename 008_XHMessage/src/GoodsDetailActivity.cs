@@ -1225,13 +1225,8 @@ namespace XH_Message
                 P_Dialog.SetEditInput(InputTypes.ClassNumber);
                 P_Dialog.SetTitle("打印份数");
                 P_Dialog.SetMessage(Key);
-                // The first button does nothing. Printing happens in the second button's handler.
+                // The first button saves the count and prints. The second button does nothing.
                 P_Dialog.SetButton1("确定", delegate
-                {
-                    //确定
-                });
-
-                P_Dialog.SetButton2("取消", delegate
                 {
                     try
                     {
@@ -1253,6 +1248,11 @@ namespace XH_Message
                     catch
                     {
                     }
+                });
+
+                P_Dialog.SetButton2("取消", delegate
+                {
+                    //取消
                 });
 
                 P_Dialog.Show();

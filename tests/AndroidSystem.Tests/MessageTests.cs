@@ -283,7 +283,10 @@ namespace AndroidSystem.Tests
             phone.Do("type PriceTag_Edit_00 价格标签"); phone.Do("type PriceTag_Edit_10 品名"); phone.Do("type PriceTag_Edit_11 名称");
             phone.Do("tap 保存");
             phone.Do("tap 菜单"); PickPopup("竖向外部打印菜单");
-            phone.Do("tap 取消");   // the count dialog's second button prints
+            phone.Do("tap 取消"); System.Threading.Thread.Sleep(500);   // the count dialog's 取消 prints nothing, 确定 prints
+            Assert.False(System.IO.File.Exists(bin), "取消 printed");
+            phone.Do("tap 菜单"); PickPopup("竖向外部打印菜单");
+            phone.Do("tap 确定");
             for (int i = 0; i < 100 && !System.IO.File.Exists(bin); i++) System.Threading.Thread.Sleep(100);
             Assert.True(System.IO.File.Exists(bin), "nothing printed; connected: " + Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState + "; " + phone.Screen());
             System.Threading.Thread.Sleep(300);
