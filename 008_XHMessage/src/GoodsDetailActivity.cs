@@ -1500,8 +1500,9 @@ namespace XH_Message
                 {
                 }
 
-                // At most four labels are copied. More entries in PriceTxt would throw here and
-                // close without a dialog.
+                // The list grows to hold every entry of PriceTxt; fewer entries keep the rest of
+                // the default labels.
+                Array.Resize(ref Labs, Math.Max(Labs.Length, PriceTxt.Count));
                 for (int i = 0; i < PriceTxt.Count; i++)
                 {
                     Labs[i] = PriceTxt[i].ToString();

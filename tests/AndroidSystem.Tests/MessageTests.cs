@@ -280,6 +280,9 @@ namespace AndroidSystem.Tests
             for (int i = 0; i < 100 && !Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState; i++) System.Threading.Thread.Sleep(100);
             Assert.True(Global_Variables.CommonVariable.BlueTooth_chatService.IsConnectState, "printer not connected: " + phone.Screen());
             phone.Do("tap 菜单"); PickPopup("打印价格标签");
+            phone.Do("tap PriceTag_Edit_11"); phone.Do("back");   // fills the field lists: an empty entry, the detail's fields and stores
+            Assert.Contains("row 4: ●总仓", phone.Do("tap PriceTag_Edit_BarCode_width"));
+            phone.Do("tap 取消");
             phone.Do("type PriceTag_Edit_00 价格标签"); phone.Do("type PriceTag_Edit_10 品名"); phone.Do("type PriceTag_Edit_11 名称");
             phone.Do("tap 保存");
             phone.Do("tap 菜单"); PickPopup("竖向外部打印菜单");
