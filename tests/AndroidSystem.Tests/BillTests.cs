@@ -210,10 +210,12 @@ namespace AndroidSystem.Tests
             string branch = Global_Variables.CommonVariable.OpenID;
             // Goods G1 in unit 1 has a branch price row, so its purchase price comes from the branch's row.
             BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_item_price", "DROP TABLE IF EXISTS t_item_unit", "DROP TABLE IF EXISTS t_branch_stock", "DROP TABLE IF EXISTS t_sup_price",
-                "CREATE TABLE t_item_price (branch_no text, item_no text, unit_type int, item_in_price real)", "CREATE TABLE t_item_unit (item_no text, unit_type int, item_in_price real)",
+                "CREATE TABLE t_item_price (branch_no text, item_no text, unit_type int, item_in_price real)",
+                "CREATE TABLE t_item_unit (item_no text, unit_type int, item_in_price real, item_dist_price real, item_pf_price real, item_sale_price real)",
                 "CREATE TABLE t_branch_stock (item_no text, branch_no text, cost_price real)",
                 "CREATE TABLE t_sup_price (item_no text, sup_no text, unit_type int, sup_price real, last_price real, upper_price real, lower_price real)",
-                "INSERT INTO t_item_price VALUES ('" + branch + "','G1',1,7.5)", "INSERT INTO t_item_unit VALUES ('G1',1,6)");
+                "DROP TABLE IF EXISTS t_ls_branch_price", "CREATE TABLE t_ls_branch_price (branch_no text, item_no text, unit_type int, branch_price real)",
+                "INSERT INTO t_item_price VALUES ('" + branch + "','G1',1,7.5)", "INSERT INTO t_item_unit VALUES ('G1',1,6,5,8,9)", "INSERT INTO t_ls_branch_price VALUES ('01','G1',1,4.5)");
             try
             {
                 using (BehindTheCheck.OnHandheld())
@@ -234,9 +236,14 @@ namespace AndroidSystem.Tests
                     Set("SelectRow", null);
                     Looper.MainLooper.Invoke(() => bill.ComBox_Change(Application.Context, false, ref unit, ref m, ref d));
                     Assert.Equal("√", table.Rows[0]["IsBill"]);
+                    // A distribution bill's line with no unit chosen takes the receiving branch's distribution price.
+                    AndroidSystem.Version_Diff_Class.OutInStoreID = "0101";
+                    DataTable prices = null;   // as the bill screens' goods scan calls it (Bill_Activity.Goods_SelectMessage)
+                    Looper.MainLooper.Invoke(() => prices = XH_Bill.User_ChangeClass.PriceFollow(Application.Context, "机构配出", "", "", "", "", "", null, goods.Rows[0], "G1", "", "", 1, null, false));
+                    Assert.Contains(prices.Rows.Cast<DataRow>(), r => r["PriceType"].ToString() == "配送价" && Convert.ToDouble(r["Price"]) == 4.5);
                 }
             }
-            finally { Global_Variables.CommonVariable.BillMessage_Table = rights; }
+            finally { Global_Variables.CommonVariable.BillMessage_Table = rights; AndroidSystem.Version_Diff_Class.OutInStoreID = ""; }
         }
 
         [Fact]

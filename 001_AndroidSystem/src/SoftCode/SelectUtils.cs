@@ -1299,7 +1299,7 @@ namespace AndroidSystem.SoftCode
                             bool IsBranchPrice = false;
                             if (!string.IsNullOrWhiteSpace(Version_Diff_Class.OutInStoreID))
                             {
-                                if (Convert.ToDouble(FunctionSet.ExecuteScalar(context, "select count(*) leg from t_ls_branch_price where branch_no='" + SqlText(Version_Diff_Class.OutInStoreID.Substring(0, 2)) + "' and item_no='" + GoodsID + "' and unit_type=" + UnitID + "")) > 0)
+                                if (Convert.ToDouble(FunctionSet.ExecuteScalar(context, "select count(*) leg from t_ls_branch_price where branch_no='" + SqlText(Version_Diff_Class.OutInStoreID.Substring(0, 2)) + "' and item_no='" + GoodsID + "'" + (string.IsNullOrWhiteSpace(UnitID) ? "" : " and unit_type=" + UnitID))) > 0)
                                 {
                                     if (!string.IsNullOrWhiteSpace(strSQL)) { strSQL += " \n union all \n "; }
                                     strSQL += " select isnull(branch_price,0.000000) [Price],'配送价' [PriceType],'配送价:' " + jh + " cast(cast(isnull(branch_price,0.000000) as decimal(18,3)) as nvarchar) [ShowValue]" +
