@@ -187,6 +187,16 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void New_bill_weighing_barcode_with_quantity_and_amount_gives_the_line_amount_over_quantity_as_its_price()
+        {
+            // Layout 3 on the new bill: 2.50 of the goods for 12.50.
+            var bill = new AndroidSystem.Frm_Axml.Bill_Activity();
+            var (qty, price) = WeighingScan(bill, typeof(XH_Bill.Bill_Activity), "3", "21000010025001250", "9.90",
+                (m, d) => { DataRow row = null; bill.Fill_Ctrl_Last(Application.Context, ref m, ref d, ref row); });
+            Assert.Equal((2.5, 5.0), (qty, price));
+        }
+
+        [Fact]
         public void New_bill_weighing_barcode_without_a_layout_setting_reads_the_amount_and_derives_the_quantity()
         {
             // No layout: the default, the amount in hundredths (12.50), the quantity at the line's price (5).
