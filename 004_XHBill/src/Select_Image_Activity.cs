@@ -638,7 +638,7 @@ namespace XH_Bill
 
                 string[] filplist = Old_Struct_SelectData.FilerList.Split(new char[] { ',' });
 
-                //在查询条件上方添加一个仅起说明作用的查询字段项
+                //在查询条件上方添加一个按全部查询字段查询的项（●查询字段/字段1+字段2）
                 if (filplist.Length > 1)
                 {
 
@@ -655,11 +655,11 @@ namespace XH_Bill
                         }
                         else
                         {
-                            Query_Fields_Text = Query_Fields_Text + "、" + aa2[1].ToString();
+                            Query_Fields_Text = Query_Fields_Text + "+" + aa2[1].ToString();
                         }
                     }
 
-                    Query_Fields_Text = "●查询字段：" + Query_Fields_Text;
+                    Query_Fields_Text = "●查询字段/" + Query_Fields_Text;
 
                     Old_Struct_SelectData.FilerList = Query_Fields_Text + "," + Old_Struct_SelectData.FilerList; ;
 
@@ -2213,7 +2213,7 @@ namespace XH_Bill
 
                             // A ReturnID holding several columns expands into one OR group, so a
                             // single typed value is matched against every listed column.
-                            if (Find_CtrlList[i].ReturnID.Contains(","))
+                            if (Find_CtrlList[i].ReturnID.Contains("+"))
                             {
                                 string[] valueList = Find_CtrlList[i].ReturnID.Split('+');
 

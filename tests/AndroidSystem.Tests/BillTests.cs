@@ -494,7 +494,7 @@ namespace AndroidSystem.Tests
             Server("IF OBJECT_ID('t_pickgoods') IS NULL CREATE TABLE t_pickgoods (goods_id nvarchar(20), goods_name nvarchar(40))",
                 "DELETE FROM t_pickgoods", "INSERT INTO t_pickgoods VALUES ('GA','红苹果')", "INSERT INTO t_pickgoods VALUES ('GB','青香蕉')");
             // As Bill_Activity.SelectAndAddGoods sets them for the goods field, then starts Select_Image_Activity.
-            Global_Variables.Struct_SelectData.FilerList = "名称/goods_name";   // one filter: with more, the caption entry it adds first has no "/" and the filter build fails
+            Global_Variables.Struct_SelectData.FilerList = "名称/goods_name";
             Global_Variables.Struct_SelectData.SqlString = "select goods_id, goods_name from t_pickgoods";
             Global_Variables.Struct_SelectData.ShowColumnList = Global_Variables.FunctionSet.Get_ShowColumnList(null, "编码/goods_id/100/String/-1/1|名称/goods_name/100/String/-1/1", false);
             Global_Variables.Struct_SelectData.IsShowCheckBox = false;
@@ -508,6 +508,13 @@ namespace AndroidSystem.Tests
             var screen = TestPhone.WaitFor(phone, "生成查询语句发生异常");
             Assert.Contains("Column '' does not belong", screen);
             Assert.DoesNotContain("syntax error", screen);
+            // With two filters the box put first searches both columns: a goods ID finds its row.
+            Global_Variables.Struct_SelectData.FilerList = "名称/goods_name,编码/goods_id";
+            phone = Start(typeof(XH_Bill.Select_Image_Activity), ("BillName", "入库单"), ("Btn_Click_NameList", ""), ("IfShow_String", ""), ("IsNotContainList", ""));
+            Assert.Contains("Ctrl_Layout_Text TextView \"●查询字段\"", phone.Screen());
+            phone.Do("type Ctrl_Layout_Edit GB");
+            phone.Do("tap Ctrl_Layout_Btn_Select");
+            Assert.Contains("Column '' does not belong", TestPhone.WaitFor(phone, "生成查询语句发生异常"));
         }
         [Fact]
         public void Assembly_bill_is_started_by_GoTo_Bill_New_for_its_bill_type_and_a_scanned_component_is_looked_up_in_the_local_store()
