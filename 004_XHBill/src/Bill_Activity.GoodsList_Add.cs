@@ -26,6 +26,7 @@ namespace XH_Bill
         /// </summary>
         public DataRow GoodsList_Add(Context context, int Old_Index = -1, string Old_PDA_RowNum = "")
         {
+            bool is_HasFormulaList = false;
             try
             {
                 #region 将界面控件数据传送到数据行
@@ -38,14 +39,13 @@ namespace XH_Bill
                 // AddRow belongs to D_DataTable but stays detached until the insert or add near
                 // the end. Values are mirrored into it column by column from the clone row.
                 DataRow AddRow = D_DataTable.NewRow();
-                bool is_HasFormulaList = false;
 
                 //20200506
                 if (FormulaList.Count == 0)
                 {
                     // FormulaList is filled only on a call that finds it empty, and it is reused
-                    // by later calls. Formulas are collected only for the columns the loop passes
-                    // through on that first call.
+                    // by later calls. A call that fails empties it again (see the catch), so a
+                    // list kept for later calls holds the formulas of every column.
                     is_HasFormulaList = true;//需要获取FormulaList数据源
                 }
 
@@ -500,6 +500,7 @@ namespace XH_Bill
             {
                 // Errors are reported to the user and the method returns null, so callers must
                 // check for null.
+                if (is_HasFormulaList) FormulaList.Clear();
                 Global_Variables.FunctionSet.MessgeError(this, Ex, "", "GoodsList_Add()", BillName ?? "", true);
                 return null;
             }

@@ -528,6 +528,7 @@ namespace XH_Bill
                                 DataRow Row = FindGoodsList(); //明细中是否存在该商品
                                 if (Row == null)
                                 {
+                                    Boolean HasD_CtrlListFormul = false;
                                     try
                                     {
                                         ///临时Row用于算式获取值///
@@ -535,7 +536,6 @@ namespace XH_Bill
                                         DataRow TemporaryNewRow = Temporary_D_DataTable.NewRow();
                                         DataRow Temporary_NewRow = D_DataTable.NewRow();
                                         ////公式表达式DEF公式
-                                        Boolean HasD_CtrlListFormul = false;
                                         // FormulaList is filled lazily only on the first pass that
                                         // finds it empty, and is reused for every later line and
                                         // call. Reordering D_CtrlRows after that has no effect on
@@ -743,6 +743,9 @@ namespace XH_Bill
 
                                     catch (Exception ex)
                                     {
+                                        // A list collected on this pass is emptied again, so the
+                                        // next line collects the formulas of every column.
+                                        if (HasD_CtrlListFormul) FormulaList.Clear();
                                         FunctionSet.MessgeError(context, ex, "", "明细添加失败,请截图报告系统管理员!", "单据管理  —— " + BillName, true);
                                     }
                                 }
