@@ -1167,7 +1167,7 @@ namespace XH_Bill
             }
         }
 
-        public void DateReader_SaveSqlite(DataTable _DataTable, string sqlStr, int Row_Count)
+        public void DateReader_SaveSqlite(DataTable _DataTable, string sqlStr, int Row_Count, SqlParameter TimeStampParameter = null)
         {
             List<string> columns = new List<string>();
             List<string> IndexColumnsList = new List<string>();
@@ -1209,18 +1209,20 @@ namespace XH_Bill
             cmd.ExecuteNonQuery();
             cmd.Transaction = Conn.BeginTransaction();
             cmd.CommandText = "Select Count(*) From sqlite_master Where name='" + tablename + "' And type='table'";
-            if (Convert.ToInt32(cmd.ExecuteScalar()) > 0)
+            // A download of the rows newer than the time stamp adds them to the table the phone has.
+            bool IsTableKept = Convert.ToInt32(cmd.ExecuteScalar()) > 0 && TimeStampParameter != null;
+            if (!IsTableKept)
             {
-                cmd.CommandText = "Drop Table [" + tablename + "]";
+                cmd.CommandText = "Drop Table If Exists [" + tablename + "]";
                 cmd.ExecuteNonQuery();
-            }
-            cmd.CommandText = sourceSql;
-            cmd.ExecuteNonQuery();
-            //创建索引
-            for (int i = 0; i < IndexColumnsList.Count; i++)
-            {
-                cmd.CommandText = IndexColumnsList[i].ToString();
+                cmd.CommandText = sourceSql;
                 cmd.ExecuteNonQuery();
+                //创建索引
+                for (int i = 0; i < IndexColumnsList.Count; i++)
+                {
+                    cmd.CommandText = IndexColumnsList[i].ToString();
+                    cmd.ExecuteNonQuery();
+                }
             }
             cmd.Parameters.Clear();
             cmd.CommandText = "Insert Into " + tablename + "(" + strSql1 + ") Values (" + strSql2 + ")";
@@ -1228,6 +1230,10 @@ namespace XH_Bill
             SqlConn = new SqlConnection(DataBaseConnection.SqlConn.ConnectionString);
             SqlConn.Open();
             SqlCmd = new SqlCommand(sqlStr, SqlConn);
+            if (TimeStampParameter != null)
+            {
+                SqlCmd.Parameters.Add(TimeStampParameter);
+            }
             DataReader = SqlCmd.ExecuteReader();
             RunOnUiThread(() =>
             {
@@ -1681,7 +1687,12 @@ namespace XH_Bill
                         }
                     }
                     DownConn.Close();
-                    DateReader_SaveSqlite(DownTable, DownSql, RowCount);
+                    SqlParameter TimeStampParameter = null;
+                    if (TimeStampValue != null && !string.IsNullOrWhiteSpace(TimeStampValue.ToString()))
+                    {
+                        TimeStampParameter = new SqlParameter("@" + Item.TimeStamp.Trim(), TimeStampValue);
+                    }
+                    DateReader_SaveSqlite(DownTable, DownSql, RowCount, TimeStampParameter);
                     RunOnUiThread(() =>
                     {
                         ProgressBar1.IncrementProgressBy(1);

@@ -75,8 +75,23 @@ namespace AndroidSystem.Tests
                 Assert.Equal(3.75, ServerData.LocalScalar("LocalData.db", "SELECT SUM(price) FROM t_down_goods"));
                 // text columns arrive with the server rows' values
                 Assert.Equal("Ink", ServerData.LocalScalar("LocalData.db", "SELECT goods_name FROM t_down_goods WHERE goods_id='G-2'"));
+                // With a time-stamp column and local rows (read from the phone's store), 取消 downloads only the newer
+                // rows and adds them to the rows the phone has.
+                list.Columns.Add("TimeStamp"); list.Columns.Add("TimeStampDeleteColumn");
+                list.Rows[0]["TimeStamp"] = "stamp"; list.Rows[0]["TimeStampDeleteColumn"] = "goods_id";
+                ServerData.Server("DROP TABLE IF EXISTS t_down_goods", "CREATE TABLE t_down_goods (goods_id nvarchar(20), goods_name nvarchar(50), stamp nvarchar(20))",
+                    "INSERT INTO t_down_goods VALUES ('G-1','Pen','2024-01-01'),('G-3','Cap','2024-03-01')");
+                foreach (var db in new[] { "DB_INFO.db", "LocalData.db" })
+                    BehindTheCheck.Local(db, "DROP TABLE IF EXISTS t_down_goods", "CREATE TABLE t_down_goods (goods_id text, goods_name text, stamp text)",
+                        "INSERT INTO t_down_goods VALUES ('G-0','Old','2023-12-01'),('G-1','Pen','2024-01-01')");
+                phone = new Phone();
+                phone.Start(typeof(XH_Bill.DataDown), new Android.OS.Bundle());
+                Assert.Contains("本地已有数据", phone.Do("tap Down_Btn"));
+                screen = phone.Do("tap 取消");
+                if (!screen.Contains("操作完成")) screen = TestPhone.WaitFor(phone, "操作完成");
+                Assert.Equal("G-0,G-1,G-3", ServerData.LocalScalar("LocalData.db", "SELECT group_concat(goods_id) FROM (SELECT goods_id FROM t_down_goods ORDER BY goods_id)"));
             }
-            finally { ds.Tables.Remove(list); }
+            finally { ds.Tables.Remove(list); BehindTheCheck.Local("DB_INFO.db", "DROP TABLE IF EXISTS t_down_goods"); }
         }
     
         [Fact]
