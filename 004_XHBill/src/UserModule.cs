@@ -1170,6 +1170,17 @@ namespace XH_Bill
                     }
                 }
 
+                // Every option of the check list shows the value saved for it, which dtModule
+                // holds (dtModule5 was read with PR2 rows only).
+                foreach (DataRow drow in dtModule5.Rows)
+                {
+                    DataRow[] saved = dtModule.Select("ModuleID='" + SqlText(drow["ModuleID"].ToString()) + "'");
+                    if (saved.Length > 0)
+                    {
+                        drow["IsJurisdiction"] = saved[0]["IsJurisdiction"];
+                    }
+                }
+
                 // Price types with no saved row are added in memory with an empty IsJurisdiction,
                 // so they show unchecked.
                 dtModule2 = Global_Variables.FunctionSet.ExecuteFill(this, "select * from " + Global_Variables.CommonVariable.PDAPrice_Module_Name + " where BillTypeID='" + SqlText(uid) + "'", null, true);
