@@ -33,8 +33,8 @@ namespace XH_Bill
         /// </summary>
         protected void Left_Menu_Add(object sender, EventArgs e)
         {
-            // Any exception in building the dialog is swallowed here, so a malformed setting or
-            // missing table means the dialog is simply never shown, with no message.
+            // Any exception in building the dialog ends the method with an error message, so a
+            // malformed setting or missing table means the dialog is not shown.
             try
             {
 
@@ -68,10 +68,9 @@ namespace XH_Bill
                 // Both settings are comma-separated entries. Each entry needs a name ending before
                 // its first '<' and at least three '/'-separated parts, the third a 16-bit
                 // integer. For example, "A<b>/c/2" gives the name "A" and the tag "2". An empty
-                // field, which also happens when the setting itself is empty, has no third part
-                // and throws, which aborts the whole method.
-                string[] str = CommonVariable.DataSet_XML_Message.Tables["系统工作模块"].Rows[0]["菜单_单据选择"].ToString().Split(',');
-                string[] str1 = CommonVariable.DataSet_XML_Message.Tables["系统工作模块"].Rows[0]["菜单_插件选择"].ToString().Split(',');
+                // setting, or an empty field such as after a trailing comma, gives no entry.
+                string[] str = CommonVariable.DataSet_XML_Message.Tables["系统工作模块"].Rows[0]["菜单_单据选择"].ToString().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] str1 = CommonVariable.DataSet_XML_Message.Tables["系统工作模块"].Rows[0]["菜单_插件选择"].ToString().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                 List<string> str_content = new List<string>();
                 List<string> str_content1 = new List<string>();
@@ -413,8 +412,9 @@ namespace XH_Bill
                 // whatever the number of items.
                 view.LayoutParameters.Height = FunctionSet.GetAndroid_Height(550);
             }
-            catch
+            catch (Exception ex)
             {
+                FunctionSet.MessgeError(this, ex, "", "添加工具菜单", this.BillName ?? "", true);
             }
         }
     }

@@ -24,8 +24,8 @@ namespace XH_Bill
         // 定义菜单-添加事项
         protected void Left_Menu_Add(object sender, EventArgs e)
         {
-            // Any exception while building the lists ends the method here silently, so the dialog
-            // is simply not shown and no message appears.
+            // Any exception while building the lists ends the method with an error message, and
+            // the dialog is not shown.
             try
             {
                 // This layout is only passed so the inflated view gets layout parameters; with
@@ -70,9 +70,9 @@ namespace XH_Bill
 
 
                 // Each comma-separated entry must have at least three '/'-separated fields and
-                // contain '_'. Otherwise str[2] or Substring throws and the outer catch drops the
-                // whole dialog.
-                foreach (string sss in 反审核单列表.Split(','))
+                // contain '_'. Otherwise str[2] or Substring throws and the outer catch reports it
+                // instead of showing the dialog. An empty list, or an empty entry, gives no entry.
+                foreach (string sss in 反审核单列表.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     string[] str = sss.Split('/');
 
@@ -140,7 +140,7 @@ namespace XH_Bill
 
                 // This loop feeds the same lists as the loop above, so both sources end up in one
                 // tab.
-                foreach (string sss in 反审核已完成出单列表.Split(','))
+                foreach (string sss in 反审核已完成出单列表.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     string[] str = sss.Split('/');
 
@@ -408,8 +408,9 @@ namespace XH_Bill
                 user_Dialog.Show();
                 layout1.LayoutParameters.Height = FunctionSet.GetAndroid_Height(550);
             }
-            catch
+            catch (Exception ex)
             {
+                FunctionSet.MessgeError(this, ex, "", "添加相关单据", BillName + "", true);
             }
         }
     }

@@ -99,6 +99,11 @@ namespace AndroidSystem.Tests
             Assert.Contains("I-Bill v8.9 验单 入库验单 (PDA用户)", screen);
             Assert.Contains("\"已验货物\"", screen);
             Assert.Contains("== dialog \"#20462\"", screen);   // Fill_Ctrl_Table: settings table named by hidden "#184"
+            // The side menu's add button answers under its picker's title; the picker's layout (Left_Menu_Add.axml) is not
+            // in the project, so here that is the error of its build.
+            phone.Do("tap 确定"); phone.Do("tap 确定");
+            phone.Do("tap Bill_Left_Title_Add");
+            Assert.Contains("== dialog \"添加相关单据\"", TestPhone.WaitFor(phone, "添加相关单据"));
         }
 
         [Fact]
@@ -557,6 +562,12 @@ namespace AndroidSystem.Tests
                     Assert.DoesNotContain("正在读取中", screen);
                     var row = (DataRow)typeof(XH_Bill.Bill_Assemble_Activity).GetField("SelectRow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Host.Current);
                     Assert.Equal("cg1", row["goods_id"]);
+                    // The side menu's add button answers under its picker's title (here the error of its build: the
+                    // picker's layout, Left_Menu_Add.axml, is not in the project).
+                    phone.Do("tap 确定");
+                    phone.Do("tap Bill_Left_Title_Add");
+                    Assert.Contains("== dialog \"添加工具菜单\"", TestPhone.WaitFor(phone, "添加工具菜单"));
+                    phone.Do("tap 确定");
                 }
             }
             finally { (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE) = (barcodes, goods); }
