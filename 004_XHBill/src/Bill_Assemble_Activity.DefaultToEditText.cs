@@ -41,7 +41,7 @@ namespace XH_Bill
                                         // Digit strings are widened to dates: 8 digits is
                                         // yyyyMMdd, 6 digits yyyyMM becomes the first of that
                                         // month, and 4 digits yyyy becomes January 1.
-                                        if (row.Table.Columns[M_CtrlList[i].Ctrl_DataRow["DataName"].ToString()].DataType.Name.ToString().ToLower()=="datetime")//用YYYYMMDD转日期时间型 返回yyyymmdd格式
+                                        if (row.Table.Columns[M_CtrlList[i].Ctrl_DataRow["DataName"].ToString()].DataType.Name.ToString().ToLower()!="datetime")//用YYYYMMDD转日期时间型 返回yyyymmdd格式
                                         {
                                             if (value.ToString().Length == 8)
                                             {
@@ -57,9 +57,10 @@ namespace XH_Bill
                                             }
                                         }
                                         // This conversion also runs when the column is not a
-                                        // datetime. DBNull or text that is not a date throws, and
-                                        // that field keeps its old text.
-                                        M_CtrlList[i].ShowText = Convert.ToDateTime(value).ToString("yyyyMMdd");
+                                        // datetime. DBNull or text that is not a date shows an
+                                        // empty field.
+                                        DateTime date;
+                                        M_CtrlList[i].ShowText = DateTime.TryParse(Convert.ToString(value), out date) ? date.ToString("yyyyMMdd") : "";
                                         // Text is assigned only when it differs, because assigning
                                         // it raises the text-changed event again.
                                         if (((EditText)M_CtrlList[i].CtrlName).Text != M_CtrlList[i].ShowText)

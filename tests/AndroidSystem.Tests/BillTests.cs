@@ -568,6 +568,19 @@ namespace AndroidSystem.Tests
                     phone.Do("tap Bill_Left_Title_Add");
                     Assert.Contains("== dialog \"添加工具菜单\"", TestPhone.WaitFor(phone, "添加工具菜单"));
                     phone.Do("tap 确定");
+                    // A header date field (COMBOX) shows a row's date as yyyyMMdd, and nothing for a row without a date.
+                    var asm = Host.Current;
+                    var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                    var dateField = new Android.Widget.EditText(asm);
+                    var fields = new DataTable(); fields.Columns.Add("DataName");
+                    typeof(XH_Bill.Bill_Assemble_Activity).GetField("M_CtrlList", flags).SetValue(asm, new System.Collections.Generic.List<Struct_Class.CtrlMessage> {
+                        new Struct_Class.CtrlMessage { CtrlType = "COMBOX", Ctrl_DataRow = fields.Rows.Add("bill_date"), CtrlName = dateField } });
+                    var heads = new DataTable(); heads.Columns.Add("bill_date"); heads.Rows.Add("20240315"); heads.Rows.Add(DBNull.Value);
+                    var show = typeof(XH_Bill.Bill_Assemble_Activity).GetMethod("DefaultToEditText", flags);
+                    Looper.MainLooper.Invoke(() => show.Invoke(asm, new object[] { heads.Rows[0] }));
+                    Assert.Equal("20240315", dateField.Text);
+                    Looper.MainLooper.Invoke(() => show.Invoke(asm, new object[] { heads.Rows[1] }));
+                    Assert.Equal("", dateField.Text);
                 }
             }
             finally { (Global_Variables.CommonVariable.Select_BarCodeStr_CE, Global_Variables.CommonVariable.Select_GoodsStr_CE) = (barcodes, goods); }
