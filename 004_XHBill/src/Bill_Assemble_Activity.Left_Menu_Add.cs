@@ -316,11 +316,11 @@ namespace XH_Bill
                 User_Dialog builder = new User_Dialog(this, Resource.Style.MyDialog);
                 builder.SetTitle("添加工具菜单");
                 builder.SetMessageView(view);
-                builder.SetButton1("确认", (s, ee) =>
+                builder.SetButton1("取消", (s, ee) =>
                 {
 
                 });
-                builder.SetButton2("取消", (s, ee) =>
+                builder.SetButton2("确认", (s, ee) =>
                 {
 
                     // Each tab's check state is synced into Left_Menu_DataSet.Tables[0]. A checked item
