@@ -99,18 +99,23 @@ namespace AndroidSystem.Tests
             Assert.Contains("I-Bill v8.9 验单 入库验单 (PDA用户)", screen);
             Assert.Contains("\"已验货物\"", screen);
             Assert.Contains("== dialog \"#20462\"", screen);   // Fill_Ctrl_Table: settings table named by hidden "#184"
-            // The side menu's add button: with empty bill lists its picker opens empty; without them (no 传递变量) its title
-            // carries the error.
             phone.Do("tap 确定"); phone.Do("tap 确定");
+            SideMenuPicker(phone, "添加相关单据", "传递变量", "验单回复的反审核单列表,验单回复的反审核已完成出单列表");
+        }
+
+        /// <summary>The side menu's add button of a bill screen: with empty lists in the settings table that holds them, its
+        /// picker opens empty; without that table the picker's title carries the error.</summary>
+        static void SideMenuPicker(Phone phone, string title, string table, string columns)
+        {
             using (var tables = new BehindTheCheck.SettingsTables())
             {
-                tables.Table("传递变量", "验单回复的反审核单列表,验单回复的反审核已完成出单列表", new object[] { "", "" });
+                tables.Table(table, columns, new object[] { "", "" });
                 phone.Do("tap Bill_Left_Title_Add");
-                Assert.Contains("#Menu_Add_ListView1 ListView (0 rows)", TestPhone.WaitFor(phone, "添加相关单据"));
+                Assert.Contains("#Menu_Add_ListView1 ListView (0 rows)", TestPhone.WaitFor(phone, title));
             }
             phone.Do("tap 取消");
             phone.Do("tap Bill_Left_Title_Add");
-            Assert.Contains("Object reference", TestPhone.WaitFor(phone, "添加相关单据"));
+            Assert.Contains("Object reference", TestPhone.WaitFor(phone, title));
         }
 
         [Fact]
@@ -569,18 +574,8 @@ namespace AndroidSystem.Tests
                     Assert.DoesNotContain("正在读取中", screen);
                     var row = (DataRow)typeof(XH_Bill.Bill_Assemble_Activity).GetField("SelectRow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Host.Current);
                     Assert.Equal("cg1", row["goods_id"]);
-                    // The side menu's add button: with empty menu settings its picker opens empty; without them (no
-                    // 系统工作模块) its title carries the error.
                     phone.Do("tap 确定");
-                    using (var tables = new BehindTheCheck.SettingsTables())
-                    {
-                        tables.Table("系统工作模块", "菜单_单据选择,菜单_插件选择", new object[] { "", "" });
-                        phone.Do("tap Bill_Left_Title_Add");
-                        Assert.Contains("#Menu_Add_ListView1 ListView (0 rows)", TestPhone.WaitFor(phone, "添加工具菜单"));
-                    }
-                    phone.Do("tap 取消");
-                    phone.Do("tap Bill_Left_Title_Add");
-                    Assert.Contains("Object reference", TestPhone.WaitFor(phone, "添加工具菜单"));
+                    SideMenuPicker(phone, "添加工具菜单", "系统工作模块", "菜单_单据选择,菜单_插件选择");
                     phone.Do("tap 确定");
                     // A header date field (COMBOX) shows a row's date as yyyyMMdd, and nothing for a row without a date.
                     var asm = Host.Current;
