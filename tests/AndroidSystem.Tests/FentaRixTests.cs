@@ -266,6 +266,25 @@ namespace AndroidSystem.Tests
         }
 
         [Fact]
+        public void Pick_list_as_the_bill_screens_open_it_hands_back_the_row_of_the_whole_list_after_a_filter()
+        {
+            var phone = Open("FentaRix.OpenImage_Activity");
+            var activity = Host.Current;
+            int picked = -1;
+            User_Dialog list = null;
+            Android.OS.Looper.MainLooper.Invoke(() =>
+            {
+                // As Bill_Activity.Bind_SelectClick: the single-choice list with its filter box.
+                list = new User_Dialog(activity, AndroidSystem.Resource.Style.MyDialog);
+                list.SetListView_CheckBox(new[] { "箱", "盒", "瓶" }, (s, e) => picked = e.Position, true, true, false);
+                list.Show();
+            });
+            Android.OS.Looper.MainLooper.Invoke(() => list.SelectText.Text = "瓶");
+            phone.Do("pick 0");
+            Assert.Equal(2, picked);
+        }
+
+        [Fact]
         public void Number_keypad_for_a_whole_unsigned_quantity_takes_no_point_or_minus()
         {
             var phone = Open("FentaRix.OpenImage_Activity");
