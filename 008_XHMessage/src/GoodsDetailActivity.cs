@@ -1225,8 +1225,13 @@ namespace XH_Message
                 P_Dialog.SetEditInput(InputTypes.ClassNumber);
                 P_Dialog.SetTitle("打印份数");
                 P_Dialog.SetMessage(Key);
-                // The first button saves the count and prints. The second button does nothing.
-                P_Dialog.SetButton1("确定", delegate
+                // The first button (取消) does nothing. 确定 saves the count and prints.
+                P_Dialog.SetButton1("取消", delegate
+                {
+                    //取消
+                });
+
+                P_Dialog.SetButton2("确定", delegate
                 {
                     try
                     {
@@ -1248,11 +1253,6 @@ namespace XH_Message
                     catch
                     {
                     }
-                });
-
-                P_Dialog.SetButton2("取消", delegate
-                {
-                    //取消
                 });
 
                 P_Dialog.Show();
