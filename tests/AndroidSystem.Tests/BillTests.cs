@@ -155,10 +155,10 @@ namespace AndroidSystem.Tests
 
         /// <summary>A bill screen's line hook after a weighing barcode's scan (its Fill_Ctrl_Last, given as fill), with the
         /// user's right to scan them (the login's BillMessage_Table): goods G1 sold by weight (sale mode 2), the server's
-        /// barcode layout (null: none set), the scanned code as SelectUtils keeps it and the price the line shows. Gives the
-        /// line's quantity and price after the hook.</summary>
+        /// barcode layout (null: none set), the scanned code as SelectUtils keeps it and the price the line shows, on the
+        /// line's goods (G1 unless given). Gives the line's quantity and price after the hook.</summary>
         static (double qty, double price) WeighingScan(object screen, System.Type fieldsOf, string layout, string code, string shownPrice,
-            Action<System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage>, System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage>> fill)
+            Action<System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage>, System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage>> fill, string goodsID = "G1")
         {
             BehindTheCheck.Ensure();
             var rights = Global_Variables.CommonVariable.BillMessage_Table;
@@ -176,7 +176,7 @@ namespace AndroidSystem.Tests
                     "DELETE FROM t_sys_param WHERE param_id='scale_barcode_case'");
                 if (layout != null) Server("INSERT INTO t_sys_param VALUES ('scale_barcode_case','" + layout + "')");
                 (AndroidSystem.Version_Diff_Class.pos_fresh_Barocde, AndroidSystem.Version_Diff_Class.sbra) = (code, true);
-                var goods = new FentaRix.Struct_Class.CtrlMessage("G1") { ReturnID = "G1" };
+                var goods = new FentaRix.Struct_Class.CtrlMessage(goodsID) { ReturnID = goodsID };
                 var price = new FentaRix.Struct_Class.CtrlMessage(shownPrice);
                 var number = new FentaRix.Struct_Class.CtrlMessage("1");
                 foreach (var (field, value) in new[] { ("Ctrl_D_GoodsName", goods), ("Ctrl_D_Price", price), ("Ctrl_D_GoodsNumber", number) })
@@ -201,6 +201,9 @@ namespace AndroidSystem.Tests
                 (m, d) => { DataRow row = null; check.Fill_Ctrl_Last(Application.Context, ref m, ref d, ref row); });
             Assert.Equal(2.5, qty);
             Assert.Equal(5.0, price);
+            // Goods that no item row holds are not sold by weight: the line keeps its quantity.
+            Assert.Equal((1.0, 9.9), WeighingScan(check, typeof(XH_Bill.Bill_Check_Activity), "3", "21000010025001250", "9.90",
+                (m, d) => { DataRow row = null; check.Fill_Ctrl_Last(Application.Context, ref m, ref d, ref row); }, "G9"));
         }
 
         [Fact]
@@ -221,6 +224,31 @@ namespace AndroidSystem.Tests
             var (qty, _) = WeighingScan(bill, typeof(XH_Bill.Bill_Activity), null, "21000010125000000", "5",
                 (m, d) => { DataRow row = null; bill.Fill_Ctrl_Last(Application.Context, ref m, ref d, ref row); });
             Assert.Equal(2.5, qty);
+            // Goods that no item row holds are not sold by weight: the line keeps its quantity.
+            (qty, _) = WeighingScan(bill, typeof(XH_Bill.Bill_Activity), null, "21000010125000000", "5",
+                (m, d) => { DataRow row = null; bill.Fill_Ctrl_Last(Application.Context, ref m, ref d, ref row); }, "G9");
+            Assert.Equal(1.0, qty);
+        }
+
+        [Fact]
+        public void New_bill_payment_amount_gives_the_change_over_the_lines_and_zero_while_it_is_typed()
+        {
+            BehindTheCheck.Ensure();
+            var bill = new AndroidSystem.Frm_Axml.Bill_Activity();
+            var pay = new FentaRix.Struct_Class.CtrlMessage("100") { ColumnType = "收付款金额" };
+            var change = new FentaRix.Struct_Class.CtrlMessage("");
+            var lines = new DataTable(); lines.Columns.Add("sale_amt", typeof(double)); lines.Rows.Add(86.5);
+            void Set(string field, object value) => typeof(XH_Bill.Bill_Activity).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(bill, value);
+            Set("Ctrl_Bill_GetPayMoney", pay); Set("Ctrl_Bill_Obj1", change); Set("D_DataTable", lines);
+            var m = new System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage> { pay };
+            var d = new System.Collections.Generic.List<FentaRix.Struct_Class.CtrlMessage>();
+            bool changing = true;
+            // The bill screen's hook on a header text change (Bill_Activity.ComBox_TextChanged: User_Change.ComBoxText_Change).
+            Looper.MainLooper.Invoke(() => bill.ComBoxText_Change(Application.Context, true, ref pay, ref m, ref d, ref changing));
+            Assert.Equal("13.5", change.ShowText);
+            pay.ShowText = "-";
+            Looper.MainLooper.Invoke(() => bill.ComBoxText_Change(Application.Context, true, ref pay, ref m, ref d, ref changing));
+            Assert.Equal("0", change.ShowText);
         }
 
         [Fact]

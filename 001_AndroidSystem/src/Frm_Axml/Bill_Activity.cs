@@ -187,19 +187,20 @@ namespace AndroidSystem.Frm_Axml
                         Version_Diff_Class.OutInStoreID = _Ctrl.ReturnID;
                         break;
                     case "收付款金额":
-                        if (Ctrl_Bill_GetPayMoney.ShowText != "")
+                        double PayMoney;
+                        if (double.TryParse(Ctrl_Bill_GetPayMoney.ShowText, out PayMoney))
                         {
                             string TableSumTotalAmt = FunUtils.SumTableColumn(D_DataTable, "sale_amt").ToString();
 
                             // The amount entered minus the sum of sale_amt over the detail lines,
-                            // e.g. 100 − 86.5 = 13.5. A non-numeric entry throws.
-                            Ctrl_Bill_Obj1.ShowText = (Convert.ToDouble(Ctrl_Bill_GetPayMoney.ShowText) - Convert.ToDouble(TableSumTotalAmt)).ToString();
+                            // e.g. 100 − 86.5 = 13.5.
+                            Ctrl_Bill_Obj1.ShowText = (PayMoney - Convert.ToDouble(TableSumTotalAmt)).ToString();
                             FunUtils.SetControlText(context, ref Ctrl_Bill_Obj1);
                         }
                         else
                         {
-                            // A blank amount resets the field to "0" without redrawing the
-                            // control.
+                            // A blank amount, or one still being typed ("-", "."), resets the field
+                            // to "0" without redrawing the control.
                             Ctrl_Bill_Obj1.ShowText = "0";
                         }
                         break;
@@ -524,8 +525,8 @@ namespace AndroidSystem.Frm_Axml
                 bool ok_scan = false;
                 string scan_sql = "select item_SaleMode from t_item_info where item_no='" + SqlValue(Ctrl_D_GoodsName.ReturnID) + "' or \titem_subno='" + SqlValue(Ctrl_D_GoodsName.ReturnID) + "' or\titem_barcode='" + SqlValue(Ctrl_D_GoodsName.ReturnID) + "'";
                 // The weighed-barcode split only runs for goods whose item_SaleMode is "2". The
-                // item is matched by item number, sub number or barcode.
-                if (FunctionSet.ExecuteScalar(context, scan_sql).ToString().Trim() == "2")
+                // item is matched by item number, sub number or barcode; no match is not "2".
+                if (Convert.ToString(FunctionSet.ExecuteScalar(context, scan_sql)).Trim() == "2")
                 {
                     ok_scan = true;
                 }

@@ -273,10 +273,10 @@ namespace AndroidSystem.Frm_Axml
                 string s_ret = "select item_SaleMode from t_item_info where item_no='" + SqlText(Ctrl_D_GoodsName.ReturnID) + "' or " +
                     "\titem_subno='" + SqlText(Ctrl_D_GoodsName.ReturnID) + "' or" +
                     "\titem_barcode='" + SqlText(Ctrl_D_GoodsName.ReturnID) + "'";
-                s_ret = FunctionSet.ExecuteScalar(context, s_ret).ToString().Trim();
+                s_ret = Convert.ToString(FunctionSet.ExecuteScalar(context, s_ret)).Trim();
                 // A sale mode of "2" marks the item as sold by weight. It is looked up by item
                 // number, sub-number or barcode, because the scanned value may be any of the
-                // three.
+                // three; no match is not "2".
                 if (s_ret == "2") sbraFruit = true;
 
 
