@@ -973,7 +973,9 @@ namespace XH_Bill
                 }
                 catch ( Exception )
                 {
-
+                    // No rows to send, or a failed read: the outer catch shows it instead of the
+                    // completion message.
+                    throw;
                 }
 
                 FunctionSet.MessgeError( context, null, mMessage, "系统提示", "", true );

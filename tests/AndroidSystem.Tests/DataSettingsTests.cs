@@ -380,6 +380,14 @@ namespace AndroidSystem.Tests
                 // shared connection stays on its catalog.
                 Assert.Contains("Database '' does not exist", phone.Screen());
                 Assert.Equal(catalog, Global_Variables.DataBaseConnection.SqlConn.Database);
+                // With no rows on the phone, 重新 shows that instead of its completion message.
+                while (Android.App.Host.OpenDialogs.Count > 0) phone.Do("tap 确定");
+                BehindTheCheck.Local("DB_INFO.db", "DELETE FROM QRCollectPriceTag_Data");
+                phone.Do("tap collectpricetag_update");
+                phone.Do("tap 重新");
+                var empty = TestPhone.WaitFor(phone, "采集价签重新上传失败", 5000);
+                Assert.Contains("没有采集到需要上传的数据", empty);
+                Assert.DoesNotContain("以下BarCode在服务器端不存在", empty);
             }
             finally
             {
