@@ -486,12 +486,13 @@ namespace XH_Bill
                {
                    try
                    {
-                      // Runs off the UI thread. Errors are logged and an empty string is returned
-                      // instead.
+                      // Runs off the UI thread. Errors close the wait dialog, are logged and an
+                      // empty string is returned instead.
                       return User_Change.BarCode_Find(this);
                    }
                    catch (Exception error)
                    {
+                       RunOnUiThread(() => { try { UShowDialog.Dismiss(); } catch { } });
                        //记录错误日志
                        FunctionSet.MessgeError(this, error, "", "", BillName + " 获取条码 ", true);
                        return "";
@@ -534,6 +535,7 @@ namespace XH_Bill
                     }
                     catch (Exception error)
                     {
+                        RunOnUiThread(() => { try { UShowDialog.Dismiss(); } catch { } });
                         //记录错误日志
                         FunctionSet.MessgeError(this, error, "", "", BillName + " 获取条码 ", true);
                         return "";
