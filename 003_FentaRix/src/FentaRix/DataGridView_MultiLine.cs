@@ -2053,10 +2053,14 @@ namespace FentaRix
                     throw new Exception("Data Query Failed.!!");
                 }
                 // If the user pressed cancel while the query ran, the fetched rows are dropped and
-                // the grid is left unchanged. On the local path Paging_ID_Value has already
-                // advanced, so those rows are skipped by later pages.
+                // the grid is left unchanged. On the local path Paging_ID_Value steps back, so the
+                // next page fetches those rows again.
                 if (IsWaiting == false)
                 {
+                    if (Global_Variables.CommonVariable.System_IsPDA == true)
+                    {
+                        Paging_ID_Value -= Paging_SelectRowNum;
+                    }
                     if (Paging_ProgressDialog != null)
                     {
                         try
