@@ -332,9 +332,9 @@ namespace FentaRix
                                 //縮放比。由於是固定比例縮放，只用高或者寬其中一個數據進行計算即可
                 int be = 1;//be=1表示不縮放
                 // For example, a 1200x800 image gives be = (int)(1200 / 240) = 5. A 600x1000 image
-                // gives (int)(1000 / 400) = 2. A square image, or one already within the limits,
-                // matches neither branch and keeps be = 1.
-                if (w > h && w > ww)
+                // gives (int)(1000 / 400) = 2. A square image scales by its width. One already
+                // within the limits matches neither branch and keeps be = 1.
+                if (w >= h && w > ww)
                 {
                     //如果寬度大的話根據寬度固定大小縮放
                     be = (int)(newOpts.OutWidth / ww);
