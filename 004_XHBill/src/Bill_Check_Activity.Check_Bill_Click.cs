@@ -545,6 +545,16 @@ namespace XH_Bill
 
                 ShowList_P.SetButton1("确定", delegate
                 {
+                    // The list is the printers ticked now, as the dialog keeps them in ListItemChecked;
+                    // it raises the handler above once, after this one, with no click arguments.
+                    PC_Number_List = "";
+                    for (int i = 0; i < ShowList_P.ListItemChecked.Length; i++)
+                    {
+                        if (ShowList_P.ListItemChecked[i])
+                        {
+                            PC_Number_List = PC_Number_List + i + ",";
+                        }
+                    }
                     ShowList_P.Dismiss();
                     // The all-printers marker is set to "全部" before the selection list is saved.
                     FentaRix.Global_Variables.CommonVariable.Print_PC_PrintNumberAll = "全部";
