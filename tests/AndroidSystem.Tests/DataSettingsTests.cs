@@ -381,7 +381,7 @@ namespace AndroidSystem.Tests
                 Assert.Contains("Database '' does not exist", phone.Screen());
                 Assert.Equal(catalog, Global_Variables.DataBaseConnection.SqlConn.Database);
                 // With no rows on the phone, 重新 shows that instead of its completion message.
-                while (Android.App.Host.OpenDialogs.Count > 0) phone.Do("tap 确定");
+                for (int i = 0; i < 5 && Android.App.Host.OpenDialogs.Count > 0; i++) phone.Do("tap 确定");
                 BehindTheCheck.Local("DB_INFO.db", "DELETE FROM QRCollectPriceTag_Data");
                 phone.Do("tap collectpricetag_update");
                 phone.Do("tap 重新");
