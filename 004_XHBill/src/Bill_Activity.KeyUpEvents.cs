@@ -492,7 +492,7 @@ namespace XH_Bill
                    }
                    catch (Exception error)
                    {
-                       RunOnUiThread(() => { try { UShowDialog.Dismiss(); } catch { } });
+                       RunOnUiThread(Dismiss_Dialog);
                        //记录错误日志
                        FunctionSet.MessgeError(this, error, "", "", BillName + " 获取条码 ", true);
                        return "";
@@ -535,7 +535,7 @@ namespace XH_Bill
                     }
                     catch (Exception error)
                     {
-                        RunOnUiThread(() => { try { UShowDialog.Dismiss(); } catch { } });
+                        RunOnUiThread(Dismiss_Dialog);
                         //记录错误日志
                         FunctionSet.MessgeError(this, error, "", "", BillName + " 获取条码 ", true);
                         return "";
